@@ -1,0 +1,250 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+using System.Windows;
+using System.Xml.Serialization;
+using BelbeNor;
+using BelbeNor.Models;
+
+
+namespace HistoryStorage.Model
+{
+    /// <summary>
+    /// Fields start as null, zero or false; no constructor shown sets defaults, so collections stay
+    /// null until assigned.
+    /// </summary>
+    [Serializable]
+    public class DataSourceItemModel : ViewModelBase,ISerializable
+    {
+        private string _name;
+        private string _typeCandle;
+        private string _dataSource;
+        private string _nameFolderWithDataAscii;
+        private string _nameFolderWithData;
+        private string _formatFile;
+        private string _directionDate;
+        private bool _timeStartCandle;
+        private int _countFilesInFolder;
+        private List<int> _indexDate;
+        private List<int> _indexTime;
+        private List<string> _nameFilesInFolderList;
+        private ObservableCollection<SymbolDetailModel> _symbolDetails;
+        private List<List<TimeFrameTransformModel.CandleModel>> _istCandleModel;
+
+        private string _interval;
+        private int _period;
+        private ObservableCollection<string> _fieldFormatList;
+        private string _fieldSeparator;
+        private string _decimalSeparator;
+        private string _dateFormat;
+        private string _timeFormat;
+
+        private int _ignoreRowStratFile;
+        private int _ignoreRowEndFile;
+
+        #region Properties
+
+        /// <summary>
+        /// XmlSerializer skips this nested candle list, so loaded candles live only in memory and
+        /// are empty after a reload.
+        /// </summary>
+        [XmlIgnore]
+        public List<List<TimeFrameTransformModel.CandleModel>> ListCandleModel
+        {
+            get { return _istCandleModel; }
+            set { _istCandleModel = value; }
+        }
+
+        /// <summary>
+        /// Unlike most setters here, this one raises no change notification, so bound views do not
+        /// see a replaced list. Adding to the list also raises nothing.
+        /// </summary>
+        public List<int> IndexDate
+        {
+            get { return _indexDate; }
+            set { _indexDate = value; }
+            
+        }
+
+        /// <summary>
+        /// Same as IndexDate: replacing or editing this list raises no change notification.
+        /// </summary>
+        public List<int> IndexTime
+        {
+            get { return _indexTime; }
+            set { _indexTime = value; }
+            
+        }
+
+        /// <summary>
+        /// Raises change notification like the string settings below it.
+        /// </summary>
+        public bool TimeStartCandle
+        {
+            get { return _timeStartCandle; }
+            set { _timeStartCandle = value; OnPropertyChanged();}
+
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { _name = value; OnPropertyChanged(); }
+        }
+
+        public string TypeCandle
+        {
+            get { return _typeCandle; }
+            set { _typeCandle = value; OnPropertyChanged(); }
+        }
+
+        public string DirectionDate
+        {
+            get { return _directionDate; }
+            set { _directionDate = value; OnPropertyChanged(); }
+        }
+
+        public string DataSource
+        {
+            get { return _dataSource; }
+            set { _dataSource = value; OnPropertyChanged(); }
+        }
+
+
+        public string NameFolderWithDataAscii
+        {
+            get { return _nameFolderWithDataAscii; }
+            set { _nameFolderWithDataAscii = value; OnPropertyChanged(); }
+        }
+
+        public string NameFolderWithData
+        {
+            get { return _nameFolderWithData; }
+            set { _nameFolderWithData = value; OnPropertyChanged(); }
+        }
+
+        public string FormatFile
+        {
+            get { return _formatFile; }
+            set { _formatFile = value; OnPropertyChanged(); }
+        }
+
+        public int CountFilesInFolder
+        {
+            get { return _countFilesInFolder; }
+            set { _countFilesInFolder = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// A plain List raises notification only when the whole list is replaced. Adding or
+        /// removing file names does not update bound views.
+        /// </summary>
+        public List<string> NameFilesInFolderList
+        {
+            get { return _nameFilesInFolderList; }
+            set { _nameFilesInFolderList = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// ObservableCollection raises events on add and remove, and this setter raises one on
+        /// replacement, so both kinds of change reach bindings.
+        /// </summary>
+        public ObservableCollection<SymbolDetailModel> SymbolDetails
+        {
+            get { return _symbolDetails; }
+            set { _symbolDetails = value; OnPropertyChanged(); }
+        }
+
+
+        public string Interval
+        {
+            get { return _interval; }
+            set { _interval = value; OnPropertyChanged(); }
+        }
+
+        public int Period
+        {
+            get { return _period; }
+            set { _period = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// The order of entries in this collection is the field order used when reading candle text
+        /// files.
+        /// </summary>
+        public ObservableCollection<string> FieldFormatList
+        {
+            get { return _fieldFormatList; }
+            set { _fieldFormatList = value; OnPropertyChanged(); }
+        }
+
+        public string FieldSeparator
+        {
+            get { return _fieldSeparator; }
+            set { _fieldSeparator = value; OnPropertyChanged(); }
+        }
+
+        public string DecimalSeparator
+        {
+            get { return _decimalSeparator; }
+            set { _decimalSeparator = value; OnPropertyChanged(); }
+        }
+
+        public string DateFormat
+        {
+            get { return _dateFormat; }
+            set { _dateFormat = value; OnPropertyChanged(); }
+        }
+
+        public string TimeFormat
+        {
+            get { return _timeFormat; }
+            set { _timeFormat = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// Row counts to skip at the start and end of a file. The int type allows negative values,
+        /// and the setters do not reject them.
+        /// </summary>
+        public int IgnoreRowStratFile
+        {
+            get { return _ignoreRowStratFile; }
+            set { _ignoreRowStratFile = value; OnPropertyChanged(); }
+        }
+
+        public int IgnoreRowEndFile
+        {
+            get { return _ignoreRowEndFile; }
+            set { _ignoreRowEndFile = value; OnPropertyChanged(); }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// XmlSerializer needs a public parameterless constructor.
+        /// </summary>
+        public DataSourceItemModel()
+        {
+        }
+
+        /// <summary>
+        /// This constructor has the signature that ISerializable expects for deserialization.
+        /// </summary>
+        public DataSourceItemModel(SerializationInfo info, StreamingContext context)
+        {
+        }
+
+        #region public method
+
+        /// <summary>
+        /// LinkDemand for SerializationFormatter limits direct callers to code that holds that
+        /// permission.
+        /// </summary>
+        [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, SerializationFormatter = true)]
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+        }
+        #endregion
+    }
+}

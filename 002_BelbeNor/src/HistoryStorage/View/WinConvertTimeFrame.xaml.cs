@@ -1,0 +1,532 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using Adapter;
+using HistoryStorage.Logic;
+using HistoryStorage.Model;
+using DralaTec.Data;
+using BelbeNor.Models;
+
+namespace HistoryStorage.View {
+  /// <summary>
+  /// Окно конвертации текущего таймфрейма в заданный
+  /// </summary>
+  public partial class WinConvertTimeFrame {
+    #region filds
+    readonly ObservableCollection<string> _typeCandles = new ObservableCollection<string> { DescriptionEnum.Kline.ToString(), DescriptionEnum.Stick.ToString(), DescriptionEnum.Tick.ToString() };
+    readonly List<string> _typeTimeFrames = new List<string> {
+      DescriptionEnum.MilliSeconds.ToString(),
+      DescriptionEnum.Minutes.ToString(),
+      DescriptionEnum.Hours.ToString(),
+      DescriptionEnum.Day.ToString(),
+      DescriptionEnum.Week.ToString(),
+      DescriptionEnum.Month.ToString()
+    };
+    readonly Storages _storages;
+    private readonly BackgroundWorker woker = new BackgroundWorker();
+    private bool _isStick; //Переклучатель на стики
+    private DataSourceItemModel _model;
+    private string _typeCandleSelect;
+    private string _typeTimeFrameSelect;
+    private string _nameDir;
+    private int _clasterTime;
+    private int _clasterOi;
+    private int _clasterHigh; /* Кластер высотой в холос*/
+    private DralaTec.Logic.StepTestingLogic _stepInstance;
+    private BelbeNor.Models.TimeFrameTransformModel.CandlesSeries _candlesSeries;
+    #endregion //filds
+    #region Constructor
+    public WinConvertTimeFrame(Storages storages, DataSourceItemModel model, AllTerminals allTerminals, bool isStick = false) {
+      InitializeComponent();
+      _storages = storages;
+      _stepInstance = DralaTec.Logic.StepTestingLogic.GetInstance(storages.Actions.TschartSetting, storages.Actions, storages, null, allTerminals) as DralaTec.Logic.StepTestingLogic;
+
+      // Only the root key at model.Index is used. The window works on a fresh model rebuilt from
+      // that key, not on the caller's instance.
+      var rootKey = model.ListRootKeys[model.Index];
+      _model = new DataSourceItemModel(rootKey, storages) {
+        New = rootKey
+      };
+      _isStick = isStick;
+      //Для каких нибудь старых файлов With_Step.txt. Если WithStep == false
+      var typeStrings = new List<string>(_typeTimeFrames);
+      // When WithStep is false, the MilliSeconds entry is dropped from the list, so item 0 is
+      // Minutes. When it is true, the period of the source is preselected and locked.
+      if(_model.WithStep == false) {
+        typeStrings.RemoveAt(0);
+        CmbxTimeFrame.ItemsSource = typeStrings;
+        CmbxTimeFrame.SelectedIndex = 0;
+
+      }
+      else {
+        CmbxTimeFrame.ItemsSource = typeStrings;       
+        CmbxTimeFrame.SelectedIndex = 0;
+        CmbxTimeFrame.SelectedItem = PeriodMasksConverter.Convert<int, string>(model.Period);
+        // First() throws if the converted period string is not among the listed timeframe names.
+        // The SelectedItem assignment above has no effect of its own once SelectedIndex is set
+        // here.
+        var index = typeStrings.Select((value, i) => new { i, value }).First(p => p.value == PeriodMasksConverter.Convert<int, string>(model.Period)).i;
+        GridTimeFrame.IsEnabled = false;
+        CmbxTimeFrame.SelectedIndex = index;
+      }
+
+      foreach(var item in _typeCandles) {
+        CmbxNewTypeCandle.Items.Add(item);
+      }
+      CmbxTypeTimeFrame.ItemsSource = _typeTimeFrames;
+
+
+      LblName.Content = string.Format("{0} - {1} - {2}", _model.Symbol, _model.TfShortDescription, _model.DescriptionDataSource);
+      TxbxClasterTime.Text = @"1000";
+      TxbxClasterHigh.Text = @"5";
+      TxbxDirSaveNew.Text = @"Convert";
+      DtgdFiles.ItemsSource = new[] {_model};
+      SetTypeCandle();
+
+    }
+    #endregion //Constructor
+
+    #region Private methods
+
+    /// <summary>
+    /// Определяем текущий тип конвертируемого таймфрейма и лишаем его возможности изменять.
+    /// Вдруг конвертит в тот же самый таймфрейм
+    /// </summary>
+    private void SetTypeCandle() {
+      // Locks the candle type to the type of the source series. Codes 1 and 2 also disable the
+      // cluster fields. Code 3 (ticks) disables the whole conversion block.
+      if(_model.TypeShortDescriptionCode == 1) {
+        CmbxNewTypeCandle.SelectedIndex = 0;
+        _isStick = false;
+        GridClasterHigh.IsEnabled = false;
+        GridClasterTime.IsEnabled = false;
+      }
+      if(_model.TypeShortDescriptionCode == 2) {
+        CmbxNewTypeCandle.SelectedIndex = 1;
+        GridClasterHigh.IsEnabled = false;
+        GridClasterTime.IsEnabled = false;
+        _isStick = true;
+      }
+      if(_model.TypeShortDescriptionCode == 3) {
+        CmbxNewTypeCandle.SelectedIndex = 2;
+        GridConvert.IsEnabled = false;
+      }
+    }
+
+    private void CmbxNewTypeCandle_SelectionChanged(object sender, SelectionChangedEventArgs e) {
+      // SelectedIndex is shifted by one so the values match TypeShortDescriptionCode: 1 for bars,
+      // 2 for sticks, 3 for ticks. Ticks (3) and no selection (0) leave the controls as they were.
+      var value = CmbxNewTypeCandle.SelectedIndex + 1;
+      if(value == 1) {
+        _isStick = false;
+        GridClasterHigh.IsEnabled = false;
+        GridClasterTime.IsEnabled = false;
+        GridDirSave.IsEnabled = false;
+      }
+      if(value == 2) {
+        GridClasterHigh.IsEnabled = true;
+        _isStick = true;
+        GridDirSave.IsEnabled = true;
+        GridClasterTime.IsEnabled = true;
+      }
+    }
+
+    /// <summary>
+    /// Runs on the worker thread, but ConvertToCandle is marshalled back to the UI thread with
+    /// Dispatcher.Invoke because it reads the combo boxes and text boxes. So the heavy work also
+    /// runs on the UI thread, and progress only ever jumps from 0 to 100.
+    /// </summary>
+    private void Work(object sender, DoWorkEventArgs e) {
+      var backgroundWorker = sender as BackgroundWorker;
+      backgroundWorker.ReportProgress(0);
+      Dispatcher.Invoke(ConvertToCandle);
+      backgroundWorker.ReportProgress(100);
+
+    }
+
+    /// <summary>
+    /// Конвертировать данные
+    /// </summary>
+    private void BtnConvert_Click(object sender, RoutedEventArgs e) {
+
+      // Convert.ToInt32 throws on an empty or non-numeric field before _isStick is tested. Either
+      // cluster field must therefore hold an integer even when sticks are not selected.
+      if(Convert.ToInt32(TxbxClasterHigh.Text) <= 0 && _isStick) {
+        MessageBox.Show("Высота кластера в тиках не может быть меньше нуля или равно нулю","Внимание: ");
+        return;
+      }
+      if(Convert.ToInt32(TxbxClasterTime.Text) <= 0 && _isStick) {
+        MessageBox.Show("Высота кластера по оси X не может быть меньше нуля или равно нулю","Внимание: ");
+        return;
+      }
+
+      // GetPath takes model.KeyTimeFrame in reverse order, skips its first element and appends the
+      // rest as folders under the fixed export root. The new folder name is checked against the
+      // subfolders there. Answering No aborts; answering Yes lets WriteToFile write into the
+      // existing folder.
+      if((new DirectoryInfo(GetPath(_model))).GetDirectories().Select(t => t.Name).Contains(TxbxDirSaveNew.Text)) {
+        var result = MessageBox.Show("Директория для таких данных уже создана, перезаписать данные ?",
+          "Внимание",
+          MessageBoxButton.YesNo,
+          MessageBoxImage.Question);
+        if(result == MessageBoxResult.No) {
+          return;
+        }
+      }
+      BtnConvert.IsEnabled = false;
+      BtnCancel.IsEnabled = false;
+      Dispatcher.Invoke(() => ProgressBarConvert.IsEnabled = true);
+      woker.WorkerReportsProgress = true;
+      // Handlers are added on every click and never removed. A second conversion in the same
+      // window would run Work and the completion handler once per earlier click.
+      woker.DoWork += Work;
+      woker.ProgressChanged += BackgroundWorker1_ProgressChanged;
+      woker.RunWorkerCompleted += RunWokerCompleteWork;
+      woker.RunWorkerAsync();
+    }
+
+    private void BackgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e) {
+
+      ProgressBarConvert.EditValue = e.ProgressPercentage;
+    }
+
+    private void RunWokerCompleteWork(object sender, RunWorkerCompletedEventArgs e) {
+
+      ProgressBarConvert.IsEnabled = false;
+      BtnConvert.IsEnabled = true;
+      BtnCancel.IsEnabled = true;
+
+      MessageBox.Show("Конвертация завершена.", "Внимание");
+      Close();
+    }
+
+    /// <summary>
+    /// Закрыть окно
+    /// </summary>
+    private void BtnCancel_Click(object sender, RoutedEventArgs e) {
+      Close();
+    }
+
+    private void CheckBox_Click(object sender, RoutedEventArgs e) {
+      GridClasterTime.IsEnabled = false;
+      GridClasterHigh.IsEnabled = false;
+      var chkbxCluster = sender as CheckBox;
+      if(chkbxCluster != null && chkbxCluster.IsChecked != null) {
+        if((bool) chkbxCluster.IsChecked) {
+          GridClasterTime.IsEnabled = true;
+          GridClasterHigh.IsEnabled = true;
+      }
+      }
+    }
+    /// <summary>
+    /// Конвертировать время-тик в время-свечки
+    /// </summary>
+    private void ConvertToCandle() {
+      // If no candle series comes back, nothing is written and the completion message is still
+      // shown.
+      _candlesSeries = SetCandlesSeries();
+      var toWriteToFile = new DataSourceItemModel();
+      if(_candlesSeries == null) return;
+      // The model is rebuilt from its root key so the instrument info reads the stored candles,
+      // not the state built up in this window.
+      _model = new DataSourceItemModel(_model.ListRootKeys[_model.Index], _storages);
+      var finInfo = new FinInfoInstrument(_model.FilterExecutingSecurities) {
+        SeriesOfCandles = _model.GetTimeFrameCandles()
+      };
+      
+      //Записываем таймфрейм в файл
+      toWriteToFile.ListRootKeys = _model.ListRootKeys;
+      toWriteToFile.SeriesOfCandles = _candlesSeries.GetSeriesOfCandles();
+      if(_model.WithStep == false) {
+        toWriteToFile.WithStep = false;
+      }
+      toWriteToFile.Index = _model.Index;
+      WriteToFile(toWriteToFile, finInfo, null);
+    }
+
+    /// <summary>
+    /// Установить свечной анализ
+    /// </summary>
+    /// <returns></returns>
+    private BelbeNor.Models.TimeFrameTransformModel.CandlesSeries SetCandlesSeries() {
+      var tmp = _model.TimeFrameListTest[_model.Index];
+      var execute = new FinInfoInstrument(tmp.TestDataTimeFrame);
+      // The timeframe type is passed by its index in _typeTimeFrames, which always holds all six
+      // entries. The timeframe value is CmbxTimeFrame's selected text parsed as an integer, so
+      // those items must be numeric strings.
+      return _storages.TimeFrameTransform.StartTimeFrameTransform(tmp, CmbxTypeTimeFrame.SelectedIndex, Convert.ToInt32(CmbxTimeFrame.SelectedItem), execute, _isStick, Convert.ToInt32(TxbxClasterTime.Text), Convert.ToInt32(TxbxClasterHigh.Text));
+    }
+
+    private string GetPath(DataSourceItemModel model) {
+      // The last element of KeyTimeFrame, once reversed, is dropped and the rest become nested
+      // folders. The result always ends with a backslash.
+      var el = model.KeyTimeFrame.AsEnumerable().Reverse();
+
+      var pathDir = el.Skip(1).Aggregate(@"C:\QuikSharp\ExportTables\",
+                                         (current, d) =>
+                                         current + (d + @"\"));
+      return pathDir;
+    }
+
+    /// <summary>
+    /// сгенериравать файл и записать в него
+    /// </summary>
+    /// <param name="model">путь к таймфрейму</param>
+    /// <param name="finInfo">информация и информационной модели торгов по инструменту</param>
+    /// <param name="detailModel"></param>
+    private void WriteToFile(DataSourceItemModel model, FinInfoInstrument finInfo, SymbolDetailModel detailModel) {
+      // The root key is read back to front. Its first five elements are taken as year, month, day,
+      // hour and minute of the history start, and a non-numeric element throws.
+      var el = model.ListRootKeys[model.Index].AsEnumerable().Reverse();
+
+
+      var writeOrRead = new StockReaderWriter(model);
+
+      var pathDir = GetPath(model);
+      var startDateTestingHistory = new DateTime(Convert.ToInt32(el.First()),
+                                                 Convert.ToInt32(el.Skip(1).First()),
+                                                 Convert.ToInt32(el.Skip(2).First()),
+                                                 Convert.ToInt32(el.Skip(3).First()),
+                                                 Convert.ToInt32(el.Skip(4).First()), 0);
+      string directory = Path.Combine(pathDir, TxbxDirSaveNew.Text);
+      // The file name is built from eight fields: the label text, candle type, cluster height,
+      // cluster time, start date, last day, short timeframe name and period. The short name is
+      // looked up with the period padded to two digits, e.g. 5 gives "05".
+      var pathAndFileName = string.Concat(directory, Path.DirectorySeparatorChar, string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}.txt",
+                                                                        LblName.Content,
+                                                                        CmbxNewTypeCandle.Text,
+                                                                        TxbxClasterHigh.Text,
+                                                                        TxbxClasterTime.Text,
+                                                                        startDateTestingHistory.ToShortDateString(),
+                                                                        AllScriptSetting.LastDay.ToShortDateString(),
+                                                                        dTimeFrame.ShortDescriptionDictionaryTimeFrame[string.Format("{0}{1}", (model.PeriodTimeFrame <= 9 ? "0" : ""), model.PeriodTimeFrame)],
+                                                                        model.PeriodTimeFrame));
+
+      #region TimeFrameNew
+      writeOrRead.WriteFile(pathAndFileName, finInfo, detailModel);
+      #endregion
+
+      // The name registered as the data source uses a different lookup for the seventh field
+      // (KeyTimeFrame[1]) than the file name on disk. The two can differ.
+      SetDataSource(model, detailModel, string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}.txt",
+                                                      LblName.Content,
+                                                      CmbxNewTypeCandle.Text,
+                                                      TxbxClasterHigh.Text,
+                                                      TxbxClasterTime.Text,
+                                                      startDateTestingHistory.ToShortDateString(),
+                                                      AllScriptSetting.LastDay.ToShortDateString(),
+                                                      PeriodMasksConverter.Convert<string, string>(dTimeFrame.ShortDescriptionDictionaryTimeFrame[model.KeyTimeFrame[1]]),
+                                                      model.PeriodTimeFrame));
+    }
+
+    /// <summary>
+    /// Полготовка данных для записи(чтения)
+    /// </summary>
+    /// <param name="sourceModel">Исторический набор данных</param>
+    /// <param name="detailModel">модель с подробной информацией</param>
+    /// <param name="symbolName"></param>
+    private void SetDataSource(DataSourceItemModel sourceModel, SymbolDetailModel detailModel, string symbolName) {
+
+      var itTf = new DataSourceItemModel(sourceModel.ListRootKeys[sourceModel.Index], _storages)
+      {
+      HistoryDataSetName = symbolName,
+      FilterTypeDataSource = "Доступные графики",
+      FilterCheckedRootKeys = true
+      };
+      itTf.PathPosition = itTf.PositionRootKey;
+      itTf.New = itTf.ListRootKeys[_model.Index];
+
+      // Replaces the last path segment of the root key with the new file name. LastIndexOf returns
+      // -1 when there is no backslash, and Remove then throws.
+      var index = itTf.New.LastIndexOf("\\", StringComparison.Ordinal);
+
+      itTf.New = itTf.New.Remove(index, itTf.New.Length - index) + @"\" + symbolName;
+
+      // Open and close settings come from the first two entries of RadioSetTypeDataSourceList, so
+      // it must hold at least two. The period bounds need at least one candle in the series.
+      if(detailModel == null) {
+        var jtt = _model.RadioSetTypeDataSourceList.First();
+        var jr = _model.RadioSetTypeDataSourceList.Skip(1).First();
+
+        detailModel = new SymbolDetailModel
+        {
+          Symbol = _model.Symbol,
+          BeginPeriod = sourceModel.SeriesOfCandles.Candles.First().Date.ToShortDateString(),
+          EndPeriod = sourceModel.SeriesOfCandles.Candles.Last().Date.ToShortDateString(),
+          OpenParam = jtt.Опенсохранитьподробныйанализ,
+          OpenParamShow = jtt.Опенпоказыватьвтаблицеподробныйанализ,
+          CloseParam = jr.Опенсохранитьподробныйанализ,
+          CloseParamShow = jr.Опенпоказыватьвтаблицеподробныйанализ,
+          FilterRootKey = sourceModel.FilterRootKey,
+          PathPosition = 1,
+          FilterCheckedRootKeys = true
+        };
+      }
+
+      // New is overwritten again here with only the folder name; the path built above is not used
+      // after this point.
+      itTf.New = TxbxDirSaveNew.Text;
+      var dls = new DataSource(_storages);
+
+      dls.StartUsingDataSource("Add", itTf, detailModel, true);
+      _storages.RequestToStorage.SetAverageHistories();
+      // SetDecompress restores _model.New to its root key before decompressing into the new
+      // source.
+      SetDecompress(itTf);
+
+
+    }
+
+    private void SetDecompress(DataSourceItemModel model) {
+      _model.New = _model.ListRootKeys[_model.Index];
+      _model.Decompress(model);
+    }
+
+    #endregion //Private methods
+
+
+    /// <summary>
+    /// Считывание из файла txt
+    /// </summary>
+    /// <param name="item"></param>
+    private void ReadFromFileTxt(ReadFromFiles item) {
+      var fileData = File.ReadAllLines(item.PathDir);
+      var isClaster = false;
+      // The fourth line of the file must contain at least five "_"-separated parts; the fifth part
+      // marks a cluster file.
+      var typesCandle = fileData[3].Split('_');
+      var typeCandle = typesCandle[4];
+      var s = CultureInfo.InvariantCulture;
+      if(string.Equals(typeCandle, "Кластер")) isClaster = true;
+      var fileName = Path.GetFileNameWithoutExtension(item.PathDir);
+      var index = fileName.LastIndexOf("_", StringComparison.Ordinal);
+      // Drops the last "_" segment of the file name. For cluster files, the two segments before it
+      // are read as cluster values and then cut out of _nameDir.
+      fileName = fileName.Remove(index, fileName.Length - index);
+      var tmpClasterOi = 1;
+      var tmpClasterHigh = 1;
+      _nameDir = fileName;
+
+      if(isClaster) {
+        var fileNames = fileName.Split('_');
+        tmpClasterOi = Convert.ToInt32(fileNames[fileNames.Length - 2]);
+        tmpClasterHigh = Convert.ToInt32(fileNames[fileNames.Length - 1]);
+        _nameDir = _nameDir.Remove(index - fileNames[fileNames.Length - 1].Length, fileNames[fileNames.Length - 1].Length);
+        _nameDir = _nameDir.Remove(index - fileNames[fileNames.Length - 2].Length, fileNames[fileNames.Length - 2].Length);
+      }
+      var symbol = fileData[0].Split(':')[1];
+      var candles = new List<ServerTime>();
+      for(var i = 0; i < fileData.Length; i++) {
+        if(fileData[i] == "<DATA>") {
+          // Data rows start two lines after the "<DATA>" marker and are "|"-separated with at
+          // least 16 fields. Field 1 is compared with PriceStepMasks.Def to decide between the
+          // short and the full constructor.
+          for(var j = i + 2; j < fileData.Length; j++) {
+            if(isClaster) {
+              if(PriceStepMasks.Def <= Convert.ToDecimal(fileData[j].Split('|')[1], s)) {
+                candles.Add(new ServerTime(Convert.ToDateTime(fileData[j].Split('|')[6]),
+                  Convert.ToDecimal(fileData[j].Split('|')[1], s),
+                  Convert.ToDecimal(fileData[j].Split('|')[5], s),
+                  Convert.ToInt32(fileData[j].Split('|')[4]),
+                  Convert.ToInt32(fileData[j].Split('|')[7]),
+                  tmpClasterHigh, tmpClasterOi,
+                  Convert.ToInt64(fileData[j].Split('|')[8]),
+                  Convert.ToInt32(fileData[j].Split('|')[13]),
+                  Convert.ToInt32(fileData[j].Split('|')[14]),
+                  Convert.ToDecimal(fileData[j].Split('|')[15], s)));
+
+
+                continue;
+              }
+
+              candles.Add(new ServerTime(Convert.ToDateTime(fileData[j].Split('|')[6]),
+                Convert.ToDecimal(fileData[j].Split('|')[1], s),
+                Convert.ToDecimal(fileData[j].Split('|')[3], s),
+                Convert.ToDecimal(fileData[j].Split('|')[4], s),
+                Convert.ToDecimal(fileData[j].Split('|')[5], s),
+                Convert.ToInt32(fileData[j].Split('|')[7]),
+                Convert.ToDecimal(fileData[j].Split('|')[2], s),
+                tmpClasterHigh, tmpClasterOi,
+                Convert.ToInt64(fileData[j].Split('|')[8]),
+                Convert.ToInt32(fileData[j].Split('|')[13]),
+                Convert.ToInt32(fileData[j].Split('|')[14]),
+                Convert.ToDecimal(fileData[j].Split('|')[15], s)));
+
+              continue;
+            }
+            if(PriceStepMasks.Def <= Convert.ToDecimal(fileData[j].Split('|')[1], s)) {
+              candles.Add(new ServerTime(
+                Convert.ToDateTime(fileData[j].Split('|')[6]),
+                Convert.ToDecimal(fileData[j].Split('|')[1], s),
+                Convert.ToDecimal(fileData[j].Split('|')[5], s),
+                Convert.ToInt32(fileData[j].Split('|')[4]),
+                Convert.ToInt32(fileData[j].Split('|')[7]),
+                Convert.ToInt64(fileData[j].Split('|')[8]),
+                Convert.ToInt32(fileData[j].Split('|')[13]),
+                Convert.ToInt32(fileData[j].Split('|')[14]),
+                Convert.ToDecimal(fileData[j].Split('|')[15], s)));
+              continue;
+            }
+            candles.Add(new ServerTime(Convert.ToDateTime(fileData[j].Split('|')[6]),
+              Convert.ToDecimal(fileData[j].Split('|')[1], s),
+              Convert.ToDecimal(fileData[j].Split('|')[3], s),
+              Convert.ToDecimal(fileData[j].Split('|')[4], s), Convert.ToDecimal(fileData[j].Split('|')[5], s),
+              Convert.ToInt32(fileData[j].Split('|')[7]),
+              Convert.ToDecimal(fileData[j].Split('|')[2], s),
+              Convert.ToInt64(fileData[j].Split('|')[8]),
+               Convert.ToInt32(fileData[j].Split('|')[13]),
+               Convert.ToInt32(fileData[j].Split('|')[14]),
+               Convert.ToDecimal(fileData[j].Split('|')[15], s)));
+          }
+        }
+      }
+      if(!isClaster) {
+        _storages.RequestToStorage.SetAverageHistories();
+        _nameDir = _storages.TimeFrameTransform.GetFileName(Convert.ToDecimal(AllScriptSetting.AverageHistoryOne[symbol][dTimeFrame.ReverseShortDescriptionDictionaryTimeFrame[CmbxTypeTimeFrame.Text]]), Convert.ToDecimal(AllScriptSetting.AverageHistoryOne[symbol][(int) _model.PriceStep]), false, false, 0, 0);
+      }
+      var finInfo = new FinInfoInstrument();
+      finInfo.SeriesOfCandles = new SeriesOfCandles {
+        Candles = candles.ToArray()
+      };
+      var toWriteToFile = new DataSourceItemModel();
+      // Candles read from the file are written only if a candle series was already built. The
+      // series that is written comes from _candlesSeries, not from the parsed candles.
+      if(_candlesSeries == null) return;
+      _model = new DataSourceItemModel(_model.ListRootKeys[_model.Index], _storages);
+      //Записываем таймфрейм в файл
+      toWriteToFile.ListRootKeys = _model.ListRootKeys;
+      toWriteToFile.SeriesOfCandles = _candlesSeries.GetSeriesOfCandles();
+      if(_model.WithStep == false) {
+        toWriteToFile.WithStep = false;
+      }
+      toWriteToFile.Index = _model.Index;
+      WriteToFile(toWriteToFile, finInfo, null);
+    }
+
+    /// <summary>
+    /// Считывание из qsh файла
+    /// </summary>
+    /// <param name="item"></param>
+    /// <param name="finInfo"></param>
+    private void ReadFromQsh(ReadFromFiles item, FinInfoInstrument finInfo) {
+      _model = new DataSourceItemModel(_model.ListRootKeys[_model.Index], _storages);
+      //Записываем таймфрейм в файл
+      var toWriteToFile = new DataSourceItemModel();
+      toWriteToFile.ListRootKeys = _model.ListRootKeys;
+      // _candlesSeries must already be set, or this line throws.
+      toWriteToFile.SeriesOfCandles = _candlesSeries.GetSeriesOfCandles();
+      if(_model.WithStep == false) {
+        toWriteToFile.WithStep = false;
+      }
+      toWriteToFile.Index = _model.Index;
+      WriteToFile(toWriteToFile, finInfo, null);
+    }
+
+  }
+}

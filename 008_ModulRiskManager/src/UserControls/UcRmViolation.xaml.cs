@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using ModulRiskManager.Models;
+using ModulRiskManager.View;
+using DralaTec.Model;
+
+namespace ModulRiskManager.UserControls
+{
+	/// <summary>
+	/// Логика взаимодействия для UcRmViolation.xaml
+	/// </summary>
+	public partial class UcRmViolation
+	{
+		private ObservableCollection<RmViolationModel> _rmViolationsModelList;
+
+		public UcRmViolation()
+		{
+			_rmViolationsModelList = new ObservableCollection<RmViolationModel>();
+			InitializeComponent();
+			DtgdViolation.ItemsSource = _rmViolationsModelList;
+		}
+
+		private void DtgdViolation_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+		{
+			var dtgdViolation = sender as DataGrid;
+			var violation = dtgdViolation?.SelectedItem as RmViolationModel;
+
+			if (violation != null)
+			{
+				// The dialog edits the selected object in place, with no copy made, so its changes
+				// show in the grid whatever the dialog's result.
+				var editWindow = new AddNewViolation(violation);
+				editWindow.ShowDialog();
+			}
+		}
+
+		private void btnDelete_Click(object sender, RoutedEventArgs e)
+		{
+			var dtgdRiskViolation = DtgdViolation;
+			if (dtgdRiskViolation == null || dtgdRiskViolation.SelectedItem == null)
+			{
+				return;
+			}
+			// Deletion applies only when exactly one row is selected; a multi-row selection
+			// removes nothing.
+			if (dtgdRiskViolation.SelectedItems.Count == 1)
+			{
+				var violation = dtgdRiskViolation.SelectedItem as RmViolationModel;
+				_rmViolationsModelList.Remove(violation);
+			}
+		}
+
+		private void Button_AddRow_Click(object sender, RoutedEventArgs e)
+		{
+			var violation = new RmViolationModel();
+			// The row is added only when the dialog returns true, so a cancelled dialog leaves the
+			// list unchanged.
+			var result = new AddNewViolation(violation).ShowDialog();
+
+			if (result == true)
+			{
+				_rmViolationsModelList.Add(violation);
+			}
+		}
+
+		/// <summary>
+		/// Rows are appended to the existing collection, so calling this twice without clearing
+		/// duplicates every rule.
+		/// </summary>
+		public void LoadParam(BaseRobotModel robot)
+		{
+			List<int> listInt = new List<int>();
+			List<string> listString = new List<string>();
+			List<int> listInt2 = new List<int>();
+			List<double> list = new List<double>();
+			List<int> list2 = new List<int>();
+			List<bool> list3 = new List<bool>();
+			var listBools = new List<bool>();
+
+			// A parameter name that is absent leaves its list empty, which then fails the indexing
+			// below unless no rows are loaded.
+			foreach (var parameter in robot.ParamOptimizationsRobot)
+			{
+				if (parameter.NameParam == "ЧислоНарушений")
+				{
+					listInt = parameter.ListInt;
+				}
+
+				if (parameter.NameParam == "ДействиеПриНарушении")
+				{
+					listString = parameter.ListString;
+				}
+
+				if (parameter.NameParam == "ПаузаДействия")
+				{
+					listInt2 = parameter.ListInt;
+				}
+
+				if (parameter.NameParam == "СнижениеЛимита")
+				{
+					list = parameter.ListDouble;
+				}
+
+				if (parameter.NameParam == "СнижениеЛимитаПериод")
+				{
+					list2 = parameter.ListInt;
+				}
+
+				if ( parameter.NameParam == "ЗакрыватьПозиции")
+				{
+					list3 = parameter.ListBool;
+				}
+
+				if (parameter.NameParam == "ТекущаяЧислоНарушений")
+				{
+					TxbxCurNumberViolation.Text = Convert.ToString(parameter.ValueInt);
+				}
+				if (parameter.NameParam == "ЗапускРискМенеджера")
+				{
+					listBools = parameter.ListBool;
+				}
+			}
+
+			// The parameters act as parallel lists: index i of each list describes the same rule.
+			// The row count comes from the "ЗапускРискМенеджера" list, so every other list must
+			// hold at least as many items, or the indexing below throws
+			// ArgumentOutOfRangeException.
+			for (int i = 0; i < listBools.Count; i++)
+			{
+				var violation = new RmViolationModel();
+				violation.NumberViolation = listInt[i];
+				violation.ActionVioaltion = listString[i];
+				violation.Pausa = listInt2[i];
+				violation.DecreaseLimit = list[i];
+				violation.PeriodDecreaseLimit = list2[i];
+				violation.ClosePos = list3[i];
+				violation.IsRun = listBools[i];
+				_rmViolationsModelList.Add(violation);
+			}
+		}
+
+		/// <summary>
+		/// Writes the rows back as parallel lists in display order, so row i lands at index i of
+		/// every list, matching what LoadParam expects.
+		/// </summary>
+		public void SaveParam(BaseRobotModel robot)
+		{
+			List<int> listInt = new List<int>();
+			List<int> listInt2 = new List<int>();
+			List<int> listInt3 = new List<int>();
+			List<string> listString = new List<string>();
+			List<double> listDouble = new List<double>();
+			List<bool> bool1 = new List<bool>();
+			List<bool> bool2 = new List<bool>();
+
+			foreach (var violation in _rmViolationsModelList)
+			{
+				listInt.Add(violation.NumberViolation);
+				listString.Add(violation.ActionVioaltion);
+				listInt2.Add(violation.Pausa);
+				listDouble.Add(violation.DecreaseLimit);
+				listInt3.Add(violation.PeriodDecreaseLimit);
+				bool1.Add(violation.ClosePos);
+				bool2.Add(violation.IsRun);
+			}
+			foreach (var parameter in robot.ParamOptimizationsRobot)
+			{
+				if (parameter.NameParam == "ЧислоНарушений")
+				{
+					parameter.ListInt = listInt;
+				}
+				if (parameter.NameParam == "ДействиеПриНарушении")
+				{
+					parameter.ListString = listString;
+				}
+				if (parameter.NameParam == "ПаузаДействия")
+				{
+					parameter.ListInt = listInt2;
+				}
+				if (parameter.NameParam == "СнижениеЛимита")
+				{
+					parameter.ListDouble = listDouble;
+				}
+				if (parameter.NameParam == "СнижениеЛимитаПериод")
+				{
+					parameter.ListInt = listInt3;
+				}
+				if (parameter.NameParam == "ЗакрыватьПозиции")
+				{
+					parameter.ListBool = bool1;
+				}
+				if (parameter.NameParam == "ТекущаяЧислоНарушений")
+				{
+					// Convert.ToInt32 throws FormatException on non-numeric text and
+					// OverflowException on values beyond Int32; the earlier parameters in the loop
+					// are already assigned by then.
+					parameter.ValueInt = Convert.ToInt32(TxbxCurNumberViolation.Text);
+				}
+				if (parameter.NameParam == "ЗапускРискМенеджера")
+				{
+					parameter.ListBool = bool2;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,847 @@
+using DralaTec;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DralaTec.Model;
+using DralaTec.Model.Interfaces;
+using Adapter;
+using BelbeNor.BaseClass;
+
+using Adapter.Config;
+
+using DralaTec.AllIndicator;
+
+using BelbeNor;
+using BelbeNor.Config;
+
+namespace OptionRehedger.Logic
+{
+    /// <summary>
+    /// Grid robot: each tick it places opening orders on configured levels (Progressia) or on a
+    /// moving grid around the last price (UnlimitGrid), then attaches exits to positions whose
+    /// entry matches a level.
+    /// </summary>
+    internal class LogikOptionRehedger : ModulScriptModel
+    {
+        #region Параметры
+
+        public object Level;
+        public object LevelProfit;
+        public object LevelStop;
+        public object LevelDir;
+        public object LevelQty;
+        public object LevelType;
+        public object LevelAction;
+        public object LevelCurAction;
+        public object LevelLastActionTime;
+        public object LevelCreate;
+        public object PriceStart;
+        public object CountLevel;
+        public object Qty;
+        public object StepLedder;
+        public object Profit;
+        public object IsLimit;
+        public object IsStop;
+        public object TypeCreateOrders;
+        public object DistanceActiveStopLimit;
+        public object DistanceActiveOpenOrderLevel;
+        public object DistanceActiveCloseOrderLevel;
+        public object IsKillOrderAndStopOrderOnStopRobot;
+        public object TypeGrid;
+		
+        public object CountActiveLevel;
+		
+        public object IsFullComplete;
+
+        private double _prevPrice;
+
+        private List<GridLevel> _levels;
+        #endregion
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool CheckActivationStop(int i)
+        {
+            // Limit levels, and stop levels when the distance is zero or less, always return true,
+            // so the activation check never holds them back.
+            var isExecute = true;
+
+            if (_levels[i].TypeLimit != Constants.LevelStop)
+                return isExecute;
+
+            if (((ParamOptimization)DistanceActiveStopLimit).ValueInt <= 0)
+                return isExecute;
+
+            double distance = FinInfo.Security.MinStep * ((ParamOptimization)DistanceActiveStopLimit).ValueInt;
+
+            // The flag persists between ticks in _levels[i], which is what gives this check its
+            // hysteresis.
+            if (!_levels[i].IsActivationStop)
+            {
+                // цена отошла от уровня на заданное расстояние
+                if (_levels[i].Dir == Constants.Buy && FinInfo.Security.LastPrice <= _levels[i].Price - distance)
+                    _levels[i].IsActivationStop = true;
+
+                if (_levels[i].Dir == Constants.Sell && FinInfo.Security.LastPrice >= _levels[i].Price + distance)
+                    _levels[i].IsActivationStop = true;
+            }
+            else
+            {
+                // цена вернулась за уровень
+                if (_levels[i].Dir == Constants.Buy && FinInfo.Security.LastPrice > _levels[i].Price)
+                    _levels[i].IsActivationStop = false;
+
+                if (_levels[i].Dir == Constants.Sell && FinInfo.Security.LastPrice < _levels[i].Price)
+                    _levels[i].IsActivationStop = false;
+            }
+
+            isExecute = _levels[i].IsActivationStop;
+            return isExecute;
+        }
+        
+        #region Выполнение логики
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void Execute()
+        {
+            if (Service.IsPretradeEmulation)
+                return;
+
+            // On the first tick _prevPrice is zero. Seeding it with the current price means the
+            // first tick cannot count as a cross from zero up to every level below the price.
+            if (_prevPrice < CfgBelbeNor.MyEpsilon)
+                _prevPrice = FinInfo.Security.LastPrice;
+
+            var levels = ((ParamOptimization)Level).ListDouble;
+            var levelType = ((ParamOptimization)LevelType).ListString;
+            var levelDir = ((ParamOptimization)LevelDir).ListString;
+            var levelQty = ((ParamOptimization)LevelQty).ListDouble;
+            var levelProfit = ((ParamOptimization)LevelProfit).ListDouble;
+            var levelStop = ((ParamOptimization)LevelStop).ListDouble;
+            var security = FinInfo.Security;
+
+            // Level state is rebuilt only when the number of levels changes. Editing a level's
+            // price, type or direction while keeping the count leaves the old GridLevel entries,
+            // and their IsActivationStop flags, in place.
+            if (_levels.Count != levels.Count)
+            {
+                _levels.Clear();
+
+                // LevelType and LevelDir are indexed in step with Level, so they must hold at
+                // least as many entries as Level or this throws.
+                for (int a = 0; a < levels.Count; a++) //прокручиваем все уровни
+                {
+                    _levels.Add(new GridLevel
+                    {
+                        Price = levels[a],
+                        TypeLimit = levelType[a],
+                        Dir = levelDir[a],
+                    });
+                }
+            }
+
+            if (Service.IsRealAction && !Service.IsTypeRobotAdviser)
+            {
+                if (((ParamOptimization)TypeGrid).ValueString == Constants.Progressia)
+                {
+                    for (int e = 0; e < levels.Count; e++)
+                    {
+                        // CheckActivationStop runs before the action-limit check so the armed
+                        // state keeps tracking the price even while the level is skipped.
+                        bool isActivationStop = CheckActivationStop(e);
+                        double price = levels[e];
+
+                        if (!СheckOpenPosOnLevelAction(e))
+                            continue;
+
+                        var openOrders = RobotModel.OrderOpenCloseType.OpenManagmentOrders;
+                        var typeStopLimit = RobotModel.StopOrdersForRobot.TypeStopLimit;
+                        string name = price.ToString() + "_" + levelType[e];
+                        bool isLimitType = levelType[e] == Constants.LevelLimit;
+                        bool isStopType = levelType[e] == Constants.LevelStop;
+                        bool isBuy = levelDir[e] == Constants.Buy;
+                        bool isSell = levelDir[e] == Constants.Sell;
+                        double lastPrice = security.LastPrice;
+
+                        // A zero MaxPrice and MinPrice means no price band is known, and every
+                        // level counts as in range. Otherwise a level outside the band gets no
+                        // limit order.
+                        bool isInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
+                                         || (price <= security.MaxPrice && price >= security.MinPrice);
+
+                        if (openOrders.OrderType == ConfigTermins.OrderLimit && isInRange)
+                        {
+                            //уровень рядом с ценой или уже пройден
+                            bool isNear = Math.Abs(lastPrice - price) <= ((ParamOptimization)DistanceActiveOpenOrderLevel).ValueInt * security.MinStep
+                                          || (isLimitType && ((lastPrice <= price && isBuy) || (lastPrice >= price && isSell)))
+                                          || (isStopType && ((lastPrice >= price && isBuy) || (lastPrice <= price && isSell)));
+
+                            // When exits are not placed as separate stop orders, the order goes
+                            // out as soon as it is near. Otherwise the price must be strictly on
+                            // the far side, so it is not placed when the price sits exactly on the
+                            // level.
+                            bool isPlace = typeStopLimit == ConfigTermins.StopOrderNotUse
+                                           || typeStopLimit == ConfigTermins.TakeProfitLimitOrder
+                                           || (isLimitType && ((lastPrice > price && isBuy) || (lastPrice < price && isSell)))
+                                           || (isStopType && ((lastPrice < price && isBuy) || (lastPrice > price && isSell)));
+
+                            if (isNear && isPlace)
+                            {
+                                if (isLimitType)
+                                {
+                                    if (isBuy)
+                                        BuyAtLimit(0, price, levelQty[e], name, null);
+                                    else
+                                        ShortAtLimit(0, price, levelQty[e], name, null);
+                                }
+
+                                if (isStopType && isActivationStop)
+                                {
+                                    if (isBuy)
+                                        BuyGreater(0, price, levelQty[e], name, null);
+                                    else
+                                        ShortLess(0, price, levelQty[e], name, null);
+                                }
+                            }
+                        }
+
+                        // Market orders, and limit settings with no physical order, fire only when
+                        // the price actually crosses the level between two ticks.
+                        if (openOrders.OrderType == ConfigTermins.OrderMarket || !openOrders.IsPhysicalOrder)
+                        {
+                            //цена пересекла уровень
+                            bool isCross = (isLimitType && ((lastPrice <= price && _prevPrice > price && isBuy) || (lastPrice >= price && _prevPrice < price && isSell)))
+                                           || (isStopType && ((lastPrice >= price && _prevPrice < price && isBuy) || (lastPrice <= price && _prevPrice > price && isSell)));
+
+                            if (isCross)
+                            {
+                                if (isLimitType)
+                                {
+                                    if (isBuy)
+                                        BuyAtLimit(0, price, levelQty[e], name, null);
+                                    else
+                                        ShortAtLimit(0, price, levelQty[e], name, null);
+                                }
+
+                                if (isStopType && isActivationStop)
+                                {
+                                    if (isBuy)
+                                        BuyGreater(0, price, levelQty[e], name, null);
+                                    else
+                                        ShortLess(0, price, levelQty[e], name, null);
+                                }
+                            }
+                        }
+                    }
+
+                    if (RobotModel.StopOrdersForRobot.TypeStopLimit == ConfigTermins.StopOrderNotUse)
+                    {
+                        foreach (var pos in LongPos)
+                        {
+                            for (int bl = 0; bl < levels.Count; bl++)
+                            {
+                                // A position is tied to a level by its entry price within 1e-06. A
+                                // fill at another price, for example after slippage, gets no exit
+                                // here and is not counted.
+                                if (!(Math.Abs(pos.EntryPrice - levels[bl]) < 1e-06))
+                                    continue;
+
+                                double profit = levelProfit[bl];
+                                bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
+                                                       || (profit <= security.MaxPrice && profit >= security.MinPrice);
+
+                                // With IsFullComplete on, the take-profit waits until the entry
+                                // order is fully performed or cancelled, so a partly filled entry
+                                // is not closed early.
+                                if (isProfitInRange && (!((ParamOptimization)IsFullComplete).ValueBool
+                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Performed
+                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Cancelled))
+                                    SellAtProfit(0, pos, profit, "", null);
+
+                                // The action is counted even when no take-profit was sent. The
+                                // break ties each position to its first matching level only.
+                                CalcLevelAction(bl, pos);
+                                break;
+                            }
+                        }
+
+                        foreach (var pos in ShortPos)
+                        {
+                            for (int bo = 0; bo < levels.Count; bo++)
+                            {
+                                if (!(Math.Abs(pos.EntryPrice - levels[bo]) < 1e-06))
+                                    continue;
+
+                                double profit = levelProfit[bo];
+                                bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
+                                                       || (profit <= security.MaxPrice && profit >= security.MinPrice);
+
+                                if (isProfitInRange && (!((ParamOptimization)IsFullComplete).ValueBool
+                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Performed
+                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Cancelled))
+                                    CoverAtProfit(0, pos, profit, "", null);
+
+                                CalcLevelAction(bo, pos);
+                                break;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        var positions = GetPosition();
+
+                        // Positions are walked from the end of the list.
+                        for (int br = positions.Count - 1; br >= 0; br--)
+                        {
+                            for (int bs = 0; bs < levels.Count; bs++)
+                            {
+                                if (!(Math.Abs(positions[br].EntryPrice - levels[bs]) < 1e-06))
+                                    continue;
+
+                                double profit = levelProfit[bs];
+                                bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
+                                                       || (profit <= security.MaxPrice && profit >= security.MinPrice);
+
+                                if (isProfitInRange && (!((ParamOptimization)IsFullComplete).ValueBool
+                                                        || positions[br].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Performed
+                                                        || positions[br].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Cancelled))
+                                    SendStandartStopFromForm(0, positions[br], Constants.StandartStop, levelProfit[bs], levelStop[bs], levelProfit[bs]);
+
+                                CalcLevelAction(bs, positions[br]);
+                                break;
+                            }
+                        }
+                    }
+
+                    SendTimePosCloseFromForm(0, Constants.TimePosClose);
+                    SendClosePosOnRiskFromForm(0, Constants.ClosePosOnRisk);
+                }
+
+                if (((ParamOptimization)TypeGrid).ValueString == Constants.UnlimitGrid)
+                {
+                    var gridLevels = new List<double>();
+                    string dir = "";
+                    // The grid step is StepLedder price steps. Example: 10 steps with MinStep 0.5
+                    // gives 5.0.
+                    double stepPrice = ((ParamOptimization)StepLedder).ValueInt * security.MinStep;
+                    int countActiveLevel = ((ParamOptimization)CountActiveLevel).ValueInt;
+
+                    if (RobotModel.TypeTorg == CfgBelbeNor.TypeTorgLong)
+                    {
+                        dir = Constants.Buy;
+                        // Grid lines are aligned to PriceStart modulo the step. Example: step 5,
+                        // PriceStart 102 gives shift 2; LastPrice 118 gives 115 + 2 = 117.
+                        double shift = ((ParamOptimization)PriceStart).Value % stepPrice;
+                        double longPrice = security.LastPrice - security.LastPrice % stepPrice + shift;
+
+                        if (((ParamOptimization)IsLimit).ValueBool)
+                        {
+                            // Limit buys must sit at or below the price, so a base above it moves
+                            // down one step. Example: 117 at LastPrice 118 stays, and the levels
+                            // become 117, 112, 107 for three active levels.
+                            if (longPrice > security.LastPrice)
+                                longPrice -= stepPrice;
+
+                            for (int by = 0; by < countActiveLevel; by++)
+                                gridLevels.Add(longPrice - stepPrice * by);
+                        }
+
+                        if (((ParamOptimization)IsStop).ValueBool)
+                        {
+                            // Stop buys must sit at or above the price, so 117 moves up to 122.
+                            if (longPrice < security.LastPrice)
+                                longPrice += stepPrice;
+
+                            for (int bz = 0; bz < countActiveLevel; bz++)
+                                gridLevels.Add(longPrice + stepPrice * bz);
+                        }
+
+                        // Opening orders whose level has dropped out of the recomputed grid are
+                        // removed before new ones go out.
+                        CheckLevelUnlimitGrid(LongPos, gridLevels);
+                    }
+
+                    if (RobotModel.TypeTorg == CfgBelbeNor.TypeTorgShort)
+                    {
+                        dir = Constants.Sell;
+                        double shift = ((ParamOptimization)PriceStart).Value % stepPrice;
+                        double shortPrice = security.LastPrice - security.LastPrice % stepPrice + shift;
+
+                        if (((ParamOptimization)IsLimit).ValueBool)
+                        {
+                            if (shortPrice < security.LastPrice)
+                                shortPrice += stepPrice;
+
+                            for (int cc = 0; cc < countActiveLevel; cc++)
+                                gridLevels.Add(shortPrice + stepPrice * cc);
+                        }
+
+                        if (((ParamOptimization)IsStop).ValueBool)
+                        {
+                            if (shortPrice > security.LastPrice)
+                                shortPrice -= stepPrice;
+
+                            for (int cd = 0; cd < countActiveLevel; cd++)
+                                gridLevels.Add(shortPrice - stepPrice * cd);
+                        }
+
+                        CheckLevelUnlimitGrid(ShortPos, gridLevels);
+                    }
+
+                    for (int ce = 0; ce < gridLevels.Count; ce++)
+                    {
+                        double price = gridLevels[ce];
+
+                        // Here the grid index is checked against the per-level action list,
+                        // although grid lines move with the price, so an index does not stay on
+                        // one price.
+                        if (!СheckOpenPosOnLevelAction(ce))
+                            continue;
+
+                        var orderType = RobotModel.OrderOpenCloseType.OpenManagmentOrders.OrderType;
+                        var typeStopLimit = RobotModel.StopOrdersForRobot.TypeStopLimit;
+                        bool isLimit = ((ParamOptimization)IsLimit).ValueBool;
+                        bool isStop = ((ParamOptimization)IsStop).ValueBool;
+                        // Grid quantity is the integer Qty parameter and is the same for every
+                        // grid level.
+                        double qty = ((ParamOptimization)Qty).ValueInt;
+                        double lastPrice = security.LastPrice;
+
+                        bool isInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
+                                         || (price <= security.MaxPrice && price >= security.MinPrice);
+
+                        // Limit orders for grid levels go out whenever the level is in range.
+                        // Near-distance filtering does not apply here.
+                        if (orderType == ConfigTermins.OrderLimit && isInRange
+                            && (typeStopLimit == ConfigTermins.StopOrderNotUse || typeStopLimit == ConfigTermins.TakeProfitLimitOrder))
+                        {
+                            if (isLimit)
+                            {
+                                if (dir == Constants.Buy)
+                                    BuyAtLimit(0, price, qty, price.ToString(), null);
+                                else
+                                    ShortAtLimit(0, price, qty, price.ToString(), null);
+                            }
+
+                            if (isStop)
+                            {
+                                if (dir == Constants.Buy)
+                                    BuyGreater(0, price, qty, price.ToString(), null);
+                                else
+                                    ShortLess(0, price, qty, price.ToString(), null);
+                            }
+                        }
+
+                        if (orderType == ConfigTermins.OrderMarket)
+                        {
+                            //цена пересекла уровень
+                            bool isCross = false;
+
+                            if (isLimit)
+                                isCross = (lastPrice <= price && _prevPrice > price && dir == Constants.Buy)
+                                          || (lastPrice >= price && _prevPrice < price && dir == Constants.Sell);
+
+                            // If the limit check already found a cross, the stop test is skipped.
+                            // isCross only gates sending; the order type then follows IsLimit and
+                            // IsStop.
+                            if (!isCross && isStop)
+                                isCross = (lastPrice >= price && _prevPrice < price && dir == Constants.Buy)
+                                          || (lastPrice <= price && _prevPrice > price && dir == Constants.Sell);
+
+                            if (isCross)
+                            {
+                                if (isLimit)
+                                {
+                                    if (dir == Constants.Buy)
+                                        BuyAtLimit(0, price, qty, price.ToString(), null);
+                                    else
+                                        ShortAtLimit(0, price, qty, price.ToString(), null);
+                                }
+
+                                if (isStop)
+                                {
+                                    if (dir == Constants.Buy)
+                                        BuyGreater(0, price, qty, price.ToString(), null);
+                                    else
+                                        ShortLess(0, price, qty, price.ToString(), null);
+                                }
+                            }
+                        }
+                    }
+
+                    SendStandartStopFromForm(0, Constants.StandartStop);
+                    SendTimePosCloseFromForm(0, Constants.TimePosClose);
+                    SendClosePosOnRiskFromForm(0, Constants.ClosePosOnRisk);
+                }
+            }
+
+            if (!Service.IsRealAction)
+            {
+                // In testing the robot replays candle by candle. A cross is judged between two
+                // closes, and orders are placed on the next bar, cg + 1.
+                for (int cg = IndexBar; cg < CandleCount - 1; cg++)
+                {
+                    // Only the Progressia grid is tested on history. An unlimited grid does
+                    // nothing in this mode.
+                    if (((ParamOptimization)TypeGrid).ValueString != Constants.Progressia)
+                        continue;
+
+                    for (int ch = 0; ch < levels.Count; ch++)
+                    {
+                        // CheckActivationStop reads the current LastPrice, not the candle being
+                        // replayed, so stop arming does not follow the replayed bars.
+                        bool isActivationStop = CheckActivationStop(ch);
+                        double price = levels[ch];
+
+                        if (!СheckOpenPosOnLevelAction(ch))
+                            continue;
+
+                        string name = price.ToString() + "_" + levelType[ch];
+                        bool isLimitType = levelType[ch] == Constants.LevelLimit;
+                        bool isStopType = levelType[ch] == Constants.LevelStop;
+                        bool isBuy = levelDir[ch] == Constants.Buy;
+                        bool isSell = levelDir[ch] == Constants.Sell;
+                        double closeCur = Candles.CloseSeries[cg];
+                        double closeNext = Candles.CloseSeries[cg + 1];
+
+                        //свеча пересекла уровень
+                        bool isCross = (isLimitType && ((closeNext <= price && closeCur > price && isBuy) || (closeNext >= price && closeCur < price && isSell)))
+                                       || (isStopType && ((closeNext >= price && closeCur < price && isBuy) || (closeNext <= price && closeCur > price && isSell)));
+
+                        if (!isCross)
+                            continue;
+
+                        if (isLimitType)
+                        {
+                            if (isBuy)
+                                BuyAtLimit(FinInfo, cg + 1, price, levelQty[ch], name, new AddInfoToOrder { Info = price.ToString() });
+                            else
+                                ShortAtLimit(FinInfo, cg + 1, price, levelQty[ch], name, new AddInfoToOrder { Info = price.ToString() });
+                        }
+
+                        if (isStopType && isActivationStop)
+                        {
+                            if (isBuy)
+                                BuyGreater(FinInfo, cg + 1, price, levelQty[ch], name, new AddInfoToOrder { Info = price.ToString() });
+                            else
+                                ShortLess(FinInfo, cg + 1, price, levelQty[ch], name, new AddInfoToOrder { Info = price.ToString() });
+                        }
+                    }
+
+                    if (RobotModel.StopOrdersForRobot.TypeStopLimit == ConfigTermins.StopOrderNotUse)
+                    {
+                        foreach (var pos in LongPos)
+                        {
+                            for (int cl = 0; cl < levels.Count; cl++)
+                            {
+                                // In testing, positions are matched by the level stored in Info
+                                // rather than by entry price, so limit fills at a better price
+                                // still find their level.
+                                if (!(Math.Abs(Convert.ToDouble(pos.Info) - levels[cl]) < 1e-06))
+                                    continue;
+
+                                SellAtProfit(cg + 1, pos, levelProfit[cl], "", null);
+                                SellAtStop(cg + 1, pos, levelStop[cl], "", null);
+                                CalcLevelAction(cl, pos);
+                                break;
+                            }
+                        }
+
+                        foreach (var pos in ShortPos)
+                        {
+                            for (int co = 0; co < levels.Count; co++)
+                            {
+                                if (!(Math.Abs(Convert.ToDouble(pos.Info) - levels[co]) < 1e-06))
+                                    continue;
+
+                                CoverAtProfit(cg + 1, pos, levelProfit[co], "", null);
+                                CoverAtStop(cg + 1, pos, levelStop[co], "", null);
+                                CalcLevelAction(co, pos);
+                                break;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        var positions = GetPosition();
+
+                        for (int cr = positions.Count - 1; cr >= 0; cr--)
+                        {
+                            for (int cs = 0; cs < levels.Count; cs++)
+                            {
+                                if (!(Math.Abs(positions[cr].EntryPrice - levels[cs]) < 1e-06))
+                                    continue;
+
+                                double profit = levelProfit[cs];
+                                bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
+                                                       || (profit <= security.MaxPrice && profit >= security.MinPrice);
+
+                                if (isProfitInRange)
+                                    SendStandartStopFromForm(0, positions[cr], Constants.StandartStop);
+
+                                CalcLevelAction(cs, positions[cr]);
+                                break;
+                            }
+                        }
+                    }
+
+                    SendTimePosCloseFromForm(cg + 1, Constants.TimePosClose);
+                    SendClosePosOnRiskFromForm(cg + 1, Constants.ClosePosOnRisk);
+                }
+            }
+
+            if (Service.IsTypeRobotAdviser && ((ParamOptimization)TypeGrid).ValueString == Constants.Progressia)
+            {
+                for (int cu = 0; cu < levels.Count; cu++)
+                {
+                    bool isActivationStop = CheckActivationStop(cu);
+                    double price = levels[cu];
+
+                    if (!СheckOpenPosOnLevelAction(cu))
+                        continue;
+
+                    string name = price.ToString() + "_" + levelType[cu];
+                    bool isLimitType = levelType[cu] == Constants.LevelLimit;
+                    bool isStopType = levelType[cu] == Constants.LevelStop;
+                    bool isBuy = levelDir[cu] == Constants.Buy;
+                    bool isSell = levelDir[cu] == Constants.Sell;
+                    double lastPrice = security.LastPrice;
+
+                    // In adviser mode a limit level fires whenever the price is at or beyond it,
+                    // with no previous-price test. A stop level here fires on a cross in either
+                    // direction, whatever its Dir.
+                    bool isCross = (isLimitType && ((lastPrice <= price && isBuy) || (lastPrice >= price && isSell)))
+                                   || (isStopType && ((lastPrice >= price && _prevPrice < price) || (lastPrice <= price && _prevPrice > price)));
+
+                    if (!isCross)
+                        continue;
+
+                    if (isLimitType)
+                    {
+                        if (isBuy)
+                            BuyAtLimit(0, price, levelQty[cu], name, null);
+                        else
+                            ShortAtLimit(0, price, levelQty[cu], name, null);
+                    }
+
+                    if (isStopType && isActivationStop)
+                    {
+                        if (isBuy)
+                            BuyGreater(0, price, levelQty[cu], name, null);
+                        else
+                            ShortLess(0, price, levelQty[cu], name, null);
+                    }
+                }
+
+                if (RobotModel.StopOrdersForRobot.TypeStopLimit == ConfigTermins.StopOrderNotUse)
+                {
+                    foreach (var pos in LongPos)
+                    {
+                        for (int cy = 0; cy < levels.Count; cy++)
+                        {
+                            if (!(Math.Abs(pos.EntryPrice - levels[cy]) < 1e-06))
+                                continue;
+
+                            SellAtProfit(0, pos, levelProfit[cy], NameParam.Profit, null);
+
+                            // A stop loss goes out only when the level has a positive stop price.
+                            // A zero entry means no stop for that level.
+                            if (levelStop[cy] > 1e-09)
+                                SellAtStop(0, pos, levelStop[cy], Constants.StopLoss, null);
+
+                            CalcLevelAction(cy, pos);
+                            break;
+                        }
+                    }
+
+                    foreach (var pos in ShortPos)
+                    {
+                        for (int db = 0; db < levels.Count; db++)
+                        {
+                            if (!(Math.Abs(pos.EntryPrice - levels[db]) < 1e-06))
+                                continue;
+
+                            CoverAtProfit(0, pos, levelProfit[db], NameParam.Profit, null);
+
+                            if (levelStop[db] > 1e-09)
+                                CoverAtStop(0, pos, levelStop[db], NameParam.Profit, null);
+
+                            CalcLevelAction(db, pos);
+                            break;
+                        }
+                    }
+                }
+                else
+                {
+                    var positions = GetPosition();
+
+                    for (int de = positions.Count - 1; de >= 0; de--)
+                    {
+                        for (int df = 0; df < levels.Count; df++)
+                        {
+                            if (!(Math.Abs(positions[de].EntryPrice - levels[df]) < 1e-06))
+                                continue;
+
+                            double profit = levelProfit[df];
+                            bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
+                                                   || (profit <= security.MaxPrice && profit >= security.MinPrice);
+
+                            if (isProfitInRange)
+                                SendStandartStopFromForm(0, positions[de], Constants.StandartStop);
+
+                            CalcLevelAction(df, positions[de]);
+                            break;
+                        }
+                    }
+                }
+
+                SendTimePosCloseFromForm(0, Constants.TimePosClose);
+                SendClosePosOnRiskFromForm(0, Constants.ClosePosOnRisk);
+            }
+
+            // _prevPrice must be updated last: every cross check in this tick compares the new
+            // LastPrice against the previous tick's price, so moving this up would make no cross
+            // ever be seen.
+            _prevPrice = FinInfo.Security.LastPrice; //запоминаем предыдущую цену
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void CheckLevelUnlimitGrid(List<IPosition> positions, List<double> level)
+        {
+            // Only positions with no open volume and an active entry order are cancelled. Filled
+            // positions are kept even when their level left the grid.
+            for (int a = positions.Count - 1; a >= 0; a--)
+            {
+                IPosition position = positions[a];
+                bool isFound = false;
+
+                for (int i = 0; i < level.Count; i++)
+                {
+                    // A level is found when the entry signal name parses to that grid price within
+                    // MyEpsilon. The loop does not break, so the last comparison is not the only
+                    // one that counts.
+                    if (Math.Abs(level[i] - ConfigTermins.ConvertToDoubleMy(position.EntryNameSignal)) < CfgBelbeNor.MyEpsilon)
+                        isFound = true;
+                }
+
+                //уровень заявки больше не входит в сетку
+                if (!isFound && Math.Abs(position.Pos) < CfgBelbeNor.MyEpsilon && position.EntryIsActive)
+                {
+                    if (((ParamOptimization)IsLimit).ValueBool)
+                        KillOrderOpen(0, position, "");
+
+                    if (((ParamOptimization)IsStop).ValueBool)
+                        KillStopOrderOpen(0, position, "");
+                }
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void CalcLevelAction(int i, IPosition pos)
+        {
+            // When the action lists are shorter than the level list, levels past their end are not
+            // counted. LevelLastActionTime and LevelCurAction must be at least as long as
+            // LevelAction.
+            if (((ParamOptimization)LevelAction).ListInt.Count <= i)
+                return;
+
+            var lastActionTime = ((ParamOptimization)LevelLastActionTime).ListString;
+
+            if (lastActionTime[i] == pos.EntryTime.ToLongTimeString())
+                return;
+
+            // Positions with no open quantity yet do not count as an action and do not record
+            // their time.
+            if (!(pos.QuantityOpen > 0d))
+                return;
+
+            lastActionTime[i] = pos.EntryTime.ToLongTimeString();
+
+            var curAction = ((ParamOptimization)LevelCurAction).ListInt;
+            curAction[i] = curAction[i] + 1;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool СheckOpenPosOnLevelAction(int i)
+        {
+            var levelAction = ((ParamOptimization)LevelAction).ListInt;
+
+            if (levelAction.Count <= i)
+                return true;
+
+            if (levelAction[i] == 0)
+                return true;
+
+            // LevelCurAction must have an entry for every index that LevelAction has.
+            return levelAction[i] > ((ParamOptimization)LevelCurAction).ListInt[i];
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Runtime state for one configured level. Only IsActivationStop changes between ticks.
+        /// </summary>
+        class GridLevel
+        {
+            public double Price { get; set; }
+            public bool IsActivationStop { get; set; }
+
+            /// <summary>
+            /// Лимит или стоп
+            /// </summary>
+            public string TypeLimit { get; set; }
+            /// <summary>
+            /// Лонг или шорт
+            /// </summary>
+            public string Dir { get; set; }
+        }
+
+        /// <summary>
+        /// конструктор
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public LogikOptionRehedger()
+        {
+            // Per-level settings are parallel lists indexed by level number. Level, LevelType and
+            // LevelDir drive placement, and LevelProfit and LevelStop drive exits.
+            Level = new ParamOptimization("", new List<double>(), NameParam.Level, "", "");
+            LevelProfit = new ParamOptimization("", new List<double>(), NameParam.LevelProfit, "", "");
+            LevelStop = new ParamOptimization("", new List<double>(), NameParam.LevelStop, "", "");
+
+            LevelDir = new ParamOptimization("", new List<string>(), NameParam.LevelDir, "", "");
+            LevelQty = new ParamOptimization("", new List<double>(), NameParam.LevelQty, "", "");
+            LevelType = new ParamOptimization("", new List<string>(), NameParam.LevelType, "", "");
+            // LevelAction and LevelCurAction are built from List<string> but read through ListInt.
+            LevelAction = new ParamOptimization("", new List<string>(), NameParam.LevelAction, "", "");
+            LevelCurAction = new ParamOptimization("", new List<string>(), NameParam.LevelCurAction, "", "");
+            LevelLastActionTime = new ParamOptimization("", new List<string>(), NameParam.LevelLastActionTime, "", "");
+            LevelCreate = new ParamOptimization("", new List<bool>(), NameParam.LevelCreate, "", "");
+
+            TypeCreateOrders = new ParamOptimization(Constants.Limit, Constants.Stop, false, "", "");
+
+            PriceStart = new ParamOptimization(1, 0, 5, 1, NameParam.PriceStart, "", ""); //Цена старта (начала расстановки заявок)
+            CountLevel = new ParamOptimization(1, 0, 5, 1, NameParam.CountLevel, "", "");
+            Qty = new ParamOptimization(1, 0, 5, 1, NameParam.Qty, "", "");
+
+            StepLedder = new ParamOptimization(1, 0, 5, 1, NameParam.StepGrid, "", "");
+            Profit = new ParamOptimization(1, 0, 5, 1, NameParam.Profit, "", "");
+            IsLimit = new ParamOptimization(false, NameParam.IsLimit, "", "");//Открыват лимитный заявками
+
+            IsStop = new ParamOptimization(false, NameParam.IsStop, "", "");//Открывать позиции стоп заявками
+
+            DistanceActiveStopLimit = new ParamOptimization(0, 0, 5, 1, NameParam.DistanceActiveStopLimit, "", "");//Расстояние в шагах цены для активации стоп заявок
+            DistanceActiveOpenOrderLevel = new ParamOptimization(1, 0, 5, 1, NameParam.DistanceActiveOpenOrderLevel, "", "");
+            DistanceActiveCloseOrderLevel = new ParamOptimization(1, 0, 5, 1, NameParam.DistanceActiveCloseOrderLevel, "", "");
+
+            IsKillOrderAndStopOrderOnStopRobot = new ParamOptimization(false, NameParam.IsKillOrderAndStopOrderOnStopRobot, "", "");
+
+            TypeGrid = new ParamOptimization(Constants.Progressia, Constants.ProgressiaArifmetika, false,"", "");
+
+            CountActiveLevel = new ParamOptimization(3, 0, 5, 1, NameParam.CountActiveLevel, "", "");
+
+            IsFullComplete = new ParamOptimization(false, NameParam.IsFullComplete, NameGroup.Action, "");
+
+            // The list starts empty, so the first Execute builds it from the Level parameter.
+            _levels = new List<GridLevel>();
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using Adapter.Config;
+using ClassControlsAndStyle.Dialogs;
+
+namespace OptionRehedger.UserControls
+{
+    public partial class AddNewLevel
+    {
+        private LevelHedg _level;
+
+        public AddNewLevel(LevelHedg level)
+        {
+            InitializeComponent();
+            _level = level;
+
+            // The stored operation must match one of these strings exactly to be selected on
+            // reopen, and Save compares against the same literals.
+            CmbxOperation.ItemsSource = new List<string> { "Реализация", "Выкуп" };
+            // Sell is the default when the level has no saved operation; a non-empty saved value
+            // overrides it.
+            CmbxOperation.SelectedIndex = 0;
+            if (!string.IsNullOrEmpty(level.Operation))
+                CmbxOperation.SelectedItem = level.Operation;
+
+            TxbxLevel.Text = level.Level.ToString();
+            TxbxLevelProfit.Text = level.LevelProfit.ToString();
+            TxbxLevelStop.Text = level.LevelStop.ToString();
+            TxbxQty.Text = level.Quantity.ToString();
+
+            CmbxTypeOrder.ItemsSource = new List<string> { "GTC", "DAY" };
+            // GTC is the default when no order type is stored.
+            CmbxTypeOrder.SelectedIndex = 0;
+            if (!string.IsNullOrEmpty(level.TypeOrder))
+                CmbxTypeOrder.SelectedItem = level.TypeOrder;
+
+            TxbxLevelAction.Text = level.LevelAction.ToString();
+            TxbxLevelCurAction.Text = level.LevelCurAction.ToString();
+            ChbxCreateLevel.IsChecked = level.LevelCreate;
+        }
+
+        private void BtnSave_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                var levelSteep = ConfigTermins.ConvertToDoubleMy(TxbxLevelProfit.Text);
+                var level = ConfigTermins.ConvertToDoubleMy(TxbxLevel.Text);
+
+                // The estimated price, quantity and order price must all be above zero; the stop
+                // price is not checked here.
+                if (level <= 0 || Convert.ToDouble(TxbxQty.Text) <= 0 || levelSteep <= 0)
+                {
+                    new DialogMessage("Задайте цену!", "Внимание");
+                    return;
+                }
+
+                // For a sell, the order price must be strictly above the estimated price. For
+                // example, with an estimated price of 100, 105 is accepted and 100 is rejected.
+                if (CmbxOperation.SelectedItem.ToString() == "Реализация")
+                {
+                    if (levelSteep <= level)
+                    {
+                        new DialogMessage("Для реализации цена должна быть больше расчетной", "Внимание");
+                        return;
+                    }
+                }
+                else if (CmbxOperation.SelectedItem.ToString() == "Выкуп")
+                {
+                    // For a buy-back, the order price must be strictly below the estimated price.
+                    // For example, with an estimated price of 100, 95 is accepted.
+                    if (levelSteep >= level)
+                    {
+                        new DialogMessage("Для выкупа цена должна быть меньше расчетной", "Внимание");
+                        return;
+                    }
+                }
+
+                // The passed level object is written only after all price checks pass.
+                _level.Level = ConfigTermins.ConvertToDoubleMy(TxbxLevel.Text);
+                _level.LevelProfit = ConfigTermins.ConvertToDoubleMy(TxbxLevelProfit.Text);
+                _level.LevelStop = ConfigTermins.ConvertToDoubleMy(TxbxLevelStop.Text);
+                _level.Quantity = Convert.ToDouble(TxbxQty.Text);
+                _level.LevelAction = Convert.ToInt32(TxbxLevelAction.Text);
+                _level.LevelCurAction = Convert.ToInt32(TxbxLevelCurAction.Text);
+                _level.TypeOrder = CmbxTypeOrder.SelectedItem.ToString();
+                _level.Operation = CmbxOperation.SelectedItem.ToString();
+                // An unset (null) check state is stored as false.
+                _level.LevelCreate = Convert.ToBoolean(ChbxCreateLevel.IsChecked);
+
+                // The true result tells the caller the level was edited.
+                DialogResult = true;
+                Close();
+
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void BtnCancel_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = false;
+            Close();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+using DralaTec.Model;
+
+namespace ModulSolution.Model.HistoryTest
+{
+    /// <summary>
+    /// Inherits the base behaviour and overrides Execute with the same result, so a caller always
+    /// gets null from it.
+    /// </summary>
+    public class Class31:FiltrCompile
+    {
+        public override List<bool> Execute(BaseRobotModel brm)
+        {
+            return null;
+        }
+    }
+
+}

@@ -1,0 +1,19 @@
+namespace ModulSolution.Model
+{
+    /// <summary>
+    /// Holds a single normalisation value; setting it raises no change notification.
+    /// </summary>
+    public class NormaModel : DralaTec.Model.ViewModelBase
+    {
+        public NormaModel()
+        {
+        }
+
+        private double _norma;
+        public double Norma
+        {
+            get { return _norma; }
+            set { _norma = value; }
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Input;
+using ModulSolution.Model;
+using BelbeNor.Models;
+
+namespace ModulSolution.View.Service
+{
+    public partial class SymbolsDetail
+    {
+        private readonly DataRobots _dataRobots;
+
+        /// <summary>
+        /// storages is accepted but not kept.
+        /// </summary>
+        public SymbolsDetail(DataRobots dataRobots, Storages storages)
+        {
+            InitializeComponent();
+            _dataRobots = dataRobots;
+            
+        }
+        
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            // Both answers cancel the close, so the window is never destroyed here; the window
+            // itself stays open for reuse.
+            var result = MessageBox.Show("После закрытия окна, обновить инструменты?\nЕсли окно закроется без обновления инструментов," +
+                                         " они обновятся автоматически на рабочее время.", "Внимание",
+                MessageBoxButton.YesNo, MessageBoxImage.Information);
+            if (result == MessageBoxResult.No)
+            {
+                e.Cancel = true;
+            }
+            else if (result == MessageBoxResult.Yes)
+            {
+                e.Cancel = true;
+                // Yes hides the window; No leaves it open and visible.
+                Hide();
+            }
+
+        }
+
+        private void DtgdInstrumentsParam_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            // With nothing selected the cast yields null, which is handed to SymbolsParam as it
+            // is.
+            ISymbolsParam si = (ISymbolsParam)DtgdInstrumentsParam.SelectedItem;
+
+            SymbolsParam symbolsParam = new SymbolsParam(si, _dataRobots) { Owner = this };
+            symbolsParam.Show();
+        }
+
+        private void BtnRefresh_OnClick(object sender, RoutedEventArgs e)
+        {
+            MessageBoxResult result
+                = MessageBox.Show("Хотите обновить базу данных инструментов? Если нет, будут обновлены только " +
+                                  "необходимые поля таблицы.",
+                    "Внимание", MessageBoxButton.YesNo, MessageBoxImage.Information);
+            switch (result)
+            {
+                    case MessageBoxResult.No:
+                        // Updates only the required table fields.
+                        _dataRobots.Q.UpdateTableValueSymbols();
+                        break;
+                    
+                    case MessageBoxResult.Yes:
+                        // Passing true updates the full instrument database.
+                        _dataRobots.Q.UpdateTableValueSymbols(true);
+                        break;
+            }
+        }
+    }
+}

@@ -1,0 +1,477 @@
+namespace ModulSolution.View.UC.OrderViewContorl
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+    using DralaTec.Model;
+    using StyleAndControls.Controls;
+
+    public partial class UcOpenOrdersView : UserControl
+    {
+        /// <summary>
+        /// The panel edits this instance in place; SaveInitialSettings writes back into it and
+        /// never replaces it.
+        /// </summary>
+        private OrderOpenCloseTypeModel model;
+        private UcOrdersView _ucUcOrdersView;
+        
+        /// <summary>
+        /// Subscribing here means closing the parent form, or its save-for-test event, writes the
+        /// current control values into the model.
+        /// </summary>
+        public UcOpenOrdersView(OrderOpenCloseTypeModel mod, UcOrdersView ucOrdersView,string nameModul)
+        {
+            InitializeComponent();
+            model = mod;
+            _ucUcOrdersView = ucOrdersView;
+            _ucUcOrdersView.CloseForm += ucOrdersView_OnCloseForm;
+            _ucUcOrdersView.SaveModelForTest += ucOrdersView_SaveForTest;
+
+            SetCollapseControl(nameModul);
+        }
+
+        /// <summary>
+        /// This is a substring test, so any module name containing "custom_Condition" is matched. A
+        /// null name throws. The combos are Collapsed, but their labels are only Hidden, so the
+        /// labels keep their layout space.
+        /// </summary>
+        private void SetCollapseControl(string nameModul)
+        {
+            // ReSharper disable once StringIndexOfIsCultureSpecific.1
+            if (nameModul.IndexOf("custom_Condition") != -1)
+            {
+                CmbxOpenOrderType.Visibility = Visibility.Collapsed;
+                CmbxPriceMoveOpenOrderType.Visibility = Visibility.Collapsed;
+                TxblOpenOrderType.Visibility = Visibility.Hidden;
+                TxblPriceCalculationOpenOrderType.Visibility = Visibility.Hidden;
+
+              
+            }
+        }
+
+        void ucOrdersView_OnCloseForm()
+        {
+            this.SaveInitialSettings();
+        }
+
+        void ucOrdersView_SaveForTest()
+        {
+            this.SaveInitialSettings();
+        }
+
+        /// <summary>
+        /// The order of steps matters. Setting CmbxOpenOrderType.SelectedIndex raises
+        /// SelectionChanged, which rewrites several checkboxes. The model's checkbox values are
+        /// assigned after that, so the model wins. The helper calls at the end then re-derive the
+        /// enabled states from the final values.
+        /// </summary>
+        public void LoadInitialSettings()
+        {
+            // This raises CbmxOpenOrderType_SelectionChanged whenever the index actually changes.
+            CmbxOpenOrderType.SelectedIndex = model.TypeOpenOrder;
+            CmbxPriceMoveOpenOrderType.SelectedIndex = 0;
+            // An out-of-range stored index falls back to the first item instead of throwing. For
+            // example, a stored 5 with 3 items leaves index 0.
+            if (CmbxPriceMoveOpenOrderType.Items.Count > model.TypeMovePriceForOpenOrder)
+                CmbxPriceMoveOpenOrderType.SelectedIndex = model.TypeMovePriceForOpenOrder;
+
+            // The (bool) casts assume two-state checkboxes; a null IsChecked would throw
+            // InvalidOperationException.
+            SetControlFromTypeOrder((bool)ChbxNotPerfomedOpenOrder.IsChecked);
+            SetControl((bool) ChbxMarketPerfomedOpenOrder.IsChecked);
+            UseActionIfOrderNotPerfomedAtTime((bool)ChbxKillIfPriceOpenOrder.IsChecked);
+
+            ChbxKillOpenOrder.IsChecked = model.KillIfMove;
+            ChbxMarketPerfomedOpenOrder.IsChecked = model.MarketPerfomedOpenOrder;
+            ChbxMoveOpenOrder.IsChecked = model.Move;
+            // This is assigned after Kill and Move. If the box goes from checked to unchecked, its
+            // Unchecked handler clears ChbxMoveOpenOrder and ChbxKillOpenOrder, overriding the
+            // values just loaded for them.
+            ChbxNotPerfomedOpenOrder.IsChecked = model.UseActionIfOrderNotPerfomedAtTime;
+            ChbxKillIfPriceOpenOrder.IsChecked = model.KillIfPrice;
+
+            TxbxSlippageInitialOpenorder.Text = model.SlippageInitialOpenorder.ToString();
+            CmbxSlippageInitialOpenorderType.SelectedIndex = 0;
+            if (CmbxSlippageInitialOpenorderType.Items.Count>model.SlippageInitialOpenorderType)
+            CmbxSlippageInitialOpenorderType.SelectedIndex = model.SlippageInitialOpenorderType;
+            TxbxSlippageSecondOpenorder.Text = model.SlippageSecondOpenorder.ToString();
+            CmbxSlippageSecondOpenorderType.SelectedIndex = 0;
+            if (CmbxSlippageSecondOpenorderType.Items.Count > model.SlippageSecondOpenorderType)
+                CmbxSlippageSecondOpenorderType.SelectedIndex = model.SlippageSecondOpenorderType;
+            TxbxCountMoveOpenOrder.Text = model.CountMove.ToString();
+            TxbxPeriodWaitOpenOrder.Text = model.PeriodWaitOpenOrder.ToString();
+
+            TxbxPeriodMoveOpenOrder.Text = model.PeriodMoveOpenOrder.ToString();
+
+            TxbxMinStepForKillOpenOrder.Text = model.MinStepForKillOpenOrder.ToString();
+            CmbxMinStepForKillOpenOrderType.SelectedIndex = 0;
+            if (CmbxMinStepForKillOpenOrderType.Items.Count > model.MinStepForKillOpenOrderType)
+                CmbxMinStepForKillOpenOrderType.SelectedIndex = model.MinStepForKillOpenOrderType;
+
+
+            ChbxOrderCloseOpenCandleOpenOrder.IsChecked = model.CloseOrderOnOpenCandleOpenOrder;
+            TxbxBeforeCloseCandleOpenOrder.Text = model.BeforeCloseCandleOpenOrder.ToString();
+            TxbxAfterCloseCandleOpenOrder.Text = model.AfterCloseCandleOpenOrder.ToString();
+            ChbxKillCandleOpenOrder.IsChecked = model.KillCandle;
+            TxbxCandleWaitBeforeKillOpenOrder.Text = model.TimeWaitBeforeKillCandle.ToString();
+
+            // This runs again because the earlier call used the checkbox state from before the
+            // model was applied.
+            SetControl((bool)ChbxMarketPerfomedOpenOrder.IsChecked);
+            SetEnableControlForOrderCloseOpenCandleOpenOrder((bool)ChbxOrderCloseOpenCandleOpenOrder.IsChecked);
+
+            // SetControlCandleKill always unchecks ChbxNotPerfomedOpenOrder, whatever its
+            // argument.
+            SetControlCandleKill((bool)ChbxKillCandleOpenOrder.IsChecked);
+
+            // After the previous call, ChbxNotPerfomedOpenOrder is unchecked, so this passes false
+            // and the early returns for indexes 2 and 4 do not apply.
+            SetControlFromTypeOrder((bool)ChbxNotPerfomedOpenOrder.IsChecked);
+            SetEnabledControlForIfOrdersNotPerfomedAtTime((bool)ChbxMoveOpenOrder.IsChecked && (bool)ChbxNotPerfomedOpenOrder.IsChecked);
+        }
+
+        /// <summary>
+        /// Values are written field by field. If a text box holds empty or non-numeric text,
+        /// Convert throws FormatException partway, and only the fields before it have been updated.
+        /// </summary>
+        public void SaveInitialSettings()
+        {
+            model.TypeOpenOrder = CmbxOpenOrderType.SelectedIndex;
+            model.TypeMovePriceForOpenOrder = CmbxPriceMoveOpenOrderType.SelectedIndex;
+
+            model.KillIfMove = (bool)ChbxKillOpenOrder.IsChecked;
+            model.MarketPerfomedOpenOrder = (bool)ChbxMarketPerfomedOpenOrder.IsChecked;
+            model.Move = (bool)ChbxMoveOpenOrder.IsChecked;
+            model.UseActionIfOrderNotPerfomedAtTime = (bool)ChbxNotPerfomedOpenOrder.IsChecked;
+            model.KillIfPrice = (bool)ChbxKillIfPriceOpenOrder.IsChecked;
+
+            model.SlippageInitialOpenorder = Convert.ToDouble(TxbxSlippageInitialOpenorder.Text);
+            model.SlippageInitialOpenorderType = CmbxSlippageInitialOpenorderType.SelectedIndex;
+            model.SlippageSecondOpenorder = Convert.ToDouble(TxbxSlippageSecondOpenorder.Text);
+            model.SlippageSecondOpenorderType = CmbxSlippageSecondOpenorderType.SelectedIndex;
+            // Integer fields reject fractional text such as "1.5" with a FormatException.
+            model.CountMove = Convert.ToInt32(TxbxCountMoveOpenOrder.Text);
+            model.PeriodWaitOpenOrder = Convert.ToInt32(TxbxPeriodWaitOpenOrder.Text);
+            model.PeriodMoveOpenOrder = Convert.ToInt32(TxbxPeriodMoveOpenOrder.Text);
+            model.MinStepForKillOpenOrder = Convert.ToDouble(TxbxMinStepForKillOpenOrder.Text);
+            model.MinStepForKillOpenOrderType = CmbxMinStepForKillOpenOrderType.SelectedIndex;
+
+            model.CloseOrderOnOpenCandleOpenOrder = (bool)ChbxOrderCloseOpenCandleOpenOrder.IsChecked;
+            model.BeforeCloseCandleOpenOrder = Convert.ToInt32(TxbxBeforeCloseCandleOpenOrder.Text);
+            model.AfterCloseCandleOpenOrder = Convert.ToInt32(TxbxAfterCloseCandleOpenOrder.Text);
+            model.KillCandle = (bool)ChbxKillCandleOpenOrder.IsChecked;
+            model.TimeWaitBeforeKillCandle = Convert.ToInt32(TxbxCandleWaitBeforeKillOpenOrder.Text);
+
+        }
+
+        /// <summary>
+        /// A user-driven type change always applies the full preset for the selected type.
+        /// </summary>
+        private void CbmxOpenOrderType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            bool tmp = false;
+            SetControlFromTypeOrder(tmp);
+        }
+
+        /// <summary>
+        /// This applies a preset of checkbox states for each order-type index from 0 to 4. An index
+        /// of -1, or anything above 4, skips every branch and only runs the final
+        /// SetControlCandleKill call. When tmp is true, indexes 2 and 4 return early and leave the
+        /// checkboxes as they are.
+        /// </summary>
+        private void SetControlFromTypeOrder(bool tmp)
+        {
+            if (CmbxOpenOrderType.SelectedIndex == 0)
+            {
+                ChbxNotPerfomedOpenOrder.IsChecked = false;
+                ChbxKillOpenOrder.IsChecked = false;
+                ChbxMoveOpenOrder.IsChecked = false;
+                ChbxMarketPerfomedOpenOrder.IsChecked = false;
+
+                ChbxOrderCloseOpenCandleOpenOrder.IsChecked = false;
+
+                SetEnabledControlForIfOrdersNotPerfomedAtTime(false);
+            }
+
+            if (CmbxOpenOrderType.SelectedIndex == 1)
+            {
+                ChbxNotPerfomedOpenOrder.IsChecked = true;
+                ChbxKillOpenOrder.IsChecked = true;
+                ChbxMoveOpenOrder.IsChecked = false;
+                ChbxMarketPerfomedOpenOrder.IsChecked = false;
+
+                ChbxOrderCloseOpenCandleOpenOrder.IsChecked = false;
+                SetEnabledControlForIfOrdersNotPerfomedAtTime(false);
+            }
+
+            if (CmbxOpenOrderType.SelectedIndex == 2)
+            {
+                // Returning here also skips the SetControlCandleKill call at the end of the
+                // method.
+                if (tmp != false) return;
+                ChbxNotPerfomedOpenOrder.IsChecked = true;
+                ChbxKillOpenOrder.IsChecked = true;
+                ChbxMoveOpenOrder.IsChecked = true;
+                ChbxMarketPerfomedOpenOrder.IsChecked = false;
+
+                ChbxOrderCloseOpenCandleOpenOrder.IsChecked = false;
+
+
+                SetEnabledControlForIfOrdersNotPerfomedAtTime(true);
+            }
+
+            // Unlike the other branches, this one leaves ChbxKillOpenOrder and ChbxMoveOpenOrder
+            // unchanged.
+            if (CmbxOpenOrderType.SelectedIndex == 3)
+            {
+                ChbxNotPerfomedOpenOrder.IsChecked = true;
+                ChbxMarketPerfomedOpenOrder.IsChecked = true;
+
+                ChbxOrderCloseOpenCandleOpenOrder.IsChecked = true;
+                SetEnabledControlForIfOrdersNotPerfomedAtTime(false);
+                SetEnableControlForOrderCloseOpenCandleOpenOrder(true);
+            }
+
+            if (CmbxOpenOrderType.SelectedIndex == 4)
+            {
+                if (tmp != false) return;
+                ChbxNotPerfomedOpenOrder.IsChecked = true;
+                ChbxKillOpenOrder.IsChecked = false;
+                ChbxMoveOpenOrder.IsChecked = true;
+                ChbxMarketPerfomedOpenOrder.IsChecked = false;
+
+                ChbxOrderCloseOpenCandleOpenOrder.IsChecked = false;
+
+                SetEnabledControlForIfOrdersNotPerfomedAtTime(true);
+            }
+            // Every path that reaches this line ends with ChbxNotPerfomedOpenOrder unchecked,
+            // including branches that set it to true above. That uncheck raises its Unchecked
+            // handler, which clears Move and Kill.
+            SetControlCandleKill(false);
+        }
+
+        private void ChbxOrderCloseOpenCandleOpenOrder_OnChecked(object sender, RoutedEventArgs e)
+        {
+            SetEnableControlForOrderCloseOpenCandleOpenOrder(true);
+        }
+
+        private void ChbxOrderCloseOpenCandleOpenOrder_OnUnchecked(object sender, RoutedEventArgs e)
+        {
+            SetEnableControlForOrderCloseOpenCandleOpenOrder(false);
+        }
+
+        /// <summary>
+        /// Enabling the section also re-applies the candle-kill wait controls from that checkbox.
+        /// Disabling it leaves the wait text box's enabled state as it was.
+        /// </summary>
+        private void SetEnableControlForOrderCloseOpenCandleOpenOrder(bool tmp)
+        {
+            TxblBeforeCloseCandleOpenOrder1.IsEnabled = tmp;
+            TxbxBeforeCloseCandleOpenOrder.IsEnabled = tmp;
+            TxblBeforeCloseCandleOpenOrder2.IsEnabled = tmp;
+
+            TxblAfterCloseCandleOpenOrder1.IsEnabled = tmp;
+            TxbxAfterCloseCandleOpenOrder.IsEnabled = tmp;
+            TxblAfterCloseCandleOpenOrder2.IsEnabled = tmp;
+
+            TxblKillIfCandleOpenOrder.IsEnabled = tmp;
+            ChbxKillCandleOpenOrder.IsEnabled = tmp;
+
+            if (tmp != true) return;
+            SetControlCandleKill((bool)ChbxKillCandleOpenOrder.IsChecked);
+        }
+
+        private void ChbxMarketPerfomedOpenOrder_Checked(object sender, RoutedEventArgs e)
+        {
+            SetControl(true);
+        }
+
+        private void ChbxMarketPerfomedOpenOrder_OnUnchecked(object sender, RoutedEventArgs e)
+        {
+            SetControl(false);
+        }
+
+        /// <summary>
+        /// This covers only the move count and period controls. The move checkbox itself and the
+        /// market-on-last-move controls are handled by
+        /// SetEnabledControlForIfOrdersNotPerfomedAtTime.
+        /// </summary>
+        private void ChbxMoveOpenOrder_OnChecked(object sender, RoutedEventArgs e)
+        {
+            TxbxCountMoveOpenOrder.IsEnabled = true;
+            TxblCountMoveOpenOrder.IsEnabled = true;
+
+            TxbxPeriodMoveOpenOrder.IsEnabled = true;
+            TxblPeriodMoveOpenOrder.IsEnabled = true;
+            TxblPeriodMoveOpenOrder2.IsEnabled = true;
+        }
+
+        private void ChbxMoveOpenOrder_OnUnchecked(object sender, RoutedEventArgs e)
+        {
+            TxbxCountMoveOpenOrder.IsEnabled = false;
+            TxblCountMoveOpenOrder.IsEnabled = false;
+
+            TxbxPeriodMoveOpenOrder.IsEnabled = false;
+            TxblPeriodMoveOpenOrder.IsEnabled = false;
+            TxblPeriodMoveOpenOrder2.IsEnabled = false;
+        }
+
+        private void ChbxKillOpenOrder_OnChecked(object sender, RoutedEventArgs e)
+        {
+            TxblKillOpenOrder.IsEnabled = true;
+        }
+
+        private void ChbxKillOpenOrder_OnUnchecked(object sender, RoutedEventArgs e)
+        {
+            TxblKillOpenOrder.IsEnabled = false;
+        }
+
+        private void SetEnabledControlForIfOrdersNotPerfomedAtTime(bool tmp)
+        {
+            ChbxMoveOpenOrder.IsEnabled = tmp;
+            TxblMoveOpenOrder.IsEnabled = tmp;
+
+            TxbxCountMoveOpenOrder.IsEnabled = tmp;
+            TxblCountMoveOpenOrder.IsEnabled = tmp;
+
+            TxbxPeriodMoveOpenOrder.IsEnabled = tmp;
+            TxblPeriodMoveOpenOrder.IsEnabled = tmp;
+            TxblPeriodMoveOpenOrder2.IsEnabled = tmp;
+
+            ChbxIsMarketOnLastMoveOpenOrder.IsEnabled = tmp;
+            TxblIsMarketOnLastMoveOpenOrder.IsEnabled = tmp;
+        }
+
+        private void ChbxNotPerfomedOpenOrder_Checked(object sender, RoutedEventArgs e)
+        {
+            UseActionIfOrderNotPerfomedAtTime(true);
+        }
+
+        private void ChbxNotPerfomedOpenOrder_OnUnchecked(object sender, RoutedEventArgs e)
+        {
+            UseActionIfOrderNotPerfomedAtTime(false);
+        }
+
+        /// <summary>
+        /// Only unchecking has an effect: it clears Move and Kill. Checking leaves both as they
+        /// are.
+        /// </summary>
+        private void UseActionIfOrderNotPerfomedAtTime(bool tmp)
+        {
+            if (tmp != false) return;
+            ChbxMoveOpenOrder.IsChecked = false;
+            ChbxKillOpenOrder.IsChecked = false;
+        }
+
+        private void ChbxKillIfPriceOpenOrder_OnChecked(object sender, RoutedEventArgs e)
+        {
+            TxbxMinStepForKillOpenOrder.IsEnabled = true;
+            CmbxMinStepForKillOpenOrderType.IsEnabled = true;
+            TxblKillIfPriceOpenOrder1.IsEnabled = true;
+        }
+
+        private void ChbxKillIfPriceOpenOrder_OnUnchecked(object sender, RoutedEventArgs e)
+        {
+            TxbxMinStepForKillOpenOrder.IsEnabled = false;
+            CmbxMinStepForKillOpenOrderType.IsEnabled = false;
+            TxblKillIfPriceOpenOrder1.IsEnabled = false;
+        }
+
+        /// <summary>
+        /// tmp comes from the market-execution checkbox. A few controls are always enabled
+        /// regardless of tmp: the initial slippage text and type, the wait period, and the second
+        /// not-performed label. Because this method disables ChbxMarketPerfomedOpenOrder itself
+        /// when tmp is false, the user cannot re-tick it from the UI while it is unchecked.
+        /// </summary>
+        private void SetControl(bool tmp)
+        {
+            TxbxSlippageInitialOpenorder.IsEnabled = true;
+            TxbxSlippageSecondOpenorder.IsEnabled = tmp;
+            TxbxCountMoveOpenOrder.IsEnabled = tmp;
+            ChbxMoveOpenOrder.IsEnabled = tmp;
+            ChbxMarketPerfomedOpenOrder.IsEnabled = tmp;
+            ChbxIsMarketOnLastMoveOpenOrder.IsEnabled = tmp;
+            TxbxPeriodWaitOpenOrder.IsEnabled = true;
+            TxbxPeriodMoveOpenOrder.IsEnabled = tmp;
+
+            TxbxAfterCloseCandleOpenOrder.IsEnabled = tmp;
+            TxbxBeforeCloseCandleOpenOrder.IsEnabled = tmp;
+            ChbxOrderCloseOpenCandleOpenOrder.IsEnabled = tmp;
+
+            ChbxKillCandleOpenOrder.IsEnabled = tmp;
+            TxbxCandleWaitBeforeKillOpenOrder.IsEnabled = tmp;
+
+            TxblOpenOrderType.IsEnabled = tmp;
+            CmbxOpenOrderType.IsEnabled = tmp;
+
+            TxblNotPerfomedOpenOrder1.IsEnabled = tmp;
+            ChbxKillOpenOrder.IsEnabled = tmp;
+            TxblKillOpenOrder.IsEnabled = tmp;
+
+            TxblPriceCalculationOpenOrderType.IsEnabled = tmp;
+            CmbxPriceMoveOpenOrderType.IsEnabled = tmp;
+            TxblSlippageSecondOpenorder.IsEnabled = tmp;
+            TxblCountMoveOpenOrder.IsEnabled = tmp;
+            ChbxMoveOpenOrder.IsEnabled = tmp;
+            TxblMoveOpenOrder.IsEnabled = tmp;
+            TxblMarketPerfomedOpenOrder.IsEnabled = tmp;
+            TxblIsMarketOnLastMoveOpenOrder.IsEnabled = tmp;
+            ChbxKillOpenOrder.IsEnabled = tmp;
+            TxblKillOpenOrder.IsEnabled = tmp;
+
+            TxblPeriodMoveOpenOrder.IsEnabled = tmp;
+            TxblPeriodMoveOpenOrder2.IsEnabled = tmp;
+            TxblNotPerfomedOpenOrder2.IsEnabled = true;
+            TxblOrderCloseOpenCandleOpenOrder.IsEnabled = tmp;
+
+            ChbxNotPerfomedOpenOrder.IsEnabled = tmp;
+            ChbxKillIfPriceOpenOrder.IsEnabled = tmp;
+            TxblKillIfPriceOpenOrder1.IsEnabled = tmp;
+            TxbxMinStepForKillOpenOrder.IsEnabled = tmp;
+            CmbxMinStepForKillOpenOrderType.IsEnabled = tmp;
+
+            TxblBeforeCloseCandleOpenOrder1.IsEnabled = tmp;
+            TxbxBeforeCloseCandleOpenOrder.IsEnabled = tmp;
+            TxblBeforeCloseCandleOpenOrder2.IsEnabled = tmp;
+
+            TxblAfterCloseCandleOpenOrder1.IsEnabled = tmp;
+            TxblAfterCloseCandleOpenOrder2.IsEnabled = tmp;
+
+            TxblKillIfCandleOpenOrder.IsEnabled = tmp;
+            TxblKillIfCandleWaitBeforeOpenOrder2.IsEnabled = tmp;
+
+            TxblSlippageInitialOpenorder.IsEnabled = tmp;
+            CmbxSlippageInitialOpenorderType.IsEnabled = true;
+        }
+
+        private void ChbxKillIiCandleOpenOrder_OnUnchecked(object sender, RoutedEventArgs e)
+        {
+            SetControlCandleKill(false);
+        }
+
+        private void ChbxKillIiCandleOpenOrder_OnChecked(object sender, RoutedEventArgs e)
+        {
+            SetControlCandleKill(true);
+        }
+
+        /// <summary>
+        /// Ticking candle kill disables the not-performed-in-time option. Any call, whether true or
+        /// false, unchecks ChbxNotPerfomedOpenOrder, which raises its Unchecked handler when the
+        /// box was checked.
+        /// </summary>
+        private void SetControlCandleKill(bool tmp)
+        {
+            TxblNotPerfomedOpenOrder2.IsEnabled = !tmp;
+            ChbxNotPerfomedOpenOrder.IsEnabled = !tmp;
+            ChbxNotPerfomedOpenOrder.IsChecked = false;
+
+            TxblKillIfCandleWaitBeforeOpenOrder2.IsEnabled = tmp;
+            TxbxCandleWaitBeforeKillOpenOrder.IsEnabled = tmp;
+        }
+
+        private void TxbxMinStepForKillOpenOrder_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using BelbeNor.EtsEnum;
+using BelbeNor.Table;
+
+namespace DralaTec.Model.OrderAndStopOrderModels
+{
+    /// <summary>
+    /// Интерфейс заявок по тралу
+    /// </summary>
+    public interface ITrallingProfitTrade
+    {
+        /// <summary>
+        /// код инструмента
+        /// </summary>
+        string Seccode { get; set; }
+
+        /// <summary>
+        /// Код класса
+        /// </summary>
+        string ClassCode { get; set; }
+
+        /// <summary>
+        /// выполнить каллбэк в случае успеха выставления заявки - обработать ее результаты через метод GetTrallingProfitTrade
+        /// </summary>
+        bool ReturnCallBack { get; set; }
+        #region ПОЛЯ
+
+        /// <summary>
+        /// Дата выставления заявки - обычно это дата Utc полученная с сервера
+        /// </summary>
+        DateTime Date { get; set; }
+        /// <summary>
+        /// Дата установки локальная
+        /// </summary>
+        DateTime DateLocal { get; set; }
+        /// <summary>
+        /// Операция заявки
+        /// </summary>
+        string Operation { get; set; }
+        /// <summary>
+        /// Количество лотов, которое хотим продать или купить
+        /// </summary>
+        double Quantity { get; set; }
+        /// <summary>
+        /// Измененное количество - применяется в случае удаления (уменьшения количества) заявки в процессе работы
+        /// причем эта же заявка была уже выставлена
+        /// </summary>
+        double NewQuantity { get; set; }
+        /// <summary>
+        /// Бар когда создана заявка - меняется при исполнении
+        /// </summary>
+        int Bar { get; set; }
+
+        /// <summary>
+        /// Новый бар, если вдруг выяснилось что при анализе среза произошел рассинх бара с информацией о нем - уточняется при исполнении заявки
+        /// </summary>
+        int NewBar { get; set; }
+        /// <summary>
+        /// Баланс на выставленный лот
+        /// </summary>
+        double Balance { get; set; }
+        /// <summary>
+        /// Статус - получена/не получена
+        /// </summary>
+        string Status { get; set; }
+        /// <summary>
+        /// Статус выполнена или нет - после ответного результата
+        /// </summary>
+        string StatusResult { get; set; }
+        /// <summary>
+        /// Id-Стоп-заявки, не выставленной на биржу
+        /// </summary>
+        string Id { get; set; }
+        /// <summary>
+        /// Номер стоп-заявки - по нему будем искать в тблицах QUIK - обновляется 
+        /// при исполнении заявки и когда реально выставлено на биржу (могут быть расхождения из-за нестабильгости QUIK)
+        /// </summary>
+        string Number { get; set; }
+        /// <summary>
+        /// Number of the order placed once the trailing stop triggers, paired with Number for the
+        /// stop itself.
+        /// </summary>
+        string NumberLinkedOrder { get; set; }
+        /// <summary>
+        /// Цена активации- цена на которой тралим
+        /// </summary>
+        double PriceActivation { get; set; }
+        /// <summary>
+        /// Новая цена для активации - назначается после того, как заявка по двигалась в минус и теперь двитется к цели
+        /// </summary>
+        double NewPriceActivation { get; set; }
+        /// <summary>
+        /// Цена выставленной заявки - меняется при исполнении Статус скорее всего нужно будет отслеживать по таблице QUIK СТоп-заявки
+        /// Сначало выставляется заявка, после чего заявка срабатывает
+        /// </summary>
+        double Price { get; set; }
+        /// <summary>
+        /// По какой фактической цене заявка была исполнена
+        /// </summary>
+        double PriceFilled { get; set; }
+        /// <summary>
+        /// Цена максимальная и минимальная - от нее можно отталкиваться
+        /// Хай или лоу 
+        /// </summary>
+        double PriceMinMax { get; set; }
+        /// <summary>
+        /// Приращение - цена устанавливания по результам тралинга PriceMax
+        /// </summary>
+        double PriceOtstup { get; set; }
+        /// <summary>
+        /// Если горизонтальный трал - указывается величина спреда
+        /// </summary>
+        double PriceSpred { get; set; }
+        /// <summary>
+        /// Активен ли трал
+        /// </summary>
+        bool IsAcitve { get; set; }
+        /// <summary>
+        /// Цена сигнала - цена по которой возник сигнал
+        /// </summary>
+        double SignalPrice { get; set; }
+        /// <summary>
+        /// Тэг - название для вывода под график
+        /// </summary>
+        string Tag { get; set; }
+        /// <summary>
+        /// Заявка может быть убита по результатам исполнения, после чего если есть желание - выставляется новая
+        /// </summary>
+        bool Kill { get; set; }
+        /// <summary>
+        /// Дата убивашки
+        /// </summary>
+        DateTime KillDate { get; set; }
+        /// <summary>
+        /// Типы величины от приращение цены
+        /// </summary>
+        string TypeOtstup { get; set; }
+        /// <summary>
+        /// Тип спреда установки
+        /// </summary>
+        string TypeSpred { get; set; }
+        /// <summary>
+        /// Выставить без вызова QUIK - установить в true если нужно выставить заявку с помощью нативной библиотеки Transaq
+        /// </summary>
+        bool DontOrderInTerminal { get; set; }
+        /// <summary>
+        /// Комментарий когда убита
+        /// </summary>
+        string KillComment { get; set; }
+        /// <summary>
+        /// Ссылка на стоп-заявку на бирже
+        /// </summary>
+        IStop RefOnStopOrder { get; set; }
+        /// <summary>
+        /// Устанавливать в Тру если хотим, чтобы присвоил название
+        /// </summary>
+        bool IsHande { get; set; }
+        #endregion
+    }
+}

@@ -1,0 +1,119 @@
+using System;
+using System.Windows;
+using QuikHistoryExport.Model;
+using System.Windows.Media;
+using ColorConverter = System.Windows.Media.ColorConverter;
+using System.Windows.Threading;
+using System.Xml.Serialization;
+using System.Security.Policy;
+
+
+namespace DralaTec.Model
+{
+    /// <summary>
+    /// One robot log entry shown in the UI; every setter raises a change notification so bound
+    /// views refresh. It has no serialization support, unlike the other models here.
+    /// </summary>
+    public class PersonalLog : ViewModelBase
+    {
+        private DateTime _dateTimeMessage;
+        private string _typeMessage;
+        private string _message;
+        private int _numberMessage;
+        private string _clientCode;
+        private string _nameRobot;
+        private string _nameStatetgy;
+        private int _bar;
+
+        /// <summary>
+        /// The property name is kept as spelled because bindings refer to it by this exact name.
+        /// </summary>
+        public string NameStatetgy
+        {
+            get { return _nameStatetgy; }
+            set
+            {
+                _nameStatetgy = value;
+                OnPropertyChanged();
+            }
+        }
+
+
+        /// <summary>
+        /// Bar number the message refers to.
+        /// </summary>
+        public int Bar
+        {
+            get { return _bar; }
+            set
+            {
+                _bar = value;
+                OnPropertyChanged();
+            }
+        }
+
+
+        public string ClientCode
+        {
+            get { return _clientCode; }
+            set
+            {
+                _clientCode = value;
+                OnPropertyChanged();
+            }
+        }
+
+
+        public string NameRobot
+        {
+            get { return _nameRobot; }
+            set
+            {
+                _nameRobot = value;
+                OnPropertyChanged();
+            }
+        }
+
+
+        public int NumberMessage
+        {
+            get { return _numberMessage; }
+            set
+            {
+                _numberMessage = value;
+                OnPropertyChanged();
+            }
+        }
+
+
+        public DateTime DateTimeMessage
+        {
+            get { return _dateTimeMessage; }
+            set
+            {
+                _dateTimeMessage = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string TypeMessage
+        {
+            get { return _typeMessage; }
+            set
+            {
+                _typeMessage = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string Message
+        {
+            get { return _message; }
+            set
+            {
+                _message = value;
+                OnPropertyChanged();
+            }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using DralaTec.Model;
+using DralaTec.ScanerModel;
+using System.Collections.Generic;
+
+namespace DralaTec.ScanerModel
+{
+    /// <summary>
+    /// Строка в таблице сканера
+    /// </summary>
+    public class RowTableScaner : ViewModelBase
+    {
+        /// <summary>
+        /// Значения в одной строке
+        /// </summary>
+        private List<ScanerParamModel> _columnTable;
+        /// <summary>
+        /// Значения в одной строке
+        /// </summary>
+        public List<ScanerParamModel> ColumnTable
+        {
+            get { return this._columnTable; }
+            // Notification fires only when a new list is assigned. Changing the current list in
+            // place does not notify bindings, so assign a new list to refresh the row.
+            set
+            {
+                this._columnTable = value;
+                base.OnPropertyChanged();
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+
+namespace DralaTec.ScanerModel
+{
+    /// <summary>
+    /// описания последовательность данных на оси X
+    /// </summary>
+    public class ScanerColChartModel
+    {
+        /// <summary>
+        /// The first letter of this name is a Cyrillic "С", not a Latin "C". Code searching for the
+        /// name with a Latin letter will not find it.
+        /// </summary>
+        private string _сhartName;
+        /// <summary>
+        /// Selects which of the three X lists is read. Only the matching list needs to be filled,
+        /// and it should have the same number of points as the Y data of each series.
+        /// </summary>
+        private int _typeAxisX; // 0 - int 1 - DateTime 2 - string
+        private List<int> _dataAxisXint;
+        private List<DateTime> _dataAxisXdateTIme;
+        private List<string> _dataAxisXstring;
+
+        /// <summary>
+        /// Series drawn against this X axis.
+        /// </summary>
+        private List<ScanerChartModel> _listScanerChart;// описания линий рисовать
+
+        /// <summary>
+        /// Panels used for drawing. Each series' Pane value refers to one of them.
+        /// </summary>
+        private List<int> _panes;//количество панелей для вывода
+        /// <summary>
+        /// Sizes of the panels, listed in the same order as Panes.
+        /// </summary>
+        private List<int> _sizePanes;//размер панелей для вывода
+
+        public string СhartName
+        {
+            get { return _сhartName; }
+            set { _сhartName = value; }
+        }
+
+        public int TypeAxisX
+        {
+            get { return _typeAxisX; }
+            set { _typeAxisX = value; }
+        }
+
+        public List<int> SizePanes
+        {
+            get { return _sizePanes; }
+            set { _sizePanes = value; }
+        }
+        public List<int> Panes
+        {
+            get { return _panes; }
+            set { _panes = value; }
+        }
+
+        public List<int> DataAxisXint
+        {
+            get { return _dataAxisXint; }
+            set { _dataAxisXint = value; }
+        }
+
+        public List<DateTime> DataAxisXdateTIme
+        {
+            get { return _dataAxisXdateTIme; }
+            set { _dataAxisXdateTIme = value; }
+        }
+
+        public List<string> DataAxisXstring
+        {
+            get { return _dataAxisXstring; }
+            set { _dataAxisXstring = value; }
+        }
+
+        public List<ScanerChartModel> ListScanerChart
+        {
+            get { return _listScanerChart; }
+            set { _listScanerChart = value; }
+        }
+    }
+}

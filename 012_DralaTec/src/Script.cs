@@ -1,0 +1,2021 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using BelbeNor.Robot;
+using BelbeNor.BaseClass;
+using BelbeNor.Config;
+using BelbeNor.Models;
+using DralaTec.Model;
+using DralaTec.Model.Interfaces;
+using DralaTec.Model.ModelsForRobots;
+using DralaTec.Data;
+using DralaTec.Robots;
+using DralaTec.Model.Statistics;
+using BelbeNor.BaseClass.Param;
+using BelbeNor.StyleAndControls;
+using System.Xml.Serialization;
+using BelbeNor;
+using BelbeNor.Utils;
+using System.Windows.Threading;
+using DralaTec.ScanerModel;
+using DralaTec.Logic;
+
+namespace DralaTec
+{
+    /// <summary>
+    /// Класс cкрипта. В данном класс содержится вся неоходимая информация для тестирования и работы робота. На основе атрибутов
+    /// и полей класса формируется форма параметров робота, статистики и графического вывода информации. Для этого класса необходимо 
+    /// написать только метод Execute(), в котором и осуществляется логика торговой системы на конкретном системе.
+    /// </summary>
+    public class Script
+    {
+        /// <summary>
+        /// Программа для включения и отключения стратегии по времени(настройки задаются формой запуска робота)
+        /// </summary>
+        public DralaTec.Model.ActivationDeactivationModel ActivationOpenSetting = new DralaTec.Model.ActivationDeactivationModel();
+
+        public DralaTec.Model.ActivationDeactivationModel ActivationCloseSetting = new DralaTec.Model.ActivationDeactivationModel();
+        /// <summary>
+        ///  Класс с настройками для торгового робота(для работы с боевым контуром)
+        /// </summary>
+        BaseRobotModel brm;
+
+        /// <summary>
+        /// Флаг нужно ли отправлять заявки на открытые позиций в рынок
+        /// </summary>
+        bool  _sendMess;
+        /// <summary>
+        /// Флаг нужно ли закрывать пзицию по истечению времени прогрева индикаторов
+        /// </summary>
+        bool _isCloseByBar;
+
+        /// <summary>
+        /// Порядковый номер бара по которому будет совершена сделка
+        /// </summary>
+        int indexInsert;
+        /// <summary>
+        /// Флаг выполненной предторговой проверки
+        /// </summary>
+        bool isDoPreTestingActive;
+        /// <summary>
+        /// Флаг предторговой проверки -Пройдена успешно
+        /// </summary>
+        bool _isPreTestActive;
+        /// <summary>
+        /// Флаг выполнения предторговой проверки на открытой позиции
+        /// </summary>
+        bool isDoPreTestingClose;
+
+        public DralaTec.Model.Statistics.TableDataModulModel AllTables = new DralaTec.Model.Statistics.TableDataModulModel();
+        public List<ScanerModel.ScanerParamModel> MainTableColumn = new List<ScanerModel.ScanerParamModel>();
+        DralaTec.Model.Statistics.TableDataModel tables;
+        IFinInfoInstrument finInfo;
+        ICandlesSeries candles;
+        int candleCount;
+
+        Dictionary<string, int> _singalListLong;
+        Dictionary<string, int> _singalListShort;
+
+        List<IStatisticDeal> deals;
+        IStatistic statistic;
+        IStatisticDay statisticDay;
+
+        IService service;
+        int indexBar;
+        double marketPosition;
+
+        bool isManyOpenOnOneCandle;
+
+        bool isOneDynamicTable;
+
+        InnerClassForTranslateParam _innerClass;
+
+        int nClickButtonReCalculatePostions;
+
+        bool isUseRiskFromScript;
+
+        Dispatcher mainDispatcher;
+
+        List<IPosition> _shortPos = new List<IPosition>();
+        List<IPosition> _longPos = new List<IPosition>();
+
+        StepTestingLogic stepInstance;
+
+        DefaultParamModel _defaultParamModel;
+        DescriptionParamStratetgiesModel _desParamStratetgy;
+
+        
+        /// <summary>
+        /// The signal dictionaries exist only after the brm constructor or SetParam has run. An
+        /// instance built with the parameterless constructor has them null, and this call would
+        /// throw.
+        /// </summary>
+        internal void ClearSignal()
+        {
+            _singalListLong.Clear();
+            _singalListShort.Clear();
+        }
+
+        /// <summary>
+        /// Не используется - нужно при тестировании индикаторов
+        /// </summary>
+        /// <param name="count">Количество свечей</param>
+        internal void SetCandleCountForTest(int count)
+        {
+            this.candleCount = count;
+        }
+
+
+        /// <summary>
+        /// Не используется - нужно при тестировании индикаторов
+        /// </summary>
+        public int CandleCount
+        {
+            get { return this.candleCount; }
+            internal set
+            {
+                this.candleCount = value;
+            }
+        }
+
+        /// <summary>
+        /// Конструктор для тестового контура
+        /// </summary>
+        public Script()
+        {
+        }
+        /// <summary>
+        /// Конструктор для боевого контура
+        /// </summary>
+        /// <param name="brm">Класс с настройками для торгового робота(для работы с боевым контуром)</param>
+        public Script(DralaTec.Model.BaseRobotModel brm)
+        {
+            // This reset mirrors SetParam. Both create new signal dictionaries, clear the pre-test
+            // flags and store brm before the block flags are read from it. The block flags need
+            // brm to be set first, so brm must not be null.
+            candles = null;
+            _singalListLong = new Dictionary<string, int>();
+            _singalListShort = new Dictionary<string, int>();
+            _sendMess = false;
+            isDoPreTestingActive = false;
+            isDoPreTestingClose = false;
+            nClickButtonReCalculatePostions = 1;
+            _isPreTestActive = true;
+            nClickButtonReCalculatePostions = 0;
+            this.brm = brm;
+
+            SetStandartBlockRobotUse();
+        }
+        /// <summary>
+        /// Установка параметров для боевого контура
+        /// </summary>
+        /// <param name="brm">Класс с настройками для торгового робота(для работы с боевым контуром)</param>
+        internal void SetParam(DralaTec.Model.BaseRobotModel brm)
+        {
+            candles = null;
+            _singalListLong = new Dictionary<string, int>();
+            _singalListShort = new Dictionary<string, int>();
+            nClickButtonReCalculatePostions = 1;
+            _sendMess = false;
+            isDoPreTestingActive = false;
+            isDoPreTestingClose = false;
+            _isPreTestActive = true;
+            nClickButtonReCalculatePostions = 0;
+            this.brm = brm;
+            SetStandartBlockRobotUse();
+        }
+
+        /// <summary>
+        ///  Класс с настройками для торгового робота
+        /// </summary>
+        internal BaseRobotModel Brm
+        {
+            get { return this.brm; }
+            set
+            {
+                this.brm = value;
+            }
+        }
+
+        /// <summary>
+        /// Установка по умолчанию флагов использования внутренних блоков
+        /// </summary>
+        void SetStandartBlockRobotUse()
+        {
+            // Blocks are read in list order, so if a block type appears more than once, the last
+            // one sets the flag. A flag whose block type is absent keeps its prior value, which is
+            // false on a new instance.
+            foreach (var item in brm.BlockSetting.Block)
+            {
+                if (item.TypeBlock == TypeRobotBlock.DefaultSTW)
+                {
+                    IsUseInnerTimeWork = item.IsActive;
+                }
+                else if (item.TypeBlock == TypeRobotBlock.DefaultSettingRiskSingl)
+                {
+                    IsUseInnerRisk = item.IsActive;
+                }
+                else if (item.TypeBlock == TypeRobotBlock.DefaultSettingStopMarket)
+                {
+                    IsUseInnerStop = item.IsActive;
+                }
+
+            }
+        }
+
+        /// <summary>
+        /// Флаг - Используются ли внутренние настройки по времени
+        /// </summary>
+        bool IsUseInnerTimeWork { get; set; }
+        /// <summary>
+        /// Флаг - Используются ли внутренние настройки по количеству открытых лотов
+        /// </summary>
+        bool IsUseInnerRisk { get; set; }
+        /// <summary>
+        /// Флаг - Используются ли внутренние настройки по стоп-заявкам
+        /// </summary>
+        bool IsUseInnerStop { get; set; }
+
+
+
+        public TableDataModel Tables
+        {
+            get { return this.tables; }
+            private set
+            {
+                this.tables = value;
+            }
+        }
+
+
+        public IFinInfoInstrument FinInfo
+        {
+            get { return this.finInfo; }
+            set
+            {
+                this.finInfo = value;
+            }
+        }
+
+        public ICandlesSeries Candles
+        {
+            get { return this.candles; }
+            set
+            {
+                this.candles = value;
+            }
+        }
+
+       
+        /// <summary>
+        /// A strategy overrides this with its trading logic. The base does nothing.
+        /// </summary>
+        public virtual void Execute()
+        {
+           
+        }
+
+      
+
+        internal void SetMarketPosition()
+        {
+
+        }
+       
+
+
+        public List<IStatisticDeal> Deals
+        {
+            get { return this.deals; }
+            private set
+            {
+                this.deals = value;
+            }
+        }
+
+        public IStatistic Statistic
+        {
+            get { return this.statistic; }
+            private set
+            {
+                this.statistic = value;
+            }
+        }
+
+        public IStatisticDay StatisticDay
+        {
+            get { return this.statisticDay; }
+            private set
+            {
+                this.statisticDay = value;
+            }
+        }
+
+        public IService Service
+        {
+            get { return this.service; }
+            set
+            {
+                this.service = value;
+            }
+        }
+
+        public int IndexBar
+        {
+            get { return this.indexBar; }
+            internal set
+            {
+                this.indexBar = value;
+            }
+        }
+
+        public double MarketPosition
+        {
+            get { return this.marketPosition; }
+            set
+            {
+                this.marketPosition = value;
+            }
+        }
+
+       
+
+        /// <summary>
+        /// Флаг - разрешает несколько открытий одно и тоже позиции на одном бару.
+        /// True- разрешает, false - не разрешает.
+        /// </summary>
+        public bool IsManyOpenOnOneCandle
+        {
+            get { return this.isManyOpenOnOneCandle; }
+            set
+            {
+                this.isManyOpenOnOneCandle = value;
+            }
+        }
+
+        /// <summary>
+        /// Флаг - Создает одну или множество динаических таблиц: Если флаг true то таблица будет одна для всех инструментов. Если false - таблицу для каждого инструмента
+        /// </summary>
+        public bool IsOneDynamicTable
+        {
+            get { return this.isOneDynamicTable; }
+            set
+            {
+                this.isOneDynamicTable = value;
+            }
+        }
+
+        /// <summary>
+        /// Функция для удаления позиции(для режима оптимизации)
+        /// </summary>
+        /// <param name="pos">Позиция</param>
+        public void ClearPostition(IPosition pos)
+        {
+            // Positions on an instrument with IsFOBS set are never removed here.
+            if (pos.Symbol.IsFOBS == false)
+            {
+                brm.IfTest.ClearPosition(pos as Position);
+            }
+        }
+
+        bool UseSignalOrNow(string dir)
+        {
+            bool res = false;
+
+                res = true;
+
+
+            return res;
+        }
+
+
+        /// <summary>
+        /// Бар по которому были забиты позиции
+        /// </summary>
+        int lastSignalBarTransaction;
+
+        /// <summary>
+        /// Бар по которому были забиты позиции
+        /// </summary>
+        int LastSignalBarTransaction
+        {
+            get { return this.lastSignalBarTransaction; }
+            set
+            {
+                this.lastSignalBarTransaction = value;
+            }
+        }
+
+
+        bool CheckWasSingalOnthisCandle(string dir)
+        {
+            bool res = true;     
+
+            // The check depends only on whether the current bar equals the bar of the last
+            // transaction. It returns false on that bar and true on any other bar.
+            if (this.indexBar == LastSignalBarTransaction)
+            {
+                res = false;
+            }
+
+
+
+            return res;
+        }
+
+
+
+
+       void GetNubmerCandleForTestNotUseTimeFrame()
+        {
+          
+        }
+        
+
+        void SendSignal()
+        {
+
+        }
+
+
+        void PlotSeriesProfitAndStop(InnerClassForTranslateParam inn)
+        {
+
+          
+
+        }
+
+        
+
+
+
+        double GetPriceProfit(InnerClassForTranslateParam inn)
+        {
+            double res = 0;
+
+
+  
+
+            return res;
+        }
+
+        double GetPriceStop(InnerClassForTranslateParam inn)
+        {
+            double res = 0;
+   
+
+            return res;
+        }
+
+
+
+        internal double PriceForOrders(int bar, string symbol, string classCode, bool isMarket, bool isBuy)
+        {
+            double res = 0;
+
+            return res;
+        }
+
+        /// <summary>
+        /// Останавливает работу робота. Все открытые позиции будут закрыты в соответствии с сигналом выхода из позиции
+        /// </summary>
+        /// <param name="mes">Сообщение</param>
+        public void RobotStop(string mes = "")
+        {
+
+        }
+
+
+        /// <summary>
+        /// Сливает две открытые позиции в одну. Цена позиции усредняется
+        /// </summary>
+        /// <param name="pos">Первая позиция</param>
+        /// <param name="posSecond">Вторая позиция</param>
+        public void MergeTwoOpenOrder(IPosition pos, IPosition posSecond, bool mergeClose = false)
+        {
+            if (brm.Status == RobotStates.Testing)
+            {
+                // In testing mode the script's current symbol and bar index are moved to the
+                // position's instrument before merging. This makes the merge act on that
+                // instrument's last bar, not on whichever instrument the script was last on.
+                FinInfo = pos.Symbol;
+                var timeFrame = (int)pos.Symbol.TimeFrame;
+                // CandleCount holds the index of the last bar, not the bar count. With 100 bars it
+                // is 99.
+                CandleCount = pos.Symbol.Bars.Count - 1;
+                // GetNumBar maps the last bar index onto the timeframe, and the result is reduced
+                // by one. IndexBar therefore always trails that mapped number by one bar.
+                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, CandleCount, timeFrame) - 1;
+            }
+            // For an instrument with IsFOBS set, the call changes no position. In testing mode
+            // IndexBar and FinInfo have still been moved.
+            if (pos.Symbol.IsFOBS == false)
+            {
+                brm.IfTest.MergeTwoPoses(pos as Position, posSecond as Position, mergeClose);
+            }
+        }
+
+
+        /// <summary>
+        /// Снятие лимитной заявки
+        /// </summary>
+        /// <param name="pos">Позиция</param>
+        /// <param name="bar">Номер бара</param>
+        /// <param name="comment">Комментарий</param>
+        public void KillOrderOpen(int bar, IPosition pos, string comment = "")
+        {
+            // The same bar alignment as in MergeTwoOpenOrder runs before any limit order is
+            // cancelled. The bar argument is passed on separately and is not used for that
+            // alignment.
+            if (brm.Status == RobotStates.Testing)
+            {
+                FinInfo = pos.Symbol;
+                var timeFrame = (int)pos.Symbol.TimeFrame;
+                var secondBar = pos.Symbol.Bars.Count - 1;
+                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, secondBar, timeFrame) - 1;
+            }
+            if (pos.Symbol.IsFOBS == false)
+            {
+                brm.IfTest.KillOrderOpenPosition(pos as Position, bar, comment);
+            }
+
+
+        }
+        /// <summary>
+        /// Снятие стоп-заявки
+        /// </summary>
+        /// <param name="pos">Позиция</param>
+        /// <param name="bar">Номер бара</param>
+        /// <param name="comment">Комментарий</param>
+        public void KillStopOrderOpen(int bar, IPosition pos, string comment = "")
+        {
+            if (brm.Status == RobotStates.Testing)
+            {
+                FinInfo = pos.Symbol;
+                var timeFrame = (int)pos.Symbol.TimeFrame;
+                var secondBar = pos.Symbol.Bars.Count - 1;
+                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, secondBar, timeFrame) - 1;
+            }
+            if (pos.Symbol.IsFOBS == false)
+            {
+                brm.IfTest.KillStopOrderOpenPosition(pos as Position, bar, comment);
+            }
+
+        }
+
+
+        /// <summary>
+        /// Снятие лимитной заявки
+        /// </summary>
+        /// <param name="pos">Позиция</param>
+        /// <param name="bar">Номер бара</param>
+        /// <param name="comment">Комментарий</param>
+        public void KillOrderClose(int bar, IPosition pos, string comment = "")
+        {
+            if (brm.Status == RobotStates.Testing)
+            {
+                FinInfo = pos.Symbol;
+                var timeFrame = (int)pos.Symbol.TimeFrame;
+                var secondBar = pos.Symbol.Bars.Count - 1;
+                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, secondBar, timeFrame) - 1;
+            }
+            if (pos.Symbol.IsFOBS == false)
+            {
+                brm.IfTest.KillOrderClosePosition(pos as Position, bar, comment);
+            }
+
+        }
+        /// <summary>
+        /// Снятие стоп-заявки
+        /// </summary>
+        /// <param name="pos">Позиция</param>
+        /// <param name="bar">Номер бара</param>
+        /// <param name="comment">Комментарий</param>
+        public void KillStopOrderClose(int bar, IPosition pos, string comment = "")
+        {
+            if (brm.Status == RobotStates.Testing)
+            {
+                FinInfo = pos.Symbol;
+                var timeFrame = (int)pos.Symbol.TimeFrame;
+                var secondBar = pos.Symbol.Bars.Count - 1;
+                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, secondBar, timeFrame) - 1;
+            }
+            if (pos.Symbol.IsFOBS == false)
+            {
+                brm.IfTest.KillStopOrderClosePosition(pos as Position, bar, comment);
+            }
+
+        }
+
+        int GetNumBar(bool isClosePosByCLoseCandle, bool isBeforeTimeClose)
+        {
+            int res = 0;
+            if (brm.Status == RobotStates.Realtime)
+            {
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// The last candle used to close positions during step testing, set internally.
+        /// </summary>
+        internal int LastCandleForStepTestingClose { get; set; }
+
+
+
+
+        bool GetSecondsToEndCandle(bool isOpen, int bar)
+        {
+            bool res = false;
+         
+            return res;
+        }
+
+      
+
+        /// <summary>
+        /// The result is true only when GetSecondsToEndCandle returns true.
+        /// </summary>
+        public bool CheckTimeCloseBeforeEndCandle(bool isOpen, int bar)
+        {
+            bool res = false;
+            var isTest = GetSecondsToEndCandle(isOpen, bar);
+
+            if (isTest == true)
+            {
+                res = true;
+            }
+
+            return res;
+        }
+
+
+
+
+
+        int GetSecondsTimeFrame()
+        {
+            int res = 1;
+
+
+            return res;
+        }
+
+
+     
+
+
+
+        void SetAddInfoOrder(InnerClassForTranslateParam inn, AddInfoToOrder add)
+        {
+            if (add != null)
+            {
+
+            }
+        }
+
+        IPosition RetrunLongPos(InnerClassForTranslateParam inn)
+        {
+            IPosition res = null;
+
+            
+ 
+
+
+            return res;
+        }
+
+
+        /// <summary>
+        /// Открытие длинной позиции по фиксированной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market+2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка.</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition BuyAtClose(int bar, double lot, string comment, AddInfoToOrder add = null)
+        {
+            // Uses the script's current instrument, finInfo, so it has to be set before the call.
+            return BuyAtClose(finInfo, bar, lot, comment, add);
+        }
+        /// <summary>
+        /// Открытие длинной позиции по фиксированной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market+2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="symbol">Инструмент, на котором необходимо создать ордер</param>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="lot">Количество лотов(без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition BuyAtClose(IFinInfoInstrument symbol, int bar, double lot, string comment, AddInfoToOrder add = null)
+        {
+            IPosition res = null;
+            return res;
+        }
+        /// <summary>
+        /// Открытие длинной позиции по фиксированной цене исполнения заявки. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred.
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="price">Цена заявки</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Команднтарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition BuyAtLimit(int bar, double price, double lot, string comment, AddInfoToOrder add = null)
+        {
+
+
+            // Sends the order to the current finInfo instrument.
+            return BuyAtLimit(finInfo, bar, price, lot, comment, add);
+        }
+        /// <summary>
+        /// Открытие длинной позиции по фиксированной цене исполнения заявки.
+        /// </summary>
+        /// <param name="symbol">Инструмент, на котором необходимо создать ордер</param>
+        /// <param name="bar">>Бар по которому совершается сделка</param>
+        /// <param name="price">Цена заявки</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition BuyAtLimit(IFinInfoInstrument symbol, int bar, double price, double lot, string comment, AddInfoToOrder add = null)
+        {
+            IPosition res = null;
+        return res;
+        }
+        /// <summary>
+        /// Открытие длинной позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market+2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition BuyAtMarket(int bar, double lot, string comment, AddInfoToOrder add = null)
+        {
+            // Sends the order to the current finInfo instrument.
+            return BuyAtMarket(finInfo, bar, lot, comment, add);
+        }
+        /// <summary>
+        /// Открытие длинной позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market+2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="symbol">Инструмент, на котором необходимо создать ордер</param>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition BuyAtMarket(IFinInfoInstrument symbol, int bar, double lot, string comment, AddInfoToOrder add = null)
+        {
+            IPosition res = null;
+ 
+
+            return res;
+        }
+        /// <summary>
+        /// Покупка стоп более высокой (того же самого) актива по текущей цене. При достижении заданной в параметре цены открывается заявка на покупку по максимально доступной цене
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="price">Цена стоп-заявки</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition BuyGreater(int bar, double price, double lot, string comment, AddInfoToOrder add = null)
+        {
+            return BuyGreater(finInfo, bar, price, lot, comment, add);
+        }
+        /// <summary>
+        /// Покупка стоп более высокой (того же самого) актива по текущей цене. При достижении заданной в параметре цены открывается заявка на покупку по максимально доступной цене
+        /// </summary>
+        /// <param name="symbol">Инструмент, на котором необходимо создать ордер</param>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="price">Цена стоп-заявки</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition BuyGreater(IFinInfoInstrument symbol, int bar, double price, double lot, string comment, AddInfoToOrder add = null)
+        {
+            IPosition res = null;
+    
+
+  
+            return res;
+        }
+        /// <summary>
+        /// Закрытие длинной позиции по фиксированной цене isполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market+2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void SellAtClose(int bar, IPosition pos, string comment, AddInfoToOrder add = null)
+        {
+
+            SendSignal();
+
+        }
+        /// <summary>
+        /// Лимитная заявка на закрытие длинной позиции по цене указанной в price. При входе позиции сразу выставляется заявка.
+        /// В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в цены high-spred low+spred.
+        /// В режиме тестирования на истории можно задавать цену превышающую  high-spred, low+spred - в этом случае проверка на 
+        /// проколы картировки отменяется
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="price">Цена</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void SellAtProfit(int bar, IPosition pos, double price, string comment, AddInfoToOrder add = null)
+        {
+        }
+        /// <summary>
+        /// Лимитная заявка на закрытие длинной позиции по цене equal: PriceActivation + bar.Open - position.TrallingPosition.MaxMinPriceOpenPosition 
+        /// или PriceActivation + bar.Open - (position.TrallingPosition.MaxMinPriceOpenPosition*position.TrallingPosition.ValuePercentOtstup/100). 
+        /// При входе позиции заявка не выставляется. Заявка выставляется на закрытие позиции, 
+        /// если текущая цена высокая (или низкая) относительно максимальной (или минимальной) цены сделки на некоторую величину.
+        /// В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="priceActivation">Цена активации</param>
+        /// <param name="otstupFromMinMax">Отступ от максимальной или минимальной цены позиции</param>
+        /// <param name="isPercentOtstupFromMinMax">Флаг указывает true - отступ в процентах от минимальной/максимальной цены</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void SellAtTrallingProfit(int bar, IPosition pos, double priceActivation, double otstupFromMinMax, bool isPercentOtstupFromMinMax, string comment, AddInfoToOrder add = null)
+        {
+        }
+        /// <summary>
+        /// Стоп-заявка на закрытие длинной позиции. При входе позиции заявка сразу выставляется сервером
+        /// и ждет, пока цена дойдет в указанную позицию. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="price">Цена</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void SellAtStop(int bar, IPosition pos, double price, string comment, AddInfoToOrder add = null)
+        {
+
+        }
+        /// <summary>
+        /// Закрытие длинной позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market+2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void SellAtMarket(int bar, IPosition pos, string comment, AddInfoToOrder add = null)
+        {
+
+        }
+
+
+        IPosition RetrunShortPos(InnerClassForTranslateParam inn)
+        {
+            IPosition res = null;
+
+
+ 
+
+            return res;
+        }
+
+        /// <summary>
+        /// Открытие короткой позиции по фиксированной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market-2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="lot">Количество лотов(без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition ShortAtClose(int bar, double lot, string comment, AddInfoToOrder add = null)
+        {
+            // Uses the current finInfo instrument.
+            return ShortAtClose(finInfo, bar, lot, comment, add);
+        }
+        /// <summary>
+        /// Открытие короткой позиции по фиксированной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market-2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="symbol">Инструмент, на котором необходимо создать ордер</param>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="lot">Количество лотов(без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition ShortAtClose(IFinInfoInstrument symbol, int bar, double lot, string comment, AddInfoToOrder add = null)
+        {
+            IPosition res = null;
+        
+            return res;
+        }       
+        /// <summary>
+        /// Открытие короткой позиции по фиксированной цене исполнения заявки. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="price">Цена заявки</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Команднтарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition ShortAtLimit(int bar, double price, double lot, string comment, AddInfoToOrder add = null)
+        {
+
+
+            return ShortAtLimit(finInfo, bar, price, lot, comment, add);
+        }
+        /// <summary>
+        /// Открытие короткой позиции по фиксированной цене исполнения заявки.
+        /// </summary>
+        /// <param name="symbol">Инструмент, на котором необходимо создать ордер</param>
+        /// <param name="bar">>Бар по которому совершается сделка</param>
+        /// <param name="price">Цена заявки</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition ShortAtLimit(IFinInfoInstrument symbol, int bar, double price, double lot, string comment, AddInfoToOrder add = null)
+        {
+            IPosition res = null;
+          
+
+    
+            return res;
+        }
+        /// <summary>
+        /// Открытие короткой позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market-2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="lot">Количество лотов(без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition ShortAtMarket(int bar, double lot, string comment, AddInfoToOrder add = null)
+        {
+            // Uses the current finInfo instrument.
+            return ShortAtMarket(finInfo, bar, lot, comment, add);
+        }
+        /// <summary>
+        /// Открытие короткой позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market-2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="symbol">Инструмент, на котором необходимо создать ордер</param>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="lot">Количество лотов(без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition ShortAtMarket(IFinInfoInstrument symbol, int bar, double lot, string comment, AddInfoToOrder add = null)
+        {
+            IPosition res = null;
+
+
+            return res;
+        }
+        /// <summary>
+        /// Покупка стоп более низкой (того же самого) актива по текущей цене. При достижении заданной в параметре цены открывается заявка на покупку по максимально доступной цене
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="price">Цена стоп-заявки</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition ShortLess(int bar, double price, double lot, string comment, AddInfoToOrder add = null)
+        {
+            return ShortLess(finInfo, bar, price, lot, comment, add);
+        }
+
+        /// <summary>
+        /// Покупка стоп более низкой (того же самого) актива по текущей цене. При достижении заданной в параметре цены открывается заявка на покупку по максимально доступной цене
+        /// </summary>
+        /// <param name="symbol">Инструмент, на котором необходимо создать ордер</param>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="price">Цена стоп-заявки</param>
+        /// <param name="lot">Количество лотов (без масштабирования)</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        /// <returns>Вернет позицию</returns>
+        public IPosition ShortLess(IFinInfoInstrument symbol, int bar, double price, double lot, string comment, AddInfoToOrder add = null)
+        {
+            IPosition res = null;
+    
+
+  
+
+            return res;
+        }
+        /// <summary>
+        /// Закрытие короткой позиции по фиксированной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market-2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void CoverAtClose(int bar, IPosition pos, string comment, AddInfoToOrder add = null)
+        {
+            SendSignal();
+
+        }
+        /// <summary>
+        /// Лимитная заявка на закрытие короткой позиции по цене указанной в price. При входе позиции сразу выставляется заявка.
+        /// В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в цены high-spred low+spred.
+        /// В режиме тестирования на истории можно задавать цену превышающую  high-spred, low+spred - в этом случае проверка на 
+        /// проколы картировки отменяется
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="price">Цена</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void CoverAtProfit(int bar, IPosition pos, double price, string comment, AddInfoToOrder add = null)
+        {
+        }
+        /// <summary>
+        /// Лимитная заявка на закрытие короткой позиции по цене equal: PriceActivation + position.TrallingPosition.MaxMinPriceOpenPosition - bar.Open
+        /// или  PriceActivation + (position.TrallingPosition.MaxMinPriceOpenPosition*position.TrallingPosition.ValuePercentOtstup/100)-bar.Open. При входе позиции заявка не выставляется. Заявка выставляется на закрытие позиции, 
+        /// если текущая цена высокая (или низкая) относительно максимальной (или минимальной) цены сделки на некоторую величину.
+        /// В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred.
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="priceActivation">Цена активации</param>
+        /// <param name="otstupFromMinMax">Отступ от максимальной или минимальной цены позиции</param>
+        /// <param name="isPercentOtstupFromMinMax">Флаг указывает true - отступ в процентах от минимальной/максимальной цены</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void CoverAtTrallingProfit(int bar, IPosition pos, double priceActivation, double otstupFromMinMax, bool isPercentOtstupFromMinMax, string comment, AddInfoToOrder add = null)
+        {
+        }
+        /// <summary>
+        /// Стоп-заявка на закрытие короткой позиции. При входе позиции заявка сразу выставляется сервером
+        /// и ждет, пока цена дойдет в указанную позицию. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="price">Цена</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void CoverAtStop(int bar, IPosition pos, double price, string comment, AddInfoToOrder add = null)
+        {
+
+        }
+        /// <summary>
+        /// Закрытие короткой позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
+        /// если цена market-2setps - в этом случав лимитная заявка выдается всем участникам. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
+        /// в цены high-spred low+spred
+        /// </summary>
+        /// <param name="bar">Бар по которому совершается сделка</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="comment">Комментарий</param>
+        /// <param name="add">Дополнительные параметры ордера</param>
+        public void CoverAtMarket(int bar, IPosition pos, string comment, AddInfoToOrder add = null)
+        {
+
+        }
+
+        /// <summary>
+        /// Функция отправляет стандартные (установленые в форме булевые выражения по Профиту и/или по Стопу 
+        /// и/или по Проскальзывания) стоп заявки 
+        /// </summary>
+        /// <param name="bar">Номер бара по котоурму отправляется стоп</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="comment">Внутренний комментарий робота (используется для идентификации заявок)</param>
+        void UseStopOrdersFromSettings(int bar, IPosition pos, string comment)
+        {
+            
+
+        }
+        /// <summary>
+        /// Метод для внутреннего использования(Функция отправляет стандартные (установленые в форме булевые выражения по Профиту и/или по Стопу 
+        /// и/или по Проскальзывания) стоп заявки
+        /// </summary>
+        /// <param name="bar">Номер бара по котоурму отправляется стоп</param>
+        /// <param name="comment">Внутренний комментарий робота (используется для идентификации заявок)</param>
+        public void SendStandartStopFromForm(int bar, string comment)
+        {
+
+        }
+
+
+        /// <summary>
+        /// Метод для внутреннего использования(Функция отправляет стандартные (установленые в форме булевые выражения по Профиту и/или по Стопу 
+        /// и/или по Проскальзывания) стоп заявки
+        /// </summary>
+        /// <param name="bar">Номер бара по котоурму отправляется стоп</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="comment">Внутренний комментарий робота (используется для идентификации заявок)</param>
+        public void SendStandartStopFromForm(int bar, IPosition pos, string comment)
+        {
+
+        }
+
+        /// <summary>
+        /// Метод для внутреннего использования(Функция отправляет стандартные (установленые в форме булевые выражения по Профиту и/или по Стопу 
+        /// и/или по Проскальзывания) стоп заявки
+        /// </summary>
+        /// <param name="bar">Номер бара по котоурму отправляется стоп</param>
+        /// <param name="pos">Позиция</param>
+        /// <param name="comment">Внутренний комментарий робота (используется для идентификации заявок)</param>
+        /// <param name="profit">Профит позиции</param>
+        /// <param name="stop">Стом позиции</param>
+        /// <param name="priceActivation">Цена активации</param>
+        public void SendStandartStopFromForm(int bar, IPosition pos, string comment, double profit, double stop, double priceActivation)
+        {
+           
+        }
+
+        bool CheckPriceOnStandartStopFromForm(InnerClassForTranslateParam inn)
+        {
+            bool res = true;
+          
+            return res;
+        }
+
+        void UseTimeFromForm(int bar, IPosition pos, string comment)
+        {
+          
+            
+        }
+
+        public void SendTimePosCloseFromForm(int bar, string comment)
+        {
+
+        }
+
+        public void SendTimePosCloseFromForm(int bar, Position pos, string comment)
+        {
+            
+        }
+
+
+        /// <summary>
+        /// Флаг - использует ли робот менеджер рисков из скрипта
+        /// </summary>
+        internal bool IsUseRiskFromScript
+        {
+            get { return this.isUseRiskFromScript; }
+            // Set internally to mark that the risk settings come from the script.
+            set
+            {
+                this.isUseRiskFromScript = value;
+            }
+        }
+        void UseRiskFromForm(int bar, IPosition pos, string comment)
+        {
+        
+        }
+
+        public void SendClosePosOnRiskFromForm(int bar, string comment)
+        {
+         
+        }
+
+
+
+
+        /// <summary>
+        /// Метод для вывода на график в виде графика значения переменной "value"
+        /// </summary>
+        /// <param name="nameCol">Имя вывода(не более 25 символов)</param>
+        /// <param name="value">Значение вывода</param>
+        /// <param name="chartProp">Параметры вывода на график</param>
+        public void PlotLine(String nameCol, double value, UserChartPropModel chartProp)
+        {
+            
+        }
+        /// <summary>
+        /// Метод для вывода на график в виде области от нулевого значения до переменной "bar"
+        /// </summary>
+        /// <param name="nameCol">Имя вывода(не более 25 символов)</param>
+        /// <param name="bar">Значение вывода</param>
+        /// <param name="chartProp">Параметры вывода на график</param>
+        public void PlotArea(String nameCol, int bar, UserChartPropModel chartProp)
+        {
+
+        }
+        /// <summary>
+        /// Метод для вывода на график в виде точек значений списка типа int
+        /// </summary>
+        /// <param name="nameCol">Имя вывода(не более 25 символов)</param>
+        /// <param name="list">Список значений вывода</param>
+        /// <param name="chartProp">Параметры вывода на график</param>
+        public void Plotseries(String nameCol, List<int> list, UserChartPropModel chartProp)
+        {
+
+        }
+        /// <summary>
+        ///  Метод для вывода на график в виде точек значений списка типа double 
+        /// </summary>
+        /// <param name="nameCol">Имя вывода(не более 25 символов)</param>
+        /// <param name="list">Список значений вывода</param>
+        /// <param name="chartProp">Параметры вывода на график</param>
+        public void Plotseries(String nameCol, List<double> list, UserChartPropModel chartProp)
+        {
+
+        }
+        /// <summary>
+        ///  Метод для вывода на график в виде точек значений списка типа DralaTec.Model.RangeBarCol 
+        /// </summary>
+        /// <param name="nameCol">Имя вывода(не более 25 символов)</param>
+        /// <param name="list">Список значений вывода</param>
+        /// <param name="chartProp">Параметры вывода на график</param>
+        public void PlotRangeBar(String nameCol, List<RangeBarCol> list, UserChartPropModel chartProp)
+        {
+        }
+        /// <summary>
+        /// Метод для вывода на график свечей
+        /// </summary>
+        /// <param name="nameCol">Имя вывода(не более 25 символов)</param>
+        /// <param name="finInfoInstrument">Инструмент</param>
+        /// <param name="chartProp">Параметры вывода на график</param>
+        public void PlotCanldes(String nameCol, IFinInfoInstrument finInfoInstrument, UserChartPropModel chartProp)
+        {
+
+        }
+        /// <summary>
+        /// Метод для вывода на график свечей
+        /// </summary>
+        /// <param name="nameCol">Имя вывода(не более 25 символов)</param>
+        /// <param name="open">Цена открытия</param>
+        /// <param name="high">Максимальная цена</param>
+        /// <param name="low">Минимальная цена</param>
+        /// <param name="close">Цена закрытия</param>
+        /// <param name="chartProp">Параметры вывода на график</param>
+        public void PlotPriceCanldes(String nameCol, List<double> open, List<double> high, List<double> low, List<double> close, UserChartPropModel chartProp)
+        {
+
+        }
+
+
+        Dispatcher MainDispatcher
+        {
+            get { return this.mainDispatcher; }
+            set
+            {
+                this.mainDispatcher = value;
+            }
+        }
+        internal void SetDispatcher(Dispatcher mainDispatcher)
+        {
+
+        }
+
+        /// <summary>
+        /// Метод для очищения таблицы "Отладка параметров" - выведенных через метод ParamDebug
+        /// </summary>
+        public void ClearParamDebug()
+        {
+        
+        }
+        /// <summary>
+        /// Метод для вывода текста в консоль робота
+        /// </summary>
+        /// <param name="mess">Текст</param>
+        public void AddLogRobot(string mess)
+        {
+
+        }
+
+        /// <summary>
+        /// The bar index used when inserting a trade, set by the running engine.
+        /// </summary>
+        internal int IndexInsert { set { indexInsert = value; } get { return indexInsert; } }
+
+        /// <summary>
+        /// Метод для вывода в таблицу с названием "Отладка параметров" - переменной "values" с именем переменной "name"
+        /// </summary>
+        /// <param name="name">Имя переменной</param>
+        /// <param name="values">Значение переменной</param>
+        public void ParamDebug(string name, object values)
+        {
+        }
+
+        /// <summary>
+        /// Виртуальный метод для переопределения в скрипте - Внесения добавочных столбцов в основную таблицу накопительную таблицу "Отслеживания сигналов" 
+        /// и остальные накопительные таблицы
+        /// </summary>
+        /// <returns>Вернет список  столбцов для внесения изменений в основную накопительную таблицу</returns>
+        public virtual List<ScanerParamModel> AddColumnToMainTable()
+        {
+            // The base returns null. A script overrides this to supply extra columns for the main
+            // table.
+            return null;
+        }
+
+        /// <summary>
+        /// Виртуальный метод для переопределения в скрипте - Внесения добавочных столбцов динамическую таблицу"Динамика Стратегии"
+        /// </summary>
+        public virtual List<ScanerParamModel> SetColumnDynamicTable()
+        {
+            // The base returns null. An override supplies the columns of the dynamic table.
+            return null;
+        }
+
+        /// <summary>
+        /// Метод для создания строки для динамической таблицы
+        /// </summary>
+        public RowTableScaner AddRowDynamicTable()
+        {
+           
+            // The new row's index equals the current row count, so rows get indexes 0, 1, 2 and so
+            // on in creation order. The row is not appended to DynamicTableRows here, so the
+            // caller has to add it before the next call, or two rows get the same index.
+            return new RowTableScaner(DynamicTableRows.Count, true);
+        }
+
+        public List<RowTableScaner> DynamicTableRows = new List<RowTableScaner>();
+
+        public List<IPosition> ShortPos { get; set; }
+
+        /// <summary>
+        ///  Короткие позиции
+        /// </summary>
+        void GetShortPosition()
+        {
+            // Any exception is written to the robot log and not rethrown, so the caller always
+            // continues.
+            try
+            {
+                _shortPos.Clear();
+            
+            }
+            catch (Exception mes)
+            {
+                AddLogRobot(mes.ToString());
+            }
+            finally
+            { }
+        }
+
+        /// <summary>
+        ///  Длинные позиции
+        /// </summary>
+        void GetLongPosition()
+        {
+            // Same as for short positions: errors are logged and swallowed.
+            try
+            {
+                _longPos.Clear();
+            
+            }
+            catch (Exception mes)
+            {
+                AddLogRobot(mes.ToString());
+            }
+            finally
+            { }
+        }
+
+        public List<IPosition> LongPos { get; set; }
+
+        /// <summary>
+        /// Метод для получения ссылок на все открытые позиции протфеля
+        /// </summary>
+        public List<IPosition> GetPositon()
+        {
+            // A new list is built on every call, so changing it does not affect stored positions.
+            List<IPosition> res = new List<IPosition>();
+
+
+            return res;
+        }
+
+        /// <summary>
+        /// Метод для получения ссылок на открытые позиции переданного инструмента
+        /// </summary>
+        /// <param name="symbol">Инструмент, для которого необходимо вернуть позиции</param>
+        public IList<IPosition> GetPositon(IFinInfoInstrument symbol)
+        {
+            // The result can be null, unlike GetPositon(), which returns a new list.
+            IList<IPosition> res = null;
+  
+
+            return res;
+        }
+
+        
+
+        /// <summary>
+        /// Метод для получения ссылок на длинные позиции переданного инструмента
+        /// </summary>
+        /// <param name="symbol">Инструмент, для которого необходимо вернуть позиции</param>
+        public List<IPosition> GetLongPositon(IFinInfoInstrument symbol)
+        {
+            List< IPosition> pos = null;
+            // If the lookup fails, the error is logged and null is returned, so callers must
+            // handle null.
+            try
+            { 
+    
+            
+            }
+            catch (Exception mes)
+            {
+                AddLogRobot(mes.ToString());
+            }
+            finally
+            { }
+            return pos;
+        }
+        /// <summary>
+        /// Метод для получения ссылок на короткие позиции переданного инструмента
+        /// </summary>
+        /// <param name="symbol">Инструмент, для которого необходимо вернуть позиции</param>
+        public List<IPosition> GetShortPositions(IFinInfoInstrument symbol)
+        {
+            List <IPosition> pos = null;
+            // Returns null on failure after logging the error.
+            try
+            {
+
+
+            }
+            catch (Exception mes)
+            {
+                AddLogRobot(mes.ToString());
+            }
+            finally
+            { }
+            return pos;
+        }
+
+        /// <summary>
+        /// Метод для получения ссылки на последнюю позицию(даже если она закрылась) протфеля
+        /// </summary>
+        public IPosition GetLastPositon()
+        {
+            IPosition pos = null;
+
+            return pos;
+        }
+        /// <summary>
+        /// Метод для получения ссылки на последнюю позицию(даже если она закрылась) переданного инструмента
+        /// </summary>
+        /// <param name="symbol">Инструмент, для которого необходимо вернуть позицию</param>
+        public IPosition GetLastPositon(IFinInfoInstrument symbol)
+        {
+            IPosition pos = null;
+
+            return pos;
+        }
+
+        /// <summary>
+        /// Функция для получения шага цены заданного инструмента
+        /// </summary>
+        /// <param name="sec">Инструмент</param>
+        /// <param name="price">Цена</param>
+        public double GetValueScale(IFinInfoInstrument sec, double price)
+        {
+            double res = 0;
+
+
+            return res;
+        }
+
+
+        /// <summary>
+        /// Проверяет что первый ряд пересек второй снизу вверх
+        /// </summary>
+        /// <param name="seriesCross">Первый ряд</param>
+        /// <param name="series2"> Второй ряд</param>
+        /// <param name="bar"> Порядковый номер бара</param>
+        /// <returns>Вернет true - была пересечка первого ряда со вторым снизу вверх</returns>
+        public bool CrossOver(List<double> seriesCross, List<double> series2, int bar)
+        {
+            bool res = false;
+
+
+            return res;
+        }
+        /// <summary>
+        /// Верент true - если пересекает сверху вниз
+        /// </summary>
+        /// <param name="seriesCross">Первый ряд</param>
+        /// <param name="series2">Второй ряд</param>
+        /// <param name="bar">Порядковый номер бара</param>
+        public bool CrossUnder(List<double> seriesCross, List<double> series2, int bar)
+        {
+            bool res = false;
+
+            return res;
+        }
+
+        /// <summary>
+        /// Метод для получения полной стоимости одного контракта с учетом шага цены.
+        /// </summary>
+        /// <param name="sec">Инструмент, для которого необходимо рассчитать полную стоимость</param>
+        /// <param name="price">Цена инструмента</param>
+        public double GetFullCost(IFinInfoInstrument sec, double price)
+        {
+            double res = 0;
+
+
+            return res;
+        }
+
+        /// <summary>
+        /// Метод для сжатия таймфреймов
+        /// </summary>
+        /// <param name="source">Таймфрейм, который необходимо сжать</param>
+        /// <param name="compressTimeFrame">Таймфрейм-источник</param>
+        /// <param name="typeTimeFrameCompress">Вид сжатия таймфрейма(секунды, минуты, дни, недели, месяцы)</param>
+        /// <param name="timeFrameCompress">Количество</param>
+        public void CompressTo(IFinInfoInstrument source, IFinInfoInstrument compressTimeFrame, EnumTypeTimeFrame typeTimeFrameCompress, int timeFrameCompress)
+        {
+
+        }
+
+
+        /// <summary>
+        /// Maps the timeframe kind to its series code. A value with no case returns an empty
+        /// string.
+        /// </summary>
+        string GetTypeTimeFrame(EnumTypeTimeFrame typeTimeFrameCompress)
+        {
+            string res = "";
+            switch (typeTimeFrameCompress)
+            {
+                case EnumTypeTimeFrame.TypeTimeFrameTicks: res = SECCODE_TIMEFRAME.V3_TICK;
+                    break;
+                case EnumTypeTimeFrame.TypeTimeFrameSeconds: res = SECCODE_TIMEFRAME.V4_SECOND;
+                    break;
+                case EnumTypeTimeFrame.TypeTimeFrameMinutes: res = SECCODE_TIMEFRAME.V5_MINUTE;
+                    break;
+                case EnumTypeTimeFrame.TypeTimeFrameDays: res = SECCODE_TIMEFRAME.V7_DAY;
+                    break;
+                case EnumTypeTimeFrame.TypeTimeFrameWeek: res = SECCODE_TIMEFRAME.V8_WEEK;
+                    break;
+                case EnumTypeTimeFrame.TypeTimeFrameMonth: res = SECCODE_TIMEFRAME.V9_MONTH;
+                    break;
+
+
+                default:
+                    break;
+            }
+
+            return res;
+        }
+
+        /// <summary>
+        /// Расчет простого скользящего среднего.
+        /// </summary>
+        /// <param name="inSeries">массив для усреднения</param>
+        /// <param name="period">период усреднения</param>
+        /// <param name="outSeries">массив для расчета </param>
+        /// <param name="shift">сдвиг значения индикатора</param>
+        public void Sma(IList<double> inSeries, int period, List<double> outSeries, int shift = 0)
+        {
+        }
+        /// <summary>
+        /// Расчет экспоненциального скользн. среднего
+        /// </summary>
+        /// <param name="array">массив для усреднения</param>
+        /// <param name="period">период усреднения</param>
+        /// <param name="currentSeries">массив для расчета</param>
+        /// <param name="shift">сдвиг значения индикатора</param>
+        public void Ema(IList<double> array, int period, List<double> currentSeries, int shift = 0)
+        {
+          
+        }
+        /// <summary>
+        /// Расчет модифицированного скользн. ср. значения
+        /// </summary>
+        /// <param name="array">массив для усреднения</param>
+        /// <param name="period">период усреднения</param>
+        /// <param name="currentSeries">массив для расчета</param>
+        /// <param name="shift">сдвиг значения</param>
+        public void Smma(IList<double> array, int period, List<double> currentSeries, int shift = 0)
+        {
+          
+        }
+
+        /// <summary>
+        /// Возвращает максимальное значение массива значений за определенный бар 
+        /// </summary>
+        /// <param name="array">Массив для рассчета</param>
+        /// <param name="period">Период(Количество баров назад)</param>
+        /// <param name="bar">Бар, за который необходимо рассчитать максимальное значение</param>
+        /// <returns>Вернет максимальное значение</returns>
+        public double GetMaxValueForPeriod(List<double> array, int period, int bar)
+        {
+            double res = 0;
+
+
+            return res;
+        }
+        /// <summary>
+        /// Возвращает минимальное значение массива значений за определенный бар 
+        /// </summary>
+        /// <param name="array">Массив для рассчета</param>
+        /// <param name="period">Период(Количество баров назад)</param>
+        /// <param name="bar">Бар, за который необходимо рассчитать минимальное значение</param>
+        /// <returns>Вернет минимальное значение</returns>
+        public double GetMinValueForPeriod(List<double> array, int period, int bar)
+        {
+            double res = 0;
+
+
+            return res;
+        }
+        /// <summary>
+        /// Возвращает максимальное значение массива значений за определенный бар 
+        /// </summary>
+        /// <param name="array">Массив для рассчета</param>
+        /// <param name="period">Период(Количество баров назад)</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>
+        /// <param name="shift">Сдвиг</param>
+        public void GetMaxValueForPeriod(List<double> array, int period, List<double> currentSeries, int shift)
+        {
+           
+        }
+        /// <summary>
+        /// Возвращает минимальное значение массива значений за определенный бар 
+        /// </summary>
+        /// <param name="array">Массив для рассчета</param>
+        /// <param name="period">Период(Количество баров назад)</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>
+        /// <param name="shift">Сдвиг</param>
+        public void GetMinValueForPeriod(List<double> array, int period, List<double> currentSeries, int shift)
+        {
+           
+        }
+        /// <summary>
+        /// Метод для записи приращения двух рядов в текущий ряд
+        /// </summary>
+        /// <param name="firstSource">Первый ряд(вычитаемое)</param>
+        /// <param name="secondSource">Второй ряд(вычитатель)</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>
+        /// <param name="firstValue">Вычитание от первого значения</param>
+        public void GetIncreaseSeriesWithSeries(List<double> firstSource, List<double> secondSource, List<double> currentSeries, int firstValue)
+        {
+           
+        }
+        /// <summary>
+        /// Метод для записи приращения ряда и число в текущий ряд
+        /// </summary>
+        /// <param name="firstSource">Первый ряд(вычитаемое)</param>
+        /// <param name="value">Число(вычитатель)</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>
+        /// <param name="firstValue">Вычитание от первого значения</param>
+        public void GetIncreaseSeriesWithValue(List<double> firstSource, double value, List<double> currentSeries, int firstValue)
+        {
+           
+        }
+        /// <summary>
+        /// Метод для записи разницы двух рядов в текущий ряд
+        /// </summary>
+        /// <param name="firstSource">Первый ряд</param>
+        /// <param name="secondSource">Второй ряд</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>
+        /// <param name="firstValue">Вычитание от первого значения</param>
+        public void GetDecreaseSeriesWithSeries(List<double> firstSource, List<double> secondSource, List<double> currentSeries, int firstValue)
+        {
+           
+        }
+        /// <summary>
+        /// Метод для записи разницы ряда и числа в текущий ряд
+        /// </summary>
+        /// <param name="firstSource">Первый ряд</param>
+        /// <param name="value">Число</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>
+        /// <param name="firstValue">Вычитание от первого значения</param>
+        public void GetDecreaseSeriesWithSeries(List<double> firstSource, double value, List<double> currentSeries, int firstValue)
+        {
+           
+        }
+        /// <summary>
+        /// Метод для записи разницы двух рядов в текущий ряд
+        /// </summary>
+        /// <param name="firstSource">Первый ряд</param>
+        /// <param name="secondSource">Второй ряд</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>
+        /// <param name="firstValue">Вычитание от первого значения</param>
+        /// <param name="isAbs">Флаг регулирует - выполнить абсолютную разницу или простую - по умолчанию выполняетс простая разница</param>
+        public void GetMinusSeriesFromSeries(List<double> firstSource, List<double> secondSource, List<double> currentSeries, int firstValue, bool isAbs = false)
+        {
+           
+        }
+        /// <summary>
+        /// Метод для записи разницы ряда и числа в текущий ряд
+        /// </summary>
+        /// <param name="firstSource">Первый ряд</param>
+        /// <param name="value">Число</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>
+        /// <param name="firstValue">Вычитание от первого значения</param>
+        public void GetMinusSeriesFromSeries(List<double> firstSource, double value, List<double> currentSeries, int firstValue)
+        {
+           
+        }
+        /// <summary>
+        /// Метод для записи суммы двух рядов в текущий ряд
+        /// </summary>
+        /// <param name="firstSource">Первый ряд</param>
+        /// <param name="secondSource">Второй ряд</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>
+        /// <param name="firstValue">Вычитание от первого значения</param>
+        public void GetSumSeriesFromSeries(List<double> firstSource, List<double> secondSource, List<double> currentSeries, int firstValue)
+        {
+           
+        }
+        /// <summary>
+        ///  Метод для записи суммы ряда и числа в текущий ряд
+        /// </summary>
+        /// <param name="firstSource">Первый ряд</param>
+        /// <param name="value">Число</param>
+        /// <param name="currentSeries">Список - значений, куда будут внесены результаты рассчета</param>  
+        /// <param name="firstValue">Вычитание от первого значения</param>
+        public void GetSumSeriesFromSeries(List<double> firstSource, double value, List<double> currentSeries, int firstValue)
+        {
+
+
+        }
+
+        public DefaultParamModel DefaultParamModel
+        {
+            get { return this._defaultParamModel; }
+            set
+            {
+                this._defaultParamModel = value;
+            }
+        }
+        public virtual void GetAttributesStratetgy()
+        {
+           
+        }
+
+       public DescriptionParamStratetgiesModel DesParamStratetgy
+        {
+            get { return this._desParamStratetgy; }
+            set
+            {
+                this._desParamStratetgy = value;
+            }
+        }
+
+
+        public virtual void SetSettingDefault()
+        {
+          
+
+        }
+
+
+        /// <summary>
+        /// Метод для проигрывания звуков робота. Звуки задаются в форме запуска робота
+        /// </summary>
+        /// <param name="mess">Выводимый текст</param>
+        public void SendAlert(string mess)
+        {
+        }
+        /// <summary>
+        ///  Метод для проигрывания звуков робота. Звуки задаются в форме запуска робота
+        /// </summary>
+        /// <param name="mess">Выводимый текст</param>
+        /// <param name="symbol">Инструмент</param>
+        public void SendAlert(IFinInfoInstrument symbol, string mess)
+        {
+
+        }
+
+        /// <summary>
+        /// Метод для тестирования везможности создать ордер на открытие
+        /// </summary>
+        /// <param name="dir">Направление</param>
+        /// <returns>true - можно отправить, false - нельзя отправить</returns>
+        bool TypeTorg(string dir)
+        {
+            bool res = true;
+
+            return res;
+        }
+
+        
+
+        bool TestTradeListOnSignal()
+        {
+            bool res = false;
+   
+            return res;
+        }
+
+        public void ChangeParamOptimization(ParamOptimization param)
+        {
+            switch (param.TypeField)
+            {
+                // Each optimization value arrives as a string and is converted by its declared
+                // field type, then assigned to the property of that name through reflection. A
+                // value that does not parse as the declared type makes Convert or DateTime.Parse
+                // throw, and nothing is assigned.
+                case TypeFieldInScript.Int: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, Convert.ToInt32(param.ParamValue));
+                    break;
+                case TypeFieldInScript.Double: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, Convert.ToDouble(param.ParamValue));
+                    break;
+                case TypeFieldInScript.String: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, param.ParamValue);
+                    break;
+                // DateTime.Parse uses the current culture, so the stored text has to match that
+                // culture's date format.
+                case TypeFieldInScript.DateTime: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, DateTime.Parse(param.ParamValue));
+                    break;
+                case TypeFieldInScript.Bool: 
+                    // Only the strings "0" and "1" are acted on. Any other text leaves the bool
+                    // property unchanged.
+                    switch (param.ParamValue)
+                    {
+                        case "0": BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, true); 
+                            break;
+                        case "1":  BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, false);
+                               break;
+                            default:
+                               break;
+                                }      
+                    break;
+                // The Other type is assigned as the raw string, so the target property has to
+                // accept a string.
+                case TypeFieldInScript.Other: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, param.ParamValue);
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        /// <summary>
+        ///  Метод для конвертации обычной позиции - в реальную (из режима оптимизации создает реальную позицию)
+        /// </summary>
+        /// <param name="pos">Позиция</param>
+        public void ConvertPosToReal(IPosition pos)
+        {
+            // pos.Symbol has to be a FinInfo. Otherwise the cast gives null and the next line
+            // throws before anything is changed.
+            var finInfo = pos.Symbol as FinInfo;
+            // The standard and limit commission both take the single commission value from the
+            // block settings. That value has to be convertible to double.
+            finInfo.StandartCommission = Convert.ToDouble(brm.BlockSetting.Commission);
+            finInfo.LimitCommission = Convert.ToDouble(brm.BlockSetting.Commission);
+            finInfo.PriceStepCost = brm.BlockSetting.Instrument.PriceStepCost;
+            finInfo.PriceStep = brm.BlockSetting.Instrument.PriceStep;
+
+
+            // pos has to be a Position with both an entry order and an exit order, because both
+            // are converted unconditionally.
+            var pos1 = pos as Position;
+
+            // Symbol and Security are set to the same instrument before ConvertToReal runs, so the
+            // conversion sees the updated price step and commission.
+            pos1.EntryOrder.Symbol = finInfo;
+            pos1.EntryOrder.Security = finInfo;
+            pos1.EntryOrder.ConvertToReal();
+
+            
+
+            pos1.ExitOrder.Symbol = finInfo;
+            pos1.ExitOrder.Security = finInfo;
+            pos1.ExitOrder.ConvertToReal();
+ 
+        }
+        /// <summary>
+        /// Метод для конвертации реальной позиции - в обычную (в режим оптимизации)
+        /// </summary>
+        /// <param name="pos">Позиция</param>
+        public void ConvertPosToHistory(IPosition pos)
+        {
+            (pos as Position).EntryOrder.Status = StatusOrder.None;
+            (pos as Position).ExitOrder.Status = StatusOrder.None;
+            (pos as Position).ExitOrder.StopOrder = null;
+
+        }
+
+        /// <summary>
+        /// The base returns null, and both arguments are optional.
+        /// </summary>
+        public virtual object PortfelExecute(object obj = null, object obj2 = null)
+        {
+       
+            return null;
+        }
+
+        /// <summary>
+        /// Метод для инициализации признака в классе тестирования определенного инструмента, чтобы работала проверка по проколам картирвки
+        /// </summary>
+        /// <param name="fin">Инструмент</param>
+        public void SetInitTestValueForTablesPosition(IFinInfoInstrument fin, double qty)
+        {
+  
+        }
+
+
+
+        public bool CheckTradeTime(int bar, bool checkByCandle = false)
+        {
+            bool res = false;
+
+      
+
+            return res;
+        }
+        /// <summary>
+        /// Вернет истину - если в указанный промежутко дня
+        /// </summary>
+        /// <param name="timeModel">Настройки времени</param>
+        /// <param name="curDate">Текущая дата</param>
+        bool IsDayTrade(TimeOpenPozModel timeModel, DateTime curDate)
+        {
+            bool res = true;
+
+            return res;
+        }
+
+        /// <summary>
+        /// The explicit numbers keep each indicator's value fixed if members are reordered or
+        /// added.
+        /// </summary>
+        public enum EnumIndicators
+        {
+            Ac = 0,
+            Ad = 1,
+            Adx = 2,
+            Adx2 = 3,
+            Ama = 4,
+            Alligator = 5,
+            Ao = 6,
+            Atr = 7,
+            BollinderBands = 8,
+            BearsPower = 9,
+            BullsPower = 10,
+            Cci = 11,
+            ChaikinOscillator = 12,
+            ChaikinVolatility = 13,
+            CumulVolume = 14,
+            DiPlus = 15,
+            Envelopes = 16,
+            Fractals = 17,
+            FractalsDotted = 18,
+            Ichimoku = 19,
+            Macd = 20,
+            MFI = 21,
+            Momentum = 22,
+            MovingAvarage = 23,
+            Osma = 24,
+            ParabolicSar = 25,
+            Pivot = 26,
+            PriceChannel = 27,
+            Rsi = 28,
+            RVI = 29,
+            Stochastic = 30,
+            Trix = 31,
+            VolBuySell = 32,
+            Volume = 33,
+            Vwap = 34,
+            WilliamsPercentsR = 35,
+        }
+
+        public enum EnumTypeGetIEnumerable
+        {
+            GetSeccodeList = 0,
+        }
+
+        /// <summary>
+        /// The explicit numbers fix each kind's value independently of member order.
+        /// </summary>
+        public enum EnumTypeTimeFrame
+        {
+            TypeTimeFrameTicks = 0,
+            TypeTimeFrameSeconds = 1,
+            TypeTimeFrameMinutes = 2,
+            TypeTimeFrameDays = 3,
+            TypeTimeFrameWeek = 4,
+            TypeTimeFrameMonth = 5,
+        }
+   }
+}

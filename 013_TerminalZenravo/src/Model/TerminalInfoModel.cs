@@ -1,0 +1,6 @@
+namespace TerminalZenravo.Model
+{
+    class TerminalInfoModel
+    {
+    }
+}

@@ -1,0 +1,378 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using BelbeNor;
+using TerminalZenravo.ViewModel.Converter;
+
+namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
+{
+    /// <summary>
+    /// Логика взаимодействия для UcTrConSetting.xaml
+    /// </summary>
+    public partial class UcTrConSetting
+    {
+        /// <summary>
+        /// Connector page with two trees: chosen instruments (TreeViewItems built by hand) and
+        /// available ones (model objects shown through templates). Double-clicking moves an
+        /// instrument from one tree to the other.
+        /// </summary>
+        private MainSetting _main;
+        private BelbeNor.CommonSettings.MainSettingsModel _mainSettingsModel;
+        private List<TreeViewItem> TreeViewInstr;
+        private ObservableCollection<AllInstrForTrwModel> TreeViewAvalibleInstr;
+        /// <summary>
+        /// The same list object as AllAvalibleInstrudents in the settings, not a copy.
+        /// </summary>
+        private List<AllInstrForTrwModel> model;
+
+        public UcTrConSetting(BelbeNor.CommonSettings.MainSettingsModel setting, MainSetting main,Adapter.AllTerminals allTerminals)
+        {
+            InitializeComponent();
+
+            this.Unloaded += UcChartSetting_OnUnloaded;
+
+            this._mainSettingsModel = setting;
+            this._main = main;
+
+            LoadSetting();
+        }
+
+        private void UcChartSetting_OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            this.CloseUcTrading();
+        }
+
+        private void LoadSetting()
+        {
+            try
+            {
+                // With no connector entry or no classes, the method returns before anything is
+                // loaded, including the reconnect times and history depth. Save later writes
+                // whatever the empty controls hold.
+                if (_mainSettingsModel.TerminaltrCon == null || _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes.Count== 0)
+                    return;
+
+                ChbxAutoConnectTrCon.IsChecked = _mainSettingsModel.AutoConnectToTransaqConnector;
+
+                TxbxStartTimeReconnectTrCon.Text = _mainSettingsModel.StartTimeReconnectTransaqConnector;
+                TxbxStopTimeReconnectTrCon.Text = _mainSettingsModel.StopTimeReconnectTransaqConnector;
+
+                TreeViewInstr = new List<TreeViewItem>();
+
+                foreach (var classSecurity in _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes)
+                {
+                    // Each class node gets its own List<TreeViewItem>. The code below casts
+                    // ItemsSource back to that type, so it must stay a List.
+                    TreeViewInstr.Add(new TreeViewItem { Header = classSecurity.ClassCode, ItemsSource = new List<TreeViewItem>() });
+
+                    foreach (var securityCode in classSecurity.SecurityCodes)
+                    {
+                        var item = new TreeViewItem { Header = securityCode.NameSecurityCode };
+                        ((List<TreeViewItem>)TreeViewInstr[TreeViewInstr.Count - 1].ItemsSource).Add(item);
+                    }
+                }
+
+                TrvInstruments.ItemsSource = TreeViewInstr;
+
+                // вложенный список
+                model = _mainSettingsModel.AllAvalibleInstrudents;
+                // Each class gets a fresh ObservableCollection, but it holds the same instrument
+                // objects as the settings list.
+                TreeViewAvalibleInstr = new ObservableCollection<AllInstrForTrwModel>();
+
+                foreach (var classSecurity in _mainSettingsModel.AllAvalibleInstrudents)
+                {
+                    TreeViewAvalibleInstr.Add(new AllInstrForTrwModel()
+                    {
+                        ClassCode = classSecurity.ClassCode,
+                        SecurityCodes = new ObservableCollection<AvalibleInstrumentsModel>(classSecurity.SecurityCodes)
+                    });
+                }
+                TrvAvalibleInstruments.ItemsSource = TreeViewAvalibleInstr;
+
+                TxbxDeepHistory.Text = _mainSettingsModel.DepthHistory.ToString();
+                ChbxDontLoadHistoryTicks.IsChecked = _mainSettingsModel.DontLoadHistoryTicks;
+            }
+            catch (Exception exception)
+            {
+                _main.Logger.Error($"Ошибка загрузки настроек во вкладке Подключение Tcp : {exception.Message}, {exception.StackTrace}");
+            }
+        }
+
+        private void CloseUcTrading()
+        {
+            try
+            {
+                this.Save();
+                this._mainSettingsModel = null;
+            }
+            catch (Exception exception)
+            {
+                _main.Logger.Error($"Ошибка в работе метода CloseUcTrading() : {exception.Message}{exception.StackTrace}");
+            }
+        }
+
+        private void Save()
+        {
+            try
+            {
+                _mainSettingsModel.AutoConnectToTransaqConnector = ChbxAutoConnectTrCon.IsChecked.Value;
+
+                _mainSettingsModel.StartTimeReconnectTransaqConnector = TxbxStartTimeReconnectTrCon.Text;
+                _mainSettingsModel.StopTimeReconnectTransaqConnector = TxbxStopTimeReconnectTrCon.Text;
+
+                // Non-numeric or empty depth text throws here, and the logged exception skips the
+                // model Save.
+                _mainSettingsModel.DepthHistory = Convert.ToInt32(TxbxDeepHistory.Text);
+                _mainSettingsModel.DontLoadHistoryTicks = ChbxDontLoadHistoryTicks.IsChecked.Value;
+
+                _mainSettingsModel.Save();
+            }
+            catch (Exception exception)
+            {
+                _main.Logger.Error($"Ошибка сохранения данных в классе {GetType().Name} : {exception.Message}, {exception.StackTrace}");
+            }
+        }
+
+        private void TrvAvalibleInstruments_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            try
+            {
+                // Items of this tree are model objects, not TreeViewItems, so this cast throws and
+                // the catch only logs it.
+                var newInstr = (TreeViewItem)TrvAvalibleInstruments.SelectedItem;
+
+                if (newInstr == null)
+                    return;
+
+                // Looks up by class code using the clicked node's header.
+                var item = model.FirstOrDefault(r => r.ClassCode == newInstr.Header.ToString());
+
+                ((List<TreeViewItem>)((TreeViewItem)TrvInstruments.Items[0]).ItemsSource).Add(newInstr);
+                _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes[0].SecurityCodes.Add(
+                    item.SecurityCodes.FirstOrDefault(r => r.NameSecurityCode == newInstr.Header.ToString()));
+
+                // Removes the instrument that was just appended, matching it by class and name.
+                DelInstrFromAvalible(_mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes[0].SecurityCodes[
+                    _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes[0].SecurityCodes.Count - 1]);
+
+                _mainSettingsModel.Save();
+                _main.MessageWarning("Требуется перезапуск. Инструмент будет доступен после истории в 05:00 мск.");
+            }
+            catch (Exception exception)
+            {
+                _main.Logger.Error($"Ошибка при добавлении инструмента из доступных {exception.Message}{exception.StackTrace}");
+            }
+        }
+
+        private void TrvInstruments_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            try
+            {
+                var newInstr = (TreeViewItem)TrvInstruments.SelectedItem;
+
+                if (newInstr == null)
+                    return;
+
+                // определям id инструмент и в какой папке
+                var idClass = -1;
+                // Position of the instrument inside its class node, paired with idClass.
+                var ididInstr = -1;
+
+                for (var i = 0; i < TrvInstruments.Items.Count; i++)
+                {
+                    var trees = ((TreeViewItem)TrvInstruments.Items[i]);
+
+                    if (trees.ItemsSource == null)
+                        continue;
+
+                    // Headers are compared as objects, so the match is by reference rather than by
+                    // text.
+                    var deffIds = trees.ItemsSource.Cast<TreeViewItem>().Where(tree => tree.Header == newInstr.Header);
+
+                    var enumerable = deffIds as TreeViewItem[] ?? deffIds.ToArray();
+
+                    if (!enumerable.Any())
+                        continue;
+
+                    // Relies on DataContext being the class node's List<TreeViewItem>. If it is
+                    // anything else, the cast throws and is logged.
+                    ididInstr = ((List<TreeViewItem>)newInstr.DataContext).IndexOf(enumerable.First());
+                    idClass = i;
+
+                    break;
+                }
+
+                // Stops if the instrument is in no class node.
+                if (idClass == -1 || ididInstr == -1)
+                    return;
+
+                // Matches available classes against the clicked header. When no class has that
+                // code, nothing is moved.
+                var modelChange =
+                    (from item in TreeViewAvalibleInstr where item.ClassCode == newInstr.Header.ToString() select item)
+                    .ToList();
+
+                if (modelChange.Count == 0)
+                    return;
+
+                AddNewInstrToAvalable(_mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes[idClass].SecurityCodes[ididInstr]);
+
+                // Removes by index from each settings class whose code equals the header. This
+                // assumes the tree order matches the settings list order.
+                foreach (var source in _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes.Where(source => newInstr.Header.ToString() == source.ClassCode))
+                {
+                    source.SecurityCodes.RemoveAt(ididInstr);
+                }
+
+                // A new list is assigned so the TreeView sees a changed ItemsSource. Removing from
+                // the old list would not notify the view.
+                var newArr = new List<TreeViewItem>();
+                newArr.AddRange(((TreeViewItem)TrvInstruments.Items[idClass]).ItemsSource.Cast<TreeViewItem>());
+                newArr.RemoveAt(ididInstr);
+                ((TreeViewItem)TrvInstruments.Items[idClass]).ItemsSource = newArr;
+
+                // удаляем класс
+                if (((TreeViewItem)TrvInstruments.Items[idClass]).HasItems == false)
+                {
+                    var classTrv = _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes;
+
+                    for (var index = 0; index < classTrv.Count; index++)
+                    {
+                        var item = classTrv[index];
+                        if (item.ClassCode != newInstr.Header.ToString())
+                            continue;
+
+                        classTrv.RemoveAt(index);
+                        break;
+                    }
+
+                    // The tree is rebound to the model classes themselves, no longer
+                    // TreeViewItems. The casts above then fail on the next double-click.
+                    TrvInstruments.ItemsSource = _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes;
+                }
+
+                _mainSettingsModel.Save();
+                _main.MessageWarning("Требуется перезапуск для применения изменений");
+            }
+            catch (Exception exception)
+            {
+                _main.Logger.Error($"Ошибка при выборе инструмента из нужных {exception.Message}{exception.StackTrace}");
+            }
+        }
+
+        private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
+        {
+            _mainSettingsModel.Save();
+            _main.MessageInformation("Настройки сохранены");
+        }
+
+        private void ButtonClassCode_OnClick(object sender, RoutedEventArgs e)
+        {
+            _mainSettingsModel.Save();
+            _main.MessageInformation("Настройки сохранены");
+        }
+
+        /// <summary>
+        /// Removes the first instrument with the same class and name from the visible available
+        /// tree. The outer loops over model only check that such a pair exists, and they stop after
+        /// the first class with that code.
+        /// </summary>
+        private void DelInstrFromAvalible(AvalibleInstrumentsModel avalIstr)
+        {
+            for (var index = 0; index < model.Count; index++)
+            {
+                var item = model[index];
+                if (item.ClassCode != avalIstr.ClassCode)
+                    continue;
+
+                for (var j = 0; j < item.SecurityCodes.Count; j++)
+                {
+                    if (item.SecurityCodes[j].NameSecurityCode != avalIstr.NameSecurityCode)
+                        continue;
+
+                    for (var i = 0; i < TreeViewAvalibleInstr.Count; i++)
+                    {
+                        if (TreeViewAvalibleInstr[i].ClassCode != avalIstr.ClassCode)
+                            continue;
+
+                        for (var k = 0; k < TreeViewAvalibleInstr[i].SecurityCodes.Count; k++)
+                        {
+                            if (TreeViewAvalibleInstr[i].SecurityCodes[k].NameSecurityCode != avalIstr.NameSecurityCode)
+                                continue;
+
+                            TreeViewAvalibleInstr[i].SecurityCodes.RemoveAt(k);
+                            break;
+                        }
+                        break;
+                    }
+                    break;
+                }
+                break;
+            }
+        }
+
+        /// <summary>
+        /// Puts an instrument back into the available tree. A missing class gets a new node holding
+        /// a copy; an existing class gets the object itself, and its list is re-sorted by name.
+        /// </summary>
+        private void AddNewInstrToAvalable(AvalibleInstrumentsModel item)
+        {
+            var countClass = TreeViewAvalibleInstr.Count(r => r.ClassCode == item.ClassCode);
+
+            switch (countClass)
+            {
+                case 0:
+                    var classSecurityNew = new List<AvalibleInstrumentsModel>()
+                    {
+                        new AvalibleInstrumentsModel()
+                        {
+                            ClassCode = item.ClassCode,
+                            SecurityCode = item.SecurityCode,
+                            NameSecurityCode = item.NameSecurityCode,
+                            DisplaySecurityCode = item.DisplaySecurityCode,
+                            LongName = item.LongName,
+                            ShortName = item.ShortName
+                        }
+                    };
+
+                    TreeViewAvalibleInstr.Add(new AllInstrForTrwModel()
+                    {
+                        ClassCode = item.ClassCode,
+                        SecurityCodes = new ObservableCollection<AvalibleInstrumentsModel>(classSecurityNew)
+                    });
+                    break;
+                default:
+                    var index = -1;
+                    foreach (var classCode in TreeViewAvalibleInstr.Where(classCode => classCode.ClassCode == item.ClassCode))
+                    {
+                        classCode.SecurityCodes.Add(item);
+                        index = TreeViewAvalibleInstr.IndexOf(classCode);
+                        break;
+                    }
+
+                    if (index != -1)
+                    {
+                        var newArr = new ObservableCollection<AvalibleInstrumentsModel>();
+
+                        foreach (
+                            var nameinstr in
+                            TreeViewAvalibleInstr[index].SecurityCodes.OrderBy(r => r.NameSecurityCode))
+                        {
+                            newArr.Add(nameinstr);
+                        }
+
+                        // Replacing the collection only refreshes the view if SecurityCodes raises
+                        // change notification.
+                        TreeViewAvalibleInstr[index].SecurityCodes = newArr;
+                    }
+
+                    break;
+            }
+        }
+    }
+}

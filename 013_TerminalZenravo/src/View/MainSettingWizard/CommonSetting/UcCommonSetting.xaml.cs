@@ -1,0 +1,119 @@
+using System;
+using System.Windows;
+using BelbeNor.CgateInitialization;
+using TerminalZenravo.ViewModel.Converter;
+
+namespace TerminalZenravo.View.MainSettingWizard.CommonSetting
+{
+    /// <summary>
+    /// Логика взаимодействия для UcCommonSetting.xaml
+    /// </summary>
+    public partial class UcCommonSetting
+    {
+        /// <summary>
+        /// Settings page for update checks, trade and cluster saving and the startup script. Edits
+        /// go back into the shared settings model only when the control unloads.
+        /// </summary>
+        private MainSetting _main;
+        private BelbeNor.CommonSettings.MainSettingsModel _mainSettingsModel;
+        public UcCommonSetting(BelbeNor.CommonSettings.MainSettingsModel setting, MainSetting main)
+        {
+            InitializeComponent();
+
+            // Save runs from Unloaded, so leaving the page is the only moment the checkboxes and
+            // text boxes are copied back into the model.
+            this.Unloaded += UcCommonSetting_OnUnloaded;
+
+            _mainSettingsModel = setting;
+            _main = main;
+
+            LoadSetting();
+        }
+
+        private void UcCommonSetting_OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            CloseUcTrading();
+        }
+
+        private void LoadSetting()
+        {
+            try
+            {
+                ChbxCheckAutoUpdate.IsChecked = _mainSettingsModel.CheckAutoUpdate;
+                ChbxDebugUpdate.IsChecked = _mainSettingsModel.DebugUpdate;
+
+                ChbxSaveTradeList.IsChecked = _mainSettingsModel.SaveTradesList;
+                ChbxSaveClasterVolume.IsChecked = _mainSettingsModel.SaveClasterVolumes;
+                TxbxDeepSaveClaster.Text = $"{_mainSettingsModel.DeepSaveClasterPrice}";
+
+                ChbxAutoLoadScirpt.IsChecked = _mainSettingsModel.AutoLoadScirpt;
+                TxbxNameCsFile.Text = _mainSettingsModel.PathToCsFile;
+
+                // Only feeds BtnRecovery below. Recovery is enabled exactly when update checking
+                // is on.
+                var visibilityUpdated = Visibility.Collapsed;
+                if (_mainSettingsModel.CheckAutoUpdate)
+                    visibilityUpdated = Visibility.Visible;
+
+                // Debug updates only make sense with update checking on, so the box is disabled
+                // otherwise. Its stored value is still loaded and saved.
+                ChbxDebugUpdate.IsEnabled = _mainSettingsModel.CheckAutoUpdate;
+
+                BtnRecovery.IsEnabled = visibilityUpdated == Visibility.Visible;
+            }
+            catch (Exception exception)
+            {
+                _main.Logger.Error($"Ошибка загрузки настроек во вкладке Общие настроки: {exception.Message}, {exception.StackTrace}");
+            }
+        }
+
+        /// <summary>
+        /// Clears the model reference after saving, so any later Save on this instance throws and
+        /// is logged rather than writing stale values.
+        /// </summary>
+        private void CloseUcTrading()
+        {
+            try
+            {
+                Save();
+                _mainSettingsModel = null;
+            }
+            catch (Exception exception)
+            {
+                _main.Logger.Error($"Ошибка в работе метода CloseUcTrading() : {exception.Message}{exception.StackTrace}");
+            }
+        }
+
+        /// <summary>
+        /// сохранение настроек
+        /// </summary>
+        private void Save()
+        {
+            try
+            {
+                _mainSettingsModel.CheckAutoUpdate = ChbxCheckAutoUpdate.IsChecked.Value;
+                _mainSettingsModel.DebugUpdate = ChbxDebugUpdate.IsChecked.Value;
+
+                _mainSettingsModel.SaveTradesList = ChbxSaveTradeList.IsChecked.Value;     //сохранять записи о сделках в отдельный файл (только по включенным роботам)
+                _mainSettingsModel.SaveClasterVolumes = ChbxSaveClasterVolume.IsChecked.Value;  // сохранять кластерные свечи в файл
+                // Convert.ToInt32 throws on empty or non-numeric text or on values past int range.
+                // The catch below then skips every assignment after this line and the model's own
+                // Save.
+                _mainSettingsModel.DeepSaveClasterPrice = Convert.ToInt32(TxbxDeepSaveClaster.Text); //глубина сохранения цены в кластерные свечи
+
+                _mainSettingsModel.AutoLoadScirpt = ChbxAutoLoadScirpt.IsChecked.Value; // автоматическая загрязка .cs файла
+                // An empty path falls back to StartScript.cs in the application folder.
+                // BaseDirectory normally ends with a separator, so the two parts join directly.
+                _mainSettingsModel.PathToCsFile = TxbxNameCsFile.Text != string.Empty
+                    ? TxbxNameCsFile.Text
+                    : $"{AppDomain.CurrentDomain.BaseDirectory}StartScript.cs";        // путь к .cs файлу
+
+                _mainSettingsModel.Save();
+            }
+            catch (Exception exception)
+            {
+                _main.Logger.Error($"Ошибка сохранения данных в классе {GetType().Name} : {exception.Message}, {exception.StackTrace}");
+            }
+        }
+    }
+}

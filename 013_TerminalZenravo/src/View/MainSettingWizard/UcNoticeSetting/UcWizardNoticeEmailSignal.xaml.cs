@@ -1,0 +1,169 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Mail;
+using System.Windows;
+using System.Windows.Controls;
+using Adapter.Model;
+using BelbeNor.CommonSettings;
+using TerminalZenravo.WorkForm;
+
+namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
+{
+    /// <summary>
+    /// Логика взаимодействия для UcWizardNoticeEmailSignal.xaml
+    /// </summary>
+    public partial class UcWizardNoticeEmailSignal : UserControl
+    {
+        /// <summary>
+        /// Настройки
+        /// </summary>
+        // --------------
+        private readonly MainSettingsModel _mainSettingsModel;
+        private readonly MainSetting _main;
+        // --- Сигналы ---
+        
+        // Общие --
+        private System.ComponentModel.BackgroundWorker worker;
+        private SmtpClient smtp;
+        private MailMessage message;
+        /// <summary>
+        /// Конструктор.
+        /// </summary>
+        /// <param name="mainSettings">Текущие настройки</param>
+        public UcWizardNoticeEmailSignal(MainSettingsModel mainSettings, MainSetting main)
+        {
+            InitializeComponent();
+            _main = main;
+
+            _mainSettingsModel = mainSettings;
+
+            this.Unloaded += UcWizardNoticeEmailSignal_OnUnloaded;
+            LoadSetting();
+        }
+
+        private void RunWokerCompleteWork(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        {
+            // Runs on the UI thread after the send, whether it worked or not, and frees the client
+            // and message that the send used.
+            smtp.Dispose();
+            message.Dispose();
+        }
+
+        /// <summary>
+        /// Runs on a worker thread. A send failure only goes to the debugger log and is never shown
+        /// to the user.
+        /// </summary>
+        private void Work(object sender, System.ComponentModel.DoWorkEventArgs e)
+        {
+            bool isOk;
+
+            try
+            {
+                smtp.Send(message);
+                isOk = true;
+
+                Debugger.Log(0, Debugger.DefaultCategory, @"Письмо успешно отправлено");
+            }
+            catch (Exception ex)
+            {
+                isOk = false;
+                Debugger.Log(0, "Error", @"Письмо не отправлено. " + ex);
+            }
+
+            if (isOk)         Debugger.Log(0, Debugger.DefaultCategory, @"Сообщение отправлено");
+            else              Debugger.Log(0, "Error", @"Что-то пошло не так");
+
+            e.Result = "";
+        }
+
+        private void UcWizardNoticeEmailSignal_OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            Save();
+        }
+
+        /// <summary>
+        /// Закрыть и отменить
+        /// </summary>
+        private void CloseFormNoticeMusicSignal()
+        {
+            _main.TabSetting.Visibility = Visibility.Hidden;
+            _main.MainGrid.Visibility = Visibility.Visible;
+            _main.TabcrlMain.IsEnabled = true;
+        }
+
+        /// <summary>
+        /// Сохранить изменения
+        /// </summary>
+        private void Save()
+        {
+            try
+            {
+                _mainSettingsModel.SetFrom = TxbxEmailFrom.Text;
+                _mainSettingsModel.SetPassword = TxbxMailPassword.Text;
+                _mainSettingsModel.SetMailServer = TxbxMailServer.Text;
+                // An empty or non-numeric port throws here, and SetToMail and SetUseSsl are then
+                // not saved.
+                _mainSettingsModel.SetMailPort = int.Parse(TxbxMailPort.Text);
+                _mainSettingsModel.SetToMail = TxbxEmailTo.Text;
+                _mainSettingsModel.SetUseSsl = ChbxUseSsl.IsChecked == true;
+            }
+            catch (Exception e)
+            {
+                _main.AddToLogFatalError(e.ToString());
+            }
+        }
+
+        private void LoadSetting()
+        {
+            TxbxEmailFrom.Text = _mainSettingsModel.SetFrom;
+            TxbxMailPassword.Text = _mainSettingsModel.SetPassword;
+            TxbxMailServer.Text = _mainSettingsModel.SetMailServer;
+            TxbxMailPort.Text = _mainSettingsModel.SetMailPort.ToString();
+            TxbxEmailTo.Text = _mainSettingsModel.SetToMail;
+            ChbxUseSsl.IsChecked = _mainSettingsModel.SetUseSsl;
+        }
+
+        /// <summary>
+        /// Builds the client and message from the unsaved fields. int.Parse on the port and
+        /// MailAddress parsing can throw outside the try, and the click handler does not catch
+        /// that.
+        /// </summary>
+        private void BtnSendTestMail_OnClick(object sender, RoutedEventArgs e)
+        {
+            string emailbody = Constant.TextMailRobotStatus;
+            
+            // ===
+            smtp = new SmtpClient();
+            smtp.Credentials = new NetworkCredential(TxbxEmailFrom.Text, TxbxMailPassword.Text);
+            smtp.Host = TxbxMailServer.Text;
+            smtp.Port = int.Parse(TxbxMailPort.Text);
+            smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
+
+            
+            smtp.EnableSsl = ChbxUseSsl.IsChecked == true; ;
+
+            message = new MailMessage();
+            // A second click before the first send ends overwrites these fields. The first
+            // completion handler then disposes the second client.
+            message.To.Add(TxbxEmailTo.Text);
+            message.From = new MailAddress(TxbxEmailFrom.Text);
+            message.Subject = "Your E-Mail Address has been Verified";
+            message.IsBodyHtml = true;
+            message.Body = emailbody;
+
+            try
+            {
+                worker = new System.ComponentModel.BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true, };
+                worker.DoWork += Work;
+                worker.RunWorkerCompleted += RunWokerCompleteWork;
+                worker.ProgressChanged += ((o, args) => { });
+                worker.RunWorkerAsync();
+            }
+            catch (Exception ex)
+            {
+                Debugger.Log(0, Debugger.DefaultCategory, "[StormWaveSignalSend]:SendMessage" + ex);
+            }
+        }
+    }
+}

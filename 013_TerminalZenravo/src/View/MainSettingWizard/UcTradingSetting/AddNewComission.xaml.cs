@@ -1,0 +1,89 @@
+using System;
+
+using System.Windows;
+
+using System.Windows.Controls;
+using Adapter;
+
+using BelbeNor.CommonSettings;
+using BelbeNor.CommonSettings.Trading;
+
+namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
+{
+    public partial class AddNewComission : Window
+    {
+        private ComissionSettingModel _comisModel;
+
+
+        public AddNewComission()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// A null model gets a new one with a default rate of "0.045". For a non-null model only
+        /// the symbol is preselected.
+        /// </summary>
+        public AddNewComission(AllTerminals allTerminals, ComissionSettingModel comisModel)
+        {
+            _comisModel = comisModel;
+
+            InitializeComponent();
+
+            if (_comisModel == null)
+            {
+                _comisModel = new ComissionSettingModel();
+
+                TxbxComission.Text = "0.045";
+                
+
+            }
+            else
+            {
+                // Runs while CmbxSymbol has no items source, so the selection may not take.
+                CmbxSymbol.SelectedItem = _comisModel.Symbol;
+            }
+
+            TxbxAccuracy.Text = _comisModel.Decimals.ToString();
+
+            CmbxClassCode.ItemsSource = Enum.GetValues(typeof(TypeCommission));;
+
+            // Always preselects TQBR and the rouble cap type, even when an existing model is being
+            // edited.
+            CmbxClassCode.SelectedValue = (TypeCommission)Enum.Parse(typeof(TypeCommission), "TQBR");
+
+            CmbxMaxComisType.ItemsSource = Enum.GetValues(typeof(TypeForMaxCommission));
+            CmbxMaxComisType.SelectedItem = TypeForMaxCommission.Rub;
+        }
+
+        private void BtnCancel_OnClick(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        /// <summary>
+        /// The text is read with invariant culture after commas are swapped for dots, so "0,045"
+        /// reads as 0.045. Empty or bad text throws, and nothing is saved.
+        /// </summary>
+        private void BtnSave_OnClick(object sender, RoutedEventArgs e)
+        {
+            _comisModel.Board = Convert.ToString(CmbxClassCode.SelectedItem);
+            _comisModel.Symbol = (string)CmbxSymbol.SelectedItem;
+            // A decimal point in the accuracy box makes Convert.ToInt32 throw.
+            _comisModel.Decimals = Convert.ToInt32(TxbxAccuracy.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+            _comisModel.CommisionPercent = Convert.ToDouble(TxbxComission.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+            _comisModel.MinCommision = Convert.ToDouble(TxbxMinComis.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+            _comisModel.TypeMaxCommision = (TypeForMaxCommission)CmbxMaxComisType.SelectedItem;
+            _comisModel.MaxCommision = Convert.ToDouble(TxbxMaxComis.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+            _comisModel.RepoComm = Convert.ToDouble(TxbxRepo.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+
+            this._comisModel.Save();
+
+            this.Close();
+        }
+
+        private void CmbxClassCode_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+        }
+    }
+}

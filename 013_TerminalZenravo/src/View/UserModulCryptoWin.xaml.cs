@@ -1,0 +1,37 @@
+using System;
+using System.Windows;
+using BelbeNor.Utils;
+using ModulSolution.Logic;
+
+namespace TerminalZenravo.View
+{
+    /// <summary>
+    /// Логика взаимодействия для UserModulCryptoWin.xaml
+    /// </summary>
+    public partial class UserModulCryptoWin
+    {
+        private Crypto _crypto;
+        public UserModulCryptoWin(Crypto crypto)
+        {
+            InitializeComponent();
+            _crypto = crypto;
+        }
+
+        [Logging(typeof(Logger))]
+        private void BtnCreate_OnClick(object sender, RoutedEventArgs e)
+        {
+            _crypto.User.Login = TxbxLogin.Text;
+            _crypto.User.Password = TxbxPassword.Text;
+            // A date must be chosen: casting a null SelectedDate throws InvalidOperationException,
+            // and CreateUser is then not called.
+            _crypto.User.DataEnd = (DateTime) DtpcDateEnd.SelectedDate;
+            _crypto.User.AddInfo = TxbxAddInfo.Text;
+
+            // All user fields are filled before CreateUser runs; the window closes after it
+            // returns.
+            _crypto.CreateUser();
+
+            Close();
+        }
+    }
+}

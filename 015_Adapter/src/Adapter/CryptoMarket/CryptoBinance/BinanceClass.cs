@@ -1,0 +1,617 @@
+using Adapter.Config;
+using Adapter.Model;
+using Adapter.Model.CryptoProxy;
+using DralaTec.Model;
+using DralaTec.Model.BasicLevelMarketOrderModel;
+using DralaTec.Model.OrderAndStopOrderModels;
+using BelbeNor;
+using BelbeNor.Models.TimeFrameTransformModel;
+using BelbeNor.Table;
+using BelbeNor.Table.TableClass;
+using BelbeNor.Terminals;
+using BelbeNor.Tools;
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using System.Windows;
+using System.Windows.Threading;
+
+namespace Adapter.CryptoMarket.CryptoBinance
+{
+    public class BinanceClass : AbstractTerminal, IProxyTest
+    {
+        #region[Var field]
+        private DataBinance _dataBinance;
+        public string NameExchange;
+        private BackgroundWorker woker;
+        private BackgroundWorker wokerPrivate;
+        private DispatcherTimer _dsTimer;
+        private DispatcherTimer _dsTimerPrivate;
+        private bool _isConnectorPrivate;
+        public bool IsFutrues = false;
+        private string _pub;
+        private string _sec;
+        private string _typeAccount;
+
+        private DateTime _lastDateUpdate;
+        private int _lastCount;
+        private string _instr;
+        private int _historyDeep;
+        private int _tickDeep;
+        private int _glassDeep;
+        private bool _useProxy;
+
+        private bool _firstInit;
+        private DateTime _lastTestReqest;
+
+        #endregion
+
+        #region[Event field]
+        private bool update=false;
+        private bool IsUpdateReferalBalance=false;
+        private bool _existActiveOrders=false;
+        private bool _newActiveOrder = false;
+        private DateTime _lastTestReqestOrder;
+        internal List<Orders> CancelOrders=new List<Orders>();
+        internal bool CancelOrder = false;
+        private bool CheckCancelOrder;
+        public bool SendMes;
+        public string Error;
+        public double DifTime=0;
+
+        #endregion
+
+        #region[ProxyInfo]
+        private CryptoProxyExhange _proxyInfoExchange;
+        /// <summary>
+        /// Order matters: defaults are applied first, then stored settings overwrite them, and only
+        /// afterwards are the timeframe lists checked and topped up.
+        /// </summary>
+        public BinanceClass()
+        {
+            try
+            {
+                DefaultSetting();
+                LoadSetting();
+           
+                // Default candle timeframes are seeded only when loaded settings left the download
+                // list empty, so a saved non-empty list is kept as it is.
+                if (!_timeFrameDownLoadData.Any()) _timeFrameDownLoadData = new List<string>(new string[] { TimeFrameInKrakenEnum.PERIOD_H1.ToString(), TimeFrameInKrakenEnum.PERIOD_D1.ToString() });
+                // H1 and D1 are appended to the timeframe list only if no entry contains their
+                // names; the check uses Contains rather than equality, so any entry that embeds
+                // the name counts as present and no duplicate is added.
+                if (!_timeFrameList.Any(t => t.Contains(TimeFrameInKrakenEnum.PERIOD_H1.ToString()))) _timeFrameList.Add(TimeFrameInKrakenEnum.PERIOD_H1.ToString());
+                if (!_timeFrameList.Any(t => t.Contains(TimeFrameInKrakenEnum.PERIOD_D1.ToString()))) _timeFrameList.Add(TimeFrameInKrakenEnum.PERIOD_D1.ToString());
+
+                // DispatcherTimer raises Tick on the dispatcher thread that created it, so this
+                // constructor must run on the WPF UI thread for the tick handlers to fire there.
+                _dsTimer = new DispatcherTimer();
+                _dsTimerPrivate = new DispatcherTimer();
+                _dsTimer.Tick += _dsTimer_Tick;
+                _dsTimerPrivate.Tick += _dsTimerPrivate_Tick;
+                // The private timer ticks every 30 milliseconds while the public timer below ticks
+                // every 30 seconds; the two intervals differ by three orders of magnitude, so
+                // swapping the units changes the polling load drastically.
+                _dsTimerPrivate.Interval = TimeSpan.FromMilliseconds(30);
+                _dsTimer.Interval = TimeSpan.FromSeconds(30);
+                // Both workers allow cancellation and progress reports; the cancellation flag only
+                // takes effect if the DoWork handlers check CancellationPending themselves.
+                woker = new BackgroundWorker() { WorkerSupportsCancellation = true, WorkerReportsProgress = true };
+                // The handlers are attached once here, so a worker must not be re-subscribed
+                // elsewhere or Work would run twice per RunWorkerAsync.
+                woker.DoWork += Work;
+                wokerPrivate = new BackgroundWorker() { WorkerSupportsCancellation = true, WorkerReportsProgress = true };
+                wokerPrivate.DoWork += WorkPrivate;
+                // The stopwatch starts at construction, so any elapsed-time measurement taken from
+                // it counts from when the adapter object was created.
+                _sw = new Stopwatch();
+                _sw.Start();
+                // A single cancellation source is created per instance; once it is cancelled it
+                // cannot be reset, so a reconnect needs a new source.
+                cts = new CancellationTokenSource();
+                // Stop orders are kept in a concurrent dictionary keyed by an integer so the
+                // timers and background workers can read and write it without a separate lock.
+                concurrentStop = new ConcurrentDictionary<int, IStop>();
+
+
+            }
+            catch (Exception exception)
+            {
+                // Any failure during setup is only logged, so a partly built instance can still be
+                // returned with some fields left null.
+                AddLoging(exception.ToString());
+            }
+        }
+        public override void ExecuteUserConnector(string path) { }
+        /// <summary>
+        /// Получить тикер
+        /// </summary>
+        private void SetTicker()
+        {
+        }
+        #endregion
+        #region[Initialize]
+
+        /// <summary>
+        /// Соединяемся. Подключение будет осуществляться только по этой команде, и она же определит, является ли подключение к коннектору, терминалу, или комиссионеру.
+        /// </summary>
+        /// <returns></returns>
+        public override bool Connect()
+        {
+
+            // Reports success without opening any connection, so callers cannot rely on this
+            // result to know the exchange is reachable.
+            return true;
+
+        }
+        public void _dsTimer_Tick(object sender, EventArgs args)
+        {
+        }
+        public void _dsTimerPrivate_Tick(object sender, EventArgs args)
+        {
+        }
+        private void Work(object sender, DoWorkEventArgs e)
+        {
+        }
+        private void WorkPrivate(object sender, DoWorkEventArgs e)
+        {
+        }
+        private void CheckReferalBalance()
+        {
+        }
+        private void AddOrderBalance(IOrders order)
+        {
+        }
+        private bool CheckUpdate()
+        {
+            // Always reports that an update is due.
+            return true;
+        }
+
+        /// <summary>
+        /// This parameterless overload is separate from the WorkPrivate DoWork handler above, which
+        /// takes the worker's sender and event arguments.
+        /// </summary>
+        private void WorkPrivate()
+        {
+        }
+        public bool Withdraw(CryptoWithdrawModel withdrawModel)
+        {
+            // Returns true without sending anything, so a caller cannot treat the result as proof
+            // a withdrawal happened.
+            return true;
+        }
+        public void GetWallet(CryptoWithdrawModel withdrawModel)
+        {
+
+        }
+  
+
+        private void ConnectError(Exception ex)
+        {
+        }
+
+        public override void Disconnect()
+        {
+        }
+        #endregion
+        #region[DownLoad Connect robot]
+
+
+        /// <summary>
+        /// Соеденить робота 
+        /// </summary>
+        /// <param name="brm"></param>
+        /// <returns></returns>
+        public override bool GetConnecTerminalToServer(BaseRobotModel brm)
+        {
+            // Always reports the robot as connected, whatever the model passed in.
+            return true;
+        }
+        #endregion
+
+        #region[Transaction]
+
+        /// <summary>
+        /// Транзакции Инструмент
+        /// </summary>
+        /// <param name="securityTable"></param>
+        /// <param name="secItem"></param>
+        /// <returns></returns>
+        public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
+        {
+
+            // Accepts every security without adding it to the table.
+            return true;
+        }
+
+        public override bool CheckAddSecurityToAll(ISecurity secItem)
+        {
+            return true;
+        }
+        /// <summary>
+        /// Транзакции Позиция по бумаге
+        /// </summary>
+        /// <param name="posItem"></param>
+        /// <returns></returns>
+        public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
+        {
+            return true;
+        }
+        /// <summary>
+        /// Транзакции Позиция по фьючерсу
+        /// </summary>
+        /// <param name="posItem"></param>
+        /// <returns></returns>
+        public override bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem)
+        {
+            return true;
+        }
+        /// <summary>
+        /// Транзакции Деньги по бумаге.
+        /// </summary>
+        /// <param name="moneyItem"></param>
+        /// <returns></returns>
+        public override bool AddMoneyShare(List<IMoneyShares> moneyShareTable, IMoneyShares moneyItem)
+        {
+
+            return true;
+        }
+
+        /// <summary>
+        /// Транзакции Деньги по фьючерсу.
+        /// </summary>
+        /// <param name="moneyItem"></param>
+        /// <returns></returns>
+        public override bool AddMoneyFuture(List<IMoneyFutures> moneyFutureTable, IMoneyFutures moneyItem)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Транзакции Заявка.
+        /// </summary>
+        /// <param name="orderItem"></param>
+        /// <returns></returns>
+        public override bool AddOrder(List<IOrders> orderTable, IOrders orderItem)
+        {
+
+            return true;
+        }
+        /// <summary>
+        /// Транзакции Сделки.
+        /// </summary>
+        /// <param name="dealItem"></param>
+        /// <returns></returns>
+        public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
+        {
+
+            return true;
+        }
+        /// <summary>
+        /// Транзакции Стоп-заявка.
+        /// </summary>
+        /// <param name="stopItem"></param>
+        /// <returns></returns>
+        public override bool AddStop(List<IStop> stopTable, IStop stopItem)
+        {
+
+            return true;
+        }
+        /// <summary>В строку TransactionOrder необходимо вернуть номер заявки под которым она зарегистрирована. Каждый адаптер самостоятельно ведет учет 
+        /// регистрируемых номеров, так как для разных адаптеров номера могут быть как числовыми, так и буквенно-цифровыми.</summary>
+        /// <param name="paramOfTransaction">Параметры на основании которых необходимо сформировать транзакцию.</param>
+        /// <param name="trade">Объект-обертка вокруг заявки выставленной на биржу.</param>
+        /// <returns></returns>
+        public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
+        {
+            // Returns null instead of an order number; callers that store or parse the returned
+            // number must handle null.
+            return null;
+        }
+
+        /// <summary>
+        /// выставлить заявку
+        /// </summary>
+        /// <param name="trade"></param>
+        /// <returns></returns>
+        public override bool SetTransactionsPerSecond(TradesOpen trade, ParamOfTransactionModel paramOfTransaction)
+        {
+            return true;
+        }
+        #endregion
+
+
+        #region[Market data]
+        /// <summary>
+        /// Подключение данных Тиков по инструменту
+        /// </summary>
+        /// <param name="brm"></param>
+        public override void SubScribeTickAndQuote(BaseRobotModel brm)
+        {
+        }
+
+        /// <summary>
+        /// Получить время сервера. 
+        /// </summary>
+        /// <returns></returns>
+        public override DateTime GetServerTime()
+        {
+
+            // Returns DateTime.MinValue, so any clock-offset calculation against local time yields
+            // a very large difference.
+            return default(DateTime);
+        }
+        #endregion
+
+
+
+        #region[Settings]
+
+        /// <summary>
+        /// сохранить параметры подключения.
+        /// </summary>
+        public override void SaveSettings()
+        {
+
+        }
+        /// <summary>
+        /// загрузить параметры подключения.
+        /// </summary>
+        public override void LoadSettings() { }
+
+        /// <summary>
+        /// ПередачаПараметроввОбработчик
+        /// Отправить Обработчику параметры(При выборе из списка Параметров Робота) (НЕ используется).
+        /// </summary>
+        /// <param name="brm"></param>
+        /// <param name="inn"></param>
+        public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn) { }
+
+        /// <summary>
+        /// COМ объект параметров программы.
+        /// </summary>
+        /// <returns></returns>
+        public override List<ITerminalInfo> GetTerminalSetting()
+        {
+            // Returns null rather than an empty list, so callers iterating the result must check
+            // for null first.
+            return null;
+        }
+        public override void DelTerminalSetting(ITerminalInfo setiing)
+        {
+
+        }
+        public override void AddTerminalSetting(ITerminalInfo setiing)
+        {
+
+        }
+
+
+        #endregion
+
+
+        #region[Callback from Robot]
+        /// <summary>
+        /// Перевыставить
+        /// </summary>
+        /// <param name="brmodel"></param>
+        public override void ExecutePartialOrders(BaseRobotModel brmodel)
+        {
+
+        }
+
+        /// <summary>
+        /// обновить сделки.
+        /// </summary>
+        /// <param name="brm"></param>
+        public override void SetDealTradeList(BaseRobotModel brm) { }
+
+        /// <summary>
+        /// получение баланса и статуса ордеров из сделок. 
+        /// </summary>
+        /// <param name="brm"></param>
+        public override void GetStatusAndBalanceOrder(BaseRobotModel brm) { }
+
+        /// <summary>
+        /// получить позиции из сделок. 
+        /// </summary>
+        public override void GetPositionFromTradeList(BaseRobotModel brm) { }
+
+        /// <summary>
+        /// получить инструменты.
+        /// </summary>
+        /// <returns></returns>
+        public override List<ISecurity> GetTableCurrentParam()
+        {
+            // Every table getter below returns null rather than an empty list; code enumerating
+            // them must guard against null.
+            return null;
+        }
+
+
+        /// <summary>
+        /// получить Ticki все сделки
+        /// </summary>
+        /// <returns></returns>
+        public override List<ITick> GetTableAllTradesOrTick()
+        {
+
+            return null;
+        }
+
+        /// <summary>
+        /// получить заявки.
+        /// </summary>
+        /// <returns></returns>
+        public override List<IOrders> GetTableOrders()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// получить стоп-заявки.
+        /// </summary>
+        /// <returns></returns>
+        public override List<IStop> GetTableStopOrders()
+        {
+
+            return null;
+        }
+        /// <summary>
+        /// получить сделки
+        /// </summary>
+        /// <returns></returns>
+        public override List<IDeals> GetTableDeals()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Получить опционы
+        /// </summary>
+        /// <returns></returns>
+        public override List<ISecurity> GetTableOptions()
+        {
+            return null;
+        }
+        /// <summary>
+        /// получить NetPosition - деньги лимит по ц\б.
+        /// </summary>
+        /// <returns></returns>
+        public override List<IMoneyShares> GetTableLimitMoneyShares()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// получить позиции по инструментам.
+        /// </summary>
+        /// <returns></returns>
+        public override List<IPositionShares> GetTablePositionShares()
+        {
+
+            return null;
+        }
+
+        /// <summary>
+        /// получить NetPosition - деньги лимит по фьючерсам.
+        /// </summary>
+        /// <returns></returns>
+        public override List<IMoneyFutures> GetTableLimitMoneyFurures()
+        {
+
+            return null;
+        }
+
+        /// <summary>
+        /// получить таблица фьючерсы - позиция.
+        /// </summary>
+        /// <returns></returns>
+        public override List<IPositionFutures> GetTablePositionFutures()
+        {
+
+            return null;
+        }
+
+        /// <summary>
+        /// получить ордера.
+        /// </summary>
+        /// <returns></returns>
+        public override List<IOrders> GetOrders()
+        {
+            return null;
+        }
+
+        public override List<IOrders> GetOrders(string clientCode, string instrument)
+        {
+            return null;
+        }
+
+        public override IList<IStop> GetStops()
+        {
+            return null;
+        }
+        public override IList<IStop> GetStops(string clientCode, string account)
+        {
+            return null;
+        }
+
+        public List<ISecurity> GetAllSecurity()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Получить данные по финансовому инструменту
+        /// </summary>
+        /// <returns></returns>
+        public override ISecurity GetSecurity(string instrument, string classCode)
+        {
+            return null;
+        }
+
+        public string GetOrderBookTestProxy()
+        {
+            return null;
+        }
+
+        public string GetSecurityTestProxy()
+        {
+            return null;
+        }
+
+
+
+        public string GetTickTestProxy()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The getter always returns null and the setter discards the value, so the private proxy
+        /// field is never read or written through this property.
+        /// </summary>
+        public CryptoProxyExhange ProxyInfoExchange { get { return null; } set { } }
+        #endregion
+
+        #region Добовление заявки
+
+        public override void GetSymbolsSupplyData()
+        {
+           
+        }
+
+        public override List<string> GetTimeFramesSupplyData()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Returns null instead of an empty candle set, so history loaders must check for null
+        /// before reading the candles.
+        /// </summary>
+        public override Candles GetHistoryData(AvalibleInstrumentsModel symbol, string timeFrame, DateTime dateStart, DateTime dateEnd, int deep, ForeignInstrumentModel instr = null)
+        {
+            return null;
+        }
+
+        public void AddLimitFutures(BelbeNor.Table.TableClass.FortsMoney futures)
+        {
+         
+        }
+
+        public void AddPositionFutures(BelbeNor.Table.TableClass.FortsPosition pos)
+        {
+      
+        }
+
+        #endregion
+    }
+
+   
+}

@@ -1,0 +1,703 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using System.Web;
+using Adapter.CryptoMarket.CryptoExmo.Models;
+using Adapter.Model;
+using Adapter.Model.CryptoProxy;
+using Newtonsoft.Json;
+using DralaTec.Model.OrderAndStopOrderModels;
+using BelbeNor.Table;
+using static Adapter.EventHolder.EventsHolder;
+
+using BelbeNor.Table.TableClass;
+
+#endregion
+
+namespace Adapter.CryptoMarket.CryptoYobit
+{
+    /// <summary>
+    /// Adapter for the Kucoin public REST endpoints. It registers spot pairs, turns the last tick
+    /// and the order book into platform events, and tracks the clock offset to the exchange in
+    /// _difTime. Order, balance and withdrawal members return empty results.
+    /// </summary>
+    public class DataKucoin : RequestCryptoAsync
+    {
+        private readonly KucoinClass _exchange;
+        private readonly string _classCode;
+        private List<LoadHisrotyTick> dba;
+        private double nonce;
+
+        private readonly List<double> _difTimeList;
+        public double _difTime;
+        private int Deep;
+        private static long _nounce;
+        private double _prevNounce;
+
+        #region Базовый класс
+
+        /// <summary>
+        /// Get Set.
+        /// </summary>
+        public List<LoadHisrotyTick> DataLoadHisrotyTicks
+        {
+            get { return dba; }
+            set { dba = value; }
+        }
+
+        public DataKucoin(KucoinClass exchange)
+        {
+            _exchange = exchange;
+            _classCode = "KUCOIN";
+            // The nonce starts at the current Unix time in milliseconds.
+            nonce = GetCurrentUnixTimestampMillis();
+            _difTimeList = new List<double>();
+            _difTime = 0;
+        }
+
+        #endregion
+
+        #region Запросы Public
+
+        /// <summary>
+        /// Получаем список тикеров из Кукоина через AP, добавляем бумаги в таблицу
+        /// </summary>
+        public List<ISecurity> GetTickers()
+        {
+            try
+            {
+                var url = "https://api.kucoin.com/v1/market/open/symbols";
+
+                var data = new StreamReader(WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
+                var get_symbols = JsonConvert.DeserializeObject<Symbols>(data);
+                // Only success with code "200000" produces securities. Any other reply falls
+                // through to the empty list.
+                if (get_symbols.success && get_symbols.code == "200000")
+                {
+                    var list_symbol = new List<ISecurity>();
+
+                    foreach (var symbol in get_symbols.data)
+                    {
+                        var sec = new Security(_exchange, symbol.symbol, symbol.symbol);
+                        sec.Board = Board.Spot;
+
+                        sec.MinStepPrice = symbol.buy;
+                        sec.MinStep = (decimal) symbol.feeRate;
+
+                        sec.PriceStep = (decimal) symbol.lastDealPrice;
+
+
+                        // Builds the default history entry for a new pair: switched off,
+                        // one-minute period, loading from the start of 2018.
+                        var jsonText =
+                            JsonConvert.SerializeObject(
+                                new LoadHisrotyTick
+                                {
+                                    Status = "Off",
+                                    CodeClass = _classCode,
+                                    NameSecurity = symbol.coinTypePair,
+                                    Interval = 1,
+                                    Period = "M1",
+                                    Save_load = new DateTime(2018, 1, 1, 0, 0, 0),
+                                    ProgressLoad = "50/50"
+                                }, Formatting.Indented);
+                        var t1 = new LoadHisrotyTick();
+                        t1 = JsonConvert.DeserializeObject<LoadHisrotyTick>(jsonText);
+                        // Keeps one history entry per NameSecurity, so a repeated symbol or a
+                        // second call adds nothing. dba must be assigned before this runs.
+                        // Otherwise the exception is logged and an empty list is returned.
+                        if (dba.All(i => i.NameSecurity != t1.NameSecurity))
+                        {
+                            dba.Add(t1);
+                        }
+
+                        list_symbol.Add(sec);
+                    }
+
+                    return list_symbol;
+                }
+            }
+            catch (Exception exception)
+            {
+                SendNewLogEvent(exception.ToString(), Logging.StatusMessage.Error);
+            }
+
+            return new List<ISecurity>();
+        }
+
+        /// <summary>
+        /// Обновление параметров инструмента: ценовый шаг, округление и прочее
+        /// </summary>
+        /// <param name="pair"></param>
+        /// <param name="useProxy"></param>
+        public void UpdateSecuritiesInfo(LoadHisrotyTick pair, bool useProxy)
+        {
+            string url = "https://api.kucoin.com/v1/market/open/symbols?symbol=" + pair;
+
+            var resp =
+                new StreamReader(WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
+            var get_symbols = JsonConvert.DeserializeObject<Symbols>(resp);
+            if (get_symbols.success && get_symbols.code == "200000")
+            {
+                foreach (var a in get_symbols.data)
+                {
+                    if (pair.NameSecurity == a.symbol)
+                    {
+                        // There is no null check here. If no history entry matches, the exception
+                        // propagates to the caller, because this method has no catch.
+                        DataLoadHisrotyTicks.Find(o => o.NameSecurity == pair.NameSecurity).multipl =
+                            a.priceIncrement;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Обновление параметров инструмента: ценовый шаг, округление и прочее (manual)
+        /// </summary>
+        /// <param name="resp"></param>
+        public void UpdateSecuritiesInfoM(string resp)
+        {
+        }
+        /// <summary>
+        /// Time check
+        /// </summary>
+        public void GetServerTime()
+        {
+            var url = "https://api.kucoin.com/v1/open/currencies";
+
+            var resp =
+                new StreamReader(WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
+            var s = JsonConvert.DeserializeObject<ExmoInfo>(resp);
+            // The sample is positive when the server clock is ahead of the local UTC clock, in
+            // seconds.
+            var difTime = (UnixTimeStampToDateTime(s.server_time) - DateTime.UtcNow).TotalSeconds;
+            _difTimeList.Add(difTime);
+            // The offset only ever grows. The running average of every sample replaces _difTime
+            // only when it is larger. For example, samples 2 and 4 average 3 and replace 0. A
+            // later sample of -10 makes the average about -1.3, so _difTime stays 3.
+            _difTime = _difTimeList.Average() > _difTime ? _difTimeList.Average() : _difTime;
+        }
+
+        public bool CheckDifTime()
+        {
+
+            // This always reports the clock as acceptable. The offset is applied through _difTime
+            // instead.
+            return true;
+        }
+
+        public void SetTime(DateTime date)
+        {
+            //No method to change time.
+        }
+
+        /// <summary>
+        /// Получаем по каждой вставленной бумаге тики для построения свечей. Кукоин отдает всего 10 тиков. 
+        /// </summary>
+        /// <param name="pair"></param>
+        /// <param name="deep"></param>
+        /// <param name="useProxy"></param>
+        public void GetTiks(LoadHisrotyTick pair, int deep, bool useProxy)
+        {
+            var firstName = pair.NameSecurity.Split('_');
+
+            try
+            {
+                // NameSecurity must hold at least one '_'; the first two parts are rejoined with
+                // '-' for the request. A name with no underscore throws, and the catch logs it.
+                string url = "https://api.kucoin.com/v1/open/tick?symbol=" + firstName[0] + "-" + firstName[1];
+                UpdateTick(GET(url, ""), pair);
+            }
+            catch (Exception exception)
+            {
+                SendNewLogEvent(exception.ToString(), Logging.StatusMessage.Error);
+            }
+        }
+
+        private void UpdateTick(string res, LoadHisrotyTick pair)
+        {
+            try
+            {
+                var symbol = JsonConvert.DeserializeObject<Symbol>(res);
+
+                // An unset Save_load (DateTime's default) falls back to the same start date that
+                // GetTickers gives new entries.
+                var datetime = pair.Save_load == new DateTime(1, 1, 1, 0, 0, 0)
+                    ? new DateTime(2018, 1, 1, 0, 0, 0)
+                    : pair.Save_load;
+                // This is the number of minutes from the last saved tick time to "now", where now
+                // is local UTC shifted back by _difTime and forward 100 seconds. With _difTime = 0
+                // and a save 10 minutes ago, diff is about 11.7, so the tick is processed. If the
+                // save is older than 30 minutes, nothing is emitted.
+                var diff = (DateTime.UtcNow.AddSeconds(-Convert.ToDouble(_difTime) + 100) - datetime).TotalMinutes;
+
+                if (diff < 30)
+                {
+                    var spisokTikov = new List<ITick>();
+                    var tik = new Tick
+                    {
+                        Time = UnixTimeStampToDateTime(symbol.data.datetime),
+                        Price = Convert.ToDecimal(symbol.data.lastDealPrice),
+                        SecurityName = pair.NameSecurity,
+                        Volume = Convert.ToDecimal(symbol.data.changeRate),
+                        Period = pair.HistoryType,
+                        Interval = pair.Interval
+                    };
+                    // Save_load advances even when the event below is not raised. Find returns
+                    // null if the pair is missing from the list, and the catch logs that.
+                    DataLoadHisrotyTicks.Find(o => o.NameSecurity == pair.NameSecurity).Save_load = tik.Time;
+                    spisokTikov.Add(tik);
+                    // The exchange time is in milliseconds, so dividing by 1000 gives seconds. The
+                    // event fires only when the tick is more than one minute past the previous
+                    // saved time. This compares against the local datetime captured before the
+                    // update above.
+                    if (symbol.data.datetime / 1000 > datetime.AddMinutes(1).ToUnixTimeSeconds())
+                        NewTicksEvent?.Invoke(spisokTikov);
+                }
+
+                // Records the exchange time of the latest tick in milliseconds. This runs whether
+                // or not a tick was emitted.
+                _prevNounce = symbol.data.datetime;
+            }
+            catch (Exception e)
+            {
+                SendNewLogEvent(e.ToString(), Logging.StatusMessage.Error);
+            }
+        }
+
+        /// <summary>
+        /// Получаем данные по стакану 
+        /// </summary>
+        /// <param name="pair"></param>
+        /// <param name="deep"></param>
+        /// <param name="useProxy"></param>
+        public void GetOrderBook(LoadHisrotyTick pair, int deep, bool useProxy)
+        {
+            // The same underscore rule as in GetTiks applies. Only the first two parts are kept
+            // for the event name.
+            var firstName = pair.NameSecurity.Split('_');
+
+            try
+            {
+                string url = "https://api.kucoin.com/v1/open/orders?symbol=" + firstName[0] + "-" +
+                             firstName[1];
+                var resp =
+                    new StreamReader(
+                        WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
+                var curTime = DateTime.UtcNow;
+                // The book time is shifted by the measured clock offset so that it lines up with
+                // exchange time.
+                UpdateOrderBook(resp, firstName[0] + "_" + firstName[1],
+                    curTime.AddSeconds(_difTime));
+            }
+            catch (Exception exception)
+            {
+                SendNewLogEvent(exception.ToString(), Logging.StatusMessage.Error);
+            }
+        }
+
+        public void UpdateOrderBook(string resp, string pair, DateTime curTime)
+        {
+            var glass = new MarketDepth {SecutityName = pair};
+            var ob = JsonConvert.DeserializeObject<OrderBooks>(resp);
+            // The default DateTime means no time was supplied. Local UTC is used instead.
+            glass.Time = curTime == default(DateTime) ? DateTime.UtcNow : curTime;
+
+            if (ob.success && ob.code == "200000")
+            {
+                // Each level is a list whose element 0 is the price. For asks, element 1 goes into
+                // Bid; for bids it goes into Ask. Consumers of MarketDepthLevel depend on this
+                // layout.
+                foreach (var ask in ob.data.SELL)
+                {
+                    glass.Asks.Add(new MarketDepthLevel()
+                    {
+                        Ask = Convert.ToDecimal(ask[0]),
+                        Price = Convert.ToDecimal(ask[0]),
+                        Bid = Convert.ToDecimal(ask[1])
+                    });
+                }
+
+                foreach (var bid in ob.data.BUY)
+                {
+                    glass.Bids.Add(new MarketDepthLevel()
+                    {
+                        Bid = Convert.ToDecimal(bid[0]),
+                        Price = Convert.ToDecimal(bid[0]),
+                        Ask = Convert.ToDecimal(bid[1])
+                    });
+                }
+
+                // The event fires only for a successful reply. A failed reply produces no empty
+                // book.
+                NewMarketDepthEvent?.Invoke(glass);
+            }
+        }
+
+        /// <summary>
+        /// Получение исторических данных. Используется для построения свеч
+        /// </summary>
+        public void GetHistoricalData(LoadHisrotyTick pair, int deep)
+        {
+        }
+
+        #endregion
+
+        #region Запросы Private
+
+        /// <summary>
+        /// Создаем новую заявку
+        /// </summary>
+        /// <param name="trade"></param>
+        /// <param name="param"></param>
+        /// <returns></returns>
+        public string PostNewOrder(TradesOpen trade, ParamOfTransactionModel param)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Отменяем заявку
+        /// </summary>
+        /// <param name="trade"></param>
+        /// <param name="param"></param>
+        public void CancelUserOrder(TradesOpen trade, ParamOfTransactionModel param)
+        {
+        }
+
+        /// <summary>
+        /// Получение отмененных заявок. 
+        /// </summary>
+        /// <returns>Возвращаем список отмененных заявок</returns>
+        public List<Orders> GetCancelOrders(string key, string secret, int limit)
+        {
+            var cancel_orders = new List<Orders>();
+            return cancel_orders;
+        }
+
+        public List<Orders> GetActiveOrders(string key, string secret, string symbol)
+        {
+            // This returns null, not an empty list like its neighbours, so callers must handle
+            // null.
+            List<Orders> active_orders = null;
+            return active_orders;
+        }
+
+        public List<Deal> GetUserDeals(string key, string secret,
+            string symbols, int limit)
+        {
+            return new List<Deal>();
+        }
+
+        public List<SecPosition> GetAccountInfo(string pubKey, string secKey)
+        {
+            var allbalance = new List<SecPosition>();
+            return allbalance;
+        }
+        #endregion
+
+        #region Запросы - Util
+
+        public static string GET(string Url, string Data)
+        {
+            // This setting is process-wide and affects every later ServicePointManager request,
+            // not just this one.
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+            // An empty Data adds no query string. Data must not be null.
+            HttpWebRequest req = (HttpWebRequest) WebRequest.Create(Url + (Data.Length > 0 ? "?" + Data : ""));
+            req.Method = "GET";
+            using (StreamReader sr = new StreamReader(req.GetResponse().GetResponseStream()))
+                return sr.ReadToEnd().Trim();
+        }
+
+
+        public override void Update(string typeRequest, LoadHisrotyTick history, string result, DateTime curTime)
+        {
+            // Unknown request types are ignored. "GetListSymbol" is accepted and does nothing.
+            // Only the order-book branch catches here, because UpdateTick catches on its own.
+            switch (typeRequest)
+            {
+                // Получение тиков, DataLoadHisrotyTicks.
+                case "GetLastTick":
+                    UpdateTick(result, history);
+                    break;
+                case "GetHistoryTick":
+                    UpdateTick(result, history);
+                    break;
+                // Получение стакана, DataOrderbooks.
+                case "GetOrderBook":
+                {
+                    string pair = history.NameSecurity;
+                    try
+                    {
+                        UpdateOrderBook(result, pair, curTime);
+                    }
+                    catch (Exception e)
+                    {
+                        SendNewLogEvent(e.ToString(), Logging.StatusMessage.Error);
+                    }
+
+                    break;
+                }
+
+                #region GetListSymbol
+
+                // Обновление информациицинструмента
+                case "GetListSymbol":
+                {
+                    break;
+                }
+                    #endregion
+            }
+        }
+
+        #endregion
+
+        #region Testing
+
+        /// <summary>
+        /// Make request for signature
+        /// </summary>
+        /// <param name="httpMethod"></param>
+        /// <param name="endpoint"></param>
+        /// <param name="values"></param>
+        /// <param name="needAuth"></param>
+        /// <param name="pubKey"></param>
+        /// <param name="secKey"></param>
+        /// <returns></returns>
+        public string SendRequest(EnumApiMethod httpMethod, string endpoint, NameValueCollection values = null,
+            bool needAuth = false, string pubKey = "", string secKey = "")
+        {
+            string parms = null;
+            if (values != null)
+            {
+                // Values are URL-encoded but keys are not. Keys with several values are joined by
+                // NameValueCollection's indexer.
+                parms = string.Join("&",
+                    values.AllKeys.Select(a => a + "=" + HttpUtility.UrlEncode(values[a])));
+            }
+
+            using (HttpClient httpClient = new HttpClient())
+            {
+                if (needAuth)
+                {
+                    string message = string.Empty;
+                    // Only GET signs the query string. POST and DELETE sign the endpoint alone,
+                    // even when a body is sent.
+                    if (httpMethod == EnumApiMethod.GET && !string.IsNullOrWhiteSpace(parms))
+                        message += string.Format("?{0}", parms);
+
+                    httpClient.DefaultRequestHeaders.Add("KC-API-KEY", pubKey);
+                    var now = GetCurrentUnixTimestampMillis() / 1000;
+                    // The string to sign is seconds, then the upper-case method, path and query.
+                    // For example: "1500000000GET/v1/x?a=1".
+                    var stringToSign = string.Concat(now, httpMethod.ToString().ToUpper(), endpoint, message);
+                    var signature = ComputeHash(stringToSign, Encoding.ASCII.GetBytes(secKey));
+                    // The signature header is Base64 of the lowercase hex text of the hash, not of
+                    // the raw hash bytes.
+                    var hash = ByteArrayToString(signature);
+                    httpClient.DefaultRequestHeaders.Add("KC-API-SIGNATURE",
+                        Convert.ToBase64String(Encoding.UTF8.GetBytes(hash)));
+                    httpClient.DefaultRequestHeaders.Add("KC-API-TIMESTAMP", now.ToString());
+                    // A new random nonce is used on every call. Repeats are possible, because
+                    // nothing tracks earlier values.
+                    httpClient.DefaultRequestHeaders.Add("KC-API-NONCE", new Random().Next().ToString());
+                }
+
+                HttpResponseMessage response = null;
+
+                var completeUrl = Url + endpoint;
+                
+                switch (httpMethod)
+                {
+                    case EnumApiMethod.GET:
+                        // The '?' is always appended, even when there are no parameters.
+                        response = ApiGetRequest($"{completeUrl}?{parms}");
+                        break;
+                    
+                    case EnumApiMethod.POST:
+                        // This blocks the calling thread until the POST completes. The headers
+                        // added above go only on this httpClient.
+                        Task.Run(async () =>
+                        {
+                            response = await httpClient.PostAsync(completeUrl,
+                                    new StringContent(parms, Encoding.UTF8, StandartAppContentType))
+                                .ConfigureAwait(false);
+                        }).Wait();
+                        break;
+                    
+                    case EnumApiMethod.DELETE:
+                        response = ApiDeleteRequest(completeUrl, parms);
+                        break;
+                }
+                var res = string.Empty;
+
+                // If the method matched no case, response is still null here.
+                Task.Run(async () =>
+                {
+                    res = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                }).Wait();
+
+                return res;
+            }
+        }
+
+        public void DoSign(WebRequest wr, string parameters, string endpoint, string pubKey,
+            string secKey)
+        {
+            string method = wr.Method;
+            // Unlike SendRequest, this signs no query or body and sends no nonce. The signature
+            // text is ASCII-encoded before Base64.
+            long timestamp = GetCurrentUnixTimestampMillis() / 1000;
+
+            string preparedStr = string.Concat(timestamp, method, endpoint);
+            string sign = GenerateV2Signature(secKey, preparedStr);
+            wr.Headers.Add("KC-API-KEY", pubKey);
+            wr.Headers.Add("KC-API-SIGNATURE", Convert.ToBase64String(Encoding.ASCII.GetBytes(sign)));
+            wr.Headers.Add("KC-API-TIMESTAMP", timestamp.ToString());
+        }
+
+        /// <summary>
+        /// Writes two lowercase hex digits per byte. For example, {0x0f, 0xa0} becomes "0fa0", and
+        /// an empty array gives "".
+        /// </summary>
+        public static string ByteArrayToString(byte[] ba)
+        {
+            StringBuilder hex = new StringBuilder(ba.Length * 2);
+            foreach (byte b in ba)
+                hex.AppendFormat("{0:x2}", b);
+            return hex.ToString();
+        }
+
+        #endregion
+
+        public WithdrawExmoModel Withdraw(CryptoWithdrawModel withdrawModel)
+        {
+            return new WithdrawExmoModel();
+        }
+        
+        public void GetWallet(CryptoWithdrawModel withdrawModel)
+        {
+            
+        }
+
+        public class Pair
+        {
+            public int decimal_places { get; set; }
+            public double min_price { get; set; }
+            public double max_price { get; set; }
+            public double min_amount { get; set; }
+            public int hidden { get; set; }
+            public double fee { get; set; }
+        }
+
+        public class Info
+        {
+            public string server_time { get; set; }
+            public object pairs { get; set; }
+        }
+
+        public class Ticker
+        {
+            public double high { get; set; }
+            public double low { get; set; }
+            public double avg { get; set; }
+            public double vol { get; set; }
+            public double vol_cur { get; set; }
+            public double last { get; set; }
+            public double buy { get; set; }
+            public double sell { get; set; }
+            public string updated { get; set; }
+        }
+
+        public class Trades
+        {
+            public string type { get; set; }
+            public double price { get; set; }
+            public double amount { get; set; }
+            public long tid { get; set; }
+            public string timestamp { get; set; }
+        }
+
+        #region Symbol with ticker
+
+        public class Symbol
+        {
+            public bool success { get; set; }
+            public string code { get; set; }
+            public string msg { get; set; }
+            public long timestamp { get; set; }
+            public Data data { get; set; }
+        }
+
+
+        public class Data
+        {
+            public string coinType { get; set; }
+            public bool trading { get; set; }
+            public double lastDealPrice { get; set; }
+            public double buy { get; set; }
+            public double sell { get; set; }
+            public string coinTypePair { get; set; }
+            public long sort { get; set; }
+            public double feeRate { get; set; }
+            public long volValue { get; set; }
+            public long high { get; set; }
+            /// <summary>
+            /// Exchange time in Unix milliseconds.
+            /// </summary>
+            public long datetime { get; set; }
+            public string vol { get; set; }
+            public long low { get; set; }
+            public double changeRate { get; set; }
+        }
+
+        #endregion
+
+        #region ListSymbol
+
+        public class Symbols
+        {
+            public bool success { get; set; }
+            public string code { get; set; }
+            public string msg { get; set; }
+            public long timestamp { get; set; }
+            public List<Data> data { get; set; }
+        }
+        #endregion
+
+        #region Orderbook
+
+        public class OrderBooks
+        {
+            public bool success { get; set; }
+            public string code { get; set; }
+            public string msg { get; set; }
+
+            public string timestamp { get; set; }
+
+            public DataOB data { get; set; }
+        }
+
+        public class DataOB
+        {
+            public string _comment { get; set; }
+            /// <summary>
+            /// Each inner list is [price, amount, …] as loosely typed JSON values. They are
+            /// converted with Convert.ToDecimal when read.
+            /// </summary>
+            public List<List<object>> SELL { get; set; }
+            public List<List<object>> BUY { get; set; }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,53 @@
+namespace Adapter.CryptoMarket;
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Runtime.CompilerServices;
+
+public static class Helpers
+{
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static NameValueCollection ToNameValueCollection<TKey, TValue>(this IDictionary<TKey, TValue> dict)
+    {
+        var nvc = new NameValueCollection();
+        foreach (var kvp in dict)
+        {
+            string value;
+            if (kvp.Value is string)
+            {
+                value = kvp.Value as string;
+            }
+            else if (kvp.Value is double || kvp.Value is decimal)
+            {
+                // Decimals are converted through double, so digits past double precision can be
+                // lost. The format gives plain notation with no trailing zeros, for example
+                // 0.00012000 becomes "0.00012".
+                value = Convert.ToDouble(kvp.Value).ToString("0.#############################");
+            }
+            else
+            {
+                // Any other value type, including integers, is rejected.
+                throw new ArgumentOutOfRangeException("Value must be of type decimal, double, or string.");
+            }
+
+            nvc.Add(kvp.Key.ToString(), value);
+        }
+
+        return nvc;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static long GetTimestamp()
+    {
+        // Milliseconds since the Unix epoch in UTC, truncated.
+        return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static long GetTimestampSeconds()
+    {
+        // Whole seconds since the Unix epoch; this is the millisecond value divided by 1000 and
+        // truncated.
+        return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
+    }
+}

@@ -1,0 +1,28 @@
+using Adapter.Model.Tables;
+using Adapter.Quik.Providers.XlDde;
+
+namespace Adapter.Quik.Providers.Channels
+{
+    /// <summary>
+    /// Channel for the futures account money limits table, received as an XlTable over the DDE
+    /// link.
+    /// </summary>
+    class DdeChannelLimiteMoneyFutures : XlDdeChannel
+    {
+        private object _staticQuik;
+        public DdeChannelLimiteMoneyFutures(QuikClass staticQuik)
+        {
+        }
+
+        /// <summary>
+        /// Receives each incoming futures limits table together with the topic it arrived on.
+        /// </summary>
+        protected override void ProcessTable(XlTable xt, string topic)
+        {
+        }
+
+        public override void Disconnected(bool isConnected)
+        {
+        }
+    }
+}

@@ -1,0 +1,253 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Adapter.Quik.Providers.QuikIo.Quik_6
+{
+	public static partial class Trans2Quik6Bit64
+	{
+
+		/// <summary>
+		/// This always reports true without calling the library, so callers cannot detect a lost
+		/// server link through it.
+		/// </summary>
+		public static bool IsQuikConnected()
+		{
+			return true;
+		}
+
+		public static void is_dll_connected_test(bool FinalPause)
+		{
+		}
+
+		/// <summary>
+		/// This always reports true without calling the library.
+		/// </summary>
+		public static bool IsDLLConnected()
+		{
+			return true;
+		}
+
+		public static string DisconnectResult()
+		{
+			// This always returns null, so callers must accept a null result.
+			return null;
+		}
+
+		/// <summary>
+		/// This leaves OrderNum and TransID unchanged.
+		/// </summary>
+		public static void send_sync_transaction_test(string transactionStr, ref UInt64 OrderNum, ref int TransID)
+		{
+		}
+
+		//СЛУЖЕБНЫЕ ФУНКЦИИ ДЛЯ РАБОТЫ С КАЛЛБЭКОМ
+		//Получение кода класса из calllback`a
+		public static string TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(System.IntPtr tradeDescriptor)
+		{
+			// This always returns null and does not read the descriptor.
+			return null;
+		}
+
+		public static string TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(System.IntPtr tradeDescriptor)
+		{
+			return null;
+		}
+
+		public static string TRANS2QUIK_TRANSACTION_REPLY_FIRMID(System.IntPtr tradeDescriptor)
+		{
+			return null;
+		}
+
+		public static string TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(System.IntPtr tradeDescriptor)
+		{
+			return null;
+		}
+
+		public static string TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(System.IntPtr tradeDescriptor)
+		{
+			return null;
+		}
+
+		public static string TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(System.IntPtr tradeDescriptor)
+		{
+			return null;
+		}
+
+		public static string TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(System.IntPtr tradeDescriptor)
+		{
+			return null;
+		}
+
+		public static int send_async_transaction_test(string transactionString)
+		{
+            // This always returns 0, which equals TRANS2QUIK_SUCCESS, without sending anything.
+            return 0;
+		}
+
+		//Перевод результирующего кода в читабельный вид
+		public static string ResultToString(int Result)
+		{
+			// This always returns null for every code, including TRANS2QUIK_SUCCESS.
+			return null;
+		}
+
+		//Перевод массива byte в строку
+		public static string ByteToString(byte[] Str)
+		{
+			// This always returns null regardless of the array's contents, including an empty
+			// array.
+			return null;
+		}
+
+		#region dll header
+
+		/// <summary>
+		/// The runtime loads this library on the first call to any extern below, not when the class
+		/// loads, so a missing or wrong-bitness DLL shows up as an exception at that first call. A
+		/// 64-bit process needs the 64-bit library.
+		/// </summary>
+		public const string DllName = "TRANS2QUIK_6_64.DLL";
+
+		//Результирующие коды
+		public const int TRANS2QUIK_SUCCESS = 0;
+		/// <summary>
+		/// These codes are both return values of the entry points and event codes. Only 0 means
+		/// success; 8 to 11 report a connection state rather than an error.
+		/// </summary>
+		public const int TRANS2QUIK_FAILED = 1;
+		public const int TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND = 2;
+		public const int TRANS2QUIK_DLL_VERSION_NOT_SUPPORTED = 3;
+		public const int TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK = 4;
+		public const int TRANS2QUIK_WRONG_SYNTAX = 5;
+		public const int TRANS2QUIK_QUIK_NOT_CONNECTED = 6;
+		public const int TRANS2QUIK_DLL_NOT_CONNECTED = 7;
+		public const int TRANS2QUIK_QUIK_CONNECTED = 8;
+		public const int TRANS2QUIK_QUIK_DISCONNECTED = 9;
+		public const int TRANS2QUIK_DLL_CONNECTED = 10;
+		public const int TRANS2QUIK_DLL_DISCONNECTED = 11;
+		public const int TRANS2QUIK_MEMORY_ALLOCATION_ERROR = 12;
+		public const int TRANS2QUIK_WRONG_CONNECTION_HANDLE = 13;
+		public const int TRANS2QUIK_WRONG_INPUT_PARAMS = 14;
+
+        /// <summary>
+        /// The error buffer is filled by native code, so dwErrorMessageSize must not exceed
+        /// lpstrErrorMessage.Length, or the library writes past the array. The connection string is
+        /// passed as ANSI because ANSI is the DllImport default.
+        /// </summary>
+        [DllImport(DllName, EntryPoint = "TRANS2QUIK_CONNECT", CallingConvention = CallingConvention.StdCall)]
+        public static extern int Connect(
+			string lpcstrConnectionParamsString,
+			ref int pnExtendedErrorCode,
+			byte[] lpstrErrorMessage,
+			uint dwErrorMessageSize
+		);
+
+		// Проверяет установлена ли связь терминала QUIK с сервером?
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_IS_QUIK_CONNECTED", CallingConvention = CallingConvention.StdCall)]
+		private static extern int is_quik_connected(
+			ref int pnExtendedErrorCode,
+			byte[] lpstrErrorMessage,
+			uint dwErrorMessageSize
+		);
+
+		// Проверяет установлена ли связь библиотеки с терминалом QUIK?
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_IS_DLL_CONNECTED", CallingConvention = CallingConvention.StdCall)]
+		private static extern int is_dll_connected(
+			ref int pnExtendedErrorCode,
+			byte[] lpstrErrorMessage,
+			uint dwErrorMessageSize
+		);
+
+		// Разрывает связь библиотеки с терминалом QUIK
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_DISCONNECT", CallingConvention = CallingConvention.StdCall)]
+		private static extern int disconnect(
+			ref int pnExtendedErrorCode,
+			byte[] lpstrErrorMessage,
+			uint dwErrorMessageSize
+		);
+
+		// Функция отправки синхронных транзинкций
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_SEND_SYNC_TRANSACTION", CallingConvention = CallingConvention.StdCall)]
+		private static extern int send_sync_transaction(
+			string lpstTransactionString,
+			ref int pnReplyCode,
+			ref int pdwTransId,
+			ref UInt64 pnOrderNum,
+			byte[] lpstrResultMessage,
+			uint dwResultMessageSize,
+			ref int pnExtendedErrorCode,
+			byte[] lpstrErrorMessage,
+			uint dwErrorMessageSize
+		);
+
+		// Регистрирует Callback-функцию приема ответа на отправленные транзакции
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_SET_TRANSACTIONS_REPLY_CALLBACK", CallingConvention = CallingConvention.StdCall)]
+		public static extern int set_transaction_reply_callback(
+			transaction_reply_callback pfTransactionReplyCallback,
+			ref int pnExtendedErrorCode,
+			byte[] lpstrErrorMessage,
+			uint dwErrorMessageSize
+		);
+
+		// Функция отправки асинхронных транзакций
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_SEND_ASYNC_TRANSACTION", CallingConvention = CallingConvention.StdCall)]
+		public static extern int send_async_transaction(
+			[MarshalAs(UnmanagedType.LPStr)] string transactionString,
+			ref int nExtendedErrorCode,
+			byte[] lpstrErrorMessage,
+			uint dwErrorMessageSize
+		);
+
+		// Получение кода класса из calllback`a
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE", CallingConvention = CallingConvention.StdCall)]
+		public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE_IMPL(System.IntPtr tradeDescriptor);
+
+		/// <summary>
+		/// These entry points return IntPtr rather than string so the marshaler does not try to
+		/// free memory that belongs to the library. The caller must copy the text itself.
+		/// </summary>
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE", CallingConvention = CallingConvention.StdCall)]
+		public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE_IMPL(System.IntPtr tradeDescriptor);
+
+		/// <summary>
+		/// The price comes back as a double, so compare it with a tolerance rather than exact
+		/// equality.
+		/// </summary>
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_PRICE", CallingConvention = CallingConvention.StdCall)]
+		public static extern double TRANS2QUIK_TRANSACTION_REPLY_PRICE(System.IntPtr tradeDescriptor);
+
+		/// <summary>
+		/// Quantity and balance come back as 64-bit integers directly, with no text conversion.
+		/// </summary>
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_QUANTITY", CallingConvention = CallingConvention.StdCall)]
+		public static extern long TRANS2QUIK_TRANSACTION_REPLY_QUANTITY(System.IntPtr tradeDescriptor);
+
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_BALANCE", CallingConvention = CallingConvention.StdCall)]
+		public static extern long TRANS2QUIK_TRANSACTION_REPLY_BALANCE(System.IntPtr tradeDescriptor);
+
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_FIRMID", CallingConvention = CallingConvention.StdCall)]
+		public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_FIRMID_IMPL(System.IntPtr tradeDescriptor);
+
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT", CallingConvention = CallingConvention.StdCall)]
+		public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT_IMPL(System.IntPtr tradeDescriptor);
+
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE", CallingConvention = CallingConvention.StdCall)]
+		public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE_IMPL(System.IntPtr tradeDescriptor);
+
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_BROKERREF", CallingConvention = CallingConvention.StdCall)]
+		public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_BROKERREF_IMPL(System.IntPtr tradeDescriptor);
+
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE", CallingConvention = CallingConvention.StdCall)]
+		public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(System.IntPtr tradeDescriptor);
+
+		// Регистрирует callback-функцию, которая будет информировать об изменении состояния подключения терминала
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK", CallingConvention = CallingConvention.StdCall)]
+		public static extern int set_connection_status_callback(
+	        connection_status_callback pfConnectionStatusCallback,
+	        uint pnExtendedErrorCode,
+	        byte[] lpstrErrorMessage,
+	        uint dwErrorMessageSize
+		);
+#endregion
+	}
+}

@@ -1,0 +1,114 @@
+namespace Adapter.TransaqConnector.Model
+{
+    using System;
+    using System.IO.Compression;
+    using System.Runtime.InteropServices;
+    using System.Windows;
+
+    public partial class TXmlConnector5 : ITxmlConnector
+    {
+        /// <summary>
+        /// The only instance is created by the static constructor; nothing else assigns it.
+        /// </summary>
+        private static volatile TXmlConnector5 _instance;
+        private static object syncRoot;
+        /// <summary>
+        /// The delegates are kept in fields so they stay reachable while native code holds a
+        /// pointer to them.
+        /// </summary>
+        public TXmlConnector5.CallBack myDelegate;
+        public TXmlConnector5.CallBackEx myDelegateEx;
+        private EventHandler<NewDataEventArgs> _newData;
+        public string debug_str;
+
+        [DllImport(@"txmlconnector64_5.dll", CallingConvention=CallingConvention.StdCall)]
+        private static extern bool SetCallback(TXmlConnector5.CallBack pCallback);
+        [DllImport(@"txmlconnector64_5.dll", CallingConvention=CallingConvention.StdCall)]
+        private static extern bool SetCallbackEx(TXmlConnector5.CallBackEx pCallback, IntPtr userData);
+        [DllImport(@"txmlconnector64_5.dll", CallingConvention=CallingConvention.StdCall)]
+        private static extern IntPtr SendCommand(IntPtr pData);
+        [DllImport(@"txmlconnector64_5.dll", CallingConvention=CallingConvention.StdCall)]
+        private static extern bool FreeMemory(IntPtr pData);
+        [DllImport(@"txmlconnector64_5.dll", CallingConvention=CallingConvention.StdCall)]
+        private static extern IntPtr Initialize(IntPtr pPath, int logLevel);
+        [DllImport(@"txmlconnector64_5.dll", CallingConvention=CallingConvention.StdCall)]
+        private static extern IntPtr UnInitialize();
+        [DllImport(@"txmlconnector64_5.dll", CallingConvention=CallingConvention.StdCall)]
+        private static extern IntPtr SetLogLevel(int logLevel);
+
+        /// <summary>
+        /// Subscription calls are accepted but do nothing in this class.
+        /// </summary>
+        public void Createsubscribe(string path, TrConItem item, int level)
+        {
+        }
+
+        public void Unsubscribe(TrConItem item)
+        {
+        }
+
+        public TXmlConnector5()
+        {
+            this.myDelegate = new TXmlConnector5.CallBack(this.myCallBack);
+            this.myDelegateEx = new TXmlConnector5.CallBackEx(this.myCallBackEx);
+            this.debug_str = "";
+        }
+
+        public event EventHandler<NewDataEventArgs> NewData
+        {
+            add { this._newData += value; }
+            remove { this._newData -= value; }
+        }
+
+        public static TXmlConnector5 Instance => _instance;
+
+        /// <summary>
+        /// Both callbacks ignore the native data and always report success.
+        /// </summary>
+        public bool myCallBack(IntPtr pData) => true;
+
+        public bool myCallBackEx(IntPtr pData, IntPtr userData) => true;
+
+        /// <summary>
+        /// Delivers a text payload to every NewData subscriber; with no subscribers it does
+        /// nothing.
+        /// </summary>
+        public void RaiseNewDataEvent(string data)
+        {
+            this._newData?.Invoke(this, new NewDataEventArgs(data));
+        }
+
+        /// <summary>
+        /// The managed wrappers return null and never call into the library.
+        /// </summary>
+        public string SendCommand(string command) => null;
+
+        public string ConnectorInitialize(string path, short logLevel) => null;
+
+        public string ConnectorUnInitialize() => null;
+
+        /// <summary>
+        /// Runs once per AppDomain, before Instance is first read.
+        /// </summary>
+        static TXmlConnector5()
+        {
+            _instance = new TXmlConnector5();
+            syncRoot = new object();
+        }
+
+        public class NewDataEventArgs : EventArgs
+        {
+            private string _data;
+
+            public NewDataEventArgs(string data)
+            {
+                this._data = data;
+            }
+
+            public string data
+            {
+                get { return this._data; }
+            }
+        }
+    }
+}

@@ -1,0 +1,53 @@
+#region
+
+using System.IO;
+using System.Windows;
+using System.Xml;
+using Adapter.TransaqConnector.Model;
+using Adapter.Model;
+using Adapter.TransaqConnector.ViewModel;
+using StyleAndControls.Message;
+
+#endregion
+
+namespace Adapter.TransaqConnector.Settings
+{
+    /// <summary>
+    /// Holds the settings file names for the Transaq connector, set once in the static constructor.
+    /// </summary>
+    internal class XmlHistory
+    {
+        public static string FilenameTrConItemSetting;
+
+        public static string FilenameTrConCommonSetting;
+
+        public static object GetXmlData(string filename, string pathSave)
+        {
+            if (File.Exists(pathSave + filename))
+                using (var reader = XmlReader.Create(pathSave + filename))
+                {
+                    while (reader.Read()) // Считывание документа
+                    {
+                    }
+                    reader.Close();
+                }
+
+            return null;
+        }
+
+        public static void SetXmlData(string filename, dynamic list, string pathSave)
+        {
+        }
+
+
+        /// <summary>
+        /// Both names are appended directly to a pathSave, so that path must already end with a
+        /// directory separator.
+        /// </summary>
+        static XmlHistory()
+        {
+            FilenameTrConItemSetting = "SettingsItemTransaqConnector.xml";
+            FilenameTrConCommonSetting = "SettingsCommonTransaqConnector.xml";
+        }
+    }
+}

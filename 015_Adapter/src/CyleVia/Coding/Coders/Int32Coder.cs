@@ -1,0 +1,17 @@
+using System.IO;
+
+namespace CyleVia.Coding.Coders
+{
+    public class Int32Coder : ICoder
+    {
+        public int Encode(FastTemplateItem item, Stream ost)
+        {
+            return 0;
+        }
+
+        public int Decode(byte[] encoded, int offset, FastTemplateItem item)
+        {
+            return 0;
+        }
+    }
+}

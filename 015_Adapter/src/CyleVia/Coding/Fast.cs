@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using System.IO;
+using System.Runtime.CompilerServices;
+using CyleVia.Model;
+using CyleVia.Coding.Operators;
+
+namespace CyleVia.Coding
+{
+    public class Fast
+    {
+        private List<FastTemplate> _tpls;
+
+        public List<FastTemplate> Tpls
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _tpls; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LoadFromXml(string xml)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(xml);
+            LoadXml(doc);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LoadFromFile(string path)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(path);
+            LoadXml(doc);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private IOperator ParseOperator(XmlElement xtag)
+        {
+            switch (xtag.Name)
+            {
+                case "copy":
+                    {
+                        return new CopyOperator(xtag);
+                    }
+                case "const":
+                    {
+                        return new ConstOperator(xtag);
+                    }
+                case "default":
+                    {
+                        return new DefaultOperator(xtag);
+                    }
+                case "increment":
+                    {
+                        return new IncrementOperator(xtag);
+                    }
+                case "delta":
+                    {
+                        return new DeltaOperator(xtag);
+                    }
+                default:
+                    {
+                        return null;
+                    }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LoadXml(XmlDocument doc)
+        {
+            // Each load replaces the whole template list, so templates from an earlier load are
+            // dropped.
+            _tpls = new List<FastTemplate>();
+            // Every child node of the document is cast to XmlElement, so a comment or whitespace
+            // node at this level throws InvalidCastException.
+            foreach (XmlElement xitem in doc.ChildNodes)
+            {
+                FastTemplate item = new FastTemplate();
+
+                item.Name = xitem.GetAttribute("name");
+                // Convert.ToInt32 of an empty string throws, so every template element needs an
+                // integer id attribute.
+                item.Id = Convert.ToInt32(xitem.GetAttribute("id"));
+
+                foreach (XmlElement xtag in xitem.ChildNodes)
+                {
+                    IOperator oper = ParseOperator(xtag);
+                    // Element names with no matching operator are skipped, so the template keeps
+                    // only the recognised fields in document order.
+                    if (oper != null)
+                    {
+                        item.Items.Add(oper);
+                    }
+                }
+                _tpls.Add(item);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public byte[] Encode(string templateName, FixMessage msg)
+        {
+            // When several templates share a name the first one wins; an unknown name throws at
+            // tpl[0].
+            var tpl = (from tt in _tpls where tt.Name == templateName select tt).ToList<FastTemplate>();
+            var pmap = new PresenseMap();
+            pmap.InitiateWriting();
+            var ms = new MemoryStream();
+            IntCoder.Encode(ms, (ulong)tpl[0].Id);
+            // Field bytes go into a separate stream because the presence map has to come before
+            // them but is only known in full afterwards.
+            tpl[0].Encode(msg, 0, ms);
+            using (var ms2 = new MemoryStream())
+            {
+                // Presence map is written first, then the id and field bytes are appended after
+                // it.
+                pmap.Write(ms2);
+                var b = ((MemoryStream)ms).ToArray();
+                ms2.Write(b, 0, b.Length);
+                return ms2.ToArray();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FixMessage Decode(byte[] fast)
+        {
+            var pmap = new PresenseMap();
+            // Init returns the index of the first byte after the presence map, which is where the
+            // template id starts.
+            int offset = pmap.Init(fast, 0);
+            var idStream = new MemoryStream(fast, offset, fast.Length - offset);
+            var templateId = (int)IntCoder.Decode(idStream);
+            // The id stream starts at offset, so its position is exactly the number of bytes the
+            // id took.
+            offset += (int)idStream.Position;
+            // An id with no matching template throws at [0].
+            var tpl = (from tt in _tpls where tt.Id == templateId select tt).ToList()[0];
+            FixMessage msg = new FixMessage("0");
+            tpl.Decode(fast, offset, pmap, msg);
+            return msg;
+        }
+    }
+}

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using CyleVia.Coding;
+
+namespace CyleVia.Model
+{
+    /// <summary>
+    /// An ordered list of tag/value pairs. Duplicate tags are kept in order, which repeating groups
+    /// rely on.
+    /// </summary>
+    public class FixMessage
+    {
+        List<FixTuple> _data;
+
+        /// <summary>
+        /// -1 means no template. The default 0 is treated as a template id and looked up.
+        /// </summary>
+        int _usedFastTplId;
+        public int UsedFastTplID
+        {
+            get { return _usedFastTplId; }
+            set { _usedFastTplId = value; }
+        }
+
+        public FixMessage()
+        {
+            _data = new List<FixTuple>();
+        }
+
+        public FixTuple this[int index]
+        {
+            get
+            {
+                return _data[index];
+            }
+        }
+
+        public object FindFirstByTag(int tag)
+        {
+            FixTuple tuple;
+            for (int i = 0; i < _data.Count; i++)
+            {
+                tuple = _data[i];
+                if (tuple.Key == tag)
+                {
+                    return tuple.Value;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// On a match, start is set to the matching index, not the one after it. To find the next
+        /// match, pass start + 1.
+        /// </summary>
+        public object FindByTag(int tag, ref int start)
+        {
+            FixTuple tuple;
+            for (int i = start; i < _data.Count; i++)
+            {
+                tuple = _data[i];
+                if (tuple.Key == tag)
+                {
+                    start = i;
+                    return tuple.Value;
+                }
+            }
+            return null;
+        }
+
+        public void AddTuple(int tag, object value)
+        {
+            _data.Add(new FixTuple(tag, value));
+        }
+
+        /// <summary>
+        /// Expects exactly "tag=value" with an integer tag. A missing '=' or a non-numeric tag
+        /// throws.
+        /// </summary>
+        public void AddTuple(string tuple)
+        {
+            string[] tags = tuple.Split('=');
+            _data.Add(new FixTuple(int.Parse(tags[0]), tags[1]));
+        }
+
+        public FixTuple LastTuple()
+        {
+            // Throws on an empty message.
+            return _data.Last();
+        }
+
+        public int Count()
+        {
+            return _data.Count;
+        }
+
+        public string StringEncode()
+        {
+            // Template formatting is used when a matching template exists; otherwise the message
+            // falls back to the plain tag=value encoding.
+            if (_usedFastTplId != -1)
+            {
+                FastTemplate usedTpl =
+                    ChannelManager.Instance().GetTemplate(_usedFastTplId);
+
+                if (usedTpl != null)
+                {
+                    return usedTpl.Print(this);
+                }
+            }
+
+            return StringEncoding();
+
+        }
+
+        public byte[] FixEncode()
+        {
+            byte[] data = Encoding.UTF8.GetBytes(StringEncode());
+            return data;
+        }
+
+        public string StringEncoding()
+        {
+            StringBuilder strBuilder = new StringBuilder();
+            FixTuple tuple;
+            for (int i = 0; i < _data.Count; i++)
+            {
+                tuple = _data[i];
+                strBuilder.Append(tuple.ToString());
+                // Every pair, including the last, is followed by SOH.
+                strBuilder.Append(Consts.SOH);
+            }
+            return strBuilder.ToString();
+        }
+
+        public static FixMessage Parse(byte[] data)
+        {
+            FixMessage msg = new FixMessage();
+
+            int startPos = 0;
+            int delimPos = 0;
+            int delimLen = 1;
+            // Splits on SOH bytes. Pieces that are not exactly one '=' (empty, or with '=' inside
+            // the value) are dropped silently.
+            while (startPos < data.Length && (delimPos = Array.IndexOf(data, (byte)Consts.SOH, startPos)) != -1)
+            {
+                string tuple = Encoding.ASCII.GetString(data, startPos, delimPos - startPos);
+                startPos = delimPos + delimLen;
+                string[] tags = tuple.Split('=');
+                if (tags.Length == 2)
+                {
+                    msg.AddTuple(tuple);
+                }
+            }
+
+            // A final pair with no trailing SOH is still parsed.
+            if (startPos < data.Length)
+            {
+                string tuple = Encoding.ASCII.GetString(data, startPos, data.Length - startPos);
+                string[] tags = tuple.Split('=');
+                if (tags.Length == 2)
+                {
+                    msg.AddTuple(tuple);
+                }
+            }
+
+            return msg;
+        }
+    }
+}

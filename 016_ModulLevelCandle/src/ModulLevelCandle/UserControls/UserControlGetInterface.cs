@@ -1,0 +1,24 @@
+using System.Windows.Controls;
+using ModulSolution.Model.Interface;
+
+namespace ModulLevelCandle.UserControls
+{
+    public class GetModCandlePatternParamUc : IGetUc
+    {
+        /// <summary>
+        /// Each call creates a new control, so robots never share one panel instance.
+        /// </summary>
+        public UserControl GetUcForRobot() {
+            var uc =  new UcRobotParamPatternList(true);
+            return uc;
+        }
+    }
+
+    public class GetModCandleRobotParamUc : IGetUc
+    {
+        public UserControl GetUcForRobot() {
+            var uc =  new UcRobotParam();
+            return uc;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+// Stand-in for the string-hiding runtime that an obfuscator added to the program (its lookup
+// classes are not part of the source). The program's strings stay hidden: every lookup returns
+// its key as text ("#142"), nothing is decoded, and the start-up hooks do nothing.
+namespace HiddenStrings
+{
+    internal static class Key
+    {
+        public static string Text(int key) => "#" + key;
+    }
+}
+
+namespace StringLookup
+{
+    public static class ResourceStrings
+    {
+        public static string pZ0Ujplrmx(int key) => HiddenStrings.Key.Text(key);
+        public static string GetString(int key) => HiddenStrings.Key.Text(key);
+    }
+}
+
+namespace fSxStKlmqHyEdGRUYu
+{
+    public static class m4bpguG5abU260W8Ln
+    {
+        public static string iAGT7PZUW(int key) => HiddenStrings.Key.Text(key);
+        public static void QZ27eK9Zf() { }
+    }
+}
+
+namespace StartupHelpers
+{
+    public static class Bootstrap2
+    {
+        public static string lcuRkMbWU7(int key) => HiddenStrings.Key.Text(key);
+    }
+}
+
+public static class StringResources
+{
+    public static class Instance
+    {
+        public static string GetString(int key) => HiddenStrings.Key.Text(key);
+    }
+
+    public static class Decoder
+    {
+        public static string GetString(int key) => HiddenStrings.Key.Text(key);
+    }
+
+    public static class xhR7vtXlhLwIkFNbsl
+    {
+        public static string iAiMFDGUIv(int key) => HiddenStrings.Key.Text(key);
+    }
+}
+
+namespace LocalizedStrings
+{
+    public static class Messages
+    {
+        public static string GetString(int key) => HiddenStrings.Key.Text(key);
+        public static string TdVvQKh4Ar(int key) => HiddenStrings.Key.Text(key);
+    }
+}

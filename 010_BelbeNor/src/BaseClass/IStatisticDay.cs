@@ -1,5 +1,3 @@
-using BelbeNor.CandleData;
-using BelbeNor.CandleGenerator;
 using System.Collections.Generic;
 
 namespace BelbeNor.BaseClass

@@ -1,5 +1,3 @@
-using BelbeNor.CandleData;
-using BelbeNor.CandleGenerator;
 using System;
 using System.Windows.Markup;
 

@@ -1,5 +1,3 @@
-using BelbeNor.CandleData;
-using BelbeNor.CandleGenerator;
 
 namespace BelbeNor.Terminals
 {

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using BelbeNor.Common.ViewModel;
 
 #endregion
 

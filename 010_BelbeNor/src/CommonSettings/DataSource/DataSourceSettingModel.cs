@@ -2,7 +2,6 @@
 
 using System;
 using System.Runtime.Serialization;
-using BelbeNor.Common.ViewModel;
 
 #endregion
 

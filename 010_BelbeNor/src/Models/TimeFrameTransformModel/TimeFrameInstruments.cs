@@ -1,11 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using BelbeNor.Builder;
-using BelbeNor.Manager;
 using BelbeNor.Table;
-using BelbeNor.Utils;
-using TerminalEts.Properties;
 using System.Collections.ObjectModel;
 
 

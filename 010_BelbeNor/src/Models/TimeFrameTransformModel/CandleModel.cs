@@ -1,0 +1,56 @@
+using System;
+
+namespace BelbeNor.Models.TimeFrameTransformModel
+{
+    /// <summary>
+    /// Свеча (или тик, у которого все четыре цены равны цене сделки).
+    /// </summary>
+    [Serializable]
+    public class CandleModel
+    {
+        /// <summary>
+        /// Время начала свечи
+        /// </summary>
+        public DateTime DateTime { get; set; }
+
+        public double Open { get; set; }
+
+        public double High { get; set; }
+
+        public double Low { get; set; }
+
+        public double Close { get; set; }
+
+        public double Volume { get; set; }
+
+        public int Vol { get; set; }
+
+        /// <summary>
+        /// Период таймфрейма, из которого прочитана свеча
+        /// </summary>
+        public int Timeframe { get; set; }
+
+        public double OpenBid { get; set; }
+
+        public double MaxBid { get; set; }
+
+        public double MinBid { get; set; }
+
+        public double CloseBid { get; set; }
+
+        /// <summary>
+        /// Биржевое время тика
+        /// </summary>
+        public DateTime TimeMarketTick { get; set; }
+
+        /// <summary>
+        /// Время добавления тика
+        /// </summary>
+        public DateTime AddTime { get; set; }
+
+        /// <summary>
+        /// Поля строки файла, из которой прочитана свеча
+        /// </summary>
+        public string[] DataStringArray { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelbeNor.Terminals
+{
+    /// <summary>
+    /// Терминал (подключение к брокеру), которому передаются настройки.
+    /// </summary>
+    public interface ITerminal
+    {
+    }
+}

@@ -60,7 +60,7 @@ namespace ConstructorLib.Config
                         // attaching the "i_statistic_deal" catalogue lets the designer expand its
                         // fields under the position block.
                         BlockInfo f = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "statistic", "Стат. данные позиции", "Statistic", "Статистические данные позиции");
-                        f.BlockType = Helper.BlockType.Class;
+                        f.BlockType = (int)Helper.BlockType.Class;
                         // The recursion is one level deep and terminates, because
                         // "i_statistic_deal" references no other id.
                         f.ClassInfo = GetClassInfoById("i_statistic_deal");
@@ -128,62 +128,62 @@ namespace ConstructorLib.Config
                         // value lands in which parameter of the generated constructor call.
                         return_res.Constructor = Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "param_optimization_const", "Настройки торгового робота : текст", "Контрол создания таймфрейма", return_res.ClassNameCSharp, new List<Argument>
                         {
-                            new Argument{ArgName="Текст",DataType = Helper.DataType.String,ValStr="Текст"},
-                            new Argument{ArgName="Название параметра для интерфейса",DataType = Helper.DataType.String,UserInputType=Helper.UserInputType.Name,ValStr="Название"},
-                            new Argument{ArgName="Путь до файла?",DataType = Helper.DataType.Bool,InputCollection=BoolInput,PropertyInputType=8,ValStr="false"},
-                            new Argument{ArgName="Описание параметра",DataType = Helper.DataType.String,ValStr="Описание"}                                                     
+                            new Argument{ArgName="Текст",DataType = (int)Helper.DataType.String,ValStr="Текст"},
+                            new Argument{ArgName="Название параметра для интерфейса",DataType = (int)Helper.DataType.String,UserInputType=(int)Helper.ArgInputType.Name,ValStr="Название"},
+                            new Argument{ArgName="Путь до файла?",DataType = (int)Helper.DataType.Bool,InputCollection=BoolInput,PropertyInputType=8,ValStr="false"},
+                            new Argument{ArgName="Описание параметра",DataType = (int)Helper.DataType.String,ValStr="Описание"}                                                     
                         }, new List<BlockInfo>
                         {
                             Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "param_optimization_const", "Настройки торгового робота : чекбокс", "Истина или ложь для чекбокс", return_res.ClassNameCSharp, new List<Argument>
                             {
-                                new Argument{ArgName="Значение по умолчанию",DataType = Helper.DataType.Bool,InputCollection=BoolInput,PropertyInputType=2,ValStr="true"},
-                                new Argument{ArgName="Название параметра",DataType = Helper.DataType.String, ValStr="Название"},
-                                new Argument{ArgName="Описание параметра",DataType = Helper.DataType.String, ValStr="Описание"}
+                                new Argument{ArgName="Значение по умолчанию",DataType = (int)Helper.DataType.Bool,InputCollection=BoolInput,PropertyInputType=2,ValStr="true"},
+                                new Argument{ArgName="Название параметра",DataType = (int)Helper.DataType.String, ValStr="Название"},
+                                new Argument{ArgName="Описание параметра",DataType = (int)Helper.DataType.String, ValStr="Описание"}
 
                             }),
                             Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "param_optimization_const", "Настройки торгового робота : инструмент", "Данные для текстбокса передающего стринг. Используется для получения",return_res.ClassNameCSharp, new List<Argument>
                             {
-                                new Argument{ArgName="Без названия",DataType = Helper.DataType.Enum, InputCollection=Script_EnumTypeGetIEnumerable,EnumRootName="EnumTypeGetIEnumerable",PropertyInputType=2,ValStr="GetSeccodeList"},
-                                new Argument{ArgName="Название параметра",DataType = Helper.DataType.String, ValStr="Название"},
-                                new Argument{ArgName="Описание параметра",DataType = Helper.DataType.String, ValStr="Описание"}
+                                new Argument{ArgName="Без названия",DataType = (int)Helper.DataType.Enum, InputCollection=Script_EnumTypeGetIEnumerable,EnumRootName="EnumTypeGetIEnumerable",PropertyInputType=2,ValStr="GetSeccodeList"},
+                                new Argument{ArgName="Название параметра",DataType = (int)Helper.DataType.String, ValStr="Название"},
+                                new Argument{ArgName="Описание параметра",DataType = (int)Helper.DataType.String, ValStr="Описание"}
 
                             }),
                             Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "param_optimization_const", "Настройки торгового робота : список", "Данные для текстбокса передающего стринг",return_res.ClassNameCSharp, new List<Argument>
                             {
-                                new Argument{ArgName="Значение по умолчанию",DataType = Helper.DataType.String,ValStr="Значение"},
-                                new Argument{ArgName="Список значений, указывается через запятую",DataType = Helper.DataType.ListString},
-                                new Argument{ArgName="Название параметра",DataType = Helper.DataType.String, ValStr="Название"},
-                                new Argument{ArgName="Описание параметра",DataType = Helper.DataType.String, ValStr="Описание"}
+                                new Argument{ArgName="Значение по умолчанию",DataType = (int)Helper.DataType.String,ValStr="Значение"},
+                                new Argument{ArgName="Список значений, указывается через запятую",DataType = (int)Helper.DataType.ListString},
+                                new Argument{ArgName="Название параметра",DataType = (int)Helper.DataType.String, ValStr="Название"},
+                                new Argument{ArgName="Описание параметра",DataType = (int)Helper.DataType.String, ValStr="Описание"}
 
                             }),
                             Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "param_optimization_const", "Настройки торгового робота : число", "Данные для текстбокса передающего стринг",return_res.ClassNameCSharp, new List<Argument>
                             {
-                                new Argument{ArgName="Значение по умолчанию",DataType = Helper.DataType.Double,ValStr="0.0"},
-                                new Argument{ArgName="Минимальное  значение",DataType = Helper.DataType.Double,ValStr="0.0"},
-                                new Argument{ArgName="Максимальное значение",DataType = Helper.DataType.Double,ValStr="0.0"},
-                                new Argument{ArgName="Шаг оптимизации",DataType = Helper.DataType.Double,ValStr="0.0"},
-                                new Argument{ArgName="Название",DataType = Helper.DataType.String, ValStr="Название"},
-                                new Argument{ArgName="Описание",DataType = Helper.DataType.String, ValStr="Описание"}
+                                new Argument{ArgName="Значение по умолчанию",DataType = (int)Helper.DataType.Double,ValStr="0.0"},
+                                new Argument{ArgName="Минимальное  значение",DataType = (int)Helper.DataType.Double,ValStr="0.0"},
+                                new Argument{ArgName="Максимальное значение",DataType = (int)Helper.DataType.Double,ValStr="0.0"},
+                                new Argument{ArgName="Шаг оптимизации",DataType = (int)Helper.DataType.Double,ValStr="0.0"},
+                                new Argument{ArgName="Название",DataType = (int)Helper.DataType.String, ValStr="Название"},
+                                new Argument{ArgName="Описание",DataType = (int)Helper.DataType.String, ValStr="Описание"}
 
                             }),
                             Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "param_optimization_const", "Настройки торгового робота : таймфрейм", "Данные для таймфрейма",return_res.ClassNameCSharp, new List<Argument>
                             {
-                                new Argument{ArgName="Название параметра для интерфейса",DataType = Helper.DataType.String,UserInputType=Helper.UserInputType.Name,ValStr="Название"},
-                                new Argument{ArgName="Описание параметра",DataType = Helper.DataType.String,UserInputType=Helper.UserInputType.Name,ValStr="Описание"}
+                                new Argument{ArgName="Название параметра для интерфейса",DataType = (int)Helper.DataType.String,UserInputType=(int)Helper.ArgInputType.Name,ValStr="Название"},
+                                new Argument{ArgName="Описание параметра",DataType = (int)Helper.DataType.String,UserInputType=(int)Helper.ArgInputType.Name,ValStr="Описание"}
                             }),
                             Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "param_optimization_const", "Настройки торгового робота : выбор пути", "Данные для выбора пути",return_res.ClassNameCSharp, new List<Argument>
                             {
-                                new Argument{ArgName="Путь",DataType = Helper.DataType.String,ValStr="Путь"},
-                                new Argument{ArgName="Название параметра для интерфейса",DataType = Helper.DataType.String,UserInputType=Helper.UserInputType.Name,ValStr="Название"},
-                                new Argument{ArgName="Путь до файла?",DataType = Helper.DataType.Bool,InputCollection=BoolInput,PropertyInputType=2,ValStr="true"},
-                                 new Argument{ArgName="Описание параметра",DataType = Helper.DataType.String,ValStr="Описание"}
+                                new Argument{ArgName="Путь",DataType = (int)Helper.DataType.String,ValStr="Путь"},
+                                new Argument{ArgName="Название параметра для интерфейса",DataType = (int)Helper.DataType.String,UserInputType=(int)Helper.ArgInputType.Name,ValStr="Название"},
+                                new Argument{ArgName="Путь до файла?",DataType = (int)Helper.DataType.Bool,InputCollection=BoolInput,PropertyInputType=2,ValStr="true"},
+                                 new Argument{ArgName="Описание параметра",DataType = (int)Helper.DataType.String,ValStr="Описание"}
 
                             }),
                             Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "param_optimization_const", "Настройки торгового робота : выбор времени", "Данные для выбора времени",return_res.ClassNameCSharp, new List<Argument>
                             {
-                                new Argument{ArgName="Дата",DataType =  Helper.DataType.DateTime,PropertyInputType=5},
-                                new Argument{ArgName="Название параметра для интерфейса",DataType = Helper.DataType.String,UserInputType=Helper.UserInputType.Name,ValStr="Название"},
-                                new Argument{ArgName="Описание параметра",DataType = Helper.DataType.String,UserInputType=Helper.UserInputType.Name,ValStr="Описание"}
+                                new Argument{ArgName="Дата",DataType =  (int)Helper.DataType.DateTime,PropertyInputType=5},
+                                new Argument{ArgName="Название параметра для интерфейса",DataType = (int)Helper.DataType.String,UserInputType=(int)Helper.ArgInputType.Name,ValStr="Название"},
+                                new Argument{ArgName="Описание параметра",DataType = (int)Helper.DataType.String,UserInputType=(int)Helper.ArgInputType.Name,ValStr="Описание"}
 
                             })
                         }
@@ -203,8 +203,8 @@ namespace ConstructorLib.Config
                         // The data type is set explicitly to DateTime on top of the class link.
                         // Without it the member keeps whatever type SetCommonBlock assigned by
                         // default.
-                        bi.BlockBaseInfo.DataType = Helper.DataType.DateTime;
-                        bi.BlockType = Helper.BlockType.Class;
+                        bi.BlockBaseInfo.DataType = (int)Helper.DataType.DateTime;
+                        bi.BlockType = (int)Helper.BlockType.Class;
                         return_res.VarMethodList.Add(bi);
                         return_res.VarMethodList.Add(Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "value_int", "Целое число", "ValueInt", "Целое число"));
                         return_res.VarMethodList.Add(Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "value_string", "Строка", "ValueString", "Строка"));
@@ -229,9 +229,9 @@ namespace ConstructorLib.Config
                         // entry.
                         return_res.Constructor = Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "create_indicator_const", "Индикатор", "Создание индикаторв", "CreateInidicator", new List<Argument>
                         {
-                            new Argument{ArgName="Индикатор",DataType = Helper.DataType.Enum, InputCollection=Script_EnumIndicators,EnumRootName="EnumIndicators",PropertyInputType=2},
-                            new Argument{ArgName="Панель",ValStr="0",DataType = Helper.DataType.Int,ToolTip="Панель графика, на которой будет отображаться",UserInputType=Helper.UserInputType.Name},
-                            new Argument{ArgName="Доп. название",DataType = Helper.DataType.String,UserInputType=Helper.UserInputType.Name}
+                            new Argument{ArgName="Индикатор",DataType = (int)Helper.DataType.Enum, InputCollection=Script_EnumIndicators,EnumRootName="EnumIndicators",PropertyInputType=2},
+                            new Argument{ArgName="Панель",ValStr="0",DataType = (int)Helper.DataType.Int,ToolTip="Панель графика, на которой будет отображаться",UserInputType=(int)Helper.ArgInputType.Name},
+                            new Argument{ArgName="Доп. название",DataType = (int)Helper.DataType.String,UserInputType=(int)Helper.ArgInputType.Name}
                         });
                     }
                     break;
@@ -242,12 +242,12 @@ namespace ConstructorLib.Config
                         // arguments of a DateTime constructor happens outside this catalogue.
                         return_res.Constructor = Initialization.SetFunctionBlock(Helper.CategoryType.UserParam, "date_time", "Время и дата", "-", "DateTime", new List<Argument>
                         {
-                            new Argument{ArgName="Год",DataType = Helper.DataType.Double,PropertyInputType=8},
-                            new Argument{ArgName="Месяц",DataType = Helper.DataType.Double,PropertyInputType=8},
-                            new Argument{ArgName="День",DataType = Helper.DataType.Double,PropertyInputType=8},
-                            new Argument{ArgName="Час",DataType = Helper.DataType.Double,PropertyInputType=8},
-                            new Argument{ArgName="Минута",DataType = Helper.DataType.Double,PropertyInputType=8},
-                            new Argument{ArgName="Секунда",DataType = Helper.DataType.Double,PropertyInputType=8}
+                            new Argument{ArgName="Год",DataType = (int)Helper.DataType.Double,PropertyInputType=8},
+                            new Argument{ArgName="Месяц",DataType = (int)Helper.DataType.Double,PropertyInputType=8},
+                            new Argument{ArgName="День",DataType = (int)Helper.DataType.Double,PropertyInputType=8},
+                            new Argument{ArgName="Час",DataType = (int)Helper.DataType.Double,PropertyInputType=8},
+                            new Argument{ArgName="Минута",DataType = (int)Helper.DataType.Double,PropertyInputType=8},
+                            new Argument{ArgName="Секунда",DataType = (int)Helper.DataType.Double,PropertyInputType=8}
                         });
                         // This entry has an empty C# name, like "blank". It stands for the date
                         // value itself rather than a member access on it.
@@ -268,17 +268,17 @@ namespace ConstructorLib.Config
                         // parameter name, and BlockArgDisplayName is the caption shown on the
                         // block.
                         return_res.VarMethodList.Add(Initialization.SetFunctionBlock(Helper.CategoryType.Hidden, "add_seconds", "Добавить секунды", "Добавить секунды к времени", "AddSeconds", new List<Argument>
-                        { new Argument { ArgName="Seconds", DataType = Helper.DataType.Double, BlockArgDisplayName="Кол-во секунд" } }));
+                        { new Argument { ArgName="Seconds", DataType = (int)Helper.DataType.Double, BlockArgDisplayName="Кол-во секунд" } }));
                         return_res.VarMethodList.Add(Initialization.SetFunctionBlock(Helper.CategoryType.Hidden, "add_minutes", "Добавить минуты", "Добавить минуты к времени", "AddMinutes", new List<Argument>
-                        { new Argument { ArgName="Minutes", DataType = Helper.DataType.Double, BlockArgDisplayName="Кол-во минут" } }));
+                        { new Argument { ArgName="Minutes", DataType = (int)Helper.DataType.Double, BlockArgDisplayName="Кол-во минут" } }));
                         return_res.VarMethodList.Add(Initialization.SetFunctionBlock(Helper.CategoryType.Hidden, "add_hours", "Добавить часы", "Добавить часы к времени", "AddHours", new List<Argument>
-                        { new Argument { ArgName="Hours", DataType = Helper.DataType.Double, BlockArgDisplayName="Кол-во часов" } }));
+                        { new Argument { ArgName="Hours", DataType = (int)Helper.DataType.Double, BlockArgDisplayName="Кол-во часов" } }));
                         return_res.VarMethodList.Add(Initialization.SetFunctionBlock(Helper.CategoryType.Hidden, "add_days", "Добавить дни", "Добавить дни к дате", "AddDays", new List<Argument>
-                        { new Argument { ArgName="Days", DataType = Helper.DataType.Double, BlockArgDisplayName="Кол-во дней" } }));
+                        { new Argument { ArgName="Days", DataType = (int)Helper.DataType.Double, BlockArgDisplayName="Кол-во дней" } }));
                         return_res.VarMethodList.Add(Initialization.SetFunctionBlock(Helper.CategoryType.Hidden, "add_months", "Добавить месяцы", "Добавить месяцы к дате", "AddMonths", new List<Argument>
-                        { new Argument { ArgName="Months", DataType = Helper.DataType.Double, BlockArgDisplayName="Кол-во месяцов" } }));
+                        { new Argument { ArgName="Months", DataType = (int)Helper.DataType.Double, BlockArgDisplayName="Кол-во месяцов" } }));
                         return_res.VarMethodList.Add(Initialization.SetFunctionBlock(Helper.CategoryType.Hidden, "add_years", "Добавить года", "Добавить года к дате", "AddYears", new List<Argument>
-                        { new Argument { ArgName="Years", DataType = Helper.DataType.Double, BlockArgDisplayName="Кол-во лет" } }));
+                        { new Argument { ArgName="Years", DataType = (int)Helper.DataType.Double, BlockArgDisplayName="Кол-во лет" } }));
                     }
                     break;
                 case "fin_info_class":
@@ -289,7 +289,7 @@ namespace ConstructorLib.Config
                         // BlockInfo()" in this method.
                         BlockInfo bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "comission", "Комиссия", "Comission", "Комиссия по инструменту");
-                        bi.BlockType = Helper.BlockType.Class;
+                        bi.BlockType = (int)Helper.BlockType.Class;
                         // The commission member expands into the "i_comission_setting_model"
                         // catalogue. That catalogue references nothing further.
                         bi.ClassInfo = GetClassInfoById("i_comission_setting_model");
@@ -301,29 +301,29 @@ namespace ConstructorLib.Config
                         // Both candle members share the "i_candles_series" catalogue. A fresh
                         // ClassInfo is built for each one, so they never share instances.
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "candles", "Серия данных свечей", "Candles", "Серия данных свечей текущего таймфрейма. В случае если в стратегии используется два и более таймфеймов, то больший таймфрейм будет разжат и количество свечей будут приведены к базовому таймфрейму.");
-                        bi.BlockType = Helper.BlockType.Class;
+                        bi.BlockType = (int)Helper.BlockType.Class;
                         bi.ClassInfo = GetClassInfoById("i_candles_series");
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "candles_compress", "Серия данных свечей Compress", "CandlesCompress", "Серия данных свечей текущего таймфрейма. В случае если в стратегии используется два и более таймфеймов, то больший таймфрейм будет разжат и количество свечей будут приведены к базовому таймфрейму.Compress");
-                        bi.BlockType = Helper.BlockType.Class;
+                        bi.BlockType = (int)Helper.BlockType.Class;
                         bi.ClassInfo = GetClassInfoById("i_candles_series");
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "quotations_buy", "Котировки стакана на покупку", "QuotationsBuy", "Котировки стакана на покупку");
                         // The quote members are List blocks whose elements use the
                         // "i_glass_quotation" layout: buy quantity, sell quantity and price.
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         bi.ClassInfo = GetClassInfoById("i_glass_quotation");
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "quotations_sell", "Котировки стакана на продажу", "QuotationsSell", "Котировки стакана на продажу");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         bi.ClassInfo = GetClassInfoById("i_glass_quotation");
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "all_trades", "Список сделок за день", "AllTrades", "Список всех сделок за день");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         // Each element of the day's trades is described by the "candle_model"
                         // catalogue. That catalogue in turn builds "date_time" for its time
                         // member.
@@ -335,7 +335,7 @@ namespace ConstructorLib.Config
                         return_res.VarMethodList.Add(Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "type_time_frame_decompress", "Тип таймфрейма сжатия", "TypeTimeFrameDecompress", "Тип таймфрейма сжатия"));
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "security", "Фин. инфо.", "Security", "Финансовая информация по инструменту из таблицы текущих параметров");
-                        bi.BlockType = Helper.BlockType.Class;
+                        bi.BlockType = (int)Helper.BlockType.Class;
                         bi.ClassInfo = GetClassInfoById("i_security");
                         return_res.VarMethodList.Add(bi);
                         return_res.VarMethodList.Add(Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "account", "Счет", "Account", "Счет"));
@@ -363,58 +363,58 @@ namespace ConstructorLib.Config
                         return_res.VarMethodList.Add(Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "candle_count", "Кол-во свечей", "CandleCount", "количество свече(баров) в серии"));
                         BlockInfo bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "high_series", "High", "HighSeries", "максимальная цена");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "date_time_candle", "Время свечи", "DateTimeCandle", "время свечи(бара)");
                         // The candle times form a list whose elements expand through the
                         // "date_time" catalogue.
                         bi.ClassInfo = GetClassInfoById("date_time");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "low_series", "Low", "LowSeries", "минимальная цена");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "open_series", "Open", "OpenSeries", "цена открытия");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "close_series", "Close", "CloseSeries", "цена закрытия");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         // The median bar value is (high+low)/2. For example, high 105 and low 95
                         // give 100.
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "median_series", "Median (high+low)/2", "MedianSeries", "Median (high+low)/2");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         // The typical bar value is (high+low+close)/3. For example, high 105, low
                         // 95 and close 101 give 301/3, about 100.33.
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "typical_series", "Typical (high+low+close)/3", "TypicalSeries", "Typical (high+low+close)/3");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "volume", "Общий объем", "Volume", "общий объем");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "vol_buy", "Объем покупок", "VolBuy", "объем покупок");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "vol_sell", "Объем продаж", "VolSell", "объем продаж");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "oi", "Открытый интерес", "Oi", "открытый интерес");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         return_res.VarMethodList.Add(bi);
                         bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "claster_time_series", "Кластер по времени", "ClasterTimeSeries", "Кластер по времени");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         // This starts a two-level chain. Time clusters expand to
                         // "claster_candle_model", which in turn lists "claster_detail_model"
                         // entries.
@@ -427,7 +427,7 @@ namespace ConstructorLib.Config
                     {
                         BlockInfo bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "claster_details", "Инфо. по кластеру", "ClasterDetails", "Подробная информация по кластеру");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         bi.ClassInfo = GetClassInfoById("claster_detail_model");
                         return_res.VarMethodList.Add(bi);
                         // Delta is buy volume minus sell volume. For example, 300 bought and 120
@@ -488,7 +488,7 @@ namespace ConstructorLib.Config
                         // Each table row is a List of "scaner_param_model" cells. Each cell
                         // carries a name, int, double and string values, and a background color.
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "column_table", "ColumnTable", "ColumnTable", "Описание ColumnTable");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         bi.ClassInfo = GetClassInfoById("scaner_param_model");
                         return_res.VarMethodList.Add(bi);
                     }
@@ -532,7 +532,7 @@ namespace ConstructorLib.Config
                         // The id "string" has no case of its own. It falls to default, so
                         // DicValue's elements carry only the "blank" entry.
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "dic_value", "DicValue", "DicValue", "Описание DicValue");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         bi.ClassInfo = GetClassInfoById("string");
                         return_res.VarMethodList.Add(bi);
                         return_res.VarMethodList.Add(Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "num_bids", "Заявок на покупку", "NumBids", "Заявок на покупку"));
@@ -692,7 +692,7 @@ namespace ConstructorLib.Config
                         return_res.VarMethodList.Add(Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "slippage_open", "Ср. проскальзывание на открытие", "SlippageOpen", "среднее проскальзывание на открытие"));
                         BlockInfo bi = new BlockInfo();
                         bi = Initialization.SetCommonBlock(Helper.CategoryType.Hidden, "trade_deals_close_list", "Закрытые сделки", "TradeDealsCloseList", "закрытые сделки");
-                        bi.BlockType = Helper.BlockType.List;
+                        bi.BlockType = (int)Helper.BlockType.List;
                         // The closed deals list uses the short "statistic_deal_class" layout,
                         // which has three bar fields. It does not use the full "i_statistic_deal"
                         // catalogue.

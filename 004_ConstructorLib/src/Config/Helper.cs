@@ -63,7 +63,82 @@ namespace ConstructorLib.Config
             FinInfo,
             Candles,
             Method,
-            Class
+            Class,
+            // Виды блоков, которых нет выше
+            PositionBlock,
+            User,
+            ClassComponent,
+            ClassMethod,
+            SimpleCommand,
+            If,
+            ClassComponentAssignment,
+            CSharpCommand,
+            Comment,
+            Strategy,
+            Usual,
+            MethodArgAndAdditionList,
+            MethodArgAndIndicatorList,
+            AdditionClass,
+            FieldAccess,
+            Directions,
+            ForMap,
+            BracketGroup,
+            Compare,
+            OperatorIf,
+            CompareEnd,
+            MathFunction,
+            MathOperator,
+            listCall,
+            indot,
+            finInfoClass,
+            FIELD,
+            CONSTRUCTOR,
+            // Те же виды блоков под другими именами
+            CommonBlock = Common,
+            DeclareVarFromList = CreateParamOpt,
+            ClassVarDeclaration = CreateParamOpt,
+            CreateVarFromText = Value,
+            EditableValue = Value,
+            Values = Value,
+            Const = Value,
+            ClassInformation = ClassObj,
+            classType = ClassObj,
+            VARIABLE_PROPERTY = ClassObj,
+            ClassVar = ParamOptObj,
+            CandlesBlock = Candles,
+            CandleBlueprint = Candles,
+            DeclareMethod = Method,
+            FunctionDeclaration = Method,
+            MethodSignatureBlock = Method,
+            DeclareClassUser = Class,
+            ClassCreate = Class,
+            Variable = DeclareVar,
+            UserVariableDeclaration = DeclareVar,
+            VarDeclaringBlock = DeclareVar,
+            declareVar = DeclareVar,
+            VARIABLE_CREATION = DeclareVar,
+            UserVariable = Var,
+            variable = Var,
+            VarSettingBlock = Var,
+            ListVariable = List,
+            listGeneral = List,
+            ArrayDeclaringBlock = List,
+            For = Loop,
+            WorkingCycle = Loop,
+            ifControl = Loop,
+            WorkingFunction = Function,
+            action = Function,
+            FUNCTION_INVOCATIONS = Function,
+            Indicator = IndicatorObj,
+            indicator = IndicatorObj,
+            IndicatorDeclaration = CreateIndicator,
+            dsCreateCall = CreateIndicator,
+            VARIABLE_CREATION_NUGET = CreateIndicator,
+            finInfoCall = FinInfo,
+            method = Method,
+            CLASS_CREATION = DeclareClass,
+            Comments = Comment,
+            GetPosition = PositionBlock
         }
 
 
@@ -90,7 +165,34 @@ namespace ConstructorLib.Config
             UserChartPropModel,
             RangeBarCol,
             Color,
-            TimeSpan
+            TimeSpan,
+            // Типы, которых нет выше
+            Instrument,
+            LambadaList,
+            lmdEnum,
+            lmdMathObject,
+            lmdString,
+            _repeats,
+            _candle,
+            _candleSeries,
+            lmdClass,
+            // Те же типы под другими именами
+            INT = Int,
+            Integer = Int,
+            Str = String,
+            TEXT = String,
+            _str = String,
+            NUMERIC = Double,
+            _boolean = Bool,
+            ENUM = Enum,
+            EnumHelp = Enum,
+            ClassObj = Class,
+            ListLineParam = UserChartPropModel,
+            ListRangeBar = RangeBarCol,
+            LIST_TYPE = List,
+            Time = TimeSpan,
+            color = Color,
+            Boolean = Bool
         }
 
 
@@ -115,7 +217,12 @@ namespace ConstructorLib.Config
             LogicOperations,
             Drawning,
             SavedCode,
-            Generic
+            Generic,
+            Function,
+            JournalTrade,
+            VarAction,
+            LoopConstr,
+            Draw = Drawning
         }
 
         /// <summary>
@@ -128,7 +235,13 @@ namespace ConstructorLib.Config
             ForMinus,
             While,
             IfWhile,
-            Else
+            Else,
+            ForEach,
+            If = IfWhile,
+            VarInc = ForPlus,
+            For = ForPlus,
+            VarDec = ForMinus,
+            ElseBlock = Else
         }
 
 
@@ -148,12 +261,25 @@ namespace ConstructorLib.Config
             DatePicker,
             ColorDialog,
             Hidden,
+            InputTimeframe,
+            TextBoxWithDescription,
+            TEXT = TextBox,
+            DropDown = ComboBox,
+            ListOfSimilarBlockOverloads = ComboBox,
+            TrueFalseList = ComboBox,
+            InputInt = DigitBox,
+            NUMERIC = DigitBox,
+            COMBO_TO_NUD = Numberpicker,
+            COLOR = ColorDialog
         }
 
         public enum ArgInputType
         {
             blocks,
-            props
+            props,
+            InPlaceArg = blocks,
+            Manual = props,
+            Name = props
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace ConstructorLib.Logic
 
                 if (block.BlockInformation.Arguments != null)
                 {
-                    if (block.BlockInformation.Arguments.FindAll(x => x.UserInputType.Equals((int)UserInputTypes.InPlaceArg)).Any())
+                    if (block.BlockInformation.Arguments.FindAll(x => x.UserInputType.Equals((int)Helper.ArgInputType.InPlaceArg)).Any())
                     {
                         block.StplForArgs.Visibility = Visibility.Visible;
                     }
@@ -180,7 +180,7 @@ namespace ConstructorLib.Logic
                     {
                         PropertyKey = "overload",
                         PropertyDisplayName = "Варианты",
-                        PropertyInputType = (int)BlockPropertyInputTypes.ListOfSimilarBlockOverloads,
+                        PropertyInputType = (int)Helper.InputTypes.ListOfSimilarBlockOverloads,
                         InputCollection = declareVarBlock.BlockInformation.ClassInfo.Constructor.BlockBaseInfo.Overloads,
                     });
 
@@ -230,21 +230,21 @@ namespace ConstructorLib.Logic
 
                     if (vals[0].Contains("TimeSpan"))
                     {
-                        classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments[0].PropertyInputType.Equals((int)BlockPropertyInputTypes.InputTimeframe)));
+                        classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments[0].PropertyInputType.Equals((int)Helper.InputTypes.InputTimeframe)));
                     }
 
                     if (vals.Last().Contains("true") || vals.Last().Contains("false"))
                     {
-                        classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments.Last().DataType.Equals((int)Helper.DataTypes.Boolean)));
+                        classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments.Last().DataType.Equals((int)Helper.DataType.Boolean)));
                     }
 
                     if (vals[1].Contains("List"))
                     {
-                        classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments[1].DataType.Equals((int)Helper.DataTypes.List)));
+                        classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments[1].DataType.Equals((int)Helper.DataType.List)));
                     }
                     else
                     {
-                        classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments.Last().DataType.Equals((int)Helper.DataTypes.lmdClass)));
+                        classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments.Last().DataType.Equals((int)Helper.DataType.lmdClass)));
                     }
                     declareVarBlock.BlockInformation.ClassInfo.Constructor = classInfo;
 
@@ -254,7 +254,7 @@ namespace ConstructorLib.Logic
                     {
                         PropertyKey = "overload",
                         PropertyDisplayName = "Варианты",
-                        PropertyInputType = (int)BlockPropertyInputTypes.ListOfSimilarBlockOverloads,
+                        PropertyInputType = (int)Helper.InputTypes.ListOfSimilarBlockOverloads,
                         InputCollection = currentConst.BlockBaseInfo.Overloads,
                     });
                 }
@@ -317,7 +317,7 @@ namespace ConstructorLib.Logic
             {
                 Id = varName,
                 Category = (int)Helper.CategoryType.UserCategory,
-                BlockType = (int)Helper.BlockTypes.ClassVar,
+                BlockType = (int)Helper.BlockType.ClassVar,
                 BlockProps = BlockInfo.GetBaseProps(),
                 ClassInfo = classInfo,
                 BlockBaseInfo = new BlockBaseInformation()
@@ -347,23 +347,23 @@ namespace ConstructorLib.Logic
             string varName = "value";
             switch (declareVarBlock.BlockInformation.BlockBaseInfo.DataType)
             {
-                case (int)DataTypes.DateTime:
+                case (int)Helper.DataType.DateTime:
                     {
                         varName = "dateTime"; break;
                     }
-                case (int)DataTypes.String:
+                case (int)Helper.DataType.String:
                     {
                         varName = "str"; break;
                     }
-                case (int)DataTypes.Integer:
+                case (int)Helper.DataType.Integer:
                     {
                         varName = "integer"; break;
                     }
-                case (int)DataTypes.Double:
+                case (int)Helper.DataType.Double:
                     {
                         varName = "double"; break;
                     }
-                case (int)DataTypes.List:
+                case (int)Helper.DataType.List:
                     {
                         varName = "List"; break;
                     }
@@ -388,7 +388,7 @@ namespace ConstructorLib.Logic
             VarTracker.SaveVariable(declaredVar);
             DataProvider.ConstTab.AddContextMenuVarButton(declareVarBlock, declaredVar);
 
-            if (declareVarBlock.BlockInformation.BlockBaseInfo.DataType.Equals((int)DataTypes.Integer) || declareVarBlock.BlockInformation.BlockBaseInfo.DataType.Equals((int)DataTypes.Double))
+            if (declareVarBlock.BlockInformation.BlockBaseInfo.DataType.Equals((int)Helper.DataType.Integer) || declareVarBlock.BlockInformation.BlockBaseInfo.DataType.Equals((int)Helper.DataType.Double))
             {
                 declaredVar.ClassInfo = ClassLibrary.GetClassInfoById("obj_class");
                 if (declaredVar.ClassInfo != null)
@@ -421,12 +421,12 @@ namespace ConstructorLib.Logic
                 {
                     PropertyKey = "isPrivate",
                     PropertyDisplayName = "Поле приватное?",
-                    PropertyInputType = (int)BlockPropertyInputTypes.TrueFalseList
+                    PropertyInputType = (int)Helper.InputTypes.TrueFalseList
                 });
                 BlockLanguage.SetPropVal(declareVarBlock, "isPrivate", isPrivate.ToString());
             }
 
-            if (declareVarBlock.BlockInformation.BlockBaseInfo.DataType == (int)DataTypes.List)
+            if (declareVarBlock.BlockInformation.BlockBaseInfo.DataType == (int)Helper.DataType.List)
             {
                 if (Regex.IsMatch(varName, @"[а-я]$", RegexOptions.IgnoreCase))
                 {
@@ -456,8 +456,8 @@ namespace ConstructorLib.Logic
             DataProvider.ConstTab.AddContextMenuVarButton(declareVarBlock, saveDeclVar);
             BlockVisual.BlockUpdateTitle(declareVarBlock);
 
-            if (declareVarBlock.BlockInformation.BlockBaseInfo.DataType.Equals((int)DataTypes.Integer)
-                || declareVarBlock.BlockInformation.BlockBaseInfo.DataType.Equals((int)DataTypes.Double))
+            if (declareVarBlock.BlockInformation.BlockBaseInfo.DataType.Equals((int)Helper.DataType.Integer)
+                || declareVarBlock.BlockInformation.BlockBaseInfo.DataType.Equals((int)Helper.DataType.Double))
             {
                 saveDeclVar.ClassInfo = ClassLibrary.GetClassInfoById("obj_class");
                 if (saveDeclVar.ClassInfo != null)
@@ -487,7 +487,7 @@ namespace ConstructorLib.Logic
             {
                 Id = varName,
                 Category = (int)Helper.CategoryType.UserCategory,
-                BlockType = (int)Helper.BlockTypes.UserVariable,
+                BlockType = (int)Helper.BlockType.UserVariable,
                 BlockProps = BlockInfo.GetBaseProps(),
                 BlockBaseInfo = new BlockBaseInformation()
                 {
@@ -502,7 +502,7 @@ namespace ConstructorLib.Logic
                 declaredVar.BlockProps.Add(new BlockProperty()
                 {
                     PropertyKey = "bar_inc",
-                    PropertyInputType = (int)BlockPropertyInputTypes.InputInt,
+                    PropertyInputType = (int)Helper.InputTypes.InputInt,
                     PropertyDisplayName = "Смещение"
                 });
                 declaredVar.BlockBaseInfo.Description =
@@ -559,7 +559,7 @@ namespace ConstructorLib.Logic
                     {
                         PropertyKey = "overload",
                         PropertyDisplayName = "Варианты",
-                        PropertyInputType = (int)BlockPropertyInputTypes.ListOfSimilarBlockOverloads,
+                        PropertyInputType = (int)Helper.InputTypes.ListOfSimilarBlockOverloads,
                         InputCollection = declareVarBlock.BlockInformation.ClassInfo.Constructor.BlockBaseInfo.Overloads,
                     });
                 }
@@ -614,7 +614,7 @@ namespace ConstructorLib.Logic
                     {
                         PropertyKey = "overload",
                         PropertyDisplayName = "Варианты",
-                        PropertyInputType = (int)BlockPropertyInputTypes.ListOfSimilarBlockOverloads,
+                        PropertyInputType = (int)Helper.InputTypes.ListOfSimilarBlockOverloads,
                         InputCollection = declareVarBlock.BlockInformation.ClassInfo.Constructor.BlockBaseInfo.Overloads,
                     });
                 }
@@ -681,7 +681,7 @@ namespace ConstructorLib.Logic
             {
                 Id = varName,
                 Category = (int)Helper.CategoryType.UserCategory,
-                BlockType = (int)Helper.BlockTypes.Indicator,
+                BlockType = (int)Helper.BlockType.Indicator,
                 BlockProps = BlockInfo.GetBaseProps(),
                 BlockBaseInfo = new BlockBaseInformation()
                 {
@@ -694,7 +694,7 @@ namespace ConstructorLib.Logic
             declaredVar.Arguments = new List<Argument> { new Argument()
             {
                 ArgName = "listIndex",
-                DataType = (int)Helper.DataTypes.lmdMathObject,
+                DataType = (int)Helper.DataType.lmdMathObject,
                 ValStr = listIndex,
                 BlockArgDisplayName = "Индекс",
                 HasDefaultValue = true
@@ -704,19 +704,19 @@ namespace ConstructorLib.Logic
             {
                 DisplayName = "Серия значений",
                 Name = "PriceSeries",
-                DataType = (int)Helper.DataTypes.List,
+                DataType = (int)Helper.DataType.List,
                 IsLinesIndicators = true
             };
             FieldDropDownList priceValue = new FieldDropDownList()
             {
                 DisplayName = "Параметр линии",
                 Name = "LineParam",
-                DataType = (int)Helper.DataTypes.List,
+                DataType = (int)Helper.DataType.List,
                 IsLinesIndicators = true
             };
             declaredVar.BlockProps.Add(new BlockProperty()
             {
-                PropertyInputType = (int)BlockPropertyInputTypes.ComboBox,
+                PropertyInputType = (int)Helper.InputTypes.ComboBox,
                 InputCollection = new List<FieldDropDownList>()
                 { priceSeries, priceValue},
                 SelectedItem = priceSeries,
@@ -729,7 +729,7 @@ namespace ConstructorLib.Logic
 
             declaredVar.BlockProps.Add(new BlockProperty()
             {
-                PropertyInputType = (int)BlockPropertyInputTypes.ComboBox,
+                PropertyInputType = (int)Helper.InputTypes.ComboBox,
                 PropertyDisplayName = "Номер линии",
                 PropertyKey = "lineNum",
             });
@@ -864,7 +864,7 @@ namespace ConstructorLib.Logic
                 Id = varName,
                 ClassInfo = declareVar.ClassInfo,
                 Category = (int)Helper.CategoryType.UserCategory,
-                BlockType = (int)Helper.BlockTypes.ClassVar,
+                BlockType = (int)Helper.BlockType.ClassVar,
                 BlockProps = BlockInfo.GetBaseProps(),
                 BlockBaseInfo = new BlockBaseInformation()
                 {
@@ -921,34 +921,34 @@ namespace ConstructorLib.Logic
             List<Argument> matchBlockArgs = matchBlock.Arguments;
             for (int i = 0; i < matchBlockArgs.Count; i++)
             {
-                if (matchBlockArgs[i].DataType.Equals((int)DataTypes.List))
+                if (matchBlockArgs[i].DataType.Equals((int)Helper.DataType.List))
                 {
                     string listVal = BlockLanguage.GetStrBetweenStr(vals[i], "{", "}");
                     matchBlockArgs[i].ValStr = listVal;
                     continue;
                 }
 
-                if (matchBlockArgs[i].DataType.Equals((int)DataTypes.lmdEnum))
+                if (matchBlockArgs[i].DataType.Equals((int)Helper.DataType.lmdEnum))
                 {
                     matchBlockArgs[i].ValSelectedIndex = (matchBlockArgs[i].InputCollection as List<string>).IndexOf(vals[i]);
                     matchBlockArgs[i].ValStr = vals[i];
                     continue;
                 }
 
-                if (matchBlockArgs[i].DataType.Equals((int)DataTypes.EnumHelp))
+                if (matchBlockArgs[i].DataType.Equals((int)Helper.DataType.EnumHelp))
                 {
                     matchBlockArgs[i].ValSelectedIndex = (matchBlockArgs[i].InputCollection as List<EnumHelper>).FindIndex(x=>x.Name.Equals(vals[i].Split('.')[1]));
                     matchBlockArgs[i].ValStr = vals[i];
                     continue;
                 }
 
-                if (matchBlockArgs[i].DataType.Equals((int)DataTypes.lmdString))
+                if (matchBlockArgs[i].DataType.Equals((int)Helper.DataType.lmdString))
                 {
                     matchBlockArgs[i].ValStr = vals[i].Trim('"') ?? "";
                     continue;
                 }
 
-                if (matchBlockArgs[i].DataType.Equals((int)DataTypes.Time))
+                if (matchBlockArgs[i].DataType.Equals((int)Helper.DataType.Time))
                 {
                     string[] times = BlockLanguage.GetStrBetweenStr(vals[i], "(", ")").Split(',');
                     matchBlockArgs[i].TimeOnly = new DateTime(1800, 1, 1, int.Parse(times[0].Trim()), int.Parse(times[1].Trim()), int.Parse(times[2].Trim()));
@@ -975,10 +975,10 @@ namespace ConstructorLib.Logic
             BlockInfo currentInfo = valueBlock.BlockInformation;
             switch (valueBlock.BlockInformation.BlockBaseInfo.ValueDataType)
             {
-                case (int)Helper.DataTypes.Time:
-                case (int)Helper.DataTypes.Double:
-                case (int)Helper.DataTypes.Integer:
-                case (int)Helper.DataTypes.String:
+                case (int)Helper.DataType.Time:
+                case (int)Helper.DataType.Double:
+                case (int)Helper.DataType.Integer:
+                case (int)Helper.DataType.String:
                 default:
                     {
                         valueBlock.MouseDoubleClick += Block_MouseDoubleClick;
@@ -988,7 +988,7 @@ namespace ConstructorLib.Logic
                         valueBlock.StplForArgs.Visibility = Visibility.Visible;
 
                         TextBox val = CreateTxtBoxForVal(valueBlock);
-                        if (!valueBlock.BlockInformation.BlockBaseInfo.ValueDataType.Equals((int)Helper.DataTypes.Boolean)
+                        if (!valueBlock.BlockInformation.BlockBaseInfo.ValueDataType.Equals((int)Helper.DataType.Boolean)
                            )
                         {
                             valueBlock.StplForArgs.Children.Add(val);
@@ -1005,12 +1005,12 @@ namespace ConstructorLib.Logic
 
                         break;
                     }
-                case(int)DataTypes.List:
+                case(int)Helper.DataType.List:
                     {
                         BlockVisual.BlockAddArgStpl(valueBlock, DataProvider,null);
                         break;
                     }
-                case (int)Helper.DataTypes.DateTime:
+                case (int)Helper.DataType.DateTime:
                     {
                         break;
                     }
@@ -1039,7 +1039,7 @@ namespace ConstructorLib.Logic
 
                TextBox txtForVal = CreateTxtBoxForVal(valueBlock);
 
-                if (!valueBlock.BlockInformation.BlockBaseInfo.ValueDataType.Equals((int)Helper.DataTypes.Boolean))
+                if (!valueBlock.BlockInformation.BlockBaseInfo.ValueDataType.Equals((int)Helper.DataType.Boolean))
                 {
                     valueBlock.StplForArgs.Children.Add(txtForVal);
                 }
@@ -1127,7 +1127,7 @@ namespace ConstructorLib.Logic
 
                 foreach (var item in function.BlockInformation.Arguments)
                 {
-                    if (!item.UserInputType.Equals((int)UserInputTypes.InPlaceArg))
+                    if (!item.UserInputType.Equals((int)Helper.ArgInputType.InPlaceArg))
                     {
                         function.BlockInformation.BlockProps.Add(new BlockProperty()
                         {
@@ -1158,7 +1158,7 @@ namespace ConstructorLib.Logic
         /// <param name="strArgs"></param>
         /// <param name="blockInfo"></param>
         public ConstBlock CreateFunctionFromCode(string blockId,
-            List<List<ConstBlock>> argBlocks,
+            List<List<ConstBlock>> argBlocks = null,
             List<string> strArgs = null,
             BlockInfo blockInfo = null)
         {
@@ -1184,7 +1184,7 @@ namespace ConstructorLib.Logic
                        x => x.Arguments.Count == argBlocks.Count);
                     foreach (var item in function.BlockInformation.Arguments)
                     {
-                        if (!item.UserInputType.Equals((int)UserInputTypes.InPlaceArg))
+                        if (!item.UserInputType.Equals((int)Helper.ArgInputType.InPlaceArg))
                         {
                             function.BlockInformation.BlockProps.Add(new BlockProperty()
                             {
@@ -1205,7 +1205,7 @@ namespace ConstructorLib.Logic
                         {
                             if (!string.IsNullOrEmpty(strArgs[i]))
                             {
-                                if (currentInfo.Arguments[i].DataType.Equals((int)DataTypes.String))
+                                if (currentInfo.Arguments[i].DataType.Equals((int)Helper.DataType.String))
                                 {
                                     currentInfo.Arguments[i].PrefixValStr = "\"" + strArgs[i].Trim('"') + "\"";
                                 }
@@ -1227,7 +1227,7 @@ namespace ConstructorLib.Logic
                         {
                             if (!string.IsNullOrEmpty(strArgs[i]))
                             {
-                                if (currentInfo.Arguments[i].DataType.Equals((int)DataTypes.String))
+                                if (currentInfo.Arguments[i].DataType.Equals((int)Helper.DataType.String))
                                 {
                                     currentInfo.Arguments[i].PrefixValStr = "\"" + strArgs[i].Trim('"') + "\"";
                                 }
@@ -1277,7 +1277,7 @@ namespace ConstructorLib.Logic
             BlockInfo currentInfo = new BlockInfo();
             currentInfo = classDeclaration.BlockInformation;
 
-            if (!currentInfo.BlockBaseInfo.DataType.Equals((int)DataTypes.LambadaList))
+            if (!currentInfo.BlockBaseInfo.DataType.Equals((int)Helper.DataType.LambadaList))
             {
                 currentInfo.Arguments = currentInfo.ClassInfo.Constructor.Arguments;
                 BlockVisual.BlockAddArgStpl(classDeclaration, DataProvider, null);
@@ -1288,7 +1288,7 @@ namespace ConstructorLib.Logic
                     {
                         PropertyKey = "overload",
                         PropertyDisplayName = "Варианты",
-                        PropertyInputType = (int)BlockPropertyInputTypes.ListOfSimilarBlockOverloads,
+                        PropertyInputType = (int)Helper.InputTypes.ListOfSimilarBlockOverloads,
                         InputCollection = currentInfo.ClassInfo.Constructor.BlockBaseInfo.Overloads,
                     });
                 }
@@ -1457,8 +1457,8 @@ namespace ConstructorLib.Logic
             ConstBlock loopBlock = CreateBlockById(blockId);
 
             BlockInfo currentInfo = loopBlock.BlockInformation;
-            if (loopBlock.BlockInformation.BlockBaseInfo.LoopType.Equals((int)Helper.LoopTypes.For) ||
-                loopBlock.BlockInformation.BlockBaseInfo.LoopType.Equals((int)Helper.LoopTypes.ForEach))
+            if (loopBlock.BlockInformation.BlockBaseInfo.LoopType.Equals((int)Helper.LoopType.For) ||
+                loopBlock.BlockInformation.BlockBaseInfo.LoopType.Equals((int)Helper.LoopType.ForEach))
             {
                 BlockVisual.BlockAddArgStpl(loopBlock, DataProvider, null);
                 string varName = ((char)('a' + CurrentVars.Count)).ToString();
@@ -1479,7 +1479,7 @@ namespace ConstructorLib.Logic
                 VarTracker.SaveVariable(declaredVar);
             }
 
-            if (loopBlock.BlockInformation.BlockBaseInfo.LoopType.Equals((int)Helper.LoopTypes.While))
+            if (loopBlock.BlockInformation.BlockBaseInfo.LoopType.Equals((int)Helper.LoopType.While))
             {
                 BlockVisual.BlockAddArgStpl(loopBlock, DataProvider, null);
             }
@@ -1610,7 +1610,7 @@ namespace ConstructorLib.Logic
 
         public ConstBlock CreatePositionFromCode(string blockId,
             string listProp,
-            List<ConstBlock> indexBlocks)
+            List<ConstBlock> indexBlocks = null)
         {
             ConstBlock positionBlock = CreateBlockById(blockId);
 
@@ -1655,7 +1655,7 @@ namespace ConstructorLib.Logic
             currentInfo.Arguments.Add(new Argument
             {
                 ArgName = "listIndex",
-                DataType = (int)DataTypes.lmdMathObject,
+                DataType = (int)Helper.DataType.lmdMathObject,
                 BlockArgDisplayName = "Индекс",
                 HasDefaultValue = false
             });
@@ -1690,59 +1690,59 @@ namespace ConstructorLib.Logic
             ConstBlock block;
             switch (tmpBlock.BlockInformation.BlockType)
             {
-                case ((int)Helper.BlockTypes.WorkingFunction):
+                case ((int)Helper.BlockType.WorkingFunction):
                     {
                         block = CreateFunctionFromUser(tmpBlock.BlockInformation.Id);
                         break;
                     }
 
-                case ((int)BlockTypes.EditableValue):
+                case ((int)Helper.BlockType.EditableValue):
                     {
                         block = CreateValueFromUser(tmpBlock.BlockInformation.Id);
                         break;
                     }
 
-                case ((int)BlockTypes.UserVariableDeclaration):
+                case ((int)Helper.BlockType.UserVariableDeclaration):
                     {
                         block = DataProvider.ConstTab.BlockCreator.CreateDeclareVarFromUser(tmpBlock.BlockInformation.Id);
                         break;
                     }
-                case ((int)BlockTypes.ClassVarDeclaration):
+                case ((int)Helper.BlockType.ClassVarDeclaration):
                     {
                         block = DataProvider.ConstTab.BlockCreator.CreateParamOptDeclareFromUser(tmpBlock.BlockInformation.Id);
                         break;
                     }
 
-                case ((int)BlockTypes.IndicatorDeclaration):
+                case ((int)Helper.BlockType.IndicatorDeclaration):
                     {
                         block = DataProvider.ConstTab.BlockCreator.CreateIndicatorDeclareFromUser(tmpBlock.BlockInformation.Id);
                         break;
                     }
-                case ((int)BlockTypes.WorkingCycle):
+                case ((int)Helper.BlockType.WorkingCycle):
                     {
                         block = CreateLoopFromUser(tmpBlock.BlockInformation.Id);
                         break;
                     }
-                case ((int)Helper.BlockTypes.Indicator):
+                case ((int)Helper.BlockType.Indicator):
                     {
                         block = CreateIndicatorObjFromUser(tmpBlock.BlockInformation.Id);
                         VarTracker.TrackVariable(tmpBlock);
                         break;
                     }
 
-                case ((int)Helper.BlockTypes.GetPosition):
+                case ((int)Helper.BlockType.GetPosition):
                     {
                         block = CreatePositionFromUser(tmpBlock.BlockInformation.Id);
                         break;
                     }
 
-                case ((int)Helper.BlockTypes.CandleBlueprint):
+                case ((int)Helper.BlockType.CandleBlueprint):
                     {
                         block = CreateCandle(tmpBlock.BlockInformation.Id);
                         break;
                     }
 
-                case ((int)BlockTypes.UserVariable):
+                case ((int)Helper.BlockType.UserVariable):
                     {
                         block = CreateBlockById(tmpBlock.BlockInformation.Id);
                         VarTracker.TrackVariable(tmpBlock);
@@ -1774,22 +1774,22 @@ namespace ConstructorLib.Logic
                 BlockVisual.BlockAddArgStpl(addBlock, DataProvider, null);
             }
 
-            if (!addBlock.BlockInformation.BlockType.Equals((int)BlockTypes.IndicatorDeclaration)
-                && !addBlock.BlockInformation.BlockType.Equals((int)BlockTypes.ClassVarDeclaration)
-                  && !addBlock.BlockInformation.BlockType.Equals((int)BlockTypes.EditableValue)
-                  && !addBlock.BlockInformation.BlockType.Equals((int)BlockTypes.UserVariableDeclaration)
+            if (!addBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.IndicatorDeclaration)
+                && !addBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.ClassVarDeclaration)
+                  && !addBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.EditableValue)
+                  && !addBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.UserVariableDeclaration)
                 )
             {
                 addBlock.BlockInformation = BlockInfo.DeepCloneBlockInfo(originalBlock.BlockInformation);
             }
 
-            if (addBlock.BlockInformation.BlockType.Equals((int)BlockTypes.EditableValue))
+            if (addBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.EditableValue))
             {
                 BlockLanguage.GetProp(addBlock, "val").ValStr = BlockLanguage.GetProp(originalBlock, "val").ValStr;
             }
 
-            if (addBlock.BlockInformation.BlockType.Equals((int)BlockTypes.UserVariable)
-               || addBlock.BlockInformation.BlockType.Equals((int)BlockTypes.ClassVar))
+            if (addBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.UserVariable)
+               || addBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.ClassVar))
             {
                 VarTracker.TrackVariable(addBlock);
             }
@@ -1800,7 +1800,7 @@ namespace ConstructorLib.Logic
             for (int i = 1; i < originalBlock.BlockInformation.BlockProps.Count; i++)
             {
                 BlockProperty pr = originalBlock.BlockInformation.BlockProps[i];
-                if (pr.PropertyInputType.Equals((int)BlockPropertyInputTypes.ComboBox))
+                if (pr.PropertyInputType.Equals((int)Helper.InputTypes.ComboBox))
                 {
                     (DataProvider.ConstTab.PropsControl.CurrentProperties.Children[i - 1] as View.Contorols.PropertyRowComboBox).CmbxProp.SelectedIndex = 0;
                     (DataProvider.ConstTab.PropsControl.CurrentProperties.Children[i - 1] as View.Contorols.PropertyRowComboBox).CmbxProp.SelectedIndex = pr.ValSelectedIndex;

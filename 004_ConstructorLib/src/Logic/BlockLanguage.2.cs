@@ -24,7 +24,7 @@ namespace ConstructorLib.Logic
                 DataProvider.ConstTab.IsRecalcEnabled = false;
                 Region.ClearInfo();
                 DataProvider.ConstTab.StplConstructorBlocks.Items.Clear();
-                DataProvider.ConstTab.BlockCreator.CurrentElements.RemoveAll(x => x.BlockType.Equals((int)BlockTypes.SimpleCommand) || x.BlockType.Equals((int)BlockTypes.Comment) || x.BlockType.Equals((int)BlockTypes.IndicatorObj));
+                DataProvider.ConstTab.BlockCreator.CurrentElements.RemoveAll(x => x.BlockType.Equals((int)Helper.BlockType.SimpleCommand) || x.BlockType.Equals((int)Helper.BlockType.Comment) || x.BlockType.Equals((int)Helper.BlockType.IndicatorObj));
                 var userVariablesPic = DataProvider.ConstTab.CmbxFunctions.ItemsSource.OfType<FunctionCategoryModel>().ToList().Find(x => x.Name == "Переменные в коде");
                 userVariablesPic.Items.Clear();
                 UnrecognisedNodes = new List<SyntaxNode>();
@@ -218,6 +218,7 @@ namespace ConstructorLib.Logic
 
 
                             BlockVisual.BlockAddArgStpl(returnBlock, DataProvider, new List<List<ConstBlock>> { newList });
+                            blockLst.Add(returnBlock);
                             break;
                         case SyntaxKind.StringLiteralExpression:
 
@@ -310,7 +311,7 @@ namespace ConstructorLib.Logic
                                     DealWithSimpleMember(blockLst, elemenAccessExp.Expression as MemberAccessExpressionSyntax);
                                     break;
                                 default: // индикаторы и прочее в будущем
-                                    RecursiveAnalyze(innerNode.AsNode().DescendantNodesAndTokens(topLevel: true), blockLst, innerNode.AsNode());
+                                    RecursiveAnalyze(innerNode.AsNode().DescendantNodesAndTokens(), blockLst, innerNode.AsNode());
                                     break;
                             }
                             break;
@@ -421,7 +422,7 @@ namespace ConstructorLib.Logic
                         default:
                             if (!innerNode.Parent.IsKind(SyntaxKind.ElementAccessExpression))
                                 if (innerNode.IsNode)
-                                    RecursiveAnalyze(innerNode.AsNode().DescendantNodesAndTokens(topLevel: true), blockLst, innerNode.AsNode());
+                                    RecursiveAnalyze(innerNode.AsNode().DescendantNodesAndTokens(), blockLst, innerNode.AsNode());
                             break;
                     }
                 }
@@ -577,7 +578,7 @@ namespace ConstructorLib.Logic
                         var classProp = paramObjAdditionals[i - 1];
                         var blockInfo = (classProp.InputCollection as List<BlockInfo>).Find(x => x.BlockBaseInfo.CSharpName.Contains(part.Identifier.ValueText));
 
-                        if (blockInfo.BlockType.Equals((int)BlockTypes.ListVariable))
+                        if (blockInfo.BlockType.Equals((int)Helper.BlockType.ListVariable))
                         {
                             var arrVarParent = (part.Parent.Parent as ElementAccessExpressionSyntax);
                             args = arrVarParent.ArgumentList.Arguments;
@@ -640,7 +641,7 @@ namespace ConstructorLib.Logic
 
                                 PropValUpdate.UpdateValDropDown(classProp, blockInfo, listObj);
 
-                                if (blockInfo.BlockType.Equals((int)BlockTypes.ListVariable))
+                                if (blockInfo.BlockType.Equals((int)Helper.BlockType.ListVariable))
                                 {
                                     var arrVarParent = (part.Parent.Parent as ElementAccessExpressionSyntax);
                                     if (arrVarParent != null)
@@ -678,7 +679,7 @@ namespace ConstructorLib.Logic
                                 }
 
                                 ///Добавляет классы
-                                if (blockInfo.BlockType.Equals((int)BlockTypes.Function)) //добавление класса работает только если класс последний в списке
+                                if (blockInfo.BlockType.Equals((int)Helper.BlockType.Function)) //добавление класса работает только если класс последний в списке
                                 {
                                     var parent = part.Parent;
                                     while (parent != null)
@@ -764,7 +765,7 @@ namespace ConstructorLib.Logic
 
                         PropValUpdate.UpdateValDropDown(classProp, blockInfo, valObj);
 
-                        if (blockInfo.BlockType.Equals((int)BlockTypes.ListVariable))
+                        if (blockInfo.BlockType.Equals((int)Helper.BlockType.ListVariable))
                         {
                             var arrVarParent = (part.Parent.Parent as ElementAccessExpressionSyntax);
                             if (arrVarParent != null)
@@ -802,7 +803,7 @@ namespace ConstructorLib.Logic
                         }
 
                         ///Добавляет классы
-                        if (blockInfo.BlockType.Equals((int)BlockTypes.Function)) //добавление класса работает только если класс последний в списке
+                        if (blockInfo.BlockType.Equals((int)Helper.BlockType.Function)) //добавление класса работает только если класс последний в списке
                         {
                             var parent = part.Parent;
                             while (parent != null)
@@ -1000,7 +1001,7 @@ namespace ConstructorLib.Logic
             rightBracket.AppliedLoops = appliedLoops + 1;
 
 
-            actionRow.NoSuggestBlockList.Add((int)BlockCategories.Тело_цикла_во_вложенном_цикле);
+            actionRow.NoSuggestBlockList.Add((int)Helper.BlockType.Method);
             if (innerSuggestCode != null)
                 actionRow.SuggestCode = innerSuggestCode;
 

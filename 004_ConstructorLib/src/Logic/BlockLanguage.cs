@@ -94,7 +94,7 @@ namespace ConstructorLib.Logic
                         catch { }
                         switch (block.BlockInformation.BlockType)
                         {
-                            case (int)BlockTypes.FunctionDeclaration:
+                            case (int)Helper.BlockType.FunctionDeclaration:
                                 var funcName = GetProp(block, "method_csharp").ValStr;
                                 var funcReturnType = (GetProp(block, "method_type").SelectedItem as BaseDropDownList).Name;
                                 var funcParamCount = int.Parse(GetProp(block, "param_count").ValStr);
@@ -113,7 +113,7 @@ namespace ConstructorLib.Logic
                                 isDelimeter = false;
                                 break;
 
-                            case (int)BlockTypes.Variable:
+                            case (int)Helper.BlockType.Variable:
                                 var isPrivate = false;//приватный параметр
                                 var isField = Convert.ToBoolean(GetProp(block, "isField").ValStr);//свойство класса
 
@@ -122,10 +122,10 @@ namespace ConstructorLib.Logic
 
                                 switch (block.BlockInformation.BlockBaseInfo.DataType)
                                 {
-                                    case (int)DataTypes.INT:
-                                    case (int)DataTypes.Double:
-                                    case (int)DataTypes.Bool:
-                                    case (int)DataTypes.ClassObj:
+                                    case (int)Helper.DataType.INT:
+                                    case (int)Helper.DataType.Double:
+                                    case (int)Helper.DataType.Bool:
+                                    case (int)Helper.DataType.ClassObj:
                                         if (isField && isPrivate)
                                             _strBuilder.Append("private " + block.BlockInformation.Id + " " + block.BlockInformation.BlockBaseInfo.VarName);
                                         else if (isField)
@@ -136,7 +136,7 @@ namespace ConstructorLib.Logic
                                             _strBuilder.Append(block.BlockInformation.Id + " " + block.BlockInformation.BlockBaseInfo.VarName);
                                         break;
 
-                                    case (int)DataTypes.Str:
+                                    case (int)Helper.DataType.Str:
                                         if (isField && isPrivate)
                                             _strBuilder.Append("private " + block.BlockInformation.Id + " " + block.BlockInformation.BlockBaseInfo.VarName);
                                         else if (isField && !isPrivate)
@@ -147,7 +147,7 @@ namespace ConstructorLib.Logic
                                             _strBuilder.Append(block.BlockInformation.Id + " " + block.BlockInformation.BlockBaseInfo.VarName);
                                         break;
 
-                                    case (int)DataTypes.Var:
+                                    case (int)Helper.DataType.Var:
                                         if (isField && isPrivate)
                                             _strBuilder.Append("private var");
                                         else if (isField && !isPrivate)
@@ -158,20 +158,20 @@ namespace ConstructorLib.Logic
                                             _strBuilder.Append("var " + block.BlockInformation.BlockBaseInfo.VarName);
                                         break;
 
-                                    case (int)DataTypes.DateTime:
+                                    case (int)Helper.DataType.DateTime:
                                         _strBuilder.Append("DateTime " + block.BlockInformation.BlockBaseInfo.VarName);
                                         break;
                                 }
                                 break;
 
-                            case (int)BlockTypes.DeclareClass:
+                            case (int)Helper.BlockType.DeclareClass:
 
                                 _strBuilder.Append("public " + block.BlockInformation.ClassInfo.ClassNameCSharp + " " + block.BlockInformation.BlockBaseInfo.VarName + " = new " + block.BlockInformation.ClassInfo.ClassNameCSharp);
                                 var ctorArgList = new StringBuilder();
 
                                 foreach (var item2 in block.BlockInformation.ClassInfo.Constructor.Arguments)
                                 {
-                                    if (item2.PropertyInputType.Equals((int)PropertyInputTypes.TimePicker))
+                                    if (item2.PropertyInputType.Equals((int)Helper.InputTypes.TimePicker))
                                     {
                                         foreach (var item3 in block.BlockInformation.BlockProps)
                                             if (item3.RelatedArg != null && item3.RelatedArg.Equals(item2))
@@ -183,7 +183,7 @@ namespace ConstructorLib.Logic
                                         continue;
                                     }
 
-                                    if (item2.DataType.Equals((int)DataTypes.ListString))
+                                    if (item2.DataType.Equals((int)Helper.DataType.ListString))
                                     {
                                         var strs = item2.ValStr.Split(',').ToList();
                                         ctorArgList.Append("new List<string>{");
@@ -200,7 +200,7 @@ namespace ConstructorLib.Logic
 
 
                                     }
-                                    else if (item2.DataType.Equals((int)DataTypes.ENUM))
+                                    else if (item2.DataType.Equals((int)Helper.DataType.ENUM))
                                     {
                                         ctorArgList.Append(item2.EnumRootName + ".");
                                         ctorArgList.Append(item2.ValStr ?? "");
@@ -209,13 +209,13 @@ namespace ConstructorLib.Logic
                                         if (!item2.Equals(block.BlockInformation.ClassInfo.Constructor.Arguments.Last()))
                                             ctorArgList.Append(", ");
                                     }
-                                    else if (item2.DataType.Equals((int)DataTypes.Str))
+                                    else if (item2.DataType.Equals((int)Helper.DataType.Str))
                                     {
                                         ctorArgList.Append("\"" + item2.ValStr + "\"");
                                         if (!item2.Equals(block.BlockInformation.ClassInfo.Constructor.Arguments.Last()))
                                             ctorArgList.Append(", ");
                                     }
-                                    else if (item2.DataType.Equals((int)DataTypes.Double) || item2.DataType.Equals((int)DataTypes.Bool))
+                                    else if (item2.DataType.Equals((int)Helper.DataType.Double) || item2.DataType.Equals((int)Helper.DataType.Bool))
                                     {
                                         ctorArgList.Append(item2.ValStr ?? "");
                                         if (!item2.Equals(block.BlockInformation.ClassInfo.Constructor.Arguments.Last()))
@@ -226,13 +226,13 @@ namespace ConstructorLib.Logic
 
                                 break;
 
-                            case (int)BlockTypes.User:
+                            case (int)Helper.BlockType.User:
                                 _strBuilder.Append("public " + block.BlockInformation.ClassInfo.ClassNameCSharp + " " + block.BlockInformation.BlockBaseInfo.VarName + " = new " + block.BlockInformation.ClassInfo.ClassNameCSharp);
                                 var ctorArgList2 = new StringBuilder();
 
                                 foreach (var item2 in block.BlockInformation.ClassInfo.Constructor.Arguments)
                                 {
-                                    if (item2.DataType.Equals((int)DataTypes.ListString))
+                                    if (item2.DataType.Equals((int)Helper.DataType.ListString))
                                     {
                                         var strs = item2.ValStr.Split(',').ToList();
                                         ctorArgList2.Append("new List{");
@@ -251,10 +251,10 @@ namespace ConstructorLib.Logic
                                     }
                                     else
                                     {
-                                        if (item2.DataType.Equals((int)DataTypes.ENUM))
+                                        if (item2.DataType.Equals((int)Helper.DataType.ENUM))
                                             ctorArgList2.Append(item2.EnumRootName + ".");
 
-                                        if (item2.DataType.Equals((int)DataTypes.Str))
+                                        if (item2.DataType.Equals((int)Helper.DataType.Str))
                                             ctorArgList2.Append("\"" + item2.ValStr.Trim('"') + "\"");
                                         else
                                             ctorArgList2.Append(item2.ValStr);
@@ -269,10 +269,10 @@ namespace ConstructorLib.Logic
 
                                 break;
 
-                            case (int)BlockTypes.IndicatorObj:
+                            case (int)Helper.BlockType.IndicatorObj:
                                 _strBuilder.Append(BlockToCodeIndicatorObj(block));
                                 break;
-                            case (int)BlockTypes.ClassComponent:
+                            case (int)Helper.BlockType.ClassComponent:
                                 var funcInfo = block.BlockInformation.ClassInfo;
 #region func 
 
@@ -296,7 +296,7 @@ namespace ConstructorLib.Logic
 #endregion
 
                                 break;
-                            case (int)BlockTypes.ClassMethod:
+                            case (int)Helper.BlockType.ClassMethod:
                                 var strCsharp = string.IsNullOrEmpty(block.BlockInformation.BlockBaseInfo.VarName) ? block.BlockInformation.BlockBaseInfo.CSharpName : block.BlockInformation.BlockBaseInfo.VarName;
                                 _strBuilder.Append(strCsharp);
                                 var sb2 = new StringBuilder();
@@ -304,7 +304,7 @@ namespace ConstructorLib.Logic
 
                                 break;
 
-                            case (int)BlockTypes.SimpleCommand:
+                            case (int)Helper.BlockType.SimpleCommand:
 
                                 if (!string.IsNullOrEmpty(block.BlockInformation.BlockBaseInfo.ClassObjVarName))
                                 {
@@ -331,8 +331,8 @@ namespace ConstructorLib.Logic
 
                                 //LISTPROPPROCESS
 
-                                if (block.BlockInformation.BlockBaseInfo.DataType.Equals((int)DataTypes.ClassObj)
-                                    || block.BlockInformation.BlockBaseInfo.DataType.Equals((int)DataTypes.Var))
+                                if (block.BlockInformation.BlockBaseInfo.DataType.Equals((int)Helper.DataType.ClassObj)
+                                    || block.BlockInformation.BlockBaseInfo.DataType.Equals((int)Helper.DataType.Var))
                                 {
                                     _strBuilder.Append(DealWithListProp(block));
                                 }
@@ -343,10 +343,10 @@ namespace ConstructorLib.Logic
 
                                 break;
 
-                            case (int)BlockTypes.Value:
+                            case (int)Helper.BlockType.Value:
                                 switch (block.BlockInformation.BlockBaseInfo.ValueDataType)
                                 {
-                                    case (int)DataTypes.Var:
+                                    case (int)Helper.DataType.Var:
 
                                         var dataType = GetProp(block, "dataType").ValStr;
 
@@ -361,27 +361,27 @@ namespace ConstructorLib.Logic
 
                                         break;
 
-                                    case (int)DataTypes.Bool:
+                                    case (int)Helper.DataType.Bool:
                                         var boolPick = GetProp(block, "bool_prop").ValStr;
                                         _strBuilder.Append(boolPick ?? "");
                                         break;
 
-                                    case (int)DataTypes.Color:
+                                    case (int)Helper.DataType.Color:
                                         var colorName = GetProp(block, "color_prop").ValStr;
                                         _strBuilder.Append("ColorTranslator.FromHtml(\"" + colorName + "\")");
                                         break;
 
-                                    case (int)DataTypes.Str:
+                                    case (int)Helper.DataType.Str:
                                         var strVal = GetProp(block, "val").ValStr;
                                         _strBuilder.Append("\"" + strVal.Trim('"') + "\"");
                                         break;
 
-                                    case (int)DataTypes.DateTime:
+                                    case (int)Helper.DataType.DateTime:
                                         _strBuilder.Append("new DateTime");
                                         FuncArgGenerate(_strBuilder, block.BlockInformation);
                                         break;
 
-                                    case (int)DataTypes.ListLineParam:
+                                    case (int)Helper.DataType.ListLineParam:
                                         _strBuilder.Append("new BelbeNor.Models.UserChartPropModel");
                                         _strBuilder.Append("{");
 
@@ -422,7 +422,7 @@ namespace ConstructorLib.Logic
                                         _strBuilder.Append("}");
                                         break;
 
-                                    case (int)DataTypes.ListRangeBar:
+                                    case (int)Helper.DataType.ListRangeBar:
                                         _strBuilder.Append("new RangeBarCol");
                                         _strBuilder.Append("{");
 
@@ -464,18 +464,18 @@ namespace ConstructorLib.Logic
                                 break;
 
                             //если ифка
-                            case (int)BlockTypes.If:
+                            case (int)Helper.BlockType.If:
                                 _strBuilder.Append(" " + block.BlockInformation.BlockBaseInfo.CSharpName + " ");
                                 if (block.BlockInformation.Arguments != null && block.BlockInformation.Arguments.Count > 0)
                                     _strBuilder.Append(block.BlockInformation.Arguments[0].ValStr);
                                 break;
 
-                            case (int)BlockTypes.ClassCreate:
+                            case (int)Helper.BlockType.ClassCreate:
                                 var propName = GetProp(block, "class_name");
                                 _strBuilder.Append("public class " + propName.ValStr);
                                 break;
 
-                            case (int)BlockTypes.ListVariable:
+                            case (int)Helper.BlockType.ListVariable:
                                 _strBuilder.Append((block.BlockInformation.BlockBaseInfo.CSharpName ?? ""));
                                 var listPropKey = GetProp(block, "listProp").ValStr;
 
@@ -484,7 +484,7 @@ namespace ConstructorLib.Logic
 
                                 break;
 
-                            case (int)BlockTypes.Function:
+                            case (int)Helper.BlockType.Function:
                                 if (!string.IsNullOrEmpty(block.BlockInformation.BlockBaseInfo.ClassObjVarName))
                                 {
                                     _strBuilder.Append(block.BlockInformation.BlockBaseInfo.ClassObjVarName + ".");
@@ -495,12 +495,12 @@ namespace ConstructorLib.Logic
                                 {
                                     switch (item2.DataType)
                                     {
-                                        case (int)DataTypes.INT:
-                                        case (int)DataTypes.Double:
+                                        case (int)Helper.DataType.INT:
+                                        case (int)Helper.DataType.Double:
                                             var replace = string.IsNullOrEmpty(item2.ValStr) ? "0" : item2.ValStr;
                                             _strBuilder.Append(replace);
                                             break;
-                                        case (int)DataTypes.Str:
+                                        case (int)Helper.DataType.Str:
                                             string valStr = string.IsNullOrEmpty(item2.ValStr) ? "\"\"" : "\"" + item2.ValStr.Trim('"') + "\"";
                                             _strBuilder.Append(valStr);
                                             break;
@@ -519,7 +519,7 @@ namespace ConstructorLib.Logic
 
 
                             //ClassComponentAssignment
-                            case (int)BlockTypes.ClassComponentAssignment:
+                            case (int)Helper.BlockType.ClassComponentAssignment:
                                 _strBuilder.Append(block.BlockInformation.BlockBaseInfo.CSharpName);
                                 //LISTPROPPROCESS
                                 var listValue = GetProp(block, "listProp").ValStr;
@@ -527,14 +527,14 @@ namespace ConstructorLib.Logic
                                 _strBuilder.Append(DealWithListProp(block));
                                 break;
 
-                            case (int)BlockTypes.CSharpCommand:
+                            case (int)Helper.BlockType.CSharpCommand:
                                 _strBuilder.Append(block.BlockInformation.Arguments.Find(x => x.ArgName.Contains("cSharpVal")).ValStr);
                                 break;
 
-                            case (int)BlockTypes.For:
+                            case (int)Helper.BlockType.For:
                                 switch (block.BlockInformation.BlockBaseInfo.LoopType)
                                 {
-                                    case (int)LoopTypes.ForPlus:
+                                    case (int)Helper.LoopType.ForPlus:
                                         var initVarVal = block.BlockInformation.Arguments.Find(x => x.ArgName.Contains("initVarVal")).ValStr;
                                         var limitVal = block.BlockInformation.Arguments.Find(x => x.ArgName.Contains("limitVal")).ValStr;
                                         var inc = block.BlockInformation.Arguments.Find(x => x.ArgName.Contains("inc")).ValStr;
@@ -542,19 +542,19 @@ namespace ConstructorLib.Logic
                                         isDelimeter = false;
                                         break;
 
-                                    case (int)LoopTypes.ForMinus:
+                                    case (int)Helper.LoopType.ForMinus:
                                         initVarVal = block.BlockInformation.Arguments.Find(x => x.ArgName.Contains("initVarVal")).ValStr;
                                         limitVal = block.BlockInformation.Arguments.Find(x => x.ArgName.Contains("limitVal")).ValStr;
                                         inc = block.BlockInformation.Arguments.Find(x => x.ArgName.Contains("inc")).ValStr;
                                         _strBuilder.Append($"for (var {block.BlockInformation.BlockBaseInfo.VarName} = {initVarVal}; {block.BlockInformation.BlockBaseInfo.VarName} > {limitVal}; {block.BlockInformation.BlockBaseInfo.VarName}-={inc})");
                                         isDelimeter = false;
                                         break;
-                                    case (int)LoopTypes.ForEach:
+                                    case (int)Helper.LoopType.ForEach:
                                         _strBuilder.Append($"{block.BlockInformation.Id} ({ block.BlockInformation.Arguments.FirstOrDefault().ValStr})");
                                         isDelimeter = false;
                                         break;
 
-                                    case (int)LoopTypes.ElseBlock:
+                                    case (int)Helper.LoopType.ElseBlock:
                                         _strBuilder.Append("else");
                                         isDelimeter = false;
                                         break;
@@ -623,16 +623,16 @@ namespace ConstructorLib.Logic
 
                 switch ((blockAdd.DataContext as BlockInfo).BlockType)
                 {
-                    case (int)BlockTypes.ListVariable:
+                    case (int)Helper.BlockType.ListVariable:
                         ansString.Append("." + (blockAdd.DataContext as BlockInfo).BlockBaseInfo.CSharpName);
                         ansString.Append(DealWithListProp(blockAdd, block, "listProp_" + (blockAdd.DataContext as BlockInfo).Id));
                         break;
-                    case (int)BlockTypes.Function:
+                    case (int)Helper.BlockType.Function:
 
                         ansString.Append("." + (blockAdd.DataContext as BlockInfo).BlockBaseInfo.CSharpName);
                         FuncArgGenerate(ansString, blockAdd.DataContext as BlockInfo);
                         break;
-                    case (int)BlockTypes.CSharpCommand:
+                    case (int)Helper.BlockType.CSharpCommand:
                         break;
                     default:
                         ansString.Append("." + (blockAdd.DataContext as BlockInfo).BlockBaseInfo.CSharpName);
@@ -766,12 +766,12 @@ namespace ConstructorLib.Logic
             {
                 switch (arg.DataType)
                 {
-                    case (int)DataTypes.INT:
-                    case (int)DataTypes.Double:
+                    case (int)Helper.DataType.INT:
+                    case (int)Helper.DataType.Double:
                         var replace = string.IsNullOrEmpty(arg.ValStr) ? "0" : arg.ValStr;
                         ansString.Append(replace);
                         break;
-                    case (int)DataTypes.Str:
+                    case (int)Helper.DataType.Str:
                         string valStr = string.IsNullOrEmpty(arg.ValStr) ? "\"\"" : "\"" + arg.ValStr.Trim('"') + "\"";
                         ansString.Append(valStr);
                         break;

@@ -23,10 +23,10 @@ namespace ConstructorLib.Logic
         /// Обновляет отображаемый заголовок блока в соответствии с его текущими свойствами и аргументами
         /// </summary>
         /// <param name="block"></param>
-        public static void BlockUpdateTitle(ConstBlock block)
+        public static void BlockUpdateTitle(this ConstBlock block)
         {
             //блок метода пользователя
-            if(block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.Method)
+            if(block.BlockInformation.BlockType == (int)Helper.BlockType.Method)
             {
                 // Method title has the form "Метод: name (type1 name1, type2 name2)"; a missing
                 // name or type property leaves that part empty rather than failing.
@@ -63,12 +63,12 @@ namespace ConstructorLib.Logic
             }
 
             //внутренний класс индикаторов
-            if(block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.Class)
+            if(block.BlockInformation.BlockType == (int)Helper.BlockType.Class)
             {            
                 var CI = block.BlockInformation.ClassInfo;
 
                 //обработка класса повторений
-                if (block.BlockInformation.BlockBaseInfo.DataType == (int)BaseVal.ValueTypes._repeats)
+                if (block.BlockInformation.BlockBaseInfo.DataType == (int)Helper.DataType._repeats)
                 {
                     // Repeats class blocks show date and time merged: a date of 2024-03-05 with a
                     // time of 14:30:00 gives 2024-03-05 14:30:00 in the current culture's format.
@@ -88,7 +88,7 @@ namespace ConstructorLib.Logic
             }
 
             //блок стратегия
-            if (block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.Strategy)
+            if (block.BlockInformation.BlockType == (int)Helper.BlockType.Strategy)
             {
                 StringBuilder postfix = new StringBuilder();
                 // A strategy shows its variable name once one is set and falls back to the default
@@ -102,13 +102,13 @@ namespace ConstructorLib.Logic
             }
 
             //обработка блоков values
-            if (block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.Values)
+            if (block.BlockInformation.BlockType == (int)Helper.BlockType.Values)
             {
                 // Values blocks switch on ValueDataType, while Class and Var blocks test DataType;
                 // the two fields are not interchangeable here.
                 switch (block.BlockInformation.BlockBaseInfo.ValueDataType)
                 {
-                    case (int)BaseVal.ValueTypes._repeats:
+                    case (int)Helper.DataType._repeats:
                         BlockProperty rep_timePerEx = BlockLanguage.GetProp(block, "time");
                         BlockProperty rep_dateTime = BlockLanguage.GetProp(block, "date");
                         DateTime dt = rep_dateTime.DateOnly;
@@ -117,15 +117,15 @@ namespace ConstructorLib.Logic
                         block.Title = string.Format("{0}", dateNtime);
                         break;
 
-                    case (int)BaseVal.ValueTypes._boolean:
+                    case (int)Helper.DataType._boolean:
                         // Boolean value blocks must have a bool_prop with a selected
                         // BaseDropDownList, otherwise this dereference throws.
                         BaseDropDownList dropListItemForBoolBlock = BlockLanguage.GetProp(block, "bool_prop").SelectedItem as BaseDropDownList;
                         block.Title = dropListItemForBoolBlock.DisplayName ?? "";
                         break;
 
-                    case (int)BaseVal.ValueTypes._candle:
-                    case (int)BaseVal.ValueTypes._candleSeries:
+                    case (int)Helper.DataType._candle:
+                    case (int)Helper.DataType._candleSeries:
                         block.Title = block.BlockInformation.BlockBaseInfo.DefaultTitle;
                         break;
 
@@ -140,9 +140,9 @@ namespace ConstructorLib.Logic
             }
 
             //блоки var и subVar
-            if (block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.Var)
+            if (block.BlockInformation.BlockType == (int)Helper.BlockType.Var)
             {
-                if (block.BlockInformation.BlockBaseInfo.DataType == (int)BaseVal.ValueTypes._str)
+                if (block.BlockInformation.BlockBaseInfo.DataType == (int)Helper.DataType._str)
                 {
                     // String variables are shown as a list, prefixed "Список ".
                     block.Title = "Список " + block.BlockInformation.BlockBaseInfo.VarName;
@@ -153,7 +153,7 @@ namespace ConstructorLib.Logic
                 return;
             }
 
-            if(block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.Usual)
+            if(block.BlockInformation.BlockType == (int)Helper.BlockType.Usual)
             {
                 // Equals is called on VarName, so a Usual block needs a non-null VarName.
                 if(block.BlockInformation.BlockBaseInfo.VarName.Equals("bar"))
@@ -178,7 +178,7 @@ namespace ConstructorLib.Logic
             }
 
             //блоки ADDITION
-            if(block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.MethodArgAndAdditionList)
+            if(block.BlockInformation.BlockType == (int)Helper.BlockType.MethodArgAndAdditionList)
             {   
                 StringBuilder argStr = new StringBuilder();
                 string blockDefTitle = block.BlockInformation.BlockBaseInfo.DefaultTitle;
@@ -192,7 +192,7 @@ namespace ConstructorLib.Logic
                     // TimeSpan arguments take their text from the block property linked through
                     // RelatedArg, written as H:M:S without zero padding, so 9:05:00 shows as
                     // 9:5:0.
-                    if (argPropInputType.Equals((int)Argument.PropertyType.TimeSpan_HHmmss))
+                    if (argPropInputType.Equals((int)Helper.InputTypes.TimePicker))
                     {
                         foreach (var p in block.BlockInformation.BlockProps)
                         {
@@ -221,7 +221,7 @@ namespace ConstructorLib.Logic
             }
 
             //блоки INDICATOR
-            if(block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.MethodArgAndIndicatorList)
+            if(block.BlockInformation.BlockType == (int)Helper.BlockType.MethodArgAndIndicatorList)
             {
                 StringBuilder argStr = new StringBuilder();
                 string blockDefTitle = block.BlockInformation.BlockBaseInfo.DefaultTitle;
@@ -249,7 +249,7 @@ namespace ConstructorLib.Logic
             }
 
             //блоки COMMON
-            if(block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.CommonBlock)
+            if(block.BlockInformation.BlockType == (int)Helper.BlockType.CommonBlock)
             {                
                 block.Title = block.BlockInformation.BlockBaseInfo.DefaultTitle;
 
@@ -261,14 +261,14 @@ namespace ConstructorLib.Logic
             }
 
             //блоки комментариев
-            if (block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.Comments)
+            if (block.BlockInformation.BlockType == (int)Helper.BlockType.Comments)
             {
                 block.Title = block.BlockInformation.BlockBaseInfo.DefaultTitle;
                 return;
             }
 
             //блоки ADDITION CLASS
-            if(block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.AdditionClass)
+            if(block.BlockInformation.BlockType == (int)Helper.BlockType.AdditionClass)
             {
                 BlockProperty p = BlockLanguage.GetProp(block, "class_name");
                 block.Title = "Класс " + p.ValStr;
@@ -276,7 +276,7 @@ namespace ConstructorLib.Logic
             }
 
             //блоки доступа к полям
-            if (block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.FieldAccess)
+            if (block.BlockInformation.BlockType == (int)Helper.BlockType.FieldAccess)
             {
                 // Field access title is "DefaultTitle.lineNum.field"; selectedField must hold a
                 // FieldDropDownList or this throws.
@@ -287,8 +287,8 @@ namespace ConstructorLib.Logic
             }
 
             //блоки с селектом direction/forMap
-            if (block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.Directions ||
-                block.BlockInformation.BlockType == (int)BlockInfo.BlockTypes.ForMap)
+            if (block.BlockInformation.BlockType == (int)Helper.BlockType.Directions ||
+                block.BlockInformation.BlockType == (int)Helper.BlockType.ForMap)
             {
                 // Direction and ForMap blocks keep whatever title they already have; returning
                 // here stops the default-title fallback below from overwriting it.
@@ -304,7 +304,7 @@ namespace ConstructorLib.Logic
         /// every index of Arguments, since it is indexed by the same i; a null entry falls through
         /// to auto-filling.
         /// </summary>
-        public static void BlockAddArgStpl(ConstBlock block, Provider dataProvider,
+        public static void BlockAddArgStpl(this ConstBlock block, Provider dataProvider,
             List<List<ConstBlock>> argsList = null)
         {
             var blockCreator = new BlockCreator(dataProvider);
@@ -321,7 +321,7 @@ namespace ConstructorLib.Logic
             {
                 // Manual arguments are entered elsewhere and get no slot, so indices in the panel
                 // do not match indices in Arguments.
-                if (args[i].UserInputType.Equals((int)Argument.UserInputTypes.Manual))
+                if (args[i].UserInputType.Equals((int)Helper.ArgInputType.Manual))
                     continue;
 
                 var argControl = CreateArg(dataProvider, args[i]);
@@ -369,7 +369,7 @@ namespace ConstructorLib.Logic
 
             for (int i = 0; i < args.Count; i++)
             {
-                if (args[i].UserInputType.Equals((int)Argument.UserInputTypes.Manual))
+                if (args[i].UserInputType.Equals((int)Helper.ArgInputType.Manual))
                     continue;
 
                 ArgumentControl arg = CreateArg(dataProvider, args[i]);
@@ -431,41 +431,41 @@ namespace ConstructorLib.Logic
 
             switch (BI.BlockType)
             {
-                case (int)BlockInfo.BlockTypes.Method:
+                case (int)Helper.BlockType.Method:
                     def = (Brush)converter.ConvertFromString("#cc99ff");
                     block.border.Background = def; 
                     break;
 
-                case (int)BlockInfo.BlockTypes.CommonBlock:
+                case (int)Helper.BlockType.CommonBlock:
                     block.border.Background = Brushes.SkyBlue;
                     break;
 
-                case (int)BlockInfo.BlockTypes.Values:
+                case (int)Helper.BlockType.Values:
                     block.border.Background = Brushes.Yellow;
                     break;
 
-                case (int)BlockInfo.BlockTypes.Class:
-                    if(BI.BlockBaseInfo.DataType == (int)BaseVal.ValueTypes._repeats)
+                case (int)Helper.BlockType.Class:
+                    if(BI.BlockBaseInfo.DataType == (int)Helper.DataType._repeats)
                         block.border.Background = Brushes.Yellow;
                     break;
 
-                case (int)BlockInfo.BlockTypes.Directions:
+                case (int)Helper.BlockType.Directions:
                     block.border.Background = Brushes.LightGreen;
                     break;
 
-                case (int)BlockInfo.BlockTypes.Comments:
+                case (int)Helper.BlockType.Comments:
                     block.border.Background = Brushes.YellowGreen;
                     break;
 
-                case (int)BlockInfo.BlockTypes.FieldAccess:
+                case (int)Helper.BlockType.FieldAccess:
                     block.border.Background = Brushes.YellowGreen;
                     break;
 
-                case (int)BlockInfo.BlockTypes.Usual:
+                case (int)Helper.BlockType.Usual:
                     block.border.Background = Brushes.OrangeRed;
                     break;
 
-                case (int)BlockInfo.BlockTypes.AdditionClass:
+                case (int)Helper.BlockType.AdditionClass:
                     block.border.Background = Brushes.PeachPuff;
                     break;
 
@@ -495,9 +495,9 @@ namespace ConstructorLib.Logic
 
             // Non-string value blocks are expected to hold a TextBox as the first child of the
             // argument panel; any other control there makes this cast yield null and throw.
-            if (block.BlockInformation.BlockType.Equals((int)BlockInfo.BlockTypes.Values))
+            if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.Values))
             {
-                if(!block.BlockInformation.BlockBaseInfo.ValueDataType.Equals((int)BaseVal.ValueTypes._str)
+                if(!block.BlockInformation.BlockBaseInfo.ValueDataType.Equals((int)Helper.DataType._str)
                     && block.StplForArgs.Children.Count > 0)
                 (block.StplForArgs.Children[0] as TextBox).FontSize = block.InitialFontSize * scale;
             }

@@ -1,4 +1,4 @@
-using ConstructorLib.Config.Helper;
+using static ConstructorLib.Config.Helper;
 using ConstructorLib.View;
 using ConstructorLib.View.Contorols;
 using System;

@@ -61,7 +61,7 @@ namespace ConstructorLib.Logic
         /// <param name="methodBody">Тело метода</param>
 		public void AddMethodInfo(ConstBlock block, string methodBody)
 		{
-			BlockInformation blockInformation = block.BlockInformation;
+			BlockInfo blockInformation = block.BlockInformation;
 
             BlockProperty methodName = BlockLanguage.GetProp(block, "method_name");
 

@@ -35,7 +35,7 @@ namespace ConstructorLib.Logic
 
             // FromHtml parses a value such as "#FF0000". The result is converted from
             // System.Drawing.Color to a WPF Color for the brush.
-            if (block.BlockInformation.BlockBaseInfo.ValueDataType.Equals((int)DataType.color))
+            if (block.BlockInformation.BlockBaseInfo.ValueDataType.Equals((int)Helper.DataType.color))
             {
                 var col =  System.Drawing.ColorTranslator.FromHtml(value);
                 var color = Color.FromArgb(col.A, col.R, col.G, col.B);
@@ -51,9 +51,9 @@ namespace ConstructorLib.Logic
                 return;
             }
 
-            if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.method))
+            if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.method))
             {
-                if (blockProp.PropertyInputType.Equals((int) PropertyInputType.TextBoxWithDescription))
+                if (blockProp.PropertyInputType.Equals((int)Helper.InputTypes.TextBoxWithDescription))
                 {
                     // This throws FormatException on a non-numeric entry, after ValStr has already
                     // been stored.
@@ -95,7 +95,7 @@ namespace ConstructorLib.Logic
                             var blocksToRemove = new List<ConstBlock>();
                             foreach (var blockToRemove in currentDeclareVar.RelatedVarList)
                             {
-                                if (blockToRemove.BlockInformation.BlockType.Equals((int) BlockInfoType.variable) &&
+                                if (blockToRemove.BlockInformation.BlockType.Equals((int) Helper.BlockType.variable) &&
                                     blockToRemove.BlockInformation.BlockBaseInfo.VarName.Contains("param" + indexToRemove))
                                 {
                                     blocksToRemove.Add(blockToRemove);
@@ -125,12 +125,12 @@ namespace ConstructorLib.Logic
                                 VarTracker.SaveParam(variable);
                                 variable.BlockBaseInfo.SuggestCode = block.BlockInformation.BlockBaseInfo.SuggestCode;
                             }
-                            block.BlockInformation.BlockProps.Add(new BlockProperty { PropertyDisplayName = string.Format("Имя переменной {0}", i), PropertyKey = string.Format("var_name_{0}", i), ValStr = string.Format("param{0}", i), PropertyInputType = (int)PropertyInputType.TextBox });
-                            block.BlockInformation.BlockProps.Add(new BlockProperty { PropertyDisplayName = string.Format("Описание переменной {0}", i), PropertyKey = string.Format("var_desc_{0}", i), ValStr = string.Format("Описание param{0}", i), PropertyInputType = (int)PropertyInputType.TextBox });
+                            block.BlockInformation.BlockProps.Add(new BlockProperty { PropertyDisplayName = string.Format("Имя переменной {0}", i), PropertyKey = string.Format("var_name_{0}", i), ValStr = string.Format("param{0}", i), PropertyInputType = (int)Helper.InputTypes.TextBox });
+                            block.BlockInformation.BlockProps.Add(new BlockProperty { PropertyDisplayName = string.Format("Описание переменной {0}", i), PropertyKey = string.Format("var_desc_{0}", i), ValStr = string.Format("Описание param{0}", i), PropertyInputType = (int)Helper.InputTypes.TextBox });
                         }
                         if (BlockLanguage.GetProp(block, string.Format("var_type_{0}", i)) == null)
                         {
-                            block.BlockInformation.BlockProps.Add(new BlockProperty { PropertyDisplayName = string.Format("Тип данных переменной {0}", i), PropertyKey = string.Format("var_type_{0}", i), InputCollection = Helper.TypeList, PropertyInputType = (int)PropertyInputType.DropDown });
+                            block.BlockInformation.BlockProps.Add(new BlockProperty { PropertyDisplayName = string.Format("Тип данных переменной {0}", i), PropertyKey = string.Format("var_type_{0}", i), InputCollection = Helper.TypeList, PropertyInputType = (int)Helper.InputTypes.DropDown });
                         }
                     }
                     VarTracker.UpdateMethod(block, DataProvider);
@@ -206,21 +206,21 @@ namespace ConstructorLib.Logic
             // match none of them.
             if (blockProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.finInfoCall))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.finInfoCall))
                 {
                     OverloadChange(selectedItem, block);
                 }
             }
             if (blockProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.dsCreateCall))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.dsCreateCall))
                 {
                     OverloadChange(selectedItem, block);
                 }
             }
             if (blockProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.action))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.action))
                 {
                     OverloadChange(selectedItem, block);
                 }
@@ -228,7 +228,7 @@ namespace ConstructorLib.Logic
 
             if (blockProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.classType) || block.BlockInformation.BlockType.Equals((int)BlockInfoType.variable) || block.BlockInformation.BlockType.Equals((int)BlockInfoType.indot))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.classType) || block.BlockInformation.BlockType.Equals((int)Helper.BlockType.variable) || block.BlockInformation.BlockType.Equals((int)Helper.BlockType.indot))
                 {
                     ClassChangedMethod(blockProp, selectedItem, block);
                 }
@@ -236,7 +236,7 @@ namespace ConstructorLib.Logic
 
             if (blockProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.listGeneral))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.listGeneral))
                 {
                     ClassChangedListMethod(blockProp, selectedItem, block);
                 }
@@ -246,7 +246,7 @@ namespace ConstructorLib.Logic
             {
                 // Name is read through BaseDropDownList for all three collection types.
                 blockProp.ValStr = (selectedItem as BaseDropDownList).Name;
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.method))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.method))
                 {
                     VarTracker.UpdateMethod(block, DataProvider);
                 }
@@ -276,7 +276,7 @@ namespace ConstructorLib.Logic
 
             if (blockProp.InputCollection.GetType() == typeof(List<string>))
             {
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.listCall) || block.BlockInformation.BlockType.Equals((int)BlockInfoType.listGeneral) || block.BlockInformation.BlockType.Equals((int)BlockInfoType.indot) || block.BlockInformation.BlockType.Equals((int)BlockInfoType.variable))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.listCall) || block.BlockInformation.BlockType.Equals((int)Helper.BlockType.listGeneral) || block.BlockInformation.BlockType.Equals((int)Helper.BlockType.indot) || block.BlockInformation.BlockType.Equals((int)Helper.BlockType.variable))
                 {
                     LogicForList(blockProp, selectedItem, block);
                 }
@@ -287,7 +287,7 @@ namespace ConstructorLib.Logic
                 LogicForFieldsDropDownList(blockProp, selectedItem, block);
             }
 
-            if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.indicator))
+            if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.indicator))
             {
                 VarTracker.UpdateVariableIndicator(block);
             }
@@ -315,7 +315,7 @@ namespace ConstructorLib.Logic
             blockProp.ValIsChecked = boolVal;
             blockProp.ValStr = boolVal.ToString();
 
-            if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.ifControl))
+            if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.ifControl))
             {
                 if (boolVal)
                 {
@@ -347,7 +347,7 @@ namespace ConstructorLib.Logic
                 }
             }
             
-            if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.declareVar))
+            if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.declareVar))
             {
                 if (boolVal && blockProp.PropertyKey == "isField")
                 {
@@ -355,7 +355,7 @@ namespace ConstructorLib.Logic
                     {
                         PropertyKey = "isPrivate",
                         PropertyDisplayName = "Поле приватное?",
-                        PropertyInputType = (int)PropertyInputType.CheckBox
+                        PropertyInputType = (int)Helper.InputTypes.CheckBox
                     });
                 }
 
@@ -367,7 +367,7 @@ namespace ConstructorLib.Logic
                 }
             }
 
-            if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.action) && blockProp.PropertyKey == "is_field_input")
+            if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.action) && blockProp.PropertyKey == "is_field_input")
             {
                 if (boolVal)
                 {
@@ -378,12 +378,12 @@ namespace ConstructorLib.Logic
                     block.BlockInformation.Arguments = new List<Argument>();
                     foreach (var item in block.BlockInformation.ClassInfo.VarMethodList)
                     {
-                        if (!item.BlockType.Equals((int)BlockInfoType.finInfoCall) && !string.IsNullOrEmpty(item.BlockBaseInfo.DefaultTitle))
+                        if (!item.BlockType.Equals((int)Helper.BlockType.finInfoCall) && !string.IsNullOrEmpty(item.BlockBaseInfo.DefaultTitle))
                         {
                             block.BlockInformation.BlockProps.Add(new BlockProperty
                             {
                                 PropertyDisplayName = item.BlockBaseInfo.DefaultTitle,
-                                PropertyInputType = (int)PropertyInputType.CheckBox,
+                                PropertyInputType = (int)Helper.InputTypes.CheckBox,
                                 PropertyKey = "is_display_" + item.BlockBaseInfo.CSharpName
                             });
                         }
@@ -399,14 +399,14 @@ namespace ConstructorLib.Logic
                     {
                         PropertyKey = "overload",
                         PropertyDisplayName = "Варианты",
-                        PropertyInputType = (int)PropertyInputType.DropDown,
+                        PropertyInputType = (int)Helper.InputTypes.DropDown,
                         InputCollection = block.BlockInformation.ClassInfo.Constructor.BlockBaseInfo.Overloads
                     });
                 }
                 BlockVisual.BlockAddArgStpl(block, DataProvider);
             }
 
-            if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.action) && blockProp.PropertyKey.Contains("is_display_"))
+            if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.action) && blockProp.PropertyKey.Contains("is_display_"))
             {
                 // The key suffix after "is_display_" is the member's CSharpName, and it becomes
                 // the argument display name.
@@ -433,7 +433,7 @@ namespace ConstructorLib.Logic
         {
             try
             {
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.finInfoCall))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.finInfoCall))
                 {
                     (selectedItem as BlockInfo).BlockBaseInfo.Overloads = block.BlockInformation.BlockBaseInfo.Overloads;
 
@@ -446,19 +446,19 @@ namespace ConstructorLib.Logic
                     {
                         PropertyKey = "overload",
                         PropertyDisplayName = "Варианты",
-                        PropertyInputType = (int)PropertyInputType.DropDown,
+                        PropertyInputType = (int)Helper.InputTypes.DropDown,
                         InputCollection = (selectedItem as BlockInfo).BlockBaseInfo.Overloads
                     });
 
                     BlockVisual.BlockAddArgStpl(block, DataProvider);
                 }
 
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.action))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.action))
                 {
                     block.BlockInformation.Arguments = (selectedItem as BlockInfo).Arguments;
                     BlockVisual.BlockAddArgStpl(block, DataProvider);
                 }
-                if (block.BlockInformation.BlockType.Equals((int)BlockInfoType.dsCreateCall) || block.BlockInformation.BlockType.Equals((int)BlockInfoType.indicator))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.dsCreateCall) || block.BlockInformation.BlockType.Equals((int)Helper.BlockType.indicator))
                 {
                     (selectedItem as BlockInfo).BlockBaseInfo.Overloads = block.BlockInformation.ClassInfo.Constructor.BlockBaseInfo.Overloads;
 
@@ -469,7 +469,7 @@ namespace ConstructorLib.Logic
                     {
                         PropertyKey = "overload",
                         PropertyDisplayName = "Варианты",
-                        PropertyInputType = (int)PropertyInputType.DropDown,
+                        PropertyInputType = (int)Helper.InputTypes.DropDown,
                         InputCollection = (selectedItem as BlockInfo).BlockBaseInfo.Overloads
                     });
                     // Properties bound to the old constructor's arguments are dropped, then one is
@@ -717,7 +717,7 @@ namespace ConstructorLib.Logic
                     {
                         block.BlockInformation.BlockProps.Add(new BlockProperty
                         {
-                            PropertyInputType = (int)PropertyInputType.TextBox,
+                            PropertyInputType = (int)Helper.InputTypes.TextBox,
                             PropertyDisplayName = "Номер линии",
                             PropertyKey = "lineNum"
                         });
@@ -727,7 +727,7 @@ namespace ConstructorLib.Logic
                 {
                     block.BlockInformation.BlockProps.RemoveAll(x => x.PropertyKey.Equals("lineNum"));
                 }
-                if ((selectedItem as FieldDropDownList).DataType.Equals((int)DataType.LIST_TYPE))
+                if ((selectedItem as FieldDropDownList).DataType.Equals((int)Helper.DataType.LIST_TYPE))
                 {
                     // The check keeps a single "listProp" property when a list-typed field is
                     // chosen again.
@@ -780,7 +780,7 @@ namespace ConstructorLib.Logic
             {
                 PropertyKey = "finInfoInner" + selected.Name,
                 PropertyDisplayName = "Выберите:",
-                PropertyInputType = (int)PropertyInputType.DropDown,
+                PropertyInputType = (int)Helper.InputTypes.DropDown,
                 InputCollection = selected.InnerLevel,
             };
 
@@ -825,12 +825,12 @@ namespace ConstructorLib.Logic
 
             switch (blockProp.RelatedClass.CurrentChoice.BlockType)
             {
-                case (int)BlockInfoType.indot:
+                case (int)Helper.BlockType.indot:
                     {
                         block.BlockInformation.BlockProps.Add(Helper.GetListProp(blockProp.RelatedClass.CurrentChoice.BlockType, blockProp.RelatedClass.CurrentChoice.Id));
                         // An indot choice gets a single integer "Индекс" argument, named with the
                         // choice's Id.
-                        block.BlockInformation.Arguments = new List<Argument>() { new Argument { ArgName = "listIndex_" + blockProp.RelatedClass.CurrentChoice.Id, DataType = (int)DataType.INT, BlockArgDisplayName = "Индекс", HasDefaultValue = false } };
+                        block.BlockInformation.Arguments = new List<Argument>() { new Argument { ArgName = "listIndex_" + blockProp.RelatedClass.CurrentChoice.Id, DataType = (int)Helper.DataType.INT, BlockArgDisplayName = "Индекс", HasDefaultValue = false } };
                         BlockVisual.BlockAdditionAddArgStpl(blkAddition, block.BlockInformation, DataProvider);
                         if (blockProp.RelatedClass.CurrentChoice.ClassInfo != null)
                         {
@@ -839,12 +839,12 @@ namespace ConstructorLib.Logic
                         break;
                     }
 
-                case (int)BlockInfoType.finInfoCall:
+                case (int)Helper.BlockType.finInfoCall:
                     {
                         BlockVisual.BlockAdditionAddArgStpl(blkAddition, blockProp.RelatedClass.CurrentChoice, DataProvider);
                         break;
                     }
-                case (int)BlockInfoType.finInfoClass:
+                case (int)Helper.BlockType.finInfoClass:
                     {
                         // A finInfoClass choice gets one hidden "cSharpVal" argument.
                         // LogicForFinInfoDropDownList fills it with the path chosen in the
@@ -854,7 +854,7 @@ namespace ConstructorLib.Logic
                         {
                             PropertyKey = "finInfoInner",
                             PropertyDisplayName = "Выберите:",
-                            PropertyInputType = (int)PropertyInputType.DropDown,
+                            PropertyInputType = (int)Helper.InputTypes.DropDown,
                             InputCollection = new List<FinInfoDropDownList>
                             {
                                 new FinInfoDropDownList { Name = "Account", DisplayName = "Cчет",  Desc = "Cчет"} ,
@@ -926,7 +926,7 @@ namespace ConstructorLib.Logic
                         );
                         break;
                     }
-                case (int)BlockInfoType.classType:
+                case (int)Helper.BlockType.classType:
                     {
                         if (blockProp.RelatedClass.CurrentChoice.ClassInfo != null)
                         {

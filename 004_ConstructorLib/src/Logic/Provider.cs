@@ -1,5 +1,4 @@
 using ConstructorLib.Config;
-using ConstructorLib.Config.BlockBase;
 using ConstructorLib.View.Contorols;
 using System.Windows;
 using System.Windows.Controls;

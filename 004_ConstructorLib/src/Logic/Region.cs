@@ -350,8 +350,8 @@ namespace ConstructorLib.Logic
                 {
                     // Compare and If blocks may go only on rows with no suggest code or with
                     // "any"; CompareEnd uses the opposite rule.
-                    case (int)Config.BlockType.Compare:
-                    case (int)Config.BlockType.OperatorIf:
+                    case (int)Config.Helper.BlockType.Compare:
+                    case (int)Config.Helper.BlockType.OperatorIf:
                         {
                             if (!String.IsNullOrEmpty(InitRow.SuggestCode))
                             {
@@ -367,7 +367,7 @@ namespace ConstructorLib.Logic
 
                             break;
                         }
-                    case (int)Config.BlockType.CompareEnd:
+                    case (int)Config.Helper.BlockType.CompareEnd:
                         {
                             if (!String.IsNullOrEmpty(InitRow.SuggestCode))
                             {
@@ -382,8 +382,8 @@ namespace ConstructorLib.Logic
                             }
                             break;
                         }
-                    case (int)Config.BlockType.MathFunction:
-                    case (int)Config.BlockType.MathOperator:
+                    case (int)Config.Helper.BlockType.MathFunction:
+                    case (int)Config.Helper.BlockType.MathOperator:
                         {
                             if (!String.IsNullOrEmpty(block.BlockBaseInfo.SuggestCode))
                             {

@@ -93,20 +93,20 @@ namespace ConstructorLib.Logic {
         var VarHelper = VarTrackList.Find(x => x.DeclareVarBlock.Equals(declareVarInfo));
         // If param_count is missing or is not a number, the method fails here and nothing is
         // updated.
-        var argsNum = Int32.Parse(declareVar.GetProp("param_count").ValStr);
+        var argsNum = Int32.Parse(BlockLanguage.GetProp(declareVar, "param_count").ValStr);
         if (VarHelper != null) {
-          VarHelper.ButtonVarInfo.BlockBaseInfo.DefaultTitle = declareVar.GetProp("method_name").ValStr;
-          VarHelper.ButtonVarInfo.BlockBaseInfo.CSharpName = declareVar.GetProp("method_csharp").ValStr;
-          VarHelper.ButtonVarInfo.BlockBaseInfo.Description = declareVar.GetProp("method_desc").ValStr;
+          VarHelper.ButtonVarInfo.BlockBaseInfo.DefaultTitle = BlockLanguage.GetProp(declareVar, "method_name").ValStr;
+          VarHelper.ButtonVarInfo.BlockBaseInfo.CSharpName = BlockLanguage.GetProp(declareVar, "method_csharp").ValStr;
+          VarHelper.ButtonVarInfo.BlockBaseInfo.Description = BlockLanguage.GetProp(declareVar, "method_desc").ValStr;
 
           foreach (var buttonInfo in VarHelper.ParamsButtonInfo) {
             // A parameter's VarName has the form "param" plus a number, which selects the
             // var_name_N, var_type_N and var_desc_N properties. For example, "param2" reads
             // var_name_2.
             var paramIndex = Int32.Parse(buttonInfo.BlockBaseInfo.VarName.Replace("param", ""));
-            var varName = declareVar.GetProp($"var_name_{paramIndex}");
-            var varType = declareVar.GetProp($"var_type_{paramIndex}");
-            var varDesc = declareVar.GetProp($"var_desc_{paramIndex}");
+            var varName = BlockLanguage.GetProp(declareVar, $"var_name_{paramIndex}");
+            var varType = BlockLanguage.GetProp(declareVar, $"var_type_{paramIndex}");
+            var varDesc = BlockLanguage.GetProp(declareVar, $"var_desc_{paramIndex}");
 
             // Contains makes this a prefix match, so with ten or more parameters "param1" also
             // matches "param10". The first match in the list is the one updated.
@@ -148,7 +148,7 @@ namespace ConstructorLib.Logic {
             }
 
             for (var i = 0; i < argsNum; i++) {
-              var varn = declareVar.GetProp($"var_name_{i}");
+              var varn = BlockLanguage.GetProp(declareVar, $"var_name_{i}");
               // New arguments are named after the variable name, not "paramN", so the Contains
               // lookups by "paramN" will not find them on later updates.
               if (!buttonVarInfo.Arguments.Where(x => x.ArgName.Contains($"param{i}")).Any()) {
@@ -165,11 +165,11 @@ namespace ConstructorLib.Logic {
             switch (constBlock.BlockInformation.BlockType) {
               // Placed method calls get the same title, name, description and argument list as the
               // button, and their argument panel is rebuilt.
-              case (int) ConstType.Method:
+              case (int) Helper.BlockType.Method:
 
-                constBlock.BlockInformation.BlockBaseInfo.DefaultTitle = declareVar.GetProp("method_name").ValStr;
-                constBlock.BlockInformation.BlockBaseInfo.CSharpName = declareVar.GetProp("method_csharp").ValStr;
-                constBlock.BlockInformation.BlockBaseInfo.Description = declareVar.GetProp("method_desc").ValStr;
+                constBlock.BlockInformation.BlockBaseInfo.DefaultTitle = BlockLanguage.GetProp(declareVar, "method_name").ValStr;
+                constBlock.BlockInformation.BlockBaseInfo.CSharpName = BlockLanguage.GetProp(declareVar, "method_csharp").ValStr;
+                constBlock.BlockInformation.BlockBaseInfo.Description = BlockLanguage.GetProp(declareVar, "method_desc").ValStr;
                 constBlock.BlockUpdateTitle();
 
 
@@ -189,7 +189,7 @@ namespace ConstructorLib.Logic {
                   }
 
                   for (var i = 0; i < argsNum; i++) {
-                    var varn = declareVar.GetProp($"var_name_{i}");
+                    var varn = BlockLanguage.GetProp(declareVar, $"var_name_{i}");
                     if (!constBlock.BlockInformation.Arguments.Where(x => x.ArgName.Contains($"param{i}")).Any()) {
                       constBlock.BlockInformation.Arguments.Add(new Argument()
                         {ArgName = varn.ValStr, BlockArgDisplayName = varn.ValStr});
@@ -204,12 +204,12 @@ namespace ConstructorLib.Logic {
                 }
 
                 break;
-              case (int) ConstType.DeclareVar:
+              case (int) Helper.BlockType.DeclareVar:
                 // Placed parameter blocks use the same "paramN" form; a missing var_name_N or
                 // var_desc_N throws, and the rest of the loop is skipped.
                 var paramIndex = Int32.Parse(constBlock.BlockInformation.BlockBaseInfo.VarName.Replace("param", ""));
-                var varName = declareVar.GetProp($"var_name_{paramIndex}");
-                var varDesc = declareVar.GetProp($"var_desc_{paramIndex}");
+                var varName = BlockLanguage.GetProp(declareVar, $"var_name_{paramIndex}");
+                var varDesc = BlockLanguage.GetProp(declareVar, $"var_desc_{paramIndex}");
 
                 constBlock.BlockInformation.BlockBaseInfo.DefaultTitle = varName.ValStr;
                 constBlock.BlockInformation.Id = BlockLanguage.GenerateId(varName.ValStr);

@@ -211,13 +211,13 @@ namespace ConstructorLib.View.Contorols
                     return;
                 var parentItemsControl = block.Parent as StackPanel;
                 //Сохранение удаления с возможнстью возращения
-                if (!block.BlockInformation.BlockType.Equals(EBlockType.BracketGroup) && !isFromCode)
+                if (!block.BlockInformation.BlockType.Equals((int)Helper.BlockType.BracketGroup) && !isFromCode)
                 {
                     History.SaveBlockDelete(block, 
                                             parentItemsControl, 
                                             parentItemsControl.Children.IndexOf(block));
                 }
-                if (block.BlockInformation.BlockType.Equals(EBlockType.MethodSignatureBlock))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.MethodSignatureBlock))
                 {
                     string messageBoxText = "Вместе с удалением данного блока будут удалены все блоки вызова метода!\n Вы уверены, что хотите удалить блок?";
                     string caption = "Подтвердить удаление блока создания метода";
@@ -265,7 +265,7 @@ namespace ConstructorLib.View.Contorols
                         this.DeleteBlock(relBlock);
                     DataProvider.ConstTab.PropsControl.CurrentProperties.Children.Clear();
                 }
-                if (block.BlockInformation.BlockType.Equals(EBlockType.BracketGroup) && !isFromCode)
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.BracketGroup) && !isFromCode)
                 {
                     // A bracket group with no brackets is removed without touching any rows.
                     if (!block.Brackets.Any())
@@ -306,10 +306,10 @@ namespace ConstructorLib.View.Contorols
                     return;
                 }
 
-                if (block.BlockInformation.BlockType.Equals(EBlockType.Const) ||
-                    block.BlockInformation.BlockType.Equals(EBlockType.VarDeclaringBlock) ||
-                    block.BlockInformation.BlockType.Equals(EBlockType.VarSettingBlock) ||
-                    block.BlockInformation.BlockType.Equals(EBlockType.ArrayDeclaringBlock))
+                if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.Const) ||
+                    block.BlockInformation.BlockType.Equals((int)Helper.BlockType.VarDeclaringBlock) ||
+                    block.BlockInformation.BlockType.Equals((int)Helper.BlockType.VarSettingBlock) ||
+                    block.BlockInformation.BlockType.Equals((int)Helper.BlockType.ArrayDeclaringBlock))
                 {
                     // The variable-tracking cleanup runs only for deletions made by the user.
                     if (!isFromCode)

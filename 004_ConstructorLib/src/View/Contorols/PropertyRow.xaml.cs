@@ -41,17 +41,17 @@ namespace ConstructorLib.View.Contorols
             }
             if (CurrentProperty.RelatedArg != null)
             {
-                if (CurrentProperty.RelatedArg.UserInputType.Equals(DTYPE.TEXT))
+                if (CurrentProperty.RelatedArg.UserInputType.Equals((int)Helper.DataType.TEXT))
                 {
-                    if (CurrentProperty.PropertyInputType.Equals(BlockProp.TEXT))
+                    if (CurrentProperty.PropertyInputType.Equals((int)Helper.InputTypes.TEXT))
                     {
                         txtBox.Text = CurrentProperty.RelatedArg.ValStr;
                     }
-                    if (CurrentProperty.PropertyInputType.Equals(BlockProp.NUMERIC))
+                    if (CurrentProperty.PropertyInputType.Equals((int)Helper.InputTypes.NUMERIC))
                     {
                         digitTxtBox.Text = CurrentProperty.RelatedArg.ValStr;
                     }
-                    if (CurrentProperty.PropertyInputType.Equals(BlockProp.COMBO_TO_NUD))
+                    if (CurrentProperty.PropertyInputType.Equals((int)Helper.InputTypes.COMBO_TO_NUD))
                     {
                         numberpicker.NUDTextBox.Text = CurrentProperty.RelatedArg.ValStr;
                     }
@@ -59,13 +59,13 @@ namespace ConstructorLib.View.Contorols
             }
             else
             {
-                if (CurrentProperty.PropertyInputType.Equals(BlockProp.TEXT))
+                if (CurrentProperty.PropertyInputType.Equals((int)Helper.InputTypes.TEXT))
                 {
                     txtBox.Text = blockProp.ValStr;
                 }
-                if (CurrentProperty.PropertyInputType.Equals(BlockProp.NUMERIC))
+                if (CurrentProperty.PropertyInputType.Equals((int)Helper.InputTypes.NUMERIC))
                 {
-                    if (InitialBlock.BlockInformation.BlockBaseInfo.DataType.Equals(DTYPE.NUMERIC))
+                    if (InitialBlock.BlockInformation.BlockBaseInfo.DataType.Equals((int)Helper.DataType.NUMERIC))
                     {
                         // Decimal entry is switched on only when the block's base data type is
                         // NUMERIC. Otherwise the box keeps its default.
@@ -77,7 +77,7 @@ namespace ConstructorLib.View.Contorols
                         digitTxtBox.Text = blockProp.ValStr;
                     }
                 }
-                if (CurrentProperty.PropertyInputType.Equals(BlockProp.COMBO_TO_NUD))
+                if (CurrentProperty.PropertyInputType.Equals((int)Helper.InputTypes.COMBO_TO_NUD))
                 {
                     if (blockProp.ValStr != null && blockProp.ValStr != "")
                     {
@@ -88,11 +88,11 @@ namespace ConstructorLib.View.Contorols
 
             // The handler is attached after the starting text is set. Filling the picker therefore
             // does not write the value back or rebuild the panel.
-            if (CurrentProperty.PropertyInputType.Equals(BlockProp.COMBO_TO_NUD))
+            if (CurrentProperty.PropertyInputType.Equals((int)Helper.InputTypes.COMBO_TO_NUD))
             {
                 numberpicker.NUDTextBox.TextChanged += NUDTextBox_TextChanged;
             }
-            if (CurrentProperty.PropertyInputType.Equals(BlockProp.COLOR))
+            if (CurrentProperty.PropertyInputType.Equals((int)Helper.InputTypes.COLOR))
             {
                 btnDisplayColorDialog.Visibility = Visibility.Visible;
             }

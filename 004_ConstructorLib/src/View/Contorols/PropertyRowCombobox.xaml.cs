@@ -33,7 +33,7 @@ namespace ConstructorLib.View.Contorols
             // type.
             if (currentProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (initialBlock.BlockInformation.BlockType.Equals(BLOCK.FUNCTION_INVOCATIONS))
+                if (initialBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.FUNCTION_INVOCATIONS))
                 {
 
                     List<BlockInfo> abstractItems = (currentProp.InputCollection as List<BlockInfo>);
@@ -50,7 +50,7 @@ namespace ConstructorLib.View.Contorols
             }
             if (currentProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (initialBlock.BlockInformation.BlockType.Equals(BLOCK.CLASS_CREATION))
+                if (initialBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.CLASS_CREATION))
                 {
 
                     List<BlockInfo> abstractItems = (currentProp.InputCollection as List<BlockInfo>);
@@ -65,7 +65,7 @@ namespace ConstructorLib.View.Contorols
             }
             if (currentProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (initialBlock.BlockInformation.BlockType.Equals(BLOCK.VARIABLE_PROPERTY))
+                if (initialBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.VARIABLE_PROPERTY))
                 {
 
                     List<BlockInfo> abstractItems = (currentProp.InputCollection as List<BlockInfo>);
@@ -78,9 +78,9 @@ namespace ConstructorLib.View.Contorols
             }
             if (currentProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (initialBlock.BlockInformation.BlockType.Equals(BLOCK.VARIABLE_CREATION) ||
-                    initialBlock.BlockInformation.BlockType.Equals(BLOCK.VARIABLE_CREATION_NUGET) ||
-                    initialBlock.BlockInformation.BlockType.Equals(BLOCK.FIELD))
+                if (initialBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.VARIABLE_CREATION) ||
+                    initialBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.VARIABLE_CREATION_NUGET) ||
+                    initialBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.FIELD))
                 {
 
                     List<BlockInfo> abstractItems = (currentProp.InputCollection as List<BlockInfo>);
@@ -100,7 +100,7 @@ namespace ConstructorLib.View.Contorols
             }
             if (currentProp.InputCollection.GetType() == typeof(List<BlockInfo>))
             {
-                if (initialBlock.BlockInformation.BlockType.Equals(BLOCK.CONSTRUCTOR))
+                if (initialBlock.BlockInformation.BlockType.Equals((int)Helper.BlockType.CONSTRUCTOR))
                 {
                     List<BlockInfo> abstractItems = (currentProp.InputCollection as List<BlockInfo>);
                     this.CmbxProp.ItemsSource = abstractItems;

@@ -110,13 +110,27 @@ namespace ConstructorLib.Logic
         /// </summary>
 		private void SetMethodsInfo()
 		{
-            // The path depends on the process working directory, and WriteAllText fails if the
-            // "JSON data files" folder does not exist there.
+            // The path depends on the process working directory; the "JSON data files" folder is
+            // created there when missing.
             string curMethodInfoPath = Path.Combine(System.Environment.CurrentDirectory, @"JSON data files\", "MethodList.json");
 
             string jsonString = JsonConvert.SerializeObject(CurrentMethodsInfo);
 
+            Directory.CreateDirectory(Path.GetDirectoryName(curMethodInfoPath));
             File.WriteAllText(curMethodInfoPath, jsonString);
+		}
+
+        /// <summary>
+        /// Прочитать информацию о методах из json - файла (null, если файла нет)
+        /// </summary>
+		public static MethodsInfoModel ReadMethodsInfo()
+		{
+            string curMethodInfoPath = Path.Combine(System.Environment.CurrentDirectory, @"JSON data files\", "MethodList.json");
+
+            if (!File.Exists(curMethodInfoPath))
+                return null;
+
+            return JsonConvert.DeserializeObject<MethodsInfoModel>(File.ReadAllText(curMethodInfoPath));
 		}
 	}
 }

@@ -1,11 +1,8 @@
 using ConstructorLib.Config;
 using ConstructorLib.Logic;
-using ConstructorLib.Models;
 using ConstructorLib.View.Windows;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -51,7 +48,7 @@ namespace ConstructorLib.View.Contorols
             LogWin = new Logs();
 
             CurrentElements = Initialization.GetInitialElements();
-            JsonDataObj = new JsonData(ReadMethodsInfo());
+            JsonDataObj = new JsonData(JsonData.ReadMethodsInfo());
 
             DataProvider = new Provider(this);
             BlockCreator = new BlockCreator(DataProvider);
@@ -79,17 +76,6 @@ namespace ConstructorLib.View.Contorols
 
             AddRow(0);
             IsIntialLoadComplete = true;
-        }
-
-        /// <summary>
-        /// Читает сохраненные методы пользователя (JSON data files\MethodList.json)
-        /// </summary>
-        public static MethodsInfoModel ReadMethodsInfo()
-        {
-            string path = Path.Combine(Environment.CurrentDirectory, @"JSON data files\", "MethodList.json");
-            if (!File.Exists(path))
-                return null;
-            return JsonConvert.DeserializeObject<MethodsInfoModel>(File.ReadAllText(path));
         }
 
         /// <summary>

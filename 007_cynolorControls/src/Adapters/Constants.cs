@@ -6,6 +6,13 @@ namespace cynolor.Controls.Adapters
 
         private static string updateUrl;
 
+        /// <summary>
+        /// Адреса сервиса: по умолчанию скрытые, настройка может указать другие.
+        /// </summary>
+        public static string Url { get => url; set => url = value; }
+
+        public static string UpdateUrl { get => updateUrl; set => updateUrl = value; }
+
         public static string GetUrl()
         {
             return url;

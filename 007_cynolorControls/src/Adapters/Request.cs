@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
 using System.Text;
 
 namespace cynolor.Controls.Adapters
@@ -29,18 +33,64 @@ namespace cynolor.Controls.Adapters
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append(ApiUrl + "/" + Target);
             stringBuilder.Append("?");
-            // UrlParameters must not be null here, or the loop throws a NullReferenceException.
-            foreach (string key in UrlParameters.Keys)
+            if (UrlParameters != null)
             {
-                stringBuilder.Append(key + "=" + UrlParameters[key] + "&");
+                foreach (string key in UrlParameters.Keys)
+                {
+                    stringBuilder.Append(key + "=" + UrlParameters[key] + "&");
+                }
             }
             string url = stringBuilder.ToString(0, stringBuilder.Length - 1);
             return url;
         }
 
+        public Enums.RequestMethod Method { get; set; }
+
+        /// <summary>
+        /// The answer of the last Execute, read by GetObjects.
+        /// </summary>
+        public Response Response { get; private set; }
+
+        /// <summary>
+        /// Sends the request with its method, headers and form body. A server's refusal or an
+        /// unreachable address comes back as a Response with Error set.
+        /// </summary>
         public Response Execute()
         {
-            return null;
+            try
+            {
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(BuildUrl());
+                request.Method = Method.ToString();
+                if (Headers != null)
+                {
+                    foreach (string key in Headers.Keys)
+                    {
+                        // Content-Type and Connection are set through their properties
+                        if (key == "Content-Type")
+                            request.ContentType = Headers[key];
+                        else if (key == "Connection")
+                            request.KeepAlive = Headers[key] == "keep-alive";
+                        else
+                            request.Headers[key] = Headers[key];
+                    }
+                }
+                if (BodyParameters != null)
+                {
+                    byte[] body = Encoding.UTF8.GetBytes(string.Join("&", BodyParameters.Select(p => p.Key + "=" + Uri.EscapeDataString(Convert.ToString(p.Value)))));
+                    request.ContentLength = body.Length;
+                    using (Stream stream = request.GetRequestStream())
+                    {
+                        stream.Write(body, 0, body.Length);
+                    }
+                }
+                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                Response = new Response { HttpStatus = (int)response.StatusCode, ResponseObject = response };
+            }
+            catch (Exception exception)
+            {
+                Response = new Response(exception);
+            }
+            return Response;
         }
 
         public abstract TTYPE GetObjects();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using cynolor.Controls.Adapters.Enums;
 
@@ -43,5 +44,16 @@ namespace cynolor.Controls.Adapters
         public string ErrorMessage { get; set; }
 
         public object ResponseObject { get; set; }
+
+        /// <summary>
+        /// The text of the server's answer, a refusal's included.
+        /// </summary>
+        public static string GetResponseContent(Response response)
+        {
+            using (StreamReader reader = new StreamReader(((WebResponse)response.ResponseObject).GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
     }
 }

@@ -3,11 +3,10 @@ using Newtonsoft.Json;
 
 namespace cynolor.Controls.sourse
 {
-    public class License
+    public partial class License
     {
         private DateTime endDate;
         private string product;
-        private string tariff;
         private string version;
         private bool activated;
         private bool demo;
@@ -28,7 +27,7 @@ namespace cynolor.Controls.sourse
         /// Stores every argument unchanged; nothing is validated, so strings may be null and dates
         /// may be default values.
         /// </summary>
-        public License(string product, DateTime endDate, bool activated, string tariff, string version, bool demo, bool purchased, DateTime lastUpdate, DateTime endUpdatingDate, DateTime time, string other, string productOther)
+        public License(string product, DateTime endDate, bool activated, Tariff tariff, string version, bool demo, bool purchased, DateTime lastUpdate, DateTime endUpdatingDate, DateTime time, string other, string productOther)
         {
             this.Product = product;
             this.EndDate = endDate;
@@ -44,18 +43,9 @@ namespace cynolor.Controls.sourse
             this.ProductOther = productOther;
         }
 
-        /// <summary>
-        /// Parameterless constructor lets Newtonsoft.Json create the object and fill it through the
-        /// public setters.
-        /// </summary>
-        public License()
-        {
-        }
-
         public string Product { get => product; set => product = value; }
         public DateTime EndDate { get => endDate; set => endDate = value; }
         public bool Activated { get => activated; set => activated = value; }
-        public string Tariff { get => tariff; set => tariff = value; }
         public string Version { get => version; set => version = value; }
         public bool Demo { get => demo; set => demo = value; }
         public bool Purchased { get => purchased; set => purchased = value; }

@@ -4,7 +4,7 @@ using cynolor.Controls.Enums;
 
 namespace cynolor.Controls.sourse
 {
-    public class License
+    public partial class License
     {
         private Tariff mTariff;
 

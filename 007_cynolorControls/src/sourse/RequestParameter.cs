@@ -18,6 +18,8 @@ namespace cynolor.Controls.sourse
         private Dictionary<string, object> parameters;
         private string curentValue;
         private bool online;
+        // Лицензия, по которой строятся параметры запроса
+        public License license;
 
         public bool Online { get => online; set => online = value; }
         public Dictionary<string, object> Parameters { get => parameters; set => parameters = value; }

@@ -4,7 +4,7 @@ using System.Management;
 
 namespace cynolor.Controls.sourse
 {
-    public class Version
+    public partial class Version
     {
         private int id;
         private DateTime updatingTime;

@@ -8,7 +8,7 @@ namespace cynolor.Controls.sourse
     /// <summary>
     /// Version pairs a nested Version value with the License attached to it.
     /// </summary>
-    public class Version
+    public partial class Version
     {
         // Какая версия
         public Version current { get; set; }            

@@ -5,8 +5,8 @@ using cynolor.Controls.sourse;
 namespace cynolor.Controls.Adapters.Requests
 {
     /// <summary>
-    /// GetLicense ignores its header, parameters and command apart from the empty check, so the
-    /// request always targets the fixed path below.
+    /// GetLicense ignores its header and command apart from the empty check, so the request
+    /// always targets the fixed path below.
     /// </summary>
     public class GetLicense : Request<object>
     {
@@ -59,8 +59,10 @@ namespace cynolor.Controls.Adapters.Requests
             if (string.IsNullOrEmpty(command))
                 throw new ArgumentFormatException(this, "command");
 
-            // Only the form-encoded content type is set; Method, body and URL parameters stay
-            // unset.
+            ApiUrl = Constants.GetUrl();
+            // The licensing parameters go into the URL; Method and body stay unset.
+            UrlParameters = parameters;
+
             Headers = new Dictionary<string, string>
                       {
                           { "Content-Type", "application/x-www-form-urlencoded" }

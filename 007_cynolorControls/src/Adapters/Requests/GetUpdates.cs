@@ -79,6 +79,8 @@ namespace cynolor.Controls.Adapters.Requests
 
             _Version = version;
 
+            ApiUrl = Constants.GetUrlUpdate();
+
             Headers = new Dictionary<string, string>
                       {
                           { "Content-Type", "application/x-www-form-urlencoded" }

@@ -66,6 +66,8 @@ namespace cynolor.Controls.Adapters.Requests
 
             _Login = login;
 
+            ApiUrl = Constants.GetUrl();
+
             Method = Enums.RequestMethod.PUT;
 
             // The required fields go in first; optional ones follow only when non-empty, so empty

@@ -61,6 +61,7 @@ namespace cynolor.Controls.Adapters.Requests
         public SetDemo(string product)
         {
             _Product = product;
+            ApiUrl = Constants.GetUrl();
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace cynolor.Controls.Adapters.Enums
+{
+    public enum RequestMethod
+    {
+        GET,
+        PUT
+    }
+}

@@ -1,0 +1,7 @@
+namespace cynolor.Controls.Enums
+{
+    public enum LicenseType
+    {
+        Undefined
+    }
+}

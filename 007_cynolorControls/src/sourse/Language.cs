@@ -1,0 +1,6 @@
+namespace cynolor.Controls.sourse
+{
+    public class Language
+    {
+    }
+}

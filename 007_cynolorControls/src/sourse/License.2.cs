@@ -24,8 +24,8 @@ namespace cynolor.Controls.sourse
 
 
         /// <summary>
-        /// Stores every argument unchanged; nothing is validated, so strings may be null and dates
-        /// may be default values.
+        /// Stores every argument unchanged; only a null tariff is rejected (by Tariff), strings may
+        /// be null and dates may be default values.
         /// </summary>
         public License(string product, DateTime endDate, bool activated, Tariff tariff, string version, bool demo, bool purchased, DateTime lastUpdate, DateTime endUpdatingDate, DateTime time, string other, string productOther)
         {

@@ -103,6 +103,11 @@ namespace DevExpress.Xpf.Docking
     /// <summary>A panel shown as a document: in a document group it is a tab.</summary>
     public class DocumentPanel : LayoutPanel
     {
+        static DocumentPanel()
+        {
+            // The caption stands on the document's tab.
+            ShowCaptionProperty.OverrideMetadata(typeof(DocumentPanel), new PropertyMetadata(false));
+        }
     }
 
     /// <summary>Items side by side (Horizontal) or one under another (Vertical), sized by ItemWidth/ItemHeight.</summary>

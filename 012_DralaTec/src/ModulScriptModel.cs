@@ -5,6 +5,8 @@ using BelbeNor.Table;
 using System.Runtime.CompilerServices;
 using DralaTec.Model.Interfaces;
 using DralaTec.Model;
+using DralaTec.Config;
+using System;
 
 namespace DralaTec {
     /// <summary>
@@ -28,6 +30,11 @@ namespace DralaTec {
             get;
             set;
         }
+
+        /// <summary>
+        /// Команды модуля отправляются от имени его робота
+        /// </summary>
+        internal override BaseRobotModel OrderRobot => RobotModel ?? base.OrderRobot;
         #endregion
 
         #region Private function
@@ -156,6 +163,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BuyAtMarket(int bar, double lot, string comment, string clientCode, string account, IFinInfoInstrument symbol)
         {
+            OpenPosition(Cfg.EnumTypeCommand.BuyAtMarket, symbol, bar, true, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, null, clientCode, account);
         }
 
         /// <summary>
@@ -170,6 +178,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShortAtMarket(int bar, double lot, string comment, string clientCode, string account, IFinInfoInstrument symbol)
         {
+            OpenPosition(Cfg.EnumTypeCommand.ShortAtMarket, symbol, bar, false, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, null, clientCode, account);
         }
 
         /// <summary>
@@ -185,6 +194,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BuyAtLimit(int bar, double price, double lot, string comment, string clientCode, string account, IFinInfoInstrument symbol)
         {
+            OpenPosition(Cfg.EnumTypeCommand.BuyAtLimit, symbol, bar, true, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, null, clientCode, account);
         }
 
         /// <summary>
@@ -200,6 +210,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShortAtLimit(int bar, double price, double lot, string comment, string clientCode, string account, IFinInfoInstrument symbol)
         {
+            OpenPosition(Cfg.EnumTypeCommand.ShortAtLimit, symbol, bar, false, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, null, clientCode, account);
         }
 
         /// <summary>
@@ -212,6 +223,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CoverAtMarket(int bar, IPosition pos, double lot, string comment)
         {
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtMarket, pos, bar, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, null);
         }
 
         /// <summary>
@@ -227,6 +239,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BuyAtMarket(int bar, double lot, string comment, string clientCode, string account, IFinInfoInstrument symbol, bool isPart)
         {
+            OpenPosition(Cfg.EnumTypeCommand.BuyAtMarket, symbol, bar, true, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, null, clientCode, account, isPart);
         }
 
         /// <summary>
@@ -243,6 +256,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BuyAtLimit(int bar, double price, double lot, string comment, string clientCode, string account, IFinInfoInstrument symbol, bool isPart)
         {
+            OpenPosition(Cfg.EnumTypeCommand.BuyAtLimit, symbol, bar, true, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, null, clientCode, account, isPart);
         }
 
         /// <summary>
@@ -256,6 +270,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SellAtMarket(int bar, IPosition pos, string comment, double lot, bool isPart)
         {
+            ClosePosition(Cfg.EnumTypeCommand.SellAtMarket, pos, bar, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, null, isPart: isPart);
         }
 
         /// <summary>
@@ -271,6 +286,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SellAtMarket(int bar, IPosition pos, string comment, double lot, string clientCode, string account, bool isPart)
         {
+            ClosePosition(Cfg.EnumTypeCommand.SellAtMarket, pos, bar, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, null, clientCode, account, isPart);
         }
 
 
@@ -286,6 +302,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SellAtProfit(int bar, IPosition pos, double price, string comment, double lot, bool isPart)
         {
+            ClosePosition(Cfg.EnumTypeCommand.SellAtProfit, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, null, isPart: isPart);
         }
 
 
@@ -303,6 +320,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SellAtProfit(int bar, IPosition pos, double price, string comment, double lot, string clientCode, string account, bool isPart)
         {
+            ClosePosition(Cfg.EnumTypeCommand.SellAtProfit, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, null, clientCode, account, isPart);
         }
 
 
@@ -319,6 +337,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShortAtMarket(int bar, double lot, string comment, string clientCode, string account, IFinInfoInstrument symbol, bool isPart)
         {
+            OpenPosition(Cfg.EnumTypeCommand.ShortAtMarket, symbol, bar, false, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, null, clientCode, account, isPart);
         }
 
 
@@ -336,6 +355,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShortAtLimit(int bar, double price, double lot, string comment, string clientCode, string account, IFinInfoInstrument symbol, bool isPart)
         {
+            OpenPosition(Cfg.EnumTypeCommand.ShortAtLimit, symbol, bar, false, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, null, clientCode, account, isPart);
         }
         /// <summary>
         /// Выставить заявку на закрытие позиции (покупка)
@@ -348,6 +368,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CoverAtMarket(int bar, IPosition pos, string comment, double lot, bool isPart)
         {
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtMarket, pos, bar, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, null, isPart: isPart);
         }
 
         /// <summary>
@@ -363,6 +384,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CoverAtMarket(int bar, IPosition pos, string comment, double lot, string clientCode, string account, bool isPart)
         {
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtMarket, pos, bar, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, null, clientCode, account, isPart);
         }
 
         /// <summary>
@@ -377,6 +399,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CoverAtProfit(int bar, IPosition pos, double price, string comment, double lot, bool isPart)
         {
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtProfit, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, null, isPart: isPart);
         }
 
         /// <summary>
@@ -393,6 +416,7 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CoverAtProfit(int bar, IPosition pos, double price, string comment, double lot, string clientCode, string account, bool isPart)
         {
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtProfit, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, null, clientCode, account, isPart);
         }
 
         /// <summary>
@@ -402,7 +426,34 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string SendOrder(SimpleOrderModel order)
         {
-            return null;
+            var robot = RobotModel;
+            var inn = new InnerClassForTranslateParam
+            {
+                NameSignalOrCommand = Cfg.EnumTypeCommand.SendOrder.ToString(),
+                IdSimpleOrder = Guid.NewGuid().ToString(),
+                Symbol = order.Symbol,
+                ClassCode = order.ClassCode,
+                Account = order.Account ?? robot?.Account,
+                ClientCode = order.ClientCode ?? robot?.ClientCode,
+                Lot = order.Qty,
+                Direction = order.IsBuy ? CfgBelbeNor.DirectionLong : CfgBelbeNor.DirectionShort,
+                Operation = order.IsBuy ? CfgBelbeNor.Buy : CfgBelbeNor.Sell,
+                TypeOrders = order.TypeOrders,
+                OrderPrice = order.OrderPrice,
+                SingalOrderPrice = order.OrderPrice,
+                StopOrderPrice = order.StopPrice,
+                StopFilled = order.StopFilled,
+                TrallingProfitPriceActivation = order.TrallingPriceActivation,
+                TrallingProfitOtstupFromMinMax = order.TrallingOtstup,
+                TrallingProfitIsPercentsFromMinMax = order.IsPercentTrallingOtstup,
+                TrallingProfitSpred = order.TrallingSpred,
+                TrallingProfitIsPercentsSpred = order.IsPercentTrallingSpred,
+                Comment = order.UserParam,
+                IbTwsOrder = order.IbTwsOrder,
+                Bar = IndexBar,
+            };
+            SendCommand(inn);
+            return inn.IdSimpleOrder;
         }
 
         /// <summary>
@@ -412,7 +463,15 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void KillStopOrder(IStop stopOrder)
         {
-
+            var robot = RobotModel;
+            SendCommand(new InnerClassForTranslateParam
+            {
+                NameSignalOrCommand = Cfg.EnumTypeCommand.KillStopOrder.ToString(),
+                StopOrder = stopOrder,
+                Account = robot?.Account,
+                ClientCode = robot?.ClientCode,
+                Bar = IndexBar,
+            });
         }
 
         /// <summary>
@@ -422,6 +481,15 @@ namespace DralaTec {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void KillOrder(IOrders order)
         {
+            var robot = RobotModel;
+            SendCommand(new InnerClassForTranslateParam
+            {
+                NameSignalOrCommand = Cfg.EnumTypeCommand.KillOrder.ToString(),
+                Order = order,
+                Account = robot?.Account,
+                ClientCode = robot?.ClientCode,
+                Bar = IndexBar,
+            });
         }
 
 

@@ -10,16 +10,13 @@ using DralaTec.Model;
 using DralaTec.Model.Interfaces;
 using DralaTec.Model.ModelsForRobots;
 using DralaTec.Data;
-using DralaTec.Robots;
 using DralaTec.Model.Statistics;
-using BelbeNor.BaseClass.Param;
-using BelbeNor.StyleAndControls;
 using System.Xml.Serialization;
 using BelbeNor;
-using BelbeNor.Utils;
 using System.Windows.Threading;
 using DralaTec.ScanerModel;
 using DralaTec.Logic;
+using DralaTec.Config;
 
 namespace DralaTec
 {
@@ -28,7 +25,7 @@ namespace DralaTec
     /// и полей класса формируется форма параметров робота, статистики и графического вывода информации. Для этого класса необходимо 
     /// написать только метод Execute(), в котором и осуществляется логика торговой системы на конкретном системе.
     /// </summary>
-    public class Script
+    public partial class Script
     {
         /// <summary>
         /// Программа для включения и отключения стратегии по времени(настройки задаются формой запуска робота)
@@ -372,11 +369,11 @@ namespace DralaTec
         /// <param name="pos">Позиция</param>
         public void ClearPostition(IPosition pos)
         {
-            // Positions on an instrument with IsFOBS set are never removed here.
-            if (pos.Symbol.IsFOBS == false)
-            {
-                brm.IfTest.ClearPosition(pos as Position);
-            }
+            var robot = OrderRobot;
+            if (robot == null) return;
+            robot.FinInfoBaseInstruments.Positions.Remove(pos);
+            robot.TradeList.RemoveAll(t => t.PositionTrade == pos);
+            robot.Raise_AddTradesOpen(robot.TradeList);
         }
 
         bool UseSignalOrNow(string dir)
@@ -483,7 +480,12 @@ namespace DralaTec
         /// <param name="mes">Сообщение</param>
         public void RobotStop(string mes = "")
         {
-
+            var robot = OrderRobot;
+            if (robot == null) return;
+            robot.IsAutomatStop = true;
+            robot.IsRun = false;
+            if (!string.IsNullOrEmpty(mes))
+                AddLogRobot(mes);
         }
 
 
@@ -494,26 +496,13 @@ namespace DralaTec
         /// <param name="posSecond">Вторая позиция</param>
         public void MergeTwoOpenOrder(IPosition pos, IPosition posSecond, bool mergeClose = false)
         {
-            if (brm.Status == RobotStates.Testing)
-            {
-                // In testing mode the script's current symbol and bar index are moved to the
-                // position's instrument before merging. This makes the merge act on that
-                // instrument's last bar, not on whichever instrument the script was last on.
-                FinInfo = pos.Symbol;
-                var timeFrame = (int)pos.Symbol.TimeFrame;
-                // CandleCount holds the index of the last bar, not the bar count. With 100 bars it
-                // is 99.
-                CandleCount = pos.Symbol.Bars.Count - 1;
-                // GetNumBar maps the last bar index onto the timeframe, and the result is reduced
-                // by one. IndexBar therefore always trails that mapped number by one bar.
-                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, CandleCount, timeFrame) - 1;
-            }
-            // For an instrument with IsFOBS set, the call changes no position. In testing mode
-            // IndexBar and FinInfo have still been moved.
-            if (pos.Symbol.IsFOBS == false)
-            {
-                brm.IfTest.MergeTwoPoses(pos as Position, posSecond as Position, mergeClose);
-            }
+            var inn = CreateCommand(Cfg.EnumTypeCommand.MergeTwoOpenOrder, IndexBar, "", null);
+            inn.Pos = pos;
+            inn.PosSecond = posSecond;
+            inn.MergeDealClose = mergeClose;
+            inn.Symbol = pos.Symbol;
+            inn.ClassCode = pos.ClassCode;
+            SendCommand(inn);
         }
 
 
@@ -525,22 +514,7 @@ namespace DralaTec
         /// <param name="comment">Комментарий</param>
         public void KillOrderOpen(int bar, IPosition pos, string comment = "")
         {
-            // The same bar alignment as in MergeTwoOpenOrder runs before any limit order is
-            // cancelled. The bar argument is passed on separately and is not used for that
-            // alignment.
-            if (brm.Status == RobotStates.Testing)
-            {
-                FinInfo = pos.Symbol;
-                var timeFrame = (int)pos.Symbol.TimeFrame;
-                var secondBar = pos.Symbol.Bars.Count - 1;
-                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, secondBar, timeFrame) - 1;
-            }
-            if (pos.Symbol.IsFOBS == false)
-            {
-                brm.IfTest.KillOrderOpenPosition(pos as Position, bar, comment);
-            }
-
-
+            KillPositionOrder(Cfg.EnumTypeCommand.KillOrderOpen, pos, bar, comment, true, false);
         }
         /// <summary>
         /// Снятие стоп-заявки
@@ -550,18 +524,7 @@ namespace DralaTec
         /// <param name="comment">Комментарий</param>
         public void KillStopOrderOpen(int bar, IPosition pos, string comment = "")
         {
-            if (brm.Status == RobotStates.Testing)
-            {
-                FinInfo = pos.Symbol;
-                var timeFrame = (int)pos.Symbol.TimeFrame;
-                var secondBar = pos.Symbol.Bars.Count - 1;
-                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, secondBar, timeFrame) - 1;
-            }
-            if (pos.Symbol.IsFOBS == false)
-            {
-                brm.IfTest.KillStopOrderOpenPosition(pos as Position, bar, comment);
-            }
-
+            KillPositionOrder(Cfg.EnumTypeCommand.KillStopOrderOpen, pos, bar, comment, true, true);
         }
 
 
@@ -573,18 +536,7 @@ namespace DralaTec
         /// <param name="comment">Комментарий</param>
         public void KillOrderClose(int bar, IPosition pos, string comment = "")
         {
-            if (brm.Status == RobotStates.Testing)
-            {
-                FinInfo = pos.Symbol;
-                var timeFrame = (int)pos.Symbol.TimeFrame;
-                var secondBar = pos.Symbol.Bars.Count - 1;
-                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, secondBar, timeFrame) - 1;
-            }
-            if (pos.Symbol.IsFOBS == false)
-            {
-                brm.IfTest.KillOrderClosePosition(pos as Position, bar, comment);
-            }
-
+            KillPositionOrder(Cfg.EnumTypeCommand.KillOrderClose, pos, bar, comment, false, false);
         }
         /// <summary>
         /// Снятие стоп-заявки
@@ -594,18 +546,7 @@ namespace DralaTec
         /// <param name="comment">Комментарий</param>
         public void KillStopOrderClose(int bar, IPosition pos, string comment = "")
         {
-            if (brm.Status == RobotStates.Testing)
-            {
-                FinInfo = pos.Symbol;
-                var timeFrame = (int)pos.Symbol.TimeFrame;
-                var secondBar = pos.Symbol.Bars.Count - 1;
-                this.IndexBar = brm.GetNumBar(brm.EvenOddCandle, secondBar, timeFrame) - 1;
-            }
-            if (pos.Symbol.IsFOBS == false)
-            {
-                brm.IfTest.KillStopOrderClosePosition(pos as Position, bar, comment);
-            }
-
+            KillPositionOrder(Cfg.EnumTypeCommand.KillStopOrderClose, pos, bar, comment, false, true);
         }
 
         int GetNumBar(bool isClosePosByCLoseCandle, bool isBeforeTimeClose)
@@ -715,8 +656,7 @@ namespace DralaTec
         /// <returns>Вернет позицию</returns>
         public IPosition BuyAtClose(IFinInfoInstrument symbol, int bar, double lot, string comment, AddInfoToOrder add = null)
         {
-            IPosition res = null;
-            return res;
+            return OpenPosition(Cfg.EnumTypeCommand.BuyAtClose, symbol, bar, true, CfgBelbeNor.EnumTypeOrders.Limit, GetClosePrice(symbol, bar), lot, comment, add);
         }
         /// <summary>
         /// Открытие длинной позиции по фиксированной цене исполнения заявки. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
@@ -747,8 +687,7 @@ namespace DralaTec
         /// <returns>Вернет позицию</returns>
         public IPosition BuyAtLimit(IFinInfoInstrument symbol, int bar, double price, double lot, string comment, AddInfoToOrder add = null)
         {
-            IPosition res = null;
-        return res;
+            return OpenPosition(Cfg.EnumTypeCommand.BuyAtLimit, symbol, bar, true, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, add);
         }
         /// <summary>
         /// Открытие длинной позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
@@ -778,10 +717,7 @@ namespace DralaTec
         /// <returns>Вернет позицию</returns>
         public IPosition BuyAtMarket(IFinInfoInstrument symbol, int bar, double lot, string comment, AddInfoToOrder add = null)
         {
-            IPosition res = null;
- 
-
-            return res;
+            return OpenPosition(Cfg.EnumTypeCommand.BuyAtMarket, symbol, bar, true, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, add);
         }
         /// <summary>
         /// Покупка стоп более высокой (того же самого) актива по текущей цене. При достижении заданной в параметре цены открывается заявка на покупку по максимально доступной цене
@@ -808,11 +744,7 @@ namespace DralaTec
         /// <returns>Вернет позицию</returns>
         public IPosition BuyGreater(IFinInfoInstrument symbol, int bar, double price, double lot, string comment, AddInfoToOrder add = null)
         {
-            IPosition res = null;
-    
-
-  
-            return res;
+            return OpenPosition(Cfg.EnumTypeCommand.BuyGreater, symbol, bar, true, CfgBelbeNor.EnumTypeOrders.Stop, price, lot, comment, add);
         }
         /// <summary>
         /// Закрытие длинной позиции по фиксированной цене isполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
@@ -825,9 +757,7 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void SellAtClose(int bar, IPosition pos, string comment, AddInfoToOrder add = null)
         {
-
-            SendSignal();
-
+            ClosePosition(Cfg.EnumTypeCommand.SellAtClose, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, GetClosePrice(FinInfo, bar), 0, comment, add);
         }
         /// <summary>
         /// Лимитная заявка на закрытие длинной позиции по цене указанной в price. При входе позиции сразу выставляется заявка.
@@ -842,6 +772,7 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void SellAtProfit(int bar, IPosition pos, double price, string comment, AddInfoToOrder add = null)
         {
+            ClosePosition(Cfg.EnumTypeCommand.SellAtProfit, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, price, 0, comment, add);
         }
         /// <summary>
         /// Лимитная заявка на закрытие длинной позиции по цене equal: PriceActivation + bar.Open - position.TrallingPosition.MaxMinPriceOpenPosition 
@@ -860,6 +791,11 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void SellAtTrallingProfit(int bar, IPosition pos, double priceActivation, double otstupFromMinMax, bool isPercentOtstupFromMinMax, string comment, AddInfoToOrder add = null)
         {
+            var inn = CreateCommand(Cfg.EnumTypeCommand.SellAtTrallingProfit, bar, comment, add);
+            inn.TrallingProfitPriceActivation = priceActivation;
+            inn.TrallingProfitOtstupFromMinMax = otstupFromMinMax;
+            inn.TrallingProfitIsPercentsFromMinMax = isPercentOtstupFromMinMax;
+            ClosePosition(Cfg.EnumTypeCommand.SellAtTrallingProfit, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, priceActivation, 0, comment, add, tralling: inn);
         }
         /// <summary>
         /// Стоп-заявка на закрытие длинной позиции. При входе позиции заявка сразу выставляется сервером
@@ -873,7 +809,7 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void SellAtStop(int bar, IPosition pos, double price, string comment, AddInfoToOrder add = null)
         {
-
+            ClosePosition(Cfg.EnumTypeCommand.SellAtStop, pos, bar, CfgBelbeNor.EnumTypeOrders.Stop, price, 0, comment, add);
         }
         /// <summary>
         /// Закрытие длинной позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
@@ -886,7 +822,7 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void SellAtMarket(int bar, IPosition pos, string comment, AddInfoToOrder add = null)
         {
-
+            ClosePosition(Cfg.EnumTypeCommand.SellAtMarket, pos, bar, CfgBelbeNor.EnumTypeOrders.Market, 0, 0, comment, add);
         }
 
 
@@ -928,9 +864,7 @@ namespace DralaTec
         /// <returns>Вернет позицию</returns>
         public IPosition ShortAtClose(IFinInfoInstrument symbol, int bar, double lot, string comment, AddInfoToOrder add = null)
         {
-            IPosition res = null;
-        
-            return res;
+            return OpenPosition(Cfg.EnumTypeCommand.ShortAtClose, symbol, bar, false, CfgBelbeNor.EnumTypeOrders.Limit, GetClosePrice(symbol, bar), lot, comment, add);
         }       
         /// <summary>
         /// Открытие короткой позиции по фиксированной цене исполнения заявки. В режиме оптимизации заявка считается исполненной, если в картировке по инструментам цена попала в 
@@ -960,11 +894,7 @@ namespace DralaTec
         /// <returns>Вернет позицию</returns>
         public IPosition ShortAtLimit(IFinInfoInstrument symbol, int bar, double price, double lot, string comment, AddInfoToOrder add = null)
         {
-            IPosition res = null;
-          
-
-    
-            return res;
+            return OpenPosition(Cfg.EnumTypeCommand.ShortAtLimit, symbol, bar, false, CfgBelbeNor.EnumTypeOrders.Limit, price, lot, comment, add);
         }
         /// <summary>
         /// Открытие короткой позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
@@ -994,10 +924,7 @@ namespace DralaTec
         /// <returns>Вернет позицию</returns>
         public IPosition ShortAtMarket(IFinInfoInstrument symbol, int bar, double lot, string comment, AddInfoToOrder add = null)
         {
-            IPosition res = null;
-
-
-            return res;
+            return OpenPosition(Cfg.EnumTypeCommand.ShortAtMarket, symbol, bar, false, CfgBelbeNor.EnumTypeOrders.Market, 0, lot, comment, add);
         }
         /// <summary>
         /// Покупка стоп более низкой (того же самого) актива по текущей цене. При достижении заданной в параметре цены открывается заявка на покупку по максимально доступной цене
@@ -1025,12 +952,7 @@ namespace DralaTec
         /// <returns>Вернет позицию</returns>
         public IPosition ShortLess(IFinInfoInstrument symbol, int bar, double price, double lot, string comment, AddInfoToOrder add = null)
         {
-            IPosition res = null;
-    
-
-  
-
-            return res;
+            return OpenPosition(Cfg.EnumTypeCommand.ShortLess, symbol, bar, false, CfgBelbeNor.EnumTypeOrders.Stop, price, lot, comment, add);
         }
         /// <summary>
         /// Закрытие короткой позиции по фиксированной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
@@ -1043,8 +965,7 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void CoverAtClose(int bar, IPosition pos, string comment, AddInfoToOrder add = null)
         {
-            SendSignal();
-
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtClose, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, GetClosePrice(FinInfo, bar), 0, comment, add);
         }
         /// <summary>
         /// Лимитная заявка на закрытие короткой позиции по цене указанной в price. При входе позиции сразу выставляется заявка.
@@ -1059,6 +980,7 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void CoverAtProfit(int bar, IPosition pos, double price, string comment, AddInfoToOrder add = null)
         {
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtProfit, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, price, 0, comment, add);
         }
         /// <summary>
         /// Лимитная заявка на закрытие короткой позиции по цене equal: PriceActivation + position.TrallingPosition.MaxMinPriceOpenPosition - bar.Open
@@ -1076,6 +998,11 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void CoverAtTrallingProfit(int bar, IPosition pos, double priceActivation, double otstupFromMinMax, bool isPercentOtstupFromMinMax, string comment, AddInfoToOrder add = null)
         {
+            var inn = CreateCommand(Cfg.EnumTypeCommand.CoverAtTrallingProfit, bar, comment, add);
+            inn.TrallingProfitPriceActivation = priceActivation;
+            inn.TrallingProfitOtstupFromMinMax = otstupFromMinMax;
+            inn.TrallingProfitIsPercentsFromMinMax = isPercentOtstupFromMinMax;
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtTrallingProfit, pos, bar, CfgBelbeNor.EnumTypeOrders.Limit, priceActivation, 0, comment, add, tralling: inn);
         }
         /// <summary>
         /// Стоп-заявка на закрытие короткой позиции. При входе позиции заявка сразу выставляется сервером
@@ -1089,7 +1016,7 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void CoverAtStop(int bar, IPosition pos, double price, string comment, AddInfoToOrder add = null)
         {
-
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtStop, pos, bar, CfgBelbeNor.EnumTypeOrders.Stop, price, 0, comment, add);
         }
         /// <summary>
         /// Закрытие короткой позиции по рыночной цене исполнения заявки. На текущих торгах становление заявки произойдет только в том случае,
@@ -1102,7 +1029,7 @@ namespace DralaTec
         /// <param name="add">Дополнительные параметры ордера</param>
         public void CoverAtMarket(int bar, IPosition pos, string comment, AddInfoToOrder add = null)
         {
-
+            ClosePosition(Cfg.EnumTypeCommand.CoverAtMarket, pos, bar, CfgBelbeNor.EnumTypeOrders.Market, 0, 0, comment, add);
         }
 
         /// <summary>
@@ -1305,7 +1232,7 @@ namespace DralaTec
         /// <param name="mess">Текст</param>
         public void AddLogRobot(string mess)
         {
-
+            OrderRobot?.AddLog(mess, ServerTime, IndexBar);
         }
 
         /// <summary>
@@ -1406,7 +1333,7 @@ namespace DralaTec
         public List<IPosition> GetPositon()
         {
             // A new list is built on every call, so changing it does not affect stored positions.
-            List<IPosition> res = new List<IPosition>();
+            List<IPosition> res = new List<IPosition>(OpenPositions(null));
 
 
             return res;
@@ -1420,7 +1347,7 @@ namespace DralaTec
         {
             // The result can be null, unlike GetPositon(), which returns a new list.
             IList<IPosition> res = null;
-  
+            res = OpenPositions(symbol).ToList();
 
             return res;
         }
@@ -1438,6 +1365,7 @@ namespace DralaTec
             // handle null.
             try
             { 
+                pos = OpenPositions(symbol).Where(p => p.IsLong).ToList();
     
             
             }
@@ -1459,6 +1387,7 @@ namespace DralaTec
             // Returns null on failure after logging the error.
             try
             {
+                pos = OpenPositions(symbol).Where(p => p.IsShort).ToList();
 
 
             }
@@ -1476,9 +1405,7 @@ namespace DralaTec
         /// </summary>
         public IPosition GetLastPositon()
         {
-            IPosition pos = null;
-
-            return pos;
+            return OrderRobot?.FinInfoBaseInstruments.Positions.LastOrDefault();
         }
         /// <summary>
         /// Метод для получения ссылки на последнюю позицию(даже если она закрылась) переданного инструмента
@@ -1486,9 +1413,7 @@ namespace DralaTec
         /// <param name="symbol">Инструмент, для которого необходимо вернуть позицию</param>
         public IPosition GetLastPositon(IFinInfoInstrument symbol)
         {
-            IPosition pos = null;
-
-            return pos;
+            return OrderRobot?.FinInfoBaseInstruments.Positions.LastOrDefault(p => p.Symbol == symbol.Seccode);
         }
 
         /// <summary>
@@ -1798,6 +1723,7 @@ namespace DralaTec
         /// <param name="mess">Выводимый текст</param>
         public void SendAlert(string mess)
         {
+            SendAlert(FinInfo, mess);
         }
         /// <summary>
         ///  Метод для проигрывания звуков робота. Звуки задаются в форме запуска робота
@@ -1806,7 +1732,10 @@ namespace DralaTec
         /// <param name="symbol">Инструмент</param>
         public void SendAlert(IFinInfoInstrument symbol, string mess)
         {
-
+            var inn = CreateCommand(Cfg.EnumTypeCommand.SendALert, IndexBar, mess, null);
+            inn.Symbol = symbol?.Seccode;
+            inn.ClassCode = symbol?.ClassCode;
+            SendCommand(inn);
         }
 
         /// <summary>
@@ -1832,42 +1761,21 @@ namespace DralaTec
 
         public void ChangeParamOptimization(ParamOptimization param)
         {
-            switch (param.TypeField)
-            {
-                // Each optimization value arrives as a string and is converted by its declared
-                // field type, then assigned to the property of that name through reflection. A
-                // value that does not parse as the declared type makes Convert or DateTime.Parse
-                // throw, and nothing is assigned.
-                case TypeFieldInScript.Int: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, Convert.ToInt32(param.ParamValue));
-                    break;
-                case TypeFieldInScript.Double: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, Convert.ToDouble(param.ParamValue));
-                    break;
-                case TypeFieldInScript.String: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, param.ParamValue);
-                    break;
-                // DateTime.Parse uses the current culture, so the stored text has to match that
-                // culture's date format.
-                case TypeFieldInScript.DateTime: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, DateTime.Parse(param.ParamValue));
-                    break;
-                case TypeFieldInScript.Bool: 
-                    // Only the strings "0" and "1" are acted on. Any other text leaves the bool
-                    // property unchanged.
-                    switch (param.ParamValue)
-                    {
-                        case "0": BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, true); 
-                            break;
-                        case "1":  BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, false);
-                               break;
-                            default:
-                               break;
-                                }      
-                    break;
-                // The Other type is assigned as the raw string, so the target property has to
-                // accept a string.
-                case TypeFieldInScript.Other: BelbeNor.Utils.AssemblyHelper.SetPropertyValue(this, param.NameField, param.ParamValue);
-                    break;
-                default:
-                    break;
-            }
+            // The value is assigned to the script field or property named NameVariable. A field of type
+            // ParamOptimization takes the parameter itself, other fields take its value of their type.
+            var field = GetType().GetField(param.NameVariable);
+            var property = field == null ? GetType().GetProperty(param.NameVariable) : null;
+            var type = field?.FieldType ?? property?.PropertyType;
+            if (type == null) return;
+            object value;
+            if (type == typeof(ParamOptimization)) value = param;
+            else if (type == typeof(int)) value = param.ValueInt;
+            else if (type == typeof(double)) value = param.Value;
+            else if (type == typeof(bool)) value = param.ValueBool;
+            else if (type == typeof(DateTime)) value = param.ValueDateTime;
+            else value = param.ValueString;
+            if (field != null) field.SetValue(this, value);
+            else property.SetValue(this, value, null);
         }
 
         /// <summary>
@@ -1876,33 +1784,7 @@ namespace DralaTec
         /// <param name="pos">Позиция</param>
         public void ConvertPosToReal(IPosition pos)
         {
-            // pos.Symbol has to be a FinInfo. Otherwise the cast gives null and the next line
-            // throws before anything is changed.
-            var finInfo = pos.Symbol as FinInfo;
-            // The standard and limit commission both take the single commission value from the
-            // block settings. That value has to be convertible to double.
-            finInfo.StandartCommission = Convert.ToDouble(brm.BlockSetting.Commission);
-            finInfo.LimitCommission = Convert.ToDouble(brm.BlockSetting.Commission);
-            finInfo.PriceStepCost = brm.BlockSetting.Instrument.PriceStepCost;
-            finInfo.PriceStep = brm.BlockSetting.Instrument.PriceStep;
-
-
-            // pos has to be a Position with both an entry order and an exit order, because both
-            // are converted unconditionally.
-            var pos1 = pos as Position;
-
-            // Symbol and Security are set to the same instrument before ConvertToReal runs, so the
-            // conversion sees the updated price step and commission.
-            pos1.EntryOrder.Symbol = finInfo;
-            pos1.EntryOrder.Security = finInfo;
-            pos1.EntryOrder.ConvertToReal();
-
-            
-
-            pos1.ExitOrder.Symbol = finInfo;
-            pos1.ExitOrder.Security = finInfo;
-            pos1.ExitOrder.ConvertToReal();
- 
+            (pos as Position).IsReal = true;
         }
         /// <summary>
         /// Метод для конвертации реальной позиции - в обычную (в режим оптимизации)
@@ -1910,10 +1792,7 @@ namespace DralaTec
         /// <param name="pos">Позиция</param>
         public void ConvertPosToHistory(IPosition pos)
         {
-            (pos as Position).EntryOrder.Status = StatusOrder.None;
-            (pos as Position).ExitOrder.Status = StatusOrder.None;
-            (pos as Position).ExitOrder.StopOrder = null;
-
+            (pos as Position).IsReal = false;
         }
 
         /// <summary>
@@ -2003,6 +1882,9 @@ namespace DralaTec
         public enum EnumTypeGetIEnumerable
         {
             GetSeccodeList = 0,
+            Securities = 1,
+            Firms = 2,
+            ClassesCode = 3,
         }
 
         /// <summary>

@@ -1,18 +1,10 @@
 using System;
 using System.Collections.Generic;
-using BelbeNor.RealtimeCharting;
-using BelbeNor.Testing;
-using DralaTec.Functions;
 using DralaTec.Model.Statistics;
 using DralaTec.Model;
 using System.Linq;
-using BelbeNor.Testing.Model.Deals;
-using DralaTec.Model.Statistics.Functions;
-using DralaTec.Model.Statistics.Parameter;
-using DralaTec.Model.Test;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Testing;
-using Execution.Core.Test;
 
 namespace DralaTec
 {
@@ -43,42 +35,19 @@ namespace DralaTec
             UserStatistics.Add(new UserStatisticParam
             {
                 Name = "TotalProfit",
-                Description = "TotalProfit",
-                Type = StatisticParamType.int_type,
-                Value = OtherSocket.None,
-                ValueDouble = 0
+                Value = 0
             });
-            /// параметры для меняющихся вход параметров
-            foreach (var parameter in _desParamStratetgy.OtherParam)
-            {
-                UserStatistics.Add(new UserStatisticParam
-                {
-                    Name = parameter.Name,
-                    Description = parameter.Name,
-                    Type = StatisticParamType.int_type,
-                    Value = OtherSocket.None,
-                    ValueDouble = 0
-                });
-            }
-            // Entries are appended to cr without clearing it first, so each call adds the current
-            // UserStatistics again; a second call returns the total profit and every parameter
-            // twice.
+            cr.Clear();
             UserStatistics.Select(x => x).ToList().ForEach(x => cr.Add(x));
-            return cr.Select(x => (UserParamModel)x).ToList();
+            return cr.Select(x => new UserParamModel { Name = x.Name, Value = x.Value, IsOptimization = x.IsOptimization }).ToList();
         }
 
         public void SetUserStatisticParam(string name, double value)
         {
-            // Only the first entry with a matching name is updated. A parameter named TotalProfit
-            // would share that name, and its entry would never be reached.
             var userStatParam = UserStatistics.Where(p => p.Name == name).FirstOrDefault();
-            // An unknown name is ignored without an error.
             if (userStatParam != null)
             {
-                // Both fields take the value: a converted form in Value, and the raw double in
-                // ValueDouble.
-                userStatParam.Value = SourceExtention.ToPoint(value);
-                userStatParam.ValueDouble = value;
+                userStatParam.Value = value;
             }
         }
 

@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 
 using DralaTec.Model;
 using DralaTec.Model.Interfaces;
+using BelbeNor;
 
 namespace DralaTec.Data
 {
@@ -28,14 +29,14 @@ namespace DralaTec.Data
         public bool IsUpdateInstrument
         {
             get { return _isUpdateInstrument; }
-            set { }
+            set { _isUpdateInstrument = value; }
         }
 
-        private FinInfoInstrument _finInfo;
+        private FinInfoInstrument _finInfo = new FinInfoInstrument();
         public FinInfoInstrument FinInfo
         {
             get { return _finInfo; }
-            set { }
+            set { _finInfo = value; OnPropertyChanged(); }
         }
         #endregion
 
@@ -43,13 +44,13 @@ namespace DralaTec.Data
         #region ObservableCollection<FinInfoInstrument> FinInfoFromScript
 
         /// <summary>Список скриптовых источников данных.</summary>
-        private ObservableCollection<FinInfoInstrument> _colFinInfoFromScript;
+        private ObservableCollection<FinInfoInstrument> _colFinInfoFromScript = new ObservableCollection<FinInfoInstrument>();
 
         /// <summary>Список скриптовых источников данных.</summary>
         public ObservableCollection<FinInfoInstrument> ColFinInfoFromScript
         {
             get { return _colFinInfoFromScript; }
-            set { }
+            set { _colFinInfoFromScript = value; OnPropertyChanged(); }
         }
         #endregion
         #endregion
@@ -58,13 +59,13 @@ namespace DralaTec.Data
         #region List<IPosition> Positions
 
         /// <summary>Список текущих позиций.</summary>
-        private List<IPosition> _positions;
+        private List<IPosition> _positions = new List<IPosition>();
 
         /// <summary>Список текущих позиций.</summary>
         public List<IPosition> Positions
         {
             get { return _positions; }
-            set { }
+            set { _positions = value; OnPropertyChanged(); }
         }
         #endregion
         #endregion

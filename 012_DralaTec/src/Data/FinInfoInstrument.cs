@@ -11,14 +11,12 @@ using DralaTec.ScanerModel;
 using BelbeNor.BaseClass;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Trading;
-using BelbeNor.Constants;
-using BelbeNor.CoreThread;
 using BelbeNor.Models;
 using BelbeNor.Models.CandleVol;
 using BelbeNor.Models.TimeFrameTransformModel;
-using BelbeNor.Servises;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
+using BelbeNor;
 
 namespace DralaTec.Data
 {
@@ -926,9 +924,18 @@ namespace DralaTec.Data
         /// <summary>
         /// This always returns -1 whatever bar and shift are passed.
         /// </summary>
+        /// <summary>
+        /// Соответствие дней и свечей большего таймфрейма при пошаговом тесте (StepTestingLogic)
+        /// </summary>
+        [XmlIgnore]
+        public System.Collections.Concurrent.ConcurrentDictionary<DateTime, Logic.BigIndex> BigFrameTest { get; set; }
+
         public int GetNumberCandleBigFrame(int bar, int shift)
         {
             int number = -1;
+            // Номер свечи большего таймфрейма, в которую вошла свеча bar, сдвинутый на shift свечей назад
+            if (ListCandleBigFrameToSmall != null && bar >= 0 && bar < ListCandleBigFrameToSmall.Count)
+                number = Math.Max(ListCandleBigFrameToSmall[bar] - shift, 0);
 
             return number;
         }

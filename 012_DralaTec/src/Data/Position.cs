@@ -8,6 +8,7 @@ namespace DralaTec.Data
     using Model;
     using Model.Interfaces;
     using System.Xml.Serialization;
+    using BelbeNor;
 
     /// <summary>
     /// Позиция

@@ -3,6 +3,7 @@ namespace DralaTec.Data
     using System.Collections.Generic;
 
     using DralaTec.Model;
+    using BelbeNor;
 
     /// <summary>
     /// Значение, присутсвующее в форме с параметрами

@@ -1,11 +1,9 @@
 using System;
 using System.Runtime.Serialization;
-using System.Windows.Media;
 using BelbeNor.BaseClass;
 using BelbeNor.Models.TimeFrameTransformModel;
 using DralaTec.Indicators.Model;
 using DralaTec.Model.Interfaces;
-using DralaTec.ViewModel;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 
@@ -13,14 +11,8 @@ namespace DralaTec.Indicators
 {
     [Serializable]
     [XmlInclude(typeof(IndiRvi))]
-    [XmlInclude(typeof(IndiBullsPower))]
     [XmlInclude(typeof(IndiPivot))]
-    [XmlInclude(typeof(IndiBearsPower))]
-    [XmlInclude(typeof(IndiMoneyFlowIndex))]
-    [XmlInclude(typeof(IndiVwap))]
     [XmlInclude(typeof(IndiMomentum))]
-    [XmlInclude(typeof(IndiEnvelopes))]
-    [XmlInclude(typeof(IndiIchimoku))]
     [XmlInclude(typeof(IndiAtr))]
     [XmlInclude(typeof(MovingAvarage))]
     [XmlInclude(typeof(IndiMacd))]
@@ -28,24 +20,17 @@ namespace DralaTec.Indicators
     [XmlInclude(typeof(IndiWilliamsPercentsR))]
     [XmlInclude(typeof(IndiRsiQuik))]
     [XmlInclude(typeof(IndiFractalsDotted))]
-    [XmlInclude(typeof(IndiAma))]
     [XmlInclude(typeof(PriceChannel))]
-    [XmlInclude(typeof(Alligator))]
     [XmlInclude(typeof(IndiFractals))]
-    [XmlInclude(typeof(IndiStochastic))]
     [XmlInclude(typeof(IndiParabolicSar))]
-    [XmlInclude(typeof(IndiBollingerBands))]
     [XmlInclude(typeof(IndiAd))]
     [XmlInclude(typeof(IndiChaikinOscillator))]
-    [XmlInclude(typeof(IndiAdx2))]
     [XmlInclude(typeof(IndiDiPlus))]
-    [XmlInclude(typeof(IndiChaikinVolatility))]
     [XmlInclude(typeof(IndiVolume))]
     [XmlInclude(typeof(IndiCumulVolume))]
     [XmlInclude(typeof(IndiOsma))]
     [XmlInclude(typeof(IndiVolBuySell))]
     [XmlInclude(typeof(IndiAc))]
-    [XmlInclude(typeof(IndiAdx))]
     [XmlInclude(typeof(IndiTrix))]
     [XmlInclude(typeof(IndiAo))]
     public partial class AbstractIndicators : ISerializable
@@ -188,8 +173,8 @@ namespace DralaTec.Indicators
             {
                 new SettingLines
                 {
-                    Color = Colors.DarkGoldenrod,
-                    StyleLine = StyleLines.Solid
+                    ColorLine = System.Drawing.Color.DarkGoldenrod,
+                    TypeLine = BelbeNor.Config.CfgBelbeNor.EnumTypeLine.SolidLine
                 },
             };
 

@@ -20,6 +20,7 @@ namespace DralaTec.Indicators
       Smoothed,
       LinearWeighted,
       VolumeWeighted,
+      Line,
     }
 
     /// <summary>
@@ -33,6 +34,8 @@ namespace DralaTec.Indicators
       Low,
       Median,
       Typical,
+      CandlesClose = Close,
+      CandlesMedian = Median,
     }
 
     public static List<EnumMethodCalcultaion> EnumMethodCalcultaionList = new List<EnumMethodCalcultaion>
@@ -63,7 +66,7 @@ namespace DralaTec.Indicators
     public static void Execute(ICandlesSeries seriesPrice, SettingLines settingIndicators, int period)
     {
       var series = GetSeriesFromTypeSeries(seriesPrice, settingIndicators);
-      switch (settingIndicators.MethodCalculate)
+      switch (settingIndicators.MethodCalculation)
       {
         case EnumMethodCalcultaion.Exponential:
           Ema(settingIndicators.GetValueForLine("Line1"), period, series, 0);
@@ -92,7 +95,7 @@ namespace DralaTec.Indicators
     /// <returns></returns>
     public static List<double> GetSeriesFromTypeSeries(ICandlesSeries seriesPrice, SettingLines settingIndicators)
     {
-      return GetSeriesFromTypeSeries(seriesPrice, settingIndicators.PriceSeriesCalculate);
+      return GetSeriesFromTypeSeries(seriesPrice, settingIndicators.TypePriceSeries);
     }
 
     /// <summary>
@@ -133,7 +136,7 @@ namespace DralaTec.Indicators
     public static void CalculationMa(SettingLines settingIndicators, int period, List<double> series, List<double> volume = null)
     {
       // The volume argument is dropped here, and the shift is always 0.
-      CalculationMa(settingIndicators.MethodCalculate, settingIndicators.GetValueForLine("Line1"), period, series, 0);
+      CalculationMa(settingIndicators.MethodCalculation, settingIndicators.GetValueForLine("Line1"), period, series, 0);
     }
 
     /// <summary>

@@ -41,6 +41,15 @@ namespace DralaTec.Indicators
     /// <summary>
     /// Минимальное значение для настройки
     /// </summary>
+    /// <summary>
+    /// Период расчета линии (целое значение параметра)
+    /// </summary>
+    public int Period
+    {
+      get { return (int)ValueConst; }
+      set { ValueConst = value; }
+    }
+
     private double MinConst;
 
     /// <summary>
@@ -188,6 +197,27 @@ namespace DralaTec.Indicators
     /// <summary>
     /// Конструктор
     /// </summary>
+    /// <summary>
+    /// Описание выходной линии индикатора с именем name
+    /// </summary>
+    public SettingLineParam(string name)
+    {
+      Name = name;
+    }
+
+    public bool isShowLine { get; set; }
+
+    public BelbeNor.Config.CfgBelbeNor.EnumTypeLine TypeLine { get; set; }
+
+    [System.Xml.Serialization.XmlIgnore]
+    public System.Drawing.Color ClrLine { get; set; }
+
+    public int WidthLine { get; set; } = 1;
+
+    public BelbeNor.Config.CfgBelbeNor.EnumTypeShape TypeShape { get; set; }
+
+    public int SizeShape { get; set; }
+
     public SettingLineParam()
     {
     }

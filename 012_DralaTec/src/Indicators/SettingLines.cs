@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using ParamIndicators;
+using static DralaTec.Indicators.ParamIndicators;
 using BelbeNor.Config;
 using DralaTec.Model;
 using DralaTec.Model.Interfaces;
@@ -91,6 +91,22 @@ public class SettingLines : ISerializable
 
     [XmlIgnore]
     public List<List<double>> PriceSeriesAdd { get; set; }
+
+    /// <summary>
+    /// Ряд значений линии: "Line1" - основной ряд PriceSeries, "Line2", "Line3"... - ряды PriceSeriesAdd
+    /// </summary>
+    public List<double> GetValueForLine(string nameLine)
+    {
+        var index = nameLine.StartsWith("Line") ? Convert.ToInt32(nameLine.Substring(4)) - 1 : 0;
+        if (index <= 0)
+            return PriceSeries ?? (PriceSeries = new List<double>());
+
+        if (PriceSeriesAdd == null)
+            PriceSeriesAdd = new List<List<double>>();
+        while (PriceSeriesAdd.Count < index)
+            PriceSeriesAdd.Add(new List<double>());
+        return PriceSeriesAdd[index - 1];
+    }
 
     public long LastIndex { get; set; }
 

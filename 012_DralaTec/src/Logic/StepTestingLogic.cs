@@ -1,10 +1,11 @@
 using DralaTec.Data;
 using BelbeNor.Models;
 using BelbeNor.Models.TimeFrameTransformModel;
-using BelbeNor.Table.CandleVol;
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Collections.Generic;
+using DralaTec.Config;
 
 namespace DralaTec.Logic
 {
@@ -12,6 +13,85 @@ namespace DralaTec.Logic
     {
         public void CompressTo(FinInfoInstrument tf, bool isMain)
         {
+            // Свечи основного ряда (или ряда пошагового теста) сжимаются в таймфрейм инструмента
+            if (tf.TimeFrame == null)
+                return;
+            var source = (isMain ? tf.CandlesItemsSource : tf.CandlesItemsSourceByStep) ?? tf.Candles?.Candles;
+            if (source == null)
+                return;
+            var bigIndexes = new List<int>();
+            var compress = Compress(source, tf.TimeFrame.Period, tf.TimeFrame.Type, bigIndexes);
+            var series = new CandlesSeries();
+            foreach (var candle in compress)
+                series.Add(candle);
+            tf.CandlesItemsCompress = compress;
+            tf.CandlesCompress = series;
+            tf.ListCandleBigFrameToSmall = bigIndexes;
+            tf.CountAddCompress = compress.Count;
+            if (compress.Count > 0)
+                tf.LasDateTimeCountAddCompress = compress[compress.Count - 1].DateTime;
+        }
+
+        /// <summary>
+        /// Сжатие свечей в больший таймфрейм: период period вида type (тики - по period свечей,
+        /// секунды, минуты, дни, недели, месяцы - по границам времени). В bigIndexes для каждой
+        /// исходной свечи записывается номер большой свечи, в которую она вошла.
+        /// </summary>
+        public static List<CandleModel> Compress(List<CandleModel> source, int period, string type, List<int> bigIndexes)
+        {
+            var res = new List<CandleModel>();
+            bigIndexes?.Clear();
+            if (period < 1)
+                period = 1;
+            DateTime? curStart = null;
+            var countInCandle = 0;
+            CandleModel big = null;
+            foreach (var candle in source)
+            {
+                var start = GetStartTime(candle.DateTime, period, type);
+                var isNew = big == null || (type == Cfg.TypeTimeFrameTicks ? countInCandle >= period : start != curStart);
+                if (isNew)
+                {
+                    big = new CandleModel
+                    {
+                        DateTime = type == Cfg.TypeTimeFrameTicks ? candle.DateTime : start,
+                        Open = candle.Open,
+                        High = candle.High,
+                        Low = candle.Low,
+                        Close = candle.Close,
+                        Timeframe = period,
+                    };
+                    res.Add(big);
+                    curStart = start;
+                    countInCandle = 0;
+                }
+                big.High = Math.Max(big.High, candle.High);
+                big.Low = Math.Min(big.Low, candle.Low);
+                big.Close = candle.Close;
+                big.Volume += candle.Volume;
+                big.Vol += candle.Vol;
+                countInCandle++;
+                bigIndexes?.Add(res.Count - 1);
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Начало свечи таймфрейма, в которую попадает время
+        /// </summary>
+        static DateTime GetStartTime(DateTime time, int period, string type)
+        {
+            if (type == Cfg.TypeTimeFrameSeconds)
+                return time.Date.AddSeconds(Math.Floor(time.TimeOfDay.TotalSeconds / period) * period);
+            if (type == Cfg.TypeTimeFrameMinutes)
+                return time.Date.AddMinutes(Math.Floor(time.TimeOfDay.TotalMinutes / period) * period);
+            if (type == Cfg.TypeTimeFrameDays)
+                return time.Date.AddDays(-((time.Date - DateTime.MinValue.Date).Days % period));
+            if (type == Cfg.TypeTimeFrameWeek)
+                return time.Date.AddDays(-(((int)time.DayOfWeek + 6) % 7));
+            if (type == Cfg.TypeTimeFrameMonth)
+                return new DateTime(time.Year, time.Month, 1);
+            return time;
         }
 
         private void ClaterCompress(FinInfoInstrument fin, ClasterCandleModel candle, ClasterCandleModel claster, bool add = false)
@@ -29,14 +109,14 @@ namespace DralaTec.Logic
                 throw new Exception("candles == null");
             }
 
-            if (candles.Series == null)
+            if (candles.Candles == null)
             {
-                throw new Exception("candles.Series == null");
+                throw new Exception("candles.Candles == null");
             }
 
-            if (candles.Series.Count() == 0)
+            if (candles.Candles.Count() == 0)
             {
-                throw new Exception("candles.Series.Count() == 0");
+                throw new Exception("candles.Candles.Count() == 0");
             }
 
 
@@ -45,24 +125,24 @@ namespace DralaTec.Logic
                 throw new Exception("candlesCompress == null");
             }
 
-            if (candlesCompress.Series == null)
+            if (candlesCompress.Candles == null)
             {
-                throw new Exception("candlesCompress.Series == null");
+                throw new Exception("candlesCompress.Candles == null");
             }
 
-            if (candlesCompress.Series.Count() == 0)
+            if (candlesCompress.Candles.Count() == 0)
             {
-                throw new Exception("candlesCompress.Series.Count() == 0");
+                throw new Exception("candlesCompress.Candles.Count() == 0");
             }
             DateTime dt;
             try
             {
                 // Picks the last candle time whose date is on or before the requested date;
                 // comparison is by date only, so any candle later that same day still qualifies.
-                dt = (from c in candles.Series
-                      where c.time.Date <= dateTime.Date
-                      orderby c.time
-                      select c.time).LastOrDefault();
+                dt = (from c in candles.Candles
+                      where c.DateTime.Date <= dateTime.Date
+                      orderby c.DateTime
+                      select c.DateTime).LastOrDefault();
                 // No earlier candle yields default(DateTime); throwing here routes to the fallback
                 // below, which takes the first candle on or after the date instead.
                 if (dt == default(DateTime))
@@ -72,10 +152,10 @@ namespace DralaTec.Logic
             }
             catch (Exception)
             {
-                var dt2 = (from c in candles.Series
-                           where c.time.Date >= dateTime.Date
-                           orderby c.time
-                           select c.time).FirstOrDefault();
+                var dt2 = (from c in candles.Candles
+                           where c.DateTime.Date >= dateTime.Date
+                           orderby c.DateTime
+                           select c.DateTime).FirstOrDefault();
 
 
                 dt = dt2;
@@ -90,29 +170,29 @@ namespace DralaTec.Logic
             candlesCount = sourceCount / candlesCount;
 
             // First compressed candle at or after dt, with its position in the compressed series.
-            var refreshIndex = (from d in candlesCompress.Series
-                                where d.time >= dt
-                                orderby d.time
-                                select new BigIndex { Index1d = dt, Index1h = d.time, Inex1hIndex = candlesCompress.Series.IndexOf(d) }).FirstOrDefault();
+            var refreshIndex = (from d in candlesCompress.Candles
+                                where d.DateTime >= dt
+                                orderby d.DateTime
+                                select new BigIndex { Index1d = dt, Index1h = d.DateTime, Inex1hIndex = candlesCompress.Candles.IndexOf(d) }).FirstOrDefault();
 
             Debug.WriteLine($"refreshIndex = {refreshIndex}");
 
-            var sourceCandle = (from d in candles.Series
-                                where d.time <= dt
-                                orderby d.time descending
+            var sourceCandle = (from d in candles.Candles
+                                where d.DateTime <= dt
+                                orderby d.DateTime descending
                                 select d).FirstOrDefault();
 
             // When no candle precedes dt, the series' last element is used.
-            sourceCandle = sourceCandle == null ? candles.Series.LastOrDefault() : sourceCandle;
+            sourceCandle = sourceCandle == null ? candles.Candles.LastOrDefault() : sourceCandle;
 
             if (sourceCandle == null)
             {
                 throw new Exception("sourceCandle == null");
             }
 
-            var minDate = (from s in candles.Series
-                           orderby s.time
-                           select s.time).FirstOrDefault();
+            var minDate = (from s in candles.Candles
+                           orderby s.DateTime
+                           select s.DateTime).FirstOrDefault();
 
             // The dictionary is created on first use and kept on fin for later calls.
             if (fin.BigFrameTest == null)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BelbeNor.Models;
+using TimeFrameTransformModel = BelbeNor.Models.TimeFrameTransformModel;
 
 namespace DralaTec.Model
 {

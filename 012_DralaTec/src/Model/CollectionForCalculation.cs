@@ -1,6 +1,7 @@
 using DralaTec.Model.Interfaces;
 using System.Collections.Generic;
 using System.Drawing;
+using BelbeNor;
 
 namespace DralaTec.Model
 {

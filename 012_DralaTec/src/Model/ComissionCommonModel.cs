@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using BelbeNor;
 
 namespace DralaTec.Model
 {

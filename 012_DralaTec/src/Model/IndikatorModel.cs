@@ -6,7 +6,8 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using BelbeNor.Config;
-using DralaTec.Indicators.ParamIndicators;
+using static DralaTec.Indicators.ParamIndicators;
+using BelbeNor;
 
 namespace DralaTec.Model
 {

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using BelbeNor.Robot;
+using BelbeNor;
 
 namespace DralaTec.Model
 {

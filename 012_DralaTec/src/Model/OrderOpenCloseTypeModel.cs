@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using DralaTec.Model.ModelsForRobots;
+using BelbeNor;
 
 namespace DralaTec.Model
 {

@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 using System.Xml.Serialization;
 using DralaTec.Model.Interfaces;
+using BelbeNor;
 
 namespace DralaTec.Model
 {

@@ -1,12 +1,12 @@
 using System;
 using System.Windows;
-using QuikHistoryExport.Model;
 using System.Windows.Media;
 using ColorConverter = System.Windows.Media.ColorConverter;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using System.Security.Policy;
 using System.Runtime.Serialization;
+using BelbeNor;
 
 
 namespace DralaTec.Model

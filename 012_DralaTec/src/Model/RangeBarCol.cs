@@ -1,4 +1,5 @@
 using System.Drawing;
+using BelbeNor;
 
 namespace DralaTec.Model
 {

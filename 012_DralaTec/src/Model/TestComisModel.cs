@@ -1,5 +1,4 @@
 using System.Windows;
-using QuikHistoryExport.Model;
 using System.Xml.Serialization;
 using System.Security.Policy;
 

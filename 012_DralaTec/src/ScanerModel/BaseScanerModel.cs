@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using DralaTec.Model;
 using DralaTec.Model.Interfaces;
 using BelbeNor.Table;
+using BelbeNor;
 
 namespace DralaTec.ScanerModel
 {

@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using System.Windows.Media;
 using System.Xml.Serialization;
 using DralaTec.Model;
+using BelbeNor;
 
 namespace DralaTec.ScanerModel
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Runtime.Serialization;
 using DralaTec.Model;
+using BelbeNor;
 
 namespace DralaTec.ScanerModel
 {

@@ -1,6 +1,7 @@
 using DralaTec.Model;
 using DralaTec.ScanerModel;
 using System.Collections.Generic;
+using BelbeNor;
 
 namespace DralaTec.ScanerModel
 {
@@ -9,6 +10,21 @@ namespace DralaTec.ScanerModel
     /// </summary>
     public class RowTableScaner : ViewModelBase
     {
+        public RowTableScaner()
+        {
+            ColumnTable = new List<ScanerParamModel>();
+        }
+
+        public RowTableScaner(int index, bool visible) : this()
+        {
+            Index = index;
+            Visible = visible;
+        }
+
+        public int Index { get; set; }
+
+        public bool Visible { get; set; }
+
         /// <summary>
         /// Значения в одной строке
         /// </summary>

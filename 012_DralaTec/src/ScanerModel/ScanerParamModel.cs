@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using BelbeNor.Config;
 using DralaTec.Model;
+using BelbeNor;
 
 namespace DralaTec.ScanerModel
 {

@@ -112,5 +112,22 @@ namespace BelbeNor.Models.TimeFrameTransformModel
             set { _security = value; }
         }
         #endregion
+
+        #region Пошаговый тест
+        /// <summary>
+        /// Текущая и следующая свечи пошагового теста
+        /// </summary>
+        [XmlIgnore]
+        public CandleModel CurStepCandle { get; set; }
+
+        [XmlIgnore]
+        public CandleModel NextStepCandle { get; set; }
+
+        public void ClearCandleSeries()
+        {
+            CurStepCandle = null;
+            NextStepCandle = null;
+        }
+        #endregion
     }
 }

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Runtime.Serialization;
 
 using BelbeNor.BaseClass;
-using BelbeNor.Collections;
 using BelbeNor.Config;
-using BelbeNor.DataProvider.DataObject;
-using BelbeNor.ExpertAdvisor.ParamToolWindows;
-using BelbeNor.Gui.Editor.DocManager.ChartWindowManager;
-using BelbeNor.Indicators;
 
 namespace DralaTec.Indicators.Model
 {
@@ -36,6 +32,23 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Init()
         {
+            ShortName = "AC";
+            SeparateWindow = true;
+            Parameters = new List<IndicatorParam>
+            {
+                new IndicatorParam("FastLen", IndicatorParam.ValueType.Integer, 5) { Minimum = 1, Maximum = 300, Increment = 1 },
+                new IndicatorParam("SlowLen", IndicatorParam.ValueType.Integer, 34) { Minimum = 1, Maximum = 300, Increment = 1 },
+                new IndicatorParam("SignalLen", IndicatorParam.ValueType.Integer, 5) { Minimum = 1, Maximum = 300, Increment = 1 },
+            };
+            SetLines(new List<SettingLineParam>
+            {
+                new SettingLineParam("AC")
+                {
+                    isShowLine = true,
+                    TypeLine = CfgBelbeNor.EnumTypeLine.Histogram,
+                    ClrLine = Color.Green,
+                },
+            });
         }
 
         /// <summary>
@@ -43,7 +56,10 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
         {
-
+            // AC = AO - SMA(AO, SignalLen), AO = SMA(median, FastLen) - SMA(median, SlowLen)
+            var median = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.Median);
+            var ao = Ma.Minus(Ma.Calculate2(median, GetIntParam("FastLen"), EnumTypeMa.Sma), Ma.Calculate2(median, GetIntParam("SlowLen"), EnumTypeMa.Sma));
+            SetSeriesByIndex(0, Ma.Minus(ao, Ma.Calculate2(ao, GetIntParam("SignalLen"), EnumTypeMa.Sma)));
         }
 
         #endregion

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Runtime.Serialization;
 
 using BelbeNor.BaseClass;
-using BelbeNor.Collections;
 using BelbeNor.Config;
-using BelbeNor.DataProvider.DataObject;
-using BelbeNor.ExpertAdvisor.ParamToolWindows;
-using BelbeNor.Gui.Editor.DocManager.ChartWindowManager;
-using BelbeNor.Indicators;
 
 namespace DralaTec.Indicators.Model
 {
@@ -35,6 +31,17 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Init()
         {
+            ShortName = "A/D";
+            SeparateWindow = true;
+            SetLines(new List<SettingLineParam>
+            {
+                new SettingLineParam("AD")
+                {
+                    isShowLine = true,
+                    TypeLine = CfgBelbeNor.EnumTypeLine.Line,
+                    ClrLine = Color.Blue,
+                },
+            });
         }
 
         /// <summary>
@@ -42,6 +49,7 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
         {
+            SetSeriesByIndex(0, Ma.AccumulationDistribution(seriesPrice));
         }
 
         #endregion

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Runtime.Serialization;
-using DralaTec.Indicators.Indicators;
-using DralaTec.Indicators.Indicators.BaseModel;
 using BelbeNor.BaseClass;
 using BelbeNor.Config;
-using BelbeNor.Indicators.Methods;
-using BelbeNor.Indicators.Methods.Indicators;
 
 namespace DralaTec.Indicators.Model
 {

@@ -124,6 +124,13 @@ namespace DralaTec.Indicators.Model
 
 		public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
 		{
+		    // AO - разность быстрой и медленной средних цены, выводится линией и гистограммой
+		    var price = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, GetParam<ParamIndicators.EnumPriceSeries>("Price"));
+		    var fast = Ma.Average(price, GetIntParam("FastLen"), GetParam<ParamIndicators.EnumMethodCalcultaion>("FastMa"));
+		    var slow = Ma.Average(price, GetIntParam("SlowLen"), GetParam<ParamIndicators.EnumMethodCalcultaion>("SlowMa"));
+		    var ao = Ma.Minus(fast, slow);
+		    SetSeriesByIndex(0, ao);
+		    SetSeriesByIndex(1, ao);
 		}
 
 		#endregion

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BelbeNor.BaseClass;
 using BelbeNor.Config;
-using BelbeNor.SupportClass;
 using System.Drawing;
 using System.Runtime.Serialization;
 using System.Security;

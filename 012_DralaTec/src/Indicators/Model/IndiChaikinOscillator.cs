@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Runtime.Serialization;
 
 using BelbeNor.BaseClass;
-using BelbeNor.Collections;
 using BelbeNor.Config;
-using BelbeNor.DataProvider.DataObject;
-using BelbeNor.ExpertAdvisor.ParamToolWindows;
-using BelbeNor.Gui.Editor.DocManager.ChartWindowManager;
-using BelbeNor.Indicators;
 
 namespace DralaTec.Indicators.Model
 {
@@ -35,6 +31,22 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Init()
         {
+            ShortName = "Chaikin";
+            SeparateWindow = true;
+            Parameters = new List<IndicatorParam>
+            {
+                new IndicatorParam("FastLen", IndicatorParam.ValueType.Integer, 3) { Minimum = 1, Maximum = 300, Increment = 1 },
+                new IndicatorParam("SlowLen", IndicatorParam.ValueType.Integer, 10) { Minimum = 1, Maximum = 300, Increment = 1 },
+            };
+            SetLines(new List<SettingLineParam>
+            {
+                new SettingLineParam("Chaikin")
+                {
+                    isShowLine = true,
+                    TypeLine = CfgBelbeNor.EnumTypeLine.Line,
+                    ClrLine = Color.Red,
+                },
+            });
         }
 
         /// <summary>
@@ -42,6 +54,9 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
         {
+            // Разность быстрой и медленной EMA линии накопления/распределения
+            var ad = Ma.AccumulationDistribution(seriesPrice);
+            SetSeriesByIndex(0, Ma.Minus(Ma.Calculate2(ad, GetIntParam("FastLen"), EnumTypeMa.Ema), Ma.Calculate2(ad, GetIntParam("SlowLen"), EnumTypeMa.Ema)));
         }
 
         #endregion

@@ -67,6 +67,19 @@ namespace DralaTec.Indicators.Model
 
 		public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
 		{
+		    // Фрактал вверх - максимум выше двух соседних с каждой стороны, вниз - минимум ниже
+		    var high = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.High);
+		    var low = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.Low);
+		    var up = new List<double>();
+		    var down = new List<double>();
+		    for (var i = 0; i < high.Count; i++)
+		    {
+		        var inside = i >= 2 && i < high.Count - 2;
+		        up.Add(inside && high[i] > high[i - 1] && high[i] > high[i - 2] && high[i] > high[i + 1] && high[i] > high[i + 2] ? high[i] : double.NaN);
+		        down.Add(inside && low[i] < low[i - 1] && low[i] < low[i - 2] && low[i] < low[i + 1] && low[i] < low[i + 2] ? low[i] : double.NaN);
+		    }
+		    SetSeriesByIndex(0, up);
+		    SetSeriesByIndex(1, down);
 		}
 
 		#endregion

@@ -5,10 +5,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using BelbeNor.BaseClass;
 using BelbeNor.Config;
-using BelbeNor.Drawing;
-using BelbeNor.Drawing.ObjectEnum;
-using BelbeNor.Drawing.ObjectPaint;
-using BelbeNor.Item;
 
 namespace DralaTec.Indicators.Model
 {

@@ -201,11 +201,42 @@ namespace DralaTec.Indicators.Model
 
 		public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
 		{
+		    // OsMA - разность MACD и его сигнальной линии; гистограмма раскрашивается по знаку и наклону
+		    var price = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, GetParam<ParamIndicators.EnumPriceSeries>("Price"));
+		    var fast = Ma.Average(price, GetIntParam("FastLen"), GetParam<ParamIndicators.EnumMethodCalcultaion>("FastMa"));
+		    var slow = Ma.Average(price, GetIntParam("SlowLen"), GetParam<ParamIndicators.EnumMethodCalcultaion>("SlowMa"));
+		    var macd = new List<double>(new double[price.Count]);
+		    GetMinusSeriesFromSeries(fast, slow, macd, 0);
+		    var signal = Ma.Average(macd, GetIntParam("SignalLen"), GetParam<ParamIndicators.EnumMethodCalcultaion>("SignalMa"));
+		    var osma = new List<double>(new double[price.Count]);
+		    GetMinusSeriesFromSeries(macd, signal, osma, 0);
+		    var lightUp = new List<double>();
+		    var green = new List<double>();
+		    var dark = new List<double>();
+		    var lightDown = new List<double>();
+		    for (var i = 0; i < osma.Count; i++)
+		    {
+		        var rising = i > 0 && osma[i] > osma[i - 1];
+		        lightUp.Add(osma[i] > 0 && rising ? osma[i] : double.NaN);
+		        green.Add(osma[i] > 0 && !rising ? osma[i] : double.NaN);
+		        dark.Add(osma[i] <= 0 && !rising ? osma[i] : double.NaN);
+		        lightDown.Add(osma[i] <= 0 && rising ? osma[i] : double.NaN);
+		    }
+		    SetSeriesByIndex(0, osma);
+		    SetSeriesByIndex(1, lightUp);
+		    SetSeriesByIndex(2, green);
+		    SetSeriesByIndex(3, dark);
+		    SetSeriesByIndex(4, lightDown);
+		    SetSeriesByIndex(5, macd);
+		    SetSeriesByIndex(6, signal);
+		    SetSeriesByIndex(7, new List<double>(new double[price.Count]));
 		}
 
 		private void GetMinusSeriesFromSeries(
 			List<double> firstSource, List<double> secondSource, List<double> currentSeries, int firstValue)
 		{
+		    for (var i = firstValue; i < currentSeries.Count; i++)
+		        currentSeries[i] = firstSource[i] - secondSource[i];
 		}
 
 		#endregion

@@ -8,7 +8,7 @@ using BelbeNor.Config;
 using BelbeNor.BaseClass;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using ParamIndicators;
+using static DralaTec.Indicators.ParamIndicators;
 
 /// <summary>
 /// Relative vigor oscillator with an EMA signal line, drawn in a separate pane.

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using ParamIndicators;
+using static DralaTec.Indicators.ParamIndicators;
 using BelbeNor.BaseClass;
 using BelbeNor.Config;
 #endregion

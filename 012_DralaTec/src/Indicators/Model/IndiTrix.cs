@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using BelbeNor.BaseClass;
 using BelbeNor.Config;
-using BelbeNor.ExIndicators;
 using System.Runtime.Serialization;
-using BelbeNor.Lib;
-using BelbeNor.Lib.Base;
-using BelbeNor.Power;
-using Common = BelbeNor.Config.CfgBelbeNor.Common;
-using IndicatorValues = BelbeNor.Power.IndicatorValues;
 
 namespace DralaTec.Indicators.Model
 {
@@ -31,6 +26,21 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Init()
         {
+            ShortName = "TRIX";
+            SeparateWindow = true;
+            Parameters = new List<IndicatorParam>
+            {
+                new IndicatorParam("Period", IndicatorParam.ValueType.Integer, 14) { Minimum = 1, Maximum = 300, Increment = 1 },
+            };
+            SetLines(new List<SettingLineParam>
+            {
+                new SettingLineParam("Trix")
+                {
+                    isShowLine = true,
+                    TypeLine = CfgBelbeNor.EnumTypeLine.Line,
+                    ClrLine = Color.Red,
+                },
+            });
         }
 
         /// <summary>
@@ -40,6 +50,14 @@ namespace DralaTec.Indicators.Model
         /// <param name="settingIndicators"></param>
         public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
         {
+            // Процентное изменение тройной экспоненциальной средней цены закрытия
+            var period = GetIntParam("Period");
+            var close = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.Close);
+            var ema3 = Ma.Calculate2(Ma.Calculate2(Ma.Calculate2(close, period, EnumTypeMa.Ema), period, EnumTypeMa.Ema), period, EnumTypeMa.Ema);
+            var trix = new List<double> { double.NaN };
+            for (var i = 1; i < ema3.Count; i++)
+                trix.Add((ema3[i] - ema3[i - 1]) / ema3[i - 1] * 100);
+            SetSeriesByIndex(0, trix);
         }
 
         #region Serialize

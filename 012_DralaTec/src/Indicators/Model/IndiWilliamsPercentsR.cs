@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using BelbeNor.BaseClass;
 using BelbeNor.Config;
 using System.Runtime.Serialization;
-using BelbeNor.Lib;
-using Common = BelbeNor.Config.CfgBelbeNor.Common;
-using BelbeNor.ExIndicators;
-using BelbeNor.Power;
 
 namespace DralaTec.Indicators.Model
 {
@@ -29,6 +26,21 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Init()
         {
+            ShortName = "%R";
+            SeparateWindow = true;
+            Parameters = new List<IndicatorParam>
+            {
+                new IndicatorParam("Period", IndicatorParam.ValueType.Integer, 14) { Minimum = 1, Maximum = 300, Increment = 1 },
+            };
+            SetLines(new List<SettingLineParam>
+            {
+                new SettingLineParam("WPR")
+                {
+                    isShowLine = true,
+                    TypeLine = CfgBelbeNor.EnumTypeLine.Line,
+                    ClrLine = Color.Blue,
+                },
+            });
         }
 
         /// <summary>
@@ -38,6 +50,15 @@ namespace DralaTec.Indicators.Model
         /// <param name="settingIndicators"></param>
         public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
         {
+            // %R = (максимум за период - close) / (максимум - минимум) * -100
+            var period = GetIntParam("Period");
+            var close = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.Close);
+            var highest = Ma.Highest(ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.High), period);
+            var lowest = Ma.Lowest(ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.Low), period);
+            var wpr = new List<double>();
+            for (var i = 0; i < close.Count; i++)
+                wpr.Add(highest[i] - lowest[i] == 0 ? 0 : (highest[i] - close[i]) / (highest[i] - lowest[i]) * -100);
+            SetSeriesByIndex(0, wpr);
         }
 
         #region Serialize

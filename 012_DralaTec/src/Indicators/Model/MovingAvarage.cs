@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Runtime.Serialization;
 using BelbeNor.BaseClass;
 using BelbeNor.Config;
-using BelbeNor.ExIndicators;
-using BelbeNor.Power;
-using BelbeNor.Lib;
-using Common = BelbeNor.Config.CfgBelbeNor.Common;
 
 
 namespace DralaTec.Indicators.Model
@@ -30,6 +27,29 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Init()
         {
+            ShortName = "MA";
+            SeparateWindow = false;
+            Parameters = new List<IndicatorParam>
+            {
+                new IndicatorParam("Period", IndicatorParam.ValueType.Integer, 14) { Minimum = 1, Maximum = 300, Increment = 1 },
+                new IndicatorParam("Method", IndicatorParam.ValueType.Combobox, ParamIndicators.EnumMethodCalcultaion.Simple)
+                {
+                    ListItem = new VectorSystem<ListItemParametrsCombobox>(typeof(ParamIndicators.EnumMethodCalcultaion))
+                },
+                new IndicatorParam("Price", IndicatorParam.ValueType.Combobox, ParamIndicators.EnumPriceSeries.Close)
+                {
+                    ListItem = new VectorSystem<ListItemParametrsCombobox>(typeof(ParamIndicators.EnumPriceSeries))
+                },
+            };
+            SetLines(new List<SettingLineParam>
+            {
+                new SettingLineParam("MA")
+                {
+                    isShowLine = true,
+                    TypeLine = CfgBelbeNor.EnumTypeLine.Line,
+                    ClrLine = Color.Blue,
+                },
+            });
         }
 
         /// <summary>
@@ -39,6 +59,8 @@ namespace DralaTec.Indicators.Model
         /// <param name="settingIndicators"></param>
         public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
         {
+            var price = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, GetParam<ParamIndicators.EnumPriceSeries>("Price"));
+            SetSeriesByIndex(0, Ma.Average(price, GetIntParam("Period"), GetParam<ParamIndicators.EnumMethodCalcultaion>("Method")));
         }
 
         #region Serialize

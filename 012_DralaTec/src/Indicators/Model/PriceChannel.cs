@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Runtime.Serialization;
 using BelbeNor.BaseClass;
+using BelbeNor.Config;
 
 namespace DralaTec.Indicators.Model
 {
@@ -22,6 +24,27 @@ namespace DralaTec.Indicators.Model
 
         public override void Init()
         {
+            ShortName = "PC";
+            SeparateWindow = false;
+            Parameters = new List<IndicatorParam>
+            {
+                new IndicatorParam("Period", IndicatorParam.ValueType.Integer, 20) { Minimum = 1, Maximum = 300, Increment = 1 },
+            };
+            SetLines(new List<SettingLineParam>
+            {
+                new SettingLineParam("Up")
+                {
+                    isShowLine = true,
+                    TypeLine = CfgBelbeNor.EnumTypeLine.Line,
+                    ClrLine = Color.Green,
+                },
+                new SettingLineParam("Down")
+                {
+                    isShowLine = true,
+                    TypeLine = CfgBelbeNor.EnumTypeLine.Line,
+                    ClrLine = Color.Red,
+                },
+            });
         }
 
         /// <summary>
@@ -30,6 +53,10 @@ namespace DralaTec.Indicators.Model
         /// </summary>
         public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
         {
+            // Границы канала: наибольший максимум и наименьший минимум за период
+            var period = GetIntParam("Period");
+            SetSeriesByIndex(0, Ma.Highest(ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.High), period));
+            SetSeriesByIndex(1, Ma.Lowest(ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.Low), period));
         }
 
         // Serialization constructor

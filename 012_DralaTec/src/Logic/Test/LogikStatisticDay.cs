@@ -1,24 +1,8 @@
-using ETSTester.ModelWindow;
-using Logic;
-using BelbeNor.Helper;
-using InteractiveTester.Logic.NotifyObserver;
-using ETSTester.ModelWindow.AuxilliaryModel;
 using BelbeNor.BaseClass;
-using ETSTester.Logic;
-using DralaTec.Model.TipeReview;
 using DralaTec.Model.Statistics;
-using DralaTec.Model.Statistics.ParallelStatistic;
-using ETSTester.ModelWindow.ViewModel.Desk;
 using DralaTec.Data;
-using ETSTester.Data;
 using System.Collections.Concurrent;
 using System.Windows;
-using DralaTec.Helper;
-using DralaTec.Logic.Test.Repository;
-using BelbeNor.Connector;
-using DralaTec.Logic.Extensions;
-using ETSTester.ModelWindow.ViewModel;
-using ETSTester.Helper;
 
 namespace DralaTec.Logic.Test
 {

@@ -1,10 +1,11 @@
 using System;
 using System.Runtime.Serialization;
+using BelbeNor;
 
 namespace DralaTec.Model.ModelsForRobots
 {
   /// <summary>
-  /// Shared robot settings. Each setter raises the global Rebuild flag so that dependent state is
+  /// Shared robot settings. Each setter announces the change so that dependent state is
   /// rebuilt.
   /// </summary>
   [Serializable]
@@ -19,10 +20,8 @@ namespace DralaTec.Model.ModelsForRobots
       set
       {
         _isAddTradesHandRobot = value;
-        // The flag is raised on every assignment, even when the value does not change.
-        // MainWindowViewModel.Settings must already exist, or the assignment throws a
-        // NullReferenceException.
-        MainWindowViewModel.Settings.Rebuild = true;
+        // Every assignment is announced, even when the value does not change.
+        OnPropertyChanged();
       }
     }
     public bool IsClosePosAfterStopRobot
@@ -31,8 +30,7 @@ namespace DralaTec.Model.ModelsForRobots
       set
       {
         _isClosePosAfterStopRobot = value;
-        // Same rule as IsAddTradesHandRobot: any assignment marks the settings for rebuild.
-        MainWindowViewModel.Settings.Rebuild = true;
+        OnPropertyChanged();
       }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using BelbeNor;
 
 namespace DralaTec.Model.ModelsForRobots
 {

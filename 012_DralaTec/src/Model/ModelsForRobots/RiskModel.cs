@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using DralaTec.Model.Statistics;
+using BelbeNor;
 
 namespace DralaTec.Model.ModelsForRobots
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using DralaTec;
 using System.Runtime.Serialization;
-using DralaTec.Model.SettingCondition;
+using BelbeNor;
 namespace DralaTec.Model.ModelsForRobots
 {
 	/// <summary>

@@ -1,5 +1,4 @@
 using DralaTec.Model.ModelsForRobots;
-using DralaTec.Model.ModelsForVIewSoft;
 using System.Xml.Serialization;
 
 namespace DralaTec.Model.ModelsForRobots

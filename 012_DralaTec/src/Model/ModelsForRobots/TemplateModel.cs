@@ -4,6 +4,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using DralaTec;
+using BelbeNor;
 namespace DralaTec.Model.ModelsForRobots
 {
 	[Serializable()]

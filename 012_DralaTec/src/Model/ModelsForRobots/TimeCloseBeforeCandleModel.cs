@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using BelbeNor;
 
 namespace DralaTec.Model.ModelsForRobots
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using DralaTec.Model.ModelsForRobots;
-using DralaTec.Model.ModelsForVIewSoft;
+using BelbeNor;
 
 namespace DralaTec.Model.ModelsForRobots
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using DralaTec.Model.ModelsForRobots;
+using BelbeNor;
 
 namespace DralaTec.Model.ModelsForRobots
 {

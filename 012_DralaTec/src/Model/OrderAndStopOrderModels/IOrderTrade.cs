@@ -1,6 +1,4 @@
 using System;
-using BelbeNor.Common;
-using BelbeNor.EtsEnum;
 using BelbeNor.Table;
 
 namespace DralaTec.Model.OrderAndStopOrderModels

@@ -1,5 +1,4 @@
 using System;
-using BelbeNor.EtsEnum;
 using BelbeNor.Table;
 
 namespace DralaTec.Model.OrderAndStopOrderModels

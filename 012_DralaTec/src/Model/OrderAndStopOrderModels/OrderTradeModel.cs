@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 using System.Xml.Serialization;
 using BelbeNor.Table;
+using BelbeNor;
 
 namespace DralaTec.Model.OrderAndStopOrderModels
 {

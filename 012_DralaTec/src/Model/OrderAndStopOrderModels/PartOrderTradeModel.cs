@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
+using BelbeNor;
 
 namespace DralaTec.Model.OrderAndStopOrderModels
 {

@@ -5,11 +5,8 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Windows;
 using System.Xml.Serialization;
-using DralaTec.Controllers;
-using DralaTec.Model.BaseModels;
-using DralaTec.Model.Enums;
-using DralaTec.ViewModel;
 using BelbeNor.Table;
+using BelbeNor;
 
 #endregion
 

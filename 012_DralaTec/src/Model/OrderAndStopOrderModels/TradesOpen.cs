@@ -7,9 +7,9 @@ using System.Windows;
 using System.Xml.Serialization;
 
 using DralaTec.Data;
-using DralaTec.GlobalConstants;
 using DralaTec.Model.Interfaces;
 using DralaTec.Model.Statistics;
+using BelbeNor;
 
 
 
@@ -704,6 +704,19 @@ namespace DralaTec.Model.OrderAndStopOrderModels
             // constructors.
             Deals = new List<DealsOpenClose>();
             DealsForRowDetails = new ObservableCollection<DealsOpenClose>();
+            // The order models start empty, so a new trade can be filled in field by field.
+            OpenTradeModel = new OrderTradeModel();
+            OpenStopOrderTradeModel = new StopOrderTradeModel();
+            OpenOrderFromStopOrderTradeModel = new OrderTradeModel();
+            OpenTrallingProfitTradeModel = new TrallingProfitTradeModel();
+            OpenOrderFromTrallingProfitTradeModel = new OrderTradeModel();
+            CloseTradeModel = new OrderTradeModel();
+            CloseStopOrderTradeModel = new StopOrderTradeModel();
+            CloseOrderFromStopOrderTradeModel = new OrderTradeModel();
+            CloseTrallingProfitTradeModel = new TrallingProfitTradeModel();
+            CloseOrderFromTrallingProfitTradeModel = new OrderTradeModel();
+            OpenPartOrderTradeModel = new ObservableCollection<PartialExecutionOrders>();
+            ClosePartOrderTradeModel = new ObservableCollection<PartialExecutionOrders>();
         }
 
         public TradesOpen(TradesOpen topen)

@@ -1,8 +1,8 @@
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using BelbeNor.Collection;
 using BelbeNor.Table;
+using BelbeNor;
 
 namespace DralaTec.Model.OrderAndStopOrderModels
 {

@@ -1,4 +1,5 @@
 using System;
+using BelbeNor;
 
 namespace DralaTec.Model.Portfels
 {

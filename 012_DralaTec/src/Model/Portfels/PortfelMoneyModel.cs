@@ -1,5 +1,6 @@
 using System;
 using BelbeNor.Portfel;
+using BelbeNor;
 namespace DralaTec.Model.Portfels
 {
     /// <summary>

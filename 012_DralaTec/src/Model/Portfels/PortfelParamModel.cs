@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using BelbeNor;
 
 namespace DralaTec.Model.Portfels
 {

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Runtime.Serialization;
 using DralaTec.Model.ModelsForRobots;
 using DralaTec.Model.Statistics;
-using DralaTec.ViewModels;
+using BelbeNor;
 
 namespace DralaTec.Model.Portfels {
 	/// <summary>

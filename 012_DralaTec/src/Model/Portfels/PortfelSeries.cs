@@ -1,5 +1,4 @@
 using DralaTec.Model.Statistics;
-using DralaTec.ViewModels;
 
 namespace DralaTec.Model.Portfels {
 	/// <summary>

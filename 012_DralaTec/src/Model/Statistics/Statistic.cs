@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using DralaTec.Model;
 using BelbeNor.BaseClass;
 using BelbeNor.Robot;
+using BelbeNor;
 
 namespace DralaTec.Model.Statistics
 {
@@ -845,9 +846,7 @@ namespace DralaTec.Model.Statistics
             {
                 if (list.Count > 2)
                 {
-                    // Sums every value but divides by Count - 1; for 1, 2, 3 this gives 3, not the
-                    // mean of 2.
-                    double m0 = list.Sum() / (list.Count - 1);
+                    double m0 = list.Sum() / list.Count;
                     // Annual rate spread over 365 days.
                     double k0 = riskFeeRate / 365;
                     double _sum0 = 0;

@@ -2,7 +2,8 @@ using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using BelbeNor.BaseClass;
-using _TypeOrder = BelbeNor.BaseClass.TypeOrder;
+using BelbeNor;
+using BelbeNor.Config;
 
 namespace DralaTec.Model.Statistics
 {
@@ -222,10 +223,10 @@ namespace DralaTec.Model.Statistics
                     // the deal is long and only the exit price is missing.
                     if (_realPriceEnterQoutation == 0 || _realPriceExitQoutation == 0)
                         return 0;
-                    // Long is detected by comparing TypeDirection with the name of the Long enum
-                    // member, not by IsLong. TypeDirection must therefore hold exactly that text
+                    // Long is detected by comparing TypeDirection with the long trade type ("Long"),
+                    // not by IsLong. TypeDirection must therefore hold exactly that text
                     // for the entry side to be used.
-                    return Convert.ToDouble(((TypeDirection == _TypeOrder.Long.ToString()) ? _priceEnter - _realPriceEnterQoutation : (_priceExit - _realPriceExitQoutation)));
+                    return Convert.ToDouble(((TypeDirection == CfgBelbeNor.TypeTorgLong) ? _priceEnter - _realPriceEnterQoutation : (_priceExit - _realPriceExitQoutation)));
                 };
 
                 var d = f();

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using BelbeNor.Table;
+using BelbeNor;
 namespace DralaTec.Model.Statistics
 {
     /// <summary>

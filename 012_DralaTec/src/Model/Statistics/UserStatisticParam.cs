@@ -1,3 +1,4 @@
+using BelbeNor;
 namespace DralaTec.Model.Statistics
 {
     /// <summary>

@@ -1,0 +1,9 @@
+namespace DralaTec.Model
+{
+    /// <summary>
+    /// Элемент перечня, который скрипт запрашивает у хоста (BaseEventScript.OnGetInemrable)
+    /// </summary>
+    public class CfgCalcModel
+    {
+    }
+}

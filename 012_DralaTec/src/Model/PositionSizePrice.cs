@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace DralaTec.Model
+{
+    public partial class PositionSizeModel
+    {
+        /// <summary>
+        /// Цена инструмента для расчета объема позиции (не сохраняется)
+        /// </summary>
+        [XmlIgnore]
+        public double PriceSecurity { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace DralaTec.Model
+{
+    /// <summary>
+    /// Параметры вывода пользовательского ряда на график (методы Plot* скрипта)
+    /// </summary>
+    public class UserChartPropModel
+    {
+    }
+}

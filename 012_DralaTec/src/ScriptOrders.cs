@@ -1,0 +1,318 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BelbeNor.Config;
+using DralaTec.Config;
+using DralaTec.Data;
+using DralaTec.Model;
+using DralaTec.Model.Interfaces;
+using DralaTec.Model.OrderAndStopOrderModels;
+
+namespace DralaTec
+{
+    /// <summary>
+    /// Торговые команды скрипта. Каждая команда записывается в таблицы робота (позиция, сделка
+    /// TradesOpen с заявкой) и передается хосту робота через BaseEventScript.OnSomething в виде
+    /// InnerClassForTranslateParam, где NameSignalOrCommand - имя команды Cfg.EnumTypeCommand.
+    /// Терминал исполняет команду и заполняет статусы, цены и номера заявок.
+    /// </summary>
+    public partial class Script
+    {
+        /// <summary>
+        /// Робот, от имени которого отправляются команды
+        /// </summary>
+        internal virtual BaseRobotModel OrderRobot => brm;
+
+        DateTime ServerTime => Service?.ServerTime ?? DateTime.Now;
+
+        /// <summary>
+        /// Передать команду хосту робота
+        /// </summary>
+        internal void SendCommand(InnerClassForTranslateParam inn)
+        {
+            var robot = OrderRobot;
+            robot?.EventBaseScript?.Raise_OnSomething(inn, robot);
+        }
+
+        InnerClassForTranslateParam CreateCommand(Cfg.EnumTypeCommand command, int bar, string comment, AddInfoToOrder add)
+        {
+            var robot = OrderRobot;
+            return new InnerClassForTranslateParam
+            {
+                NameSignalOrCommand = command.ToString(),
+                Bar = bar,
+                Comment = comment,
+                Info = add?.Info,
+                IsHistorical = add?.IsHistorical ?? false,
+                IsAlwaysCloseHistorical = add?.IsAlwaysClose ?? false,
+                IsAlwaysOpenHistorical = add?.IsAlwaysOpen ?? false,
+                IgnoreGapForOpenLimit = add?.IgnoreGapForOpenLimit ?? false,
+                Account = add?.Account ?? robot?.Account,
+                ClientCode = add?.ClientCode ?? robot?.ClientCode,
+                IsUseInnerTimeWork = IsUseInnerTimeWork,
+                IsUseInnerRisk = IsUseInnerRisk,
+                IsUseInnerStop = IsUseInnerStop,
+            };
+        }
+
+        static OrderTradeModel CreateOrder(string seccode, string classCode, string operation, double lot, double price, int bar, string comment, DateTime time)
+        {
+            return new OrderTradeModel
+            {
+                Seccode = seccode,
+                ClassCode = classCode,
+                Operation = operation,
+                Quantity = lot,
+                Balance = lot,
+                Price = price,
+                SignalPrice = price,
+                Bar = bar,
+                Tag = comment,
+                Status = CfgBelbeNor.Unknown,
+                Date = time,
+                SignalDate = time,
+                DateLocal = DateTime.Now,
+            };
+        }
+
+        static StopOrderTradeModel CreateStopOrder(string seccode, string classCode, string operation, double lot, double price, int bar, string comment, DateTime time)
+        {
+            return new StopOrderTradeModel
+            {
+                Seccode = seccode,
+                ClassCode = classCode,
+                Operation = operation,
+                Quantity = lot,
+                Balance = lot,
+                Price = price,
+                SignalPrice = price,
+                Bar = bar,
+                Tag = comment,
+                Status = CfgBelbeNor.Unknown,
+                Date = time,
+                SignalDate = time,
+                DateLocal = DateTime.Now,
+            };
+        }
+
+        /// <summary>
+        /// Сделка робота, к которой относится позиция
+        /// </summary>
+        TradesOpen GetTrade(IPosition pos)
+        {
+            return OrderRobot?.TradeList.FirstOrDefault(t => t.PositionTrade == pos);
+        }
+
+        /// <summary>
+        /// Цена закрытия бара инструмента (для команд AtClose)
+        /// </summary>
+        static double GetClosePrice(IFinInfoInstrument symbol, int bar)
+        {
+            var candles = symbol?.Candles?.Candles;
+            if (candles == null || candles.Count == 0)
+                return 0;
+            return candles[Math.Max(0, Math.Min(bar, candles.Count - 1))].Close;
+        }
+
+        /// <summary>
+        /// Открытие позиции: новая позиция и сделка с заявкой на открытие в таблицах робота
+        /// </summary>
+        internal IPosition OpenPosition(Cfg.EnumTypeCommand command, IFinInfoInstrument symbol, int bar, bool isLong,
+            CfgBelbeNor.EnumTypeOrders typeOrder, double price, double lot, string comment, AddInfoToOrder add,
+            string clientCode = null, string account = null, bool isPart = false)
+        {
+            var robot = OrderRobot;
+            var inn = CreateCommand(command, bar, comment, add);
+            inn.ClientCode = clientCode ?? inn.ClientCode;
+            inn.Account = account ?? inn.Account;
+            inn.Symbol = symbol?.Seccode;
+            inn.ClassCode = symbol?.ClassCode;
+            inn.Lot = lot;
+            inn.Part = isPart;
+            inn.TypeOrders = typeOrder;
+            inn.Direction = isLong ? CfgBelbeNor.DirectionLong : CfgBelbeNor.DirectionShort;
+            inn.Operation = isLong ? CfgBelbeNor.Buy : CfgBelbeNor.Sell;
+            inn.OrderPrice = typeOrder == CfgBelbeNor.EnumTypeOrders.Stop ? 0 : price;
+            inn.SingalOrderPrice = price;
+            inn.StopOrderPrice = typeOrder == CfgBelbeNor.EnumTypeOrders.Stop ? price : 0;
+
+            var time = ServerTime;
+            var pos = new Position
+            {
+                Symbol = inn.Symbol,
+                ClassCode = inn.ClassCode,
+                Account = inn.Account,
+                ClientCode = inn.ClientCode,
+                IsLong = isLong,
+                IsShort = !isLong,
+                IsReal = true,
+                Info = inn.Info,
+                EntryBar = bar,
+                EntryTime = time,
+                EntryTimeLocal = DateTime.Now,
+                EntryNameSignal = comment,
+                EntryIsActive = true,
+            };
+            inn.Pos = pos;
+
+            var trade = new TradesOpen
+            {
+                Symbol = inn.Symbol,
+                ClassCode = inn.ClassCode,
+                Account = inn.Account,
+                ClientCode = inn.ClientCode,
+                Operation = inn.Operation,
+                SignalOpen = comment,
+                OpenTypeOrder = typeOrder.ToString(),
+                IsPart = isPart,
+                IsFirstInitializationDeal = false,
+                FinInfo = symbol as FinInfoInstrument,
+                PositionTrade = pos,
+            };
+            if (typeOrder == CfgBelbeNor.EnumTypeOrders.Stop)
+                trade.OpenStopOrderTradeModel = CreateStopOrder(inn.Symbol, inn.ClassCode, inn.Operation, lot, price, bar, comment, time);
+            else
+                trade.OpenTradeModel = CreateOrder(inn.Symbol, inn.ClassCode, inn.Operation, lot, inn.OrderPrice, bar, comment, time);
+
+            if (robot != null)
+            {
+                robot.FinInfoBaseInstruments.Positions.Add(pos);
+                robot.TradeList.Add(trade);
+            }
+            SendCommand(inn);
+            robot?.Raise_AddTradesOpen(robot.TradeList);
+            return pos;
+        }
+
+        /// <summary>
+        /// Закрытие позиции: заявка (стоп-заявка, трейлинг) на закрытие в сделке позиции
+        /// </summary>
+        internal void ClosePosition(Cfg.EnumTypeCommand command, IPosition pos, int bar, CfgBelbeNor.EnumTypeOrders typeOrder,
+            double price, double lot, string comment, AddInfoToOrder add, string clientCode = null, string account = null,
+            bool isPart = false, InnerClassForTranslateParam tralling = null)
+        {
+            if (pos == null)
+                return;
+            var robot = OrderRobot;
+            var trade = GetTrade(pos);
+            if (lot <= 0)
+                lot = Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon ? Math.Abs(pos.Pos) : trade?.OpenTradeModel?.Quantity ?? trade?.OpenStopOrderTradeModel?.Quantity ?? 0;
+
+            var inn = tralling ?? CreateCommand(command, bar, comment, add);
+            inn.NameSignalOrCommand = command.ToString();
+            inn.ClientCode = clientCode ?? pos.ClientCode ?? inn.ClientCode;
+            inn.Account = account ?? pos.Account ?? inn.Account;
+            inn.Symbol = pos.Symbol;
+            inn.ClassCode = pos.ClassCode;
+            inn.Pos = pos;
+            inn.Lot = lot;
+            inn.Part = isPart;
+            inn.TypeOrders = typeOrder;
+            inn.Direction = pos.IsLong ? CfgBelbeNor.DirectionShort : CfgBelbeNor.DirectionLong;
+            inn.Operation = pos.IsLong ? CfgBelbeNor.Sell : CfgBelbeNor.Buy;
+            inn.OrderPrice = typeOrder == CfgBelbeNor.EnumTypeOrders.Stop ? 0 : price;
+            inn.SingalOrderPrice = price;
+            inn.StopOrderPrice = typeOrder == CfgBelbeNor.EnumTypeOrders.Stop ? price : 0;
+
+            var time = ServerTime;
+            if (trade != null)
+            {
+                trade.SignalClose = comment;
+                if (tralling != null)
+                    trade.CloseTrallingProfitTradeModel = new TrallingProfitTradeModel
+                    {
+                        Seccode = inn.Symbol,
+                        ClassCode = inn.ClassCode,
+                        Operation = inn.Operation,
+                        Quantity = lot,
+                        PriceActivation = tralling.TrallingProfitPriceActivation,
+                        Bar = bar,
+                        Tag = comment,
+                        Date = time,
+                    };
+                else if (typeOrder == CfgBelbeNor.EnumTypeOrders.Stop)
+                    trade.CloseStopOrderTradeModel = CreateStopOrder(inn.Symbol, inn.ClassCode, inn.Operation, lot, price, bar, comment, time);
+                else
+                {
+                    trade.CloseTypeOrder = typeOrder.ToString();
+                    trade.CloseTradeModel = CreateOrder(inn.Symbol, inn.ClassCode, inn.Operation, lot, inn.OrderPrice, bar, comment, time);
+                }
+            }
+            if (pos is Position position)
+            {
+                position.ExitIsActive = true;
+                position.ExitBar = bar;
+                position.ExitNameSignal = comment;
+            }
+            SendCommand(inn);
+            robot?.Raise_AddTradesOpen(robot.TradeList);
+        }
+
+        /// <summary>
+        /// Снятие заявки позиции: заявка помечается снятой, команда уходит терминалу
+        /// </summary>
+        internal void KillPositionOrder(Cfg.EnumTypeCommand command, IPosition pos, int bar, string comment, bool isOpen, bool isStop)
+        {
+            if (pos == null)
+                return;
+            var trade = GetTrade(pos);
+            if (trade != null)
+            {
+                var time = ServerTime;
+                if (isStop)
+                {
+                    var stop = isOpen ? trade.OpenStopOrderTradeModel : trade.CloseStopOrderTradeModel;
+                    if (stop != null)
+                    {
+                        stop.Kill = true;
+                        stop.KillDate = time;
+                        stop.KillComment = comment;
+                    }
+                }
+                else
+                {
+                    var order = isOpen ? trade.OpenTradeModel : trade.CloseTradeModel;
+                    if (order != null)
+                    {
+                        order.Kill = true;
+                        order.KillDate = time;
+                        order.KillComment = comment;
+                    }
+                }
+            }
+            var inn = CreateCommand(command, bar, comment, null);
+            inn.Pos = pos;
+            inn.Symbol = pos.Symbol;
+            inn.ClassCode = pos.ClassCode;
+            inn.ClientCode = pos.ClientCode ?? inn.ClientCode;
+            inn.Account = pos.Account ?? inn.Account;
+            SendCommand(inn);
+            var robot = OrderRobot;
+            robot?.Raise_AddTradesOpen(robot.TradeList);
+        }
+
+        /// <summary>
+        /// Открытые позиции робота (вход исполняется или исполнен, выход не исполнен)
+        /// </summary>
+        IEnumerable<IPosition> OpenPositions(IFinInfoInstrument symbol)
+        {
+            var positions = OrderRobot?.FinInfoBaseInstruments.Positions ?? new List<IPosition>();
+            return positions.Where(p => (symbol == null || p.Symbol == symbol.Seccode)
+                                        && (p.EntryIsActive || p.EntryPrice > 0)
+                                        && !(p.ExitPrice > 0 && !p.ExitIsActive));
+        }
+    }
+
+    /// <summary>
+    /// Коды рядов по виду таймфрейма
+    /// </summary>
+    public static class SECCODE_TIMEFRAME
+    {
+        public static readonly string V3_TICK = Cfg.TypeTimeFrameTicks;
+        public static readonly string V4_SECOND = Cfg.TypeTimeFrameSeconds;
+        public static readonly string V5_MINUTE = Cfg.TypeTimeFrameMinutes;
+        public static readonly string V7_DAY = Cfg.TypeTimeFrameDays;
+        public static readonly string V8_WEEK = Cfg.TypeTimeFrameWeek;
+        public static readonly string V9_MONTH = Cfg.TypeTimeFrameMonth;
+    }
+}

@@ -26,7 +26,7 @@ namespace DralaTec.Indicators
             if (candles == null)
                 return null;
             var source = candles.Where(c => c.DateTime.Ticks >= fromTicks).Skip(start).ToList();
-            var compress = string.IsNullOrEmpty(typeInterval) ? source : StepTestingLogic.Compress(source, interval, typeInterval, null);
+            var compress = string.IsNullOrEmpty(typeInterval) ? source : StepTestingLogic.Compress(source, interval, typeInterval, null).Candles;
             if (count > 0)
                 compress = isLast ? compress.Skip(Math.Max(0, compress.Count - count)).ToList() : compress.Take(count).ToList();
             var series = new CandlesSeries();

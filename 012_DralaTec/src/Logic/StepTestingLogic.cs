@@ -5,7 +5,6 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Collections.Generic;
-using DralaTec.Config;
 
 namespace DralaTec.Logic
 {
@@ -20,10 +19,8 @@ namespace DralaTec.Logic
             if (source == null)
                 return;
             var bigIndexes = new List<int>();
-            var compress = Compress(source, tf.TimeFrame.Period, tf.TimeFrame.Type, bigIndexes);
-            var series = new CandlesSeries();
-            foreach (var candle in compress)
-                series.Add(candle);
+            var series = Compress(source, tf.TimeFrame.Period, tf.TimeFrame.Type, bigIndexes);
+            var compress = series.Candles;
             tf.CandlesItemsCompress = compress;
             tf.CandlesCompress = series;
             tf.ListCandleBigFrameToSmall = bigIndexes;
@@ -33,65 +30,20 @@ namespace DralaTec.Logic
         }
 
         /// <summary>
-        /// Сжатие свечей в больший таймфрейм: период period вида type (тики - по period свечей,
-        /// секунды, минуты, дни, недели, месяцы - по границам времени). В bigIndexes для каждой
-        /// исходной свечи записывается номер большой свечи, в которую она вошла.
+        /// Сжатие свечей в больший таймфрейм: период period вида type. Возвращает ряд больших
+        /// свечей; в bigIndexes для каждой исходной свечи записывается номер большой свечи.
         /// </summary>
-        public static List<CandleModel> Compress(List<CandleModel> source, int period, string type, List<int> bigIndexes)
+        public static CandlesSeries Compress(List<CandleModel> source, int period, string type, List<int> bigIndexes)
         {
-            var res = new List<CandleModel>();
+            var series = new CandlesSeries();
+            series.UpdateIstoricalCandles(period, type, 0);
             bigIndexes?.Clear();
-            if (period < 1)
-                period = 1;
-            DateTime? curStart = null;
-            var countInCandle = 0;
-            CandleModel big = null;
             foreach (var candle in source)
             {
-                var start = GetStartTime(candle.DateTime, period, type);
-                var isNew = big == null || (type == Cfg.TypeTimeFrameTicks ? countInCandle >= period : start != curStart);
-                if (isNew)
-                {
-                    big = new CandleModel
-                    {
-                        DateTime = type == Cfg.TypeTimeFrameTicks ? candle.DateTime : start,
-                        Open = candle.Open,
-                        High = candle.High,
-                        Low = candle.Low,
-                        Close = candle.Close,
-                        Timeframe = period,
-                    };
-                    res.Add(big);
-                    curStart = start;
-                    countInCandle = 0;
-                }
-                big.High = Math.Max(big.High, candle.High);
-                big.Low = Math.Min(big.Low, candle.Low);
-                big.Close = candle.Close;
-                big.Volume += candle.Volume;
-                big.Vol += candle.Vol;
-                countInCandle++;
-                bigIndexes?.Add(res.Count - 1);
+                series.Add(candle);
+                bigIndexes?.Add(series.Count - 1);
             }
-            return res;
-        }
-
-        /// <summary>
-        /// Начало свечи таймфрейма, в которую попадает время
-        /// </summary>
-        static DateTime GetStartTime(DateTime time, int period, string type)
-        {
-            if (type == Cfg.TypeTimeFrameSeconds)
-                return time.Date.AddSeconds(Math.Floor(time.TimeOfDay.TotalSeconds / period) * period);
-            if (type == Cfg.TypeTimeFrameMinutes)
-                return time.Date.AddMinutes(Math.Floor(time.TimeOfDay.TotalMinutes / period) * period);
-            if (type == Cfg.TypeTimeFrameDays)
-                return time.Date.AddDays(-((time.Date - DateTime.MinValue.Date).Days % period));
-            if (type == Cfg.TypeTimeFrameWeek)
-                return time.Date.AddDays(-(((int)time.DayOfWeek + 6) % 7));
-            if (type == Cfg.TypeTimeFrameMonth)
-                return new DateTime(time.Year, time.Month, 1);
-            return time;
+            return series;
         }
 
         private void ClaterCompress(FinInfoInstrument fin, ClasterCandleModel candle, ClasterCandleModel claster, bool add = false)

@@ -102,7 +102,7 @@ public class IndiRvi : AbstractIndicators, ISerializable
     {
         // Find returns null if no line has this name, and LineParam must have at least one
         // element.
-        var setting = settingIndicators.Find(a => a.NameLine == Str.Signal);
+        var setting = settingIndicators.Find(a => a.NameLineForControl == Str.Signal);
         
         var rvi = Rvi.Calculate(seriesPrice, setting.LineParam[0].Period);
         // The same period is used for both the oscillator and its EMA; for example period 10 gives

@@ -1,66 +1,71 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
-using QuikSharp;
-using Newtonsoft.Json.Linq;
-using Newtonsoft.Json;
-using AsyncMessageClient;
-using QuikSharp.DataStructures;
-using QuikSharp.DataStructures.Transaction;
 using DralaTec.Model;
-using DralaTec.ViewModel;
-using DralaTec.Table;
 using DralaTec.Model.OrderAndStopOrderModels;
-using DralaTec.Model.RobotsFunctionForm.Cancellation;
-using BelbeNor.LogTable;
 using BelbeNor.Table;
-using Connector.Terminal;
 using BelbeNor.Table.TableClass;
+using Adapter.Config;
 using Adapter.Model;
-using Adapter.Function;
+using Adapter.Model.Tables;
 using BelbeNor;
-using System.Windows;
-using CsQuery.ExtensionMethods.Internal;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Collections;
+using BelbeNor.Models;
 using BelbeNor.Terminals;
+using Command = DralaTec.Config.Cfg.EnumTypeCommand;
 
 namespace Adapter.ConnectorForTest
 {
     /// <summary>
-    /// Every member is a stub: actions do nothing, Add and check methods accept any input, and
-    /// queries return null rather than empty lists, so callers must handle null before iterating.
+    /// Коннектор тестового сервера (NameServerTest): хранит данные ему инструменты и котировки,
+    /// принимает заявки и стоп-заявки, исполняет рыночные и пересекающие котировку лимитные заявки,
+    /// ведет сделки и позиции, снимает заявки по запросу.
     /// </summary>
     public class TestConnectorClass : AbstractTerminal
     {
         #region Переменные
 
         /// <summary>
-        /// Never assigned or read here; keeps the default value 0.
+        /// Номер последней заявки (стоп-заявки)
         /// </summary>
         int id;
         /// <summary>
-        /// Never assigned or read here; keeps the default value 0.
+        /// Номер последней сделки
         /// </summary>
         int idDeal;
 
         /// <summary>
-        /// Declared but never assigned or read in this class, so it stays null.
+        /// Активные заявки
         /// </summary>
         List<Orders> _activeOrders;
+
+        List<ISecurity> _securities;
+        List<ITick> _ticks;
+        List<IOrders> _orders;
+        List<IStop> _stops;
+        List<IDeals> _deals;
+        List<IPositionShares> _positionShares;
+        List<IPositionFutures> _positionFutures;
+        List<IMoneyShares> _moneyShares;
+        List<IMoneyFutures> _moneyFutures;
+
+        /// <summary>
+        /// Номер заявки, выставленной сработавшей стоп-заявкой
+        /// </summary>
+        Dictionary<string, string> _ordersFromStop;
+
+        /// <summary>
+        /// Рыночные заявки
+        /// </summary>
+        HashSet<IOrders> _marketOrders;
         #endregion
 
         #region КОНСТРУКТОР
-        /// <summary>
-        /// NoInlining keeps every method a distinct frame, as on all other members of this class.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TestConnectorClass()
         {
-            // The only server name this connector exposes is the test server name from the base
-            // class.
             NameTerminalServer = new List<string> { NameServerTest };
+            ClearData();
         }
         #endregion
 
@@ -71,7 +76,20 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearData()
         {
-
+            id = 0;
+            idDeal = 0;
+            _activeOrders = new List<Orders>();
+            _securities = new List<ISecurity>();
+            _ticks = new List<ITick>();
+            _orders = new List<IOrders>();
+            _stops = new List<IStop>();
+            _deals = new List<IDeals>();
+            _positionShares = new List<IPositionShares>();
+            _positionFutures = new List<IPositionFutures>();
+            _moneyShares = new List<IMoneyShares>();
+            _moneyFutures = new List<IMoneyFutures>();
+            _ordersFromStop = new Dictionary<string, string>();
+            _marketOrders = new HashSet<IOrders>();
         }
 
         /// <summary>
@@ -81,7 +99,12 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateOrders(BaseRobotModel brm)
         {
-
+            foreach (var symbol in brm.TradeList.Select(t => t.Symbol).Distinct().ToList())
+            {
+                var sec = _securities.FirstOrDefault(s => s.Seccode == symbol);
+                if (sec != null)
+                    Execute(sec);
+            }
         }
         /// <summary>
         /// Запись транзации в глассе котировок
@@ -99,19 +122,129 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         void CancelOrder(string id)
         {
-
+            var order = _activeOrders.FirstOrDefault(o => o.Number == id);
+            if (order != null)
+            {
+                order.Status = ConfigTermins.Cancel;
+                _activeOrders.Remove(order);
+            }
+            else
+            {
+                var stop = _stops.FirstOrDefault(s => s.StopOrderNumber == id && s.Status == ConfigTermins.Active);
+                if (stop == null) return;
+                stop.Status = ConfigTermins.Cancel;
+            }
+            TerminalMessage(this, new MessageEventArgs { Message = "Снята заявка " + id });
+            ChangeTables();
         }
 
+        /// <summary>
+        /// Исполнение заявки по котировке инструмента
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         void SetDeals(Orders order, ISecurity sec)
         {
+            var isBuy = order.Operation == ConfigTermins.Buy;
+            var price = isBuy ? sec.Offer : sec.Bid;
+            if (price <= 0) price = sec.LastPrice;
+
+            AddDeal(_deals, new Deal
+            {
+                NumberTrade = (++idDeal).ToString(),
+                Order = order.Number,
+                DateTrade = GetServerTime(),
+                ClassCode = order.ClassCode,
+                Symbol = order.Symbol,
+                Operation = order.Operation,
+                Account = order.Account,
+                ClientCode = order.ClientCode,
+                Price = price,
+                Quantity = order.Balance,
+                Volume = price * order.Balance,
+                Comment = order.Comment
+            });
+
+            var pos = _positionShares.Cast<PositionSharesModel>().FirstOrDefault(p =>
+                p.Symbol == order.Symbol && p.Account == order.Account && p.ClientCode == order.ClientCode);
+            if (pos == null)
+            {
+                pos = new PositionSharesModel { Symbol = order.Symbol, Account = order.Account, ClientCode = order.ClientCode };
+                AddPositionShare(_positionShares, pos);
+            }
+            pos.Balance += isBuy ? order.Balance : -order.Balance;
+            pos.CurrentOst = pos.Balance;
+            pos.PriceAcquisition = price;
+            pos.LastTimeUpdate = GetServerTime();
+
+            order.Balance = 0;
+            order.Status = ConfigTermins.Performed;
+            _activeOrders.Remove(order);
+            TerminalMessage(this, new MessageEventArgs { Message = "Исполнена заявка " + order.Number + " по цене " + price });
+        }
+
+        /// <summary>
+        /// Исполняет заявки и стоп-заявки инструмента, которые пересекает его котировка
+        /// </summary>
+        private void Execute(ISecurity sec)
+        {
+            var changed = false;
+            foreach (var stop in _stops.Where(s => s.Status == ConfigTermins.Active && s.Symbol == sec.Seccode && s.ClassCode == sec.ClassCode).ToList())
+            {
+                var isBuy = stop.Operation == ConfigTermins.Buy;
+                var price = sec.LastPrice > 0 ? sec.LastPrice : (isBuy ? sec.Offer : sec.Bid);
+                if (price <= 0 || (isBuy ? price < stop.StopPrice : price > stop.StopPrice)) continue;
+
+                stop.Status = ConfigTermins.Performed;
+                _ordersFromStop[stop.StopOrderNumber] = NewOrder(stop.Symbol, stop.ClassCode, stop.Account, stop.ClientCode,
+                    stop.Operation, stop.Price, stop.Quantity, stop.Price <= 0, "Стоп-заявка " + stop.StopOrderNumber).Number;
+                changed = true;
+            }
+            foreach (var order in _activeOrders.Where(o => o.Symbol == sec.Seccode && o.ClassCode == sec.ClassCode).ToList())
+            {
+                var isBuy = order.Operation == ConfigTermins.Buy;
+                var price = isBuy ? sec.Offer : sec.Bid;
+                if (!_marketOrders.Contains(order) && (price <= 0 || (isBuy ? price > order.Price : price < order.Price))) continue;
+                SetDeals(order, sec);
+                changed = true;
+            }
+            if (changed) ChangeTables();
+        }
+
+        private void Execute(ParamOfTransactionModel param)
+        {
+            var sec = GetSecurity(param.Symbol, param.ClassCode);
+            if (sec != null) Execute(sec);
+        }
+
+        private Orders NewOrder(string symbol, string classCode, string account, string clientCode, string operation,
+            double price, double quantity, bool isMarket, string comment)
+        {
+            var order = new Orders
+            {
+                Number = (++id).ToString(),
+                Time = GetServerTime(),
+                Symbol = symbol,
+                ClassCode = classCode,
+                Account = account,
+                ClientCode = clientCode,
+                Operation = operation,
+                Price = price,
+                Quantity = quantity,
+                Balance = quantity,
+                Status = ConfigTermins.Active,
+                Comment = comment
+            };
+            AddOrder(_orders, order);
+            _activeOrders.Add(order);
+            if (isMarket) _marketOrders.Add(order);
+            TerminalMessage(this, new MessageEventArgs { Message = "Выставлена заявка " + order.Number + " " + symbol });
+            return order;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override ISecurity GetSecurity(string instrument, string ClassCode)
         {
-            // No security lookup is done; any instrument and class code yields null.
-            return null;
+            return _securities.FirstOrDefault(s => s.Seccode == instrument && (ClassCode == null || s.ClassCode == ClassCode));
         }
 
         #endregion
@@ -124,89 +257,349 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
         {
+            var command = inn.NameSignalOrCommand ?? "";
+            var trade = inn.Pos == null ? null : brm.TradeList.FirstOrDefault(t => t.PositionTrade == inn.Pos);
 
+            // снятие заявок
+            string kill = null;
+            if (command == Command.KillOrder.ToString()) kill = inn.Order?.Number;
+            if (command == Command.KillStopOrder.ToString()) kill = inn.StopOrder?.StopOrderNumber;
+            if (command == Command.KillOrderOpen.ToString()) kill = trade?.OpenTradeModel?.Number;
+            if (command == Command.KillStopOrderOpen.ToString()) kill = trade?.OpenStopOrderTradeModel?.Number;
+            if (command == Command.KillOrderClose.ToString()) kill = trade?.CloseTradeModel?.Number;
+            if (command == Command.KillStopOrderClose.ToString()) kill = trade?.CloseStopOrderTradeModel?.Number;
+            if (kill != null)
+            {
+                TransactionOrder(new ParamOfTransactionModel { TypeOrder = ConfigTermins.TypeRequestForTransactionKillOrder, OrderNumberForKill = kill, Bot = brm }, trade);
+                return;
+            }
+
+            // открытие и закрытие позиции
+            var known = Enum.TryParse(command, out Command cmd);
+            var isMarket = cmd == Command.BuyAtMarket || cmd == Command.BuyAtClose || cmd == Command.ShortAtMarket || cmd == Command.ShortAtClose
+                || cmd == Command.SellAtMarket || cmd == Command.SellAtClose || cmd == Command.CoverAtMarket || cmd == Command.CoverAtClose;
+            var isLimit = cmd == Command.BuyAtLimit || cmd == Command.ShortAtLimit || cmd == Command.SellAtProfit || cmd == Command.CoverAtProfit;
+            var isStop = cmd == Command.BuyGreater || cmd == Command.ShortLess || cmd == Command.SellAtStop || cmd == Command.CoverAtStop;
+            var isOpen = command.StartsWith("Buy") || command.StartsWith("Short");
+            if (!known || !(isMarket || isLimit || isStop) || (!isOpen && trade == null))
+            {
+                TerminalMessage(this, new MessageEventArgs { Message = "Команда не поддерживается тестовым сервером: " + command });
+                return;
+            }
+            var isBuy = command.StartsWith("Buy") || command.StartsWith("Cover");
+
+            if (isOpen)
+            {
+                trade = new TradesOpen
+                {
+                    Symbol = inn.Symbol,
+                    ClassCode = inn.ClassCode,
+                    Account = inn.Account ?? brm.Account,
+                    ClientCode = inn.ClientCode ?? brm.ClientCode,
+                    Operation = isBuy ? ConfigTermins.Buy : ConfigTermins.Sell,
+                    SignalOpen = command,
+                    PositionTrade = inn.Pos
+                };
+                brm.TradeList.Add(trade);
+            }
+
+            var param = new ParamOfTransactionModel
+            {
+                TypeOrder = isStop ? ConfigTermins.TypeRequestForTransactionStopLimit : ConfigTermins.TypeRequestForTransactionOrder,
+                IsMarketOrder = isMarket ? ConfigTermins.Market : ConfigTermins.Limit,
+                Account = trade.Account,
+                ClientCode = trade.ClientCode,
+                Symbol = trade.Symbol,
+                ClassCode = trade.ClassCode,
+                Operation = isBuy ? 'B' : 'S',
+                Price = isStop ? inn.StopFilled : inn.OrderPrice,
+                PriceStop = inn.StopOrderPrice,
+                Quantity = isOpen ? inn.Lot : trade.OpenQty,
+                Comment = inn.Comment,
+                Bot = brm
+            };
+            var number = TransactionOrder(param, trade);
+
+            if (isStop)
+            {
+                var stopModel = new StopOrderTradeModel
+                {
+                    Number = number, Seccode = param.Symbol, ClassCode = param.ClassCode, Operation = isBuy ? ConfigTermins.Buy : ConfigTermins.Sell,
+                    Price = param.PriceStop, PriceFilled = param.Price, Quantity = param.Quantity, Balance = param.Quantity,
+                    Status = ConfigTermins.Active, Date = GetServerTime()
+                };
+                if (isOpen) trade.OpenStopOrderTradeModel = stopModel;
+                else trade.CloseStopOrderTradeModel = stopModel;
+            }
+            else
+            {
+                var orderModel = new OrderTradeModel
+                {
+                    Number = number, Seccode = param.Symbol, ClassCode = param.ClassCode, Operation = isBuy ? ConfigTermins.Buy : ConfigTermins.Sell,
+                    Price = param.Price, Quantity = param.Quantity, Balance = param.Quantity,
+                    Status = ConfigTermins.Active, Date = GetServerTime()
+                };
+                if (isOpen)
+                {
+                    trade.OpenTradeModel = orderModel;
+                    trade.OpenNubmer = number;
+                    trade.OpenQty = param.Quantity;
+                    trade.StatusOpen = ConfigTermins.Active;
+                }
+                else
+                {
+                    trade.CloseTradeModel = orderModel;
+                    trade.CloseNubmer = number;
+                    trade.SignalClose = command;
+                    trade.StatusClose = ConfigTermins.Active;
+                }
+            }
+            // рыночная заявка исполняется сразу по котировке
+            Execute(param);
         }
 
         /// <summary>
-        /// Order status and balance are never updated on the robot model.
+        /// Статусы и остатки заявок и стоп-заявок в сделках робота
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
+            UpdateOrders(brm);
+            foreach (var trade in brm.TradeList)
+            {
+                trade.OpenOrderFromStopOrderTradeModel = GetOrderFromStop(trade.OpenStopOrderTradeModel) ?? trade.OpenOrderFromStopOrderTradeModel;
+                trade.CloseOrderFromStopOrderTradeModel = GetOrderFromStop(trade.CloseStopOrderTradeModel) ?? trade.CloseOrderFromStopOrderTradeModel;
+                SetStatus(trade.OpenTradeModel);
+                SetStatus(trade.OpenOrderFromStopOrderTradeModel);
+                SetStatus(trade.CloseTradeModel);
+                SetStatus(trade.CloseOrderFromStopOrderTradeModel);
+
+                var open = trade.OpenTradeModel ?? trade.OpenOrderFromStopOrderTradeModel;
+                if (open != null)
+                {
+                    trade.OpenNubmer = open.Number;
+                    trade.StatusOpen = open.Status;
+                    trade.OpenQty = open.Quantity;
+                    trade.OpenBalance = open.Balance;
+                }
+                var close = trade.CloseTradeModel ?? trade.CloseOrderFromStopOrderTradeModel;
+                if (close != null)
+                {
+                    trade.CloseNubmer = close.Number;
+                    trade.StatusClose = close.Status;
+                    trade.CloseQty = close.Quantity;
+                    trade.CloseBalance = close.Balance;
+                }
+            }
         }
 
+        private void SetStatus(OrderTradeModel model)
+        {
+            var order = model == null ? null : _orders.FirstOrDefault(o => o.Number == model.Number);
+            if (order == null) return;
+            model.Status = order.Status;
+            model.Balance = order.Balance;
+        }
+
+        /// <summary>
+        /// Заявка, выставленная сработавшей стоп-заявкой
+        /// </summary>
+        private OrderTradeModel GetOrderFromStop(StopOrderTradeModel stopModel)
+        {
+            var stop = stopModel == null ? null : _stops.FirstOrDefault(s => s.StopOrderNumber == stopModel.Number);
+            if (stop == null) return null;
+            stopModel.Status = stop.Status;
+            if (!_ordersFromStop.TryGetValue(stop.StopOrderNumber, out var number)) return null;
+            stopModel.NumberLinkedOrder = number;
+            var order = _orders.First(o => o.Number == number);
+            return new OrderTradeModel
+            {
+                Number = number, Seccode = order.Symbol, ClassCode = order.ClassCode, Operation = order.Operation,
+                Price = order.Price, Quantity = order.Quantity, Balance = order.Balance, Status = order.Status, Date = order.Time
+            };
+        }
+
+        /// <summary>
+        /// Сделки заявок робота в его сделках
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetDealTradeList(BaseRobotModel brm)
         {
+            foreach (var trade in brm.TradeList)
+            {
+                SetDeals(trade, trade.OpenTradeModel ?? trade.OpenOrderFromStopOrderTradeModel, ConfigTermins.OpenPos);
+                SetDeals(trade, trade.CloseTradeModel ?? trade.CloseOrderFromStopOrderTradeModel, ConfigTermins.ClosePos);
+
+                var open = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).ToList();
+                if (open.Count > 0)
+                {
+                    trade.OpenPrice = open.Sum(d => d.PriceDeal * d.QuantityDeal) / open.Sum(d => d.QuantityDeal);
+                    trade.OpenDateTime = open.Last().DateDeal;
+                }
+                var close = trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).ToList();
+                if (close.Count > 0)
+                {
+                    trade.ClosePrice = close.Sum(d => d.PriceDeal * d.QuantityDeal) / close.Sum(d => d.QuantityDeal);
+                    trade.CloseDateTime = close.Last().DateDeal;
+                }
+            }
         }
 
+        private void SetDeals(TradesOpen trade, OrderTradeModel model, string direction)
+        {
+            if (model == null) return;
+            foreach (var deal in _deals.Where(d => d.Order == model.Number))
+            {
+                if (trade.Deals.Any(d => d.NumberDeal == deal.NumberTrade)) continue;
+                var item = new DealsOpenClose
+                {
+                    Direction = direction,
+                    NumberDeal = deal.NumberTrade,
+                    DateDeal = deal.DateTrade,
+                    NumberOrderDeal = deal.Order,
+                    SeccodeDeal = deal.Symbol,
+                    OperationDeal = deal.Operation,
+                    PriceDeal = deal.Price,
+                    QuantityDeal = deal.Quantity,
+                    VolumeDeal = deal.Volume,
+                    CommentDeal = deal.Comment
+                };
+                trade.Deals.Add(item);
+                trade.DealsForRowDetails.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Позиция робота по его сделкам
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
+            double pos = 0;
+            foreach (var trade in brm.TradeList)
+            {
+                var sign = trade.Operation == ConfigTermins.Buy ? 1 : -1;
+                pos += sign * trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal);
+                pos -= sign * trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).Sum(d => d.QuantityDeal);
+            }
+            brm.CurPosition = pos;
         }
 
+        /// <summary>
+        /// Заявка на тестовый сервер: новая заявка, стоп-заявка или снятие. Возвращает номер заявки.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
         {
-            // Null means no transaction identifier was produced, because no order is sent.
-            return null;
+            var p = paramOfTransaction;
+            var operation = p.Operation == 'B' ? ConfigTermins.Buy : ConfigTermins.Sell;
+
+            if (p.TypeOrder == ConfigTermins.TypeRequestForTransactionKillOrder || p.TypeOrder == ConfigTermins.TypeRequestForTransactionKillStopOrder)
+            {
+                CancelOrder(p.OrderNumberForKill);
+                return p.OrderNumberForKill;
+            }
+
+            if (p.TypeOrder == ConfigTermins.TypeRequestForTransactionStopLimit)
+            {
+                var stop = new StopOrder
+                {
+                    StopOrderNumber = (++id).ToString(),
+                    Time = GetServerTime(),
+                    Symbol = p.Symbol,
+                    ClassCode = p.ClassCode,
+                    Account = p.Account,
+                    ClientCode = p.ClientCode,
+                    Operation = operation,
+                    StopPrice = p.PriceStop,
+                    Price = p.Price,
+                    Quantity = p.Quantity,
+                    Status = ConfigTermins.Active
+                };
+                AddStop(_stops, stop);
+                TerminalMessage(this, new MessageEventArgs { Message = "Выставлена стоп-заявка " + stop.StopOrderNumber + " " + p.Symbol });
+                if (trade == null) Execute(p);
+                return stop.StopOrderNumber;
+            }
+
+            if (p.TypeOrder != ConfigTermins.TypeRequestForTransactionOrder)
+            {
+                TerminalMessage(this, new MessageEventArgs { Message = "Транзакция не поддерживается тестовым сервером: " + p.TypeOrder });
+                return null;
+            }
+
+            var order = NewOrder(p.Symbol, p.ClassCode, p.Account, p.ClientCode, operation, p.Price, p.Quantity,
+                p.IsMarketOrder == ConfigTermins.Market, p.Comment);
+            if (trade == null) Execute(p);
+            return order.Number;
         }
 
+        /// <summary>
+        /// Инструмент с котировкой: новый добавляется, известный получает новую котировку
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
         {
-            // Always reports the security as accepted, yet it is never added to securityTable.
+            var index = securityTable.FindIndex(s => s.Seccode == secItem.Seccode && s.ClassCode == secItem.ClassCode);
+            if (index < 0) securityTable.Add(secItem);
+            else securityTable[index] = secItem;
+            if (securityTable == _securities) Execute(secItem);
             return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool CheckAddSecurityToAll(ISecurity secItem)
         {
-            // Every security passes this check unconditionally.
+            // Тестовый сервер принимает любой инструмент
             return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
         {
-            return true;
+            return Add(positionSharesTable, posItem);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem)
         {
-            return true;
+            return Add(positionFutureTable, posItem);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool AddMoneyShare(List<IMoneyShares> moneyShareTable, IMoneyShares moneyTiem)
         {
-            return true;
+            return Add(moneyShareTable, moneyTiem);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool AddMoneyFuture(List<IMoneyFutures> moneyFutureTable, IMoneyFutures moneyItem)
         {
-            return true;
+            return Add(moneyFutureTable, moneyItem);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool AddOrder(List<IOrders> orderTable, IOrders orderItem)
         {
-            // Always reports success without touching orderTable, so the table stays as the caller
-            // passed it.
-            return true;
+            return Add(orderTable, orderItem);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
         {
-            return true;
+            return Add(dealTable, dealItem);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool AddStop(List<IStop> stopTable, IStop stopItem)
         {
+            return Add(stopTable, stopItem);
+        }
+
+        private static bool Add<T>(List<T> table, T item)
+        {
+            if (table.Contains(item)) return false;
+            table.Add(item);
             return true;
         }
 
@@ -219,17 +612,14 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<string> GetTimeFramesSupplyData()
         {
-            // No time frames are offered; null rather than an empty list, so enumerate only after
-            // a null check.
-            return null;
+            return new List<string>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override BelbeNor.Models.TimeFrameTransformModel.Candles GetHistoryData(AvalibleInstrumentsModel symbol,
             string timeFrame, DateTime dateStart, DateTime dateEnd, int deep, ForeignInstrumentModel instr = null)
         {
-            // Returns null instead of an empty candle set; a caller that reads candle counts or
-            // bars without a null check will throw.
+            // Истории на тестовом сервере нет
             return null;
         }
 
@@ -242,63 +632,58 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool SetTransactionsPerSecond(TradesOpen trade, ParamOfTransactionModel paramOfTransaction)
         {
-            // The transactions-per-second limit is never enforced; every request is allowed.
+            // Тестовый сервер не ограничивает число транзакций в секунду
             return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<ITerminalInfo> GetTerminalSetting()
         {
-            // No saved terminal settings exist; callers receive null.
-            return null;
+            return ListTerminalInfo;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void DelTerminalSetting(ITerminalInfo setiing)
         {
-
+            ListTerminalInfo.Remove(setiing);
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void AddTerminalSetting(ITerminalInfo setiing)
         {
-
+            if (!ListTerminalInfo.Contains(setiing)) ListTerminalInfo.Add(setiing);
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void ExecutePartialOrders(BaseRobotModel brmodel)
         {
-
+            // Тестовый сервер исполняет заявку целиком
         }
         #endregion
 
         #region НАЧАЛО И КОНЕЦ СЕССИИ В НОВОМ КВИКЕ
 
-        /// <summary>
-        /// Session start and end are no-ops; only the return value matters to callers.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool Connect()
         {
-            // Connecting always succeeds and opens no session, so tests can proceed without a live
-            // terminal.
+            IsConnect = true;
+            TerminalMessage(this, new MessageEventArgs { Message = "Подключен " + NameServerTest });
             return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool GetConnecTerminalToServer(BaseRobotModel brm)
         {
-            // Always reports the terminal as connected to its server, whatever the robot model
-            // holds.
-            return true;
+            return IsConnect;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Disconnect()
         {
-
+            IsConnect = false;
+            TerminalMessage(this, new MessageEventArgs { Message = "Отключен " + NameServerTest });
         }
         #endregion
 
@@ -306,29 +691,25 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<IOrders> GetOrders()
         {
-            // Null, not an empty list, signals that there are no orders.
-            return null;
+            return _orders;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<IOrders> GetOrders(string clientCode, string instrument)
         {
-            // The client code and instrument filters are ignored; the result is always null.
-            return null;
+            return _orders.Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override IList<IStop> GetStops()
         {
-            // As with orders, null stands for no stop orders.
-            return null;
+            return _stops;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override IList<IStop> GetStops(string clientCode, string account)
         {
-            // Both filter arguments are ignored.
-            return null;
+            return _stops.Where(s => s.ClientCode == clientCode && s.Account == account).ToList();
         }
 
 
@@ -338,7 +719,7 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SaveSettings()
         {
-
+            // Настроек у тестового сервера нет
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -354,81 +735,74 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SubScribeTickAndQuote(BaseRobotModel brm)
         {
-
-
+            // Котировки тестового сервера приходят через AddSecurity
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<ISecurity> GetTableCurrentParam()
         {
-            // Every table query below returns null rather than an empty list.
-            return null;
+            return _securities;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<ITick> GetTableAllTradesOrTick()
         {
-            return null;
+            return _ticks;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<IOrders> GetTableOrders()
         {
-            // No orders table exists for this connector.
-            return null;
+            return _orders;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<IStop> GetTableStopOrders()
         {
-            return null;
+            return _stops;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<IDeals> GetTableDeals()
         {
-            // No deals are ever recorded, so the deals table is null.
-            return null;
+            return _deals;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<ISecurity> GetTableOptions()
         {
-            return null;
+            return new List<ISecurity>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<IMoneyShares> GetTableLimitMoneyShares()
         {
-            return null;
+            return _moneyShares;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<IPositionShares> GetTablePositionShares()
         {
-            // No positions are held, so the position tables are null.
-            return null;
+            return _positionShares;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<IMoneyFutures> GetTableLimitMoneyFurures()
         {
-            return null;
+            return _moneyFutures;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<IPositionFutures> GetTablePositionFutures()
         {
-            return null;
+            return _positionFutures;
         }
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override DateTime GetServerTime()
         {
-            // Returns DateTime.MinValue (0001-01-01 00:00:00), not the current time, so any time
-            // arithmetic against the server clock sees a value far in the past.
-            return default(DateTime);
+            return DateTime.Now;
         }
     }
 

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using Adapter.Logic;
+using Adapter.Model;
+using BelbeNor.Models;
+using BelbeNor.Models.TimeFrameTransformModel;
+using BelbeNor.Table;
+using BelbeNor.Terminals;
+using DralaTec.Model;
+using DralaTec.Model.OrderAndStopOrderModels;
+
+namespace Adapter
+{
+    /// <summary>
+    /// Базовый класс коннекторов. AllTerminals создает коннектор по настройкам терминала, подает ему
+    /// настройки (ListTerminalInfo) и обращается к нему через эти члены.
+    /// Коннектор добавляет свои общие члены в свою часть partial-класса.
+    /// </summary>
+    public abstract partial class AbstractTerminal : ITerminal
+    {
+        /// <summary>
+        /// Имя тестового сервера (тестовый коннектор)
+        /// </summary>
+        public const string NameServerTest = "ServerTest";
+
+        /// <summary>
+        /// Имена серверов, которые обслуживает коннектор
+        /// </summary>
+        public List<string> NameTerminalServer { get; set; } = new List<string>();
+
+        /// <summary>
+        /// Настройки терминалов (счета), поданные коннектору
+        /// </summary>
+        public List<ITerminalInfo> ListTerminalInfo { get; } = new List<ITerminalInfo>();
+
+        /// <summary>
+        /// Тип настроек пользователя (1 - quik, 2 - cgate, 3 - IqFeed)
+        /// </summary>
+        public int IdSettingUser { get; set; }
+
+        /// <summary>
+        /// Есть ли подключение
+        /// </summary>
+        public bool IsConnect { get; set; }
+
+        /// <summary>
+        /// Общие функции по роботам
+        /// </summary>
+        public CommonFunction CommonLogic { get; } = new CommonFunction();
+
+        /// <summary>
+        /// Сообщение коннектора (ответ на транзакцию, подключение, ошибка)
+        /// </summary>
+        public event EventHandler<MessageEventArgs> OnTerminalMessage;
+
+        /// <summary>
+        /// Изменились таблицы коннектора (заявки, сделки, стоп-заявки)
+        /// </summary>
+        public event Action<AbstractTerminal> OnChangeTables;
+
+        protected void TerminalMessage(object sender, MessageEventArgs e)
+        {
+            OnTerminalMessage?.Invoke(sender, e);
+        }
+
+        protected void ChangeTables()
+        {
+            OnChangeTables?.Invoke(this);
+        }
+
+        #region Подключение
+        public abstract bool Connect();
+        public abstract void Disconnect();
+        public abstract bool GetConnecTerminalToServer(BaseRobotModel brm);
+        public abstract DateTime GetServerTime();
+        #endregion
+
+        #region Транзакции робота
+        public abstract void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn);
+        public abstract string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade);
+        public abstract bool SetTransactionsPerSecond(TradesOpen trade, ParamOfTransactionModel paramOfTransaction);
+        public abstract void GetStatusAndBalanceOrder(BaseRobotModel brm);
+        public abstract void SetDealTradeList(BaseRobotModel brm);
+        public abstract void GetPositionFromTradeList(BaseRobotModel brm);
+        public abstract void ExecutePartialOrders(BaseRobotModel brmodel);
+        public abstract void SubScribeTickAndQuote(BaseRobotModel brm);
+        #endregion
+
+        #region Добавление строк в таблицы
+        public abstract bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem);
+        public abstract bool CheckAddSecurityToAll(ISecurity secItem);
+        public abstract bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem);
+        public abstract bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem);
+        public abstract bool AddMoneyShare(List<IMoneyShares> moneyShareTable, IMoneyShares moneyItem);
+        public abstract bool AddMoneyFuture(List<IMoneyFutures> moneyFutureTable, IMoneyFutures moneyItem);
+        public abstract bool AddOrder(List<IOrders> orderTable, IOrders orderItem);
+        public abstract bool AddDeal(List<IDeals> dealTable, IDeals dealItem);
+        public abstract bool AddStop(List<IStop> stopTable, IStop stopItem);
+        #endregion
+
+        #region Таблицы
+        public abstract ISecurity GetSecurity(string instrument, string classCode);
+        public abstract List<IOrders> GetOrders();
+        public abstract List<IOrders> GetOrders(string clientCode, string instrument);
+        public abstract IList<IStop> GetStops();
+        public abstract IList<IStop> GetStops(string clientCode, string account);
+        public abstract List<ISecurity> GetTableCurrentParam();
+        public abstract List<ITick> GetTableAllTradesOrTick();
+        public abstract List<IOrders> GetTableOrders();
+        public abstract List<IStop> GetTableStopOrders();
+        public abstract List<IDeals> GetTableDeals();
+        public abstract List<ISecurity> GetTableOptions();
+        public abstract List<IMoneyShares> GetTableLimitMoneyShares();
+        public abstract List<IPositionShares> GetTablePositionShares();
+        public abstract List<IMoneyFutures> GetTableLimitMoneyFurures();
+        public abstract List<IPositionFutures> GetTablePositionFutures();
+        #endregion
+
+        #region Поставщик данных
+        public abstract void GetSymbolsSupplyData();
+        public abstract List<string> GetTimeFramesSupplyData();
+        public abstract Candles GetHistoryData(AvalibleInstrumentsModel symbol, string timeFrame, DateTime dateStart,
+            DateTime dateEnd, int deep, ForeignInstrumentModel instr = null);
+        public abstract void ExecuteUserConnector(string path);
+        #endregion
+
+        #region Настройки
+        public abstract void SaveSettings();
+        public abstract void LoadSettings();
+        public abstract List<ITerminalInfo> GetTerminalSetting();
+        public abstract void DelTerminalSetting(ITerminalInfo setiing);
+        public abstract void AddTerminalSetting(ITerminalInfo setiing);
+        #endregion
+    }
+
+    /// <summary>
+    /// Текст сообщения коннектора
+    /// </summary>
+    public class MessageEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+}

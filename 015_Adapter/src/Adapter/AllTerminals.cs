@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Threading;
+using Adapter.ConnectorForTest;
+using BelbeNor.CommonSettings;
+using BelbeNor.CommonSettings.Notice;
+using BelbeNor.Table;
+using BelbeNor.Terminals;
+using DralaTec.Model;
+
+namespace Adapter
+{
+    /// <summary>
+    /// Все терминалы программы: создает коннекторы по настройкам терминалов, хранит их и отвечает
+    /// окнам и модулям. Заявки робота уходят в коннектор робота, заявки, сделки и позиции
+    /// коннектора возвращаются в таблицы робота.
+    /// </summary>
+    public partial class AllTerminals
+    {
+        public delegate void Message(string message);
+        public delegate void MessageCaption(string message, string caption);
+        public delegate void AlertSignals(string typeNotice, NoticeModel notice);
+
+        /// <summary>
+        /// Роботы, чьи заявки ушли в коннекторы
+        /// </summary>
+        private readonly List<BaseRobotModel> _robots = new List<BaseRobotModel>();
+
+        public AllTerminals(MainSettingsModel mainSettings)
+        {
+            MainSettings = mainSettings;
+        }
+
+        public MainSettingsModel MainSettings { get; set; }
+
+        public Dispatcher MainDispatcher { get; set; }
+
+        /// <summary>
+        /// Коннекторы по имени терминала
+        /// </summary>
+        public Dictionary<string, AbstractTerminal> DataTermGlobal { get; } = new Dictionary<string, AbstractTerminal>();
+
+        /// <summary>
+        /// Коннекторы криптобирж
+        /// </summary>
+        public List<AbstractTerminal> CryptoAdapters { get; } = new List<AbstractTerminal>();
+
+        public List<AbstractTerminal> Terminals => DataTermGlobal.Values.ToList();
+
+        #region Создание коннекторов
+
+        /// <summary>
+        /// Подать настройки терминала коннектору, который они называют (коннектор создается при
+        /// первой настройке с его именем)
+        /// </summary>
+        public AbstractTerminal AddTerminal(ITerminalInfo terminalInfo)
+        {
+            if (!DataTermGlobal.TryGetValue(terminalInfo.TypeTerminal, out var terminal))
+            {
+                terminal = CreateTerminal(terminalInfo.TypeTerminal);
+                if (terminal == null)
+                {
+                    Raise_OnSomething("Неизвестный тип терминала " + terminalInfo.TypeTerminal);
+                    return null;
+                }
+                terminal.OnTerminalMessage += (sender, e) => Raise_OnSomething(e.Message);
+                terminal.OnChangeTables += UpdateRobots;
+                DataTermGlobal.Add(terminalInfo.TypeTerminal, terminal);
+            }
+            if (!terminal.ListTerminalInfo.Contains(terminalInfo))
+                terminal.ListTerminalInfo.Add(terminalInfo);
+            return terminal;
+        }
+
+        private AbstractTerminal CreateTerminal(string typeTerminal)
+        {
+            switch (typeTerminal)
+            {
+                case AbstractTerminal.NameServerTest:
+                    return new TestConnectorClass();
+                // коннекторы терминалов добавляют сюда свой case
+            }
+            return null;
+        }
+
+        #endregion
+
+        #region Поиск терминала
+
+        public AbstractTerminal GetTerminal(BaseRobotModel brm)
+        {
+            return GetTerminal(null, brm.Account, brm.ClientCode);
+        }
+
+        /// <summary>
+        /// Терминал по имени, а без имени - терминал, в настройках которого есть пара счет/код клиента
+        /// </summary>
+        public AbstractTerminal GetTerminal(string nameTerminal, string account, string clientCode)
+        {
+            if (nameTerminal != null)
+                return DataTermGlobal.TryGetValue(nameTerminal, out var byName) ? byName : null;
+            return Terminals.FirstOrDefault(t => t.ListTerminalInfo.Any(info =>
+                info.AccountsPairs.Any(p => p.Account == account && p.ClientCode == clientCode)));
+        }
+
+        #endregion
+
+        #region Заявки роботов
+
+        /// <summary>
+        /// Команда скрипта робота (сигнатура BaseEventScript.SomethingHappened): уходит в коннектор робота
+        /// </summary>
+        public void SendTransaction(InnerClassForTranslateParam inn, BaseRobotModel brm)
+        {
+            var terminal = GetTerminal(brm);
+            if (terminal == null)
+            {
+                Raise_OnSomething("Нет терминала для счета " + brm.Account + " " + brm.ClientCode);
+                return;
+            }
+            if (!_robots.Contains(brm))
+                _robots.Add(brm);
+            terminal.SendTransaction(brm, inn);
+            UpdateRobot(brm);
+        }
+
+        /// <summary>
+        /// Заявки, сделки и позиция коннектора в таблицы робота
+        /// </summary>
+        public void UpdateRobot(BaseRobotModel brm)
+        {
+            var terminal = GetTerminal(brm);
+            if (terminal == null) return;
+            terminal.GetStatusAndBalanceOrder(brm);
+            terminal.SetDealTradeList(brm);
+            terminal.GetPositionFromTradeList(brm);
+        }
+
+        private void UpdateRobots(AbstractTerminal terminal)
+        {
+            foreach (var brm in _robots.Where(r => GetTerminal(r) == terminal).ToList())
+                UpdateRobot(brm);
+        }
+
+        #endregion
+
+        #region Таблицы всех терминалов
+
+        // коннектор без таблицы отдает null
+        private static IEnumerable<T> Rows<T>(IEnumerable<T> table)
+        {
+            return table ?? Enumerable.Empty<T>();
+        }
+
+        public ISecurity GetSecurity(string seccode, string classCode)
+        {
+            return Terminals.Select(t => t.GetSecurity(seccode, classCode)).FirstOrDefault(s => s != null);
+        }
+
+        public List<ISecurity> CurrentList => Terminals.SelectMany(t => Rows(t.GetTableCurrentParam())).ToList();
+
+        public List<ISecurity> GetTableCurrentParam()
+        {
+            return CurrentList;
+        }
+
+        public List<string> GetSeccodeList()
+        {
+            return CurrentList.Select(s => s.Seccode).Distinct().ToList();
+        }
+
+        public List<string> GetSeccodeList(string classCode)
+        {
+            return CurrentList.Where(s => s.ClassCode == classCode).Select(s => s.Seccode).Distinct().ToList();
+        }
+
+        public List<string> GetClasscodeList()
+        {
+            return CurrentList.Select(s => s.ClassCode).Distinct().ToList();
+        }
+
+        public List<AccountsPair> GetPairClienCodesAccount()
+        {
+            return Terminals.SelectMany(t => t.ListTerminalInfo).SelectMany(info => info.AccountsPairs).ToList();
+        }
+
+        public IList<string> GetClienCodes()
+        {
+            return GetPairClienCodesAccount().Select(p => p.ClientCode).Distinct().ToList();
+        }
+
+        public string GetAccount(string clientCode)
+        {
+            var pair = GetPairClienCodesAccount().FirstOrDefault(p => p.ClientCode == clientCode);
+            return pair == null ? "" : pair.Account;
+        }
+
+        public List<IOrders> Orders => Terminals.SelectMany(t => Rows(t.GetTableOrders())).ToList();
+
+        public ObservableCollection<IOrders> OrdersList => new ObservableCollection<IOrders>(Orders);
+
+        public List<IStop> StopOrders => Terminals.SelectMany(t => Rows(t.GetTableStopOrders())).ToList();
+
+        public List<IPositionShares> PositionSharesList => Terminals.SelectMany(t => Rows(t.GetTablePositionShares())).ToList();
+
+        public List<IPositionFutures> GetTablePositionFutures()
+        {
+            return Terminals.SelectMany(t => Rows(t.GetTablePositionFutures())).ToList();
+        }
+
+        /// <summary>
+        /// Время сервера первого подключенного терминала
+        /// </summary>
+        public DateTime TimeServer
+        {
+            get
+            {
+                var terminal = Terminals.FirstOrDefault(t => t.IsConnect);
+                return terminal == null ? DateTime.Now : terminal.GetServerTime();
+            }
+        }
+
+        public bool IsPushConnect => Terminals.Any(t => t.IsConnect);
+
+        #endregion
+
+        #region События
+
+        public event Message OnSomething;
+        public event Message OnAddWriteToLog;
+        public event MessageCaption OnAddMessage;
+        public event AlertSignals OnAlertSignals;
+
+        public void Raise_OnSomething(string message)
+        {
+            OnSomething?.Invoke(message);
+        }
+
+        public void Raise_AddWriteToLog(string message)
+        {
+            OnAddWriteToLog?.Invoke(message);
+        }
+
+        public void Raise_AddMessage(string message, string caption)
+        {
+            OnAddMessage?.Invoke(message, caption);
+        }
+
+        public void Raise_AlertSignals(string typeNotice, NoticeModel notice)
+        {
+            OnAlertSignals?.Invoke(typeNotice, notice);
+        }
+
+        #endregion
+    }
+}

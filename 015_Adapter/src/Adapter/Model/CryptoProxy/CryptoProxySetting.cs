@@ -5,13 +5,8 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using System.Windows.Threading;
 using System.Xml.Serialization;
-using Adapter.Algoritms.Trading;
-using Adapter.Databases;
 using Adapter.Model.CryptoProxy;
 using BelbeNor;
-using BelbeNor.Extensions;
-using BelbeNor.Extentions;
-using BelbeNor.GoogleSpreadsheetClient;
 
 namespace Adapter.Model.CryptoProxy
 {

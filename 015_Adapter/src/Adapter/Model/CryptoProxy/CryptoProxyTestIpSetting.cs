@@ -1,6 +1,4 @@
-using Adapter.Algoritms.Trading;
 using BelbeNor;
-using BelbeNor.GoogleSpreadsheetClient;
 using System;
 using System.Collections.ObjectModel;
 using System.Runtime.Serialization;

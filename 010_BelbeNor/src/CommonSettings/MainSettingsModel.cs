@@ -24,6 +24,19 @@ using BelbeNor.CommonSettings.Storages;
 
 namespace BelbeNor.CommonSettings
 {
+    [KnownType(typeof(CommonSetting))]
+    [KnownType(typeof(StoragesSettingModel))]
+    [KnownType(typeof(TestSetting))]
+    [KnownType(typeof(ForvardSettingModel))]
+    [KnownType(typeof(OptimizationSettingModel))]
+    [KnownType(typeof(TestComisSetting))]
+    [KnownType(typeof(CommonTradingSetting))]
+    [KnownType(typeof(SettingChartModel))]
+    [KnownType(typeof(NoticeSetting))]
+    [KnownType(typeof(TerminalSettngModel))]
+    [KnownType(typeof(ProxySettingModel))]
+    [KnownType(typeof(DataSourceSettingModel))]
+    [KnownType(typeof(ObservableCollection<AllInstrForTrwModel>))]
     [Serializable]
     public partial class MainSettingsModel : ViewModelBase, ISerializable
     {

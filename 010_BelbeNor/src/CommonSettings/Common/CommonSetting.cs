@@ -10,6 +10,7 @@ namespace BelbeNor.CommonSettings.Common
 {
 
     // Global settings
+    [KnownType(typeof(List<string>))]
     [Serializable]
     public class CommonSetting : ViewModelBase, ISerializable
     {

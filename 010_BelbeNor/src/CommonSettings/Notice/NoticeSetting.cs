@@ -13,6 +13,13 @@ using System.Diagnostics;
 
 namespace BelbeNor.CommonSettings.Notice
 {
+    [KnownType(typeof(EmailNotice))]
+    [KnownType(typeof(MessageNotice))]
+    [KnownType(typeof(MusicSignalNotice))]
+    [KnownType(typeof(SmsSignalNotice))]
+    [KnownType(typeof(TelegramNotice))]
+    [KnownType(typeof(TxtxNoticeModel))]
+    [KnownType(typeof(List<SettingNoticesModel>))]
     [Serializable()]
     public class NoticeSetting : ViewModelBase, ISerializable
     {

@@ -13,6 +13,7 @@ using System.Diagnostics;
 
 namespace BelbeNor.CommonSettings.Notice
 {
+    [KnownType(typeof(List<string>))]
     [Serializable()]
     public class TxtxNoticeModel : ViewModelBase, ISerializable
     {

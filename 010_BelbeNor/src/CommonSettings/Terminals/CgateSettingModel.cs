@@ -12,6 +12,7 @@ namespace BelbeNor.CommonSettings.Terminals
     /// Settings for one exchange connection: an auto-reconnect flag and window, a log level and the
     /// instruments on offer. Each setter raises a change notification so bound views refresh.
     /// </summary>
+    [KnownType(typeof(ObservableCollection<AvalibleInstrumentsModel>))]
     [Serializable]
     public class CgateSettingModel : ViewModelBase, ISerializable
     {

@@ -11,6 +11,9 @@ namespace BelbeNor.CommonSettings.Terminals
     /// Container that groups the per-terminal settings so they can be saved and restored as one
     /// object.
     /// </summary>
+    [KnownType(typeof(QuikSettingModel))]
+    [KnownType(typeof(TrConSettingModel))]
+    [KnownType(typeof(CgateSettingModel))]
     [Serializable]
     public class TerminalSettngModel : ISerializable
     {

@@ -14,6 +14,7 @@ namespace BelbeNor.CommonSettings.Terminals
     /// Settings for the TrCon connection: the same reconnect window and log level as the other
     /// terminals, plus history depth and an option to skip loading history ticks.
     /// </summary>
+    [KnownType(typeof(ObservableCollection<AvalibleInstrumentsModel>))]
     [Serializable]
     public class TrConSettingModel : ViewModelBase, ISerializable
     {

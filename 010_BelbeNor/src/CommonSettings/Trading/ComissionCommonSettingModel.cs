@@ -10,6 +10,7 @@ namespace BelbeNor.CommonSettings.Trading
     /// Commission settings shared by the terminal, serialized through ISerializable so the stored
     /// key names, not the field names, define the saved format.
     /// </summary>
+    [KnownType(typeof(ObservableCollection<ComissionSettingModel>))]
     [Serializable]
     public class ComissionCommonSettingModel : ViewModelBase, ISerializable
     {

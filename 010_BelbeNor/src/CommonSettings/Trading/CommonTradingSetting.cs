@@ -9,6 +9,7 @@ namespace BelbeNor.CommonSettings.Trading
     /// Common trading options together with the shared commission settings, saved and restored as
     /// one object.
     /// </summary>
+    [KnownType(typeof(ComissionCommonSettingModel))]
     [Serializable]
     public class CommonTradingSetting : ViewModelBase, ISerializable
     {

@@ -1424,7 +1424,9 @@ namespace DralaTec
         public double GetValueScale(IFinInfoInstrument sec, double price)
         {
             double res = 0;
-
+            // Цена округляется до целого числа шагов цены с точностью инструмента
+            var step = sec.Security.MinStep;
+            res = step > 0 ? Math.Round(Math.Round(price / step) * step, step < 1 ? sec.Security.Accuracy : 0) : price;
 
             return res;
         }
@@ -1440,7 +1442,8 @@ namespace DralaTec
         public bool CrossOver(List<double> seriesCross, List<double> series2, int bar)
         {
             bool res = false;
-
+            if (bar > 0)
+                res = seriesCross[bar - 1] <= series2[bar - 1] && seriesCross[bar] > series2[bar];
 
             return res;
         }
@@ -1453,6 +1456,8 @@ namespace DralaTec
         public bool CrossUnder(List<double> seriesCross, List<double> series2, int bar)
         {
             bool res = false;
+            if (bar > 0)
+                res = seriesCross[bar - 1] >= series2[bar - 1] && seriesCross[bar] < series2[bar];
 
             return res;
         }
@@ -1465,7 +1470,10 @@ namespace DralaTec
         public double GetFullCost(IFinInfoInstrument sec, double price)
         {
             double res = 0;
-
+            // Число шагов цены, умноженное на стоимость шага и на лот
+            var security = sec.Security;
+            if (security.MinStep > 0)
+                res = price / security.MinStep * security.PointCost * (security.LotSize > 0 ? security.LotSize : 1);
 
             return res;
         }
@@ -1556,7 +1564,8 @@ namespace DralaTec
         public double GetMaxValueForPeriod(List<double> array, int period, int bar)
         {
             double res = 0;
-
+            var start = Math.Max(0, bar - period + 1);
+            res = array.Skip(start).Take(bar - start + 1).Max();
 
             return res;
         }
@@ -1570,7 +1579,8 @@ namespace DralaTec
         public double GetMinValueForPeriod(List<double> array, int period, int bar)
         {
             double res = 0;
-
+            var start = Math.Max(0, bar - period + 1);
+            res = array.Skip(start).Take(bar - start + 1).Min();
 
             return res;
         }

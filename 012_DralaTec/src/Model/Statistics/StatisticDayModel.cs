@@ -355,7 +355,21 @@ namespace DralaTec.Model.Statistics
         /// <param name="clearTradeList">Очищать ли список сделок.</param>
         public void ClearStatistic(bool clearTradeList = false)
         {
-
+            // Итоги дня обнуляются; деньги на счете остаются, сделки - если не сказано очистить и их
+            foreach (var property in GetType().GetProperties())
+            {
+                if (!property.CanWrite || property.Name == nameof(MoneyOnAccount) || property.Name == nameof(MoneyEnterOnAccount))
+                    continue;
+                if (property.PropertyType == typeof(double))
+                    property.SetValue(this, 0.0, null);
+                else if (property.PropertyType == typeof(int))
+                    property.SetValue(this, 0, null);
+            }
+            if (clearTradeList)
+            {
+                TradeDealsCloseList = new List<IStatisticDeal>();
+                TradeDealsOpenList = new List<IStatisticDeal>();
+            }
         }
     }
 }

@@ -61,12 +61,22 @@ namespace Adapter.TransaqConnector.Model
 
         public void Createsubscribe(string path, TrConItem item, int level)
         {
-           
+            _item = item;
+            NewData += OnNewData;
+            ConnectorInitialize(path, (short)level);
         }
 
         public void Unsubscribe(TrConItem item)
         {
-          
+            NewData -= OnNewData;
+            ConnectorUnInitialize();
+        }
+
+        private TrConItem _item;
+
+        private void OnNewData(object sender, NewDataEventArgs e)
+        {
+            _item.Handler.Transaq_HandleData(e.data);
         }
 
         /// <summary>
@@ -99,13 +109,17 @@ namespace Adapter.TransaqConnector.Model
         
         //Локальный вариант функции myCallBack
         public bool myCallBack(IntPtr pData)
-        {           
+        {
+            // ответ сервера в UTF-8; память ответа возвращается библиотеке
+            string data = MarshalUTF8.PtrToStringUTF8(pData);
+            FreeMemory(pData);
+            RaiseNewDataEvent(data);
             return true;
         }
 
         public bool myCallBackEx(IntPtr pData, IntPtr userData)
         {
-           return true;
+            return myCallBack(pData);
         }
 
         public class NewDataEventArgs : EventArgs
@@ -122,6 +136,7 @@ namespace Adapter.TransaqConnector.Model
 
         public void RaiseNewDataEvent(string data)
         {
+            NewData?.Invoke(this, new NewDataEventArgs(data));
         }
 
 

@@ -36,15 +36,30 @@ namespace Adapter.TransaqConnector.Model
         [DllImport(@"txmlconnector64_5.dll", CallingConvention=CallingConvention.StdCall)]
         private static extern IntPtr SetLogLevel(int logLevel);
 
-        /// <summary>
-        /// Subscription calls are accepted but do nothing in this class.
-        /// </summary>
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        public delegate bool CallBack(IntPtr pData);
+
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        public delegate bool CallBackEx(IntPtr pData, IntPtr userData);
+
+        private TrConItem _item;
+
         public void Createsubscribe(string path, TrConItem item, int level)
         {
+            _item = item;
+            NewData += OnNewData;
+            ConnectorInitialize(path, (short)level);
         }
 
         public void Unsubscribe(TrConItem item)
         {
+            NewData -= OnNewData;
+            ConnectorUnInitialize();
+        }
+
+        private void OnNewData(object sender, NewDataEventArgs e)
+        {
+            _item.Handler.Transaq_HandleData(e.data);
         }
 
         public TXmlConnector5()
@@ -52,6 +67,8 @@ namespace Adapter.TransaqConnector.Model
             this.myDelegate = new TXmlConnector5.CallBack(this.myCallBack);
             this.myDelegateEx = new TXmlConnector5.CallBackEx(this.myCallBackEx);
             this.debug_str = "";
+            SetCallback(this.myDelegate);
+            SetCallbackEx(this.myDelegateEx, IntPtr.Zero);
         }
 
         public event EventHandler<NewDataEventArgs> NewData
@@ -62,12 +79,16 @@ namespace Adapter.TransaqConnector.Model
 
         public static TXmlConnector5 Instance => _instance;
 
-        /// <summary>
-        /// Both callbacks ignore the native data and always report success.
-        /// </summary>
-        public bool myCallBack(IntPtr pData) => true;
+        public bool myCallBack(IntPtr pData)
+        {
+            // ответ сервера в UTF-8; память ответа возвращается библиотеке
+            string data = MarshalUTF8.PtrToStringUTF8(pData);
+            FreeMemory(pData);
+            RaiseNewDataEvent(data);
+            return true;
+        }
 
-        public bool myCallBackEx(IntPtr pData, IntPtr userData) => true;
+        public bool myCallBackEx(IntPtr pData, IntPtr userData) => myCallBack(pData);
 
         /// <summary>
         /// Delivers a text payload to every NewData subscriber; with no subscribers it does
@@ -78,18 +99,34 @@ namespace Adapter.TransaqConnector.Model
             this._newData?.Invoke(this, new NewDataEventArgs(data));
         }
 
-        /// <summary>
-        /// The managed wrappers return null and never call into the library.
-        /// </summary>
-        public string SendCommand(string command) => null;
+        public string SendCommand(string command)
+        {
+            IntPtr pDest = Marshal.StringToHGlobalAnsi(command);
+            IntPtr retVal = SendCommand(pDest);
+            string sRet = Marshal.PtrToStringAuto(retVal);
+            FreeMemory(retVal);
+            Marshal.FreeHGlobal(pDest);
+            return sRet;
+        }
 
-        public string ConnectorInitialize(string path, short logLevel) => null;
+        public string ConnectorInitialize(string path, short logLevel)
+        {
+            IntPtr pDest = Marshal.StringToHGlobalAnsi(path);
+            IntPtr retVal = Initialize(pDest, logLevel);
+            string sRet = Marshal.PtrToStringAuto(retVal);
+            FreeMemory(retVal);
+            Marshal.FreeHGlobal(pDest);
+            return sRet;
+        }
 
-        public string ConnectorUnInitialize() => null;
+        public string ConnectorUnInitialize()
+        {
+            IntPtr retVal = UnInitialize();
+            string sRet = Marshal.PtrToStringAuto(retVal);
+            FreeMemory(retVal);
+            return sRet;
+        }
 
-        /// <summary>
-        /// Runs once per AppDomain, before Instance is first read.
-        /// </summary>
         static TXmlConnector5()
         {
             _instance = new TXmlConnector5();

@@ -277,7 +277,10 @@ namespace DralaTec
 
         internal void SetMarketPosition()
         {
-
+            // Открытые длинные и короткие позиции робота и его итоговая позиция
+            GetLongPosition();
+            GetShortPosition();
+            marketPosition = _longPos.Sum(p => Math.Abs(p.Pos)) - _shortPos.Sum(p => Math.Abs(p.Pos));
         }
        
 
@@ -1296,7 +1299,8 @@ namespace DralaTec
             try
             {
                 _shortPos.Clear();
-            
+                _shortPos.AddRange(OpenPositions(null).Where(p => p.IsShort));
+                ShortPos = _shortPos;
             }
             catch (Exception mes)
             {
@@ -1315,7 +1319,8 @@ namespace DralaTec
             try
             {
                 _longPos.Clear();
-            
+                _longPos.AddRange(OpenPositions(null).Where(p => p.IsLong));
+                LongPos = _longPos;
             }
             catch (Exception mes)
             {

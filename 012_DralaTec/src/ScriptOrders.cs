@@ -180,6 +180,7 @@ namespace DralaTec
                 robot.TradeList.Add(trade);
             }
             SendCommand(inn);
+            SetMarketPosition();
             robot?.Raise_AddTradesOpen(robot.TradeList);
             return pos;
         }
@@ -245,6 +246,7 @@ namespace DralaTec
                 position.ExitNameSignal = comment;
             }
             SendCommand(inn);
+            SetMarketPosition();
             robot?.Raise_AddTradesOpen(robot.TradeList);
         }
 
@@ -287,6 +289,7 @@ namespace DralaTec
             inn.ClientCode = pos.ClientCode ?? inn.ClientCode;
             inn.Account = pos.Account ?? inn.Account;
             SendCommand(inn);
+            SetMarketPosition();
             var robot = OrderRobot;
             robot?.Raise_AddTradesOpen(robot.TradeList);
         }

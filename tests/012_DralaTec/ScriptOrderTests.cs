@@ -28,6 +28,7 @@ public class ScriptOrderTests
         Assert.Equal(100.5, trade.OpenTradeModel.Price);
         Assert.Equal(2, trade.OpenTradeModel.Quantity);
         Assert.Equal(CfgBelbeNor.Buy, trade.OpenTradeModel.Operation);
+        Assert.Same(pos, script.LongPos.Single());
 
         // The terminal fills the entry; the exit commands close the whole position.
         pos.Pos = 2;
@@ -46,5 +47,10 @@ public class ScriptOrderTests
         script.KillStopOrderClose(6, pos, "cancel");
         Assert.Equal("KillStopOrderClose", sent[3].NameSignalOrCommand);
         Assert.True(trade.CloseStopOrderTradeModel.Kill);
+
+        // Once the terminal fills the exit the position is no longer open.
+        pos.ExitPrice = 96;
+        pos.ExitIsActive = false;
+        Assert.Empty(script.GetPositon());
     }
 }

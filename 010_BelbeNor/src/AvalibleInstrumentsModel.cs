@@ -3,15 +3,21 @@ using System;
 namespace BelbeNor
 {
     /// <summary>
-    /// Инструмент, доступный для подписки у подключения.
+    /// Инструмент, выбранный в список доступных подключения.
     /// </summary>
     [Serializable]
-    public class AvalibleInstrumentsModel : ViewModelBase
+    public class AvalibleInstrumentsModel : AllInstrForTrwModel
     {
-        public string ClassCode { get; set; }
-
         public string Symbol { get; set; }
 
-        public string ShortName { get; set; }
+        public string ShotrName { get; set; }
+
+        public string SecurityCode { get; set; }
+
+        public string NameSecurityCode { get; set; }
+
+        public string DisplaySecurityCode { get; set; }
+
+        public string LongName { get; set; }
     }
 }

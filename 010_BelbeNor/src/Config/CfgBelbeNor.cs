@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace BelbeNor.Config
 {
@@ -124,6 +125,11 @@ namespace BelbeNor.Config
         public static string RiskTypeActionStopEndTimeRisk = "Остановка до конца времени риска";
 
         #endregion
+
+        /// <summary>
+        /// Справочники ребалансировки (загружаются и сохраняются модулем ребалансировки)
+        /// </summary>
+        public static ObservableCollection<RebalanceDirectoryModel> ListRebalanceDirectory = new ObservableCollection<RebalanceDirectoryModel>();
 
         #region Перечисления
 

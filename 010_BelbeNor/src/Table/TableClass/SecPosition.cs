@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+
+namespace BelbeNor.Table.TableClass
+{
+    /// <summary>
+    /// Позиция по валюте (инструменту) на счёте биржи, с последним зачислением.
+    /// </summary>
+    [Serializable]
+    public class SecPosition : IPositionShares
+    {
+        public string Symbol { get; set; }
+        public string NameSymbol { get; set; }
+        public string Account { get; set; }
+        public string ClientCode { get; set; }
+        public double Balance { get; set; }
+        public double EnterOst { get; set; }
+        public DateTime LastTimeUpdate { get; set; }
+        public Dictionary<string, object> DicValue { get; set; }
+
+        /// <summary>
+        /// Сумма последнего зачисления
+        /// </summary>
+        public double Deposit { get; set; }
+
+        public DateTime LastTimeDeposit { get; set; }
+    }
+}

@@ -1,22 +1,17 @@
-using Adapter.Candle;
-using Adapter.LogTransaqConnector;
-using Adapter.TransaqConnector.Log;
+using Adapter.Model;
+using Adapter.TransaqConnector.Logik;
 using Adapter.TransaqConnector.Model;
-using Adapter.TransaqConnector.Settings;
 using DralaTec.Model;
-using DralaTec.Model.BaseRobot;
 using DralaTec.Model.OrderAndStopOrderModels;
 using BelbeNor;
 using BelbeNor.CommonSettings.Terminals;
-using BelbeNor.Interface;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO;
-using System.Linq.Expressions;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace Adapter.TransaqConnector
 {
@@ -27,7 +22,6 @@ namespace Adapter.TransaqConnector
         internal string PathSaveSettings;
         public ITxmlConnector OConn;
         private string _apDir; //application directory
-        private History _history;
 
         public bool BConnecting;
         public bool BDisconnecting;
@@ -42,6 +36,29 @@ namespace Adapter.TransaqConnector
         private int _counter;
         private DateTime _startTime;
         private DateTime _endTime;
+
+        /// <summary>
+        /// Разбор ответов в таблицы коннектора
+        /// </summary>
+        internal Translator translator;
+
+        /// <summary>
+        /// Инструменты и котировки (уровни 1 и 2) и список инструментов отдает сам коннектор
+        /// </summary>
+        internal TransaqConnectorClass _level1, _level2;
+        internal Data ObjProvider;
+        private HistoricalDataProcessing _historycalDataProcessing;
+        private HistoricalDataProcessing dataGetter;
+
+        /// <summary>
+        /// Уровень логов библиотеки коннектора (1 - ошибки, 2 - и статусы команд, 3 - и отладка)
+        /// </summary>
+        public int CmbxLevelLogs { get; set; } = 1;
+
+        /// <summary>
+        /// Запросы на выставление стоп-заявок по позиции
+        /// </summary>
+        public List<ParamOfTransactionModel> FlagForChangePosition { get; } = new List<ParamOfTransactionModel>();
 
         /// <summary>
         /// Takes a file path, not a folder. Only its directory is kept, and the connector library
@@ -63,7 +80,14 @@ namespace Adapter.TransaqConnector
 
             // The connector wrapper is created before the symbol request, because the request goes
             // through this wrapper.
-            OConn = new TxmlConnectorNet(dll);//Подключаем оболку
+            OConn = new TXmlConnector2();//Подключаем оболку
+            DataProvider = new Data(this);
+            ObjProvider = DataProvider;
+            _level1 = this;
+            _level2 = this;
+            translator = new Translator(this);
+            choiceTransactionTrCon = new ChoiceTransactionTrCon();
+            _useTrItems = new List<TrConItem>();
             // Runs before the history processing objects are assigned, so this call must not use
             // _historycalDataProcessing or dataGetter.
             GetSymbolsSupplyData();
@@ -88,8 +112,7 @@ namespace Adapter.TransaqConnector
         /// <returns></returns>
         public override List<ITerminalInfo> GetTerminalSetting()
         {
-            // Returns null, not an empty list, so callers must check for null before iterating.
-            return null;
+            return ListTerminalInfo.ToList();
         }
 
         /// <summary>
@@ -98,6 +121,7 @@ namespace Adapter.TransaqConnector
         /// <param name="setiing"></param>
         public override void DelTerminalSetting(ITerminalInfo setiing)
         {
+            ListTerminalInfo.Remove(setiing);
         }
 
         /// <summary>
@@ -106,6 +130,8 @@ namespace Adapter.TransaqConnector
         /// <param name="setiing"></param>
         public override void AddTerminalSetting(ITerminalInfo setiing)
         {
+            if (!ListTerminalInfo.Contains(setiing))
+                ListTerminalInfo.Add(setiing);
         }
 
         public override void ExecutePartialOrders(BaseRobotModel brmodel)
@@ -113,12 +139,12 @@ namespace Adapter.TransaqConnector
         }
 
         /// <summary>
-        /// Always reports success without opening a connection. BConnecting, BConnected and
-        /// BDisconnecting are not changed here.
+        /// Подключение по первой настройке коннектора; сервер отвечает о подключении через server_status
         /// </summary>
         public override bool Connect()
         {
-            return true;
+            var settingTrCon = ListTerminalInfo.OfType<TrConItem>().FirstOrDefault();
+            return settingTrCon != null && Connecting(settingTrCon);
         }
 
         /// <summary>
@@ -131,6 +157,8 @@ namespace Adapter.TransaqConnector
         /// </summary>
         public void Reconnect()
         {
+            Disconnect();
+            Connect();
         }
 
         /// <summary>
@@ -139,65 +167,114 @@ namespace Adapter.TransaqConnector
         /// <returns></returns>
         public override bool GetConnecTerminalToServer(BaseRobotModel brm)
         {
-            // Always returns true whatever the robot's state.
-            return true;
+            return BConnected || Connect();
         }
 
         private bool Connecting(TrConItem settingTrCon)
         {
-            return true;
+            settingTrCon._connectorName = settingTrCon.Name;
+            settingTrCon.Handler = new DataHandler(this, settingTrCon);
+            if (!_useTrItems.Contains(settingTrCon))
+                _useTrItems.Add(settingTrCon);
+            BConnecting = true;
+            LastConnectTrCon = DateTime.Now;
+            OConn.Createsubscribe(_apDir ?? "", settingTrCon, CmbxLevelLogs);
+            return IsSuccess(OConn.SendCommand(DataProvider.TransaqCommand.Connect(settingTrCon.Login, settingTrCon.Password,
+                settingTrCon.IP, settingTrCon.Port)));
+        }
+
+        /// <summary>
+        /// Ответ сервера на команду: result success="true"; текст ошибки уходит в сообщения коннектора
+        /// </summary>
+        private bool IsSuccess(string reply)
+        {
+            var result = string.IsNullOrEmpty(reply) ? null : XElement.Parse(reply);
+            if (result?.Attribute("success")?.Value == "true")
+                return true;
+            TerminalMessage(this, new MessageEventArgs { Message = result?.Element("message")?.Value ?? reply });
+            return false;
+        }
+
+        /// <summary>
+        /// Состояние подключения из ответа server_status
+        /// </summary>
+        internal void SetServerStatus(string connected, string message)
+        {
+            BConnecting = false;
+            BConnected = connected == "true";
+            IsConnect = BConnected;
+            if (!BConnected)
+                TerminalMessage(this, new MessageEventArgs { Message = message });
+        }
+
+        /// <summary>
+        /// Изменились заявки, сделки или позиции
+        /// </summary>
+        internal void TablesChanged()
+        {
+            ChangeTables();
         }
 
         public override void Disconnect()
         {
-
+            BDisconnecting = true;
+            OConn.SendCommand(DataProvider.TransaqCommand.Disconnect());
+            foreach (var item in _useTrItems)
+                OConn.Unsubscribe(item);
+            _useTrItems.Clear();
+            BConnected = false;
+            IsConnect = false;
+            BDisconnecting = false;
         }
 
         /// <summary>
-        /// Returns null for any instrument or class code.
+        /// Команда серверу; true, если сервер ее принял
         /// </summary>
+        public bool Reflect(string command, string type)
+        {
+            return IsSuccess(OConn.SendCommand(command));
+        }
+
         public override ISecurity GetSecurity(string instrument, string classCode)
         {
-            return null;
+            return DataProvider.CurrentParamModelTrConList.FirstOrDefault(s =>
+                s.Seccode == instrument && (string.IsNullOrEmpty(classCode) || s.ClassCode == classCode));
         }
 
-        /// <summary>
-        /// These order and stop lookups return null rather than empty collections. Both the
-        /// filtered and the unfiltered forms behave this way.
-        /// </summary>
         public override List<IOrders> GetOrders()
         {
-            return null;
+            return DataProvider.OrdersList.ToList();
         }
 
         public override List<IOrders> GetOrders(string clientCode, string instrument)
         {
-            return null;
+            return DataProvider.OrdersList.Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
         }
 
         public override IList<IStop> GetStops()
         {
-            return null;
+            return DataProvider.StopsList.ToList();
         }
 
         public override IList<IStop> GetStops(string clientCode, string account)
         {
-            return null;
+            return DataProvider.StopsList.Where(s => s.ClientCode == clientCode && s.Account == account).ToList();
         }
 
         public List<AccountsPair> GetPairClienCodesAccount()
         {
-            return null;
+            return DataProvider.GetClientCode().Select(c => new AccountsPair { Account = c, ClientCode = c }).ToList();
         }
 
         public IList<string> GetClienCodes()
         {
-            return null;
+            return DataProvider.GetClientCode();
         }
 
         public string GetAccount(string clientCode)
         {
-            return null;
+            // у коннектора счет и код клиента совпадают
+            return clientCode;
         }
 
         public override void SaveSettings()
@@ -209,11 +286,12 @@ namespace Adapter.TransaqConnector
         }
 
         /// <summary>
-        /// A null result here means no transaction identifier was produced.
+        /// Номер транзакции, принятой сервером; null, если сервер ее не принял
         /// </summary>
         public override string TransactionOrder(Adapter.Model.ParamOfTransactionModel paramOfTransaction, DralaTec.Model.OrderAndStopOrderModels.TradesOpen trade)
         {
-            return null;
+            var reply = choiceTransactionTrCon.GetTrasaction(this, paramOfTransaction);
+            return IsSuccess(reply) ? XElement.Parse(reply).Attribute("transactionid")?.Value : null;
         }
 
         public override void ExecuteUserConnector(string path)
@@ -251,7 +329,7 @@ namespace Adapter.TransaqConnector
         /// <param name="sec"></param>
         private void SubScribeQuote(ISecurity sec)
         {
-          
+            OConn.SendCommand(DataProvider.TransaqCommand.SubscribeQuotations(sec.Seccode, sec.ClassCode));
         }
 
         /// <summary>
@@ -260,7 +338,7 @@ namespace Adapter.TransaqConnector
         ///<param name="secs"></param>
         private void SubScribeManyQuote(List<ISecurity> secs)
         {
-
+            OConn.SendCommand(DataProvider.TransaqCommand.SubscribeManyQuotations(secs));
         }
 
         /// <summary>
@@ -285,11 +363,14 @@ namespace Adapter.TransaqConnector
 
         public override void SubScribeTickAndQuote(BaseRobotModel brm)
         {
-
+            Sibscribes(brm, brm.Instrument);
         }
 
         private void Sibscribes(BaseRobotModel brm, string symbol)
         {
+            var sec = GetSecurity(symbol, brm.TypeClassCode);
+            if (sec != null)
+                SubScribeQuote(sec);
         }
 
         public void SubSccribeManyQoute(List<ISecurity> secs)
@@ -303,52 +384,52 @@ namespace Adapter.TransaqConnector
         /// </summary>
         public override List<ISecurity> GetTableCurrentParam()
         {
-            return null;
+            return DataProvider.CurrentParamModelTrConList;
         }
 
         public override List<ITick> GetTableAllTradesOrTick()
         {
-            return null;
+            return DataProvider.TickList;
         }
 
         public override List<IOrders> GetTableOrders()
         {
-            return null;
+            return DataProvider.OrdersList;
         }
 
         public override List<IStop> GetTableStopOrders()
         {
-            return null;
+            return DataProvider.StopsList;
         }
 
         public override List<IDeals> GetTableDeals()
         {
-            return null;
+            return DataProvider.DealsList;
         }
 
         public override List<ISecurity> GetTableOptions()
         {
-            return null;
+            return DataProvider.CurrentParamModelTrConList.Where(s => s.SecType == "OPT").ToList();
         }
 
         public override List<IMoneyShares> GetTableLimitMoneyShares()
         {
-            return null;
+            return DataProvider.LimitMoneySharesList;
         }
 
         public override List<IPositionShares> GetTablePositionShares()
         {
-            return null;
+            return DataProvider.PositionSharesList;
         }
 
         public override List<IMoneyFutures> GetTableLimitMoneyFurures()
         {
-            return null;
+            return DataProvider.LimitMoneyFuturesList;
         }
 
         public override List<IPositionFutures> GetTablePositionFutures()
         {
-            return null;
+            return DataProvider.PositionFuturesList;
         }
 
         /// <summary>
@@ -371,12 +452,9 @@ namespace Adapter.TransaqConnector
 
         }
 
-        /// <summary>
-        /// Returns default(DateTime), which is 01.01.0001 00:00:00, not the current server time.
-        /// </summary>
         public override DateTime GetServerTime()
         {
-            return default(DateTime);
+            return DateTime.Now.AddSeconds(DiffTime);
         }
 
         /// <summary>
@@ -455,6 +533,34 @@ namespace Adapter.TransaqConnector
         /// </summary>
         public override void GetSymbolsSupplyData()
         {
+        }
+    }
+}
+
+namespace Adapter.TransaqConnector
+{
+    /// <summary>
+    /// Обработка исторических данных коннектора (запросы истории идут через GetHistoryData)
+    /// </summary>
+    internal class HistoricalDataProcessing
+    {
+    }
+
+    /// <summary>
+    /// Строки комментария к графику робота: ключ и подпись
+    /// </summary>
+    internal static class Commentary
+    {
+        public static readonly CommentaryRows BlBl = new CommentaryRows();
+    }
+
+    internal class CommentaryRows
+    {
+        public Dictionary<string, string> Rows { get; } = new Dictionary<string, string>();
+
+        public void AddRow(string key, string caption)
+        {
+            Rows[key] = caption;
         }
     }
 }

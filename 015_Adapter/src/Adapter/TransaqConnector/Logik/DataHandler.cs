@@ -336,7 +336,7 @@ namespace Adapter.TransaqConnector.Logik
 								_trCon.translator.AddAllTrades(_trConItem, (AllTradeTrConListModel)AllTradesItem);
 								break;
 
-							case "orders":
+							case "order":
 								OrderItem = xml_cs.FromXmlReader<OrderTrCon>(xmlReader);
 								_trCon.translator.AddOrders(_trConItem, (OrderTrCon)OrderItem);
 								break;
@@ -384,6 +384,10 @@ namespace Adapter.TransaqConnector.Logik
 							case "boards": break;
 							case "union": break;
 							case "client": break;
+
+							case "server_status":
+								_trCon.SetServerStatus(xmlReader.GetAttribute("connected"), xmlReader.ReadElementContentAsString());
+								break;
 
 							case "tick":
 								TickItem = xml_cs.FromXmlReader<TickTrCon>(xmlReader);
@@ -542,7 +546,7 @@ namespace Adapter.TransaqConnector.Logik
 			newItem.CurrentParam = sec;
 			allInstrForTrwModelList.Add(newItem);
 		}
-		string ClassCodeMCT(ISecurity item)
+		string ClassCodeMCT(Security item)
 		{
 			if (item.Params.ContainsKey("ASSETCODE"))
 				return item.Params["ASSETCODE"].ToString();

@@ -1,13 +1,28 @@
 using System;
+using System.Collections.ObjectModel;
 using Adapter.TransaqConnector.Logik;
+using BelbeNor.Table;
+using BelbeNor.Terminals;
 
 namespace Adapter.TransaqConnector.Model
 {
     /// <summary>
-    /// Подключение коннектора (и инструмент из списка настроек: класс, код, площадка)
+    /// Настройка подключения коннектора (сервер, логин, пароль) и его инструмент из списка настроек
     /// </summary>
-    public class TrConItem
+    [Serializable]
+    public class TrConItem : ITerminalInfo
     {
+        public string Login { get; set; }
+
+        public string Password { get; set; }
+
+        /// <summary>
+        /// Адрес сервера
+        /// </summary>
+        public string IP { get; set; }
+
+        public int Port { get; set; }
+
         public string ClassCode { get; set; }
 
         public string SecCode { get; set; }
@@ -27,11 +42,27 @@ namespace Adapter.TransaqConnector.Model
         /// <summary>
         /// Разбор ответов коннектора по этому подключению
         /// </summary>
-        internal DataHandler Handler { get; set; }
+        [NonSerialized]
+        private DataHandler _handler;
 
-        internal void OnNewData(object sender, EventArgs e)
+        internal DataHandler Handler
         {
-            Handler.Transaq_HandleData((string)e.GetType().GetProperty("data").GetValue(e));
+            get { return _handler; }
+            set { _handler = value; }
         }
+
+        public string ColorStatusConnection { get; set; }
+        public string AddInfo { get; set; }
+        public bool IsConnect { get; set; }
+        public bool IsUse { get; set; }
+        public string Comment { get; set; }
+        public string Terminal { get; set; }
+        public string TypeTerminal { get; set; }
+        public double TotalSecond { get; set; }
+        public int CurCounTransaction { get; set; }
+        public string Name { get; set; }
+        public string Path { get; set; }
+        public ObservableCollection<AccountsPair> AccountsPairs { get; set; } = new ObservableCollection<AccountsPair>();
+        public string AccountsString { get; set; }
     }
 }

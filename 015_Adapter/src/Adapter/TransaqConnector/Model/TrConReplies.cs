@@ -140,7 +140,7 @@ namespace Adapter.TransaqConnector.Model
         string IOrders.Account => client;
         string IOrders.Symbol => seccode;
         string IOrders.ClassCode => board;
-        string IOrders.Number { get => orderno.ToString(); set => orderno = long.Parse(value); }
+        string IOrders.Number { get => transactionid.ToString(); set => transactionid = long.Parse(value); }
         string IOrders.Operation => buysell == "B" ? ConfigTermins.Buy : ConfigTermins.Sell;
         double IOrders.Balance => balance;
         double IOrders.Price => price;
@@ -148,7 +148,7 @@ namespace Adapter.TransaqConnector.Model
         string IOrders.Status { get => GetStatus(status); set => status = value; }
         DateTime IOrders.Time { get => TrConTime.Parse(time ?? accepttime); set => time = value.ToString("dd.MM.yyyy HH:mm:ss"); }
         string IOrders.ClientCode => client;
-        string IOrders.Id => transactionid.ToString();
+        string IOrders.Id => orderno.ToString();
         DateTime IOrders.DateTimeKill => TrConTime.Parse(withdrawtime);
     }
 

@@ -1,7 +1,6 @@
 namespace Adapter.TransaqConnector.Model
 {
     using Adapter.Logic;
-    using Newtonsoft.Json.Linq;
     using BelbeNor;
     using BelbeNor.Table;
     using System;
@@ -13,6 +12,15 @@ namespace Adapter.TransaqConnector.Model
     /// </summary>
     public class TransaqCommands
     {
+        /// <summary>
+        /// Подключение к серверу по логину, паролю, адресу и порту из настроек
+        /// </summary>
+        public string Connect(string login, string password, string host, int port)
+        {
+            return "<command id='connect'><login>" + login + "</login><password>" + password + "</password><host>"
+                + host + "</host><port>" + port + "</port></command>";
+        }
+
         public string Disconnect()
         {
             string connectString = @"<command id='disconnect'/>";
@@ -56,8 +64,8 @@ namespace Adapter.TransaqConnector.Model
         {
             var connectString = "<command id='subscribe'><quotations>";
             foreach (var sec in secs)
-                connectString += "<security><board>" + sec.mySecurity.Class
-                + "</board><seccode>" + sec.mySecurity.SecurityCode + "</seccode>" + "</security>";
+                connectString += "<security><board>" + sec.ClassCode
+                + "</board><seccode>" + sec.Seccode + "</seccode>" + "</security>";
             connectString += "</quotations></command>";
             LastLog.logger.Trace("Data -> SubscribeManyQuotations -> " + connectString);
             return connectString;
@@ -111,8 +119,8 @@ namespace Adapter.TransaqConnector.Model
         {
             // A bool interpolates as "True" or "False", capitalised, unlike the lowercase "false"
             // written literally beside it.
-            var connectString = $"<command id=\"subscribe_ticks\"><security><board>{item.mySecurity.Class}</board>" +
-                $"<seccode>{item.mySecurity.SecurityCode}</seccode><tradeno1>{lastTick}</tradeno1>" +
+            var connectString = $"<command id=\"subscribe_ticks\"><security><board>{item.ClassCode}</board>" +
+                $"<seccode>{item.Seccode}</seccode><tradeno1>{lastTick}</tradeno1>" +
                 $"<include_trades>false</include_trades><include_quotes>{isAllTick}</include_quotes></security></command>";
             return connectString;
         }

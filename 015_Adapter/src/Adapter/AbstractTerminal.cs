@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Adapter.Logic;
 using Adapter.Model;
+using BelbeNor;
 using BelbeNor.Models;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;

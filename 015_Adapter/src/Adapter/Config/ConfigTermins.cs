@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using Adapter.Model.CryptoProxy;
-using Adapter.Controls.Service;
 using System.Net.Http;
-using ru.micexrts.cgate;
-using Adapter.ServerTest;
 
 namespace Adapter.Config
 {
@@ -597,6 +594,11 @@ namespace Adapter.Config
         /// Market comes before limit, so index 0 means a market order.
         /// </summary>
         public static List<string> TypeOrdersOpenClose = new List<string>() { OrderMarket, OrderLimit };
+        /// <summary>
+        /// Тип заявки транзакции (ParamOfTransactionModel.IsMarketOrder)
+        /// </summary>
+        public static string Market = OrderMarket;
+        public static string Limit = OrderLimit;
         //-------------------тип команды выставление ордера-----------------------
         public static string OrderRemoveTypePricePercent = "Проценты";
         public static string OrderRemoveTypePricePoint = "Пункты";
@@ -703,6 +705,23 @@ namespace Adapter.Config
         /// </summary>
         public static List<string> TypeRiskActionRisk = new List<string>() { TypeRiskActionNotUse, TypeRiskActionStopEndDay, TypeRiskActionCloseAndStopEndDay, TypeRiskActionCloseAndStop };
 
+        #region Имена параметров роботов копирования сделок и выставления позиции
+        public const string SubClientCode = "Доп.Клиент код";
+        public const string SubAccount = "Доп.Субаккаунт";
+        public const string IsLotSizeMasterClientCode = "Тип инструментов мастер счета";
+        public const string IsLotSizeSubClientCode = "Тип инструметов субсчета";
+        public const string IsCopyDealsWithOutDetectedClose = "Копировать сделки без обнаружения закрывающей сделкиже";
+        public const string TypeCopy = "Тип копирования";
+        public static string LotSizeCopyLite = "LotSizeCopyLite";
+        public static string TargetPosition = "TargetPosition";
+        public static string UpRange = "UpRange";
+        public static string DownRange = "DownRange";
+        public static string SendOrderTimeout = "SendOrderTimeout";
+        public static string MaxQuantityOrder = "MaxQuantityOrder";
+        public static string IsFirstInGlass = "IsFirstInGlass";
+        public static string IsSizeLot = "IsSizeLot";
+        #endregion
+
         #region Доступна ли в функция в конфигурации тарифного плана
 
         #region стратегии
@@ -740,7 +759,14 @@ namespace Adapter.Config
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static object DeepClone(object obj)
         {
-            return null;
+            // копия через XmlSerializer, которым сохраняются роботы и модели
+            var serializer = new System.Xml.Serialization.XmlSerializer(obj.GetType());
+            using (var stream = new MemoryStream())
+            {
+                serializer.Serialize(stream, obj);
+                stream.Position = 0;
+                return serializer.Deserialize(stream);
+            }
         }
         #endregion
         #region определения __ConvertToDoubleMy__
@@ -748,7 +774,10 @@ namespace Adapter.Config
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static double ConvertToDoubleMy(string tmp)
         {
-            return 0;
+            // разделитель дробной части - точка или запятая; нечисло дает 0
+            double.TryParse((tmp ?? "").Replace(',', '.'), System.Globalization.NumberStyles.Float,
+                System.Globalization.CultureInfo.InvariantCulture, out var result);
+            return result;
         }
         #endregion
         #region определения __GetTime__
@@ -767,7 +796,9 @@ namespace Adapter.Config
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static double GetValueScale(DralaTec.Data.FinInfoInstrument sec, double price)
         {
-            return 0;
+            var step = sec.Security.MinStep;
+            if (step <= 0) return price;
+            return Math.Round(Math.Round(price / step) * step, BelbeNor.Config.CfgBelbeNor.RoundTo);
         }
         #endregion
         #region определения __GetValueScaleFloor__

@@ -12,6 +12,8 @@ using Adapter.Model.Tables;
 using BelbeNor;
 using BelbeNor.Models;
 using BelbeNor.Terminals;
+using BelbeNor.Config;
+using DralaTec.Data;
 using Command = DralaTec.Config.Cfg.EnumTypeCommand;
 
 namespace Adapter.ConnectorForTest
@@ -50,11 +52,6 @@ namespace Adapter.ConnectorForTest
         List<IMoneyFutures> _moneyFutures;
 
         /// <summary>
-        /// Номер заявки, выставленной сработавшей стоп-заявкой
-        /// </summary>
-        Dictionary<string, string> _ordersFromStop;
-
-        /// <summary>
         /// Рыночные заявки
         /// </summary>
         HashSet<IOrders> _marketOrders;
@@ -88,7 +85,6 @@ namespace Adapter.ConnectorForTest
             _positionFutures = new List<IPositionFutures>();
             _moneyShares = new List<IMoneyShares>();
             _moneyFutures = new List<IMoneyFutures>();
-            _ordersFromStop = new Dictionary<string, string>();
             _marketOrders = new HashSet<IOrders>();
         }
 
@@ -130,7 +126,7 @@ namespace Adapter.ConnectorForTest
             }
             else
             {
-                var stop = _stops.FirstOrDefault(s => s.StopOrderNumber == id && s.Status == ConfigTermins.Active);
+                var stop = _stops.FirstOrDefault(s => s.Number == id && s.Status == ConfigTermins.Active);
                 if (stop == null) return;
                 stop.Status = ConfigTermins.Cancel;
             }
@@ -195,8 +191,8 @@ namespace Adapter.ConnectorForTest
                 if (price <= 0 || (isBuy ? price < stop.StopPrice : price > stop.StopPrice)) continue;
 
                 stop.Status = ConfigTermins.Performed;
-                _ordersFromStop[stop.StopOrderNumber] = NewOrder(stop.Symbol, stop.ClassCode, stop.Account, stop.ClientCode,
-                    stop.Operation, stop.Price, stop.Quantity, stop.Price <= 0, "Стоп-заявка " + stop.StopOrderNumber).Number;
+                stop.NumberOrder = NewOrder(stop.Symbol, stop.ClassCode, stop.Account, stop.ClientCode,
+                    stop.Operation, stop.Price, stop.Quantity, stop.Price <= 0, "Стоп-заявка " + stop.Number).Number;
                 changed = true;
             }
             foreach (var order in _activeOrders.Where(o => o.Symbol == sec.Seccode && o.ClassCode == sec.ClassCode).ToList())
@@ -263,7 +259,7 @@ namespace Adapter.ConnectorForTest
             // снятие заявок
             string kill = null;
             if (command == Command.KillOrder.ToString()) kill = inn.Order?.Number;
-            if (command == Command.KillStopOrder.ToString()) kill = inn.StopOrder?.StopOrderNumber;
+            if (command == Command.KillStopOrder.ToString()) kill = inn.StopOrder?.Number;
             if (command == Command.KillOrderOpen.ToString()) kill = trade?.OpenTradeModel?.Number;
             if (command == Command.KillStopOrderOpen.ToString()) kill = trade?.OpenStopOrderTradeModel?.Number;
             if (command == Command.KillOrderClose.ToString()) kill = trade?.CloseTradeModel?.Number;
@@ -274,85 +270,47 @@ namespace Adapter.ConnectorForTest
                 return;
             }
 
-            // открытие и закрытие позиции
-            var known = Enum.TryParse(command, out Command cmd);
-            var isMarket = cmd == Command.BuyAtMarket || cmd == Command.BuyAtClose || cmd == Command.ShortAtMarket || cmd == Command.ShortAtClose
-                || cmd == Command.SellAtMarket || cmd == Command.SellAtClose || cmd == Command.CoverAtMarket || cmd == Command.CoverAtClose;
-            var isLimit = cmd == Command.BuyAtLimit || cmd == Command.ShortAtLimit || cmd == Command.SellAtProfit || cmd == Command.CoverAtProfit;
-            var isStop = cmd == Command.BuyGreater || cmd == Command.ShortLess || cmd == Command.SellAtStop || cmd == Command.CoverAtStop;
+            // заявка сделки робота (скрипт кладет ее в сделку) или простая заявка модуля
+            var isStop = inn.TypeOrders == CfgBelbeNor.EnumTypeOrders.Stop || inn.TypeOrders == CfgBelbeNor.EnumTypeOrders.StopMarket;
             var isOpen = command.StartsWith("Buy") || command.StartsWith("Short");
-            if (!known || !(isMarket || isLimit || isStop) || (!isOpen && trade == null))
+            OrderTradeModel order = null;
+            StopOrderTradeModel stop = null;
+            if (trade != null)
+            {
+                order = isOpen ? trade.OpenTradeModel : trade.CloseTradeModel;
+                stop = isOpen ? trade.OpenStopOrderTradeModel : trade.CloseStopOrderTradeModel;
+            }
+            if (trade == null ? command != Command.SendOrder.ToString() : (isStop ? stop == null : order == null))
             {
                 TerminalMessage(this, new MessageEventArgs { Message = "Команда не поддерживается тестовым сервером: " + command });
                 return;
-            }
-            var isBuy = command.StartsWith("Buy") || command.StartsWith("Cover");
-
-            if (isOpen)
-            {
-                trade = new TradesOpen
-                {
-                    Symbol = inn.Symbol,
-                    ClassCode = inn.ClassCode,
-                    Account = inn.Account ?? brm.Account,
-                    ClientCode = inn.ClientCode ?? brm.ClientCode,
-                    Operation = isBuy ? ConfigTermins.Buy : ConfigTermins.Sell,
-                    SignalOpen = command,
-                    PositionTrade = inn.Pos
-                };
-                brm.TradeList.Add(trade);
             }
 
             var param = new ParamOfTransactionModel
             {
                 TypeOrder = isStop ? ConfigTermins.TypeRequestForTransactionStopLimit : ConfigTermins.TypeRequestForTransactionOrder,
-                IsMarketOrder = isMarket ? ConfigTermins.Market : ConfigTermins.Limit,
-                Account = trade.Account,
-                ClientCode = trade.ClientCode,
-                Symbol = trade.Symbol,
-                ClassCode = trade.ClassCode,
-                Operation = isBuy ? 'B' : 'S',
+                IsMarketOrder = inn.TypeOrders == CfgBelbeNor.EnumTypeOrders.Market ? ConfigTermins.Market : ConfigTermins.Limit,
+                Account = inn.Account ?? brm.Account,
+                ClientCode = inn.ClientCode ?? brm.ClientCode,
+                Symbol = inn.Symbol,
+                ClassCode = inn.ClassCode,
+                Operation = inn.Operation == ConfigTermins.Buy ? 'B' : 'S',
                 Price = isStop ? inn.StopFilled : inn.OrderPrice,
                 PriceStop = inn.StopOrderPrice,
-                Quantity = isOpen ? inn.Lot : trade.OpenQty,
-                Comment = inn.Comment,
+                Quantity = inn.Lot,
+                Comment = inn.IdSimpleOrder ?? inn.Comment,
                 Bot = brm
             };
             var number = TransactionOrder(param, trade);
-
-            if (isStop)
+            if (stop != null && isStop)
             {
-                var stopModel = new StopOrderTradeModel
-                {
-                    Number = number, Seccode = param.Symbol, ClassCode = param.ClassCode, Operation = isBuy ? ConfigTermins.Buy : ConfigTermins.Sell,
-                    Price = param.PriceStop, PriceFilled = param.Price, Quantity = param.Quantity, Balance = param.Quantity,
-                    Status = ConfigTermins.Active, Date = GetServerTime()
-                };
-                if (isOpen) trade.OpenStopOrderTradeModel = stopModel;
-                else trade.CloseStopOrderTradeModel = stopModel;
+                stop.Number = number;
+                stop.Status = ConfigTermins.Active;
             }
-            else
+            else if (order != null)
             {
-                var orderModel = new OrderTradeModel
-                {
-                    Number = number, Seccode = param.Symbol, ClassCode = param.ClassCode, Operation = isBuy ? ConfigTermins.Buy : ConfigTermins.Sell,
-                    Price = param.Price, Quantity = param.Quantity, Balance = param.Quantity,
-                    Status = ConfigTermins.Active, Date = GetServerTime()
-                };
-                if (isOpen)
-                {
-                    trade.OpenTradeModel = orderModel;
-                    trade.OpenNubmer = number;
-                    trade.OpenQty = param.Quantity;
-                    trade.StatusOpen = ConfigTermins.Active;
-                }
-                else
-                {
-                    trade.CloseTradeModel = orderModel;
-                    trade.CloseNubmer = number;
-                    trade.SignalClose = command;
-                    trade.StatusClose = ConfigTermins.Active;
-                }
+                order.Number = number;
+                order.Status = ConfigTermins.Active;
             }
             // рыночная заявка исполняется сразу по котировке
             Execute(param);
@@ -406,11 +364,11 @@ namespace Adapter.ConnectorForTest
         /// </summary>
         private OrderTradeModel GetOrderFromStop(StopOrderTradeModel stopModel)
         {
-            var stop = stopModel == null ? null : _stops.FirstOrDefault(s => s.StopOrderNumber == stopModel.Number);
+            var stop = stopModel == null ? null : _stops.FirstOrDefault(s => s.Number == stopModel.Number);
             if (stop == null) return null;
             stopModel.Status = stop.Status;
-            if (!_ordersFromStop.TryGetValue(stop.StopOrderNumber, out var number)) return null;
-            stopModel.NumberLinkedOrder = number;
+            if (stop.NumberOrder == null) return null;
+            var number = stopModel.NumberLinkedOrder = stop.NumberOrder;
             var order = _orders.First(o => o.Number == number);
             return new OrderTradeModel
             {
@@ -479,8 +437,23 @@ namespace Adapter.ConnectorForTest
             foreach (var trade in brm.TradeList)
             {
                 var sign = trade.Operation == ConfigTermins.Buy ? 1 : -1;
-                pos += sign * trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal);
-                pos -= sign * trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).Sum(d => d.QuantityDeal);
+                var opened = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal);
+                var closed = trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).Sum(d => d.QuantityDeal);
+                pos += sign * (opened - closed);
+
+                // позиция скрипта
+                if (!(trade.PositionTrade is Position position)) continue;
+                position.QuantityOpen = opened;
+                position.QuantityClose = closed;
+                position.Pos = sign * (opened - closed);
+                if (opened > 0) position.EntryPrice = trade.OpenPrice;
+                if (trade.StatusOpen != null) position.EntryIsActive = trade.StatusOpen == ConfigTermins.Active;
+                if (closed > 0)
+                {
+                    position.ExitPrice = trade.ClosePrice;
+                    position.ExitTime = trade.CloseDateTime;
+                }
+                if (trade.StatusClose != null) position.ExitIsActive = trade.StatusClose == ConfigTermins.Active;
             }
             brm.CurPosition = pos;
         }
@@ -504,7 +477,7 @@ namespace Adapter.ConnectorForTest
             {
                 var stop = new StopOrder
                 {
-                    StopOrderNumber = (++id).ToString(),
+                    Number = (++id).ToString(),
                     Time = GetServerTime(),
                     Symbol = p.Symbol,
                     ClassCode = p.ClassCode,
@@ -517,9 +490,9 @@ namespace Adapter.ConnectorForTest
                     Status = ConfigTermins.Active
                 };
                 AddStop(_stops, stop);
-                TerminalMessage(this, new MessageEventArgs { Message = "Выставлена стоп-заявка " + stop.StopOrderNumber + " " + p.Symbol });
+                TerminalMessage(this, new MessageEventArgs { Message = "Выставлена стоп-заявка " + stop.Number + " " + p.Symbol });
                 if (trade == null) Execute(p);
-                return stop.StopOrderNumber;
+                return stop.Number;
             }
 
             if (p.TypeOrder != ConfigTermins.TypeRequestForTransactionOrder)

@@ -12,6 +12,8 @@ namespace Adapter.Logic
         /// </summary>
         public void SetStatisticAfterClearData(BaseRobotModel brm)
         {
+            // сделки, позиции и статистика робота начинаются заново
+            brm.Clear();
         }
     }
 }

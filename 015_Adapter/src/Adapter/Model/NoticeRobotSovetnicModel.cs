@@ -3,6 +3,7 @@ using System.Timers;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
 using Adapter.Logic;
+using BelbeNor;
 
 namespace Adapter.Model
 {

@@ -9,7 +9,7 @@ namespace Adapter.Model.Tables
     /// inputs and outputs. Every setter returns early on an equal value, and no setter raises a
     /// change notification, so a bound view sees new values only when it reads again.
     /// </summary>
-    public class OptionDataModel : DralaTec.Model.ViewModelBase
+    public class OptionDataModel : BelbeNor.ViewModelBase
     {
         private string _baseActiveName;
         

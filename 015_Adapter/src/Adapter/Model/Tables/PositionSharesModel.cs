@@ -1,5 +1,6 @@
 namespace Adapter.Model.Tables 
 {
+    using BelbeNor;
     using BelbeNor.Table;
     using DralaTec.Model;
     using System;

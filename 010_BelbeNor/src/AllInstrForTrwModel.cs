@@ -71,6 +71,11 @@ namespace BelbeNor
         }
 
         /// <summary>
+        /// Лимит по деньгам для инструмента
+        /// </summary>
+        public LimitMoneyTrw LimitMoney { get; set; }
+
+        /// <summary>
         /// Доступные инструменты класса
         /// </summary>
         public ObservableCollection<AvalibleInstrumentsModel> SecurityCodes
@@ -83,5 +88,13 @@ namespace BelbeNor
         /// Инструменты класса
         /// </summary>
         public List<AllInstrForTrwModel> instrForTrwModels { get; set; }
+    }
+
+    /// <summary>
+    /// Лимит по деньгам строки дерева инструментов
+    /// </summary>
+    [Serializable]
+    public class LimitMoneyTrw
+    {
     }
 }

@@ -433,7 +433,7 @@ namespace Adapter.TransaqConnector.Logik
 			ClearCollection();
 			//инструмент есть и в активных и в общем списке
 			//Обновить поля текущих параметров
-			if (allInstrForTrwModelList.Any(p => p.SecCode == tmpSec.seccode && p.ClassCode == tmpSec.board))
+			if (allInstrForTrwModelList.Any(p => p.SecCode == tmpSec.Seccode && p.ClassCode == tmpSec.ClassCode))
 			{
 				Update(tmpSec, allInstrForTrwModelList);
 			}
@@ -449,31 +449,31 @@ namespace Adapter.TransaqConnector.Logik
 		{
 			// Single throws if no entry or more than one entry shares the same SecCode and
 			// ClassCode; the caller checks that at least one exists.
-			AllInstrForTrwModel tmpItemAllInstr = allInstrForTrwModelList.Single(p => p.SecCode == sec.seccode && p.ClassCode == sec.board);
+			AllInstrForTrwModel tmpItemAllInstr = allInstrForTrwModelList.Single(p => p.SecCode == sec.Seccode && p.ClassCode == sec.ClassCode);
 			tmpItemAllInstr.CurrentParam = sec;
 		}
 		private void AddInstrToAll(CurrentParamModelTrCon sec, List<AllInstrForTrwModel> allInstrForTrwModelList, ObservableCollection<AvalibleInstrumentsModel> avalibleInstruments)
 		{
 			AllInstrForTrwModel newItem = new AllInstrForTrwModel()
 			{
-				Avalible = avalibleInstruments.Any(p => p.SecCode == sec.seccode),
-				ClassCode = sec.board,
-				SecName = sec.seccode,
-				SecCode = sec.seccode,
-				FirtsColGridTrw = string.Format("{0} ({1})", sec.seccode.CalcSecNameTrw(), ""),
+				Avalible = avalibleInstruments.Any(p => p.SecCode == sec.Seccode),
+				ClassCode = sec.ClassCode,
+				SecName = sec.Seccode,
+				SecCode = sec.Seccode,
+				FirtsColGridTrw = string.Format("{0} ({1})", sec.Seccode.CalcSecNameTrw(), ""),
 				Decimals = 0,
 				IsOption = false,
-				CurrentParam = new CurrentParamModel(),
+				CurrentParam = new CurrentParamModelTrCon(),
 				LimitMoney = new LimitMoneyTrw()
 			};
 			//определить itemAllInstr.Decimals, itemAllInstr.SecName =если нет в локальной базе
 
-			Security tmpSecurity = _level1.GetSecurity(sec.seccode, "TQBR");
+			Security tmpSecurity = _level1.GetSecurity(sec.Seccode, "TQBR");
 
 			newItem.Decimals = tmpSecurity.Decimals;
 
 			// Substring(0, 2) throws when the code is shorter than two characters.
-			if (sec.seccode.Substring(0, 2) == "SU")
+			if (sec.Seccode.Substring(0, 2) == "SU")
 			{
 				newItem.SecName = ClassCodeMCT(tmpSecurity);
 			}
@@ -482,7 +482,7 @@ namespace Adapter.TransaqConnector.Logik
 			// otherwise it is still the seccode set in the initializer.
 			if (newItem.SecName == null)
 			{
-				newItem.SecName = sec.seccode + "(" + sec.board + ")";
+				newItem.SecName = sec.Seccode + "(" + sec.ClassCode + ")";
 			}
 
 			// A lot size of zero or less is forced to 1 so the step-price division further down
@@ -492,7 +492,7 @@ namespace Adapter.TransaqConnector.Logik
 				tmpSecurity.LotSize = 1;
 			}
 
-			newItem.SecClassCode = string.Format("{0} {1}({2})", sec.board, sec.seccode, newItem.Decimals);
+			newItem.SecClassCode = string.Format("{0} {1}({2})", sec.ClassCode, sec.Seccode, newItem.Decimals);
 			string IsOption;
 			if (tmpSecurity.Params.ContainsKey("OPTIONTYPE"))
 			{
@@ -521,16 +521,16 @@ namespace Adapter.TransaqConnector.Logik
 					Underlying Underlying = (Underlying)tmpSecurity.Params["UNDERLYINGASSET"];
 					// Example: underlying "Si" with code "Si65000BC" and type "Call" gives the
 					// display name of "Si", then "Si65000BC", a line break and "Call".
-					newItem.FirtsColGridTrw = $"{Underlying.Value.CalcSecNameTrw()}{sec.seccode}{Environment.NewLine}{IsOption}";
+					newItem.FirtsColGridTrw = $"{Underlying.Value.CalcSecNameTrw()}{sec.Seccode}{Environment.NewLine}{IsOption}";
 				}
 				else
 				{
-					newItem.FirtsColGridTrw = $"{sec.seccode.CalcSecNameTrw()} {IsOption}";
+					newItem.FirtsColGridTrw = $"{sec.Seccode.CalcSecNameTrw()} {IsOption}";
 				}
 			}
 			else
 			{
-				newItem.FirtsColGridTrw = $"{sec.seccode.CalcSecNameTrw()}{Environment.NewLine}{newItem.SecClassCode}";
+				newItem.FirtsColGridTrw = $"{sec.Seccode.CalcSecNameTrw()}{Environment.NewLine}{newItem.SecClassCode}";
 			}
 
 			if (tmpSecurity.Params.ContainsKey("SETTLEDATE"))

@@ -41,13 +41,13 @@ namespace Adapter.TransaqConnector.Logik
                 .FirstOrDefault(s => secid != 0 ? s.Secid == secid : s.Seccode == seccode && s.ClassCode == board);
         }
 
-        public void AddSecuritiesItem(TrConItem item, SecuritiesTrConModel sec, Data level2, Data level1)
+        public void AddSecuritiesItem(TrConItem item, SecuritiesTrConModel sec, object level2, object level1)
         {
             var security = FindSecurity(sec.secid, sec.seccode, sec.board);
             if (security == null)
             {
                 security = new Security();
-                level1.CurrentParamModelTrConList.Add(security);
+                Data.CurrentParamModelTrConList.Add(security);
             }
             security.Secid = sec.secid;
             security.Active = sec.active != "false";
@@ -67,7 +67,7 @@ namespace Adapter.TransaqConnector.Logik
             security.CancelBalance = sec.opmask?.cancelbalance;
         }
 
-        public void AddClientParamItem(TrConItem item, ListClientAccountsTrCon client, Data level2, Data level1)
+        public void AddClientParamItem(TrConItem item, ListClientAccountsTrCon client, object level2, object level1)
         {
             if (Data.ClietnAccountsList.All(c => c.Id_client != client.client))
                 Data.ClietnAccountsList.Add(new ClientAccount { Id_client = client.client });
@@ -99,7 +99,7 @@ namespace Adapter.TransaqConnector.Logik
             if (quotation.time != null) security.TimeLastChange = TrConTime.Parse(quotation.time);
         }
 
-        public void UpdateSecurity(SecInfoUpdTransaq info, Data level1, DateTime serverTime)
+        public void UpdateSecurity(SecInfoUpdTransaq info, object level1, DateTime serverTime)
         {
             var security = FindSecurity(info.secid, info.seccode, null);
             if (security == null) return;

@@ -139,7 +139,6 @@ namespace Adapter.TransaqConnector.Model
 
             return responseTransaq;
         }
-    }
 
         /// <summary>
         /// Вид транзакции коннектора по запросу программы (ConfigTermins.TypeRequestForTransaction...)

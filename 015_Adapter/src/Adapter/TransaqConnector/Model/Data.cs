@@ -5,7 +5,7 @@ namespace Adapter.TransaqConnector.Model
     using Adapter.TransaqConnector.Model.GetObjectXml;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using DralaTec.Model;
+    using BelbeNor;
     using BelbeNor.Models.TimeFrameTransformModel;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

@@ -1,6 +1,6 @@
 namespace Adapter.TransaqConnector.Model
 {
-    using Adapter.Logic;
+    using LogicServerHistory = Adapter.Logic.LogicServerHistory;
     using BelbeNor;
     using BelbeNor.Table;
     using System;

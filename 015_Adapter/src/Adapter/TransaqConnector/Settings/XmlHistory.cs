@@ -5,7 +5,6 @@ using System.Windows;
 using System.Xml;
 using Adapter.TransaqConnector.Model;
 using Adapter.Model;
-using Adapter.TransaqConnector.ViewModel;
 using StyleAndControls.Message;
 
 #endregion

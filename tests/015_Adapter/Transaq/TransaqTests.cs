@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using System.Linq;
+using Adapter;
+using Adapter.Config;
+using Adapter.Model;
+using Adapter.TransaqConnector;
+using Adapter.TransaqConnector.Model;
+using Xunit;
+
+public class TransaqTests
+{
+    /// <summary>
+    /// Records the commands sent to the connector library and answers as the server does.
+    /// </summary>
+    private class ServerReplies : ITxmlConnector
+    {
+        public readonly List<string> Commands = new List<string>();
+        public string Reply = "<result success=\"true\" transactionid=\"77\"/>";
+        public void Createsubscribe(string path, TrConItem item, int level) { }
+        public void Unsubscribe(TrConItem item) { }
+        public string SendCommand(string command) { Commands.Add(command); return Reply; }
+        public string ConnectorInitialize(string path, short logLevel) => null;
+        public string ConnectorUnInitialize() => null;
+        public void RaiseNewDataEvent(string data) { }
+    }
+
+    private static TransaqConnectorClass Connected(out List<string> messages)
+    {
+        TxmlConnectorStandIn.Build();
+        var trCon = new TransaqConnectorClass("/tmp/transaq/terminal.exe");
+        var list = new List<string>();
+        trCon.OnTerminalMessage += (s, e) => list.Add(e.Message);
+        messages = list;
+        trCon.AddTerminalSetting(new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900 });
+        Assert.True(trCon.Connect());
+        return trCon;
+    }
+
+    [Fact]
+    public void RepliesFillSecuritiesOrdersAndDeals()
+    {
+        var trCon = Connected(out var messages);
+        // the stand-in library answers as a server it can't reach
+        Assert.False(trCon.BConnected);
+        Assert.Equal("no server", messages.Single());
+
+        trCon.OConn.RaiseNewDataEvent("<securities><security secid=\"5\" active=\"true\"><seccode>SBER</seccode><board>TQBR</board>" +
+            "<market>1</market><shortname>Sberbank</shortname><decimals>2</decimals><minstep>0.01</minstep><lotsize>10</lotsize>" +
+            "<point_cost>1</point_cost><opmask usecredit=\"yes\" bymarket=\"yes\"/><sectype>SHARE</sectype></security></securities>");
+        trCon.OConn.RaiseNewDataEvent("<quotations><quotation secid=\"5\"><bid>250.1</bid><offer>250.3</offer></quotation></quotations>");
+        trCon.OConn.RaiseNewDataEvent("<orders><order transactionid=\"77\"><orderno>9001</orderno><secid>5</secid><board>TQBR</board>" +
+            "<seccode>SBER</seccode><client>C1</client><status>active</status><buysell>B</buysell><time>01.03.2024 10:15:00</time>" +
+            "<balance>10</balance><price>250.2</price><quantity>10</quantity></order></orders>");
+        trCon.OConn.RaiseNewDataEvent("<orders><order transactionid=\"77\"><orderno>9001</orderno><status>matched</status>" +
+            "<board>TQBR</board><seccode>SBER</seccode><client>C1</client><buysell>B</buysell><balance>0</balance>" +
+            "<price>250.2</price><quantity>10</quantity></order></orders>");
+        trCon.OConn.RaiseNewDataEvent("<trades><trade><secid>5</secid><tradeno>31</tradeno><orderno>9001</orderno><board>TQBR</board>" +
+            "<seccode>SBER</seccode><client>C1</client><buysell>B</buysell><time>01.03.2024 10:15:01</time>" +
+            "<price>250.2</price><quantity>10</quantity></trade></trades>");
+
+        var sec = trCon.GetSecurity("SBER", "TQBR");
+        Assert.Equal(2, sec.Accuracy);
+        Assert.Equal(10, sec.LotSize);
+        Assert.Equal(250.1, sec.Bid);
+        Assert.Equal(250.3, sec.Offer);
+
+        var order = trCon.GetTableOrders().Single();
+        Assert.Equal("77", order.Number);
+        Assert.Equal(ConfigTermins.Performed, order.Status);
+        Assert.Equal(ConfigTermins.Buy, order.Operation);
+        Assert.Equal(0, order.Balance);
+
+        var deal = trCon.GetTableDeals().Single();
+        Assert.Equal("31", deal.NumberTrade);
+        Assert.Equal("9001", deal.Order);
+        Assert.Equal(250.2, deal.Price);
+        Assert.Equal(10, deal.Quantity);
+        Assert.Equal(new System.DateTime(2024, 3, 1, 10, 15, 1), deal.DateTrade);
+    }
+
+    [Fact]
+    public void OrderBecomesNewOrderCommandAndKillBecomesCancel()
+    {
+        var trCon = Connected(out _);
+        var server = new ServerReplies();
+        trCon.OConn = server;
+
+        var number = trCon.TransactionOrder(new ParamOfTransactionModel
+        {
+            TypeOrder = ConfigTermins.TypeRequestForTransactionOrder,
+            IsMarketOrder = ConfigTermins.Limit,
+            Symbol = "SBER",
+            ClassCode = "TQBR",
+            ClientCode = "C1",
+            Operation = 'S',
+            Price = 250,
+            Quantity = 3,
+            Comment = "rob1"
+        }, null);
+
+        Assert.Equal("77", number);
+        var command = server.Commands.Single();
+        Assert.StartsWith("<command id=\"neworder\"><security><board>TQBR</board><seccode>SBER</seccode></security><client>C1</client>", command);
+        Assert.Contains("<price>250.0</price><quantity>3</quantity>", command);
+        Assert.Contains("<buysell>S</buysell><brokerref>rob1</brokerref>", command);
+
+        trCon.TransactionOrder(new ParamOfTransactionModel
+        {
+            TypeOrder = ConfigTermins.TypeRequestForTransactionKillOrder,
+            OrderNumberForKill = number
+        }, null);
+        Assert.Equal("<command id='cancelorder'><transactionid>77</transactionid></command>", server.Commands[1]);
+    }
+
+    [Fact]
+    public void RefusedOrderGivesNoNumberAndTellsWhy()
+    {
+        var trCon = Connected(out var messages);
+
+        var number = trCon.TransactionOrder(new ParamOfTransactionModel
+        {
+            TypeOrder = ConfigTermins.TypeRequestForTransactionOrder,
+            IsMarketOrder = ConfigTermins.Market,
+            Symbol = "SBER",
+            ClassCode = "TQBR",
+            ClientCode = "C1",
+            Operation = 'B',
+            Quantity = 1
+        }, null);
+
+        Assert.Null(number);
+        Assert.Equal("not connected", messages.Last());
+    }
+}

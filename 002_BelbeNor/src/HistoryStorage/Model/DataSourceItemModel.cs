@@ -6,6 +6,7 @@ using System.Windows;
 using System.Xml.Serialization;
 using BelbeNor;
 using BelbeNor.Models;
+using TimeFrameTransformModel = BelbeNor.Models.TimeFrameTransformModel;
 
 
 namespace HistoryStorage.Model

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using BelbeNor;
 using DralaTec.Model;
 using HistoryStorage.Logic;
 using BelbeNor.Models;
@@ -731,5 +733,10 @@ namespace HistoryStorage.Model
         /// Количество оптимизируемых портфелей
         /// </summary>
         public int PortfelCountOptim { get; set; }
+
+        private void ChangedPropertyNotify([CallerMemberName] string propertyName = null)
+        {
+            OnPropertyChanged(propertyName);
+        }
     }
 }

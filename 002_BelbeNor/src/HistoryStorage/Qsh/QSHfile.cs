@@ -1,6 +1,5 @@
 using DevExpress.XtraSplashScreen;
 using HistoryStorage.Qsh.Reader;
-using ModulBrokerAPI.Data;
 using System;
 using System.IO;
 using System.Linq;
@@ -39,7 +38,7 @@ namespace HistoryStorage.Qsh
                 }
                 isSetSymbol = false;
                 // The stream is disposed even if ReadToEnd throws.
-                using (ISecurityStream stream = new FileStreamSecurity(File.OpenRead(fileName)))
+                using (var stream = new FileStreamSecurity(File.OpenRead(fileName)))
                 {
                     data = stream.ReadToEnd();
                 }

@@ -3,16 +3,34 @@ using System.IO;
 
 namespace HistoryStorage.Qsh.Reader.V4
 {
-	internal sealed class DataReader : BinaryReader
+	internal sealed partial class DataReader
 	{
-		public DataReader(Stream input)
-			: base(input)
-		{
-		}
+		/// <summary>
+		/// An unsigned offset equal to this value is followed by the full offset as signed LEB128.
+		/// </summary>
+		private const uint MaxGrowingOffset = 268435455;
 
+		/// <summary>
+		/// A growing value is stored as its unsigned LEB128 offset from lastValue; a negative or
+		/// large offset is stored as MaxGrowingOffset and then as signed LEB128.
+		/// </summary>
 		public Int64 ReadGrowing(Int64 lastValue)
 		{
-			return 0L;
+			int shift = 0;
+			UInt64 offset = 0;
+			byte b;
+			do
+			{
+				b = base.ReadByte();
+				offset |= (UInt64)(b & 127) << shift;
+				shift += 7;
+			}
+			while ((b & 128) != 0);
+			if (offset == MaxGrowingOffset)
+			{
+				return lastValue + ReadLeb128();
+			}
+			return lastValue + (Int64)offset;
 		}
 
 		public Int64 ReadLeb128()

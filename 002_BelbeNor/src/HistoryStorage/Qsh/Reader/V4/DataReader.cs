@@ -6,7 +6,7 @@ using HistoryStorage.Qsh.Reader;
 namespace HistoryStorage.Qsh.Reader.V4
 {
     // Token: 0x02000005 RID: 5
-    internal sealed class DataReader : BinaryReader
+    internal sealed partial class DataReader : BinaryReader
     {
         /// <summary>
         /// The reader takes the input stream as given and passes it straight to BinaryReader, so
@@ -14,24 +14,6 @@ namespace HistoryStorage.Qsh.Reader.V4
         /// </summary>
         public DataReader(Stream input) : base(input)
         {
-        }
-
-        // Token: 0x06000028 RID: 40 RVA: 0x0000210E File Offset: 0x0000050E
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public long ReadGrowing(long lastValue)
-        {
-            // ReadGrowing always returns 0 here, whatever lastValue is passed in, so a caller that
-            // adds the result to a running total keeps that total unchanged.
-            return 0L;
-        }
-
-        // Token: 0x06000029 RID: 41 RVA: 0x0000210E File Offset: 0x0000050E
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public long ReadLeb128()
-        {
-            // ReadLeb128 always returns 0 and never moves the stream position, so a loop that
-            // waits for it to consume bytes will not advance.
-            return 0L;
         }
 
         // Token: 0x0600002A RID: 42 RVA: 0x00002080 File Offset: 0x00000480

@@ -7,51 +7,21 @@ using ModulSolution.Model.Qsh.Internals;
 namespace HistoryStorage.Qsh.Reader.V4
 {
     // Token: 0x02000014 RID: 20
-    internal sealed class DealsStream : QshStream, IDealsStream, ISecurityStream, IQshStream
+    internal sealed partial class DealsStream : QshStream, IDealsStream, ISecurityStream, IQshStream
     {
-        // Token: 0x1400000D RID: 13
-        // (add) Token: 0x06000062 RID: 98 RVA: 0x0000210E File Offset: 0x0000050E
-        // (remove) Token: 0x06000063 RID: 99 RVA: 0x000025EA File Offset: 0x000007EA
-        public event Action<Deal> Handler
-        {
-            // Handlers passed to add are not kept, so subscribers to this stream receive no Deal.
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            add
-            {
-            }
-            // Remove does nothing, so removing a handler that was never added has no effect.
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            remove
-            {
-            }
-        }
+        private long _lastMilliseconds;
+        private long _lastId;
+        private long _lastOrderId;
+        private long _lastPrice;
+        private long _lastVolume;
+        private long _lastOI;
 
-        // Token: 0x17000018 RID: 24
-        // (get) Token: 0x06000064 RID: 100 RVA: 0x00002080 File Offset: 0x00000480
-        // (set) Token: 0x06000065 RID: 101 RVA: 0x0000211F File Offset: 0x0000051F
-        public Security Security
+        /// <summary>
+        /// The stream header holds the security entry right after the stream type.
+        /// </summary>
+        public DealsStream(DataReader dataReader) : base(StreamType.Deals, dataReader)
         {
-            // NoInlining keeps every call to this getter a real call rather than a copy at the
-            // call site.
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get
-            {
-                // Security is always null here, so code reading ISecurityStream.Security from this
-                // stream must handle null.
-                return null;
-            }
-            // The private setter discards its value, so the getter stays null after any
-            // assignment.
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            private set
-            {
-            }
-        }
-
-        // Token: 0x06000066 RID: 102 RVA: 0x0000210E File Offset: 0x0000050E
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void Read(DateTime currentTime)
-        {
+            Security = new Security(dataReader.ReadString());
         }
 
         // Token: 0x06000067 RID: 103 RVA: 0x00002128 File Offset: 0x00000508

@@ -7,52 +7,23 @@ using ModulSolution.Model.Qsh.Internals;
 namespace HistoryStorage.Qsh.Reader.V4
 {
     // Token: 0x0200001B RID: 27
-    internal sealed class OrdLogStream : QshStream, IOrdLogStream, ISecurityStream, IQshStream
+    internal sealed partial class OrdLogStream : QshStream, IOrdLogStream, ISecurityStream, IQshStream
     {
-        // Token: 0x1400000E RID: 14
-        // (add) Token: 0x0600008B RID: 139 RVA: 0x0000210E File Offset: 0x0000050E
-        // (remove) Token: 0x0600008C RID: 140 RVA: 0x00002611 File Offset: 0x00000811
-        public event Action<OrdLogEntry> Handler
-        {
-            // Handlers passed to add are not kept, so subscribers to this stream receive no
-            // OrdLogEntry.
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            add
-            {
-            }
-            // Remove does nothing, so removing any handler, including one that was never added,
-            // has no effect.
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            remove
-            {
-            }
-        }
+        private long _lastMilliseconds;
+        private long _lastOrderId;
+        private long _lastPrice;
+        private long _lastAmount;
+        private long _lastAmountRest;
+        private long _lastDealId;
+        private long _lastDealPrice;
+        private long _lastOI;
 
-        // Token: 0x1700002A RID: 42
-        // (get) Token: 0x0600008D RID: 141 RVA: 0x00006024 File Offset: 0x00004224
-        // (set) Token: 0x0600008E RID: 142 RVA: 0x0000211F File Offset: 0x0000051F
-        public Security Security
+        /// <summary>
+        /// The stream header holds the security entry right after the stream type.
+        /// </summary>
+        public OrdLogStream(DataReader dataReader) : base(StreamType.OrdLog, dataReader)
         {
-            // NoInlining keeps every call to this getter a real call rather than a copy at the
-            // call site.
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get
-            {
-                // Security is always null here, so callers using it through ISecurityStream must
-                // handle null.
-                return null;
-            }
-            // The private setter discards its value.
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            private set
-            {
-            }
-        }
-
-        // Token: 0x0600008F RID: 143 RVA: 0x0000210E File Offset: 0x0000050E
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void Read(DateTime currentTime)
-        {
+            Security = new Security(dataReader.ReadString());
         }
 
         // Token: 0x06000090 RID: 144 RVA: 0x0000210F File Offset: 0x0000050F

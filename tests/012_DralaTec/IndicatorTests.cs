@@ -72,7 +72,7 @@ public class IndicatorTests
     }
 
     [Fact]
-    public void RviWithItsSignalLine()
+    public void IndicatorsThatHadBodiesCompute()
     {
         var s = Series(30);
         var rvi = new CreateInidicator(Script.EnumIndicators.RVI, 0, "").param;
@@ -87,5 +87,17 @@ public class IndicatorTests
         var signal = rvi.LinesOut[1].PriceSeries;
         Assert.Equal(value.Skip(12).Take(10).Average(), signal[21], 9);
         Assert.Equal(signal[21] + (value[22] - signal[21]) * 2 / 11, signal[22], 9);
+
+        // VWAP over 21 candles of the close price.
+        var vwap = new CreateInidicator(Script.EnumIndicators.Vwap, 0, "").param;
+        vwap.Calculation(s, null);
+        var volume = Enumerable.Range(0, 30).Select(i => 100.0 + i).ToList();
+        var pv = Enumerable.Range(9, 21).Sum(i => s.Close[i] * volume[i]);
+        Assert.Equal(pv / Enumerable.Range(9, 21).Sum(i => volume[i]), vwap.Outputes[0].Values[29], 9);
+
+        // Ichimoku: Kijun Sen is the middle of the 26-candle high/low range.
+        var ichimoku = new CreateInidicator(Script.EnumIndicators.Ichimoku, 0, "").param;
+        ichimoku.Calculation(s, null);
+        Assert.Equal((s.High.Skip(4).Take(26).Max() + s.Low.Skip(4).Take(26).Min()) / 2, ichimoku.Outputes[1].Values[29], 9);
     }
 }

@@ -133,6 +133,32 @@ namespace DralaTec.Indicators
         }
 
         /// <summary>
+        /// Описания выходных линий, настройки и выходные ряды индикаторов с рядами Outputes
+        /// </summary>
+        [XmlIgnore]
+        public List<SettingLineParam> SettingLinesParam { get; set; } = new List<SettingLineParam>();
+
+        [XmlIgnore]
+        public List<Setting> SettingParam { get; set; } = new List<Setting>();
+
+        [XmlIgnore]
+        public List<OutputValues> Outputes { get; set; }
+
+        /// <summary>
+        /// Записать значение выходного ряда для свечи с номером index
+        /// </summary>
+        protected void SetValuePrice(System.DateTime time, OutputValues output, double value, int index)
+        {
+            while (output.Values.Count <= index)
+            {
+                output.Values.Add(double.NaN);
+                output.Times.Add(default(System.DateTime));
+            }
+            output.Values[index] = value;
+            output.Times[index] = time;
+        }
+
+        /// <summary>
         /// Записать рассчитанный ряд в линию с номером index
         /// </summary>
         public void SetSeriesByIndex(int index, List<double> series)

@@ -24,6 +24,8 @@ namespace DralaTec.Indicators
                 case Script.EnumIndicators.CumulVolume: indicator = new IndiCumulVolume(); break;
                 case Script.EnumIndicators.DiPlus: indicator = new IndiDiPlus(); break;
                 case Script.EnumIndicators.Fractals: indicator = new IndiFractals(); break;
+                case Script.EnumIndicators.Ichimoku: indicator = new IndiIchimoku(); break;
+                case Script.EnumIndicators.MFI: indicator = new IndiMoneyFlowIndex(); break;
                 case Script.EnumIndicators.FractalsDotted: indicator = new IndiFractalsDotted(); break;
                 case Script.EnumIndicators.Macd: indicator = new IndiMacd(); break;
                 case Script.EnumIndicators.Momentum: indicator = new IndiMomentum(); break;
@@ -37,6 +39,7 @@ namespace DralaTec.Indicators
                 case Script.EnumIndicators.Trix: indicator = new IndiTrix(); break;
                 case Script.EnumIndicators.VolBuySell: indicator = new IndiVolBuySell(); break;
                 case Script.EnumIndicators.Volume: indicator = new IndiVolume(); break;
+                case Script.EnumIndicators.Vwap: indicator = new IndiVwap(); break;
                 case Script.EnumIndicators.WilliamsPercentsR: indicator = new IndiWilliamsPercentsR(); break;
                 default: return null;
             }

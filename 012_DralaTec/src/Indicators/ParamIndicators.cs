@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BelbeNor.BaseClass;
 
 namespace DralaTec.Indicators
@@ -34,8 +35,17 @@ namespace DralaTec.Indicators
       Low,
       Median,
       Typical,
+      Volume,
       CandlesClose = Close,
       CandlesMedian = Median,
+    }
+
+    /// <summary>
+    /// Список видов цен для выбора в настройках индикатора
+    /// </summary>
+    public static List<object> GetPriceList()
+    {
+      return EnumPriceSeriesList.Cast<object>().ToList();
     }
 
     public static List<EnumMethodCalcultaion> EnumMethodCalcultaionList = new List<EnumMethodCalcultaion>

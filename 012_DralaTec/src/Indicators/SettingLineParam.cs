@@ -205,6 +205,10 @@ namespace DralaTec.Indicators
       Name = name;
     }
 
+    public string TextName { get; set; }
+
+    public LineIndi Line { get; set; }
+
     public bool isShowLine { get; set; }
 
     public BelbeNor.Config.CfgBelbeNor.EnumTypeLine TypeLine { get; set; }

@@ -170,13 +170,13 @@ namespace DralaTec.Indicators.Model
                              AverageValue.MinPriceCandle(seriesPrice.Candles, i, SetParamValue("SenkouSpanA"))) * 0.5;
 
                 // The candle's own close is written at its own time.
-                double chsp = seriesPrice.Candles[i].ClosePrice;
+                double chsp = seriesPrice.Candles[i].Close;
 
-                SetValuePrice(seriesPrice.Candles[i].TimeStart, Outputes[0], chsp, i);
-                SetValuePrice(seriesPrice.Candles[i].TimeStart, Outputes[1], ksen, i);
-                SetValuePrice(seriesPrice.Candles[i].TimeStart, Outputes[2], sspA, i);
-                SetValuePrice(seriesPrice.Candles[i].TimeStart, Outputes[3], sspB, i);
-                SetValuePrice(seriesPrice.Candles[i].TimeStart, Outputes[4], tsen, i);
+                SetValuePrice(seriesPrice.Candles[i].DateTime, Outputes[0], chsp, i);
+                SetValuePrice(seriesPrice.Candles[i].DateTime, Outputes[1], ksen, i);
+                SetValuePrice(seriesPrice.Candles[i].DateTime, Outputes[2], sspA, i);
+                SetValuePrice(seriesPrice.Candles[i].DateTime, Outputes[3], sspB, i);
+                SetValuePrice(seriesPrice.Candles[i].DateTime, Outputes[4], tsen, i);
             }
         }
 

@@ -113,11 +113,11 @@ namespace DralaTec.Indicators.Model
                 // 100/4 = 75.
                 var mfi = nmFlow == 0 ? 100.0 : 100.0 - 100.0 / (1.0 + pmFlow / nmFlow);
 
-                SetValuePrice(seriesPrice.Candles[i].TimeStart, outMfi, mfi, i);
+                SetValuePrice(seriesPrice.Candles[i].DateTime, outMfi, mfi, i);
                 // The fixed 80 and 20 levels are written on every candle so they draw as flat
                 // lines.
-                SetValuePrice(seriesPrice.Candles[i].TimeStart, Outputes[1], 80.0, i);
-                SetValuePrice(seriesPrice.Candles[i].TimeStart, Outputes[2], 20.0, i);
+                SetValuePrice(seriesPrice.Candles[i].DateTime, Outputes[1], 80.0, i);
+                SetValuePrice(seriesPrice.Candles[i].DateTime, Outputes[2], 20.0, i);
             }
         }
 

@@ -89,7 +89,7 @@ namespace DralaTec.Indicators.Model
                 // by zero.
                 double vwap = vo0 == 0 ? typePrice : prPrVo0 / vo0;
 
-                SetValuePrice(seriesPrice.Candles[i].TimeStart, outVwap, vwap, i);
+                SetValuePrice(seriesPrice.Candles[i].DateTime, outVwap, vwap, i);
             }
         }
 

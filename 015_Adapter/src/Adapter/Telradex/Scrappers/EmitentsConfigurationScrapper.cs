@@ -47,6 +47,7 @@ namespace Adapter.Telradex.Scrappers
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnPageLoadCompleted(object sender, NavigationEventArgs args)
         {
+            _warehouse = EmitentsWarehouse.Parse((string)_wnd.HtmlZone.InvokeScript("eval", "document.documentElement.outerHTML"));
             // close window
             _wnd.Close();
             // raise callback

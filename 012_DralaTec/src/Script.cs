@@ -277,7 +277,10 @@ namespace DralaTec
 
         internal void SetMarketPosition()
         {
-
+            // Открытые длинные и короткие позиции робота и его итоговая позиция
+            GetLongPosition();
+            GetShortPosition();
+            marketPosition = _longPos.Sum(p => Math.Abs(p.Pos)) - _shortPos.Sum(p => Math.Abs(p.Pos));
         }
        
 
@@ -1296,7 +1299,8 @@ namespace DralaTec
             try
             {
                 _shortPos.Clear();
-            
+                _shortPos.AddRange(OpenPositions(null).Where(p => p.IsShort));
+                ShortPos = _shortPos;
             }
             catch (Exception mes)
             {
@@ -1315,7 +1319,8 @@ namespace DralaTec
             try
             {
                 _longPos.Clear();
-            
+                _longPos.AddRange(OpenPositions(null).Where(p => p.IsLong));
+                LongPos = _longPos;
             }
             catch (Exception mes)
             {
@@ -1424,7 +1429,9 @@ namespace DralaTec
         public double GetValueScale(IFinInfoInstrument sec, double price)
         {
             double res = 0;
-
+            // Цена округляется до целого числа шагов цены с точностью инструмента
+            var step = sec.Security.MinStep;
+            res = step > 0 ? Math.Round(Math.Round(price / step) * step, step < 1 ? sec.Security.Accuracy : 0) : price;
 
             return res;
         }
@@ -1440,7 +1447,8 @@ namespace DralaTec
         public bool CrossOver(List<double> seriesCross, List<double> series2, int bar)
         {
             bool res = false;
-
+            if (bar > 0)
+                res = seriesCross[bar - 1] <= series2[bar - 1] && seriesCross[bar] > series2[bar];
 
             return res;
         }
@@ -1453,6 +1461,8 @@ namespace DralaTec
         public bool CrossUnder(List<double> seriesCross, List<double> series2, int bar)
         {
             bool res = false;
+            if (bar > 0)
+                res = seriesCross[bar - 1] >= series2[bar - 1] && seriesCross[bar] < series2[bar];
 
             return res;
         }
@@ -1465,7 +1475,10 @@ namespace DralaTec
         public double GetFullCost(IFinInfoInstrument sec, double price)
         {
             double res = 0;
-
+            // Число шагов цены, умноженное на стоимость шага и на лот
+            var security = sec.Security;
+            if (security.MinStep > 0)
+                res = price / security.MinStep * security.PointCost * (security.LotSize > 0 ? security.LotSize : 1);
 
             return res;
         }
@@ -1556,7 +1569,8 @@ namespace DralaTec
         public double GetMaxValueForPeriod(List<double> array, int period, int bar)
         {
             double res = 0;
-
+            var start = Math.Max(0, bar - period + 1);
+            res = array.Skip(start).Take(bar - start + 1).Max();
 
             return res;
         }
@@ -1570,7 +1584,8 @@ namespace DralaTec
         public double GetMinValueForPeriod(List<double> array, int period, int bar)
         {
             double res = 0;
-
+            var start = Math.Max(0, bar - period + 1);
+            res = array.Skip(start).Take(bar - start + 1).Min();
 
             return res;
         }

@@ -20,11 +20,6 @@ namespace Adapter.Exante
     public class ExanteClass : AbstractTerminal, ITerminal
     {
         /// <summary>
-        /// This field is never assigned here, so it stays null for the life of the object.
-        /// </summary>
-        private Adapter.TransaqConnector.Settings.History _history;
-
-        /// <summary>
         /// The path argument is ignored; no state is set up on construction.
         /// </summary>
         public ExanteClass(string path)

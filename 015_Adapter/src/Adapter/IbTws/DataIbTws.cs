@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Adapter.IbTws.Model;
 using IBApi;
-using DralaTec.Model;
+using BelbeNor;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 

@@ -1,6 +1,5 @@
 using BelbeNor;
 using System;
-using BelbeNor.Enums;
 using BelbeNor.Table;
 
 namespace Adapter.IbTws.Model

@@ -1,4 +1,4 @@
-using DralaTec.Model;
+using BelbeNor;
 using BelbeNor.Table;
 
 namespace Adapter.IbTws.Model

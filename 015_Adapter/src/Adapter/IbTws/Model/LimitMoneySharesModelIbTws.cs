@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DralaTec.Model;
+using BelbeNor;
 using BelbeNor.Table;
 
 namespace Adapter.IbTws.Model

@@ -5,7 +5,7 @@ namespace Adapter.IbTws.Model
     /// <summary>
     /// Позиция, маржа фьюча
     /// </summary>
-    class PositionFutureModelIbTws : DralaTec.Model.ViewModelBase, IPositionFutures
+    class PositionFutureModelIbTws : BelbeNor.ViewModelBase, IPositionFutures
     {
         /// <summary>
         /// Код клиента

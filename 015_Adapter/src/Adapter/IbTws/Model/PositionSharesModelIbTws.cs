@@ -1,4 +1,4 @@
-using DralaTec.Model;
+using BelbeNor;
 using BelbeNor.Table;
 using System;
 using System.Collections.Generic;

@@ -1083,7 +1083,17 @@ namespace DralaTec
         /// <param name="priceActivation">Цена активации</param>
         public void SendStandartStopFromForm(int bar, IPosition pos, string comment, double profit, double stop, double priceActivation)
         {
-           
+            // Заданные цены профита и стопа выставляются заявками на закрытие позиции
+            if (profit > 0)
+            {
+                if (pos.IsLong) SellAtProfit(bar, pos, profit, comment);
+                else CoverAtProfit(bar, pos, profit, comment);
+            }
+            if (stop > 0)
+            {
+                if (pos.IsLong) SellAtStop(bar, pos, stop, comment);
+                else CoverAtStop(bar, pos, stop, comment);
+            }
         }
 
         bool CheckPriceOnStandartStopFromForm(InnerClassForTranslateParam inn)

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Xml.Serialization;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using BelbeNor.BaseClass;
@@ -55,6 +58,30 @@ public class CandlesTests
         series.UpdateIstoricalCandles(1, CfgBelbeNor.TypeTimeFrameWeek, 0);
         Assert.Equal(new DateTime(2024, 3, 4), series.DateTimeCandle[0]);
         Assert.Single(series.Candles);
+    }
+
+    [Fact]
+    public void TimeFrameSettingsOfAnInstrumentAreKeptInXml()
+    {
+        var instrument = new TimeFrameInstruments
+        {
+            Symbol = "SiH4",
+            MinStep = 1,
+            TimeFrameItems = new ObservableCollection<TimeFrameItem> { new TimeFrameItem { Period = 5, Type = CfgBelbeNor.TypeTimeFrameMinutes } },
+            TmpTimeFrameItems = new ObservableCollection<TimeFrameItem> { new TimeFrameItem() },
+            Security = FakeSecurity(1, 0)
+        };
+
+        var serializer = new XmlSerializer(typeof(TimeFrameInstruments));
+        var text = new StringWriter();
+        serializer.Serialize(text, instrument);
+        var loaded = (TimeFrameInstruments)serializer.Deserialize(new StringReader(text.ToString()));
+
+        Assert.Equal("SiH4", loaded.Symbol);
+        Assert.Equal(5, loaded.TimeFrameItems[0].Period);
+        Assert.Equal(CfgBelbeNor.TypeTimeFrameMinutes, loaded.TimeFrameItems[0].Type);
+        Assert.Null(loaded.TmpTimeFrameItems);
+        Assert.Null(loaded.Security);
     }
 
     [Fact]

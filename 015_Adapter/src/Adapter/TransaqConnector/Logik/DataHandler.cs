@@ -10,6 +10,7 @@ using BelbeNor.Config;
 using BelbeNor.Models;
 using BelbeNor.Table;
 using Candles = BelbeNor.Models.TimeFrameTransformModel.Candles;
+using Security = Adapter.TransaqConnector.Model.Security;
 
 namespace Adapter.TransaqConnector.Logik
 {

@@ -5,6 +5,7 @@ using Adapter.TransaqConnector.Model;
 using Adapter.TransaqConnector.Model.BaseTransaqCalss;
 using BelbeNor.Table;
 using Candles = BelbeNor.Models.TimeFrameTransformModel.Candles;
+using Security = Adapter.TransaqConnector.Model.Security;
 
 namespace Adapter.TransaqConnector.Logik
 {

@@ -3,25 +3,11 @@ using System.CodeDom.Compiler;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
-using Adapter.Enums;
 using Adapter.Telradex.Model.Stock;
-using Adapter.Telradex.Model.Stock.Comparers;
 using Adapter.Model;
 using Adapter.TransaqConnector.Model;
-using Adapter.TransaqConnector.Model.Deal;
-using Adapter.TransaqConnector.Model.MoneyPosition;
-using Adapter.TransaqConnector.Model.Orders;
-using Adapter.TransaqConnector.Model.Quotation;
-using Adapter.TransaqConnector.Model.SecPosition;
-using Adapter.TransaqConnector.Model.SecurityInfo;
-using Adapter.TransaqConnector.Model.Stop;
-using Adapter.TransaqConnector.Service;
-using Adapter.TransaqConnector.Service.Helper;
-using Adapter.TransaqConnector.Service.StatusHelper;
-using Adapter.TransaqConnector.Settings;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
-using BelbeNor.Models.LiquiditionModels;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using Candles = BelbeNor.Models.TimeFrameTransformModel.Candles;
@@ -36,11 +22,6 @@ namespace Adapter.TransaqConnector
     public class TelradexClass : AbstractTerminal, BelbeNor.Terminals.ITerminal
     { 
         /// <summary>
-        /// класс хранящий информацию об исторических данных по различным бумагам, таймфреймам, датам и.т.д.
-        /// </summary>
-        private Settings.History _history;
-
-        /// <summary>
         /// Хранит информацию об эмитентах
         /// </summary>
         private EmitentsWarehouse _emitentsWarehouse;
@@ -51,7 +32,7 @@ namespace Adapter.TransaqConnector
         private Adapter.Telradex.Model.Schedule.Schedule _schedule;
 
         /// <summary>
-        /// The path argument is not stored, and no field is assigned here, so _history,
+        /// The path argument is not stored, and no field is assigned here, so
         /// _emitentsWarehouse and _schedule stay null after construction.
         /// </summary>
         public TelradexClass(string path)

@@ -1,4 +1,4 @@
-using DralaTec.Model;
+using BelbeNor;
 using System.Collections.Generic;
 using System.Linq;
 using Adapter.Plaza2.Model;
@@ -851,6 +851,24 @@ namespace Adapter.Plaza2
 
         #endregion
         #region other
+
+        public Data()
+        {
+            // Все таблицы (ListTable…, списки терминала) и описания их полей (Table…Fields) - пустые списки
+            foreach (var property in GetType().GetProperties())
+                if (property.CanWrite && property.PropertyType.IsGenericType && property.PropertyType.GetGenericTypeDefinition() == typeof(List<>))
+                    property.SetValue(this, System.Activator.CreateInstance(property.PropertyType));
+            foreach (var field in GetType().GetFields())
+                if (field.FieldType == typeof(List<FieldMessage>))
+                    field.SetValue(this, new List<FieldMessage>());
+            CgateItems = new List<CgateItem>();
+            StreamCGateModels = new ObservableCollection<StreamCGateModel>();
+        }
+
+        /// <summary>
+        /// Записи потоков, ожидающие разбора: их поля получают имена по схеме (DynamicCreateFields)
+        /// </summary>
+        public List<CgateItem> ResultTables => CgateItems;
 
         /// <summary>
         /// Sorts each pending record from CgateItems into the typed list for its stream, then

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Adapter.Model.CGate;
 using ru.micexrts.cgate.message;
 using Adapter.Plaza2.Model.CGate;
 using ru.micexrts.cgate;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using BelbeNor.Log;
 using BelbeNor;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
@@ -214,6 +213,17 @@ namespace Adapter.Plaza2.Model
 
         [XmlIgnore]
         public int CurCounTransaction { get; set; }
+
+        /// <summary> Поля записи потока, ожидающей разбора (Data.CreateStreamCGate) </summary>
+        [XmlIgnore]
+        public System.Collections.Generic.List<Adapter.Plaza2.Model.CGate.FieldMessage> Fields { get; set; }
+
+        /// <summary> Раздел записи и поток, из которого она пришла </summary>
+        [XmlIgnore]
+        public string TableName { get; set; }
+
+        [XmlIgnore]
+        public Adapter.Plaza2.Model.CGate.StreamCGateModel Stream { get; set; }
 
         /// <summary> Конструктор </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

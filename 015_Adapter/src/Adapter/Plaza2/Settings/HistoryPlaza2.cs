@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Adapter.Plaza2.Model;
 using Newtonsoft.Json;
 using BelbeNor;
-using BelbeNor.Log;
 using BelbeNor.Terminals;
 
 namespace Adapter.Plaza2.Settings

@@ -278,6 +278,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
             }
         }
 
+        public Table72FortsClrMoneyClearingModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table72FortsClrMoneyClearingModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a client-account money model from one message. The result is returned even if
         /// only some fields were read.

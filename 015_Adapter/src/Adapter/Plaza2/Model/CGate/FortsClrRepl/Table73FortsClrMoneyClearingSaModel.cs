@@ -259,6 +259,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
             }
         }
 
+        public Table73FortsClrMoneyClearingSaModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table73FortsClrMoneyClearingSaModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a depository-account money model from one message. The result is returned even if
         /// only some fields were read.

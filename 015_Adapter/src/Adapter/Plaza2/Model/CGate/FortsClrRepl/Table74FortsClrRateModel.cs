@@ -145,6 +145,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
             }
         }
 
+        public Table74FortsClrRateModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table74FortsClrRateModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a clearing-rate model from one message. The result is returned even if filling
         /// stopped early.

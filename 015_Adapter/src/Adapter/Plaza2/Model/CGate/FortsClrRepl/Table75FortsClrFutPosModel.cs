@@ -52,6 +52,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
 		/// </summary>
 		public Int32 RateId { get => _rateId; set { _rateId = value; } }
 
+		public Table75FortsClrFutPosModel()
+		{
+		}
+
+		/// <summary> Запись из полей со значениями </summary>
+		public Table75FortsClrFutPosModel(List<FieldMessage> fields)
+		{
+		    SetValue(FieldMessage.ToMessage(fields), fields);
+		}
+
 		/// <summary>
 		/// Десериализация
 		/// </summary>

@@ -93,6 +93,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
 		/// </summary>
 		public double VatCc { get => _vatCc; set { _vatCc = value; } }
 
+		public Table76FortsClrOptPosModel()
+		{
+		}
+
+		/// <summary> Запись из полей со значениями </summary>
+		public Table76FortsClrOptPosModel(List<FieldMessage> fields)
+		{
+		    SetValue(FieldMessage.ToMessage(fields), fields);
+		}
+
 		/// <summary>
 		/// Десериализация
 		/// </summary>

@@ -88,6 +88,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
 		/// </summary>
 		public double VatCc { get => _vatCc; set { _vatCc = value; } }
 
+		public Table77FortsClrFutPosSaModel()
+		{
+		}
+
+		/// <summary> Запись из полей со значениями </summary>
+		public Table77FortsClrFutPosSaModel(List<FieldMessage> fields)
+		{
+		    SetValue(FieldMessage.ToMessage(fields), fields);
+		}
+
 		/// <summary>
 		/// Десериализация
 		/// </summary>

@@ -88,6 +88,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
 		/// </summary>
 		public double VatCc { get => _vatCc; set { _vatCc = value; } }
 
+		public Table78FortsClrOptPosSaModel()
+		{
+		}
+
+		/// <summary> Запись из полей со значениями </summary>
+		public Table78FortsClrOptPosSaModel(List<FieldMessage> fields)
+		{
+		    SetValue(FieldMessage.ToMessage(fields), fields);
+		}
+
 		/// <summary>
 		/// Десериализация
 		/// </summary>

@@ -43,6 +43,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
 		public double SettlPrice { get { return _settlPrice; } set { Set(ref _settlPrice, value); } }
 
 
+		public Table79FortsClrFutSessSetlModel()
+		{
+		}
+
+		/// <summary> Запись из полей со значениями </summary>
+		public Table79FortsClrFutSessSetlModel(List<FieldMessage> fields)
+		{
+		    SetValue(FieldMessage.ToMessage(fields), fields);
+		}
+
 		/// <summary>
 		/// Converting data contract objects from ru.micexrts.cgate.message.StreamDataMessage data flow format
 		/// </summary>

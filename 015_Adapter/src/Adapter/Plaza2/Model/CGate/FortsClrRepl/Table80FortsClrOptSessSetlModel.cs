@@ -48,6 +48,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
 		public double TheorPrice { get { return _theorPrice; } set { Set(ref _theorPrice, value); } }
 
 
+		public Table80FortsClrOptSessSetlModel()
+		{
+		}
+
+		/// <summary> Запись из полей со значениями </summary>
+		public Table80FortsClrOptSessSetlModel(List<FieldMessage> fields)
+		{
+		    SetValue(FieldMessage.ToMessage(fields), fields);
+		}
+
 		/// <summary>
 		/// Converting data contract objects from ru.micexrts.cgate.message.StreamDataMessage data flow format
 		/// </summary>

@@ -73,6 +73,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
 		public int ComEnsure { get { return _comEnsure; } set { Set(ref _comEnsure, value); } }
 
 
+		public Table81FortsClrPledgeDeatilsModel()
+		{
+		}
+
+		/// <summary> Запись из полей со значениями </summary>
+		public Table81FortsClrPledgeDeatilsModel(List<FieldMessage> fields)
+		{
+		    SetValue(FieldMessage.ToMessage(fields), fields);
+		}
+
 		/// <summary>
 		/// Converting data contract objects from ru.micexrts.cgate.message.StreamDataMessage data flow format
 		/// </summary>

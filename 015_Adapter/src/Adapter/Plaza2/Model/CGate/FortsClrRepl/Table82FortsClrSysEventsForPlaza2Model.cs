@@ -41,6 +41,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsClrRepl
 		public string Message { get { return _message; } set { Set(ref _message, value); } }
 
 
+		public Table82FortsClrSysEventsForPlaza2Model()
+		{
+		}
+
+		/// <summary> Запись из полей со значениями </summary>
+		public Table82FortsClrSysEventsForPlaza2Model(List<FieldMessage> fields)
+		{
+		    SetValue(FieldMessage.ToMessage(fields), fields);
+		}
+
 		/// <summary>
 		/// Converting data contract objects from ru.micexrts.cgate.message.StreamDataMessage data flow format
 		/// </summary>

@@ -41,6 +41,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsDealsRepl
         public DateTime Moment { get; set; }
         public int Nosystem { get; set; }
 
+        public Table18FortsDealsDealModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table18FortsDealsDealModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Only columns named in fieldsName are read; others stay at 0 or DateTime.MinValue, so a
         /// missing price looks the same as a zero price.

@@ -45,6 +45,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsDealsRepl
         public DateTime Moment { get; set; }
         public int Nosystem { get; set; }
 
+        public Table19FortsDealsMultilegDealModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table19FortsDealsMultilegDealModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Columns left out of fieldsName keep their defaults, so a model built from a partial
         /// column list has zeros for the unread values.

@@ -126,6 +126,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsDealsRepl
             }
         }
 
+        public Table20FortsDealsSysEventsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table20FortsDealsSysEventsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a new model and fills it from one stream message. The object is returned even if
         /// filling stops early, so a caller can get a partly filled model.

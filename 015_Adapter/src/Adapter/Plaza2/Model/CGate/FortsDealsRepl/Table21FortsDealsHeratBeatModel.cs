@@ -70,6 +70,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsDealsRepl
             }
         }
 
+        public Table21FortsDealsHeratBeatModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table21FortsDealsHeratBeatModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a heartbeat model from one message. The model is returned even when filling
         /// stopped early.

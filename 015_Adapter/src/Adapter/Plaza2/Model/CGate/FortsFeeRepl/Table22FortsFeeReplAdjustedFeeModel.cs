@@ -45,6 +45,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFeeRepl
         public Int64 IdRepo { get; set; }
         public Int64 IdDealMultileg { get; set; }
 
+        public Table22FortsFeeReplAdjustedFeeModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table22FortsFeeReplAdjustedFeeModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a row from one stream message, reading only the columns named in fieldsName; any
         /// property whose column is absent keeps its default (0, null or DateTime.MinValue).

@@ -28,6 +28,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFeeRepl
         public int EventType { get; set; }
         public string Message { get; set; }
 
+        public Table23FortsFeeReplSysEventsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table23FortsFeeReplSysEventsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Fields whose columns are not listed keep their defaults: 0 for numbers, null for
         /// Message.

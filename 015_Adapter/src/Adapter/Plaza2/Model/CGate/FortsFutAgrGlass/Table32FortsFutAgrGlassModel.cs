@@ -67,6 +67,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutAgrGlass
         /// </summary>
         public int Dir { get; set; }
 
+        public Table32FortsFutAgrGlassModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table32FortsFutAgrGlassModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds one aggregated order book row from a message; fields not present keep their
         /// defaults, so Dir stays 0 and is neither 1 (buy) nor 2 (sell).

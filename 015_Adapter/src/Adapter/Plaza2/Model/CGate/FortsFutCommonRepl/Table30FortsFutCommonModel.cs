@@ -230,6 +230,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutCommonRepl
         /// </summary>
         public DateTime LocalTime { get; set; }
 
+        public Table30FortsFutCommonModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table30FortsFutCommonModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates the summary row from one message. Properties whose field is not in fieldsName
         /// keep their defaults: 0 for numbers and DateTime.MinValue for times.

@@ -22,12 +22,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replId = value;
             }
         }
 
@@ -42,12 +43,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replRev;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replRev = value;
             }
         }
 
@@ -62,12 +64,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replAct;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replAct = value;
             }
         }
 
@@ -85,12 +88,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(DateTime);
+                return _date;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _date = value;
             }
         }
 
@@ -108,12 +112,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _clientCode;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _clientCode = value;
             }
         }
 
@@ -135,12 +140,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _type;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _type = value;
             }
         }
 
@@ -155,12 +161,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _isinId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _isinId = value;
             }
         }
 
@@ -178,12 +185,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _pos;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _pos = value;
             }
         }
 
@@ -198,12 +206,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _posExcl;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _posExcl = value;
             }
         }
 
@@ -218,12 +227,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _posUnexec;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _posUnexec = value;
             }
         }
 
@@ -238,12 +248,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _unexec;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _unexec = value;
             }
         }
 
@@ -261,12 +272,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _settlPair;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _settlPair = value;
             }
         }
 
@@ -281,12 +293,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _assetCode;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _assetCode = value;
             }
         }
 
@@ -301,12 +314,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _issueCode;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _issueCode = value;
             }
         }
 
@@ -325,12 +339,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(double);
+                return _obligRur;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _obligRur = value;
             }
         }
 
@@ -349,12 +364,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _obligQty;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _obligQty = value;
             }
         }
 
@@ -369,12 +385,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(double);
+                return _fulfilRur;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _fulfilRur = value;
             }
         }
 
@@ -389,12 +406,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _fulfilQty;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _fulfilQty = value;
             }
         }
 
@@ -412,12 +430,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _step;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _step = value;
             }
         }
 
@@ -432,12 +451,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _sessId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _sessId = value;
             }
         }
 
@@ -452,13 +472,24 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _idGen;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _idGen = value;
             }
+        }
+
+        public Table38FortsFutInfoDeliveryReportModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table38FortsFutInfoDeliveryReportModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>
@@ -470,7 +501,9 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             StreamDataMessage mes,
             List<FieldMessage> fieldsName)
         {
-            return default(Table38FortsFutInfoDeliveryReportModel);
+            var row = new Table38FortsFutInfoDeliveryReportModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         /// <summary>
@@ -481,6 +514,75 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             StreamDataMessage mes,
             List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "date":
+                        Date = mes.GetTime(field.Index);
+                        break;
+                    case "client_code":
+                        ClientCode = mes.GetString(field.Index);
+                        break;
+                    case "type":
+                        Type = mes.GetString(field.Index);
+                        break;
+                    case "isin_id":
+                        IsinId = mes.GetInt(field.Index);
+                        break;
+                    case "pos":
+                        Pos = mes.GetInt(field.Index);
+                        break;
+                    case "pos_excl":
+                        PosExcl = mes.GetInt(field.Index);
+                        break;
+                    case "pos_unexec":
+                        PosUnexec = mes.GetInt(field.Index);
+                        break;
+                    case "unexec":
+                        Unexec = mes.GetInt(field.Index);
+                        break;
+                    case "settl_pair":
+                        SettlPair = mes.GetString(field.Index);
+                        break;
+                    case "asset_code":
+                        AssetCode = mes.GetString(field.Index);
+                        break;
+                    case "issue_code":
+                        IssueCode = mes.GetString(field.Index);
+                        break;
+                    case "oblig_rur":
+                        ObligRur = mes.GetDouble(field.Index);
+                        break;
+                    case "oblig_qty":
+                        ObligQty = mes.GetLong(field.Index);
+                        break;
+                    case "fulfil_rur":
+                        FulfilRur = mes.GetDouble(field.Index);
+                        break;
+                    case "fulfil_qty":
+                        FulfilQty = mes.GetLong(field.Index);
+                        break;
+                    case "step":
+                        Step = mes.GetInt(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "id_gen":
+                        IdGen = mes.GetInt(field.Index);
+                        break;
+                }
+            }
         }
     }
 }

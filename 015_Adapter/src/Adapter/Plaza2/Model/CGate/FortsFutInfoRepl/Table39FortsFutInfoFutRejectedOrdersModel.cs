@@ -19,12 +19,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replId = value;
             }
         }
 
@@ -36,12 +37,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replRev;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replRev = value;
             }
         }
 
@@ -53,12 +55,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replAct;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replAct = value;
             }
         }
 
@@ -73,12 +76,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _orderId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _orderId = value;
             }
         }
 
@@ -93,12 +97,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _sessId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _sessId = value;
             }
         }
 
@@ -110,12 +115,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _clientCode;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _clientCode = value;
             }
         }
 
@@ -127,12 +133,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(DateTime);
+                return _moment;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _moment = value;
             }
         }
 
@@ -151,12 +158,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(DateTime);
+                return _momentReject;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _momentReject = value;
             }
         }
 
@@ -171,12 +179,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _isinId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _isinId = value;
             }
         }
 
@@ -195,12 +204,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _dir;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _dir = value;
             }
         }
 
@@ -215,12 +225,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _amount;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _amount = value;
             }
         }
 
@@ -238,12 +249,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(double);
+                return _price;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _price = value;
             }
         }
 
@@ -258,12 +270,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(DateTime);
+                return _dateExp;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _dateExp = value;
             }
         }
 
@@ -282,12 +295,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _idOrd1;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _idOrd1 = value;
             }
         }
 
@@ -306,12 +320,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _retCode;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _retCode = value;
             }
         }
 
@@ -326,12 +341,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _retMessage;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _retMessage = value;
             }
         }
 
@@ -349,12 +365,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _comment;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _comment = value;
             }
         }
 
@@ -369,12 +386,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _loginFrom;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _loginFrom = value;
             }
         }
 
@@ -392,13 +410,24 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _extId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _extId = value;
             }
+        }
+
+        public Table39FortsFutInfoFutRejectedOrdersModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table39FortsFutInfoFutRejectedOrdersModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>
@@ -409,7 +438,9 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             StreamDataMessage mes,
             List<FieldMessage> fieldsName)
         {
-            return default(Table39FortsFutInfoFutRejectedOrdersModel);
+            var row = new Table39FortsFutInfoFutRejectedOrdersModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         /// <summary>
@@ -420,6 +451,69 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             StreamDataMessage mes,
             List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "order_id":
+                        OrderId = mes.GetLong(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "client_code":
+                        ClientCode = mes.GetString(field.Index);
+                        break;
+                    case "moment":
+                        Moment = mes.GetTime(field.Index);
+                        break;
+                    case "moment_reject":
+                        MomentReject = mes.GetTime(field.Index);
+                        break;
+                    case "isin_id":
+                        IsinId = mes.GetInt(field.Index);
+                        break;
+                    case "dir":
+                        Dir = mes.GetInt(field.Index);
+                        break;
+                    case "amount":
+                        Amount = mes.GetInt(field.Index);
+                        break;
+                    case "price":
+                        Price = mes.GetDouble(field.Index);
+                        break;
+                    case "date_exp":
+                        DateExp = mes.GetTime(field.Index);
+                        break;
+                    case "id_ord1":
+                        IdOrd1 = mes.GetLong(field.Index);
+                        break;
+                    case "ret_code":
+                        RetCode = mes.GetInt(field.Index);
+                        break;
+                    case "ret_message":
+                        RetMessage = mes.GetString(field.Index);
+                        break;
+                    case "comment":
+                        Comment = mes.GetString(field.Index);
+                        break;
+                    case "login_from":
+                        LoginFrom = mes.GetString(field.Index);
+                        break;
+                    case "ext_id":
+                        ExtId = mes.GetInt(field.Index);
+                        break;
+                }
+            }
         }
     }
 }

@@ -21,12 +21,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replId = value;
             }
         }
 
@@ -41,12 +42,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replRev;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replRev = value;
             }
         }
 
@@ -61,12 +63,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replAct;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replAct = value;
             }
         }
 
@@ -84,12 +87,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _isinId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _isinId = value;
             }
         }
 
@@ -107,12 +111,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(string);
+                return _clientCode;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _clientCode = value;
             }
         }
 
@@ -130,13 +135,24 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(double);
+                return _vmIntercl;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _vmIntercl = value;
             }
+        }
+
+        public Table40FortsFutInfoFutInterclInfoModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table40FortsFutInfoFutInterclInfoModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>
@@ -147,7 +163,9 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             StreamDataMessage mes,
             List<FieldMessage> fieldsName)
         {
-            return default(Table40FortsFutInfoFutInterclInfoModel);
+            var row = new Table40FortsFutInfoFutInterclInfoModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         /// <summary>
@@ -158,6 +176,30 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
             StreamDataMessage mes,
             List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "isin_id":
+                        IsinId = mes.GetInt(field.Index);
+                        break;
+                    case "client_code":
+                        ClientCode = mes.GetString(field.Index);
+                        break;
+                    case "vm_intercl":
+                        VmIntercl = mes.GetDouble(field.Index);
+                        break;
+                }
+            }
         }
     }
 }

@@ -35,6 +35,19 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         public Int32 BondType { get { return _bondType; } set { _bondType = value; OnPropertyChanged("BondType"); } }
         public Int32 YearBase { get { return _yearBase; } set { _yearBase = value; OnPropertyChanged("YearBase"); } }
 
+        /// <summary> Время сервера, когда пришла запись </summary>
+        public DateTime ServerTime { get; set; }
+
+        public Table41FortsFutInfoFutBondRegistryModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table41FortsFutInfoFutBondRegistryModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a new record from one stream message; fieldsName must list the message fields in
         /// the exact order SetValue reads them, at least 11 entries, or indexing throws.

@@ -24,6 +24,19 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         public Int32 BondId { get { return _bondId; } set { _bondId = value; OnPropertyChanged("BondId"); } }
         public Double CoeffConversion { get { return _coeffConversion; } set { _coeffConversion = value; OnPropertyChanged("CoeffConversion"); } }
 
+        /// <summary> Время сервера, когда пришла запись </summary>
+        public DateTime ServerTime { get; set; }
+
+        public Table42FortsFutInfoFutBondIsinModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table42FortsFutInfoFutBondIsinModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates a bond-to-security link from one message; fieldsName needs at least 6 entries in
         /// the order read below, otherwise indexing throws.

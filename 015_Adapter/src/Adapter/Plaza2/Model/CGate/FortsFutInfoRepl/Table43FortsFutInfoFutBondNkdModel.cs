@@ -26,6 +26,19 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         public Double Nkd { get { return _nkd; } set { _nkd = value; OnPropertyChanged("Nkd"); } }
         public Int32 IsCupon { get { return _isCupon; } set { _isCupon = value; OnPropertyChanged("IsCupon"); } }
 
+        /// <summary> Время сервера, когда пришла запись </summary>
+        public DateTime ServerTime { get; set; }
+
+        public Table43FortsFutInfoFutBondNkdModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table43FortsFutInfoFutBondNkdModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates an accrued-interest record from one message; fieldsName needs at least 7 entries
         /// in the order SetValue reads them, or indexing throws.

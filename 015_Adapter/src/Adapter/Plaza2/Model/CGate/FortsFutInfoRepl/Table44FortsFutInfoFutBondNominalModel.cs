@@ -30,6 +30,19 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         public Double CouponNominal { get { return _couponNominal; } set { _couponNominal = value; OnPropertyChanged("CouponNominal"); } }
         public Int32 IsNominal { get { return _isNominal; } set { _isNominal = value; OnPropertyChanged("IsNominal"); } }
 
+        /// <summary> Время сервера, когда пришла запись </summary>
+        public DateTime ServerTime { get; set; }
+
+        public Table44FortsFutInfoFutBondNominalModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table44FortsFutInfoFutBondNominalModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates a nominal record from one message; fieldsName needs at least 9 entries in the
         /// order read below, or indexing throws.

@@ -24,6 +24,19 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         public Double Rate { get { return _rate; } set { _rate = value; OnPropertyChanged("Rate"); } }
         public DateTime Moment { get { return _moment; } set { _moment = value; OnPropertyChanged("Moment"); } }
 
+        /// <summary> Время сервера, когда пришла запись </summary>
+        public DateTime ServerTime { get; set; }
+
+        public Table45FortsFutInfoUsdOnlineModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table45FortsFutInfoUsdOnlineModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates a dollar-rate record from one message; fieldsName needs at least 6 entries in
         /// the order read below, or indexing throws.

@@ -145,6 +145,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 			set { SetField(ref _rateId, value, "RateId"); }
 		}
 		#endregion
+
+        public Table46FortsFutInfoFutVcbModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table46FortsFutInfoFutVcbModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a fresh record per message, so any field not listed in fieldsName keeps its
         /// default (zero, null) rather than an earlier value.

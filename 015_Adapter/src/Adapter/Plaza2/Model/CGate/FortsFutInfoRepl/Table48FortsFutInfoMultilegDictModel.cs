@@ -142,6 +142,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 			set { SetField(ref _posTransferEnd, value, "PosTransferEnd"); }
 		}
 		#endregion
+
+        public Table48FortsFutInfoMultilegDictModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table48FortsFutInfoMultilegDictModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates a new record per message, so fields absent from fieldsName stay at their
         /// defaults: zero for integers and DateTime.MinValue for times.

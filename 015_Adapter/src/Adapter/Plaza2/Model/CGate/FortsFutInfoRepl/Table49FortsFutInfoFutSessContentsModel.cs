@@ -314,6 +314,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 
         #endregion
 
+        public Table49FortsFutInfoFutSessContentsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table49FortsFutInfoFutSessContentsModel(System.Collections.Generic.List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a fresh model for each incoming message rather than updating an existing row.
         /// Callers that keep a list must match rows themselves, for example by IsinId and SessId,

@@ -877,13 +877,24 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 
         #region Методы
 
+        public Table50FortsFutInfoFutInstrumentsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table50FortsFutInfoFutInstrumentsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор сообщения StreamDataMessage таблица FortsFutInfoFutInstrumentsModel.
         /// </summary>
         public static Table50FortsFutInfoFutInstrumentsModel Parse(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            // Callers get null from Parse as it stands and must check the result before use.
-            return null;
+            var row = new Table50FortsFutInfoFutInstrumentsModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         /// <summary>
@@ -891,6 +902,135 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         /// </summary>
         private void SetValue(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "isin_id":
+                        IsinId = mes.GetInt(field.Index);
+                        break;
+                    case "short_isin":
+                        ShortIsin = mes.GetString(field.Index);
+                        break;
+                    case "isin":
+                        Isin = mes.GetString(field.Index);
+                        break;
+                    case "name":
+                        Name = mes.GetString(field.Index);
+                        break;
+                    case "inst_term":
+                        InstTerm = mes.GetInt(field.Index);
+                        break;
+                    case "code_vcb":
+                        CodeVcb = mes.GetString(field.Index);
+                        break;
+                    case "is_limited":
+                        IsLimited = mes.GetInt(field.Index);
+                        break;
+                    case "old_kotir":
+                        OldKotir = mes.GetDouble(field.Index);
+                        break;
+                    case "roundto":
+                        Roundto = mes.GetInt(field.Index);
+                        break;
+                    case "min_step":
+                        MinStep = mes.GetDouble(field.Index);
+                        break;
+                    case "lot_volume":
+                        LotVolume = mes.GetInt(field.Index);
+                        break;
+                    case "step_price":
+                        StepPrice = mes.GetDouble(field.Index);
+                        break;
+                    case "d_pg":
+                        DPg = mes.GetTime(field.Index);
+                        break;
+                    case "is_spread":
+                        IsSpread = mes.GetInt(field.Index);
+                        break;
+                    case "coeff":
+                        Coeff = mes.GetDouble(field.Index);
+                        break;
+                    case "d_exp":
+                        DExp = mes.GetTime(field.Index);
+                        break;
+                    case "is_percent":
+                        IsPercent = mes.GetInt(field.Index);
+                        break;
+                    case "percent_rate":
+                        PercentRate = mes.GetDouble(field.Index);
+                        break;
+                    case "last_cl_quote":
+                        LastClQuote = mes.GetDouble(field.Index);
+                        break;
+                    case "signs":
+                        Signs = mes.GetInt(field.Index);
+                        break;
+                    case "volat_min":
+                        VolatMin = mes.GetDouble(field.Index);
+                        break;
+                    case "volat_max":
+                        VolatMax = mes.GetDouble(field.Index);
+                        break;
+                    case "price_dir":
+                        PriceDir = mes.GetInt(field.Index);
+                        break;
+                    case "multileg_type":
+                        MultilegType = mes.GetInt(field.Index);
+                        break;
+                    case "legs_qty":
+                        LegsQty = mes.GetInt(field.Index);
+                        break;
+                    case "step_price_clr":
+                        StepPriceClr = mes.GetDouble(field.Index);
+                        break;
+                    case "step_price_interclr":
+                        StepPriceInterclr = mes.GetDouble(field.Index);
+                        break;
+                    case "step_price_curr":
+                        StepPriceCurr = mes.GetDouble(field.Index);
+                        break;
+                    case "d_start":
+                        DStart = mes.GetTime(field.Index);
+                        break;
+                    case "is_limit_opt":
+                        IsLimitOpt = mes.GetInt(field.Index);
+                        break;
+                    case "limit_up_opt":
+                        LimitUpOpt = mes.GetDouble(field.Index);
+                        break;
+                    case "limit_down_opt":
+                        LimitDownOpt = mes.GetDouble(field.Index);
+                        break;
+                    case "adm_lim":
+                        AdmLim = mes.GetDouble(field.Index);
+                        break;
+                    case "adm_lim_offmoney":
+                        AdmLimOffmoney = mes.GetDouble(field.Index);
+                        break;
+                    case "apply_adm_limit":
+                        ApplyAdmLimit = mes.GetInt(field.Index);
+                        break;
+                    case "pctyield_coeff":
+                        PctyieldCoeff = mes.GetDouble(field.Index);
+                        break;
+                    case "pctyield_total":
+                        PctyieldTotal = mes.GetDouble(field.Index);
+                        break;
+                    case "exec_name":
+                        ExecName = mes.GetString(field.Index);
+                        break;
+                }
+            }
         }
 
         #endregion //Методы

@@ -181,13 +181,24 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 
         #region Методы
 
+        public Table51FortsFutInfoDilerModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table51FortsFutInfoDilerModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор сообщения StreamDataMessage таблица FortsFutInfoDilerModel.
         /// </summary>
         public static Table51FortsFutInfoDilerModel Parse(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            // Callers get null from Parse as it stands and must check the result.
-            return null;
+            var row = new Table51FortsFutInfoDilerModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         /// <summary>
@@ -195,6 +206,36 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         /// </summary>
         private void SetValue(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "client_code":
+                        ClientCode = mes.GetString(field.Index);
+                        break;
+                    case "name":
+                        Name = mes.GetString(field.Index);
+                        break;
+                    case "telsavel_code":
+                        TelsavelCode = mes.GetString(field.Index);
+                        break;
+                    case "transfer_code":
+                        TransferCode = mes.GetString(field.Index);
+                        break;
+                    case "status":
+                        Status = mes.GetInt(field.Index);
+                        break;
+                }
+            }
         }
 
         #endregion //Методы

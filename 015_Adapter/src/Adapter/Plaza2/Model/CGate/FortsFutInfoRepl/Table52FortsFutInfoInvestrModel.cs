@@ -141,13 +141,24 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 
         #region Методы
 
+        public Table52FortsFutInfoInvestrModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table52FortsFutInfoInvestrModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор сообщения StreamDataMessage таблица FortsFutInfoInvestrModel.
         /// </summary>
         public static Table52FortsFutInfoInvestrModel Parse(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            // Callers get null from Parse as it stands and must check the result.
-            return null;
+            var row = new Table52FortsFutInfoInvestrModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         /// <summary>
@@ -155,6 +166,30 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         /// </summary>
         private void SetValue(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "client_code":
+                        ClientCode = mes.GetString(field.Index);
+                        break;
+                    case "name":
+                        Name = mes.GetString(field.Index);
+                        break;
+                    case "status":
+                        Status = mes.GetInt(field.Index);
+                        break;
+                }
+            }
         }
 
         #endregion //Методы

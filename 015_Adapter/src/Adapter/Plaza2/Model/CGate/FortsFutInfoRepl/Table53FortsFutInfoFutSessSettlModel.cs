@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Adapter.Constants;
 using BelbeNor;
 using ru.micexrts.cgate.message;
 using Message = ru.micexrts.cgate.message.Message;
@@ -132,6 +131,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 
                 OnPropertyChanged("SettlPrice");
             }
+        }
+
+        public Table53FortsFutInfoFutSessSettlModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table53FortsFutInfoFutSessSettlModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>

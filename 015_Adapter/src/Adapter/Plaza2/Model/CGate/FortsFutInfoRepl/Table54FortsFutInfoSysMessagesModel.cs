@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Adapter.Constants;
 using BelbeNor;
 using ru.micexrts.cgate.message;
 using Message = ru.micexrts.cgate.message.Message;
@@ -161,6 +160,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 
                 OnPropertyChanged("MessageBody");
             }
+        }
+
+        public Table54FortsFutInfoSysMessagesModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table54FortsFutInfoSysMessagesModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Adapter.Constants;
 using BelbeNor;
 using ru.micexrts.cgate.message;
 using Message = ru.micexrts.cgate.message.Message;
@@ -101,6 +100,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 
                 OnPropertyChanged("SettlementAccount");
             }
+        }
+
+        public Table55FortsFutSettlementAccountModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table55FortsFutSettlementAccountModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Adapter.Constants;
 using BelbeNor;
 using ru.micexrts.cgate.message;
 using Message = ru.micexrts.cgate.message.Message;
@@ -206,6 +205,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 
                 OnPropertyChanged("IsLegacy");
             }
+        }
+
+        public Table57FortsFutInfoProhibitionModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table57FortsFutInfoProhibitionModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>

@@ -62,6 +62,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         /// </summary>
         public double Radius { get; set; }
 
+        public Table58FortsFutInfoRatesModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table58FortsFutInfoRatesModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a fresh model from one stream message. Only fields named in fieldsName are set;
         /// any property whose field is absent keeps its default (0, null).

@@ -57,6 +57,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
         /// </summary>
         public string Message { get; set; }
 
+        public Table59FortsFutInfoForSysEventsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table59FortsFutInfoForSysEventsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Returns a new model holding only the fields present in fieldsName; missing fields stay
         /// at their defaults.

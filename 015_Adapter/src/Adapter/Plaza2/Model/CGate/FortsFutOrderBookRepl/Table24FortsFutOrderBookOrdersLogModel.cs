@@ -228,6 +228,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
 
         #region Methods
 
+        public Table24FortsFutOrderBookOrdersLogModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table24FortsFutOrderBookOrdersLogModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Factory called once per incoming stream message, with the field list describing the
         /// message layout. It always returns a new instance.
@@ -242,6 +252,93 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
         /// </summary>
         private void SetValue(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "id_ord":
+                        IdOrd = mes.GetLong(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "client_code":
+                        ClientCode = mes.GetString(field.Index);
+                        break;
+                    case "moment":
+                        Moment = mes.GetTime(field.Index);
+                        break;
+                    case "xstatus":
+                        Xstatus = mes.GetLong(field.Index);
+                        break;
+                    case "status":
+                        Status = mes.GetInt(field.Index);
+                        break;
+                    case "action":
+                        Action = mes.GetInt(field.Index);
+                        break;
+                    case "isin_id":
+                        IsinId = mes.GetInt(field.Index);
+                        break;
+                    case "dir":
+                        Dir = mes.GetInt(field.Index);
+                        break;
+                    case "price":
+                        Price = mes.GetDouble(field.Index);
+                        break;
+                    case "amount":
+                        Amount = mes.GetInt(field.Index);
+                        break;
+                    case "amount_rest":
+                        AmountRest = mes.GetInt(field.Index);
+                        break;
+                    case "comment":
+                        Comment = mes.GetString(field.Index);
+                        break;
+                    case "hedge":
+                        Hedge = mes.GetInt(field.Index);
+                        break;
+                    case "trust":
+                        Trust = mes.GetInt(field.Index);
+                        break;
+                    case "ext_id":
+                        ExtId = mes.GetInt(field.Index);
+                        break;
+                    case "login_from":
+                        LoginFrom = mes.GetString(field.Index);
+                        break;
+                    case "broker_to":
+                        BrokerTo = mes.GetString(field.Index);
+                        break;
+                    case "broker_to_telsavel":
+                        BrokerToTelsavel = mes.GetString(field.Index);
+                        break;
+                    case "date_exp":
+                        DateExp = mes.GetTime(field.Index);
+                        break;
+                    case "id_ord1":
+                        IdOrd1 = mes.GetLong(field.Index);
+                        break;
+                    case "broker_from_telsavel":
+                        BrokerFromTelsavel = mes.GetString(field.Index);
+                        break;
+                    case "init_moment":
+                        InitMoment = mes.GetTime(field.Index);
+                        break;
+                    case "init_amount":
+                        InitAmount = mes.GetInt(field.Index);
+                        break;
+                }
+            }
         }
     }
 

@@ -28,12 +28,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replId = value;
             }
         }
 
@@ -48,12 +49,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replRev;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replRev = value;
             }
         }
 
@@ -68,12 +70,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _replAct;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _replAct = value;
             }
         }
 
@@ -88,12 +91,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _infoId;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _infoId = value;
             }
         }
 
@@ -111,12 +115,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return _logRev;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _logRev = value;
             }
         }
 
@@ -134,12 +139,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return _lifeNum;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _lifeNum = value;
             }
         }
 
@@ -158,13 +164,24 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(DateTime);
+                return _moment;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _moment = value;
             }
+        }
+
+        public Table25FortsFutOrderBookInfoModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table25FortsFutOrderBookInfoModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>
@@ -176,7 +193,9 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
             StreamDataMessage mes,
             List<FieldMessage> fieldsName)
         {
-            return default(Table25FortsFutOrderBookInfoModel);
+            var row = new Table25FortsFutOrderBookInfoModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         /// <summary>
@@ -188,6 +207,33 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutOrderBookRepl
             StreamDataMessage mes,
             List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "info_id":
+                        InfoId = mes.GetLong(field.Index);
+                        break;
+                    case "log_rev":
+                        LogRev = mes.GetLong(field.Index);
+                        break;
+                    case "life_num":
+                        LifeNum = mes.GetInt(field.Index);
+                        break;
+                    case "moment":
+                        Moment = mes.GetTime(field.Index);
+                        break;
+                }
+            }
         }
     }
 }

@@ -9,6 +9,8 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
     /// </summary>
     public class Table1FortsFuttradeOrdersLogModel : BelbeNor.ViewModelBase
     {
+        private static readonly NLog.Logger s_Logger = NLog.LogManager.GetCurrentClassLogger();
+
         /// <summary>
         /// Номер записи продвинутости репликации
         /// </summary>
@@ -287,6 +289,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
         {
             get { return _localStamp; }
             set { _localStamp = value; }
+        }
+
+        public Table1FortsFuttradeOrdersLogModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table1FortsFuttradeOrdersLogModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>

@@ -9,6 +9,8 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
     /// </summary>
     public class Table2FortsFuttradeMultilegOrdersLogModel : BelbeNor.ViewModelBase
     {
+        private static readonly NLog.Logger s_Logger = NLog.LogManager.GetCurrentClassLogger();
+
         /// <summary>
         /// Номер записи продвинутости репликации
         /// </summary>
@@ -307,6 +309,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
         {
             get { return _localStamp; }
             set { _localStamp = value; }
+        }
+
+        public Table2FortsFuttradeMultilegOrdersLogModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table2FortsFuttradeMultilegOrdersLogModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
         }
 
         /// <summary>

@@ -275,6 +275,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
 
         #region Методы
 
+        public Table3FortsFuttradeDealModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table3FortsFuttradeDealModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// разбор набора полей одной записи
         /// </summary>

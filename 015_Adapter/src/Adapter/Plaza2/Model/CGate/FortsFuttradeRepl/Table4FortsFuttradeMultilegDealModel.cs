@@ -661,6 +661,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
                 }
             }
         }
+
+        public Table4FortsFuttradeMultilegDealModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table4FortsFuttradeMultilegDealModel(System.Collections.Generic.List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Возвращает сообщение c полями из схемы
         /// </summary>
@@ -684,6 +695,129 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
         /// </summary>
         private void SetValue(StreamDataMessage mes, System.Collections.Generic.List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "isin_id":
+                        IsinId = mes.GetInt(field.Index);
+                        break;
+                    case "isin_id_rd":
+                        IsinIdRd = mes.GetInt(field.Index);
+                        break;
+                    case "isin_id_rb":
+                        IsinIdRb = mes.GetInt(field.Index);
+                        break;
+                    case "isin_id_repo":
+                        IsinIdRepo = mes.GetInt(field.Index);
+                        break;
+                    case "duration":
+                        Duration = mes.GetInt(field.Index);
+                        break;
+                    case "id_deal":
+                        IdDeal = mes.GetLong(field.Index);
+                        break;
+                    case "id_deal_rd":
+                        IdDealRd = mes.GetLong(field.Index);
+                        break;
+                    case "id_deal_rb":
+                        IdDealRb = mes.GetLong(field.Index);
+                        break;
+                    case "id_ord_buy":
+                        IdOrdBuy = mes.GetLong(field.Index);
+                        break;
+                    case "id_ord_sell":
+                        IdOrdSell = mes.GetLong(field.Index);
+                        break;
+                    case "amount":
+                        Amount = mes.GetInt(field.Index);
+                        break;
+                    case "price":
+                        Price = mes.GetDouble(field.Index);
+                        break;
+                    case "rate_price":
+                        RatePrice = mes.GetDouble(field.Index);
+                        break;
+                    case "swap_price":
+                        SwapPrice = mes.GetDouble(field.Index);
+                        break;
+                    case "buyback_amount":
+                        BuybackAmount = mes.GetDouble(field.Index);
+                        break;
+                    case "moment":
+                        Moment = mes.GetTime(field.Index);
+                        break;
+                    case "nosystem":
+                        Nosystem = mes.GetInt(field.Index);
+                        break;
+                    case "xstatus_buy":
+                        XstatusBuy = mes.GetLong(field.Index);
+                        break;
+                    case "xstatus_sell":
+                        XstatusSell = mes.GetLong(field.Index);
+                        break;
+                    case "status_buy":
+                        StatusBuy = mes.GetInt(field.Index);
+                        break;
+                    case "status_sell":
+                        StatusSell = mes.GetInt(field.Index);
+                        break;
+                    case "ext_id_buy":
+                        ExtIdBuy = mes.GetInt(field.Index);
+                        break;
+                    case "ext_id_sell":
+                        ExtIdSell = mes.GetInt(field.Index);
+                        break;
+                    case "code_buy":
+                        CodeBuy = mes.GetString(field.Index);
+                        break;
+                    case "code_sell":
+                        CodeSell = mes.GetString(field.Index);
+                        break;
+                    case "comment_buy":
+                        CommentBuy = mes.GetString(field.Index);
+                        break;
+                    case "comment_sell":
+                        CommentSell = mes.GetString(field.Index);
+                        break;
+                    case "trust_buy":
+                        TrustBuy = mes.GetInt(field.Index);
+                        break;
+                    case "trust_sell":
+                        TrustSell = mes.GetInt(field.Index);
+                        break;
+                    case "hedge_buy":
+                        HedgeBuy = mes.GetInt(field.Index);
+                        break;
+                    case "hedge_sell":
+                        HedgeSell = mes.GetInt(field.Index);
+                        break;
+                    case "login_buy":
+                        LoginBuy = mes.GetString(field.Index);
+                        break;
+                    case "login_sell":
+                        LoginSell = mes.GetString(field.Index);
+                        break;
+                    case "code_telsavel_buy":
+                        CodeTelsavelBuy = mes.GetString(field.Index);
+                        break;
+                    case "code_telsavel_sell":
+                        CodeTelsavelSell = mes.GetString(field.Index);
+                        break;
+                }
+            }
         }
     }
 }

@@ -79,6 +79,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
                 }
             }
         }
+
+        public Table5FortsFuttradeHeartBeatModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table5FortsFuttradeHeartBeatModel(System.Collections.Generic.List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Возвращает сообщение c полями из схемы
         /// </summary>
@@ -99,6 +110,24 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
         /// </summary>
         private void SetValue(StreamDataMessage mes, System.Collections.Generic.List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "server_time":
+                        ServerTime = mes.GetTime(field.Index);
+                        break;
+                }
+            }
         }
     }
 }

@@ -131,6 +131,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
                 }
             }
         }
+
+        public Table6FortsFuttradeSysEventsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table6FortsFuttradeSysEventsModel(System.Collections.Generic.List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Возвращает сообщение c полями из схемы
         /// </summary>
@@ -151,6 +162,33 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
         /// </summary>
         private void SetValue(StreamDataMessage mes, System.Collections.Generic.List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "event_id":
+                        EventId = mes.GetLong(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "event_type":
+                        EventType = mes.GetInt(field.Index);
+                        break;
+                    case "message":
+                        Message = mes.GetString(field.Index);
+                        break;
+                }
+            }
         }
     }
 }

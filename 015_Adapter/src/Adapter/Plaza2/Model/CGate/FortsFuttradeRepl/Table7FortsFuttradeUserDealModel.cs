@@ -419,6 +419,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
                 OnPropertyChanged("CodeTelsavelSell");
             }
         }
+
+        public Table7FortsFuttradeUserDealModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table7FortsFuttradeUserDealModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a new instance from one stream message. If any field read or cast throws, the
         /// exception propagates and no object is returned, so a caller never receives a half-filled

@@ -217,6 +217,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsIndexRepl
             }
         }
 
+        public Table83FortsIndexTelsavelIndexModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table83FortsIndexTelsavelIndexModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор значений из потока
         /// </summary>

@@ -175,6 +175,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
 
         #region method
 
+        public Table90FortsInfoBaseContractsParamsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table90FortsInfoBaseContractsParamsModel(System.Collections.Generic.List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a new model from one replicated record. Only the fields named in the list are
         /// read, so any property whose field is absent from the list keeps its default (zero, null

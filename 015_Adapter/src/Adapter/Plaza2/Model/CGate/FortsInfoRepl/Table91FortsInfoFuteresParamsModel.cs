@@ -199,6 +199,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
 
         #region method
 
+        public Table91FortsInfoFuteresParamsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table91FortsInfoFuteresParamsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates a model for one row of the futures-parameters table. Properties whose fields are
         /// missing from the list or unset in the message stay at their defaults.

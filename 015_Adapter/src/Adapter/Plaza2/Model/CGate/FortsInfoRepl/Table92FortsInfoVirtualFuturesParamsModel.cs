@@ -221,6 +221,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
 
         #region method
 
+        public Table92FortsInfoVirtualFuturesParamsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table92FortsInfoVirtualFuturesParamsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates a model for one row of the virtual-futures table. Unset or unlisted fields keep
         /// their type defaults.

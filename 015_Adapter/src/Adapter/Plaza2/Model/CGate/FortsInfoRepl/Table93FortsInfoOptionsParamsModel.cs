@@ -204,6 +204,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
             }
         }
 
+        public Table93FortsInfoOptionsParamsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table93FortsInfoOptionsParamsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор значений из потока
         /// </summary>

@@ -132,6 +132,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
             }
         }
 
+        public Table94FortsInfoBrokerParamsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table94FortsInfoBrokerParamsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор значений из потока
         /// </summary>

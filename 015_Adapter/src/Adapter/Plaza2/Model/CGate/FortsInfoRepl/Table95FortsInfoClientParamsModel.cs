@@ -141,6 +141,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
             }
         }
 
+        public Table95FortsInfoClientParamsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table95FortsInfoClientParamsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор значений из потока
         /// </summary>

@@ -124,6 +124,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
             }
         }
 
+        public Table96FortsInfoSysEvents()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table96FortsInfoSysEvents(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор значений из потока
         /// </summary>

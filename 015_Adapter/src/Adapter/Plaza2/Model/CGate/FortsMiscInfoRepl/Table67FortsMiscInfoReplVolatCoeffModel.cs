@@ -82,6 +82,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsMiscInfoRepl
             set => _s = value;
         }
 
+        public Table67FortsMiscInfoReplVolatCoeffModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table67FortsMiscInfoReplVolatCoeffModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Парсит ответ сервера в модель <see cref="Table67FortsMiscInfoReplVolatCoeffModel"/>
         /// </summary>

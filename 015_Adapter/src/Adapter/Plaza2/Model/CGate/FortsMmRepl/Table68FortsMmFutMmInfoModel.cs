@@ -213,6 +213,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsMmRepl
         /// </summary>
         public Int32 IdGroup { get { return _idGroup; } set { Set(ref _idGroup, value); } }
 
+        public Table68FortsMmFutMmInfoModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table68FortsMmFutMmInfoModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Unlike the options model, this Parse has no try/catch. A read failure or a short field
         /// list reaches the caller as an exception, and it never returns null.

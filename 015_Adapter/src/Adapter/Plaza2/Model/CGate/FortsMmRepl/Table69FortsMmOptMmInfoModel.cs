@@ -216,6 +216,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsMmRepl
             set => _idGroup = value;
         }
 
+        public Table69FortsMmOptMmInfoModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table69FortsMmOptMmInfoModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Парсит ответ сервера в модель <see cref="Table69FortsMmOptMmInfoModel"/>
         /// </summary>

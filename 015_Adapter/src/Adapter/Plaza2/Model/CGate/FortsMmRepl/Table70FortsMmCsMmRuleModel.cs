@@ -49,6 +49,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsMmRepl
             set => _isinId = value;
         }
 
+        public Table70FortsMmCsMmRuleModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table70FortsMmCsMmRuleModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Парсит ответ сервера в модель <see cref="Table70FortsMmCsMmRuleModel"/>
         /// </summary>

@@ -61,6 +61,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsMmRepl
             set => _isFut = value;
         }
 
+        public Table71FortsMmMmAgreementFilterModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table71FortsMmMmAgreementFilterModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Парсит ответ сервера в модель <see cref="Table71FortsMmMmAgreementFilterModel"/>
         /// </summary>

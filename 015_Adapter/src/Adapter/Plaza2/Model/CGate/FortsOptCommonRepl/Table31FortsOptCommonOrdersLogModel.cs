@@ -227,6 +227,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptCommonRepl
         /// </summary>
         public DateTime LocalTime { get { return _localTime; } set { Set(ref _localTime, value); } }
 
+        public Table31FortsOptCommonOrdersLogModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table31FortsOptCommonOrdersLogModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Returns null instead of throwing when any field read fails, so callers must check for
         /// null. A partly filled model is dropped, never returned.

@@ -311,6 +311,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptInfoRepl
 
         #region Отклонённые заявки
 
+        public Table60FortsOptInfoOptRejectedOrdersModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table60FortsOptInfoOptRejectedOrdersModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор потокового сообщения
         /// </summary>

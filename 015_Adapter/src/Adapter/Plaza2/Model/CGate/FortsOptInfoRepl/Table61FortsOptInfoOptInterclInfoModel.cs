@@ -112,6 +112,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptInfoRepl
 
         #region Промежуточный клиринг
 
+        public Table61FortsOptInfoOptInterclInfoModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table61FortsOptInfoOptInterclInfoModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор потокового сообщения
         /// </summary>

@@ -173,6 +173,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptInfoRepl
 
         #region Заявки на экспирацию
 
+        public Table62FortsOptInfoOptExpOrdersModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table62FortsOptInfoOptExpOrdersModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор потокового сообщения
         /// </summary>

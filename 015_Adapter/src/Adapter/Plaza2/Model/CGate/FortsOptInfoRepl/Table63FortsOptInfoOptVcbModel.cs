@@ -326,6 +326,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptInfoRepl
 
         #region Загрузка данных о ВКБ
 
+        public Table63FortsOptInfoOptVcbModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table63FortsOptInfoOptVcbModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Разбор потокового сообщения
         /// </summary>

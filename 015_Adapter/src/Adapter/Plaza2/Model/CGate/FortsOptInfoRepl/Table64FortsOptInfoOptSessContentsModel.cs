@@ -467,6 +467,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptInfoRepl
                 OnPropertyChanged(nameof(ExchPay));
             }
         }
+
+        public Table64FortsOptInfoOptSessContentsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table64FortsOptInfoOptSessContentsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a fresh record from one message; the setters raise change notifications even
         /// here, but no one is subscribed yet on a new instance.

@@ -138,6 +138,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptInfoRepl
                 OnPropertyChanged(nameof(TheorPrice));
             }
         }
+
+        public Table65FortsOptInfoOptSessSettlModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table65FortsOptInfoOptSessSettlModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         public static Table65FortsOptInfoOptSessSettlModel Parse(ru.micexrts.cgate.message.StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
             var r = new Table65FortsOptInfoOptSessSettlModel();

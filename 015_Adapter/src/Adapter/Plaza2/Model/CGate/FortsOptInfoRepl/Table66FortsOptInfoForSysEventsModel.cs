@@ -107,6 +107,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptInfoRepl
                 OnPropertyChanged(nameof(Message));
             }
         }
+
+        public Table66FortsOptInfoForSysEventsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table66FortsOptInfoForSysEventsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         public static Table66FortsOptInfoForSysEventsModel Parse(ru.micexrts.cgate.message.StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
             var r = new Table66FortsOptInfoForSysEventsModel();

@@ -236,6 +236,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptOrderBookRepl
             set { _initAmount = value; }
         }
 
+        public Table26FortsOptOrderBookOrdersLogModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table26FortsOptOrderBookOrdersLogModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a new record from one order-book message. Fields missing from fieldsName keep
         /// their defaults (0, null, DateTime.MinValue), and an unknown name throws, so no record is

@@ -77,6 +77,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOptOrderBookRepl
             set { _moment = value; }
         }
 
+        public Table27FortsOptOrderBookInfoModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table27FortsOptOrderBookInfoModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a new market-info record from one message. Unlisted fields keep their defaults,
         /// and an unknown name throws.

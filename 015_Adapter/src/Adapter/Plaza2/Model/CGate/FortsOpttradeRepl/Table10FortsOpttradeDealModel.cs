@@ -377,6 +377,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOpttradeRepl
         /// </summary>
         public string CodeTelsavelSell { get; set; }
 
+        public Table10FortsOpttradeDealModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table10FortsOpttradeDealModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Создание модели на основе сообщения
         /// </summary>

@@ -69,12 +69,43 @@ namespace Adapter.Plaza2.Model.CGate.FortsOpttradeRepl
             }
         }
 
+        public Table11FortsOpttradeHeartBeatModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table11FortsOpttradeHeartBeatModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         public static Table11FortsOpttradeHeartBeatModel Parse(ru.micexrts.cgate.message.StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            return null;
+            var row = new Table11FortsOpttradeHeartBeatModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         private void SetValue(ru.micexrts.cgate.message.StreamDataMessage mes, List<FieldMessage> fieldsName)
-        {}
+        {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "server_time":
+                        ServerTime = mes.GetTime(field.Index);
+                        break;
+                }
+            }
+        }
     }
 }

@@ -111,12 +111,52 @@ namespace Adapter.Plaza2.Model.CGate.FortsOpttradeRepl
         }
 
 
+        public Table12FortsOpttradeSysEventsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table12FortsOpttradeSysEventsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         public static Table12FortsOpttradeSysEventsModel Parse(ru.micexrts.cgate.message.StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            return null;
+            var row = new Table12FortsOpttradeSysEventsModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         private void SetValue(ru.micexrts.cgate.message.StreamDataMessage mes, List<FieldMessage> fieldsName)
-        {}
+        {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "event_id":
+                        EventId = mes.GetLong(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "event_type":
+                        EventType = mes.GetInt(field.Index);
+                        break;
+                    case "message":
+                        Message = mes.GetString(field.Index);
+                        break;
+                }
+            }
+        }
     }
 }

@@ -467,12 +467,133 @@ namespace Adapter.Plaza2.Model.CGate.FortsOpttradeRepl
             }
         }
 
+        public Table13FortsOpttradeUserDealModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table13FortsOpttradeUserDealModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         public static Table13FortsOpttradeUserDealModel Parse(ru.micexrts.cgate.message.StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            return null;
+            var row = new Table13FortsOpttradeUserDealModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         private void SetValue(ru.micexrts.cgate.message.StreamDataMessage mes, List<FieldMessage> fieldsName)
-        {}
+        {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "isin_id":
+                        IsinId = mes.GetInt(field.Index);
+                        break;
+                    case "id_deal":
+                        IdDeal = mes.GetLong(field.Index);
+                        break;
+                    case "id_deal_multileg":
+                        IdDealMultileg = mes.GetLong(field.Index);
+                        break;
+                    case "pos":
+                        Pos = mes.GetInt(field.Index);
+                        break;
+                    case "amount":
+                        Amount = mes.GetInt(field.Index);
+                        break;
+                    case "id_ord_buy":
+                        IdOrdBuy = mes.GetLong(field.Index);
+                        break;
+                    case "id_ord_sell":
+                        IdOrdSell = mes.GetLong(field.Index);
+                        break;
+                    case "price":
+                        Price = mes.GetDouble(field.Index);
+                        break;
+                    case "moment":
+                        Moment = mes.GetTime(field.Index);
+                        break;
+                    case "nosystem":
+                        Nosystem = mes.GetInt(field.Index);
+                        break;
+                    case "xstatus_buy":
+                        XstatusBuy = mes.GetLong(field.Index);
+                        break;
+                    case "xstatus_sell":
+                        XstatusSell = mes.GetLong(field.Index);
+                        break;
+                    case "status_buy":
+                        StatusBuy = mes.GetInt(field.Index);
+                        break;
+                    case "status_sell":
+                        StatusSell = mes.GetInt(field.Index);
+                        break;
+                    case "ext_id_buy":
+                        ExtIdBuy = mes.GetInt(field.Index);
+                        break;
+                    case "ext_id_sell":
+                        ExtIdSell = mes.GetInt(field.Index);
+                        break;
+                    case "code_buy":
+                        CodeBuy = mes.GetString(field.Index);
+                        break;
+                    case "code_sell":
+                        CodeSell = mes.GetString(field.Index);
+                        break;
+                    case "comment_buy":
+                        CommentBuy = mes.GetString(field.Index);
+                        break;
+                    case "comment_sell":
+                        CommentSell = mes.GetString(field.Index);
+                        break;
+                    case "trust_buy":
+                        TrustBuy = mes.GetInt(field.Index);
+                        break;
+                    case "trust_sell":
+                        TrustSell = mes.GetInt(field.Index);
+                        break;
+                    case "hedge_buy":
+                        HedgeBuy = mes.GetInt(field.Index);
+                        break;
+                    case "hedge_sell":
+                        HedgeSell = mes.GetInt(field.Index);
+                        break;
+                    case "fee_buy":
+                        FeeBuy = mes.GetDouble(field.Index);
+                        break;
+                    case "fee_sell":
+                        FeeSell = mes.GetDouble(field.Index);
+                        break;
+                    case "login_buy":
+                        LoginBuy = mes.GetString(field.Index);
+                        break;
+                    case "login_sell":
+                        LoginSell = mes.GetString(field.Index);
+                        break;
+                    case "code_telsavel_buy":
+                        CodeTelsavelBuy = mes.GetString(field.Index);
+                        break;
+                    case "code_telsavel_sell":
+                        CodeTelsavelSell = mes.GetString(field.Index);
+                        break;
+                }
+            }
+        }
     }
 }

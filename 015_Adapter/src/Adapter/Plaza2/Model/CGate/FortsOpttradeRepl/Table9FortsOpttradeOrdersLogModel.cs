@@ -262,6 +262,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOpttradeRepl
             set { _localStamp = value; }
         }
 
+        public Table9FortsOpttradeOrdersLogModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table9FortsOpttradeOrdersLogModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a new record from one stream message. Each call starts from default values, so a
         /// field missing from fieldsName keeps 0, null or DateTime.MinValue rather than a value

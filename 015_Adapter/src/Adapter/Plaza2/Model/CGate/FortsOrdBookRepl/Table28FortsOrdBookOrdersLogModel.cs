@@ -160,6 +160,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOrdBookRepl
         /// </summary>
         public int InitAmount { get; set; }
 
+        public Table28FortsOrdBookOrdersLogModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table28FortsOrdBookOrdersLogModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Создание модели на основе сообщения
         /// </summary>

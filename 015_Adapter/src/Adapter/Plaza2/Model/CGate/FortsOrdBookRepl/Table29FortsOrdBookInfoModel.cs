@@ -77,6 +77,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsOrdBookRepl
         /// </summary>
         public DateTime moment { get; set; }
 
+        public Table29FortsOrdBookInfoModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table29FortsOrdBookInfoModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Создание модели на основе сообщения
         /// </summary>

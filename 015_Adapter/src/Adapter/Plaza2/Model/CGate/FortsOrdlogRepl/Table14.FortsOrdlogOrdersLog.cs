@@ -77,18 +77,76 @@ namespace Adapter.Plaza2.Model.CGate.FortsOrdlogRepl
         /// Код бумаги
         /// </summary>
         public string Symbol { get; set; }
+
+        public Table14FortsOrdlogOrdersLogModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table14FortsOrdlogOrdersLogModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Получить сообщение
         /// </summary>       
         public static Table14FortsOrdlogOrdersLogModel Parse(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            return null;
+            var row = new Table14FortsOrdlogOrdersLogModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         #region Приватные методы
 
         private void SetValue(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "id_ord":
+                        IdOrd = mes.GetLong(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "isin_id":
+                        IsinId = mes.GetInt(field.Index);
+                        break;
+                    case "amount":
+                        Amount = mes.GetInt(field.Index);
+                        break;
+                    case "amount_rest":
+                        AmountRest = mes.GetInt(field.Index);
+                        break;
+                    case "id_deal":
+                        IdDeal = mes.GetLong(field.Index);
+                        break;
+                    case "status":
+                        Status = mes.GetInt(field.Index);
+                        break;
+                    case "price":
+                        Price = mes.GetDouble(field.Index);
+                        break;
+                    case "moment":
+                        Moment = mes.GetTime(field.Index);
+                        break;
+                    case "dir":
+                        Dir = mes.GetInt(field.Index);
+                        break;
+                    case "action":
+                        Action = mes.GetInt(field.Index);
+                        break;
+                    case "deal_price":
+                        DealPrice = mes.GetDouble(field.Index);
+                        break;
+                }
+            }
         }
 
         #endregion Приватные методы

@@ -39,18 +39,48 @@ namespace Adapter.Plaza2.Model.CGate.FortsOrdlogRepl
 
         #endregion Свойства
 
+        public Table16FortsOrdlogHeartBeatModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table16FortsOrdlogHeartBeatModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Получить сообщение
         /// </summary>       
         public static Table16FortsOrdlogHeartBeatModel Parse(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            return null;
+            var row = new Table16FortsOrdlogHeartBeatModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         #region Приватные методы
 
         private void SetValue(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "server_time":
+                        ServerTime = mes.GetTime(field.Index);
+                        break;
+                }
+            }
         }
 
         #endregion Приватные методы

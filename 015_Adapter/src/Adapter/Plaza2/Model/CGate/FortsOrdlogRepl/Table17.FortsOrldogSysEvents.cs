@@ -47,18 +47,57 @@ namespace Adapter.Plaza2.Model.CGate.FortsOrdlogRepl
 
         #endregion Свойства
 
+        public Table17FortsOrdlogSysEventsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table17FortsOrdlogSysEventsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Получить сообщение
         /// </summary>       
         public static Table17FortsOrdlogSysEventsModel Parse(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            return null;
+            var row = new Table17FortsOrdlogSysEventsModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
 
         #region Приватные методы
 
         private void SetValue(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "event_id":
+                        EventId = mes.GetLong(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "event_type":
+                        EventType = mes.GetInt(field.Index);
+                        break;
+                    case "message":
+                        Message = mes.GetString(field.Index);
+                        break;
+                }
+            }
         }
 
         #endregion Приватные методы

@@ -410,6 +410,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsPartRepl
             }
         }
 
+        public Table35FortsPartPartModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table35FortsPartPartModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates a new model per message; the field list is passed through but fields are read by
         /// fixed name.

@@ -143,6 +143,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsPartRepl
             }
         }
 
+        public Table36FortsPartPartSaModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table36FortsPartPartSaModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates a new model per message; the field list is passed through but not used for
         /// lookups.

@@ -46,17 +46,56 @@ namespace Adapter.Plaza2.Model.CGate.FortsPartRepl
         public string Message { get; set; }
         #endregion Свойства
 
+        public Table37FortsPartSysEventsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table37FortsPartSysEventsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>   
         /// Получить сообщение
         /// </summary>       
         public static Table37FortsPartSysEventsModel Parse(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            return null;
+            var row = new Table37FortsPartSysEventsModel();
+            row.SetValue(mes, fieldsName);
+            return row;
         }
         #region Приватные методы
 
         private void SetValue(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
+            foreach (var field in fieldsName)
+            {
+                switch (field.Name)
+                {
+                    case "replID":
+                        ReplId = mes.GetLong(field.Index);
+                        break;
+                    case "replRev":
+                        ReplRev = mes.GetLong(field.Index);
+                        break;
+                    case "replAct":
+                        ReplAct = mes.GetLong(field.Index);
+                        break;
+                    case "event_id":
+                        EventId = mes.GetLong(field.Index);
+                        break;
+                    case "sess_id":
+                        SessId = mes.GetInt(field.Index);
+                        break;
+                    case "event_type":
+                        EventType = mes.GetInt(field.Index);
+                        break;
+                    case "message":
+                        Message = mes.GetString(field.Index);
+                        break;
+                }
+            }
         }
 
         #endregion Приватные методы

@@ -185,6 +185,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsPosRepl
             }
         }
 
+        public Table33FortsPosPositionModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table33FortsPosPositionModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a fresh model per message rather than updating an existing one, so callers must
         /// match rows themselves, for example by ReplId.

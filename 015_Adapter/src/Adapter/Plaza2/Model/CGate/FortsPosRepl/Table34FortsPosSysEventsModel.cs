@@ -115,6 +115,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsPosRepl
             }
         }
 
+        public Table34FortsPosSysEventsModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table34FortsPosSysEventsModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Creates a new model per message; the field list is handed on but not used for lookups.
         /// </summary>

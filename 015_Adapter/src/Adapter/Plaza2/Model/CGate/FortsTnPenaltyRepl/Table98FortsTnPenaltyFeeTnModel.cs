@@ -148,6 +148,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsTnPenaltyRepl
 
         #region Parse & Copy
 
+        public Table98FortsTnPenaltyFeeTnModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table98FortsTnPenaltyFeeTnModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a new record from one stream message. Only the fields listed in fieldsName are
         /// read; any field not listed keeps its default (zero or null).

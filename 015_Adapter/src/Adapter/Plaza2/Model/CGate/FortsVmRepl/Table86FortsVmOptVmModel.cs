@@ -135,6 +135,16 @@ namespace Adapter.Plaza2.Model.CGate.FortsVmRepl
 
         #region Parse & Copy
 
+        public Table86FortsVmOptVmModel()
+        {
+        }
+
+        /// <summary> Запись из полей со значениями </summary>
+        public Table86FortsVmOptVmModel(List<FieldMessage> fields)
+        {
+            SetValue(FieldMessage.ToMessage(fields), fields);
+        }
+
         /// <summary>
         /// Builds a new record from one stream message. Only the fields listed in fieldsName are
         /// read; any field not listed keeps its default (zero or null).

@@ -1,7 +1,7 @@
 namespace BelbeNor.Terminals.CGate.FortsFutInfoRepl
 {
     /// <summary>
-    /// Инструмент срочного рынка (таблица fut_instruments потока FORTS_FUTINFO_REPL)
+    /// Запись справочника фьючерсов Plaza2 (поток FORTS_FUTINFO_REPL, таблица fut_instruments).
     /// </summary>
     public interface IFortsFutInfoFutInstrumentsModel
     {

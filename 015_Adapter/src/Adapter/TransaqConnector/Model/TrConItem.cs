@@ -1,0 +1,68 @@
+using System;
+using System.Collections.ObjectModel;
+using Adapter.TransaqConnector.Logik;
+using BelbeNor.Table;
+using BelbeNor.Terminals;
+
+namespace Adapter.TransaqConnector.Model
+{
+    /// <summary>
+    /// Настройка подключения коннектора (сервер, логин, пароль) и его инструмент из списка настроек
+    /// </summary>
+    [Serializable]
+    public class TrConItem : ITerminalInfo
+    {
+        public string Login { get; set; }
+
+        public string Password { get; set; }
+
+        /// <summary>
+        /// Адрес сервера
+        /// </summary>
+        public string IP { get; set; }
+
+        public int Port { get; set; }
+
+        public string ClassCode { get; set; }
+
+        public string SecCode { get; set; }
+
+        public string Board { get; set; }
+
+        /// <summary>
+        /// Имя подключения (для сообщений)
+        /// </summary>
+        public string _connectorName { get; set; }
+
+        /// <summary>
+        /// Время сервера по последнему ответу
+        /// </summary>
+        public DateTime ServerTime { get; set; }
+
+        /// <summary>
+        /// Разбор ответов коннектора по этому подключению
+        /// </summary>
+        [NonSerialized]
+        private DataHandler _handler;
+
+        internal DataHandler Handler
+        {
+            get { return _handler; }
+            set { _handler = value; }
+        }
+
+        public string ColorStatusConnection { get; set; }
+        public string AddInfo { get; set; }
+        public bool IsConnect { get; set; }
+        public bool IsUse { get; set; }
+        public string Comment { get; set; }
+        public string Terminal { get; set; }
+        public string TypeTerminal { get; set; }
+        public double TotalSecond { get; set; }
+        public int CurCounTransaction { get; set; }
+        public string Name { get; set; }
+        public string Path { get; set; }
+        public ObservableCollection<AccountsPair> AccountsPairs { get; set; } = new ObservableCollection<AccountsPair>();
+        public string AccountsString { get; set; }
+    }
+}

@@ -57,7 +57,7 @@ namespace Adapter.TransaqConnector.Model
         public bool IsUse { get; set; }
         public string Comment { get; set; }
         public string Terminal { get; set; }
-        public string TypeTerminal { get; set; }
+        public string TypeTerminal { get; set; } = "TRANSAQ";
         public double TotalSecond { get; set; }
         public int CurCounTransaction { get; set; }
         public string Name { get; set; }

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Threading;
+using Adapter.Config;
 using Adapter.ConnectorForTest;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Notice;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
+using DralaTec.Config;
 using DralaTec.Model;
 
 namespace Adapter
@@ -114,6 +116,15 @@ namespace Adapter
         /// </summary>
         public void SendTransaction(InnerClassForTranslateParam inn, BaseRobotModel brm)
         {
+            if (inn.NameSignalOrCommand == Cfg.EnumTypeCommand.SendALert.ToString())
+            {
+                Raise_AlertSignals(ConfigTermins.NoticeSignalFromScript, new NoticeModel
+                {
+                    Time = TimeServer, Comment = inn.Comment, Account = brm.Account, Symbol = inn.Symbol,
+                    NameRobot = brm.Name, NameStrategy = brm.NameScript
+                });
+                return;
+            }
             var terminal = GetTerminal(brm);
             if (terminal == null)
             {

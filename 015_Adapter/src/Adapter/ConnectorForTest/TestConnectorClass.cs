@@ -126,7 +126,7 @@ namespace Adapter.ConnectorForTest
             }
             else
             {
-                var stop = _stops.FirstOrDefault(s => s.Number == id && s.Status == ConfigTermins.Active);
+                var stop = _stops.OfType<StopOrder>().FirstOrDefault(s => s.Number == id && s.Status == ConfigTermins.Active);
                 if (stop == null) return;
                 stop.Status = ConfigTermins.Cancel;
             }
@@ -141,8 +141,7 @@ namespace Adapter.ConnectorForTest
         void SetDeals(Orders order, ISecurity sec)
         {
             var isBuy = order.Operation == ConfigTermins.Buy;
-            var price = isBuy ? sec.Offer : sec.Bid;
-            if (price <= 0) price = sec.LastPrice;
+            var price = GetPrice(sec, isBuy);
 
             AddDeal(_deals, new Deal
             {
@@ -160,7 +159,7 @@ namespace Adapter.ConnectorForTest
                 Comment = order.Comment
             });
 
-            var pos = _positionShares.Cast<PositionSharesModel>().FirstOrDefault(p =>
+            var pos = _positionShares.OfType<PositionSharesModel>().FirstOrDefault(p =>
                 p.Symbol == order.Symbol && p.Account == order.Account && p.ClientCode == order.ClientCode);
             if (pos == null)
             {
@@ -184,7 +183,7 @@ namespace Adapter.ConnectorForTest
         private void Execute(ISecurity sec)
         {
             var changed = false;
-            foreach (var stop in _stops.Where(s => s.Status == ConfigTermins.Active && s.Symbol == sec.Seccode && s.ClassCode == sec.ClassCode).ToList())
+            foreach (var stop in _stops.OfType<StopOrder>().Where(s => s.Status == ConfigTermins.Active && s.Symbol == sec.Seccode && s.ClassCode == sec.ClassCode).ToList())
             {
                 var isBuy = stop.Operation == ConfigTermins.Buy;
                 var price = sec.LastPrice > 0 ? sec.LastPrice : (isBuy ? sec.Offer : sec.Bid);
@@ -198,12 +197,21 @@ namespace Adapter.ConnectorForTest
             foreach (var order in _activeOrders.Where(o => o.Symbol == sec.Seccode && o.ClassCode == sec.ClassCode).ToList())
             {
                 var isBuy = order.Operation == ConfigTermins.Buy;
-                var price = isBuy ? sec.Offer : sec.Bid;
-                if (!_marketOrders.Contains(order) && (price <= 0 || (isBuy ? price > order.Price : price < order.Price))) continue;
+                var price = GetPrice(sec, isBuy);
+                if (price <= 0 || (!_marketOrders.Contains(order) && (isBuy ? price > order.Price : price < order.Price))) continue;
                 SetDeals(order, sec);
                 changed = true;
             }
             if (changed) ChangeTables();
+        }
+
+        /// <summary>
+        /// Цена исполнения: предложение для покупки, спрос для продажи, без котировки - последняя цена
+        /// </summary>
+        private static double GetPrice(ISecurity sec, bool isBuy)
+        {
+            var price = isBuy ? sec.Offer : sec.Bid;
+            return price > 0 ? price : sec.LastPrice;
         }
 
         private void Execute(ParamOfTransactionModel param)
@@ -280,7 +288,7 @@ namespace Adapter.ConnectorForTest
                 order = isOpen ? trade.OpenTradeModel : trade.CloseTradeModel;
                 stop = isOpen ? trade.OpenStopOrderTradeModel : trade.CloseStopOrderTradeModel;
             }
-            if (trade == null ? command != Command.SendOrder.ToString() : (isStop ? stop == null : order == null))
+            if (trade == null ? command != Command.SendOrder.ToString() : (isStop ? stop?.Quantity > 0 != true : order?.Quantity > 0 != true))
             {
                 TerminalMessage(this, new MessageEventArgs { Message = "Команда не поддерживается тестовым сервером: " + command });
                 return;
@@ -332,7 +340,7 @@ namespace Adapter.ConnectorForTest
                 SetStatus(trade.CloseTradeModel);
                 SetStatus(trade.CloseOrderFromStopOrderTradeModel);
 
-                var open = trade.OpenTradeModel ?? trade.OpenOrderFromStopOrderTradeModel;
+                var open = Sent(trade.OpenTradeModel) ?? Sent(trade.OpenOrderFromStopOrderTradeModel);
                 if (open != null)
                 {
                     trade.OpenNubmer = open.Number;
@@ -340,7 +348,7 @@ namespace Adapter.ConnectorForTest
                     trade.OpenQty = open.Quantity;
                     trade.OpenBalance = open.Balance;
                 }
-                var close = trade.CloseTradeModel ?? trade.CloseOrderFromStopOrderTradeModel;
+                var close = Sent(trade.CloseTradeModel) ?? Sent(trade.CloseOrderFromStopOrderTradeModel);
                 if (close != null)
                 {
                     trade.CloseNubmer = close.Number;
@@ -349,6 +357,14 @@ namespace Adapter.ConnectorForTest
                     trade.CloseBalance = close.Balance;
                 }
             }
+        }
+
+        /// <summary>
+        /// Заявка, отправленная на сервер (у пустой заявки сделки нет номера)
+        /// </summary>
+        private static OrderTradeModel Sent(OrderTradeModel model)
+        {
+            return model?.Number == null ? null : model;
         }
 
         private void SetStatus(OrderTradeModel model)
@@ -385,8 +401,8 @@ namespace Adapter.ConnectorForTest
         {
             foreach (var trade in brm.TradeList)
             {
-                SetDeals(trade, trade.OpenTradeModel ?? trade.OpenOrderFromStopOrderTradeModel, ConfigTermins.OpenPos);
-                SetDeals(trade, trade.CloseTradeModel ?? trade.CloseOrderFromStopOrderTradeModel, ConfigTermins.ClosePos);
+                SetDeals(trade, Sent(trade.OpenTradeModel) ?? Sent(trade.OpenOrderFromStopOrderTradeModel), ConfigTermins.OpenPos);
+                SetDeals(trade, Sent(trade.CloseTradeModel) ?? Sent(trade.CloseOrderFromStopOrderTradeModel), ConfigTermins.ClosePos);
 
                 var open = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).ToList();
                 if (open.Count > 0)
@@ -779,4 +795,39 @@ namespace Adapter.ConnectorForTest
         }
     }
 
+    /// <summary>
+    /// Стоп-заявка тестового сервера
+    /// </summary>
+    public class StopOrder : IStop
+    {
+        public bool AnotherServer { get; set; }
+        public DateTime DateTimeKill { get; set; }
+        public int KillCount { get; set; }
+        public string Number { get; set; }
+        public DateTime Time { get; set; }
+        public string TypeStop { get; set; }
+        public string Symbol { get; set; }
+        public string ClassCode { get; set; }
+        public string Operation { get; set; }
+        public string Account { get; set; }
+        public string ClientCode { get; set; }
+        public double StopPrice { get; set; }
+        public double Price { get; set; }
+        public double Quantity { get; set; }
+        public double Balance { get; set; }
+        public double FilledQuantity { get; set; }
+        public string Comment { get; set; }
+        /// <summary>
+        /// Номер заявки, выставленной при срабатывании
+        /// </summary>
+        public string NumberOrder { get; set; }
+        public string Status { get; set; }
+        public string Result { get; set; }
+        public string Id { get; set; }
+        public double Spread { get; set; }
+        public double OtstupMaxMin { get; set; }
+        public double TpActivationPrice { get; set; }
+        public bool IsPercentOtstupMaxMin { get; set; }
+        public bool IsPercentSpread { get; set; }
+    }
 }

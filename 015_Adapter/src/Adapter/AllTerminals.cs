@@ -82,6 +82,12 @@ namespace Adapter
             {
                 case AbstractTerminal.NameServerTest:
                     return new TestConnectorClass();
+                case "TRANSAQ":
+                    return new TransaqConnector.TransaqConnectorClass(AppDomain.CurrentDomain.BaseDirectory);
+                case "TELRADEX":
+                    return new TransaqConnector.TelradexClass(AppDomain.CurrentDomain.BaseDirectory);
+                case "EXANTE":
+                    return new Exante.ExanteClass(AppDomain.CurrentDomain.BaseDirectory);
                 // коннекторы терминалов добавляют сюда свой case
             }
             return null;

@@ -27,11 +27,11 @@ public class TransaqTests
     private static TransaqConnectorClass Connected(out List<string> messages)
     {
         TxmlConnectorStandIn.Build();
-        var trCon = new TransaqConnectorClass("/tmp/transaq/terminal.exe");
+        var all = new AllTerminals(null);
         var list = new List<string>();
-        trCon.OnTerminalMessage += (s, e) => list.Add(e.Message);
+        all.OnSomething += list.Add;
         messages = list;
-        trCon.AddTerminalSetting(new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900 });
+        var trCon = (TransaqConnectorClass)all.AddTerminal(new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900 });
         Assert.True(trCon.Connect());
         return trCon;
     }

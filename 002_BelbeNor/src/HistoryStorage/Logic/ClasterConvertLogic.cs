@@ -1,3 +1,4 @@
+using BelbeNor.Models.CandleVol;
 using DralaTec.Data;
 
 namespace HistoryStorage.Logic
@@ -13,6 +14,11 @@ namespace HistoryStorage.Logic
         /// <param name="finInfo">Фин.инструмент</param>
         public void ConvertTimeClaster(FinInfoInstrument finInfo)
         {
+            // Объемы сделок инструмента по ценам: покупки и продажи на каждом уровне
+            var volumes = new HorizontalsVolsModel { Security = finInfo.Security };
+            foreach (var trade in finInfo.AllTrades)
+                volumes.SetVol(trade);
+            finInfo.HorizontalVolume = volumes;
         }
     }
 }

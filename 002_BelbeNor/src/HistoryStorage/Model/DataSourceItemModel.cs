@@ -222,6 +222,171 @@ namespace HistoryStorage.Model
 
         #endregion
 
+        #region Wizard
+
+        private TypeDataSourceItem _typeDataSourceItem;
+        private string _pathDataSource = "";
+        private string _pathToData;
+        private string _path;
+        private string _fullPath;
+        private string _type = "";
+        private int _sourceType;
+        private List<string> _files;
+        private string _socketColumns = "";
+        private string _separatorFields = ";";
+        private string _formatDate;
+        private string _formatTime;
+        private int _timeFrame;
+        private EnumTypeFileFormat _typeFileFormat;
+        private EnumTypeWebResource _typeOfLoadedData;
+        private EnumTypeData _typeOfData;
+        private EnumTypeInterval _typeInterval;
+
+        /// <summary>
+        /// Format of a candle file, found from its first line.
+        /// </summary>
+        public enum EnumTypeFileFormat
+        {
+            TypeMetaTrader4,
+            TypeTimeStamp
+        }
+
+        /// <summary>
+        /// Interval type, in the order of the interval combo box.
+        /// </summary>
+        public enum EnumTypeInterval
+        {
+            Minute,
+            Hour,
+            Day,
+            Week,
+            Month
+        }
+
+        public TypeDataSourceItem TypeDataSourceItem
+        {
+            get { return _typeDataSourceItem; }
+            set { _typeDataSourceItem = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// Candle file read by the wizard.
+        /// </summary>
+        public string PathDataSource
+        {
+            get { return _pathDataSource; }
+            set { _pathDataSource = value; OnPropertyChanged(); }
+        }
+
+        public string PathToData
+        {
+            get { return _pathToData; }
+            set { _pathToData = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// Folder of the data files; Files lists the files found there with the mask Type.
+        /// </summary>
+        public string Path
+        {
+            get { return _path; }
+            set { _path = value; OnPropertyChanged(); }
+        }
+
+        public string FullPath
+        {
+            get { return _fullPath; }
+            set { _fullPath = value; OnPropertyChanged(); }
+        }
+
+        public string Type
+        {
+            get { return _type; }
+            set { _type = value; OnPropertyChanged(); }
+        }
+
+        public int SourceType
+        {
+            get { return _sourceType; }
+            set { _sourceType = value; OnPropertyChanged(); }
+        }
+
+        public List<string> Files
+        {
+            get { return _files; }
+            set { _files = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// Field indexes of the file row, each followed by the first character of SeparatorFields.
+        /// </summary>
+        public string SocketColumns
+        {
+            get { return _socketColumns; }
+            set { _socketColumns = value; OnPropertyChanged(); }
+        }
+
+        public string SeparatorFields
+        {
+            get { return _separatorFields; }
+            set { _separatorFields = value; OnPropertyChanged(); }
+        }
+
+        public string FormatDate
+        {
+            get { return _formatDate; }
+            set { _formatDate = value; OnPropertyChanged(); }
+        }
+
+        public string FormatTime
+        {
+            get { return _formatTime; }
+            set { _formatTime = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// Index of the time frame in ETimeFrame.
+        /// </summary>
+        public int TimeFrame
+        {
+            get { return _timeFrame; }
+            set { _timeFrame = value; OnPropertyChanged(); }
+        }
+
+        public EnumTypeFileFormat TypeFileFormat
+        {
+            get { return _typeFileFormat; }
+            set { _typeFileFormat = value; OnPropertyChanged(); }
+        }
+
+        public EnumTypeWebResource TypeOfLoadedData
+        {
+            get { return _typeOfLoadedData; }
+            set { _typeOfLoadedData = value; OnPropertyChanged(); }
+        }
+
+        public EnumTypeData TypeOfData
+        {
+            get { return _typeOfData; }
+            set { _typeOfData = value; OnPropertyChanged(); }
+        }
+
+        public EnumTypeInterval TypeInterval
+        {
+            get { return _typeInterval; }
+            set { _typeInterval = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// Drops the candles loaded into the model.
+        /// </summary>
+        public void Dispose()
+        {
+            ListCandleModel = null;
+        }
+
+        #endregion
+
         /// <summary>
         /// XmlSerializer needs a public parameterless constructor.
         /// </summary>

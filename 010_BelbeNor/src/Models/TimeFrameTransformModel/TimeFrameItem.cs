@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using Ralranor.Source;
 
 namespace BelbeNor.Models.TimeFrameTransformModel
 {
@@ -22,5 +25,23 @@ namespace BelbeNor.Models.TimeFrameTransformModel
             get { return _type; }
             set { Set(ref _type, value); }
         }
+
+        /// <summary>
+        /// Инструмент таймфрейма
+        /// </summary>
+        public string Symbol { get; set; }
+
+        /// <summary>
+        /// Период и тип в имени файла ряда свечей: символ, Value и StepPeriod
+        /// </summary>
+        public int Value => Period;
+
+        public string StepPeriod => Type;
+
+        /// <summary>
+        /// Свечи ряда, прочитанные для скрипта
+        /// </summary>
+        [XmlIgnore]
+        public List<CandleItem> CandelFrItems { get; } = new List<CandleItem>();
     }
 }

@@ -64,7 +64,8 @@ namespace BelbeNor.Models.Logic
             using (BinaryReader br = new BinaryReader(fs))
             {
                 //Day for cycle
-                int countDay = (int)fs.Length / 88;
+                // One record is 5 times of 8 bytes, 4 prices of 4, a volume of 8 and 3 counters of 4: 76 bytes.
+                int countDay = (int)fs.Length / 76;
                 for (int day = 0; day < countDay; day++)
                 {
                     // Forces a collection at record 0 and every 10000th record after it, while

@@ -50,6 +50,37 @@ namespace BelbeNor.Models.Model
             set => _typeCategory = value;
         }
 
+        /// <summary>
+        /// Keep-history rules by name: "GlubinaLoad" is MaxDaysKeepHisotry, "NotWriteHistory" is
+        /// NotDelhistory.
+        /// </summary>
+        public StorageParamsIndexer StorageParams
+        {
+            get { return new StorageParamsIndexer(this); }
+        }
+
+        public class StorageParamsIndexer
+        {
+            private readonly CategoryHistoryModel _category;
+
+            internal StorageParamsIndexer(CategoryHistoryModel category)
+            {
+                _category = category;
+            }
+
+            public object this[string name]
+            {
+                get { return name == "GlubinaLoad" ? (object)_category.MaxDaysKeepHisotry : _category.NotDelhistory; }
+                set
+                {
+                    if (name == "GlubinaLoad")
+                        _category.MaxDaysKeepHisotry = (int)value;
+                    else
+                        _category.NotDelhistory = (bool)value;
+                }
+            }
+        }
+
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             info.AddValue("TimeFrameInstrumentsList", _timeFrameInstrumentsList);

@@ -10,10 +10,8 @@ using System.Windows.Controls;
 using HistoryStorage.Model;
 using BelbeNor.Models.FileSettingsModel;
 using BelbeNor.Models.TimeFrameTransformModel;
-using BelbeNor.Models.View.StyleAndControls;
 using BelbeNor.Models.View.WizardAddNewData.Comparer;
 using StyleAndControls.Event;
-using Settings = BelbeNor.Models.FileSettingsModel.Settings;
 
 namespace BelbeNor.Models.View.WizardAddNewData
 {

@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Controls;
+using BelbeNor.Models.Model;
+using BelbeNor.ViewModel.DataSourcesVm;
+using DralaTec.Data;
+using HistoryStorage.Model;
+
+namespace BelbeNor.Models
+{
+    /// <summary>
+    /// Хранилища истории: источники данных, инструменты хранилища и финансовая информация
+    /// по инструментам для тестов на истории.
+    /// </summary>
+    public class Storages
+    {
+        #region Источники данных
+
+        /// <summary>
+        /// Источники данных (наборы истории) хранилища
+        /// </summary>
+        public ObservableCollection<DataSourceItemModel> SourceData { get; } = new ObservableCollection<DataSourceItemModel>();
+
+        /// <summary>
+        /// Работа с источниками данных хранилища
+        /// </summary>
+        public DataSource DataSource { get; }
+
+        public ItemsProvider<ScenariesModel> ScenariesProvider { get; } = new ItemsProvider<ScenariesModel>();
+
+        public ItemsProvider<SourcesForTestModel> SourcesForTestProvider { get; } = new ItemsProvider<SourcesForTestModel>();
+
+        public ItemsProvider<FormatLoadHistoryDataModel> FormatLoadHistoryProvider { get; } = new ItemsProvider<FormatLoadHistoryDataModel>();
+
+        public ItemsProvider<DataSourceItemModel> DataSourceStorageProvider { get; }
+
+        public ItemsProvider<CategoryHistoryModel> CategoryHistoryProvider { get; } = new ItemsProvider<CategoryHistoryModel>();
+
+        #endregion
+
+        #region Мастер загрузки из файла
+
+        /// <summary>
+        /// Имя поля файла, выбранное последним
+        /// </summary>
+        public string BuffNameFieldFile { get; set; } = "";
+
+        /// <summary>
+        /// Номер разделителя полей: 1 - ";", 2 - пробел, 3 - ",", иначе ":"
+        /// </summary>
+        public string BuffSeparatorField { get; set; } = "3";
+
+        public string BuffDateFormat { get; set; } = "0";
+
+        public string BuffDivideDateFormat { get; set; } = "0";
+
+        /// <summary>
+        /// Сдвиг времени файла в часах
+        /// </summary>
+        public string BuffBar1Time { get; set; } = "0";
+
+        public bool FirstAccessToDetectedFotmatDate { get; set; }
+
+        /// <summary>
+        /// Таймфрейм, для которого файл уже прочитан в предпросмотр
+        /// </summary>
+        public int TimeframeSelectionChanged { get; set; } = -1;
+
+        public int NumberRowPrev { get; set; }
+
+        public int NumberSkipRowPrev { get; set; }
+
+        public int NumberLastRowPrev { get; set; }
+
+        /// <summary>
+        /// Строки файлов в предпросмотре
+        /// </summary>
+        public List<SplitOrderPrev> ListSplitOrderPrev { get; } = new List<SplitOrderPrev>();
+
+        public bool NumUpdateEvent { get; set; }
+
+        /// <summary>
+        /// Кнопка завершения мастера
+        /// </summary>
+        public Button Button { get; set; }
+
+        /// <summary>
+        /// Страницы мастера, обновляемые вместе с предпросмотром
+        /// </summary>
+        public List<UserControl> SettingPages { get; } = new List<UserControl>();
+
+        public void AddStorages(UserControl page)
+        {
+            if (!SettingPages.Contains(page))
+                SettingPages.Add(page);
+        }
+
+        #endregion
+
+        #region Тестирование на истории
+
+        /// <summary>
+        /// Линуксовый движок: время сессии берется из расписания инструмента
+        /// </summary>
+        public static bool EngineLinux { get; set; }
+
+        /// <summary>
+        /// Начало и окончание торговой сессии при тестировании
+        /// </summary>
+        public TimeSpan StartSession { get; set; } = new TimeSpan(10, 0, 0);
+
+        public TimeSpan EndSession { get; set; } = new TimeSpan(23, 50, 0);
+
+        /// <summary>
+        /// Стаканы строятся из данных теста
+        /// </summary>
+        public bool IsTestingFromData { get; set; }
+
+        /// <summary>
+        /// Финансовая информация по инструментам хранилища
+        /// </summary>
+        public Dictionary<ISymbolDetailModel, FinInfoInstrument> DictFinInfoInstrument { get; } = new Dictionary<ISymbolDetailModel, FinInfoInstrument>();
+
+        /// <summary>
+        /// Имена скриптов .NET для тестов
+        /// </summary>
+        public List<string> ListScriptNET { get; } = new List<string>();
+
+        /// <summary>
+        /// Все инструменты хранилища; с uniqueOnly - по одному на код инструмента
+        /// </summary>
+        public List<ISymbolDetailModel> GetAllSymbols(bool uniqueOnly)
+        {
+            var symbols = DictFinInfoInstrument.Keys.ToList();
+            return uniqueOnly ? symbols.GroupBy(s => s.ClassCode + s.Symbol).Select(g => g.First()).ToList() : symbols;
+        }
+
+        /// <summary>
+        /// Финансовая информация по инструменту: по самому инструменту или по его классу и коду
+        /// </summary>
+        public FinInfoInstrument GetFinInfo(ISymbolDetailModel security)
+        {
+            FinInfoInstrument finInfo;
+            if (DictFinInfoInstrument.TryGetValue(security, out finInfo))
+                return finInfo;
+            return DictFinInfoInstrument.Where(t => t.Key.Symbol == security.Symbol && t.Key.ClassCode == security.ClassCode)
+                .Select(t => t.Value).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Типы инструментов хранилища
+        /// </summary>
+        public List<string> GetTypes()
+        {
+            return DictFinInfoInstrument.Keys.Select(s => s.TypeInstrument).Where(t => t != null).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// Коды инструментов хранилища
+        /// </summary>
+        public List<string> GetInstruments
+        {
+            get { return DictFinInfoInstrument.Keys.Select(s => s.Symbol).Distinct().ToList(); }
+        }
+
+        #endregion
+
+        public Storages()
+        {
+            DataSource = new DataSource(this);
+            DataSourceStorageProvider = new ItemsProvider<DataSourceItemModel>(SourceData);
+        }
+    }
+}

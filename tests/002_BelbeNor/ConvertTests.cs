@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BelbeNor.Models.Logic;
+using BelbeNor.Models.TimeFrameTransformModel;
+using DralaTec.Data;
+using HistoryStorage.Logic;
+using Ralranor.Source;
+using Xunit;
+
+public class ConvertTests
+{
+    [Fact]
+    public void ClusterSumsTradeVolumesPerPrice()
+    {
+        var fin = new FinInfoInstrument
+        {
+            AllTrades = new List<CandleModel>
+            {
+                new CandleModel { Close = 100, Volume = 3 },
+                new CandleModel { Close = 101, Volume = 7 },
+                new CandleModel { Close = 100, Volume = 2 },
+            }
+        };
+
+        new ClasterConvertLogic().ConvertTimeClaster(fin);
+
+        var levels = fin.HorizontalVolume.HorizontalVolumes;
+        Assert.Equal(new[] { 100.0, 101 }, levels.Select(l => l.Price));
+        Assert.Equal(new[] { 5.0, 7 }, levels.Select(l => l.VolBuy));
+    }
+
+    [Fact]
+    public void ScriptSeriesIsReadFromItsBinaryFile()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Directory.CreateDirectory(dir);
+        var start = new DateTime(2016, 3, 1, 10, 0, 0);
+        using (var w = new BinaryWriter(File.Create(Path.Combine(dir, "SI5Minutes.bin"))))
+            for (int i = 0; i < 3; i++)
+            {
+                var t = start.AddMinutes(5 * i).Ticks;
+                foreach (var time in new[] { t, t, t, t, t }) w.Write(time);
+                foreach (var price in new[] { 99f + i, 102f + i, 100f + i, 101f + i }) w.Write(price);
+                w.Write(1000L + i); w.Write(1); w.Write(10 + i); w.Write(20 + i);
+            }
+        ScriptExecutor.WorkingDirectory = dir;
+        var tf = new TimeFrameItem { Symbol = "SI", Period = 5, Type = "Minutes" };
+
+        new CompressFromScript().CompressToStepTest(tf);
+        Directory.Delete(dir, true);
+
+        Assert.Equal(3, tf.CandelFrItems.Count);
+        var last = tf.CandelFrItems[2];
+        Assert.Equal(start.AddMinutes(10), last.Time[0]);
+        Assert.Equal((101f, 104f, 102f, 103f, 1002L, 12, 22), (last.Low[0], last.High[0], last.Open[0], last.Close[0], last.Volume[0], last.TickVolume[0], last.RealVolume[0]));
+    }
+}

@@ -191,9 +191,9 @@ public abstract class CryptoApiClient : RequestCryptoAsync
                 reqStream.Close();
             }
 
-            var wReqResult = wReq.GetResponse();
-            var sr = new StreamReader(wReqResult.GetResponseStream());
-            result = sr.ReadToEnd();
+            using (var wReqResult = wReq.GetResponse())
+            using (var sr = new StreamReader(wReqResult.GetResponseStream()))
+                result = sr.ReadToEnd();
         }
         catch
         {

@@ -1,7 +1,6 @@
 using Adapter.Model.CryptoProxy;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using BelbeNor.Enum;
 using BelbeNor.Table.TableClass;
 using System;
 using System.Linq;
@@ -16,9 +15,9 @@ namespace Adapter.CryptoMarket
         public string Error;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool UpdateMessage(AbstractTerminal terminal, string Exception)
+        public bool UpdateMessage(CryptoProxySetting terminal, string Exception)
         {
-
+            Error = Exception + ": " + terminal.Error;
             return true;
         }
 

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Adapter.Config;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Threading;
@@ -9,22 +12,17 @@ using Newtonsoft.Json;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
 using BelbeNor;
-using BelbeNor.Logs;
-using BelbeNor.Model.TableEventArgs;
 using BelbeNor.Models.TimeFrameTransformModel;
-using BelbeNor.Models.Trace;
 using BelbeNor.Table;
 using BelbeNor.Table.TableClass;
 using BelbeNor.Terminals;
-using BelbeNor.Type;
-using BelbeNor.UserConnector;
-using TimeFrame = Adapter.Model.TimeFrame;
 
 namespace Adapter.CryptoMarket.CryptoExmo
 {
     /// <summary>
-    /// Exchange adapter whose every terminal operation returns a fixed value: true, null, default
-    /// or nothing. Callers cannot tell success from absence of support by the result alone.
+    /// Коннектор биржи Exmo: котировки пар, остатки и активные заявки счетов (ключи счета: Account -
+    /// публичный, ClientCode - секретный), заявки и вывод средств. Адрес REST берется из Path
+    /// настройки терминала.
     /// </summary>
     public class ExmoClass : AbstractTerminal, Config.IProxyTest
     {
@@ -104,9 +102,20 @@ namespace Adapter.CryptoMarket.CryptoExmo
         private bool _addAdditionalLogOfTrasaction;
         private CryptoProxyExhange _cryptoProxyExhange;
 
+        private readonly List<ISecurity> _securities = new List<ISecurity>();
+        private readonly List<IPositionShares> _positions = new List<IPositionShares>();
+        private readonly List<IOrders> _orders = new List<IOrders>();
+
         public ExmoClass()
         {
+            NameExchange = "Exmo";
+            _dataExmo = new DataExmo(this);
         }
+
+        /// <summary>
+        /// Адрес REST биржи
+        /// </summary>
+        public string UrlApi => ListTerminalInfo.Select(t => t.Path).FirstOrDefault(p => !string.IsNullOrEmpty(p)) ?? "https://api.exmo.com/v1/";
 
         public bool UseLogs
         {
@@ -122,14 +131,26 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         private void SetTicker()
         {
+            var tickers = _dataExmo.GetTickers();
+            if (tickers == null) return;
+            lock (_securities)
+                foreach (var sec in tickers)
+                    AddSecurity(_securities, sec);
         }
 
         /// <summary>
-        /// Reports a successful connection without opening any channel, so code that waits for data
-        /// after this call receives none.
+        /// Запускает опрос биржи в фоне
         /// </summary>
         public override bool Connect()
         {
+            if (woker == null)
+            {
+                woker = new System.ComponentModel.BackgroundWorker { WorkerSupportsCancellation = true };
+                woker.DoWork += Work;
+            }
+            if (!woker.IsBusy)
+                woker.RunWorkerAsync();
+            IsConnect = true;
             return true;
         }
 
@@ -140,35 +161,76 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         private void Work(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
+            while (!woker.CancellationPending)
+            {
+                try
+                {
+                    SetTicker();
+                    WorkPrivate();
+                    _lastDateUpdate = DateTime.Now;
+                    ChangeTables();
+                }
+                catch (Exception ex)
+                {
+                    ConnectError(ex);
+                    return;
+                }
+                Thread.Sleep(1000);
+            }
         }
 
+        /// <summary>
+        /// Остатки и активные заявки каждого счета
+        /// </summary>
         private void WorkPrivate()
         {
+            foreach (var pair in ListTerminalInfo.SelectMany(t => t.AccountsPairs).ToList())
+            {
+                var positions = _dataExmo.GetAccountInfo(pair.Account, pair.ClientCode);
+                if (positions != null)
+                    lock (_positions)
+                        foreach (var pos in positions)
+                            AddPositionShare(_positions, pos);
+
+                var orders = _dataExmo.GetActiveOrders(pair.Account, pair.ClientCode);
+                if (orders != null)
+                    lock (_orders)
+                    {
+                        _orders.RemoveAll(o => o.Account == pair.Account && orders.All(n => n.Number != o.Number));
+                        foreach (var order in orders)
+                            AddOrder(_orders, order);
+                    }
+            }
         }
 
         private void CheckReferalBalance()
         {
         }
 
-        /// <summary>
-        /// Returns true although no withdrawal request is built or sent; the model passed in is not
-        /// read.
-        /// </summary>
         public bool Withdraw(CryptoWithdrawModel withdrawModel)
         {
-            return true;
+            var result = _dataExmo.Withdraw(withdrawModel);
+            if (!result.result)
+                TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " Withdraw: " + result.error });
+            return result.result;
         }
 
         public void GetWallet(CryptoWithdrawModel withdrawModel)
         {
+            _dataExmo.GetWallet(withdrawModel);
         }
 
         private void ConnectError(Exception ex)
         {
+            IsConnect = false;
+            Error = ex.Message;
+            TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " " + ex.Message });
         }
 
         public override void Disconnect()
         {
+            woker?.CancelAsync();
+            IsConnect = false;
         }
 
         /// <summary>
@@ -177,11 +239,12 @@ namespace Adapter.CryptoMarket.CryptoExmo
         public override bool GetConnecTerminalToServer(BaseRobotModel brm) => true;
 
         /// <summary>
-        /// The Add* methods return true without touching the table they receive, so lists passed in
-        /// stay unchanged.
+        /// Строка заменяет прежнюю строку того же инструмента
         /// </summary>
         public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
         {
+            securityTable.RemoveAll(s => s.Seccode == secItem.Seccode);
+            securityTable.Add(secItem);
             return true;
         }
 
@@ -192,6 +255,8 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
         {
+            positionSharesTable.RemoveAll(p => p.Account == posItem.Account && p.Symbol == posItem.Symbol);
+            positionSharesTable.Add(posItem);
             return true;
         }
 
@@ -215,6 +280,8 @@ namespace Adapter.CryptoMarket.CryptoExmo
         /// <returns></returns>
         public override bool AddOrder(List<IOrders> orderTable, IOrders orderItem)
         {
+            orderTable.RemoveAll(o => o.Number == orderItem.Number);
+            orderTable.Add(orderItem);
             return true;
         }
 
@@ -230,12 +297,45 @@ namespace Adapter.CryptoMarket.CryptoExmo
         }
 
         /// <summary>
-        /// Returns null instead of a transaction identifier; callers that use the result as a key
-        /// must handle null.
+        /// Новая заявка или снятие заявки; возвращает номер заявки на бирже (null - ошибка)
         /// </summary>
         public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
         {
-            return null;
+            if (paramOfTransaction.TypeOrder == ConfigTermins.TypeRequestForTransactionKillOrder)
+            {
+                if (!_dataExmo.CancelUserOrder(paramOfTransaction.OrderNumberForKill, paramOfTransaction.Account, paramOfTransaction.ClientCode))
+                {
+                    TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " " + _dataExmo.Error });
+                    return null;
+                }
+                lock (_orders)
+                    _orders.RemoveAll(o => o.Number == paramOfTransaction.OrderNumberForKill);
+                return paramOfTransaction.OrderNumberForKill;
+            }
+
+            var number = _dataExmo.PostNewOrder(paramOfTransaction);
+            if (number == null)
+            {
+                TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " " + _dataExmo.Error });
+                return null;
+            }
+            lock (_orders)
+                AddOrder(_orders, new Orders
+                {
+                    Number = number,
+                    Account = paramOfTransaction.Account,
+                    ClientCode = paramOfTransaction.ClientCode,
+                    ClassCode = NameExchange,
+                    Symbol = paramOfTransaction.Symbol,
+                    Operation = paramOfTransaction.Operation.ToString(),
+                    Price = paramOfTransaction.Price,
+                    Quantity = paramOfTransaction.Quantity,
+                    Balance = paramOfTransaction.Quantity,
+                    Status = ConfigTermins.Active,
+                    Time = DateTime.Now,
+                    Comment = paramOfTransaction.Comment
+                });
+            return number;
         }
 
         /// <summary>
@@ -303,14 +403,19 @@ namespace Adapter.CryptoMarket.CryptoExmo
         }
 
         /// <summary>
-        /// Every table getter below returns null, not an empty collection; callers need a null
-        /// check before Count or foreach.
+        /// Таблицы, которых у биржи нет, отдают null
         /// </summary>
-        public override List<ISecurity> GetTableCurrentParam() => null;
+        public override List<ISecurity> GetTableCurrentParam()
+        {
+            lock (_securities) return _securities.ToList();
+        }
 
         public override List<ITick> GetTableAllTradesOrTick() => null;
 
-        public override List<IOrders> GetTableOrders() => null;
+        public override List<IOrders> GetTableOrders()
+        {
+            lock (_orders) return _orders.ToList();
+        }
 
         public override List<IStop> GetTableStopOrders() => null;
 
@@ -320,15 +425,19 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         public override List<IMoneyShares> GetTableLimitMoneyShares() => null;
 
-        public override List<IPositionShares> GetTablePositionShares() => null;
+        public override List<IPositionShares> GetTablePositionShares()
+        {
+            lock (_positions) return _positions.ToList();
+        }
 
         public override List<IMoneyFutures> GetTableLimitMoneyFurures() => null;
 
         public override List<IPositionFutures> GetTablePositionFutures() => null;
 
-        public override List<IOrders> GetOrders() => null;
+        public override List<IOrders> GetOrders() => GetTableOrders();
 
-        public override List<IOrders> GetOrders(string clientCode, string instrument) => null;
+        public override List<IOrders> GetOrders(string clientCode, string instrument) =>
+            GetTableOrders().Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
 
         public override IList<IStop> GetStops() => null;
 
@@ -336,12 +445,9 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         public List<ISecurity> GetAllSecurity() => null;
 
-        /// <summary>
-        /// No lookup is done for any instrument and class code pair; the result is always null.
-        /// </summary>
         public override ISecurity GetSecurity(string instrument, string classCode)
         {
-            return null;
+            return GetTableCurrentParam().FirstOrDefault(s => s.Seccode == instrument);
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ using Newtonsoft.Json.Converters;
 
 namespace Adapter.Model.CryptoProxy 
 {
-    public class CryptoProxyExhange : ViewModelBase
+    public partial class CryptoProxyExhange : ViewModelBase
     {
         /// <summary>
         /// Only this class touches these fields; none are set in a constructor, so lists and

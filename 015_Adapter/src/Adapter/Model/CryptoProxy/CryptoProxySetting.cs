@@ -15,7 +15,7 @@ namespace Adapter.Model.CryptoProxy
     /// out of XML; the other public properties are written when the model is saved to XML.
     /// </summary>
     [Serializable]
-    public class CryptoProxySetting : ViewModelBase, ISerializable
+    public partial class CryptoProxySetting : ViewModelBase, ISerializable
     {
         private bool _use;
         private string _name;

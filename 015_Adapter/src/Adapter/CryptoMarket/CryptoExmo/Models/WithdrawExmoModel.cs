@@ -1,0 +1,17 @@
+namespace Adapter.CryptoMarket.CryptoExmo.Models
+{
+    /// <summary>
+    /// Ответ биржи на вывод средств
+    /// </summary>
+    public class WithdrawExmoModel
+    {
+        public bool result { get; set; }
+
+        public string error { get; set; }
+
+        /// <summary>
+        /// Номер задачи вывода на бирже
+        /// </summary>
+        public string task_id { get; set; }
+    }
+}

@@ -14,6 +14,7 @@ using BelbeNor.Table;
 using BelbeNor.Table.TableClass;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Security = BelbeNor.Table.TableClass.Security;
 
 namespace Adapter.CryptoMarket.CryptoExmo
 {

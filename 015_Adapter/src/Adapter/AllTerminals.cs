@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Threading;
 using Adapter.Config;
 using Adapter.ConnectorForTest;
+using Adapter.CryptoMarket.CryptoExmo;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Notice;
 using BelbeNor.Table;
@@ -70,6 +71,8 @@ namespace Adapter
                 terminal.OnTerminalMessage += (sender, e) => Raise_OnSomething(e.Message);
                 terminal.OnChangeTables += UpdateRobots;
                 DataTermGlobal.Add(terminalInfo.TypeTerminal, terminal);
+                if (terminal is IProxyTest)
+                    CryptoAdapters.Add(terminal);
             }
             if (!terminal.ListTerminalInfo.Contains(terminalInfo))
                 terminal.ListTerminalInfo.Add(terminalInfo);
@@ -82,6 +85,8 @@ namespace Adapter
             {
                 case AbstractTerminal.NameServerTest:
                     return new TestConnectorClass();
+                case "Exmo":
+                    return new ExmoClass();
                 // коннекторы терминалов добавляют сюда свой case
             }
             return null;

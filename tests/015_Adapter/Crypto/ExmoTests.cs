@@ -3,9 +3,11 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using Adapter;
 using Adapter.Config;
 using Adapter.CryptoMarket.CryptoExmo;
 using Adapter.Model;
+using Adapter.Model.CryptoProxy;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
 using ExchangeServer;
@@ -90,6 +92,31 @@ public class ExmoTests
             Assert.Null(exmo.TransactionOrder(param, null));
             Assert.Single(exmo.GetTableOrders());
             Assert.Equal("Exmo 50277: Insufficient funds", message);
+        }
+    }
+
+    [Fact]
+    public void WithdrawalThroughTheCryptoAdaptersIsSignedAndARefusalIsFalse()
+    {
+        using (var exchange = new LocalExchange(r => r.Body.Contains("\"XRP\"")
+                   ? "{\"result\":false,\"error\":\"50054: Insufficient funds\"}"
+                   : "{\"result\":true,\"error\":\"\",\"task_id\":\"467756\"}"))
+        {
+            var all = new AllTerminals(null);
+            all.AddTerminal(new TerminalRow { TypeTerminal = "Exmo", Path = exchange.Url + "/v1/" });
+            // так модуль ребалансировки выводит средства: адаптер криптобиржи как IProxyTest
+            var adapter = (IProxyTest)all.CryptoAdapters.Single();
+            var model = new CryptoWithdrawModel { PubKey = "pub", SecKey = "sec", AssetCoin = "BTC", Amount = 0.25m, Adress = "1Addr", AdressName = "memo" };
+
+            Assert.True(adapter.Withdraw(model));
+            var request = exchange.Received.Single();
+            Assert.Equal(Sign("sec", request.Body), request.Headers["Sign"]);
+            var body = JObject.Parse(request.Body);
+            Assert.Equal(new[] { "0.25", "BTC", "1Addr", "memo" },
+                new[] { "amount", "currency", "address", "invoice" }.Select(k => (string)body[k]));
+
+            model.AssetCoin = "XRP";
+            Assert.False(adapter.Withdraw(model));
         }
     }
 }

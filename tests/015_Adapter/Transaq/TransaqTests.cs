@@ -110,6 +110,21 @@ public class TransaqTests
             OrderNumberForKill = number
         }, null);
         Assert.Equal("<command id='cancelorder'><transactionid>77</transactionid></command>", server.Commands[1]);
+
+        trCon.TransactionOrder(new ParamOfTransactionModel
+        {
+            TypeOrder = ConfigTermins.TypeRequestForTransactionStopLimit,
+            IsMarketOrder = ConfigTermins.Limit,
+            Symbol = "SBER",
+            ClassCode = "TQBR",
+            ClientCode = "C1",
+            Operation = 'S',
+            PriceStop = 249.5,
+            Price = 249,
+            Quantity = 3,
+            Comment = "rob1"
+        }, null);
+        Assert.Contains("<buysell>S</buysell><stoploss><activationprice>249.5</activationprice><orderprice>249.0</orderprice>", server.Commands[2]);
     }
 
     [Fact]

@@ -2,14 +2,12 @@ using Adapter.Config;
 using Adapter.Model;
 using Adapter.Model.CryptoProxy;
 using DralaTec.Model;
-using DralaTec.Model.BasicLevelMarketOrderModel;
 using DralaTec.Model.OrderAndStopOrderModels;
 using BelbeNor;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using BelbeNor.Table.TableClass;
 using BelbeNor.Terminals;
-using BelbeNor.Tools;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -47,6 +45,12 @@ namespace Adapter.CryptoMarket.CryptoBinance
 
         private bool _firstInit;
         private DateTime _lastTestReqest;
+
+        private List<string> _timeFrameList;
+        private List<string> _timeFrameDownLoadData;
+        private Stopwatch _sw;
+        private CancellationTokenSource cts;
+        private ConcurrentDictionary<int, IStop> concurrentStop;
 
         #endregion
 
@@ -363,6 +367,26 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// загрузить параметры подключения.
         /// </summary>
         public override void LoadSettings() { }
+
+        /// <summary>
+        /// Настройки по умолчанию
+        /// </summary>
+        private void DefaultSetting()
+        {
+            NameExchange = "Binance";
+            _timeFrameList = new List<string>();
+            _timeFrameDownLoadData = new List<string>();
+        }
+
+        private void LoadSetting()
+        {
+            LoadSettings();
+        }
+
+        private void AddLoging(string message)
+        {
+            TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " " + message });
+        }
 
         /// <summary>
         /// ПередачаПараметроввОбработчик

@@ -1,0 +1,9 @@
+namespace BelbeNor.Table.TableClass
+{
+    /// <summary>
+    /// Строка позиций срочного рынка
+    /// </summary>
+    public class FortsPosition
+    {
+    }
+}

@@ -61,3 +61,16 @@ namespace LocalizedStrings
         public static string TdVvQKh4Ar(int key) => HiddenStrings.Key.Text(key);
     }
 }
+
+/// <summary>
+/// Hidden pieces of the QUIK transaction string (the QUIK connector's order text): each stands
+/// as its own name.
+/// </summary>
+public static class QuikProperyAdapter
+{
+    public static string Idqfx6NewOrder => "#" + nameof(Idqfx6NewOrder);
+    public static string Z8bt3XNewOrder => "#" + nameof(Z8bt3XNewOrder);
+    public static string Wwht1UNewOrder => "#" + nameof(Wwht1UNewOrder);
+    public static string Ed1vutNewOrder => "#" + nameof(Ed1vutNewOrder);
+    public static string Ga6b6JNewOrder => "#" + nameof(Ga6b6JNewOrder);
+}

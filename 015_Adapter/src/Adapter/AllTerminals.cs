@@ -80,6 +80,8 @@ namespace Adapter
             {
                 case AbstractTerminal.NameServerTest:
                     return new TestConnectorClass();
+                case Quik.QuikClass.NameQuik:
+                    return new Quik.QuikClass();
                 // коннекторы терминалов добавляют сюда свой case
             }
             return null;

@@ -14,5 +14,20 @@ namespace Adapter.Model
             // Runs DispatcherHelper.Init before items are added.
             DispatcherHelper.Init();
         }
+
+        /// <summary>
+        /// Подключения списком (при записи заменяют содержимое)
+        /// </summary>
+        [XmlIgnore]
+        public ObservableCollection<QuikItem> List
+        {
+            get { return new ObservableCollection<QuikItem>(this); }
+            set
+            {
+                Clear();
+                foreach (var item in value)
+                    Add(item);
+            }
+        }
     }
 }

@@ -4,24 +4,22 @@ using System.Windows;
 using Adapter.Providers.QuikIo;
 using DralaTec.Model;
 using BelbeNor;
-using BelbeNor.Service;
 using BelbeNor.Table;
 using NDde;
 using NDde.Server;
 using System.Runtime.CompilerServices;
-using Adapter.Model.Storages;
 
 using Adapter.Model.Tables;
 using QuikSharp;
-using Security = BelbeNor.Table.Security;
-using IPosition = Adapter.Model.Tables.Position;
-using Orders = Adapter.Providers.QuikIo.Tables.Orders;
-using Deals = Adapter.Providers.QuikIo.Tables.Deals;
-using Stop = Adapter.Providers.QuikIo.Tables.Stop;
-using SecurityToQUIK = BelbeNor.Table.Security;
+using Security = Adapter.Quik.Model.Tables.CurrentParamQuikModel;
+using IPosition = Adapter.Model.Tables.PositionSharesModel;
+using Orders = Adapter.Quik.Model.Tables.OrderModel;
+using Deals = Adapter.Quik.Model.Tables.DealModel;
+using Stop = Adapter.Quik.Model.Tables.StopOrderModel;
+using SecurityToQUIK = Adapter.Quik.Model.Tables.CurrentParamQuikModel;
 using Adapter.Model;
 using QuikSharp.DataStructures;
-using Trade = Adapter.Providers.QuikIo.Tables.Trade;
+using Trade = Adapter.Quik.Model.Tables.AllTradesModels;
 
 namespace Adapter.Quik
 {
@@ -30,7 +28,7 @@ namespace Adapter.Quik
     /// those lists start non-null. CurrentList and OptionDataList are never set here and stay null
     /// until assigned.
     /// </summary>
-    internal class Data : ViewModelBase
+    internal class Data : BelbeNor.ViewModelBase
     {
         #region Private Fields
 
@@ -194,6 +192,17 @@ namespace Adapter.Quik
         public object ddeServer;
 
         public object T2QItems;
+
+        /// <summary>
+        /// Номер транзакции терминала 2 (3) -> индекс транзакции в DataProvider._lstParamOfTransaction
+        /// </summary>
+        public Dictionary<uint, int> DicTransact2 = new Dictionary<uint, int>();
+        public Dictionary<uint, int> DicTransact3 = new Dictionary<uint, int>();
+
+        /// <summary>
+        /// Транзакция отклонена: инструменты задаются заново
+        /// </summary>
+        public bool NextSetSecurity;
 
         #endregion
     }

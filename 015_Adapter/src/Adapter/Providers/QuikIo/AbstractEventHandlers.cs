@@ -1,17 +1,18 @@
 #region
 
+using System;
 using System.Runtime.CompilerServices;
+using System.Text;
 using Adapter.EventResult;
 using Adapter.Model;
-using Adapter.Providers.QuikIo.Tables;
 using Adapter.Quik;
 using QuikSharp;
 using QuikSharp.DataStructures;
 using QuikSharp.DataStructures.Transaction;
 using Order = QuikSharp.DataStructures.Order;
 using Security = QuikSharp.DataStructures.Security;
-using Trade = Adapter.Providers.QuikIo.Tables.Trade;
-using Stop = Adapter.Providers.QuikIo.Tables.Stop;
+using Trade = Adapter.Quik.Model.Tables.AllTradesModels;
+using Stop = Adapter.Quik.Model.Tables.StopOrderModel;
 using Deals = BelbeNor.Table.IDeals;
 using Orders = BelbeNor.Table.IOrders;
 
@@ -60,13 +61,45 @@ namespace Adapter.Providers.QuikIo
                 "" + paramOfTransaction.Comment + "" + QuikProperyAdapter.Idqfx6NewOrder +
                 paramOfTransaction.ClientCode + "" + QuikProperyAdapter.Z8bt3XNewOrder +
                 paramOfTransaction.Account + "" + QuikProperyAdapter.Wwht1UNewOrder +
-                paramOfTransaction.InstrumentClassCode + "" + QuikProperyAdapter.Idqfx6NewOrder +
-                paramOfTransaction.InstrumentCode + @"""
+                paramOfTransaction.ClassCode + "" + QuikProperyAdapter.Idqfx6NewOrder +
+                paramOfTransaction.Symbol + @"""
 " + QuikProperyAdapter.Ed1vutNewOrder +
-                paramOfTransaction.OperationBuySell + @"""
+                paramOfTransaction.Operation + @"""
 " + QuikProperyAdapter.Ga6b6JNewOrder +
                 paramOfTransaction.Quantity +
                 "";
+        }
+
+        /// <summary>
+        /// Событие подключения от библиотеки: текст сообщения из байтов (кодировка 1251)
+        /// </summary>
+        protected void GetConverResultCallback(int nConnectionEvent, uint nExtendedErrorCode, byte[] lpstrInfoMessage)
+        {
+            var message = lpstrInfoMessage == null ? "" : Encoding.GetEncoding(1251).GetString(lpstrInfoMessage).Trim('\0');
+            ProcessReceivesStatus(nConnectionEvent, (int)nExtendedErrorCode, message);
+        }
+
+        /// <summary>
+        /// Ответ библиотеки на транзакцию
+        /// </summary>
+        protected void GetConverResultTransaction(int nTransactionResult, int nTransactionExtendedErrorCode, int nTransactionReplyCode,
+            uint dwTransId, ulong nOrderNum, string TransactionReplyMessage, IntPtr pTransactionReplyDescriptor)
+        {
+            ProcessReceivesOrder(nTransactionResult, nTransactionExtendedErrorCode, nTransactionReplyCode, (int)dwTransId, nOrderNum,
+                TransactionReplyMessage);
+        }
+
+        /// <summary>
+        /// Подключен, если терминал связан с сервером (TRANS2QUIK_QUIK_CONNECTED) или библиотека с терминалом (TRANS2QUIK_DLL_CONNECTED)
+        /// </summary>
+        protected void ProcessReceivesStatus(int evnt, int err, string m)
+        {
+            OnChangedStatus(m, null, evnt == 8 || evnt == 10, this);
+        }
+
+        protected void ProcessReceivesOrder(int r, int err, int rc, int tid, double order_id, string msg)
+        {
+            OnTransStatus(r, tid, order_id, msg);
         }
 
         #endregion

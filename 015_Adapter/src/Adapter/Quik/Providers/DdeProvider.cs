@@ -2,6 +2,8 @@ namespace Adapter.Quik.Providers {
 	using System.Collections.Generic;
 	using System.Collections.ObjectModel;
 	using System.Runtime.CompilerServices;
+	using Adapter.Quik.Providers.Channels;
+	using Adapter.Quik.Providers.EtsBase.Entities;
 	using Adapter.Quik.Providers.XlDde;
 	using Adapter.Quik.Settings;
 	using DralaTec.Model;
@@ -61,6 +63,26 @@ namespace Adapter.Quik.Providers {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Connect(QuikClass staticQuik) {
+			if (IsConnected) return;
+			var server = new XlDdeServer(Cfg.DdeServer);
+			var ets = new EtsContext(staticQuik);
+			void Add(string topic, XlDdeChannel channel) {
+				channel.EtsContext = ets;
+				server.AddChannel(topic, channel);
+			}
+			Add(Cfg.DdeChannelCurrentList, new DdeChannelCurrentList(staticQuik));
+			Add(Cfg.DdeChannelOrders, new DdeChannelOrderList(staticQuik));
+			Add(Cfg.DdeChannelDealsList, new DdeChannelDealList(staticQuik));
+			Add(Cfg.DdeChannelStopOrders, new DdeChannelStopOrderList(staticQuik));
+			Add(Cfg.DdeChannelPositionToClientAccount, new DdeChannelPositionFutures(staticQuik));
+			Add(Cfg.DdeChannelLimiteToEmitent, new DdeChannelPositionShares(staticQuik));
+			Add(Cfg.DdeLimeiteByCash, new DdeChannelLimitMoneyShares(staticQuik));
+			Add(Cfg.DdeChannelLimiteByAccount, new DdeChannelLimiteMoneyFutures(staticQuik));
+			Add(Cfg.DdeChannelportfel, new DdeChannelPortfel(staticQuik));
+			Add(Cfg.DdeOption, new DdeChannelOptionData(staticQuik));
+			server.Register();
+			_server = server;
+			IsConnected = true;
 		}
 
 		/// <summary>
@@ -82,6 +104,9 @@ namespace Adapter.Quik.Providers {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Disconnect() {
+			((XlDdeServer)_server)?.Dispose();
+			_server = null;
+			IsConnected = false;
 		}
 
 		/// <summary>
@@ -112,6 +137,7 @@ namespace Adapter.Quik.Providers {
 namespace Adapter.Quik.Providers.XlDde {
 	using System.Collections.Generic;
 	using System.Runtime.CompilerServices;
+	using Adapter.Quik.Providers.EtsBase.Entities;
 	using BelbeNor;
 
 	/// <summary>
@@ -151,6 +177,24 @@ namespace Adapter.Quik.Providers.XlDde {
 		private bool _isServerError;
 
 		/// <summary>
+		/// Число строк заголовка после строки имен колонок
+		/// </summary>
+		protected int HeaderRowsCount;
+
+		/// <summary>
+		/// Таблицы подключения, в которые канал кладет строки
+		/// </summary>
+		public EtsContext EtsContext;
+
+		protected XlDdeChannel() {
+			Namespace = new List<string>();
+		}
+
+		protected XlDdeChannel(string service, string table) {
+			Namespace = new List<string> { service, table };
+		}
+
+		/// <summary>
 		/// Обработка данных DDE
 		/// </summary>
 		protected abstract void ProcessTable(XlTable xt, string topic);
@@ -166,13 +210,11 @@ namespace Adapter.Quik.Providers.XlDde {
 		public virtual bool IsConnected {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				// The base getter reports true whatever was assigned, so a subclass that tracks
-				// real state has to override IsConnected.
-				return true;
+				return _isTransferring;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { _isTransferring = value; }
 		}
 
 		/// <summary>
@@ -181,13 +223,11 @@ namespace Adapter.Quik.Providers.XlDde {
 		public System.DateTime DataReceived {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				// This reads as the default DateTime, the smallest possible value, so any age
-				// computed from it comes out very large.
-				return default(System.DateTime);
+				return _lastUpdate;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			protected set {}
+			protected set { _lastUpdate = value; }
 		}
 
 		/// <summary>
@@ -196,39 +236,53 @@ namespace Adapter.Quik.Providers.XlDde {
 		public bool IsError {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				// IsError reads true whatever the setter receives, including after ResetError.
-				return true;
+				return _isServerError;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			protected set {}
+			protected set { _isServerError = value; }
 		}
 
 		/// <summary>
 		/// Сброс ошибки
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void ResetError() {}
+		public void ResetError() {
+			IsError = false;
+		}
 
 		/// <summary>
 		/// Передает данные полученные по DDE в обработчик
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void PutDdeData(byte[] data, string topic) {}
+		public void PutDdeData(byte[] data, string topic) {
+			try {
+				var xt = new XlTable(data, topic);
+				if (!IsSend(xt)) return;
+				ProcessTable(xt, topic);
+				DataReceived = System.DateTime.Now;
+				IsLoadMessage = true;
+			}
+			catch (System.Exception ex) {
+				IsError = true;
+				ShowError(ex.Message, topic, EtsContext?.Quik);
+			}
+		}
 
 		/// <summary>
 		/// Передачи данных из таблицы
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected bool IsSend(XlTable xt) {
-			// Every table, including null, is reported as sendable here.
-			return true;
+			return xt != null && xt.HRows > 0 && xt.WCols > 0;
 		}
 
 		/// <summary>
 		/// Вывод сообщения ошибки
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void ShowError(string mes, string source, AbstractTerminal terminal) {}
+		public void ShowError(string mes, string source, AbstractTerminal terminal) {
+			(terminal as QuikClass)?.NotifyMessage("DDE " + source + ": " + mes);
+		}
 	}
 }

@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections.Generic;
 using Adapter.Model;
 using BelbeNor.Table;
-using BelbeNor.Item.Flash;
 
 namespace Adapter.Quik.Settings
 {

@@ -1,6 +1,5 @@
 using System;
 using BelbeNor.Table;
-using Model.Helpers;
 
 namespace Adapter.Quik.Model.Tables;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
-using DralaTec.Model;
+using BelbeNor;
 using BelbeNor.Table;
 
 namespace Adapter.Quik.Model.Tables

@@ -1,5 +1,5 @@
 using System;
-using DralaTec.Model;
+using BelbeNor;
 using BelbeNor.Table;
 
 namespace Adapter.Quik.Model.Tables

@@ -1,4 +1,3 @@
-using Adapter.Logging;
 using Adapter.Model.Tables;
 using Adapter.Quik.Providers.XlDde;
 using System.Collections.ObjectModel;

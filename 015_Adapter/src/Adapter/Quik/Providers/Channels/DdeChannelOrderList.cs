@@ -15,7 +15,7 @@ namespace Adapter.Quik.Providers.Channels
         public DdeChannelOrderList(QuikClass staticQuik)
             : base("QuikDdeServerReply", "OrderList")
             {
-            this._staticQuik = (dynamic)staticQuik.QuikContext.Connector.GetStaticService("Quik");
+            this._staticQuik = staticQuik;
         }
         protected override void ProcessTable(XlTable xt, string topic)
         {

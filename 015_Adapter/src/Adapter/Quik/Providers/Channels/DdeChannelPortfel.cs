@@ -16,7 +16,7 @@ namespace Adapter.Quik.Providers.Channels
         public DdeChannelPortfel(QuikClass staticQuik)
             : base("QuikDdeServerReply", "Portfolio")
             {
-            this._staticQuik = (dynamic)staticQuik.QuikContext.Connector.GetStaticService("Quik");
+            this._staticQuik = staticQuik;
         }
         protected override void ProcessTable(XlTable xt, string topic)
         {

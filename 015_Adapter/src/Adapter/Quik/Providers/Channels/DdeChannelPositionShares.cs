@@ -3,7 +3,6 @@ using System.Linq;
 using Adapter.Quik.LuaApi;
 using Adapter.Quik.Model.Tables.Quik;
 using Adapter.Quik.Providers.XlDde;
-using Model.Helpers;
 
 namespace Adapter.Quik.Providers.Channels;
 

@@ -5,9 +5,6 @@ using System.Windows;
 using Adapter.Quik.LuaApi;
 using Adapter.Quik.Model.Tables.Quik;
 using Adapter.Quik.Providers.XlDde;
-using Model.OrderChannels;
-using Model.Helpers;
-using Model.Interfaces;
 
 namespace Adapter.Quik.Providers.Channels;
 

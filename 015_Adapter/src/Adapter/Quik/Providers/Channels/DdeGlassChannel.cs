@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Adapter.Quik.LuaApi;
 using Adapter.Quik.Model.Tables.Quik;
-using Model.Helpers;
 using Adapter.Quik.Providers.XlDde;
 
 namespace Adapter.Quik.Providers.Channels;

@@ -1,5 +1,11 @@
 namespace Adapter.Quik.Providers.QuikIo
 {
+    public delegate void QuiksStatusEventHandler(string msgError, string name, bool isConnect, object sender);
+
+    public delegate void QuiksTransEventHandler(object error, int tid, double orderId, string msgError);
+
+    public delegate void QuiksTransEventHandlerAcc(object error, int tid, double orderId, string msgError, string acc);
+
     // Event handler of the two terminals
     public abstract class TerminalsEventHandlers
     {
@@ -14,12 +20,14 @@ namespace Adapter.Quik.Providers.QuikIo
 #endif
             add
             {
+                _quiksStatusEventHandler += value;
             }
 #if !DEBUG
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 #endif
             remove
             {
+                _quiksStatusEventHandler -= value;
             }
         }
 
@@ -30,12 +38,14 @@ namespace Adapter.Quik.Providers.QuikIo
 #endif
             add
             {
+                _quiksTransEventHandler += value;
             }
 #if !DEBUG
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 #endif
             remove
             {
+                _quiksTransEventHandler -= value;
             }
         }
 
@@ -46,12 +56,14 @@ namespace Adapter.Quik.Providers.QuikIo
 #endif
             add
             {
+                _quiksTransEventHandlerAcc += value;
             }
 #if !DEBUG
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 #endif
             remove
             {
+                _quiksTransEventHandlerAcc -= value;
             }
         }
 
@@ -61,6 +73,7 @@ namespace Adapter.Quik.Providers.QuikIo
         public virtual void OnTerminalsConnChanged(string msgError, string name,
             bool isConnect, object sender)
         {
+            _quiksStatusEventHandler?.Invoke(msgError, name, isConnect, sender);
         }
 
 #if !DEBUG
@@ -69,6 +82,7 @@ namespace Adapter.Quik.Providers.QuikIo
         public virtual void OnTerminalsTrastation(object error, int tid, double orderId,
             string msgError)
         {
+            _quiksTransEventHandler?.Invoke(error, tid, orderId, msgError);
         }
 
 #if !DEBUG
@@ -77,6 +91,7 @@ namespace Adapter.Quik.Providers.QuikIo
         public virtual void OnTerminalsTranstationAcc(object error, int tid,
             double orderId, string msgError, string acc)
         {
+            _quiksTransEventHandlerAcc?.Invoke(error, tid, orderId, msgError, acc);
         }
     }
 }

@@ -6,6 +6,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_0
     using System;
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
+    using Trans2Quik = Trans2Quik0Bit64;
 
     /// <summary>
     /// Adapter for one terminal connection. It turns native connection and transaction callbacks
@@ -27,11 +28,28 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_0
         [MethodImpl(MethodImplOptions.NoInlining)]
         public QuikTerminal0(string key, Data data)
         {
+            Key = key;
         }
+
+        // Делегаты обратного вызова живут, пока библиотека может их вызвать
+        private Trans2Quik.connection_status_callback _statusCallback;
+        private Trans2Quik.transaction_reply_callback _replyCallback;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Connect(string path, bool is64)
         {
+            Path = path;
+            _is64bit = is64;
+            var message = new byte[EMsgSz = 1024];
+            rez = Trans2Quik.Connect(path, ref error, message, EMsgSz);
+            IsConnected = rez == Trans2Quik.TRANS2QUIK_SUCCESS || rez == Trans2Quik.TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK;
+            if (IsConnected)
+            {
+                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 0, message, EMsgSz);
+                Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
+            }
+            EMsg = Trans2Quik.ResultToString(rez) + " " + Trans2Quik.ByteToString(message);
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -69,18 +87,24 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_0
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Disconnect()
         {
+            if (!IsConnected) return;
+            EMsg = Trans2Quik.DisconnectResult();
+            IsConnected = false;
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
         }
 
-        /// <summary>
-        /// Returns a constant true whatever the state of the IsConnected field.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsConnectToTerminal() =>
-            true;
+            IsConnected && Trans2Quik.IsQuikConnected();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SendOrder(ParamOfTransactionModel paramOfTransaction)
         {
+            // Ответ на отправленную транзакцию придет в transaction_reply_callback_impl, отказ - сразу
+            msg = GetstringFormatTransaction(paramOfTransaction);
+            rez = Trans2Quik.send_async_transaction_test((string)msg);
+            if (rez != Trans2Quik.TRANS2QUIK_SUCCESS)
+                OnTransStatus(rez, paramOfTransaction.TrandId, 0, Trans2Quik.ResultToString(rez) + ": " + msg);
         }
     }
 }

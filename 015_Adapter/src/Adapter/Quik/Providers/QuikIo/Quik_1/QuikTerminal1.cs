@@ -1,3 +1,4 @@
+using Trans2Quik = Adapter.Quik.Providers.QuikIo.Quik_1.Trans2Quik1Bit64;
 using Adapter.Model;
 using Adapter.Providers.QuikIo;
 using System;
@@ -36,14 +37,31 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
             Key = key;
         }
 
+        // Делегаты обратного вызова живут, пока библиотека может их вызвать
+        private Trans2Quik.connection_status_callback _statusCallback;
+        private Trans2Quik.transaction_reply_callback _replyCallback;
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Connect(string path, bool is64)
         {
+            Path = path;
+            _is64bit = is64;
+            var message = new byte[EMsgSz = 1024];
+            rez = Trans2Quik.Connect(path, ref error, message, EMsgSz);
+            IsConnected = rez == Trans2Quik.TRANS2QUIK_SUCCESS || rez == Trans2Quik.TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK;
+            if (IsConnected)
+            {
+                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 0, message, EMsgSz);
+                Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
+            }
+            EMsg = Trans2Quik.ResultToString(rez) + " " + Trans2Quik.ByteToString(message);
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Connection_status_callback_Report(int nConnectionEvent, uint nExtendedErrorCode, byte[] lpstrInfoMessage)
         {
+            GetConverResultCallback(nConnectionEvent, nExtendedErrorCode, lpstrInfoMessage);
         }
 
         /// <summary>
@@ -54,10 +72,12 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void transaction_reply_callback_impl(int nTransactionResult, int nTransactionExtendedErrorCode, int nTransactionReplyCode, uint dwTransId, ulong nOrderNum, [MarshalAs(UnmanagedType.LPStr)]string TransactionReplyMessage, IntPtr pTransactionReplyDescriptor)
         {
+            GetConverResultTransaction(nTransactionResult, nTransactionExtendedErrorCode, nTransactionReplyCode, dwTransId, nOrderNum,
+                TransactionReplyMessage, pTransactionReplyDescriptor);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        private void StatusCallback(global::Quik.Providers.QuikIo.Quik_1.Trans2Quik.Result evnt, int err, string m)
+        private void StatusCallback(Trans2Quik1Bit64.Result evnt, int err, string m)
         {
         }
 
@@ -66,22 +86,31 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         /// number in the 64-bit reply.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        private void TransactionReplyCallback(global::Quik.Providers.QuikIo.Quik_1.Trans2Quik.Result r, int err, int rc, int tid, double order_id, string msg)
+        private void TransactionReplyCallback(Trans2Quik1Bit64.Result r, int err, int rc, int tid, double order_id, string msg)
         {
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Disconnect()
         {
+            if (!IsConnected) return;
+            EMsg = Trans2Quik.DisconnectResult();
+            IsConnected = false;
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
         }
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public bool IsConnectToTerminal()
         {
-            return true;
+            return IsConnected && Trans2Quik.IsQuikConnected();
         }
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void SendOrder(Adapter.Model.ParamOfTransactionModel paramOfTransaction)
         {
+            // Ответ на отправленную транзакцию придет в transaction_reply_callback_impl, отказ - сразу
+            msg = GetstringFormatTransaction(paramOfTransaction);
+            rez = Trans2Quik.send_async_transaction_test((string)msg);
+            if (rez != Trans2Quik.TRANS2QUIK_SUCCESS)
+                OnTransStatus(rez, paramOfTransaction.TrandId, 0, Trans2Quik.ResultToString(rez) + ": " + msg);
         }
     }
 }

@@ -37,13 +37,13 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         public const int TRANS2QUIK_WRONG_CONNECTION_HANDLE = 13;
         public const int TRANS2QUIK_WRONG_INPUT_PARAMS = 14;
 
-        /// <summary>
-        /// Returns a constant true and never calls the native connection check, so its result does
-        /// not depend on the terminal's state.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool IsQuikConnected() =>
-            true;
+        public static bool IsQuikConnected()
+        {
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return is_quik_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_QUIK_CONNECTED;
+        }
 
         /// <summary>
         /// The connection string is marshalled by default as an ANSI string. The error message
@@ -53,21 +53,23 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_CONNECT", CallingConvention = CallingConvention.StdCall)]
         public static extern int Connect(string lpcstrConnectionParamsString, ref int pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
 
-        /// <summary>
-        /// The import is private, so callers outside this class only reach the managed wrapper,
-        /// which returns a fixed value.
-        /// </summary>
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_IS_QUIK_CONNECTED", CallingConvention = CallingConvention.StdCall)]
         private static extern int is_quik_connected(ref int pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void is_dll_connected_test(bool FinalPause)
         {
+            if (FinalPause)
+                System.Threading.Thread.Sleep(1000 * 5);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool IsDLLConnected() =>
-            true;
+        public static bool IsDLLConnected()
+        {
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[256];
+            return is_dll_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_DLL_CONNECTED;
+        }
 
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_IS_DLL_CONNECTED", CallingConvention = CallingConvention.StdCall)]
         private static extern int is_dll_connected(ref int pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
@@ -86,6 +88,12 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
         {
+            int pnReplyCode = 0;
+            int pnExtendedErrorCode = 0;
+            var lpstrResultMessage = new byte[256];
+            var lpstrErrorMessage = new byte[256];
+            send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
+                (uint)lpstrResultMessage.Length, ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 
         /// <summary>
@@ -106,28 +114,34 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int send_async_transaction_test(string transactionString)
         {
-            return 0;
+            int nExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return send_async_transaction(transactionString, ref nExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string DisconnectResult() =>
-            null;
+        public static string DisconnectResult()
+        {
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            disconnect(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+            return ByteToString(lpstrErrorMessage);
+        }
 
-        /// <summary>
-        /// Every string getter shaped like this returns null without calling its _IMPL import. The
-        /// _IMPL functions return a raw native char pointer, which has to be read, for example with
-        /// Marshal.PtrToStringAnsi, and never freed by managed code.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(IntPtr tradeDescriptor) =>
-            null;
+        public static string TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(IntPtr tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE_IMPL(tradeDescriptor));
+        }
 
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE_IMPL(IntPtr tradeDescriptor);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(IntPtr tradeDescriptor) =>
-            null;
+        public static string TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(IntPtr tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE_IMPL(tradeDescriptor));
+        }
 
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE_IMPL(IntPtr tradeDescriptor);
@@ -146,36 +160,46 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         public static extern long TRANS2QUIK_TRANSACTION_REPLY_BALANCE(IntPtr tradeDescriptor);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string TRANS2QUIK_TRANSACTION_REPLY_FIRMID(IntPtr tradeDescriptor) =>
-            null;
+        public static string TRANS2QUIK_TRANSACTION_REPLY_FIRMID(IntPtr tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_FIRMID_IMPL(tradeDescriptor));
+        }
 
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_FIRMID", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_FIRMID_IMPL(IntPtr tradeDescriptor);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(IntPtr tradeDescriptor) =>
-            null;
+        public static string TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(IntPtr tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT_IMPL(tradeDescriptor));
+        }
 
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT_IMPL(IntPtr tradeDescriptor);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(IntPtr tradeDescriptor) =>
-            null;
+        public static string TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(IntPtr tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE_IMPL(tradeDescriptor));
+        }
 
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE_IMPL(IntPtr tradeDescriptor);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(IntPtr tradeDescriptor) =>
-            null;
+        public static string TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(IntPtr tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_BROKERREF_IMPL(tradeDescriptor));
+        }
 
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_BROKERREF", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_BROKERREF_IMPL(IntPtr tradeDescriptor);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(IntPtr tradeDescriptor) =>
-            null;
+        public static string TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(IntPtr tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(tradeDescriptor));
+        }
 
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(IntPtr tradeDescriptor);
@@ -188,11 +212,15 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         public static extern int set_connection_status_callback(connection_status_callback pfConnectionStatusCallback, uint pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string ResultToString(int Result) =>
-            null;
+        public static string ResultToString(int Result)
+        {
+            return Enum.IsDefined(typeof(Trans2Quik1Bit64.Result), Result) ? "TRANS2QUIK_" + (Trans2Quik1Bit64.Result)Result : "";
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string ByteToString(byte[] Str) =>
-            null;
+        public static string ByteToString(byte[] Str)
+        {
+            return System.Text.Encoding.GetEncoding(1251).GetString(Str).Trim('\0');
+        }
     }
 }

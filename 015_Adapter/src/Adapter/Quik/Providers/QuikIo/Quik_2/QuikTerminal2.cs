@@ -8,13 +8,9 @@ using System.Windows.Controls;
 using Adapter.Model;
 using Adapter.Providers.QuikIo;
 using Adapter.Quik.Providers.QuikIo.Quik_2;
-using CsQuery.ExtensionMethods;
 using NDde.Server;
 using Newtonsoft.Json.Linq;
-using Quik.Providers.QuikIo.Quik_2;
-using StLib;
-using StLib.StLib;
-using StzLib;
+using Trans2Quik = Adapter.Quik.Providers.QuikIo.Quik_2.Trans2Quik2Bit64;
 
 namespace Adapter.Quik.Providers.QuikIo.Quik_2
 {
@@ -43,26 +39,37 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
         uint EMsgSz;
         int rez;
 
+        private readonly Data _data;
+        private int _lastnTransactionReplyCode;
+
+        // Делегаты обратного вызова живут, пока библиотека может их вызвать
+        private Trans2Quik.connection_status_callback _statusCallback;
+        private Trans2Quik.transaction_reply_callback _replyCallback;
+
         public QuikTerminal2(string key, Data data) : base()
         {
-
+            Key = key;
+            _data = data;
         }
 
         /// <summary>
-        /// Connect runs first, then the callback registrations. Here the status callback is given
-        /// an error argument of 1, a default message and a length of 2, and the reply callback is
-        /// given a null message with a length of 2.
+        /// Connect runs first, then the callback registrations.
         /// </summary>
         public void Connect(string path, bool is64)
         {
-            Trans2Quik.Connect(path, out rez, out EMsg, out EMsgSz);
-            Trans2Quik.set_connection_status_callback(Connection_status_callback_Report, 1, default, 2);
-            Trans2Quik.set_transaction_reply_callback(TransactionReplyCallback, out error, null, 2);
+            Path = path;
+            byte[] message = new byte[EMsgSz = 1024];
+            var connect_result = Trans2Quik.Connect(path, ref rez, message, EMsgSz);
+            Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 1, message, EMsgSz);
+            Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
+            IsConnected = connect_result == Trans2Quik.TRANS2QUIK_SUCCESS;
+            OnChangedStatus(Trans2Quik.ResultToString(connect_result), (string)Key, IsConnected, this);
         }
 
 
         public void Connection_status_callback_Report(int nConnectionEvent, uint nExtendedErrorCode, byte[] lpstrInfoMessage)
         {
+            GetConverResultCallback(nConnectionEvent, nExtendedErrorCode, lpstrInfoMessage);
         }
 
        public void transaction_reply_callback_impl(int nTransactionResult, int nTransactionExtendedErrorCode, int nTransactionReplyCode, uint dwTransId, ulong nOrderNum, [MarshalAs(UnmanagedType.LPStr)] string TransactionReplyMessage, nint pTransactionReplyDescriptor)
@@ -84,10 +91,10 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
                 if (_data.DicTransact2.ContainsKey(dwTransId))
                 {
                     trans = DataProvider._lstParamOfTransaction[_data.DicTransact2[dwTransId]];
-                    trans.TransID = dwTransId;
+                    trans.TrandId = (int)dwTransId;
                     trans.NumberOrder = nOrderNum;
-                    trans.CodeClass = classCode_;
-                    trans.CodeSec = secCode_;
+                    trans.ClassCode = classCode_;
+                    trans.Symbol = secCode_;
                 }
                 trans.TransactionReplyDescriptor = pTransactionReplyDescriptor;
                 var firmID_ = Trans2Quik.TRANS2QUIK_TRANSACTION_REPLY_FIRMID(pTransactionReplyDescriptor);
@@ -110,6 +117,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
                             // the list.
                             if (DataProvider._lstParamOfTransaction.Count > index)
                                 DataProvider._lstParamOfTransaction[index].Phase = nTransactionReplyCode;
+                            _lastnTransactionReplyCode = nTransactionReplyCode;
 
                         }
                     }
@@ -152,18 +160,25 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
         {
             // 1024 is passed as the message size here, instead of TRANS2QUIK_STR_SIZE as in
             // QuikTerminal3.
-            int trs_res = Trans2Quik.disconnect(out int error, out byte[] message, 1024);
+            EMsg = Trans2Quik.DisconnectResult();
+            IsConnected = false;
         }
 
         public bool IsConnectToTerminal()
         {
             // True only when the library returns 0.
-            return Trans2Quik.is_quik_connected(out error, out byte[] message, 1024) == 0;
+            return IsConnected && Trans2Quik.IsQuikConnected();
         }
 
         public void SendOrder(ParamOfTransactionModel paramOfTransaction)
         {
-
+            // Ответ QUIK найдет транзакцию по ее номеру
+            DataProvider._lstParamOfTransaction.Add(paramOfTransaction);
+            _data.DicTransact2[(uint)paramOfTransaction.TrandId] = DataProvider._lstParamOfTransaction.Count - 1;
+            msg = GetstringFormatTransaction(paramOfTransaction);
+            rez = Trans2Quik.send_async_transaction_test((string)msg);
+            if (rez != Trans2Quik.TRANS2QUIK_SUCCESS)
+                OnTransStatus(rez, paramOfTransaction.TrandId, 0, Trans2Quik.ResultToString(rez) + ": " + msg);
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using Adapter.Model;
 using Adapter.Providers.QuikIo;
-using Quik.Providers.QuikIo.Quik_3;
+using Trans2Quik = Adapter.Quik.Providers.QuikIo.Quik_3.Trans2Quik3Bit64;
 
 namespace Adapter.Quik.Providers.QuikIo.Quik_3
 {
@@ -31,9 +31,17 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
         uint EMsgSz;
         int rez;
 
+        private readonly Data _data;
+        private int _lastnTransactionReplyCode;
+
+        // Делегаты обратного вызова живут, пока библиотека может их вызвать
+        private Trans2Quik.connection_status_callback _statusCallback;
+        private Trans2Quik.transaction_reply_callback _replyCallback;
+
         public QuikTerminal3(string key, Data data) : base()
         {
-
+            Key = key;
+            _data = data;
         }
 
         /// <summary>
@@ -47,13 +55,17 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
             // so it never writes past the array.
             byte[] message = new byte[Trans2Quik.TRANS2QUIK_STR_SIZE];
             var connect_result = Trans2Quik3Bit64.Connect(path, ref rez, message, (uint)message.Length);
-            var status_set_callback = Trans2Quik3Bit64.set_connection_status_callback(Connection_status_callback_Report, EMsgSz, message, (uint)message.Length);
-            var transaction_reply_callback = Trans2Quik3Bit64.set_transaction_reply_callback(TransactionReplyCallback, ref rez, message, (uint)message.Length);
+            var status_set_callback = Trans2Quik3Bit64.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, EMsgSz, message, (uint)message.Length);
+            var transaction_reply_callback = Trans2Quik3Bit64.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref rez, message, (uint)message.Length);
+            Path = path;
+            IsConnected = connect_result == Trans2Quik.TRANS2QUIK_SUCCESS;
+            OnChangedStatus(Trans2Quik.ResultToString(connect_result), (string)Key, IsConnected, this);
         }
 
 
         public void Connection_status_callback_Report(int nConnectionEvent, uint nExtendedErrorCode, byte[] lpstrInfoMessage)
         {
+            GetConverResultCallback(nConnectionEvent, nExtendedErrorCode, lpstrInfoMessage);
         }
 
         /// <summary>
@@ -81,10 +93,10 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
                 if (_data.DicTransact3.ContainsKey(dwTransId))
                 {
                     trans = DataProvider._lstParamOfTransaction[_data.DicTransact3[dwTransId]];
-                    trans.TransID = dwTransId;
+                    trans.TrandId = (int)dwTransId;
                     trans.NumberOrder = nOrderNum;
-                    trans.CodeClass = classCode_;
-                    trans.CodeSec = secCode_;
+                    trans.ClassCode = classCode_;
+                    trans.Symbol = secCode_;
                 }
                 trans.TransactionReplyDescriptor = pTransactionReplyDescriptor;
                 var firmID_ = Trans2Quik.TRANS2QUIK_TRANSACTION_REPLY_FIRMID(pTransactionReplyDescriptor);
@@ -110,6 +122,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
                             // the list, so it is checked before the write.
                             if (DataProvider._lstParamOfTransaction.Count > index)
                                 DataProvider._lstParamOfTransaction[index].Phase = nTransactionReplyCode;
+                            _lastnTransactionReplyCode = nTransactionReplyCode;
 
                         }
                     }
@@ -140,7 +153,8 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
 
         public void Disconnect()
         {
-            int trs_res = Trans2Quik.disconnect(out int error, out byte[] message, (UInt32)Trans2Quik.TRANS2QUIK_STR_SIZE);
+            EMsg = Trans2Quik.DisconnectResult();
+            IsConnected = false;
         }
 
         /// <summary>
@@ -149,12 +163,18 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
         /// </summary>
         public bool IsConnectToTerminal()
         {
-            return Trans2Quik.is_quik_connected(out error, out byte[] message, (UInt32)Trans2Quik.TRANS2QUIK_STR_SIZE) == 0;
+            return IsConnected && Trans2Quik.IsQuikConnected();
         }
 
         public void SendOrder(ParamOfTransactionModel paramOfTransaction)
         {
-
+            // Ответ QUIK найдет транзакцию по ее номеру
+            DataProvider._lstParamOfTransaction.Add(paramOfTransaction);
+            _data.DicTransact3[(uint)paramOfTransaction.TrandId] = DataProvider._lstParamOfTransaction.Count - 1;
+            msg = GetstringFormatTransaction(paramOfTransaction);
+            rez = Trans2Quik.send_async_transaction_test((string)msg);
+            if (rez != Trans2Quik.TRANS2QUIK_SUCCESS)
+                OnTransStatus(rez, paramOfTransaction.TrandId, 0, Trans2Quik.ResultToString(rez) + ": " + msg);
         }
     }
 }

@@ -1,4 +1,4 @@
-using Quik.Providers.QuikIo.Quik_3;
+using Trans2Quik = Adapter.Quik.Providers.QuikIo.Quik_3.Trans2Quik3Bit64;
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -341,7 +341,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
         /// </summary>
         public static string ByteToString(byte[] Str)
         {
-            var encoding = new Windows1251Encoding();
+            var encoding = Encoding.GetEncoding(1251);
             return encoding.GetString(Str);
         }
     }

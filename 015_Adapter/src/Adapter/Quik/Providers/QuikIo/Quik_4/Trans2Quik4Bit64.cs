@@ -141,10 +141,6 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_4
         );
 
 
-        /// <summary>
-        /// This import, like is_quik_connected and is_dll_connected, is private and is never called
-        /// from the code shown. The public wrappers do not reach the native library.
-        /// </summary>
         [DllImport(DllName, EntryPoint = "TRANS2QUIK_DISCONNECT", CallingConvention = CallingConvention.StdCall)]
         private static extern Int32 disconnect
         (
@@ -348,154 +344,109 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_4
             Initialize();
         }
 
-        /// <summary>
-        /// This always returns true without querying the terminal. Callers cannot use it to detect
-        /// a dropped connection, and the result does not reflect TRANS2QUIK_QUIK_NOT_CONNECTED or
-        /// TRANS2QUIK_QUIK_DISCONNECTED.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsQuikConnected()
         {
-            // The connection state is fixed to true regardless of whether Connect was ever called.
-            return true;
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return is_quik_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_QUIK_CONNECTED;
         }
 
-        /// <summary>
-        /// The body is empty, so the FinalPause argument has no effect and no native call is made.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void is_dll_connected_test(bool FinalPause)
         {
+            if (FinalPause)
+                System.Threading.Thread.Sleep(1000 * 5);
         }
 
-        /// <summary>
-        /// This always returns true without calling is_dll_connected, so a
-        /// TRANS2QUIK_DLL_NOT_CONNECTED condition is never reported here.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsDLLConnected()
         {
-            // The result is constant and independent of any prior Connect call.
-            return true;
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[256];
+            return is_dll_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_DLL_CONNECTED;
         }
 
-        /// <summary>
-        /// This always returns null, so callers that format or log the result must handle null. The
-        /// private disconnect import is not invoked from here.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DisconnectResult()
         {
-            // A null return carries no disconnect status.
-            return null;
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            disconnect(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+            return ByteToString(lpstrErrorMessage);
         }
 
-        /// <summary>
-        /// The body is empty, so OrderNum and TransID keep whatever values the caller passed in. No
-        /// transaction is sent.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void send_sync_transaction_test(string transactionStr, ref UInt64 OrderNum, ref int TransID)
         {
+            int pnReplyCode = 0;
+            int pnExtendedErrorCode = 0;
+            var lpstrResultMessage = new byte[256];
+            var lpstrErrorMessage = new byte[256];
+            send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
+                (uint)lpstrResultMessage.Length, ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 
-        /// <summary>
-        /// This always returns null. Reading the class code from a reply requires the _IMPL import,
-        /// which returns a pointer to a native string owned by the library.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE (IntPtr tradeDescriptor)
         {
-            // Callers must treat null as "no class code" and not as an empty code.
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE_IMPL(tradeDescriptor));
         }
 
-        /// <summary>
-        /// This always returns null. The native ticker value is available only through
-        /// TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE_IMPL.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE_IMPL(tradeDescriptor));
         }
 
-        /// <summary>
-        /// This always returns null. The FIRMID value is read only through the _IMPL import, which
-        /// yields a raw IntPtr.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string TRANS2QUIK_TRANSACTION_REPLY_FIRMID(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_FIRMID_IMPL(tradeDescriptor));
         }
 
-        /// <summary>
-        /// This always returns null. The account is read only through the _IMPL import.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT_IMPL(tradeDescriptor));
         }
 
-        /// <summary>
-        /// This always returns null. The client code is read only through the _IMPL import.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE_IMPL(tradeDescriptor));
         }
 
-        /// <summary>
-        /// This always returns null. The BROKERREF comment is read only through the _IMPL import.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_BROKERREF_IMPL(tradeDescriptor));
         }
 
-        /// <summary>
-        /// This always returns null. The exchange code is read only through the _IMPL import.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(tradeDescriptor));
         }
 
-        /// <summary>
-        /// This always returns 0, which equals TRANS2QUIK_SUCCESS. A caller comparing against that
-        /// constant will see success even though send_async_transaction was never called.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int send_async_transaction_test(string transactionString)
         {
-            // Zero matches TRANS2QUIK_SUCCESS, so any result check treats this as a sent
-            // transaction.
-            return 0;
+            int nExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return send_async_transaction(transactionString, ref nExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 
-        /// <summary>
-        /// This always returns null for every code, including the TRANS2QUIK_ constants defined
-        /// above. Callers that concatenate or display the text must handle null.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ResultToString(int Result)
         {
-            return null;
+            return Enum.IsDefined(typeof(Trans2Quik4Bit64.Result), Result) ? "TRANS2QUIK_" + (Trans2Quik4Bit64.Result)Result : "";
         }
 
-        /// <summary>
-        /// This always returns null, whatever the buffer contents are. Error-message buffers filled
-        /// by the native calls are not decoded here.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ByteToString(Byte[] Str)
         {
-            return null;
+            return System.Text.Encoding.GetEncoding(1251).GetString(Str).Trim('\0');
         }
 
         /// <summary>

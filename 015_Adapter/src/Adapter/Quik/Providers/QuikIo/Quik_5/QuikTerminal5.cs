@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using Adapter.Model;
 using Adapter.Providers.QuikIo;
-using Trans2Quik = global::Quik.Providers.QuikIo.Quik_5.Trans2Quik;
+using Trans2Quik = Adapter.Quik.Providers.QuikIo.Quik_5.Trans2Quik5Bit64;
 
 namespace Adapter.Quik.Providers.QuikIo.Quik_5
 {
@@ -34,12 +34,29 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 			this.data = data;
 		}
 
+		// Делегаты обратного вызова живут, пока библиотека может их вызвать
+		private Trans2Quik.connection_status_callback _statusCallback;
+		private Trans2Quik.transaction_reply_callback _replyCallback;
+
 		public void Connect(string path, bool is64)
 		{
+            Path = path;
+            _is64bit = is64;
+            var message = new byte[EMsgSz = 1024];
+            rez = Trans2Quik.Connect(path, ref error, message, EMsgSz);
+            IsConnected = rez == Trans2Quik.TRANS2QUIK_SUCCESS || rez == Trans2Quik.TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK;
+            if (IsConnected)
+            {
+                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 0, message, EMsgSz);
+                Trans2Quik.set_transaction_reply_callback(_replyCallback = (int r, int e, int rc, ref int id, ref ulong number, string m, IntPtr d) => transaction_reply_callback_impl(r, e, rc, (uint)id, number, m, d), ref error, message, EMsgSz);
+            }
+            EMsg = Trans2Quik.ResultToString(rez) + " " + Trans2Quik.ByteToString(message);
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
 		}
 
 		public void Connection_status_callback_Report(int nConnectionEvent, uint nExtendedErrorCode, byte[] lpstrInfoMessage)
 		{
+            GetConverResultCallback(nConnectionEvent, nExtendedErrorCode, lpstrInfoMessage);
 		}
 
 		/// <summary>
@@ -55,6 +72,8 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 			[MarshalAs(UnmanagedType.LPStr)] string TransactionReplyMessage,
 			IntPtr pTransactionReplyDescriptor)
 		{
+            GetConverResultTransaction(nTransactionResult, nTransactionExtendedErrorCode, nTransactionReplyCode, dwTransId, nOrderNum,
+                TransactionReplyMessage, pTransactionReplyDescriptor);
 		}
 
 		private void StatusCallback(Trans2Quik.Result evnt, int err, string m)
@@ -68,6 +87,10 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 
 		public void Disconnect()
 		{
+            if (!IsConnected) return;
+            EMsg = Trans2Quik.DisconnectResult();
+            IsConnected = false;
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
 		}
 
 		/// <summary>
@@ -75,11 +98,16 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 		/// </summary>
 		public bool IsConnectToTerminal()
 		{
-			return true;
+            return IsConnected && Trans2Quik.IsQuikConnected();
 		}
 
 		public void SendOrder(ParamOfTransactionModel paramOfTransaction)
 		{
+            // Ответ на отправленную транзакцию придет в transaction_reply_callback_impl, отказ - сразу
+            msg = GetstringFormatTransaction(paramOfTransaction);
+            rez = Trans2Quik.send_async_transaction_test((string)msg);
+            if (rez != Trans2Quik.TRANS2QUIK_SUCCESS)
+                OnTransStatus(rez, paramOfTransaction.TrandId, 0, Trans2Quik.ResultToString(rez) + ": " + msg);
 		}
     }
 }

@@ -28,7 +28,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
     /// <summary>
     /// Обертка для библиотеки TRANS2QUIK_5_64.API
     /// </summary>
-    public static class Trans2Quik5Bit64
+    public static partial class Trans2Quik5Bit64
     {
         /// <summary> Class incapsulating access to TRANS2QUIK.DLL. </summary>
         #region DLL IMPORTS
@@ -99,7 +99,9 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static bool IsQuikConnected()
         {
-            return true;
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return is_quik_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_QUIK_CONNECTED;
         }
 
         /// <summary>
@@ -117,7 +119,8 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static void is_dll_connected_test(bool FinalPause)
         {
-
+            if (FinalPause)
+                System.Threading.Thread.Sleep(1000 * 5);
         }
 
         /// <summary>
@@ -125,7 +128,9 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static bool IsDLLConnected()
         {
-            return true;
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[256];
+            return is_dll_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_DLL_CONNECTED;
         }
 
 
@@ -143,7 +148,10 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static string DisconnectResult()
         {
-            return null;
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            disconnect(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+            return ByteToString(lpstrErrorMessage);
         }
 
         /// <summary>
@@ -168,6 +176,12 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static void send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
         {
+            int pnReplyCode = 0;
+            int pnExtendedErrorCode = 0;
+            var lpstrResultMessage = new byte[256];
+            var lpstrErrorMessage = new byte[256];
+            send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
+                (uint)lpstrResultMessage.Length, ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 
         ///<summary>
@@ -256,7 +270,9 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static int send_async_transaction_test(string transactionString)
         {
-            return 0;
+            int nExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return send_async_transaction(transactionString, ref nExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 
         /// <summary>
@@ -274,7 +290,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static string TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE_IMPL(tradeDescriptor));
         }
 
 
@@ -290,7 +306,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE_IMPL(tradeDescriptor));
         }
 
 
@@ -339,7 +355,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static string TRANS2QUIK_TRANSACTION_REPLY_FIRMID(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_FIRMID_IMPL(tradeDescriptor));
         }
 
 
@@ -354,7 +370,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT_IMPL(tradeDescriptor));
         }
 
 
@@ -369,7 +385,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE_IMPL(tradeDescriptor));
         }
 
 
@@ -385,7 +401,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_BROKERREF_IMPL(tradeDescriptor));
         }
 
 
@@ -400,7 +416,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(tradeDescriptor));
         }
 
         /// <summary>
@@ -408,7 +424,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static string ResultToString(int Result)
         {
-            return null;
+            return Enum.IsDefined(typeof(Trans2Quik5Bit64.Result), Result) ? "TRANS2QUIK_" + (Trans2Quik5Bit64.Result)Result : "";
         }
 
         /// <summary>
@@ -416,7 +432,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         /// </summary>
         public static string ByteToString(byte[] Str)
         {
-            return null;
+            return System.Text.Encoding.GetEncoding(1251).GetString(Str).Trim('\0');
         }
 
         ///<summary>

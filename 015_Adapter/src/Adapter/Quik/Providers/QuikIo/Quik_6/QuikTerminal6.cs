@@ -8,7 +8,7 @@ using Adapter.Providers;
 using Adapter.Model;
 using Adapter.Providers.QuikIo;
 using Adapter.Quik.Providers.QuikIo.Quik_7;
-using Trans2Quik = global::Quik.Providers.QuikIo.Quik_6.Trans2Quik;
+using Trans2Quik = Adapter.Quik.Providers.QuikIo.Quik_6.Trans2Quik6Bit64;
 
 namespace Adapter.Quik.Providers.QuikIo.Quik_6 {
   /// <summary>
@@ -26,7 +26,12 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_6 {
     private object data;
 
     public QuikTerminal6(string key, Data data) {
+      Key = key;
     }
+
+    // Делегаты обратного вызова живут, пока библиотека может их вызвать
+    private Trans2Quik.connection_status_callback _statusCallback;
+    private Trans2Quik.transaction_reply_callback _replyCallback;
 
     private bool _is64bit;
     private object EMsg;
@@ -38,6 +43,15 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_6 {
       Key = 0;
       Path = path;
       _is64bit = is64;
+      var message = new byte[EMsgSz = 1024];
+      rez = Trans2Quik.Connect(path, ref error, message, EMsgSz);
+      IsConnected = rez == Trans2Quik.TRANS2QUIK_SUCCESS || rez == Trans2Quik.TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK;
+      if (IsConnected) {
+        Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 0, message, EMsgSz);
+        Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
+      }
+      EMsg = Trans2Quik.ResultToString(rez) + " " + Trans2Quik.ByteToString(message);
+      OnChangedStatus((string)EMsg, Convert.ToString(Key), IsConnected, this);
     }
 
     /// <summary>
@@ -138,19 +152,25 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_6 {
 
     public void Disconnect() {
       // Only a non-null result is written to the log.
-      string _message = Trans2Quik7Bit64.DisconnectResult();
+      string _message = Trans2Quik.DisconnectResult();
       if (_message != null) {
-        Provider.OnLog(LogMessageTypeIo.Info, "Trans2Quik7bit64 (Отключение)=" + _message);
+        Provider.OnLog(LogMessageTypeIo.Info, "Trans2Quik6bit64 (Отключение)=" + _message);
       }
+      IsConnected = false;
     }
 
     public bool IsConnectToTerminal() {
-      return true;
+            return IsConnected && Trans2Quik.IsQuikConnected();
     }
     /// <summary>
     /// Выставление синхронной лимитной(рыночной) заявки
     /// </summary>
     public void SendOrder(ParamOfTransactionModel paramOfTransaction) {
+            // Ответ на отправленную транзакцию придет в transaction_reply_callback_impl, отказ - сразу
+            msg = GetstringFormatTransaction(paramOfTransaction);
+            rez = Trans2Quik.send_async_transaction_test((string)msg);
+            if (rez != Trans2Quik.TRANS2QUIK_SUCCESS)
+                OnTransStatus(rez, paramOfTransaction.TrandId, 0, Trans2Quik.ResultToString(rez) + ": " + msg);
     }
     #endregion
   }

@@ -6,98 +6,102 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_6
 	public static partial class Trans2Quik6Bit64
 	{
 
-		/// <summary>
-		/// This always reports true without calling the library, so callers cannot detect a lost
-		/// server link through it.
-		/// </summary>
 		public static bool IsQuikConnected()
-		{
-			return true;
-		}
+        {
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return is_quik_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_QUIK_CONNECTED;
+        }
 
 		public static void is_dll_connected_test(bool FinalPause)
-		{
-		}
+        {
+            if (FinalPause)
+                System.Threading.Thread.Sleep(1000 * 5);
+        }
 
-		/// <summary>
-		/// This always reports true without calling the library.
-		/// </summary>
 		public static bool IsDLLConnected()
-		{
-			return true;
-		}
+        {
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[256];
+            return is_dll_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_DLL_CONNECTED;
+        }
 
 		public static string DisconnectResult()
-		{
-			// This always returns null, so callers must accept a null result.
-			return null;
-		}
+        {
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            disconnect(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+            return ByteToString(lpstrErrorMessage);
+        }
 
 		/// <summary>
 		/// This leaves OrderNum and TransID unchanged.
 		/// </summary>
 		public static void send_sync_transaction_test(string transactionStr, ref UInt64 OrderNum, ref int TransID)
-		{
-		}
+        {
+            int pnReplyCode = 0;
+            int pnExtendedErrorCode = 0;
+            var lpstrResultMessage = new byte[256];
+            var lpstrErrorMessage = new byte[256];
+            send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
+                (uint)lpstrResultMessage.Length, ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+        }
 
 		//СЛУЖЕБНЫЕ ФУНКЦИИ ДЛЯ РАБОТЫ С КАЛЛБЭКОМ
 		//Получение кода класса из calllback`a
 		public static string TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(System.IntPtr tradeDescriptor)
-		{
-			// This always returns null and does not read the descriptor.
-			return null;
-		}
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE_IMPL(tradeDescriptor));
+        }
 
 		public static string TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(System.IntPtr tradeDescriptor)
-		{
-			return null;
-		}
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE_IMPL(tradeDescriptor));
+        }
 
 		public static string TRANS2QUIK_TRANSACTION_REPLY_FIRMID(System.IntPtr tradeDescriptor)
-		{
-			return null;
-		}
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_FIRMID_IMPL(tradeDescriptor));
+        }
 
 		public static string TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(System.IntPtr tradeDescriptor)
-		{
-			return null;
-		}
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT_IMPL(tradeDescriptor));
+        }
 
 		public static string TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(System.IntPtr tradeDescriptor)
-		{
-			return null;
-		}
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE_IMPL(tradeDescriptor));
+        }
 
 		public static string TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(System.IntPtr tradeDescriptor)
-		{
-			return null;
-		}
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_BROKERREF_IMPL(tradeDescriptor));
+        }
 
 		public static string TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(System.IntPtr tradeDescriptor)
-		{
-			return null;
-		}
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(tradeDescriptor));
+        }
 
 		public static int send_async_transaction_test(string transactionString)
-		{
-            // This always returns 0, which equals TRANS2QUIK_SUCCESS, without sending anything.
-            return 0;
-		}
+        {
+            int nExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return send_async_transaction(transactionString, ref nExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+        }
 
 		//Перевод результирующего кода в читабельный вид
 		public static string ResultToString(int Result)
-		{
-			// This always returns null for every code, including TRANS2QUIK_SUCCESS.
-			return null;
-		}
+        {
+            return Enum.IsDefined(typeof(Trans2Quik6Bit64.Result), Result) ? "TRANS2QUIK_" + (Trans2Quik6Bit64.Result)Result : "";
+        }
 
 		//Перевод массива byte в строку
 		public static string ByteToString(byte[] Str)
-		{
-			// This always returns null regardless of the array's contents, including an empty
-			// array.
-			return null;
-		}
+        {
+            return System.Text.Encoding.GetEncoding(1251).GetString(Str).Trim('\0');
+        }
 
 		#region dll header
 

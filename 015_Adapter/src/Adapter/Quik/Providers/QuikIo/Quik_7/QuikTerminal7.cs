@@ -1,10 +1,11 @@
 namespace Adapter.Quik.Providers.QuikIo.Quik_7
 {
+    using System;
     using System.IO;
+    using System.Runtime.InteropServices;
     using Adapter.Model;
     using Adapter.Providers.QuikIo;
-    using Adapter.StatusBar;
-    using global::Quik.Providers.QuikIo.Quik_7;
+    using Trans2Quik = Trans2Quik7Bit64;
     using StyleAndControls.Components.ViewModels;
 
     /// <summary>
@@ -73,6 +74,61 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_7
         /// <param name="data"></param>
         public QuikTerminal7(string key, Data data)
         {
+            Key = key;
+        }
+
+        // Делегаты обратного вызова живут, пока библиотека может их вызвать
+        private Trans2Quik.connection_status_callback _statusCallback;
+        private Trans2Quik.transaction_reply_callback _replyCallback;
+
+        public void Connect(string path, bool is64)
+        {
+            Path = path;
+            _is64bit = is64;
+            var message = new byte[EMsgSz = 1024];
+            rez = Trans2Quik.Connect(path, ref error, message, EMsgSz);
+            IsConnected = rez == Trans2Quik.TRANS2QUIK_SUCCESS || rez == Trans2Quik.TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK;
+            if (IsConnected)
+            {
+                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 0, message, EMsgSz);
+                Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
+            }
+            EMsg = Trans2Quik.ResultToString(rez) + " " + Trans2Quik.ByteToString(message);
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
+        }
+
+        public void Connection_status_callback_Report(int nConnectionEvent, uint nExtendedErrorCode, byte[] lpstrInfoMessage)
+        {
+            GetConverResultCallback(nConnectionEvent, nExtendedErrorCode, lpstrInfoMessage);
+        }
+
+        public void transaction_reply_callback_impl(int nTransactionResult, int nTransactionExtendedErrorCode, int nTransactionReplyCode,
+            uint dwTransId, ulong nOrderNum, [MarshalAs(UnmanagedType.LPStr)] string TransactionReplyMessage, IntPtr pTransactionReplyDescriptor)
+        {
+            GetConverResultTransaction(nTransactionResult, nTransactionExtendedErrorCode, nTransactionReplyCode, dwTransId, nOrderNum,
+                TransactionReplyMessage, pTransactionReplyDescriptor);
+        }
+
+        public void Disconnect()
+        {
+            if (!IsConnected) return;
+            EMsg = Trans2Quik.DisconnectResult();
+            IsConnected = false;
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
+        }
+
+        public bool IsConnectToTerminal()
+        {
+            return IsConnected && Trans2Quik.IsQuikConnected();
+        }
+
+        public void SendOrder(ParamOfTransactionModel paramOfTransaction)
+        {
+            // Ответ на отправленную транзакцию придет в transaction_reply_callback_impl, отказ - сразу
+            msg = GetstringFormatTransaction(paramOfTransaction);
+            rez = Trans2Quik.send_async_transaction_test((string)msg);
+            if (rez != Trans2Quik.TRANS2QUIK_SUCCESS)
+                OnTransStatus(rez, paramOfTransaction.TrandId, 0, Trans2Quik.ResultToString(rez) + ": " + msg);
         }
     }
 }

@@ -136,66 +136,96 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_7 {
     /// Returns true without querying the library, so callers cannot use it to detect a lost
     /// terminal connection.
     /// </summary>
-    public static bool IsQuikConnected() {
-      return true;
-    }
+    public static bool IsQuikConnected()
+        {
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return is_quik_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_QUIK_CONNECTED;
+        }
 
-      public static void is_dll_connected_test(bool FinalPause) {
-      }
+      public static void is_dll_connected_test(bool FinalPause)
+        {
+            if (FinalPause)
+                System.Threading.Thread.Sleep(1000 * 5);
+        }
 
-        public static bool IsDLLConnected() {
-      return true;
-    }
+        public static bool IsDLLConnected()
+        {
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[256];
+            return is_dll_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_DLL_CONNECTED;
+        }
 
     /// <summary>
     /// A null result means there is nothing to log; the caller checks for it.
     /// </summary>
-    public static string DisconnectResult() {
-      return null;
-    }
+    public static string DisconnectResult()
+        {
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            disconnect(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+            return ByteToString(lpstrErrorMessage);
+        }
     #endregion
     #region Методы заключения сделок
-    public static void send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID) {
-    }
+    public static void send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
+        {
+            int pnReplyCode = 0;
+            int pnExtendedErrorCode = 0;
+            var lpstrResultMessage = new byte[256];
+            var lpstrErrorMessage = new byte[256];
+            send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
+                (uint)lpstrResultMessage.Length, ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+        }
     #endregion
     #region Методы получения реквизитов сделок
     /// <summary>
     /// These string wrappers share names with the exports and hide the _IMPL imports; each returns
     /// null here, so callers must handle null.
     /// </summary>
-    public static string TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(nint tradeDescriptor) {
-      return null;
-    }
+    public static string TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(nint tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE_IMPL(tradeDescriptor));
+        }
 
-    public static string TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(nint tradeDescriptor) {
-      return null;
-    }
+    public static string TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(nint tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE_IMPL(tradeDescriptor));
+        }
 
-    public static string TRANS2QUIK_TRANSACTION_REPLY_FIRMID(nint tradeDescriptor) {
-      return null;
-    }
+    public static string TRANS2QUIK_TRANSACTION_REPLY_FIRMID(nint tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_FIRMID_IMPL(tradeDescriptor));
+        }
 
-    public static string TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(nint tradeDescriptor) {
-      return null;
-    }
+    public static string TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(nint tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT_IMPL(tradeDescriptor));
+        }
 
-    public static string TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(nint tradeDescriptor) {
-      return null;
-    }
+    public static string TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(nint tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE_IMPL(tradeDescriptor));
+        }
 
-    public static string TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(nint tradeDescriptor) {
-      return null;
-    }
+    public static string TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(nint tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_BROKERREF_IMPL(tradeDescriptor));
+        }
 
-    public static string TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(nint tradeDescriptor) {
-      return null;
-    }
+    public static string TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(nint tradeDescriptor)
+        {
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(tradeDescriptor));
+        }
     #endregion
     #endregion
     #region Методы асинхронной отправки транзакций
-    public static int send_async_transaction_test(string transactionString) {
-      return 0;
-    }
+    public static int send_async_transaction_test(string transactionString)
+        {
+            int nExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return send_async_transaction(transactionString, ref nExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+        }
 
     #endregion
     #region Приватные методы
@@ -203,13 +233,15 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_7 {
     /// <summary>
     /// Returns null for any code, so messages built from it must tolerate null.
     /// </summary>
-    public static string ResultToString(int Result) {
-      return null;
-    }
+    public static string ResultToString(int Result)
+        {
+            return Enum.IsDefined(typeof(Trans2Quik7Bit64.Result), Result) ? "TRANS2QUIK_" + (Trans2Quik7Bit64.Result)Result : "";
+        }
 
-    public static string ByteToString(byte[] Str) {
-      return null;
-    }
+    public static string ByteToString(byte[] Str)
+        {
+            return System.Text.Encoding.GetEncoding(1251).GetString(Str).Trim('\0');
+        }
     #endregion
   }
 }

@@ -1,5 +1,5 @@
 using Adapter.Model;
-using Quik.Providers.QuikIo.Quik_9;
+using Trans2Quik = Adapter.Quik.Providers.QuikIo.Quik_9.Trans2Quik9Bit64;
 using System;
 using System.Runtime.InteropServices;
 
@@ -27,13 +27,30 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
 #endif
         public QuikTerminal9(string key, Data data)
         {
+            Key = key;
         }
+
+        // Делегаты обратного вызова живут, пока библиотека может их вызвать
+        private Trans2Quik.connection_status_callback _statusCallback;
+        private Trans2Quik.transaction_reply_callback _replyCallback;
 
 #if !DEBUG
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 #endif
         public void Connect(string path, bool is64)
         {
+            Path = path;
+            _is64bit = is64;
+            var message = new byte[EMsgSz = 1024];
+            rez = Trans2Quik.Connect(path, ref error, message, EMsgSz);
+            IsConnected = rez == Trans2Quik.TRANS2QUIK_SUCCESS || rez == Trans2Quik.TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK;
+            if (IsConnected)
+            {
+                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 0, message, EMsgSz);
+                Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
+            }
+            EMsg = Trans2Quik.ResultToString(rez) + " " + Trans2Quik.ByteToString(message);
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
         }
         
 #if !DEBUG
@@ -41,6 +58,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
 #endif
         public void Connection_status_callback_Report(int nConnectionEvent, uint nExtendedErrorCode, byte[] lpstrInfoMessage)
         {
+            GetConverResultCallback(nConnectionEvent, nExtendedErrorCode, lpstrInfoMessage);
         }
         
 #if !DEBUG
@@ -50,6 +68,8 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
             int nTransactionReplyCode, uint dwTransId, ulong nOrderNum,
             [MarshalAs(UnmanagedType.LPStr)] string TransactionReplyMessage, nint pTransactionReplyDescriptor)
         {
+            GetConverResultTransaction(nTransactionResult, nTransactionExtendedErrorCode, nTransactionReplyCode, dwTransId, nOrderNum,
+                TransactionReplyMessage, pTransactionReplyDescriptor);
         }
         
         
@@ -74,6 +94,10 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
 #endif
         public void Disconnect()
         {
+            if (!IsConnected) return;
+            EMsg = Trans2Quik.DisconnectResult();
+            IsConnected = false;
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
         }
         
 #if !DEBUG
@@ -81,7 +105,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
 #endif
         public bool IsConnectToTerminal()
         {
-            return true;
+            return IsConnected && Trans2Quik.IsQuikConnected();
         }
         
 #if !DEBUG
@@ -89,6 +113,11 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
 #endif
         public void SendOrder(ParamOfTransactionModel paramOfTransaction)
         {
+            // Ответ на отправленную транзакцию придет в transaction_reply_callback_impl, отказ - сразу
+            msg = GetstringFormatTransaction(paramOfTransaction);
+            rez = Trans2Quik.send_async_transaction_test((string)msg);
+            if (rez != Trans2Quik.TRANS2QUIK_SUCCESS)
+                OnTransStatus(rez, paramOfTransaction.TrandId, 0, Trans2Quik.ResultToString(rez) + ": " + msg);
         }
     }
 }

@@ -117,65 +117,82 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
 
         public static bool IsQuikConnected()
         {
-            return true;
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return is_quik_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_QUIK_CONNECTED;
         }
 
         public static void is_dll_connected_test(bool FinalPause)
         {
+            if (FinalPause)
+                System.Threading.Thread.Sleep(1000 * 5);
         }
 
         public static bool IsDLLConnected()
         {
-            return true;
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[256];
+            return is_dll_connected(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length) == TRANS2QUIK_DLL_CONNECTED;
         }
 
         public static string DisconnectResult()
         {
-            return null;
+            int pnExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            disconnect(ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
+            return ByteToString(lpstrErrorMessage);
         }
 
         public static void send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
         {
+            int pnReplyCode = 0;
+            int pnExtendedErrorCode = 0;
+            var lpstrResultMessage = new byte[256];
+            var lpstrErrorMessage = new byte[256];
+            send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
+                (uint)lpstrResultMessage.Length, ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE_IMPL(tradeDescriptor));
         }
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE_IMPL(tradeDescriptor));
         }
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_FIRMID(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_FIRMID_IMPL(tradeDescriptor));
         }
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT_IMPL(tradeDescriptor));
         }
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE_IMPL(tradeDescriptor));
         }
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_BROKERREF_IMPL(tradeDescriptor));
         }
 
         public static string TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(IntPtr tradeDescriptor)
         {
-            return null;
+            return Marshal.PtrToStringAnsi(TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(tradeDescriptor));
         }
 
         public static int send_async_transaction_test(string transactionString)
         {
-            return 0;
+            int nExtendedErrorCode = 0;
+            byte[] lpstrErrorMessage = new byte[1024];
+            return send_async_transaction(transactionString, ref nExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 
         /// <summary>
@@ -183,7 +200,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
         /// </summary>
         public static String ResultToString(int Result)
         {
-            return null;
+            return Enum.IsDefined(typeof(Trans2Quik9Bit64.Result), Result) ? "TRANS2QUIK_" + (Trans2Quik9Bit64.Result)Result : "";
         }
 
         /// <summary>
@@ -191,7 +208,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
         /// </summary>
         public static String ByteToString(byte[] Str)
         {
-            return null;
+            return System.Text.Encoding.GetEncoding(1251).GetString(Str).Trim('\0');
         }
     }
 }

@@ -1,0 +1,403 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Adapter.Config;
+using Adapter.Model;
+using Adapter.Model.Tables;
+using Adapter.Quik.LuaApi;
+using Adapter.Quik.Model.Tables;
+using Adapter.Quik.Providers;
+using Adapter.Quik.Providers.QuikIo;
+using BelbeNor;
+using BelbeNor.Models.TimeFrameTransformModel;
+using BelbeNor.Table;
+using BelbeNor.Terminals;
+using DralaTec.Model;
+using DralaTec.Model.OrderAndStopOrderModels;
+
+namespace Adapter.Quik
+{
+    /// <summary>
+    /// Подключение к терминалам QUIK: заявки уходят через библиотеку trans2quik (своя копия на
+    /// каждое подключение из настроек), таблицы (инструменты, заявки, сделки, позиции, лимиты)
+    /// приходят по DDE
+    /// </summary>
+    public class QuikClass : AbstractTerminal
+    {
+        /// <summary>
+        /// Тип терминала в настройках подключения (QuikItem.TypeTerminal)
+        /// </summary>
+        public const string NameQuik = "Quik";
+
+        internal Data Data;
+        internal DdeProvider DdeProvider;
+        internal QuikTerminals QuikTerminals;
+
+        private int _transId;
+
+        /// <summary>
+        /// Фирма по коду клиента (из таблиц QUIK)
+        /// </summary>
+        public Dictionary<string, string> FirmDictionary { get; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Вид счета по коду клиента (из таблиц QUIK)
+        /// </summary>
+        public Dictionary<string, string> KindAccounts { get; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Подключение QUIK, которому передаются портфели
+        /// </summary>
+        public Func<string, QuikClass> TraderAdapter { get; }
+
+        public QuikClass()
+        {
+            IdSettingUser = 1;
+            NameTerminalServer.Add(NameQuik);
+            TraderAdapter = name => this;
+            Data = new Data(this) { CurrentList = new List<ISecurity>() };
+            DdeProvider = new DdeProvider();
+            QuikTerminals = new QuikTerminals(Data);
+            QuikTerminals.OnTerminalsConnectionChanged += OnConnectionChanged;
+            QuikTerminals.OnTerminalsTransaction += OnTransaction;
+            Model.Tables.Quik.DdeChannelPositionShares.OnPosSet += PosSet;
+            Model.Tables.Quik.DdeChannelStopOrderList.OnStopOrderSet += StopOrderSet;
+            Model.Tables.Quik.DdeChannelPositionShares.OnDisconnected += isConnected => NotifyDdeDisconnection();
+            Model.Tables.Quik.DdeChannelStopOrderList.OnDisconnected += isConnected => NotifyDdeDisconnection();
+        }
+
+        #region Сообщения
+
+        internal void NotifyMessage(string message)
+        {
+            TerminalMessage(this, new MessageEventArgs { Message = message });
+        }
+
+        public void NotifyDdeDisconnection()
+        {
+            NotifyMessage("Quik: канал DDE отключен");
+        }
+
+        private void OnConnectionChanged(string msgError, string name, bool isConnect, object sender)
+        {
+            var item = ListTerminalInfo.OfType<QuikItem>().FirstOrDefault(i => i.Name == name);
+            if (item != null)
+                item.IsConn = isConnect;
+            NotifyMessage("Quik " + name + (isConnect ? ": подключен" : ": нет подключения. " + msgError));
+        }
+
+        private void OnTransaction(object error, int tid, double orderId, string msgError)
+        {
+            // Номер заявки из ответа на транзакцию
+            var order = Data.OrdersList.OfType<OrderModel>().FirstOrDefault(o => o.Id == tid.ToString());
+            if (order != null && orderId > 0)
+                order.Number = orderId.ToString();
+            NotifyMessage("Quik: транзакция " + tid + ": " + msgError);
+            ChangeTables();
+        }
+
+        #endregion
+
+        #region Подключение
+
+        public override bool Connect()
+        {
+            Data.T2QItems = ListTerminalInfo.OfType<QuikItem>().ToList();
+            DdeProvider.Connect(this);
+            IsConnect = QuikTerminals.Connects();
+            return IsConnect;
+        }
+
+        public override void Disconnect()
+        {
+            QuikTerminals.Disconnect();
+            DdeProvider.Disconnect();
+            IsConnect = false;
+        }
+
+        public override bool GetConnecTerminalToServer(BaseRobotModel brm)
+        {
+            var items = (List<QuikItem>)Data.T2QItems;
+            var index = items?.FindIndex(i => i.AccountsPairs != null &&
+                i.AccountsPairs.Any(p => p.Account == brm.Account && p.ClientCode == brm.ClientCode)) ?? -1;
+            return index >= 0 && QuikTerminals.IsConnectQuikToServer(index);
+        }
+
+        public override DateTime GetServerTime()
+        {
+            return DateTime.Now;
+        }
+
+        /// <summary>
+        /// Запущен ли терминал QUIK (info.exe)
+        /// </summary>
+        public bool IsProcessQuik()
+        {
+            return Process.GetProcessesByName("info").Length > 0;
+        }
+
+        /// <summary>
+        /// Есть ли терминал QUIK по пути (файл info.exe или папка с ним)
+        /// </summary>
+        public bool HasExistQuikInFile(string path)
+        {
+            return !string.IsNullOrEmpty(path) && (File.Exists(path) || File.Exists(System.IO.Path.Combine(path, "info.exe")));
+        }
+
+        #endregion
+
+        #region Транзакции
+
+        public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
+        {
+            TransactionOrder(new ParamOfTransactionModel
+            {
+                TypeOrder = ConfigTermins.TypeRequestForTransactionOrder,
+                Account = inn.Account ?? brm.Account,
+                ClientCode = inn.ClientCode ?? brm.ClientCode,
+                Symbol = inn.Symbol,
+                ClassCode = inn.ClassCode,
+                Operation = inn.Operation == ConfigTermins.Buy ? 'B' : 'S',
+                Price = inn.OrderPrice,
+                Quantity = inn.Lot,
+                Comment = inn.Comment,
+                Bot = brm
+            }, null);
+        }
+
+        /// <summary>
+        /// Отправляет транзакцию в терминал подключения ее счета; возвращает номер транзакции
+        /// </summary>
+        public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
+        {
+            paramOfTransaction.TrandId = ++_transId;
+            if (QuikTerminals.SendOrder(paramOfTransaction) < 0)
+                NotifyMessage("Quik: нет подключения для счета " + paramOfTransaction.Account + " " + paramOfTransaction.ClientCode);
+            return paramOfTransaction.TrandId.ToString();
+        }
+
+        public override bool SetTransactionsPerSecond(TradesOpen trade, ParamOfTransactionModel paramOfTransaction)
+        {
+            return true;
+        }
+
+        public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
+        {
+        }
+
+        public override void SetDealTradeList(BaseRobotModel brm)
+        {
+        }
+
+        public override void GetPositionFromTradeList(BaseRobotModel brm)
+        {
+        }
+
+        public override void ExecutePartialOrders(BaseRobotModel brmodel)
+        {
+        }
+
+        public override void SubScribeTickAndQuote(BaseRobotModel brm)
+        {
+        }
+
+        #endregion
+
+        #region Строки таблиц от DDE
+
+        private void PosSet(PositionResult pos)
+        {
+            if (pos.ClientCode != null)
+            {
+                FirmDictionary[pos.ClientCode] = pos.FirmId;
+                KindAccounts[pos.ClientCode] = pos.AccountType?.ToString();
+            }
+            AddPositionShare(Data.PositionSharesList, new PositionSharesModel
+            {
+                Firm = pos.FirmId,
+                ClientCode = pos.ClientCode,
+                Symbol = pos.SecCode,
+                Balance = pos.PosLong.GetValueOrDefault() - pos.PosShort.GetValueOrDefault(),
+                LastTimeUpdate = DateTime.Now
+            });
+        }
+
+        private void StopOrderSet(StopOrderModels stop)
+        {
+            AddStop(Data.StopOrderList, new StopOrderModel
+            {
+                Number = stop.OrderNum?.ToString(),
+                Time = stop.DateTime_ ?? DateTime.Now,
+                ClientCode = stop.ClientCode,
+                ClassCode = stop.ClassCode,
+                Symbol = stop.SecCode,
+                StopPrice = stop.ConditionPrice.GetValueOrDefault(),
+                Price = stop.OrderPrice.GetValueOrDefault(),
+                Quantity = stop.OrderQty.GetValueOrDefault(),
+                NumberOrder = stop.ExecutedOrderNum?.ToString(),
+                Status = stop.Active ? ConfigTermins.Active : ConfigTermins.Performed,
+                Comment = stop.OrderText
+            });
+        }
+
+        /// <summary>
+        /// Добавляет строку или заменяет строку с тем же ключом
+        /// </summary>
+        private bool Set<T>(List<T> table, T item, Func<T, bool> sameKey)
+        {
+            var index = table.FindIndex(row => sameKey(row));
+            if (index < 0) table.Add(item);
+            else table[index] = item;
+            ChangeTables();
+            return index < 0;
+        }
+
+        public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
+        {
+            return Set(securityTable, secItem, s => s.Seccode == secItem.Seccode && s.ClassCode == secItem.ClassCode);
+        }
+
+        public override bool CheckAddSecurityToAll(ISecurity secItem)
+        {
+            return GetSecurity(secItem.Seccode, secItem.ClassCode) == null;
+        }
+
+        public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
+        {
+            return Set(positionSharesTable, posItem, p => p.Symbol == posItem.Symbol && p.ClientCode == posItem.ClientCode);
+        }
+
+        public override bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem)
+        {
+            return Set(positionFutureTable, posItem, p => p.Symbol == posItem.Symbol && p.ClientCode == posItem.ClientCode);
+        }
+
+        public override bool AddMoneyShare(List<IMoneyShares> moneyShareTable, IMoneyShares moneyItem)
+        {
+            return Set(moneyShareTable, moneyItem, m => m.Firm == moneyItem.Firm && m.ClientCode == moneyItem.ClientCode && m.Currency == moneyItem.Currency);
+        }
+
+        public override bool AddMoneyFuture(List<IMoneyFutures> moneyFutureTable, IMoneyFutures moneyItem)
+        {
+            return Set(moneyFutureTable, moneyItem, m => m.Account == moneyItem.Account && m.Currency == moneyItem.Currency);
+        }
+
+        public override bool AddOrder(List<IOrders> orderTable, IOrders orderItem)
+        {
+            return Set(orderTable, orderItem, o => o.Number == orderItem.Number);
+        }
+
+        public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
+        {
+            return Set(dealTable, dealItem, d => d.NumberTrade == dealItem.NumberTrade);
+        }
+
+        public override bool AddStop(List<IStop> stopTable, IStop stopItem)
+        {
+            return Set(stopTable, stopItem, s => s.Number == stopItem.Number);
+        }
+
+        #endregion
+
+        #region Таблицы
+
+        public override ISecurity GetSecurity(string instrument, string classCode)
+        {
+            return Data.CurrentList.FirstOrDefault(s => s.Seccode == instrument && (classCode == null || s.ClassCode == classCode));
+        }
+
+        public override List<IOrders> GetOrders()
+        {
+            return Data.OrdersList;
+        }
+
+        public override List<IOrders> GetOrders(string clientCode, string instrument)
+        {
+            return Data.OrdersList.Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
+        }
+
+        public override IList<IStop> GetStops()
+        {
+            return Data.StopOrderList;
+        }
+
+        public override IList<IStop> GetStops(string clientCode, string account)
+        {
+            return Data.StopOrderList.Where(s => s.ClientCode == clientCode && (account == null || s.Account == account)).ToList();
+        }
+
+        public override List<ISecurity> GetTableCurrentParam() => Data.CurrentList;
+
+        public override List<ITick> GetTableAllTradesOrTick() => Data.AllTrades;
+
+        public override List<IOrders> GetTableOrders() => Data.OrdersList;
+
+        public override List<IStop> GetTableStopOrders() => Data.StopOrderList;
+
+        public override List<IDeals> GetTableDeals() => Data.DealList;
+
+        public override List<ISecurity> GetTableOptions() => new List<ISecurity>();
+
+        public override List<IMoneyShares> GetTableLimitMoneyShares() => Data.LimitMoneySharesList;
+
+        public override List<IPositionShares> GetTablePositionShares() => Data.PositionSharesList;
+
+        public override List<IMoneyFutures> GetTableLimitMoneyFurures() => Data.LimitMoneyFuturesList;
+
+        public override List<IPositionFutures> GetTablePositionFutures() => Data.PositionFuturesList;
+
+        #endregion
+
+        #region Поставщик данных (у QUIK истории нет)
+
+        public override void GetSymbolsSupplyData()
+        {
+        }
+
+        public override List<string> GetTimeFramesSupplyData()
+        {
+            return new List<string>();
+        }
+
+        public override Candles GetHistoryData(AvalibleInstrumentsModel symbol, string timeFrame, DateTime dateStart,
+            DateTime dateEnd, int deep, ForeignInstrumentModel instr = null)
+        {
+            return null;
+        }
+
+        public override void ExecuteUserConnector(string path)
+        {
+        }
+
+        #endregion
+
+        #region Настройки
+
+        public override void SaveSettings()
+        {
+        }
+
+        public override void LoadSettings()
+        {
+        }
+
+        public override List<ITerminalInfo> GetTerminalSetting()
+        {
+            return ListTerminalInfo;
+        }
+
+        public override void DelTerminalSetting(ITerminalInfo setiing)
+        {
+            ListTerminalInfo.Remove(setiing);
+        }
+
+        public override void AddTerminalSetting(ITerminalInfo setiing)
+        {
+            if (!ListTerminalInfo.Contains(setiing)) ListTerminalInfo.Add(setiing);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,66 @@
+/* Stand-in for the QUIK transaction library TRANS2QUIK_{0..9}_64.DLL (one native library for the
+ * ten copies, mapped by Adapter.dll.config). No QUIK terminal runs here, so it answers as the
+ * library does without one: the connection finds no terminal, every call that needs the
+ * connection reports that the library is not connected, and no reply or status callback is
+ * ever called. */
+#include <string.h>
+
+#define TRANS2QUIK_SUCCESS 0
+#define TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND 2
+#define TRANS2QUIK_DLL_NOT_CONNECTED 7
+
+static int answer(int result, int *ext, char *message, unsigned int size, const char *text)
+{
+    if (ext) *ext = 0;
+    if (message && size > 0) {
+        strncpy(message, text, size - 1);
+        message[size - 1] = 0;
+    }
+    return result;
+}
+
+#define NOT_CONNECTED(ext, message, size) \
+    answer(TRANS2QUIK_DLL_NOT_CONNECTED, ext, message, size, "Not connected to QUIK terminal")
+
+int TRANS2QUIK_CONNECT(const char *path, int *ext, char *message, unsigned int size)
+{
+    return answer(TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND, ext, message, size, "QUIK terminal not found");
+}
+
+int TRANS2QUIK_IS_QUIK_CONNECTED(int *ext, char *message, unsigned int size) { return NOT_CONNECTED(ext, message, size); }
+int TRANS2QUIK_IS_DLL_CONNECTED(int *ext, char *message, unsigned int size) { return NOT_CONNECTED(ext, message, size); }
+int TRANS2QUIK_DISCONNECT(int *ext, char *message, unsigned int size) { return NOT_CONNECTED(ext, message, size); }
+
+int TRANS2QUIK_SEND_SYNC_TRANSACTION(const char *transaction, int *reply, int *transId,
+    unsigned long long *orderNum, char *result, unsigned int resultSize, int *ext, char *message, unsigned int size)
+{
+    if (result && resultSize > 0) result[0] = 0;
+    return NOT_CONNECTED(ext, message, size);
+}
+
+int TRANS2QUIK_SEND_ASYNC_TRANSACTION(const char *transaction, int *ext, char *message, unsigned int size)
+{
+    return NOT_CONNECTED(ext, message, size);
+}
+
+int TRANS2QUIK_SET_TRANSACTIONS_REPLY_CALLBACK(void *callback, int *ext, char *message, unsigned int size)
+{
+    return answer(TRANS2QUIK_SUCCESS, ext, message, size, "");
+}
+
+int TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK(void *callback, unsigned int ext, char *message, unsigned int size)
+{
+    return answer(TRANS2QUIK_SUCCESS, 0, message, size, "");
+}
+
+/* Fields of a transaction reply: there is never a reply, so there is nothing to read. */
+const char *TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(void *reply) { return 0; }
+const char *TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(void *reply) { return 0; }
+const char *TRANS2QUIK_TRANSACTION_REPLY_FIRMID(void *reply) { return 0; }
+const char *TRANS2QUIK_TRANSACTION_REPLY_ACCOUNT(void *reply) { return 0; }
+const char *TRANS2QUIK_TRANSACTION_REPLY_CLIENT_CODE(void *reply) { return 0; }
+const char *TRANS2QUIK_TRANSACTION_REPLY_BROKERREF(void *reply) { return 0; }
+const char *TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE(void *reply) { return 0; }
+double TRANS2QUIK_TRANSACTION_REPLY_PRICE(void *reply) { return 0; }
+long long TRANS2QUIK_TRANSACTION_REPLY_QUANTITY(void *reply) { return 0; }
+long long TRANS2QUIK_TRANSACTION_REPLY_BALANCE(void *reply) { return 0; }

@@ -87,6 +87,12 @@ namespace Adapter
                     return new TestConnectorClass();
                 case Quik.QuikClass.NameQuik:
                     return new Quik.QuikClass();
+                case "TRANSAQ":
+                    return new TransaqConnector.TransaqConnectorClass(AppDomain.CurrentDomain.BaseDirectory);
+                case "TELRADEX":
+                    return new TransaqConnector.TelradexClass(AppDomain.CurrentDomain.BaseDirectory);
+                case "EXANTE":
+                    return new Exante.ExanteClass(AppDomain.CurrentDomain.BaseDirectory);
                 case "Exmo":
                     return new ExmoClass();
                 // коннекторы терминалов добавляют сюда свой case

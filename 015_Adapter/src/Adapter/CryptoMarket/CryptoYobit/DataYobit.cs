@@ -1,6 +1,5 @@
 namespace Adapter.CryptoMarket.CryptoYobit
 {
-    using NDde.Client;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
@@ -53,6 +52,19 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
 
         private DateTime _startDate;
+
+        /// <summary>
+        /// Последнее время сервера
+        /// </summary>
+        public DateTime LastServerTime { get; set; }
+
+        /// <summary>
+        /// Время сервера отличается от локального не больше чем на минуту
+        /// </summary>
+        private bool CheckDifDateTime(DateTime time)
+        {
+            return Math.Abs((DateTime.Now - time).TotalMinutes) <= 1;
+        }
 
         #region Securities
 

@@ -10,12 +10,8 @@ using System.Web;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Adapter.CryptoMarket.CryptoYobit.Class;
-using Adapter.CurrencyMarket.CurrencyAtom;
 using Adapter.Model;
 using Adapter.Model.CryptoProxy;
-using Adapter.Terminals;
-using CsQuery;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using BelbeNor;
@@ -23,13 +19,9 @@ using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using BelbeNor.Table.TableClass;
 using BelbeNor.Terminals;
-using BelbeNor.UserConnector;
-using WpfAppRobot.publisher;
-using ServerGUI;
 using DralaTec;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
-using SetColParameters = BelbeNor.Table.SetColParameters;
 using TableClass = BelbeNor.Table.TableClass;
 using Adapter.Config;
 
@@ -54,12 +46,53 @@ namespace Adapter.CryptoMarket.CryptoYobit
         bool _useProxy = false;
         bool _firstInit = true;
 
+        /// <summary>
+        /// Адрес справочника пар
+        /// </summary>
+        public string UrlExchangeInfo = "https://yobit.net/api/3/info";
+
+        public YobitSettings Settings { get; } = new YobitSettings();
+
+        /// <summary>
+        /// Демо-счет и сдвиг его времени от времени биржи
+        /// </summary>
+        public bool IsDemo;
+        public TimeSpan DemoTimeDiff;
+
+        public YobitUtil Util { get; }
+
+        public class YobitSettings
+        {
+            /// <summary>
+            /// Торговать по локальному времени
+            /// </summary>
+            public bool UseTradeLocalTime { get; set; }
+        }
+
+        /// <summary>
+        /// Сообщения коннектора
+        /// </summary>
+        public class YobitUtil
+        {
+            private readonly YobitClass _terminal;
+
+            public YobitUtil(YobitClass terminal)
+            {
+                _terminal = terminal;
+            }
+
+            public void OnLogMessage(EtsLogSeverity severity, string message)
+            {
+                _terminal.TerminalMessage(_terminal, new MessageEventArgs { Message = severity + " " + message });
+            }
+        }
+
 
 
 
         public YobitClass()
         {
-           
+            Util = new YobitUtil(this);
         }
 
         DateTime _lastTestReqest;

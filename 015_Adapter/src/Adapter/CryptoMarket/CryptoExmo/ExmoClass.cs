@@ -348,10 +348,9 @@ namespace Adapter.CryptoMarket.CryptoExmo
         }
 
         /// <summary>
-        /// Returns DateTime.MinValue (default), not a server clock; time differences computed from
-        /// it will be large.
+        /// Биржа работает по времени компьютера
         /// </summary>
-        public override DateTime GetServerTime() => default(DateTime);
+        public override DateTime GetServerTime() => DateTime.Now;
 
         public override void SaveSettings()
         {

@@ -1,4 +1,5 @@
 using BelbeNor;
+using Adapter.Plaza2.LogicPlaza2;
 using System.Collections.Generic;
 using System.Linq;
 using Adapter.Plaza2.Model;
@@ -870,6 +871,7 @@ namespace Adapter.Plaza2
         /// </summary>
         public List<CgateItem> ResultTables => CgateItems;
 
+
         /// <summary>
         /// Sorts each pending record from CgateItems into the typed list for its stream, then
         /// empties that record's fields so the same data is not stored twice. Every ListTable…
@@ -1399,6 +1401,209 @@ namespace Adapter.Plaza2
                 // again.
                 cgateItem.Fields = new List<FieldMessage>();
             }
+        }
+
+        #endregion
+
+        #region Потоки Plaza2
+
+        /// <summary> Пары счет/код клиента, встреченные в заявках и позициях </summary>
+        public List<AccountsPair> AccountsPair { get; set; }
+
+        /// <summary> Время сервера по последнему сообщению потоков </summary>
+        public System.DateTime ServerTime { get; set; }
+
+        /// <summary> Потоки передали начальное состояние и идут онлайн </summary>
+        public bool IsOnline { get; set; }
+
+        public bool MarketDataServerConnected()
+        {
+            return IsOnline;
+        }
+
+        public ISecurity GetSecurity(string instrument, string classCode)
+        {
+            return CurrentList.FirstOrDefault(s => s.Seccode == instrument && (classCode == null || s.ClassCode == classCode));
+        }
+
+        public string GetSeccodeByIsin(int isinId)
+        {
+            return CurrentList.OfType<SecurityCGate>().FirstOrDefault(s => s.IsinId == isinId)?.Seccode;
+        }
+
+        /// <summary>
+        /// Описание полей таблиц, которые разбирает коннектор (поток/таблица схемы)
+        /// </summary>
+        private List<FieldMessage> GetFields(string stream, string table)
+        {
+            switch (stream + "/" + table)
+            {
+                case "FORTS_FUTTRADE_REPL/orders_log": return Table1FortsFuttradeOrdersLogFields;
+                case "FORTS_FUTTRADE_REPL/deal": return Table3FortsFuttradeDealFields;
+                case "FORTS_ORDLOG_REPL/orders_log": return Table14FortsOrdlogOrdersLogFields;
+                case "FORTS_ORDLOG_REPL/heartbeat": return Table16FortsOrdlogHeartBeatFields;
+                case "FORTS_POS_REPL/position": return Table33FortsPosPositionFields;
+                case "FORTS_FUTINFO_REPL/fut_instruments": return Table50FortsFutInfoFutInstrumentsFields;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Схема потока: поля каждой таблицы получают имена и номера по ее описанию
+        /// </summary>
+        public void SetScheme(string stream, ru.micexrts.cgate.SchemeDesc scheme)
+        {
+            foreach (var message in scheme.messages)
+            {
+                var fields = GetFields(stream, message.name);
+                if (fields == null) continue;
+                fields.Clear();
+                for (var i = 0; i < message.fields.Count; i++)
+                    fields.Add(new FieldMessage { Index = i });
+                DynamicCreateFields.SetFields(fields, message);
+            }
+        }
+
+        /// <summary>
+        /// Строка таблицы потока: разбор моделью таблицы и перенос в таблицы терминала
+        /// </summary>
+        public void AddStreamData(string stream, ru.micexrts.cgate.message.StreamDataMessage mes)
+        {
+            var fields = GetFields(stream, mes.MsgName);
+            switch (stream + "/" + mes.MsgName)
+            {
+                case "FORTS_FUTTRADE_REPL/orders_log":
+                    AddOrder(Table1FortsFuttradeOrdersLogModel.Parse(mes, fields));
+                    break;
+                case "FORTS_FUTTRADE_REPL/deal":
+                    AddDeal(Table3FortsFuttradeDealModel.Parse(mes, fields));
+                    break;
+                case "FORTS_ORDLOG_REPL/orders_log":
+                    var row = Table14FortsOrdlogOrdersLogModel.Parse(mes, fields);
+                    row.Symbol = GetSeccodeByIsin(row.IsinId);
+                    row.ClassCode = Adapter.Config.ConfigTermins.ClasscodeSpbfut;
+                    ListTable14FortsOrdlogOrdersLogModel.Add(row);
+                    break;
+                case "FORTS_ORDLOG_REPL/heartbeat":
+                    var heartBeat = Table16FortsOrdlogHeartBeatModel.Parse(mes, fields);
+                    ListTable16FortsOrdlogHeartBeatModel.Add(heartBeat);
+                    ServerTime = Model.CGate.Adapter.ServerTime = heartBeat.ServerTime;
+                    break;
+                case "FORTS_POS_REPL/position":
+                    AddPosition(Table33FortsPosPositionModel.Parse(mes, fields));
+                    break;
+                case "FORTS_FUTINFO_REPL/fut_instruments":
+                    AddSecurity(Table50FortsFutInfoFutInstrumentsModel.Parse(mes, fields));
+                    break;
+            }
+        }
+
+        private void AddAccount(string clientCode)
+        {
+            if (string.IsNullOrEmpty(clientCode) || AccountsPair.Any(pair => pair.ClientCode == clientCode)) return;
+            AccountsPair.Add(new AccountsPair { Account = clientCode, ClientCode = clientCode, TypeClass = Adapter.Config.ConfigTermins.ClasscodeSpbfut });
+        }
+
+        private void AddSecurity(Table50FortsFutInfoFutInstrumentsModel row)
+        {
+            ListTable50FortsFutInfoFutInstrumentsModel.Add(row);
+            var security = CurrentList.OfType<SecurityCGate>().FirstOrDefault(s => s.IsinId == row.IsinId);
+            if (security == null)
+            {
+                security = new SecurityCGate { IsinId = row.IsinId, ClassCode = Adapter.Config.ConfigTermins.ClasscodeSpbfut };
+                CurrentList.Add(security);
+            }
+            security.Seccode = row.ShortIsin;
+            security.Isin = row.Isin;
+            security.ShortName = row.Name;
+            security.MinStep = row.MinStep;
+            security.Accuracy = row.Roundto;
+            security.LotSize = row.LotVolume;
+            security.PointCost = row.StepPrice;
+            security.LastPrice = row.LastClQuote;
+            security.DateExpire = row.DExp;
+        }
+
+        /// <summary>
+        /// Журнал своих заявок: заявка добавлена (action 1), исполнена сделкой (2) или снята (0)
+        /// </summary>
+        private void AddOrder(Table1FortsFuttradeOrdersLogModel row)
+        {
+            if (row == null) return;
+            ListTable1FortsFuttradeOrdersLogModel.Add(row);
+            var number = row.IdOrd.ToString();
+            var order = OrdersList.OfType<OrderCGateModel>().FirstOrDefault(o => o.Number == number);
+            if (order == null)
+            {
+                order = new OrderCGateModel
+                {
+                    Number = number,
+                    Id = row.ExtId.ToString(),
+                    Symbol = GetSeccodeByIsin(row.IsinId),
+                    ClassCode = Adapter.Config.ConfigTermins.ClasscodeSpbfut,
+                    Account = row.ClientCode,
+                    ClientCode = row.ClientCode,
+                    Operation = row.Dir == 1 ? Adapter.Config.ConfigTermins.Buy : Adapter.Config.ConfigTermins.Sell,
+                    Price = row.Price,
+                    Quantity = row.Amount,
+                    Comment = row.Comment,
+                    Time = row.Moment
+                };
+                OrdersList.Add(order);
+                AddAccount(row.ClientCode);
+            }
+            order.Balance = row.AmountRest;
+            order.Status = row.Action == 0 ? Adapter.Config.ConfigTermins.Cancel
+                : row.AmountRest == 0 ? Adapter.Config.ConfigTermins.Performed : Adapter.Config.ConfigTermins.Active;
+        }
+
+        /// <summary>
+        /// Своя сделка: своя сторона - та, у которой есть код клиента
+        /// </summary>
+        private void AddDeal(Table3FortsFuttradeDealModel row)
+        {
+            ListTable3FortsFuttradeDealModel.Add(row);
+            var number = row.IdDeal.ToString();
+            if (DealList.Any(d => d.NumberTrade == number)) return;
+            var isBuy = !string.IsNullOrEmpty(row.CodeBuy);
+            var clientCode = isBuy ? row.CodeBuy : row.CodeSell;
+            DealList.Add(new DealCGateModel
+            {
+                NumberTrade = number,
+                Order = (isBuy ? row.IdOrdBuy : row.IdOrdSell).ToString(),
+                DateTrade = row.Moment,
+                Symbol = GetSeccodeByIsin(row.IsinId),
+                ClassCode = Adapter.Config.ConfigTermins.ClasscodeSpbfut,
+                Operation = isBuy ? Adapter.Config.ConfigTermins.Buy : Adapter.Config.ConfigTermins.Sell,
+                Account = clientCode,
+                ClientCode = clientCode,
+                Price = row.Price,
+                Quantity = row.Amount,
+                Volume = row.Price * row.Amount,
+                Comment = isBuy ? row.CommentBuy : row.CommentSell
+            });
+        }
+
+        /// <summary>
+        /// Позиция по инструменту: строка потока заменяет прежнюю
+        /// </summary>
+        private void AddPosition(Table33FortsPosPositionModel row)
+        {
+            ListTable33FortsPosPositionModel.Add(row);
+            var symbol = GetSeccodeByIsin(row.IsinId);
+            var position = PositionFuturesList.OfType<PosCGateModel>().FirstOrDefault(p => p.ClientCode == row.ClientCode && p.Symbol == symbol);
+            if (position == null)
+            {
+                position = new PosCGateModel { ClientCode = row.ClientCode, Symbol = symbol };
+                PositionFuturesList.Add(position);
+                AddAccount(row.ClientCode);
+            }
+            position.EnterEmptyPos = row.OpenQty;
+            position.CurrentLongPos = row.BuysQty;
+            position.CurrentShortPos = row.SellsQty;
+            position.Balance = row.Pos;
+            position.EffectPricePos = row.Waprice;
+            position.CostPos = row.NetVolumeRur;
         }
 
         #endregion

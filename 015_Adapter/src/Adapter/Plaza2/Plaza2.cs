@@ -4,6 +4,16 @@ namespace Adapter.Plaza2
 
     public class Plaza2 : AbstractTerminal
     {
+        /// <summary>
+        /// Тип терминала в настройках подключения (CgateItem.TypeTerminal)
+        /// </summary>
+        public const string NamePlaza2 = "Plaza2";
+
+        /// <summary>
+        /// Потоки репликации, которые читает коннектор, если в настройках их нет
+        /// </summary>
+        private static readonly string[] DefaultStreams = { "FORTS_FUTINFO_REPL", "FORTS_FUTTRADE_REPL", "FORTS_POS_REPL", "FORTS_ORDLOG_REPL" };
+
         public Plaza2 StaticPlaza2;
         internal string PathSaveSettings;
         private Adapter.Plaza2.Settings.HistoryPlaza2 _history;
@@ -32,6 +42,16 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Plaza2(string path)
         {
+            StaticPlaza2 = this;
+            IdSettingUser = 2;
+            NameTerminalServer.Add(NamePlaza2);
+            PathSaveSettings = path;
+            _history = new Adapter.Plaza2.Settings.HistoryPlaza2();
+            _data = new Data();
+            _useCgateItem = new System.Collections.Generic.List<Adapter.Plaza2.Model.CgateItem>();
+            listOrdersLogScaner = new System.Collections.Generic.List<BelbeNor.Table.IOrdersLog>();
+            list = new System.Collections.Generic.List<Adapter.Plaza2.Model.CGate.FortsOrdlogRepl.Table14FortsOrdlogOrdersLogModel>();
+            LoadSettings();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -57,6 +77,57 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void Start()
         {
+            var item = this._useCgateItem.First();
+            var streams = this._setting.StreamsCGate.Where(stream => stream.IsUse).Select(stream => stream.Name).ToList();
+            if (streams.Count == 0)
+                streams.AddRange(DefaultStreams);
+            if (!item.IsUseOrdersLog)
+                streams.Remove("FORTS_ORDLOG_REPL");
+            using (var connection = new ru.micexrts.cgate.Connection(item.Path))
+            {
+                var listeners = streams.Select(stream => new ru.micexrts.cgate.Listener(connection, "p2repl://" + stream,
+                    (conn, listener, msg) => this.OnStreamMessage(stream, listener, msg))).ToList();
+                while (!this._isExit)
+                {
+                    if (connection.State != ru.micexrts.cgate.State.Active)
+                    {
+                        connection.Open("");
+                        this._isConnect = item.IsConnect = this.IsConnect = connection.State == ru.micexrts.cgate.State.Active;
+                        continue;
+                    }
+                    foreach (var listener in listeners.Where(listener => listener.State == ru.micexrts.cgate.State.Closed))
+                        listener.Open("");
+                    connection.Process(100);
+                    this.TickAndOrdersLog();
+                }
+                listeners.ForEach(listener => listener.Close());
+                this._isConnect = item.IsConnect = this.IsConnect = false;
+            }
+        }
+
+        /// <summary>
+        /// Сообщение потока: схема при открытии, строки таблиц, переход в онлайн
+        /// </summary>
+        private int OnStreamMessage(string stream, ru.micexrts.cgate.Listener listener, ru.micexrts.cgate.message.Message msg)
+        {
+            switch (msg.Type)
+            {
+                case ru.micexrts.cgate.message.MessageType.Open:
+                    if (listener.Scheme != null)
+                        this._data.SetScheme(stream, listener.Scheme);
+                    break;
+                case ru.micexrts.cgate.message.MessageType.StreamData:
+                    this._data.AddStreamData(stream, (ru.micexrts.cgate.message.StreamDataMessage)msg);
+                    break;
+                case ru.micexrts.cgate.message.MessageType.P2ReplOnline:
+                    this._data.IsOnline = true;
+                    this.SetServerTime();
+                    break;
+                case ru.micexrts.cgate.message.MessageType.Close:
+                    this._data.IsOnline = false;
+                    break;
+            }
+            return 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -78,7 +149,8 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void LoadSettings()
         {
-            this._setting.Save(this.PathSaveSettings);
+            this._setting = this._history.Load(this.PathSaveSettings) ?? new Adapter.Plaza2.Settings.SettingPlaza2();
+            this._setting.Users = this._history.LoadCgateItems(this.PathSaveSettings) ?? new System.Collections.Generic.List<Adapter.Plaza2.Model.CgateItem>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -92,17 +164,17 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void DelTerminalSetting(BelbeNor.Terminals.ITerminalInfo setiing)
         {
-            // The argument must be a User or the cast throws. If the user is not in the list,
+            // The argument must be a CgateItem or the cast throws. If it is not in the list,
             // nothing is removed and no error is raised.
-            this._setting.Users.Remove((Adapter.Plaza2.Settings.User)setiing);
+            this._setting.Users.Remove((Adapter.Plaza2.Model.CgateItem)setiing);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void AddTerminalSetting(BelbeNor.Terminals.ITerminalInfo setiing)
         {
-            // The argument must be a User or the cast throws. Duplicates are not checked, so the
-            // same user can be added twice.
-            this._setting.Users.Add((Adapter.Plaza2.Settings.User)setiing);
+            // The argument must be a CgateItem or the cast throws. Duplicates are not checked, so
+            // the same connection can be added twice.
+            this._setting.Users.Add((Adapter.Plaza2.Model.CgateItem)setiing);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -113,18 +185,35 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool CheckReconnect()
         {
-            return true;
+            // Поток подключения жив, или его можно запустить снова
+            if (this._cGateThread != null && this._cGateThread.IsAlive)
+                return true;
+            return this.Connect();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override bool Connect()
         {
+            // Подключения из настроек, которые используются
+            this._useCgateItem = this._setting.Users.Concat(this.ListTerminalInfo.OfType<Adapter.Plaza2.Model.CgateItem>())
+                .Where(item => item.IsUse).Distinct().ToList();
+            if (this._useCgateItem.Count == 0)
+            {
+                this.TerminalMessage(this, new MessageEventArgs { Message = "Plaza2: нет подключений в настройках" });
+                return false;
+            }
+            this._isExit = false;
+            this._cGateThread = new System.Threading.Thread(this.Start) { IsBackground = true, Name = NamePlaza2 };
+            this._cGateThread.Start();
             return true;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void Disconnect()
         {
+            this._isExit = true;
+            if (this._cGateThread != null && this._cGateThread != System.Threading.Thread.CurrentThread)
+                this._cGateThread.Join();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -142,9 +231,8 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override System.Collections.Generic.List<BelbeNor.Table.IOrders> GetOrders()
         {
-            // Cast throws InvalidCastException if any order does not implement IOrders. The
-            // returned list is a snapshot.
-            return this._data.ExTable.Orders.Cast<BelbeNor.Table.IOrders>().ToList();
+            // The returned list is a snapshot.
+            return this._data.OrdersList.ToList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -152,21 +240,20 @@ namespace Adapter.Plaza2
         {
             // Both client code and symbol must match exactly, using ordinal, case-sensitive string
             // equality. The result is a new list, so later changes to Orders do not show in it.
-            return this._data.ExTable.Orders.Where(qwe => qwe.ClientCode == clientCode && qwe.Symbol == instrument).Cast<BelbeNor.Table.IOrders>().ToList();
+            return this._data.OrdersList.Where(qwe => qwe.ClientCode == clientCode && qwe.Symbol == instrument).ToList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override System.Collections.Generic.IList<BelbeNor.Table.IStop> GetStops()
         {
-            // This is a cast, not a copy. The caller gets the live stop collection, and the cast
-            // throws InvalidCastException if StopCommands does not implement IList<IStop>.
-            return (System.Collections.Generic.IList<BelbeNor.Table.IStop>)this._data.ExTable.StopCommands;
+            // This is not a copy. The caller gets the live stop collection.
+            return this._data.StopOrderList;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override System.Collections.Generic.IList<BelbeNor.Table.IStop> GetStops(string clientCode, string account)
         {
-            return null;
+            return this._data.StopOrderList.Where(stop => stop.ClientCode == clientCode && stop.Account == account).ToList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -234,9 +321,8 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override System.Collections.Generic.List<BelbeNor.Table.ISecurity> GetTableCurrentParam()
         {
-            // Futures come first, then shares, in one new list. Both tables must hold ISecurity
-            // items or Cast throws while the list is built.
-            return this._data.ExTable.Futures.Cast<BelbeNor.Table.ISecurity>().Concat(this._data.ExTable.Shares.Cast<BelbeNor.Table.ISecurity>()).ToList();
+            // The instruments of the FORTS_FUTINFO_REPL stream, in one new list.
+            return this._data.CurrentList.ToList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -262,8 +348,8 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override System.Collections.Generic.List<BelbeNor.Table.IDeals> GetTableDeals()
         {
-            // This is a snapshot of the deals table, and every item must implement IDeals.
-            return this._data.ExTable.Deals.Cast<BelbeNor.Table.IDeals>().ToList();
+            // This is a snapshot of the deals table.
+            return this._data.DealList.ToList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -275,31 +361,26 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override System.Collections.Generic.List<BelbeNor.Table.IMoneyShares> GetTableLimitMoneyShares()
         {
-            // Share rows are exposed as money rows. Each item must also implement IMoneyShares or
-            // the enumeration throws.
-            return this._data.ExTable.Shares.Cast<BelbeNor.Table.IMoneyShares>().ToList();
+            return this._data.LimitMoneySharesList.ToList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override System.Collections.Generic.List<BelbeNor.Table.IPositionShares> GetTablePositionShares()
         {
-            // The same share rows are viewed as positions, so each item must implement
-            // IPositionShares.
-            return this._data.ExTable.Shares.Cast<BelbeNor.Table.IPositionShares>().ToList();
+            return this._data.PositionSharesList.ToList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override System.Collections.Generic.List<BelbeNor.Table.IMoneyFutures> GetTableLimitMoneyFurures()
         {
-            // Futures rows are exposed as money rows and must implement IMoneyFutures.
-            return this._data.ExTable.Futures.Cast<BelbeNor.Table.IMoneyFutures>().ToList();
+            return this._data.LimitMoneyFuturesList.ToList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override System.Collections.Generic.List<BelbeNor.Table.IPositionFutures> GetTablePositionFutures()
         {
-            // Futures rows are viewed as positions and must implement IPositionFutures.
-            return this._data.ExTable.Futures.Cast<BelbeNor.Table.IPositionFutures>().ToList();
+            // Positions of the FORTS_POS_REPL stream, in one new list.
+            return this._data.PositionFuturesList.ToList();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -341,11 +422,11 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public BelbeNor.Table.ISecurity GetSeccodeByIsinId(string isinId)
         {
-            // The key is upper-cased before lookup, so the lookup ignores the caller's casing. A
-            // null isinId throws here before any lookup.
+            // The key is upper-cased before the lookup by ISIN, so the caller's casing does not
+            // matter for upper-case codes. A null isinId throws here before any lookup.
             string key = isinId.ToUpper();
             BelbeNor.Table.ISecurity security;
-            if ((security = this._data.ExTable.Security[key]) == null)
+            if ((security = this._data.CurrentList.FirstOrDefault(s => s.Isin == key)) == null)
                 return null;
             return security;
         }
@@ -361,6 +442,17 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void TickAndOrdersLog()
         {
+            // Новые строки журнала заявок (поток FORTS_ORDLOG_REPL) переходят в журнал сканера
+            var rows = this._data.ListTable14FortsOrdlogOrdersLogModel;
+            for (; this.indexOrdersLog < rows.Count; this.indexOrdersLog++)
+            {
+                var row = rows[this.indexOrdersLog];
+                this.list.Add(row);
+                this.listOrdersLogScaner.Add(row);
+                if (row.IdDeal > this._lastnubmerDealOnOrdersLog)
+                    this._lastnubmerDealOnOrdersLog = row.IdDeal;
+            }
+            this.EndIndexScaner = this.listOrdersLogScaner.Count;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

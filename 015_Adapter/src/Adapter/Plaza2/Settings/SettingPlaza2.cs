@@ -68,6 +68,24 @@ namespace Adapter.Plaza2.Settings
         }
 
         /// <summary/>
+        /// <summary> Потоки CGate, которые читает коннектор </summary>
+        public System.Collections.ObjectModel.ObservableCollection<Adapter.Plaza2.Model.CGate.StreamCGateModel> StreamsCGate { get; set; } =
+            new System.Collections.ObjectModel.ObservableCollection<Adapter.Plaza2.Model.CGate.StreamCGateModel>();
+
+        /// <summary> Подключения (хранятся отдельным файлом) </summary>
+        [XmlIgnore]
+        public System.Collections.Generic.List<CgateItem> Users { get; set; } = new System.Collections.Generic.List<CgateItem>();
+
+        /// <summary> Сдвиг времени сервера от местного, секунды </summary>
+        public int ShiftServerTime { get; set; }
+
+        public void Save(string path)
+        {
+            var history = new HistoryPlaza2();
+            history.Save(this, path);
+            history.SaveCgateItems(Users, path);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetObjectData(SerializationInfo info, StreamingContext context) { }
     }

@@ -333,7 +333,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
             // Fields are applied in list order, so if a name appears twice the later value wins.
             foreach (var f in fieldsName)
             {
-                switch (f.Name)
+                switch (f.Name.ToUpper())
                 {
                     case "REPLID":
                         // Every numeric case goes through ToString and then Parse, so the text
@@ -391,7 +391,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
                     case "ACTION":
                         _action =  int.Parse(mes.GetValue(f.Index).ToString());
                         break;
-                    case "DEALPRICE":
+                    case "DEAL_PRICE":
                         _dealPrice =  double.Parse(mes.GetValue(f.Index).ToString());
                         break;
                     case "CLIENT_CODE":

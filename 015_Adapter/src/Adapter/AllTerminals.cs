@@ -3,11 +3,14 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Threading;
+using Adapter.Config;
 using Adapter.ConnectorForTest;
+using Adapter.CryptoMarket.CryptoExmo;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Notice;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
+using DralaTec.Config;
 using DralaTec.Model;
 
 namespace Adapter
@@ -68,6 +71,8 @@ namespace Adapter
                 terminal.OnTerminalMessage += (sender, e) => Raise_OnSomething(e.Message);
                 terminal.OnChangeTables += UpdateRobots;
                 DataTermGlobal.Add(terminalInfo.TypeTerminal, terminal);
+                if (terminal is IProxyTest)
+                    CryptoAdapters.Add(terminal);
             }
             if (!terminal.ListTerminalInfo.Contains(terminalInfo))
                 terminal.ListTerminalInfo.Add(terminalInfo);
@@ -80,6 +85,8 @@ namespace Adapter
             {
                 case AbstractTerminal.NameServerTest:
                     return new TestConnectorClass();
+                case "Exmo":
+                    return new ExmoClass();
                 // коннекторы терминалов добавляют сюда свой case
             }
             return null;
@@ -114,6 +121,15 @@ namespace Adapter
         /// </summary>
         public void SendTransaction(InnerClassForTranslateParam inn, BaseRobotModel brm)
         {
+            if (inn.NameSignalOrCommand == Cfg.EnumTypeCommand.SendALert.ToString())
+            {
+                Raise_AlertSignals(ConfigTermins.NoticeSignalFromScript, new NoticeModel
+                {
+                    Time = TimeServer, Comment = inn.Comment, Account = brm.Account, Symbol = inn.Symbol,
+                    NameRobot = brm.Name, NameStrategy = brm.NameScript
+                });
+                return;
+            }
             var terminal = GetTerminal(brm);
             if (terminal == null)
             {

@@ -1,6 +1,7 @@
 namespace ModulSolution.View
 {
 	using DralaTec.Model;
+	using BelbeNor;
 	internal class ChagneModel : ViewModelBase
 	{
 	    private bool _isChange;

@@ -24,7 +24,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using ModulSolution.Helpers;
-using ModulSolution.View.Window;
 
 
 namespace ModulSolution.View

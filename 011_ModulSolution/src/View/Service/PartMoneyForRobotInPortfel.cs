@@ -2,6 +2,7 @@ using System.Windows;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.RichEdit;
 using DralaTec.Model;
+using BelbeNor;
 using ModulSolution.Model;
 using System.Windows.Threading;
 using Adapter;

@@ -23,15 +23,15 @@ namespace ModulSolution.View.UC
             // IsChecked is set before SetControl runs, so the limits grid enables to match the
             // loaded flag.
             ChbxIsStopTradeRobot.IsChecked = risk.IsStopLimitLossDeals;
-            TxbxDrowDawnDay.TboxValue = risk.MaxPermissibleLoss;
-            TxbxProfitDay.TboxValue = risk.MaxProfit;
-            TxbxMaxCountDealsDay.TboxValue = risk.MaxCountDealsForDay;
+            TxbxDrowDawnDay.Value = risk.DrowDawnDay;
+            TxbxProfitDay.Value = risk.ProfitDay;
+            TxbxMaxCountDealsDay.Value = risk.MaxCountDealDay;
 
-            TxbxMaxCountLossDealsDay.TboxValue = risk.MaximCountLossDealsForDay;
+            TxbxMaxCountLossDealsDay.Value = risk.MaxCountLossDealDay;
 
-            TxbxMaxCountLossContractDealsDay.TboxValue = risk.MaxCountLossLotForDay;
+            TxbxMaxCountLossContractDealsDay.Value = risk.MaxCountLossContractDealDay;
 
-            ChbxCloseAndKillOrders.IsChecked = risk.IsClouseAndKillTreminalOpenedOrders;
+            ChbxCloseAndKillOrders.IsChecked = risk.IsCloseAndKillOrdersOnRobot;
 
             SetControl();
         }
@@ -51,26 +51,26 @@ namespace ModulSolution.View.UC
             if (ChbxIsStopTradeRobot!=null)
                 risk.IsStopLimitLossDeals = (bool) ChbxIsStopTradeRobot.IsChecked;
             if (TxbxDrowDawnDay!=null)
-                risk.MaxPermissibleLoss = TxbxDrowDawnDay.TboxValue;
+                risk.DrowDawnDay = TxbxDrowDawnDay.Value;
 
             if (TxbxProfitDay != null) { 
     
 
-                risk.MaxProfit = TxbxProfitDay.TboxValue;
+                risk.ProfitDay = TxbxProfitDay.Value;
 
             }
 
             if (TxbxMaxCountDealsDay != null)
-                risk.MaxCountDealsForDay = TxbxMaxCountDealsDay.TboxValue;
+                risk.MaxCountDealDay = (int)TxbxMaxCountDealsDay.Value;
 
             if (TxbxMaxCountLossDealsDay != null)
-                risk.MaximCountLossDealsForDay = TxbxMaxCountLossDealsDay.TboxValue;
+                risk.MaxCountLossDealDay = (int)TxbxMaxCountLossDealsDay.Value;
 
             if (TxbxMaxCountLossContractDealsDay != null)
-                risk.MaxCountLossLotForDay = TxbxMaxCountLossContractDealsDay.TboxValue;
+                risk.MaxCountLossContractDealDay = (int)TxbxMaxCountLossContractDealsDay.Value;
 
             if (ChbxCloseAndKillOrders != null)
-                risk.IsClouseAndKillTreminalOpenedOrders = (bool)ChbxCloseAndKillOrders.IsChecked;
+                risk.IsCloseAndKillOrdersOnRobot = (bool)ChbxCloseAndKillOrders.IsChecked;
         }
 
         /// <summary>

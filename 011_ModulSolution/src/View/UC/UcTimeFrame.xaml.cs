@@ -35,19 +35,19 @@ namespace ModulSolution.View.UC
             // both offer minutes and hours.
             var item = new List<string> {ValueMember.TimeFrameMinutes, ValueMember.TimeFrameHour};
             CmbxTypeTimeframe.ItemsSource = item;
-            CmbxTypeTimeframe.SelectedItem = brm.TypeTimeframeSource;
+            CmbxTypeTimeframe.SelectedItem = brm.TypeTimeframe;
             // The timeframe value is shown as its integer text.
-            TxbxTimeframe.Text = brm.TimeframeSource.ToString();
+            TxbxTimeframe.Text = brm.Timeframe.ToString();
 
             _ucIndiView = ucIndiView;
             // VisibleCompress is called before the compression box is filled, so the visibility is
             // set before its items and selection.
             VisibleCompress(visibleCompress);
             CmbxTimeframeCompress.ItemsSource = item;
-            CmbxTimeframeCompress.SelectedItem = brm.TypeCompress;
-            // An IsAutoCompress value of -1 turns on automatic compression; any other value leaves
-            // the checkbox cleared.
-            if (brm.IsAutoCompress == -1)
+            CmbxTimeframeCompress.SelectedItem = brm.TypeTimeframeCompressFrom;
+            // Compression from the form turns on automatic compression; otherwise the checkbox is
+            // cleared.
+            if (brm.IsUseCompressFromForm)
             {
                 ChbxIsCompress.IsChecked = true;
                 // SetAutoCompress runs after the checkbox is set, so it sees the automatic state
@@ -76,6 +76,10 @@ namespace ModulSolution.View.UC
         /// </summary>
         public bool Save(BaseRobotModel brm)
         {
+            if (CmbxTypeTimeframe.SelectedItem != null) brm.TypeTimeframe = CmbxTypeTimeframe.SelectedItem.ToString();
+            if (int.TryParse(TxbxTimeframe.Text, out var timeFrame)) brm.Timeframe = timeFrame;
+            brm.IsUseCompressFromForm = ChbxIsCompress.IsChecked == true;
+            if (CmbxTimeframeCompress.SelectedItem != null) brm.TypeTimeframeCompressFrom = CmbxTimeframeCompress.SelectedItem.ToString();
             return true;
         }
 

@@ -79,6 +79,10 @@ namespace DralaTec.Model.ModelsForRobots
 				this._stopBar = value;
 			}
 		}
+		/// <summary>
+		/// Останавливать робота при достижении дневных лимитов
+		/// </summary>
+		public bool IsStopLimitLossDeals { get; set; }
 		private bool _isCloseAndKillOrdersOnRobot;
 		public bool IsCloseAndKillOrdersOnRobot
 		{
@@ -232,6 +236,7 @@ namespace DralaTec.Model.ModelsForRobots
 		/// </summary>
 		public void Copy(RiskRobotModel rrm)
 		{
+			this.IsStopLimitLossDeals = rrm.IsStopLimitLossDeals;
 			this.IsCloseAndKillOrdersOnRobot = rrm.IsCloseAndKillOrdersOnRobot;
 			this.DrowDawnDay = rrm.DrowDawnDay;
 			this.MaxCountDealDay = rrm.MaxCountDealDay;

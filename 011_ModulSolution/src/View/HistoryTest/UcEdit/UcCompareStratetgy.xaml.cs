@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using ModulSolution.Logic;
 using ModulSolution.Model;
 using DralaTec.Model;
+using BelbeNor;
 using DralaTec.Model.Statistics;
 
 namespace ModulSolution.View.HistoryTest.UcEdit

@@ -3,27 +3,32 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
+using Adapter;
+using Adapter.Config;
 using Adapter.Model;
 using Adapter.Quik;
 using BelbeNor.Table;
+using DralaTec.Model;
 using NDde.Client;
 using Xunit;
 
 // Без QUIK: его таблицы приходят по DDE от клиента теста, библиотека trans2quik - ее заглушка
 public class QuikConnectorTests
 {
-    private static QuikClass NewQuik(List<string> messages)
+    private readonly AllTerminals _all = new AllTerminals(null);
+    private readonly List<string> _messages = new List<string>();
+
+    // Подключение QUIK из настроек создает AllTerminals
+    private QuikClass NewQuik()
     {
-        var quik = new QuikClass();
-        quik.AddTerminalSetting(new QuikItem
+        _all.OnSomething += _messages.Add;
+        return (QuikClass)_all.AddTerminal(new QuikItem
         {
             Name = "Q1",
             TypeTerminal = QuikClass.NameQuik,
             Path = "/no/quik",
             AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "L01", ClientCode = "C1" } }
         });
-        quik.OnTerminalMessage += (sender, e) => messages.Add(e.Message);
-        return quik;
     }
 
     // Таблица в формате XlTable: размеры, затем ячейки по строкам
@@ -54,7 +59,7 @@ public class QuikConnectorTests
     [Fact]
     public void DdeRowsBecomeSecuritiesOrdersDealsAndPositions()
     {
-        var quik = NewQuik(new List<string>());
+        var quik = NewQuik();
         quik.Connect();
         try
         {
@@ -73,11 +78,11 @@ public class QuikConnectorTests
             // позиции по бумагам: колонки по порядку, без строки заголовка
             Poke(Cfg.DdeChannelLimiteToEmitent, new object[] { "MC01", "C1", 0, "GAZP", 0, 40, 0, 0, 0, 0 });
 
-            var security = quik.GetSecurity("SBER", "TQBR");
+            var security = _all.GetSecurity("SBER", "TQBR");
             Assert.Equal(10, security.LotSize);
             Assert.Equal(0.01, security.MinStep);
 
-            var order = Assert.Single(quik.GetTableOrders());
+            var order = Assert.Single(_all.Orders);
             Assert.Equal(("5001", "7", "SBER", 250.5, 3.0, 1.0), (order.Number, order.Id, order.Symbol, order.Price, order.Quantity, order.Balance));
 
             var deal = Assert.Single(quik.GetTableDeals());
@@ -86,7 +91,7 @@ public class QuikConnectorTests
             var future = Assert.Single(quik.GetTablePositionFutures());
             Assert.Equal(("SiZ4", -2.0, 0.0, 2.0, 150.0), (future.Symbol, future.Balance, future.CurrentLongPos, future.CurrentShortPos, future.VariableMarga));
 
-            var share = Assert.Single(quik.GetTablePositionShares());
+            var share = Assert.Single(_all.PositionSharesList);
             Assert.Equal(("GAZP", "C1", 40.0), (share.Symbol, share.ClientCode, share.Balance));
             Assert.Equal("MC01", quik.FirmDictionary["C1"]);
 
@@ -103,20 +108,17 @@ public class QuikConnectorTests
     }
 
     [Fact]
-    public void OrderGoesToTrans2QuikAsTransactionString()
+    public void RobotOrderGoesToTrans2QuikAsTransactionString()
     {
-        var messages = new List<string>();
-        var quik = NewQuik(messages);
+        var quik = NewQuik();
         quik.Connect();
         try
         {
-            var number = quik.TransactionOrder(new ParamOfTransactionModel
-            {
-                Account = "L01", ClientCode = "C1", ClassCode = "TQBR", Symbol = "SBER", Operation = 'B', Quantity = 3, Comment = "bot1"
-            }, null);
+            _all.SendTransaction(new InnerClassForTranslateParam { Symbol = "SBER", ClassCode = "TQBR", Operation = ConfigTermins.Buy, Lot = 3, Comment = "bot1" },
+                new BaseRobotModel { Name = "R1", Account = "L01", ClientCode = "C1" });
 
             // Без QUIK библиотека отклоняет транзакцию, и ответ несет отправленную строку
-            var reply = Assert.Single(messages, m => m.Contains("транзакция " + number));
+            var reply = Assert.Single(_messages, m => m.StartsWith("Quik: транзакция 1:"));
             Assert.Contains("TRANS2QUIK_DLL_NOT_CONNECTED", reply);
             Assert.Contains("bot1#Idqfx6NewOrderC1#Z8bt3XNewOrderL01#Wwht1UNewOrderTQBR#Idqfx6NewOrderSBER", reply);
             Assert.Contains("#Ed1vutNewOrderB", reply);
@@ -124,7 +126,7 @@ public class QuikConnectorTests
 
             // Счета, которого нет в подключениях, терминалы не принимают
             quik.TransactionOrder(new ParamOfTransactionModel { Account = "L02", ClientCode = "C2", Symbol = "SBER" }, null);
-            Assert.Contains(messages, m => m.Contains("нет подключения для счета L02 C2"));
+            Assert.Contains(_messages, m => m.Contains("нет подключения для счета L02 C2"));
         }
         finally
         {
@@ -135,13 +137,12 @@ public class QuikConnectorTests
     [Fact]
     public void ConnectionWithoutQuikReportsTheFailure()
     {
-        var messages = new List<string>();
-        var quik = NewQuik(messages);
+        var quik = NewQuik();
         try
         {
             Assert.False(quik.Connect());
             Assert.False(quik.IsConnect);
-            Assert.Contains(messages, m => m.StartsWith("Quik Q1: нет подключения") && m.Contains("TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND"));
+            Assert.Contains(_messages, m => m.StartsWith("Quik Q1: нет подключения") && m.Contains("TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND"));
         }
         finally
         {

@@ -11,6 +11,7 @@ using Adapter.Quik.Model.Tables;
 using Adapter.Quik.Providers;
 using Adapter.Quik.Providers.QuikIo;
 using BelbeNor;
+using BelbeNor.Config;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
@@ -150,11 +151,18 @@ namespace Adapter.Quik
 
         #region Транзакции
 
+        /// <summary>
+        /// Заявка робота: уходит в QUIK, заявка сделки робота получает номер транзакции
+        /// </summary>
         public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
         {
-            TransactionOrder(new ParamOfTransactionModel
+            var command = inn.NameSignalOrCommand ?? "";
+            var trade = inn.Pos == null ? null : brm.TradeList.FirstOrDefault(t => t.PositionTrade == inn.Pos);
+            var order = trade == null ? null : command.StartsWith("Buy") || command.StartsWith("Short") ? trade.OpenTradeModel : trade.CloseTradeModel;
+            var number = TransactionOrder(new ParamOfTransactionModel
             {
                 TypeOrder = ConfigTermins.TypeRequestForTransactionOrder,
+                IsMarketOrder = inn.TypeOrders == CfgBelbeNor.EnumTypeOrders.Market ? ConfigTermins.Market : ConfigTermins.Limit,
                 Account = inn.Account ?? brm.Account,
                 ClientCode = inn.ClientCode ?? brm.ClientCode,
                 Symbol = inn.Symbol,
@@ -164,7 +172,10 @@ namespace Adapter.Quik
                 Quantity = inn.Lot,
                 Comment = inn.Comment,
                 Bot = brm
-            }, null);
+            }, trade);
+            if (order == null) return;
+            order.Number = number;
+            order.Status = ConfigTermins.Active;
         }
 
         /// <summary>
@@ -183,16 +194,84 @@ namespace Adapter.Quik
             return true;
         }
 
+        /// <summary>
+        /// Номер, статус и остаток заявок сделок робота из таблицы заявок (по номеру заявки или транзакции)
+        /// </summary>
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
+            foreach (var trade in brm.TradeList)
+            {
+                foreach (var model in new[] { trade.OpenTradeModel, trade.CloseTradeModel })
+                {
+                    var order = model?.Number == null ? null : Data.OrdersList.FirstOrDefault(o => o.Number == model.Number || o.Id == model.Number);
+                    if (order == null) continue;
+                    model.Number = order.Number;
+                    model.Status = order.Status;
+                    model.Balance = order.Balance;
+                }
+                if (trade.OpenTradeModel?.Number != null)
+                {
+                    trade.OpenNubmer = trade.OpenTradeModel.Number;
+                    trade.StatusOpen = trade.OpenTradeModel.Status;
+                    trade.OpenBalance = trade.OpenTradeModel.Balance;
+                }
+                if (trade.CloseTradeModel?.Number != null)
+                {
+                    trade.CloseNubmer = trade.CloseTradeModel.Number;
+                    trade.StatusClose = trade.CloseTradeModel.Status;
+                    trade.CloseBalance = trade.CloseTradeModel.Balance;
+                }
+            }
         }
 
+        /// <summary>
+        /// Сделки заявок робота в его сделках
+        /// </summary>
         public override void SetDealTradeList(BaseRobotModel brm)
         {
+            foreach (var trade in brm.TradeList)
+            {
+                SetDeals(trade, trade.OpenTradeModel, ConfigTermins.OpenPos);
+                SetDeals(trade, trade.CloseTradeModel, ConfigTermins.ClosePos);
+                var open = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).ToList();
+                if (open.Count > 0)
+                {
+                    trade.OpenPrice = open.Sum(d => d.PriceDeal * d.QuantityDeal) / open.Sum(d => d.QuantityDeal);
+                    trade.OpenDateTime = open.Last().DateDeal;
+                }
+                var close = trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).ToList();
+                if (close.Count > 0)
+                {
+                    trade.ClosePrice = close.Sum(d => d.PriceDeal * d.QuantityDeal) / close.Sum(d => d.QuantityDeal);
+                    trade.CloseDateTime = close.Last().DateDeal;
+                }
+            }
         }
 
+        private void SetDeals(TradesOpen trade, OrderTradeModel model, string direction)
+        {
+            if (model?.Number == null) return;
+            foreach (var deal in Data.DealList.Where(d => d.Order == model.Number && trade.Deals.All(t => t.NumberDeal != d.NumberTrade)).ToList())
+            {
+                var item = new DealsOpenClose
+                {
+                    Direction = direction, NumberDeal = deal.NumberTrade, DateDeal = deal.DateTrade, NumberOrderDeal = deal.Order,
+                    SeccodeDeal = deal.Symbol, OperationDeal = deal.Operation, PriceDeal = deal.Price, QuantityDeal = deal.Quantity,
+                    VolumeDeal = deal.Volume, CommentDeal = deal.Comment
+                };
+                trade.Deals.Add(item);
+                trade.DealsForRowDetails.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Позиция робота по его сделкам
+        /// </summary>
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
+            brm.CurPosition = brm.TradeList.Sum(trade => (trade.Operation == ConfigTermins.Buy ? 1 : -1) *
+                (trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal) -
+                 trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).Sum(d => d.QuantityDeal)));
         }
 
         public override void ExecutePartialOrders(BaseRobotModel brmodel)

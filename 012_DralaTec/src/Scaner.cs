@@ -501,7 +501,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueBool = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.Bool
                     });
@@ -533,7 +533,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueString = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.String
                     });
@@ -699,7 +699,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueBool = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.Bool
                     });
@@ -733,7 +733,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueString = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.String
                     });
@@ -915,7 +915,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueBool = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.Bool
                     });
@@ -949,7 +949,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueString = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.String
                     });
@@ -1125,7 +1125,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueBool = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.Bool
                     });
@@ -1159,7 +1159,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueString = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.String
                     });
@@ -1331,7 +1331,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueBool = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.Bool
                     });
@@ -1365,7 +1365,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueString = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.String
                     });
@@ -1538,7 +1538,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueBool = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.Bool
                     });
@@ -1572,7 +1572,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueString = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.String
                     });
@@ -1745,7 +1745,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueBool = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.Bool
                     });
@@ -1779,7 +1779,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueString = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.String
                     });
@@ -1952,7 +1952,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueBool = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.Bool
                     });
@@ -1986,7 +1986,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueString = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.String
                     });
@@ -2159,7 +2159,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueBool = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.Bool
                     });
@@ -2193,7 +2193,7 @@ namespace DralaTec
                     new ScanerParamModel
                     {
                         Name = name,
-                        Value = value,
+                        ValueString = value,
                         ShowColum = visible,
                         Type = CfgBelbeNor.EnumScanerParamType.String
                     });

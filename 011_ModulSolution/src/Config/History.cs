@@ -7,14 +7,14 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using HistoryStorage.Model;
 using ModulSolution.Model;
-using DralaTec.ModelData;
 using DralaTec.Model;
 using System.Runtime.CompilerServices;
 using DralaTec.Model.Portfels;
 using DralaTec.ScanerModel;
 using BelbeNor;
 using BelbeNor.CommonSettings;
-using EventMessager = ModulSolution.Model.EventMessager;
+using System.Windows;
+using DralaTec.Model.ModelsForRobots;
 
 namespace ModulSolution.Config
 {
@@ -425,7 +425,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                MessageBox.ShowAndReturn("Не могу записать файл настроек системы!", ex.Message);
+                MessageBox.Show("Не могу записать файл настроек системы!", ex.Message);
             }
         }
 
@@ -460,7 +460,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                MessageBox.ShowAndReturn("Не могу записать список бумаг!", ex.Message);
+                MessageBox.Show("Не могу записать список бумаг!", ex.Message);
             }
         }
 
@@ -482,7 +482,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                MessageBox.ShowAndReturn("Файл загружен!", ex.Message);
+                MessageBox.Show("Файл загружен!", ex.Message);
             }
         }
 

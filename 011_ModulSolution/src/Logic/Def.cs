@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
-using ModulSolution.BelbeNor;
 
 
 namespace ModulSolution.Logic

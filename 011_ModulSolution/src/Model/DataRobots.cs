@@ -11,6 +11,7 @@ using System.Net.NetworkInformation;
 using System.Windows;
 using BelbeNor;
 using Adapter;
+using DralaTec.Model.ModelsForRobots;
 namespace ModulSolution.Model
 {
     public partial class DataRobots : ViewModelBase

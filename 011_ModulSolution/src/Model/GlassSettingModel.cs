@@ -1,3 +1,4 @@
+using BelbeNor;
 using DralaTec.Model;
 using System;
 using System.Linq;

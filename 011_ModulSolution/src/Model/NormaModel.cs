@@ -3,7 +3,7 @@ namespace ModulSolution.Model
     /// <summary>
     /// Holds a single normalisation value; setting it raises no change notification.
     /// </summary>
-    public class NormaModel : DralaTec.Model.ViewModelBase
+    public class NormaModel : BelbeNor.ViewModelBase
     {
         public NormaModel()
         {

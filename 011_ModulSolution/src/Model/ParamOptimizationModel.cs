@@ -1,6 +1,6 @@
 namespace ModulSolution.Model
 {
-    public class ParamOptimizationModel : DralaTec.Model.ViewModelBase
+    public class ParamOptimizationModel : BelbeNor.ViewModelBase
     {
         public ParamOptimizationModel()
         {

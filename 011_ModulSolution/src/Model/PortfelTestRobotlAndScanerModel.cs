@@ -1,3 +1,4 @@
+using BelbeNor;
 using System;
 using System.Xml.Serialization;
 using HistoryStorage.Model;

@@ -1,3 +1,4 @@
+using BelbeNor;
 using DralaTec;
 using DralaTec.Model;
 using DralaTec.ScanerModel;

@@ -1,7 +1,5 @@
 namespace ModulSolution.Model
 {
-    using BelbeNor.Model;
-
     /// <summary>
     /// Параметры юзера для модуля оптимизатора
     /// </summary>

@@ -1,3 +1,4 @@
+using BelbeNor;
 using System;
 using System.Windows.Controls;
 using System.Xml.Serialization;
@@ -11,7 +12,6 @@ using ModulSolution.Model.Interface;
 using ModulSolution.Model.HistoryTest;
 using DralaTec.Model.OrderAndStopOrderModels;
 using DralaTec.ScanerModel;
-using DralaTec.Model.EtsModels;
 using System.Windows;
 using ModulSolution.Model;
 using DralaTec;
@@ -360,6 +360,13 @@ namespace ModulSolution.Model
         /// Relies on BaseDirectory ending with a path separator, because the folder is joined by
         /// plain string concatenation.
         /// </summary>
+        /// <summary>
+        /// Путь сохранения робота стратегии
+        /// </summary>
+        public void SetPath(string path)
+        {
+            Path = path;
+        }
         public string GetPathDir()
         {
             return AppDomain.CurrentDomain.BaseDirectory + @"Configurations\Custom compiler\";

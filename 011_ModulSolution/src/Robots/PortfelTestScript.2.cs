@@ -7,16 +7,12 @@ namespace ModulSolution.Robots
     /// <summary>
     ///  Скрипт Портфеля
     /// </summary>
-    public class PortfelTestScript : PortfelScript
+    public partial class PortfelTestScript : PortfelScript
     {
         /// <summary>
         /// Empty body; a portfolio run of this script does nothing.
         /// </summary>
         public override void Execute()
-        {
-        }
-
-        public override void GetAttributesPortfel()
         {
         }
     }

@@ -6,7 +6,7 @@ namespace ModulSolution.Robots
     /// Test portfolio robot whose overrides are both empty, so running it reads no attributes and
     /// performs no actions.
     /// </summary>
-    public class PortfelTestScript : PortfelScript
+    public partial class PortfelTestScript : PortfelScript
     {
         /// <summary>
         /// Получение атрибутов инструмента
@@ -14,13 +14,6 @@ namespace ModulSolution.Robots
         public override void GetAttributesPortfel()
         {
 
-        }
-        /// <summary>
-        /// Выполнение робота
-        /// </summary>
-        public override void Execute()
-        {
-            
         }
     }
 }

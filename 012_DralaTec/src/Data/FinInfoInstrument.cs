@@ -582,6 +582,23 @@ namespace DralaTec.Data
         ///     Сканер для информационной таблицы тип D
         /// </summary>
         [XmlIgnore]
+        public string Mfc { get { return ClassCode; } }
+        public string Sec { get { return Seccode; } }
+        [XmlIgnore]
+        public string StratMFC { get; set; }
+        [XmlIgnore]
+        public int Tf { get; set; }
+        [XmlIgnore]
+        public ICandlesSeries CollectionCandles { get; set; }
+        [XmlIgnore]
+        public List<RowTableScaner> TableScanerRow { get { return ScanerRowTable; } }
+        [XmlIgnore]
+        public List<RowTableScaner> TableScanerRow2 { get { return ScanerRowTable2; } }
+        [XmlIgnore]
+        public List<RowTableScaner> TableScanerRow3 { get { return ScanerRowTable3; } }
+        [XmlIgnore]
+        public List<RowTableScaner> TableScanerRow4 { get { return ScanerRowTable4; } }
+
         public List<RowTableScaner> ScanerRowTable4
         {
             get { return _scanerRowTable4; }

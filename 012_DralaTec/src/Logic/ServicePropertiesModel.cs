@@ -2,6 +2,7 @@ using BelbeNor.Robot;
 using System;
 
 using System.ComponentModel;
+using DralaTec.Model;
 using System.Windows;
 namespace DralaTec.Logic
 {
@@ -83,6 +84,25 @@ namespace DralaTec.Logic
         public string ClientCode { get; set; }   // код торгового клиента(пользователя)
 
 
+
+        #region Сообщения сканера
+        /// <summary>
+        /// Строка лога и сигнал сканера уходят хосту сканера вместе с описанием стратегии
+        /// </summary>
+        public delegate void ScanerMessage(string mess, DescriptionParamStratetgiesModel desParam);
+        public event ScanerMessage OnAddLogScaner;
+        public event ScanerMessage OnSendAlert;
+
+        public void AddLogScaner(string mess, DescriptionParamStratetgiesModel desParam)
+        {
+            OnAddLogScaner?.Invoke(mess, desParam);
+        }
+
+        public void SendAlert(string mess, DescriptionParamStratetgiesModel desParam)
+        {
+            OnSendAlert?.Invoke(mess, desParam);
+        }
+        #endregion
 
         #region Конструктор
         /// <summary>

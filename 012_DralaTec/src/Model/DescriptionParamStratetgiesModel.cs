@@ -49,6 +49,24 @@ namespace DralaTec.Model
         public List<string> Dll { get { return _dll; } set { _dll = value; } }
 
 
+        /// <summary>
+        /// Сохраненные настройки колонок таблиц 1..4 и линий графиков 1..4 сканера, число видимых
+        /// строк таблиц и площадка инструментов
+        /// </summary>
+        public List<ScanerModel.ScanerParamModel> List100LineLoad { get; set; } = new List<ScanerModel.ScanerParamModel>();
+        public List<ScanerModel.ScanerParamModel> List200LineLoad { get; set; } = new List<ScanerModel.ScanerParamModel>();
+        public List<ScanerModel.ScanerParamModel> List300LineLoad { get; set; } = new List<ScanerModel.ScanerParamModel>();
+        public List<ScanerModel.ScanerParamModel> List400LineLoad { get; set; } = new List<ScanerModel.ScanerParamModel>();
+        public ScanerModel.ScanerColChartModel Chart1LineLoad { get; set; } = new ScanerModel.ScanerColChartModel();
+        public ScanerModel.ScanerColChartModel Chart2LineLoad { get; set; } = new ScanerModel.ScanerColChartModel();
+        public ScanerModel.ScanerColChartModel Chart3LineLoad { get; set; } = new ScanerModel.ScanerColChartModel();
+        public ScanerModel.ScanerColChartModel Chart4LineLoad { get; set; } = new ScanerModel.ScanerColChartModel();
+        public int ScanerVisibleInstrumentsInTable100 { get; set; }
+        public int ScanerVisibleInstrumentsInTable200 { get; set; }
+        public int ScanerVisibleInstrumentsInTable300 { get; set; }
+        public int ScanerVisibleInstrumentsInTable400 { get; set; }
+        public string CodeOfBoard { get; set; }
+
         public DescriptionParamStratetgiesModel() { }
     }
 }

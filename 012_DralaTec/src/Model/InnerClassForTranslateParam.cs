@@ -226,5 +226,18 @@ namespace DralaTec.Model
         public bool IsCloseByBar { get; set; }
 
         public bool IsProboy { get; set; }
+
+        /// <summary>
+        /// Запрос свечей сканера (Scaner.GetCandleSeries): площадка, класс, вид запроса, интервал,
+        /// тип таймфрейма, стратегия и таймфрейм инструмента; ToGetValueRab - запрос данных, а не заявка
+        /// </summary>
+        public string B { get; set; }
+        public string C { get; set; }
+        public int E { get; set; }
+        public int I { get; set; }
+        public string J { get; set; }
+        public string F { get; set; }
+        public int T { get; set; }
+        public bool ToGetValueRab { get; set; }
     }
 }

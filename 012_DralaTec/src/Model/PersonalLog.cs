@@ -106,6 +106,23 @@ namespace DralaTec.Model
             }
         }
 
+        /// <summary>
+        /// Лог сканера: номер сканера, время (то же, что DateTimeMessage), текст (то же, что Message)
+        /// и место исключения
+        /// </summary>
+        public int IdScaner { get; set; }
+        public string ExceptionString { get; set; }
+        public DateTime TimeLog
+        {
+            get { return DateTimeMessage; }
+            set { DateTimeMessage = value; }
+        }
+        public string Log
+        {
+            get { return Message; }
+            set { Message = value; }
+        }
+
         public string Message
         {
             get { return _message; }

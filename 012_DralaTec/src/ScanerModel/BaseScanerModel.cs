@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using DralaTec.Model;
 using DralaTec.Model.Interfaces;
+using DralaTec.Model.OrderAndStopOrderModels;
 using BelbeNor.Table;
 using BelbeNor;
 
@@ -312,6 +313,65 @@ namespace DralaTec.ScanerModel
         [XmlIgnore]
         public ScanerColChartModel ScanerChart4 { get; set; }
         #endregion Параметры сканера
+
+        /// <summary>
+        /// Номер сканера, открыто ли его окно и таблицы сделок сканера
+        /// </summary>
+        public int ID { get; set; }
+        public bool IsOpenWindow { get; set; }
+        [XmlIgnore]
+        public List<TradesOpen> TransactionTable { get; set; } = new List<TradesOpen>();
+        [XmlIgnore]
+        public List<TradesOpen> TransactionTable12 { get; set; } = new List<TradesOpen>();
+        [XmlIgnore]
+        public List<TradesOpen> TransactionTable13 { get; set; } = new List<TradesOpen>();
+        [XmlIgnore]
+        public List<TradesOpen> TransactionTable14 { get; set; } = new List<TradesOpen>();
+        public DateTime DateEngagementMax { get; set; }
+        public List<AStopModel> AStopsList { get; set; } = new List<AStopModel>();
+        public List<MTransModel> MTransList { get; set; } = new List<MTransModel>();
+        private decimal _totalProfitAndLoss;
+
+        /// <summary>
+        /// Параметры сканера (то же, что ScanerParamList) и параметры таблиц 2..8
+        /// </summary>
+        [XmlIgnore]
+        public List<ScanerParamModel> ScanerColumn
+        {
+            get { return ScanerParamList; }
+            set { ScanerParamList = value; }
+        }
+        [XmlIgnore]
+        public List<ScanerParamModel> ScanerParamList2 { get; set; }
+        [XmlIgnore]
+        public List<ScanerParamModel> ScanerParamList3 { get; set; }
+        [XmlIgnore]
+        public List<ScanerParamModel> ScanerParamList4 { get; set; }
+        [XmlIgnore]
+        public List<ScanerParamModel> ScanerParamList5 { get; set; }
+        [XmlIgnore]
+        public List<ScanerParamModel> ScanerParamList6 { get; set; }
+        [XmlIgnore]
+        public List<ScanerParamModel> ScanerParamList7 { get; set; }
+        [XmlIgnore]
+        public List<ScanerParamModel> ScanerParamList8 { get; set; }
+
+        /// <summary>
+        /// Графики сканера
+        /// </summary>
+        [XmlIgnore]
+        public List<ScanerColChartModel> ScanerColChart { get; set; } = new List<ScanerColChartModel>();
+
+        /// <summary>
+        /// Запись в личный лог сканера
+        /// </summary>
+        public void AddLog(PersonalLog log)
+        {
+            if (PersonalLogs == null)
+                PersonalLogs = new List<PersonalLog>();
+            PersonalLogs.Insert(0, log);
+            Raise_OnAddPersonalLog(log);
+        }
 
         #region Методы
 

@@ -129,6 +129,21 @@ namespace DralaTec.ScanerModel
                 OnPropertyChanged();
             }
         }
+
+        /// <summary>
+        /// Имя линии (то же, что NameLine) и ее видимость (обратное IsNotVisible)
+        /// </summary>
+        public string Name
+        {
+            get { return NameLine; }
+            set { NameLine = value; }
+        }
+
+        public bool ShowColum
+        {
+            get { return !IsNotVisible; }
+            set { IsNotVisible = !value; }
+        }
        
         public ChartLineSettingScanerModel()
         {

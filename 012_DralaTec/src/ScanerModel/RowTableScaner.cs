@@ -26,6 +26,21 @@ namespace DralaTec.ScanerModel
         public bool Visible { get; set; }
 
         /// <summary>
+        /// Номер строки (то же, что Index)
+        /// </summary>
+        public int Row
+        {
+            get { return Index; }
+            set { Index = value; }
+        }
+
+        /// <summary>
+        /// Класс и код инструмента строки
+        /// </summary>
+        public string SpecialRobotFortsCode { get; set; }
+        public string SpecialRobotSeccode { get; set; }
+
+        /// <summary>
         /// Значения в одной строке
         /// </summary>
         private List<ScanerParamModel> _columnTable;

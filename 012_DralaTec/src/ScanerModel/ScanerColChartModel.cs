@@ -36,6 +36,12 @@ namespace DralaTec.ScanerModel
         /// </summary>
         private List<int> _sizePanes;//размер панелей для вывода
 
+        /// <summary>
+        /// Настройки линий графика, сохраняемые пользователем, и линии самого графика
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<ChartLineSettingScanerModel> ChartSettings { get; set; } = new System.Collections.ObjectModel.ObservableCollection<ChartLineSettingScanerModel>();
+        public System.Collections.ObjectModel.ObservableCollection<ChartLineSettingScanerModel> ColChartLine { get; set; } = new System.Collections.ObjectModel.ObservableCollection<ChartLineSettingScanerModel>();
+
         public string СhartName
         {
             get { return _сhartName; }

@@ -139,6 +139,52 @@ namespace DralaTec.ScanerModel
         }
 
 
+        /// <summary>
+        /// Тип значения параметра (то же, что TypeValue)
+        /// </summary>
+        public CfgBelbeNor.EnumScanerParamType Type
+        {
+            get { return TypeValue; }
+            set { TypeValue = value; }
+        }
+        /// <summary>
+        /// Показывать колонку (то же, что Visible)
+        /// </summary>
+        public bool ShowColum
+        {
+            get { return Visible; }
+            set { Visible = value; }
+        }
+        /// <summary>
+        /// Колонки строк таблицы сканера
+        /// </summary>
+        public List<ScanerParamModel> ColumnForRowTableScaner { get; set; } = new List<ScanerParamModel>();
+        /// <summary>
+        /// Номер таблицы сканера (0 - ScanerTable, ... 7 - ScanerTable8), ее панель и режим "общая"
+        /// </summary>
+        public int ScanerTable { get; set; }
+        public string NamePanel { get; set; }
+        public bool IsCommon { get; set; }
+        public bool IsUpdate { get; set; }
+        public string NameColorRow { get; set; }
+        public string ForegroundColorRow { get; set; }
+        public string NameColorRow2 { get; set; }
+        public string ForegroundColorRow2 { get; set; }
+        /// <summary>
+        /// Поле ввода параметра в форме: значение, выбор из списка, флажок или длинный текст
+        /// </summary>
+        public int InputId { get; set; }
+        public string InputName { get; set; }
+        public string InputValue { get; set; }
+        public string InputValue1 { get; set; }
+        public string InputValue2 { get; set; }
+        public List<string> InputValues { get; set; }
+        public string InputValuesName { get; set; }
+        public bool InputTypeTextBox { get; set; }
+        public bool InputTypeCheckBox { get; set; }
+        public bool InputChecked { get; set; }
+        public string InputLongText { get; set; }
+
         #endregion Porperties
 
         #region Serializable

@@ -1,3 +1,4 @@
+using BelbeNor;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

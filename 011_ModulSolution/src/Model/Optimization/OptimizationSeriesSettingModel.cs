@@ -1,6 +1,7 @@
 namespace ModulSolution.Model.Optimization
 {
     using System;
+    using BelbeNor;
     using System.Runtime.Serialization;
     using DralaTec.Model;
 

@@ -169,5 +169,19 @@ namespace DralaTec.Model.Interfaces
     /// <param name="shift">сдвиг для самого мелкого TF - как правило указывать 1, так как по нему только закрытые бары</param>
     /// <returns></returns>
     int GetNumberCandleBigFrame(int bar, int shift);
+
+    /// <summary>
+    /// Для сканера: класс и код инструмента, стратегия и таймфрейм запроса свечей, свечи,
+    /// полученные по запросу, и строки таблиц 1..4
+    /// </summary>
+    string Mfc { get; }
+    string Sec { get; }
+    string StratMFC { get; set; }
+    int Tf { get; set; }
+    ICandlesSeries CollectionCandles { get; set; }
+    List<RowTableScaner> TableScanerRow { get; }
+    List<RowTableScaner> TableScanerRow2 { get; }
+    List<RowTableScaner> TableScanerRow3 { get; }
+    List<RowTableScaner> TableScanerRow4 { get; }
     }
 }

@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Threading;
+using Adapter;
+using Adapter.Config;
+using BelbeNor.CommonSettings;
+using DralaTec;
+using DralaTec.Model;
+using ModulSolution.Model;
+
+namespace ModulSolution.Logic
+{
+    /// <summary>
+    /// Роботы стратегий и модулей в работе: команды скрипта робота уходят в терминал робота,
+    /// изменения таблиц терминала запускают логику запущенных роботов этого терминала.
+    /// </summary>
+    public class LogicModuls
+    {
+        /// <summary>
+        /// Лог загрузки и работы модулей
+        /// </summary>
+        public static List<string> _logModulList = new List<string>();
+
+        private readonly HashSet<AbstractTerminal> _terminals = new HashSet<AbstractTerminal>();
+
+        public LogicModuls()
+        {
+        }
+
+        public LogicModuls(AllTerminals allTerminals, Dispatcher dispatcher = null)
+        {
+            AllTerminals = allTerminals;
+            MainDispatcher = dispatcher;
+        }
+
+        public AllTerminals AllTerminals { get; set; }
+
+        public Dispatcher MainDispatcher { get; set; }
+
+        /// <summary>
+        /// Роботы, логику которых исполняет модуль
+        /// </summary>
+        public ObservableCollection<BaseRobotModel> BaseRobotModelList { get; set; } = new ObservableCollection<BaseRobotModel>();
+
+        /// <summary>
+        /// Главные настройки программы
+        /// </summary>
+        public MainSettingsModel MainSettingProp
+        {
+            get { return AllTerminals?.MainSettings; }
+        }
+
+        #region ToTestRobot
+        public delegate void ToTestRobot(StratetgyItem stratetgy, BaseRobotModel brm);
+        public event ToTestRobot OnToTestRobot;
+
+        /// <summary>
+        /// Открыть тест робота стратегии
+        /// </summary>
+        public void Raise_ToTestRobot(StratetgyItem stratetgy, BaseRobotModel brm)
+        {
+            OnToTestRobot?.Invoke(stratetgy, brm);
+        }
+        #endregion
+
+        /// <summary>
+        /// Подключить робота к логике модуля: логика торгует от имени робота, его команды уходят
+        /// в терминал робота, логика исполняется при изменении таблиц этого терминала
+        /// </summary>
+        public void AddEvenForModuls(BaseRobotModel brm, StratetgyItem stratetgy, ModulScriptModel logic)
+        {
+            logic.RobotModel = brm;
+            brm.ScriptRobot = logic;
+            brm.NameScript = brm.NameScript ?? stratetgy?.NameStratetgy;
+            AddEvent(brm);
+            if (!BaseRobotModelList.Contains(brm))
+                BaseRobotModelList.Add(brm);
+        }
+
+        /// <summary>
+        /// Команды скрипта робота - в терминалы
+        /// </summary>
+        private void AddEvent(BaseRobotModel brm)
+        {
+            if (AllTerminals == null)
+                return;
+            brm.EventBaseScript.OnSomething -= AllTerminals.SendTransaction;
+            brm.EventBaseScript.OnSomething += AllTerminals.SendTransaction;
+            SubscribeTerminal(AllTerminals.GetTerminal(brm));
+        }
+
+        private void SubscribeTerminal(AbstractTerminal terminal)
+        {
+            if (terminal == null || !_terminals.Add(terminal))
+                return;
+            terminal.OnChangeTables += ExecuteRobots;
+        }
+
+        /// <summary>
+        /// Логика запущенных роботов терминала
+        /// </summary>
+        private void ExecuteRobots(AbstractTerminal terminal)
+        {
+            foreach (var brm in BaseRobotModelList.Where(r => r.IsRun && r.ScriptRobot != null).ToList())
+            {
+                if (AllTerminals.GetTerminal(brm) != terminal)
+                    continue;
+                try
+                {
+                    brm.ScriptRobot.Execute();
+                }
+                catch (Exception ex)
+                {
+                    brm.AddLog(ex.Message, AllTerminals.TimeServer);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Запись о включении, выключении или изменении робота в его лог и в лог модулей
+        /// </summary>
+        public void SetLogRobotOnandOff(string mes, BaseRobotModel brm, bool isTest)
+        {
+            var time = AllTerminals?.TimeServer ?? DateTime.Now;
+            brm.AddLog(mes, time);
+            _logModulList.Add("INFO " + time + " | " + brm.Name + " | " + mes);
+            if (brm.IsRun)
+                AddEvent(brm);
+        }
+
+        /// <summary>
+        /// Отвязать робота от его портфеля
+        /// </summary>
+        public void DelRobotFromPortfel(BaseRobotModel brm)
+        {
+            brm.PortfelName = "";
+            brm.PortfelMoney = null;
+        }
+
+        /// <summary>
+        /// Копия роботов стратегии для сохранения: без виртуальных (первичных) сделок
+        /// </summary>
+        public RobotsItem RemoveVirtualDealsFromTradeListBeforeSave(RobotsItem robotsItem)
+        {
+            var result = new RobotsItem { Stratetgy = robotsItem.Stratetgy };
+            foreach (var brm in robotsItem.BaseRobotModelList)
+            {
+                var copy = (BaseRobotModel)ConfigTermins.DeepClone(brm);
+                copy.TradeList = brm.TradeList.Where(t => !t.IsFirstInitializationDeal).ToList();
+                result.BaseRobotModelList.Add(copy);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Скрипт стратегии: экземпляр ее класса, а у модуля - скрипт для теста
+        /// </summary>
+        public Script GetScriptFromInstance(StratetgyItem stratetgy)
+        {
+            if (stratetgy.ScriptInstance != null)
+                return (Script)Activator.CreateInstance(stratetgy.ScriptInstance);
+            return stratetgy.InstanceModLogic?.GetScriptForTest();
+        }
+
+        /// <summary>
+        /// Запуск робота стратегии (для теста): скрипт стратегии, а если его нет - скрипт для теста
+        /// модуля с именем стратегии. Без скрипта робот не запускается (null).
+        /// </summary>
+        public object RobotStart(BaseRobotModel brm, StratetgyItem stratetgy, ref List<IPlugin> plugins, object[] param)
+        {
+            var script = GetScriptFromInstance(stratetgy);
+            if (script == null && plugins != null)
+                script = plugins.FirstOrDefault(p => p.Title == stratetgy.NameStratetgy || p.Title == stratetgy.NameModul)?.GetScriptForTest();
+            if (script == null)
+            {
+                _logModulList.Add("ERROR " + DateTime.Now + " | Нет скрипта стратегии " + stratetgy.NameStratetgy);
+                return null;
+            }
+            if (script is ModulScriptModel modul)
+                modul.RobotModel = brm;
+            brm.ScriptRobot = script;
+            brm.NameScript = stratetgy.NameStratetgy;
+            return brm;
+        }
+    }
+}

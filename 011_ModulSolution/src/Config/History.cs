@@ -5,6 +5,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
+using System.Xml.Serialization;
 using HistoryStorage.Model;
 using ModulSolution.Model;
 using DralaTec.Model;
@@ -19,7 +20,8 @@ using DralaTec.Model.ModelsForRobots;
 namespace ModulSolution.Config
 {
     /// <summary>
-    /// Reads and writes the workstation's settings files. XML files use DataContractSerializer, and
+    /// Reads and writes the workstation's settings files. XML files use DataContractSerializer
+    /// (robots and portfolios: XmlSerializer, which their models are written for), and
     /// plain lists use a BinaryWriter format with a count prefix. The XML loaders return an empty
     /// collection when the file is missing and null on any error, so callers must handle both
     /// cases.
@@ -80,9 +82,9 @@ namespace ModulSolution.Config
                         using (var r = new StreamReader(path))
                         {
                             var result = r.ReadToEnd();
-                            var serializeble = new DataContractSerializer(typeof(List<BaseRobotModel>));
+                            var serializeble = new XmlSerializer(typeof(List<BaseRobotModel>));
                             var reader = XmlReader.Create(new StringReader(result));
-                            var baserobot1 = (List<BaseRobotModel>)serializeble.ReadObject(reader);
+                            var baserobot1 = (List<BaseRobotModel>)serializeble.Deserialize(reader);
                             return baserobot1;
                         }
                     }
@@ -103,9 +105,9 @@ namespace ModulSolution.Config
                     if (xRoot != null)
                         foreach (XmlNode xnode in xRoot.SelectNodes("RobotParam"))
                         {
-                            var serializeble = new DataContractSerializer(typeof(BaseRobotModel));
+                            var serializeble = new XmlSerializer(typeof(BaseRobotModel), new XmlRootAttribute("RobotParam"));
                             var reader = XmlReader.Create(new StringReader(xnode.OuterXml));
-                            var robotparam = (BaseRobotModel)serializeble.ReadObject(reader);
+                            var robotparam = (BaseRobotModel)serializeble.Deserialize(reader);
                             robotParams.Add(robotparam);
                         }
                     return robotParams;
@@ -299,9 +301,9 @@ namespace ModulSolution.Config
                     using (var r = new StreamReader(path))
                     {
                         var result = r.ReadToEnd();
-                        var serializer = new DataContractSerializer(typeof(ObservableCollection<PortfelRobotModel>));
+                        var serializer = new XmlSerializer(typeof(ObservableCollection<PortfelRobotModel>));
                         var reader = XmlReader.Create(new StringReader(result));
-                        var robotParams = (ObservableCollection<PortfelRobotModel>)serializer.ReadObject(reader);
+                        var robotParams = (ObservableCollection<PortfelRobotModel>)serializer.Deserialize(reader);
                         return robotParams;
                     }
                 }
@@ -323,9 +325,9 @@ namespace ModulSolution.Config
                     using (var r = new StreamReader(path))
                     {
                         var result = r.ReadToEnd();
-                        var serializeble = new DataContractSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
+                        var serializeble = new XmlSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
                         var reader = XmlReader.Create(new StringReader(result));
-                        var robotParams = (ObservableCollection<PortfelTestRobotlAndScanerModel>)serializeble.ReadObject(reader);
+                        var robotParams = (ObservableCollection<PortfelTestRobotlAndScanerModel>)serializeble.Deserialize(reader);
                         return robotParams;
                     }
                 }
@@ -347,9 +349,9 @@ namespace ModulSolution.Config
                     using (var r = new StreamReader(path))
                     {
                         var result = r.ReadToEnd();
-                        var serializeble = new DataContractSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
+                        var serializeble = new XmlSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
                         var reader = XmlReader.Create(new StringReader(result));
-                        var robotParams = (ObservableCollection<PortfelTestRobotlAndScanerModel>)serializeble.ReadObject(reader);
+                        var robotParams = (ObservableCollection<PortfelTestRobotlAndScanerModel>)serializeble.Deserialize(reader);
                         return robotParams;
                     }
                 }
@@ -372,9 +374,9 @@ namespace ModulSolution.Config
                 using (var r = new StreamReader(path + @"\" + name + @"." + Global.TypeFileSetting))
                 {
                     var result = r.ReadToEnd();
-                    var serializeble = new DataContractSerializer(typeof(ObservableCollection<BaseRobotModel>));
+                    var serializeble = new XmlSerializer(typeof(ObservableCollection<BaseRobotModel>));
                     var reader = XmlReader.Create(new StringReader(result));
-                    var robotParams = (ObservableCollection<BaseRobotModel>)serializeble.ReadObject(reader);
+                    var robotParams = (ObservableCollection<BaseRobotModel>)serializeble.Deserialize(reader);
                     return robotParams;
                 }
             }
@@ -524,8 +526,8 @@ namespace ModulSolution.Config
                 // LoadPortfels reads back.
                 using (var writer = XmlWriter.Create(path, null))
                 {
-                    var serializer = new DataContractSerializer(typeof(ObservableCollection<PortfelRobotModel>));
-                    serializer.WriteObject(writer, portfels);
+                    var serializer = new XmlSerializer(typeof(ObservableCollection<PortfelRobotModel>));
+                    serializer.Serialize(writer, portfels);
                 }
             }
             catch (Exception ex)
@@ -541,8 +543,8 @@ namespace ModulSolution.Config
             {
                 using (var writer = XmlWriter.Create(path, null))
                 {
-                    var serializeble = new DataContractSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
-                    serializeble.WriteObject(writer, portfels);
+                    var serializeble = new XmlSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
+                    serializeble.Serialize(writer, portfels);
                 }
             }
             catch (Exception ex)
@@ -558,8 +560,8 @@ namespace ModulSolution.Config
             {
                 using (var writer = XmlWriter.Create(path, null))
                 {
-                    var serializeble = new DataContractSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
-                    serializeble.WriteObject(writer, portfels);
+                    var serializeble = new XmlSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
+                    serializeble.Serialize(writer, portfels);
                 }
             }
             catch (Exception ex)
@@ -593,8 +595,8 @@ namespace ModulSolution.Config
                 // Uses the same path rule as LoadBaseRobotModel so the pair round-trip.
                 using (var writer = XmlWriter.Create(path + @"\" + name + @"." + Global.TypeFileSetting, null))
                 {
-                    var serializeble = new DataContractSerializer(typeof(ObservableCollection<BaseRobotModel>));
-                    serializeble.WriteObject(writer, stratParams);
+                    var serializeble = new XmlSerializer(typeof(ObservableCollection<BaseRobotModel>));
+                    serializeble.Serialize(writer, stratParams);
                 }
             }
             catch (Exception ex)
@@ -628,8 +630,8 @@ namespace ModulSolution.Config
                 // Writes the whole-list format that LoadHistoryTest tries first.
                 using (var writer = XmlWriter.Create(path, null))
                 {
-                    var serializeble = new DataContractSerializer(typeof(List<BaseRobotModel>));
-                    serializeble.WriteObject(writer, stratParams);
+                    var serializeble = new XmlSerializer(typeof(List<BaseRobotModel>));
+                    serializeble.Serialize(writer, stratParams);
                 }
             }
             catch (Exception ex)

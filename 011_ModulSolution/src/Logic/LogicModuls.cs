@@ -73,7 +73,6 @@ namespace ModulSolution.Logic
         {
             logic.RobotModel = brm;
             brm.ScriptRobot = logic;
-            brm.NameScript = brm.NameScript ?? stratetgy?.NameStratetgy;
             AddEvent(brm);
             if (!BaseRobotModelList.Contains(brm))
                 BaseRobotModelList.Add(brm);

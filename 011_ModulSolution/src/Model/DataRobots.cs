@@ -396,7 +396,7 @@ namespace ModulSolution.Model
                     var item = new StratetgyItem();
                     item = JsonConvert.DeserializeObject<StratetgyItem>(File.ReadAllText(stratetgyPath));
 
-                    HistoryTestRobotList.Add(new BaseRobotModel(history));
+                    HistoryTestRobotList.Add(new BaseRobotModel());
                     // PathDll is built from the robot code stored in the JSON, not from the
                     // subfolder name.
                     HistoryTestRobotList[HistoryTestRobotList.Count - 1].PathDll = path + item.RobotCode + "\\startegyInstrList.json";

@@ -20,7 +20,7 @@ namespace ModulSolution.Model
     /// <summary>Класс стандартной стратегии
     /// </summary>
     [Serializable]
-    public class StratetgyItem : ViewModelBase, ISerializable
+    public partial class StratetgyItem : ViewModelBase, ISerializable
     {
        bool _isModul;
        public bool IsModul

@@ -30,7 +30,7 @@ namespace ModulSolution.Model
                 if (_closeTime != value)
                 {
                     _closeTime = value;
-                    this.NotifyPropertyChanged(() => this.CloseTime);
+                    this.OnPropertyChanged(() => this.CloseTime);
                 }
             }
         }
@@ -44,7 +44,7 @@ namespace ModulSolution.Model
                 if (_description != value)
                 {
                     _description = value;
-                    this.NotifyPropertyChanged(() => this.Description);
+                    this.OnPropertyChanged(() => this.Description);
                 }
             }
         }

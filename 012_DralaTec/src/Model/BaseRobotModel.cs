@@ -66,6 +66,12 @@ namespace DralaTec.Model
         #region Настройки
         public Guid GuidRobotItem { get; set; }
         public string Name { get; set; }
+        /// <summary>
+        /// Код робота (папка его стратегии), заголовок и путь к сборке или файлу стратегии робота
+        /// </summary>
+        public string Code { get; set; }
+        public string Title { get; set; }
+        public string PathDll { get; set; }
         public string NameScript { get; set; }
         public string TypeRobot { get; set; }
         public string Account { get; set; }

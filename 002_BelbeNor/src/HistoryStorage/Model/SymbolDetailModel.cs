@@ -607,6 +607,21 @@ namespace HistoryStorage.Model
         }
         #endregion
 
+        #region Описание инструмента для роботов (список бумаг ModulSolution.Config.History)
+        public string NameRobots { get; set; }
+        public double MinSpread { get; set; }
+        public int DecimalPart { get { return Accuracy; } set { Accuracy = value; } }
+        public double SizePunkt { get { return MinStep; } set { MinStep = value; } }
+        public double EconomicInPunkt { get { return PointCost; } set { PointCost = value; } }
+        public int MinSize { get; set; }
+        public int MaxSize { get; set; }
+        public int SizeStep { get; set; }
+        public string Comment { get; set; }
+        public int ShoulderCost { get; set; }
+        public string Security { get { return Symbol; } set { Symbol = value; } }
+        public string Class { get { return ClassCode; } set { ClassCode = value; } }
+        #endregion
+
         #region Public member
 
         public SymbolDetailModel()

@@ -63,6 +63,28 @@ namespace DralaTec.Model.ModelsForRobots
         }
 
         /// <summary>
+        /// Робот и инструмент (класс, код), для которых строится стакан
+        /// </summary>
+        public string NameRobots { get; set; }
+        public string ClassNameGlass { get; set; }
+        public string SecurityNameGlass { get; set; }
+
+        /// <summary>
+        /// Настройка стакана в XML (для файла портфелей)
+        /// </summary>
+        public string Save()
+        {
+            var settings = new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true };
+            using (var text = new System.IO.StringWriter())
+            using (var writer = System.Xml.XmlWriter.Create(text, settings))
+            {
+                new XmlSerializer(typeof(GlassSettingModel)).Serialize(writer, this);
+                writer.Flush();
+                return text.ToString();
+            }
+        }
+
+        /// <summary>
         /// Writes nothing, so binary serialization through this interface stores no threshold
         /// values.
         /// </summary>

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Adapter;
+using Adapter.ConnectorForTest;
+using Adapter.Plaza2.Model;
+using BelbeNor.Table;
+using BelbeNor.Terminals;
+using DralaTec;
+using DralaTec.Data;
+using DralaTec.Model;
+using DralaTec.Model.OrderAndStopOrderModels;
+using DralaTec.Model.Portfels;
+using ModulSolution.Config;
+using ModulSolution.Logic;
+using ModulSolution.Model;
+using Xunit;
+
+namespace Tests.ModulSolutionTests
+{
+    public class RobotsTests
+    {
+        // Настройки тестового терминала, которые программа получает из окна настроек
+        class TerminalRow : ITerminalInfo
+        {
+            public string ColorStatusConnection { get; set; } public string AddInfo { get; set; } public bool IsConnect { get; set; }
+            public bool IsUse { get; set; } public string Comment { get; set; } public string Terminal { get; set; }
+            public string TypeTerminal { get; set; } public double TotalSecond { get; set; } public int CurCounTransaction { get; set; }
+            public string Name { get; set; } public string Path { get; set; } public ObservableCollection<AccountsPair> AccountsPairs { get; set; }
+            public string AccountsString { get; set; }
+        }
+
+        // Логика модуля: покупает по лимиту, затем на каждом событии терминала видит позицию робота
+        class BuyModule : ModulScriptModel
+        {
+            public readonly FinInfoInstrument Fin = new FinInfoInstrument { Seccode = "SBER", ClassCode = "TQBR" };
+            public double SeenPosition = -1;
+
+            public override void Execute()
+            {
+                SeenPosition = RobotModel.CurPosition;
+            }
+        }
+
+        static string NewDir()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "ms_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [Fact]
+        public void RobotsAndPortfels_SavedAndReadBack()
+        {
+            var dir = NewDir();
+            var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "SBER" };
+            robot.TradeList.Add(new TradesOpen { Symbol = "SBER", IsFirstInitializationDeal = false });
+            robot.TradeList.Add(new TradesOpen { Symbol = "GAZP" });
+            var history = new History();
+
+            history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { robot }, dir, "Robots");
+            var robots = history.LoadBaseRobotModel(dir, "Robots");
+
+            Assert.Equal("R1", robots.Single().Name);
+            Assert.Equal(new[] { "SBER", "GAZP" }, robots.Single().TradeList.Select(t => t.Symbol));
+
+            var portfels = new ObservableCollection<PortfelRobotModel> { new PortfelRobotModel { Name = "P1", Account = "A1", CountRobots = 3 } };
+            history.SavePorfelsParams(portfels, Path.Combine(dir, "Portfels.xml"));
+            var portfel = history.LoadPortfels(Path.Combine(dir, "Portfels.xml")).Single();
+            Assert.Equal(new object[] { "P1", "A1", 3 }, new object[] { portfel.Name, portfel.Account, portfel.CountRobots });
+        }
+
+        [Fact]
+        public void ModuleDescriptions_SavedAsRobotParam_AreReadBack()
+        {
+            var file = Path.Combine(NewDir(), "Moduls.xml");
+            var history = new History();
+            history.Save(new ObservableCollection<StrategyParams>
+            {
+                new StrategyParams { IsModul = true, NameRobot = "Стопы", Author = "A", Version = "1.0" },
+                new StrategyParams { NameRobot = "Пары" }
+            }, file);
+
+            var moduls = history.Load(file);
+
+            Assert.Equal(new[] { "Стопы", "Пары" }, moduls.Select(m => m.NameRobot));
+            Assert.True(moduls[0].IsModul);
+            Assert.Equal("1.0", moduls[0].Version);
+        }
+
+        [Fact]
+        public void ModuleRobot_LogicRunsWhenAQuoteFillsItsOrder_OnTheTestConnector()
+        {
+            var all = new AllTerminals(null);
+            var info = new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } };
+            var server = (TestConnectorClass)all.AddTerminal(info);
+            server.Connect();
+            server.AddSecurity(server.GetTableCurrentParam(), new SecurityCGate { Seccode = "SBER", ClassCode = "TQBR", Bid = 99, Offer = 101 });
+            var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1" };
+            var module = new BuyModule();
+            var logic = new LogicModuls(all);
+
+            logic.AddEvenForModuls(robot, null, module);
+            robot.IsRun = true;
+            logic.SetLogRobotOnandOff("STARTROBOT", robot, false);
+            module.BuyAtLimit(module.Fin, 1, 100, 2, "enter");
+            Assert.Equal(-1, module.SeenPosition);
+
+            server.AddSecurity(server.GetTableCurrentParam(), new SecurityCGate { Seccode = "SBER", ClassCode = "TQBR", Bid = 98, Offer = 100 });
+
+            Assert.Equal(2, module.SeenPosition);
+            Assert.Same(robot, logic.BaseRobotModelList.Single());
+            Assert.Contains(robot.PersonalLogs, l => l.Message == "STARTROBOT");
+        }
+    }
+}

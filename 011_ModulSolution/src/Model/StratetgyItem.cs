@@ -1,3 +1,4 @@
+using BelbeNor;
 using System;
 using System.Windows.Controls;
 using System.Xml.Serialization;
@@ -11,7 +12,6 @@ using ModulSolution.Model.Interface;
 using ModulSolution.Model.HistoryTest;
 using DralaTec.Model.OrderAndStopOrderModels;
 using DralaTec.ScanerModel;
-using DralaTec.Model.EtsModels;
 using System.Windows;
 using ModulSolution.Model;
 using DralaTec;
@@ -20,7 +20,7 @@ namespace ModulSolution.Model
     /// <summary>Класс стандартной стратегии
     /// </summary>
     [Serializable]
-    public class StratetgyItem : ViewModelBase, ISerializable
+    public partial class StratetgyItem : ViewModelBase, ISerializable
     {
        bool _isModul;
        public bool IsModul
@@ -360,6 +360,13 @@ namespace ModulSolution.Model
         /// Relies on BaseDirectory ending with a path separator, because the folder is joined by
         /// plain string concatenation.
         /// </summary>
+        /// <summary>
+        /// Путь сохранения робота стратегии
+        /// </summary>
+        public void SetPath(string path)
+        {
+            Path = path;
+        }
         public string GetPathDir()
         {
             return AppDomain.CurrentDomain.BaseDirectory + @"Configurations\Custom compiler\";

@@ -1044,8 +1044,27 @@ namespace DralaTec
         /// <param name="comment">Внутренний комментарий робота (используется для идентификации заявок)</param>
         void UseStopOrdersFromSettings(int bar, IPosition pos, string comment)
         {
-            
+            // Профит и стоп - отступы формы от цены входа; позиция, выход которой уже выставлен, пропускается
+            var stops = OrderRobot?.StopOrdersForRobot;
+            if (stops == null || pos.ExitIsActive || pos.EntryPrice <= 0)
+                return;
+            var side = pos.IsLong ? 1 : -1;
+            SendStandartStopFromForm(bar, pos, comment,
+                stops.LimitPrice > 0 ? GetPriceFromForm(pos.EntryPrice, side * stops.LimitPrice, stops.LimitPriceType) : 0,
+                stops.SlOtstup > 0 ? GetPriceFromForm(pos.EntryPrice, -side * stops.SlOtstup, stops.SlOtstupType) : 0, 0);
+        }
 
+        /// <summary>
+        /// Цена, отстоящая от price на change пунктов (шагов цены) или процентов; 0 при другом виде отступа
+        /// </summary>
+        double GetPriceFromForm(double price, double change, string pointOrPercent)
+        {
+            var sec = FinInfo ?? OrderRobot?.FinInfoBaseInstruments.FinInfo;
+            if (pointOrPercent == CfgBelbeNor.StopsTypePricePercent)
+                return GetValueScale(sec, price + price / 100 * change);
+            if (pointOrPercent == CfgBelbeNor.StopsTypePricePoint)
+                return GetValueScale(sec, price + change * sec.Security.MinStep);
+            return 0;
         }
         /// <summary>
         /// Метод для внутреннего использования(Функция отправляет стандартные (установленые в форме булевые выражения по Профиту и/или по Стопу 
@@ -1055,7 +1074,8 @@ namespace DralaTec
         /// <param name="comment">Внутренний комментарий робота (используется для идентификации заявок)</param>
         public void SendStandartStopFromForm(int bar, string comment)
         {
-
+            foreach (var pos in GetPositon())
+                UseStopOrdersFromSettings(bar, pos, comment);
         }
 
 
@@ -1068,7 +1088,7 @@ namespace DralaTec
         /// <param name="comment">Внутренний комментарий робота (используется для идентификации заявок)</param>
         public void SendStandartStopFromForm(int bar, IPosition pos, string comment)
         {
-
+            UseStopOrdersFromSettings(bar, pos, comment);
         }
 
         /// <summary>
@@ -1105,18 +1125,48 @@ namespace DralaTec
 
         void UseTimeFromForm(int bar, IPosition pos, string comment)
         {
-          
-            
+            // В окне используемого правила закрытия заявки позиции снимаются по флагам правила, позиция закрывается
+            var time = GetTimeBar(bar, false);
+            var rule = TimeRules().FirstOrDefault(t => t.IsClosePoz && IsDayTrade(t, time));
+            if (rule != null)
+                KillOrdersAndClose(bar, pos, comment, rule.IsKillOrdersForOpen, rule.IsKillOrdersForClose, rule.IsMarket);
+        }
+
+        /// <summary>
+        /// Снятие заявок позиции и ее закрытие (по рынку или по цене закрытия); повторно по той же команде не закрывается
+        /// </summary>
+        void KillOrdersAndClose(int bar, IPosition pos, string comment, bool killOpen, bool killClose, bool isMarket)
+        {
+            if (pos.ExitIsActive && pos.ExitNameSignal == comment)
+                return;
+            if (killOpen && pos.EntryIsActive)
+            {
+                KillOrderOpen(bar, pos, comment);
+                KillStopOrderOpen(bar, pos, comment);
+            }
+            if (killClose && pos.ExitIsActive)
+            {
+                KillOrderClose(bar, pos, comment);
+                KillStopOrderClose(bar, pos, comment);
+            }
+            if (pos.IsLong)
+            {
+                if (isMarket) SellAtMarket(bar, pos, comment);
+                else SellAtClose(bar, pos, comment);
+            }
+            else if (isMarket) CoverAtMarket(bar, pos, comment);
+            else CoverAtClose(bar, pos, comment);
         }
 
         public void SendTimePosCloseFromForm(int bar, string comment)
         {
-
+            foreach (var pos in GetPositon())
+                UseTimeFromForm(bar, pos, comment);
         }
 
         public void SendTimePosCloseFromForm(int bar, Position pos, string comment)
         {
-            
+            UseTimeFromForm(bar, pos, comment);
         }
 
 
@@ -1134,12 +1184,16 @@ namespace DralaTec
         }
         void UseRiskFromForm(int bar, IPosition pos, string comment)
         {
-        
+            // Робот заблокирован менеджером рисков (до StopRobotDateTime) с закрытием позиций и снятием заявок
+            var risk = OrderRobot?.RiskRobotModel;
+            if (risk != null && risk.IsCloseAndKillOrdersOnRobot && risk.StopRobotDateTime > GetTimeBar(bar, false))
+                KillOrdersAndClose(bar, pos, comment, true, true, true);
         }
 
         public void SendClosePosOnRiskFromForm(int bar, string comment)
         {
-         
+            foreach (var pos in GetPositon())
+                UseRiskFromForm(bar, pos, comment);
         }
 
 
@@ -1502,7 +1556,12 @@ namespace DralaTec
         /// <param name="timeFrameCompress">Количество</param>
         public void CompressTo(IFinInfoInstrument source, IFinInfoInstrument compressTimeFrame, EnumTypeTimeFrame typeTimeFrameCompress, int timeFrameCompress)
         {
-
+            // Свечи source сжимаются в свечи compressTimeFrame; номер большой свечи каждой исходной - в ListCandleBigFrameToSmall
+            var target = (FinInfoInstrument)compressTimeFrame;
+            var bigIndexes = new List<int>();
+            target.Candles = target.CandlesCompress = StepTestingLogic.Compress(source.Candles.Candles, timeFrameCompress, GetTypeTimeFrame(typeTimeFrameCompress), bigIndexes);
+            target.CandlesItemsCompress = target.Candles.Candles;
+            target.ListCandleBigFrameToSmall = bigIndexes;
         }
 
 
@@ -1545,6 +1604,7 @@ namespace DralaTec
         /// <param name="shift">сдвиг значения индикатора</param>
         public void Sma(IList<double> inSeries, int period, List<double> outSeries, int shift = 0)
         {
+            CalcMa(inSeries, period, outSeries, shift, Indicators.EnumTypeMa.Sma);
         }
         /// <summary>
         /// Расчет экспоненциального скользн. среднего
@@ -1555,7 +1615,7 @@ namespace DralaTec
         /// <param name="shift">сдвиг значения индикатора</param>
         public void Ema(IList<double> array, int period, List<double> currentSeries, int shift = 0)
         {
-          
+            CalcMa(array, period, currentSeries, shift, Indicators.EnumTypeMa.Ema);
         }
         /// <summary>
         /// Расчет модифицированного скользн. ср. значения
@@ -1566,7 +1626,18 @@ namespace DralaTec
         /// <param name="shift">сдвиг значения</param>
         public void Smma(IList<double> array, int period, List<double> currentSeries, int shift = 0)
         {
-          
+            CalcMa(array, period, currentSeries, shift, Indicators.EnumTypeMa.Smma);
+        }
+
+        /// <summary>
+        /// Скользящая средняя ряда inSeries в ряд outSeries: значение, рассчитанное на баре i,
+        /// выводится на бар i + shift; бары без значения - NaN
+        /// </summary>
+        void CalcMa(IList<double> inSeries, int period, List<double> outSeries, int shift, Indicators.EnumTypeMa type)
+        {
+            var ma = Indicators.Ma.Calculate2(inSeries.ToList(), period, type);
+            outSeries.Clear();
+            outSeries.AddRange(ma.Select((v, i) => i - shift >= 0 && i - shift < ma.Count ? ma[i - shift] : double.NaN));
         }
 
         /// <summary>
@@ -1840,13 +1911,40 @@ namespace DralaTec
 
 
 
+        /// <summary>
+        /// Разрешена ли торговля на баре bar по настройкам времени робота: время бара попадает в окно
+        /// одного из используемых правил открытия (или таких правил нет) и не попадает в окно правила закрытия
+        /// </summary>
+        /// <param name="bar">Номер бара</param>
+        /// <param name="checkByCandle">Проверять по времени свечи бара, а не по времени сервера</param>
         public bool CheckTradeTime(int bar, bool checkByCandle = false)
         {
             bool res = false;
-
-      
+            var time = GetTimeBar(bar, checkByCandle);
+            var rules = TimeRules().ToList();
+            var open = rules.Where(t => !t.IsClosePoz).ToList();
+            res = (open.Count == 0 || open.Any(t => IsDayTrade(t, time))) && !rules.Any(t => t.IsClosePoz && IsDayTrade(t, time));
 
             return res;
+        }
+
+        /// <summary>
+        /// Используемые правила времени робота
+        /// </summary>
+        IEnumerable<TimeOpenPozModel> TimeRules()
+        {
+            return OrderRobot?.TimeTradeModel?.TimeOpenPozModelslist?.Where(t => t.IsUse) ?? Enumerable.Empty<TimeOpenPozModel>();
+        }
+
+        /// <summary>
+        /// Время бара: время свечи при тестировании или по запросу checkByCandle, иначе время сервера
+        /// </summary>
+        DateTime GetTimeBar(int bar, bool checkByCandle)
+        {
+            var series = Candles ?? FinInfo?.Candles;
+            if ((checkByCandle || OrderRobot?.Status == RobotStates.Testing) && series != null && series.Count > 0)
+                return series.Candles[Math.Max(0, Math.Min(bar, series.Count - 1))].DateTime;
+            return ServerTime;
         }
         /// <summary>
         /// Вернет истину - если в указанный промежутко дня
@@ -1856,6 +1954,10 @@ namespace DralaTec
         bool IsDayTrade(TimeOpenPozModel timeModel, DateTime curDate)
         {
             bool res = true;
+            // День недели отмечен в правиле, время дня - между началом и концом окна (концы включены)
+            var days = new[] { timeModel.IsTorgSunday, timeModel.IsTorgMonday, timeModel.IsTorgTuesday, timeModel.IsTorgWednesday,
+                timeModel.IsTorgThursday, timeModel.IsTorgFriday, timeModel.IsTorgSaturday };
+            res = days[(int)curDate.DayOfWeek] && timeModel.TimeStart.TimeOfDay <= curDate.TimeOfDay && curDate.TimeOfDay <= timeModel.TimeEnd.TimeOfDay;
 
             return res;
         }

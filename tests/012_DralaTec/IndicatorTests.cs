@@ -99,5 +99,54 @@ public class IndicatorTests
         var ichimoku = new CreateInidicator(Script.EnumIndicators.Ichimoku, 0, "").param;
         ichimoku.Calculation(s, null);
         Assert.Equal((s.High.Skip(4).Take(26).Max() + s.Low.Skip(4).Take(26).Min()) / 2, ichimoku.Outputes[1].Values[29], 9);
+
+        // ADX: +DI and -DI are the directional moves over the true range, smoothed with 1/14 from zero.
+        var adx = FromSource(Script.EnumIndicators.Adx, s);
+        double k = 1.0 / 14, pdm = 0, ndm = 0, tr = 0;
+        for (var i = 1; i < 30; i++)
+        {
+            double up = s.High[i] - s.High[i - 1], down = s.Low[i - 1] - s.Low[i];
+            pdm = k * (up > down && up > 0 ? up : 0) + (1 - k) * pdm;
+            ndm = k * (down > up && down > 0 ? down : 0) + (1 - k) * ndm;
+            tr = k * Math.Max(s.High[i] - s.Low[i], Math.Max(Math.Abs(s.High[i] - s.Close[i - 1]), Math.Abs(s.Low[i] - s.Close[i - 1]))) + (1 - k) * tr;
+        }
+        Assert.Equal(100 * pdm / tr, adx.Outputes[1].Values.Last(), 9);
+        Assert.Equal(100 * ndm / tr, adx.Outputes[2].Values.Last(), 9);
+
+        // Stochastic 5/3/3: %K is the 3-bar mean of the close within the 5-bar high-low range, %D the 3-bar mean of %K.
+        var stoch = FromSource(Script.EnumIndicators.Stochastic, s);
+        Func<int, double> raw = i => (s.Close[i] - s.Low.Skip(i - 4).Take(5).Min()) / (s.High.Skip(i - 4).Take(5).Max() - s.Low.Skip(i - 4).Take(5).Min()) * 100;
+        Func<int, double> slowK = i => (raw(i) + raw(i - 1) + raw(i - 2)) / 3;
+        Assert.Equal(slowK(29), stoch.Outputes[0].Values[29], 9);
+        Assert.Equal((slowK(27) + slowK(28) + slowK(29)) / 3, stoch.Outputes[1].Values[29], 9);
+    }
+
+    static AbstractIndicators FromSource(Script.EnumIndicators name, CandlesSeries series)
+    {
+        var indicator = new CreateInidicator(name, 0, "").param;
+        indicator.CandlesSourceQutation = series;
+        indicator.Calculation(series, indicator.LinesOut);
+        return indicator;
+    }
+
+    [Fact]
+    public void ScriptAveragesComputeOnTheGivenSeries()
+    {
+        var input = new List<double> { 1, 2, 3, 4, 5, 6, 7, 8 };
+        List<double> sma = new List<double>(), ema = new List<double>(), smma = new List<double>();
+        var script = new Script();
+        script.Sma(input, 3, sma, 1);
+        script.Ema(input, 3, ema);
+        script.Smma(input, 3, smma);
+
+        // The SMA of bars 0..2 is shown one bar later.
+        Assert.Equal(8, sma.Count);
+        Assert.True(double.IsNaN(sma[2]));
+        Assert.Equal(2, sma[3], 9);
+        Assert.Equal(6, sma[7], 9);
+        // EMA and SMMA start from that SMA and smooth with 2/(n+1) and 1/n.
+        Assert.True(double.IsNaN(ema[1]));
+        Assert.Equal(2 + (4 - 2) * 0.5, ema[3], 9);
+        Assert.Equal(2 + (4 - 2) / 3.0, smma[3], 9);
     }
 }

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelbeNor.Config;
+using BelbeNor.Models.TimeFrameTransformModel;
 using DralaTec;
 using DralaTec.Data;
 using DralaTec.Model;
@@ -52,5 +54,73 @@ public class ScriptOrderTests
         pos.ExitPrice = 96;
         pos.ExitIsActive = false;
         Assert.Empty(script.GetPositon());
+    }
+
+    [Fact]
+    public void TradeTimeRulesAllowOpeningAndCloseInTheCloseWindow()
+    {
+        var robot = new BaseRobotModel { Status = RobotStates.Testing };
+        var rules = robot.TimeTradeModel.TimeOpenPozModelslist;
+        // Opening 10:00-12:00 and closing 18:00-18:30 at market, Monday to Friday.
+        foreach (var rule in rules.Where(r => r.TypeAction != "OpenShort"))
+        {
+            rule.IsUse = true;
+            rule.TimeStart = new DateTime(1, 1, 1, rule.IsClosePoz ? 18 : 10, 0, 0);
+            rule.TimeEnd = new DateTime(1, 1, 1, rule.IsClosePoz ? 18 : 12, 30, 0);
+            rule.IsMarket = true;
+            rule.IsTorgMonday = rule.IsTorgTuesday = rule.IsTorgWednesday = rule.IsTorgThursday = rule.IsTorgFriday = true;
+        }
+        // Friday 9:00, Friday 11:00, Saturday 11:00, Friday 18:10.
+        var candles = new CandlesSeries();
+        foreach (var time in new[] { new DateTime(2024, 3, 1, 9, 0, 0), new DateTime(2024, 3, 1, 11, 0, 0), new DateTime(2024, 3, 2, 11, 0, 0), new DateTime(2024, 3, 8, 18, 10, 0) })
+            candles.Add(new CandleModel { DateTime = time, Open = 100, High = 100, Low = 100, Close = 100 });
+        var sent = new List<InnerClassForTranslateParam>();
+        robot.EventBaseScript.OnSomething += (inn, r) => sent.Add(inn);
+        var script = new ModulScriptModel { RobotModel = robot, Candles = candles };
+
+        Assert.Equal(new[] { false, true, false, false }, Enumerable.Range(0, 4).Select(bar => script.CheckTradeTime(bar)));
+
+        script.BuyAtLimit(1, 100, 1, "enter", null, null, new FinInfoInstrument { Seccode = "SiH4" });
+        var pos = (Position)robot.FinInfoBaseInstruments.Positions.Single();
+        pos.Pos = 1;
+        pos.EntryPrice = 100;
+        pos.EntryIsActive = false;
+        script.SendTimePosCloseFromForm(1, "time");
+        Assert.Single(sent);
+        script.SendTimePosCloseFromForm(3, "time");
+        script.SendTimePosCloseFromForm(3, "time");
+        Assert.Equal(2, sent.Count);
+        Assert.Equal("SellAtMarket", sent[1].NameSignalOrCommand);
+    }
+
+    [Fact]
+    public void FormStopsAreSentOnceAndRiskBlockClosesThePosition()
+    {
+        var robot = new BaseRobotModel();
+        var sent = new List<InnerClassForTranslateParam>();
+        robot.EventBaseScript.OnSomething += (inn, r) => sent.Add(inn);
+        var fin = new FinInfoInstrument { Seccode = "SiH4", Security = new BelbeNor.Table.TableClass.Security { MinStep = 0.5, Accuracy = 1 } };
+        var script = new ModulScriptModel { RobotModel = robot, FinInfo = fin };
+        // Stop 4 price steps below the entry, profit 1 % above it.
+        robot.StopOrdersForRobot.SlOtstup = 4;
+        robot.StopOrdersForRobot.SlOtstupType = CfgBelbeNor.StopsTypePricePoint;
+        robot.StopOrdersForRobot.LimitPrice = 1;
+        robot.StopOrdersForRobot.LimitPriceType = CfgBelbeNor.StopsTypePricePercent;
+        script.BuyAtLimit(1, 100, 1, "enter", null, null, fin);
+        var pos = (Position)robot.FinInfoBaseInstruments.Positions.Single();
+        pos.Pos = 1;
+        pos.EntryPrice = 100;
+        pos.EntryIsActive = false;
+
+        script.SendStandartStopFromForm(2, "SYSTEM1");
+        script.SendStandartStopFromForm(3, "SYSTEM1");
+        Assert.Equal(3, sent.Count);
+        Assert.Equal(101, sent[1].OrderPrice);
+        Assert.Equal(98, sent[2].StopOrderPrice);
+
+        robot.RiskRobotModel.IsCloseAndKillOrdersOnRobot = true;
+        robot.RiskRobotModel.StopRobotDateTime = DateTime.Now.AddHours(1);
+        script.SendClosePosOnRiskFromForm(4, "risk");
+        Assert.Equal("SellAtMarket", sent.Last().NameSignalOrCommand);
     }
 }

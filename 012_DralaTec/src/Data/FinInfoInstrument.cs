@@ -939,9 +939,6 @@ namespace DralaTec.Data
         #endregion
 
         /// <summary>
-        /// This always returns -1 whatever bar and shift are passed.
-        /// </summary>
-        /// <summary>
         /// Соответствие дней и свечей большего таймфрейма при пошаговом тесте (StepTestingLogic)
         /// </summary>
         [XmlIgnore]
@@ -959,11 +956,12 @@ namespace DralaTec.Data
 
 
         /// <summary>
-        /// This always returns -1 whatever bar and shift are passed.
+        /// Номер сжатой свечи (CandlesCompress), в которую вошла свеча bar, сдвинутый на shift свечей назад
         /// </summary>
         public int GetNumberCandleBigFrameCompress(int bar, int shift)
         {
             int number = -1;
+            number = GetNumberCandleBigFrame(bar, shift);
 
             return number;
         }

@@ -36,6 +36,8 @@ namespace DralaTec.Indicators
     [XmlInclude(typeof(IndiAc))]
     [XmlInclude(typeof(IndiTrix))]
     [XmlInclude(typeof(IndiAo))]
+    [XmlInclude(typeof(IndiAdx))]
+    [XmlInclude(typeof(IndiStochastic))]
     public partial class AbstractIndicators : ISerializable
     {
         /// <summary>

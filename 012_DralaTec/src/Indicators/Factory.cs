@@ -18,6 +18,7 @@ namespace DralaTec.Indicators
                 case Script.EnumIndicators.Ac: indicator = new IndiAc(); break;
                 case Script.EnumIndicators.Ad: indicator = new IndiAd(); break;
                 case Script.EnumIndicators.Ao: indicator = new IndiAo(); break;
+                case Script.EnumIndicators.Adx: indicator = new IndiAdx(); break;
                 case Script.EnumIndicators.Atr: indicator = new IndiAtr(); break;
                 case Script.EnumIndicators.Cci: indicator = new IndiCci(); break;
                 case Script.EnumIndicators.ChaikinOscillator: indicator = new IndiChaikinOscillator(); break;
@@ -36,6 +37,7 @@ namespace DralaTec.Indicators
                 case Script.EnumIndicators.PriceChannel: indicator = new PriceChannel(); break;
                 case Script.EnumIndicators.Rsi: indicator = new IndiRsiQuik(); break;
                 case Script.EnumIndicators.RVI: indicator = new IndiRvi(); break;
+                case Script.EnumIndicators.Stochastic: indicator = new IndiStochastic(); break;
                 case Script.EnumIndicators.Trix: indicator = new IndiTrix(); break;
                 case Script.EnumIndicators.VolBuySell: indicator = new IndiVolBuySell(); break;
                 case Script.EnumIndicators.Volume: indicator = new IndiVolume(); break;

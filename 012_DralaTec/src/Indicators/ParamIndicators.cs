@@ -22,6 +22,44 @@ namespace DralaTec.Indicators
       LinearWeighted,
       VolumeWeighted,
       Line,
+      SMA = Simple,
+    }
+
+    /// <summary>
+    /// Индикатор на графике цены или в отдельной панели
+    /// </summary>
+    public enum EnumIndicators
+    {
+      IndicatorOnPrice,
+      IndicatorNotOnPrice,
+    }
+
+    /// <summary>
+    /// Вид параметра индикатора и вид его значения
+    /// </summary>
+    public enum LineSettingType
+    {
+      Period,
+      Color,
+      PeriodPercentK,
+      PeriodPercentD,
+      Slowing,
+      TypeMA,
+    }
+
+    public enum SettingsVar
+    {
+      Int,
+      ColorStyleLine,
+      EnumMethodCalcultaion,
+    }
+
+    /// <summary>
+    /// Цена свечи, к которой привязана линия индикатора
+    /// </summary>
+    public enum CandleElementType
+    {
+      Low,
     }
 
     /// <summary>

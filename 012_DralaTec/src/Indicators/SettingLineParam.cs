@@ -227,6 +227,42 @@ namespace DralaTec.Indicators
     }
 
     /// <summary>
+    /// Параметр индикатора вида lineSetting (период, цвет, метод расчета ...)
+    /// </summary>
+    public SettingLineParam(ParamIndicators.LineSettingType lineSetting)
+    {
+      LineSetting = lineSetting;
+    }
+
+    public ParamIndicators.LineSettingType LineSetting { get; set; }
+
+    public ParamIndicators.SettingsVar TypeSettingsVar { get; set; }
+
+    /// <summary>
+    /// Имя, вид линии, целое значение и цвет параметра (те же, что Name, TypeLine, Period и ClrLine)
+    /// </summary>
+    [System.Xml.Serialization.XmlIgnore]
+    public string NameParam { get => Name; set => Name = value; }
+
+    [System.Xml.Serialization.XmlIgnore]
+    public BelbeNor.Config.CfgBelbeNor.EnumTypeLine EnumTypeLine { get => TypeLine; set => TypeLine = value; }
+
+    [System.Xml.Serialization.XmlIgnore]
+    public int ValueInt { get => Period; set => Period = value; }
+
+    [System.Xml.Serialization.XmlIgnore]
+    public System.Drawing.Color ColorLine { get => ClrLine; set => ClrLine = value; }
+
+    /// <summary>
+    /// Прозрачность цвета, номер линии индикатора, к которой относится цвет, и метод расчета
+    /// </summary>
+    public int Aplha { get; set; }
+
+    public int EnumIndicatorLine { get; set; }
+
+    public ParamIndicators.EnumMethodCalcultaion Value_MethodCalcultaion { get; set; }
+
+    /// <summary>
     /// Клонировать параметр
     /// </summary>
     public SettingLineParam(SettingLineParam line)

@@ -34,6 +34,12 @@ public class SettingLines : ISerializable
     public EnumMethodCalcultaion MethodCalculation { get; set; }
     public bool IsMethodCalculation { get; set; }
     public List<SettingLineParam> LineParam { get; set; }
+
+    /// <summary>
+    /// Параметры линии (те же, что LineParam)
+    /// </summary>
+    [XmlIgnore]
+    public List<SettingLineParam> SettingsLineArray { get => LineParam; set => LineParam = value; }
     public bool IsShift { get; set; }
     public int Shift { get; set; }
 

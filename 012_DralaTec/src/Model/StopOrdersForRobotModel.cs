@@ -40,12 +40,8 @@ namespace DralaTec.Model
         [System.Xml.Serialization.XmlIgnore]
         public OrderOpenCloseTypeModel TmpOrderOpenCloseTypeModel
         {
-            // Always yields null whatever was assigned. Callers that bind the stop-type collection
-            // through this property receive no model from it.
-            get { return null; }
-            // The assigned model is not stored, so _orderOpenCloseTypeModel keeps whatever value
-            // it already had.
-            set { }
+            get { return _orderOpenCloseTypeModel; }
+            set { _orderOpenCloseTypeModel = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -53,26 +49,18 @@ namespace DralaTec.Model
         /// </summary>
         // ReSharper disable once InconsistentNaming
         private string _priority;
-        /// <summary>
-        /// XmlIgnore keeps this property out of XML serialization. Because the getter always
-        /// returns null, a priority set here is not read back through it either.
-        /// </summary>
         [System.Xml.Serialization.XmlIgnore]
         public string Priority
         {
-            get { return null; }
-            set { }
+            get { return _priority; }
+            set { _priority = value; OnPropertyChanged(); }
         }
 
-        /// <summary>
-        /// Excluded from XML serialization. It always reads true, and the value written to
-        /// _isRealStopTmp is not touched by this accessor.
-        /// </summary>
         [System.Xml.Serialization.XmlIgnore]
         public bool IsRealStopTmp
         {
-            get { return true; }
-            set { }
+            get { return _isRealStopTmp; }
+            set { _isRealStopTmp = value; OnPropertyChanged(); }
         }
 
         // ReSharper disable once InconsistentNaming
@@ -84,46 +72,34 @@ namespace DralaTec.Model
 
         // ReSharper disable once InconsistentNaming
         private bool _isRealStop;
-        /// <summary>
-        /// Always reads true, so any check on it always takes the real-stop branch.
-        /// </summary>
         public bool IsRealStop
         {
-            get { return true; }
-            set { }
+            get { return _isRealStop; }
+            set { _isRealStop = value; OnPropertyChanged(); }
         }
 
         // ReSharper disable once InconsistentNaming
         private bool _isUseStopsFromRobot;
-        /// <summary>
-        /// Always reads true regardless of what is assigned.
-        /// </summary>
         public bool IsUseStopsFromRobot
         {
-            get { return true; }
-            set {}
+            get { return _isUseStopsFromRobot; }
+            set { _isUseStopsFromRobot = value; OnPropertyChanged(); }
         }
 
         // ReSharper disable once InconsistentNaming
         private string _typeStopLimit;
-        /// <summary>
-        /// Always null. Callers comparing the stop-limit type against a string must handle null.
-        /// </summary>
         public string TypeStopLimit
         {
-            get { return null; }
-            set { }
+            get { return _typeStopLimit; }
+            set { _typeStopLimit = value; OnPropertyChanged(); }
         }
 
         // ReSharper disable once InconsistentNaming
         private bool _typeSingleOrMultiStopl;
-        /// <summary>
-        /// Always reads true. Assigning false has no effect on what is read back.
-        /// </summary>
         public bool TypeSingleOrMultiStopl
         {
-            get { return true; }
-            set { }
+            get { return _typeSingleOrMultiStopl; }
+            set { _typeSingleOrMultiStopl = value; OnPropertyChanged(); }
         }
 
         // ReSharper disable once InconsistentNaming
@@ -138,8 +114,8 @@ namespace DralaTec.Model
         /// </summary>
         public bool IsHandeMoveStop
         {
-            get { return true; }
-            set {  }
+            get { return _isHandeMoveStopl; }
+            set { _isHandeMoveStopl = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -155,8 +131,8 @@ namespace DralaTec.Model
         // ReSharper disable once InconsistentNaming
         public string SlTypeCalculation
         {
-            get { return null; }
-            set { }
+            get { return _slTypeCalculation; }
+            set { _slTypeCalculation = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -175,8 +151,8 @@ namespace DralaTec.Model
         // ReSharper disable once InconsistentNaming
         public string SlTypePriceStrartCalculation
         {
-            get { return null; }
-            set { }
+            get { return _slTypePriceStrartCalculation; }
+            set { _slTypePriceStrartCalculation = value; OnPropertyChanged(); }
         }
 
         // ReSharper disable once InconsistentNaming
@@ -189,8 +165,8 @@ namespace DralaTec.Model
         /// </summary>
         public double SlOtstup
         {
-            get { return 0; }
-            set { }
+            get { return _slOtstup; }
+            set { _slOtstup = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -204,8 +180,8 @@ namespace DralaTec.Model
         // ReSharper disable once InconsistentNaming
         public string SlOtstupType
         {
-            get { return null; }
-            set { }
+            get { return _slOtstupType; }
+            set { _slOtstupType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -216,8 +192,8 @@ namespace DralaTec.Model
         private double _slOtstupFromEnterMoney;
         public double SlOtstupFromEnterMoney
         {
-            get { return 0; }
-            set { }
+            get { return _slOtstupFromEnterMoney; }
+            set { _slOtstupFromEnterMoney = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -229,8 +205,8 @@ namespace DralaTec.Model
         private double _slSpred;
         public double SlSpred
         {
-            get { return 0; }
-            set { }
+            get { return _slSpred; }
+            set { _slSpred = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -242,8 +218,8 @@ namespace DralaTec.Model
         private string _slSpredType;
         public string SlSpredType
         {
-            get { return null; }
-            set { }
+            get { return _slSpredType; }
+            set { _slSpredType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -255,8 +231,8 @@ namespace DralaTec.Model
         private bool _slSperdIsMarketOrder;
         public bool SlSperdIsMarketOrder
         {
-            get { return true; }
-            set { }
+            get { return _slSperdIsMarketOrder; }
+            set { _slSperdIsMarketOrder = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -266,14 +242,10 @@ namespace DralaTec.Model
         /// </summary>
         // ReSharper disable once InconsistentNaming
         private double _slBreakeven;
-        /// <summary>
-        /// Always 0. Under the rule in the summary above, 0 means the stop is never moved to
-        /// breakeven.
-        /// </summary>
         public double SlBreakeven
         {
-            get { return 0; }
-            set{ }
+            get { return _slBreakeven; }
+            set { _slBreakeven = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -285,8 +257,8 @@ namespace DralaTec.Model
         private string _slBreakevenType;
         public string SlBreakevenType
         {
-            get { return null; }
-            set{ }
+            get { return _slBreakevenType; }
+            set { _slBreakevenType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -301,8 +273,8 @@ namespace DralaTec.Model
         private double _slBreakevenOtstup;
         public double SlBreakevenOtstup
         {
-            get { return 0; }
-            set{}
+            get { return _slBreakevenOtstup; }
+            set { _slBreakevenOtstup = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -310,14 +282,10 @@ namespace DralaTec.Model
         /// </summary>
         // ReSharper disable once InconsistentNaming
         private bool _slIsUseTrallingStop;
-        /// <summary>
-        /// Always reads true, so the trailing stop is reported as enabled even when false was
-        /// assigned.
-        /// </summary>
         public bool SlIsUseTrallingStop
         {
-            get { return true; }
-            set{}
+            get { return _slIsUseTrallingStop; }
+            set { _slIsUseTrallingStop = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -327,13 +295,10 @@ namespace DralaTec.Model
         /// </summary>
         // ReSharper disable once InconsistentNaming
         private double _slActivation;
-        /// <summary>
-        /// Always 0, so trailing would start at zero distance for any consumer that reads it.
-        /// </summary>
         public double SlActivation
         {
-            get { return 0; }
-            set{ }
+            get { return _slActivation; }
+            set { _slActivation = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -345,8 +310,8 @@ namespace DralaTec.Model
         private string _slActivationType;
         public string SlActivationType
         {
-            get { return null; }
-            set{}
+            get { return _slActivationType; }
+            set { _slActivationType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -359,8 +324,8 @@ namespace DralaTec.Model
         private double _slStep;
         public double SlStep
         {
-            get { return 0; }
-            set{}
+            get { return _slStep; }
+            set { _slStep = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -372,8 +337,8 @@ namespace DralaTec.Model
         private string _slStepType;
         public string SlStepType
         {
-            get { return null; }
-            set{ }
+            get { return _slStepType; }
+            set { _slStepType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -385,8 +350,8 @@ namespace DralaTec.Model
         private double _slOtstupMinMax;
         public double SlOtstupMinMax
         {
-            get { return 0; }
-            set{ }
+            get { return _slOtstupMinMax; }
+            set { _slOtstupMinMax = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -398,8 +363,8 @@ namespace DralaTec.Model
         private string _slOtstupMinMaxType;
         public string SlOtstupMinMaxType
         {
-            get { return null; }
-            set{ }
+            get { return _slOtstupMinMaxType; }
+            set { _slOtstupMinMaxType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -412,8 +377,8 @@ namespace DralaTec.Model
         private string _tpTypeCalculation;
         public string TpTypeCalculation
         {
-            get { return null; }
-            set{ }
+            get { return _tpTypeCalculation; }
+            set { _tpTypeCalculation = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -430,8 +395,8 @@ namespace DralaTec.Model
         private string _tpTypePriceStrartCalculation;
         public string TpTypePriceStrartCalculation
         {
-            get { return null; }
-            set{ }
+            get { return _tpTypePriceStrartCalculation; }
+            set { _tpTypePriceStrartCalculation = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -441,13 +406,10 @@ namespace DralaTec.Model
         /// </summary>
         // ReSharper disable once InconsistentNaming
         private bool _tpIsActivationTpAtOnce;
-        /// <summary>
-        /// Always reads true, which means take-profit is reported as placed at once.
-        /// </summary>
         public bool TpIsActivationTpAtOnce
         {
-            get { return true; }
-            set{ }
+            get { return _tpIsActivationTpAtOnce; }
+            set { _tpIsActivationTpAtOnce = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -457,8 +419,8 @@ namespace DralaTec.Model
         private double _tpActivationPrice;
         public double TpActivationPrice
         {
-            get { return 0; }
-            set{ }
+            get { return _tpActivationPrice; }
+            set { _tpActivationPrice = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -470,8 +432,8 @@ namespace DralaTec.Model
         private string _tpActivationPriceType;
         public string TpActivationPriceType
         {
-            get { return null; }
-            set{ }
+            get { return _tpActivationPriceType; }
+            set { _tpActivationPriceType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -482,8 +444,8 @@ namespace DralaTec.Model
         private double _tpActivationFromEnterMoney;
         public double TpActivationFromEnterMoney
         {
-            get { return 0; }
-            set{ }
+            get { return _tpActivationFromEnterMoney; }
+            set { _tpActivationFromEnterMoney = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -494,8 +456,8 @@ namespace DralaTec.Model
         private double _tpOtstupFromMinMax;
         public double TpOtstupFromMinMax
         {
-            get { return 0; }
-            set{ }
+            get { return _tpOtstupFromMinMax; }
+            set { _tpOtstupFromMinMax = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -507,8 +469,8 @@ namespace DralaTec.Model
         private string _tpOtstupFromMinMaxType;
         public string TpOtstupFromMinMaxType
         {
-            get { return null; }
-            set{ }
+            get { return _tpOtstupFromMinMaxType; }
+            set { _tpOtstupFromMinMaxType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -518,14 +480,10 @@ namespace DralaTec.Model
         /// </summary>
         // ReSharper disable once InconsistentNaming
         private double _tpSpred;
-        /// <summary>
-        /// Reads 0, although the summary above asks for 1 or more. Callers relying on that lower
-        /// bound get a value below it.
-        /// </summary>
         public double TpSpred
         {
-            get { return 0; }
-            set{ }
+            get { return _tpSpred; }
+            set { _tpSpred = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -537,8 +495,8 @@ namespace DralaTec.Model
         private string _tpSpredType;
         public string TpSpredType
         {
-            get { return null; }
-            set{ }
+            get { return _tpSpredType; }
+            set { _tpSpredType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -548,8 +506,8 @@ namespace DralaTec.Model
         private bool _tpSperdIsMarketOrder;
         public bool TpSperdIsMarketOrder
         {
-            get { return true; }
-            set{ }
+            get { return _tpSperdIsMarketOrder; }
+            set { _tpSperdIsMarketOrder = value; OnPropertyChanged(); }
         }
 
 
@@ -567,8 +525,8 @@ namespace DralaTec.Model
         private string _limitTypePriceStrartCalculation;
         public string LimitTypePriceStrartCalculation
         {
-            get { return null; }
-            set { }
+            get { return _limitTypePriceStrartCalculation; }
+            set { _limitTypePriceStrartCalculation = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -580,8 +538,8 @@ namespace DralaTec.Model
         private string _limitTypeCalculation;
         public string LimitTypeCalculation
         {
-            get { return null; }
-            set { }
+            get { return _limitTypeCalculation; }
+            set { _limitTypeCalculation = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -592,8 +550,8 @@ namespace DralaTec.Model
         private double _limitPrice;
         public double LimitPrice
         {
-            get { return 0; }
-            set { }
+            get { return _limitPrice; }
+            set { _limitPrice = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -605,8 +563,8 @@ namespace DralaTec.Model
         private string _limitPriceType;
         public string LimitPriceType
         {
-            get { return null; }
-            set { }
+            get { return _limitPriceType; }
+            set { _limitPriceType = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -617,19 +575,16 @@ namespace DralaTec.Model
         private double _limitFromEnterMoney;
         public double LimitFromEnterMoney
         {
-            get { return 0; }
-            set { }
+            get { return _limitFromEnterMoney; }
+            set { _limitFromEnterMoney = value; OnPropertyChanged(); }
         }
 
         // ReSharper disable once InconsistentNaming
         private bool _isCloseTimePozAfterOpen;
-        /// <summary>
-        /// Always reads true, so timed closing after open is reported as enabled.
-        /// </summary>
         public bool IsCloseTimePozAfterOpen
         {
-            get { return true; }
-            set { }
+            get { return _isCloseTimePozAfterOpen; }
+            set { _isCloseTimePozAfterOpen = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -638,14 +593,10 @@ namespace DralaTec.Model
 
         // ReSharper disable once InconsistentNaming
         private int _CloseTimePozAfterOpen;
-        /// <summary>
-        /// Always 0, in whatever time unit callers use. Combined with IsCloseTimePozAfterOpen
-        /// always reading true, the delay before closing reads as zero.
-        /// </summary>
         public int CloseTimePozAfterOpen
         {
-            get { return 0; }
-            set { }
+            get { return _CloseTimePozAfterOpen; }
+            set { _CloseTimePozAfterOpen = value; OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -687,8 +638,7 @@ namespace DralaTec.Model
 
         /// <summary>
         /// Deserialization constructor paired with GetObjectData. It reads nothing from info, so a
-        /// restored instance starts with default field values and its properties report the same
-        /// constants as a freshly built one.
+        /// restored instance starts with default field values.
         /// </summary>
         public StopOrdersForRobotModel(SerializationInfo info, StreamingContext context)
         {

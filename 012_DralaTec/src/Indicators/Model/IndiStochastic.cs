@@ -178,11 +178,11 @@ namespace DralaTec.Indicators.Model
                     continue;
                 }
 
-                // Close, high and low all come from the same single bar, converted from
-                // chronological A to the newest-first index.
+                // The close of bar A against the highest high and lowest low of the periodK bars
+                // ending at A, converted from chronological A to the newest-first index.
                 currentPrice = Series.PriceClose[Inst.SeriesTimeFrame.Price.Count - 1 - A];
-                highestHighPrice = Series.PriceHigh[Inst.SeriesTimeFrame.Price.Count - 1 - A];
-                lowestLowPrice = Series.PriceLow[Inst.SeriesTimeFrame.Price.Count - 1 - A];
+                highestHighPrice = Enumerable.Range(Inst.SeriesTimeFrame.Price.Count - 1 - A, periodK).Max(j => Series.PriceHigh[j]);
+                lowestLowPrice = Enumerable.Range(Inst.SeriesTimeFrame.Price.Count - 1 - A, periodK).Min(j => Series.PriceLow[j]);
                 rawvalueB = Calculation(currentPrice, highestHighPrice, lowestLowPrice);
                 // Scaled to 0..100. For example, close 105, high 110 and low 100 give 0.5, stored
                 // as 50.

@@ -1133,7 +1133,7 @@ namespace DralaTec
         }
 
         /// <summary>
-        /// Снятие заявок позиции и ее закрытие (по рынку или по цене закрытия); повторно по той же команде не закрывается
+        /// Снятие заявок позиции и закрытие ее исполненного объема (по рынку или по цене закрытия); повторно по той же команде не закрывается
         /// </summary>
         void KillOrdersAndClose(int bar, IPosition pos, string comment, bool killOpen, bool killClose, bool isMarket)
         {
@@ -1149,6 +1149,9 @@ namespace DralaTec
                 KillOrderClose(bar, pos, comment);
                 KillStopOrderClose(bar, pos, comment);
             }
+            // Позиция без исполненного объема не закрывается
+            if (Math.Abs(pos.Pos) <= CfgBelbeNor.MyEpsilon)
+                return;
             if (pos.IsLong)
             {
                 if (isMarket) SellAtMarket(bar, pos, comment);

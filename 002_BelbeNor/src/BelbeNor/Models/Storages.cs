@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Controls;
 using BelbeNor.Models.Model;
+using BelbeNor.Models.Structure;
 using BelbeNor.ViewModel.DataSourcesVm;
 using DralaTec.Data;
 using HistoryStorage.Model;
@@ -27,6 +28,8 @@ namespace BelbeNor.Models
         /// Работа с источниками данных хранилища
         /// </summary>
         public DataSource DataSource { get; }
+
+        public ItemsProvider<DownLoaderModel> DownLoaderProvider { get; } = new ItemsProvider<DownLoaderModel>();
 
         public ItemsProvider<ScenariesModel> ScenariesProvider { get; } = new ItemsProvider<ScenariesModel>();
 
@@ -163,6 +166,34 @@ namespace BelbeNor.Models
         public List<string> GetInstruments
         {
             get { return DictFinInfoInstrument.Keys.Select(s => s.Symbol).Distinct().ToList(); }
+        }
+
+        #endregion
+
+        #region Сценарии
+
+        private static Storages _storages;
+        private static readonly ScenariesContext ScenariesLib = new ScenariesContext();
+
+        /// <summary>
+        /// Хранилища программы
+        /// </summary>
+        public static Storages Get()
+        {
+            return _storages ?? (_storages = new Storages());
+        }
+
+        /// <summary>
+        /// Папка источников сценариев: в каждой подпапке - файлы истории источника
+        /// </summary>
+        public string ScenariesPath { get; set; } = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scenaries");
+
+        /// <summary>
+        /// Библиотека сценариев, общая для всех хранилищ
+        /// </summary>
+        public ScenariesContext Context
+        {
+            get { return ScenariesLib; }
         }
 
         #endregion

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using BelbeNor.Models.Structure;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
@@ -103,6 +105,23 @@ namespace BelbeNor.Models.Model
                 _fileName = value;
                
             }
+        }
+        /// <summary>
+        /// Instruments of the scenario; the last one added is the scenario's own.
+        /// </summary>
+        [XmlIgnore]
+        public List<ScenariesInstruments> ScenariesInstruments { get; } = new List<ScenariesInstruments>();
+
+        /// <summary>
+        /// Takes the scenario's name, symbol, source and file from the added instrument.
+        /// </summary>
+        public void AddScenariesToLib(ScenariesInstruments scenaries)
+        {
+            NameScenario = scenaries.NameScenaries;
+            Symbol = scenaries.Symbol;
+            var index = scenaries.SourceDataPath.LastIndexOf('\\');
+            Source = scenaries.SourceDataPath.Substring(0, index);
+            FileName = scenaries.SourceDataPath.Substring(index + 1);
         }
         #endregion
 

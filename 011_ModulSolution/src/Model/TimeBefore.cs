@@ -1,3 +1,4 @@
+using BelbeNor;
 using System;
 using DralaTec.Model;
 
@@ -29,7 +30,7 @@ namespace ModulSolution.Model
                 if (_closeTime != value)
                 {
                     _closeTime = value;
-                    this.NotifyPropertyChanged(() => this.CloseTime);
+                    this.OnPropertyChanged(() => this.CloseTime);
                 }
             }
         }
@@ -43,7 +44,7 @@ namespace ModulSolution.Model
                 if (_description != value)
                 {
                     _description = value;
-                    this.NotifyPropertyChanged(() => this.Description);
+                    this.OnPropertyChanged(() => this.Description);
                 }
             }
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using Adapter;
 using ModulSolution.Model;
+using DralaTec.Model.ModelsForRobots;
 using StyleAndControls.Controls;
 using BelbeNor.Table;
 

@@ -149,5 +149,23 @@ namespace Tests.AdapterTests
             Assert.Contains("TQBR", _all.GetClasscodeList());
             Assert.Equal(new[] { "C1" }, _all.GetClienCodes());
         }
+    
+        [Fact]
+        public void ScriptAlert_GoesToNotices_AndRobotWithoutTerminalGetsMessage()
+        {
+            var alerts = new List<BelbeNor.CommonSettings.Notice.NoticeModel>();
+            var messages = new List<string>();
+            _all.OnAlertSignals += (type, notice) => alerts.Add(notice);
+            _all.OnSomething += messages.Add;
+
+            _script.SendAlert("внимание");
+            Assert.Equal("внимание", alerts.Single().Comment);
+
+            var stranger = new BaseRobotModel { Account = "A9", ClientCode = "C9" };
+            stranger.EventBaseScript.OnSomething += _all.SendTransaction;
+            new ModulScriptModel { RobotModel = stranger }.BuyAtMarket(_fin, 1, 1, "enter");
+            Assert.Contains(messages, m => m.Contains("A9"));
+            Assert.Empty(_all.Orders);
+        }
     }
 }

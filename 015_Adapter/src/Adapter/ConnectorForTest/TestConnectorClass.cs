@@ -401,8 +401,8 @@ namespace Adapter.ConnectorForTest
         {
             foreach (var trade in brm.TradeList)
             {
-                SetDeals(trade, Sent(trade.OpenTradeModel) ?? Sent(trade.OpenOrderFromStopOrderTradeModel), ConfigTermins.OpenPos);
-                SetDeals(trade, Sent(trade.CloseTradeModel) ?? Sent(trade.CloseOrderFromStopOrderTradeModel), ConfigTermins.ClosePos);
+                SetTradeDeals(trade, Sent(trade.OpenTradeModel) ?? Sent(trade.OpenOrderFromStopOrderTradeModel), ConfigTermins.OpenPos);
+                SetTradeDeals(trade, Sent(trade.CloseTradeModel) ?? Sent(trade.CloseOrderFromStopOrderTradeModel), ConfigTermins.ClosePos);
 
                 var open = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).ToList();
                 if (open.Count > 0)
@@ -419,7 +419,7 @@ namespace Adapter.ConnectorForTest
             }
         }
 
-        private void SetDeals(TradesOpen trade, OrderTradeModel model, string direction)
+        private void SetTradeDeals(TradesOpen trade, OrderTradeModel model, string direction)
         {
             if (model == null) return;
             foreach (var deal in _deals.Where(d => d.Order == model.Number))

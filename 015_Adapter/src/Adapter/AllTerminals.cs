@@ -85,6 +85,8 @@ namespace Adapter
             {
                 case AbstractTerminal.NameServerTest:
                     return new TestConnectorClass();
+                case Quik.QuikClass.NameQuik:
+                    return new Quik.QuikClass();
                 case "TRANSAQ":
                     return new TransaqConnector.TransaqConnectorClass(AppDomain.CurrentDomain.BaseDirectory);
                 case "TELRADEX":

@@ -95,6 +95,10 @@ namespace Adapter
                     return new Exante.ExanteClass(AppDomain.CurrentDomain.BaseDirectory);
                 case "Exmo":
                     return new ExmoClass();
+                case Plaza2.Plaza2.NamePlaza2:
+                    return new Plaza2.Plaza2(AppDomain.CurrentDomain.BaseDirectory);
+                case FixFastMmvb.FixFastMmvb.NameFixFast:
+                    return new FixFastMmvb.FixFastMmvb(AppDomain.CurrentDomain.BaseDirectory);
                 // коннекторы терминалов добавляют сюда свой case
             }
             return null;

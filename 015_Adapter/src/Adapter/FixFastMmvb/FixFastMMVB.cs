@@ -6,9 +6,6 @@ using DralaTec.Model;
 using BelbeNor;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
-using Forts.FortsServer.Managmen.Common;
-using CyleVia.Connection.FixConnector;
-using CyleVia.Connection.StockClient;
 
 namespace Adapter.FixFastMmvb
 {
@@ -31,6 +28,32 @@ namespace Adapter.FixFastMmvb
 		#endregion Public Methods
 
 		public FixFastMmvb StaticFixFast;
+
+		/// <summary>
+		/// Тип терминала в настройках подключения
+		/// </summary>
+		public const string NameFixFast = "FixFastMmvb";
+
+		private CyleVia.Connection.StockListener _listener;
+
+		/// <summary>
+		/// Прием рыночных данных FAST через слушателя каналов сетевой конфигурации
+		/// </summary>
+		public void Init(string networkConfig, string fastTemplate, CyleVia.Connection.StockListener listener)
+		{
+			_listener = listener;
+		}
+
+		/// <summary>
+		/// Запускает прием и подписывается на все ленты каналов конфигурации
+		/// </summary>
+		public void Run()
+		{
+			_listener.Start();
+			foreach (var channel in _listener.Configuration.Channels)
+				foreach (var connection in channel.Connections)
+					_listener.Subscribe(channel.ID, connection.ID);
+		}
 
 		FileStream oxs;
 

@@ -46,7 +46,7 @@ namespace CyleVia.Coding
                     }
                 case "const":
                     {
-                        return new ConstOperator(xtag);
+                        return new ConstantOperator(xtag);
                     }
                 case "default":
                     {
@@ -125,10 +125,19 @@ namespace CyleVia.Coding
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FixMessage Decode(byte[] fast)
         {
+            int offset = 0;
+            return Decode(fast, ref offset);
+        }
+
+        /// <summary>
+        /// Decodes the message at offset and moves offset past it.
+        /// </summary>
+        private FixMessage Decode(byte[] fast, ref int offset)
+        {
             var pmap = new PresenseMap();
             // Init returns the index of the first byte after the presence map, which is where the
             // template id starts.
-            int offset = pmap.Init(fast, 0);
+            offset = pmap.Init(fast, offset);
             var idStream = new MemoryStream(fast, offset, fast.Length - offset);
             var templateId = (int)IntCoder.Decode(idStream);
             // The id stream starts at offset, so its position is exactly the number of bytes the
@@ -136,9 +145,44 @@ namespace CyleVia.Coding
             offset += (int)idStream.Position;
             // An id with no matching template throws at [0].
             var tpl = (from tt in _tpls where tt.Id == templateId select tt).ToList()[0];
-            FixMessage msg = new FixMessage("0");
-            tpl.Decode(fast, offset, pmap, msg);
+            FixMessage msg = new FixMessage { UsedFastTplID = templateId };
+            offset = tpl.Decode(fast, offset, pmap, msg);
             return msg;
+        }
+
+        private byte[] _buffer;
+        private int _position;
+        private int _end;
+
+        /// <summary>
+        /// Takes a datagram of the feed: messages that each follow their 4-byte sequence number.
+        /// </summary>
+        public void Decode(byte[] buffer, int offset, int count)
+        {
+            _buffer = buffer;
+            _position = offset;
+            _end = offset + count;
+        }
+
+        /// <summary>
+        /// Reads the sequence number of the next message of the datagram; false when none is left.
+        /// </summary>
+        public bool MarkOfMessages(out ulong msgId)
+        {
+            msgId = 0;
+            if (_buffer == null || _end - _position <= 4)
+                return false;
+            msgId = BitConverter.ToUInt32(_buffer, _position);
+            _position += 4;
+            return true;
+        }
+
+        /// <summary>
+        /// The next message of the datagram.
+        /// </summary>
+        public FixMessage Next()
+        {
+            return Decode(_buffer, ref _position);
         }
     }
 }

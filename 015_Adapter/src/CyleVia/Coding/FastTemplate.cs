@@ -74,6 +74,21 @@ namespace CyleVia.Coding
             }
         }
 
+        /// <summary>
+        /// The message as the template's field names with their values, one field a line.
+        /// </summary>
+        public string Print(FixMessage msg)
+        {
+            var text = new System.Text.StringBuilder(_name).AppendLine();
+            foreach (var oper in _items)
+            {
+                var item = (oper as BaseOperator)?.Item;
+                if (item != null)
+                    text.Append(item.Name).Append('=').Append(msg.GetValue(item.Id)).AppendLine();
+            }
+            return text.ToString();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsPMapBitExist()
         {

@@ -72,5 +72,38 @@ namespace CyleVia.Coding
 
             return value;
         }
+
+        /// <summary>
+        /// Signed value in the same seven-bit groups: writing stops when the rest holds only the
+        /// sign, and bit 6 of the last group carries the sign.
+        /// </summary>
+        public static void EncodeSigned(Stream ms, Int64 value)
+        {
+            while (true)
+            {
+                byte bytes2write = (byte)(value & 0x7f);
+                value >>= 7;
+                bool last = (value == 0 && (bytes2write & 0x40) == 0) || (value == -1 && (bytes2write & 0x40) != 0);
+                if (last)
+                    bytes2write |= 0x80;
+                ms.WriteByte(bytes2write);
+                if (last)
+                    return;
+            }
+        }
+
+        /// <summary>
+        /// Reads a signed value written by EncodeSigned: the groups are read as in Decode, then the
+        /// sign bit of the last group is extended.
+        /// </summary>
+        public static Int64 DecodeSigned(Stream ms)
+        {
+            long start = ms.Position;
+            UInt64 value = Decode(ms);
+            int bits = 7 * (int)(ms.Position - start);
+            if (bits < 64 && (value & (1UL << (bits - 1))) != 0)
+                value |= UInt64.MaxValue << bits;
+            return (Int64)value;
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace CyleVia.Connection
         {
             if (OnTradingSessionStatusReceived != null)
             {
-                OnTradingSessionStatusReceived(this, status);
+                OnTradingSessionStatusReceived(status);
             }
         }
 
@@ -42,7 +42,7 @@ namespace CyleVia.Connection
         {
             if (OnExecutionReportReceived != null)
             {
-                OnExecutionReportReceived(this, report);
+                OnExecutionReportReceived(report);
             }
         }
 
@@ -51,7 +51,7 @@ namespace CyleVia.Connection
         {
             if (OnOrderMassCancelReportReceived != null)
             {
-                OnOrderMassCancelReportReceived(this, report);
+                OnOrderMassCancelReportReceived(report);
             }
         }
 
@@ -60,7 +60,7 @@ namespace CyleVia.Connection
         {
             if (OnOrderCancelRejectReceived != null)
             {
-                OnOrderCancelRejectReceived(this, reject);
+                OnOrderCancelRejectReceived(reject);
             }
         }
 
@@ -475,22 +475,22 @@ namespace CyleVia.Connection
                     switch (connectionType)
                     {
                         case ConnectionTypes.MFIX_TRADE:
-                            return (int)_config.Port_CURR_MFIX;
+                            return (int)_config.CurrMFixTradePort;
                         case ConnectionTypes.MFIX_TRADE_CAPTURE:
-                            return (int)_config.Port_CURR_TRADE_CAPTURE;
+                            return (int)_config.CurrMFixTradeCapturePort;
                         case ConnectionTypes.DROP_COPY:
-                            return (int)_config.Port_CURR_DROP_COPY;
+                            return (int)_config.CurrDropCopyPort;
                     }
                     break;
                 case StockTypes.FOND:
                     switch (connectionType)
                     {
                         case ConnectionTypes.MFIX_TRADE:
-                            return (int)_config.Port_FOND_MFIX;
+                            return (int)_config.FondMFixTradePort;
                         case ConnectionTypes.MFIX_TRADE_CAPTURE:
-                            return (int)_config.Port_FOND_TRADE_CAPTURE;
+                            return (int)_config.FondMFixTradeCapturePort;
                         case ConnectionTypes.DROP_COPY:
-                            return (int)_config.Port_FOND_DROP_COPY;
+                            return (int)_config.FondDropCopyPort;
                     }
                     break;
             }
@@ -513,22 +513,22 @@ namespace CyleVia.Connection
                     switch (connectionType)
                     {
                         case ConnectionTypes.MFIX_TRADE:
-                            return _config.Address_CURR_MFIX;
+                            return _config.CurrMFixTradeTargetCompID;
                         case ConnectionTypes.MFIX_TRADE_CAPTURE:
-                            return _config.Address_CURR_TRADE_CAPTURE;
+                            return _config.CurrMFixTradeCaptureTargetCompID;
                         case ConnectionTypes.DROP_COPY:
-                            return _config.Address_CURR_DROP_COPY;
+                            return _config.CurrDropCopyTargetCompID;
                     }
                     break;
                 case StockTypes.FOND:
                     switch (connectionType)
                     {
                         case ConnectionTypes.MFIX_TRADE:
-                            return _config.Address_FOND_MFIX;
+                            return _config.FondMFixTradeTargetCompID;
                         case ConnectionTypes.MFIX_TRADE_CAPTURE:
-                            return _config.Address_FOND_TRADE_CAPTURE;
+                            return _config.FondMFixTradeCaptureTargetCompID;
                         case ConnectionTypes.DROP_COPY:
-                            return _config.Address_FOND_DROP_COPY;
+                            return _config.FondDropCopyTargetCompID;
                     }
                     break;
             }
@@ -553,15 +553,15 @@ namespace CyleVia.Connection
             if ((port == 0) || (TargetCompID == ""))
                 return false;
 
-            var conn = new FixConnection(stockType, connectionType);
+            var conn = new FixConnection(stockType, connectionType, _config);
 
             lock (_conns)
             {
-                Console.WriteLine("Connecting {0}:{1}", _config.FixEndpoint, port);
+                Console.WriteLine("Connecting {0}:{1}", _config.FixIp, port);
 
                 // The callback runs on a pool thread. It sends the logon and then queues the
                 // socket for writing, moving the state through lobydog_outgoing to text_outgoing.
-                conn.TcpClient.BeginConnect(_config.FixEndpoint, port, (result) =>
+                conn.TcpClient.BeginConnect(_config.FixIp, port, (result) =>
                 {
                     if (result.IsCompleted)
                     {
@@ -575,7 +575,7 @@ namespace CyleVia.Connection
                     }
                     else
                     {
-                        Console.WriteLine("{0}:{1} complete error {2}", _config.FixEndpoint, port, result);
+                        Console.WriteLine("{0}:{1} complete error {2}", _config.FixIp, port, result);
                         conn.Destroy();
                     }
                 }, null);
@@ -642,9 +642,23 @@ namespace CyleVia.Connection
             return true;
         }
 
+        /// <summary>
+        /// Starts the processing and heartbeat threads; sessions join them through
+        /// EstablishConnection.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Start()
         {
+            lock (_conns)
+            {
+                if (_working)
+                    return;
+                _processingThread = new Thread(Run) { IsBackground = true };
+                _heartbeatThread = new Thread(RunHeartbeat) { IsBackground = true };
+                _working = true;
+                _processingThread.Start();
+                _heartbeatThread.Start();
+            }
         }
     }
 }

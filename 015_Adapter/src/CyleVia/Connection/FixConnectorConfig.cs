@@ -78,6 +78,7 @@ namespace CyleVia.Connection
         ///  Период передачи тестового запроса (пульса)
         /// </summary>
         private UInt32 _heartbeatInterval;
+        private bool _addressSameAsSpot;
         #region Public properties
 
         /// <summary>
@@ -210,5 +211,12 @@ namespace CyleVia.Connection
             set { _heartbeatInterval = value; }
         }
         #endregion
+
+        /// <summary> Сессии фондового рынка идут по адресам и портам валютного </summary>
+        public bool AddressSameAsSpot
+        {
+            get { return _addressSameAsSpot; }
+            set { _addressSameAsSpot = value; }
+        }
     }
 }

@@ -95,7 +95,66 @@ namespace CyleVia.Connection
         /// <param name="callback">Указатель на навешиваемый обработчик события приёма сообщения</param>
         public void NewByte(byte b, FixReader.FixMessageReceived callback)
         {
-            
+            switch (_state)
+            {
+                case FixReader.ParsingStates.WAIT_FIX_STRING:
+                    // Ждем строку начала сообщения и пробел за ней
+                    _buffer.Add(b);
+                    var prefix = System.Text.Encoding.ASCII.GetBytes(_cfg.FixString + " ");
+                    if (_buffer.Count >= prefix.Length && EndsWith(prefix))
+                    {
+                        _buffer.Clear();
+                        _numberOfBytes = 0;
+                        _state = FixReader.ParsingStates.WAIT_NUMBER_OF_BYTES;
+                    }
+                    break;
+                case FixReader.ParsingStates.WAIT_FIX_SIZE:
+                case FixReader.ParsingStates.WAIT_NUMBER_OF_BYTES:
+                    // Десятичная длина сообщения до пробела
+                    if (b == (byte)' ')
+                    {
+                        _bytesCount = 0;
+                        _state = _numberOfBytes > 0 ? FixReader.ParsingStates.WAIT_TRAILER : FixReader.ParsingStates.WAIT_FIX_STRING;
+                    }
+                    else
+                        _numberOfBytes = _numberOfBytes * 10 + (b - (byte)'0');
+                    break;
+                case FixReader.ParsingStates.WAIT_TRAILER:
+                    _buffer.Add(b);
+                    _bytesCount++;
+                    if (_bytesCount == _numberOfBytes)
+                    {
+                        var data = _buffer.ToArray();
+                        _buffer.Clear();
+                        _state = FixReader.ParsingStates.WAIT_FIX_STRING;
+                        if (callback != null)
+                            callback(data);
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Добавление байта потока; прочитанное сообщение уходит подписчикам OnFixMessageReceived
+        /// </summary>
+        public void AppendByte(byte b)
+        {
+            NewByte(b, OnFixMessageReceived);
+        }
+
+        private readonly System.Collections.Generic.List<byte> _buffer = new System.Collections.Generic.List<byte>();
+
+        /// <summary>
+        /// Длина текущего сообщения из его заголовка
+        /// </summary>
+        private int _numberOfBytes;
+
+        private bool EndsWith(byte[] tail)
+        {
+            for (int i = 0; i < tail.Length; i++)
+                if (_buffer[_buffer.Count - tail.Length + i] != tail[i])
+                    return false;
+            return true;
         }
  
         

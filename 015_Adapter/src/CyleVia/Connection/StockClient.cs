@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Adapter.FixFastMmvb;
-using CyleVia.Common.Log;
 using CyleVia.Model;
 using CyleVia.Model.Stock;
 using CyleVia.Model.Stock.Objectizers;
-using CyleVia.Configuration.Tradenet;
 
 namespace CyleVia.Connection
 {
@@ -213,7 +211,7 @@ namespace CyleVia.Connection
                     if (awaited)
                         OnSnapshotReceived(channel, feed);
 
-                    object obj = objectizer.Objectize(msg);
+                    object obj = objectizer.ParseObject(msg);
                     // A null from the objectizer is skipped without notice.
                     if (obj != null)
                         Raise_ObjectReceived(channel, feed, obj.GetType(), obj);
@@ -351,21 +349,21 @@ namespace CyleVia.Connection
         public void Initiate(string networkConfig, string fastTemplate)
         {
             // FixFast
-            _fixFastMmvb = new Adapter.FixFastMmvb.FixFastMmvb();
-            _listener = new StockListener();
+            _fixFastMmvb = new Adapter.FixFastMmvb.FixFastMmvb(AppDomain.CurrentDomain.BaseDirectory);
+            _listener = new StockListener(networkConfig, fastTemplate);
             // The handler is attached before Init so that no message delivered during
             // initialisation is lost.
             _listener.OnFixMessageArrived += OnNewFixMessageArrived;
             _fixFastMmvb.Init(networkConfig, fastTemplate, _listener);
 
             // TradeNet
-            _connector = new FixConnector();
+            _connector = new FixConnector(_fixConfiguration);
             // Connector events are attached before Init for the same reason.
             _connector.OnExecutionReportReceived += Raise_ExecutionReportReceived;
             _connector.OnOrderCancelRejectReceived += Raise_OrderCancelRejectReceived;
             _connector.OnOrderMassCancelReportReceived += Raise_OrderMassCancelReportReceived;
             _connector.OnTradingSessionStatusReceived += Raise_TradingSessionStatusReceived;
-            _connector.Init();
+            _connector.Start();
         }
 
         public bool EstablishFixConnection(FixConnector.StockTypes stockType, FixConnector.ConnectionTypes connectionType)

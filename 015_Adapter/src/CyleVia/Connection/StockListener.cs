@@ -43,8 +43,9 @@ namespace CyleVia.Connection
         /* Конструкторы */
         public StockListener(string networkCfg, string fastTemplate)
         {
-            _configuration = new Configuration(networkCfg);
-            _fast = new Fast(fastTemplate);
+            _configuration = Configuration.LoadFromFile(networkCfg);
+            _fast = new Fast();
+            _fast.LoadFromFile(fastTemplate);
         }
 
         public StockListener(Configuration configuration, Fast fast)
@@ -321,7 +322,7 @@ namespace CyleVia.Connection
 
             string msg;
             bool noerr = true;
-            Feed aFeed = _configuration.Channels[channel].Feeds[feed];
+            Feed aFeed = _configuration[channel][feed].FeedA;
 
             Socket socketA = ConfigureSocket(aFeed);
             if (socketA == null)
@@ -332,7 +333,7 @@ namespace CyleVia.Connection
                 noerr = false;
             }
 
-            Socket socketB = ConfigureSocket(aFeed);
+            Socket socketB = ConfigureSocket(_configuration[channel][feed].FeedB);
             if (socketB == null)
             {
                 msg = String.Format("Subscribe channel:[{0}] feed:[{1}] stream B: no connection to '{2}:{3}'", channel, feed, aFeed.Ip, aFeed.Port);
@@ -369,8 +370,8 @@ namespace CyleVia.Connection
 
             if (_s != null)
             {
-                CloseSocket(_s.SocketA, _configuration.Channels[channel].Feeds[feed]);
-                CloseSocket(_s.SocketB, _configuration.Channels[channel].Feeds[feed]);
+                CloseSocket(_s.SocketA, _configuration[channel][feed].FeedA);
+                CloseSocket(_s.SocketB, _configuration[channel][feed].FeedB);
                 _subscriptions.Remove(_s);
                 // Removing the last subscription ends the Run loop. A later Subscribe then needs
                 // Start to be called again to receive anything.

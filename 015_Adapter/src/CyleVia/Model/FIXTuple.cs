@@ -27,5 +27,10 @@ namespace CyleVia.Model
             _tag = tag;
             _value = value;
         }
+
+        public override string ToString()
+        {
+            return _tag + "=" + _value;
+        }
     }
 }

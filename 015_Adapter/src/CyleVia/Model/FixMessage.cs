@@ -29,12 +29,66 @@ namespace CyleVia.Model
             _data = new List<FixTuple>();
         }
 
-        public FixTuple this[int index]
+        /// <summary>
+        /// Значение первого поля с тегом; запись добавляет поле (так пишутся и повторяющиеся группы)
+        /// </summary>
+        public object this[int tag]
         {
             get
             {
-                return _data[index];
+                return FindFirstByTag(tag);
             }
+            set
+            {
+                AddTuple(tag, value);
+            }
+        }
+
+        /// <summary> Номер шаблона FAST, по которому сообщение разобрано </summary>
+        public int MsgType
+        {
+            get { return _usedFastTplId; }
+        }
+
+        public List<FixTuple> Fields
+        {
+            get { return _data; }
+        }
+
+        /// <summary>
+        /// Записывает поле: заменяет значение первого поля с этим тегом или добавляет новое.
+        /// Дата пишется в формате FIX.
+        /// </summary>
+        public void Set(int tag, object value)
+        {
+            if (value is DateTime)
+                value = Utils.DateTimeToTagToStr((DateTime)value);
+            var tuple = _data.FirstOrDefault(t => t.Tag == tag);
+            if (tuple == null)
+                AddTuple(tag, value);
+            else
+                tuple.Value = value;
+        }
+
+        /// <summary>
+        /// Поле записи index повторяющейся группы groupTag: поля групп идут подряд, поэтому
+        /// добавляется новое поле
+        /// </summary>
+        public void Set(int tag, object value, int index, int groupTag, int level)
+        {
+            AddTuple(tag, value);
+        }
+
+        /// <summary> Текст первого поля с тегом или null </summary>
+        public string GetValue(int tag)
+        {
+            return FindFirstByTag(tag)?.ToString();
+        }
+
+        public bool GetValue(int tag, out string value)
+        {
+            value = GetValue(tag);
+            return value != null;
         }
 
         public object FindFirstByTag(int tag)
@@ -43,7 +97,7 @@ namespace CyleVia.Model
             for (int i = 0; i < _data.Count; i++)
             {
                 tuple = _data[i];
-                if (tuple.Key == tag)
+                if (tuple.Tag == tag)
                 {
                     return tuple.Value;
                 }
@@ -61,7 +115,7 @@ namespace CyleVia.Model
             for (int i = start; i < _data.Count; i++)
             {
                 tuple = _data[i];
-                if (tuple.Key == tag)
+                if (tuple.Tag == tag)
                 {
                     start = i;
                     return tuple.Value;
@@ -130,7 +184,7 @@ namespace CyleVia.Model
                 tuple = _data[i];
                 strBuilder.Append(tuple.ToString());
                 // Every pair, including the last, is followed by SOH.
-                strBuilder.Append(Consts.SOH);
+                strBuilder.Append(FixConstants.SOH);
             }
             return strBuilder.ToString();
         }
@@ -144,7 +198,7 @@ namespace CyleVia.Model
             int delimLen = 1;
             // Splits on SOH bytes. Pieces that are not exactly one '=' (empty, or with '=' inside
             // the value) are dropped silently.
-            while (startPos < data.Length && (delimPos = Array.IndexOf(data, (byte)Consts.SOH, startPos)) != -1)
+            while (startPos < data.Length && (delimPos = Array.IndexOf(data, (byte)FixConstants.SOH, startPos)) != -1)
             {
                 string tuple = Encoding.ASCII.GetString(data, startPos, delimPos - startPos);
                 startPos = delimPos + delimLen;

@@ -9,38 +9,32 @@ namespace CyleVia.Coding.Coders
 
         public int Encode(FastTemplateItem item, Stream ost)
         {
-            int length = item.FieldValue.TheBinary.Length;
+            var binary = (byte[])item.Current;
+            int length = binary.Length;
 
             // lenght is prepended
-            if (item.TemplateItem.FixType == FixType.VariableLengthByteVector)
-            {
-                // lenght of the length
-                if (item.TemplateItem.IsOptional)
-                    _ui64coder.Encode(new FastTemplateItem(FieldOperator.NoOp,
-                        length + 1), ost);
-                else
-                    _ui64coder.Encode(new FastTemplateItem(FieldOperator.NoOp, length), ost);
-            }
-            ost.Write(item.FieldValue.TheBinary, 0, length);
+            _ui64coder.Encode(new FastTemplateItem { Current = (ulong)length }, ost);
+            ost.Write(binary, 0, length);
             return 0;
         }
 
         public int Decode(byte[] encoded, int offset, FastTemplateItem item)
         {
             int length = 0;
+            var lengthItem = new FastTemplateItem();
 
             // lenght is prepended
-            
-            length = (int) _ui64coder.Decode(encoded, offset,
-                    new FastTemplateItem(FieldOperator.NoOp));
+            offset = _ui64coder.Decode(encoded, offset, lengthItem);
+            length = (int)(ulong)lengthItem.Current;
 
             if (length < 0 || offset < 0 || offset > encoded.Length ||
                 length > encoded.Length - offset)
                 throw new InvalidDataException("Byte vector length exceeds the encoded message.");
 
-            item.FieldValue.TheBinary = new byte[length];
-            System.Buffer.BlockCopy(encoded, offset, item.FieldValue.TheBinary, 0, length);
-            return length;
+            var binary = new byte[length];
+            System.Buffer.BlockCopy(encoded, offset, binary, 0, length);
+            item.Current = binary;
+            return offset + length;
         }
     }
 }

@@ -6,12 +6,15 @@ namespace CyleVia.Coding.Coders
     {
         public int Encode(FastTemplateItem item, Stream ost)
         {
+            IntCoder.EncodeSigned(ost, System.Convert.ToInt64(item.Current));
             return 0;
         }
 
         public int Decode(byte[] encoded, int offset, FastTemplateItem item)
         {
-            return 0;
+            var ms = new MemoryStream(encoded, offset, encoded.Length - offset);
+            item.Current = (int)IntCoder.DecodeSigned(ms);
+            return offset + (int)ms.Position;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.IO;
-using CyleVia.Model;
 
 namespace CyleVia.Coding.Coders
 {
@@ -7,12 +6,15 @@ namespace CyleVia.Coding.Coders
     {
         public int Encode(FastTemplateItem item, Stream ost)
         {
+            IntCoder.Encode((MemoryStream)ost, System.Convert.ToUInt64(item.Current));
             return 0;
         }
 
         public int Decode(byte[] encoded, int offset, FastTemplateItem item)
         {
-            return 0;
+            var ms = new MemoryStream(encoded, offset, encoded.Length - offset);
+            item.Current = (uint)IntCoder.Decode(ms);
+            return offset + (int)ms.Position;
         }
     }
 }

@@ -4,16 +4,17 @@ namespace CyleVia.Coding.Coders
 {
     public class UInt64Coder : ICoder
     {
-       
         public int Encode(FastTemplateItem item, Stream ost)
         {
+            IntCoder.Encode((MemoryStream)ost, System.Convert.ToUInt64(item.Current));
             return 0;
         }
 
         public int Decode(byte[] encoded, int offset, FastTemplateItem item)
         {
-            return 0;
+            var ms = new MemoryStream(encoded, offset, encoded.Length - offset);
+            item.Current = IntCoder.Decode(ms);
+            return offset + (int)ms.Position;
         }
-        
     }
 }

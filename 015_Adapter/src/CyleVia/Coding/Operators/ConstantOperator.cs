@@ -1,39 +1,41 @@
 using CyleVia.Model;
 using System.IO;
+using System.Xml;
 
 namespace CyleVia.Coding.Operators
 {
     /// <summary>
-    /// Constant operator. Encode and Decode both return 0 and touch neither the stream nor the
-    /// message.
+    /// Constant operator. The value is the template's and is never in the stream; an optional
+    /// constant has a presence bit that says whether the field is in the message.
     /// </summary>
     public class ConstantOperator : BaseOperator, IOperator
     {
+        public ConstantOperator(XmlElement xtag) : base(xtag)
+        {
+        }
+
         public override int Encode(FixMessage msg,
             int offset, System.IO.MemoryStream encoded)
         {
-            return default(int);
+            return offset;
         }
 
         public override int Decode(byte[] encoded,
             int offset, PresenseMap pmap, FixMessage msg)
         {
-            return default(int);
+            if (!IsPresent(pmap))
+                return offset;
+            Item.Current = InitialValue;
+            AddField(msg);
+            return offset;
         }
-        public override void Reset()
-        {
-        }
+
         /// <summary>
-        /// Claims a presence bit and nullability, both true, which is the same result the base
-        /// gives.
+        /// Only an optional constant takes a presence bit.
         /// </summary>
         public override bool IsPMapBitExist()
         {
-            return true;
-        }
-        public override bool IsFieldNullable()
-        {
-            return true;
+            return !IsMandatory;
         }
     }
 }

@@ -1,37 +1,32 @@
 using CyleVia.Coding.Coders;
 using CyleVia.Model;
 using System.IO;
+using System.Xml;
 
 namespace CyleVia.Coding.Operators
 {
     /// <summary>
-    /// Default operator. Encode and Decode return 0 and change neither the stream nor the message.
+    /// Default operator. A set presence bit brings the value; without it the field takes the
+    /// initial value of the template.
     /// </summary>
     public class DefaultOperator : BaseOperator, IOperator
     {
-        public override int Encode(FixMessage msg,
-            int offset, System.IO.MemoryStream encoded)
+        public DefaultOperator(XmlElement xtag) : base(xtag)
         {
-            return default(int);
         }
 
         public override int Decode(byte[] encoded,
             int offset, PresenseMap pmap, FixMessage msg)
         {
-            return default(int);
+            if (IsPresent(pmap))
+                offset = DecodeValue(encoded, offset);
+            else
+                Item.Current = InitialValue;
+            AddField(msg);
+            return offset;
         }
 
-        /// <summary>
-        /// Holds no state of its own, so Reset has nothing to clear.
-        /// </summary>
-        public override void Reset()
-        {
-        }
         public override bool IsPMapBitExist()
-        {
-            return true;
-        }
-        public override bool IsFieldNullable()
         {
             return true;
         }

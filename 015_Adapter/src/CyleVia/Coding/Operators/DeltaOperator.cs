@@ -1,43 +1,54 @@
 using CyleVia.Coding.Coders;
 using CyleVia.Model;
 using System.IO;
+using System.Xml;
 
 namespace CyleVia.Coding.Operators
 {
     /// <summary>
-    /// Delta operator. Encode and Decode return 0 and write nothing to the stream or the message.
+    /// Delta operator. The stream carries the signed difference from the previous value (from the
+    /// initial value or zero at first); there is no presence bit.
     /// </summary>
     public class DeltaOperator : BaseOperator, IOperator
     {
+        private readonly Int64Coder _deltaCoder = new Int64Coder();
+        private readonly FastTemplateItem _delta = new FastTemplateItem { Type = typeof(long) };
+
+        public DeltaOperator(XmlElement xtag) : base(xtag)
+        {
+        }
+
         public override int Encode(FixMessage msg,
             int offset, System.IO.MemoryStream encoded)
         {
-            return default(int);
+            var value = msg.GetValue(Tag);
+            if (value == null)
+                return offset;
+            Item.Current = Item.GetValueRelated(value);
+            _delta.Current = (long)(decimal)Item.CalculateDelta(Item.Current, PreviousValue ?? InitialValue ?? GetFieldBaseValue());
+            _deltaCoder.Encode(_delta, encoded);
+            PreviousValue = Item.Current;
+            return (int)encoded.Position;
         }
 
         public override int Decode(byte[] encoded,
             int offset, PresenseMap pmap, FixMessage msg)
         {
-            return default(int);
-        }
-
-        public override void Reset()
-        {
-        }
-        public override bool IsPMapBitExist()
-        {
-            return true;
-        }
-        public override bool IsFieldNullable()
-        {
-            return true;
+            offset = _deltaCoder.Decode(encoded, offset, _delta);
+            CalculateDeltaFieldValue();
+            PreviousValue = Item.Current;
+            AddField(msg);
+            return offset;
         }
 
         /// <summary>
-        /// Private with an empty body, so calling it changes nothing.
+        /// Base value (previous, initial or zero) plus the delta just read.
         /// </summary>
         private void CalculateDeltaFieldValue()
         {
+            var baseValue = PreviousValue ?? InitialValue ?? GetFieldBaseValue();
+            var value = System.Convert.ToDecimal(Item.GetValueRelated(baseValue.ToString())) + (long)_delta.Current;
+            Item.Current = Item.GetValueRelated(value.ToString());
         }
     }
 }

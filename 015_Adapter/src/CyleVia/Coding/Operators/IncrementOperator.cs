@@ -1,49 +1,56 @@
 using CyleVia.Coding.Coders;
 using CyleVia.Model;
 using System.IO;
+using System.Xml;
 
 namespace CyleVia.Coding.Operators
 {
     /// <summary>
-    /// Increment operator. Encode and Decode return 0 and write nothing to the stream or the
-    /// message.
+    /// Increment operator. A set presence bit brings a new value; without it the previous value
+    /// plus one is used (the initial value when there is no previous one).
     /// </summary>
     public class IncrementOperator : BaseOperator, IOperator
     {
+        public IncrementOperator(XmlElement xtag) : base(xtag)
+        {
+        }
+
         public override int Encode(FixMessage msg,
             int offset, System.IO.MemoryStream encoded)
         {
-            return default(int);
+            offset = base.Encode(msg, offset, encoded);
+            PreviousValue = Item.Current;
+            return offset;
         }
 
         public override int Decode(byte[] encoded,
             int offset, PresenseMap pmap, FixMessage msg)
         {
-            return default(int);
+            if (IsPresent(pmap))
+                offset = DecodeValue(encoded, offset);
+            else
+                IncrementPrevFieldValue();
+            PreviousValue = Item.Current;
+            AddField(msg);
+            return offset;
         }
 
-        public override void Reset()
-        {
-        }
         public override bool IsPMapBitExist()
         {
             return true;
         }
-        public override bool IsFieldNullable()
-        {
-            return true;
-        }
 
         /// <summary>
-        /// Private with an empty body, so calling it leaves any previous value unchanged.
+        /// Previous value plus one, in the field's type.
         /// </summary>
         private void IncrementPrevFieldValue()
         {
+            _isUndefinedPrevValue = PreviousValue == null;
+            Item.Current = _isUndefinedPrevValue
+                ? InitialValue
+                : Item.GetValueRelated(Item.Increment(PreviousValue).ToString());
         }
 
-        /// <summary>
-        /// Never assigned here, so it stays false, the default.
-        /// </summary>
         private bool _isUndefinedPrevValue;
     }
 }

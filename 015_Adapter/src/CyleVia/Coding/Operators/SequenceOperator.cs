@@ -1,5 +1,4 @@
 using CyleVia.Coding.Coders;
-using CyleVia.Coding.Exceptions;
 using CyleVia.Model;
 using System.Collections.Generic;
 using System.IO;

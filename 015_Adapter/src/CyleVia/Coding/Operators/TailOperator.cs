@@ -8,13 +8,12 @@ namespace CyleVia.Coding.Operators
     {
         public override int Encode(FixMessage msg, int offset, MemoryStream encoded)
         {
-            Calculate(this._fieldTemplateItem.FieldValue.TheString);
-            return 0;
+            return base.Encode(msg, offset, encoded);
         }
 
         public override int Decode(byte[] encoded, int offset, PresenseMap pmap, FixMessage msg)
         {
-            return 0;
+            return base.Decode(encoded, offset, pmap, msg);
         }
 
 

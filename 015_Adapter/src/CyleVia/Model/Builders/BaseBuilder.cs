@@ -24,7 +24,12 @@ namespace CyleVia.Model.Builders
 		/// <summary> Собрать преамбул </summary>
 		public virtual void Preamble(FixMessage msg)
 		{
-			
+			msg[FixTags.BEGIN_STRING] = FixVersions.FIX_5_0_SP2;
+			msg[FixTags.MSG_TYPE] = MessageType;
+			if (SenderComputerID != null) msg[FixTags.SENDER_COMPUTER_ID] = SenderComputerID;
+			if (TargetComputerID != null) msg[FixTags.TARGET_COMPUTER_ID] = TargetComputerID;
+			msg[FixTags.MESSAGE_SEQUENCE_NUMBER] = MessageSequenceNumber.ToString();
+			msg[FixTags.SENDING_TIME] = Utils.DateTimeToTagToStr(SendingTime);
 		}
 
 		/// <summary> Собрать тело </summary>
@@ -36,14 +41,17 @@ namespace CyleVia.Model.Builders
 		/// <summary> Собрать завершение </summary>
 		public virtual void Finish(FixMessage msg) 
 		{
-			
+			// Контрольная сумма: сумма байтов сообщения по модулю 256, три цифры
+			int sum = 0;
+			foreach (var b in msg.FixEncode()) sum += b;
+			msg[FixTags.CHECKSUM] = (sum % 256).ToString("000");
 		}
 
 		/// <summary> Сборка сообшения </summary>
 		public virtual FixMessage Build()
 		{
-			// Each call creates a fresh message, so one builder can be reused; the header
-			// properties are not copied in here and stay with the subclass hooks.
+			// Each call creates a fresh message, so one builder can be reused; Preamble writes the
+			// header properties and Finish the checksum.
 			var msg = new FixMessage();
 
 			// собираем по категориям
@@ -53,7 +61,6 @@ namespace CyleVia.Model.Builders
 			MainData( msg );
 			Finish( msg );
 
-			// The message is returned as the hooks left it; with no overrides it is empty.
 			return msg;
 		}
 	}

@@ -25,6 +25,10 @@ namespace CyleVia.Model.Connectivity {
         /// </summary>
         public Channel this[String id] { get { return _channels.FirstOrDefault(c => c.ID == id); } }
 
+        /// <summary> Период опроса сокетов рыночных данных </summary>
+        private int _intervalMilliseconds = 100;
+        public  int IntervalMilliseconds { get { return _intervalMilliseconds; } set { _intervalMilliseconds = value; } }
+
         public static Configuration LoadFromXml(String xml) {
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(xml);

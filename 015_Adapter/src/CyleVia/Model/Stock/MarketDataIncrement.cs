@@ -5,7 +5,12 @@ using System.Xml.Serialization;
 namespace CyleVia.Model.Stock
 {
     public class MarketDataIncrement
-    {     
+    {
+        public string Symbol { get; set; }
+        public UpdateActions Action { get; set; }
+        public VolumeIndicators EntryType { get; set; }
+        public decimal? Price { get; set; }
+     
         /// <summary>
         /// The explicit XML type name and namespace keep this nested type's serialized name apart
         /// from other types called MarketDataEntry.

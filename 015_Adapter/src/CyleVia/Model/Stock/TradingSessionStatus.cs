@@ -92,7 +92,19 @@ namespace CyleVia.Model.Stock {
             /// <summary>
             /// Неизвестно.
             /// </summary>
-            UNKNOWN = -1
+            UNKNOWN = -1,
+
+            Open = 1,
+
+            Closed = 2,
+
+            Halted = 3,
+
+            PreOpen = 21,
+
+            RandomClose = 24,
+
+            Unknown = UNKNOWN
          } 
         }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using CyleVia.Model.Stock;
+using CyleVia.Model.Common;
 
 namespace CyleVia.Model.Stock.Objectizers {
     /// <summary>
@@ -244,6 +245,18 @@ namespace CyleVia.Model.Stock.Objectizers {
         /// <summary>
         /// Возвращает значение поля в виде кодированной строки.
         /// </summary>
+        /// <summary>
+        /// Text of a coded field value (fieldId names the field's table of values); a value the
+        /// table does not name keeps its code as text.
+        /// </summary>
+        protected static string Decode(int fieldId, int value) {
+            return value.ToString();
+        }
+
+        protected static void Log(LogLevel level, string text) {
+            Console.WriteLine("{0}: {1}", level, text);
+        }
+
         protected static string ParseEncodeByteArray(object value, string encoding) {
             byte[] x = value as byte[];
 

@@ -2,7 +2,6 @@ using System;
 
 using CyleVia.EFIX;
 using CyleVia.Model.Common;
-using CyleVia.Model.Instrument;
 
 namespace CyleVia.Model.Stock.Objectizers {
     /// <summary>
@@ -15,7 +14,7 @@ namespace CyleVia.Model.Stock.Objectizers {
         public override Object ParseObject(FixMessage msg) {
             TradingSessionStatus tsst = new TradingSessionStatus();
 
-            foreach (FixField fld in msg.Fields) {
+            foreach (FixTuple fld in msg.Fields) {
                 switch(fld.Tag) {
                     case 35:
                         break;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Threading;
 using Adapter;
 using Adapter.Config;
@@ -43,6 +44,19 @@ namespace ModulSolution.Logic
         /// Роботы, логику которых исполняет модуль
         /// </summary>
         public ObservableCollection<BaseRobotModel> BaseRobotModelList { get; set; } = new ObservableCollection<BaseRobotModel>();
+
+        /// <summary>
+        /// Строки списка роботов модулей
+        /// </summary>
+        public ObservableCollection<RobotsItem> ListRobots { get; set; } = new ObservableCollection<RobotsItem>();
+
+        /// <summary>
+        /// Настройки инструментов панелей модулей
+        /// </summary>
+        public ScanerSettings Scaner
+        {
+            get { return new ScanerSettings(ListRobots); }
+        }
 
         /// <summary>
         /// Главные настройки программы
@@ -182,6 +196,34 @@ namespace ModulSolution.Logic
             brm.ScriptRobot = script;
             brm.NameScript = stratetgy.NameStratetgy;
             return brm;
+        }
+    }
+
+    /// <summary>
+    /// Инструменты панелей модулей
+    /// </summary>
+    public class ScanItemDimensionalType
+    {
+        public List<GUIDSelected> Instruments { get; set; } = new List<GUIDSelected>();
+    }
+
+    public class ScanerSettings
+    {
+        private readonly IEnumerable<RobotsItem> _robots;
+
+        public ScanerSettings(IEnumerable<RobotsItem> robots)
+        {
+            _robots = robots;
+        }
+
+        /// <summary>
+        /// Инструмент в панелях модулей, работающих с ним
+        /// </summary>
+        public Task<ScanItemDimensionalType> GetAllSettingsAsync(GUIDSelected instrument, StrConfiguration config)
+        {
+            var item = new ScanItemDimensionalType();
+            item.Instruments.AddRange(_robots.Where(r => r.IsPanel).SelectMany(r => r.ListGUIDSelected).Where(i => i.Equals(instrument)));
+            return Task.FromResult(item);
         }
     }
 }

@@ -185,19 +185,19 @@ namespace ModulSolution.Logic
             if (item != null)
             {
                 item.Name = brm.Name;
-                item.ListGUIDRobot.Add(brm.Id);
+                item.ListGUIDRobot.Add(brm.GuidRobotItem);
                 item.LastUpdate = DateTime.Now;
                 if(item.IsPanel)
                 item.IconType = brm.Image;
                 item.Count++;
-                item.LogicAlert.MainListInstrumentAlreadyInProgram.Add(brm.Id);
+                item.LogicAlert.MainListInstrumentAlreadyInProgram.Add(brm.GuidRobotItem);
 
                 item.Instrument = item.ListGUIDSelected.Count() > 1 ? "All" : String.Format("{0} {1}", item.ListGUIDSelected[0].ClassCode, item.ListGUIDSelected[0].SecCode);
 
-                if (item.AccountsList.FirstOrDefault(x => x.Name.Equals(brm.Account.Name)) == null)
+                if (item.AccountsList.FirstOrDefault(x => x.Equals(brm.Account)) == null)
                     item.AccountsList.Add(brm.Account);
 
-                if (item.TradeAccount.FirstOrDefault(x => x.Name.Equals(brm.Account.Name)) == null)
+                if (item.TradeAccount.FirstOrDefault(x => x.Equals(brm.Account)) == null)
                     item.TradeAccount.Add(brm.Account);
 
                 if (item.BoardsList.FirstOrDefault(x => x.Item1.Equals(brm.Board.Item1)) == null)
@@ -214,15 +214,15 @@ namespace ModulSolution.Logic
             if (item != null)
             {
                 item.Name = brm.Name;
-                item.ListGUIDRobot.Remove(brm.Id);
+                item.ListGUIDRobot.Remove(brm.GuidRobotItem);
                 item.Count--;
                 item.LastUpdate = DateTime.Now;
                 item.IconType = brm.Image;
-                item.LogicAlert.MainListInstrumentAlreadyInProgram.Remove(brm.Id);
-                if (item.ListGUIDSelected.Contains(new GUIDSelected() { ClassCode = brm.ClassCode, SecCode = brm.SecCode }))
-                    item.ListGUIDSelected.Remove(new GUIDSelected() { ClassCode = brm.ClassCode, SecCode = brm.SecCode });
+                item.LogicAlert.MainListInstrumentAlreadyInProgram.Remove(brm.GuidRobotItem);
+                if (item.ListGUIDSelected.Contains(new GUIDSelected() { ClassCode = brm.TypeClassCode, SecCode = brm.Instrument }))
+                    item.ListGUIDSelected.Remove(new GUIDSelected() { ClassCode = brm.TypeClassCode, SecCode = brm.Instrument });
                 item.Instrument = item.ListGUIDSelected.Count() > 1 ? "All" : String.Format("{0} {1}", item.ListGUIDSelected[0].ClassCode, item.ListGUIDSelected[0].SecCode);
-                var account = item.AccountsList.FirstOrDefault(x => x.Id.Equals(brm.Account.Id));
+                var account = item.AccountsList.FirstOrDefault(x => x.Equals(brm.Account));
                 if (account != null)
                     item.AccountsList.Remove(account);
             }
@@ -279,10 +279,10 @@ namespace ModulSolution.Logic
                 zip.ExtractAll(System.IO.Directory.GetCurrentDirectory());
             }
 
-            string path = String.Format(@"{0}\{1}", brm.Type, "Configurations");
+            string path = String.Format(@"{0}\{1}", brm.TypeRobot, "Configurations");
 
             var TypedListGetType = typeof(List<>);
-            var constructedListType = TypedListGetType.MakeGenericType(brm.GetRobot.GetType());
+            var constructedListType = TypedListGetType.MakeGenericType(brm.GetType());
             var insRobots = (IList)Activator.CreateInstance(constructedListType);
 
             if (File.Exists(path + "\\Configurations.settings"))
@@ -293,7 +293,7 @@ namespace ModulSolution.Logic
                 foreach (object robot in insRobots)
                 {
                     var baseRobot = robot as BaseRobotModel;
-                    if (baseRobot != null && baseRobot.Guid == brm.Guid)
+                    if (baseRobot != null && baseRobot.GuidRobotItem == brm.GuidRobotItem)
                     {
                         /// костыль после java base
                         brm.ParamsMeaning.Clear();

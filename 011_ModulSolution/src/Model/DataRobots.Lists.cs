@@ -28,7 +28,13 @@ namespace ModulSolution.Model
             HistoryTestScanerList = new List<BaseScanerModel>();
             lPlugins = new List<IPlugin>();
             ContainerCodeDic = new Dictionary<string, string>();
+            AllInstrumentsForTrw = new ObservableCollection<AllInstrForTrwModel>();
         }
+
+        /// <summary>
+        /// Инструменты терминалов для выбора роботам
+        /// </summary>
+        public ObservableCollection<AllInstrForTrwModel> AllInstrumentsForTrw { get; set; }
 
         /// <summary>
         /// Серийный номер тома системного диска (шестнадцатеричный), пусто - если не прочитан

@@ -32,6 +32,13 @@ namespace DralaTec.Model
         DefaultSettingStopMarket,
     }
 
+    /// <summary>
+    /// Счет, к которому относится значение параметра робота
+    /// </summary>
+    public class AccountType
+    {
+    }
+
     public class RobotBlockModel
     {
         public TypeRobotBlock TypeBlock { get; set; }
@@ -72,6 +79,16 @@ namespace DralaTec.Model
         public string Code { get; set; }
         public string Title { get; set; }
         public string PathDll { get; set; }
+        /// <summary>
+        /// Робот, от которого создан этот, его значок, площадка (код, имя) и значения счетов параметров
+        /// </summary>
+        [XmlIgnore]
+        public BaseRobotModel Parent { get; set; }
+        public string Image { get; set; }
+        [XmlIgnore]
+        public Tuple<string, string> Board { get; set; }
+        [XmlIgnore]
+        public List<AccountType> ParamsMeaning { get; set; } = new List<AccountType>();
         public string NameScript { get; set; }
         public string TypeRobot { get; set; }
         public string Account { get; set; }

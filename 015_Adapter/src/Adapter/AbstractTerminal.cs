@@ -45,6 +45,11 @@ namespace Adapter
         public bool IsConnect { get; set; }
 
         /// <summary>
+        /// Настройки сервера терминала
+        /// </summary>
+        public StrConfiguration StrConfiguration { get; set; } = new StrConfiguration();
+
+        /// <summary>
         /// Общие функции по роботам
         /// </summary>
         public CommonFunction CommonLogic { get; } = new CommonFunction();

@@ -124,6 +124,11 @@ namespace BelbeNor.Models
         public Dictionary<ISymbolDetailModel, FinInfoInstrument> DictFinInfoInstrument { get; } = new Dictionary<ISymbolDetailModel, FinInfoInstrument>();
 
         /// <summary>
+        /// Лицензии пользовательских модулей (ModulSolution.Logic.UserModulLogic)
+        /// </summary>
+        public List<My_licenses> UserLicenses { get; } = new List<My_licenses>();
+
+        /// <summary>
         /// Имена скриптов .NET для тестов
         /// </summary>
         public List<string> ListScriptNET { get; } = new List<string>();

@@ -239,7 +239,7 @@ namespace DralaTec
         public TableDataModel Tables
         {
             get { return this.tables; }
-            private set
+            internal set
             {
                 this.tables = value;
             }

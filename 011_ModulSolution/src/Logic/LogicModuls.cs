@@ -6,9 +6,13 @@ using System.Threading.Tasks;
 using System.Windows.Threading;
 using Adapter;
 using Adapter.Config;
+using BelbeNor.Table;
 using BelbeNor.CommonSettings;
 using DralaTec;
+using DralaTec.Data;
+using DralaTec.Logic;
 using DralaTec.Model;
+using DralaTec.Model.Statistics;
 using ModulSolution.Model;
 
 namespace ModulSolution.Logic
@@ -87,9 +91,51 @@ namespace ModulSolution.Logic
         {
             logic.RobotModel = brm;
             brm.ScriptRobot = logic;
+            SetParamsModul(brm, logic);
             AddEvent(brm);
             if (!BaseRobotModelList.Contains(brm))
                 BaseRobotModelList.Add(brm);
+        }
+
+        /// <summary>
+        /// Параметры логики - параметры робота: сохраненный у робота параметр с тем же именем
+        /// заменяет параметр логики, недостающий берется из логики
+        /// </summary>
+        private static void SetParamsModul(BaseRobotModel brm, ModulScriptModel logic)
+        {
+            foreach (var field in logic.GetType().GetFields().Where(f => f.FieldType == typeof(ParamOptimization)))
+            {
+                var param = (ParamOptimization)field.GetValue(logic);
+                var saved = brm.ParamOptimizationsRobot.FirstOrDefault(p => p.NameParam == param.NameParam);
+                if (saved != null)
+                    field.SetValue(logic, saved);
+                else
+                    brm.ParamOptimizationsRobot.Add(param);
+            }
+        }
+
+        /// <summary>
+        /// Данные терминала для логики модуля: инструмент робота, время сервера, позиция счета по
+        /// инструменту и таблицы заявок, сделок и стоп-заявок
+        /// </summary>
+        private static void SetModulData(BaseRobotModel brm, AbstractTerminal terminal)
+        {
+            var logic = brm.ScriptRobot;
+            var finInfo = logic.FinInfo as FinInfoInstrument ?? new FinInfoInstrument();
+            finInfo.Seccode = brm.Instrument;
+            finInfo.ClassCode = brm.TypeClassCode;
+            finInfo.Security = terminal.GetSecurity(brm.Instrument, brm.TypeClassCode);
+            logic.FinInfo = finInfo;
+            logic.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode };
+            logic.Tables = new TableDataModel
+            {
+                PositionShares = terminal.GetTablePositionShares()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode),
+                PositionFutures = terminal.GetTablePositionFutures()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode)
+            };
+            var tables = brm.TableDataForModul;
+            tables.Orders = new ObservableCollection<IOrders>(terminal.GetTableOrders() ?? new List<IOrders>());
+            tables.Deals = new ObservableCollection<IDeals>(terminal.GetTableDeals() ?? new List<IDeals>());
+            tables.Stops = new ObservableCollection<IStop>(terminal.GetTableStopOrders() ?? new List<IStop>());
         }
 
         /// <summary>
@@ -122,6 +168,8 @@ namespace ModulSolution.Logic
                     continue;
                 try
                 {
+                    if (brm.ScriptRobot is ModulScriptModel)
+                        SetModulData(brm, terminal);
                     brm.ScriptRobot.Execute();
                 }
                 catch (Exception ex)

@@ -211,6 +211,10 @@ namespace DralaTec.Config
             /// </summary>
             SendALert = 35,
             SendOrder = 36,
+            SetPrice = 37,
+            SetPriceClose = 38,
+            SetPriceAndQuantityLimit = 39,
+            SetPriceAndQuantityLimitClose = 40,
         }
 
         // Список всех индикаторов пользователя

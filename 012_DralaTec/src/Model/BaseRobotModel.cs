@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using BelbeNor;
 using BelbeNor.BaseClass;
+using BelbeNor.Config;
 using DralaTec.Data;
 using DralaTec.Indicators;
 using DralaTec.Model.ModelsForRobots;
@@ -205,8 +207,36 @@ namespace DralaTec.Model
         #region События
         public void Raise_AddTradesOpen(List<TradesOpen> trades)
         {
+            SetPositionsFromTradeList();
             CountTradeList = TradeList.Count;
             OnAddTradesOpen?.Invoke(trades);
+        }
+
+        /// <summary>
+        /// Сделка без позиции в позициях робота (загруженная или выставленная модулем по позиции счета)
+        /// получает позицию по своим сделкам: объем и направление - по операциям, цена входа - средняя
+        /// </summary>
+        private void SetPositionsFromTradeList()
+        {
+            var positions = FinInfoBaseInstruments.Positions;
+            foreach (var trade in TradeList)
+            {
+                if (trade.PositionTrade != null && positions.Contains(trade.PositionTrade))
+                    continue;
+                var qty = trade.Deals.Sum(d => d.OperationDeal == CfgBelbeNor.Buy ? d.QuantityDeal : -d.QuantityDeal);
+                if (Math.Abs(qty) < CfgBelbeNor.MyEpsilon)
+                    continue;
+                var price = trade.Deals.Sum(d => d.PriceDeal * d.QuantityDeal) / trade.Deals.Sum(d => d.QuantityDeal);
+                var pos = new Position
+                {
+                    Symbol = trade.Symbol, ClassCode = trade.ClassCode, Account = Account, ClientCode = ClientCode,
+                    IsLong = qty > 0, IsShort = qty < 0, IsReal = true, Pos = qty, QuantityOpen = Math.Abs(qty),
+                    EntryPrice = price, EntryTime = trade.OpenTradeModel.Date, EntryNameSignal = trade.OpenTradeModel.Tag,
+                    Statistic = new StatisticDeals { Symbol = trade.Symbol, IsLong = qty > 0, Quantity = Math.Abs(qty), PriceEnter = price, RealPriceEnter = price },
+                };
+                trade.PositionTrade = pos;
+                positions.Add(pos);
+            }
         }
 
         public void Raise_AddNewDeal(IStatisticDeal deal)

@@ -862,6 +862,23 @@ namespace ModulStops.Logic
         }
         #endregion
 
+        #region public method
+        /// <summary>
+        /// Расчет цен лимитной заявки, стопа и трейлинга сделки по настройкам стопов робота (цены пишутся в сделку)
+        /// </summary>
+        /// <param name="brm">Настройки робота для выставления сделок</param>
+        /// <param name="trade">Трейд</param>
+        /// <param name="finInfo">Инструмент</param>
+        /// <param name="inn">Бар и позиция, для которых считаются цены</param>
+        public void CalcPriceStopOrders(BaseRobotModel brm, TradesOpen trade, FinInfoInstrument finInfo, InnerClassForTranslateParam inn)
+        {
+            _brm = brm;
+            _finInfo = finInfo;
+            _inn = inn;
+            GetPriceStopOrdersFromForm(brm, trade, null);
+        }
+        #endregion
+
         #region Constructor
         /// <summary>
         /// Конструктор

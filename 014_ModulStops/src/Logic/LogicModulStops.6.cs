@@ -6,10 +6,8 @@ using System.Windows;
 using Adapter.Config;
 
 using BelbeNor.Config;
-using BelbeNor.Indicator;
 using BelbeNor.Table;
 using BelbeNor.Robot;
-using BelbeNor.Messages;
 
 using DralaTec;
 using DralaTec.Model;

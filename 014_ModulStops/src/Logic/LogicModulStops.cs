@@ -86,8 +86,6 @@ namespace ModulStops.Logic
 
         private int ErrorCount;
 
-        public List<IDeals> MyTableDeals { get; set; }
-
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UpdateStopState()
         {

@@ -1,0 +1,97 @@
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Adapter;
+using Adapter.Config;
+using Adapter.ConnectorForTest;
+using Adapter.Model;
+using Adapter.Plaza2.Model;
+using BelbeNor.Config;
+using BelbeNor.Table;
+using DralaTec.Model;
+using ModulSolution.Logic;
+using ModulStops.Config;
+using ModulStops.Logic;
+using Xunit;
+
+namespace Tests.ModulStopsTests
+{
+    public class StopsTests
+    {
+        readonly AllTerminals _all = new AllTerminals(null);
+        readonly TestConnectorClass _server;
+        readonly BaseRobotModel _robot = new BaseRobotModel
+        {
+            Name = "S1", Account = "A1", ClientCode = "C1", Instrument = "SBER", TypeClassCode = "TQBR",
+            // отладочный робот принимает позицию счета сразу, без выдержки в несколько секунд
+            TypeRobot = CfgBelbeNor.TypeRobotDebug
+        };
+        readonly LogicModulStops _logic = new LogicModulStops();
+
+        public StopsTests()
+        {
+            var info = new QuikItem { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } };
+            _server = (TestConnectorClass)_all.AddTerminal(info);
+            _server.Connect();
+            Quote(100);
+            var stops = _robot.StopOrdersForRobot;
+            stops.LimitTypeCalculation = stops.SlTypeCalculation = stops.TpTypeCalculation = ConfigTermins.TypeCalculationTrader;
+            stops.LimitPriceType = stops.SlOtstupType = stops.TpOtstupFromMinMaxType = CfgBelbeNor.StopsTypePricePoint;
+            var modules = new LogicModuls(_all);
+            modules.AddEvenForModuls(_robot, null, _logic);
+            _robot.IsRun = true;
+            modules.SetLogRobotOnandOff("STARTROBOT", _robot, false);
+        }
+
+        void Quote(double price)
+        {
+            _server.AddSecurity(_server.GetTableCurrentParam(), new SecurityCGate { Seccode = "SBER", ClassCode = "TQBR", Bid = price, Offer = price, LastPrice = price, MinStep = 1, LotSize = 1, Accuracy = 2 });
+        }
+
+        // Сделка по счету робота мимо модуля (рыночная заявка терминала)
+        void Trade(char operation, double qty)
+        {
+            _server.TransactionOrder(new ParamOfTransactionModel
+            {
+                TypeOrder = ConfigTermins.TypeRequestForTransactionOrder, IsMarketOrder = ConfigTermins.Market,
+                Account = "A1", ClientCode = "C1", Symbol = "SBER", ClassCode = "TQBR", Operation = operation, Quantity = qty
+            }, null);
+        }
+
+        StopOrder[] ActiveStops => _server.GetTableStopOrders().OfType<StopOrder>().Where(s => s.Status == ConfigTermins.Active).ToArray();
+
+        [Fact]
+        public void PositionOfTheAccount_GetsStopAndTakeProfit_AtTheConfiguredDistance()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
+            _robot.StopOrdersForRobot.LimitPrice = 5;
+            _robot.StopOrdersForRobot.SlOtstup = 3;
+
+            Trade('B', 2);
+
+            var stop = ActiveStops.Single();
+            Assert.Equal(new object[] { ConfigTermins.Sell, 97.0, 2.0 }, new object[] { stop.Operation, stop.StopPrice, stop.Quantity });
+            var profit = _server.GetTableOrders().Single(o => o.Status == ConfigTermins.Active);
+            Assert.Equal(new object[] { ConfigTermins.Sell, 105.0, 2.0 }, new object[] { profit.Operation, profit.Price, profit.Quantity });
+        }
+
+        [Fact]
+        public void Robots_SavedAndReadBack()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "stops_" + System.Guid.NewGuid().ToString("N"));
+            _robot.StopOrdersForRobot.SlOtstup = 7;
+            _logic.TypeStopSend.ValueString = CfgModulAutoStop.TypeStopSendManyLevel;
+            var history = new History();
+
+            history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { _robot }, dir, "/Стопы/BaseRobotModel");
+            var robot = history.LoadBaseRobotModel(dir, "/Стопы/BaseRobotModel").Single();
+
+            Assert.Equal(new object[] { "S1", "SBER", 7.0 }, new object[] { robot.Name, robot.Instrument, robot.StopOrdersForRobot.SlOtstup });
+            // параметры логики хранятся в роботе и возвращаются в новую логику модуля
+            var logic = new LogicModulStops();
+            new LogicModuls(_all).AddEvenForModuls(robot, null, logic);
+            Assert.Equal(CfgModulAutoStop.TypeStopSendManyLevel, logic.TypeStopSend.ValueString);
+            Assert.Empty(new History().LoadBaseRobotModel(dir, "/нет"));
+        }
+    }
+}

@@ -1,8 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using Adapter;
 using Adapter.Config;
+using Adapter.Model;
 using Adapter.Plaza2;
+using Adapter.Plaza2.Model;
+using BelbeNor.Table;
+using DralaTec.Model;
+using DralaTec.Model.OrderAndStopOrderModels;
 using ru.micexrts.cgate;
 using ru.micexrts.cgate.message;
 using Xunit;
@@ -66,6 +75,52 @@ namespace Tests.AdapterTests
 
             var log = Assert.Single(plaza2.GetOrdersLogPlaza2());
             Assert.Equal((777L, "SiH4", 92600.0, 2), (log.IdOrd, log.Symbol, log.Price, log.Dir));
+        }
+
+        [Fact]
+        public void RobotOrderGoesOutAndComesBackAsStatusDealAndPosition()
+        {
+            var all = new AllTerminals(null);
+            var messages = new List<string>();
+            all.OnSomething += messages.Add;
+            var plaza2 = (Plaza2)all.AddTerminal(new CgateItem
+            {
+                Name = "P1", TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = "router",
+                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "A1" } }
+            });
+            var order = new ParamOfTransactionModel { TypeOrder = ConfigTermins.TypeRequestForTransactionOrder, ClientCode = "A1", Symbol = "SiH4", Operation = 'B', Quantity = 3, Price = 92500 };
+
+            // без подключения заявка не уходит
+            Assert.Null(plaza2.TransactionOrder(order, null));
+            Assert.Contains(messages, m => m.Contains("нет подключения"));
+
+            Assert.True(plaza2.Connect());
+            try
+            {
+                for (var i = 0; i < 50 && !plaza2.IsConnect; i++) Thread.Sleep(100);
+                var number = plaza2.TransactionOrder(order, null);
+                Assert.Equal("1", number);
+
+                var trade = new TradesOpen { Operation = ConfigTermins.Buy, OpenTradeModel = new OrderTradeModel { Number = number } };
+                var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "A1" };
+                robot.TradeList.Add(trade);
+                var data = plaza2.GetData();
+                Scheme(data, "FORTS_FUTTRADE_REPL", "orders_log", "replID", "id_ord", "isin_id", "amount", "amount_rest", "price", "moment", "dir", "action", "client_code", "ext_id");
+                Scheme(data, "FORTS_FUTTRADE_REPL", "deal", "id_deal", "isin_id", "amount", "id_ord_buy", "price", "moment", "code_buy");
+                data.AddStreamData("FORTS_FUTTRADE_REPL", Order(100, 2, 1, 1).Set("ext_id", 1));
+                data.AddStreamData("FORTS_FUTTRADE_REPL", new StreamDataMessage(0, "deal").Set("id_deal", 5000L).Set("isin_id", 7).Set("amount", 2)
+                    .Set("id_ord_buy", 100L).Set("price", 92500.0).Set("moment", Moment).Set("code_buy", "A1"));
+
+                all.UpdateRobot(robot);
+
+                Assert.Equal(("100", ConfigTermins.Active, 1.0), (trade.OpenTradeModel.Number, trade.StatusOpen, trade.OpenBalance));
+                Assert.Equal(("5000", 92500.0), (Assert.Single(trade.Deals).NumberDeal, trade.OpenPrice));
+                Assert.Equal(2, robot.CurPosition);
+            }
+            finally
+            {
+                plaza2.Disconnect();
+            }
         }
     }
 }

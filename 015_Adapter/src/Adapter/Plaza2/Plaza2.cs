@@ -38,6 +38,8 @@ namespace Adapter.Plaza2
         private int minCountColForScaner;
         private long _lastnubmerDealOnOrdersLog;
         private System.Collections.Generic.List<Adapter.Plaza2.Model.CGate.FortsOrdlogRepl.Table14FortsOrdlogOrdersLogModel> list;
+        private ru.micexrts.cgate.Publisher _publisher;
+        private int _transId;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Plaza2(string path)
@@ -87,20 +89,30 @@ namespace Adapter.Plaza2
             {
                 var listeners = streams.Select(stream => new ru.micexrts.cgate.Listener(connection, "p2repl://" + stream,
                     (conn, listener, msg) => this.OnStreamMessage(stream, listener, msg))).ToList();
+                var publisher = new ru.micexrts.cgate.Publisher(connection, "p2mq://FORTS_SRV;category=FORTS_MSG");
                 while (!this._isExit)
                 {
                     if (connection.State != ru.micexrts.cgate.State.Active)
                     {
                         connection.Open("");
-                        this._isConnect = item.IsConnect = this.IsConnect = connection.State == ru.micexrts.cgate.State.Active;
+                        if (connection.State != ru.micexrts.cgate.State.Active)
+                            System.Threading.Thread.Sleep(1000);
                         continue;
                     }
                     foreach (var listener in listeners.Where(listener => listener.State == ru.micexrts.cgate.State.Closed))
                         listener.Open("");
+                    if (publisher.State != ru.micexrts.cgate.State.Active)
+                    {
+                        publisher.Open("");
+                        this._publisher = publisher;
+                    }
+                    this._isConnect = item.IsConnect = this.IsConnect = publisher.State == ru.micexrts.cgate.State.Active;
                     connection.Process(100);
                     this.TickAndOrdersLog();
                 }
                 listeners.ForEach(listener => listener.Close());
+                this._publisher = null;
+                publisher.Close();
                 this._isConnect = item.IsConnect = this.IsConnect = false;
             }
         }
@@ -118,6 +130,9 @@ namespace Adapter.Plaza2
                     break;
                 case ru.micexrts.cgate.message.MessageType.StreamData:
                     this._data.AddStreamData(stream, (ru.micexrts.cgate.message.StreamDataMessage)msg);
+                    // свои заявки, сделки и позиции меняют таблицы роботов
+                    if (stream == "FORTS_FUTTRADE_REPL" || stream == "FORTS_POS_REPL")
+                        this.ChangeTables();
                     break;
                 case ru.micexrts.cgate.message.MessageType.P2ReplOnline:
                     this._data.IsOnline = true;
@@ -286,6 +301,37 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void SendTransaction(DralaTec.Model.BaseRobotModel brm, DralaTec.Model.InnerClassForTranslateParam inn)
         {
+            var command = inn.NameSignalOrCommand ?? "";
+            var trade = inn.Pos == null ? null : brm.TradeList.FirstOrDefault(t => t.PositionTrade == inn.Pos);
+            var isOpen = command.StartsWith("Buy") || command.StartsWith("Short");
+            var order = trade == null ? null : isOpen ? trade.OpenTradeModel : trade.CloseTradeModel;
+            if (command.StartsWith("KillOrder"))
+            {
+                // снятие заявки робота или заявки открытия/закрытия сделки
+                var kill = command == DralaTec.Config.Cfg.EnumTypeCommand.KillOrderOpen.ToString() ? trade?.OpenTradeModel?.Number
+                    : command == DralaTec.Config.Cfg.EnumTypeCommand.KillOrderClose.ToString() ? trade?.CloseTradeModel?.Number
+                    : inn.Order?.Number;
+                if (kill != null)
+                    this.TransactionOrder(new Adapter.Model.ParamOfTransactionModel { TypeOrder = Adapter.Config.ConfigTermins.TypeRequestForTransactionKillOrder, OrderNumberForKill = kill, Bot = brm }, trade);
+                return;
+            }
+            var number = this.TransactionOrder(new Adapter.Model.ParamOfTransactionModel
+            {
+                TypeOrder = Adapter.Config.ConfigTermins.TypeRequestForTransactionOrder,
+                IsMarketOrder = inn.TypeOrders == BelbeNor.Config.CfgBelbeNor.EnumTypeOrders.Market ? Adapter.Config.ConfigTermins.Market : Adapter.Config.ConfigTermins.Limit,
+                Account = inn.Account ?? brm.Account,
+                ClientCode = inn.ClientCode ?? brm.ClientCode,
+                Symbol = inn.Symbol,
+                ClassCode = inn.ClassCode,
+                Operation = inn.Operation == Adapter.Config.ConfigTermins.Buy ? 'B' : 'S',
+                Price = inn.OrderPrice,
+                Quantity = inn.Lot,
+                Comment = inn.Comment,
+                Bot = brm
+            }, trade);
+            if (order == null || number == null) return;
+            order.Number = number;
+            order.Status = Adapter.Config.ConfigTermins.Active;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -301,16 +347,76 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void GetStatusAndBalanceOrder(DralaTec.Model.BaseRobotModel brm)
         {
+            // Заявка робота находится по номеру заявки биржи или по номеру транзакции (ext_id)
+            foreach (var trade in brm.TradeList)
+            {
+                foreach (var model in new[] { trade.OpenTradeModel, trade.CloseTradeModel })
+                {
+                    var order = model?.Number == null ? null : this._data.OrdersList.FirstOrDefault(o => o.Number == model.Number || o.Id == model.Number);
+                    if (order == null) continue;
+                    model.Number = order.Number;
+                    model.Status = order.Status;
+                    model.Balance = order.Balance;
+                }
+                if (trade.OpenTradeModel?.Number != null)
+                {
+                    trade.OpenNubmer = trade.OpenTradeModel.Number;
+                    trade.StatusOpen = trade.OpenTradeModel.Status;
+                    trade.OpenBalance = trade.OpenTradeModel.Balance;
+                }
+                if (trade.CloseTradeModel?.Number != null)
+                {
+                    trade.CloseNubmer = trade.CloseTradeModel.Number;
+                    trade.StatusClose = trade.CloseTradeModel.Status;
+                    trade.CloseBalance = trade.CloseTradeModel.Balance;
+                }
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void SetDealTradeList(DralaTec.Model.BaseRobotModel brm)
         {
+            foreach (var trade in brm.TradeList)
+            {
+                this.SetDeals(trade, trade.OpenTradeModel, Adapter.Config.ConfigTermins.OpenPos);
+                this.SetDeals(trade, trade.CloseTradeModel, Adapter.Config.ConfigTermins.ClosePos);
+                var open = trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.OpenPos).ToList();
+                if (open.Count > 0)
+                {
+                    trade.OpenPrice = open.Sum(d => d.PriceDeal * d.QuantityDeal) / open.Sum(d => d.QuantityDeal);
+                    trade.OpenDateTime = open.Last().DateDeal;
+                }
+                var close = trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.ClosePos).ToList();
+                if (close.Count > 0)
+                {
+                    trade.ClosePrice = close.Sum(d => d.PriceDeal * d.QuantityDeal) / close.Sum(d => d.QuantityDeal);
+                    trade.CloseDateTime = close.Last().DateDeal;
+                }
+            }
+        }
+
+        private void SetDeals(DralaTec.Model.OrderAndStopOrderModels.TradesOpen trade, DralaTec.Model.OrderAndStopOrderModels.OrderTradeModel model, string direction)
+        {
+            if (model?.Number == null) return;
+            foreach (var deal in this._data.DealList.Where(d => d.Order == model.Number && trade.Deals.All(t => t.NumberDeal != d.NumberTrade)).ToList())
+            {
+                var item = new DralaTec.Model.DealsOpenClose
+                {
+                    Direction = direction, NumberDeal = deal.NumberTrade, DateDeal = deal.DateTrade, NumberOrderDeal = deal.Order,
+                    SeccodeDeal = deal.Symbol, OperationDeal = deal.Operation, PriceDeal = deal.Price, QuantityDeal = deal.Quantity,
+                    VolumeDeal = deal.Volume, CommentDeal = deal.Comment
+                };
+                trade.Deals.Add(item);
+                trade.DealsForRowDetails.Add(item);
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void GetPositionFromTradeList(DralaTec.Model.BaseRobotModel brm)
         {
+            brm.CurPosition = brm.TradeList.Sum(trade => (trade.Operation == Adapter.Config.ConfigTermins.Buy ? 1 : -1) *
+                (trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.OpenPos).Sum(d => d.QuantityDeal) -
+                 trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.ClosePos).Sum(d => d.QuantityDeal)));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -386,7 +492,38 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override string TransactionOrder(Adapter.Model.ParamOfTransactionModel paramOfTransaction, DralaTec.Model.OrderAndStopOrderModels.TradesOpen trade)
         {
-            return null;
+            // Заявка и снятие уходят сообщениями FutAddOrder/FutDelOrder через публикатор
+            // подключения; номер транзакции (ext_id) возвращается в журнале заявок
+            var p = paramOfTransaction;
+            var publisher = this._publisher;
+            if (publisher == null || publisher.State != ru.micexrts.cgate.State.Active)
+            {
+                this.TerminalMessage(this, new MessageEventArgs { Message = "Plaza2: нет подключения для заявки " + p.Symbol + " " + p.ClientCode });
+                return null;
+            }
+            p.TrandId = System.Threading.Interlocked.Increment(ref this._transId);
+            ru.micexrts.cgate.message.DataMessage msg;
+            if (p.TypeOrder == Adapter.Config.ConfigTermins.TypeRequestForTransactionKillOrder)
+            {
+                msg = publisher.NewMessage(ru.micexrts.cgate.MessageKeyType.KeyName, "FutDelOrder");
+                msg["order_id"] = long.Parse(p.OrderNumberForKill);
+            }
+            else
+            {
+                msg = publisher.NewMessage(ru.micexrts.cgate.MessageKeyType.KeyName, "FutAddOrder");
+                msg["client_code"] = p.ClientCode;
+                msg["isin"] = p.Symbol;
+                msg["dir"] = p.Operation == 'B' ? 1 : 2;
+                msg["type"] = p.IsMarketOrder == Adapter.Config.ConfigTermins.Market ? 2 : 1;
+                msg["amount"] = (int)p.Quantity;
+                msg["price"] = p.Price.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                msg["comment"] = p.Comment;
+                msg["ext_id"] = p.TrandId;
+            }
+            msg.UserId = (uint)p.TrandId;
+            lock (publisher)
+                publisher.Post(msg, ru.micexrts.cgate.PublishFlag.NeedReply);
+            return p.TrandId.ToString();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -411,7 +411,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsFuttradeRepl
                     case "TRUST":
                         _trust =  int.Parse(mes.GetValue(f.Index).ToString());
                         break;
-                    case "EXTID":
+                    case "EXT_ID":
                         // ExtId is an int while the other identifiers are long, so a large
                         // external number fails the record here.
                         _extId =  int.Parse(mes.GetValue(f.Index).ToString());

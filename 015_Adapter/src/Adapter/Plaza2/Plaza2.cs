@@ -286,6 +286,15 @@ namespace Adapter.Plaza2
             return this._data.AccountsPair.Select(pair => pair.ClientCode).ToList();
         }
 
+        /// <summary>
+        /// Счет и тип счета по коду клиента (из заявок и позиций потоков)
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, string> FirmDictionary =>
+            this._data.AccountsPair.ToDictionary(pair => pair.ClientCode, pair => pair.Account);
+
+        public System.Collections.Generic.Dictionary<string, string> KindAccounts =>
+            this._data.AccountsPair.ToDictionary(pair => pair.ClientCode, pair => pair.TypeClass);
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetAccount(string clientCode)
         {

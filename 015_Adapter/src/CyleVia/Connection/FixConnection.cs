@@ -47,7 +47,8 @@ namespace CyleVia.Connection
         /// </summary>
         public Queue<MemoryStream> Writes { get { return _write; } }
         /// <summary>
-        /// Login and heartbeat state are set from outside this class.
+        /// Login and heartbeat state are set from outside this class; a logon reply also sets
+        /// LoggedIn (DecodeMessage).
         /// </summary>
         public bool LoggedIn { get { return _loggedIn; } set { _loggedIn = value; } }
         public DateTime NextHeartbeat { get { return _nextHeartbeat; } set { _nextHeartbeat = value; } }

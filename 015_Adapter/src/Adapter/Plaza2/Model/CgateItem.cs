@@ -214,6 +214,16 @@ namespace Adapter.Plaza2.Model
         [XmlIgnore]
         public int CurCounTransaction { get; set; }
 
+        /// <summary> Журнал заявок, опционы и счета под именами окна добавления терминала </summary>
+        [XmlIgnore]
+        public bool IsOrdersLog { get { return IsUseOrdersLog; } set { IsUseOrdersLog = value; } }
+
+        [XmlIgnore]
+        public bool IsOption { get { return IsUseOption; } set { IsUseOption = value; } }
+
+        [XmlIgnore]
+        public ObservableCollection<AccountsPair> Accounts => AccountsPairs;
+
         /// <summary> Поля записи потока, ожидающей разбора (Data.CreateStreamCGate) </summary>
         [XmlIgnore]
         public System.Collections.Generic.List<Adapter.Plaza2.Model.CGate.FieldMessage> Fields { get; set; }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows.Controls;
 using BelbeNor.Models.Model;
 using BelbeNor.Models.Structure;
 using BelbeNor.ViewModel.DataSourcesVm;
@@ -85,16 +84,16 @@ namespace BelbeNor.Models
         public bool NumUpdateEvent { get; set; }
 
         /// <summary>
-        /// Кнопка завершения мастера
+        /// Кнопка завершения мастера (типы окон здесь не названы: хранилища работают и без WPF)
         /// </summary>
-        public Button Button { get; set; }
+        public object Button { get; set; }
 
         /// <summary>
         /// Страницы мастера, обновляемые вместе с предпросмотром
         /// </summary>
-        public List<UserControl> SettingPages { get; } = new List<UserControl>();
+        public List<object> SettingPages { get; } = new List<object>();
 
-        public void AddStorages(UserControl page)
+        public void AddStorages(object page)
         {
             if (!SettingPages.Contains(page))
                 SettingPages.Add(page);

@@ -34,6 +34,12 @@ namespace DralaTec
 
         public DralaTec.Model.ActivationDeactivationModel ActivationCloseSetting = new DralaTec.Model.ActivationDeactivationModel();
         /// <summary>
+        /// Обработчики панели настроек робота: сброс стратегии, обновление инструментов и полей скрипта
+        /// </summary>
+        public Action<bool, bool> ResetStrategyRobot;
+        public Action UpdateSymbol;
+        public Action<Script> UpdateVariableScript;
+        /// <summary>
         ///  Класс с настройками для торгового робота(для работы с боевым контуром)
         /// </summary>
         BaseRobotModel brm;

@@ -1,5 +1,6 @@
 // Помощь в работе с визуальным деревом.
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 
 namespace StyleAndControls.Utils
@@ -14,6 +15,14 @@ namespace StyleAndControls.Utils
             while (child != null && !(child is T))
                 child = child is Visual ? VisualTreeHelper.GetParent(child) : LogicalTreeHelper.GetParent(child);
             return child as T;
+        }
+
+        /// <summary>
+        /// Выделение в таблице - строка целиком.
+        /// </summary>
+        public static void MyLineUnclickMultiSelect(this DataGrid table)
+        {
+            if (table != null) table.SelectionUnit = DataGridSelectionUnit.FullRow;
         }
     }
 }

@@ -2,6 +2,7 @@
 // Объявление без типов действует только внутри этой сборки и в её метаданные не попадает.
 namespace Adapter.FinInstrument { }
 namespace Adapter.Interface { }
+namespace Adapter.View { }
 namespace AdapterEtsMini { }
 namespace BelbeNor.Actions { }
 namespace BelbeNor.CalcClasses.OptimizationClass { }

@@ -180,6 +180,11 @@ namespace DralaTec.ScanerModel
         public List<BaseScanerModel> listScaner { get; set; }
         [XmlIgnore]
         public bool IsChangeApplay { get; set; }
+        /// <summary>
+        /// Настройки линий графиков и колонок таблицы сканера закрыты для правки
+        /// </summary>
+        public bool LineVisible { get; set; }
+        public bool ColumnVisible { get; set; }
         [XmlIgnore]
         public bool IsRefresh { get; set; }
         [XmlIgnore]

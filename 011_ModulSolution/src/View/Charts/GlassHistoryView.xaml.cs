@@ -33,7 +33,7 @@ namespace ModulSolution.View.Charts
             _deal = deal;
             // The replay window opens at the time the terminal recorded for the chosen deal, so
             // the deal must not be null here.
-            _startTime = _deal.TimeFromTerminal;
+            _startTime = _deal.DateTimeEnter;
             // A missing terminal connection only triggers a warning; the window is still built,
             // and the robot model argument is not kept.
             if (all == null)

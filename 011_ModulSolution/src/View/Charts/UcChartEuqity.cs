@@ -35,7 +35,7 @@ namespace ModulSolution.View.Charts
         public void LoadParam(BaseRobotModel brm)
         {
             // Задаем источник данных для графика
-            chart.DataSource = brm.Stat.Equity.Chart;
+            chart.DataSource = brm.Statistic.EquityPoint;
 
             #region Настройки внешнего вида диаграммы
 
@@ -123,7 +123,7 @@ namespace ModulSolution.View.Charts
         {
             // Only the data source changes here; styling, legend and handlers are applied solely
             // by the single-argument overload.
-            chart.DataSource = stat.Equity.Chart;
+            chart.DataSource = stat.EquityPoint;
         }
     }
 }

@@ -99,7 +99,7 @@ namespace ModulSolution.View.DownLoader
                 var window = new AddDownLoader();
                 // Opens the editor preloaded with the clicked row's symbol; the result is not
                 // written back.
-                window.TrwSymbols.Model.StringControl = ((DownLoaderModel) item.Item).Symbol;
+                window.TrwSymbols.Text = ((DownLoaderModel) item.Item).Symbol;
                 window.ShowDialog();
             }
         }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 using ModulSolution.Model;
+using BelbeNor;
 
 namespace ModulSolution.View.ForeignTools
 {
@@ -19,14 +20,18 @@ namespace ModulSolution.View.ForeignTools
             // any code uses named elements.
             InitializeComponent();
             _data = data;
+            DtgdForeignInstruments.ItemsSource = _data.ForeignInstrumentModelList;
         }
 
         void BtnDelete_OnClick(object sender, RoutedEventArgs e)
         {
+            if (DtgdForeignInstruments.SelectedItem is ForeignInstrumentModel item)
+                _data.ForeignInstrumentModelList.Remove(item);
         }
 
         private void ButtonAddRow_OnClick(object sender, RoutedEventArgs e)
         {
+            _data.ForeignInstrumentModelList.Add(new ForeignInstrumentModel());
         }
 
         private void DtgdForeignInstruments_OnMouseDoubleClick(object sender, MouseButtonEventArgs e) {}

@@ -39,6 +39,13 @@ namespace DralaTec.Model.Portfels
         public double PercentOfSumm { get { return _percentOfSumm; } set { _percentOfSumm = value; OnPropertyChanged(); } }
         public string SourcePercentSummPortfel { get { return _sourcePercentSummPortfel; } set { _sourcePercentSummPortfel = value; OnPropertyChanged(); } }
         /// <summary>
+        /// Деньги робота из портфеля: доля PercentOfSumm (в процентах) от суммы портфеля
+        /// </summary>
+        public double GetMoney(string clientCode, string typeMoney)
+        {
+            return SummPortfel * PercentOfSumm / 100;
+        }
+        /// <summary>
         /// Under ISerializable this method decides what is written, and the (info, context)
         /// constructor below decides what is read back.
         /// </summary>

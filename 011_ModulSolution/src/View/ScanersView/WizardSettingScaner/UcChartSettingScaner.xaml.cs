@@ -41,7 +41,7 @@ namespace ModulSolution.View.ScanersView.WizardSettingScaner
                 ChartLineSettingScanerModel chrt = DtgdLineSetting.SelectedItem as ChartLineSettingScanerModel;
                 if (chrt != null)
                 {
-                    chrt.LineColor = System.Windows.Media.Color.FromArgb(CledColor.Color.A, CledColor.Color.R,
+                    chrt.Color = System.Drawing.Color.FromArgb(CledColor.Color.A, CledColor.Color.R,
                         CledColor.Color.G, CledColor.Color.B);
                 }
             }
@@ -55,7 +55,7 @@ namespace ModulSolution.View.ScanersView.WizardSettingScaner
                 // Tag carries the row's model, bound in the cell template.
                 if (txbxThickness.Tag is ChartLineSettingScanerModel)
                 {
-                    (txbxThickness.Tag as ChartLineSettingScanerModel).LineThickness =
+                    (txbxThickness.Tag as ChartLineSettingScanerModel).Thickness =
                         int.Parse(txbxThickness.Text == "" ? "1" : txbxThickness.Text);
                 }
             }

@@ -28,14 +28,14 @@ namespace ModulSolution.View.UC.OrderViewContorl
                         
             // The times are shown as two-digit HH:mm. Save parses with "H:mm", which also accepts
             // one-digit hours, so a shown value parses back to itself.
-            TxbxStartTime.Text = _model._StartTime.ToString("HH:mm");
-            TxbxEndTime.Text = _model._EndTime.ToString("HH:mm");
+            TxbxStartTime.Text = _model.TimeStart.ToString("HH:mm");
+            TxbxEndTime.Text = _model.CloseTime.ToString("HH:mm");
 
             CmbxDescription.ItemsSource = _list;            
 
             // If the model's description is not in the list, nothing is selected, and Save will
             // refuse until the user picks one.
-            CmbxDescription.SelectedValue = _model._Description;
+            CmbxDescription.SelectedValue = _model.Description;
             QuanelinHelperService.Localization(this);
         }
 
@@ -83,9 +83,9 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
             // The model is written only after all checks pass, so Cancel or a failed check leaves
             // it untouched.
-            _model._StartTime = startTime;
-            _model._EndTime = endTime;
-            _model._Description = CmbxDescription.SelectedValue.ToString();
+            _model.TimeStart = startTime;
+            _model.CloseTime = endTime;
+            _model.Description = CmbxDescription.SelectedValue.ToString();
 
             // Setting DialogResult closes the dialog and returns true to ShowDialog.
             DialogResult = true;

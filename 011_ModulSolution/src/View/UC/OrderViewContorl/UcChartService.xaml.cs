@@ -27,6 +27,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
         private void ucOrdersView_OnCloseForm()
         {
+            SaveInitialSettings();
         }
 
         /// <summary>
@@ -35,19 +36,19 @@ namespace ModulSolution.View.UC.OrderViewContorl
         /// </summary>
         public void LoadInitialSettings()
         {
-            ChbxIsUseTimePeriodForDataCandle.IsChecked = model.IsUseTimePeriodForDataCandle;
-            TxbxStartTimeDataCandle.Text = model.StartTimeDataCandle.ToString("HH:mm");
-            TxbxEndTimeDataCandle.Text = model.EndTimeDataCandle.ToString("HH:mm");
+            ChbxIsUseTimePeriodForDataCandle.IsChecked = model.ChartService.IsUseTimePeriodForDataCandle;
+            TxbxStartTimeDataCandle.Text = model.ChartService.StartTimePeriodForDataCandle.ToString("HH:mm");
+            TxbxEndTimeDataCandle.Text = model.ChartService.EndTimePeriodForDataCandle.ToString("HH:mm");
         }
 
         public void SaveInitialSettings()
         {
-            model.IsUseTimePeriodForDataCandle = ChbxIsUseTimePeriodForDataCandle.IsChecked.Value;
+            model.ChartService.IsUseTimePeriodForDataCandle = ChbxIsUseTimePeriodForDataCandle.IsChecked.Value;
             // DateTime.Parse of an "HH:mm" string gives that time on the current date, so the date
             // part saved differs from the one loaded. It throws FormatException if the masked text
             // is not a valid time.
-            model.StartTimeDataCandle = DateTime.Parse(TxbxStartTimeDataCandle.Text);
-            model.EndTimeDataCandle = DateTime.Parse(TxbxEndTimeDataCandle.Text);
+            model.ChartService.StartTimePeriodForDataCandle = DateTime.Parse(TxbxStartTimeDataCandle.Text);
+            model.ChartService.EndTimePeriodForDataCandle = DateTime.Parse(TxbxEndTimeDataCandle.Text);
         }
     }
 }

@@ -7,6 +7,7 @@ using cynolor.Controls.sourse;
 using LicenseServer;
 using Xunit;
 
+[Collection("LicenseServer")]
 public class LicenseClientTests
 {
     // Builds a request against the refusing stand-in, sends it, checks the refusal came back

@@ -8,7 +8,7 @@ namespace TerminalZenravo.Logik
     public class TelegramMethod
     {
         private string _token;
-        private string LINK = @"https://api.telegram.org/bot";
+        private string LINK = Properties.Settings.Default.TelegramApiUrl;
 
         public TelegramMethod(string Token)
         {

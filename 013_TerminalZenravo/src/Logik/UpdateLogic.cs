@@ -6,11 +6,10 @@ using TerminalZenravo.Model;
 using System.ServiceModel.Channels;
 using System.Windows;
 using System.ServiceModel;
-using TerminalZENRAVO.Controller.Csv;
 
 namespace TerminalZenravo.Logik
 {
-    static class UpdateLogic
+    public static class UpdateLogic
     {
         /// <summary>
         /// Метод - Получить доступные обновления для ПТК.

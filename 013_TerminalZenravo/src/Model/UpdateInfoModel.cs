@@ -41,6 +41,11 @@ namespace TerminalZenravo.Model
             set { _typeUpdate = value; }
         }
 
+        /// <summary>
+        /// Важность: Важно, Критично
+        /// </summary>
+        public string Rating { get; set; }
+
         
     }
 }

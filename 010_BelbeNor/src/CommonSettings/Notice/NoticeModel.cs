@@ -32,6 +32,22 @@ namespace BelbeNor.CommonSettings.Notice
         public bool IsModul { get; set; }
         public bool IsImportantMessage { get; set; }
 
+        /// <summary>
+        /// Очередь сообщений или корзина (окно уведомлений)
+        /// </summary>
+        public StatusType Status { get; set; }
+
+        /// <summary>
+        /// Сообщение еще не просмотрено
+        /// </summary>
+        public bool IsNew { get; set; } = true;
+
+        public enum StatusType
+        {
+            Recevive,
+            Trash
+        }
+
         #endregion
 
     }

@@ -66,6 +66,11 @@ namespace BelbeNor.CommonSettings.Notice
             }
         }
 
+        /// <summary>
+        /// Разметка сообщений (parse_mode), например html
+        /// </summary>
+        public string MessageMarkup { get; set; }
+
         public string NameUser
         {
             get { return _nameUser; }

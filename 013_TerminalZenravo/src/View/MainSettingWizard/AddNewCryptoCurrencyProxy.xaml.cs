@@ -76,11 +76,11 @@ namespace TerminalZenravo.View.MainSettingWizard
             // Socks5.
             switch (type)
             {
-                case "10": { _cryptoProxySetting.Type = CryptoProxyType.Http; break; }
-                case "1": { _cryptoProxySetting.Type = CryptoProxyType.Socks4; break; }
-                default: { _cryptoProxySetting.Type = CryptoProxyType.Socks5; break; }
+                case "10": { _cryptoProxySetting.TypeIp = "Http"; break; }
+                case "1": { _cryptoProxySetting.TypeIp = "Socks4"; break; }
+                default: { _cryptoProxySetting.TypeIp = "Socks5"; break; }
             }
-            _cryptoProxySetting.Port = port;
+            _cryptoProxySetting.Port = port.ToString();
             _cryptoProxySetting.Login = TxbxLogin.Text;
             _cryptoProxySetting.Password = TxbxPassword.Text;
             // Setting DialogResult closes the dialog and makes ShowDialog return true to the

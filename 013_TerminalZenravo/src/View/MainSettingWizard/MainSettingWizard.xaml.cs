@@ -49,7 +49,7 @@ namespace TerminalZenravo.View.MainSettingWizard
             // and the menuItem overload does not.
             DataContext = Application.Current.Resources["ProxyWizardViewModel"];
             // Shows the names of data.FsItem joined by ", " in the title, e.g. "... - (A, B)".
-            Title = $"{Adapter.Properties.Resources.MainSetting__Legend_MainSetting} - ({string.Join(", ", data.FsItem.Select(z => z.Name).ToList())})";
+            Title = $"{Adapter.Properties.Resources.MainSetting__Legend_MainSetting} - ({string.Join(", ", data.StratetgyFolderList.Select(z => z.Name).ToList())})";
 
             LoadSettingTerminals();
         }
@@ -77,7 +77,7 @@ namespace TerminalZenravo.View.MainSettingWizard
         {
             InitializeComponent();
             // menuItem and allTerminals go unused here, and DataContext stays unset.
-            Title = $"{Adapter.Properties.Resources.MainSetting__Legend_MainSetting} - ({string.Join(", ", data.FsItem.Select(z => z.Name).ToList())})";
+            Title = $"{Adapter.Properties.Resources.MainSetting__Legend_MainSetting} - ({string.Join(", ", data.StratetgyFolderList.Select(z => z.Name).ToList())})";
             LoadSettingTerminals();
         }
 

@@ -114,10 +114,10 @@ namespace TerminalZenravo.View.Notice
 		    if (noticeModel == null) 
                 return;
 
-		    TxbxNameStartegy.Text = noticeModel.StrategyName;
-		    TxbxNameRobot.Text = noticeModel.Name;
+		    TxbxNameStartegy.Text = noticeModel.NameStrategy;
+		    TxbxNameRobot.Text = noticeModel.NameRobot;
 		    TxbxAccount.Text = noticeModel.Account;
-		    TxbxInstrument.Text = noticeModel.Instrument;
+		    TxbxInstrument.Text = noticeModel.Symbol;
 		    TxbxDirection.Text = noticeModel.Direction;
 		    TxbxOperation.Text = noticeModel.Operation;
 

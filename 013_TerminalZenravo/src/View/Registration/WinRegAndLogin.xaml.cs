@@ -89,7 +89,7 @@ namespace TerminalZenravo.View.Registration
             _mainWin.License.Uid = uid;
             _mainWin.License.Password = TxbxPassword.Text;
 
-            var client = new AuthInfo();
+            var client = new AuthInfo { License = _mainWin.License };
 
             // Re-enabled only by the failure callback; on success the window closes instead.
             EnableControls(false);

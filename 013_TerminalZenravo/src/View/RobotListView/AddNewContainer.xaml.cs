@@ -6,12 +6,18 @@ using ModulSolution.Model;
 using BelbeNor.CommonSettings;
 using StyleAndControls.Controls;
 using TerminalZenravo.Model;
+using ModulSolution.Function;
 
 namespace TerminalZenravo.View.RobotListView
 {
     public partial class AddNewContainer
     {
         char[] _pwdCharArray;
+
+        /// <summary>
+        /// Пароль созданного контейнера (RsaCrypt)
+        /// </summary>
+        public string PassworContainerfRSA { get; private set; }
         private StratetgyItem _stratetgyItem;
 
         public AddNewContainer(StratetgyItem stratetgyItem, MainSettingsModel main)
@@ -49,7 +55,7 @@ namespace TerminalZenravo.View.RobotListView
             {
                 TxbxPassword.Background = Brushes.White;
 
-                string getGuid = _stratetgyItem.ID;
+                string getGuid = _stratetgyItem.UidStrategy;
                 string readKeyData = Service.ReadKey(new GuidStrat { Guid = getGuid });
                 if (readKeyData != "")
                 {
@@ -60,6 +66,7 @@ namespace TerminalZenravo.View.RobotListView
                 CreateKey();
                 if (Service.CreteContainer(SetDataParamCon(), new GuidStrat { Guid = getGuid }))
                 {
+                    PassworContainerfRSA = RsaCrypt.Encrypt(TxbxPassword.Text);
                     DialogResult = true;
                     Close();
                 }
@@ -93,7 +100,7 @@ namespace TerminalZenravo.View.RobotListView
             Service.CreateKeyCon(TxbxPassword.Text, out string keyDialog);
             var endKey = Functions.GetDateForStringFormat();
 
-            Service.WriteKey(new Key { data = keyDialog }, new GuidStrat { Guid = _stratetgyItem.ID });
+            Service.WriteKey(new TerminalZenravo.Model.Key { data = keyDialog }, new GuidStrat { Guid = _stratetgyItem.UidStrategy });
         }
 
         /// <summary>
@@ -123,7 +130,7 @@ namespace TerminalZenravo.View.RobotListView
                 PathSaveKey = "Adde/PathSaveKey",
                 PathSaveCon = "Adde/TxbxPathSaveCon",
                 UserName = BelbeNor.Account.Account.Instance.Name,
-                SelectItemStrategy = _stratetgyItem.Name,
+                SelectItemStrategy = _stratetgyItem.NameStratetgy,
                 BindingToAccount = TxbxBindingToAccount.Text,
                 DateEndWorkRobot = ChbxDateEnd.IsChecked != true ? "Дата не задана" : DtpcDateEnd.SelectedDate.ToString(),
                 StatusWork = false,
@@ -142,7 +149,7 @@ namespace TerminalZenravo.View.RobotListView
                 LimitLossSession = false,
                 LimitNetLoss = false,
             };
-            var res = Service.WriteContainerParameters(parametersCon, new GuidStrat() { Guid = _stratetgyItem.ID });
+            var res = Service.WriteContainerParameters(parametersCon, new GuidStrat() { Guid = _stratetgyItem.UidStrategy });
             return res;
         }
     }

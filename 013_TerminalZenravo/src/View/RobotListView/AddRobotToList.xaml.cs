@@ -42,9 +42,9 @@ namespace TerminalZenravo.View.RobotListView
 			//--- Имя скрипта
 			_stratetgyItemTmp.RobotName = _stratetgyItem.RobotName;
 			//--- Путь до скрита
-			_stratetgyItemTmp.RobotPath = _stratetgyItem.RobotPath;
+			_stratetgyItemTmp.Path = _stratetgyItem.Path;
 			//--- Версия скрипта
-			_stratetgyItemTmp.VersionScript = _stratetgyItem.VersionScript;
+			_stratetgyItemTmp.Version = _stratetgyItem.Version;
 
 			TxbxNameRobot.Text = _stratetgyItemTmp.RobotName;
 
@@ -83,16 +83,16 @@ namespace TerminalZenravo.View.RobotListView
             }
 			// RobotPath is set only through the file dialog, so Accept is refused until a script
 			// has been picked.
-			if (string.IsNullOrEmpty(_stratetgyItemTmp.RobotPath))
+			if (string.IsNullOrEmpty(_stratetgyItemTmp.Path))
 			{
 				MessageBox.Show("Укажите путь к скрипту.");
 				return;
 			}
 
-			FileInfo fi = new FileInfo(_stratetgyItemTmp.RobotPath);
+			FileInfo fi = new FileInfo(_stratetgyItemTmp.Path);
 			if (fi.Exists == false)
 			{
-				MessageBox.Show("Нет файла: " + _stratetgyItemTmp.RobotPath);
+				MessageBox.Show("Нет файла: " + _stratetgyItemTmp.Path);
 				return;
 			}
 			#endregion
@@ -104,9 +104,9 @@ namespace TerminalZenravo.View.RobotListView
 		    //-----------------------------------------
 
 		    if (_stratetgyItemTmp.RobotByte == null || _stratetgyItemTmp.RobotByte.Length == 0 ||
-		        _stratetgyItemTmp.RobotPath != _stratetgyItem.RobotPath)
+		        _stratetgyItemTmp.Path != _stratetgyItem.Path)
 		    {
-		        _stratetgyItemTmp.RobotByte = StringExtension.ReadScriptToByteArray(_stratetgyItemTmp.RobotPath);
+		        _stratetgyItemTmp.RobotByte = StringExtension.ReadScriptToByteArray(_stratetgyItemTmp.Path);
 		    }
 
 		    //-----------------------------------------
@@ -118,7 +118,7 @@ namespace TerminalZenravo.View.RobotListView
                 {
                     string[] vers = ((AssemblyFileVersionAttribute)data.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false)[0]).Version.Split('.');
                     //---
-                    _stratetgyItemTmp.VersionScript = vers[0] + "." + vers[1] + ".x";
+                    _stratetgyItemTmp.Version = vers[0] + "." + vers[1] + ".x";
                     //---
                     _stratetgyItemTmp.RobotName = ((AssemblyDescriptionAttribute)data.GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false)[0]).Description;
                 }
@@ -134,8 +134,8 @@ namespace TerminalZenravo.View.RobotListView
 			_stratetgyItem.RobotName = _stratetgyItemTmp.RobotName;
 			_stratetgyItem.FileName = _stratetgyItemTmp.FileName;
 			_stratetgyItem.RobotByte = _stratetgyItemTmp.RobotByte;
-			_stratetgyItem.RobotPath = _stratetgyItemTmp.RobotPath;
-			_stratetgyItem.VersionScript = _stratetgyItemTmp.VersionScript;
+			_stratetgyItem.Path = _stratetgyItemTmp.Path;
+			_stratetgyItem.Version = _stratetgyItemTmp.Version;
 
 			#endregion
 
@@ -170,7 +170,7 @@ namespace TerminalZenravo.View.RobotListView
 			openFileDialog.Filter = "Файл (.txt, .cs, .sss)|*.txt;*.cs;*.sss"; //--- Optional file extension filter с и файл расширения
 			openFileDialog.RestoreDirectory = true;
 
-            var temp = _stratetgyItemTmp.RobotPath;
+            var temp = _stratetgyItemTmp.Path;
 
 			if (!string.IsNullOrEmpty(temp))
 			{
@@ -181,7 +181,7 @@ namespace TerminalZenravo.View.RobotListView
 
 			if (result == true)
 			{
-                _stratetgyItemTmp.RobotPath = openFileDialog.FileName;
+                _stratetgyItemTmp.Path = openFileDialog.FileName;
 				TxbxNameCsFile.Text = openFileDialog.SafeFileName;
 
 				//--- Проверяем, что выбран файл скрипта стратегии с тем же именем
@@ -195,7 +195,7 @@ namespace TerminalZenravo.View.RobotListView
                         MessageBox.Show("Возможно это не файл скрипта стратегии.");
                         // On any rejection the previous path is restored, so a bad pick never
                         // replaces a working script.
-                        _stratetgyItemTmp.RobotPath = temp;
+                        _stratetgyItemTmp.Path = temp;
 
                         return;
                     }
@@ -209,7 +209,7 @@ namespace TerminalZenravo.View.RobotListView
                         if (data.Name != typeName)
                         {
                             MessageBox.Show("Выбранный скрипт должен быть с таким же именем.");
-                            _stratetgyItemTmp.RobotPath = temp;
+                            _stratetgyItemTmp.Path = temp;
 
                             return;
                         }
@@ -218,7 +218,7 @@ namespace TerminalZenravo.View.RobotListView
                 catch (Exception)
                 {
                     MessageBox.Show("Возможно это не файл скрипта стратегии.");
-                    _stratetgyItemTmp.RobotPath = temp;
+                    _stratetgyItemTmp.Path = temp;
                     return;
                     
                 }

@@ -32,7 +32,7 @@ namespace TerminalZenravo.View.RobotListView
 				"" 
 				+ stratetgy.RobotName + nameFolder 
 				+ " Версии:" 
-				+ stratetgy.VersionScript;
+				+ stratetgy.Version;
 
 			// Only in add mode is the create-robots button shown and the test button relabelled.
 			if (isAdd == true)

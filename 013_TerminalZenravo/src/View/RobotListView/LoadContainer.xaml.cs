@@ -51,15 +51,15 @@ namespace TerminalZenravo.View.RobotListView
 				return;
 			}
 			// Unlike the script dialog, no message is shown when no container has been chosen.
-			if (string.IsNullOrEmpty(_stratetgyItemTmp.RobotPath))
+			if (string.IsNullOrEmpty(_stratetgyItemTmp.Path))
             {
 				return;
 			}
 
-			FileInfo fi = new FileInfo(_stratetgyItemTmp.RobotPath);
+			FileInfo fi = new FileInfo(_stratetgyItemTmp.Path);
 			if (fi.Exists == false)
 			{
-				MessageBox.Show("Нет файла: " + _stratetgyItemTmp.RobotPath);
+				MessageBox.Show("Нет файла: " + _stratetgyItemTmp.Path);
 				return;
 			}
 			#endregion
@@ -70,11 +70,11 @@ namespace TerminalZenravo.View.RobotListView
 			//-----------------------------------------
 
 			if (_stratetgyItemTmp.RobotByte == null || _stratetgyItemTmp.RobotByte.Length == 0 ||
-				_stratetgyItemTmp.RobotPath == null || _stratetgyItem.RobotPath == null)
+				_stratetgyItemTmp.Path == null || _stratetgyItem.Path == null)
 			{
-				_stratetgyItemTmp.RobotByte = StringExtension.ReadFile(_stratetgyItemTmp.RobotPath);
+				_stratetgyItemTmp.RobotByte = StringExtension.ReadFile(_stratetgyItemTmp.Path);
 
-				_stratetgyItemTmp.RobotPath = _stratetgyItem.RobotPath;
+				_stratetgyItemTmp.Path = _stratetgyItem.Path;
 			}
 			var upasswd = TxbxPassword.Text;
 			if (!string.IsNullOrEmpty(upasswd))
@@ -88,7 +88,7 @@ namespace TerminalZenravo.View.RobotListView
 			_stratetgyItem.RobotName = _stratetgyItemTmp.RobotName;
 			_stratetgyItem.FileName = _stratetgyItemTmp.FileName;
 			_stratetgyItem.RobotByte = _stratetgyItemTmp.RobotByte;
-			_stratetgyItem.RobotPath = _stratetgyItemTmp.RobotPath;
+			_stratetgyItem.Path = _stratetgyItemTmp.Path;
 			_stratetgyItem.Password = _stratetgyItemTmp.Password;
 			#endregion
 
@@ -151,7 +151,7 @@ namespace TerminalZenravo.View.RobotListView
 						}
 						// The chosen path is also published through MainWindow.PathUnPack for code
 						// that unpacks the container.
-						_stratetgyItemTmp.RobotPath = MainWindow.PathUnPack = openFileDialog.FileName;
+						_stratetgyItemTmp.Path = MainWindow.PathUnPack = openFileDialog.FileName;
 					}
 					catch (Exception)
 					{
@@ -168,7 +168,7 @@ namespace TerminalZenravo.View.RobotListView
 
 		private string GetPasswordForContainer()
 		{
-			var r = new ConteinerCreator(null, null, null, null);
+			var r = new AddNewContainer(_stratetgyItem, null);
 			r.ShowDialog();
 
 			return r.PassworContainerfRSA;

@@ -259,7 +259,7 @@ namespace TerminalZenravo.View.RobotListView
 
 				// An item is added only if the dialog set a path, which happens only when Accept
 				// succeeded.
-				if (!string.IsNullOrEmpty(newItem.RobotPath))
+				if (!string.IsNullOrEmpty(newItem.Path))
 				{
 					selectedFolder.StratetgyItems.Add(newItem);
 					selectedFolder.StratetgyCount = selectedFolder.StratetgyItems.Count;
@@ -369,11 +369,11 @@ namespace TerminalZenravo.View.RobotListView
 									{
 										MainWindow.CurrentStratetgyItem = null;
 
-										MainWindow.StrategyItemChange.NameDll = "Выберите";
-										MainWindow.StrategyItemChange.RobotName = "стратегию";
-										MainWindow.StrategyItemChange.RobotPath = "в списке";
+										MainWindow.StratetgyItemChange.FileName = "Выберите";
+										MainWindow.StratetgyItemChange.RobotName = "стратегию";
+										MainWindow.StratetgyItemChange.Path = "в списке";
 										//--- Выбранный портфель
-										MainWindow.StrategyItemChange.NamePorfel = "стратегий";
+										MainWindow.StratetgyItemChange.NameFolder = "стратегий";
 									}
 								}
 							}
@@ -495,7 +495,7 @@ namespace TerminalZenravo.View.RobotListView
 			{
 				if (stratetg == MainWindow.CurrentStratetgyItem)
 					if (DtgdStratetgies.SelectedIndex >= 0)
-						OnStart.Close(OnStart.Who.CloseAll);
+						new ChoiceTestOrStartStrategy(_mainWin, MainWindow.StratetgyItemChange, stratetg.NameFolder, true).ShowDialog();
 			}
 		}
 
@@ -521,20 +521,10 @@ namespace TerminalZenravo.View.RobotListView
 
 		private void MnitMainCreateContainer_OnClick(object sender, RoutedEventArgs e)
 		{
-			var winAdd = new ConteinerCreator(stratetgList, MainWindow.CurrentStratetgyItem as StratetgyListFolder,
-			                                  DtgdStratetgies.Items, MainWindow.StratetgyItemChange);
+			var winAdd = new AddNewContainer(MainWindow.StratetgyItemChange, _mainWin.MainSettings);
 			var result = winAdd.ShowDialog();
 			if (result == false)
 				return;
-
-			var dataRobots = new DataRobots();
-			dataRobots.DateRelease = DateTime.Now.Date;
-
-			// The creator dialog is shown twice: first to confirm, then again with release data
-			// dated today.
-			winAdd = new ConteinerCreator(stratetgList, MainWindow.CurrentStratetgyItem as StratetgyListFolder,
-			                              DtgdStratetgies.Items, MainWindow.StratetgyItemChange, dataRobots);
-			winAdd.ShowDialog();
 
 			foreach (var stratetg in stratetgList)
 			{
@@ -551,8 +541,7 @@ namespace TerminalZenravo.View.RobotListView
 
 		private void MnitMainLoadContainer_OnClick(object sender, RoutedEventArgs e)
 		{
-			var winAdd = new ConteinerLoader(stratetgList, MainWindow.CurrentStratetgyItem as StratetgyListFolder,
-			                                 DtgdStratetgies.Items, MainWindow.StratetgyItemChange);
+			var winAdd = new LoadContainer(stratetgList, MainWindow.StratetgyItemChange, _mainWin.DataRobotsRobotSolution);
 			winAdd.ShowDialog();
 
 			foreach (var stratetg in stratetgList)

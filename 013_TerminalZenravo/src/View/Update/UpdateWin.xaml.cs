@@ -34,7 +34,7 @@ namespace TerminalZenravo.View.Update
         {
             foreach (UpdateInfoModel info in updateInfo)
             {
-                var paragraph = new Paragraph(new Run(info.SortInfo));
+                var paragraph = new Paragraph(new Run(info.Description));
                 paragraph.FontSize = 16;
                 switch (info.Rating)
                 {
@@ -48,8 +48,8 @@ namespace TerminalZenravo.View.Update
 
                 RcbxUpdateInfo.Document.Blocks.Add(paragraph);
 
-                url = info.UrlDownload;
-                _lastVerstionUpdate = info.VersionUpdate;
+                url = info.Reference;
+                _lastVerstionUpdate = info.Verson;
             }
         }
 

@@ -47,8 +47,8 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTestingSetting
         private void LoadSetting()
         {
             // One-way copy from the settings into the check boxes; Save does not write them back.
-            ChbxUsePrivateComis.IsChecked = _mainSettingsModel.UsePrivateComission;
-            ChbxUsePrivateSliping.IsChecked = _mainSettingsModel.UsePrivateSlippage;            
+            ChbxUsePrivateComis.IsChecked = _mainSettingsModel.ComisTestSetting.UsePrivateComis;
+            ChbxUsePrivateSliping.IsChecked = _mainSettingsModel.ComisTestSetting.UsePrivateSliping;            
             TxbxStartCandleForTest.IsZeroEnable = false;
             TxbxCountCandleVisible.IsZeroEnable = false;
             TxbxKomissOneContract.IsZeroEnable = false;

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace TerminalZenravo
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows;
+using System.Windows.Threading;
+using Adapter;
+using BelbeNor.CommonSettings;
+using BelbeNor.CommonSettings.Notice;
+using BelbeNor.Models;
+using cynolor.Controls.WPF;
+using DevExpress.Xpf.Docking;
+using DralaTec.Model;
+using ModulSolution.Config;
+using ModulSolution.Function;
+using ModulSolution.Logic;
+using ModulSolution.Model;
+using NLog;
+using TerminalZenravo.Logik;
+using TerminalZenravo.View.AboutForm;
+using TerminalZenravo.View.MainSettingWizard;
+using TerminalZenravo.View.Notice;
+using TerminalZenravo.View.Registration;
+using TerminalZenravo.View.RobotListView;
+using TerminalZenravo.View.Update;
+
+namespace TerminalZenravo
+{
+    /// <summary>
+    /// Главное окно терминала: настройки, терминалы, роботы и модули программы
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        #region Общие для окон программы
+
+        public static Logger LogFile = LogManager.GetLogger("LogFile");
+        public static Logger LogError = LogManager.GetLogger("LogError");
+
+        /// <summary>
+        /// Выбранная папка стратегий и выбранная в ней стратегия
+        /// </summary>
+        public static StratetgyListFolder CurrentStratetgyItem;
+        public static StratetgyItem StratetgyItemChange;
+        public static string CurrentNameFolder;
+
+        /// <summary>
+        /// Последний выбранный контейнер стратегии
+        /// </summary>
+        public static string PathUnPack;
+
+        public static string SymbolList;
+        public static string TimeFrameList;
+        public static string Pos;
+
+        /// <summary>
+        /// Окно, чей заголовок показывает выбранную папку стратегий
+        /// </summary>
+        public static MainWindow SelectionController;
+
+        #endregion
+
+        public Dispatcher dispatcher;
+        public DataRobots DataRobotsRobotSolution { get; set; }
+        public AllTerminals AllTerminal { get; set; }
+        public Storages StorageItem { get; set; }
+        public MainSettingsModel MainSettings { get; set; }
+
+        public cynolor.Controls.WPF.License License { get; set; } = new cynolor.Controls.WPF.License { LicenseType = "Registration" };
+        public LicenseWindow WinLicense { get; set; }
+        public Properties.Settings SettingProgram => Properties.Settings.Default;
+
+        public List<object> RobotInformation { get; } = new List<object>();
+        public ObservableCollection<NoticeModel> Notices { get; } = new ObservableCollection<NoticeModel>();
+        public Dictionary<string, string> Localization { get; } = new Dictionary<string, string> { { "ETS_NewOrder", "Новая заявка" } };
+        public DockLayoutManager LM => DockLayoutManager;
+
+        /// <summary>
+        /// Папка данных программы и папка модулей
+        /// </summary>
+        private readonly string _pathData = AppDomain.CurrentDomain.BaseDirectory;
+        private string PathModuls => Path.Combine(_pathData, PluginLoader.ModulsFolder);
+        private string PathSetting => Path.Combine(_pathData, "MainSetting.xml");
+        private string PathWindows => Path.Combine(_pathData, "Windows.txt");
+
+        private List<IPlugin> _plugins = new List<IPlugin>();
+        private List<string> _windows = new List<string>();
+        private NoticeSender _noticeSender;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            dispatcher = Dispatcher;
+            SelectionController = this;
+            if (File.Exists(PathWindows))
+                _windows = File.ReadAllLines(PathWindows).ToList();
+
+            MainSettings = MainSettingsStore.Load(PathSetting);
+            MainSettings.Owner = this;
+            MainSettings.PathSave = _pathData;
+            ConfigMain.MainSetting = MainSettings;
+
+            AllTerminal = new AllTerminals(MainSettings) { MainDispatcher = Dispatcher };
+            _noticeSender = new NoticeSender(MainSettings.NoticeSet);
+            AllTerminal.OnAlertSignals += AllTerminal_OnAlertSignals;
+
+            StorageItem = new Storages();
+            DataRobotsRobotSolution = new DataRobots { Logic = new LogicModuls(AllTerminal, Dispatcher) };
+
+            LoadPlugins();
+        }
+
+        /// <summary>
+        /// Модули из папки Moduls: запуск, меню модуля в главном меню, роботы модуля
+        /// </summary>
+        private void LoadPlugins()
+        {
+            foreach (var type in PluginLoader.FindPlugins(PathModuls))
+            {
+                try
+                {
+                    var plugin = PluginLoader.Start(new[] { type }, PathModuls, this, null).Single();
+                    MainMenu.Items.Add(plugin.GetMenu());
+                    foreach (var robot in plugin.GetRobotItems())
+                        DataRobotsRobotSolution.ModulsItemList.Add(robot);
+                    _plugins.Add(plugin);
+                }
+                catch (Exception ex)
+                {
+                    LogError.Error(ex, "Модуль " + type.FullName);
+                }
+            }
+            DataRobotsRobotSolution.lPlugins = _plugins;
+        }
+
+        private void MainWindow_OnClosing(object sender, CancelEventArgs e)
+        {
+            PluginLoader.Close(_plugins);
+            File.WriteAllLines(PathWindows, DocPanel.Items.Select(i => Convert.ToString(i.Caption)));
+            MainSettingsStore.Save(MainSettings, PathSetting);
+        }
+
+        #region Окна модулей
+
+        /// <summary>
+        /// Окна, открытые при прошлом выходе из программы (модули открывают их при запуске)
+        /// </summary>
+        public List<string> GetWindow()
+        {
+            return _windows;
+        }
+
+        /// <summary>
+        /// true - окна с таким заголовком нет; иначе открытое окно становится активным
+        /// </summary>
+        public bool CheckOpenDocumentBool(string name)
+        {
+            var panel = DocPanel.Items.FirstOrDefault(i => Convert.ToString(i.Caption) == name);
+            if (panel == null)
+                return true;
+            LM.DockController.Activate(panel);
+            return false;
+        }
+
+        public void AddDockPanelModuls(DocumentPanel panel)
+        {
+            LM.DockController.Dock(panel, DocPanel);
+        }
+
+        #endregion
+
+        #region Стратегии
+
+        /// <summary>
+        /// Тест стратегии: логика роботов передает ее окну теста
+        /// </summary>
+        public void TimeTest(StratetgyItem stratetgy)
+        {
+            DataRobotsRobotSolution.Logic.Raise_ToTestRobot(stratetgy, null);
+        }
+
+        /// <summary>
+        /// Робот по скрипту стратегии в списке роботов
+        /// </summary>
+        public void AddNewRobotsForStrategy(StratetgyItem stratetgy)
+        {
+            if (stratetgy.ScriptInstance == null)
+                stratetgy.ScriptInstance = StrategyItemToSer.GetTypeFromScript(stratetgy);
+            var plugins = DataRobotsRobotSolution.lPlugins;
+            var robot = DataRobotsRobotSolution.Logic.RobotStart(new BaseRobotModel { Name = stratetgy.RobotName }, stratetgy, ref plugins, null) as BaseRobotModel;
+            if (robot == null)
+            {
+                ViewErrorDlg("Нет скрипта стратегии " + stratetgy.RobotName, "MainWindow.AddNewRobotsForStrategy");
+                return;
+            }
+            var item = new RobotsItem { Stratetgy = stratetgy };
+            item.BaseRobotModelList.Add(robot);
+            DataRobotsRobotSolution.RobotsItemList.Add(item);
+        }
+
+        public void UpdateHeaderPortfel()
+        {
+            Title = "TerminalZenravo - " + CurrentNameFolder;
+        }
+
+        public static void EventLogItemCreate(string message)
+        {
+            LogFile.Info(message);
+        }
+
+        /// <summary>
+        /// Имя латиницей (для имен файлов и классов)
+        /// </summary>
+        public static string GetTranslIt(string text)
+        {
+            const string ru = "абвгдеёжзийклмнопрстуфхцчшщъыьэюя";
+            string[] lat = { "a", "b", "v", "g", "d", "e", "e", "zh", "z", "i", "y", "k", "l", "m", "n", "o", "p", "r", "s", "t", "u", "f", "h", "ts", "ch", "sh", "sch", "", "y", "", "e", "yu", "ya" };
+            var result = new StringBuilder();
+            foreach (var c in text)
+            {
+                int i = ru.IndexOf(char.ToLower(c));
+                if (i < 0)
+                    result.Append(c);
+                else if (char.IsUpper(c) && lat[i].Length > 0)
+                    result.Append(char.ToUpper(lat[i][0]) + lat[i].Substring(1));
+                else
+                    result.Append(lat[i]);
+            }
+            return result.ToString();
+        }
+
+        #endregion
+
+        #region Уведомления
+
+        private void AllTerminal_OnAlertSignals(string typeNotice, NoticeModel notice)
+        {
+            Dispatcher.BeginInvoke((Action)(() => Notices.Add(notice)));
+            try
+            {
+                _noticeSender.Send(typeNotice, notice);
+            }
+            catch (Exception ex)
+            {
+                LogError.Error(ex, "Уведомление " + typeNotice);
+            }
+        }
+
+        #endregion
+
+        #region Регистрация
+
+        public void ViewErrorDlg(string message, string where, string detail = "")
+        {
+            LogError.Error(where + ": " + message + " " + detail);
+            MessageBox.Show(message + Environment.NewLine + detail, where, MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
+        public void OpenRegInfoWindow()
+        {
+            new RegisterInfo { Owner = this }.ShowDialog();
+        }
+
+        #endregion
+
+        #region Главное меню
+
+        private void MnitStrategies_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (!CheckOpenDocumentBool("Стратегии"))
+                return;
+            var folders = DataRobotsRobotSolution.StratetgyFolderList;
+            AddDockPanelModuls(new RobotList(this, folders, true) { stratetgListWithoutModul = folders });
+        }
+
+        private void MnitSetting_OnClick(object sender, RoutedEventArgs e)
+        {
+            new MainSetting(AllTerminal, DataRobotsRobotSolution, StorageItem) { Owner = this }.ShowDialog();
+        }
+
+        private void MnitNotice_OnClick(object sender, RoutedEventArgs e)
+        {
+            new NoticeBox(Notices) { Owner = this }.Show();
+        }
+
+        private void MnitRegistration_OnClick(object sender, RoutedEventArgs e)
+        {
+            new WinRegistrationAutorization(this) { Owner = this }.Show();
+        }
+
+        private void MnitUpdate_OnClick(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                var updates = UpdateLogic.GetAvalibleUpdate(UpdateLogic.GetUpdate(), false);
+                if (updates.Count == 0)
+                    MessageBox.Show("Обновлений нет", "Обновление");
+                else
+                    new UpdateWin(updates) { Owner = this }.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                ViewErrorDlg(ex.Message, "MainWindow.MnitUpdate_OnClick");
+            }
+        }
+
+        private void MnitAbout_OnClick(object sender, RoutedEventArgs e)
+        {
+            new About { Owner = this }.ShowDialog();
+        }
+
+        #endregion
+    }
+}

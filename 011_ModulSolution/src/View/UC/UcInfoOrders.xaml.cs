@@ -96,7 +96,7 @@ namespace ModulSolution.View.UC
                 {
                     // A stop order is recognised by a substring of its type text, and it is
                     // matched through its real ticket rather than its own ticket.
-                    if (trade.RealTicket == item.Ticket && trade.Type.Contains("stopoder"))
+                    if (trade.RealTicket == item.Ticket && trade.OpenTypeOrder.Contains("stopoder"))
                     {
                         item.BoolVirtual = true;
                         item.RealTicket = trade.RealTicket;

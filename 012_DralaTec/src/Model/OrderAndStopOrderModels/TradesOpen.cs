@@ -304,6 +304,16 @@ namespace DralaTec.Model.OrderAndStopOrderModels
             }
         }
         /// <summary>
+        /// Позиция в таблице позиций модуля: номер, номер реальной позиции, отметка виртуальной
+        /// позиции (терминал её не закрывает) и цвет строки
+        /// </summary>
+        public long Ticket { get; set; }
+        public long RealTicket { get; set; }
+        public bool VirtualOnOff { get; set; }
+        public bool BoolVirtual { get; set; }
+        public string TextBoxColor { get; set; }
+        public string Virtual { get; set; }
+        /// <summary>
         /// Saved to XML, unlike most of the flags around it.
         /// </summary>
         public string Info

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using HistoryStorage.Model;
 
 using ModulSolution.Model;
@@ -9,8 +10,7 @@ using DralaTec.Model;
 namespace ModulSolution.Logic
 {
     /// <summary>
-    /// Entry points for picking systems from optimisation or forward-test reports; the bodies are
-    /// empty, so the calls change nothing.
+    /// Выбор систем из результатов оптимизации: countOptim лучших по прибыли получают место 1, 2, ...
     /// </summary>
     public class LogicSelectedSystem
     {
@@ -20,21 +20,34 @@ namespace ModulSolution.Logic
                             ObservableCollection<ReportOptimModel> reports,
                             int countOptim)
         {
+            var place = 1;
+            foreach (var report in reports.OrderByDescending(r => r.ProfitLoss).Take(countOptim))
+                report.SelectSystem = new SelectedSystemModel { Place = place++ };
         }
 
+        /// <summary>
+        /// Выбор в каждом периоде оптимизации (Start - End) отдельно
+        /// </summary>
         public void ExecuteForvard(DataRobots dataRobots,
                                     ObservableCollection<ReportOptimModel> reports,
                                     int countOptim)
         {
+            foreach (var period in reports.GroupBy(r => new { r.Start, r.End }))
+                Execute(dataRobots, new ObservableCollection<ReportOptimModel>(period), countOptim);
         }
 
         /// <summary>
-        /// Overload taking forward-test reports instead of optimisation reports.
+        /// Форвардный тест: в каждом периоде - лучшая система его оптимизации
         /// </summary>
         public void ExecuteForvard(DataRobots dataRobots,
                                    ObservableCollection<ForvardReportModel> reports,
                                    int countOptim)
         {
+            foreach (var forvard in reports)
+            {
+                Execute(dataRobots, forvard.Reports, countOptim);
+                forvard.ReportOptimModel = forvard.Reports.FirstOrDefault(r => r.SelectSystem?.Place == 1);
+            }
         }
     }
 }

@@ -8,27 +8,29 @@ namespace ModulSolution.Logic
     using Model;
     using Model.HistoryTest;
     using DralaTec;
-    using DralaTec.Enums;
     using DralaTec.Model;
     using BelbeNor.Models;
 
-    public class NewLogicHistoryTest
+    public partial class NewLogicHistoryTest
     {
         private Dispatcher _mainDispatcher;
         private DataRobots _dataRobots;
         private bool _isModul;
         private RobotsItem _scriptReserv;
-        private LogicTestParam _logicTestParam;
 
         /// <summary>
-        /// Constructor arguments are not stored; every field keeps its default.
+        /// Запоминает диспетчер окна, роботов программы и хранилища истории, на которых идет тест.
         /// </summary>
         public NewLogicHistoryTest(Dispatcher mainDispatcher, bool isModul, DataRobots dataRobots, Storages storages)
         {
+            _mainDispatcher = mainDispatcher;
+            _isModul = isModul;
+            _dataRobots = dataRobots;
+            _storages = storages;
         }
 
         /// <summary>
-        /// The setter never writes _scriptReserv, so the getter returns null.
+        /// Стратегия, роботов которой тестируют.
         /// </summary>
         public RobotsItem ScriptReserv
         {
@@ -39,14 +41,19 @@ namespace ModulSolution.Logic
 
             set
             {
+                this._scriptReserv = value;
             }
         }
 
         /// <summary>
-        /// absterminal defaults to null when the caller omits it.
+        /// Робот проходит по свечам своего инструмента на периоде теста; без терминала заявки исполняет
+        /// тестовый сервер. Сделки и статистика теста остаются в таблицах робота.
         /// </summary>
         public void StartTestLogic(BackgroundWorker woker, PeriodTestModel perTest, BaseRobotModel robot, AllTerminals absterminal = null)
         {
+            SetTablesForTest(robot);
+            Run(new[] { robot }, perTest, absterminal, woker);
+            robot.StatisticRobot = Statistic;
         }
 
         private void CheckMethod()
@@ -55,6 +62,8 @@ namespace ModulSolution.Logic
 
         private void SetTablesForTest(BaseRobotModel robot)
         {
+            robot.Clear();
+            robot.Status = RobotStates.Testing;
         }
     }
 }

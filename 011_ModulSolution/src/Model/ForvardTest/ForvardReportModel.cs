@@ -1,10 +1,15 @@
+using System.Collections.ObjectModel;
+
 namespace ModulSolution.Model.ForvardTest
 {
     /// <summary>
-    /// Отчет форвардного теста: система, выбранная на периоде оптимизации, и ее результат на
-    /// следующем (форвардном) периоде
+    /// Отчет форвардного теста по периоду: результаты оптимизации периода и система, выбранная для
+    /// следующего (форвардного) периода
     /// </summary>
     public class ForvardReportModel
     {
+        public ObservableCollection<ReportOptimModel> Reports { get; set; } = new ObservableCollection<ReportOptimModel>();
+
+        public ReportOptimModel ReportOptimModel { get; set; }
     }
 }

@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using Adapter;
+using Adapter.Config;
+using Adapter.ConnectorForTest;
+using BelbeNor.BaseClass;
+using BelbeNor.Models;
+using DralaTec;
+using DralaTec.Data;
+using DralaTec.Model;
+using DralaTec.Model.Statistics;
+using HistoryStorage.Model;
+using ModulSolution.Model;
+using ModulSolution.Model.HistoryTest;
+
+namespace ModulSolution.Logic
+{
+    /// <summary>
+    /// Тест на истории: роботы проходят по свечам бар за баром. Перед баром тестовый сервер получает
+    /// котировку бара (цену закрытия) и исполняет по ней заявки, затем робот исполняет свой скрипт
+    /// на этом баре. Закрытые сделки роботов дают статистику теста.
+    /// </summary>
+    public partial class NewLogicHistoryTest
+    {
+        private Storages _storages;
+        private bool _isStop;
+        private DateTime _start, _end;
+
+        /// <summary>
+        /// Статистика последнего теста (у портфеля - по всем его роботам)
+        /// </summary>
+        public Statistic Statistic { get; private set; }
+
+        /// <summary>
+        /// Результаты проходов оптимизации, лучший - первым
+        /// </summary>
+        public ObservableCollection<ReportOptimModel> ReportOptimList { get; } = new ObservableCollection<ReportOptimModel>();
+
+        /// <summary>
+        /// Тест портфеля: все его роботы на одной истории, статистика - по сделкам всех роботов
+        /// </summary>
+        public void StartTest(List<BaseRobotModel> robots, Storages storages)
+        {
+            _storages = storages ?? _storages;
+            foreach (var robot in robots)
+                SetTablesForTest(robot);
+            Run(robots, null, null, null);
+        }
+
+        /// <summary>
+        /// Остановить тест после текущего бара
+        /// </summary>
+        public void StopTest()
+        {
+            _isStop = true;
+        }
+
+        /// <summary>
+        /// Оптимизация: тест робота на каждом наборе значений оптимизируемых параметров (от Min до Max
+        /// с шагом Step), результаты по убыванию прибыли; countOptim - сколько проходов оставить
+        /// </summary>
+        public void StratOptimisation(BackgroundWorker wokerOptimization, PeriodTestModel perTest, List<ParamOptimizationModel> listOpt, int countOptim, BaseRobotModel robotOptim, StratetgyItem stratetgyItem = null)
+        {
+            ReportOptimList.Clear();
+            var sets = new List<List<double>> { new List<double>() };
+            foreach (var param in listOpt)
+            {
+                var values = new List<double>();
+                if (param.IsOptimization && param.Step > 0)
+                    for (var v = param.Min; v <= param.Max + param.Step / 1e6; v += param.Step)
+                        values.Add(v);
+                else
+                    values.Add(param.Value);
+                sets = sets.SelectMany(set => values.Select(v => set.Concat(new[] { v }).ToList())).ToList();
+            }
+
+            var reports = new List<ReportOptimModel>();
+            foreach (var set in sets)
+            {
+                if (_isStop) break;
+                // каждый проход - новый экземпляр скрипта на тех же свечах
+                var fin = robotOptim.ScriptRobot.FinInfo;
+                robotOptim.ScriptRobot = (Script)Activator.CreateInstance(robotOptim.ScriptRobot.GetType());
+                robotOptim.ScriptRobot.FinInfo = fin;
+                for (int i = 0; i < listOpt.Count; i++)
+                    robotOptim.ScriptRobot.ChangeParamOptimization(new ParamOptimization
+                    {
+                        NameVariable = listOpt[i].Name, Value = set[i], ValueInt = (int)set[i]
+                    });
+                StartTestLogic(wokerOptimization, perTest, robotOptim);
+                var stat = robotOptim.StatisticRobot;
+                reports.Add(new ReportOptimModel
+                {
+                    NumberOptim = reports.Count,
+                    Value = set,
+                    ProfitLoss = stat.NetProfitLoss,
+                    ProfitLossPercent = stat.NetProfitLossPercent,
+                    CountDeals = stat.CountDeals,
+                    AvgProfitLoss = stat.CountDeals == 0 ? 0 : stat.NetProfitLoss / stat.CountDeals,
+                    CountProfitDeals = stat.ProfitDeals,
+                    CountProfitDealsPercent = stat.ProfitDealsPercents,
+                    MaxDd = stat.MaxDrownDown,
+                    MaxDdPercent = stat.MaxDrownDownPercent,
+                    ProftiFactor = stat.ProfitFactor,
+                    FactorRecovery = stat.FactorRecovery,
+                    KoefWinning = stat.KoefWinning,
+                    KoefSharp = stat.KoefSharp,
+                    StatisticsHistory = stat,
+                    Start = _start,
+                    End = _end
+                });
+            }
+            foreach (var report in reports.OrderByDescending(r => r.ProfitLoss).Take(countOptim > 0 ? countOptim : reports.Count))
+                ReportOptimList.Add(report);
+        }
+
+        /// <summary>
+        /// Свечи инструмента робота: из хранилища по инструменту теста, иначе - свечи скрипта робота
+        /// </summary>
+        private FinInfoInstrument GetFinInfo(BaseRobotModel robot, PeriodTestModel perTest)
+        {
+            var fin = perTest?.symbolDetail != null ? _storages?.GetFinInfo(perTest.symbolDetail) : null;
+            return fin ?? robot.ScriptRobot.FinInfo as FinInfoInstrument;
+        }
+
+        private void Run(IList<BaseRobotModel> robots, PeriodTestModel perTest, AllTerminals terminals, BackgroundWorker woker)
+        {
+            _isStop = false;
+            var server = new TestConnectorClass();
+            server.Connect();
+            var fins = robots.Select(r => GetFinInfo(r, perTest)).ToList();
+            BaseEventScript.SomethingHappened send = (inn, brm) =>
+            {
+                if (terminals != null)
+                {
+                    terminals.SendTransaction(inn, brm);
+                    return;
+                }
+                server.SendTransaction(brm, inn);
+                Update(server, brm);
+            };
+            for (int r = 0; r < robots.Count; r++)
+            {
+                var script = robots[r].ScriptRobot;
+                script.SetParam(robots[r]);
+                if (script is ModulScriptModel modul)
+                    modul.RobotModel = robots[r];
+                script.FinInfo = fins[r];
+                script.Candles = fins[r].Candles;
+                robots[r].EventBaseScript.OnSomething += send;
+            }
+
+            var count = fins.Max(f => f.Candles.Count);
+            var first = -1;
+            var last = -1;
+            for (int bar = 0; bar < count && !_isStop; bar++)
+            {
+                for (int r = 0; r < robots.Count; r++)
+                {
+                    var candles = fins[r].Candles.Candles;
+                    if (bar >= candles.Count || !IsInPeriod(perTest, candles[bar].DateTime))
+                        continue;
+                    if (first < 0) first = bar;
+                    last = bar;
+                    var terminal = terminals?.GetTerminal(robots[r]) ?? server;
+                    terminal.AddSecurity(terminal.GetTableCurrentParam(), new HistoryQuote
+                    {
+                        Seccode = fins[r].Seccode, ClassCode = fins[r].ClassCode,
+                        LastPrice = candles[bar].Close, TimeLastChange = candles[bar].DateTime
+                    });
+                    if (terminals == null) Update(server, robots[r]);
+                    else terminals.UpdateRobot(robots[r]);
+                    robots[r].ScriptRobot.IndexBar = bar;
+                    robots[r].IndexBar = bar;
+                    robots[r].ScriptRobot.Execute();
+                }
+                woker?.ReportProgress(100 * (bar + 1) / count);
+            }
+
+            foreach (var robot in robots)
+                robot.EventBaseScript.OnSomething -= send;
+            if (first >= 0)
+            {
+                _start = fins[0].Candles.Candles[first].DateTime;
+                _end = fins[0].Candles.Candles[Math.Min(last, fins[0].Candles.Count - 1)].DateTime;
+            }
+            Statistic = CalcStatistic(robots, _start, _end);
+        }
+
+        private static void Update(AbstractTerminal server, BaseRobotModel brm)
+        {
+            server.GetStatusAndBalanceOrder(brm);
+            server.SetDealTradeList(brm);
+            server.GetPositionFromTradeList(brm);
+        }
+
+        private static bool IsInPeriod(PeriodTestModel perTest, DateTime time)
+        {
+            return perTest == null || !perTest.VarPeriod || (time >= perTest.StartVarPeriod && time <= perTest.EndVarPeriod);
+        }
+
+        /// <summary>
+        /// Закрытые сделки роботов в статистику (по порядку закрытия): прибыль сделки - разница цен
+        /// закрытия и открытия на объем, у короткой сделки - с обратным знаком
+        /// </summary>
+        private static Statistic CalcStatistic(IList<BaseRobotModel> robots, DateTime start, DateTime end)
+        {
+            var capital = robots[0].StatisticRobot.InitialCapital;
+            var stat = new Statistic
+            {
+                InitialCapital = capital,
+                Capital = robots[0].StatisticRobot.Capital == 0 ? capital : robots[0].StatisticRobot.Capital,
+                TradeDealsList = new List<IStatisticDeal>(),
+                EquityPoint = new List<double> { capital }
+            };
+            var closed = robots.SelectMany(r => r.TradeList.Where(t => t.StatusClose == ConfigTermins.Performed).Select(t => new { Robot = r, Trade = t }))
+                               .OrderBy(x => x.Trade.CloseDateTime).ToList();
+            double grossProfit = 0, grossLoss = 0;
+            foreach (var item in closed)
+            {
+                var trade = item.Trade;
+                var quantity = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal);
+                var isLong = trade.Operation == BelbeNor.Config.CfgBelbeNor.Buy;
+                var profit = (trade.ClosePrice - trade.OpenPrice) * quantity * (isLong ? 1 : -1);
+                var deal = new StatisticDeals
+                {
+                    NameRobot = item.Robot.Name, Symbol = trade.Symbol, ClassCode = trade.ClassCode, IsLong = isLong,
+                    Quantity = quantity, PriceEnter = trade.OpenPrice, PriceExit = trade.ClosePrice,
+                    DateTimeEnter = trade.OpenDateTime, DateTimeExit = trade.CloseDateTime,
+                    ProfitLoss = profit, IsDealClose = true, NumberDeal = stat.TradeDealsList.Count + 1
+                };
+                stat.TradeDealsList.Add(deal);
+                item.Robot.StatisticRobot.TradeDealsList.Add(deal);
+                item.Robot.Raise_AddNewDeal(deal);
+                if (profit > 0) { stat.ProfitDeals++; grossProfit += profit; }
+                else { stat.LossDeals++; grossLoss += profit; }
+                stat.EquityPoint.Add(stat.EquityPoint.Last() + profit);
+            }
+            stat.CountDeals = closed.Count;
+            stat.GrossProfit = grossProfit;
+            stat.GrossLoss = grossLoss;
+            stat.AvaregeProfitPercent = grossProfit;
+            stat.AvaregeLossPercent = grossLoss;
+            stat.NetProfitLoss = stat.RealNetProfitLoss = grossProfit + grossLoss;
+            stat.CalcDd(stat.EquityPoint);
+            stat.CalcStatistic(start, end, 2);
+            return stat;
+        }
+    }
+}

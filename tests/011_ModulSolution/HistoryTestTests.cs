@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using BelbeNor.Models.TimeFrameTransformModel;
+using DralaTec;
+using DralaTec.Data;
+using DralaTec.Model;
+using DralaTec.Model.Interfaces;
+using ModulSolution.Logic;
+using ModulSolution.Model;
+using ModulSolution.Model.ForvardTest;
+using Xunit;
+
+namespace Tests.ModulSolutionTests
+{
+    public class HistoryTestTests
+    {
+        // Стратегия теста: покупает по рынку и продает через Hold баров
+        class HoldScript : Script
+        {
+            public int Hold = 1;
+            IPosition _pos;
+            int _entry;
+
+            public override void Execute()
+            {
+                if (_pos == null)
+                {
+                    _pos = BuyAtMarket(IndexBar, 1, "in");
+                    _entry = IndexBar;
+                }
+                else if (IndexBar - _entry >= Hold)
+                {
+                    SellAtMarket(IndexBar, _pos, "out");
+                    _pos = null;
+                }
+            }
+        }
+
+        static BaseRobotModel Robot(string seccode, params double[] closes)
+        {
+            var fin = new FinInfoInstrument { Seccode = seccode, ClassCode = "TQBR", Candles = new CandlesSeries() };
+            for (int i = 0; i < closes.Length; i++)
+                fin.Candles.Add(new CandleModel { DateTime = new DateTime(2024, 1, 1).AddDays(i), Open = closes[i], High = closes[i], Low = closes[i], Close = closes[i] });
+            var robot = new BaseRobotModel { Name = seccode, Account = "A1", ClientCode = "C1", ScriptRobot = new HoldScript { FinInfo = fin } };
+            robot.StatisticRobot.InitialCapital = 1000;
+            return robot;
+        }
+
+        static readonly double[] Closes = { 100, 112, 105, 95, 90, 140 };
+
+        [Fact]
+        public void StrategyRunOverHistory_GivesDealsAndStatistics()
+        {
+            var robot = Robot("SBER", Closes);
+
+            new NewLogicHistoryTest(null, false, null, null).StartTestLogic(null, null, robot);
+
+            var stat = robot.StatisticRobot;
+            Assert.Equal(new double[] { 12, -10, 50 }, stat.TradeDealsList.Select(d => d.ProfitLoss));
+            Assert.Equal(3, robot.TradeList.Count);
+            Assert.Equal(52, stat.NetProfitLoss, 6);
+            Assert.Equal(2, stat.ProfitDeals);
+            Assert.Equal(-10, stat.MaxDrownDown, 6);
+            Assert.Equal(5.2, stat.NetProfitLossPercent, 6);
+        }
+
+        [Fact]
+        public void Optimisation_RanksParameterSetsByProfit_AndSelectsTheBest()
+        {
+            var robot = Robot("SBER", Closes);
+            var test = new NewLogicHistoryTest(null, false, null, null);
+
+            test.StratOptimisation(null, null, new List<ParamOptimizationModel> { new ParamOptimizationModel { Name = "Hold", Min = 1, Max = 3, Step = 1, IsOptimization = true } }, 0, robot);
+            new LogicSelectedSystem().Execute(null, test.ReportOptimList, 1);
+
+            Assert.Equal(new[] { 1.0, 2, 3 }, test.ReportOptimList.Select(r => r.Value[0]));
+            Assert.Equal(new[] { 52.0, 50, -5 }, test.ReportOptimList.Select(r => r.ProfitLoss));
+            Assert.Equal(1, test.ReportOptimList[0].SelectSystem.Place);
+            Assert.Null(test.ReportOptimList[1].SelectSystem);
+        }
+
+        [Fact]
+        public void ForvardTest_PicksTheBestSystemOfEachPeriod()
+        {
+            ReportOptimModel Report(int month, double profit) => new ReportOptimModel { Start = new DateTime(2024, month, 1), ProfitLoss = profit };
+            var first = new ForvardReportModel { Reports = { Report(1, 5), Report(1, 30), Report(1, -2) } };
+            var second = new ForvardReportModel { Reports = { Report(2, 40), Report(2, 10) } };
+
+            new LogicSelectedSystem().ExecuteForvard(null, new ObservableCollection<ForvardReportModel> { first, second }, 2);
+
+            Assert.Equal(30, first.ReportOptimModel.ProfitLoss);
+            Assert.Equal(40, second.ReportOptimModel.ProfitLoss);
+            Assert.Equal(2, first.Reports[0].SelectSystem.Place);
+            Assert.Null(first.Reports[2].SelectSystem);
+        }
+
+        [Fact]
+        public void PortfelTest_CombinesTheDealsOfItsRobots()
+        {
+            var sber = Robot("SBER", Closes);
+            var gazp = Robot("GAZP", 200, 190, 210, 220);
+            var test = new NewLogicHistoryTest(null, false, null, null);
+
+            test.StartTest(new List<BaseRobotModel> { sber, gazp }, null);
+
+            Assert.Equal(5, test.Statistic.CountDeals);
+            Assert.Equal(52 - 10 + 10, test.Statistic.NetProfitLoss, 6);
+            Assert.Equal(new[] { "GAZP", "SBER" }, test.Statistic.TradeDealsList.Select(d => ((DralaTec.Model.Statistics.StatisticDeals)d).NameRobot).Distinct().OrderBy(n => n));
+        }
+    }
+}

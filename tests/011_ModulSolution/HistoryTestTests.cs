@@ -14,6 +14,7 @@ using Xunit;
 
 namespace Tests.ModulSolutionTests
 {
+    [Collection("ModulSolution")]
     public class HistoryTestTests
     {
         // Стратегия теста: покупает по рынку и продает через Hold баров

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.ModulSolutionTests
 {
+    [Collection("ModulSolution")]
     public class LicenseTests
     {
         [Fact]

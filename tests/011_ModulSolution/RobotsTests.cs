@@ -19,6 +19,7 @@ using Xunit;
 
 namespace Tests.ModulSolutionTests
 {
+    [Collection("ModulSolution")]
     public class RobotsTests
     {
         // Настройки тестового терминала, которые программа получает из окна настроек

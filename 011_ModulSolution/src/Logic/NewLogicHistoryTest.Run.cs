@@ -8,6 +8,7 @@ using Adapter.Config;
 using Adapter.ConnectorForTest;
 using BelbeNor.BaseClass;
 using BelbeNor.Models;
+using BelbeNor.Table;
 using DralaTec;
 using DralaTec.Data;
 using DralaTec.Model;
@@ -25,7 +26,10 @@ namespace ModulSolution.Logic
     /// </summary>
     public partial class NewLogicHistoryTest
     {
-        private Storages _storages;
+        /// <summary>
+        /// Свечи инструмента из хранилищ истории (Storages.GetFinInfo)
+        /// </summary>
+        private Func<ISymbolDetailModel, FinInfoInstrument> _getFinInfo;
         private bool _isStop;
         private DateTime _start, _end;
 
@@ -44,7 +48,8 @@ namespace ModulSolution.Logic
         /// </summary>
         public void StartTest(List<BaseRobotModel> robots, Storages storages)
         {
-            _storages = storages ?? _storages;
+            if (storages != null)
+                SetStorages(storages);
             foreach (var robot in robots)
                 SetTablesForTest(robot);
             Run(robots, null, null, null);
@@ -122,8 +127,13 @@ namespace ModulSolution.Logic
         /// </summary>
         private FinInfoInstrument GetFinInfo(BaseRobotModel robot, PeriodTestModel perTest)
         {
-            var fin = perTest?.symbolDetail != null ? _storages?.GetFinInfo(perTest.symbolDetail) : null;
+            var fin = perTest?.symbolDetail != null ? _getFinInfo?.Invoke(perTest.symbolDetail) : null;
             return fin ?? robot.ScriptRobot.FinInfo as FinInfoInstrument;
+        }
+
+        private void SetStorages(Storages storages)
+        {
+            _getFinInfo = storages.GetFinInfo;
         }
 
         private void Run(IList<BaseRobotModel> robots, PeriodTestModel perTest, AllTerminals terminals, BackgroundWorker woker)

@@ -26,7 +26,8 @@ namespace ModulSolution.Logic
             _mainDispatcher = mainDispatcher;
             _isModul = isModul;
             _dataRobots = dataRobots;
-            _storages = storages;
+            if (storages != null)
+                SetStorages(storages);
         }
 
         /// <summary>

@@ -1360,7 +1360,7 @@ namespace DralaTec
 
         public List<RowTableScaner> DynamicTableRows = new List<RowTableScaner>();
 
-        public List<IPosition> ShortPos { get; set; }
+        public List<IPosition> ShortPos { get; set; } = new List<IPosition>();
 
         /// <summary>
         ///  Короткие позиции
@@ -1403,7 +1403,7 @@ namespace DralaTec
             { }
         }
 
-        public List<IPosition> LongPos { get; set; }
+        public List<IPosition> LongPos { get; set; } = new List<IPosition>();
 
         /// <summary>
         /// Метод для получения ссылок на все открытые позиции протфеля

@@ -27,6 +27,16 @@ namespace fSxStKlmqHyEdGRUYu
     }
 }
 
+namespace App.Startup
+{
+    public static class Bootstrapper
+    {
+        public static void Warmup() { }
+        public static void RegisterInstance(object instance) { }
+        public static void InitializeInstance(object instance) { }
+    }
+}
+
 namespace StartupHelpers
 {
     public static class Bootstrap2

@@ -184,6 +184,8 @@ namespace ModulSolution.Logic
                     if (terminals == null) Update(server, robots[r]);
                     else terminals.UpdateRobot(robots[r]);
                     robots[r].ScriptRobot.IndexBar = bar;
+                    // свечи бара и следующей за ним: скрипт ставит заявки на следующий бар
+                    robots[r].ScriptRobot.CandleCount = Math.Min(bar + 2, candles.Count);
                     robots[r].IndexBar = bar;
                     robots[r].ScriptRobot.Execute();
                 }

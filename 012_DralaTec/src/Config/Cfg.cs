@@ -225,4 +225,11 @@ namespace DralaTec.Config
             return null;
         }
     }
+
+    /// <summary>
+    /// Типы цен свечи (Cfg) под именем, под которым их читают модули
+    /// </summary>
+    public class CandleSettings : Cfg
+    {
+    }
 }

@@ -3,6 +3,7 @@ using ModulLevelCandle.Models;
 using Adapter.Config;
 using DralaTec.Config;
 using Resources;
+using static App.Startup.Bootstrapper;
 
 namespace CandlePatternAnalysis
 {

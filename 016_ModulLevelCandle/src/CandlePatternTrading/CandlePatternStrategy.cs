@@ -12,7 +12,7 @@ using System.Linq;
 
 namespace CandlePatternTrading
 {
-    class CandlePatternStrategy : Script
+    class CandlePatternStrategy : ModulScriptModel
     {
         public object StringParams;
         public object LongDeviation;
@@ -404,11 +404,11 @@ namespace CandlePatternTrading
         bool IsLevelMatch(double level, CandlePatternModel model, double price, string typeTorg)
         {
 
-            if (model.DivationFromLevel == Resources.ResourceKeys.FirstKey && Math.Abs(level - price) < CfgBelbeNor.MyEpsilon)
+            if ((string)model.DivationFromLevel == (string)Resources.ResourceKeys.FirstKey && Math.Abs(level - price) < CfgBelbeNor.MyEpsilon)
             {
                 return (true);
             }
-            if (model.DivationFromLevel == Resources.ResourceKeys.SecondKey)
+            if ((string)model.DivationFromLevel == (string)Resources.ResourceKeys.SecondKey)
             {
                 if (typeTorg == ConfigTermins.TypeTorgLong && price - level <= GetParamIntValue(LongDeviation) * FinInfo.Security.MinStep && price - level >= 0)
                 {
@@ -419,7 +419,7 @@ namespace CandlePatternTrading
                     return (true);
                 }
             }
-            if (model.DivationFromLevel == Resources.ResourceKeys.ThirdKey || model.DivationFromLevel == Resources.ResourceKeys.FourthKey)
+            if ((string)model.DivationFromLevel == (string)Resources.ResourceKeys.ThirdKey || (string)model.DivationFromLevel == (string)Resources.ResourceKeys.FourthKey)
             {
                 if (typeTorg == ConfigTermins.TypeTorgLong && level - price <= GetParamIntValue(NearDeviation) * FinInfo.Security.MinStep && level - price >= 0)
                 {

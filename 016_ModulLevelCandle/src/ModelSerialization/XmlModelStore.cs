@@ -7,6 +7,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using ModulLevelCandle.Models;
 using DralaTec.Model;
+using static App.Startup.Bootstrapper;
 
 namespace ModelSerialization
 {

@@ -6,6 +6,7 @@ using DralaTec;
 
 using CandlePatternTrading;
 using App.Startup;
+using static App.Startup.Bootstrapper;
 
 namespace ModulLevelCandle
 {

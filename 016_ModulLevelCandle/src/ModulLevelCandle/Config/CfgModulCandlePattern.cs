@@ -11,6 +11,7 @@ namespace ModulLevelCandle.Config
         public static object NameModul;
         public static object NameMenuCandleLevel;
         public static object NameMenuPattern;
+        public static object FileNameBaseRobot;
         public static object TypeDeavetionZero;
         public static object TypeDeavetionOnlyPlus;
         public static object TypeDeavetionOnlyMinus;
@@ -22,6 +23,7 @@ namespace ModulLevelCandle.Config
                 NameModul = @"Анализ уровней относительно свечей";
                 NameMenuCandleLevel = @"Уровни свечей";
                 NameMenuPattern = @"Уровни паттернов";
+                FileNameBaseRobot = @"RobotList.xml";
 
                 TypeDeavetionZero = @"По уровню";
                 TypeDeavetionOnlyPlus = @"Только вверх";

@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 
 namespace ModulLevelCandle.Config
 {
-    internal class XmlHistory
+    public partial class XmlHistory
     {
         /// <summary>
         /// Both names are compared by string value against the filename argument to pick which list

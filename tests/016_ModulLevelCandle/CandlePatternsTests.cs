@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Adapter.Config;
+using BelbeNor.Config;
+using BelbeNor.Models.TimeFrameTransformModel;
+using DralaTec;
+using DralaTec.Config;
+using DralaTec.Data;
+using DralaTec.Model;
+using ModulLevelCandle;
+using ModulLevelCandle.Config;
+using ModulLevelCandle.Data;
+using ModulLevelCandle.Models;
+using ModulSolution.Logic;
+using Xunit;
+
+namespace Tests.ModulLevelCandleTests
+{
+    public class CandlePatternsTests : IDisposable
+    {
+        private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        private readonly History _history = new History();
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        // Паттерны по умолчанию, как модуль создает их при первом запуске (CandlePatternLoader - внутренний класс модуля)
+        private static void LoadDefaultPatterns(DataModulLevelCandle data)
+        {
+            var loader = typeof(History).Assembly.GetType("CandlePatternAnalysis.CandlePatternLoader");
+            loader.GetMethod("LoadPatterns").Invoke(Activator.CreateInstance(loader), new object[] { data });
+        }
+
+        [Fact]
+        public void DefaultPatterns_CreatedOnFirstStartOnly_AndReadBack()
+        {
+            var data = new DataModulLevelCandle { PatternModelsList = _history.LoadPatternList(_dir) };
+            Assert.Empty(data.PatternModelsList);
+            LoadDefaultPatterns(data);
+            LoadDefaultPatterns(data);
+            Assert.Equal(14, data.PatternModelsList.Count);
+            _history.SavePatternList(data.PatternModelsList, _dir);
+
+            var read = _history.LoadPatternList(_dir);
+            LoadDefaultPatterns(new DataModulLevelCandle { PatternModelsList = read });
+            Assert.Equal(data.PatternModelsList.Select(p => p.NamePattern), read.Select(p => p.NamePattern));
+            var first = read[0].CandlePatternModelsList;
+            Assert.Equal(new[] { 3, 2, 1 }, first.Select(c => c.NumberCandle));
+            Assert.Equal(new object[] { "Локально вниз - много вверх", "Мало вниз - локально вниз", "Мало вниз - локально вниз" }, first.Select(c => c.DivationFromLevel));
+            Assert.Equal(Cfg.TypeCandlePriceLow, first[0].TypePrice);
+        }
+
+        [Fact]
+        public void PatternsCreatedRenamedRemoved_SavedAndReadBack()
+        {
+            var data = new DataModulLevelCandle();
+            foreach (var name in new[] { "P1", "P2" })
+            {
+                var pattern = new PatternModel { NamePattern = name, TypeTorg = ConfigTermins.TypeTorgShort, DeepDaysAnalize = 2 };
+                pattern.CandlePatternModelsList.Add(new CandlePatternModel { NumberCandle = 1, TypePrice = Cfg.TypeCandlePriceHigh, DivationFromLevel = "Мало вниз - локально вниз", DistanceFromCandle = 4 });
+                data.PatternModelsList.Add(pattern);
+            }
+            data.PatternModelsList[0].NamePattern = "P1new";
+            data.PatternModelsList.RemoveAt(1);
+            _history.SavePatternList(data.PatternModelsList, _dir);
+
+            var read = _history.LoadPatternList(_dir).Single();
+            Assert.Equal(new object[] { "P1new", ConfigTermins.TypeTorgShort, 2 }, new object[] { read.NamePattern, read.TypeTorg, read.DeepDaysAnalize });
+            var candle = read.CandlePatternModelsList.Single();
+            Assert.Equal(new object[] { 1, Cfg.TypeCandlePriceHigh, "Мало вниз - локально вниз", 4 }, new object[] { candle.NumberCandle, candle.TypePrice, candle.DivationFromLevel, candle.DistanceFromCandle });
+        }
+
+        // Робот модуля со скриптом для теста, паттерн "критерий 1" по умолчанию (лонг от трех минимумов) на свечах робота
+        private BaseRobotModel RunRobot(params double[] lows)
+        {
+            var data = new DataModulLevelCandle();
+            LoadDefaultPatterns(data);
+            _history.SavePatternList(data.PatternModelsList, _dir);
+            StataticDataPattern.StaticPatternList = _history.LoadPatternList(_dir);
+
+            var fin = new FinInfoInstrument { Seccode = "SBER", ClassCode = "TQBR", Candles = new CandlesSeries(), Security = new BelbeNor.Table.TableClass.Security { MinStep = 1 } };
+            for (int i = 0; i < lows.Length; i++)
+                fin.Candles.Add(new CandleModel { DateTime = new DateTime(2024, 3, 1, 10, i, 0), Open = lows[i] + 2, High = lows[i] + 8, Low = lows[i], Close = lows[i] + 4 });
+            var script = new InstanceLogicModCandleLevel().GetScriptForTest();
+            ((ParamOptimization)script.GetType().GetField("StringParams").GetValue(script)).ListString.Add(StataticDataPattern.StaticPatternList[0].NamePattern);
+            script.FinInfo = fin;
+            var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", ScriptRobot = script };
+            robot.StopOrdersForRobot.SlOtstup = 10;
+            robot.StopOrdersForRobot.SlOtstupType = CfgBelbeNor.StopsTypePricePoint;
+            robot.StopOrdersForRobot.LimitPrice = 20;
+            robot.StopOrdersForRobot.LimitPriceType = CfgBelbeNor.StopsTypePricePoint;
+            new NewLogicHistoryTest(null, false, null, null).StartTestLogic(null, null, robot);
+            return robot;
+        }
+
+        [Fact]
+        public void MatchingPattern_OpensPositionAtTheLevel_WithStopAndTakeProfit()
+        {
+            // минимумы 100, 100, 100: уровень 100 на баре 4, следующий бар открывается ниже уровня - покупка лимитом по уровню
+            var robot = RunRobot(110, 112, 100, 100, 100, 95, 97, 99);
+
+            var trade = robot.TradeList.Single();
+            Assert.Equal(100, trade.OpenTradeModel.Price);
+            Assert.Equal(ConfigTermins.Performed, trade.StatusOpen);
+            Assert.Equal(99, trade.OpenPrice);
+            Assert.Equal(99 - 10, trade.CloseStopOrderTradeModel.Price);
+            Assert.Equal(99 + 20, trade.CloseTradeModel.Price);
+        }
+
+        [Fact]
+        public void NoMatch_NoOrder()
+        {
+            var robot = RunRobot(110, 112, 101, 100, 100, 95, 97, 99);
+
+            Assert.Empty(robot.TradeList);
+        }
+    }
+}

@@ -76,6 +76,37 @@ namespace Tests.ModulStopsTests
         }
 
         [Fact]
+        public void TrailingStop_FollowsTheBestPrice_AndStaysWhenThePriceFalls()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.TrallingProfit;
+            _robot.StopOrdersForRobot.TpOtstupFromMinMax = 3;
+            Trade('B', 2);
+            Assert.Equal(97, ActiveStops.Single().StopPrice);
+
+            Quote(105);
+            Quote(103);
+
+            Assert.Equal(102, ActiveStops.Single().StopPrice);
+            Assert.Contains(_server.GetTableStopOrders(), s => s.StopPrice == 97 && s.Status == ConfigTermins.Cancel);
+        }
+
+        [Fact]
+        public void ClosedPosition_RemovesItsStops()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
+            _robot.StopOrdersForRobot.LimitPrice = 5;
+            _robot.StopOrdersForRobot.SlOtstup = 3;
+            Trade('B', 2);
+
+            Trade('S', 2);
+            Quote(100);
+
+            Assert.Empty(ActiveStops);
+            Assert.DoesNotContain(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+            Assert.Empty(_robot.TradeList);
+        }
+
+        [Fact]
         public void Robots_SavedAndReadBack()
         {
             var dir = Path.Combine(Path.GetTempPath(), "stops_" + System.Guid.NewGuid().ToString("N"));

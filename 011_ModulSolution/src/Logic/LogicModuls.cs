@@ -30,6 +30,8 @@ namespace ModulSolution.Logic
 
         private readonly HashSet<AbstractTerminal> _terminals = new HashSet<AbstractTerminal>();
 
+        private bool _isExecuteRobots;
+
         public LogicModuls()
         {
         }
@@ -162,6 +164,10 @@ namespace ModulSolution.Logic
         /// </summary>
         private void ExecuteRobots(AbstractTerminal terminal)
         {
+            // Изменения таблиц от заявок, которые выставляет сама логика, ее не перезапускают
+            if (_isExecuteRobots)
+                return;
+            _isExecuteRobots = true;
             foreach (var brm in BaseRobotModelList.Where(r => r.IsRun && r.ScriptRobot != null).ToList())
             {
                 if (AllTerminals.GetTerminal(brm) != terminal)
@@ -177,6 +183,7 @@ namespace ModulSolution.Logic
                     brm.AddLog(ex.Message, AllTerminals.TimeServer);
                 }
             }
+            _isExecuteRobots = false;
         }
 
         /// <summary>

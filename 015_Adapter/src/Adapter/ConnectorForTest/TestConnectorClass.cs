@@ -532,7 +532,10 @@ namespace Adapter.ConnectorForTest
             var index = securityTable.FindIndex(s => s.Seccode == secItem.Seccode && s.ClassCode == secItem.ClassCode);
             if (index < 0) securityTable.Add(secItem);
             else securityTable[index] = secItem;
-            if (securityTable == _securities) Execute(secItem);
+            if (securityTable != _securities) return true;
+            Execute(secItem);
+            // новая котировка - изменение таблицы текущих параметров, как у коннекторов терминалов
+            ChangeTables();
             return true;
         }
 

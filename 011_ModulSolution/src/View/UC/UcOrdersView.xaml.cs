@@ -8,6 +8,8 @@ namespace ModulSolution.View.UC
     using Adapter;
     using DevExpress.Xpf.Docking;
     using DralaTec.Model;
+    using System.Collections.Generic;
+    using ModulSolution.View.UC.OrderViewContorl;
 
     /// <summary>
     /// Interaction logic for UcOrdersView.xaml
@@ -37,6 +39,17 @@ namespace ModulSolution.View.UC
 
         // Выбранный элемент стратегииа
         private StratetgyItem _stratetgyItem;
+
+        // Терминалы
+        private AllTerminals _allTerminals;
+
+        // Созданные страницы настроек по пунктам дерева
+        private readonly Dictionary<object, UIElement> _pages = new Dictionary<object, UIElement>();
+
+        /// <summary>
+        /// Модель ордеров, которую правят страницы настроек
+        /// </summary>
+        public OrderOpenCloseTypeModel CurrentOrderOpenCloseTypeModel => _model;
 
         /// <summary>
         /// Закрыть форму
@@ -164,6 +177,26 @@ namespace ModulSolution.View.UC
         /// </summary>
         private void TrvSetting_OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
+            if (_model == null || e.NewValue == null) return;
+            // Each page is created once and then shown again, so its edits stay until saving.
+            if (!_pages.TryGetValue(e.NewValue, out var page))
+            {
+                if (e.NewValue == TwiOpenOrders)
+                {
+                    var open = new UcOpenOrdersView(_model, this, _nameModul ?? "");
+                    open.LoadInitialSettings();
+                    page = open;
+                }
+                else if (e.NewValue == TwiPostponedOrders) page = new UcPostponedOrdersView(_model, this, _realSendStopOrderFromForm, _nameModul);
+                else if (e.NewValue == TwiChart) page = new UcChartService(_model, this);
+                else if (e.NewValue == TwiComission) page = new UcComissionTrading(_allTerminals, _model, this);
+                else if (e.NewValue == TwiCommon) page = new UcCommonService(_model, this);
+                else if (e.NewValue == TwiGlass) page = new UcGlassSetting(_model.GlassSetting, this);
+                if (page == null) return;
+                _pages[e.NewValue] = page;
+            }
+            GridWizard.Children.Clear();
+            GridWizard.Children.Add(page);
         }
         #endregion
 
@@ -189,6 +222,16 @@ namespace ModulSolution.View.UC
         /// </summary>
         public void LoadInitialSettings(Adapter.AllTerminals allTerminals, StratetgyItem stratetgyItem, OrderOpenCloseTypeModel model, StopOrdersForRobotModel realSendStopOrderFromForm, string nameModul)
         {
+            _allTerminals = allTerminals;
+            _stratetgyItem = stratetgyItem;
+            _model = model;
+            _realSendStopOrderFromForm = realSendStopOrderFromForm;
+            _nameModul = nameModul;
+            _firstLoad = true;
+            _pages.Clear();
+            GridWizard.Children.Clear();
+            if (TwiOpenOrders.IsSelected) TwiOpenOrders.IsSelected = false;
+            TwiOpenOrders.IsSelected = true;
         }
         #endregion // Загрузка первоначальных настроек
 
@@ -198,6 +241,7 @@ namespace ModulSolution.View.UC
         /// </summary>
         public void Raise_CloseForm()
         {
+            OnCloseForm?.Invoke();
         }
         #endregion // Возникновение события закрытия формы 
 
@@ -207,6 +251,7 @@ namespace ModulSolution.View.UC
         /// </summary>
         public void Raise_SaveForTest()
         {
+            OnSaveForTest?.Invoke();
         }
         #endregion
 
@@ -216,6 +261,8 @@ namespace ModulSolution.View.UC
         /// </summary>
         public void SaveTestInitialSettings(OrderOpenCloseTypeModel model, bool isGlassView = false)
         {
+            Raise_SaveForTest();
+            if (model != null && _model != null && model != _model) model.Copy(_model);
         }
         #endregion
 
@@ -226,6 +273,8 @@ namespace ModulSolution.View.UC
         /// <param name="model">Модель для сохранения</param>
         public void SaveInitialSettings(OrderOpenCloseTypeModel model)
         {
+            Raise_CloseForm();
+            if (model != null && _model != null && model != _model) model.Copy(_model);
         }
         #endregion
 

@@ -33,9 +33,9 @@ namespace ModulSolution.View.UC.OrderViewContorl
       public void LoadParam(AllTerminals allTerminals, ComissionCommonModel comisModel)
       {
          this._comisModel = comisModel;
-         // A null model leaves the grid empty. Otherwise the grid edits the model's Rows in place,
+         // A null model leaves the grid empty. Otherwise the grid edits the model's commission list in place,
          // so changes reach the model without a save step.
-         DtgdComission.ItemsSource = comisModel != null ? comisModel.Rows : null;
+         DtgdComission.ItemsSource = comisModel != null ? comisModel.ComisModelList : null;
       }
 
       public void SaveParam()
@@ -51,17 +51,17 @@ namespace ModulSolution.View.UC.OrderViewContorl
       {
          if (DtgdComission.SelectedItem != null)
          {
-            // The cast assumes every grid item is a Row, which holds while ItemsSource is the
-            // model's Rows.
-            Row row = (Row)DtgdComission.SelectedItem;
-            this._comisModel.Rows.Remove(row);
+            // The cast assumes every grid item is a ComissionModel, which holds while ItemsSource is
+            // the model's commission list.
+            ComissionModel row = (ComissionModel)DtgdComission.SelectedItem;
+            this._comisModel.ComisModelList.Remove(row);
          }
       }
 
       private void BtnAddRow_Click(object sender, RoutedEventArgs e)
       {
          // The new row goes into the same collection the grid shows.
-         this._comisModel.Rows.Add(new Row());
+         this._comisModel.ComisModelList.Add(new ComissionModel());
       }
 
       private void DtgdComission_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -55,7 +55,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
          //--------------------привязки---------------------------
 
-         this.UcComisCommon.LoadParam(allTerminals, this.model.ComissionModel);
+         this.UcComisCommon.LoadParam(allTerminals, this.model.ComissionCommon);
       }
 
       #endregion
@@ -78,9 +78,9 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
       public void LoadInitialSettings()
       {
-         // A fresh AllTerminals is passed here. The shown LoadParam ignores that argument and only
-         // rebinds the grid to the current model's rows.
-         this.UcComisCommon.LoadParam(new AllTerminals(), this.model.ComissionModel);
+         // LoadParam ignores the terminals argument and only rebinds the grid to the current
+         // model's commission list.
+         this.UcComisCommon.LoadParam(null, this.model.ComissionCommon);
       }
 
       // Обновление модели. То есть, если я не хочу чтобы модель обновлялась с каждым мат. действием

@@ -30,7 +30,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
             LoadInitialSettings();
             // Edits are not pushed on every click. They are written back once, when the owning
             // view raises OnCloseForm.
-            _ucUcOrdersView.OnCloseForm += new Action(ucOrdersView_OnCloseForm);
+            _ucUcOrdersView.OnCloseForm += ucOrdersView_OnCloseForm;
             QuanelinHelperService.Localization(this);
         }
 
@@ -41,8 +41,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
         public void LoadInitialSettings()
         {
-            ChbxSaveHandRobotTrades.IsChecked = _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.SaveHandRobotTrades;
-            ChbxClosePosUserStopRobot.IsChecked = _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.ClosePosUserStopRobot;
+            ChbxSaveHandRobotTrades.IsChecked = _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.CommonSetting.IsAddTradesHandRobot;
+            ChbxClosePosUserStopRobot.IsChecked = _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.CommonSetting.IsClosePosAfterStopRobot;
         }
 
         /// <summary>
@@ -50,8 +50,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
         /// </summary>
         public void SaveInitialSettings()
         {
-            _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.SaveHandRobotTrades = ChbxSaveHandRobotTrades.IsChecked.Value;
-            _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.ClosePosUserStopRobot = ChbxClosePosUserStopRobot.IsChecked.Value;
+            _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.CommonSetting.IsAddTradesHandRobot = ChbxSaveHandRobotTrades.IsChecked.Value;
+            _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.CommonSetting.IsClosePosAfterStopRobot = ChbxClosePosUserStopRobot.IsChecked.Value;
         }
     }
 }

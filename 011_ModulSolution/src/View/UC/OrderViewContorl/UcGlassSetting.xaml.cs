@@ -32,8 +32,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
             // created from XAML.
             this._model = new GlassSettingModel();
             //--------------------привязки---------------------------
-            this.TxbxMinVolIceberg.Text = this._model.MinAmount.ToString();
-            this.TxbxIcebergX.Text = this._model.Iceberg.ToString();
+            this.TxbxMinVolIceberg.Text = this._model.MinVolIceberg.ToString();
+            this.TxbxIcebergX.Text = this._model.VolIcebergDeals.ToString();
             //--------------------привязки---------------------------
             
         }
@@ -50,10 +50,10 @@ namespace ModulSolution.View.UC.OrderViewContorl
             this._ucUcOrdersView.OnCloseForm += this.ucOrdersView_OnCloseForm;
             // SaveForTest from the orders view writes the boxes back into the model, so a test run
             // sees the values currently typed.
-            this._ucUcOrdersView.SaveForTest += this.ucOrdersView_SaveForTest;
+            this._ucUcOrdersView.OnSaveForTest += this.ucOrdersView_SaveForTest;
             //-------Привязки данных-----------------
-            this.TxbxMinVolIceberg.Text = this._model.MinAmount.ToString();
-            this.TxbxIcebergX.Text = this._model.Iceberg.ToString();
+            this.TxbxMinVolIceberg.Text = this._model.MinVolIceberg.ToString();
+            this.TxbxIcebergX.Text = this._model.VolIcebergDeals.ToString();
             //--------------------привязки---------------------------
         }
 
@@ -65,6 +65,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
         private void ucOrdersView_OnCloseForm()
         {
+            this.SaveInitialSettings();
         }
 
         private void ucOrdersView_SaveForTest()
@@ -88,8 +89,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
         public void LoadInitialSettings()
         {
             // This re-reads the model and overwrites anything typed but not yet saved.
-            this.TxbxMinVolIceberg.Text = this._model.MinAmount.ToString();
-            this.TxbxIcebergX.Text = this._model.Iceberg.ToString();
+            this.TxbxMinVolIceberg.Text = this._model.MinVolIceberg.ToString();
+            this.TxbxIcebergX.Text = this._model.VolIcebergDeals.ToString();
         }
 
         // Обновление модели. То есть, если я не хочу чтобы модель обновлялась с каждым мат. действием
@@ -98,8 +99,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
         {
             // The model changes only here, not on each edit. The cast to int drops any fraction,
             // so 12.7 becomes 12.
-            this._model.MinAmount = (int)this.TxbxMinVolIceberg.LastNumericValue;
-            this._model.Iceberg = (int)this.TxbxIcebergX.LastNumericValue;
+            this._model.MinVolIceberg = (int)this.TxbxMinVolIceberg.LastNumericValue;
+            this._model.VolIcebergDeals = (int)this.TxbxIcebergX.LastNumericValue;
         }
 
         #endregion

@@ -3,6 +3,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
     using System;
     using System.Windows;
     using System.Windows.Controls;
+    using Adapter.Config;
     using DralaTec.Model;
     using StyleAndControls.Controls;
 
@@ -24,8 +25,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
             InitializeComponent();
             model = mod;
             _ucUcOrdersView = ucOrdersView;
-            _ucUcOrdersView.CloseForm += ucOrdersView_OnCloseForm;
-            _ucUcOrdersView.SaveModelForTest += ucOrdersView_SaveForTest;
+            _ucUcOrdersView.OnCloseForm += ucOrdersView_OnCloseForm;
+            _ucUcOrdersView.OnSaveForTest += ucOrdersView_SaveForTest;
 
             SetCollapseControl(nameModul);
         }
@@ -67,13 +68,19 @@ namespace ModulSolution.View.UC.OrderViewContorl
         /// </summary>
         public void LoadInitialSettings()
         {
-            // This raises CbmxOpenOrderType_SelectionChanged whenever the index actually changes.
-            CmbxOpenOrderType.SelectedIndex = model.TypeOpenOrder;
+            var orders = model.OpenManagmentOrders;
+            CmbxOpenOrderType.ItemsSource = ConfigTermins.TypeOrdersOpenClose;
+            CmbxPriceMoveOpenOrderType.ItemsSource = ConfigTermins.TypePriceForMove;
+            CmbxSlippageInitialOpenorderType.ItemsSource = ConfigTermins.StopsTypePriceList;
+            CmbxSlippageSecondOpenorderType.ItemsSource = ConfigTermins.StopsTypePriceList;
+            CmbxMinStepForKillOpenOrderType.ItemsSource = ConfigTermins.OrderRemoveTypePriceList;
+            // This raises CbmxOpenOrderType_SelectionChanged whenever the selection actually
+            // changes.
+            CmbxOpenOrderType.SelectedItem = orders.OrderType;
             CmbxPriceMoveOpenOrderType.SelectedIndex = 0;
-            // An out-of-range stored index falls back to the first item instead of throwing. For
-            // example, a stored 5 with 3 items leaves index 0.
-            if (CmbxPriceMoveOpenOrderType.Items.Count > model.TypeMovePriceForOpenOrder)
-                CmbxPriceMoveOpenOrderType.SelectedIndex = model.TypeMovePriceForOpenOrder;
+            // A stored value that is not in the list falls back to the first item.
+            if (CmbxPriceMoveOpenOrderType.Items.Contains(orders.PriceMoveOrderType))
+                CmbxPriceMoveOpenOrderType.SelectedItem = orders.PriceMoveOrderType;
 
             // The (bool) casts assume two-state checkboxes; a null IsChecked would throw
             // InvalidOperationException.
@@ -81,39 +88,39 @@ namespace ModulSolution.View.UC.OrderViewContorl
             SetControl((bool) ChbxMarketPerfomedOpenOrder.IsChecked);
             UseActionIfOrderNotPerfomedAtTime((bool)ChbxKillIfPriceOpenOrder.IsChecked);
 
-            ChbxKillOpenOrder.IsChecked = model.KillIfMove;
-            ChbxMarketPerfomedOpenOrder.IsChecked = model.MarketPerfomedOpenOrder;
-            ChbxMoveOpenOrder.IsChecked = model.Move;
+            ChbxKillOpenOrder.IsChecked = orders.IsKillOrder;
+            ChbxMarketPerfomedOpenOrder.IsChecked = orders.IsMarketPerfomedOrder;
+            ChbxMoveOpenOrder.IsChecked = orders.IsMoveOrder;
             // This is assigned after Kill and Move. If the box goes from checked to unchecked, its
             // Unchecked handler clears ChbxMoveOpenOrder and ChbxKillOpenOrder, overriding the
             // values just loaded for them.
-            ChbxNotPerfomedOpenOrder.IsChecked = model.UseActionIfOrderNotPerfomedAtTime;
-            ChbxKillIfPriceOpenOrder.IsChecked = model.KillIfPrice;
+            ChbxNotPerfomedOpenOrder.IsChecked = orders.IsNotPerfomedOrder;
+            ChbxKillIfPriceOpenOrder.IsChecked = orders.IsKillIfPriceOrder;
 
-            TxbxSlippageInitialOpenorder.Text = model.SlippageInitialOpenorder.ToString();
+            TxbxSlippageInitialOpenorder.Text = orders.SlippageInitialorder.ToString();
             CmbxSlippageInitialOpenorderType.SelectedIndex = 0;
-            if (CmbxSlippageInitialOpenorderType.Items.Count>model.SlippageInitialOpenorderType)
-            CmbxSlippageInitialOpenorderType.SelectedIndex = model.SlippageInitialOpenorderType;
-            TxbxSlippageSecondOpenorder.Text = model.SlippageSecondOpenorder.ToString();
+            if (CmbxSlippageInitialOpenorderType.Items.Contains(orders.TypeSlippageInitialorder))
+            CmbxSlippageInitialOpenorderType.SelectedItem = orders.TypeSlippageInitialorder;
+            TxbxSlippageSecondOpenorder.Text = orders.SlippageSecondorder.ToString();
             CmbxSlippageSecondOpenorderType.SelectedIndex = 0;
-            if (CmbxSlippageSecondOpenorderType.Items.Count > model.SlippageSecondOpenorderType)
-                CmbxSlippageSecondOpenorderType.SelectedIndex = model.SlippageSecondOpenorderType;
-            TxbxCountMoveOpenOrder.Text = model.CountMove.ToString();
-            TxbxPeriodWaitOpenOrder.Text = model.PeriodWaitOpenOrder.ToString();
+            if (CmbxSlippageSecondOpenorderType.Items.Contains(orders.TypeSlippageSecondorder))
+                CmbxSlippageSecondOpenorderType.SelectedItem = orders.TypeSlippageSecondorder;
+            TxbxCountMoveOpenOrder.Text = orders.CountMoveOrder.ToString();
+            TxbxPeriodWaitOpenOrder.Text = orders.PeriodWaitOrder.ToString();
 
-            TxbxPeriodMoveOpenOrder.Text = model.PeriodMoveOpenOrder.ToString();
+            TxbxPeriodMoveOpenOrder.Text = orders.PeriodMoveOrder.ToString();
 
-            TxbxMinStepForKillOpenOrder.Text = model.MinStepForKillOpenOrder.ToString();
+            TxbxMinStepForKillOpenOrder.Text = orders.MinStepForKillOrder.ToString();
             CmbxMinStepForKillOpenOrderType.SelectedIndex = 0;
-            if (CmbxMinStepForKillOpenOrderType.Items.Count > model.MinStepForKillOpenOrderType)
-                CmbxMinStepForKillOpenOrderType.SelectedIndex = model.MinStepForKillOpenOrderType;
+            if (CmbxMinStepForKillOpenOrderType.Items.Contains(orders.TypeMinStepForKillOrder))
+                CmbxMinStepForKillOpenOrderType.SelectedItem = orders.TypeMinStepForKillOrder;
 
 
-            ChbxOrderCloseOpenCandleOpenOrder.IsChecked = model.CloseOrderOnOpenCandleOpenOrder;
-            TxbxBeforeCloseCandleOpenOrder.Text = model.BeforeCloseCandleOpenOrder.ToString();
-            TxbxAfterCloseCandleOpenOrder.Text = model.AfterCloseCandleOpenOrder.ToString();
-            ChbxKillCandleOpenOrder.IsChecked = model.KillCandle;
-            TxbxCandleWaitBeforeKillOpenOrder.Text = model.TimeWaitBeforeKillCandle.ToString();
+            ChbxOrderCloseOpenCandleOpenOrder.IsChecked = orders.IsOrderCloseCandleOrder;
+            TxbxBeforeCloseCandleOpenOrder.Text = orders.BeforeCloseCandleOrder.ToString();
+            TxbxAfterCloseCandleOpenOrder.Text = orders.AfterCloseCandleOrder.ToString();
+            ChbxKillCandleOpenOrder.IsChecked = orders.IsCandleWaitPerfomedForKillOrder;
+            TxbxCandleWaitBeforeKillOpenOrder.Text = orders.CandleWaitPerfomedForKillOrder.ToString();
 
             // This runs again because the earlier call used the checkbox state from before the
             // model was applied.
@@ -136,31 +143,32 @@ namespace ModulSolution.View.UC.OrderViewContorl
         /// </summary>
         public void SaveInitialSettings()
         {
-            model.TypeOpenOrder = CmbxOpenOrderType.SelectedIndex;
-            model.TypeMovePriceForOpenOrder = CmbxPriceMoveOpenOrderType.SelectedIndex;
+            var orders = model.OpenManagmentOrders;
+            orders.OrderType = CmbxOpenOrderType.SelectedItem as string;
+            orders.PriceMoveOrderType = CmbxPriceMoveOpenOrderType.SelectedItem as string;
 
-            model.KillIfMove = (bool)ChbxKillOpenOrder.IsChecked;
-            model.MarketPerfomedOpenOrder = (bool)ChbxMarketPerfomedOpenOrder.IsChecked;
-            model.Move = (bool)ChbxMoveOpenOrder.IsChecked;
-            model.UseActionIfOrderNotPerfomedAtTime = (bool)ChbxNotPerfomedOpenOrder.IsChecked;
-            model.KillIfPrice = (bool)ChbxKillIfPriceOpenOrder.IsChecked;
+            orders.IsKillOrder = (bool)ChbxKillOpenOrder.IsChecked;
+            orders.IsMarketPerfomedOrder = (bool)ChbxMarketPerfomedOpenOrder.IsChecked;
+            orders.IsMoveOrder = (bool)ChbxMoveOpenOrder.IsChecked;
+            orders.IsNotPerfomedOrder = (bool)ChbxNotPerfomedOpenOrder.IsChecked;
+            orders.IsKillIfPriceOrder = (bool)ChbxKillIfPriceOpenOrder.IsChecked;
 
-            model.SlippageInitialOpenorder = Convert.ToDouble(TxbxSlippageInitialOpenorder.Text);
-            model.SlippageInitialOpenorderType = CmbxSlippageInitialOpenorderType.SelectedIndex;
-            model.SlippageSecondOpenorder = Convert.ToDouble(TxbxSlippageSecondOpenorder.Text);
-            model.SlippageSecondOpenorderType = CmbxSlippageSecondOpenorderType.SelectedIndex;
+            orders.SlippageInitialorder = Convert.ToDouble(TxbxSlippageInitialOpenorder.Text);
+            orders.TypeSlippageInitialorder = CmbxSlippageInitialOpenorderType.SelectedItem as string;
+            orders.SlippageSecondorder = Convert.ToDouble(TxbxSlippageSecondOpenorder.Text);
+            orders.TypeSlippageSecondorder = CmbxSlippageSecondOpenorderType.SelectedItem as string;
             // Integer fields reject fractional text such as "1.5" with a FormatException.
-            model.CountMove = Convert.ToInt32(TxbxCountMoveOpenOrder.Text);
-            model.PeriodWaitOpenOrder = Convert.ToInt32(TxbxPeriodWaitOpenOrder.Text);
-            model.PeriodMoveOpenOrder = Convert.ToInt32(TxbxPeriodMoveOpenOrder.Text);
-            model.MinStepForKillOpenOrder = Convert.ToDouble(TxbxMinStepForKillOpenOrder.Text);
-            model.MinStepForKillOpenOrderType = CmbxMinStepForKillOpenOrderType.SelectedIndex;
+            orders.CountMoveOrder = Convert.ToInt32(TxbxCountMoveOpenOrder.Text);
+            orders.PeriodWaitOrder = Convert.ToInt32(TxbxPeriodWaitOpenOrder.Text);
+            orders.PeriodMoveOrder = Convert.ToInt32(TxbxPeriodMoveOpenOrder.Text);
+            orders.MinStepForKillOrder = Convert.ToDouble(TxbxMinStepForKillOpenOrder.Text);
+            orders.TypeMinStepForKillOrder = CmbxMinStepForKillOpenOrderType.SelectedItem as string;
 
-            model.CloseOrderOnOpenCandleOpenOrder = (bool)ChbxOrderCloseOpenCandleOpenOrder.IsChecked;
-            model.BeforeCloseCandleOpenOrder = Convert.ToInt32(TxbxBeforeCloseCandleOpenOrder.Text);
-            model.AfterCloseCandleOpenOrder = Convert.ToInt32(TxbxAfterCloseCandleOpenOrder.Text);
-            model.KillCandle = (bool)ChbxKillCandleOpenOrder.IsChecked;
-            model.TimeWaitBeforeKillCandle = Convert.ToInt32(TxbxCandleWaitBeforeKillOpenOrder.Text);
+            orders.IsOrderCloseCandleOrder = (bool)ChbxOrderCloseOpenCandleOpenOrder.IsChecked;
+            orders.BeforeCloseCandleOrder = Convert.ToInt32(TxbxBeforeCloseCandleOpenOrder.Text);
+            orders.AfterCloseCandleOrder = Convert.ToInt32(TxbxAfterCloseCandleOpenOrder.Text);
+            orders.IsCandleWaitPerfomedForKillOrder = (bool)ChbxKillCandleOpenOrder.IsChecked;
+            orders.CandleWaitPerfomedForKillOrder = Convert.ToInt32(TxbxCandleWaitBeforeKillOpenOrder.Text);
 
         }
 

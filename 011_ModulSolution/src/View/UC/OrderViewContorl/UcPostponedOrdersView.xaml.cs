@@ -23,7 +23,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
             _realSendStopOrderFromForm = realSendStopOrderFromForm;
             model = mod;
             _ucUcOrdersView.OnCloseForm += ucOrdersView_OnCloseForm;
-            _ucUcOrdersView.SaveForTest += ucOrdersView_SaveForTest;
+            _ucUcOrdersView.OnSaveForTest += ucOrdersView_SaveForTest;
             LoadInitialSettings();
         }
 
@@ -75,22 +75,21 @@ namespace ModulSolution.View.UC.OrderViewContorl
         }
 
         /// <summary>
-        /// Each checkbox maps one-to-one onto a PostponedOrders flag; note the "stop-limit" row
-        /// maps to the virtual limit flags and the "trailing profit" row to the virtual stop flags.
+        /// Each checkbox maps one-to-one onto an order flag of the open or close order settings.
         /// </summary>
         public void LoadInitialSettings()
         {
-            ChbxPhysicalOpenOrder.IsChecked = model.PostponedOrders.IsActiveOpen;
-            ChbxPhysicalCloseOrder.IsChecked = model.PostponedOrders.IsActiveClose;
+            ChbxPhysicalOpenOrder.IsChecked = model.OpenManagmentOrders.IsPhysicalOrder;
+            ChbxPhysicalCloseOrder.IsChecked = model.CloseManagmentOrders.IsPhysicalOrder;
 
-            ChbxLimitOrderOpenOrder.IsChecked = model.PostponedOrders.IsLimitOrderOpen;
-            ChbxLimitOrderCloseOrder.IsChecked = model.PostponedOrders.IsLimitOrderClose;
+            ChbxLimitOrderOpenOrder.IsChecked = model.OpenManagmentOrders.IsLimitOrderOrder;
+            ChbxLimitOrderCloseOrder.IsChecked = model.CloseManagmentOrders.IsLimitOrderOrder;
 
-            ChbxStopLimiOpenOrder.IsChecked = model.PostponedOrders.IsVirtualLimitOrderOpen;
-            ChbxStopLimiCloseOrder.IsChecked = model.PostponedOrders.IsVirtualLimitOrderClose;
+            ChbxStopLimiOpenOrder.IsChecked = model.OpenManagmentOrders.IsStopLimiOrder;
+            ChbxStopLimiCloseOrder.IsChecked = model.CloseManagmentOrders.IsStopLimiOrder;
 
-            ChbxTrellingProfitOpenOrder.IsChecked = model.PostponedOrders.IsVirtualStopOrderOpen;
-            ChbxTrellingProfitCloseOrder.IsChecked = model.PostponedOrders.IsVirtualStopOrderClose;
+            ChbxTrellingProfitOpenOrder.IsChecked = model.OpenManagmentOrders.IsTrellingProfitOrder;
+            ChbxTrellingProfitCloseOrder.IsChecked = model.CloseManagmentOrders.IsTrellingProfitOrder;
         }
 
         /// <summary>
@@ -99,17 +98,17 @@ namespace ModulSolution.View.UC.OrderViewContorl
         /// </summary>
         public void SaveInitialSettings()
         {
-            model.PostponedOrders.IsActiveOpen = (bool) ChbxPhysicalOpenOrder.IsChecked;
-            model.PostponedOrders.IsActiveClose = (bool) ChbxPhysicalCloseOrder.IsChecked;
+            model.OpenManagmentOrders.IsPhysicalOrder = (bool) ChbxPhysicalOpenOrder.IsChecked;
+            model.CloseManagmentOrders.IsPhysicalOrder = (bool) ChbxPhysicalCloseOrder.IsChecked;
 
-            model.PostponedOrders.IsLimitOrderOpen = (bool) ChbxLimitOrderOpenOrder.IsChecked;
-            model.PostponedOrders.IsLimitOrderClose = (bool) ChbxLimitOrderCloseOrder.IsChecked;
+            model.OpenManagmentOrders.IsLimitOrderOrder = (bool) ChbxLimitOrderOpenOrder.IsChecked;
+            model.CloseManagmentOrders.IsLimitOrderOrder = (bool) ChbxLimitOrderCloseOrder.IsChecked;
 
-            model.PostponedOrders.IsVirtualLimitOrderOpen = (bool) ChbxStopLimiOpenOrder.IsChecked;
-            model.PostponedOrders.IsVirtualLimitOrderClose = (bool) ChbxStopLimiCloseOrder.IsChecked;
+            model.OpenManagmentOrders.IsStopLimiOrder = (bool) ChbxStopLimiOpenOrder.IsChecked;
+            model.CloseManagmentOrders.IsStopLimiOrder = (bool) ChbxStopLimiCloseOrder.IsChecked;
 
-            model.PostponedOrders.IsVirtualStopOrderOpen = (bool) ChbxTrellingProfitOpenOrder.IsChecked;
-            model.PostponedOrders.IsVirtualStopOrderClose = (bool) ChbxTrellingProfitCloseOrder.IsChecked;
+            model.OpenManagmentOrders.IsTrellingProfitOrder = (bool) ChbxTrellingProfitOpenOrder.IsChecked;
+            model.CloseManagmentOrders.IsTrellingProfitOrder = (bool) ChbxTrellingProfitCloseOrder.IsChecked;
         }
 
         private void ChbxPhysicalOpenOrder_OnUnchecked(object sender, RoutedEventArgs e)

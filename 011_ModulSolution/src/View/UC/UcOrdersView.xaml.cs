@@ -188,6 +188,7 @@ namespace ModulSolution.View.UC
                     page = open;
                 }
                 else if (e.NewValue == TwiPostponedOrders) page = new UcPostponedOrdersView(_model, this, _realSendStopOrderFromForm, _nameModul);
+                else if (e.NewValue == TwiActiveDeactiveOrders) page = new UcActiveDeactiveOrders(_model, this, _nameModul);
                 else if (e.NewValue == TwiChart) page = new UcChartService(_model, this);
                 else if (e.NewValue == TwiComission) page = new UcComissionTrading(_allTerminals, _model, this);
                 else if (e.NewValue == TwiCommon) page = new UcCommonService(_model, this);

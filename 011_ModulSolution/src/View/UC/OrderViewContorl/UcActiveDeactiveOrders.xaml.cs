@@ -28,7 +28,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
             LoadInitialSettings();
             // Subscribed only after loading, so the Checked and Unchecked handlers fired while
             // loading run before any save can be triggered from the parent view.
-            _ucUcOrdersView.SaveForTest += ucOrdersView_SaveForTest;
+            _ucUcOrdersView.OnSaveForTest += ucOrdersView_SaveForTest;
             _ucUcOrdersView.OnCloseForm += ucOrdersView_OnCloseForm;
                
         }
@@ -95,101 +95,100 @@ namespace ModulSolution.View.UC.OrderViewContorl
             // the model values can unlock the matching Deactivate checkboxes. If a grid were
             // enabled afterwards, its Deactivate checkboxes would stay disabled even when Activate
             // is checked.
-            if (!model.IsUseOrderOpenActivateOrDeactivate)
+            if (!model.OpenManagmentOrders.IsPhysicalOrder)
             {
                 GridOpen.IsEnabled = false;
             }
             else
             {
                 GridOpen.IsEnabled = true;
-                ChbxOpenOrderIsUseActivate.IsChecked = model.IsUseOrderOpenActivate;
-                ChbxOpenOrderIsUseDeactivate.IsChecked = model.IsUseOrderOpenDeactivate;
-                TxbxOpenOrderValueActivate.Text = model.OrderOpenActivatePrice.ToString();
-                TxbxOpenOrderValueDeactivate.Text = model.OrderOpenDeactivatePrice.ToString();
-                ChbxOpenStopOrderIsUseActivate.IsChecked = model.IsUseStopOrderOpenActivate;
-                ChbxOpenStopOrderIsUseDeactivate.IsChecked = model.IsUseStopOrderOpenDeactivate;
-                TxbxOpenStopOrderValueActivate.Text = model.StopOrderOpenActivatePrice.ToString();
-                TxbxOpenStopOrderValueDeactivate.Text = model.StopOrderOpenDeactivatePrice.ToString();
-                ChbxOpenTrellingOrderIsUseActivate.IsChecked = model.IsUseTrellingStopOrderOpenActivate;
-                ChbxOpenTrellingOrderIsUseDeactivate.IsChecked = model.IsUseTrellingStopOrderOpenDeactivate;
-                TxbxOpenTrellingOrderValueActivate.Text = model.TrellingStopOrderOpenActivatePrice.ToString();
-                TxbxOpenTrellingOrderValueDeactivate.Text = model.TrellingStopOrderOpenDeactivatePrice.ToString();
+                ChbxOpenOrderIsUseActivate.IsChecked = model.OpenManagmentOrders.IsLimitActivation;
+                ChbxOpenOrderIsUseDeactivate.IsChecked = model.OpenManagmentOrders.IsLimitDeactivation;
+                TxbxOpenOrderValueActivate.Text = model.OpenManagmentOrders.LimitValueActivation.ToString();
+                TxbxOpenOrderValueDeactivate.Text = model.OpenManagmentOrders.LimitValueDeactivation.ToString();
+                ChbxOpenStopOrderIsUseActivate.IsChecked = model.OpenManagmentOrders.IsStopLimitActivation;
+                ChbxOpenStopOrderIsUseDeactivate.IsChecked = model.OpenManagmentOrders.IsStopLimitDeactivation;
+                TxbxOpenStopOrderValueActivate.Text = model.OpenManagmentOrders.StopLimitValueActivation.ToString();
+                TxbxOpenStopOrderValueDeactivate.Text = model.OpenManagmentOrders.StopLimitValueDeactivation.ToString();
+                ChbxOpenTrellingOrderIsUseActivate.IsChecked = model.OpenManagmentOrders.IsTrellingActivation;
+                ChbxOpenTrellingOrderIsUseDeactivate.IsChecked = model.OpenManagmentOrders.IsTrellingDeactivation;
+                TxbxOpenTrellingOrderValueActivate.Text = model.OpenManagmentOrders.TrellingValueActivation.ToString();
+                TxbxOpenTrellingOrderValueDeactivate.Text = model.OpenManagmentOrders.TrellingValueDeactivation.ToString();
             }
 
-            if ((!model.IsUseOrderCloseActivateOrDeactivate))
+            if ((!model.CloseManagmentOrders.IsPhysicalOrder))
             {
                 GridClose.IsEnabled = false;
             }
             else
             {
                 GridClose.IsEnabled = true;
-                ChbxCloseOrderIsUseActivate.IsChecked = model.IsUseOrderCloseActivate;
-                ChbxCloseOrderIsUseDeactivate.IsChecked = model.IsUseOrderCloseDeactivate;
-                TxbxCloseOrderValueActivate.Text = model.OrderCloseActivatePrice.ToString();
-                TxbxCloseOrderValueDeactivate.Text = model.OrderCloseDeactivatePrice.ToString();
-                ChbxCloseStopOrderIsUseActivate.IsChecked = model.IsUseStopOrderCloseActivate;
-                ChbxCloseStopOrderIsUseDeactivate.IsChecked = model.IsUseStopOrderCloseDeactivate;
-                TxbxCloseStopOrderValueActivate.Text = model.StopOrderCloseActivatePrice.ToString();
-                TxbxCloseStopOrderValueDeactivate.Text = model.StopOrderCloseDeactivatePrice.ToString();
-                ChbxCloseTrellingOrderIsUseActivate.IsChecked = model.IsUseTrellingStopOrderCloseActivate;
-                ChbxCloseTrellingOrderIsUseDeactivate.IsChecked = model.IsUseTrellingStopOrderCloseDeactivate;
-                TxbxCloseTrellingOrderValueActivate.Text = model.TrellingStopOrderCloseActivatePrice.ToString();
-                TxbxCloseTrellingOrderValueDeactivate.Text = model.TrellingStopOrderCloseDeactivatePrice.ToString();
+                ChbxCloseOrderIsUseActivate.IsChecked = model.CloseManagmentOrders.IsLimitActivation;
+                ChbxCloseOrderIsUseDeactivate.IsChecked = model.CloseManagmentOrders.IsLimitDeactivation;
+                TxbxCloseOrderValueActivate.Text = model.CloseManagmentOrders.LimitValueActivation.ToString();
+                TxbxCloseOrderValueDeactivate.Text = model.CloseManagmentOrders.LimitValueDeactivation.ToString();
+                ChbxCloseStopOrderIsUseActivate.IsChecked = model.CloseManagmentOrders.IsStopLimitActivation;
+                ChbxCloseStopOrderIsUseDeactivate.IsChecked = model.CloseManagmentOrders.IsStopLimitDeactivation;
+                TxbxCloseStopOrderValueActivate.Text = model.CloseManagmentOrders.StopLimitValueActivation.ToString();
+                TxbxCloseStopOrderValueDeactivate.Text = model.CloseManagmentOrders.StopLimitValueDeactivation.ToString();
+                ChbxCloseTrellingOrderIsUseActivate.IsChecked = model.CloseManagmentOrders.IsTrellingActivation;
+                ChbxCloseTrellingOrderIsUseDeactivate.IsChecked = model.CloseManagmentOrders.IsTrellingDeactivation;
+                TxbxCloseTrellingOrderValueActivate.Text = model.CloseManagmentOrders.TrellingValueActivation.ToString();
+                TxbxCloseTrellingOrderValueDeactivate.Text = model.CloseManagmentOrders.TrellingValueDeactivation.ToString();
             }
 
             // Overwrites the zero set above, so the check interval is loaded whether or not either
             // group is in use.
-            TxbxTimeCheck.Text = model.TimeCheck.ToString();
+            TxbxTimeCheck.Text = model.TimeChekcActivationDeaction.ToString();
             
         }
 
         /// <summary>
-        /// Writes the controls back to the model. A group whose grid is disabled saves only its
-        /// on/off flag; its checkbox and price fields in the model keep their earlier values.
+        /// Writes the controls back to the model. A group whose grid is disabled (no physical
+        /// orders) saves nothing; its checkbox and price fields in the model keep their earlier
+        /// values.
         /// </summary>
         private void SaveInitialSettings()
         {
-            model.IsUseOrderOpenActivateOrDeactivate = GridOpen.IsEnabled;
             if (GridOpen.IsEnabled)
             {
                 // IsChecked.Value throws if the checkbox is ever in the indeterminate (null)
                 // state. The checkboxes here are two-state, so it is always true or false.
-                model.IsUseOrderOpenActivate = ChbxOpenOrderIsUseActivate.IsChecked.Value;
-                model.IsUseOrderOpenDeactivate = ChbxOpenOrderIsUseDeactivate.IsChecked.Value;
-                // decimal.Parse uses the current culture and throws on empty or non-numeric text.
-                // For example, "12.5" parses only where '.' is the decimal separator. An exception
+                model.OpenManagmentOrders.IsLimitActivation = ChbxOpenOrderIsUseActivate.IsChecked.Value;
+                model.OpenManagmentOrders.IsLimitDeactivation = ChbxOpenOrderIsUseDeactivate.IsChecked.Value;
+                // int.Parse throws on empty or non-numeric text, and on a fraction such as "12.5".
+                // An exception
                 // here stops the save partway, so fields assigned before it are already changed.
-                model.OrderOpenActivatePrice = decimal.Parse(TxbxOpenOrderValueActivate.Text);
-                model.OrderOpenDeactivatePrice = decimal.Parse(TxbxOpenOrderValueDeactivate.Text);
-                model.IsUseStopOrderOpenActivate = ChbxOpenStopOrderIsUseActivate.IsChecked.Value;
-                model.IsUseStopOrderOpenDeactivate = ChbxOpenStopOrderIsUseDeactivate.IsChecked.Value;
-                model.StopOrderOpenActivatePrice = decimal.Parse(TxbxOpenStopOrderValueActivate.Text);
-                model.StopOrderOpenDeactivatePrice = decimal.Parse(TxbxOpenStopOrderValueDeactivate.Text);
-                model.IsUseTrellingStopOrderOpenActivate = ChbxOpenTrellingOrderIsUseActivate.IsChecked.Value;
-                model.IsUseTrellingStopOrderOpenDeactivate = ChbxOpenTrellingOrderIsUseDeactivate.IsChecked.Value;
-                model.TrellingStopOrderOpenActivatePrice = decimal.Parse(TxbxOpenTrellingOrderValueActivate.Text);
-                model.TrellingStopOrderOpenDeactivatePrice = decimal.Parse(TxbxOpenTrellingOrderValueDeactivate.Text);
+                model.OpenManagmentOrders.LimitValueActivation = int.Parse(TxbxOpenOrderValueActivate.Text);
+                model.OpenManagmentOrders.LimitValueDeactivation = int.Parse(TxbxOpenOrderValueDeactivate.Text);
+                model.OpenManagmentOrders.IsStopLimitActivation = ChbxOpenStopOrderIsUseActivate.IsChecked.Value;
+                model.OpenManagmentOrders.IsStopLimitDeactivation = ChbxOpenStopOrderIsUseDeactivate.IsChecked.Value;
+                model.OpenManagmentOrders.StopLimitValueActivation = int.Parse(TxbxOpenStopOrderValueActivate.Text);
+                model.OpenManagmentOrders.StopLimitValueDeactivation = int.Parse(TxbxOpenStopOrderValueDeactivate.Text);
+                model.OpenManagmentOrders.IsTrellingActivation = ChbxOpenTrellingOrderIsUseActivate.IsChecked.Value;
+                model.OpenManagmentOrders.IsTrellingDeactivation = ChbxOpenTrellingOrderIsUseDeactivate.IsChecked.Value;
+                model.OpenManagmentOrders.TrellingValueActivation = int.Parse(TxbxOpenTrellingOrderValueActivate.Text);
+                model.OpenManagmentOrders.TrellingValueDeactivation = int.Parse(TxbxOpenTrellingOrderValueDeactivate.Text);
             }
 
-            model.IsUseOrderCloseActivateOrDeactivate = GridClose.IsEnabled;
             if (GridClose.IsEnabled)
             {
-                model.IsUseOrderCloseActivate = ChbxCloseOrderIsUseActivate.IsChecked.Value;
-                model.IsUseOrderCloseDeactivate = ChbxCloseOrderIsUseDeactivate.IsChecked.Value;
-                model.OrderCloseActivatePrice = decimal.Parse(TxbxCloseOrderValueActivate.Text);
-                model.OrderCloseDeactivatePrice = decimal.Parse(TxbxCloseOrderValueDeactivate.Text);
-                model.IsUseStopOrderCloseActivate = ChbxCloseStopOrderIsUseActivate.IsChecked.Value;
-                model.IsUseStopOrderCloseDeactivate = ChbxCloseStopOrderIsUseDeactivate.IsChecked.Value;
-                model.StopOrderCloseActivatePrice = decimal.Parse(TxbxCloseStopOrderValueActivate.Text);
-                model.StopOrderCloseDeactivatePrice = decimal.Parse(TxbxCloseStopOrderValueDeactivate.Text);
-                model.IsUseTrellingStopOrderCloseActivate = ChbxCloseTrellingOrderIsUseActivate.IsChecked.Value;
-                model.IsUseTrellingStopOrderCloseDeactivate = ChbxCloseTrellingOrderIsUseDeactivate.IsChecked.Value;
-                model.TrellingStopOrderCloseActivatePrice = decimal.Parse(TxbxCloseTrellingOrderValueActivate.Text);
-                model.TrellingStopOrderCloseDeactivatePrice = decimal.Parse(TxbxCloseTrellingOrderValueDeactivate.Text);
+                model.CloseManagmentOrders.IsLimitActivation = ChbxCloseOrderIsUseActivate.IsChecked.Value;
+                model.CloseManagmentOrders.IsLimitDeactivation = ChbxCloseOrderIsUseDeactivate.IsChecked.Value;
+                model.CloseManagmentOrders.LimitValueActivation = int.Parse(TxbxCloseOrderValueActivate.Text);
+                model.CloseManagmentOrders.LimitValueDeactivation = int.Parse(TxbxCloseOrderValueDeactivate.Text);
+                model.CloseManagmentOrders.IsStopLimitActivation = ChbxCloseStopOrderIsUseActivate.IsChecked.Value;
+                model.CloseManagmentOrders.IsStopLimitDeactivation = ChbxCloseStopOrderIsUseDeactivate.IsChecked.Value;
+                model.CloseManagmentOrders.StopLimitValueActivation = int.Parse(TxbxCloseStopOrderValueActivate.Text);
+                model.CloseManagmentOrders.StopLimitValueDeactivation = int.Parse(TxbxCloseStopOrderValueDeactivate.Text);
+                model.CloseManagmentOrders.IsTrellingActivation = ChbxCloseTrellingOrderIsUseActivate.IsChecked.Value;
+                model.CloseManagmentOrders.IsTrellingDeactivation = ChbxCloseTrellingOrderIsUseDeactivate.IsChecked.Value;
+                model.CloseManagmentOrders.TrellingValueActivation = int.Parse(TxbxCloseTrellingOrderValueActivate.Text);
+                model.CloseManagmentOrders.TrellingValueDeactivation = int.Parse(TxbxCloseTrellingOrderValueDeactivate.Text);
             }
 
             // int.Parse throws on empty text or on values outside the Int32 range.
-            model.TimeCheck = int.Parse(TxbxTimeCheck.Text);
+            model.TimeChekcActivationDeaction = int.Parse(TxbxTimeCheck.Text);
             
         }
 

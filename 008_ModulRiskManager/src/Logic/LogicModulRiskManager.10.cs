@@ -1,4 +1,3 @@
-using ModulRiskManager.ViewModel;
 using DralaTec;
 using DralaTec.Data;
 using DralaTec.Model;

@@ -8,7 +8,6 @@ using DralaTec.Data;
 using DralaTec.Model;
 using DralaTec.Model.ModelsForRobots;
 using DralaTec.Model.Statistics;
-using DralaTec.Robots.LogicRiskManager;
 using BelbeNor.BaseClass;
 using BelbeNor.Config;
 using BelbeNor.Table;
@@ -33,12 +32,12 @@ namespace ModulRiskManager.Logic
 
             // Any rebuild marks the next pass as the first one, so Calculate and the closing logic
             // wait one pass after the state is recreated.
-            if (Terminal.IsStopped || !_isChekSynch)
+            if (Service.IsPretradeEmulation || !_isChekSynch)
             {
                 _isFirstCalc = true;
 
                 // сбрасываем синхронизацию
-                if (_dateTimeSynch.Date != Terminal.ServerTime.Date || Terminal.IsStopped)
+                if (_dateTimeSynch.Date != Service.ServerTime.Date || Service.IsPretradeEmulation)
                 {
                     // The sync counters are cleared only on a new server day or a stop. A rebuild
                     // within the same day keeps them.
@@ -51,7 +50,7 @@ namespace ModulRiskManager.Logic
                 RobotModel.Clear();
                 ((IStatisticDay)RobotModel.StatisticDay).TradeDealsOpenList = new List<IStatisticDeal>();
                 _positionsAccounts = new List<PositionsAccount>();
-                RobotModel.Statistic = new Statistic();
+                RobotModel.Statistic = new Statistic { TradeDealsList = new List<IStatisticDeal>() };
                 _lastIndexDeal = 0;
                 _startCalcPos = false;
 
@@ -60,7 +59,7 @@ namespace ModulRiskManager.Logic
                 {
                     var posFut = _posFut[i];
                     var position = new PositionsAccount();
-                    DateTime dateDeal = Terminal.ServerTime;
+                    DateTime dateDeal = Service.ServerTime;
                     bool isFound = false;
 
                     // The position is recomputed from scratch out of the recorded deals for this
@@ -69,28 +68,28 @@ namespace ModulRiskManager.Logic
                     for (int j = 0; j < _deals.Count; j++)
                     {
                         var deal = _deals[j];
-                        if (deal.SecCode != posFut.SecCode || deal.Account != posFut.Account)
+                        if (deal.Symbol != posFut.Symbol || deal.Account != posFut.ClientCode)
                         {
                             continue;
                         }
 
-                        double volume = deal.Operation == ConfigTermins.Buy ? deal.Volume : -deal.Volume;
-                        position.CurrentPos = Math.Round(position.CurrentPos + volume, CfgBelbeNor.RoundTo);
+                        double volume = deal.Operation == ConfigTermins.Buy ? deal.Quantity : -deal.Quantity;
+                        position.CurPos = Math.Round(position.CurPos + volume, CfgBelbeNor.RoundTo);
                         if (!isFound)
                         {
-                            dateDeal = deal.Time;
+                            dateDeal = deal.DateTrade;
                             isFound = true;
                         }
                     }
 
-                    position.Security = posFut.SecCode;
-                    position.Instrument = GetSecurity(posFut.SecCode);
+                    position.Symbol = posFut.Symbol;
+                    position.Security = GetSecurity(posFut.Symbol);
 
                     // Returning here leaves _isChekSynch false, so the whole rebuild is retried on
                     // the next pass. Positions already added in this pass are discarded then.
-                    if (string.IsNullOrEmpty(position.Instrument.SecCode))
+                    if (string.IsNullOrEmpty(position.Security.Seccode))
                     {
-                        RobotModel.Message = "SECURITY_NOT_FOUND_START " + posFut.SecCode + " SECURITY_NOT_FOUND_END";
+                        RobotModel.Message = "SECURITY_NOT_FOUND_START " + posFut.Symbol + " SECURITY_NOT_FOUND_END";
                         return;
                     }
 
@@ -101,54 +100,54 @@ namespace ModulRiskManager.Logic
 
                     position.FinInfo = new FinInfoInstrument
                     {
-                        SecCode = position.Security,
-                        ClassCode = position.Instrument.ClassCode,
-                        Security = position.Instrument
+                        Seccode = position.Symbol,
+                        ClassCode = position.Security.ClassCode,
+                        Security = position.Security
                     };
 
                     // добавляем сделку и заявку на разницу позиций
-                    if (Math.Abs(position.CurrentPos - posFut.CurrentPos) > CfgBelbeNor.MyEpsilon)
+                    if (Math.Abs(position.CurPos - posFut.Balance) > CfgBelbeNor.MyEpsilon)
                     {
-                        position.Difference = posFut.CurrentPos - position.CurrentPos;
-                        string operation = position.Difference > 0d ? ConfigTermins.Buy : ConfigTermins.Sell;
+                        position.EnterPos = posFut.Balance - position.CurPos;
+                        string operation = position.EnterPos > 0d ? ConfigTermins.Buy : ConfigTermins.Sell;
 
                         // The deal is inserted at the head of the list and dated midnight of the
                         // day before the first real deal. This places it before that day's session
                         // deals.
                         _deals.Insert(0, new DealModel
                         {
-                            ClientCode = posFut.Account,
-                            Account = posFut.Account,
-                            SecCode = position.Instrument.SecCode,
-                            ClassCode = position.Instrument.ClassCode,
-                            Price = position.Instrument.LastPrice,
-                            Volume = Math.Abs(position.Difference),
+                            ClientCode = posFut.ClientCode,
+                            Account = posFut.ClientCode,
+                            Symbol = position.Security.Seccode,
+                            ClassCode = position.Security.ClassCode,
+                            Price = position.Security.LastPrice,
+                            Quantity = Math.Abs(position.EnterPos),
                             Operation = operation,
-                            CommentTer = "SYNC_COMMENT",
-                            NumberDeal = 1111111.ToString(),
-                            Time = new DateTime(dateDeal.Year, dateDeal.Month, dateDeal.Day, 0, 0, 0).AddDays(-1d)
+                            Comment = "SYNC_COMMENT",
+                            NumberTrade = 1111111.ToString(),
+                            DateTrade = new DateTime(dateDeal.Year, dateDeal.Month, dateDeal.Day, 0, 0, 0).AddDays(-1d)
                         });
 
                         // A matching order is recorded as fully performed with no remainder, so it
                         // is not treated as an active order.
                         _orders.Insert(0, new OrderModel
                         {
-                            ClientCode = posFut.Account,
-                            Account = posFut.Account,
-                            SecCode = position.Instrument.SecCode,
-                            Price = position.Instrument.LastPrice,
-                            Volume = Math.Abs(position.Difference),
-                            BuySell = operation,
+                            ClientCode = posFut.ClientCode,
+                            Account = posFut.ClientCode,
+                            Symbol = position.Security.Seccode,
+                            Price = position.Security.LastPrice,
+                            Quantity = Math.Abs(position.EnterPos),
+                            Operation = operation,
                             Comment = "SYNC_COMMENT",
                             Time = new DateTime(dateDeal.Year, dateDeal.Month, dateDeal.Day, 0, 0, 0).AddDays(-1d),
                             Status = ConfigTermins.Performed,
-                            Remainder = 0d
+                            Balance = 0d
                         });
                     }
 
                     // The reconciled figure is not kept. The position starts at zero and is filled
                     // from the deals afterwards.
-                    position.CurrentPos = 0d;
+                    position.CurPos = 0d;
                     _positionsAccounts.Add(position);
                 }
 
@@ -156,19 +155,19 @@ namespace ModulRiskManager.Logic
                 for (int i = 0; i < _posShareses.Count; i++)
                 {
                     var posShares = _posShareses[i];
-                    DateTime dateDeal = Terminal.ServerTime;
+                    DateTime dateDeal = Service.ServerTime;
                     bool isFound = false;
                     var position = new PositionsAccount();
                     // The share position starts from the terminal value. It is converted to lots
                     // below when SizeLot is off, and the deal volumes are compared against it.
-                    double currentPos = posShares.CurrentPos;
+                    double currentPos = posShares.Balance;
 
-                    position.Security = posShares.SecCode;
-                    position.Instrument = GetSecurity(posShares.SecCode);
+                    position.Symbol = posShares.Symbol;
+                    position.Security = GetSecurity(posShares.Symbol);
 
-                    if (string.IsNullOrEmpty(position.Instrument.SecCode))
+                    if (string.IsNullOrEmpty(position.Security.Seccode))
                     {
-                        RobotModel.Message = "SECURITY_NOT_FOUND_START " + posShares.SecCode + " SECURITY_NOT_FOUND_END";
+                        RobotModel.Message = "SECURITY_NOT_FOUND_START " + posShares.Symbol + " SECURITY_NOT_FOUND_END";
                         return;
                     }
 
@@ -179,17 +178,17 @@ namespace ModulRiskManager.Logic
 
                     position.FinInfo = new FinInfoInstrument
                     {
-                        SecCode = position.Security,
-                        ClassCode = position.Instrument.ClassCode,
-                        Security = position.Instrument
+                        Seccode = position.Symbol,
+                        ClassCode = position.Security.ClassCode,
+                        Security = position.Security
                     };
 
                     // переводим позицию в лоты
-                    if (!SizeLot.Value)
+                    if (!SizeLot.ValueBool)
                     {
                         try
                         {
-                            currentPos = Math.Round(currentPos / position.Instrument.Lot, position.Instrument.Lot);
+                            currentPos = Math.Round(currentPos / position.Security.LotSize, (int)position.Security.LotSize);
                         }
                         catch (Exception)
                         {
@@ -198,8 +197,8 @@ namespace ModulRiskManager.Logic
                             // confirmed sync. It suppresses repeated lot messages across retries.
                             if (!msgLot)
                             {
-                                ShowMessage("LOT_ERROR_START " + position.Security + " LOT_ERROR_END");
-                                WriteLog("LOT_ERROR_START " + position.Security + " LOT_ERROR_END");
+                                SendAlert("LOT_ERROR_START " + position.Symbol + " LOT_ERROR_END");
+                                AddLogRobot("LOT_ERROR_START " + position.Symbol + " LOT_ERROR_END");
                             }
                             // The exception propagates after IsError is set, so this pass ends
                             // without adding the position or finishing the rebuild.
@@ -209,7 +208,7 @@ namespace ModulRiskManager.Logic
 
                     foreach (IDeals deal in _deals)
                     {
-                        if (deal.SecCode != posShares.SecCode)
+                        if (deal.Symbol != posShares.Symbol)
                         {
                             continue;
                         }
@@ -219,8 +218,8 @@ namespace ModulRiskManager.Logic
                             continue;
                         }
 
-                        double volume = deal.Operation == ConfigTermins.Buy ? deal.Volume : -deal.Volume;
-                        position.CurrentPos = Math.Round(position.CurrentPos + volume, CfgBelbeNor.RoundTo);
+                        double volume = deal.Operation == ConfigTermins.Buy ? deal.Quantity : -deal.Quantity;
+                        position.CurPos = Math.Round(position.CurPos + volume, CfgBelbeNor.RoundTo);
                         if (isFound)
                         {
                             continue;
@@ -229,54 +228,54 @@ namespace ModulRiskManager.Logic
                         // Unlike futures, the day is moved back here, on the first matching deal's
                         // time. The midnight truncation below then gives the same previous-day
                         // timestamp.
-                        dateDeal = deal.Time.AddDays(-1d);
+                        dateDeal = deal.DateTrade.AddDays(-1d);
                         isFound = true;
                     }
 
                     // добавляем сделку и заявку на разницу позиций
-                    if (Math.Abs(position.CurrentPos - currentPos) > CfgBelbeNor.MyEpsilon)
+                    if (Math.Abs(position.CurPos - currentPos) > CfgBelbeNor.MyEpsilon)
                     {
-                        position.Difference = currentPos - position.CurrentPos;
-                        string operation = position.Difference > 0d ? ConfigTermins.Buy : ConfigTermins.Sell;
+                        position.EnterPos = currentPos - position.CurPos;
+                        string operation = position.EnterPos > 0d ? ConfigTermins.Buy : ConfigTermins.Sell;
                         // If there is no last price, ClosePrice is used instead, so the synthetic
                         // share deal gets a price.
-                        double price = position.Instrument.LastPrice > 1e-10
-                            ? position.Instrument.LastPrice
-                            : position.Instrument.ClosePrice;
+                        double price = position.Security.LastPrice > 1e-10
+                            ? position.Security.LastPrice
+                            : position.Security.ClosePrice;
 
                         _deals.Insert(0, new DealModel
                         {
                             ClientCode = posShares.ClientCode,
                             Account = posShares.Account,
-                            SecCode = position.Instrument.SecCode,
-                            ClassCode = position.Instrument.ClassCode,
+                            Symbol = position.Security.Seccode,
+                            ClassCode = position.Security.ClassCode,
                             Price = price,
-                            Volume = Math.Abs(position.Difference),
+                            Quantity = Math.Abs(position.EnterPos),
                             Operation = operation,
-                            CommentTer = "SYNC_COMMENT",
-                            NumberDeal = 1111111.ToString(),
-                            Time = new DateTime(dateDeal.Year, dateDeal.Month, dateDeal.Day, 0, 0, 0)
+                            Comment = "SYNC_COMMENT",
+                            NumberTrade = 1111111.ToString(),
+                            DateTrade = new DateTime(dateDeal.Year, dateDeal.Month, dateDeal.Day, 0, 0, 0)
                         });
 
                         _orders.Insert(0, new OrderModel
                         {
                             ClientCode = posShares.ClientCode,
                             Account = posShares.Account,
-                            SecCode = position.Instrument.SecCode,
+                            Symbol = position.Security.Seccode,
                             Price = price,
-                            Volume = Math.Abs(position.Difference),
-                            BuySell = operation,
+                            Quantity = Math.Abs(position.EnterPos),
+                            Operation = operation,
                             Comment = "SYNC_COMMENT",
                             Time = new DateTime(dateDeal.Year, dateDeal.Month, dateDeal.Day, 0, 0, 0),
                             Status = ConfigTermins.Performed,
-                            Remainder = 0d
+                            Balance = 0d
                         });
                     }
 
-                    position.CurrentPos = 0d;
+                    position.CurPos = 0d;
                     _positionsAccounts.Add(position);
-                    Status.Text = "";
-                    UpdateStatus(Status);
+                    Status.ValueString = "";
+                    ChangeParamOptimization(Status);
                 }
 
                 // The limits, the trade list and the risk logic are re-initialised only after
@@ -284,22 +283,22 @@ namespace ModulRiskManager.Logic
                 CreateLimitInstrRm();
                 ((BaseRobotModel)RobotModel).TradeList.Clear();
                 ((BaseRobotModel)RobotModel).Raise_AddTradesOpen(((BaseRobotModel)RobotModel).TradeList);
-                _logicRiskManager.Initialize(RobotModel, Terminal, this);
+                _logicRiskManager.CheckDate(RobotModel, Service, this);
                 // This lets the one-time statistics pass below run again after each rebuild.
                 _clearStatistic = false;
 
                 // начало интервала статистики
-                if (RobotModel.StatisticRisk.StartDate.Year == 1)
+                if (RobotModel.Statistic.StartTime.Year == 1)
                 {
-                    RobotModel.StatisticRisk.StartDate = Terminal.ServerTime;
+                    RobotModel.Statistic.StartTime = Service.ServerTime;
                 }
 
                 var riskRobot = (RiskRobotModel)RobotModel.RiskRobot;
                 for (int i = 0; i < riskRobot.Conditions.Count; i++)
                 {
-                    // Every condition interval is flagged for recalculation against the rebuilt
+                    // Every condition interval is cleared for recalculation against the rebuilt
                     // deal set.
-                    riskRobot.Conditions[i].StatisticInterval.IsCalculated = false;
+                    riskRobot.Conditions[i].StatisticInterval.ClearStatistic();
                 }
 
                 msgLot = true;
@@ -308,7 +307,7 @@ namespace ModulRiskManager.Logic
             // SyhcPos runs on every pass, including rebuild passes, because it is what can set
             // _isChekSynch.
             SyhcPos();
-            if (Terminal.IsStopped)
+            if (Service.IsPretradeEmulation)
             {
                 return;
             }
@@ -321,14 +320,14 @@ namespace ModulRiskManager.Logic
             // Once synchronised, lot messages may be shown again on the next rebuild.
             msgLot = false;
             SetModelPosList();
-            _logicRiskManager.Synchronize(RobotModel, Terminal, this);
+            _logicRiskManager.CheckStatus(RobotModel, Service, this);
             SetAllDealsOnSession();
 
             // Checks and closing start only from the second synchronised pass, after Synchronize
             // and SetAllDealsOnSession have filled in the session data.
             if (!_isFirstCalc)
             {
-                _logicRiskManager.Calculate(RobotModel, this, -1);
+                _logicRiskManager.CheckProfitLoss(RobotModel, this, -1);
                 KillOrderAndClosePos((BaseRobotModel)RobotModel, this, _stopOrders, _orders);
                 ClosePosition((BaseRobotModel)RobotModel, this, _positionsAccounts);
                 CheckTimeWork();
@@ -341,15 +340,15 @@ namespace ModulRiskManager.Logic
                     _clearStatistic = true;
                     foreach (PositionsAccount posAcc in _positionsAccounts)
                     {
-                        if (Math.Abs(posAcc.CurrentPos) > CfgBelbeNor.MyEpsilon)
+                        if (Math.Abs(posAcc.CurPos) > CfgBelbeNor.MyEpsilon)
                         {
-                            CheckDeal(new DealModel { SecCode = posAcc.Security });
+                            CheckDeal(new DealModel { Symbol = posAcc.Symbol });
                         }
                     }
                 }
 
                 // статус риск-менеджера
-                string riskMessage = RobotModel.RiskRobot.StatusMessage;
+                string riskMessage = RobotModel.RiskRobot.Status;
                 // The status is written only when the text changes, which avoids redundant
                 // UpdateStatus calls. An explicit risk message takes priority over the
                 // trade-permission text.
@@ -357,19 +356,19 @@ namespace ModulRiskManager.Logic
                 {
                     if (TradeIsAllow((BaseRobotModel)RobotModel))
                     {
-                        Status.Text = "";
-                        UpdateStatus(Status);
+                        Status.ValueString = "";
+                        ChangeParamOptimization(Status);
                     }
-                    else if (Status.Text != "TRADE_NOT_ALLOWED")
+                    else if (Status.ValueString != "TRADE_NOT_ALLOWED")
                     {
-                        Status.Text = "TRADE_NOT_ALLOWED";
-                        UpdateStatus(Status);
+                        Status.ValueString = "TRADE_NOT_ALLOWED";
+                        ChangeParamOptimization(Status);
                     }
                 }
-                else if (riskMessage != Status.Text)
+                else if (riskMessage != Status.ValueString)
                 {
-                    Status.Text = riskMessage;
-                    UpdateStatus(Status);
+                    Status.ValueString = riskMessage;
+                    ChangeParamOptimization(Status);
                 }
             }
 

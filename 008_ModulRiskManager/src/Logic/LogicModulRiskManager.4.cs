@@ -1,11 +1,7 @@
 using System;
 using DralaTec;
 using DralaTec.Model;
-using DralaTec.Model.Chart;
 using DralaTec.Model.Statistics;
-using DralaTec.Model.Strategy;
-using DralaTec.Model.TableModel;
-using DralaTec.Protocol;
 using BelbeNor;
 using BelbeNor.Table;
 using Adapter;
@@ -34,53 +30,53 @@ namespace ModulRiskManager.Logic
                 // _startCalcPos is never reset here, so once any position with an empty or
                 // matching account enables it, later positions are updated even if their account
                 // differs.
-                if (string.IsNullOrEmpty(o.Account) || o.Account == deal.Account) _startCalcPos = true;
+                if (string.IsNullOrEmpty(o.FinInfo.Account) || o.FinInfo.Account == deal.Account) _startCalcPos = true;
                 if (!_startCalcPos)
                     return null;
                 pos = o;
                 double pfb;
-                if (deal.Direction == ConfigTermins.Buy)
-                    pfb = deal.Qty;
+                if (deal.Operation == ConfigTermins.Buy)
+                    pfb = deal.Quantity;
                 else
-                    pfb = -deal.Qty;
-                // For the deal's own account with a nonzero PFB, the stored PFB replaces the deal
-                // quantity, signed by direction. For example, a sell with PFB 5 adds -5 whatever
+                    pfb = -deal.Quantity;
+                // For the deal's own account with a nonzero EnterPos, the stored EnterPos replaces the deal
+                // quantity, signed by direction. For example, a sell with EnterPos 5 adds -5 whatever
                 // the deal's Qty.
-                if (deal.Account == o.Account && Math.Abs(pos.PFB) > 1e-8)
+                if (deal.Account == o.FinInfo.Account && Math.Abs(pos.EnterPos) > 1e-8)
                 {
-                    if (deal.Direction == ConfigTermins.Buy)
-                        pfb = pos.PFB;
+                    if (deal.Operation == ConfigTermins.Buy)
+                        pfb = pos.EnterPos;
                     else
-                        pfb = -pos.PFB;
+                        pfb = -pos.EnterPos;
                 }
-                pos.PLFB += pfb;
+                pos.CurPos += pfb;
                 notFound = false;
             }
 
             if (!notFound)
                 return pos;
 
-            var date = deal.Date;
-            var dt = DataModul.ServerTime.Date;
+            var date = deal.DateTrade;
+            var dt = Service.ServerTime.Date;
             if (date.Date > dt)
                 return null;
 
             double qty;
-            if (deal.Direction == ConfigTermins.Buy)
-                qty = deal.Qty;
+            if (deal.Operation == ConfigTermins.Buy)
+                qty = deal.Quantity;
             else
-                qty = -deal.Qty;
+                qty = -deal.Quantity;
             // The quantity is rounded only for a new position. With RoundTo 2, a buy of 1.005
             // becomes 1.0 or 1.01 depending on binary representation.
-            pos.PLFB = Math.Round(pos.PLFB + qty, CfgBelbeNor.RoundTo);
+            pos.CurPos = Math.Round(pos.CurPos + qty, CfgBelbeNor.RoundTo);
 
             pos.Symbol = deal.Symbol;
-            pos.Securities = GetSecurity(pos.Symbol);
+            pos.Security = GetSecurity(pos.Symbol);
             var instrument = new FinInfoInstrument();
-            instrument.SecCode = pos.Symbol;
-            instrument.ClassCode = pos.Securities.ClassCode;
-            instrument.Security = pos.Securities;
-            pos.Instrument = instrument;
+            instrument.Seccode = pos.Symbol;
+            instrument.ClassCode = pos.Security.ClassCode;
+            instrument.Security = pos.Security;
+            pos.FinInfo = instrument;
 
             _positionsAccounts.Add(pos);
 
@@ -91,17 +87,17 @@ namespace ModulRiskManager.Logic
 
         private ISecurity GetSecurity(string symbol)
         {
-            // Returns the first match. An unknown symbol yields an empty CurrentParamModel rather
+            // Returns the first match. An unknown symbol yields an empty CurrentParamQuikModel rather
             // than null, so the ClassCode access above does not throw.
-            for (var z = 0; z < TableDataModulModel.Securuties.Count; z++)
+            for (var z = 0; z < AllTables.Securuties.Count; z++)
             {
-                if (TableDataModulModel.Securuties[z].Symbol == symbol)
+                if (AllTables.Securuties[z].Seccode == symbol)
                 {
-                    return TableDataModulModel.Securuties[z];
+                    return AllTables.Securuties[z];
                 }
             }
 
-            return new CurrentParamModel();
+            return new CurrentParamQuikModel();
         }
 
         private PositionsAccount GetPositionAccount(string symbol)
@@ -127,7 +123,7 @@ namespace ModulRiskManager.Logic
             var z = _orders.Count - 1;
             while (z >= 0)
             {
-                if (_orders[z].OrderNo == deal.OrderNo)
+                if (_orders[z].Number == deal.Order)
                 {
                     order = _orders[z];
                     break;

@@ -1,18 +1,14 @@
 using Adapter;
 using Adapter.Config;
-using Adapter.ManagerData;
-using Adapter.POCOS.NewObject;
 using Adapter.Quik.Model.Tables;
 using ModulRiskManager.Config;
 using ModulRiskManager.Models;
 using DralaTec;
 using DralaTec.Data;
-using DralaTec.DefaultTables;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
 using BelbeNor;
 using BelbeNor.Config;
-using BelbeNor.Data;
 using BelbeNor.Table;
 using System;
 using System.Linq;
@@ -37,12 +33,12 @@ namespace ModulRiskManager.Logic
                 var deal = _deals[index];
                 var order = GetOrder(deal);
 
-                if (string.IsNullOrEmpty(order.OrderNumber))
+                if (string.IsNullOrEmpty(order.Number))
                 {
                     // If no order is found for the deal, wait until the deal is more than 5
                     // seconds older than server time. The method returns rather than continuing,
                     // so later deals also wait and deals stay in sequence.
-                    if (!(deal.DealTime.AddSeconds(5d) < Terminal.ServerTime))
+                    if (!(deal.DateTrade.AddSeconds(5d) < Service.ServerTime))
                         return;
 
                     order = new OrderModel();
@@ -53,7 +49,7 @@ namespace ModulRiskManager.Logic
                     bool isLastDeal = true;
                     for (int i = index + 1; i < _deals.Count; i++)
                     {
-                        if (_deals[i].OrderNumber == deal.OrderNumber)
+                        if (_deals[i].Order == deal.Order)
                         {
                             isLastDeal = false;
                             break;
@@ -63,7 +59,7 @@ namespace ModulRiskManager.Logic
                     if (isLastDeal)
                         order.Status = CfgBelbeNor.Performed;
 
-                    order.OrderNumber = deal.OrderNumber;
+                    order.Number = deal.Order;
                 }
 
                 PositionsAccount positionsAccount = SetPositionAccount(deal);
@@ -73,22 +69,22 @@ namespace ModulRiskManager.Logic
                 // When the account matches and the position quantity is non-zero, the deal is
                 // replaced by a copy. The copy carries the position quantity, and its value is
                 // price times that quantity.
-                if (deal.Account == positionsAccount.Account
-                    && Math.Abs(positionsAccount.Qty) > CfgBelbeNor.MyEpsilon)
+                if (deal.Account == positionsAccount.FinInfo.Account
+                    && Math.Abs(positionsAccount.EnterPos) > CfgBelbeNor.MyEpsilon)
                 {
                     var d1 = new DealModel();
-                    d1.DealTime = _deals[index].DealTime;
-                    d1.OrderNumber = _deals[index].OrderNumber;
+                    d1.DateTrade = _deals[index].DateTrade;
+                    d1.Order = _deals[index].Order;
                     d1.Account = _deals[index].Account;
                     d1.ClassCode = _deals[index].ClassCode;
                     d1.Symbol = _deals[index].Symbol;
                     d1.Operation = _deals[index].Operation;
-                    d1.TradeNumber = _deals[index].TradeNumber;
+                    d1.NumberTrade = _deals[index].NumberTrade;
                     d1.Price = _deals[index].Price;
-                    d1.Qty = positionsAccount.Qty;
+                    d1.Quantity = positionsAccount.EnterPos;
                     d1.Comment = _deals[index].Comment;
                     d1.ClientCode = _deals[index].ClientCode;
-                    d1.Value = _deals[index].Price * positionsAccount.Qty;
+                    d1.Volume = _deals[index].Price * positionsAccount.EnterPos;
                     deal = d1;
                 }
 
@@ -97,29 +93,29 @@ namespace ModulRiskManager.Logic
                 // isFirst stays true only if the deal was never added to an existing open order.
                 // Qty is the part being matched now, and remainder is what is still unmatched.
                 bool isFirst = true;
-                double qty = Math.Abs(deal.Qty);
-                double remainder = Math.Abs(deal.Qty);
+                double qty = Math.Abs(deal.Quantity);
+                double remainder = Math.Abs(deal.Quantity);
 
-                foreach (TradesOpen trade in GetFormated().TradeList)
+                foreach (TradesOpen trade in RobotModel.TradeList)
                 {
-                    if (trade.OpenOrder.Symbol != deal.Symbol)
+                    if (trade.OpenTradeModel.Seccode != deal.Symbol)
                         continue;
 
                     // An empty close comment marks a trade that takes no more deals. It is set
                     // when a trade is fully closed and on every newly created trade.
-                    if (trade.CloseOrder.Comment == "")
+                    if (trade.CloseTradeModel.Tag == "")
                         continue;
 
                     // A deal from the trade's own opening order on the same side increases the
                     // open position and does not close anything.
-                    if (trade.OpenOrder.OrderNumber == deal.OrderNumber)
+                    if (trade.OpenTradeModel.Number == deal.Order)
                     {
-                        if (deal.Operation != trade.OpenOrder.Operation)
+                        if (deal.Operation != trade.OpenTradeModel.Operation)
                             continue;
 
-                        trade.OpenOrder.Volume = trade.OpenOrder.Volume + deal.Qty;
-                        trade.OpenOrder.Qty = trade.OpenOrder.Qty + deal.Qty;
-                        trade.OpenOrder.Status = order.Status;
+                        trade.OpenTradeModel.Quantity = trade.OpenTradeModel.Quantity + deal.Quantity;
+                        trade.OpenTradeModel.Balance = trade.OpenTradeModel.Balance + deal.Quantity;
+                        trade.OpenTradeModel.Status = order.Status;
                         AddDealOpen(trade, deal, 0d);
                         isFirst = false;
                         continue;
@@ -127,48 +123,48 @@ namespace ModulRiskManager.Logic
 
                     // Only deals on the opposite side can close a trade, and only while closed
                     // quantity is below open quantity.
-                    if (deal.Operation == trade.OpenOrder.Operation)
+                    if (deal.Operation == trade.OpenTradeModel.Operation)
                         continue;
 
-                    if (!(trade.CloseOrder.Qty < trade.OpenOrder.Qty))
+                    if (!(trade.CloseTradeModel.Balance < trade.OpenTradeModel.Balance))
                         continue;
 
                     // The deal is capped at what is still open, and the excess carries to the next
                     // trade. Example: open volume 10, closed 4, deal 9 gives qty 6 now and
                     // remainder 3.
-                    if (qty > Math.Round(trade.OpenOrder.Volume - trade.CloseOrder.Qty, CfgBelbeNor.RoundTo))
+                    if (qty > Math.Round(trade.OpenTradeModel.Quantity - trade.CloseTradeModel.Balance, CfgBelbeNor.RoundTo))
                     {
-                        remainder = Math.Round(qty - (trade.OpenOrder.Volume - trade.CloseOrder.Qty), CfgBelbeNor.RoundTo);
-                        qty = Math.Round(trade.OpenOrder.Volume - trade.CloseOrder.Qty, CfgBelbeNor.RoundTo);
+                        remainder = Math.Round(qty - (trade.OpenTradeModel.Quantity - trade.CloseTradeModel.Balance), CfgBelbeNor.RoundTo);
+                        qty = Math.Round(trade.OpenTradeModel.Quantity - trade.CloseTradeModel.Balance, CfgBelbeNor.RoundTo);
                     }
                     else
                     {
                         remainder = 0d;
                     }
 
-                    trade.CloseOrder.Volume = Math.Round(trade.CloseOrder.Volume + qty, CfgBelbeNor.RoundTo);
-                    trade.CloseOrder.Qty = Math.Round(trade.CloseOrder.Qty + qty, CfgBelbeNor.RoundTo);
-                    trade.CloseOrder.Status = Adapter.Config.ConfigTermins.Active;
+                    trade.CloseTradeModel.Quantity = Math.Round(trade.CloseTradeModel.Quantity + qty, CfgBelbeNor.RoundTo);
+                    trade.CloseTradeModel.Balance = Math.Round(trade.CloseTradeModel.Balance + qty, CfgBelbeNor.RoundTo);
+                    trade.CloseTradeModel.Status = Adapter.Config.ConfigTermins.Active;
 
                     // Open and close quantities are doubles, so equality is tested within
                     // MyEpsilon before marking both orders Performed.
-                    if (Math.Abs(trade.CloseOrder.Qty - trade.OpenOrder.Qty) < CfgBelbeNor.MyEpsilon)
+                    if (Math.Abs(trade.CloseTradeModel.Balance - trade.OpenTradeModel.Balance) < CfgBelbeNor.MyEpsilon)
                     {
-                        trade.CloseOrder.Status = Adapter.Config.ConfigTermins.Performed;
-                        trade.OpenOrder.Status = Adapter.Config.ConfigTermins.Performed;
-                        trade.CloseOrder.Comment = "";
+                        trade.CloseTradeModel.Status = Adapter.Config.ConfigTermins.Performed;
+                        trade.OpenTradeModel.Status = Adapter.Config.ConfigTermins.Performed;
+                        trade.CloseTradeModel.Tag = "";
                     }
 
                     // A partially closed trade keeps the number of the first order that started
                     // closing it.
-                    if (string.IsNullOrEmpty(trade.CloseOrder.OrderNumber))
-                        trade.CloseOrder.OrderNumber = order.OrderNumber;
+                    if (string.IsNullOrEmpty(trade.CloseTradeModel.Number))
+                        trade.CloseTradeModel.Number = order.Number;
 
-                    trade.CloseOrder.Symbol = deal.Symbol;
-                    trade.CloseOrder.Time = deal.DealTime;
-                    trade.CloseOrder.Price = deal.Price;
-                    trade.CloseOrder.Operation = deal.Operation;
-                    trade.CloseOrder.OrderType = "70";
+                    trade.CloseTradeModel.Seccode = deal.Symbol;
+                    trade.CloseTradeModel.Date = deal.DateTrade;
+                    trade.CloseTradeModel.Price = deal.Price;
+                    trade.CloseTradeModel.Operation = deal.Operation;
+                    trade.CloseTypeOrder = "70";
 
                     AddDealClose(trade, deal, qty);
                     SetMiddlePrice(trade);
@@ -186,28 +182,28 @@ namespace ModulRiskManager.Logic
                 if (isFirst && remainder > 0d)
                 {
                     var item = new TradesOpen();
-                    item.OpenOrder.Status = order.Status;
-                    item.OpenOrder.OrderNumber = order.OrderNumber;
-                    item.OpenOrder.Symbol = deal.Symbol;
-                    item.OpenOrder.Qty = qty;
-                    item.OpenOrder.Volume = qty;
-                    item.OpenOrder.Time = deal.DealTime;
-                    item.OpenOrder.Price = deal.Price;
-                    item.OpenOrder.Operation = deal.Operation;
-                    item.OpenOrder.OrderType = "60";
+                    item.OpenTradeModel.Status = order.Status;
+                    item.OpenTradeModel.Number = order.Number;
+                    item.OpenTradeModel.Seccode = deal.Symbol;
+                    item.OpenTradeModel.Balance = qty;
+                    item.OpenTradeModel.Quantity = qty;
+                    item.OpenTradeModel.Date = deal.DateTrade;
+                    item.OpenTradeModel.Price = deal.Price;
+                    item.OpenTradeModel.Operation = deal.Operation;
+                    item.OpenTypeOrder = "60";
 
-                    item.Instrument = new FinInfoInstrument();
-                    item.Instrument.Symbol = positionsAccount.Symbol;
-                    SetParamSecurity(item.Instrument);
-                    SetParamFinInfo(item.Instrument);
+                    item.FinInfo = new FinInfoInstrument();
+                    item.FinInfo.Seccode = positionsAccount.Symbol;
+                    SetParamSecurity(item.FinInfo);
+                    SetParamFinInfo(item.FinInfo);
 
                     AddDealOpen(item, deal, qty);
-                    item.Instrument.SetRobot(GetFormated(), CfgModulRm.MainSetting);
+                    item.FinInfo.SetComissionOnConatract(RobotModel, CfgModulRm.MainSetting);
 
-                    GetFormated().TradeList.Add(item);
+                    RobotModel.TradeList.Add(item);
                     SetMiddlePrice(item);
-                    item.CloseOrder.Comment = "";
-                    GetFormated().Raise_AddTradesOpen(GetFormated().TradeList);
+                    item.CloseTradeModel.Tag = "";
+                    RobotModel.Raise_AddTradesOpen(RobotModel.TradeList);
                 }
 
                 // Recorded only after the deal is fully applied, so each deal is applied once.
@@ -220,18 +216,18 @@ namespace ModulRiskManager.Logic
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetMiddlePrice(TradesOpen item)
         {
-            if (item.OpenOrder.Qty > 0d || item.StopOrder.Qty > 0d || item.ProfitOrder.Qty > 0d)
+            if (item.OpenTradeModel.Balance > 0d || item.OpenStopOrderTradeModel.Balance > 0d || item.OpenTrallingProfitTradeModel.Balance > 0d)
             {
                 // CountDeals caches the deal count at the last open-average calculation. The open
                 // average is recomputed only when deals were added, while the close average is
                 // recomputed on every call.
-                if (item.CountDeals != item.Deals.Count)
+                if (item.CountDealsForMiddle != item.Deals.Count)
                 {
                     GetMiddlePrice(item, true);
-                    item.CountDeals = item.Deals.Count;
+                    item.CountDealsForMiddle = item.Deals.Count;
                 }
 
-                if (item.CloseOrder.Qty > 0d)
+                if (item.CloseTradeModel.Balance > 0d)
                 {
                     GetMiddlePrice(item, false);
                 }
@@ -247,22 +243,22 @@ namespace ModulRiskManager.Logic
             {
                 if (isOpen)
                 {
-                    if (dealsOpenCloses[i].Type == Adapter.Config.ConfigTermins.DirectionOpenLong
-                        || dealsOpenCloses[i].Type == Adapter.Config.ConfigTermins.DirectionOpenShort
-                        || dealsOpenCloses[i].Type == Adapter.Config.ConfigTermins.DealOpen)
+                    if (dealsOpenCloses[i].Direction == Adapter.Config.ConfigTermins.DirectionOpenLong
+                        || dealsOpenCloses[i].Direction == Adapter.Config.ConfigTermins.DirectionOpenShort
+                        || dealsOpenCloses[i].Direction == Adapter.Config.ConfigTermins.DealOpen)
                     {
-                        qty += dealsOpenCloses[i].DealQty;
-                        SumValue += dealsOpenCloses[i].DealQty * dealsOpenCloses[i].DealPrice;
+                        qty += dealsOpenCloses[i].QuantityDeal;
+                        SumValue += dealsOpenCloses[i].QuantityDeal * dealsOpenCloses[i].PriceDeal;
                     }
                 }
                 else
                 {
-                    if (dealsOpenCloses[i].Type == Adapter.Config.ConfigTermins.DirectionCloseLong
-                        || dealsOpenCloses[i].Type == Adapter.Config.ConfigTermins.DirectionCloseShort
-                        || dealsOpenCloses[i].Type == Adapter.Config.ConfigTermins.DealClose)
+                    if (dealsOpenCloses[i].Direction == Adapter.Config.ConfigTermins.DirectionCloseLong
+                        || dealsOpenCloses[i].Direction == Adapter.Config.ConfigTermins.DirectionCloseShort
+                        || dealsOpenCloses[i].Direction == Adapter.Config.ConfigTermins.DealClose)
                     {
-                        qty += dealsOpenCloses[i].DealQty;
-                        SumValue += dealsOpenCloses[i].DealQty * dealsOpenCloses[i].DealPrice;
+                        qty += dealsOpenCloses[i].QuantityDeal;
+                        SumValue += dealsOpenCloses[i].QuantityDeal * dealsOpenCloses[i].PriceDeal;
                     }
                 }
             }

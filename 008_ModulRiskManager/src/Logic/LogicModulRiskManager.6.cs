@@ -28,22 +28,21 @@ namespace ModulRiskManager.Logic
             var deal = new DealsOpenClose();
             // A zero quantity, within CfgBelbeNor.MyEpsilon, means the whole deal quantity is
             // used; for example, openQty 0 with dealTable.Qty 5 records 5.
-            var qty = Math.Abs(openQty) > CfgBelbeNor.MyEpsilon ? openQty : dealTable.Qty;
+            var qty = Math.Abs(openQty) > CfgBelbeNor.MyEpsilon ? openQty : dealTable.Quantity;
             // Only a Buy opening order gives a long open. Any other operation is recorded as a
             // short open.
-            deal.Direction = trades.OrderOpen.Operation.Equals(ConfigTermins.Buy)
+            deal.Direction = trades.OpenTradeModel.Operation.Equals(ConfigTermins.Buy)
                 ? ConfigTermins.DirectionOpenLong
                 : ConfigTermins.DirectionOpenShort;
-            deal.Comment = trades.OrderOpen.Comment;
-            deal.CodeDeal = dealTable.Id;
-            deal.Operation = trades.OrderOpen.Operation;
-            deal.Account = dealTable.Account;
-            deal.TimeClear = dealTable.TimeClear;
-            deal.Price = dealTable.Price;
-            deal.Symbol = dealTable.Symbol;
+            deal.CommentDeal = trades.OpenTradeModel.Tag;
+            deal.NumberDeal = dealTable.NumberTrade;
+            deal.OperationDeal = trades.OpenTradeModel.Operation;
+            deal.DateDeal = dealTable.DateTrade;
+            deal.PriceDeal = dealTable.Price;
+            deal.SeccodeDeal = dealTable.Symbol;
             // The quantity is stored unsigned, so openQty -3 is recorded as 3. The side is carried
             // only by Direction and Operation.
-            deal.Qty = Math.Abs(qty);
+            deal.QuantityDeal = Math.Abs(qty);
             trades.Deals.Add(deal);
         }
         
@@ -57,21 +56,20 @@ namespace ModulRiskManager.Logic
         {
             var deal = new DealsOpenClose();
             // A zero close quantity falls back to the deal's full quantity, as in AddDealOpen.
-            var qty = Math.Abs(closeQty) > CfgBelbeNor.MyEpsilon ? closeQty : dealTable.Qty;
+            var qty = Math.Abs(closeQty) > CfgBelbeNor.MyEpsilon ? closeQty : dealTable.Quantity;
             // Only a Sell closing order counts as closing a long. Any other operation is recorded
             // as closing a short.
-            deal.Direction = trades.OrderClose.Operation.Equals(ConfigTermins.Sell)
+            deal.Direction = trades.CloseTradeModel.Operation.Equals(ConfigTermins.Sell)
                 ? ConfigTermins.DirectionCloseLong
                 : ConfigTermins.DirectionCloseShort;
-            deal.Comment = trades.OrderClose.Comment;
-            deal.CodeDeal = dealTable.Id;
-            deal.Operation = trades.OrderClose.Operation;
-            deal.Account = dealTable.Account;
-            deal.TimeClear = dealTable.TimeClear;
-            deal.Price = dealTable.Price;
-            deal.Symbol = dealTable.Symbol;
+            deal.CommentDeal = trades.CloseTradeModel.Tag;
+            deal.NumberDeal = dealTable.NumberTrade;
+            deal.OperationDeal = trades.CloseTradeModel.Operation;
+            deal.DateDeal = dealTable.DateTrade;
+            deal.PriceDeal = dealTable.Price;
+            deal.SeccodeDeal = dealTable.Symbol;
             // The quantity is stored unsigned. Direction and Operation carry the side.
-            deal.Qty = Math.Abs(qty);
+            deal.QuantityDeal = Math.Abs(qty);
             trades.Deals.Add(deal);
         }
 
@@ -85,16 +83,16 @@ namespace ModulRiskManager.Logic
             // duplicate leaves the collection unchanged.
             var rep = true;
 
-            for (var i = 0; i <FinInfoColl.ColFinInfoFromScript.Count; i++)
+            for (var i = 0; i <RobotModel.FinInfoBaseInstruments.ColFinInfoFromScript.Count; i++)
             {
-                if (finInfo.Symbol != FinInfoColl.ColFinInfoFromScript[i].Symbol) continue;
-                if (finInfo.NumberAccount != FinInfoColl.ColFinInfoFromScript[i].NumberAccount) continue;
+                if (finInfo.Seccode != RobotModel.FinInfoBaseInstruments.ColFinInfoFromScript[i].Seccode) continue;
+                if (finInfo.Account != RobotModel.FinInfoBaseInstruments.ColFinInfoFromScript[i].Account) continue;
                 rep = false;
                 break;
             }
 
             if (rep)
-                FinInfoColl.ColFinInfoFromScript.Add(finInfo);
+                RobotModel.FinInfoBaseInstruments.ColFinInfoFromScript.Add(finInfo);
         }
 
         /// <summary>
@@ -106,11 +104,11 @@ namespace ModulRiskManager.Logic
             int i = 0;
             // Every entry with a matching Symbol and NumberAccount is replaced. If there is no
             // match, nothing is added.
-            for (i = 0; i < FinInfoColl.ColFinInfoFromScript.Count; i++)
+            for (i = 0; i < RobotModel.FinInfoBaseInstruments.ColFinInfoFromScript.Count; i++)
             {
-                if (finInfo.Symbol != FinInfoColl.ColFinInfoFromScript[i].Symbol) continue;
-                if (finInfo.NumberAccount != FinInfoColl.ColFinInfoFromScript[i].NumberAccount) continue;
-                FinInfoColl.ColFinInfoFromScript[i] = finInfo;
+                if (finInfo.Seccode != RobotModel.FinInfoBaseInstruments.ColFinInfoFromScript[i].Seccode) continue;
+                if (finInfo.Account != RobotModel.FinInfoBaseInstruments.ColFinInfoFromScript[i].Account) continue;
+                RobotModel.FinInfoBaseInstruments.ColFinInfoFromScript[i] = finInfo;
             }
         }
 
@@ -121,11 +119,8 @@ namespace ModulRiskManager.Logic
         private void SetParamSecurity(FinInfoInstrument finInfo)
         {
             // Without a security, PriceStepCost and PriceStep keep their previous values.
-            if (finInfo.Sec == null)
+            if (finInfo.Security == null)
                 return;
-            var sec = (ISecurity)finInfo.Sec;
-            finInfo.PriceStepCost = sec.PriceStepCost;
-            finInfo.PriceStep = sec.PriceStep;
         }
 
         #endregion
@@ -139,7 +134,7 @@ namespace ModulRiskManager.Logic
         {
             // Indices and local tables reset only during synchronization or when the sync check is
             // off. Otherwise SetTable keeps appending from the stored indices.
-            if (Connector.IsSynchronization || !_isChekSynch)
+            if (Service.IsPretradeEmulation || !_isChekSynch)
             {
                 // The indices must be reset together with the lists. Otherwise rows already past
                 // the index would never be read again into the new empty lists.
@@ -173,7 +168,7 @@ namespace ModulRiskManager.Logic
             // between resets.
             for (tbDeals = _lastIndexDealsTable; tbDeals < AllTables.Deals.Count; tbDeals++)
             {
-                if (!AllTables.Deals[tbDeals].Account.Equals(FinInfo.NumberAccount)) continue;
+                if (!AllTables.Deals[tbDeals].Account.Equals(FinInfo.Account)) continue;
                 if (!AllTables.Deals[tbDeals].ClientCode.Equals(FinInfo.ClientCode)) continue;
                 _deals.Add(AllTables.Deals[tbDeals]);
             }
@@ -188,7 +183,7 @@ namespace ModulRiskManager.Logic
             int tbOrders;
             for (tbOrders = _lastIndexOrdersTable; tbOrders < AllTables.Orders.Count; tbOrders++)
             {
-                if (!AllTables.Orders[tbOrders].Account.Equals(FinInfo.NumberAccount)) continue;
+                if (!AllTables.Orders[tbOrders].Account.Equals(FinInfo.Account)) continue;
                 if (!AllTables.Orders[tbOrders].ClientCode.Equals(FinInfo.ClientCode)) continue;
                 _orders.Add(AllTables.Orders[tbOrders]);
             }
@@ -200,7 +195,7 @@ namespace ModulRiskManager.Logic
             int tbStops;
             for (tbStops = _lastIndexStopOrdersTable; tbStops < AllTables.Stops.Count; tbStops++)
             {
-                if (!AllTables.Stops[tbStops].Account.Equals(FinInfo.NumberAccount)) continue;
+                if (!AllTables.Stops[tbStops].Account.Equals(FinInfo.Account)) continue;
                 if (!AllTables.Stops[tbStops].ClientCode.Equals(FinInfo.ClientCode)) continue;
                 _stopOrders.Add(AllTables.Stops[tbStops]);
             }
@@ -213,7 +208,7 @@ namespace ModulRiskManager.Logic
             for (tbPos = _lastIndexPosFutTable; tbPos < AllTables.PositionFutures.Count; tbPos++)
             {
                 // Futures positions are matched by account only, not by client code.
-                if (!AllTables.PositionFutures[tbPos].Account.Equals(FinInfo.NumberAccount)) continue;
+                if (!AllTables.PositionFutures[tbPos].ClientCode.Equals(FinInfo.Account)) continue;
                 _posFut.Add(AllTables.PositionFutures[tbPos]);
             }
             _lastIndexPosFutTable = tbPos;
@@ -224,7 +219,7 @@ namespace ModulRiskManager.Logic
             int tbPosSh;
             for (tbPosSh = _lastIndexPosShareTable; tbPosSh < AllTables.PositionShares.Count; tbPosSh++)
             {
-                if (!AllTables.PositionShares[tbPosSh].Account.Equals(FinInfo.NumberAccount)) continue;
+                if (!AllTables.PositionShares[tbPosSh].Account.Equals(FinInfo.Account)) continue;
                 if (!AllTables.PositionShares[tbPosSh].ClientCode.Equals(FinInfo.ClientCode)) continue;
                 _posShareses.Add(AllTables.PositionShares[tbPosSh]);
             }
@@ -239,8 +234,8 @@ namespace ModulRiskManager.Logic
         /// <param name="msg">Сообщение.</param>
         private void AddLogAndAlert(String msg)
         {
-            AddLog(msg);
-            AddUserMessageAlert(msg);
+            AddLogRobot(msg);
+            SendAlert(msg);
         }
 
         #endregion
@@ -253,10 +248,10 @@ namespace ModulRiskManager.Logic
         private void SetModelPosList()
         {
             //Смена только по рестарту
-            if (!Restart.B)
+            if (!Restart.ValueBool)
                 return;
             // The flag is cleared first, so the limits are rebuilt once per restart request.
-            Restart.B = false;
+            Restart.ValueBool = false;
 
             // Обновляем лимиты по имеющимся, добавляем, если их нет.
             for (var i = 0; i < SymbolList.ListString.Count; i++)
@@ -282,7 +277,7 @@ namespace ModulRiskManager.Logic
                     Symbol = SymbolList.ListString[i],
                     LimitLong = LimiListLong.ListInt[i],
                     LimitShort = LimiListShort.ListInt[i],
-                    Account = GetPositionAccount(SymbolList.ListString[i])
+                    PosAcc = GetPositionAccount(SymbolList.ListString[i])
                 });
             }
             

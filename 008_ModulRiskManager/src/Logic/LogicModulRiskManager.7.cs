@@ -20,7 +20,7 @@ namespace ModulRiskManager.Logic
 		{
 			// The list is rebuilt only in testing or while synchronisation has not been checked,
 			// so existing limit entries and their tracked trades survive later calls.
-			if (RobotSettings.IsTesting || !_isChekSynch)
+			if (RobotModel.TypeRobot == ConfigTermins.TypeRobotTest || !_isChekSynch)
 			{
 				_limitInstRm = new List<LimitInst>();
 				// Symbols and both limit lists are read by the same index, so entry i pairs symbol
@@ -28,10 +28,10 @@ namespace ModulRiskManager.Logic
 				for (var i = 0; i < SymbolList.ListString.Count; i++)
 					_limitInstRm.Add(new LimitInst
 					{
-						NameSecurity = SymbolList.ListString[i],
-						LimiLong = LimiListLong.ListInt[i],
-						LimiShort = LimiListShort.ListInt[i],
-						Pos = GetPositionAccount(SymbolList.ListString[i])
+						Symbol = SymbolList.ListString[i],
+						LimitLong = LimiListLong.ListInt[i],
+						LimitShort = LimiListShort.ListInt[i],
+						PosAcc = GetPositionAccount(SymbolList.ListString[i])
 					});
 			}
 		}
@@ -46,8 +46,8 @@ namespace ModulRiskManager.Logic
 			{
 				// Every entry with a matching security name gets the position, not just the first
 				// one.
-				if (_limitInstRm[a].NameSecurity != pos.Seccode) continue;
-				_limitInstRm[a].Pos = pos;
+				if (_limitInstRm[a].Symbol != pos.Symbol) continue;
+				_limitInstRm[a].PosAcc = pos;
 			}
 		}
 
@@ -57,8 +57,8 @@ namespace ModulRiskManager.Logic
 		/// <param name="deal"></param>
 		private void CheckDeal(IDeals deal)
 		{
-			if (RobotSettings.IsTesting) return;
-			if (!UseRmLimitInstr) return;
+			if (RobotModel.TypeRobot == ConfigTermins.TypeRobotTest) return;
+			if (!UseRmLimitInstr.ValueBool) return;
 
 			if (_clearStatistic)
 			{
@@ -67,7 +67,7 @@ namespace ModulRiskManager.Logic
 				var isAlert = false;
 				foreach (var limitInstrument in _limitInstRm)
 				{
-					if (limitInstrument.Pos.Seccode == deal.Seccode)
+					if (limitInstrument.PosAcc.Symbol == deal.Symbol)
 					{
 						isAlert = true;
 					}
@@ -78,7 +78,7 @@ namespace ModulRiskManager.Logic
 				var isNeedAlert = true;
 				foreach (var alert in _alertInstr)
 				{
-					if (alert == deal.Seccode)
+					if (alert == deal.Symbol)
 					{
 						isNeedAlert = false;
 					}
@@ -86,7 +86,7 @@ namespace ModulRiskManager.Logic
 				// Each unwatched security is queued once until the queue is sent.
 				if (!isNeedAlert) return;
 
-				_alertInstr.Add(deal.Seccode);
+				_alertInstr.Add(deal.Symbol);
 			}
 		}
 
@@ -115,11 +115,11 @@ namespace ModulRiskManager.Logic
 		{
 			// For robots, a trade carrying the account-position strategy name is dropped here, so
 			// that position is checked against the limits again.
-			if (Robot.TypeRobot == CfgBelbeNor.TypeRobotSovetnic) return;
-			if (posAcc.NewTrade == null) return;
-			if (posAcc.NewTrade.StrategyName != StyleAndControls.Properties.Resource.PositionAccountCommentName) return;
+			if (RobotModel.TypeRobot == CfgBelbeNor.TypeRobotSovetnic) return;
+			if (posAcc.Trade == null) return;
+			if (posAcc.Trade.SignalOpen != StyleAndControls.Properties.Resource.PositionAccountCommentName) return;
 
-			posAcc.NewTrade = null;
+			posAcc.Trade = null;
 		}
 
 		/// <summary>
@@ -127,21 +127,21 @@ namespace ModulRiskManager.Logic
 		/// </summary>
 		private void CheckLimit()
 		{
-			if (RobotSettings.IsTesting) return;
-			if (!UseRmLimitInstr) return;
+			if (RobotModel.TypeRobot == ConfigTermins.TypeRobotTest) return;
+			if (!UseRmLimitInstr.ValueBool) return;
 
 			for (var a = 0; a < _limitInstRm.Count; a++)
 			{
-				CheckSovetnicOrRobot(_limitInstRm[a].Pos);
+				CheckSovetnicOrRobot(_limitInstRm[a].PosAcc);
 
 				// A flat position with no tracked trade needs no action; advisors clear their
 				// marker here, which re-arms the alert.
-				if (_limitInstRm[a].Pos.Account == null || !_limitInstRm[a].Pos.Account.IsActive ||
-				    (Math.Abs(_limitInstRm[a].Pos.Pos) < CfgBelbeNor.MyEpsilon && _limitInstRm[a].Pos.NewTrade == null))
+				if (_limitInstRm[a].PosAcc.Security == null || !_limitInstRm[a].PosAcc.Security.IsTrade ||
+				    (Math.Abs(_limitInstRm[a].PosAcc.CurPos) < CfgBelbeNor.MyEpsilon && _limitInstRm[a].PosAcc.Trade == null))
 				{
-					if (Robot.TypeRobot == CfgBelbeNor.TypeRobotSovetnic)
+					if (RobotModel.TypeRobot == CfgBelbeNor.TypeRobotSovetnic)
 					{
-						_limitInstRm[a].Pos.NewTrade = null;
+						_limitInstRm[a].PosAcc.Trade = null;
 					}
 					continue;
 				}
@@ -149,18 +149,18 @@ namespace ModulRiskManager.Logic
 				// While a trade is tracked, no new order or alert is issued. Robots release the
 				// trade once its order or stop order is performed. Advisors keep the marker until
 				// the position goes flat or the account goes inactive.
-				if (_limitInstRm[a].Pos.NewTrade != null)
+				if (_limitInstRm[a].PosAcc.Trade != null)
 				{
-					if (Robot.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
+					if (RobotModel.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
 					{
-						var order = _limitInstRm[a].Pos.NewTrade.Order;
+						var order = _limitInstRm[a].PosAcc.Trade.OpenTradeModel;
 						if (order.Status == ConfigTermins.Performed ||
-						    (order.StopOrder != null && order.StopOrder.Status == ConfigTermins.Performed))
+						    (order.RefOnOrder != null && order.RefOnOrder.Status == ConfigTermins.Performed))
 						{
-							Robot.TradeList.Remove(_limitInstRm[a].Pos.NewTrade);
-							Robot.Statistic.TradeDealsList.Remove(_limitInstRm[a].Pos.NewTrade.StatisticDeal);
-							_limitInstRm[a].Pos.NewTrade = null;
-							Robot.Raise_AddTradesOpen(Robot.TradeList);
+							RobotModel.TradeList.Remove(_limitInstRm[a].PosAcc.Trade);
+							RobotModel.Statistic.TradeDealsList.Remove(_limitInstRm[a].PosAcc.Trade.Statistic);
+							_limitInstRm[a].PosAcc.Trade = null;
+							RobotModel.Raise_AddTradesOpen(RobotModel.TradeList);
 						}
 					}
 					continue;
@@ -168,35 +168,35 @@ namespace ModulRiskManager.Logic
 
 				// Security parameters are refreshed before a market order can be sent for that
 				// security.
-				SetParamSecurity(_limitInstRm[a].Pos.GetDataSecurity());
-				UpdateParamFinInfo(_limitInstRm[a].Pos.GetDataSecurity());
+				SetParamSecurity(_limitInstRm[a].PosAcc.FinInfo);
+				UpdateParamFinInfo(_limitInstRm[a].PosAcc.FinInfo);
 
 				// The excess is sold. For example, a position of 15 with a long limit of 10 sells
 				// 5.
-				if (Math.Abs(_limitInstRm[a].Pos.Pos) > _limitInstRm[a].LimiLong && _limitInstRm[a].Pos.Pos > 0)
+				if (Math.Abs(_limitInstRm[a].PosAcc.CurPos) > _limitInstRm[a].LimitLong && _limitInstRm[a].PosAcc.CurPos > 0)
 				{
-					if (Robot.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
+					if (RobotModel.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
 					{
-						SellAtMarket(_limitInstRm[a].Pos.GetDataSecurity(), 0, Math.Abs(_limitInstRm[a].Pos.Pos - _limitInstRm[a].LimiLong), _limitInstRm[a].Pos.Seccode + StyleAndControls.Properties.Resource.LimitInstrumenntLong, null);
+						ShortAtMarket(_limitInstRm[a].PosAcc.FinInfo, 0, Math.Abs(_limitInstRm[a].PosAcc.CurPos - _limitInstRm[a].LimitLong), _limitInstRm[a].PosAcc.Symbol + StyleAndControls.Properties.Resource.LimitInstrumenntLong, null);
 					}
-					if (Robot.TypeRobot == CfgBelbeNor.TypeRobotSovetnic)
+					if (RobotModel.TypeRobot == CfgBelbeNor.TypeRobotSovetnic)
 					{
 						// For an advisor, an empty trade acts only as a marker, so the alert fires
 						// once per breach.
-						_limitInstRm[a].Pos.NewTrade = new TradesOpen();
+						_limitInstRm[a].PosAcc.Trade = new TradesOpen();
 					}
-					AddLogAndAlert(_limitInstRm[a].Pos.Seccode + StyleAndControls.Properties.Resource.LimitInstrumenntLong);
+					AddLogAndAlert(_limitInstRm[a].PosAcc.Symbol + StyleAndControls.Properties.Resource.LimitInstrumenntLong);
 
-					if (Robot.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
+					if (RobotModel.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
 					{
 						// The walk runs from the end, so the earliest matching trade in the list
 						// is the one tracked.
-						for (var e = Robot.TradeList.Count - 1; e >= 0; e--)
+						for (var e = RobotModel.TradeList.Count - 1; e >= 0; e--)
 						{
-							if (Robot.TradeList[e].Order.Comment == _limitInstRm[a].Pos.Seccode + StyleAndControls.Properties.Resource.LimitInstrumenntLong &&
-							    Robot.TradeList[e].Seccode == _limitInstRm[a].Pos.Seccode)
+							if (RobotModel.TradeList[e].OpenTradeModel.Tag == _limitInstRm[a].PosAcc.Symbol + StyleAndControls.Properties.Resource.LimitInstrumenntLong &&
+							    RobotModel.TradeList[e].Symbol == _limitInstRm[a].PosAcc.Symbol)
 							{
-								_limitInstRm[a].Pos.NewTrade = Robot.TradeList[e];
+								_limitInstRm[a].PosAcc.Trade = RobotModel.TradeList[e];
 							}
 						}
 					}
@@ -204,26 +204,26 @@ namespace ModulRiskManager.Logic
 
 				// The excess is bought back. For example, a position of -15 with a short limit of
 				// 10 buys 5.
-				if (Math.Abs(_limitInstRm[a].Pos.Pos) > _limitInstRm[a].LimiShort && _limitInstRm[a].Pos.Pos < 0)
+				if (Math.Abs(_limitInstRm[a].PosAcc.CurPos) > _limitInstRm[a].LimitShort && _limitInstRm[a].PosAcc.CurPos < 0)
 				{
-					if (Robot.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
+					if (RobotModel.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
 					{
-						BuyAtMarket(_limitInstRm[a].Pos.GetDataSecurity(), 0, Math.Abs(_limitInstRm[a].Pos.Pos) - _limitInstRm[a].LimiShort, _limitInstRm[a].Pos.Seccode + StyleAndControls.Properties.Resource.LimitInstrumenntShort, null);
+						BuyAtMarket(_limitInstRm[a].PosAcc.FinInfo, 0, Math.Abs(_limitInstRm[a].PosAcc.CurPos) - _limitInstRm[a].LimitShort, _limitInstRm[a].PosAcc.Symbol + StyleAndControls.Properties.Resource.LimitInstrumenntShort, null);
 					}
-					if (Robot.TypeRobot == CfgBelbeNor.TypeRobotSovetnic)
+					if (RobotModel.TypeRobot == CfgBelbeNor.TypeRobotSovetnic)
 					{
-						_limitInstRm[a].Pos.NewTrade = new TradesOpen();
+						_limitInstRm[a].PosAcc.Trade = new TradesOpen();
 					}
-					AddLogAndAlert(_limitInstRm[a].Pos.Seccode + StyleAndControls.Properties.Resource.LimitInstrumenntShort);
+					AddLogAndAlert(_limitInstRm[a].PosAcc.Symbol + StyleAndControls.Properties.Resource.LimitInstrumenntShort);
 
-					if (Robot.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
+					if (RobotModel.TypeRobot != CfgBelbeNor.TypeRobotSovetnic)
 					{
-						for (var f = Robot.TradeList.Count - 1; f >= 0; f--)
+						for (var f = RobotModel.TradeList.Count - 1; f >= 0; f--)
 						{
-							if (Robot.TradeList[f].Order.Comment == _limitInstRm[a].Pos.Seccode + StyleAndControls.Properties.Resource.LimitInstrumenntShort &&
-							    Robot.TradeList[f].Seccode == _limitInstRm[a].Pos.Seccode)
+							if (RobotModel.TradeList[f].OpenTradeModel.Tag == _limitInstRm[a].PosAcc.Symbol + StyleAndControls.Properties.Resource.LimitInstrumenntShort &&
+							    RobotModel.TradeList[f].Symbol == _limitInstRm[a].PosAcc.Symbol)
 							{
-								_limitInstRm[a].Pos.NewTrade = Robot.TradeList[f];
+								_limitInstRm[a].PosAcc.Trade = RobotModel.TradeList[f];
 							}
 						}
 					}

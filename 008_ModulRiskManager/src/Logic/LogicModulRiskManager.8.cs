@@ -5,7 +5,6 @@ using BelbeNor;
 using BelbeNor.Config;
 using BelbeNor.Table;
 using Adapter.Logic;
-using ETS;
 using DralaTec.Model;
 using DralaTec.Model.ModelsForRobots;
 
@@ -22,35 +21,57 @@ namespace ModulRiskManager.Logic
         {
             // The server time is read once, so every window is checked against the same instant.
             var curDate = Service.ServerTime;
-            // With no windows configured there is no schedule to check, so trading is allowed. The
-            // cast throws if brModel is not a TimeTradeModel, and that happens only after
-            // ServerTime has been read.
-            if (((TimeTradeModel)brModel).TimeOpenPozModelslist.Count <= 0)
+            // With no windows configured there is no schedule to check, so trading is allowed.
+            if (brModel.TimeTradeModel.TimeOpenPozModelslist.Count <= 0)
                 return true;
 
             var isTimeLimited = false;
-            foreach (var posModel in ((TimeTradeModel)brModel).TimeOpenPozModelslist)
+            foreach (var posModel in brModel.TimeTradeModel.TimeOpenPozModelslist)
             {
                 // A window admits trading only if it is enabled, is of the open-action type, the
                 // server time lies strictly between its morning open and SecondsBeforeClosing
                 // ahead of its clearing close, and IsAction accepts the date. For example, with a
                 // clearing close of 18:45:00 and 300 seconds, the window ends at 18:40:00, and
                 // exactly 18:40:00 is already refused.
-                if (posModel.IsNeedClosePozOnDate &&
-                    posModel.UnderlyingTypeValue == CfgBelbeNor.TypeTimeActionOpen &&
-                    curDate.TimeOfDay > posModel.TimeOpenTradeMorning.TimeOfDay &&
-                    curDate.TimeOfDay < posModel.TimeClosingClear.AddSeconds(-posModel.SecondsBeforeClosing).TimeOfDay &&
-                    posModel.IsAction(curDate))
+                if (posModel.IsUse &&
+                    posModel.TypeAction == CfgBelbeNor.TypeTimeActionOpen &&
+                    curDate.TimeOfDay > posModel.TimeStart.TimeOfDay &&
+                    curDate.TimeOfDay < posModel.TimeEnd.AddSeconds(-posModel.TimeBeforeEnd).TimeOfDay &&
+                    IsDayTrade(posModel, curDate))
                     return true;
 
                 // Any enabled window that did not match marks trading as time-limited, so the loop
                 // keeps looking for another window that does match instead of failing at once.
-                if (posModel.IsNeedClosePozOnDate)
+                if (posModel.IsUse)
                     isTimeLimited = true;
             }
             // Trading is refused only when at least one window is enabled and none of them
             // matched; if every window is disabled, trading stays allowed.
             return !isTimeLimited;
+        }
+
+        /// <summary>
+        /// Окно закрытия позиций (снятие заявок и закрытие) по расписанию: робот блокируется до конца
+        /// окна, позиции закрывает и заявки снимает KillOrderAndClosePos и ClosePosition
+        /// </summary>
+        private void CheckTimeWork()
+        {
+            var curDate = Service.ServerTime;
+            var risk = RobotModel.RiskRobotModel;
+            foreach (var posModel in RobotModel.TimeTradeModel.TimeOpenPozModelslist)
+            {
+                if (!posModel.IsUse || posModel.TypeAction != CfgBelbeNor.TypeTimeActionKillAndClose ||
+                    curDate.TimeOfDay < posModel.TimeStart.TimeOfDay || curDate.TimeOfDay >= posModel.TimeEnd.TimeOfDay ||
+                    !IsDayTrade(posModel, curDate))
+                    continue;
+                var timeEnd = curDate.Date + posModel.TimeEnd.TimeOfDay;
+                if (timeEnd <= risk.StopRobotDateTime)
+                    continue;
+                risk.StopRobotDateTime = timeEnd;
+                risk.IsCloseAndKillOrdersOnRobot = true;
+                risk.Status = posModel.DayTorg + " " + timeEnd.TimeOfDay;
+                AddLogAndAlert("TIME_CLOSE " + risk.Status);
+            }
         }
 
         /// <summary>
@@ -64,19 +85,19 @@ namespace ModulRiskManager.Logic
             #region getname
             // The weekday flags are checked one by one, and the first flag that matches today's
             // weekday decides the result. The cast throws if timeModel is not a TimeOpenPozModel.
-            if (curDate.DayOfWeek == DayOfWeek.Monday && ((TimeOpenPozModel)timeModel).IsMonday)
+            if (curDate.DayOfWeek == DayOfWeek.Monday && ((TimeOpenPozModel)timeModel).IsTorgMonday)
                 return true;
-            if (curDate.DayOfWeek == DayOfWeek.Tuesday && ((TimeOpenPozModel)timeModel).IsTuesday)
+            if (curDate.DayOfWeek == DayOfWeek.Tuesday && ((TimeOpenPozModel)timeModel).IsTorgTuesday)
                 return true;
-            if (curDate.DayOfWeek == DayOfWeek.Wednesday && ((TimeOpenPozModel)timeModel).IsWednesday)
+            if (curDate.DayOfWeek == DayOfWeek.Wednesday && ((TimeOpenPozModel)timeModel).IsTorgWednesday)
                 return true;
-            if (curDate.DayOfWeek == DayOfWeek.Thursday && ((TimeOpenPozModel)timeModel).IsThursday)
+            if (curDate.DayOfWeek == DayOfWeek.Thursday && ((TimeOpenPozModel)timeModel).IsTorgThursday)
                 return true;
-            if (curDate.DayOfWeek == DayOfWeek.Friday && ((TimeOpenPozModel)timeModel).IsFriday)
+            if (curDate.DayOfWeek == DayOfWeek.Friday && ((TimeOpenPozModel)timeModel).IsTorgFriday)
                 return true;
-            if (curDate.DayOfWeek == DayOfWeek.Saturday && ((TimeOpenPozModel)timeModel).IsSaturday)
+            if (curDate.DayOfWeek == DayOfWeek.Saturday && ((TimeOpenPozModel)timeModel).IsTorgSaturday)
                 return true;
-            if (curDate.DayOfWeek == DayOfWeek.Sunday && ((TimeOpenPozModel)timeModel).IsSunday)
+            if (curDate.DayOfWeek == DayOfWeek.Sunday && ((TimeOpenPozModel)timeModel).IsTorgSunday)
                 return true;
             #endregion
             // If today's weekday flag is not set, the day is not a trading day.

@@ -9,7 +9,6 @@ using DralaTec.Model;
 using BelbeNor.Config;
 using BelbeNor.Table;
 using Paramers = DralaTec.Model.ParamOptimization;
-using ParamersType = DralaTec.Enum.ParamOptimizationType;
 
 #endregion
 
@@ -72,7 +71,7 @@ namespace ModulRiskManager.Logic
             // d1 equals d2 when the time has not moved past the last counted second, so repeated
             // calls within the same tick do not advance the counter.
             var d1 = _dateTimeSynch.AddSeconds(_countCheck).TimeOfDay;
-            var d2 = TimeManager().TimeOfDay;
+            var d2 = Service.ServerTime.TimeOfDay;
             if (d1 == d2)
                 return;
             if (_isChekSynch)
@@ -80,7 +79,7 @@ namespace ModulRiskManager.Logic
             // A zero counter marks the start of a new stability window, so the base time is taken
             // here.
             if (_countCheck == 0)
-                _dateTimeSynch = TimeManager();
+                _dateTimeSynch = Service.ServerTime;
             _countCheck++;
             // A change in the number of positions or deals restarts the window and takes the
             // current state as the new reference.
@@ -97,13 +96,13 @@ namespace ModulRiskManager.Logic
             {
                 foreach (var posAcc2 in _positionsAccounts)
                 {
-                    if (!posAcc.Ticker.Equals(posAcc2.Ticker))
+                    if (!posAcc.Symbol.Equals(posAcc2.Symbol))
                         continue;
-                    if (!posAcc.Account.Equals(posAcc2.Account))
+                    if (!posAcc.Security.Equals(posAcc2.Security))
                         continue;
                     // Balances are compared with a tolerance, since they are doubles built from
                     // rounded deal quantities.
-                    if (Math.Abs(posAcc.Balance - posAcc2.Balance) > CfgBelbeNor.MyEpsilon)
+                    if (Math.Abs(posAcc.CurPos - posAcc2.CurPos) > CfgBelbeNor.MyEpsilon)
                     {
                         isEquals = false;
                     }
@@ -119,7 +118,7 @@ namespace ModulRiskManager.Logic
                 return;
             SetStartNumberDeals();
             _isChekSynch = true;
-            PrintNote("Risk-мeнeджep " + PositionsAccount.SubStringAccount(FirmId) +
+            AddLogRobot("Risk-мeнeджep " + FinInfo.ClientCode +
                       ": Синхpoнизиpoвaн баланс поданным позиции из системы.");
         }
 
@@ -134,13 +133,13 @@ namespace ModulRiskManager.Logic
                 var balance = 0d;
                 for (var i = 0; i < _posFut.Count; i++)
                 {
-                    if (!posAcc.Ticker.Equals(_posFut[i].Symbol))
+                    if (!posAcc.Symbol.Equals(_posFut[i].Symbol))
                         continue;
-                    if (!PositionsAccount.SubStringAccount(FirmId).Equals(_posFut[i].Client))
+                    if (!FinInfo.ClientCode.Equals(_posFut[i].ClientCode))
                         continue;
                     
-                    balance = _posFut[i].TotalNet;
-                    InitPosAcc(posAcc, balance, posAcc.Ticker, _posFut[i].Client);
+                    balance = _posFut[i].Balance;
+                    InitPosAcc(posAcc, balance, posAcc.Symbol, _posFut[i].ClientCode);
                 }
             }
             foreach (var posAcc in _positionsAccounts)
@@ -148,15 +147,15 @@ namespace ModulRiskManager.Logic
                 var balance = 0d;
                 for (var i = 0; i < _posShareses.Count; i++)
                 {
-                    if (!posAcc.Ticker.Equals(_posShareses[i].Symbol))
+                    if (!posAcc.Symbol.Equals(_posShareses[i].Symbol))
                         continue;
-                    if (!PositionsAccount.SubStringAccount(FirmId).Equals(_posShareses[i].Client))
+                    if (!FinInfo.ClientCode.Equals(_posShareses[i].ClientCode))
                         continue;
                     
-                    balance = _posShareses[i].OpenBal;
+                    balance = _posShareses[i].Balance;
                     if (!SizeLot.ValueBool)
-                        balance = Math.Round(balance / posAcc.Lot, posAcc.Lot);
-                    InitPosAcc(posAcc, balance, posAcc.Ticker, _posShareses[i].Client);
+                        balance = Math.Round(balance / posAcc.Security.LotSize, (int)posAcc.Security.LotSize);
+                    InitPosAcc(posAcc, balance, posAcc.Symbol, _posShareses[i].ClientCode);
                 }
             }
         }
@@ -183,24 +182,24 @@ namespace ModulRiskManager.Logic
                 }
                 // A flat balance reached before today means no earlier deal affects the position,
                 // so the start is found here.
-                if (TimeManager().Date != deal.DateTime.Date && Math.Abs(balance) <= CfgBelbeNor.MyEpsilon)
+                if (Service.ServerTime.Date != deal.DateTrade.Date && Math.Abs(balance) <= CfgBelbeNor.MyEpsilon)
                 {
                     _deals.RemoveAt(i);
                     isStartFound = true;
-                    posAcc.StartBalance = 0d;
+                    posAcc.EnterOst = 0d;
                     continue;
                 }
 
-                posAcc.AddNumberDeals(deal.NumberDeals);
+                posAcc.StartNumberDeal = deal.NumberTrade;
                 // A buy is subtracted and a sell added because the walk goes back in time. For
                 // example, a balance of 5 before a buy of 2 gives 3.
-                var balanceDeal = deal.Operation.Equals(Adapter.Config.ConfigTermins.Buy) ? - deal.QuantityToShort : + deal.QuantityToShort;
+                var balanceDeal = deal.Operation.Equals(Adapter.Config.ConfigTermins.Buy) ? - deal.Quantity : + deal.Quantity;
                 var newBalance = Math.Round(balance + balanceDeal, CfgBelbeNor.RoundTo);
-                if (TimeManager().Date == deal.DateTime.Date)
+                if (Service.ServerTime.Date == deal.DateTrade.Date)
                 {
-                    // Today's deals always go back further; StartBalance keeps the absolute
+                    // Today's deals always go back further; EnterOst keeps the absolute
                     // balance seen before the oldest deal of today processed so far.
-                    posAcc.StartBalance = Math.Abs(balance);
+                    posAcc.EnterOst = Math.Abs(balance);
                     balance = newBalance;
                     continue;
                 }
@@ -210,7 +209,7 @@ namespace ModulRiskManager.Logic
                     Math.Abs(newBalance) < CfgBelbeNor.MyEpsilon)
                 {
                     isStartFound = true;
-                    posAcc.StartBalance = Math.Round(balance);
+                    posAcc.EnterOst = Math.Round(balance);
                     continue;
                 }
                 balance = newBalance;

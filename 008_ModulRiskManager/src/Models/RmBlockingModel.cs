@@ -1,5 +1,4 @@
 using BelbeNor;
-using BelbeNor.Model.TriggerScript;
 
 namespace ModulRiskManager.Models
 {

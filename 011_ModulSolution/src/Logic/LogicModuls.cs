@@ -7,7 +7,10 @@ using System.Windows.Threading;
 using Adapter;
 using Adapter.Config;
 using BelbeNor.CommonSettings;
+using BelbeNor.Table;
 using DralaTec;
+using DralaTec.Data;
+using DralaTec.Logic;
 using DralaTec.Model;
 using ModulSolution.Model;
 
@@ -87,6 +90,9 @@ namespace ModulSolution.Logic
         {
             logic.RobotModel = brm;
             brm.ScriptRobot = logic;
+            // параметры робота - в поля логики модуля с тем же именем
+            foreach (var param in brm.ParamOptimizationsRobot.Where(p => p.NameVariable != null))
+                logic.ChangeParamOptimization(param);
             AddEvent(brm);
             if (!BaseRobotModelList.Contains(brm))
                 BaseRobotModelList.Add(brm);
@@ -122,6 +128,7 @@ namespace ModulSolution.Logic
                     continue;
                 try
                 {
+                    SetTables(brm, terminal);
                     brm.ScriptRobot.Execute();
                 }
                 catch (Exception ex)
@@ -129,6 +136,36 @@ namespace ModulSolution.Logic
                     brm.AddLog(ex.Message, AllTerminals.TimeServer);
                 }
             }
+        }
+
+        /// <summary>
+        /// Скрипту робота модуля - время сервера, счет робота и таблицы его терминала
+        /// </summary>
+        private static void SetTables(BaseRobotModel brm, AbstractTerminal terminal)
+        {
+            var script = brm.ScriptRobot;
+            var service = script.Service as ServicePropertiesModel ?? new ServicePropertiesModel();
+            service.ServerTime = terminal.GetServerTime();
+            script.Service = service;
+            var finInfo = script.FinInfo as FinInfoInstrument ?? new FinInfoInstrument();
+            finInfo.Account = brm.Account;
+            finInfo.ClientCode = brm.ClientCode;
+            script.FinInfo = finInfo;
+            var tables = script.AllTables;
+            tables.Securuties = Table(terminal.GetTableCurrentParam());
+            tables.Deals = Table(terminal.GetTableDeals());
+            tables.Orders = Table(terminal.GetTableOrders());
+            tables.Stops = Table(terminal.GetTableStopOrders());
+            tables.PositionShares = Table(terminal.GetTablePositionShares());
+            tables.PositionFutures = Table(terminal.GetTablePositionFutures());
+            tables.MoneyShares = Table(terminal.GetTableLimitMoneyShares());
+            tables.MoneyFutures = Table(terminal.GetTableLimitMoneyFurures());
+            brm.TableDataForModul = tables;
+        }
+
+        private static ObservableCollection<T> Table<T>(IEnumerable<T> rows)
+        {
+            return new ObservableCollection<T>(rows ?? Enumerable.Empty<T>());
         }
 
         /// <summary>

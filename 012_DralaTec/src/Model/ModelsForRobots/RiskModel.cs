@@ -15,7 +15,7 @@ namespace DralaTec.Model.ModelsForRobots
         #region Хранение вспомогательных данных в риске
         //Этам переменная нужна для хранения статистики во время работы Backtest-а в окне 
         [XmlIgnore]
-        public StatisticDayModel StatisticInterval;
+        public StatisticDayModel StatisticInterval = new StatisticDayModel();
 
         /// <summary>
         /// Для того, чтобы пометить,что trailling уже работает

@@ -211,7 +211,7 @@ namespace DralaTec.Model.ModelsForRobots
 				this._maxCountLossContractDealDayCur = value;
 			}
 		}
-		private ObservableCollection<RiskModel> _conditions;
+		private ObservableCollection<RiskModel> _conditions = new ObservableCollection<RiskModel>();
 		public ObservableCollection<RiskModel> Conditions
 		{
 			get

@@ -6,12 +6,13 @@ using System.Threading.Tasks;
 using System.Windows.Threading;
 using Adapter;
 using Adapter.Config;
-using BelbeNor.CommonSettings;
 using BelbeNor.Table;
+using BelbeNor.CommonSettings;
 using DralaTec;
 using DralaTec.Data;
 using DralaTec.Logic;
 using DralaTec.Model;
+using DralaTec.Model.Statistics;
 using ModulSolution.Model;
 
 namespace ModulSolution.Logic
@@ -90,12 +91,61 @@ namespace ModulSolution.Logic
         {
             logic.RobotModel = brm;
             brm.ScriptRobot = logic;
-            // параметры робота - в поля логики модуля с тем же именем
-            foreach (var param in brm.ParamOptimizationsRobot.Where(p => p.NameVariable != null))
-                logic.ChangeParamOptimization(param);
+            SetParamsModul(brm, logic);
             AddEvent(brm);
             if (!BaseRobotModelList.Contains(brm))
                 BaseRobotModelList.Add(brm);
+        }
+
+        /// <summary>
+        /// Параметры логики - параметры робота: сохраненный у робота параметр с тем же именем
+        /// заменяет параметр логики, недостающий берется из логики
+        /// </summary>
+        private static void SetParamsModul(BaseRobotModel brm, ModulScriptModel logic)
+        {
+            foreach (var field in logic.GetType().GetFields().Where(f => f.FieldType == typeof(ParamOptimization)))
+            {
+                var param = (ParamOptimization)field.GetValue(logic);
+                param.NameVariable = field.Name;
+                var saved = brm.ParamOptimizationsRobot.FirstOrDefault(p => p.NameParam == param.NameParam);
+                if (saved != null)
+                {
+                    saved.NameVariable = field.Name;
+                    field.SetValue(logic, saved);
+                }
+                else
+                    brm.ParamOptimizationsRobot.Add(param);
+            }
+        }
+
+        /// <summary>
+        /// Данные терминала для логики модуля: инструмент робота, время сервера, позиция счета по
+        /// инструменту и таблицы заявок, сделок и стоп-заявок
+        /// </summary>
+        private static void SetModulData(BaseRobotModel brm, AbstractTerminal terminal)
+        {
+            var logic = brm.ScriptRobot;
+            var finInfo = logic.FinInfo as FinInfoInstrument ?? new FinInfoInstrument();
+            finInfo.Seccode = brm.Instrument;
+            finInfo.ClassCode = brm.TypeClassCode;
+            finInfo.Security = terminal.GetSecurity(brm.Instrument, brm.TypeClassCode);
+            finInfo.Account = brm.Account;
+            finInfo.ClientCode = brm.ClientCode;
+            logic.FinInfo = finInfo;
+            logic.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode };
+            logic.Tables = new TableDataModel
+            {
+                PositionShares = terminal.GetTablePositionShares()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode),
+                PositionFutures = terminal.GetTablePositionFutures()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode)
+            };
+            var tables = brm.TableDataForModul;
+            logic.AllTables = tables;
+            tables.Orders = new ObservableCollection<IOrders>(terminal.GetTableOrders() ?? new List<IOrders>());
+            tables.Deals = new ObservableCollection<IDeals>(terminal.GetTableDeals() ?? new List<IDeals>());
+            tables.Stops = new ObservableCollection<IStop>(terminal.GetTableStopOrders() ?? new List<IStop>());
+            tables.Securuties = new ObservableCollection<ISecurity>(terminal.GetTableCurrentParam() ?? new List<ISecurity>());
+            tables.PositionShares = new ObservableCollection<IPositionShares>(terminal.GetTablePositionShares() ?? new List<IPositionShares>());
+            tables.PositionFutures = new ObservableCollection<IPositionFutures>(terminal.GetTablePositionFutures() ?? new List<IPositionFutures>());
         }
 
         /// <summary>
@@ -128,7 +178,8 @@ namespace ModulSolution.Logic
                     continue;
                 try
                 {
-                    SetTables(brm, terminal);
+                    if (brm.ScriptRobot is ModulScriptModel)
+                        SetModulData(brm, terminal);
                     brm.ScriptRobot.Execute();
                 }
                 catch (Exception ex)
@@ -136,36 +187,6 @@ namespace ModulSolution.Logic
                     brm.AddLog(ex.Message, AllTerminals.TimeServer);
                 }
             }
-        }
-
-        /// <summary>
-        /// Скрипту робота модуля - время сервера, счет робота и таблицы его терминала
-        /// </summary>
-        private static void SetTables(BaseRobotModel brm, AbstractTerminal terminal)
-        {
-            var script = brm.ScriptRobot;
-            var service = script.Service as ServicePropertiesModel ?? new ServicePropertiesModel();
-            service.ServerTime = terminal.GetServerTime();
-            script.Service = service;
-            var finInfo = script.FinInfo as FinInfoInstrument ?? new FinInfoInstrument();
-            finInfo.Account = brm.Account;
-            finInfo.ClientCode = brm.ClientCode;
-            script.FinInfo = finInfo;
-            var tables = script.AllTables;
-            tables.Securuties = Table(terminal.GetTableCurrentParam());
-            tables.Deals = Table(terminal.GetTableDeals());
-            tables.Orders = Table(terminal.GetTableOrders());
-            tables.Stops = Table(terminal.GetTableStopOrders());
-            tables.PositionShares = Table(terminal.GetTablePositionShares());
-            tables.PositionFutures = Table(terminal.GetTablePositionFutures());
-            tables.MoneyShares = Table(terminal.GetTableLimitMoneyShares());
-            tables.MoneyFutures = Table(terminal.GetTableLimitMoneyFurures());
-            brm.TableDataForModul = tables;
-        }
-
-        private static ObservableCollection<T> Table<T>(IEnumerable<T> rows)
-        {
-            return new ObservableCollection<T>(rows ?? Enumerable.Empty<T>());
         }
 
         /// <summary>

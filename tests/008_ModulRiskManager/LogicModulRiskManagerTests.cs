@@ -36,14 +36,8 @@ namespace Tests.ModulRiskManagerTests
             Quote("SBER", 99, 101);
             Quote("GAZP", 149, 151);
 
-            // параметры нового робота - поля логики (как в окне роботов), лимиты - как их пишет вкладка лимитов
-            var logic = new LogicModulRiskManager();
-            foreach (var field in logic.GetType().GetFields())
-                if (field.GetValue(logic) is ParamOptimization param)
-                {
-                    param.NameVariable = field.Name;
-                    _robot.ParamOptimizationsRobot.Add(param);
-                }
+            // новый робот получает параметры логики, лимиты - как их пишет вкладка лимитов
+            new LogicModuls(_all).AddEvenForModuls(_robot, null, new LogicModulRiskManager());
             Param(NameParamLogicModulRisk.Symbol).ListString = new[] { "SBER" }.ToList();
             Param(NameParamLogicModulRisk.LimiListLong).ListInt = new[] { 10 }.ToList();
             Param(NameParamLogicModulRisk.LimiListShort).ListInt = new[] { 10 }.ToList();
@@ -68,8 +62,6 @@ namespace Tests.ModulRiskManagerTests
         // запуск робота и смены таблиц терминала (заявка другого счета выставлена и снята), по которым работает логика
         void Run(int passes)
         {
-            if (!_robot.IsRun)
-                new LogicModuls(_all).AddEvenForModuls(_robot, null, new LogicModulRiskManager());
             _robot.IsRun = true;
             for (var i = 0; i < passes; i++)
                 _server.TransactionOrder(new ParamOfTransactionModel { TypeOrder = ConfigTermins.TypeRequestForTransactionKillOrder, OrderNumberForKill = Order("A2", "SBER", 'B', 1, 50) }, null);

@@ -108,9 +108,13 @@ namespace ModulSolution.Logic
             foreach (var field in logic.GetType().GetFields().Where(f => f.FieldType == typeof(ParamOptimization)))
             {
                 var param = (ParamOptimization)field.GetValue(logic);
+                param.NameVariable = field.Name;
                 var saved = brm.ParamOptimizationsRobot.FirstOrDefault(p => p.NameParam == param.NameParam);
                 if (saved != null)
+                {
+                    saved.NameVariable = field.Name;
                     field.SetValue(logic, saved);
+                }
                 else
                     brm.ParamOptimizationsRobot.Add(param);
             }
@@ -127,6 +131,8 @@ namespace ModulSolution.Logic
             finInfo.Seccode = brm.Instrument;
             finInfo.ClassCode = brm.TypeClassCode;
             finInfo.Security = terminal.GetSecurity(brm.Instrument, brm.TypeClassCode);
+            finInfo.Account = brm.Account;
+            finInfo.ClientCode = brm.ClientCode;
             logic.FinInfo = finInfo;
             logic.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode };
             logic.Tables = new TableDataModel
@@ -135,9 +141,13 @@ namespace ModulSolution.Logic
                 PositionFutures = terminal.GetTablePositionFutures()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode)
             };
             var tables = brm.TableDataForModul;
+            logic.AllTables = tables;
             tables.Orders = new ObservableCollection<IOrders>(terminal.GetTableOrders() ?? new List<IOrders>());
             tables.Deals = new ObservableCollection<IDeals>(terminal.GetTableDeals() ?? new List<IDeals>());
             tables.Stops = new ObservableCollection<IStop>(terminal.GetTableStopOrders() ?? new List<IStop>());
+            tables.Securuties = new ObservableCollection<ISecurity>(terminal.GetTableCurrentParam() ?? new List<ISecurity>());
+            tables.PositionShares = new ObservableCollection<IPositionShares>(terminal.GetTablePositionShares() ?? new List<IPositionShares>());
+            tables.PositionFutures = new ObservableCollection<IPositionFutures>(terminal.GetTablePositionFutures() ?? new List<IPositionFutures>());
         }
 
         /// <summary>

@@ -125,36 +125,31 @@ namespace ModulSolution.View.UC
 			}
 
 
-			// A new range gets a random ID from 0 to 99 999 999; nothing here checks it against
-			// IDs already in use.
-			if(_timeOpenPozModel.IsNew)
-				_timeOpenPozModel.ID = new Random().Next(0, 100000000);
+			_timeOpenPozModel.IsTorgMonday = ChbxMonday.IsChecked == true;
+			_timeOpenPozModel.IsTorgTuesday = ChbxTuesday.IsChecked == true;
+			_timeOpenPozModel.IsTorgWednesday = ChbxWednesday.IsChecked == true;
+			_timeOpenPozModel.IsTorgThursday = ChbxThursday.IsChecked == true;
+			_timeOpenPozModel.IsTorgFriday = ChbxFriday.IsChecked == true;
+			_timeOpenPozModel.IsTorgSaturday = ChbxSaturday.IsChecked == true;
+			_timeOpenPozModel.IsTorgSunday = ChbxSunday.IsChecked == true;
 
-			_timeOpenPozModel.IsMonday = ChbxMonday.IsChecked == true;
-			_timeOpenPozModel.IsTuesday = ChbxTuesday.IsChecked == true;
-			_timeOpenPozModel.IsWednesday = ChbxWednesday.IsChecked == true;
-			_timeOpenPozModel.IsThursday = ChbxThursday.IsChecked == true;
-			_timeOpenPozModel.IsFriday = ChbxFriday.IsChecked == true;
-			_timeOpenPozModel.IsSaturday = ChbxSaturday.IsChecked == true;
-			_timeOpenPozModel.IsSunday = ChbxSunday.IsChecked == true;
-
-			_timeOpenPozModel.StartTime = DateTime.Parse(TxbxStartTime.Text);
-			_timeOpenPozModel.EndTime = DateTime.Parse(TxbxEndTime.Text);
+			_timeOpenPozModel.TimeStart = DateTime.Parse(TxbxStartTime.Text);
+			_timeOpenPozModel.TimeEnd = DateTime.Parse(TxbxEndTime.Text);
 
 			//притязательные роботы всегда закрываются перед концом торговли
 			_timeOpenPozModel.IsClosePoz = ChbxIsClosePoz.IsChecked == true
 			                               || typeAction == TypeActionAfterTimeTrade.OnClosePositionOpenNewPoz;
-			// TimeBeforeClose keeps its old value when closing is off, and its text is parsed only
-			// in this case.
+			// The close time is kept as the seconds it lies before the end of the range; it keeps
+			// its old value when closing is off, and its text is parsed only in this case.
 			if(_timeOpenPozModel.IsClosePoz)
-				_timeOpenPozModel.TimeBeforeClose = DateTime.Parse(TxbxTimeBeforeClose.Text);
+				_timeOpenPozModel.TimeBeforeEnd = (int)(endTime - DateTime.Parse(TxbxTimeBeforeClose.Text)).TotalSeconds;
 
 
-			_timeOpenPozModel.IsKillOpenOrder = ChbxKillOpenOrder.IsChecked == true;
-			_timeOpenPozModel.IsKillCloseOrder = ChbxKillCloseOrder.IsChecked == true;
+			_timeOpenPozModel.IsKillOrdersForOpen = ChbxKillOpenOrder.IsChecked == true;
+			_timeOpenPozModel.IsKillOrdersForClose = ChbxKillCloseOrder.IsChecked == true;
 
 
-			_timeOpenPozModel.TypeActionAfterTimeTrade = typeAction;
+			_timeOpenPozModel.TypeAction = typeAction.ToString();
 
 			// Setting DialogResult on a window opened with ShowDialog already closes it.
 			DialogResult = true;

@@ -82,7 +82,6 @@ namespace TerminalZenravo
         /// </summary>
         private readonly string _pathData = AppDomain.CurrentDomain.BaseDirectory;
         private string PathModuls => Path.Combine(_pathData, PluginLoader.ModulsFolder);
-        private string PathSetting => Path.Combine(_pathData, "MainSetting.xml");
         private string PathWindows => Path.Combine(_pathData, "Windows.txt");
 
         private List<IPlugin> _plugins = new List<IPlugin>();
@@ -97,8 +96,7 @@ namespace TerminalZenravo
             if (File.Exists(PathWindows))
                 _windows = File.ReadAllLines(PathWindows).ToList();
 
-            MainSettings = MainSettingsStore.Load(PathSetting);
-            MainSettings.Owner = this;
+            MainSettings = MainSettingsStore.Load(MainSettingsStore.PathSetting);
             MainSettings.PathSave = _pathData;
             ConfigMain.MainSetting = MainSettings;
 
@@ -139,7 +137,7 @@ namespace TerminalZenravo
         {
             PluginLoader.Close(_plugins);
             File.WriteAllLines(PathWindows, DocPanel.Items.Select(i => Convert.ToString(i.Caption)));
-            MainSettingsStore.Save(MainSettings, PathSetting);
+            MainSettingsStore.Save(MainSettings, MainSettingsStore.PathSetting);
         }
 
         #region Окна модулей

@@ -4,7 +4,6 @@ namespace Adapter.Utilites { }
 namespace Adapter.ViewModel.CryptoProxyWizard { }
 namespace BelbeNor.CgateInitialization { }
 namespace BelbeNor.CommonSettings.Other { }
-namespace BelbeNor.CommonSettings.TelegramBot { }
 namespace BelbeNor.Source { }
 namespace BelbeNor.UserConnector { }
 namespace BelbeNor.Utils { }
@@ -16,12 +15,10 @@ namespace Ets.Model.DataModel.SettingsTerminal { }
 namespace Ets.Model.Model { }
 namespace Ets.Service.Provider { }
 namespace ModulSolution.Logic.TestingPortfelForvard { }
-namespace ModulSolution.SourceStrategy { }
 namespace ModulSolution.ViewModel { }
 namespace OperatorDriver.Utils { }
 namespace TerminalZenravo.MainSettingWizard { }
 namespace TerminalZenravo.ModelMenu { }
 namespace TerminalZenravo.View.Trading { }
 namespace TerminalZenravo.ViewModel.Converter { }
-namespace TerminalZenravo.WorkForm { }
 namespace Utils { }

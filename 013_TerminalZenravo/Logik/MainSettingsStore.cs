@@ -1,3 +1,5 @@
+using System.Linq;
+using Adapter.Config;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Chart;
 using BelbeNor.CommonSettings.Common;
@@ -19,6 +21,8 @@ namespace TerminalZenravo.Logik
     /// </summary>
     public static class MainSettingsStore
     {
+        public static string PathSetting = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "MainSetting.xml");
+
         public static MainSettingsModel Load(string path)
         {
             var settings = new History().LoadMainSetting(path) ?? new MainSettingsModel();
@@ -31,6 +35,11 @@ namespace TerminalZenravo.Logik
             settings.CommonTradingSet = settings.CommonTradingSet ?? new CommonTradingSetting();
             settings.ChartModelSet = settings.ChartModelSet ?? new SettingChartModel();
             settings.TerminalSettng = settings.TerminalSettng ?? new TerminalSettngModel();
+            settings.TerminalSettng.QuikSetting = settings.TerminalSettng.QuikSetting ?? new QuikSettingModel();
+            settings.TerminalSettng.TrConSetting = settings.TerminalSettng.TrConSetting ?? new TrConSettingModel();
+            settings.TerminalSettng.CgateSetting = settings.TerminalSettng.CgateSetting ?? new CgateSettingModel();
+            settings.CommonTradingSet.ComissionCommon = settings.CommonTradingSet.ComissionCommon ?? new ComissionCommonSettingModel();
+            settings.CommonTradingSet.ComissionCommon.ComisModelList = settings.CommonTradingSet.ComissionCommon.ComisModelList ?? new System.Collections.ObjectModel.ObservableCollection<ComissionSettingModel>();
             settings.ProxySettings = settings.ProxySettings ?? new ProxySettingModel();
             settings.DataSourceSetting = settings.DataSourceSetting ?? new DataSourceSettingModel();
             var notice = settings.NoticeSet = settings.NoticeSet ?? new NoticeSetting();
@@ -41,6 +50,8 @@ namespace TerminalZenravo.Logik
             notice.TelegramNoticeSet = notice.TelegramNoticeSet ?? new TelegramNotice();
             notice.TxtNoticeSet = notice.TxtNoticeSet ?? new TxtxNoticeModel();
             notice.SettingNoticesModels = notice.SettingNoticesModels ?? new System.Collections.Generic.List<SettingNoticesModel>();
+            foreach (var name in ConfigTermins.NoticeList.Where(n => notice.SettingNoticesModels.All(s => s.Name != n)))
+                notice.SettingNoticesModels.Add(new SettingNoticesModel { Name = name });
             return settings;
         }
 

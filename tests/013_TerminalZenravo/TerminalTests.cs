@@ -11,7 +11,10 @@ using LicenseServer;
 using LocalServers;
 using ModulSolution.Function;
 using ModulSolution.Model;
-using Newtonsoft.Json;
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+using System.Xml;
+using TerminalZenravo.View.MainSettingWizard.UcNoticeSetting;
 using TerminalAdapterAndCore.Security;
 using TerminalZenravo.Controller;
 using TerminalZenravo.Logik;
@@ -92,6 +95,31 @@ namespace Tests.TerminalZenravoTests
                 Assert.Contains("SBER", message.Text);
                 Assert.Equal(new[] { "SBER;Buy;250.5", "GAZP;Sell;150" }, File.ReadAllLines(Path.Combine(_dir, "Signals.txt")));
             }
+        }
+
+        [Fact]
+        public void SignalFileSettingsEditedOnThePageAreSavedAndReadBack()
+        {
+            // страница файла сигналов правит теги; настройки пишутся тем же сериализатором, что и
+            // главные настройки (MainSettingsModel под Mono не загружается: в ней поле Window)
+            var tags = new ObservableCollection<Tags>
+            {
+                new Tags { Tag = Tag.R_SYMBOL.GetEnumDescription(), Description = "Инструмент", TestValue = "SBER" },
+                new Tags { Tag = Tag.R_PRICE.GetEnumDescription(), Description = "Цена", TestValue = "1" }
+            };
+            var setting = new TxtxNoticeModel { IsWriteSignalToFile = true, PathToSave = _dir, FormatSignal = "{SYMBOL}={PRICE}" };
+            Tags.ToSetting(tags, setting);
+
+            var text = new StringWriter();
+            using (var writer = XmlWriter.Create(text))
+                new DataContractSerializer(typeof(TxtxNoticeModel)).WriteObject(writer, setting);
+            TxtxNoticeModel read;
+            using (var reader = XmlReader.Create(new StringReader(text.ToString())))
+                read = (TxtxNoticeModel)new DataContractSerializer(typeof(TxtxNoticeModel)).ReadObject(reader);
+
+            var back = Tags.FromSetting(read);
+            Assert.Equal(tags.Select(t => (t.Tag, t.Description, t.TestValue)), back.Select(t => (t.Tag, t.Description, t.TestValue)));
+            Assert.Equal("GAZP=150", NoticeSender.FormatSignal(read, new NoticeModel { Symbol = "GAZP", Price = "150" }));
         }
 
         [Fact]

@@ -21,5 +21,10 @@ namespace ModulSolution.Model
         public string TradelListDescription { get; set; }
         public string LimitContrac { get; set; }
         public string PriceCut { get; set; }
+
+        /// <summary>
+        /// Параметры скрипта статистики с весами (форвард-тест)
+        /// </summary>
+        public System.Collections.Generic.List<BelbeNor.CommonSettings.Testing.UserParamModel> StratedyParameters { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -15,6 +16,11 @@ using NLog;
 using BelbeNor;
 using BelbeNor.CommonSettings;
 using BelbeNor.Models;
+using TerminalZenravo.Logik;
+using TerminalZenravo.View.MainSettingWizard.CommonSetting;
+using TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting;
+using TerminalZenravo.View.MainSettingWizard.ForvardTestSetting;
+using TerminalZenravo.View.MainSettingWizard.SourceDataSetting;
 using TerminalZenravo.View.MainSettingWizard.UcTestingSetting;
 
 namespace TerminalZenravo.View.MainSettingWizard
@@ -32,6 +38,20 @@ namespace TerminalZenravo.View.MainSettingWizard
         /// </summary>
         private MainSettingsModel _settings;
         private ObservableCollection<ForeignInstrumentModel> _listInst;
+        private AllTerminals _allTerminals;
+        private DataRobots _data;
+        private Storages _storageItem;
+
+        public Logger Logger = LogManager.GetLogger("MainSetting");
+        public Logger LogError = MainWindow.LogError;
+
+        /// <summary>
+        /// Показанные страницы настроек, последняя - текущая
+        /// </summary>
+        public List<UIElement> UcSettings = new List<UIElement>();
+        public int UcSettingsCount => UcSettings.Count;
+        public UIElement _userControl;
+        public AllTerminals AllTerminalsInProject => _allTerminals;
 
         #endregion
 
@@ -45,6 +65,9 @@ namespace TerminalZenravo.View.MainSettingWizard
         public MainSetting(AllTerminals allTerminals, DataRobots data, Storages StorageItem)
         {
             InitializeComponent();
+            _allTerminals = allTerminals;
+            _data = data;
+            _storageItem = StorageItem;
             // Throws at runtime if the resource key is missing; this overload sets a DataContext
             // and the menuItem overload does not.
             DataContext = Application.Current.Resources["ProxyWizardViewModel"];
@@ -53,8 +76,13 @@ namespace TerminalZenravo.View.MainSettingWizard
 
             LoadSettingTerminals();
         }
+        /// <summary>
+        /// Страницы правят настройки программы (настройки терминалов) и инструменты IB TWS
+        /// </summary>
         private void LoadSettingTerminals()
         {
+            _settings = _allTerminals.MainSettings;
+            _listInst = _data.ForeignInstrumentModelList;
         }
         private void SetInstr(ObservableCollection<AvalibleInstrumentsModel> col)
         {
@@ -76,7 +104,9 @@ namespace TerminalZenravo.View.MainSettingWizard
         public MainSetting(AllTerminals allTerminals, DataRobots data, string menuItem)
         {
             InitializeComponent();
-            // menuItem and allTerminals go unused here, and DataContext stays unset.
+            _allTerminals = allTerminals;
+            _data = data;
+            // menuItem goes unused here, and DataContext stays unset.
             Title = $"{Adapter.Properties.Resources.MainSetting__Legend_MainSetting} - ({string.Join(", ", data.StratetgyFolderList.Select(z => z.Name).ToList())})";
             LoadSettingTerminals();
         }
@@ -96,12 +126,60 @@ namespace TerminalZenravo.View.MainSettingWizard
         #region Обработчик кнопки применения и закрытия
         private void BtnSave_Click(object sender, RoutedEventArgs e)
         {
+            GridWizard.Children.Clear();
+            MainSettingsStore.Save(_settings, MainSettingsStore.PathSetting);
             Close();
         }
 
         #endregion
+        /// <summary>
+        /// Страница выбранного пункта дерева
+        /// </summary>
         void TrvSetting_OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<Object> e)
         {
+            UIElement page = null;
+            if (e.NewValue == TrvCommon) page = new UcCommonSetting(_settings, this);
+            else if (e.NewValue == TrvCgate) page = new UcCgateSetting(_settings, this);
+            else if (e.NewValue == TrvIbTws) page = new UcIbTwsSetting(_settings, this, _listInst);
+            else if (e.NewValue == TrvTest) page = new StackPanel { Children = { new UcTestMain(_settings, this), new UcTestComiss(_settings, this) } };
+            else if (e.NewValue == TrvOptimization) page = new UcOptimization(_data, _settings, this);
+            else if (e.NewValue == TrvForvardTest) page = new UcForvardTest(_data, _settings, this);
+            else if (e.NewValue == TrvChart) page = new UcChartSetting(_settings, this);
+            else if (e.NewValue == TrvSourceData) page = new UcSourceDataSetting(_settings, this);
+            if (page == null)
+                return;
+            UcSettings.Add(page);
+            _userControl = page;
+            GridWizard.Children.Clear();
+            GridWizard.Children.Add(page);
+        }
+
+        /// <summary>
+        /// Страница ушла: настройки, которые она сохранила, записываются в файл
+        /// </summary>
+        public void ReloaderControlMainSetting()
+        {
+            MainSettingsStore.Save(_settings, MainSettingsStore.PathSetting);
+        }
+
+        public void AddToLogFatalError(string text)
+        {
+            Logger.Fatal(text);
+        }
+
+        public void SaveErrorInTxtFile(string text)
+        {
+            File.AppendAllText(Path.Combine(PatchsAndSetting.SetOfDirectory, "Errors.txt"), text + Environment.NewLine);
+        }
+
+        public void MessageWarning(string text)
+        {
+            MessageBox.Show(text, Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+        }
+
+        public void MessageInformation(string text)
+        {
+            MessageBox.Show(text, Title, MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
         #endregion

@@ -39,11 +39,11 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting
         {
             try
             {
-                ChbxCheckAutoUpdate.IsChecked = _mainSettingsModel.CheckAutoUpdate;
-                ChbxDebugUpdate.IsChecked = _mainSettingsModel.DebugUpdate;
+                ChbxCheckAutoUpdate.IsChecked = _mainSettingsModel.ComSetting.CheckAutoUpdate;
+                ChbxDebugUpdate.IsChecked = _mainSettingsModel.ComSetting.CheckDebugUpdate;
 
-                ChbxSaveTradeList.IsChecked = _mainSettingsModel.SaveTradesList;
-                ChbxSaveClasterVolume.IsChecked = _mainSettingsModel.SaveClasterVolumes;
+                ChbxSaveTradeList.IsChecked = _mainSettingsModel.ComSetting.IsSaveTradeListInRobot;
+                ChbxSaveClasterVolume.IsChecked = _mainSettingsModel.ComSetting.IsSaveClasterVolume;
                 TxbxDeepSaveClaster.Text = $"{_mainSettingsModel.DeepSaveClasterPrice}";
 
                 ChbxAutoLoadScirpt.IsChecked = _mainSettingsModel.AutoLoadScirpt;
@@ -52,12 +52,12 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting
                 // Only feeds BtnRecovery below. Recovery is enabled exactly when update checking
                 // is on.
                 var visibilityUpdated = Visibility.Collapsed;
-                if (_mainSettingsModel.CheckAutoUpdate)
+                if (_mainSettingsModel.ComSetting.CheckAutoUpdate)
                     visibilityUpdated = Visibility.Visible;
 
                 // Debug updates only make sense with update checking on, so the box is disabled
                 // otherwise. Its stored value is still loaded and saved.
-                ChbxDebugUpdate.IsEnabled = _mainSettingsModel.CheckAutoUpdate;
+                ChbxDebugUpdate.IsEnabled = _mainSettingsModel.ComSetting.CheckAutoUpdate;
 
                 BtnRecovery.IsEnabled = visibilityUpdated == Visibility.Visible;
             }
@@ -91,11 +91,11 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting
         {
             try
             {
-                _mainSettingsModel.CheckAutoUpdate = ChbxCheckAutoUpdate.IsChecked.Value;
-                _mainSettingsModel.DebugUpdate = ChbxDebugUpdate.IsChecked.Value;
+                _mainSettingsModel.ComSetting.CheckAutoUpdate = ChbxCheckAutoUpdate.IsChecked.Value;
+                _mainSettingsModel.ComSetting.CheckDebugUpdate = ChbxDebugUpdate.IsChecked.Value;
 
-                _mainSettingsModel.SaveTradesList = ChbxSaveTradeList.IsChecked.Value;     //сохранять записи о сделках в отдельный файл (только по включенным роботам)
-                _mainSettingsModel.SaveClasterVolumes = ChbxSaveClasterVolume.IsChecked.Value;  // сохранять кластерные свечи в файл
+                _mainSettingsModel.ComSetting.IsSaveTradeListInRobot = ChbxSaveTradeList.IsChecked.Value;     //сохранять записи о сделках в отдельный файл (только по включенным роботам)
+                _mainSettingsModel.ComSetting.IsSaveClasterVolume = ChbxSaveClasterVolume.IsChecked.Value;  // сохранять кластерные свечи в файл
                 // Convert.ToInt32 throws on empty or non-numeric text or on values past int range.
                 // The catch below then skips every assignment after this line and the model's own
                 // Save.

@@ -10,6 +10,8 @@ using ModulSolution.SourceStrategy;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Other;
 using BelbeNor.CommonSettings.Testing;
+using BelbeNor.CommonSettings.Forvard;
+using TerminalZenravo.Logik;
 using StyleAndControls.Controls;
 using TerminalZenravo.MainSettingWizard;
 
@@ -47,46 +49,46 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
 
         private void LoadSetting()
         {
-            TxbxCountResult.Text = _mainSettingsModel.CountResult.ToString();
-            ChbxSaveDeals.IsChecked = _mainSettingsModel.IsNeadToSaveDeal;
-            TxbxTestHistory.Text = _mainSettingsModel.ForvardTest.HistoryTestCount.ToString();
-            CmbxTypeTestHistory.SelectedIndex = _mainSettingsModel.ForvardTest.TypeHistoryTest;
-            TxbxTestReal.Text = _mainSettingsModel.ForvardTest.RealTestCount.ToString();
-            CmbxTypeTestReal.SelectedIndex = _mainSettingsModel.ForvardTest.TypeRealTest;
-            ChbxIsFinalResultNormaFromMaxweight.IsChecked = _mainSettingsModel.ForvardTest.IsFinalResultNormaFromMaxweight;
-            TxbxProfit.Text = _mainSettingsModel.ForvardTest.Profit.ToString();
-            TxbxProfitWeight.Text = _mainSettingsModel.ForvardTest.ProfitWeight.ToString();
-            TxbxProfitFacor.Text = _mainSettingsModel.ForvardTest.ProfitFactor.ToString();
-            TxbxProfitFacorWeight.Text = _mainSettingsModel.ForvardTest.ProfitFactorWeight.ToString();
-            TxbxKoefSharp.Text = _mainSettingsModel.ForvardTest.SharpeRatio.ToString();
-            TxbxKoefSharpWeight.Text = _mainSettingsModel.ForvardTest.SharpeRatioWeight.ToString();
-            TxbxDeals.Text = _mainSettingsModel.ForvardTest.DealsCount.ToString();
-            TxbxDealsWeight.Text = _mainSettingsModel.ForvardTest.DealsCountWeight.ToString();
-            TxbxDealsProfit.Text = _mainSettingsModel.ForvardTest.DealsProfit.ToString();
-            TxbxDealsProfitWeight.Text = _mainSettingsModel.ForvardTest.DealsProfitWeight.ToString();
-            TxbxDd.Text = _mainSettingsModel.ForvardTest.Dd.ToString();
-            TxbxDdtWeight.Text = _mainSettingsModel.ForvardTest.DdWeight.ToString();
-            TxbxAvgProfitPercents.Text = _mainSettingsModel.ForvardTest.AvgProfitPercents.ToString();
-            TxbxAvgProfitPercentsWeight.Text = _mainSettingsModel.ForvardTest.AvgProfitPercentsWeight.ToString();
-            TxbxFactorRecovery.Text = _mainSettingsModel.ForvardTest.FactorRecovery.ToString();
-            TxbxFactorRecoveryWeight.Text = _mainSettingsModel.ForvardTest.FactorRecoveryWeight.ToString();
-            TxbxProfitTestsPercents.Text = _mainSettingsModel.ForvardTest.ProfitTestsPercents.ToString();
-            TxbxProfitTestsPercentsWeight.Text = _mainSettingsModel.ForvardTest.ProfitTestsPercentsWeight.ToString();
-            TxbxDdReal.Text = _mainSettingsModel.ForvardTest.DdReal.ToString();
-            TxbxDdRealWeight.Text = _mainSettingsModel.ForvardTest.DdRealWeight.ToString();
-            TxbxWFE.Text = _mainSettingsModel.ForvardTest.WFE.ToString();
-            TxbxWFEWeight.Text = _mainSettingsModel.ForvardTest.WFEWeight.ToString();
-            TxbxProfitDd.Text = _mainSettingsModel.ForvardTest.ProfitDd.ToString();
-            TxbxProfitDdWeight.Text = _mainSettingsModel.ForvardTest.ProfitDdWeight.ToString();
+            TxbxCountResult.Text = _mainSettingsModel.ForvardSetting.CountResult.ToString();
+            ChbxSaveDeals.IsChecked = _mainSettingsModel.ForvardSetting.IsSaveTrades;
+            TxbxTestHistory.Text = _mainSettingsModel.ForvardSetting.HistoryTest.ToString();
+            CmbxTypeTestHistory.SelectedIndex = Convert.ToInt32(_mainSettingsModel.ForvardSetting.HistoryTestType);
+            TxbxTestReal.Text = _mainSettingsModel.ForvardSetting.RealTest.ToString();
+            CmbxTypeTestReal.SelectedIndex = Convert.ToInt32(_mainSettingsModel.ForvardSetting.RealTestType);
+            ChbxIsFinalResultNormaFromMaxweight.IsChecked = _mainSettingsModel.ForvardSetting.IsFinalResultNormaFromMaxweight;
+            TxbxProfit.Text = _mainSettingsModel.ForvardSetting.YearProfitPercents.ToString();
+            TxbxProfitWeight.Text = _mainSettingsModel.ForvardSetting.YearProfitPercentsWeight.ToString();
+            TxbxProfitFacor.Text = _mainSettingsModel.ForvardSetting.ProfitFactor.ToString();
+            TxbxProfitFacorWeight.Text = _mainSettingsModel.ForvardSetting.ProfitFactorWeight.ToString();
+            TxbxKoefSharp.Text = _mainSettingsModel.ForvardSetting.KoefSharp.ToString();
+            TxbxKoefSharpWeight.Text = _mainSettingsModel.ForvardSetting.KoefSharpWeight.ToString();
+            TxbxDeals.Text = _mainSettingsModel.ForvardSetting.Deals.ToString();
+            TxbxDealsWeight.Text = _mainSettingsModel.ForvardSetting.DealsWeight.ToString();
+            TxbxDealsProfit.Text = _mainSettingsModel.ForvardSetting.ProfitDealPercents.ToString();
+            TxbxDealsProfitWeight.Text = _mainSettingsModel.ForvardSetting.ProfitDealPercentsWeight.ToString();
+            TxbxDd.Text = _mainSettingsModel.ForvardSetting.DrowDawn.ToString();
+            TxbxDdtWeight.Text = _mainSettingsModel.ForvardSetting.DrowDawnWeight.ToString();
+            TxbxAvgProfitPercents.Text = _mainSettingsModel.ForvardSetting.AvgProfitLoss.ToString();
+            TxbxAvgProfitPercentsWeight.Text = _mainSettingsModel.ForvardSetting.AvgProfitLossWeight.ToString();
+            TxbxFactorRecovery.Text = _mainSettingsModel.ForvardSetting.FactorRecovery.ToString();
+            TxbxFactorRecoveryWeight.Text = _mainSettingsModel.ForvardSetting.FactorRecoveryWeight.ToString();
+            TxbxProfitTestsPercents.Text = _mainSettingsModel.ForvardSetting.ProfitTestsPercents.ToString();
+            TxbxProfitTestsPercentsWeight.Text = _mainSettingsModel.ForvardSetting.ProfitTestsPercentsWeight.ToString();
+            TxbxDdReal.Text = _mainSettingsModel.ForvardSetting.KoefDd.ToString();
+            TxbxDdRealWeight.Text = _mainSettingsModel.ForvardSetting.KoefDdWeight.ToString();
+            TxbxWFE.Text = _mainSettingsModel.ForvardSetting.AvgForvadreffectivity.ToString();
+            TxbxWFEWeight.Text = _mainSettingsModel.ForvardSetting.AvgForvadreffectivityWeight.ToString();
+            TxbxProfitDd.Text = _mainSettingsModel.ForvardSetting.ProfitDd.ToString();
+            TxbxProfitDdWeight.Text = _mainSettingsModel.ForvardSetting.ProfitDdWeight.ToString();
 
             // The script list is refilled before the saved script is selected; otherwise the saved
             // name could be missing from the items and the selection would not take.
             InvokeScript.UpdateUserScript(CmbxSelectScriptStatistic, ScriptTester.StatScript);
-            AddControls(_mainSettingsModel.ForvardTest.SelectStatisticsModel.SetingAndWeight.ToList());
+            AddControls(_mainSettingsModel.ForvardSetting.UserParam.ToList());
             // The selection is set after the rows are built from the saved parameters, so the
             // saved values appear first. Any handler run from this assignment starts from rows
             // that already exist.
-            CmbxSelectScriptStatistic.SelectedItem = _mainSettingsModel.ForvardTest.SelectStatisticsModel.ScriptIndicator;
+            CmbxSelectScriptStatistic.SelectedItem = _mainSettingsModel.ForvardSetting.NameScript;
         }
 
         private void CloseUcTrading()
@@ -98,8 +100,8 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             {
                 // Removes the last child of the dock panel, which this code treats as the current
                 // page, and puts the stored page back in its place.
-                _main.MainDockPanel.Children.RemoveAt(_main.MainDockPanel.Children.Count - 1);
-                _main.MainDockPanel.Children.Add(param);
+                _main.GridWizard.Children.RemoveAt(_main.GridWizard.Children.Count - 1);
+                _main.GridWizard.Children.Add(param);
             }
         }
         private void Save()
@@ -111,7 +113,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             {
                 // Each numeric field is converted in its own try block, so one bad entry is logged
                 // and leaves only that setting unchanged while the rest are still saved.
-                _mainSettingsModel.CountResult = Convert.ToInt32(TxbxCountResult.Text);
+                _mainSettingsModel.ForvardSetting.CountResult = Convert.ToInt32(TxbxCountResult.Text);
             }
             catch (Exception e)
             {
@@ -119,7 +121,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             }
             try
             {
-                _mainSettingsModel.IsNeadToSaveDeal = ChbxSaveDeals.IsChecked == true;
+                _mainSettingsModel.ForvardSetting.IsSaveTrades = ChbxSaveDeals.IsChecked == true;
             }
             catch (Exception e)
             {
@@ -127,7 +129,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             }
             try
             {
-                _mainSettingsModel.ForvardTest.HistoryTestCount = Convert.ToInt32(TxbxTestHistory.Text);
+                _mainSettingsModel.ForvardSetting.HistoryTest = Convert.ToInt32(TxbxTestHistory.Text);
             }
             catch (Exception e)
             {
@@ -136,21 +138,21 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
 
             // SelectedIndex is -1 when nothing is selected, and that value is stored as the test
             // type.
-            _mainSettingsModel.ForvardTest.TypeHistoryTest = CmbxTypeTestHistory.SelectedIndex;
+            _mainSettingsModel.ForvardSetting.HistoryTestType = CmbxTypeTestHistory.SelectedIndex.ToString();
 
             try
             {
-                _mainSettingsModel.ForvardTest.RealTestCount = Convert.ToInt32(TxbxTestReal.Text);
+                _mainSettingsModel.ForvardSetting.RealTest = Convert.ToInt32(TxbxTestReal.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации в int" + e);
             }
 
-            _mainSettingsModel.ForvardTest.TypeRealTest = CmbxTypeTestReal.SelectedIndex;
+            _mainSettingsModel.ForvardSetting.RealTestType = CmbxTypeTestReal.SelectedIndex.ToString();
             try
             {
-                _mainSettingsModel.ForvardTest.IsFinalResultNormaFromMaxweight = ChbxIsFinalResultNormaFromMaxweight.IsChecked == true;
+                _mainSettingsModel.ForvardSetting.IsFinalResultNormaFromMaxweight = ChbxIsFinalResultNormaFromMaxweight.IsChecked == true;
             }
             catch (Exception e)
             {
@@ -159,7 +161,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
 
             try
             {
-                _mainSettingsModel.ForvardTest.Profit = Convert.ToDouble(TxbxProfit.Text);
+                _mainSettingsModel.ForvardSetting.YearProfitPercents = Convert.ToDouble(TxbxProfit.Text);
             }
             catch (Exception e)
             {
@@ -167,12 +169,12 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             }
             // Weights are stored as raw text with no conversion, so any input, even empty or
             // non-numeric, is saved as typed.
-            _mainSettingsModel.ForvardTest.ProfitWeight = TxbxProfitWeight.Text;
-            _mainSettingsModel.ForvardTest.SharpeRatioWeight = TxbxKoefSharpWeight.Text;
+            _mainSettingsModel.ForvardSetting.YearProfitPercentsWeight = Convert.ToDouble(TxbxProfitWeight.Text);
+            _mainSettingsModel.ForvardSetting.KoefSharpWeight = Convert.ToDouble(TxbxKoefSharpWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.SharpeRatio = Convert.ToDouble(TxbxKoefSharp.Text);
+                _mainSettingsModel.ForvardSetting.KoefSharp = Convert.ToDouble(TxbxKoefSharp.Text);
             }
             catch (Exception e)
             {
@@ -181,107 +183,107 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
 
             try
             {
-                _mainSettingsModel.ForvardTest.DealsCount = Convert.ToInt32(TxbxDeals.Text);
+                _mainSettingsModel.ForvardSetting.Deals = Convert.ToInt32(TxbxDeals.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации количество сделок : " + e);
             }
-            _mainSettingsModel.ForvardTest.DealsCountWeight = TxbxDealsWeight.Text;
+            _mainSettingsModel.ForvardSetting.DealsWeight = Convert.ToDouble(TxbxDealsWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.DealsProfit = Convert.ToDouble(TxbxDealsProfit.Text);
+                _mainSettingsModel.ForvardSetting.ProfitDealPercents = Convert.ToDouble(TxbxDealsProfit.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации прибыль на сделку : " + e);
             }
-            _mainSettingsModel.ForvardTest.DealsProfitWeight = TxbxDealsProfitWeight.Text;
+            _mainSettingsModel.ForvardSetting.ProfitDealPercentsWeight = Convert.ToDouble(TxbxDealsProfitWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.Dd = Convert.ToDouble(TxbxDd.Text);
+                _mainSettingsModel.ForvardSetting.DrowDawn = Convert.ToDouble(TxbxDd.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации DD : " + e);
             }
-            _mainSettingsModel.ForvardTest.DdWeight = TxbxDdtWeight.Text;
+            _mainSettingsModel.ForvardSetting.DrowDawnWeight = Convert.ToDouble(TxbxDdtWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.AvgProfitPercents = Convert.ToDouble(TxbxAvgProfitPercents.Text);
+                _mainSettingsModel.ForvardSetting.AvgProfitLoss = Convert.ToDouble(TxbxAvgProfitPercents.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации AvgProfitPercents : " + e);
             }
-            _mainSettingsModel.ForvardTest.AvgProfitPercentsWeight = TxbxAvgProfitPercentsWeight.Text;
+            _mainSettingsModel.ForvardSetting.AvgProfitLossWeight = Convert.ToDouble(TxbxAvgProfitPercentsWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.FactorRecovery = Convert.ToDouble(TxbxFactorRecovery.Text);
+                _mainSettingsModel.ForvardSetting.FactorRecovery = Convert.ToDouble(TxbxFactorRecovery.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации FactorRecovery : " + e);
             }
-            _mainSettingsModel.ForvardTest.FactorRecoveryWeight = TxbxFactorRecoveryWeight.Text;
+            _mainSettingsModel.ForvardSetting.FactorRecoveryWeight = Convert.ToDouble(TxbxFactorRecoveryWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.ProfitFactor = Convert.ToDouble(TxbxProfitFacor.Text);
+                _mainSettingsModel.ForvardSetting.ProfitFactor = Convert.ToDouble(TxbxProfitFacor.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации ProfitFactor : " + e);
             }
-            _mainSettingsModel.ForvardTest.ProfitFactorWeight = TxbxProfitFacorWeight.Text;
+            _mainSettingsModel.ForvardSetting.ProfitFactorWeight = Convert.ToDouble(TxbxProfitFacorWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.ProfitTestsPercents = Convert.ToDouble(TxbxProfitTestsPercents.Text);
+                _mainSettingsModel.ForvardSetting.ProfitTestsPercents = Convert.ToDouble(TxbxProfitTestsPercents.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации ProfitTestsPercents : " + e);
             }
-            _mainSettingsModel.ForvardTest.ProfitTestsPercentsWeight = TxbxProfitTestsPercentsWeight.Text;
+            _mainSettingsModel.ForvardSetting.ProfitTestsPercentsWeight = Convert.ToDouble(TxbxProfitTestsPercentsWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.DdReal = Convert.ToDouble(TxbxDdReal.Text);
+                _mainSettingsModel.ForvardSetting.KoefDd = Convert.ToDouble(TxbxDdReal.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации DdReal : " + e);
             }
-            _mainSettingsModel.ForvardTest.DdRealWeight = TxbxDdRealWeight.Text;
+            _mainSettingsModel.ForvardSetting.KoefDdWeight = Convert.ToDouble(TxbxDdRealWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.WFE = Convert.ToDouble(TxbxWFE.Text);
+                _mainSettingsModel.ForvardSetting.AvgForvadreffectivity = Convert.ToDouble(TxbxWFE.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации WFE : " + e);
             }
-            _mainSettingsModel.ForvardTest.WFEWeight = TxbxWFEWeight.Text;
+            _mainSettingsModel.ForvardSetting.AvgForvadreffectivityWeight = Convert.ToDouble(TxbxWFEWeight.Text);
 
             try
             {
-                _mainSettingsModel.ForvardTest.ProfitDd = Convert.ToDouble(TxbxProfitDd.Text);
+                _mainSettingsModel.ForvardSetting.ProfitDd = Convert.ToDouble(TxbxProfitDd.Text);
             }
             catch (Exception e)
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации ProfitDd : " + e);
             }
-            _mainSettingsModel.ForvardTest.ProfitDdWeight = TxbxProfitDdWeight.Text;
+            _mainSettingsModel.ForvardSetting.ProfitDdWeight = Convert.ToDouble(TxbxProfitDdWeight.Text);
 
             // The saved list is cleared and refilled from the rows on screen, so parameters of a
             // script that is no longer shown are dropped, and an empty panel saves an empty list.
-            _mainSettingsModel.ForvardTest.SelectStatisticsModel.SetingAndWeight.Clear();
+            _mainSettingsModel.ForvardSetting.UserParam.Clear();
             // _addGrids is null until AddControls has run once. LoadSetting always calls it, so
             // Save relies on the page having been loaded before it was unloaded.
             for (int i = 0; i < _addGrids.Count; i++)
@@ -289,20 +291,20 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
                 // Builds one saved parameter per row that AddControls created; the three lists and
                 // _addGrids share an index, so row i's name, weight and value always go together.
                 // The weight is passed before the value, matching the constructor order used here.
-                UserParamModel userParamModel = new UserParamModel( _names[i].Text, (_weights[i] as TextBox).Text, (_values[i] as TextBox).Text);
+                UserParamModel userParamModel = new UserParamModel { Name = _names[i].Text, Weight = Convert.ToDouble((_weights[i] as TextBox).Text), Value = Convert.ToDouble((_values[i] as TextBox).Text) };
 
-                _mainSettingsModel.ForvardTest.SelectStatisticsModel.SetingAndWeight.Add(userParamModel);
+                _mainSettingsModel.ForvardSetting.UserParam.Add(userParamModel);
             }
 
             // The saved script name is kept when the combo box has no items, so an empty list
             // cannot wipe it. With items but nothing selected, SelectedItem is null and null is
             // stored.
             if (CmbxSelectScriptStatistic.Items.Count > 0)
-                _mainSettingsModel.ForvardTest.SelectStatisticsModel.ScriptIndicator = CmbxSelectScriptStatistic.SelectedItem as string;
+                _mainSettingsModel.ForvardSetting.NameScript = CmbxSelectScriptStatistic.SelectedItem as string;
 
             // Settings are written before the page is swapped out, so what the user entered is
             // persisted even if closing fails.
-            _mainSettingsModel.Save();
+            MainSettingsStore.Save(_mainSettingsModel, MainSettingsStore.PathSetting);
 
             // Navigation happens inside Save, so every path that saves, including Unloaded, also
             // restores the previous page and clears _main._userControl.
@@ -320,7 +322,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             // A new OptimizerSetting replaces the whole forward test block, including the
             // statistics script parameters. Reloading then shows its defaults; CountResult and
             // IsNeadToSaveDeal are outside ForvardTest and keep their values.
-            _mainSettingsModel.ForvardTest = new OptimizerSetting();
+            _mainSettingsModel.ForvardSetting = new ForvardSettingModel();
             LoadSetting();
         }
 
@@ -332,7 +334,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
                 return;
 
             var script =
-                _start.FirstOrDefault(a => a.Name == CmbxSelectScriptStatistic.SelectedItem as string);
+                _start.FirstOrDefault(a => a.NameStratetgy == CmbxSelectScriptStatistic.SelectedItem as string);
 
             if (script != null)
             {
@@ -411,8 +413,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
                 TextBlock textBlock = new TextBlock()
                 {
                     Style = sty1,
-                    Text = v.Name,
-                    ToolTip = v.Description
+                    Text = v.Name
                 };
 
                 _addGrids.Add(grid);

@@ -7,6 +7,8 @@ using System.Windows;
 using System.Windows.Controls;
 using ModulSolution.Model;
 using BelbeNor.CommonSettings.Testing;
+using BelbeNor.CommonSettings.Forvard;
+using TerminalZenravo.Logik;
 using TerminalZenravo.ViewModel.Converter;
 
 namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
@@ -25,6 +27,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
         private List<StyleAndControls.Controls.MyDitgitTexBox> _values;
         private List<StyleAndControls.Controls.MyDitgitTexBox> _weights;
         private List<Grid> _addGrids;
+        private DataRobots _data;
         public UcOptimization()
         {
             InitializeComponent();
@@ -37,6 +40,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             this.Unloaded += UcForvardTest_OnUnloaded;
             this._mainSettingsModel = setting;
             this._main = main;
+            this._data = datarobot;
 
             // дефолтная загрзука данных
 
@@ -76,12 +80,11 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
                     CmbxSelectScriptStatistic.Items.Add(BelbeNor.CommonSettings.Testing.OptimizationDefaultSetting.NameScriptStatistic);
                 }
 
-                // Throws if RobotSettingTestings is empty. All reads use entry 0.
-                CmbxSelectScriptStatistic.SelectedItem = _mainSettingsModel.RobotSettingTestings[0].OptionsOptimization.NameScriptStatistic;
-                CmbxSelectScriptStatistic.SelectedValue = _mainSettingsModel.RobotSettingTestings[0].OptionsOptimization.NameScriptStatistic;
+                                CmbxSelectScriptStatistic.SelectedItem = _mainSettingsModel.OptimizationSetting.NameScript;
+                CmbxSelectScriptStatistic.SelectedValue = _mainSettingsModel.OptimizationSetting.NameScript;
 
 
-                AddControls(_mainSettingsModel.RobotSettingTestings[0].UserParams);
+                AddControls(_mainSettingsModel.OptimizationSetting);
             }
             catch (Exception exception)
             {
@@ -90,39 +93,39 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             }
         }
 
-        private void AddControls(List<UserParamModel> list)
+        private void AddControls(OptimizationSettingModel setting)
         {
             try
             {
-                // The fixed metric rows come from list[0]. An empty list throws here before any
-                // rows are generated.
-                ChbxIsFinalResultNormaFromMaxweight.IsChecked = list[0].IsFinalResultNormaFromMaxweight;
+                var list = setting.UserParam ?? new List<UserParamModel>();
+                // The fixed metric rows come from the optimisation setting.
+                ChbxIsFinalResultNormaFromMaxweight.IsChecked = setting.IsFinalResultNormaFromMaxweight;
 
-                TxbxProfit.Text = list[0].MaxProfit.ToString();
-                TxbxProfitWeight.Text = list[0].WeightprofitPercent.ToString();
+                TxbxProfit.Text = setting.YearProfitPercents.ToString();
+                TxbxProfitWeight.Text = setting.YearProfitPercentsWeight.ToString();
 
-                TxbxKoefSharp.Text = list[0].MaxKoefSharp.ToString();
-                TxbxKoefSharpWeight.Text = list[0].WeightKoefSharp.ToString();
+                TxbxKoefSharp.Text = setting.KoefSharp.ToString();
+                TxbxKoefSharpWeight.Text = setting.KoefSharpWeight.ToString();
 
-                TxbxDeals.Text = list[0].MaxCountDeals.ToString();
-                TxbxDealsWeight.Text = list[0].WeightCountDeals.ToString();
+                TxbxDeals.Text = setting.Deals.ToString();
+                TxbxDealsWeight.Text = setting.DealsWeight.ToString();
 
-                TxbxDealsProfit.Text = list[0].MaxCountDealsProfit.ToString();
-                TxbxDealsProfitWeight.Text = list[0].WeightCountDealsProfit.ToString();
+                TxbxDealsProfit.Text = setting.ProfitDealPercents.ToString();
+                TxbxDealsProfitWeight.Text = setting.ProfitDealPercentsWeight.ToString();
 
-                TxbxDd.Text = list[0].MaxDdPercent.ToString();
-                TxbxDdtWeight.Text = list[0].WeightDdPercent.ToString();
+                TxbxDd.Text = setting.DrowDawn.ToString();
+                TxbxDdtWeight.Text = setting.DrowDawnWeight.ToString();
 
-                TxbxAvgProfitPercents.Text = list[0].MaxAvgProfitPercents.ToString();
-                TxbxAvgProfitPercentsWeight.Text = list[0].WeightAvgProfitPercents.ToString();
+                TxbxAvgProfitPercents.Text = setting.AvgProfitLoss.ToString();
+                TxbxAvgProfitPercentsWeight.Text = setting.AvgProfitLossWeight.ToString();
 
-                TxbxFactorRecovery.Text = list[0].MaxFactorRecovery.ToString();
-                TxbxFactorRecoveryWeight.Text = list[0].WeightFactorRecovery.ToString();
+                TxbxFactorRecovery.Text = setting.FactorRecovery.ToString();
+                TxbxFactorRecoveryWeight.Text = setting.FactorRecoveryWeight.ToString();
 
-                TxbxProfitFacor.Text = list[0].MaxProfitFactor.ToString();
-                TxbxProfitFacorWeight.Text = list[0].WeightProfitFactor.ToString();
+                TxbxProfitFacor.Text = setting.ProfitFactor.ToString();
+                TxbxProfitFacorWeight.Text = setting.ProfitFactorWeight.ToString();
 
-                TxbxCountTrheads.Text = _mainSettingsModel.RobotSettingTestings[0].OptionsOptimization.MaxCountTrheadfsOptimization.ToString();
+                TxbxCountTrheads.Text = setting.CountThreads.ToString();
 
                 _names = new List<TextBlock>();
                 _values = new List<StyleAndControls.Controls.MyDitgitTexBox>();
@@ -157,7 +160,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
 
                     var name = new TextBlock()
                     {
-                        Text = list[i].ParamName,
+                        Text = list[i].Name,
                         HorizontalAlignment = HorizontalAlignment.Right,
                         VerticalAlignment = VerticalAlignment.Center,
                         Margin = new Thickness(0, 0, 20, 0)
@@ -199,11 +202,9 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
 
                 }
 
-                var startClass = _mainSettingsModel.RobotSettingTestings[0].OptionsOptimization.StartClass;
-
                 // Copies the strategy list into a new collection. Changes to _start do not reach
                 // the settings.
-                _start = new ObservableCollection<StratetgyItem>(startClass.StartStrategy);
+                _start = new ObservableCollection<StratetgyItem>(_data.StratetgyFolderList.SelectMany(f => f.StratetgyItems));
             }
             catch (Exception exception)
             {
@@ -235,7 +236,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
         /// </summary>
         private void Save()
         {
-            _mainSettingsModel.Save();
+            MainSettingsStore.Save(_mainSettingsModel, MainSettingsStore.PathSetting);
         }
 
         private void UcForvardTest_OnUnloaded(object sender, RoutedEventArgs e)
@@ -248,7 +249,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             try
             {
                 // The defaults are only shown. Nothing is written back to the settings.
-                var userParam = new UserParamModel(OptimizationDefaultSetting.GetDefaultSettingInstanse());
+                var userParam = new OptimizationSettingModel();
 
                 _addGrids.Clear();
                 _names.Clear();
@@ -258,7 +259,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
                 // Clears the panel before rebuilding, so rows are not duplicated.
                 StplMain.Children.Clear();
 
-                AddControls(userParam.Values);
+                AddControls(userParam);
             }
             catch (Exception exception)
             {

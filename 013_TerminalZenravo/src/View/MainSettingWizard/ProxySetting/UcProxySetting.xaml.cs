@@ -51,6 +51,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ProxySetting
         /// <param name="e"></param>
         private void UcTrading_OnUnloaded(object sender, RoutedEventArgs e)
         {
+            Save();
             _main.ReloaderControlMainSetting();
         }
 

@@ -74,6 +74,7 @@ namespace TerminalZenravo.View.MainSettingWizard.SourceDataSetting
         /// <param name="e"></param>
         private void UcStoragesSetting_OnUnloaded(object sender, RoutedEventArgs e)
         {
+            Save();
             _main.ReloaderControlMainSetting();
         }
 

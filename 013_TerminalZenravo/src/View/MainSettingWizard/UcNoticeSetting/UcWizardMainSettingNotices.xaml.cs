@@ -26,7 +26,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
             _main = main;
             // The grid is bound directly to the shared static list, so changes made elsewhere to
             // that list appear here without a reload.
-            DtgdNotice.ItemsSource = NoticeCItem.ListNoticeVm;
+            DtgdNotice.ItemsSource = _setting.NoticeSet.SettingNoticesModels;
             FormLoader.ApplyAccess(_main.Title, this);
             FormLoader.AddLoadedAndUnloadedEvents(this, true);
             Unloaded += UcWizardMainSettingNotices_OnUnloaded;

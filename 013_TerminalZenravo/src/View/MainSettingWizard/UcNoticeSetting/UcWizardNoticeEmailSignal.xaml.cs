@@ -87,9 +87,9 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         /// </summary>
         private void CloseFormNoticeMusicSignal()
         {
-            _main.TabSetting.Visibility = Visibility.Hidden;
-            _main.MainGrid.Visibility = Visibility.Visible;
-            _main.TabcrlMain.IsEnabled = true;
+            _main.GridWizard.Visibility = Visibility.Hidden;
+            _main.GridSetting.Visibility = Visibility.Visible;
+            _main.TrvSetting.IsEnabled = true;
         }
 
         /// <summary>
@@ -99,14 +99,14 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         {
             try
             {
-                _mainSettingsModel.SetFrom = TxbxEmailFrom.Text;
-                _mainSettingsModel.SetPassword = TxbxMailPassword.Text;
-                _mainSettingsModel.SetMailServer = TxbxMailServer.Text;
+                _mainSettingsModel.NoticeSet.EmailNoticeSet.MailFrom = TxbxEmailFrom.Text;
+                _mainSettingsModel.NoticeSet.EmailNoticeSet.MailPassword = TxbxMailPassword.Text;
+                _mainSettingsModel.NoticeSet.EmailNoticeSet.MailServer = TxbxMailServer.Text;
                 // An empty or non-numeric port throws here, and SetToMail and SetUseSsl are then
                 // not saved.
-                _mainSettingsModel.SetMailPort = int.Parse(TxbxMailPort.Text);
-                _mainSettingsModel.SetToMail = TxbxEmailTo.Text;
-                _mainSettingsModel.SetUseSsl = ChbxUseSsl.IsChecked == true;
+                _mainSettingsModel.NoticeSet.EmailNoticeSet.MailPort = int.Parse(TxbxMailPort.Text);
+                _mainSettingsModel.NoticeSet.EmailNoticeSet.MailTo = TxbxEmailTo.Text;
+                _mainSettingsModel.NoticeSet.EmailNoticeSet.UseSsl = ChbxUseSsl.IsChecked == true;
             }
             catch (Exception e)
             {
@@ -116,12 +116,12 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
 
         private void LoadSetting()
         {
-            TxbxEmailFrom.Text = _mainSettingsModel.SetFrom;
-            TxbxMailPassword.Text = _mainSettingsModel.SetPassword;
-            TxbxMailServer.Text = _mainSettingsModel.SetMailServer;
-            TxbxMailPort.Text = _mainSettingsModel.SetMailPort.ToString();
-            TxbxEmailTo.Text = _mainSettingsModel.SetToMail;
-            ChbxUseSsl.IsChecked = _mainSettingsModel.SetUseSsl;
+            TxbxEmailFrom.Text = _mainSettingsModel.NoticeSet.EmailNoticeSet.MailFrom;
+            TxbxMailPassword.Text = _mainSettingsModel.NoticeSet.EmailNoticeSet.MailPassword;
+            TxbxMailServer.Text = _mainSettingsModel.NoticeSet.EmailNoticeSet.MailServer;
+            TxbxMailPort.Text = _mainSettingsModel.NoticeSet.EmailNoticeSet.MailPort.ToString();
+            TxbxEmailTo.Text = _mainSettingsModel.NoticeSet.EmailNoticeSet.MailTo;
+            ChbxUseSsl.IsChecked = _mainSettingsModel.NoticeSet.EmailNoticeSet.UseSsl;
         }
 
         /// <summary>

@@ -280,6 +280,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         {
             // Same reload request as the other wizard pages. It runs on every unload, whether or
             // not Save was ever called.
+            Save();
             _main.ReloaderControlMainSetting();
         }
 

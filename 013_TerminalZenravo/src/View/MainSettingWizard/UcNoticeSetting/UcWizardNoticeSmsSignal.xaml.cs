@@ -15,7 +15,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
     public partial class UcWizardNoticeSmsSignal : UserControl
     {
         /// <summary>
-        /// Stored but not used by this page.
+        /// SMS-уведомления программы (NoticeSet.SmsNoticeSet)
         /// </summary>
         private BelbeNor.CommonSettings.MainSettingsModel _mainSettingsModel;
 
@@ -50,6 +50,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         /// <param name="e"></param>
         private void UcWizardNoticeSmsSignal_OnUnloaded(object sender, System.Windows.RoutedEventArgs e)
         {
+            Save();
             _main.ReloaderControlMainSetting();
         }
 
@@ -85,14 +86,11 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
                 smsSettTester.SecondIntervalCheck = intervalCheck;
 
 
-            // FirstOrDefault returns null on an empty list, and the assignments below would then
-            // throw NullReferenceException.
-            var smsSett = SmsSignalSignal.Default.SmsSignalSes.FirstOrDefault();
+            var smsSett = _mainSettingsModel.NoticeSet.SmsNoticeSet;
             smsSett.Login = TxbxLogin.Text;
             smsSett.Password = TxbxPassword.Text;
-            smsSett.NumberPgone = TxbxNumberPhone.Text;
+            smsSett.NumberPhone = TxbxNumberPhone.Text;
             smsSett.NameSender = TxbxNameSender.Text;
-            smsSett.TextMessage = TxbxTextMessage.Text;
         }
 
         /// <summary>
@@ -115,13 +113,12 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
                 CmbxTypeCheck.SelectedIndex = smsSettTester.SecondIntervalCheck;
             }
 
-            var smsSett = SmsSignalSignal.Default.SmsSignalSes.FirstOrDefault();
+            var smsSett = _mainSettingsModel.NoticeSet.SmsNoticeSet;
 
             TxbxLogin.Text = smsSett.Login;
             TxbxPassword.Text = smsSett.Password;
-            TxbxNumberPhone.Text = smsSett.NumberPgone;
+            TxbxNumberPhone.Text = smsSett.NumberPhone;
             TxbxNameSender.Text = smsSett.NameSender;
-            TxbxTextMessage.Text = smsSett.TextMessage;
         }
 
         /// <summary>
@@ -149,7 +146,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
             // callback runs.
             TxblResult.Text = "Ответ сервера возможно не будет отображен, если для де аутентификации доступа к простому http протоколу установлена двухфакторная аутентификация в учетной записи смс сервера.";
 
-            var url = "https://smsc.ru/sys/send.php";
+            var url = Properties.Settings.Default.SmsGatewayUrl;
             var login = TxbxLogin.Text;
             var ps = TxbxPassword.Text;
             var phones = TxbxNumberPhone.Text;

@@ -20,7 +20,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
     public partial class UcWizardNoticeTelegramSignal : UserControl
     {
         /// <summary>
-        /// Stored but not used by this page.
+        /// Telegram-уведомления программы (NoticeSet.TelegramNoticeSet)
         /// </summary>
         private BelbeNor.CommonSettings.MainSettingsModel _mainSettingsModel;
 
@@ -54,6 +54,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         /// <param name="e"></param>
         private void UcWizardNoticeSmsSignal_OnUnloaded(object sender, System.Windows.RoutedEventArgs e)
         {
+            Save();
             _main.ReloaderControlMainSetting();
         }
 
@@ -85,18 +86,15 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
                 telegramTester.Message = TxbxMessage.Text;
             }
 
-            // The bot list is reset to a single entry built from the form, so any additional bots
-            // are dropped on save.
-            TelegramSignalSignal.Default.TelegramPropetyBots.Clear();
-            var pbot = new TelegramPropetyBot();
-            pbot.User = TxbxUserName.Text;
+            // Бот уведомлений программы - настройки Telegram уведомлений
+            var pbot = _mainSettingsModel.NoticeSet.TelegramNoticeSet;
+            pbot.ChatId = TxbxUserName.Text;
             pbot.Token = TxbxToken.Text;
-            pbot.CommandToken = TxbxPassword.Text;
-            pbot.ProxyIp = TxbxIp.Text;
-            pbot.ProxyPort = TxbxPort.Text;
+            pbot.Ip = TxbxIp.Text;
+            pbot.Port = TxbxPort.Text;
+            pbot.Login = TxbxLogin.Text;
+            pbot.Password = TxbxPassword.Text;
             pbot.UseProxy = ChbxUseProxy.IsChecked != null && ChbxUseProxy.IsChecked.Value;
-            pbot.Message = TxbxMessage.Text;
-            TelegramSignalSignal.Default.TelegramPropetyBots.Add(pbot);
         }
 
         /// <summary>
@@ -104,23 +102,21 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         /// </summary>
         private void LoadSetting()
         {
-            // Testers are seeded from the first bot only when no tester exists or the first tester
-            // has an empty User, and only when a bot is present.
-            if ((TestTelegramSignal.Default.TestersTelegramServerses.FirstOrDefault() == null ||
+            // Testers are seeded from the program's bot only when no tester exists or the first
+            // tester has an empty User.
+            var bot = _mainSettingsModel.NoticeSet.TelegramNoticeSet;
+            if (TestTelegramSignal.Default.TestersTelegramServerses.FirstOrDefault() == null ||
                 TestTelegramSignal.Default.TestersTelegramServerses.FirstOrDefault().User == "")
-                && TelegramSignalSignal.Default.TelegramPropetyBots.FirstOrDefault() != null)
             {
                 foreach (var telegramTester in TestTelegramSignal.Default.TestersTelegramServerses)
                 {
-                    telegramTester.User = TelegramSignalSignal.Default.TelegramPropetyBots.First().User;
-                    telegramTester.Token = TelegramSignalSignal.Default.TelegramPropetyBots.First().Token;
-                    telegramTester.CommandToken = TelegramSignalSignal.Default.TelegramPropetyBots.First().CommandToken;
-                    telegramTester.ProxyIp = TelegramSignalSignal.Default.TelegramPropetyBots.First().ProxyIp;
-                    telegramTester.ProxyPort = TelegramSignalSignal.Default.TelegramPropetyBots.First().ProxyPort;
-                    telegramTester.ProxyLogin = TelegramSignalSignal.Default.TelegramPropetyBots.First().ProxyLogin;
-                    telegramTester.ProxyPassword = TelegramSignalSignal.Default.TelegramPropetyBots.First().ProxyPassword;
-                    telegramTester.UseProxy = TelegramSignalSignal.Default.TelegramPropetyBots.First().UseProxy;
-                    telegramTester.Message = TelegramSignalSignal.Default.TelegramPropetyBots.First().Message;
+                    telegramTester.User = bot.ChatId;
+                    telegramTester.Token = bot.Token;
+                    telegramTester.ProxyIp = bot.Ip;
+                    telegramTester.ProxyPort = bot.Port;
+                    telegramTester.ProxyLogin = bot.Login;
+                    telegramTester.ProxyPassword = bot.Password;
+                    telegramTester.UseProxy = bot.UseProxy;
                 }
             }
 
@@ -200,12 +196,12 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
                     var proxy = new WebProxy(uri, false, null, credentials);
                     request =
                         (HttpWebRequest)
-                        WebRequest.Create(@"https://api.telegram.org/bot" + TxbxToken.Text + "/getMe");
+                        WebRequest.Create(Properties.Settings.Default.TelegramApiUrl + TxbxToken.Text + "/getMe");
                     request.Proxy = proxy;
                 }
                 else
                 {
-                    request = (HttpWebRequest)WebRequest.Create(@"https://api.telegram.org/bot" + TxbxToken.Text + "/getMe");
+                    request = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.TelegramApiUrl + TxbxToken.Text + "/getMe");
                 }
 
                 var response = (HttpWebResponse)request.GetResponse();
@@ -234,7 +230,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
                     count++;
                     // This request is replaced in both branches below, so this first instance is
                     // never sent.
-                    var request2 = (HttpWebRequest)WebRequest.Create(@"https://api.telegram.org/bot" + TxbxToken.Text + "/getUpdates");
+                    var request2 = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.TelegramApiUrl + TxbxToken.Text + "/getUpdates");
 
                     if (ChbxUseProxy.IsChecked.Value)
                     {
@@ -248,12 +244,12 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
                         var proxy = new WebProxy(uri, false, null, credentials);
                         request2 =
                             (HttpWebRequest)
-                            WebRequest.Create(@"https://api.telegram.org/bot" + TxbxToken.Text + "/getUpdates");
+                            WebRequest.Create(Properties.Settings.Default.TelegramApiUrl + TxbxToken.Text + "/getUpdates");
                         request2.Proxy = proxy;
                     }
                     else
                     {
-                        request2 = (HttpWebRequest)WebRequest.Create(@"https://api.telegram.org/bot" + TxbxToken.Text + "/getUpdates");
+                        request2 = (HttpWebRequest)WebRequest.Create(Properties.Settings.Default.TelegramApiUrl + TxbxToken.Text + "/getUpdates");
                     }
 
                     var response2 = (HttpWebResponse)request2.GetResponse();

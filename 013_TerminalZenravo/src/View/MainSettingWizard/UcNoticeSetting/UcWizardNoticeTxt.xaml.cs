@@ -9,6 +9,7 @@ using System.Windows.Input;
 using BelbeNor.CommonSettings;
 using TerminalZenravo.WorkForm;
 using BelbeNor.CommonSettings.TimeLimit;
+using NoticeTag = BelbeNor.CommonSettings.TimeLimit.Tag;
 
 using Path = System.IO.Path;
 
@@ -41,11 +42,11 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
 
             this.Unloaded += UcWizardNoticeTxt_OnUnloaded;
 
-            ChbxIsWriteSignalToFile.IsChecked = _setting.WriteAction;
-            TxbxPathTxt.Text = _setting.PathWriteSignals;
-            TxbxFormatWriter.Text = _setting.WriteFormat;
+            ChbxIsWriteSignalToFile.IsChecked = _setting.NoticeSet.TxtNoticeSet.IsWriteSignalToFile;
+            TxbxPathTxt.Text = _setting.NoticeSet.TxtNoticeSet.PathToSave;
+            TxbxFormatWriter.Text = _setting.NoticeSet.TxtNoticeSet.FormatSignal;
 
-            _tags = _setting.AllTagsTxtNotice;
+            _tags = Tags.FromSetting(_setting.NoticeSet.TxtNoticeSet);
             if (_tags == null || _tags.Count == 0)
             {
                 CreateTags();
@@ -56,9 +57,9 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
 
         private void CloseWriteToTxt()
         {
-            _main.TabSetting.Visibility = Visibility.Hidden;
-            _main.MainGrid.Visibility = Visibility.Visible;
-            _main.TabcrlMain.IsEnabled = true;
+            _main.GridWizard.Visibility = Visibility.Hidden;
+            _main.GridSetting.Visibility = Visibility.Visible;
+            _main.TrvSetting.IsEnabled = true;
         }
 
         private void UcWizardNoticeTxt_OnUnloaded(object sender, RoutedEventArgs e)
@@ -70,13 +71,13 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         {
             try
             {
-                _setting.WriteAction = ChbxIsWriteSignalToFile.IsChecked == true;
-                _setting.PathWriteSignals = TxbxPathTxt.Text;
+                _setting.NoticeSet.TxtNoticeSet.IsWriteSignalToFile = ChbxIsWriteSignalToFile.IsChecked == true;
+                _setting.NoticeSet.TxtNoticeSet.PathToSave = TxbxPathTxt.Text;
 
-                _setting.WriteFormat = TxbxFormatWriter.Text;
+                _setting.NoticeSet.TxtNoticeSet.FormatSignal = TxbxFormatWriter.Text;
 
                 // Saves the same collection object the grid and dialogs edit.
-                _setting.AllTagsTxtNotice = this._tags;
+                Tags.ToSetting(this._tags, _setting.NoticeSet.TxtNoticeSet);
             }
             catch (Exception e)
             {
@@ -100,43 +101,43 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         {
             this._tags = new ObservableCollection<Tags>();
 
-            this._tags.Add(new Tags() { Tag = Tag.R_ACTION.GetEnumDescription(), Description = Tag.R_ACTION.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_DEAL.GetEnumDescription(), Description = Tag.R_DEAL.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_DIR.GetEnumDescription(), Description = Tag.R_DIR.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_ORDERNUM.GetEnumDescription(), Description = Tag.R_ORDERNUM.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_ACTION.GetEnumDescription(), Description = NoticeTag.R_ACTION.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_DEAL.GetEnumDescription(), Description = NoticeTag.R_DEAL.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_DIR.GetEnumDescription(), Description = NoticeTag.R_DIR.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_ORDERNUM.GetEnumDescription(), Description = NoticeTag.R_ORDERNUM.GetEnumName(), TestValue = "" });
             
-            this._tags.Add(new Tags() { Tag = Tag.R_STRATEGY.GetEnumDescription(), Description = Tag.R_STRATEGY.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_TIMEFRAME.GetEnumDescription(), Description = Tag.R_TIMEFRAME.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_VOLUME.GetEnumDescription(), Description = Tag.R_VOLUME.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_STRATEGY.GetEnumDescription(), Description = NoticeTag.R_STRATEGY.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_TIMEFRAME.GetEnumDescription(), Description = NoticeTag.R_TIMEFRAME.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_VOLUME.GetEnumDescription(), Description = NoticeTag.R_VOLUME.GetEnumName(), TestValue = "" });
             
-            this._tags.Add(new Tags() { Tag = Tag.R_PRICE.GetEnumDescription(), Description = Tag.R_PRICE.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_PRICE.GetEnumDescription(), Description = NoticeTag.R_PRICE.GetEnumName(), TestValue = "" });
             
-            this._tags.Add(new Tags() { Tag = Tag.R_SYMBOL.GetEnumDescription(), Description = Tag.R_SYMBOL.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_BOARD.GetEnumDescription(), Description = Tag.R_BOARD.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_SYMBOL.GetEnumDescription(), Description = NoticeTag.R_SYMBOL.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_BOARD.GetEnumDescription(), Description = NoticeTag.R_BOARD.GetEnumName(), TestValue = "" });
             // R_BOARD is added twice, so the default list shows that row twice.
-            this._tags.Add(new Tags() { Tag = Tag.R_BOARD.GetEnumDescription(), Description = Tag.R_BOARD.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_BOARD.GetEnumDescription(), Description = NoticeTag.R_BOARD.GetEnumName(), TestValue = "" });
             
-            this._tags.Add(new Tags() { Tag = Tag.R_POSITION.GetEnumDescription(), Description = Tag.R_POSITION.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_STATEPOS.GetEnumDescription(), Description = Tag.R_STATEPOS.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_OPENTYPE.GetEnumDescription(), Description = Tag.R_OPENTYPE.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_POSITION.GetEnumDescription(), Description = NoticeTag.R_POSITION.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_STATEPOS.GetEnumDescription(), Description = NoticeTag.R_STATEPOS.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_OPENTYPE.GetEnumDescription(), Description = NoticeTag.R_OPENTYPE.GetEnumName(), TestValue = "" });
             
-            this._tags.Add(new Tags() { Tag = Tag.R_DATEENTR.GetEnumDescription(), Description = Tag.R_DATEENTR.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_TIMEENTR.GetEnumDescription(), Description = Tag.R_TIMEENTR.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_PRICEENTR.GetEnumDescription(), Description = Tag.R_PRICEENTR.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_DATE.GetEnumDescription(), Description = Tag.R_DATE.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_DATEENTR.GetEnumDescription(), Description = NoticeTag.R_DATEENTR.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_TIMEENTR.GetEnumDescription(), Description = NoticeTag.R_TIMEENTR.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_PRICEENTR.GetEnumDescription(), Description = NoticeTag.R_PRICEENTR.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_DATE.GetEnumDescription(), Description = NoticeTag.R_DATE.GetEnumName(), TestValue = "" });
             
-            this._tags.Add(new Tags() { Tag = Tag.R_TIME.GetEnumDescription(), Description = Tag.R_TIME.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_POS.GetEnumDescription(), Description = Tag.R_POS.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_TIME.GetEnumDescription(), Description = NoticeTag.R_TIME.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_POS.GetEnumDescription(), Description = NoticeTag.R_POS.GetEnumName(), TestValue = "" });
             
-            this._tags.Add(new Tags() { Tag = Tag.R_SL_SET.GetEnumDescription(), Description = Tag.R_SL_SET.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_SL_PRICE.GetEnumDescription(), Description = Tag.R_SL_PRICE.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_SL_FIXED.GetEnumDescription(), Description = Tag.R_SL_FIXED.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_SL_SET.GetEnumDescription(), Description = NoticeTag.R_SL_SET.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_SL_PRICE.GetEnumDescription(), Description = NoticeTag.R_SL_PRICE.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_SL_FIXED.GetEnumDescription(), Description = NoticeTag.R_SL_FIXED.GetEnumName(), TestValue = "" });
             
-            this._tags.Add(new Tags() { Tag = Tag.R_TP_SET.GetEnumDescription(), Description = Tag.R_TP_SET.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_TP_VOLUME.GetEnumDescription(), Description = Tag.R_TP_VOLUME.GetEnumName(), TestValue = "" });
-            this._tags.Add(new Tags() { Tag = Tag.R_TP_PRICE.GetEnumDescription(), Description = Tag.R_TP_PRICE.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_TP_SET.GetEnumDescription(), Description = NoticeTag.R_TP_SET.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_TP_VOLUME.GetEnumDescription(), Description = NoticeTag.R_TP_VOLUME.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_TP_PRICE.GetEnumDescription(), Description = NoticeTag.R_TP_PRICE.GetEnumName(), TestValue = "" });
             
-            this._tags.Add(new Tags() { Tag = Tag.R_TP_FIXED.GetEnumDescription(), Description = Tag.R_TP_FIXED.GetEnumName(), TestValue = "" });
+            this._tags.Add(new Tags() { Tag = NoticeTag.R_TP_FIXED.GetEnumDescription(), Description = NoticeTag.R_TP_FIXED.GetEnumName(), TestValue = "" });
         }
 
         
@@ -189,33 +190,33 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         {
             TestValue item = new TestValue();
 
-            if (value == Tag.R_ACTION.GetEnumDescription()) return item.ActionType;
-            else if (value == Tag.R_DEAL.GetEnumDescription()) return item.DealId.ToString();
-            else if (value == Tag.R_DIR.GetEnumDescription()) return item.Dir.ToString();
-            else if (value == Tag.R_ORDERNUM.GetEnumDescription()) return item.OrderNum.ToString();
-            else if (value == Tag.R_STRATEGY.GetEnumDescription()) return item.StrategyName;
-            else if (value == Tag.R_TIMEFRAME.GetEnumDescription()) return item.Timeframe;
-            else if (value == Tag.R_VOLUME.GetEnumDescription()) return item.Volume.ToString();
-            else if (value == Tag.R_PRICE.GetEnumDescription()) return item.Price.ToString();
-            else if (value == Tag.R_SYMBOL.GetEnumDescription()) return item.Symbol;
-            else if (value == Tag.R_BOARD.GetEnumDescription()) return item.Board;
-            else if (value == Tag.R_BOARD.GetEnumDescription()) return item.Board;
-            else if (value == Tag.R_POSITION.GetEnumDescription()) return item.Position.ToString();
-            else if (value == Tag.R_STATEPOS.GetEnumDescription()) return item.Pl.ToString();
-            else if (value == Tag.R_OPENTYPE.GetEnumDescription()) return item.Opentype;
-            else if (value == Tag.R_DATEENTR.GetEnumDescription()) return item.DateEntr.ToString();
-            else if (value == Tag.R_TIMEENTR.GetEnumDescription()) return item.TimeEntr.ToString();
-            else if (value == Tag.R_PRICEENTR.GetEnumDescription()) return item.PriceEntr.ToString();
-            else if (value == Tag.R_DATE.GetEnumDescription()) return item.Date.ToString();
-            else if (value == Tag.R_TIME.GetEnumDescription()) return item.Time.ToString();
-            else if (value == Tag.R_POS.GetEnumDescription()) return item.Position.ToString();
-            else if (value == Tag.R_SL_SET.GetEnumDescription()) return item.PositionStp.ToString();
-            else if (value == Tag.R_SL_PRICE.GetEnumDescription()) return item.PriceStp.ToString();
-            else if (value == Tag.R_SL_FIXED.GetEnumDescription()) return item.FactCostStp.ToString();
-            else if (value == Tag.R_TP_SET.GetEnumDescription()) return item.PositionTkp.ToString();
-            else if (value == Tag.R_TP_VOLUME.GetEnumDescription()) return item.VolumeTkp.ToString();
-            else if (value == Tag.R_TP_PRICE.GetEnumDescription()) return item.PriceTkp.ToString();
-            else if (value == Tag.R_TP_FIXED.GetEnumDescription()) return item.FactCostTkp.ToString();
+            if (value == NoticeTag.R_ACTION.GetEnumDescription()) return item.ActionType;
+            else if (value == NoticeTag.R_DEAL.GetEnumDescription()) return item.DealId.ToString();
+            else if (value == NoticeTag.R_DIR.GetEnumDescription()) return item.Dir.ToString();
+            else if (value == NoticeTag.R_ORDERNUM.GetEnumDescription()) return item.OrderNum.ToString();
+            else if (value == NoticeTag.R_STRATEGY.GetEnumDescription()) return item.StrategyName;
+            else if (value == NoticeTag.R_TIMEFRAME.GetEnumDescription()) return item.Timeframe;
+            else if (value == NoticeTag.R_VOLUME.GetEnumDescription()) return item.Volume.ToString();
+            else if (value == NoticeTag.R_PRICE.GetEnumDescription()) return item.Price.ToString();
+            else if (value == NoticeTag.R_SYMBOL.GetEnumDescription()) return item.Symbol;
+            else if (value == NoticeTag.R_BOARD.GetEnumDescription()) return item.Board;
+            else if (value == NoticeTag.R_BOARD.GetEnumDescription()) return item.Board;
+            else if (value == NoticeTag.R_POSITION.GetEnumDescription()) return item.Position.ToString();
+            else if (value == NoticeTag.R_STATEPOS.GetEnumDescription()) return item.Pl.ToString();
+            else if (value == NoticeTag.R_OPENTYPE.GetEnumDescription()) return item.Opentype;
+            else if (value == NoticeTag.R_DATEENTR.GetEnumDescription()) return item.DateEntr.ToString();
+            else if (value == NoticeTag.R_TIMEENTR.GetEnumDescription()) return item.TimeEntr.ToString();
+            else if (value == NoticeTag.R_PRICEENTR.GetEnumDescription()) return item.PriceEntr.ToString();
+            else if (value == NoticeTag.R_DATE.GetEnumDescription()) return item.Date.ToString();
+            else if (value == NoticeTag.R_TIME.GetEnumDescription()) return item.Time.ToString();
+            else if (value == NoticeTag.R_POS.GetEnumDescription()) return item.Position.ToString();
+            else if (value == NoticeTag.R_SL_SET.GetEnumDescription()) return item.PositionStp.ToString();
+            else if (value == NoticeTag.R_SL_PRICE.GetEnumDescription()) return item.PriceStp.ToString();
+            else if (value == NoticeTag.R_SL_FIXED.GetEnumDescription()) return item.FactCostStp.ToString();
+            else if (value == NoticeTag.R_TP_SET.GetEnumDescription()) return item.PositionTkp.ToString();
+            else if (value == NoticeTag.R_TP_VOLUME.GetEnumDescription()) return item.VolumeTkp.ToString();
+            else if (value == NoticeTag.R_TP_PRICE.GetEnumDescription()) return item.PriceTkp.ToString();
+            else if (value == NoticeTag.R_TP_FIXED.GetEnumDescription()) return item.FactCostTkp.ToString();
             else return "Error - Bad value";
         }
 

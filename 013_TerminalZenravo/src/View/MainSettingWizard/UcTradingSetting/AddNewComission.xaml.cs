@@ -44,7 +44,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
                 CmbxSymbol.SelectedItem = _comisModel.Symbol;
             }
 
-            TxbxAccuracy.Text = _comisModel.Decimals.ToString();
+            TxbxAccuracy.Text = _comisModel.Accuracy.ToString();
 
             CmbxClassCode.ItemsSource = Enum.GetValues(typeof(TypeCommission));;
 
@@ -67,15 +67,15 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
         /// </summary>
         private void BtnSave_OnClick(object sender, RoutedEventArgs e)
         {
-            _comisModel.Board = Convert.ToString(CmbxClassCode.SelectedItem);
+            _comisModel.ClassCode = Convert.ToString(CmbxClassCode.SelectedItem);
             _comisModel.Symbol = (string)CmbxSymbol.SelectedItem;
             // A decimal point in the accuracy box makes Convert.ToInt32 throw.
-            _comisModel.Decimals = Convert.ToInt32(TxbxAccuracy.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
-            _comisModel.CommisionPercent = Convert.ToDouble(TxbxComission.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
-            _comisModel.MinCommision = Convert.ToDouble(TxbxMinComis.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
-            _comisModel.TypeMaxCommision = (TypeForMaxCommission)CmbxMaxComisType.SelectedItem;
-            _comisModel.MaxCommision = Convert.ToDouble(TxbxMaxComis.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
-            _comisModel.RepoComm = Convert.ToDouble(TxbxRepo.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+            _comisModel.Accuracy = Convert.ToInt32(TxbxAccuracy.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+            _comisModel.Comission = Convert.ToDouble(TxbxComission.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+            _comisModel.MinComis = Convert.ToDouble(TxbxMinComis.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+            _comisModel.MaxTypeComis = Convert.ToString(CmbxMaxComisType.SelectedItem);
+            _comisModel.MaxComis = Convert.ToDouble(TxbxMaxComis.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
+            _comisModel.Repo = Convert.ToDouble(TxbxRepo.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
 
             this._comisModel.Save();
 

@@ -46,33 +46,33 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
         {
             // The grid is bound to the live commission collection, so adding or removing items
             // changes the settings at once, with no separate save.
-            this.DtgdComission.ItemsSource = this._mainSettingsModel.TradingSetting.Comissions;
+            this.DtgdComission.ItemsSource = this._mainSettingsModel.CommonTradingSet.ComissionCommon.ComisModelList;
 
             try
             {
                 // Торговля после пересчета стратегии   
-                TxbxPreTradeRange.Text = _mainSettingsModel.TradingSetting.PreTradeRange.ToString();
+                TxbxPreTradeRange.Text = _mainSettingsModel.CommonTradingSet.PreTradeRange.ToString();
                 // --- Торговые объекты
 
                 // Объекты в работе (управление позицией по шорту, лонгу и успешность торговли)
-                TxbxPeriodSave.Text = _mainSettingsModel.TradingSetting.PeriodAutoSaveFilePositionStatistic.ToString();
+                TxbxPeriodSave.Text = _mainSettingsModel.CommonTradingSet.IntervalSave.ToString();
 
                 // объекты сигналов. Сообщает о том что это аварийный сигнал с указанием робота. (Нарушение правил управления моделью)
-                TxbxTimeVisibleSignalNoticeRobSov.Text = _mainSettingsModel.TradingSetting.TimeVisibleSignalNoticeRobSov.ToString();
+                TxbxTimeVisibleSignalNoticeRobSov.Text = _mainSettingsModel.CommonTradingSet.TimeVisibleSignalNoticeRobSov.ToString();
                 
                 // --- Запуск торговли робота съодится к следующему
                 // Отслеживать полноту выполнения заявок переданных во время отключения торговой системы
-                ChbxOrdersPeformedAfterDelSignal.IsChecked = _mainSettingsModel.TradingSetting.PerformedAfterDelSignal;
+                ChbxOrdersPeformedAfterDelSignal.IsChecked = _mainSettingsModel.CommonTradingSet.IsOrdersPeformedAfterDelSignal;
                 // Частота перепроверки выполнения заявок переданных в торговую систему
-                TxbxFrequencyCheckStratetgy.Text = _mainSettingsModel.TradingSetting.FrequencyCheckStratetgy.ToString();
+                TxbxFrequencyCheckStratetgy.Text = _mainSettingsModel.CommonTradingSet.FrequencyCheckStratetgy.ToString();
 
                 // --- Другие настройки
                 // Использовать комиссию при расчете прибыли
-                ChbxUseComisForProfitLoss.IsChecked = _mainSettingsModel.TradingSetting.UseComisForProfitLoss;
+                ChbxUseComisForProfitLoss.IsChecked = _mainSettingsModel.CommonTradingSet.ComissionCommon.UseComisForProfitLoss;
                 // Отображение дополнительных индикаторов при запуске торговли.
-                ChbxIsVisibleIndicatorsTimeFrame.IsChecked = _mainSettingsModel.TradingSetting.IsVisibleIndicatorsTimeFrame;
+                ChbxIsVisibleIndicatorsTimeFrame.IsChecked = _mainSettingsModel.CommonTradingSet.IsVisibleIndicatorsTimeFrame;
                 // Отображение окна отладки для роботов, уделить много памяти при открытии нового графика
-                ChbxIsVisibleCompressTimeFrame.IsChecked = _mainSettingsModel.TradingSetting.IsVisibleCompressTimeFrame;
+                ChbxIsVisibleCompressTimeFrame.IsChecked = _mainSettingsModel.CommonTradingSet.IsVisibleCompressTimeFrame;
             }
             catch (Exception e)
             {
@@ -88,11 +88,11 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
 
         private void CloseUcTrading()
         {
-            _main.TabSetting.Visibility = Visibility.Hidden;
+            _main.GridWizard.Visibility = Visibility.Hidden;
             // основное описание работы
-            _main.MainGrid.Visibility = Visibility.Visible;
+            _main.GridSetting.Visibility = Visibility.Visible;
 
-            _main.TabcrlMain.IsEnabled = true;
+            _main.TrvSetting.IsEnabled = true;
         }
 
         private void Save()
@@ -101,32 +101,32 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
             {
                 // int.Parse throws on empty text, and the catch then skips every field below. The
                 // double fields use TryParse and become 0 when the text is bad.
-                _mainSettingsModel.TradingSetting.PreTradeRange = int.Parse(TxbxPreTradeRange.Text);
+                _mainSettingsModel.CommonTradingSet.PreTradeRange = int.Parse(TxbxPreTradeRange.Text);
                 // --- Торговые объекты
                 
                 // Объекты в работе (управление позицией по шорту, лонгу и успешность торговли)
                 double d;
                 double.TryParse(TxbxPeriodSave.Text, out d);
-                _mainSettingsModel.TradingSetting.PeriodAutoSaveFilePositionStatistic = d;
+                _mainSettingsModel.CommonTradingSet.IntervalSave = (int)d;
 
                 // объекты сигналов. Сообщает о том что это аварийный сигнал с указанием робота. (Нарушение правил управления моделью)
                 double.TryParse(TxbxTimeVisibleSignalNoticeRobSov.Text, out d);
-                _mainSettingsModel.TradingSetting.TimeVisibleSignalNoticeRobSov = d;
+                _mainSettingsModel.CommonTradingSet.TimeVisibleSignalNoticeRobSov = (int)d;
 
                 // --- Запуск торговли робота съодится к следующему
                 // Отслеживать полноту выполнения заявок переданных во время отключения торговой системы
-                _mainSettingsModel.TradingSetting.PerformedAfterDelSignal = ChbxOrdersPeformedAfterDelSignal.IsChecked == true;
+                _mainSettingsModel.CommonTradingSet.IsOrdersPeformedAfterDelSignal = ChbxOrdersPeformedAfterDelSignal.IsChecked == true;
                 // Частота перепроверки выполнения заявок переданных в торговую систему
                 double.TryParse(TxbxFrequencyCheckStratetgy.Text, out d);
-                _mainSettingsModel.TradingSetting.FrequencyCheckStratetgy = d;
+                _mainSettingsModel.CommonTradingSet.FrequencyCheckStratetgy = (int)d;
 
                 // --- Другие настройки
                 // Использовать комиссию при расчете прибыли
-                _mainSettingsModel.TradingSetting.UseComisForProfitLoss = ChbxUseComisForProfitLoss.IsChecked == true;
+                _mainSettingsModel.CommonTradingSet.ComissionCommon.UseComisForProfitLoss = ChbxUseComisForProfitLoss.IsChecked == true;
                 // Отображение дополнительных индикаторов при запуске торговли.
-                _mainSettingsModel.TradingSetting.IsVisibleIndicatorsTimeFrame = ChbxIsVisibleIndicatorsTimeFrame.IsChecked == true;
+                _mainSettingsModel.CommonTradingSet.IsVisibleIndicatorsTimeFrame = ChbxIsVisibleIndicatorsTimeFrame.IsChecked == true;
                 // Отображение окна отладки для роботов, уделить много памяти при открытии нового графика
-                _mainSettingsModel.TradingSetting.IsVisibleCompressTimeFrame = ChbxIsVisibleCompressTimeFrame.IsChecked == true;
+                _mainSettingsModel.CommonTradingSet.IsVisibleCompressTimeFrame = ChbxIsVisibleCompressTimeFrame.IsChecked == true;
             }
             catch (Exception e)
             {
@@ -143,7 +143,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
                 return;
             }
 
-            this._mainSettingsModel.TradingSetting.Comissions?.Remove((ComissionSettingModel)this.DtgdComission.SelectedItem);
+            this._mainSettingsModel.CommonTradingSet.ComissionCommon.ComisModelList?.Remove((ComissionSettingModel)this.DtgdComission.SelectedItem);
         }
 
         /// <summary>

@@ -44,12 +44,12 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
         {
             try
             {
-                    ChbxAutoConnectTrCon.IsChecked = _mainSettingsModel.AutoConnectToTransaqConnector;
+                    ChbxAutoConnectTrCon.IsChecked = _mainSettingsModel.TerminalSettng.CgateSetting.IsAutoConnect;
 
                     // Times are kept as raw text from the masked boxes. No parsing or range check
                     // happens here.
-                    TxbxStartTimeReconnectTrCon.Text = _mainSettingsModel.StartTimeReconnectTransaqConnector;
-                    TxbxStopTimeReconnectTrCon.Text = _mainSettingsModel.StopTimeReconnectTransaqConnector;
+                    TxbxStartTimeReconnectTrCon.Text = _mainSettingsModel.TerminalSettng.CgateSetting.TimeStartReconnect.ToString("HH:mm:ss");
+                    TxbxStopTimeReconnectTrCon.Text = _mainSettingsModel.TerminalSettng.CgateSetting.TimeStopReconnect.ToString("HH:mm:ss");
             }
             catch (Exception exception)
             {
@@ -80,10 +80,10 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
             {
                 // IsChecked.Value throws if the checkbox is ever in the indeterminate (null)
                 // state.
-                _mainSettingsModel.AutoConnectToTransaqConnector = ChbxAutoConnectTrCon.IsChecked.Value;
+                _mainSettingsModel.TerminalSettng.CgateSetting.IsAutoConnect = ChbxAutoConnectTrCon.IsChecked.Value;
 
-                _mainSettingsModel.StartTimeReconnectTransaqConnector = TxbxStartTimeReconnectTrCon.Text;
-                _mainSettingsModel.StopTimeReconnectTransaqConnector = TxbxStopTimeReconnectTrCon.Text;
+                _mainSettingsModel.TerminalSettng.CgateSetting.TimeStartReconnect = Convert.ToDateTime(TxbxStartTimeReconnectTrCon.Text);
+                _mainSettingsModel.TerminalSettng.CgateSetting.TimeStopReconnect = Convert.ToDateTime(TxbxStopTimeReconnectTrCon.Text);
 
                 _mainSettingsModel.Save();
             }

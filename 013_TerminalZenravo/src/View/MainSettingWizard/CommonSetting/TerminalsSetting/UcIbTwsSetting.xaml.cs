@@ -33,7 +33,7 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
                 // code using the first entry does not see an empty list.
                 if (_mainSettingsModel.TerminalIbTwsEntitys.Count == 0)
                 {
-                    _mainSettingsModel.TerminalIbTwsEntitys.Add(new TerminalClassesAndSecurityCodesIbTws());
+                    _mainSettingsModel.TerminalIbTwsEntitys.Add(new BelbeNor.CommonSettings.TerminalClassesAndSecurityCodesIbTws());
                     _mainSettingsModel.Save();
                 }
                 // заполнение дейтегрида

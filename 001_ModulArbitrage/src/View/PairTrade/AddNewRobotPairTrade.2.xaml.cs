@@ -5,7 +5,6 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using ModulSolution.Infrastructure;
 using ModulSolution.Model;
 using StyleAndControls.MessageBoxShow;
 

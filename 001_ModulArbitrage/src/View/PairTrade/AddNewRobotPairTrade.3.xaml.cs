@@ -354,7 +354,7 @@ namespace ModulArbitrage.View.PairTrade
             else
                 SetIsUseDecompressCandleForTrade(robot, false);
 
-            SetPositionSize(robot, PositionSize());
+            SetPositionSize(robot, PositionSize);
             SetIsNotCalculationScript(robot, ConvertToBool(ChbxNotCalculation.IsChecked));
 
             SaveStopsViewSettings(StopsView, GetStopOrdersForRobot(robot));

@@ -11,7 +11,7 @@ using BelbeNor.Table;
 using Adapter;
 using DralaTec.Indicators;
 using DralaTec.Model;
-using DralaTec.Model.ModelsForRobots.TemplateModel;
+using static DralaTec.Model.ModelsForRobots.TemplateModel;
 using DralaTec.Model.Portfels;
 using ModulArbitrage.Logic;
 using ModulSolution.Model;

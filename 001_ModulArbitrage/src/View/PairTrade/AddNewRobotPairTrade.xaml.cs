@@ -12,7 +12,7 @@ using BelbeNor.Config;
 using BelbeNor.Table;
 using ModulSolution.Model;
 using DralaTec.Model;
-using DralaTec.Model.ModelsForRobots.TemplateModel;
+using static DralaTec.Model.ModelsForRobots.TemplateModel;
 
 #endregion
 
@@ -35,57 +35,6 @@ namespace ModulArbitrage.View.PairTrade
         private PositionSizeModel positionSize;
 
         private bool isUpdating;
-
-        internal TabControl BaseSetting;
-        internal TextBlock TxblTypeClientCode;
-        internal TextBlock TxblTypeClientCodeError;
-        internal ComboBox CmbxTypeClientCode;
-        internal TextBlock TxblTypeMarketClientCode;
-        internal ComboBox CmbxTypeMarketClientCode;
-        internal TextBlock TxblTypeRobot;
-        internal ComboBox CmbxTypeRobot;
-        internal TextBlock TxblTypeInstrument;
-        internal TextBlock TxblTypeInstrumentError;
-        internal ComboBox CmbxTypeInstrument;
-        internal TextBlock TxblPosSize;
-        internal TextBox TxbxPosSize;
-        internal TextBlock TxblNameRobot;
-        internal StyleAndControls.Controls.TextBoxFiltrName TxbxName;
-        internal TextBlock TxblTypeClassCode;
-        internal ComboBox CmbxTypeClassCode;
-        internal TextBlock TxblTag;
-        internal TextBox TxbxTag;
-        internal TextBlock TxblTypeTimeframe;
-        internal ComboBox CmbxTypeTimeframe;
-        internal TextBlock TxblTimeframe;
-        internal StyleAndControls.Controls.MyDitgitTexBox TxbxTimeframe;
-        internal Button BtnSettingSizePos;
-        internal TextBlock TxblPortfelName;
-        internal TextBox TxbxPortfelName;
-        internal GroupBox GpbxCompress;
-        internal CheckBox ChbxIsCompress;
-        internal Grid GridCompress;
-        internal TextBlock TxblTypeTimeframeCompress;
-        internal ComboBox CmbxTypeTimeframeCompress;
-        internal TextBlock TxblTimeframeCompress;
-        internal ComboBox CmbxTimeframeCompress;
-        internal CheckBox ChbxIsUseDecompressCandleForTrade;
-        internal TextBlock TxblIsUseDecompressCandleForTrade;
-        internal TabItem TbiLimInstr;
-        internal ModulArbitrage.UserControl.PairTrade.UcLimInstr2 UcLimitInstrument;
-        internal TabItem TbiInstruments;
-        internal ModulArbitrage.UserControl.PairTrade.UcRobotPairTradeInstruments UcRobotInstr;
-        internal TabItem TbiOrders2;
-        internal ModulSolution.View.UC.UcOrdersView OrdersView;
-        internal TabItem TbiStopOrders;
-        internal ModulSolution.View.UC.UcStopsView StopsView;
-        internal TabItem TbiRisk;
-        internal ModulSolution.View.UC.UcRisksView2 UcRisk;
-        internal TabItem TbiTime;
-        internal ModulSolution.View.UC.UcTimeTradeView UcTimeTrade;
-        internal Button ButtonAccept;
-        internal Button ButtonCancel;
-        internal CheckBox ChbxNotCalculation;
 
         public AddNewRobotPairTrade(BaseRobotModel robot, AllTerminals absAbsTerminal, StratetgyItem stratetgyItem, Script reservScript)
         {

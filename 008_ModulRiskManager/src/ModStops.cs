@@ -17,7 +17,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using System.Windows;
 using System.IO;
-using DralaTec.View;
 using BelbeNor.CommonSettings;
 
 namespace ModulRiskManager

@@ -36,14 +36,14 @@ namespace ModulRiskManager.UserControls
             {
                 switch (condition.Name)
                 {
-                    case CfgModulRm.MainRiskTrelling:
+                    case string name when name == CfgModulRm.MainRiskTrelling:
                         {
                             TxbxTrallingProfitTypeCalcOtstup.Text = condition.Change.ToString();
                             TxbxTrallingProfitTypeCalcActivation.Text = condition.ConditionActivation.ToString();
                             ChbxActiveTrallingProfit.IsChecked = condition.IsUse;
                             break;
                         }
-                    case CfgModulRm.MainRiskProfit:
+                    case string name when name == CfgModulRm.MainRiskProfit:
                         {
                             // If the stored TypePointChange is not among the combo box items, the
                             // selection becomes null and SaveParam will then fail on
@@ -52,7 +52,7 @@ namespace ModulRiskManager.UserControls
                             TxbxProfit.Text = condition.Change.ToString();
                             break;
                         }
-                    case CfgModulRm.MainRiskDefenseProfit:
+                    case string name when name == CfgModulRm.MainRiskDefenseProfit:
                         {
 
                             TxbxDefendProfitOtstup.Text = condition.Change.ToString();
@@ -60,14 +60,14 @@ namespace ModulRiskManager.UserControls
                             ChbxActiveDefenseProfit.IsChecked = condition.IsUse;
                             break;
                         }
-                    case CfgModulRm.MainRiskDd:
+                    case string name when name == CfgModulRm.MainRiskDd:
                         {
 
                             CmbxTypeCalcDd.SelectedItem = condition.TypePointChange;
                             TxbxDdBlock.Text = condition.Change.ToString();
                             break;
                         }
-                    case CfgModulRm.MainRiskMoneyOnAccount:
+                    case string name when name == CfgModulRm.MainRiskMoneyOnAccount:
                         {
                             TxbxMinLevelMoneyOnAccount.Text = condition.Change.ToString();
                             break;
@@ -159,7 +159,7 @@ namespace ModulRiskManager.UserControls
             foreach (RiskModel condition in robot.RiskRobotModel.Conditions)
                 switch (condition.Name)
                 {
-                    case CfgModulRm.MainRiskTrelling:
+                    case string name when name == CfgModulRm.MainRiskTrelling:
                         {
                             condition.Change = Convert.ToDouble(TxbxTrallingProfitTypeCalcOtstup.Text);
                             condition.TypePointChange = CmbxTypeCalcProfit.SelectedItem.ToString();
@@ -169,7 +169,7 @@ namespace ModulRiskManager.UserControls
                             condition.IsUse = Convert.ToBoolean(ChbxActiveTrallingProfit.IsChecked);
                             break;
                         }
-                    case CfgModulRm.MainRiskDd:
+                    case string name when name == CfgModulRm.MainRiskDd:
                         {
                             condition.TypePointChange = CmbxTypeCalcDd.SelectedItem.ToString();
                             condition.Change = Convert.ToDouble(TxbxDdBlock.Text);
@@ -179,7 +179,7 @@ namespace ModulRiskManager.UserControls
                             condition.IsUse = Math.Abs(condition.Change) > CfgBelbeNor.MyEpsilon;
                             break;
                         }
-                    case CfgModulRm.MainRiskDefenseProfit:
+                    case string name when name == CfgModulRm.MainRiskDefenseProfit:
                         {
                             condition.ConditionActivation = Convert.ToDouble(TxbxDefendProfitActivation.Text);
                             condition.Change = Convert.ToDouble(TxbxDefendProfitOtstup.Text);
@@ -187,7 +187,7 @@ namespace ModulRiskManager.UserControls
                             condition.IsUse = Convert.ToBoolean(ChbxActiveDefenseProfit.IsChecked);
                             break;
                         }
-                    case CfgModulRm.MainRiskMoneyOnAccount:
+                    case string name when name == CfgModulRm.MainRiskMoneyOnAccount:
                         {
                             condition.Change = Convert.ToDouble(TxbxMinLevelMoneyOnAccount.Text);
                             // Unlike drawdown, only a positive amount above MyEpsilon switches
@@ -195,7 +195,7 @@ namespace ModulRiskManager.UserControls
                             condition.IsUse = condition.Change > CfgBelbeNor.MyEpsilon;
                             break;
                         }
-                    case CfgModulRm.MainRiskProfit:
+                    case string name when name == CfgModulRm.MainRiskProfit:
                         {
                             condition.Change = Convert.ToDouble(TxbxProfit.Text);
                             condition.TypePointChange = CmbxTypeCalcProfit.SelectedItem.ToString();

@@ -25,7 +25,7 @@ namespace ModulRiskManager.View
             if (!string.IsNullOrEmpty(_limit.Symbol))
             {
                 // A non-empty symbol marks an existing limit being edited, so the title changes.
-                Title = Language.TxbInstrVisible;
+                Title = LocalizationStrings.TxbInstrVisible;
                 CmbxSymbol.SelectedItem = _limit.Symbol;
             }
             TxbxLimiLong.Text = _limit.LimitLong.ToString();
@@ -75,7 +75,7 @@ namespace ModulRiskManager.View
         {
             if (CmbxSymbol.SelectedItem == null || string.IsNullOrEmpty(CmbxSymbol.SelectedItem.ToString()))
             {
-                new DialogMessage(Language.MsgWarnInstrumentDontChose, Language.MsgWarningHeader);
+                new DialogMessage(LocalizationStrings.MsgWarnInstrumentDontChose, LocalizationStrings.MsgWarningHeader);
                 return;
             }
 

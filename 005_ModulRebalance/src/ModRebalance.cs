@@ -86,6 +86,11 @@ namespace ModulRebalance
         public List<RobotsItem> GetRobotItemsForTest() => new List<RobotsItem>();
 
         /// <summary>
+        /// Роботы модуля попадают в список программы в Execute (AddRobotItemToModulsRobotList)
+        /// </summary>
+        public List<RobotsItem> GetRobotItems() => new List<RobotsItem>();
+
+        /// <summary>
         /// Load and Save put the file name straight after this value, so it needs its trailing
         /// directory separator.
         /// </summary>

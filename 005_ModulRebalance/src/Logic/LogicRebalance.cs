@@ -6,6 +6,7 @@ using System.Threading;
 using Adapter.Model.Tables;
 using ModulRebalance.Config;
 using ModulRebalance.Models;
+using ModulRebalance.Properties;
 using DralaTec;
 using DralaTec.Model;
 using BelbeNor.Config;
@@ -568,23 +569,39 @@ namespace ModulRebalance.Logic
 
         public LogicRebalance()
         {
-            AccountNames = new ParamOptimization("", (IEnumerable)new List<string>(), "Names", "", "");
-            AccountAccounts = new ParamOptimization("", (IEnumerable)new List<string>(), "Accounts", "", "");
-            AccountClientCodes = new ParamOptimization("", (IEnumerable)new List<string>(), "Client codes", "", "");
-            AccountTransferKey = new ParamOptimization("", (IEnumerable)new List<string>(), "Transfer keys", "", "");
+            AccountNames = new ParamOptimization("", (IEnumerable)new List<string>(), "AccountNameTwo", "Names", "");
+            AccountAccounts = new ParamOptimization("", (IEnumerable)new List<string>(), "AccountCodeTwo", "Accounts", "");
+            AccountClientCodes = new ParamOptimization("", (IEnumerable)new List<string>(), "AccountClientCodeTwo", "Client codes", "");
+            AccountTransferKey = new ParamOptimization("", (IEnumerable)new List<string>(), "AccountKeyTwo", "Transfer keys", "");
             SymbolSymbol = new ParamOptimization("", (IEnumerable)new List<string>(), "Symbols", "", "");
-            EmulatorSymbols = new ParamOptimization("", (IEnumerable)new List<string>(), "Emulator symbols", "", "");
-            EmulatorAccounts = new ParamOptimization("", (IEnumerable)new List<string>(), "Emulator accounts", "", "");
-            EmulatorClientCodes = new ParamOptimization("", (IEnumerable)new List<string>(), "Emulator client codes", "", "");
+            EmulatorSymbols = new ParamOptimization("", (IEnumerable)new List<string>(), "Currencies", "Emulator symbols", "");
+            EmulatorAccounts = new ParamOptimization("", (IEnumerable)new List<string>(), "Accounts", "Emulator accounts", "");
+            EmulatorClientCodes = new ParamOptimization("", (IEnumerable)new List<string>(), "ClientCodes", "Emulator client codes", "");
             EmulatorBalances = new ParamOptimization("", (IEnumerable)new List<double>(),
-                Resources.TradeConnectionSettingsRobot_ShowParams_Баланс__также_используется_Эмулятором_, "", "");
-            EmulatorExchange = new ParamOptimization("", (IEnumerable)new List<string>(), "Emulator exchanges", "", "");
+                "Balances", Resources.TradeConnectionSettingsRobot_ShowParams_Баланс__также_используется_Эмулятором_, "");
+            EmulatorExchange = new ParamOptimization("", (IEnumerable)new List<string>(), "Exchanges", "Emulator exchanges", "");
             IgnoreDeposit = new ParamOptimization(false, "IgnoreDeposit", "Ignore deposit", "");
             ListRebalnce = new List<RebalanceCurrencyModel>();
             ListTransfer = new List<RebalanceTransferDetailModel>();
             _poses = new List<IPositionShares>();
 
             SetParams();
+        }
+
+        /// <summary>
+        /// Списки параметров - их источники: пустые списки, пока окна робота их не заполнят
+        /// </summary>
+        private void SetParams()
+        {
+            foreach (var field in GetType().GetFields())
+            {
+                if (!(field.GetValue(this) is ParamOptimization param))
+                    continue;
+                if (param.ListString == null && param.Source is List<string> strings)
+                    param.ListString = strings;
+                if (param.ListDouble == null && param.Source is List<double> doubles)
+                    param.ListDouble = doubles;
+            }
         }
     }
 }

@@ -35,6 +35,11 @@ namespace Adapter
         public List<ITerminalInfo> ListTerminalInfo { get; } = new List<ITerminalInfo>();
 
         /// <summary>
+        /// Имя адаптера в настройках пользователя (тип терминала его настроек, у криптобиржи - биржа)
+        /// </summary>
+        public string NameUserAdapter => ListTerminalInfo.Count > 0 ? ListTerminalInfo[0].TypeTerminal : null;
+
+        /// <summary>
         /// Тип настроек пользователя (1 - quik, 2 - cgate, 3 - IqFeed)
         /// </summary>
         public int IdSettingUser { get; set; }

@@ -138,6 +138,7 @@ namespace TerminalZenravo
             PluginLoader.Close(_plugins);
             File.WriteAllLines(PathWindows, DocPanel.Items.Select(i => Convert.ToString(i.Caption)));
             MainSettingsStore.Save(MainSettings, MainSettingsStore.PathSetting);
+            Ets.Model.Model.ProxyListSetting.Default.Save();
         }
 
         #region Окна модулей

@@ -12,7 +12,6 @@ namespace Ets.Model.DataModel.NoticeSettingsModel.SmsSignalModels { }
 namespace Ets.Model.DataModel.NoticeSettingsModel.TelegramSignalModels { }
 namespace Ets.Model.DataModel.NoticeSettingsModel { }
 namespace Ets.Model.DataModel.SettingsTerminal { }
-namespace Ets.Model.Model { }
 namespace Ets.Service.Provider { }
 namespace ModulSolution.Logic.TestingPortfelForvard { }
 namespace ModulSolution.ViewModel { }

@@ -194,5 +194,21 @@ namespace Tests.TerminalZenravoTests
                 Assert.Equal(default(DateTime), time);
             }
         }
+    
+        [Fact]
+        public void ProxyListFileIsReadIntoTheUserProxies()
+        {
+            // окно списка прокси читает выбранный файл: строки ip:port и ip:port:логин:пароль
+            var file = Path.Combine(_dir, "list.txt");
+            File.WriteAllLines(file, new[] { "10.0.0.1:8080", "", "10.0.0.2:3128:bob:pw" });
+            var before = Ets.Model.Model.ProxyListSetting.Default.UserProxy.Count;
+
+            var read = new Ets.Model.Model.ProtocolProxyManager().ReadProtocol(file);
+
+            Assert.Equal(new[] { ("10.0.0.1", "8080", "IpAndPort", ""), ("10.0.0.2", "3128", "IpPortAndLoginPassword", "bob") },
+                read.Select(p => (p.Ip, p.Port, p.TypeIp, p.Login)));
+            Assert.Equal(before + 2, Ets.Model.Model.ProxyListSetting.Default.UserProxy.Count);
+            Assert.Empty(new Ets.Model.Model.ProtocolProxyManager().ReadProtocol(Path.Combine(_dir, "none.txt")));
+        }
     }
 }

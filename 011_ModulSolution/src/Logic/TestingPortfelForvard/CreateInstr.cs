@@ -18,6 +18,11 @@ namespace ModulSolution.Logic.TestingPortfelForvard
         public ObservableCollection<AllInstrForTrwModel> AvalibleInstrumentsModels;
         public ObservableCollection<AllInstrForTrwModel> AvalibleInstrumentsModelsScaners;
 
+        /// <summary>
+        /// Серии инструментов для оптимизации (начинаются с одной строки)
+        /// </summary>
+        public ObservableCollection<SymbolSettingModel> SymbolsTesting = new ObservableCollection<SymbolSettingModel> { new SymbolSettingModel() };
+
         private readonly AllTerminals _allTerminals;
         private Func<List<ISymbolDetailModel>> _getSymbols;
 
@@ -51,5 +56,14 @@ namespace ModulSolution.Logic.TestingPortfelForvard
             if (!avalInst.Any(i => i.ClassCode == item.ClassCode && i.SecCode == item.SecCode))
                 avalInst.Add(item);
         }
+    }
+
+    /// <summary>
+    /// Инструмент серии оптимизации
+    /// </summary>
+    public class SymbolSettingModel
+    {
+        public string ClassCode { get; set; }
+        public string Symbol { get; set; }
     }
 }

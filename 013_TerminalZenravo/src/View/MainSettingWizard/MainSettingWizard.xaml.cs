@@ -139,13 +139,16 @@ namespace TerminalZenravo.View.MainSettingWizard
         {
             UIElement page = null;
             if (e.NewValue == TrvCommon) page = new UcCommonSetting(_settings, this);
+            else if (e.NewValue == TrvTrCon) page = new UcTrConSetting(_settings, this, _allTerminals);
             else if (e.NewValue == TrvCgate) page = new UcCgateSetting(_settings, this);
             else if (e.NewValue == TrvIbTws) page = new UcIbTwsSetting(_settings, this, _listInst);
             else if (e.NewValue == TrvTest) page = new StackPanel { Children = { new UcTestMain(_settings, this), new UcTestComiss(_settings, this) } };
             else if (e.NewValue == TrvOptimization) page = new UcOptimization(_data, _settings, this);
+            else if (e.NewValue == TrvOptimizationSeries) page = new UcOptimizationSeries(_data, _settings, this, _allTerminals, _storageItem);
             else if (e.NewValue == TrvForvardTest) page = new UcForvardTest(_data, _settings, this);
             else if (e.NewValue == TrvChart) page = new UcChartSetting(_settings, this);
             else if (e.NewValue == TrvSourceData) page = new UcSourceDataSetting(_settings, this);
+            else if (e.NewValue == TrvProxy) page = new ProxySetting.PorxySetting(_settings, this);
             if (page == null)
                 return;
             UcSettings.Add(page);

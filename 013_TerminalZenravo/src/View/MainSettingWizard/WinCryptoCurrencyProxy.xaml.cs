@@ -142,6 +142,7 @@ namespace TerminalZenravo.View.MainSettingWizard
         /// </summary>
         private void BtnSetting_Click(object sender, RoutedEventArgs e)
         {
+            new ProxySetting.WinCryptoProxySettings().ShowDialog();
         }
 
         /// <summary>
@@ -157,7 +158,7 @@ namespace TerminalZenravo.View.MainSettingWizard
         /// </summary>
         private void BtnLoadProxyList_Click(object sender, RoutedEventArgs e)
         {
-          
+            new ProxySetting.WinAddProxyList().ShowDialog();
         }
     }
 }

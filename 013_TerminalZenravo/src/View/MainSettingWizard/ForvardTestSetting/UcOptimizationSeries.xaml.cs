@@ -36,7 +36,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             this._mainSettingsModel = setting;
             this._main = main;
 
-            _symbols = new CreateInstr(storageItem, allTerminals);
+            _symbols = new CreateInstr(allTerminals, storageItem);
 
             // The grid binds to the live collection. The ItemsSource reassignments in the handlers
             // below set the same object again.

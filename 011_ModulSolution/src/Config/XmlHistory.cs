@@ -7,19 +7,16 @@ namespace ModulSolution.Config
     /// <summary>
     /// Шаблоны роботов модулей
     /// </summary>
-    public class XmlHistory
+    public static class XmlHistory
     {
         /// <summary>
-        /// Сохраняет робота как шаблон name.xml в папке Templates внутри pathSave
+        /// Сохраняет робота как шаблон name.xml в папке Templates папки pathSave
         /// </summary>
-        public static void SetXmlDataTemplates(object robot, object pathSave, object name)
+        public static void SetXmlDataTemplates(object robot, string pathSave, string name)
         {
-            var path = pathSave + "Templates";
-            if (!Directory.Exists(path))
-                Directory.CreateDirectory(path);
-            var serializer = new XmlSerializer(typeof(BaseRobotModel));
-            using (var writer = new StreamWriter(path + @"\" + name + ".xml"))
-                serializer.Serialize(writer, robot);
+            var path = Directory.CreateDirectory(pathSave + "Templates").FullName;
+            using (var writer = new StreamWriter(Path.Combine(path, name + ".xml")))
+                new XmlSerializer(typeof(BaseRobotModel)).Serialize(writer, robot);
         }
     }
 }

@@ -1,4 +1,3 @@
-using ModulVelvabexCo.Model;
 using ModulVelvabexCo.Logic;
 using Adapter.Config;
 

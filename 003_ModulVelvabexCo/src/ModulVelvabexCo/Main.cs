@@ -5,7 +5,6 @@ using System.Windows;
 using System.Reflection;
 using System.Windows.Media;
 
-using ModulVelvabexCo.Model;
 using ModulVelvabexCo.Logic;
 
 using ModulSolution.Logic;

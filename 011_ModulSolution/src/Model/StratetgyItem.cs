@@ -237,6 +237,12 @@ namespace ModulSolution.Model
         }
 
 
+        /// <summary>
+        /// Параметры по умолчанию для новых роботов стратегии (задает окно робота модуля)
+        /// </summary>
+        [XmlIgnore]
+        public BaseRobotModel DefaultParamOpt { get; set; } = new BaseRobotModel();
+
         [XmlIgnore]
         ObservableCollection<String> _templates;
         [XmlIgnore]

@@ -22,6 +22,7 @@ using DralaTec;
 using DralaTec.Config;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
+using Statistics = DralaTec.Model.Statistics;
 using BelbeNor.BaseClass;
 using BelbeNor.CommonSettings.Notice;
 using BelbeNor.Config;

@@ -12,5 +12,17 @@ namespace BelbeNor.Models.Orders
         public int ScaleSubsLevelSize { get; set; }
 
         public double ScalePriceIncrement { get; set; }
+
+        /// <summary>
+        /// Тип заявки TWS (например TRAIL) и ее цена активации
+        /// </summary>
+        public string TypeOrder { get; set; }
+
+        public double AuxPrice { get; set; }
+
+        /// <summary>
+        /// Id заявки, которую эта заявка заменяет
+        /// </summary>
+        public string UpdateId { get; set; }
     }
 }

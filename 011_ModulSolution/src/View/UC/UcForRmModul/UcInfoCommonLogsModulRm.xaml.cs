@@ -29,7 +29,7 @@ namespace ModulSolution.View.UC.UcForRmModul
         /// <param name="personalLog"></param>
         public void SetParam(ObservableCollection<PersonalLog> personalLog)
         {
-          
+            DtgdCommonLog.ItemsSource = personalLog;
         }
         #endregion
     }

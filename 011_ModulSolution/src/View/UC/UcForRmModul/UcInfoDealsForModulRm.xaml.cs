@@ -30,7 +30,7 @@ namespace ModulSolution.View.UC.UcForRmModul
         /// <param name="dealses"></param>
         public void SetParam(ObservableCollection<IStatisticDeal> dealses)
         {
-          
+            DtgdPersonalDeals.ItemsSource = dealses;
         }
 
      #endregion

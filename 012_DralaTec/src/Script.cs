@@ -1326,6 +1326,24 @@ namespace DralaTec
         }
 
         /// <summary>
+        /// Вывод переменной в таблицу "Отладка параметров" на баре bar (-1 - текущий бар)
+        /// </summary>
+        public void ParamDebug(string name, object values, int bar)
+        {
+            ParamDebug(name, values);
+        }
+
+        /// <summary>
+        /// Параметры скрипта (поля ParamOptimization) получают имена своих переменных
+        /// </summary>
+        public void RaiseParamOptimization()
+        {
+            foreach (var field in GetType().GetFields())
+                if (field.GetValue(this) is ParamOptimization param)
+                    param.NameVariable = field.Name;
+        }
+
+        /// <summary>
         /// Виртуальный метод для переопределения в скрипте - Внесения добавочных столбцов в основную таблицу накопительную таблицу "Отслеживания сигналов" 
         /// и остальные накопительные таблицы
         /// </summary>

@@ -5,7 +5,7 @@ namespace BelbeNor.Table
     /// <summary>
     /// Позиция срочного рынка
     /// </summary>
-    public interface IPositionFutures
+    public interface IPositionFutures : IPos
     {
         string ClientCode { get; }
         string Symbol { get; }

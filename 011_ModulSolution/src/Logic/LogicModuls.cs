@@ -138,7 +138,9 @@ namespace ModulSolution.Logic
             logic.Tables = new TableDataModel
             {
                 PositionShares = terminal.GetTablePositionShares()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode),
-                PositionFutures = terminal.GetTablePositionFutures()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode)
+                PositionFutures = terminal.GetTablePositionFutures()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode),
+                MoneyShares = terminal.GetTableLimitMoneyShares()?.FirstOrDefault(m => m.ClientCode == brm.ClientCode),
+                MoneyFutures = terminal.GetTableLimitMoneyFurures()?.FirstOrDefault(m => m.Account == brm.Account)
             };
             var tables = brm.TableDataForModul;
             logic.AllTables = tables;
@@ -148,6 +150,8 @@ namespace ModulSolution.Logic
             tables.Securuties = new ObservableCollection<ISecurity>(terminal.GetTableCurrentParam() ?? new List<ISecurity>());
             tables.PositionShares = new ObservableCollection<IPositionShares>(terminal.GetTablePositionShares() ?? new List<IPositionShares>());
             tables.PositionFutures = new ObservableCollection<IPositionFutures>(terminal.GetTablePositionFutures() ?? new List<IPositionFutures>());
+            tables.MoneyShares = new ObservableCollection<IMoneyShares>(terminal.GetTableLimitMoneyShares() ?? new List<IMoneyShares>());
+            tables.MoneyFutures = new ObservableCollection<IMoneyFutures>(terminal.GetTableLimitMoneyFurures() ?? new List<IMoneyFutures>());
         }
 
         /// <summary>

@@ -95,6 +95,41 @@ namespace ModulEldaTro.Config
 
         #endregion ОБЪЕМ РОБОТА
 
+        #region КОПИРОВАНИЕ СДЕЛОК
+
+        /// <summary>
+        /// копировать заявки мастера
+        /// </summary>
+        public static string CopyOpen = "копировать заявки";
+
+        /// <summary>
+        /// копировать сделки мастера
+        /// </summary>
+        public static string CopyDeal = "копировать сделки";
+
+        /// <summary>
+        /// комментарий заявки субсчета - копия заявки мастера (за ним номер)
+        /// </summary>
+        public static string CopyOrderMaster = "Копия заявки ";
+
+        /// <summary>
+        /// комментарий заявки субсчета - копия сделки мастера (за ним номер)
+        /// </summary>
+        public static string CopyDealMaster = "Копия сделки ";
+
+        /// <summary>
+        /// направления заявок и сделок терминала
+        /// </summary>
+        public static string Buy = Adapter.Config.ConfigTermins.Buy;
+        public static string Sell = Adapter.Config.ConfigTermins.Sell;
+
+        /// <summary>
+        /// вид лимита срочного рынка - денежные средства
+        /// </summary>
+        public static string Bts = "Ден.средства";
+
+        #endregion КОПИРОВАНИЕ СДЕЛОК
+
         #endregion Fields
 
         #region Constructors

@@ -47,29 +47,7 @@ namespace ModulEldaTro.Config
             // file given by name, so filename only picks the type.
             if ((string)filename == (string)FileStrategyParamSetResetPostion)
             {
-                // A missing or unreadable file yields a default StratetgyItem, never an exception.
-                try
-                {
-                    if (File.Exists(path + filename))
-                    {
-                        XmlSerializer formatter = new XmlSerializer(typeof(ModulSolution.Model.StratetgyItem));
-                        using (StreamReader fs = new StreamReader(path + filename))
-                        {
-                            var List = new ModulSolution.Model.StratetgyItem();
-                            List = (ModulSolution.Model.StratetgyItem)formatter.Deserialize(fs);
-                            return List;
-                        }
-                    }
-                    else
-                    {
-                        return new ModulSolution.Model.StratetgyItem();
-                    }
-
-                }
-                catch (System.Exception)
-                {
-                    return new ModulSolution.Model.StratetgyItem();
-                }
+                return GetStratetgyItem(path + filename);
             }
             else
             {
@@ -173,6 +151,36 @@ namespace ModulEldaTro.Config
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Параметры стратегии из файла (отдельный метод: тип стратегии загружается только при ее чтении)
+        /// </summary>
+        private static ModulSolution.Model.StratetgyItem GetStratetgyItem(string file)
+        {
+            // A missing or unreadable file yields a default StratetgyItem, never an exception.
+            try
+            {
+                if (File.Exists(file))
+                {
+                    XmlSerializer formatter = new XmlSerializer(typeof(ModulSolution.Model.StratetgyItem));
+                    using (StreamReader fs = new StreamReader(file))
+                    {
+                        var List = new ModulSolution.Model.StratetgyItem();
+                        List = (ModulSolution.Model.StratetgyItem)formatter.Deserialize(fs);
+                        return List;
+                    }
+                }
+                else
+                {
+                    return new ModulSolution.Model.StratetgyItem();
+                }
+
+            }
+            catch (System.Exception)
+            {
+                return new ModulSolution.Model.StratetgyItem();
+            }
         }
 
         /// <summary>

@@ -594,7 +594,7 @@ namespace ModulEldaTro.Logic
 
                 closeVolume = CfgBelbeNor.GetLotAccuracy(closeVolume, masterFinInfo.Security.LotSize);
 
-                if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeDeposit)
+                if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeDeposit)
                 {
                     double deposit = 0;
                     if (Tables.MoneyShares != null)
@@ -626,19 +626,19 @@ namespace ModulEldaTro.Logic
                     volume += Convert.ToInt32(money / 100d * percent / fullCost * (VolumeList.ListDouble[index] / 100d));
                 }
 
-                if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeContract)
+                if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeContract)
                     volume += VolumeList.ListDouble[index];
 
-                if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeMoney)
+                if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeMoney)
                     volume += VolumeList.ListDouble[index] / fullCost;
 
-                if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeRefContracts)
+                if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeRefContracts)
                     volume += closeVolume * (VolumeList.ListDouble[index] / 100d);
 
                 return volume;
             }
 
-            if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeDeposit)
+            if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeDeposit)
             {
                 double deposit = 0;
                 if (Tables.MoneyShares != null)
@@ -673,13 +673,13 @@ namespace ModulEldaTro.Logic
                 volume += Convert.ToInt32(money / 100d * percent / fullCost * (VolumeList.ListDouble[index] / 100d));
             }
 
-            if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeContract)
+            if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeContract)
                 volume += Convert.ToInt32(VolumeList.ListDouble[index]);
 
-            if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeMoney)
+            if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeMoney)
                 volume += Convert.ToInt32(VolumeList.ListDouble[index] / fullCost);
 
-            if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeRefContracts)
+            if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeRefContracts)
                 volume += Convert.ToInt32(order.Quantity * (VolumeList.ListDouble[index] / 100d));
 
             return volume;
@@ -710,7 +710,7 @@ namespace ModulEldaTro.Logic
 
             double volume = 0;
 
-            if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeDeposit)
+            if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeDeposit)
             {
                 double deposit = 0;
                 if (Tables.MoneyShares != null)
@@ -745,13 +745,13 @@ namespace ModulEldaTro.Logic
                 volume += Convert.ToInt32(money / 100d * percent / fullCost * (VolumeList.ListDouble[index] / 100d));
             }
 
-            if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeContract)
+            if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeContract)
                 volume += Convert.ToInt32(VolumeList.ListDouble[index]);
 
-            if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeMoney)
+            if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeMoney)
                 volume += Convert.ToInt32(VolumeList.ListDouble[index] / fullCost);
 
-            if (TypeTorgList.ListString[index] == CfgModulEldaTro.TypeVolumeRefContracts)
+            if (TypeVolumeList.ListString[index] == CfgModulEldaTro.TypeVolumeRefContracts)
                 volume += Convert.ToInt32(deal.Quantity * (VolumeList.ListDouble[index] / 100d));
 
             return volume;

@@ -1,5 +1,4 @@
 using Adapter.Config;
-using ETS;
 using ModulEldaTro.Config;
 using DralaTec;
 using DralaTec.Model;

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using BelbeNor.Config;
 using BelbeNor;
 using DralaTec;
-using ETS;
 
 namespace ModulEldaTro.Models
 {

@@ -1,5 +1,6 @@
 using System;
 using BelbeNor.BaseClass;
+using BelbeNor.Config;
 
 namespace DralaTec.Model.Interfaces
 {
@@ -87,6 +88,7 @@ namespace DralaTec.Model.Interfaces
         /// Вход жив - значит накапливаем колебания рынка
         /// </summary>
         bool EntryIsActive { get; }
+        CfgBelbeNor.EnumStatusOrders EntryOrderStatus { get; }
         /// <summary>
         /// Позиция закрыта
         /// </summary>

@@ -411,6 +411,9 @@ namespace Adapter.TransaqConnector.Model
         double IPositionFutures.CurrentLongPos => totalnet > 0 ? totalnet : 0;
         double IPositionFutures.CurrentShortPos => totalnet < 0 ? -totalnet : 0;
         double IPositionFutures.Balance => totalnet;
+        string IPos.ClientCode => client;
+        string IPos.Symbol => seccode;
+        double IPos.Balance => totalnet;
         double IPositionFutures.ActiveBuy => openbuys;
         double IPositionFutures.ActiveSell => opensells;
         double IPositionFutures.VariableMarga => varmargin;

@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Adapter;
+using Adapter.Config;
+using Adapter.ConnectorForTest;
+using Adapter.Model;
+using TrConItem = Adapter.TransaqConnector.Model.TrConItem;
+using BelbeNor.Config;
+using BelbeNor.Table;
+using Security = BelbeNor.Table.TableClass.Security;
+using DralaTec;
+using DralaTec.Model;
+using ModulEldaTro.Config;
+using ModulEldaTro.Logic;
+using ModulEldaTro.Models;
+using ModulSolution.Logic;
+using Xunit;
+
+namespace Tests.ModulEldaTroTests
+{
+    // Роботы модуля на тестовом сервере: мастер-счет A1/C1, субсчет A2/C2
+    public class EldaTroTests
+    {
+        readonly AllTerminals _all = new AllTerminals(null);
+        readonly TestConnectorClass _server;
+
+        public EldaTroTests()
+        {
+            var info = new TrConItem { TypeTerminal = AbstractTerminal.NameServerTest };
+            info.AccountsPairs.Add(new AccountsPair { Account = "A1", ClientCode = "C1" });
+            info.AccountsPairs.Add(new AccountsPair { Account = "A2", ClientCode = "C2" });
+            _server = (TestConnectorClass)_all.AddTerminal(info);
+            _server.Connect();
+            Quote("SBER", 99, 101, 1);
+            Quote("GAZP", 149, 151, 10);
+        }
+
+        void Quote(string symbol, double bid, double offer, double lot)
+        {
+            _server.AddSecurity(_server.GetTableCurrentParam(), new Security { Seccode = symbol, ClassCode = "TQBR", Bid = bid, Offer = offer, LastPrice = bid, MinStep = 1, PointCost = 1, LotSize = lot });
+        }
+
+        void Order(string client, string symbol, char operation, double quantity, double price = 0)
+        {
+            _server.TransactionOrder(new ParamOfTransactionModel
+            {
+                TypeOrder = ConfigTermins.TypeRequestForTransactionOrder, IsMarketOrder = price > 0 ? ConfigTermins.Limit : ConfigTermins.Market,
+                Account = client.Replace('C', 'A'), ClientCode = client, Symbol = symbol, ClassCode = "TQBR", Operation = operation, Price = price, Quantity = quantity
+            }, null);
+        }
+
+        double Position(string client, string symbol) =>
+            _server.GetTablePositionShares().Where(p => p.ClientCode == client && p.Symbol == symbol).Sum(p => p.Balance);
+
+        IOrders[] OrdersOf(string client) => _server.GetTableOrders().Where(o => o.ClientCode == client).ToArray();
+
+        // Робот копирования, как его подключает модуль: параметры логики - параметры робота
+        BaseRobotModel CopyRobot(string typeCopy, string orderType, string master, string sub, string typeVolume, double volume, string direction, int slippage = 0, bool withOutClose = true)
+        {
+            var robot = new BaseRobotModel { Name = "copy", Account = "A1", ClientCode = "C1", Instrument = "SBER", TypeClassCode = "TQBR" };
+            robot.OrderOpenCloseType.OpenManagmentOrders.OrderType = orderType;
+            var modules = new LogicModuls(_all);
+            var logic = new LogicCopyDeals();
+            modules.AddEvenForModuls(robot, null, logic);
+            logic.TypeCopy.ValueString = typeCopy;
+            logic.SubAccount.ValueString = "A2";
+            logic.SubClientCode.ValueString = "C2";
+            logic.IsCopyDealsWithOutDetectedClose.ValueBool = withOutClose;
+            logic.MasterInstrList.ListString = new List<string> { master };
+            logic.SubInstrList.ListString = new List<string> { sub };
+            logic.TypeVolumeList.ListString = new List<string> { typeVolume };
+            logic.TypeTorgList.ListString = new List<string> { ConfigTermins.TypeTorgLongAndShort };
+            logic.VolumeList.ListDouble = new List<double> { volume };
+            logic.TypeDirectionList.ListString = new List<string> { direction };
+            logic.SlippageList.ListInt = new List<int> { slippage };
+            robot.IsRun = true;
+            modules.SetLogRobotOnandOff("STARTROBOT", robot, false);
+            // первый проход только запоминает уже бывшие заявки и сделки
+            Quote("SBER", 99, 101, 1);
+            return robot;
+        }
+
+        [Fact]
+        public void CopyDeal_MasterDealOfTheDay_IsCopiedToTheSubAccount_WithInstrumentMapping()
+        {
+            Order("C1", "SBER", 'B', 1);
+            CopyRobot(CfgModulEldaTro.CopyDeal, ConfigTermins.OrderMarket, "SBER [TQBR]", "GAZP [TQBR]", CfgModulEldaTro.TypeVolumeContract, 3, CfgModulEldaTro.TypeCodirectionalTrue);
+
+            Order("C1", "SBER", 'B', 2);
+
+            // сделка до запуска не копируется, новая - рыночной заявкой в инструмент субсчета
+            Assert.Equal(3, Position("C2", "GAZP"));
+            var copy = OrdersOf("C2").Single();
+            Assert.Equal(new object[] { ConfigTermins.Buy, 3.0, CfgModulEldaTro.CopyDealMaster + "2" }, new object[] { copy.Operation, copy.Quantity, copy.Comment });
+        }
+
+        [Fact]
+        public void CopyDeal_NotCodirectional_TradesTheOppositeSide_AndSharesOfTheMasterVolume()
+        {
+            CopyRobot(CfgModulEldaTro.CopyDeal, ConfigTermins.OrderMarket, "SBER [TQBR]", "SBER [TQBR]", CfgModulEldaTro.TypeVolumeRefContracts, 50, CfgModulEldaTro.TypeCodirectionalFalse);
+
+            Order("C1", "SBER", 'B', 4);
+            // сделка по другому инструменту и другого клиента не копируется
+            Order("C1", "GAZP", 'B', 4);
+            Order("C2", "SBER", 'S', 1);
+
+            Assert.Equal(-3, Position("C2", "SBER"));
+            Assert.Equal(new[] { 2.0, 1.0 }, OrdersOf("C2").Select(o => o.Quantity).OrderByDescending(q => q).ToArray());
+        }
+
+        [Fact]
+        public void CopyOpen_MasterOrder_IsCopiedAsLimitOrder_ShiftedBySlippage()
+        {
+            CopyRobot(CfgModulEldaTro.CopyOpen, ConfigTermins.OrderLimit, "SBER [TQBR]", "SBER [TQBR]", CfgModulEldaTro.TypeVolumeContract, 2, CfgModulEldaTro.TypeCodirectionalTrue, 2);
+
+            Order("C1", "SBER", 'S', 5, 102);
+            Quote("SBER", 99, 101, 1);
+
+            var copy = OrdersOf("C2").Single();
+            Assert.Equal(new object[] { ConfigTermins.Sell, 100.0, 2.0, ConfigTermins.Active }, new object[] { copy.Operation, copy.Price, copy.Quantity, copy.Status });
+            Assert.StartsWith(CfgModulEldaTro.CopyOrderMaster, copy.Comment);
+        }
+
+        [Fact]
+        public void CopyOpen_WithCloseDetection_ClosingMasterOrder_ClosesTheSubPositionInLots()
+        {
+            Order("C1", "GAZP", 'B', 10);
+            Order("C2", "GAZP", 'B', 40);
+            CopyRobot(CfgModulEldaTro.CopyOpen, ConfigTermins.OrderMarket, "GAZP [TQBR]", "GAZP [TQBR]", CfgModulEldaTro.TypeVolumeContract, 7, CfgModulEldaTro.TypeCodirectionalTrue, 0, false);
+
+            Order("C1", "GAZP", 'S', 10);
+            // заявка моложе двух секунд ждет, пока ее сделки не отразятся в позиции
+            Assert.Single(OrdersOf("C2"));
+            Thread.Sleep(2100);
+            Quote("GAZP", 149, 151, 10);
+
+            // позиция мастера закрыта целиком - субсчет закрывает всю свою позицию: 40 штук = 4 лота
+            var close = OrdersOf("C2").Last();
+            Assert.Equal(new object[] { ConfigTermins.Sell, 4.0 }, new object[] { close.Operation, close.Quantity });
+        }
+
+        // Робот установки/сброса позиции с параметрами, как их пишет окно робота
+        BaseRobotModel SetResetRobot(double target, double maxQty, double down, double up)
+        {
+            var robot = new BaseRobotModel { Name = "pos", Account = "A2", ClientCode = "C2", Instrument = "SBER", TypeClassCode = "TQBR", TypeRobot = CfgBelbeNor.TypeRobotDebug };
+            var modules = new LogicModuls(_all);
+            modules.AddEvenForModuls(robot, null, new LogicSetResetPosition());
+            void Set(string name, double value) => robot.ParamOptimizationsRobot.Single(p => p.NameParam == name).Value = value;
+            Set(ConfigTermins.TargetPosition, target);
+            Set(ConfigTermins.MaxQuantityOrder, maxQty);
+            Set(ConfigTermins.DownRange, down);
+            Set(ConfigTermins.UpRange, up);
+            Set(ConfigTermins.SendOrderTimeout, 0);
+            robot.IsRun = true;
+            modules.SetLogRobotOnandOff("STARTROBOT", robot, false);
+            return robot;
+        }
+
+        [Fact]
+        public void SetResetPosition_TradesFromTheCurrentPosition_TowardTheTarget_InStepsOfMaxQty()
+        {
+            Order("C2", "SBER", 'B', 1);
+            SetResetRobot(6, 3, 101, 110);
+
+            for (var i = 0; i < 4; i++)
+                Quote("SBER", 99, 101, 1);
+
+            Assert.Equal(6, Position("C2", "SBER"));
+            Assert.Equal(new[] { 1.0, 3.0, 2.0 }, OrdersOf("C2").Select(o => o.Quantity).ToArray());
+            Assert.All(OrdersOf("C2").Skip(1), o => Assert.Equal(101, o.Price));
+        }
+
+        [Fact]
+        public void SetResetPosition_AbovePositionSellsAtTheUpperRange_AndWaitsOutsideIt()
+        {
+            Order("C2", "SBER", 'B', 4);
+            SetResetRobot(0, 10, 90, 105);
+
+            Quote("SBER", 99, 101, 1);
+            var sell = OrdersOf("C2").Last();
+            Assert.Equal(new object[] { ConfigTermins.Sell, 105.0, 4.0, ConfigTermins.Active }, new object[] { sell.Operation, sell.Price, sell.Quantity, sell.Status });
+
+            Quote("SBER", 106, 107, 1);
+            Assert.Equal(0, Position("C2", "SBER"));
+            Assert.Equal(2, OrdersOf("C2").Length);
+        }
+    
+        [Fact]
+        public void AccountGroupsAndRobots_SavedAndReadBack()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "eldatro_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            var history = new History();
+            var sub = new SubAccountModel { SubAccount = "A2", SubClientCode = "C2" };
+            sub.InstrumentSubAccount.Add(new InstrumentSubAccountModel { MasterInstrument = "SBER TQBR", SubInstrument = "GAZP TQBR", Volume = 3 });
+            var group = new AccountGroupModel { Name = "G1", MasterAccount = "A1", MasterClientCode = "C1" };
+            group.SubAccounts.Add(sub);
+            var robot = CopyRobot(CfgModulEldaTro.CopyDeal, ConfigTermins.OrderMarket, "SBER [TQBR]", "GAZP [TQBR]", CfgModulEldaTro.TypeVolumeContract, 3, CfgModulEldaTro.TypeCodirectionalTrue);
+
+            history.SaveAccountGroupModel(new ObservableCollection<AccountGroupModel> { group }, dir, "AccountGroup.xml");
+            history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { robot }, dir, "copy.xml");
+
+            var read = history.LoadAccountGroupModel(dir, "AccountGroup.xml").Single();
+            var instr = read.SubAccounts.Single().InstrumentSubAccount.Single();
+            Assert.Equal(new object[] { "G1", "C1", "C2", "GAZP TQBR", 3.0 }, new object[] { read.Name, read.MasterClientCode, read.SubAccounts[0].SubClientCode, instr.SubInstrument, instr.Volume });
+            // параметры логики хранятся в роботе и возвращаются в новую логику модуля
+            var logic = new LogicCopyDeals();
+            new LogicModuls(_all).AddEvenForModuls(history.LoadBaseRobotModel(dir, "copy.xml").Single(), null, logic);
+            Assert.Equal(new object[] { CfgModulEldaTro.CopyDeal, "C2", "GAZP [TQBR]" }, new object[] { logic.TypeCopy.ValueString, logic.SubClientCode.ValueString, logic.SubInstrList.ListString.Single() });
+            Assert.Empty(history.LoadSetResetPostion(dir, "none.xml"));
+        }
+    }
+}

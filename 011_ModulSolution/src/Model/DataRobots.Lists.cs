@@ -29,12 +29,18 @@ namespace ModulSolution.Model
             lPlugins = new List<IPlugin>();
             ContainerCodeDic = new Dictionary<string, string>();
             AllInstrumentsForTrw = new ObservableCollection<AllInstrForTrwModel>();
+            DownLoaderModel = new ObservableCollection<DownLoaderModel>();
         }
 
         /// <summary>
         /// Инструменты терминалов для выбора роботам
         /// </summary>
         public ObservableCollection<AllInstrForTrwModel> AllInstrumentsForTrw { get; set; }
+
+        /// <summary>
+        /// Задания загрузки истории
+        /// </summary>
+        public ObservableCollection<DownLoaderModel> DownLoaderModel { get; set; }
 
         /// <summary>
         /// Серийный номер тома системного диска (шестнадцатеричный), пусто - если не прочитан

@@ -137,6 +137,13 @@ namespace DralaTec.Model
             }
         }
 
+        /// <summary>
+        /// Закрыть позицию через заданное число баров после открытия
+        /// </summary>
+        public bool CloseTimePozAfterOpen { get; set; }
+        public double CloseTimePozAfterOpenValue { get; set; }
+        public int CloseTimePozAfterOpenValueMin { get; set; }
+
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
 

@@ -8,7 +8,7 @@ namespace DralaTec.Model
     ///     Окно добавления параметров стоп ордера
     /// </summary>
     [Serializable]
-    public class StopOrdersForRobotModel : ViewModelBase, ISerializable
+    public partial class StopOrdersForRobotModel : ViewModelBase, ISerializable
     {
         // ReSharper disable once InconsistentNaming
         public delegate void ChangeParamStop(string typeStop, bool useTrallingStop, bool holdSeconds);

@@ -213,7 +213,7 @@ namespace ModulSolution.View.UC
 
 
             // Trailing
-            var isTest = _stopOrderSettingTest.SlIsUseTrailingStop;
+            var isTest = _stopOrderSettingTest.SlIsUseTrallingStop;
             TxblSlIsUseTrallingStop.Visibility = Visibility.Visible;
             ChbxSlIsUseTrellingStop.Visibility = Visibility.Visible;
 
@@ -664,12 +664,12 @@ namespace ModulSolution.View.UC
 
                 CmbxSlBreakevenType.SelectedIndex = 0;
                 TxbxSlBreakeven.Value = 0;
-                _stopOrderSetting.SlBreakevenType = slBreakevenType.EntryPoshOtstup;
+                _stopOrderSetting.SlBreakevenMode = slBreakevenType.EntryPoshOtstup;
                 _stopOrderSetting.SlBreakevenOtstup = 0;
             }
 
             // SL BreakevenModel
-            switch (_stopOrderSetting.SlBreakevenType)
+            switch (_stopOrderSetting.SlBreakevenMode)
             {
                 case slBreakevenType.EntryPoshOtstup:
                 case slBreakevenType.EntryPrice:
@@ -705,7 +705,7 @@ namespace ModulSolution.View.UC
             }
 
             // SL IsUseTrailingStop
-            if (_stopOrderSetting.SlIsUseTrailingStop)
+            if (_stopOrderSetting.SlIsUseTrallingStop)
             {
                 ChbxSlIsUseTrellingStop.IsChecked = true;
                 // The flag is on, but the rows appear only for Profit and Close. Other calculation
@@ -989,10 +989,10 @@ namespace ModulSolution.View.UC
 
             // Setting IsChecked raises Checked or Unchecked only on a change. The explicit call on
             // the next line covers the case where the value stays the same.
-            ChbxCloseTimePozAfterOpen.IsChecked = _stopOrderSetting.CloseTimePozAfterOpen;
+            ChbxCloseTimePozAfterOpen.IsChecked = _stopOrderSetting.IsCloseTimePozAfterOpen;
             SetControlCloseTimePozAfterOpen(ChbxCloseTimePozAfterOpen.IsChecked == true);
 
-            TxbxCloseTimePozAfterOpen.Text = _stopOrderSetting.CloseTimePozAfterOpenValue.ToString();
+            TxbxCloseTimePozAfterOpen.Text = _stopOrderSetting.CloseTimePozAfterOpen.ToString();
         }
         /// <summary>
         /// Saves only the timed-close option. It goes into _postonedCloseOrders first and is then
@@ -1007,8 +1007,8 @@ namespace ModulSolution.View.UC
             else
                 _postonedCloseOrders.CloseTimePozAfterOpenValue = 0;
 
-            stopOrderSetting.CloseTimePozAfterOpen = _postonedCloseOrders.CloseTimePozAfterOpen;
-            stopOrderSetting.CloseTimePozAfterOpenValue = _postonedCloseOrders.CloseTimePozAfterOpenValue;
+            stopOrderSetting.IsCloseTimePozAfterOpen = _postonedCloseOrders.CloseTimePozAfterOpen;
+            stopOrderSetting.CloseTimePozAfterOpen = (int)_postonedCloseOrders.CloseTimePozAfterOpenValue;
         }
 
         /// <summary>
@@ -1307,7 +1307,7 @@ namespace ModulSolution.View.UC
                 {
                     // For stop type 1, a real stop re-enables the market order box, while a
                     // virtual stop clears it without changing whether it is enabled.
-                    if (_stopOrderSetting.SlIsReal)
+                    if (_stopOrderSetting.IsRealStop)
                         ChbxTpSperdIsMarketOrder.IsEnabled = true;
                     else
                         ChbxTpSperdIsMarketOrder.IsChecked = false;

@@ -92,6 +92,7 @@ namespace TerminalZenravo
         {
             InitializeComponent();
             dispatcher = Dispatcher;
+            DataContext = new MainWindowViewModel();
             SelectionController = this;
             if (File.Exists(PathWindows))
                 _windows = File.ReadAllLines(PathWindows).ToList();

@@ -19,5 +19,4 @@ namespace OperatorDriver.Utils { }
 namespace TerminalZenravo.MainSettingWizard { }
 namespace TerminalZenravo.ModelMenu { }
 namespace TerminalZenravo.View.Trading { }
-namespace TerminalZenravo.ViewModel.Converter { }
 namespace Utils { }

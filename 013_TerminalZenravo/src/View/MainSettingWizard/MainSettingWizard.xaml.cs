@@ -139,6 +139,7 @@ namespace TerminalZenravo.View.MainSettingWizard
         {
             UIElement page = null;
             if (e.NewValue == TrvCommon) page = new UcCommonSetting(_settings, this);
+            else if (e.NewValue == TrvQuik) page = new UcDdeGlassQuik(_allTerminals, _settings, this);
             else if (e.NewValue == TrvTrCon) page = new UcTrConSetting(_settings, this, _allTerminals);
             else if (e.NewValue == TrvCgate) page = new UcCgateSetting(_settings, this);
             else if (e.NewValue == TrvIbTws) page = new UcIbTwsSetting(_settings, this, _listInst);

@@ -340,11 +340,11 @@ namespace ModulEldaTro
         /// </summary>
         public void Load()
         {
-            ((DataEldaTro)this.DataEldatro).AccountGroupModels = ((History)this._history).LoadAccountGroupModel(PathSave, ModulEldaTro.Config.XmlHistory.FileAccountGroup);
+            ((DataEldaTro)this.DataEldatro).AccountGroupModels = ((History)this._history).LoadAccountGroupModel(PathSave, (string)ModulEldaTro.Config.XmlHistory.FileAccountGroup);
 
-            ((RobotsItem)robotItemCopyDeals).Stratetgy.Path = PathSave + ConfCopyDeals.NameFormatForSaveXML + ((StrategyParams)strategyParams).NameRobot + ModulEldaTro.Config.XmlHistory.FileExtensionXml;
+            ((RobotsItem)robotItemCopyDeals).Stratetgy.Path = PathSave + ModulEldaTro.Config.XmlHistory.FileRobotsCopyDeal;
 
-            ((RobotsItem)robotItemCopyDeals).BaseRobotModelList = ((History)this._history).LoadBaseRobotModel(PathSave, ModulEldaTro.Config.XmlHistory.FileSystem + ModulEldaTro.Config.XmlHistory.FileBaseRobotModels + "_" + CfgModulEldaTro.NameSumMenuCopyDeals + ModulEldaTro.Config.XmlHistory.FileExtensionXml);
+            ((RobotsItem)robotItemCopyDeals).BaseRobotModelList = ((History)this._history).LoadBaseRobotModel(PathSave, (string)ModulEldaTro.Config.XmlHistory.FileRobotsCopyDeal);
 
             // Each loaded model is wired to the terminal logic with a new LogicCopyDeals instance,
             // one per model. An empty list wires nothing.
@@ -353,9 +353,9 @@ namespace ModulEldaTro
                 ((LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic).AddEvenForModuls(bmodelCopyDeals, ((RobotsItem)robotItemCopyDeals).Stratetgy, new LogicCopyDeals());
             }
 
-            ((RobotsItem)robotItemSetResetPostion).Stratetgy.Path = PathSave + ConfCopyDeals.NameFormatForSaveXML + ((RobotsItem)robotItemSetResetPostion).Stratetgy.NameStratetgy + ModulEldaTro.Config.XmlHistory.FileExtensionXml;
+            ((RobotsItem)robotItemSetResetPostion).Stratetgy.Path = PathSave + ModulEldaTro.Config.XmlHistory.FileSetResetPostion;
 
-            ((RobotsItem)robotItemSetResetPostion).BaseRobotModelList = ((History)this._history).LoadSetResetPostion(PathSave, ModulEldaTro.Config.XmlHistory.FileSystem + ModulEldaTro.Config.XmlHistory.FileBaseRobotModels + "_" + CfgModulEldaTro.NameSumMenuSetResetPostion + ModulEldaTro.Config.XmlHistory.FileExtensionXml);
+            ((RobotsItem)robotItemSetResetPostion).BaseRobotModelList = ((History)this._history).LoadSetResetPostion(PathSave, (string)ModulEldaTro.Config.XmlHistory.FileSetResetPostion);
 
             // Same wiring for set/reset models, each with its own LogicSetResetPosition.
             foreach (BaseRobotModel bmodelSetResetPostion in ((RobotsItem)robotItemSetResetPostion).BaseRobotModelList)
@@ -369,9 +369,9 @@ namespace ModulEldaTro
         /// </summary>
         public void Save()
         {
-            ((History)this._history).SaveAccountGroupModel(((DataEldaTro)DataEldatro).AccountGroupModels, PathSave, ModulEldaTro.Config.XmlHistory.FileAccountGroup);
+            ((History)this._history).SaveAccountGroupModel(((DataEldaTro)DataEldatro).AccountGroupModels, PathSave, (string)ModulEldaTro.Config.XmlHistory.FileAccountGroup);
 
-            ((History)this._history).SaveStrategyParamSetResetPostion(((RobotsItem)robotItemSetResetPostion).Stratetgy, PathSave, ModulEldaTro.Config.XmlHistory.FileStrategyParamSetResetPostion);
+            ((History)this._history).SaveStrategyParamSetResetPostion(((RobotsItem)robotItemSetResetPostion).Stratetgy, PathSave, (string)ModulEldaTro.Config.XmlHistory.FileStrategyParamSetResetPostion);
 
             // Walks every module item, not just this plug-in's two, and picks them by strategy
             // name. An item of another module that happens to share one of these names would also
@@ -403,7 +403,7 @@ namespace ModulEldaTro
                             }
                         }
 
-                        ((History)this._history).SaveBaseRobotModel(robotTest.BaseRobotModelList, PathSave, ModulEldaTro.Config.XmlHistory.FileSystem + ModulEldaTro.Config.XmlHistory.FileBaseRobotModels + "_" + CfgModulEldaTro.NameSumMenuCopyDeals + ModulEldaTro.Config.XmlHistory.FileExtensionXml);
+                        ((History)this._history).SaveBaseRobotModel(robotTest.BaseRobotModelList, PathSave, (string)ModulEldaTro.Config.XmlHistory.FileRobotsCopyDeal);
                     }
                 }
                 // This is a separate if, not an else. One item is checked against both names.
@@ -426,10 +426,18 @@ namespace ModulEldaTro
                             }
                         }
 
-                        ((History)this._history).SaveSetResetPostion(robotTest.BaseRobotModelList, PathSave, ModulEldaTro.Config.XmlHistory.FileSystem + ModulEldaTro.Config.XmlHistory.FileBaseRobotModels + "_" + CfgModulEldaTro.NameSumMenuSetResetPostion + ModulEldaTro.Config.XmlHistory.FileExtensionXml);
+                        ((History)this._history).SaveSetResetPostion(robotTest.BaseRobotModelList, PathSave, (string)ModulEldaTro.Config.XmlHistory.FileSetResetPostion);
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Роботы модуля: копирования сделок и установки/сброса позиций
+        /// </summary>
+        public List<RobotsItem> GetRobotItems()
+        {
+            return new List<RobotsItem> { (RobotsItem)robotItemCopyDeals, (RobotsItem)robotItemSetResetPostion };
         }
 
         public List<RobotsItem> GetRobotItemsForTest()

@@ -8,7 +8,7 @@ namespace BelbeNor.Table
     public interface IOrders
     {
         bool AnotherServer { get; }
-        string Comment { get; }
+        string Comment { get; set; }
         string Account { get; }
         string Symbol { get; }
         string ClassCode { get; }

@@ -13,9 +13,6 @@ using DralaTec.Indicators;
 using DralaTec.Model;
 using DralaTec.Model.ModelsForRobots;
 using DralaTec.Model.OrderAndStopOrderModels;
-using DralaTec.Model.OrderAndStopOrderModels.Test;
-using DralaTec.Model.StopOrderModels;
-using DralaTec.Model.TemplateModels;
 using BelbeNor.Config;
 using BelbeNor.Table;
 

@@ -91,10 +91,10 @@ namespace ModulEldaTro.View
             ISecurity s;
             s = CmbxMasterInstr.SelectedItem as ISecurity;
             _instrumentSubAccount.MasterInstrument =
-                s.Seccode + "_" + s.ClassCode + "_";
+                s.Seccode + " " + s.ClassCode;
             s = CmbxTorgInstr.SelectedItem as ISecurity;
             _instrumentSubAccount.SubInstrument =
-                s.Seccode + "_" + s.ClassCode + "_";
+                s.Seccode + " " + s.ClassCode;
             _instrumentSubAccount.TypeTorg = CmbxTypeTorg.SelectedItem.ToString();
             _instrumentSubAccount.TypeVolume = CmbxTypeVolume.SelectedItem.ToString();
             _instrumentSubAccount.Codirectional = CmbxDirection.SelectedItem.ToString();

@@ -24,7 +24,6 @@ using DralaTec;
 using DralaTec.Data;
 using DralaTec.Model;
 using DralaTec.Model.Interfaces;
-using DralaTec.Model.Output;
 using DralaTec.Model.OrderAndStopOrderModels;
 using DralaTec.Model.Statistics;
 using BelbeNor;
@@ -582,37 +581,37 @@ namespace ModulEldaTro.View
             // without error.
             foreach (ParamOptimization paramOptimization in baseRobotModel.ParamOptimizationsRobot)
             {
-                if (paramOptimization.NameParam == "MasterInstrument")
+                if (paramOptimization.NameParam == UserControl.Strings.Master)
                 {
                     masterinstrument = paramOptimization.ListString;
                     continue;
                 }
-                if (paramOptimization.NameParam == "SubInstrument")
+                if (paramOptimization.NameParam == UserControl.Strings.MasterSlave)
                 {
                     subinstrument = paramOptimization.ListString;
                     continue;
                 }
-                if (paramOptimization.NameParam == "TypeVolume")
+                if (paramOptimization.NameParam == UserControl.Strings.ComboBoxVol)
                 {
                     typevolume = paramOptimization.ListString;
                     continue;
                 }
-                if (paramOptimization.NameParam == "TypeTorg")
+                if (paramOptimization.NameParam == UserControl.Strings.ComboBoxTorg)
                 {
                     typetorg = paramOptimization.ListString;
                     continue;
                 }
-                if (paramOptimization.NameParam == "Volume")
+                if (paramOptimization.NameParam == UserControl.Strings.TotalVolume)
                 {
                     volume = paramOptimization.ListDouble;
                     continue;
                 }
-                if (paramOptimization.NameParam == "Codirectional")
+                if (paramOptimization.NameParam == UserControl.Strings.RobotType)
                 {
                     codirectional = paramOptimization.ListString;
                     continue;
                 }
-                if (paramOptimization.NameParam == "SubAccountId")
+                if (paramOptimization.NameParam == UserControl.Strings.RoundPrice)
                 {
                     subaccountId = paramOptimization.ListInt;
                     continue;
@@ -631,7 +630,6 @@ namespace ModulEldaTro.View
                 _sub_instr.TypeTorg = typetorg[p];
                 _sub_instr.Volume = volume[p];
                 _sub_instr.Codirectional = codirectional[p];
-                // The Slippage column shows the value taken from the "SubAccountId" parameter.
                 _sub_instr.Slippage = subaccountId[p];
                 _subInstrList.Add(_sub_instr);
             }

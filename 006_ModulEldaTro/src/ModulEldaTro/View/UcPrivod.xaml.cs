@@ -18,7 +18,7 @@ namespace ModulEldaTro.View
     /// <summary>
     ///     Логика взаимодействия для UcPrivod.xaml
     /// </summary>
-    public partial class UcPrivod : UserControl
+    public partial class UcPrivod : System.Windows.Controls.UserControl
     {
         /// <summary>
         /// Replaced in Load by the terminal's order list; the constructor value only avoids a null

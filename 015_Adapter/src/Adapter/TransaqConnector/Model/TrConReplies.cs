@@ -136,7 +136,7 @@ namespace Adapter.TransaqConnector.Model
         }
 
         bool IOrders.AnotherServer => false;
-        string IOrders.Comment => brokerref;
+        string IOrders.Comment { get => brokerref; set => brokerref = value; }
         string IOrders.Account => client;
         string IOrders.Symbol => seccode;
         string IOrders.ClassCode => board;

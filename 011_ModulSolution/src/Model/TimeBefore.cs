@@ -20,6 +20,10 @@ namespace ModulSolution.Model
                 _timeStart = value;
             }
         }
+        public DateTime TimeEnd { get; set; }
+
+        public int Count { get; set; }
+
         DateTime _closeTime;
         public DateTime CloseTime
         {

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Windows;
 using System.Windows.Threading;
 
 namespace ModulSolution.View
@@ -26,6 +28,27 @@ namespace ModulSolution.View
         {
             if (control.Dispatcher.CheckAccess()) action();
             else control.Dispatcher.Invoke(action);
+        }
+    }
+
+    /// <summary>
+    /// Запись сообщений программы в файл ErrorLog.txt рядом с программой
+    /// </summary>
+    public static class LogingShelf
+    {
+        public static void CreateLogInformation(string text, bool isShow, Exception ex)
+        {
+            var message = ex == null ? text : text + " " + ex.Message;
+            try
+            {
+                File.AppendAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ErrorLog.txt"),
+                    DateTime.Now + " " + message + Environment.NewLine);
+            }
+            catch (IOException)
+            {
+            }
+
+            if (isShow) MessageBox.Show(message);
         }
     }
 

@@ -189,6 +189,7 @@ namespace ModulSolution.View.UC
                 }
                 else if (e.NewValue == TwiPostponedOrders) page = new UcPostponedOrdersView(_model, this, _realSendStopOrderFromForm, _nameModul);
                 else if (e.NewValue == TwiActiveDeactiveOrders) page = new UcActiveDeactiveOrders(_model, this, _nameModul);
+                else if (e.NewValue == TwiOrderByCloseTime) page = new UcOrderByCloseTime(_model, this, _nameModul);
                 else if (e.NewValue == TwiChart) page = new UcChartService(_model, this);
                 else if (e.NewValue == TwiComission) page = new UcComissionTrading(_allTerminals, _model, this);
                 else if (e.NewValue == TwiCommon) page = new UcCommonService(_model, this);

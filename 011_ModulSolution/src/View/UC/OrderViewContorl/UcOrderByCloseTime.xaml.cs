@@ -32,7 +32,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
             _ucUcOrdersView = ucOrdersView;
             model = mod;
             _ucUcOrdersView.OnCloseForm += ucOrdersView_OnCloseForm;
-            _ucUcOrdersView.SaveForTest += ucOrdersView_SaveForTest;
+            _ucUcOrdersView.OnSaveForTest += ucOrdersView_SaveForTest;
             LoadInitialSettings();
             // Runs after LoadInitialSettings so the "Security" case overrides the loaded combo
             // index with 0.
@@ -111,31 +111,31 @@ namespace ModulSolution.View.UC.OrderViewContorl
         {
             try
             {
-                if (model.CloseTimeOrder.TimeBeforeCloseCandleForOpenPos == null)
+                if (model.TimeCloseBeforeCandle.SecondBeforeCloseCandleForOpenPos == null)
                 {
                     TxbxTimeBeforeCloseCandleForOpenPos.Text = "0";
                 }
                 else
                 {
-                    TxbxTimeBeforeCloseCandleForOpenPos.Text = model.CloseTimeOrder.TimeBeforeCloseCandleForOpenPos.ToString();
+                    TxbxTimeBeforeCloseCandleForOpenPos.Text = model.TimeCloseBeforeCandle.SecondBeforeCloseCandleForOpenPos.ToString();
                 }
 
-                if (model.CloseTimeOrder.TimeBeforeCloseCandleForClosePos == null)
+                if (model.TimeCloseBeforeCandle.SecondBeforeCloseCandleForClosePos == null)
                 {
                     TxbxTimeBeforeCloseCandleForClosePos.Text = "0";
                 }
                 else
                 {
-                    TxbxTimeBeforeCloseCandleForClosePos.Text = model.CloseTimeOrder.TimeBeforeCloseCandleForClosePos.ToString();
+                    TxbxTimeBeforeCloseCandleForClosePos.Text = model.TimeCloseBeforeCandle.SecondBeforeCloseCandleForClosePos.ToString();
                 }
 
                 // TybeActionForClosePos is used directly as the combo index, so 0 maps to the
                 // first item and 1 to the second; any other value leaves nothing selected.
-                CmbxTypeByClose.SelectedIndex = model.CloseTimeOrder.TybeActionForClosePos;
+                CmbxTypeByClose.SelectedIndex = int.TryParse(model.TimeCloseBeforeCandle.TypeByClose, out var typeByClose) ? typeByClose : 0;
 
                 // An empty or null stored list is replaced by one placeholder row, so the grid
                 // never starts empty.
-                if (model.CloseTimeOrder.TimeBefors == null || model.CloseTimeOrder.TimeBefors.Count < 1)
+                if (model.TimeCloseBeforeCandle.TimeStart == null || model.TimeCloseBeforeCandle.TimeStart.Count < 1)
                 {
                     var toAdd = new List<TimeBefore>()
                     {
@@ -146,14 +146,15 @@ namespace ModulSolution.View.UC.OrderViewContorl
                 }
                 else
                 {
-                    _timeBeforesCol = new ObservableCollection<TimeBefore>(model.CloseTimeOrder.TimeBefors);
+                    _timeBeforesCol = new ObservableCollection<TimeBefore>(model.TimeCloseBeforeCandle.TimeStart.Select((t, i) => new TimeBefore
+                        { TimeStart = t, TimeEnd = model.TimeCloseBeforeCandle.TimeEnd?.ElementAtOrDefault(i) ?? t, Description = model.TimeCloseBeforeCandle.Description?.ElementAtOrDefault(i) }));
                     DtgdTimeWork.ItemsSource = _timeBeforesCol;
                 }
 
-                TxbxDuration.Text = model.CloseTimeOrder.Duration.ToString();
+                TxbxDuration.Text = model.TimeCloseBeforeCandle.SecondsDurationFixClose.ToString();
 
-                TxbxCheckPeriodRestorationPos.Text = model.CloseTimeOrder.CheckPeriodRestorationPos.ToString();
-                ChbxIsCheckRestorationPos.IsChecked = model.CloseTimeOrder.IsCheckRestorationPos;
+                TxbxCheckPeriodRestorationPos.Text = model.TimeCloseBeforeCandle.CheckPeriodRestorationPos.ToString();
+                ChbxIsCheckRestorationPos.IsChecked = model.TimeCloseBeforeCandle.IsCheckRestorationPos;
             }
             catch (Exception ex)
             {
@@ -173,14 +174,14 @@ namespace ModulSolution.View.UC.OrderViewContorl
                 // resetting it.
                 int time;
                 if (int.TryParse(TxbxTimeBeforeCloseCandleForOpenPos.Text, out time))
-                    model.CloseTimeOrder.TimeBeforeCloseCandleForOpenPos = time;
+                    model.TimeCloseBeforeCandle.SecondBeforeCloseCandleForOpenPos = time;
 
-                // The close offset, Duration and CheckPeriodRestorationPos are written only if the
-                // model already holds a non-null value; a null stays null whatever is typed.
-                if (model.CloseTimeOrder.TimeBeforeCloseCandleForClosePos != null && int.TryParse(TxbxTimeBeforeCloseCandleForClosePos.Text, out time))
-                    model.CloseTimeOrder.TimeBeforeCloseCandleForClosePos = time;
+                // The close offset, Duration and CheckPeriodRestorationPos are written when the
+                // text parses as an int.
+                if (model.TimeCloseBeforeCandle.SecondBeforeCloseCandleForClosePos != null && int.TryParse(TxbxTimeBeforeCloseCandleForClosePos.Text, out time))
+                    model.TimeCloseBeforeCandle.SecondBeforeCloseCandleForClosePos = time;
 
-                model.CloseTimeOrder.TybeActionForClosePos = CmbxTypeByClose.SelectedIndex;
+                model.TimeCloseBeforeCandle.TypeByClose = CmbxTypeByClose.SelectedIndex.ToString();
 
                 //если не указано никакого времени то создаем одно
                 if (_timeBeforesCol == null || _timeBeforesCol.Count < 1)
@@ -189,21 +190,20 @@ namespace ModulSolution.View.UC.OrderViewContorl
                     _timeBeforesCol.Add(new TimeBefore() { Count = 0, TimeStart = new DateTime(2000, 1, 1), TimeEnd = new DateTime(2000, 1, 1) });
                 }
 
-                // The model list is cleared and refilled with the same TimeBefore instances, so
-                // later grid edits to those rows also change the model's rows.
-                model.CloseTimeOrder.TimeBefors.Clear();
-                foreach (var element in _timeBeforesCol)
-                    model.CloseTimeOrder.TimeBefors.Add(element);
+                // The rows are written into the model's start, end and description lists.
+                model.TimeCloseBeforeCandle.TimeStart = _timeBeforesCol.Select(x => x.TimeStart).ToList();
+                model.TimeCloseBeforeCandle.TimeEnd = _timeBeforesCol.Select(x => x.TimeEnd).ToList();
+                model.TimeCloseBeforeCandle.Description = _timeBeforesCol.Select(x => x.Description).ToList();
 
-                if (model.CloseTimeOrder.Duration != null && int.TryParse(TxbxDuration.Text, out time))
-                    model.CloseTimeOrder.Duration = time;
+                if (model.TimeCloseBeforeCandle.SecondsDurationFixClose != null && int.TryParse(TxbxDuration.Text, out time))
+                    model.TimeCloseBeforeCandle.SecondsDurationFixClose = time;
 
-                if (model.CloseTimeOrder.CheckPeriodRestorationPos != null && int.TryParse(TxbxCheckPeriodRestorationPos.Text, out time))
-                    model.CloseTimeOrder.CheckPeriodRestorationPos = time;
+                if (model.TimeCloseBeforeCandle.CheckPeriodRestorationPos != null && int.TryParse(TxbxCheckPeriodRestorationPos.Text, out time))
+                    model.TimeCloseBeforeCandle.CheckPeriodRestorationPos = time;
 
                 // The cast assumes the checkbox is two-state; a null IsChecked throws and lands in
                 // the catch below, after earlier fields have already been saved.
-                model.CloseTimeOrder.IsCheckRestorationPos = (bool)ChbxIsCheckRestorationPos.IsChecked;
+                model.TimeCloseBeforeCandle.IsCheckRestorationPos = (bool)ChbxIsCheckRestorationPos.IsChecked;
             }
             catch (Exception ex)
             {
@@ -216,6 +216,17 @@ namespace ModulSolution.View.UC.OrderViewContorl
         private void CmbxTypeByClose_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             PossibleTypeOpenIsZero();
+        }
+
+        /// <summary>
+        /// When the position is closed before the candle closes (first item), no time before the candle close is
+        /// left for opening: the opening time becomes 0 and can't be edited.
+        /// </summary>
+        private void PossibleTypeOpenIsZero()
+        {
+            var isZero = CmbxTypeByClose.SelectedIndex == 0;
+            if (isZero) TxbxTimeBeforeCloseCandleForOpenPos.Text = "0";
+            TxbxTimeBeforeCloseCandleForOpenPos.IsEnabled = !isZero;
         }
     }
 }

@@ -115,11 +115,15 @@ namespace TerminalZenravo
         /// </summary>
         private void LoadPlugins()
         {
+            // Модули, не ссылающиеся на программу, работают через логику пользовательских модулей
+            var userModulLogic = new UserModulLogic(AllTerminal, DataRobotsRobotSolution.Logic, Dispatcher, StorageItem) { DataRobots = DataRobotsRobotSolution };
+            userModulLogic.OnCheckOpenWindow += CheckOpenDocumentBool;
+            userModulLogic.OnAddWindow += AddDockPanelModuls;
             foreach (var type in PluginLoader.FindPlugins(PathModuls))
             {
                 try
                 {
-                    var plugin = PluginLoader.Start(new[] { type }, PathModuls, this, null).Single();
+                    var plugin = PluginLoader.Start(new[] { type }, PathModuls, this, userModulLogic).Single();
                     MainMenu.Items.Add(plugin.GetMenu());
                     foreach (var robot in plugin.GetRobotItems())
                         DataRobotsRobotSolution.ModulsItemList.Add(robot);

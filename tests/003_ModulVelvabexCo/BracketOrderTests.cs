@@ -49,6 +49,14 @@ namespace Tests.ModulVelvabexCoTests
         }
 
         [Fact]
+        public void TheTerminal_HandsTheModuleTheUserModulLogic_NotItsMainWindow()
+        {
+            object mainWindow = "main", userModulLogic = "user";
+
+            Assert.Same(userModulLogic, TerminalZenravo.Logik.PluginLoader.GetContainer(typeof(LogicBracketOrder), mainWindow, userModulLogic));
+        }
+
+        [Fact]
         public void LicenceCode_IsSavedAndReadBack_FromTheStrategyFolder()
         {
             var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "m003_" + Path.GetRandomFileName())).FullName;

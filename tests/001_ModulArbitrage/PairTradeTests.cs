@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using Adapter;
+using Adapter.Config;
+using Adapter.ConnectorForTest;
+using Adapter.Model;
+using Adapter.Plaza2.Model;
+using BelbeNor.Config;
+using BelbeNor.Table;
+using DralaTec.Model;
+using ModulArbitrage.Config;
+using ModulArbitrage.Logic;
+using ModulSolution.Logic;
+using Xunit;
+
+namespace Tests.ModulArbitrageTests
+{
+    public class PairTradeTests
+    {
+        readonly AllTerminals _all = new AllTerminals(null);
+        readonly TestConnectorClass _server;
+        readonly BaseRobotModel _robot = new BaseRobotModel
+        {
+            Name = "P1", Account = "A1", ClientCode = "C1", Instrument = "SBER", TypeClassCode = "TQBR",
+            TypeRobot = ConfigTermins.TypeRobotDebug
+        };
+        readonly LogicPairTrade _logic = new LogicPairTrade();
+
+        public PairTradeTests()
+        {
+            _server = (TestConnectorClass)_all.AddTerminal(new QuikItem
+            {
+                TypeTerminal = AbstractTerminal.NameServerTest,
+                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } }
+            });
+            _server.Connect();
+            // лимитный инструмент SBER в лонг 2 лота, рыночный GAZP в шорт 1 лот
+            _logic.MarketLim.ValueString = _logic.ClassCodeLim.ValueString = "TQBR";
+            _logic.SymbolLim.ValueString = "SBER";
+            _logic.DirectionLim.ValueString = CfgBelbeNor.DirectionLong;
+            _logic.QtyLim.Value = _logic.QtyLim.ValueInt = 2;
+            _logic.ClientCodeMarket.ValueString = "C1";
+            _logic.AccountMarket.ValueString = "A1";
+            _logic.ClassCodeList.ListString = new List<string> { "TQBR" };
+            _logic.SymbolList.ListString = new List<string> { "GAZP" };
+            _logic.DirectionList.ListString = new List<string> { CfgBelbeNor.DirectionShort };
+            _logic.QtyList.ListDouble = new List<double> { 1 };
+            _logic.SlippageList.ListInt = new List<int> { 2 };
+            // открытие при разнице цен открытия и закрытия не меньше 4 шагов
+            _logic.ConditionLimOpenList.ListString = new List<string> { CfgModulArbitrage.ConditionPairTradeMinSpred };
+            _logic.ValueLimOpenList.ListDouble = new List<double> { 4 };
+            _logic.ValueLimOpenList.ListInt = new List<int> { 4 };
+            _logic.ConditionLimCloseList.ListString = new List<string>();
+            Quote("GAZP", 200, 201);
+            var modules = new LogicModuls(_all);
+            modules.AddEvenForModuls(_robot, null, _logic);
+            _robot.IsRun = true;
+        }
+
+        void Quote(string seccode, double bid, double offer)
+        {
+            _server.AddSecurity(_server.GetTableCurrentParam(), new SecurityCGate { Seccode = seccode, ClassCode = "TQBR", Bid = bid, Offer = offer, LastPrice = bid, MinStep = 1, LotSize = 1, Accuracy = 2 });
+        }
+
+        IOrders[] Orders(string seccode) => _server.GetTableOrders().Where(o => o.Symbol == seccode).ToArray();
+
+        [Fact]
+        public void SpreadConditionMet_SendsTheLimitOrderOnTheFirstInstrument()
+        {
+            Quote("SBER", 100, 105);
+
+            var limit = Orders("SBER").Single();
+            Assert.Equal(new object[] { CfgBelbeNor.Buy, 100.0, 2.0 }, new object[] { limit.Operation, limit.Price, limit.Quantity });
+            // рыночный инструмент - только после исполнения лимитной заявки
+            Assert.Empty(Orders("GAZP"));
+        }
+
+        [Fact]
+        public void SpreadConditionNotMet_SendsNothing()
+        {
+            Quote("SBER", 100, 103);
+
+            Assert.Empty(_server.GetTableOrders());
+        }
+
+        [Fact]
+        public void RobotList_IsSavedAndReadBack_WithNewGuids()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "m001_" + Path.GetRandomFileName())).FullName;
+            var history = new History();
+            var guid = _robot.GuidRobotItem = System.Guid.NewGuid();
+
+            history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { _robot }, dir, "robots.xml");
+            var loaded = history.LoadBaseRobotModel(dir, "robots.xml").Single();
+
+            Assert.Equal(new object[] { "P1", "SBER", "A1" }, new object[] { loaded.Name, loaded.Instrument, loaded.Account });
+            Assert.Equal("SBER", loaded.ParamOptimizationsRobot.Single(p => p.NameParam == _logic.SymbolLim.NameParam).ValueString);
+            Assert.NotEqual(guid, loaded.GuidRobotItem);
+        }
+    }
+}

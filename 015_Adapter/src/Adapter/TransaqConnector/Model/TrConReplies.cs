@@ -136,7 +136,7 @@ namespace Adapter.TransaqConnector.Model
         }
 
         bool IOrders.AnotherServer => false;
-        string IOrders.Comment => brokerref;
+        string IOrders.Comment { get => brokerref; set => brokerref = value; }
         string IOrders.Account => client;
         string IOrders.Symbol => seccode;
         string IOrders.ClassCode => board;
@@ -411,6 +411,9 @@ namespace Adapter.TransaqConnector.Model
         double IPositionFutures.CurrentLongPos => totalnet > 0 ? totalnet : 0;
         double IPositionFutures.CurrentShortPos => totalnet < 0 ? -totalnet : 0;
         double IPositionFutures.Balance => totalnet;
+        string IPos.ClientCode => client;
+        string IPos.Symbol => seccode;
+        double IPos.Balance => totalnet;
         double IPositionFutures.ActiveBuy => openbuys;
         double IPositionFutures.ActiveSell => opensells;
         double IPositionFutures.VariableMarga => varmargin;

@@ -137,7 +137,7 @@ namespace ModulRebalance.Logic
                             continue;
                         }
 
-                        string exchange = acc.NameSymbol.ToUpper();
+                        string exchange = acc.NameSymbol;
 
                         if (exchange == "Binance")
                         {

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Adapter;
+using Adapter.Config;
+using Adapter.ConnectorForTest;
+using Adapter.Model;
+using Adapter.Model.CryptoProxy;
+using BelbeNor.Config;
+using BelbeNor.Table;
+using BelbeNor.Table.TableClass;
+using DralaTec.Model;
+using ExchangeServer;
+using ModulRebalance.Config;
+using ModulRebalance.Logic;
+using ModulRebalance.Models;
+using ModulRebalance.Models.StatisticMoney;
+using ModulSolution.Logic;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests.ModulRebalanceTests
+{
+    // Каталог кошельков и статистика модуля - статические, поэтому все тесты модуля в одном классе
+    public class RebalanceTests : IDisposable
+    {
+        readonly AllTerminals _all = new AllTerminals(null);
+        readonly TestConnectorClass _server;
+        readonly BaseRobotModel _robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1" };
+        readonly LogicRebalance _logic = new LogicRebalance();
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "m005-" + Guid.NewGuid().ToString("N"));
+        List<RebalanceTransferDetailModel> _transfers;
+
+        public RebalanceTests()
+        {
+            var pairs = new ObservableCollection<AccountsPair>();
+            for (int i = 1; i <= 3; i++)
+                pairs.Add(new AccountsPair { Account = "A" + i, ClientCode = "C" + i });
+            _server = (TestConnectorClass)_all.AddTerminal(new QuikItem { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = pairs });
+            _server.Connect();
+            CfgBelbeNor.ListRebalanceDirectory = new ObservableCollection<RebalanceDirectoryModel>(new[] { 1, 2, 3 }.Select(i => Directory(i, 50)));
+
+            // как ModRebalance.Load: робот модуля с новой логикой ребалансировки
+            var modules = new LogicModuls(_all);
+            modules.AddEvenForModuls(_robot, null, _logic);
+            // вкладки окна робота пишут счета и валюты в параметры робота по их именам
+            Param("AccountNameTwo").ListString = new List<string> { "first", "second", "third" };
+            Param("AccountCodeTwo").ListString = new List<string> { "A1", "A2", "A3" };
+            Param("AccountClientCodeTwo").ListString = new List<string> { "C1", "C2", "C3" };
+            Param(ConstantsForModulOptimization.NameListStringParams).ListString = new List<string> { "BTC" };
+            _logic.OnUpdateListTransfer += list => _transfers = list.ToList();
+            _robot.IsRun = true;
+            modules.SetLogRobotOnandOff("STARTROBOT", _robot, false);
+        }
+
+        public void Dispose()
+        {
+            if (System.IO.Directory.Exists(_dir))
+                System.IO.Directory.Delete(_dir, true);
+        }
+
+        static RebalanceDirectoryModel Directory(int i, double minDeposit)
+        {
+            var dir = new RebalanceDirectoryModel { Name = "D" + i, Account = "A" + i, ClientCode = "C" + i, Exchange = "Exmo" };
+            dir.ListWalletInfo.Add(new RebalanceWalletInfoModel
+            {
+                Currency = "BTC", Wallet = "addr" + i, Tag = "tag" + i, MinDeposit = minDeposit, MinVol = 0.001, MinVolAccuracy = 8, TimeAwaitDeposit = 600
+            });
+            return dir;
+        }
+
+        ParamOptimization Param(string name) => _robot.ParamOptimizationsRobot.Single(p => p.NameParam == name);
+
+        // Остатки счетов A1..A3 в терминале; новая котировка - изменение таблиц, логика робота проходит
+        List<RebalanceTransferDetailModel> Rebalance(params double[] balances)
+        {
+            for (int i = 0; i < balances.Length; i++)
+                _server.AddPositionShare(_server.GetTablePositionShares(), new SecPosition
+                {
+                    Symbol = "BTC", NameSymbol = "Exmo", Account = "A" + (i + 1), ClientCode = "C" + (i + 1), Balance = balances[i]
+                });
+            _server.AddSecurity(_server.GetTableCurrentParam(), new BelbeNor.Table.TableClass.Security { Seccode = "BTC_USD", ClassCode = "Exmo", LastPrice = 1 });
+            return _transfers;
+        }
+
+        static object[] Row(RebalanceTransferDetailModel t) => new object[] { t.DictionaryFrom.Account, t.WalletTo.Wallet, t.Amount };
+
+        [Fact]
+        public void Rebalance_SendsTheSurplusAboveTheAverageToTheAccountBelowItsMinimum()
+        {
+            var transfer = Rebalance(150, 30, 120).Single();
+
+            Assert.Equal(new object[] { "A1", "addr2", 50.0 }, Row(transfer));
+            Assert.Equal(new object[] { "BTC", CfgModulRebalance.TransferStatusWait, true, "R1" },
+                new object[] { transfer.Currency, transfer.StatusTransaction, transfer.IsAutomat, transfer.Name });
+        }
+
+        [Fact]
+        public void Rebalance_DonorKeepsItsMinimumDeposit_AndAReceiverIsServedOncePerPass()
+        {
+            CfgBelbeNor.ListRebalanceDirectory[0] = Directory(1, 130);
+
+            // среднее 100: A1 отдал бы 50, но оставляет себе 130; A3 не шлет - A2 уже получает
+            Assert.Equal(new[] { new object[] { "A1", "addr2", 20.0 } }, Rebalance(150, 10, 140).Select(Row));
+        }
+
+        [Fact]
+        public void Rebalance_SplitsALargeSurplus_NoReceiverAboveTheAverage()
+        {
+            Assert.Equal(new[] { new object[] { "A1", "addr2", 100.0 }, new object[] { "A1", "addr3", 100.0 } },
+                Rebalance(300, 0, 0).Select(Row));
+        }
+
+        [Fact]
+        public void Rebalance_LeavesOutAccountsWithoutAWalletInTheCatalog()
+        {
+            CfgBelbeNor.ListRebalanceDirectory.RemoveAt(1);
+
+            Assert.Empty(Rebalance(150, 30, 120));
+        }
+
+        [Fact]
+        public void Rebalance_WithEmulatorBalances_UsesThemInsteadOfTheTerminal()
+        {
+            // вкладка эмулятора окна робота
+            Param("Exchanges").ListString = new List<string> { "Exmo", "Exmo" };
+            Param("Accounts").ListString = new List<string> { "A1", "A2" };
+            Param("ClientCodes").ListString = new List<string> { "C1", "C2" };
+            Param("Currencies").ListString = new List<string> { "BTC", "BTC" };
+            Param("Balances").ListDouble = new List<double> { 200, 0 };
+
+            Assert.Equal(new[] { new object[] { "A1", "addr2", 100.0 } }, Rebalance(150, 30, 120).Select(Row));
+        }
+
+        [Fact]
+        public void StatisticMoney_SumsTheAccountsBalancesPerCurrencyAndExchange_AndTotalInBtc()
+        {
+            using (var exchange = new LocalExchange(r => r.Method == "GET"
+                       ? "{\"BTC_USD\":{\"buy_price\":\"589\",\"sell_price\":\"592\",\"last_trade\":\"591\",\"high\":\"602\",\"low\":\"584\",\"updated\":1470250973}}"
+                       : "{\"uid\":1,\"server_date\":1470250973,\"balances\":{\"BTC\":\"0.5\",\"USD\":\"12.25\"},\"reserved\":{\"BTC\":\"0\",\"USD\":\"0\"}}"))
+            {
+                var all = new AllTerminals(null);
+                var exmo = all.AddTerminal(new QuikItem
+                {
+                    TypeTerminal = "Exmo", Path = exchange.Url + "/v1/",
+                    AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "pub", ClientCode = "sec" } }
+                });
+                Assert.True(exmo.Connect());
+                SpinWait.SpinUntil(() => exmo.GetTablePositionShares().Count == 2, 10000);
+
+                var stat = new StatMoneyAccountModel { Name = "S1", IsRun = true };
+                stat.AccountList.Add("pub");
+                stat.CurrencyList.AddRange(new[] { "BTC", "USD" });
+                var live = new StatMoneyCommonModel { FixDateTime = DateTime.Now };
+                live.DetailStatistic.Add(new StatMoneyDetailCommonModel { Currency = "BTC" });
+                live.DetailStatistic.Add(new StatMoneyDetailCommonModel { Currency = "USD" });
+                stat.Statistics.Add(live);
+                CfgModulRebalance.StatMoney.Clear();
+                CfgModulRebalance.StatMoney.Add(stat);
+
+                new LogicStatisticMoney().Execute(all);
+                exmo.Disconnect();
+
+                var usd = live.DetailStatistic[1];
+                Assert.Equal(new[] { 0.5, 12.25, 12.25 }, new[] { live.AmountBtc, usd.StatCommon.Amount, usd.StatExmo.Amount });
+            }
+        }
+
+        [Fact]
+        public void ManualTransfer_SendsTheWithdrawalToTheReceiversWalletFromTheSavedCatalog()
+        {
+            var history = new History();
+            history.SaveDictionary(CfgBelbeNor.ListRebalanceDirectory, _dir);
+            CfgBelbeNor.ListRebalanceDirectory = history.LoadDictionary(_dir);
+
+            using (var exchange = new LocalExchange(r => "{\"result\":true,\"error\":\"\",\"task_id\":\"1\"}"))
+            {
+                var all = new AllTerminals(null);
+                all.AddTerminal(new QuikItem
+                {
+                    TypeTerminal = "Exmo", Path = exchange.Url + "/v1/",
+                    AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } }
+                });
+                // как WindowhandTransfer: отправитель и получатель из каталога, вывод через адаптер отправителя
+                var from = CfgBelbeNor.ListRebalanceDirectory[0];
+                var to = CfgBelbeNor.ListRebalanceDirectory[2].GetWallet("BTC");
+                var adapter = all.CryptoAdapters.Single(a => a.ListTerminalInfo.Any(i => i.AccountsPairs.Any(p => p.Account == from.Account)));
+                var sent = ((IProxyTest)adapter).Withdraw(new CryptoWithdrawModel
+                {
+                    PubKey = from.Account, SecKey = from.ClientCode, AssetCoin = "BTC", Amount = 0.5m, Adress = to.Wallet, AdressName = to.Tag
+                });
+
+                Assert.True(sent);
+                var body = JObject.Parse(exchange.Received.Single().Body);
+                Assert.Equal(new[] { "addr3", "tag3", "A1" },
+                    new[] { (string)body["address"], (string)body["invoice"], exchange.Received[0].Headers["Key"] });
+            }
+        }
+
+        [Fact]
+        public void History_ReadsBackTheRobotsWithTheirAccounts_AndTheMoneyStatistics()
+        {
+            var history = new History();
+            var name = "NameModulsRebalance-Balancing.mhs";
+            history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { _robot }, _dir, name);
+            var stat = new StatMoneyAccountModel { Name = "S1", IsRun = true };
+            stat.AccountList.Add("pub");
+            history.SaveStatMoney(new ObservableCollection<StatMoneyAccountModel> { stat }, _dir);
+
+            var robot = history.LoadBaseRobotModel(_dir, name).Single();
+            var stats = history.LoadStatMoney(_dir, XmlHistory.FileStatMoney).Single();
+
+            Assert.Equal("R1", robot.Name);
+            Assert.Equal(new[] { "A1", "A2", "A3" }, robot.ParamOptimizationsRobot.Single(p => p.NameParam == "AccountCodeTwo").ListString);
+            Assert.Equal(new object[] { "S1", true, "pub" }, new object[] { stats.Name, stats.IsRun, stats.AccountList.Single() });
+        }
+    }
+}

@@ -173,6 +173,8 @@ namespace ModulVelvabexCo
         {
             //Название стратегии робота в сборке.
             robot.Stratetgy.IsModul = true;
+            // Папка модуля: в ней хранится код активации
+            robot.Stratetgy.Path = PathSave;
             robot.Stratetgy.NameStratetgy = "Американский рынок TWS";
             robot.Stratetgy.DateRelease = "20.01.2020";
             robot.Stratetgy.DateChange = "20.01.2020";

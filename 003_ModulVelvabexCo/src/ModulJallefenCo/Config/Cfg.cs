@@ -29,6 +29,7 @@ namespace ModulJallefenCo.Config
 
         public void SaveLicenseCode(LicenseModel model, string path)
         {
+            System.IO.Directory.CreateDirectory(path + "\\UserModuls\\ModulJallefenCo");
             // Any write failure is swallowed, so the caller gets no sign the code was not saved.
             XmlHistory.SetXmlData(model, path + "\\UserModuls\\ModulJallefenCo\\License.xml");
         }

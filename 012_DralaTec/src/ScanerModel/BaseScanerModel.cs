@@ -84,6 +84,7 @@ namespace DralaTec.ScanerModel
         public event AddCommonLog OnAddCommonLog;
         public void Raise_AddCommonLog(PersonalLog log)
         {
+            CommonLogs.Insert(0, log);
             var handler = OnAddCommonLog;
             if (handler != null) OnAddCommonLog(log);
         }
@@ -366,6 +367,22 @@ namespace DralaTec.ScanerModel
         /// </summary>
         [XmlIgnore]
         public List<ScanerColChartModel> ScanerColChart { get; set; } = new List<ScanerColChartModel>();
+
+        /// <summary>
+        /// Общий лог сканера (не сохраняется)
+        /// </summary>
+        [XmlIgnore]
+        public List<PersonalLog> CommonLogs { get; } = new List<PersonalLog>();
+
+        public ObservableCollection<PersonalLog> GetPersonalLogs()
+        {
+            return new ObservableCollection<PersonalLog>(PersonalLogs ?? new List<PersonalLog>());
+        }
+
+        public ObservableCollection<PersonalLog> GetCommonLogs()
+        {
+            return new ObservableCollection<PersonalLog>(CommonLogs);
+        }
 
         /// <summary>
         /// Запись в личный лог сканера

@@ -59,9 +59,9 @@ namespace ModulSolution.View.ScanersView
                 // keep inserting into the collections that now belong to the new selection.
                 if (_robotsItem != null)
                 {
-                    _robotsItem.Robot.OnAddPersonalLog -= SetPersonalLogToForm;
-                    _robotsItem.Robot.OnAddCommonLog -= SetCommonLogToForm;
-                    _robotsItem.Robot.OnClearPersonalLog -= BaseScaner_OnClearPersonalLog;
+                    _robotsItem.BaseScaner.OnAddPersonalLog -= SetPersonalLogToForm;
+                    _robotsItem.BaseScaner.OnAddCommonLog -= SetCommonLogToForm;
+                    _robotsItem.BaseScaner.OnClearPersonalLog -= BaseScaner_OnClearPersonalLog;
                 }
 
                 _robotsItem = (RobotsItem)DtgdAllScaners.SelectedItem;
@@ -72,22 +72,22 @@ namespace ModulSolution.View.ScanersView
                 DtgdDynamicTable.ItemsSource = _personalLogs;
 
                 _commonLogs.Clear();
-                UcInfoCommonLogs.UcLogBase.LsV_Logging.ItemsSource = _commonLogs;
+                UcInfoCommonLogs.DtgdCommonLog.ItemsSource = _commonLogs;
 
                 // Both getters run concurrently and each assigns its own field; the grids bound
                 // just above still hold the cleared collections, so the bindings are repointed
                 // below once both results are in.
                 Parallel.Invoke(
-                  () => _personalLogs = _robotsItem.Robot.GetPersonalLogs(),
-                  () => _commonLogs = _robotsItem.Robot.GetCommonLogs());
+                  () => _personalLogs = _robotsItem.BaseScaner.GetPersonalLogs(),
+                  () => _commonLogs = _robotsItem.BaseScaner.GetCommonLogs());
                // Handlers are attached only after the fresh collections are fetched, so an entry
                // raised from here on is inserted into the collection the grids will show.
-               _robotsItem.Robot.OnAddPersonalLog += SetPersonalLogToForm;
-               _robotsItem.Robot.OnAddCommonLog += SetCommonLogToForm;
-               _robotsItem.Robot.OnClearPersonalLog += BaseScaner_OnClearPersonalLog;
+               _robotsItem.BaseScaner.OnAddPersonalLog += SetPersonalLogToForm;
+               _robotsItem.BaseScaner.OnAddCommonLog += SetCommonLogToForm;
+               _robotsItem.BaseScaner.OnClearPersonalLog += BaseScaner_OnClearPersonalLog;
 
                 DtgdDynamicTable.ItemsSource = _personalLogs;
-                UcInfoCommonLogs.UcLogBase.LsV_Logging.ItemsSource = _commonLogs;
+                UcInfoCommonLogs.DtgdCommonLog.ItemsSource = _commonLogs;
                 TbcInfo.IsEnabled = true;
                 UcInfoPersonalLogs.IsEnabled = true;
                 UcInfoCommonLogs.IsEnabled = true;
@@ -161,7 +161,7 @@ namespace ModulSolution.View.ScanersView
 
         private void AddCommonLog(PersonalLog log)
         {
-            UcInfoCommonLogs.UcLogBase.LsV_Logging.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+            UcInfoCommonLogs.DtgdCommonLog.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                                                                                                               {
                                                                                                                   CommonLogs.Insert(0, log);
                                                                                                                   // The newest entry is inserted at index 0, so

@@ -122,6 +122,10 @@ namespace DralaTec
             string clientCode = null, string account = null, bool isPart = false)
         {
             var robot = OrderRobot;
+            // Живой робот повторяет сигнал на каждом тике: пока сделка с этим сигналом входа держится, заявка не повторяется
+            var held = Service?.IsRealAction == true && !string.IsNullOrEmpty(comment) ? robot?.TradeList.FirstOrDefault(t => IsHeld(t, comment)) : null;
+            if (held != null)
+                return held.PositionTrade;
             var inn = CreateCommand(command, bar, comment, add);
             inn.ClientCode = clientCode ?? inn.ClientCode;
             inn.Account = account ?? inn.Account;
@@ -196,6 +200,12 @@ namespace DralaTec
                 return;
             var robot = OrderRobot;
             var trade = GetTrade(pos);
+            // Живой робот: тот же выход по той же цене уже выставлен
+            if (Service?.IsRealAction == true && trade != null && tralling == null
+                && (typeOrder == CfgBelbeNor.EnumTypeOrders.Stop
+                    ? IsSent(trade.CloseStopOrderTradeModel?.Quantity, trade.CloseStopOrderTradeModel?.Kill, trade.CloseStopOrderTradeModel?.Status, trade.CloseStopOrderTradeModel?.SignalPrice, price)
+                    : IsSent(trade.CloseTradeModel?.Quantity, trade.CloseTradeModel?.Kill, trade.CloseTradeModel?.Status, trade.CloseTradeModel?.SignalPrice, price)))
+                return;
             if (lot <= 0)
                 lot = Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon ? Math.Abs(pos.Pos) : trade?.OpenTradeModel?.Quantity ?? trade?.OpenStopOrderTradeModel?.Quantity ?? 0;
 
@@ -292,6 +302,27 @@ namespace DralaTec
             SetMarketPosition();
             var robot = OrderRobot;
             robot?.Raise_AddTradesOpen(robot.TradeList);
+        }
+
+        /// <summary>
+        /// Сделка открыта сигналом comment и держится: ее позиция открыта, а сделка уровня без позиции - пока не закрыта и не удаляется
+        /// </summary>
+        static bool IsHeld(TradesOpen t, string comment)
+        {
+            if (t.SignalOpen != comment && t.OpenTradeModel?.Tag != comment && t.OpenStopOrderTradeModel?.Tag != comment)
+                return false;
+            var p = t.PositionTrade;
+            if (p == null)
+                return !t.IsDelTradeOpen && t.StatusClose != CfgBelbeNor.Performed;
+            return (p.EntryIsActive || p.EntryPrice > 0) && !(p.ExitPrice > 0 && !p.ExitIsActive);
+        }
+
+        /// <summary>
+        /// Заявка выхода выставлена по этой цене и не снята
+        /// </summary>
+        static bool IsSent(double? qty, bool? kill, string status, double? signalPrice, double price)
+        {
+            return qty > 0 && kill != true && status != CfgBelbeNor.Cancel && Math.Abs((signalPrice ?? 0) - price) < CfgBelbeNor.MyEpsilon;
         }
 
         /// <summary>

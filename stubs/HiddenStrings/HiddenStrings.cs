@@ -37,6 +37,15 @@ namespace App.Startup
     }
 }
 
+namespace XI7o9RRkw1I6Plj98o
+{
+    public static class aiaawKLbNOQOxRpMCf
+    {
+        public static void uG7sdYVzwsylP() { }
+        public static void InitializeLogic(object instance) { }
+    }
+}
+
 namespace StartupHelpers
 {
     public static class Bootstrap2

@@ -1,3 +1,5 @@
+using static XI7o9RRkw1I6Plj98o.aiaawKLbNOQOxRpMCf;
+
 namespace OptionRehedger
 {
     public partial class InstanceLogicModGridOrders : DralaTec.Logic.InstanceLogic

@@ -105,7 +105,8 @@ namespace ModulSolution.Logic
         /// </summary>
         private static void SetParamsModul(BaseRobotModel brm, ModulScriptModel logic)
         {
-            foreach (var field in logic.GetType().GetFields().Where(f => f.FieldType == typeof(ParamOptimization)))
+            // параметр логики может стоять и в поле типа object
+            foreach (var field in logic.GetType().GetFields().Where(f => f.GetValue(logic) is ParamOptimization))
             {
                 var param = (ParamOptimization)field.GetValue(logic);
                 param.NameVariable = field.Name;
@@ -134,7 +135,7 @@ namespace ModulSolution.Logic
             finInfo.Account = brm.Account;
             finInfo.ClientCode = brm.ClientCode;
             logic.FinInfo = finInfo;
-            logic.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode };
+            logic.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode, IsRealAction = true };
             logic.Tables = new TableDataModel
             {
                 PositionShares = terminal.GetTablePositionShares()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode),

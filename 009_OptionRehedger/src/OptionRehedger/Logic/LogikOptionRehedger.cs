@@ -9,7 +9,6 @@ using BelbeNor.BaseClass;
 
 using Adapter.Config;
 
-using DralaTec.AllIndicator;
 
 using BelbeNor;
 using BelbeNor.Config;
@@ -253,8 +252,8 @@ namespace OptionRehedger.Logic
                                 // order is fully performed or cancelled, so a partly filled entry
                                 // is not closed early.
                                 if (isProfitInRange && (!((ParamOptimization)IsFullComplete).ValueBool
-                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Performed
-                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Cancelled))
+                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Executed
+                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Canceled))
                                     SellAtProfit(0, pos, profit, "", null);
 
                                 // The action is counted even when no take-profit was sent. The
@@ -276,8 +275,8 @@ namespace OptionRehedger.Logic
                                                        || (profit <= security.MaxPrice && profit >= security.MinPrice);
 
                                 if (isProfitInRange && (!((ParamOptimization)IsFullComplete).ValueBool
-                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Performed
-                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Cancelled))
+                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Executed
+                                                        || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Canceled))
                                     CoverAtProfit(0, pos, profit, "", null);
 
                                 CalcLevelAction(bo, pos);
@@ -287,7 +286,7 @@ namespace OptionRehedger.Logic
                     }
                     else
                     {
-                        var positions = GetPosition();
+                        var positions = GetPositon();
 
                         // Positions are walked from the end of the list.
                         for (int br = positions.Count - 1; br >= 0; br--)
@@ -302,8 +301,8 @@ namespace OptionRehedger.Logic
                                                        || (profit <= security.MaxPrice && profit >= security.MinPrice);
 
                                 if (isProfitInRange && (!((ParamOptimization)IsFullComplete).ValueBool
-                                                        || positions[br].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Performed
-                                                        || positions[br].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Cancelled))
+                                                        || positions[br].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Executed
+                                                        || positions[br].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Canceled))
                                     SendStandartStopFromForm(0, positions[br], Constants.StandartStop, levelProfit[bs], levelStop[bs], levelProfit[bs]);
 
                                 CalcLevelAction(bs, positions[br]);
@@ -562,7 +561,7 @@ namespace OptionRehedger.Logic
                     }
                     else
                     {
-                        var positions = GetPosition();
+                        var positions = GetPositon();
 
                         for (int cr = positions.Count - 1; cr >= 0; cr--)
                         {
@@ -672,7 +671,7 @@ namespace OptionRehedger.Logic
                 }
                 else
                 {
-                    var positions = GetPosition();
+                    var positions = GetPositon();
 
                     for (int de = positions.Count - 1; de >= 0; de--)
                     {

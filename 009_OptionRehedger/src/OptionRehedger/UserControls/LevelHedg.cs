@@ -10,7 +10,7 @@ namespace OptionRehedger.UserControls
     /// One price level of the re-hedging ladder; every setter raises a change notification only
     /// when the stored value really differs, so bound views are not refreshed by no-op assignments.
     /// </summary>
-    public class LevelHedg : DralaTec.Model.ViewModelBase
+    public class LevelHedg : BelbeNor.ViewModelBase
     {
         public LevelHedg()
         {

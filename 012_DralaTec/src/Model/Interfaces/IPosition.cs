@@ -88,6 +88,10 @@ namespace DralaTec.Model.Interfaces
         /// </summary>
         bool EntryIsActive { get; }
         /// <summary>
+        /// Статус заявки входа
+        /// </summary>
+        BelbeNor.Config.CfgBelbeNor.EnumStatusOrders EntryOrderStatus { get; }
+        /// <summary>
         /// Позиция закрыта
         /// </summary>
         DateTime ExitTime { get; }

@@ -90,10 +90,6 @@ namespace DralaTec.Model.Interfaces
         bool EntryIsActive { get; }
         CfgBelbeNor.EnumStatusOrders EntryOrderStatus { get; }
         /// <summary>
-        /// Статус заявки входа
-        /// </summary>
-        BelbeNor.Config.CfgBelbeNor.EnumStatusOrders EntryOrderStatus { get; }
-        /// <summary>
         /// Позиция закрыта
         /// </summary>
         DateTime ExitTime { get; }

@@ -305,7 +305,7 @@ namespace DralaTec
         }
 
         /// <summary>
-        /// Сделка открыта сигналом comment и держится: ее позиция открыта, а сделка уровня без позиции - пока не закрыта и не удаляется
+        /// Сделка открыта сигналом comment и держится: ее заявка входа еще работает, а сделка уровня без позиции - пока не закрыта и не удаляется
         /// </summary>
         static bool IsHeld(TradesOpen t, string comment)
         {
@@ -314,7 +314,7 @@ namespace DralaTec
             var p = t.PositionTrade;
             if (p == null)
                 return !t.IsDelTradeOpen && t.StatusClose != CfgBelbeNor.Performed;
-            return (p.EntryIsActive || p.EntryPrice > 0) && !(p.ExitPrice > 0 && !p.ExitIsActive);
+            return p.EntryIsActive;
         }
 
         /// <summary>

@@ -62,6 +62,10 @@ namespace ModulRebalance.View
                 CmbxTypeRobot.SelectedValue = _robot.TypeRobot;
             }
 
+            // счет робота: по нему программа находит терминал, таблицы которого запускают логику
+            var pairs = absAbsTerminal.GetPairClienCodesAccount();
+            CmbxTypeClientCode.ItemsSource = pairs;
+            CmbxTypeClientCode.SelectedItem = pairs.Find(p => p.Account == robot.Account && p.ClientCode == robot.ClientCode);
             TxbxName.Text = robot.Name;
             UcAccountsRebalance.Load(_absTerminal, _robot);
             UcSymbols.Load(_absTerminal, _robot);

@@ -16,30 +16,12 @@ namespace ModulRebalance.View.StatisticMoney
   /// <summary>
   ///   Логика взаимодействия для AddStatisticMoney.xaml
   /// </summary>
-  public class AddStatisticMoney : Window, IComponentConnector
+  public partial class AddStatisticMoney : Window
   {
     private ModulRebalance.Models.StatisticMoney.StatMoneyAccountModel _stat;
     private AllTerminals _term;
     private ObservableCollection<string> _currency = new ObservableCollection<string>();
     private ObservableCollection<string> _account = new ObservableCollection<string>();
-    internal TabControl BaseSetting;
-    internal TextBox TxbxName;
-    internal TextBlock TxblNameRobot;
-    internal Button ButtonAddRow;
-    internal Button BtnDelete;
-    internal ListBox LbxAccount;
-    internal MenuItem MnitAddRobot;
-    internal MenuItem MnitEditRobot;
-    internal MenuItem MnitDelRobot;
-    internal Button BtnAddCurrency;
-    internal Button BtnDeleteCurrency;
-    internal ListBox LbxCurrencies;
-    internal MenuItem MnitAddCurrency;
-    internal MenuItem MnitEditCurrency;
-    internal MenuItem MnitDelCurrency;
-    internal Button ButtonAccept;
-    internal Button ButtonCancel;
-    private bool _contentLoaded;
 
     public AddStatisticMoney()
     {
@@ -239,95 +221,6 @@ namespace ModulRebalance.View.StatisticMoney
 
     private void LbxAccount_MouseDoubleClick(object sender, MouseButtonEventArgs e)
     {
-    }
-
-    [DebuggerNonUserCode]
-    [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-    public void InitializeComponent()
-    {
-      if (this._contentLoaded)
-        return;
-      this._contentLoaded = true;
-      Uri resourceLocator = new Uri("/TerminalAdapter;component/view/statisticmoney/addstatisticmoney.xaml", UriKind.Relative);
-      Application.LoadComponent((object) this, resourceLocator);
-    }
-
-    [EditorBrowsable(EditorBrowsableState.Never)]
-    [DebuggerNonUserCode]
-    [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-    void IComponentConnector.Connect(int connectionId, object target)
-    {
-      switch (connectionId)
-      {
-        case 1:
-          this.BaseSetting = (TabControl) target;
-          break;
-        case 2:
-          this.TxbxName = (TextBox) target;
-          break;
-        case 3:
-          this.TxblNameRobot = (TextBlock) target;
-          break;
-        case 4:
-          this.ButtonAddRow = (Button) target;
-          this.ButtonAddRow.Click += new RoutedEventHandler(this.Button_AddRow_Click);
-          break;
-        case 5:
-          this.BtnDelete = (Button) target;
-          this.BtnDelete.Click += new RoutedEventHandler(this.btnDelete_Click);
-          break;
-        case 6:
-          this.LbxAccount = (ListBox) target;
-          this.LbxAccount.MouseDoubleClick += new MouseButtonEventHandler(this.LbxAccount_MouseDoubleClick);
-          break;
-        case 7:
-          this.MnitAddRobot = (MenuItem) target;
-          this.MnitAddRobot.Click += new RoutedEventHandler(this.Button_AddRow_Click);
-          break;
-        case 8:
-          this.MnitEditRobot = (MenuItem) target;
-          this.MnitEditRobot.Click += new RoutedEventHandler(this.MnitEditRobot_OnClick);
-          break;
-        case 9:
-          this.MnitDelRobot = (MenuItem) target;
-          this.MnitDelRobot.Click += new RoutedEventHandler(this.MnitDelRobot_OnClick);
-          break;
-        case 10:
-          this.BtnAddCurrency = (Button) target;
-          this.BtnAddCurrency.Click += new RoutedEventHandler(this.BtnAddCurrency_Click);
-          break;
-        case 11:
-          this.BtnDeleteCurrency = (Button) target;
-          this.BtnDeleteCurrency.Click += new RoutedEventHandler(this.BtnDeleteCurrency_Click);
-          break;
-        case 12:
-          this.LbxCurrencies = (ListBox) target;
-          this.LbxCurrencies.MouseDoubleClick += new MouseButtonEventHandler(this.DtgdCurrency_MouseDoubleClick);
-          break;
-        case 13:
-          this.MnitAddCurrency = (MenuItem) target;
-          this.MnitAddCurrency.Click += new RoutedEventHandler(this.BtnAddCurrency_Click);
-          break;
-        case 14:
-          this.MnitEditCurrency = (MenuItem) target;
-          this.MnitEditCurrency.Click += new RoutedEventHandler(this.MnitEditCurrency_Click);
-          break;
-        case 15:
-          this.MnitDelCurrency = (MenuItem) target;
-          this.MnitDelCurrency.Click += new RoutedEventHandler(this.BtnDeleteCurrency_Click);
-          break;
-        case 16:
-          this.ButtonAccept = (Button) target;
-          this.ButtonAccept.Click += new RoutedEventHandler(this.ButtonAccept_Click);
-          break;
-        case 17:
-          this.ButtonCancel = (Button) target;
-          this.ButtonCancel.Click += new RoutedEventHandler(this.ButtonCancel_Click);
-          break;
-        default:
-          this._contentLoaded = true;
-          break;
-      }
     }
   }
 }

@@ -109,6 +109,11 @@ namespace TerminalZenravo
             DataRobotsRobotSolution = new DataRobots { Logic = new LogicModuls(AllTerminal, Dispatcher) };
 
             LoadPlugins();
+
+            // Стратегии модулей исполняются программой раз в секунду (StratetgyItem.OnExecute модулей)
+            var executeModuls = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+            executeModuls.Tick += (s, e) => DataRobotsRobotSolution.ModulsItemList.ToList().ForEach(item => item.Stratetgy?.Raise_Execute());
+            executeModuls.Start();
         }
 
         /// <summary>

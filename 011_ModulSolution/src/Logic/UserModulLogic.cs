@@ -230,6 +230,8 @@ namespace ModulSolution.Logic
 
         public void AddEvent(RobotsItem robotItem, BaseRobotModel brm)
         {
+            // Робот модуля получает логику стратегии модуля и запускается логикой роботов
+            _logicModul.AddEvenForModuls(brm, robotItem.Stratetgy, (DralaTec.ModulScriptModel)robotItem.Stratetgy.InstanceModLogic.GetScriptForTest());
         }
 
         public void Load(RobotsItem robotItem)

@@ -23,7 +23,6 @@ namespace OptionRehedger
     using System.Security.Cryptography.X509Certificates;
     using ModulSolution.Model.Interface;
     using OptionRehedger.UserControls;
-    using TerminalZenravo.ControlForm;
     using DralaTec.Logic;
     using DralaTec.Model;
 
@@ -154,7 +153,7 @@ namespace OptionRehedger
                 // The folder name is this fixed prefix followed by NameRobot.
                 ModulSolution.Model.StratetgyListFolder stratetgyListFolder = new ModulSolution.Model.StratetgyListFolder() { Name = "ПАТТЕРН ПОБЕДИТЕЛЬ" + ((StrategyParams)strategyParams).NameRobot };
 
-                stratetgyListFolder.StratetgyItemsList = new ObservableCollection<ModulSolution.Model.StratetgyItem>() { (ModulSolution.Model.StratetgyItem)((RobotsItem)robotItem).Stratetgy };
+                stratetgyListFolder.StratetgyItems = new ObservableCollection<ModulSolution.Model.StratetgyItem>() { (ModulSolution.Model.StratetgyItem)((RobotsItem)robotItem).Stratetgy };
 
                 ((MainWindow)_main).DataRobotsRobotSolution.StratetgyModulsFolderList.Add(stratetgyListFolder);
 
@@ -290,6 +289,14 @@ namespace OptionRehedger
                 }
 
             }
+        }
+
+        /// <summary>
+        /// Робот модуля попадает в список программы в Execute (AddRobotItemToModulsRobotList)
+        /// </summary>
+        public List<RobotsItem> GetRobotItems()
+        {
+            return new List<RobotsItem>();
         }
 
         public List<RobotsItem> GetRobotItemsForTest()

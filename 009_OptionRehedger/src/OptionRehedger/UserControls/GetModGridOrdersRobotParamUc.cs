@@ -14,11 +14,11 @@ namespace OptionRehedger.UserControls
         /// <summary>
         /// Метод получения визуальных элементов управления для робота
         /// </summary>
-        public List<UserControl> GetUcForRobot()
+        public UserControl GetUcForRobot()
         {
             // Each call returns one new robot parameter panel, so no panel is shared between
             // callers.
-            return new List<UserControl> { new UcRobotParam() };
+            return new UcRobotParam();
         }
     }
 }

@@ -210,5 +210,24 @@ namespace Tests.TerminalZenravoTests
             Assert.Equal(before + 2, Ets.Model.Model.ProxyListSetting.Default.UserProxy.Count);
             Assert.Empty(new Ets.Model.Model.ProtocolProxyManager().ReadProtocol(Path.Combine(_dir, "none.txt")));
         }
+    
+        [Fact]
+        public void LicenceServerRefusalGivesNoTariffNoServerTimeAndNoActivation()
+        {
+            // проверки лицензии (CheckTypeLicenceAndCount) спрашивают сервер лицензий; отказ - ни тарифа,
+            // ни времени сервера, ни активации демо
+            using (var server = new RefusingServer())
+            {
+                Constants.Url = server.Url;
+                var remote = new TerminalZENRAVO.Controller.Csv.RemoteServerController("PC-1");
+
+                Assert.Equal("", remote.GetTariffForTerminalTir());
+                Assert.Equal(new DateTime(), remote.GetRemoteDateTime());
+                Assert.False(remote.AddActivationNewApp(new[] { "uid,now,DEMO_14", "code" }, out string message));
+                Assert.NotEqual("", message);
+                Assert.Equal("", new TerminalZENRAVO.Controller.Csv.RegistrationLogic().GetTokenClient());
+                Assert.Contains(server.Received, r => r.Contains("command=activation") && r.Contains("comp=PC-1"));
+            }
+        }
     }
 }

@@ -81,6 +81,14 @@ namespace TerminalZenravo.Model
             }
         }
 
+        /// <summary>
+        /// Полная лицензия, срок которой не закончился
+        /// </summary>
+        public bool IsLicense
+        {
+            get { return this.TypeLicense == "Полная" && this.DateLicenseEnd > DateTime.Now; }
+        }
+
         private bool _isModulBought = true;
 
         public bool IsModulBought

@@ -28,15 +28,15 @@ namespace ModulSolution.View.ScanersView
 
         public void Save(BaseScanerModel bsm)
         {
-            SaveColumn(bsm.ColumnsFp1, bsm.ColumnsFp1);
-            SaveColumn(bsm.ColumnsFp2, bsm.ColumnsFp2);
-            SaveColumn(bsm.ColumnsFp3, bsm.ColumnsFp3);
-            SaveColumn(bsm.ColumnsFp4, bsm.ColumnsFp4);
+            SaveColumn(bsm.ScanerParamList, bsm.ScanerParamList);
+            SaveColumn(bsm.ScanerParamList2, bsm.ScanerParamList2);
+            SaveColumn(bsm.ScanerParamList3, bsm.ScanerParamList3);
+            SaveColumn(bsm.ScanerParamList4, bsm.ScanerParamList4);
 
-            SaveLine(bsm.ChartSettingFp1, bsm.ChartSettingFp1);
-            SaveLine(bsm.ChartSettingFp2, bsm.ChartSettingFp2);
-            SaveLine(bsm.ChartSettingFp3, bsm.ChartSettingFp3);
-            SaveLine(bsm.ChartSettingFp4, bsm.ChartSettingFp4);
+            SaveLine(bsm.ScanerChart1?.ChartSettings, bsm.ScanerChart1?.ChartSettings);
+            SaveLine(bsm.ScanerChart2?.ChartSettings, bsm.ScanerChart2?.ChartSettings);
+            SaveLine(bsm.ScanerChart3?.ChartSettings, bsm.ScanerChart3?.ChartSettings);
+            SaveLine(bsm.ScanerChart4?.ChartSettings, bsm.ScanerChart4?.ChartSettings);
         }
 
         private void SaveLine(ObservableCollection<ChartLineSettingScanerModel> baseBsm, ObservableCollection<ChartLineSettingScanerModel> curBsm)
@@ -70,32 +70,32 @@ namespace ModulSolution.View.ScanersView
                         GridWizard.Children.Add(new UcCommonChartSettingScaner(bsm));
                         break;
                     case "TwiPanel1":
-                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ColumnsFp1));
+                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ScanerParamList));
                         break;
                     case "TwiPanel2":
-                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ColumnsFp2));
+                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ScanerParamList2));
                         break;
                     case "TwiPanel3":
-                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ColumnsFp3));
+                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ScanerParamList3));
                         break;
                     case "TwiPanel4":
-                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ColumnsFp4));
+                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ScanerParamList4));
                         break;
                     case "TwiChart1":
-                        GridWizard.Children.Add(new UcChartSettingScaner(bsm, bsm.ChartSettingFp1));
+                        GridWizard.Children.Add(new UcChartSettingScaner(bsm, bsm.ScanerChart1?.ChartSettings));
                         break;
                     case "TwiChart2":
-                        GridWizard.Children.Add(new UcChartSettingScaner(bsm, bsm.ChartSettingFp2));
+                        GridWizard.Children.Add(new UcChartSettingScaner(bsm, bsm.ScanerChart2?.ChartSettings));
                         break;
                     case "TwiChart3":
-                        GridWizard.Children.Add(new UcChartSettingScaner(bsm, bsm.ChartSettingFp3));
+                        GridWizard.Children.Add(new UcChartSettingScaner(bsm, bsm.ScanerChart3?.ChartSettings));
                         break;
                     case "TwiChart4":
-                        GridWizard.Children.Add(new UcChartSettingScaner(bsm, bsm.ChartSettingFp4));
+                        GridWizard.Children.Add(new UcChartSettingScaner(bsm, bsm.ScanerChart4?.ChartSettings));
                         break;
                     // Any item not named above falls back to the Panel 1 column editor.
                     default:
-                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ColumnsFp1));
+                        GridWizard.Children.Add(new UcColumnsScaner(bsm, bsm.ScanerParamList));
                         break;
                 }
             }

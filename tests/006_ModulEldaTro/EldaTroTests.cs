@@ -126,6 +126,19 @@ namespace Tests.ModulEldaTroTests
         }
 
         [Fact]
+        public void CopyOpen_MasterCancelsItsOrder_TheSubOrderIsCancelledToo()
+        {
+            CopyRobot(CfgModulEldaTro.CopyOpen, ConfigTermins.OrderLimit, "SBER [TQBR]", "SBER [TQBR]", CfgModulEldaTro.TypeVolumeContract, 2, CfgModulEldaTro.TypeCodirectionalTrue);
+            Order("C1", "SBER", 'B', 5, 95);
+            Quote("SBER", 99, 101, 1);
+            Assert.Equal(ConfigTermins.Active, OrdersOf("C2").Single().Status);
+
+            _server.TransactionOrder(new ParamOfTransactionModel { TypeOrder = ConfigTermins.TypeRequestForTransactionKillOrder, OrderNumberForKill = OrdersOf("C1").Single().Number }, null);
+
+            Assert.Equal(ConfigTermins.Cancel, OrdersOf("C2").Single().Status);
+        }
+
+        [Fact]
         public void CopyOpen_WithCloseDetection_ClosingMasterOrder_ClosesTheSubPositionInLots()
         {
             Order("C1", "GAZP", 'B', 10);
@@ -144,17 +157,22 @@ namespace Tests.ModulEldaTroTests
         }
 
         // Робот установки/сброса позиции с параметрами, как их пишет окно робота
-        BaseRobotModel SetResetRobot(double target, double maxQty, double down, double up)
+        BaseRobotModel SetResetRobot(double target, double maxQty, double down, double up, double timeout = 0)
         {
             var robot = new BaseRobotModel { Name = "pos", Account = "A2", ClientCode = "C2", Instrument = "SBER", TypeClassCode = "TQBR", TypeRobot = CfgBelbeNor.TypeRobotDebug };
             var modules = new LogicModuls(_all);
             modules.AddEvenForModuls(robot, null, new LogicSetResetPosition());
-            void Set(string name, double value) => robot.ParamOptimizationsRobot.Single(p => p.NameParam == name).Value = value;
+            void Set(string name, double value)
+            {
+                var param = robot.ParamOptimizationsRobot.Single(p => p.NameParam == name);
+                param.Value = value;
+                param.ValueInt = (int)value;
+            }
             Set(ConfigTermins.TargetPosition, target);
             Set(ConfigTermins.MaxQuantityOrder, maxQty);
             Set(ConfigTermins.DownRange, down);
             Set(ConfigTermins.UpRange, up);
-            Set(ConfigTermins.SendOrderTimeout, 0);
+            Set(ConfigTermins.SendOrderTimeout, timeout);
             robot.IsRun = true;
             modules.SetLogRobotOnandOff("STARTROBOT", robot, false);
             return robot;
@@ -172,6 +190,18 @@ namespace Tests.ModulEldaTroTests
             Assert.Equal(6, Position("C2", "SBER"));
             Assert.Equal(new[] { 1.0, 3.0, 2.0 }, OrdersOf("C2").Select(o => o.Quantity).ToArray());
             Assert.All(OrdersOf("C2").Skip(1), o => Assert.Equal(101, o.Price));
+        }
+
+        [Fact]
+        public void SetResetPosition_AfterAFill_WaitsTheOrderTimeout()
+        {
+            SetResetRobot(6, 3, 101, 110, 60);
+
+            for (var i = 0; i < 3; i++)
+                Quote("SBER", 99, 101, 1);
+
+            Assert.Equal(3, Position("C2", "SBER"));
+            Assert.Single(OrdersOf("C2"));
         }
 
         [Fact]

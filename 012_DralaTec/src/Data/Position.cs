@@ -301,8 +301,9 @@ namespace DralaTec.Data
             public CfgBelbeNor.EnumStatusOrders EntryOrderStatus
             {
                 // Status is derived only from EntryPrice and EntryIsActive: a positive price with
-                // no active order gives Executed, an active order gives Unknown whatever the
-                // price, and a zero or negative price with no active order gives Canceled.
+                // no active order gives Executed, an active order gives Unknown once partly filled
+                // and Active before any fill, and a zero or negative price with no active order
+                // gives Canceled.
                 get
                 {
                     // A price of exactly zero counts as "not filled", so an entry filled at zero
@@ -321,7 +322,7 @@ namespace DralaTec.Data
 
                     if (this.EntryIsActive)
                     {
-                        return CfgBelbeNor.EnumStatusOrders.Unknown;
+                        return CfgBelbeNor.EnumStatusOrders.Active;
                     }
 
                     return CfgBelbeNor.EnumStatusOrders.Canceled;

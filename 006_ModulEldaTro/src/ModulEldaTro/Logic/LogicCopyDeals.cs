@@ -154,12 +154,12 @@ namespace ModulEldaTro.Logic
                 }
             }
 
-            // Trades are removed once fully filled, meaning balance equals quantity within
-            // epsilon, or once cancelled. The loop walks backwards so RemoveAt does not skip
+            // Trades are removed once fully filled, meaning the placed order has no unfilled
+            // balance left, or once cancelled. The loop walks backwards so RemoveAt does not skip
             // items.
             for (int m = robotModel.TradeList.Count - 1; m >= 0; m--)
             {
-                if (Math.Abs(robotModel.TradeList[m].OpenTradeModel.Balance - robotModel.TradeList[m].OpenTradeModel.Quantity) < CfgBelbeNor.MyEpsilon
+                if (robotModel.TradeList[m].OpenTradeModel.Number != null && Math.Abs(robotModel.TradeList[m].OpenTradeModel.Balance) < CfgBelbeNor.MyEpsilon
                     || robotModel.TradeList[m].StatusOpen == ConfigTermins.Cancel)
                 {
                     robotModel.TradeList.RemoveAt(m);

@@ -154,7 +154,8 @@ namespace ModulEldaTro.Logic
             for (var index = this.RobotModel.TradeList.Count - 1; index >= 0; index--)
             {
                 var tradesOpen = this.RobotModel.TradeList[index];
-                var isFilled = Math.Abs(tradesOpen.OpenTradeModel.Balance - tradesOpen.OpenTradeModel.Quantity) <
+                // Balance is the unfilled rest of the placed order
+                var isFilled = tradesOpen.OpenTradeModel.Number != null && Math.Abs(tradesOpen.OpenTradeModel.Balance) <
                                CfgBelbeNor.MyEpsilon;
                 // An entry is removed when it is filled or cancelled, or when it is still active
                 // while the position already equals the target.

@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using ModulSolution.Model.ModulTable;
 using ModulStops;
 using ModulStops.Config;
 using ModulStops.Logic;

@@ -63,6 +63,15 @@ public static class StringResources
     }
 }
 
+namespace ModulSolution.Config
+{
+    /// <summary>Text by number (the stops module's robot dialog).</summary>
+    public static class Config
+    {
+        public static string GetCodeEts(int key) => HiddenStrings.Key.Text(key);
+    }
+}
+
 namespace LocalizedStrings
 {
     public static class Messages

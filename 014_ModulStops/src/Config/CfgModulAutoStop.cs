@@ -45,6 +45,11 @@ namespace ModulStops.Config
         public static List<string> TypeCalcVolPozOnLevelList;
 
         /// <summary>
+        /// Параметр робота: число уровней стопа
+        /// </summary>
+        public static string CountLevel = "CountLevelOpen";
+
+        /// <summary>
         /// Конструктор
         /// </summary>
         static CfgModulAutoStop()

@@ -13,7 +13,7 @@ namespace ModulStops.UserControls
         {
             // SL 
             stopOrderSetting.SlTypeCalculation = CmbxSlTypeCalculation.SelectedItem.ToString();
-            stopOrderSetting.SlTypePrice = CmbxSlTypePrice.SelectedItem.ToString();
+            stopOrderSetting.SlTypePriceStrartCalculation = CmbxSlTypePrice.SelectedItem.ToString();
 
             // Text is parsed with the current culture, so the decimal separator must match the
             // user's locale. Empty or non-numeric text throws FormatException, and any fields
@@ -24,17 +24,17 @@ namespace ModulStops.UserControls
             stopOrderSetting.SlOtstupMinMax = Convert.ToDouble(TxbxSlOtstupMinMax.Text);
             stopOrderSetting.SlOtstupMinMaxType = CmbxSlOtstupMinMaxType.SelectedItem.ToString();
 
-            stopOrderSetting.SlTypeSpred = CmbxSlTypeSpred.SelectedItem.ToString();
+            stopOrderSetting.SlSpredType = CmbxSlTypeSpred.SelectedItem.ToString();
             stopOrderSetting.SlSpred = Convert.ToDouble(TxbxSlSpred.Text);
             // An indeterminate (null) IsChecked is stored as false. The same rule applies to every
             // check box read in this method.
-            stopOrderSetting.SlSpredMarket = ChbxSlSpredMarket.IsChecked != null && (bool) ChbxSlSpredMarket.IsChecked;
+            stopOrderSetting.SlSperdIsMarketOrder = ChbxSlSpredMarket.IsChecked != null && (bool) ChbxSlSpredMarket.IsChecked;
 
             stopOrderSetting.SlBreakevenType = CmbxSlBreakevenType.SelectedItem.ToString();
             stopOrderSetting.SlBreakeven = Convert.ToDouble(TxbxSlBreakeven.Text);
             stopOrderSetting.SlBreakevenOtstup = Convert.ToDouble(TxbxSlBreakevenOtstup.Text);
 
-            stopOrderSetting.SlIsUseTrellingStop = ChbxSlIsUseTrellingStop.IsChecked != null && (bool) ChbxSlIsUseTrellingStop.IsChecked;
+            stopOrderSetting.SlIsUseTrallingStop = ChbxSlIsUseTrellingStop.IsChecked != null && (bool) ChbxSlIsUseTrellingStop.IsChecked;
             stopOrderSetting.SlActivation = Convert.ToDouble(TxbxSlActivation.Text);
             stopOrderSetting.SlActivationType = CmbxSlpActivationType.SelectedItem.ToString();
             stopOrderSetting.SlStepType=CmbxSlStepType.SelectedItem.ToString();      
@@ -43,7 +43,7 @@ namespace ModulStops.UserControls
 
             // limit
             stopOrderSetting.LimitTypeCalculation = CmbxLimitTypeCalculation.SelectedItem.ToString();
-            stopOrderSetting.LimitTypePriceStrart = CmbxLimitTypePriceStrartCalculation.SelectedItem.ToString();
+            stopOrderSetting.LimitTypePriceStrartCalculation = CmbxLimitTypePriceStrartCalculation.SelectedItem.ToString();
 
             stopOrderSetting.LimitPriceType = CmbxLimitPriceType.SelectedItem.ToString();
             stopOrderSetting.LimitPrice = Convert.ToDouble(TxbxLimitPrice.Text);
@@ -52,7 +52,7 @@ namespace ModulStops.UserControls
 
             // ТР 
             stopOrderSetting.TpTypeCalculation = CmbxTpTypeCalculation.SelectedItem.ToString();
-            stopOrderSetting.TpTypePrice = CmbxTpTypePrice.SelectedItem.ToString();
+            stopOrderSetting.TpTypePriceStrartCalculation = CmbxTpTypePrice.SelectedItem.ToString();
 
             stopOrderSetting.TpIsActivationTpAtOnce = ChbxTpIsActivationTpAtOnce.IsChecked != null && (bool)ChbxTpIsActivationTpAtOnce.IsChecked;
             stopOrderSetting.TpActivationPriceType = CmbxTpActivationPriceType.SelectedItem.ToString();
@@ -79,50 +79,50 @@ namespace ModulStops.UserControls
                 switch (i)
                 {
                     case 0:
-                        UcLevel1.SaveSettings(levelModels[i]);
+                        UcLevel1.SaveSetting(levelModels[i]);
                         break;
                     case 1:
-                        UcLevel2.SaveSettings(levelModels[i]);
+                        UcLevel2.SaveSetting(levelModels[i]);
                         break;
                     case 2:
-                        UcLevel3.SaveSettings(levelModels[i]);
+                        UcLevel3.SaveSetting(levelModels[i]);
                         break;
                     case 3:
-                        UcLevel4.SaveSettings(levelModels[i]);
+                        UcLevel4.SaveSetting(levelModels[i]);
                         break;
                     case 4:
-                        UcLevel5.SaveSettings(levelModels[i]);
+                        UcLevel5.SaveSetting(levelModels[i]);
                         break;
                     case 5:
-                        UcLevel6.SaveSettings(levelModels[i]);
+                        UcLevel6.SaveSetting(levelModels[i]);
                         break;
                     case 6:
-                        UcLevel7.SaveSettings(levelModels[i]);
+                        UcLevel7.SaveSetting(levelModels[i]);
                         break;
                     case 7:
-                        UcLevel8.SaveSettings(levelModels[i]);
+                        UcLevel8.SaveSetting(levelModels[i]);
                         break;
                     case 8:
-                        UcLevel9.SaveSettings(levelModels[i]);
+                        UcLevel9.SaveSetting(levelModels[i]);
                         break;
                     case 9:
-                        UcLevel10.SaveSettings(levelModels[i]);
+                        UcLevel10.SaveSetting(levelModels[i]);
                         break;
                 }
             }
 
             // настройки 
-            stopOrderSetting.TypeStop = CmbxTypeStop.SelectedItem.ToString();
+            stopOrderSetting.TypeStopLimit = CmbxTypeStop.SelectedItem.ToString();
             stopOrderSetting.IsRealStop = ChbxIsRealStop.IsChecked != null && (bool) ChbxIsRealStop.IsChecked;
             stopOrderSetting.Priority = CmbxPriority.SelectedItem.ToString();
-            stopOrderSetting.HandeMoveStop = ChbxHandleStop.IsChecked != null && (bool) ChbxHandleStop.IsChecked;
+            stopOrderSetting.IsHandeMoveStop = ChbxHandleStop.IsChecked != null && (bool) ChbxHandleStop.IsChecked;
 
             // CountLevel takes the selected level count directly. Every other parameter gets its
             // per-level values from the level models, so the levels must be saved before this loop
             // runs.
             foreach (var param in robotModel.ParamOptimizationsRobot)
             {
-                if (param.ParamName == ModulStops.Config.CfgModulAutoStop.CountLevel)
+                if (param.NameParam == ModulStops.Config.CfgModulAutoStop.CountLevel)
                 {
                     // The selected item must convert to an integer, or Convert.ToInt32 throws.
                     param.ValueInt = Convert.ToInt32(CmbxCountLevel.SelectedItem);
@@ -135,7 +135,7 @@ namespace ModulStops.UserControls
             // not from SelectedItem.
             foreach (var param in robotModel.ParamOptimizationsRobot)
             {
-                if (param.ParamName == Language.Str(3546))
+                if (param.NameParam == Language.Str(3546))
                     param.ValueString = CmbxTypeStopSend.Text;
             }
         }
@@ -153,47 +153,47 @@ namespace ModulStops.UserControls
         {
             for (var i = 0; i < levelModels.Count; i++)
             {
-                if (param.ParamName == Language.Str(3634))
+                if (param.NameParam == Language.Str(3634))
                     param.ListDouble[i] = levelModels[i].PositionSize;
 
-                if (param.ParamName == Language.Str(3686))
+                if (param.NameParam == Language.Str(3686))
                     param.ListDouble[i] = levelModels[i].ProfitOtstup;
 
-                if (param.ParamName == Language.Str(3728))
+                if (param.NameParam == Language.Str(3728))
                     param.ListString[i] = levelModels[i].ProfitOtstupType;
 
-                if (param.ParamName == Language.Str(3776))
+                if (param.NameParam == Language.Str(3776))
                     param.ListDouble[i] = levelModels[i].SlOtstup;
 
-                if (param.ParamName == Language.Str(3810))
+                if (param.NameParam == Language.Str(3810))
                     param.ListString[i] = levelModels[i].SlOtstupType;
 
-                if (param.ParamName == Language.Str(3850))
-                    param.ListDouble[i] = levelModels[i].SlSpred;
+                if (param.NameParam == Language.Str(3850))
+                    param.ListDouble[i] = levelModels[i].SlSpread;
 
-                if (param.ParamName == Language.Str(3882))
-                    param.ListString[i] = levelModels[i].SlSpredType;
+                if (param.NameParam == Language.Str(3882))
+                    param.ListString[i] = levelModels[i].SlSpreadType;
 
-                if (param.ParamName == Language.Str(3920))
+                if (param.NameParam == Language.Str(3920))
                     param.ListDouble[i] = levelModels[i].TpPriceActivation;
 
-                if (param.ParamName == Language.Str(3968))
+                if (param.NameParam == Language.Str(3968))
                     param.ListString[i] = levelModels[i].TpPriceActivationType;
 
-                if (param.ParamName == Language.Str(4022))
+                if (param.NameParam == Language.Str(4022))
                     param.ListBool[i] = levelModels[i].TpIsActivation;
 
-                if (param.ParamName == Language.Str(4078))
+                if (param.NameParam == Language.Str(4078))
                     param.ListDouble[i] = levelModels[i].TpOtstup;
 
-                if (param.ParamName == Language.Str(4112))
+                if (param.NameParam == Language.Str(4112))
                     param.ListString[i] = levelModels[i].TpOtstupType;
 
-                if (param.ParamName == Language.Str(4152))
-                    param.ListDouble[i] = levelModels[i].TpSpred;
+                if (param.NameParam == Language.Str(4152))
+                    param.ListDouble[i] = levelModels[i].TpSpread;
 
-                if (param.ParamName == Language.Str(4184))
-                    param.ListString[i] = levelModels[i].TpSpredType;
+                if (param.NameParam == Language.Str(4184))
+                    param.ListString[i] = levelModels[i].TpSpreadType;
             }
         }
 

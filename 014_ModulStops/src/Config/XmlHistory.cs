@@ -35,17 +35,6 @@ namespace ModulStops.Config
             }
         }
 
-        /// <summary>
-        /// Шаблон робота: файл name.xml в папке Templates стратегии
-        /// </summary>
-        public static void SetXmlDataTemplates(object robot, object pathSave, object name)
-        {
-            var path = (string)pathSave + "Templates";
-            Directory.CreateDirectory(path);
-            using (var writer = new StreamWriter(Path.Combine(path, (string)name + ".xml")))
-                new XmlSerializer(typeof(BaseRobotModel)).Serialize(writer, robot);
-        }
-
         public static void SetXmlData(object filename, object list, object pathSave, object name)
         {
             if ((string)filename != (string)FileRobotList)

@@ -8,7 +8,6 @@ using ModulSolution.Model;
 using Adapter;
 using ClassControlsAndStyle.Dialogs;
 using ModulSolution.Config;
-using ModulStops.Config;
 using ModulStops.Logic;
 using DralaTec.Indicators;
 using DralaTec.Model;

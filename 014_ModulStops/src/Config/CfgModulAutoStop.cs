@@ -45,9 +45,9 @@ namespace ModulStops.Config
         public static List<string> TypeCalcVolPozOnLevelList;
 
         /// <summary>
-        /// Параметр робота: число уровней стопа
+        /// Параметр робота: число уровней стопа (имя параметра LevelCount логики)
         /// </summary>
-        public static string CountLevel = "CountLevelOpen";
+        public static string CountLevel = StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(3596);
 
         /// <summary>
         /// Конструктор

@@ -90,10 +90,10 @@ namespace ModulStops.UserControls
             // before any level control reads its model.
             foreach (var param in robotModel.ParamOptimizationsRobot)
             {
-                if (GetParamName(param) == "CountLevelOpen")
+                if (GetParamName(param) == ModulStops.Config.CfgModulAutoStop.CountLevel)
                 {
                     // The list holds boxed ints, so the saved int matches an item by value.
-                    // CountLevelOpen is routed here instead of to ApplyParameters.
+                    // The level count is routed here instead of to ApplyParameters.
                     CmbxCountLevel.SelectedItem = GetParamValueInt(param);
                 }
                 else

@@ -283,6 +283,8 @@ namespace ModulRebalance
             {
                 b = new WindowStatisticMoney((RobotsItem)robotItemStatisticMoney, ((MainWindow)_main).AllTerminal, PathSave,
                     (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history, (LogicStatisticMoney)logicStatisticMoney);
+                // программа находит открытое окно и открывает его снова при запуске по заголовку
+                b.Caption = _titleMenuStatisticMoney;
                 ((MainWindow)_main).AddDockPanelModuls(b);
             }
         }
@@ -304,6 +306,7 @@ namespace ModulRebalance
                 // The catalog window gets the list loaded in Load; calling this before Load would
                 // pass the value the static field held earlier.
                 a = new RebalanceDirectories(((MainWindow)_main).AllTerminal, CfgBelbeNor.ListRebalanceDirectory);
+                a.Caption = _titleMenuWallet;
                 ((MainWindow)_main).AddDockPanelModuls(a);
             }
         }

@@ -150,7 +150,7 @@ namespace BelbeNor.Config
             Performed,
             Executed,
             Cancelled,
-            Canceled
+            Canceled = Cancelled
         }
 
         public enum EnumScanerParamType

@@ -15,12 +15,14 @@ namespace TerminalZenravo.View.MainSettingWizard
     public partial class WinCryptoCurrencyProxy
     {
         private MainWindow _main;
+        private AllTerminals _allTerminals;
         /// <summary>
         /// The toolbar buttons and the grid context menu share AddProxy, DelProxy and EditProxy.
         /// </summary>
         public WinCryptoCurrencyProxy(MainWindow main, AllTerminals allTerminals)
         {
             _main = main;
+            _allTerminals = allTerminals;
             InitializeComponent();
         }
 
@@ -150,7 +152,7 @@ namespace TerminalZenravo.View.MainSettingWizard
         /// </summary>
         private void BtnTestIp_Click(object sender, RoutedEventArgs e)
         {
-          
+            new WinTestIp(_allTerminals, _allTerminals.CryptoProxySettings).ShowDialog();
         }
 
         /// <summary>

@@ -17,6 +17,7 @@ using Adapter.Model.CryptoProxy;
 using Adapter.ViewModel.CryptoProxyWizard;
 using NLog;
 using BelbeNor;
+using BelbeNor.ViewModel;
 
 namespace TerminalZenravo.View.MainSettingWizard
 {
@@ -131,7 +132,8 @@ namespace TerminalZenravo.View.MainSettingWizard
 
         private void SetTestExchange(CryptoProxyExhange exhange)
         {
-
+            foreach (var proxy in _colProxy)
+                HTTPS_GET(exhange, proxy, exhange.RequestSecurity, "security");
         }
         #endregion
 

@@ -17,6 +17,46 @@ namespace Adapter.Model.CryptoProxy
         /// </summary>
         [XmlIgnore]
         public int IndexNew { get; set; }
+
+        [XmlIgnore]
+        public string ExchangeCryptoCode { get; set; }
+
+        /// <summary>
+        /// Серии опционов и инструменты биржи; прокси проверяются по бирже с выбранными (IsChecked)
+        /// </summary>
+        [XmlIgnore]
+        public List<CryptoOptionSeries> ListAvaliableOptionsSeries { get; } = new List<CryptoOptionSeries>();
+
+        [XmlIgnore]
+        public List<CryptoCheckedItem> AvalibleInstrumentsByClassCode { get; } = new List<CryptoCheckedItem>();
+    }
+
+    public class CryptoOptionSeries
+    {
+        public List<CryptoCheckedItem> ListOption { get; } = new List<CryptoCheckedItem>();
+    }
+
+    public class CryptoCheckedItem
+    {
+        public string Name { get; set; }
+        public bool IsChecked { get; set; }
+    }
+
+    /// <summary>
+    /// Строка результата теста прокси (окно теста IP)
+    /// </summary>
+    public partial class CryptoProxyResultRequestTestIpModel
+    {
+        public bool IsChecked { get; set; }
+        public string MarketCode { get; set; }
+        public string GetRequestDt { get; set; }
+        public string IsAvailable { get; set; }
+        public string Proxy { get; set; }
+        public string StatusCode { get; set; }
+        public string StatusText { get; set; }
+        public string RequestTime { get; set; }
+        public string ClientIp { get; set; }
+        public string TargetHost { get; set; }
     }
 
     /// <summary>
@@ -49,5 +89,18 @@ namespace Adapter.Model.CryptoProxy
         {
             Task.Run(() => WriteLogErrorInFile(Name + " " + typeLog + " " + message));
         }
+    }
+}
+
+namespace Adapter
+{
+    public partial class AllTerminals
+    {
+        /// <summary>
+        /// Криптобиржи и прокси, через которые они шлют запросы; прокси статистики - первый из них после теста
+        /// </summary>
+        public List<Model.CryptoProxy.CryptoProxyExhange> ListExchange { get; } = new List<Model.CryptoProxy.CryptoProxyExhange>();
+        public System.Collections.ObjectModel.ObservableCollection<Model.CryptoProxy.CryptoProxySetting> CryptoProxySettings { get; } = new System.Collections.ObjectModel.ObservableCollection<Model.CryptoProxy.CryptoProxySetting>();
+        public Model.CryptoProxy.CryptoProxySetting CryptoProxyStatistic { get; set; }
     }
 }

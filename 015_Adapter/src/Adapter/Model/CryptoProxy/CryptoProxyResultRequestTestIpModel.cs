@@ -12,7 +12,7 @@ namespace Adapter.Model.CryptoProxy
     /// TimeRequest and TimeAnswer hold them again as text, and nothing here keeps the two forms in
     /// step.
     /// </summary>
-    public class CryptoProxyResultRequestTestIpModel : ViewModelBase
+    public partial class CryptoProxyResultRequestTestIpModel : ViewModelBase
     {
         private TimeSpan _timeRequestDt;
         private TimeSpan _timeAnswertDt;

@@ -7,6 +7,7 @@ using DralaTec.Data;
 using DralaTec.Model;
 using DralaTec.Model.Interfaces;
 using DralaTec.Model.OrderAndStopOrderModels;
+using DralaTec.Model.Statistics;
 
 namespace DralaTec
 {
@@ -126,6 +127,14 @@ namespace DralaTec
             var held = Service?.IsRealAction == true && !string.IsNullOrEmpty(comment) ? robot?.TradeList.FirstOrDefault(t => IsHeld(t, comment)) : null;
             if (held != null)
                 return held.PositionTrade;
+            // isPart: заявка только на объем, которого не хватает открытым позициям этого сигнала до lot
+            if (isPart && Service?.IsRealAction == true && !string.IsNullOrEmpty(comment))
+            {
+                var open = OpenPositions(symbol).Where(p => p.EntryNameSignal == comment).ToList();
+                lot -= open.Sum(p => Math.Abs(p.Pos));
+                if (open.Count > 0 && lot <= CfgBelbeNor.MyEpsilon)
+                    return open[0];
+            }
             var inn = CreateCommand(command, bar, comment, add);
             inn.ClientCode = clientCode ?? inn.ClientCode;
             inn.Account = account ?? inn.Account;
@@ -156,6 +165,8 @@ namespace DralaTec
                 EntryTimeLocal = DateTime.Now,
                 EntryNameSignal = comment,
                 EntryIsActive = true,
+                // текущая цена заявки входа; цены исполнения заполняет терминал
+                Statistic = new StatisticDeals { Symbol = inn.Symbol, ClassCode = inn.ClassCode, IsLong = isLong, Quantity = lot, SignalEnter = comment, SignalPriceEnter = price, PriceEnterCurrent = price },
             };
             inn.Pos = pos;
 
@@ -254,6 +265,11 @@ namespace DralaTec
                 position.ExitIsActive = true;
                 position.ExitBar = bar;
                 position.ExitNameSignal = comment;
+            }
+            if (pos.Statistic is StatisticDeals statistic)
+            {
+                statistic.SignalExit = comment;
+                statistic.PriceExitCurrent = price;
             }
             SendCommand(inn);
             SetMarketPosition();

@@ -78,6 +78,18 @@ namespace Tests.ModulArbitrageTests
         }
 
         [Fact]
+        public void LimitOrderFilled_HedgesTheMarketInstrument()
+        {
+            Quote("SBER", 100, 105);
+            // предложение дошло до цены заявки - она исполнена
+            Quote("SBER", 99, 100);
+
+            // шорт 1 лот (2 лота лимитного * 1/2) по спросу 200 минус 2 шага проскальзывания
+            var hedge = Orders("GAZP").Single();
+            Assert.Equal(new object[] { CfgBelbeNor.Sell, 198.0, 1.0, "A1", "C1" }, new object[] { hedge.Operation, hedge.Price, hedge.Quantity, hedge.Account, hedge.ClientCode });
+        }
+
+        [Fact]
         public void SpreadConditionNotMet_SendsNothing()
         {
             Quote("SBER", 100, 103);

@@ -132,6 +132,7 @@ namespace ModulSolution.Logic
             finInfo.Seccode = brm.Instrument;
             finInfo.ClassCode = brm.TypeClassCode;
             finInfo.Security = terminal.GetSecurity(brm.Instrument, brm.TypeClassCode);
+            SetGlass(finInfo);
             finInfo.Account = brm.Account;
             finInfo.ClientCode = brm.ClientCode;
             logic.FinInfo = finInfo;
@@ -153,6 +154,22 @@ namespace ModulSolution.Logic
             tables.PositionFutures = new ObservableCollection<IPositionFutures>(terminal.GetTablePositionFutures() ?? new List<IPositionFutures>());
             tables.MoneyShares = new ObservableCollection<IMoneyShares>(terminal.GetTableLimitMoneyShares() ?? new List<IMoneyShares>());
             tables.MoneyFutures = new ObservableCollection<IMoneyFutures>(terminal.GetTableLimitMoneyFurures() ?? new List<IMoneyFutures>());
+        }
+
+        /// <summary>
+        /// Стакан инструмента по котировке терминала: продажа по убыванию цены (лучшая - последняя),
+        /// покупка по убыванию (лучшая - первая). Объемов уровней таблица инструментов не дает.
+        /// </summary>
+        private static void SetGlass(FinInfoInstrument finInfo)
+        {
+            var sec = finInfo.Security;
+            finInfo.QuotationsSell = new List<IGlassQuotation>();
+            finInfo.QuotationsBuy = new List<IGlassQuotation>();
+            if (sec?.Offer > 0)
+                finInfo.QuotationsSell.Add(new GlassQuotation { Price = sec.Offer });
+            if (sec?.Bid > 0)
+                finInfo.QuotationsBuy.Add(new GlassQuotation { Price = sec.Bid });
+            finInfo.GlassFull = new ObservableCollection<IGlassQuotation>(finInfo.QuotationsSell.Concat(finInfo.QuotationsBuy));
         }
 
         /// <summary>

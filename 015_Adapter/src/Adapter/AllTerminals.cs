@@ -95,6 +95,14 @@ namespace Adapter
                     return new Exante.ExanteClass(AppDomain.CurrentDomain.BaseDirectory);
                 case "Exmo":
                     return new ExmoClass();
+                case "Binance":
+                    return new CryptoMarket.CryptoBinance.BinanceClass();
+                case "Bitmex":
+                    return new CryptoMarket.CryptoBitmex.BitmexClass();
+                case "Luno":
+                    return new CryptoMarket.CryptoLuno.LunoClass();
+                case "Yobit":
+                    return new CryptoMarket.CryptoYobit.YobitClass();
                 case Plaza2.Plaza2.NamePlaza2:
                     return new Plaza2.Plaza2(AppDomain.CurrentDomain.BaseDirectory);
                 case FixFastMmvb.FixFastMmvb.NameFixFast:

@@ -462,12 +462,15 @@ namespace Adapter.ConnectorForTest
                 position.QuantityOpen = opened;
                 position.QuantityClose = closed;
                 position.Pos = sign * (opened - closed);
+                var statistic = position.Statistic as DralaTec.Model.Statistics.StatisticDeals;
                 if (opened > 0) position.EntryPrice = trade.OpenPrice;
+                if (opened > 0 && statistic != null) statistic.PriceEnter = statistic.RealPriceEnter = trade.OpenPrice;
                 if (trade.StatusOpen != null) position.EntryIsActive = trade.StatusOpen == ConfigTermins.Active;
                 if (closed > 0)
                 {
                     position.ExitPrice = trade.ClosePrice;
                     position.ExitTime = trade.CloseDateTime;
+                    if (statistic != null) statistic.PriceExit = statistic.RealPriceExit = trade.ClosePrice;
                 }
                 if (trade.StatusClose != null) position.ExitIsActive = trade.StatusClose == ConfigTermins.Active;
             }

@@ -136,5 +136,25 @@ namespace Tests.OptionRehedgerTests
             Quote(100);
             Assert.Equal(new[] { new object[] { ConfigTermins.Buy, 99.0, 2.0 }, new object[] { ConfigTermins.Sell, 101.0, 2.0 } }, Active);
         }
+    
+
+        [Fact]
+        public void Progression_LevelWithItsActionsUsedUp_IsNotPlacedAgain()
+        {
+            Levels((99, "BUY", 103, 96));
+            Param("TYPELEVELACTION").ListInt = new List<int> { 1 };
+            Start();
+            Quote(100);
+            Quote(99);
+            Quote(99);
+
+            // профит исполнен, цена вернулась к уровню
+            Quote(103);
+            Quote(100);
+
+            Assert.Equal(new List<int> { 1 }, Param("TYPECURLEVELACTION").ListInt);
+            Assert.DoesNotContain(Active, o => (double)o[1] == 99.0);
+            Assert.Single(_server.GetTableOrders(), o => o.Price == 99.0);
+        }
     }
 }

@@ -123,6 +123,11 @@ namespace DralaTec.Model
             set { Message = value; }
         }
 
+        /// <summary>
+        /// Инструмент робота
+        /// </summary>
+        public string Seccode { get; set; }
+
         public string Message
         {
             get { return _message; }

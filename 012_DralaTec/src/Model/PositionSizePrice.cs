@@ -9,5 +9,10 @@ namespace DralaTec.Model
         /// </summary>
         [XmlIgnore]
         public double PriceSecurity { get; set; }
+
+        /// <summary>
+        /// Наибольший размер позиции робота
+        /// </summary>
+        public double MaxPositionSize { get; set; }
     }
 }

@@ -8,7 +8,8 @@ using System.Windows.Media;
 using Adapter.Config;
 using ModulLevelCandle.Config;
 using ModulLevelCandle.Data;
-using ModulLevelCandle.Logic;
+using CandlePatternAnalysis;
+using CandlePatternTrading;
 using ModulLevelCandle.UserControls;
 using ModulLevelCandle.View;
 using ModulSolution.Logic;
@@ -152,7 +153,7 @@ namespace ModulLevelCandle
                 stratetgyFolder.Name = (string)Config.CfgModulCandlePattern.NameModul + _title;
 
                 //Определяем тип работа
-                stratetgyFolder.StratetgyItemsList = new ObservableCollection<StratetgyItem>()
+                stratetgyFolder.StratetgyItems = new ObservableCollection<StratetgyItem>()
                 {
                      (StratetgyItem)((RobotsItem)robotItem).Stratetgy
                 };
@@ -270,7 +271,7 @@ namespace ModulLevelCandle
 
             // Built-in patterns are created after the saved list is loaded, so they are applied to
             // the user's loaded patterns rather than replaced by them.
-            new InitialCreatePatterns().CreatePatterns((DataModulLevelCandle)_dataModulLevelCandle);
+            new CandlePatternLoader().LoadPatterns((DataModulLevelCandle)_dataModulLevelCandle);
 
             #region Заполняем статичную информацию о существующих паттернах
             // The static list and the data object share one collection, so the rename and remove
@@ -313,7 +314,7 @@ namespace ModulLevelCandle
             {
                 ((LogicModuls)((DataRobots)((MainWindow)_main).DataRobotsRobotSolution).Logic).
                     AddEvenForModuls((BaseRobotModel)item, (StratetgyItem)((RobotsItem)robotItem).Stratetgy,
-                    new LogicCandlePatterns());
+                    new CandlePatternStrategy());
             }
         }
         /// <summary>
@@ -488,7 +489,7 @@ namespace ModulLevelCandle
         /// <returns></returns>
         public Script GetScriptForTest()
         {
-            return new LogicCandlePatterns();
+            return new CandlePatternStrategy();
         }
 
         public string Name

@@ -5,14 +5,11 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using ModulLevelCandle.BaseClass;
 using ClassControlsAndStyle.Dialogs;
 using ModulSolution.Logic;
-using ModulLevelCandle.Model;
 using ModulSolution.Model.Interface;
 using DralaTec.Model;
 using DralaTec;
-using BelbeNor.Models.BelbeNor;
  
 using StyleAndControls.Controls;
 

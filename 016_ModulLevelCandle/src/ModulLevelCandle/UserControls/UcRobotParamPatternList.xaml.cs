@@ -15,7 +15,6 @@ using System.Windows.Input;
 using ModulSolution;
 using Adapter.Config;
 using ModulLevelCandle.Data;
-using ModulLevelCandle.StandardRobots;
 using System.Windows.Shapes;
 using Resources;
 
@@ -64,7 +63,7 @@ namespace ModulLevelCandle.UserControls
         }
 
         /// <summary>
-        /// Fills the right list from the saved TorgPatterns parameter and the left list with every
+        /// Fills the right list from the saved pattern list parameter (the strategy's StringParams) and the left list with every
         /// library name not already chosen; with nothing saved it falls back to the full library
         /// list.
         /// </summary>
@@ -72,7 +71,7 @@ namespace ModulLevelCandle.UserControls
         {
             _torgPatterns.Clear();
             foreach (var item in robot.ParamOptimizationsRobot)
-                if (item.NameParam == nameof(ParamRobots.TorgPatterns))
+                if (item.NameVariable == nameof(CandlePatternTrading.CandlePatternStrategy.StringParams))
                 {
                     if (item.ListString.Count > 0)
                     {
@@ -114,12 +113,12 @@ namespace ModulLevelCandle.UserControls
 
         /// <summary>
         /// Replaces the saved list with the right list's current order; only the parameter named
-        /// TorgPatterns is touched.
+        /// StringParams is touched.
         /// </summary>
         public void SaveRobotParam(BaseRobotModel robot)
         {
             foreach (var item in robot.ParamOptimizationsRobot)
-                if (item.NameParam == nameof(ParamRobots.TorgPatterns))
+                if (item.NameVariable == nameof(CandlePatternTrading.CandlePatternStrategy.StringParams))
                 {
                     item.ListString.Clear();
                     foreach (var pattern in _torgPatterns)

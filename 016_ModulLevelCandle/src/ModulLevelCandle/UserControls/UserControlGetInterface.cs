@@ -3,6 +3,14 @@ using ModulSolution.Model.Interface;
 
 namespace ModulLevelCandle.UserControls
 {
+    /// <summary>
+    /// Type of the module's panel, kept in its Tag.
+    /// </summary>
+    public enum EnumUserControlType
+    {
+        UcRobotParam
+    }
+
     public class GetModCandlePatternParamUc : IGetUc
     {
         /// <summary>

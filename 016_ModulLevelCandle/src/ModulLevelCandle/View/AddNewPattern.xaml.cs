@@ -322,6 +322,14 @@ namespace ModulLevelCandle.View {
             list.Add(bottomHorizontalline);
             return list;
         }
+
+        /// <summary>
+        /// The dialog opens over the terminal's window.
+        /// </summary>
+        private static void PrepareWindow(System.Windows.Window window) {
+            window.Owner = System.Windows.Application.Current?.MainWindow;
+            window.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
+        }
     }
 }
 

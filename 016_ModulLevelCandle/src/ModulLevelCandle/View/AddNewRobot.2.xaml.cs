@@ -11,8 +11,8 @@ namespace ModulLevelCandle.View {
         private void ApplyRobotParams(DralaTec.Model.BaseRobotModel a) {
             // Stops are initialised before they are loaded for this terminal and client code.
             InitStop(StopsView);
-            LoadStop(StopsView, a.NameTerminal, a.ClientCode);
-            LoadOrders(OrdersView, terminals, strategyItem, a.ClientCode, a.NameTerminal, Adapter.Config.ConfigTermins.ModulNameLevelCandle);
+            LoadStop(StopsView, a);
+            LoadOrders(OrdersView, terminals, strategyItem, a, Adapter.Config.ConfigTermins.ModulNameLevelCandle);
             LoadRisk(UcRisk, a, GetMainSettings(terminals));
             LoadTimeTrade(UcTimeTrade, GetTimeTradeModel(a));
             UpdatePositionSizeText();
@@ -39,7 +39,7 @@ namespace ModulLevelCandle.View {
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UpdateCompressControls() {
             var type = CmbxTypeTimeframe.SelectedItem.ToString();
-            var t = TxbxTimeframe.Text.ToInt();
+            var t = System.Convert.ToInt32(TxbxTimeframe.Text);
             // Compression is needed when the timeframe cannot come straight from the source:
             // ticks, days, weeks or months other than 1, any seconds value, or minutes outside 1,
             // 5, 10, 15, 30, 60, 120 and 240.
@@ -65,67 +65,67 @@ namespace ModulLevelCandle.View {
             if (type == BelbeNor.Config.CfgBelbeNor.TypeTimeFrameTicks && t != 1 ||
                 type == BelbeNor.Config.CfgBelbeNor.TypeTimeFrameSeconds)
             {
-                CmbxTypeTimeframeCompress.SetSelectedItem(BelbeNor.Config.CfgBelbeNor.TypeTimeFrameTicks);
-                CmbxTimeframeCompress.SetSelectedItem(1);
+                CmbxTypeTimeframeCompress.SelectedItem = BelbeNor.Config.CfgBelbeNor.TypeTimeFrameTicks;
+                CmbxTimeframeCompress.SelectedItem = 1;
             }
             if (type == BelbeNor.Config.CfgBelbeNor.TypeTimeFrameDays && t != 1)
             {
-                CmbxTypeTimeframeCompress.SetSelectedItem(BelbeNor.Config.CfgBelbeNor.TypeTimeFrameDays);
-                CmbxTimeframeCompress.SetSelectedItem(1);
+                CmbxTypeTimeframeCompress.SelectedItem = BelbeNor.Config.CfgBelbeNor.TypeTimeFrameDays;
+                CmbxTimeframeCompress.SelectedItem = 1;
             }
             if (type == BelbeNor.Config.CfgBelbeNor.TypeTimeFrameWeek && t != 1)
             {
-                CmbxTypeTimeframeCompress.SetSelectedItem(BelbeNor.Config.CfgBelbeNor.TypeTimeFrameWeek);
-                CmbxTimeframeCompress.SetSelectedItem(1);
+                CmbxTypeTimeframeCompress.SelectedItem = BelbeNor.Config.CfgBelbeNor.TypeTimeFrameWeek;
+                CmbxTimeframeCompress.SelectedItem = 1;
             }
             if (type == BelbeNor.Config.CfgBelbeNor.TypeTimeFrameMonth && t != 1)
             {
-                CmbxTypeTimeframeCompress.SetSelectedItem(BelbeNor.Config.CfgBelbeNor.TypeTimeFrameMonth);
-                CmbxTimeframeCompress.SetSelectedItem(1);
+                CmbxTypeTimeframeCompress.SelectedItem = BelbeNor.Config.CfgBelbeNor.TypeTimeFrameMonth;
+                CmbxTimeframeCompress.SelectedItem = 1;
             }
             // Minutes get the largest listed base that divides t evenly, so whole base candles add
             // up to each target candle.
             if (type == BelbeNor.Config.CfgBelbeNor.TypeTimeFrameMinutes)
             {
-                CmbxTypeTimeframeCompress.SetSelectedItem(BelbeNor.Config.CfgBelbeNor.TypeTimeFrameMinutes);
+                CmbxTypeTimeframeCompress.SelectedItem = BelbeNor.Config.CfgBelbeNor.TypeTimeFrameMinutes;
                 // Largest divisor wins, checked from 240 down: t=480 picks 240, t=90 picks 30,
                 // t=45 picks 15, t=7 falls through to 1.
                 if (t % 240 == 0)
                 {
-                    CmbxTimeframeCompress.SetSelectedItem(240);
+                    CmbxTimeframeCompress.SelectedItem = 240;
                     return;
                 }
                 if (t % 120 == 0)
                 {
-                    CmbxTimeframeCompress.SetSelectedItem(120);
+                    CmbxTimeframeCompress.SelectedItem = 120;
                     return;
                 }
                 if (t % 60 == 0)
                 {
-                    CmbxTimeframeCompress.SetSelectedItem(60);
+                    CmbxTimeframeCompress.SelectedItem = 60;
                     return;
                 }
                 if (t % 30 == 0)
                 {
-                    CmbxTimeframeCompress.SetSelectedItem(30);
+                    CmbxTimeframeCompress.SelectedItem = 30;
                     return;
                 }
                 if (t % 15 == 0)
                 {
-                    CmbxTimeframeCompress.SetSelectedItem(15);
+                    CmbxTimeframeCompress.SelectedItem = 15;
                     return;
                 }
                 if (t % 10 == 0)
                 {
-                    CmbxTimeframeCompress.SetSelectedItem(10);
+                    CmbxTimeframeCompress.SelectedItem = 10;
                     return;
                 }
                 if (t % 5 == 0)
                 {
-                    CmbxTimeframeCompress.SetSelectedItem(5);
+                    CmbxTimeframeCompress.SelectedItem = 5;
                     return;
                 }
-                CmbxTimeframeCompress.SetSelectedItem(1);
+                CmbxTimeframeCompress.SelectedItem = 1;
             }
         }
         

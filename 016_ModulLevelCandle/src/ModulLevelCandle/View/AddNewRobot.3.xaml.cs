@@ -77,18 +77,18 @@ namespace ModulLevelCandle.View
 				robotModel.TradeList.Clear();
 				robotModel.PersonalLogs.Clear();
 				robotModel.Statistic.TradeDealsList.Clear();
-				robotModel.FinInfoCollection.Positions.Clear();
+				robotModel.FinInfoBaseInstruments.Positions.Clear();
 				robotModel.Raise_AddTradesOpen(robotModel.TradeList);
-				robotModel.Profit = 0d;
+				robotModel.Statistic.NetProfitLoss = 0d;
 
 				var personalLog = new PersonalLog();
 				personalLog.ClientCode = robotModel.ClientCode;
-				personalLog.Time = terminals.ServerTime;
-				personalLog.Seccode = robotModel.Seccode;
-				personalLog.RobotName = robotModel.Name;
+				personalLog.TimeLog = terminals.TimeServer;
+				personalLog.Seccode = robotModel.Instrument;
+				personalLog.NameRobot = robotModel.Name;
 				// Numbering uses the count after the clear, so the switch entry is always number 1
 				// in the personal log.
-				personalLog.Number = robotModel.PersonalLogs.Count + 1;
+				personalLog.NumberMessage = robotModel.PersonalLogs.Count + 1;
 				string message = string.Concat(new object[]
 				{
 					LocalizedStrings.Messages.GetString(1098), robotModel.ClientCode,
@@ -103,29 +103,28 @@ namespace ModulLevelCandle.View
 
 				var commonLog = new PersonalLog();
 				commonLog.ClientCode = robotModel.ClientCode;
-				commonLog.Time = terminals.ServerTime;
-				commonLog.Seccode = robotModel.Seccode;
-				commonLog.RobotName = robotModel.Name;
-				commonLog.Number = robotModel.CommonLogs.Count + 1;
+				commonLog.TimeLog = terminals.TimeServer;
+				commonLog.Seccode = robotModel.Instrument;
+				commonLog.NameRobot = robotModel.Name;
+				commonLog.NumberMessage = robotModel.CommonLogs.Count + 1;
 				commonLog.Message = message;
 				robotModel.CommonLogs.Insert(0, commonLog);
 
-				robotModel.CommonLogsCount = robotModel.CommonLogs.Count;
-				robotModel.PersonalLogsCount = robotModel.PersonalLogs.Count;
-				robotModel.TradesCount = robotModel.TradeList.Count;
-				robotModel.DealsCount = robotModel.Statistic.TradeDealsList.Count;
-				robotModel.LastCommonLog = commonLog;
-				// Both LastCommonLog and LastPersonalLog point at commonLog; the two entries carry
-				// the same message.
-				robotModel.LastPersonalLog = commonLog;
-				terminals.WriteLog(message);
+				robotModel.CountCommonLogs = robotModel.CommonLogs.Count;
+				robotModel.CountPersonalLogs = robotModel.PersonalLogs.Count;
+				robotModel.CountTradeList = robotModel.TradeList.Count;
+				robotModel.CountDeals = robotModel.Statistic.TradeDealsList.Count;
+				robotModel.Raise_AddCommonLog(commonLog);
+				// Both log views are told of commonLog; the two entries carry the same message.
+				robotModel.Raise_OnAddPersonalLog(commonLog);
+				terminals.Raise_AddWriteToLog(message);
 				// Tag = true marks that the robot must be reset further down.
 				Tag = true;
 			}
 
 			// Runs after the clearing above, so a failed parameter check still leaves trade data
 			// cleared.
-			if (!UcrobotParam.CheckRobotParam())
+			if (!UcrobotParam.CheckParam())
 			{
 				return true;
 			}
@@ -138,42 +137,42 @@ namespace ModulLevelCandle.View
 			robotModel.Name = TxbxName.Text;
 			// Each MarkIfEqual call must run before the assignment it guards, since it compares
 			// the old model value with the new form value and sets Tag on a change.
-			MarkIfEqual(robotModel.ClassCode, CmbxTypeClassCode.SelectedValue.ToString());
-			robotModel.ClassCodeName = CmbxTypeClassCode.SelectedItem.ToString();
-			robotModel.ClassCode = CmbxTypeClassCode.SelectedValue.ToString();
+			MarkIfEqual(robotModel.TypeClassCode, CmbxTypeClassCode.SelectedValue.ToString());
+			robotModel.TypeClassCode = CmbxTypeClassCode.SelectedItem.ToString();
+			robotModel.TypeClassCode = CmbxTypeClassCode.SelectedValue.ToString();
 			robotModel.TypeTorg = CmbxTypeTorg.SelectedValue.ToString();
 			robotModel.TypeRobot = CmbxTypeRobot.SelectedValue.ToString();
 			MarkIfEqual(robotModel.Instrument, CmbxTypeInstrument.SelectedValue.ToString());
 			robotModel.Instrument = CmbxTypeInstrument.SelectedValue.ToString();
 			MarkIfEqual(robotModel.TypeTimeframe, CmbxTypeTimeframe.SelectedValue.ToString());
 			robotModel.TypeTimeframe = CmbxTypeTimeframe.SelectedValue.ToString();
-			robotModel.StrategyName = strategyItem.Name;
+			robotModel.NameScript = strategyItem.NameStratetgy;
 			MarkIfEqual(robotModel.Timeframe.ToString(), TxbxTimeframe.Text);
 			robotModel.Timeframe = Convert.ToInt32(TxbxTimeframe.Text);
 
-			// A change in compression settings invalidates calculated candles, so IsCalculated is
-			// dropped.
-			if (MarkIfEqual(robotModel.TypeTimeframeCompress, CmbxTypeTimeframeCompress.SelectedValue.ToString()))
+			// A change in compression settings invalidates calculated candles, so IsCompressComplete
+			// is dropped.
+			if (MarkIfEqual(robotModel.TypeTimeframeCompressFrom, CmbxTypeTimeframeCompress.SelectedValue.ToString()))
 			{
-				robotModel.IsCalculated = false;
+				robotModel.IsCompressComplete = false;
 			}
-			robotModel.TypeTimeframeCompress = CmbxTypeTimeframeCompress.SelectedValue.ToString();
+			robotModel.TypeTimeframeCompressFrom = CmbxTypeTimeframeCompress.SelectedValue.ToString();
 
-			if (MarkIfEqual(robotModel.TimeframeCompress.ToString(), CmbxTimeframeCompress.SelectedValue.ToString()))
+			if (MarkIfEqual(robotModel.TimeframeCompressFrom.ToString(), CmbxTimeframeCompress.SelectedValue.ToString()))
 			{
-				robotModel.IsCalculated = false;
+				robotModel.IsCompressComplete = false;
 			}
-			robotModel.TimeframeCompress = Convert.ToInt32(CmbxTimeframeCompress.SelectedValue);
+			robotModel.TimeframeCompressFrom = Convert.ToInt32(CmbxTimeframeCompress.SelectedValue);
 
 			if (MarkIfEqual(robotModel.IsUseCompressFromForm.ToString(), ChbxIsCompress.IsChecked.ToString()))
 			{
-				robotModel.IsCalculated = false;
+				robotModel.IsCompressComplete = false;
 			}
 			robotModel.IsUseCompressFromForm = Convert.ToBoolean(ChbxIsCompress.IsChecked);
 
 			if (MarkIfEqual(robotModel.IsUseDecompressCandleForTrade.ToString(), ChbxIsUseDecompressCandleForTrade.IsChecked.ToString()))
 			{
-				robotModel.IsCalculated = false;
+				robotModel.IsCompressComplete = false;
 			}
 			// The decompressed-candle option only applies when compression from the form is on;
 			// otherwise it is forced off.
@@ -186,12 +185,12 @@ namespace ModulLevelCandle.View
 				robotModel.IsUseDecompressCandleForTrade = false;
 			}
 
-			robotModel.PositionSize = PosSize;
-			robotModel.IsNotCalculation = Convert.ToBoolean(ChbxNotCalculation.IsChecked);
-			StopsView.SaveStops(robotModel.Stops);
-			OrdersView.SaveOrders(robotModel.OrdersSettings);
-			UcTimeTrade.SaveTimeTrade(robotModel.TimeTradeModel);
-			UcRisk.SaveRisk(robotModel.Risk);
+			robotModel.PosSize = PosSize;
+			robotModel.IsNotCalculationScript = Convert.ToBoolean(ChbxNotCalculation.IsChecked);
+			StopsView.SaveInitialSettings(robotModel.StopOrdersForRobot);
+			OrdersView.SaveInitialSettings(robotModel.OrderOpenCloseType);
+			UcTimeTrade.SaveInitialSettings(robotModel.TimeTradeModel);
+			UcRisk.SaveParam(robotModel.RiskRobotModel);
 			robotModel.IsError = false;
 			robotModel.Tag = TxbxTag.Text;
 			UcrobotParam.SaveRobotParam(robotModel);
@@ -207,26 +206,24 @@ namespace ModulLevelCandle.View
 			// script instance and empty candle series.
 			if (Tag != null && Convert.ToBoolean(Tag))
 			{
-				robotModel.Script = ReservedScript;
-				ReservedScript.Reset();
-				robotModel.IsHistoryLoaded = false;
-				robotModel.IsStarted = false;
-				robotModel.IsFirstCandle = false;
-				robotModel.CurrentPosition = 0;
-				robotModel.IsWork = false;
+				robotModel.ScriptRobot = ReservedScript;
+				ReservedScript.ClearParamDebug();
+				robotModel.IsHistoryLoad = false;
+				robotModel.IsRun = false;
+				robotModel.FirstInitialization = true;
+				robotModel.CurPosition = 0;
 				UcrobotParam.LoadRobotParam(robotModel, null, false);
 				// Parameters are reloaded into the reset script and saved back so the new script
 				// holds the form values.
 				UcrobotParam.SaveRobotParam(robotModel);
 				UcrobotParamPatternList.SaveRobotParam(robotModel);
-				robotModel.FinInfoCollection.SourceData.CandlesSeries = new CandlesSeries();
-				robotModel.FinInfoCollection.ColFinInfoFromScript = new ObservableCollection<FinInfoInstrument>();
-				robotModel.Statistic.TradesCount = 0;
-				robotModel.IsOptimization = false;
+				SetFinInfoCandles(robotModel.FinInfoBaseInstruments.FinInfo, new CandlesSeries());
+				robotModel.FinInfoBaseInstruments.ColFinInfoFromScript = new ObservableCollection<FinInfoInstrument>();
+				robotModel.Statistic.CountDeals = 0;
 			}
 
 			// Always cleared before saving, whatever the flags above decided.
-			robotModel.IsCalculated = false;
+			robotModel.IsCompressComplete = false;
 			// Default name: instrument, timeframe and timeframe type joined with localized
 			// separators, plus a suffix when compression is used.
 			if (string.IsNullOrEmpty(robotModel.Name))
@@ -243,7 +240,6 @@ namespace ModulLevelCandle.View
 				}
 			}
 
-			robotModel.Save();
 			return false;
 		}
 
@@ -320,7 +316,7 @@ namespace ModulLevelCandle.View
 				return;
 			}
 
-			StopsView.Portfolio = accountsPair.Portfolio;
+			SetRealStopOnView(StopsView, GetRealStop(accountsPair));
 		}
 	}
 }

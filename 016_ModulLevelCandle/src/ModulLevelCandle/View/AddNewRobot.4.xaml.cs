@@ -7,8 +7,8 @@ using CandlePatternTrading;
 using ModulSolution.View;
 using DralaTec.Indicators;
 using DralaTec.Model;
-using DralaTec.Model.ModelsForRobots.TemplateModel;
 using DralaTec.Model.Portfels;
+using DralaTec.Model.ModelsForRobots;
 using BelbeNor.Config;
 
 
@@ -30,15 +30,15 @@ namespace ModulLevelCandle.View
             // receives an object to edit.
             if (PosSize == null)
             {
-                PosSize = new ClassicPositionSize(robotModel.Security);
+                PosSize = new PositionSizeModel(robotModel.PosSize);
             }
 
             // Without an instrument key the dialog opens with empty instrument and client codes.
             // The client code is passed only together with a non-null instrument key.
-            PositionSize szPos = new PositionSize(PosSize, terminals, (PortfelMoneyModel)robotModel.Portfolio, string.Empty, string.Empty, true);
+            PositionSize szPos = new PositionSize(PosSize, terminals, robotModel.PortfelMoney, string.Empty, string.Empty, true);
             if (InstrumentKey != null)
             {
-                szPos = new PositionSize(PosSize, terminals, (PortfelMoneyModel)robotModel.Portfolio, InstrumentKey, ClientCodeKey, true);
+                szPos = new PositionSize(PosSize, terminals, robotModel.PortfelMoney, InstrumentKey, ClientCodeKey, true);
             }
             szPos.ShowDialog();
 
@@ -54,29 +54,29 @@ namespace ModulLevelCandle.View
         {
             if (PosSize == null)
             {
-                PosSize = new ClassicPositionSize(robotModel.Security);
+                PosSize = new PositionSizeModel(robotModel.PosSize);
             }
 
             // These checks are not exclusive. If several flags are set, the last matching one
             // (money) decides the text.
-            if (PosSize.IsLots)
+            if (PosSize.IsFixContract)
             {
-                TxbxPosSize.Text = LocalizedStrings.Messages.GetString(1474) + string.Format(LocalizedStrings.Messages.GetString(1506), PosSize.Lots);
+                TxbxPosSize.Text = LocalizedStrings.Messages.GetString(1474) + string.Format(LocalizedStrings.Messages.GetString(1506), PosSize.FixContract);
             }
 
-            if (PosSize.IsPercent)
+            if (PosSize.IsPercentsOfDeposit)
             {
-                TxbxPosSize.Text = LocalizedStrings.Messages.GetString(1560) + PosSize.Percent;
+                TxbxPosSize.Text = LocalizedStrings.Messages.GetString(1560) + PosSize.PercentsOfDeposit;
             }
 
-            if (PosSize.IsAllMoney)
+            if (PosSize.IsCalcFromGo)
             {
                 TxbxPosSize.Text = LocalizedStrings.Messages.GetString(1590);
             }
 
-            if (PosSize.IsMoney)
+            if (PosSize.IsFixSumm)
             {
-                TxbxPosSize.Text = LocalizedStrings.Messages.GetString(1658) + PosSize.Money + LocalizedStrings.Messages.GetString(1704);
+                TxbxPosSize.Text = LocalizedStrings.Messages.GetString(1658) + PosSize.FixSumm + LocalizedStrings.Messages.GetString(1704);
             }
         }
 
@@ -202,7 +202,7 @@ namespace ModulLevelCandle.View
                 {
                     // The stops panel takes its price step from the security's minimum step. If no
                     // security is found, the previous step is kept.
-                    StopsView.Step = security.MinStep;
+                    StopsView.SetMinStep(security.MinStep);
                 }
             }
         }
@@ -216,9 +216,9 @@ namespace ModulLevelCandle.View
             // lets these removals undo the subscriptions made when the robot was set.
             if (zmK0fuflye != null)
             {
-                zmK0fuflye.Settings.Template.ExportTemplateEvent -= new ExportTemplate(ExportRobotFields);
-                zmK0fuflye.Settings.Template.ImportTemplateEvent -= new ImportTemplate(OnImportTemplate);
-                zmK0fuflye.Settings.Template.ApplayTemplateEvent -= new ApplayTemplate(ApplyRobotTemplate);
+                zmK0fuflye.OrderOpenCloseType.Templates.OnExportTemplate -= new TemplateModel.ExportTemplate(ExportRobotFields);
+                zmK0fuflye.OrderOpenCloseType.Templates.OnImportTemplate -= new TemplateModel.ImportTemplate(OnImportTemplate);
+                zmK0fuflye.OrderOpenCloseType.Templates.OnApplayTemplate -= new TemplateModel.ApplayTemplate(ApplyRobotTemplate);
             }
         }
 
@@ -230,9 +230,9 @@ namespace ModulLevelCandle.View
             // The robot is stored so that the same instance can be unsubscribed later. Calling
             // this twice without unsubscribing in between would attach the handlers twice.
             zmK0fuflye = robot;
-            robot.Settings.Template.ExportTemplateEvent += new ExportTemplate(ExportRobotFields);
-            robot.Settings.Template.ImportTemplateEvent += new ImportTemplate(OnImportTemplate);
-            robot.Settings.Template.ApplayTemplateEvent += new ApplayTemplate(ApplyRobotTemplate);
+            robot.OrderOpenCloseType.Templates.OnExportTemplate += new TemplateModel.ExportTemplate(ExportRobotFields);
+            robot.OrderOpenCloseType.Templates.OnImportTemplate += new TemplateModel.ImportTemplate(OnImportTemplate);
+            robot.OrderOpenCloseType.Templates.OnApplayTemplate += new TemplateModel.ApplayTemplate(ApplyRobotTemplate);
         }
 
         /// <summary>
@@ -280,22 +280,22 @@ namespace ModulLevelCandle.View
                 if (value is CreateInidicator)
                 {
                     CreateInidicator createIndicator = value as CreateInidicator;
-                    createIndicator.Indicator.Instrument = robot.Instrument;
+                    createIndicator.param.Symbol = robot.Instrument;
                     // The timeframe is copied only when it is positive, so a zero or unset
                     // timeframe keeps the indicator's own value.
                     if (robot.Timeframe > 0)
                     {
-                        createIndicator.Indicator.Timeframe = robot.Timeframe;
+                        createIndicator.param.Interval = robot.Timeframe;
                     }
-                    createIndicator.Indicator.TypeTimeframe = robot.TypeTimeframe;
-                    createIndicator.Indicator.Name = field.Name;
-                    robot.IndicatorsRobot.Add((AbstractIndicators)createIndicator.Indicator);
+                    createIndicator.param.TypeInterval = robot.TypeTimeframe;
+                    createIndicator.param.Name = field.Name;
+                    robot.IndicatorsRobot.Add(createIndicator.param);
                 }
 
                 if (value is ParamOptimization)
                 {
                     ParamOptimization optimization = value as ParamOptimization;
-                    optimization.Name = field.Name;
+                    optimization.NameVariable = field.Name;
                     robot.ParamOptimizationsRobot.Add(optimization);
                 }
             }
@@ -303,7 +303,7 @@ namespace ModulLevelCandle.View
             // SaveRobot runs before SaveTemplate, so the template is written with the robot's
             // current settings.
             SaveRobot(robot);
-            robot.SaveTemplate(strategyItem.Name, fileName);
+            SaveTemplate(robot, fileName);
         }
 
         /// <summary>

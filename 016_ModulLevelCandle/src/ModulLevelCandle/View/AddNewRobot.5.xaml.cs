@@ -12,32 +12,16 @@ using System.Windows.Data;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Markup;
 using Adapter;
-using Adapter.Entety;
 using DevExpress.Xpf.Docking;
-using ETS;
-using ModulLevelCandle.AllStrategys;
-using ModulLevelCandle.Candle;
 using ModulLevelCandle.UserControls;
 using ModulSolution.Model;
-using ModulSolution.View.Ex;
 using ModulSolution.View.UC;
 using DralaTec;
 using DralaTec.Model;
 using DralaTec.Model.ModelsForRobots;
-using DralaTec.View;
-using BelbeNor.ETScript;
-using BelbeNor.CandleCreator;
-using BelbeNor.CandleCreator.Abstract;
-using BelbeNor.CandleCreator.View.CompressInView;
 using BelbeNor.CommonSettings;
 using BelbeNor.Table;
-using BelbeNor.Enam;
 using System.ComponentModel;
-using ModulLevelCandle.Patterns;
-using ModulLevelCandle.View.PatternParam.PatternPramView;
-using ModulSolution.Patterns.PatternParam;
-using BelbeNor.Log;
-using BelbeNor.RealTime.View.Sub.Orders;
 using StyleAndControls.Controls;
 
 namespace ModulLevelCandle.View
@@ -219,7 +203,7 @@ namespace ModulLevelCandle.View
 					ChbxNotCalculation = (global::System.Windows.Controls.CheckBox)target;
 					return;
 			}
-			this.IsLoaded = true;
+			_contentLoaded = true;
 		}
 		
 				

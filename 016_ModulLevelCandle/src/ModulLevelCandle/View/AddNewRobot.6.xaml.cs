@@ -109,7 +109,7 @@ namespace ModulLevelCandle.View
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void ApplyTimeFrame(object robot)
         {
-            ((BaseRobotModel)robot).SetTimeFrame();
+            SetTimeframe(robot, Math.Max(1, GetTimeframe(robot)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1133,8 +1133,10 @@ namespace ModulLevelCandle.View
             var robotItem = new BaseRobotModel();
             this._logic_schemes.AddEvenForModuls(robotItem, (StratetgyItem)this._stratetgy.Stratetgy, new CandlePatternStrategy());
 
+#if MASS_CREATE_ROBOTS // ModulSolution's MassCreateRobots window is not in its build yet
             var robots = new MassCreateRobots(this.RobotModels, this._terminals, this._stratetgy, this._logic_schemes, robotItem);
             robots.ShowDialog();
+#endif
 
             // Saved after the dialog closes, whatever the user did in it.
             this.Save();
@@ -1160,8 +1162,10 @@ namespace ModulLevelCandle.View
                 this._logic_schemes.AddEvenForModuls(robotItem, (StratetgyItem)this._stratetgy.Stratetgy, new CandlePatternStrategy());
             }
 
+#if MASS_CREATE_ROBOTS // ModulSolution's MassCreateRobots window is not in its build yet
             var robots = new MassCreateRobots(this.RobotModels, this._terminals, this._stratetgy, this._logic_schemes, robotItem);
             robots.ShowDialog();
+#endif
 
             this.Save();
         }
@@ -1183,8 +1187,7 @@ namespace ModulLevelCandle.View
                 return;
             }
 
-            // The testing window is opened before the robot is handed over to it.
-            this._logic_schemes._storages.Raise_OnOpenWindow("Тестирование");
+            // The robot is handed over to the terminal's testing window.
             this._logic_schemes.Raise_ToTestRobot((StratetgyItem)this._stratetgy.Stratetgy, this.DtgdRobot.SelectedItems[0] as BaseRobotModel);
         }
 

@@ -272,7 +272,7 @@ namespace ModulSolution.Model
             set { _containerInfo = value; }
         }
 
-        List<IGetUc> _getControlsList;
+        List<IGetUc> _getControlsList = new List<IGetUc>();
         [XmlIgnore]
         public List<IGetUc> GetControlsList
         {

@@ -108,6 +108,28 @@ public class QuikConnectorTests
     }
 
     [Fact]
+    public void ConnectionDialogOffersEachTradeAccountOfTheLimitsTableOnce()
+    {
+        var quik = NewQuik();
+        quik.Connect();
+        try
+        {
+            Poke(Cfg.DdeChannelLimiteByAccount,
+                new object[] { "FIRM_ID", "TRDACCID", "CURRCODE" },
+                new object[] { "SPBFUT", "A1", "SUR" },
+                new object[] { "SPBFUT", "A1", "USD" },
+                new object[] { "SPBFUT", "A2", "SUR" });
+
+            Assert.Equal(2, quik.GetCount());
+            Assert.Equal(("A2", "SPBFUT", "A2 SPBFUT"), (quik.GetAccount(1).Account, quik.GetAccount(1).FirmName, quik.GetAccount(1).AccountClientCode));
+        }
+        finally
+        {
+            quik.Disconnect();
+        }
+    }
+
+    [Fact]
     public void RobotOrderGoesToTrans2QuikAsTransactionString()
     {
         var quik = NewQuik();

@@ -147,6 +147,19 @@ namespace Adapter.Quik
             return !string.IsNullOrEmpty(path) && (File.Exists(path) || File.Exists(System.IO.Path.Combine(path, "info.exe")));
         }
 
+        /// <summary>
+        /// Торговые счета, о которых сообщает терминал (таблица лимитов по счетам, TRDACCID), по
+        /// одному на счет; фирма идет в текст для списков
+        /// </summary>
+        private List<AccountsPair> TerminalAccounts() => Data.LimitMoneyFuturesList
+            .GroupBy(m => m.Account)
+            .Select(g => new AccountsPair { Account = g.Key, FirmName = g.First().Company, AccountClientCode = g.Key + " " + g.First().Company })
+            .ToList();
+
+        public int GetCount() => TerminalAccounts().Count;
+
+        public AccountsPair GetAccount(int i) => TerminalAccounts()[i];
+
         #endregion
 
         #region Транзакции

@@ -1,13 +1,9 @@
-using StorageSys.Native;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using Adapter.Model;
-using BelbeNor.Interface.Account;
-using BelbeNor.Native;
-using BelbeNor.Simple;
 using BelbeNor.Table;
 
 namespace Adapter.Quik.View
@@ -45,7 +41,7 @@ namespace Adapter.Quik.View
             Accounts = new ObservableCollection<AccountsPair>();
 
             // Accounts already chosen for this connection start out on the right-hand list.
-            foreach (var item in _quikItem.Accounts)
+            foreach (var item in _quikItem.AccountsPairs)
                 Accounts.Add(item);
 
             // Every account the terminal reports is offered on the left, even when it is also
@@ -53,22 +49,22 @@ namespace Adapter.Quik.View
             int count = _staticQuik.GetCount();
             for (int i = 0; i < count; i++)
             {
-                AccountTrade tr = _staticQuik.GetAccount(i);
+                AccountsPair tr = _staticQuik.GetAccount(i);
                 bool add = true;
 
                 foreach (var item in Accounts)
                 {
-                    if (item.AccountTrade.Account == tr.Account)
+                    if (item.Account == tr.Account)
                     {
                         // A comment saved with the chosen account wins; an empty saved comment
                         // falls back to the terminal's comment.
-                        AccountsPair myAccount = new AccountsPair(tr,
-                            item.AccountTrade.Comment == "" ? tr.Comment : item.AccountTrade.Comment);
+                        AccountsPair myAccount = Pair(tr,
+                            item.AccountClientCode == "" ? tr.AccountClientCode : item.AccountClientCode);
                         AllAccounts.Add(myAccount);
                         add = false;
                     }
                 }
-                if (add) AllAccounts.Add(new AccountsPair(tr, tr.Comment));
+                if (add) AllAccounts.Add(Pair(tr, tr.AccountClientCode));
             }
 
             TextBox_Name.Text = quik.Name;
@@ -76,6 +72,15 @@ namespace Adapter.Quik.View
 
             Update();
         }
+
+        /// <summary>
+        /// Счет терминала с текстом для списков (комментарием)
+        /// </summary>
+        private static AccountsPair Pair(AccountsPair account, string comment) => new AccountsPair
+        {
+            Account = account.Account, ClientCode = account.ClientCode, FirmName = account.FirmName,
+            TypeClass = account.TypeClass, AccountClientCode = comment
+        };
 
         #region Button
 
@@ -206,13 +211,12 @@ namespace Adapter.Quik.View
             qi.Path = TxbxPathQuik.Text;
             // A new collection is built, so the item's accounts do not share the list this window
             // keeps editing.
-            qi.Accounts = new ObservableCollection<AccountsPair>();
+            qi.AccountsPairs = new ObservableCollection<AccountsPair>();
 
             foreach (var item in Accounts)
             {
-                // The comment is taken from the terminal's AccountTrade, not from the comment the
-                // pair was shown with.
-                qi.Accounts.Add(new AccountsPair(item.AccountTrade, item.AccountTrade.Comment));
+                // Each chosen account is saved as a copy, with the comment it was shown with.
+                qi.AccountsPairs.Add(Pair(item, item.AccountClientCode));
             }
             if (_editQuik)
             {

@@ -107,6 +107,22 @@ namespace Tests.ModulStopsTests
         }
 
         [Fact]
+        public void ManyLevelMode_PlacesOneStopPerLevel_AtTheLevelOffsetForItsPartOfTheVolume()
+        {
+            _logic.TypeStopSend.ValueString = CfgModulAutoStop.TypeStopSendManyLevel;
+            _logic.LevelCount.ValueInt = 2;
+            _logic.LevelPartValues.ListDouble.AddRange(new[] { 25d, 75d });
+            _logic.LevelSlOtstup.ListDouble.AddRange(new[] { 3d, 6d });
+            _logic.LevelSlOtstupType.ListString.AddRange(new[] { CfgBelbeNor.StopsTypePricePoint, CfgBelbeNor.StopsTypePricePoint });
+            _logic.LevelProfitOtstup.ListDouble.AddRange(new[] { 0d, 0d });
+
+            Trade('B', 4);
+            Quote(100);
+
+            Assert.Equal(new[] { "S 97 1", "S 94 3" }, ActiveStops.Select(s => $"{s.Operation} {s.StopPrice} {s.Quantity}").OrderByDescending(s => s));
+        }
+
+        [Fact]
         public void Robots_SavedAndReadBack()
         {
             var dir = Path.Combine(Path.GetTempPath(), "stops_" + System.Guid.NewGuid().ToString("N"));

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using Adapter.Config;
 using ModulStops.Config;
 using DralaTec;
+using DralaTec.Data;
 using DralaTec.Model;
 using DralaTec.Model.Interfaces;
 using DralaTec.Model.OrderAndStopOrderModels;
@@ -20,6 +21,12 @@ namespace ModulStops.Logic
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)] public  void SetEmulatorOpenOrder(IFinInfoInstrument finInfo, double size, string signal)
         {
+            if (StringEquals(GetParamString(TypeStopSend), CfgModulAutoStop.TypeStopSendManyLevel))
+            {
+                SetLevelOrders(finInfo);
+                return;
+            }
+
             bool isStopsAdded = false;
             List<string> notAcceptedOrders = new List<string>();
 
@@ -190,6 +197,47 @@ namespace ModulStops.Logic
                 var robotModel = (BaseRobotModel)GetRobotModel(this);
                 robotModel.Raise_AddTradesOpen(robotModel.TradeList);
             }
+        }
+
+        /// <summary>
+        /// По усреднению с разными уровнями: позиция делится на LevelCount сделок, сделка уровня i получает
+        /// LevelPartValues[i] процентов объема по средней цене позиции, ее стопы выставляет SendStandardStopFromForm.
+        /// Сделки уровней строятся один раз на объем позиции; при другом объеме их заявки снимаются и они строятся заново.
+        /// </summary>
+        private void SetLevelOrders(IFinInfoInstrument finInfo)
+        {
+            RecalculateResultLot();
+            if (GetTradesCount(OpenTrades) > 0 && AbsoluteValue(positionVolume - levelVolume) < CfgBelbeNor.MyEpsilon)
+                return;
+            foreach (TradesOpen levelTrade in OpenTrades)
+            {
+                if (levelTrade.PositionTrade?.ExitIsActive != true)
+                    continue;
+                CloseOrderWithKill(this, 0, GetPositionTrade(levelTrade), "");
+                CloseStopOrderWithKill(this, 0, GetPositionTrade(levelTrade), "");
+            }
+            ClearTrades(OpenTrades);
+            ((FinInfoCollection)GetRobotFinInfoInstruments(GetRobotModel(this))).Positions = new List<IPosition>();
+            levelVolume = positionVolume;
+            for (var i = 0; i < LevelCount.ValueInt; i++)
+            {
+                // Уровень без объема сделки не получает; номер уровня - в теге заявки сделки
+                TradesOpen trade = new TradesOpen();
+                SetOrderQuantity(GetOpenTradeModel(trade), RoundValue(AbsoluteValue(positionVolume) * LevelPartValues.ListDouble[i] / 100, 0));
+                if (GetOrderTradeQuantity(GetOpenTradeModel(trade)) < 1)
+                    continue;
+                SetOrderTag(GetOpenTradeModel(trade), i.ToString());
+                SetTradeOpenSymbol(trade, GetInstrumentSeccode(finInfo));
+                SetTradeOpenClassCode(trade, GetInstrumentClassCode(finInfo));
+                DealsOpenClose deal = new DealsOpenClose();
+                SetDealOpenCloseOperation(deal, positionVolume > 0d ? ConfigTermins.Buy : ConfigTermins.Sell);
+                SetDealOpenCloseQuantity(deal, GetOrderTradeQuantity(GetOpenTradeModel(trade)));
+                SetDealOpenClosePrice(deal, LastProfit);
+                trade.Deals.Add(deal);
+                OpenTrades.Add(trade);
+            }
+            var robotModel = (BaseRobotModel)GetRobotModel(this);
+            robotModel.Raise_AddTradesOpen(robotModel.TradeList);
         }
 
         /// <summary>

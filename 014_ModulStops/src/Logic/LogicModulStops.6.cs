@@ -31,7 +31,7 @@ namespace ModulStops.Logic
             SizeLot = new DralaTec.Model.ParamOptimization(false, StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(6710), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(6742), "");
             TypeStopSend = new DralaTec.Model.ParamOptimization(CfgModulAutoStop.TypeStopSendStandart, (IEnumerable)CfgModulAutoStop.ListTypeStopSend, StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(3546), "", "");
             LevelCount = new DralaTec.Model.ParamOptimization(4d, 5d, 120d, 5d, StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(3596), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(7290), "");
-            LevelPartValues = new DralaTec.Model.ParamOptimization(100d, 5d, 5d, 5d, new List<int>(), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(3634), "", "");
+            LevelPartValues = new DralaTec.Model.ParamOptimization(100d, 5d, 5d, 5d, new List<double>(), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(3634), "", "");
             LevelProfitOtstup = new DralaTec.Model.ParamOptimization(100d, 5d, 5d, 5d, new List<double>(), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(3686), "", "");
             LevelProfitOtstupType = new DralaTec.Model.ParamOptimization("", new List<string>(), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(3728), "", "");
             LevelSlOtstup = new DralaTec.Model.ParamOptimization(100d, 5d, 5d, 5d, new List<double>(), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(3776), "", "");

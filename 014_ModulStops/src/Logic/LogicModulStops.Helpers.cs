@@ -28,6 +28,11 @@ namespace ModulStops.Logic
         private double fXrMobiglo;
 
         /// <summary>
+        /// Объем позиции, по которому построены сделки уровней
+        /// </summary>
+        private double levelVolume;
+
+        /// <summary>
         /// Расчет цен стопа, профита и трейлинга по настройкам робота
         /// </summary>
         private readonly LogicCalcParamStop _calcParamStop = new LogicCalcParamStop();
@@ -63,8 +68,20 @@ namespace ModulStops.Logic
             calc.OpenTradeModel.Operation = pos.IsLong ? CfgBelbeNor.Buy : CfgBelbeNor.Sell;
             calc.OpenTradeModel.Price = calc.OpenTradeModel.SignalPrice = pos.EntryPrice;
             calc.CloseStopOrderTradeModel.IsBreakevenActive = trade.CloseStopOrderTradeModel.IsBreakevenActive;
-            logic._calcParamStop.CalcPriceStopOrders(logic.RobotModel, calc, (FinInfoInstrument)logic.FinInfo,
-                new InnerClassForTranslateParam { Bar = bar, Pos = pos });
+            // Сделка уровня: стоп и профит на отступах уровня от цены входа
+            var level = StringEquals(GetParamString(logic.TypeStopSend), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel)
+                ? (int)ParseLongString(trade.OpenTradeModel.Tag) : -1;
+            if (level >= 0)
+            {
+                var side = pos.IsLong ? 1 : -1;
+                calc.CloseStopOrderTradeModel.Price = logic.LevelSlOtstup.ListDouble[level] > 0 ? logic._calcParamStop.GetValuePointOrPercent(pos.EntryPrice,
+                    -side * logic.LevelSlOtstup.ListDouble[level], logic.LevelSlOtstupType.ListString[level], (FinInfoInstrument)logic.FinInfo) : 0;
+                calc.CloseTradeModel.Price = logic.LevelProfitOtstup.ListDouble[level] > 0 ? logic._calcParamStop.GetValuePointOrPercent(pos.EntryPrice,
+                    side * logic.LevelProfitOtstup.ListDouble[level], logic.LevelProfitOtstupType.ListString[level], (FinInfoInstrument)logic.FinInfo) : 0;
+            }
+            else
+                logic._calcParamStop.CalcPriceStopOrders(logic.RobotModel, calc, (FinInfoInstrument)logic.FinInfo,
+                    new InnerClassForTranslateParam { Bar = bar, Pos = pos });
             trade.CloseStopOrderTradeModel.IsBreakevenActive = calc.CloseStopOrderTradeModel.IsBreakevenActive;
 
             // Сработавший трейлинг ведет стоп, если он ближе к цене

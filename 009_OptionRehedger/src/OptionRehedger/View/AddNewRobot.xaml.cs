@@ -168,7 +168,7 @@ namespace OptionRehedger.View
             string step = "";
             foreach (ParamOptimization param in robot.ParamOptimizationsRobot)
             {
-                if (param.NameParam == "ШагУровней") step = param.Value.ToString();
+                if (param.NameParam == Logic.NameParam.StepGrid) step = param.Value.ToString();
             }
 
             if (!string.IsNullOrEmpty(_robot.Name) && _robot.Instrument + "%" + step == robot.Name)
@@ -436,7 +436,7 @@ namespace OptionRehedger.View
 
                 foreach (ParamOptimization p in _robot.ParamOptimizationsRobot)
                 {
-                    if (p.NameParam == "ШагУровней")
+                    if (p.NameParam == Logic.NameParam.StepGrid)
                     {
                         param = p.Value.ToString();
                     }

@@ -325,7 +325,7 @@ namespace OptionRehedger.View
 
 			foreach (ParamOptimization item in brmCopy.ParamOptimizationsRobot)
 			{
-				if (item.NameParam == @"КоличествоРаз")
+				if (item.NameParam == NameParam.LevelCurAction)
 				{
 					for (var j = 0; j < item.ListInt.Count; j++)
 					{
@@ -467,8 +467,7 @@ namespace OptionRehedger.View
 							var brm = (BaseRobotModel)ConfigTermins.DeepClone(TableItems[i]);
 							// The copy gets a new Guid, no portfolio, no trades, zero position and
 							// a fresh script event holder, so it does not share live state with
-							// the original. The КоличествоРаз counters above zero are reset and
-							// Напрвление_Движения is zeroed.
+							// the original. The per-level action counters (LevelCurAction) are reset.
 							brm.PortfelName = "";
 							brm.EventBaseScript = new BaseEventScript();
 							brm.IsRun = false;
@@ -480,7 +479,7 @@ namespace OptionRehedger.View
 							TableItems.Add(brm);
 							foreach (ParamOptimization item in brm.ParamOptimizationsRobot)
 							{
-								if (item.NameParam == @"КоличествоРаз")
+								if (item.NameParam == NameParam.LevelCurAction)
 								{
 									for (var k = 0; k < item.ListInt.Count; k++)
 									{

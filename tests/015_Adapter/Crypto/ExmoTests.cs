@@ -59,6 +59,7 @@ public class ExmoTests
             Assert.Equal(12.25, usd.Balance);
             Assert.Equal("pub", usd.Account);
             Assert.Equal("Exmo", usd.NameSymbol);
+            Assert.Equal("Exmo", exmo.ListTerminalInfo[0].AccountsPairs[0].TypeClass);
             Assert.Empty(exmo.GetTableOrders());
         }
     }

@@ -186,6 +186,8 @@ namespace Adapter.CryptoMarket.CryptoExmo
         {
             foreach (var pair in ListTerminalInfo.SelectMany(t => t.AccountsPairs).ToList())
             {
+                // Биржа счета (как NameSymbol его остатков): каталог кошельков берет ее из TypeClass
+                pair.TypeClass = NameExchange;
                 var positions = _dataExmo.GetAccountInfo(pair.Account, pair.ClientCode);
                 if (positions != null)
                     lock (_positions)

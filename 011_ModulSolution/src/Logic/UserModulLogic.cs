@@ -2,6 +2,7 @@ using Adapter;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
+using ModulSolution.Config;
 using ModulSolution.Model;
 using ModulSolution.ViewModel;
 using BelbeNor;
@@ -257,6 +258,13 @@ namespace ModulSolution.Logic
                 if (str != null)
                     robotItem.CellValue = str;
             }
+            else
+            {
+                // Роботы модуля, сохраненные в его папке, снова получают логику стратегии
+                robotItem.BaseRobotModelList = new History().LoadBaseRobotModel(robotItem.Stratetgy.Path, robotItem.Stratetgy.NameStratetgy) ?? robotItem.BaseRobotModelList;
+                foreach (var brm in robotItem.BaseRobotModelList)
+                    AddEvent(robotItem, brm);
+            }
         }
 
         public void Save(RobotsItem robotItem)
@@ -270,6 +278,8 @@ namespace ModulSolution.Logic
                     }
                     _dictPositionCellValue[robotItem.SelectedInstrument.GetInstrumentName] = robotItem.CellValue;
                 }
+            if (!robotItem.IsPanel)
+                new History().SaveBaseRobotModel(_logicModul.RemoveVirtualDealsFromTradeListBeforeSave(robotItem).BaseRobotModelList, robotItem.Stratetgy.Path, robotItem.Stratetgy.NameStratetgy);
         }
 
         public BaseRobotModel CopyRobot(BaseRobotModel brm)

@@ -9,7 +9,7 @@ namespace ConstructorLib.Models
     /// and Condtion are not written or read back.
     /// </summary>
     [Serializable]
-    public class CandlePatternModel : ViewModelBase, ISerializable
+    public class CandlePatternModel : BelbeNor.ViewModelBase, ISerializable
     {
         private string _namePattern;
         public string NamePattern

@@ -9,7 +9,7 @@ namespace ConstructorLib.Models
     /// A catalog node that can hold child categories and patterns at the same time.
     /// </summary>
     [Serializable]
-    public class CandlePatternSubDirectoryModel : ViewModelBase, ISerializable
+    public class CandlePatternSubDirectoryModel : BelbeNor.ViewModelBase, ISerializable
     {
         private string _nameCategory;
         public string NameCategory

@@ -1,3 +1,5 @@
+// The licence-server client of the terminal; SymmetricalNoKey at the end of this file is a stand-in
+// for the outside cipher of the licence file (it decrypts nothing, see the README).
 using System;
 using System.Collections.Generic;
 using System.Net;

@@ -38,6 +38,11 @@ namespace ModulSolution.Model
         public ObservableCollection<AllInstrForTrwModel> AllInstrumentsForTrw { get; set; }
 
         /// <summary>
+        /// Терминалы программы: те, что переданы логике модулей
+        /// </summary>
+        public Adapter.AllTerminals Q => Logic?.AllTerminals;
+
+        /// <summary>
         /// Задания загрузки истории
         /// </summary>
         public ObservableCollection<DownLoaderModel> DownLoaderModel { get; set; }

@@ -190,6 +190,16 @@ namespace Adapter
             return table ?? Enumerable.Empty<T>();
         }
 
+        /// <summary>
+        /// Заново запрашивает у коннекторов базу инструментов: full - у всех терминалов, иначе
+        /// только у подключённых
+        /// </summary>
+        public void UpdateTableValueSymbols(bool full = false)
+        {
+            foreach (var terminal in Terminals.Where(t => full || t.IsConnect))
+                terminal.GetSymbolsSupplyData();
+        }
+
         public ISecurity GetSecurity(string seccode, string classCode)
         {
             return Terminals.Select(t => t.GetSecurity(seccode, classCode)).FirstOrDefault(s => s != null);

@@ -44,7 +44,7 @@ namespace ModulSolution.View.Service
         {
             // With nothing selected the cast yields null, which is handed to SymbolsParam as it
             // is.
-            ISymbolsParam si = (ISymbolsParam)DtgdInstrumentsParam.SelectedItem;
+            ISymbolDetailModel si = (ISymbolDetailModel)DtgdInstrumentsParam.SelectedItem;
 
             SymbolsParam symbolsParam = new SymbolsParam(si, _dataRobots) { Owner = this };
             symbolsParam.Show();

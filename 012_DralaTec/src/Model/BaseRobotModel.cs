@@ -179,6 +179,11 @@ namespace DralaTec.Model
         public int CountDeals { get; set; }
         [XmlIgnore]
         public Statistic StatisticRobot { get; set; } = new Statistic { TradeDealsList = new List<IStatisticDeal>() };
+        /// <summary>
+        /// Отчёт по закрытым сделкам робота
+        /// </summary>
+        [XmlIgnore]
+        public RobotReport Report => new RobotReport(StatisticRobot?.TradeDealsList);
         [XmlIgnore]
         public Statistic Statistic
         {

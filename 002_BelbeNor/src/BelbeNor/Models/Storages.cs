@@ -42,6 +42,25 @@ namespace BelbeNor.Models
 
         #endregion
 
+        #region Инструменты хранилища
+
+        /// <summary>
+        /// Коды инструментов хранилища
+        /// </summary>
+        public List<string> StorageInstruments { get; set; } = new List<string>();
+
+        /// <summary>
+        /// Инструменты хранилища, показанные в окнах
+        /// </summary>
+        public ObservableCollection<string> Instruments { get; } = new ObservableCollection<string>();
+
+        /// <summary>
+        /// Инструменты Transaq, из которых выбираются инструменты хранилища
+        /// </summary>
+        public List<Transaq.Instrument> StorageTransaqInstruments { get; } = new List<Transaq.Instrument>();
+
+        #endregion
+
         #region Мастер загрузки из файла
 
         /// <summary>

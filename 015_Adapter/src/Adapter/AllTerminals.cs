@@ -197,6 +197,16 @@ namespace Adapter
 
         public List<ISecurity> CurrentList => Terminals.SelectMany(t => Rows(t.GetTableCurrentParam())).ToList();
 
+        /// <summary>
+        /// Коды инструментов всех терминалов: код класса и код бумаги подряд
+        /// </summary>
+        public List<string> ArrayCodeInstruments => CurrentList.Select(s => s.ClassCode + s.Seccode).Distinct().ToList();
+
+        public List<BelbeNor.Adapter.Security> AllSecurities => CurrentList.Select(s => new BelbeNor.Adapter.Security
+        {
+            ClassCode = s.ClassCode, SecureCode = s.Seccode, ShareCode = s.ClassCode + s.Seccode
+        }).ToList();
+
         public List<ISecurity> GetTableCurrentParam()
         {
             return CurrentList;

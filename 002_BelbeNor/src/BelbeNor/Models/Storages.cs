@@ -55,6 +55,11 @@ namespace BelbeNor.Models
         public ObservableCollection<string> Instruments { get; } = new ObservableCollection<string>();
 
         /// <summary>
+        /// Портфель хранилища
+        /// </summary>
+        public Portfolio Portfolio { get; } = new Portfolio();
+
+        /// <summary>
         /// Инструменты Transaq, из которых выбираются инструменты хранилища
         /// </summary>
         public List<Transaq.Instrument> StorageTransaqInstruments { get; } = new List<Transaq.Instrument>();

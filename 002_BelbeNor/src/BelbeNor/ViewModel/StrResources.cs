@@ -18,9 +18,3 @@ namespace BelbeNor.ViewModel.ViewModel
     // A namespace exists only while it holds a type.
     internal static class NamespaceMarker { }
 }
-
-namespace BelbeNor.Adapter
-{
-    // A namespace exists only while it holds a type.
-    internal static class NamespaceMarker { }
-}

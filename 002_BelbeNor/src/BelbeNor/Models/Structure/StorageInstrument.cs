@@ -1,3 +1,53 @@
+using System.Collections.Generic;
+
+namespace BelbeNor.Models.Structure
+{
+    /// <summary>
+    /// Инструмент портфеля хранилища; одинаковы инструменты с одним кодом класса и бумаги
+    /// </summary>
+    public class IDSCommon
+    {
+        public string ClassCode { get; set; }
+
+        public string SecCode { get; set; }
+
+        public string Info { get; set; }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as IDSCommon;
+            return other != null && other.ClassCode == ClassCode && other.SecCode == SecCode;
+        }
+
+        public override int GetHashCode()
+        {
+            return (ClassCode + SecCode).GetHashCode();
+        }
+    }
+
+    /// <summary>
+    /// Портфель хранилища: его инструменты
+    /// </summary>
+    public class Portfolio
+    {
+        public List<IDSCommon> SecureInstruments { get; } = new List<IDSCommon>();
+    }
+}
+
+namespace InfoStructure.Service
+{
+    /// <summary>
+    /// Списки для выбора в окнах хранилища
+    /// </summary>
+    public static class CollectionsForChoose
+    {
+        /// <summary>
+        /// Коды классов, по которым фильтруются инструменты
+        /// </summary>
+        public static List<string> ClassCodeForCombox { get; } = new List<string>();
+    }
+}
+
 namespace BelbeNor.Transaq
 {
     /// <summary>

@@ -32,7 +32,7 @@ namespace BelbeNor.Models.View
         /// </summary>
         /// <param name="storage">Структура базы данных</param>
         /// <param name="terminal">Ссылка на ТКС Quik</param>
-        public AddNewInstrument(Storages storage, Adapter.AllTerminals terminal)
+        public AddNewInstrument(Storages storage, global::Adapter.AllTerminals terminal)
         {
             // Controls must exist before the list boxes below are filled.
             InitializeComponent();

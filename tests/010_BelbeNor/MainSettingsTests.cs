@@ -35,9 +35,11 @@ public class MainSettingsTests
     public void EverySettingsGroupIsReadBack()
     {
         Assert.True(SaveAndLoad(new CommonSetting { PathExportTemplate = "tpl", CheckAutoUpdate = true }).CheckAutoUpdate);
-        var storages = SaveAndLoad(new StoragesSettingModel { IsOnlyRead = true, SaveDataTypeDay = "Csv", DataSaveVolDay = 7 });
+        var storages = SaveAndLoad(new StoragesSettingModel { IsOnlyRead = true, SaveDataTypeDay = "Csv", DataSaveVolDay = 7, CountRewriteDayCandle = 5, NameDb = "History" });
         Assert.True(storages.IsOnlyRead);
         Assert.Equal(7, storages.DataSaveVolDay);
+        Assert.Equal(5, storages.CountRewriteDayCandle);
+        Assert.Equal("History", storages.NameDb);
         var testing = SaveAndLoad(new TestSetting { StartCandleForTest = 12, RiskFeeRate = 0.5 });
         Assert.Equal(12, testing.StartCandleForTest);
         Assert.Equal(0.5, testing.RiskFeeRate);

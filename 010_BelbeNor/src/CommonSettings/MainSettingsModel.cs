@@ -37,6 +37,8 @@ namespace BelbeNor.CommonSettings
     [KnownType(typeof(ProxySettingModel))]
     [KnownType(typeof(DataSourceSettingModel))]
     [KnownType(typeof(ObservableCollection<AllInstrForTrwModel>))]
+    [KnownType(typeof(ObservableCollection<TerminalStorages>))]
+    [KnownType(typeof(ObservableCollection<SymbolStoragesSettingModel>))]
     [Serializable]
     public partial class MainSettingsModel : ViewModelBase, ISerializable
     {
@@ -204,6 +206,16 @@ namespace BelbeNor.CommonSettings
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { _storagesSetting = value; }
         }
+
+        /// <summary>
+        /// Хранилища истории терминала в БД
+        /// </summary>
+        public ObservableCollection<TerminalStorages> AllTerminalStoragesList { get; set; } = new ObservableCollection<TerminalStorages> { new TerminalStorages() };
+
+        /// <summary>
+        /// Настройки хранилища по классам инструментов
+        /// </summary>
+        public ObservableCollection<SymbolStoragesSettingModel> AllSymbolStoragesSettingList { get; set; } = new ObservableCollection<SymbolStoragesSettingModel>();
 
         public TestSetting TestingSetting
         {

@@ -113,6 +113,7 @@ namespace BelbeNor.CommonSettings.Storages
         private bool _isOnlyRead;
         private string _pathSaveHistoryStorage;
         private string _nameServer;
+        private string _nameDb;
         private string _login;
         /// <summary>
         /// Kept as a plain string and written to the serialization stream as is by GetObjectData.
@@ -128,6 +129,8 @@ namespace BelbeNor.CommonSettings.Storages
         private string _pathSaveCsv;
         private bool _isSaveTicksCsv;
         private bool _isSaveOrdersLogPlaza2Csv;
+
+        private int _countRewriteDayCandle;
 
         #endregion
 
@@ -768,6 +771,23 @@ namespace BelbeNor.CommonSettings.Storages
         /// <summary>
         /// Имя сервера для подключения к БД.
         /// </summary>
+        /// <summary>
+        /// Имя базы данных на сервере
+        /// </summary>
+        public string NameDb
+        {
+            get
+            {
+                return this._nameDb;
+            }
+            set
+            {
+                if (value == this._nameDb) return;
+                this._nameDb = value;
+                OnPropertyChanged("NameDb");
+            }
+        }
+
         public string NameServer
         {
             get
@@ -897,6 +917,23 @@ namespace BelbeNor.CommonSettings.Storages
                 if (value == this._isSaveOrdersLogPlaza2Csv) return;
                 this._isSaveOrdersLogPlaza2Csv = value;
                 OnPropertyChanged("IsSaveOrdersLogPlaza2Csv");
+            }
+        }
+
+        /// <summary>
+        /// Сколько последних дневных свечей перезаписывать
+        /// </summary>
+        public int CountRewriteDayCandle
+        {
+            get
+            {
+                return this._countRewriteDayCandle;
+            }
+            set
+            {
+                if (value == this._countRewriteDayCandle) return;
+                this._countRewriteDayCandle = value;
+                OnPropertyChanged("CountRewriteDayCandle");
             }
         }
         #endregion
@@ -1030,6 +1067,7 @@ namespace BelbeNor.CommonSettings.Storages
 
             IsUseDb = (bool)info.GetValue("IsUseDb", typeof(bool));
             NameServer = (string)info.GetValue("NameServer", typeof(string));
+            NameDb = (string)info.GetValue("NameDb", typeof(string));
             PathSaveHistoryStorage = (string)info.GetValue("PathSaveHistoryStorage", typeof(string));
             Login = (string)info.GetValue("Login", typeof(string));
             Password = (string)info.GetValue("Password", typeof(string));
@@ -1039,6 +1077,7 @@ namespace BelbeNor.CommonSettings.Storages
             PathSaveCsv = (string)info.GetValue("PathSaveCsv", typeof(string));
             IsSaveTicksCsv = (bool)info.GetValue("IsSaveTicksCsv", typeof(bool));
             IsSaveOrdersLogPlaza2Csv = (bool)info.GetValue("IsSaveOrdersLogPlaza2Csv", typeof(bool));
+            CountRewriteDayCandle = (int)info.GetValue("CountRewriteDayCandle", typeof(int));
 
             // A long is read back as a long. Changing the property type without changing this cast
             // breaks loading of data saved earlier.
@@ -1110,6 +1149,7 @@ namespace BelbeNor.CommonSettings.Storages
 
             info.AddValue("IsUseDb", IsUseDb);
             info.AddValue("NameServer", NameServer);
+            info.AddValue("NameDb", NameDb);
             info.AddValue("PathSaveHistoryStorage", PathSaveHistoryStorage);
             info.AddValue("Login", Login);
             // The password is written to the stream in the same way as every other value.
@@ -1120,6 +1160,7 @@ namespace BelbeNor.CommonSettings.Storages
             info.AddValue("PathSaveCsv", PathSaveCsv);
             info.AddValue("IsSaveTicksCsv", IsSaveTicksCsv);
             info.AddValue("IsSaveOrdersLogPlaza2Csv", IsSaveOrdersLogPlaza2Csv);
+            info.AddValue("CountRewriteDayCandle", CountRewriteDayCandle);
 
             info.AddValue("LastRevIdPlaza2OrdersLog", LastRevIdPlaza2OrdersLog);
             info.AddValue("SessIdPlaza2OrdersLog", SessIdPlaza2OrdersLog);

@@ -16,11 +16,13 @@ using NLog;
 using BelbeNor;
 using BelbeNor.CommonSettings;
 using BelbeNor.Models;
+using BelbeNor.Table;
 using TerminalZenravo.Logik;
 using TerminalZenravo.View.MainSettingWizard.CommonSetting;
 using TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting;
 using TerminalZenravo.View.MainSettingWizard.ForvardTestSetting;
 using TerminalZenravo.View.MainSettingWizard.SourceDataSetting;
+using TerminalZenravo.View.MainSettingWizard.StoragesSetting;
 using TerminalZenravo.View.MainSettingWizard.UcTestingSetting;
 
 namespace TerminalZenravo.View.MainSettingWizard
@@ -52,6 +54,10 @@ namespace TerminalZenravo.View.MainSettingWizard
         public int UcSettingsCount => UcSettings.Count;
         public UIElement _userControl;
         public AllTerminals AllTerminalsInProject => _allTerminals;
+        /// <summary>
+        /// Инструменты всех терминалов
+        /// </summary>
+        public List<ISecurity> ListAllSecurities => _allTerminals.CurrentList;
 
         #endregion
 
@@ -148,6 +154,7 @@ namespace TerminalZenravo.View.MainSettingWizard
             else if (e.NewValue == TrvOptimizationSeries) page = new UcOptimizationSeries(_data, _settings, this, _allTerminals, _storageItem);
             else if (e.NewValue == TrvForvardTest) page = new UcForvardTest(_data, _settings, this);
             else if (e.NewValue == TrvChart) page = new UcChartSetting(_settings, this);
+            else if (e.NewValue == TrvHistoryStorage) page = new UcStoragesSetting(_settings, this, _allTerminals);
             else if (e.NewValue == TrvSourceData) page = new UcSourceDataSetting(_settings, this);
             else if (e.NewValue == TrvProxy) page = new ProxySetting.PorxySetting(_settings, this);
             if (page == null)

@@ -14,6 +14,7 @@ using Adapter.TransaqConnector.Model.BaseTransaqCalss;
 using HistoryStorage;
 using Microsoft.Win32;
 using BelbeNor.CommonSettings;
+using BelbeNor.CommonSettings.Storages;
 using StyleAndControls.Controls;
 using TerminalZenravo.WorkForm;
 
@@ -61,30 +62,30 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
             try
             {
                 // A null path gets a default LocalDB file path. An empty string is kept as it is.
-                if (_mainSettingsModel.StoragesSetting.PathHistoryStorageDb == null)
+                if (_mainSettingsModel.StoragesSetting.PathSaveHistoryStorage == null)
                 {
-                    _mainSettingsModel.StoragesSetting.PathHistoryStorageDb = @"C:\EtsTerminal\db\HistoryStorageDB.mdf";
+                    _mainSettingsModel.StoragesSetting.PathSaveHistoryStorage = @"C:\EtsTerminal\db\HistoryStorageDB.mdf";
                 }
 
-                ChbxIsSaveAllTrades.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveAllTradesToDb;
-                TxbxPeriodSaveAllTrades.Text = _mainSettingsModel.StoragesSetting.PeriodSaveAllTradesToDb.ToString();
+                ChbxIsSaveAllTrades.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveTicks;
+                TxbxPeriodSaveAllTrades.Text = _mainSettingsModel.StoragesSetting.PeriodSaveTicksDays.ToString();
                 
-                ChbxIsSaveQoutes.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveQouteToDb;
-                TxbxPeriodSaveQoutes.Text = _mainSettingsModel.StoragesSetting.PeriodSaveQouteToDb.ToString();
+                ChbxIsSaveQoutes.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveQoutes;
+                TxbxPeriodSaveQoutes.Text = _mainSettingsModel.StoragesSetting.PeriodSaveQoutesDays.ToString();
 
-                ChbxIsSaveOrdersLog.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveOrdersLogToDb;
-                TxbxPeriodSaveOrdersLog.Text = _mainSettingsModel.StoragesSetting.PeriodSaveOrdersLogToDb.ToString();
+                ChbxIsSaveOrdersLog.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveOrdersLog;
+                TxbxPeriodSaveOrdersLog.Text = _mainSettingsModel.StoragesSetting.PeriodSaveOrdersLog.ToString();
 
-                TxbxPathHistoryStorageDb.Text = _mainSettingsModel.StoragesSetting.PathHistoryStorageDb;
+                TxbxPathHistoryStorageDb.Text = _mainSettingsModel.StoragesSetting.PathSaveHistoryStorage;
 
-                ChbxIsNotSvaeTicsk.IsChecked = _mainSettingsModel.StoragesSetting.IsNotSaveTicks;
+                ChbxIsNotSvaeTicsk.IsChecked = _mainSettingsModel.StoragesSetting.IsNotSaveTicsk;
 
                 TxbxLogin.Text = _mainSettingsModel.StoragesSetting.Login;
                 TxbxPas.Text = _mainSettingsModel.StoragesSetting.Password;
                 TxbxNameServer.Text = _mainSettingsModel.StoragesSetting.NameServer;
-                ChbxIsOnlyReadFromDb.IsChecked = _mainSettingsModel.StoragesSetting.IsOnlyReadFromDb;
+                ChbxIsOnlyReadFromDb.IsChecked = _mainSettingsModel.StoragesSetting.IsOnlyRead;
 
-                ChbxIsUseDb.IsChecked = _mainSettingsModel.StoragesSetting.IsLoadFromDb;
+                ChbxIsUseDb.IsChecked = _mainSettingsModel.StoragesSetting.IsUseDb;
                 // The database block is enabled only while "use database" is ticked;
                 // ChbxIsUseDb_Click keeps this in step later.
                 GridSaveToDb.IsEnabled = ChbxIsUseDb.IsChecked == true;
@@ -98,12 +99,12 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
                     item.SetSymbolStoragesSetting(this);
                 }
 
-                TxbxPathHistoryStorageToCsv.Text = _mainSettingsModel.StoragesSetting.PathHistoryStorageToCsv;
+                TxbxPathHistoryStorageToCsv.Text = _mainSettingsModel.StoragesSetting.PathSaveCsv;
                 // "D3" pads to three digits, so 5 shows as "005".
                 TxbxCountRewriteDayCandle.Text =
                     _mainSettingsModel.StoragesSetting.CountRewriteDayCandle.ToString("D3");
-                ChbxIsSaveAllTradesToScv.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveAllTradesToScv;
-                ChbxIsSaveOrdersLogToCsv.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveOrdersLogToScv;
+                ChbxIsSaveAllTradesToScv.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveTicksCsv;
+                ChbxIsSaveOrdersLogToCsv.IsChecked = _mainSettingsModel.StoragesSetting.IsSaveOrdersLogPlaza2Csv;
 
                 // ---------------------
                 CmbxSaveDataTypeAll.ItemsSource = Enum.GetValues(typeof(TypeSaveData));
@@ -120,41 +121,41 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
                 CmbxSaveDataTypeMonth.ItemsSource = Enum.GetValues(typeof(TypeSaveData));
 
                 //-----------------------
-                TxbxDataSaveVolAll.Text = _mainSettingsModel.StoragesSetting.VolForAll.ToString();
-                CmbxSaveDataTypeAll.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveDataForAll;
+                TxbxDataSaveVolAll.Text = _mainSettingsModel.StoragesSetting.DataSaveVolAll.ToString();
+                CmbxSaveDataTypeAll.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataTypeAll);
                 //----------------------------------------------------
-                TxbxDataSaveVol1Minute.Text = _mainSettingsModel.StoragesSetting.Vol1Minute.ToString();
-                CmbxSaveDataType1Minute.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveData1Minutes;
+                TxbxDataSaveVol1Minute.Text = _mainSettingsModel.StoragesSetting.DataSaveVol1Minute.ToString();
+                CmbxSaveDataType1Minute.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataType1Minute);
                 //--------
-                TxbxDataSaveVol5Minute.Text = _mainSettingsModel.StoragesSetting.Vol5Minute.ToString();
-                CmbxSaveDataType5Minute.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveData5Minutes;
+                TxbxDataSaveVol5Minute.Text = _mainSettingsModel.StoragesSetting.DataSaveVol5Minute.ToString();
+                CmbxSaveDataType5Minute.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataType5Minute);
                 //--------
-                TxbxDataSaveVol10Minute.Text = _mainSettingsModel.StoragesSetting.Vol10Minute.ToString();
-                CmbxSaveDataType10Minute.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveData10Minutes;
+                TxbxDataSaveVol10Minute.Text = _mainSettingsModel.StoragesSetting.DataSaveVol10Minute.ToString();
+                CmbxSaveDataType10Minute.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataType10Minute);
                 //---------
-                TxbxDataSaveVol15Minute.Text = _mainSettingsModel.StoragesSetting.Vol15Minute.ToString();
-                CmbxSaveDataType15Minute.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveData15Minutes;
+                TxbxDataSaveVol15Minute.Text = _mainSettingsModel.StoragesSetting.DataSaveVol15Minute.ToString();
+                CmbxSaveDataType15Minute.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataType15Minute);
                 //-------
-                TxbxDataSaveVol30Minute.Text = _mainSettingsModel.StoragesSetting.Vol30Minute.ToString();
-                CmbxSaveDataType30Minute.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveData30Minutes;
+                TxbxDataSaveVol30Minute.Text = _mainSettingsModel.StoragesSetting.DataSaveVol30Minute.ToString();
+                CmbxSaveDataType30Minute.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataType30Minute);
                 //-----
-                TxbxDataSaveVol60Minute.Text = _mainSettingsModel.StoragesSetting.Vol60Minute.ToString();
-                CmbxSaveDataType60Minute.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveData60Minutes;
+                TxbxDataSaveVol60Minute.Text = _mainSettingsModel.StoragesSetting.DataSaveVol60Minute.ToString();
+                CmbxSaveDataType60Minute.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataType60Minute);
                 //-------
-                TxbxDataSaveVol120Minute.Text = _mainSettingsModel.StoragesSetting.Vol120Minute.ToString();
-                CmbxSaveDataType120Minute.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveData120Minutes;
+                TxbxDataSaveVol120Minute.Text = _mainSettingsModel.StoragesSetting.DataSaveVol120Minute.ToString();
+                CmbxSaveDataType120Minute.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataType120Minute);
                 //-----
-                TxbxDataSaveVol240Minute.Text = _mainSettingsModel.StoragesSetting.Vol240Minute.ToString();
-                CmbxSaveDataType240Minute.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveData240Minutes;
+                TxbxDataSaveVol240Minute.Text = _mainSettingsModel.StoragesSetting.DataSaveVol240Minute.ToString();
+                CmbxSaveDataType240Minute.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataType240Minute);
                 //------
-                TxbxDataSaveVolDay.Text = _mainSettingsModel.StoragesSetting.VolDay.ToString();
-                CmbxSaveDataTypeDay.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveDataDay;
+                TxbxDataSaveVolDay.Text = _mainSettingsModel.StoragesSetting.DataSaveVolDay.ToString();
+                CmbxSaveDataTypeDay.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataTypeDay);
                 //------
-                TxbxDataSaveVolWeek.Text = _mainSettingsModel.StoragesSetting.VolWeek.ToString();
-                CmbxSaveDataTypeWeek.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveDataWeek;
+                TxbxDataSaveVolWeek.Text = _mainSettingsModel.StoragesSetting.DataSaveVolWeek.ToString();
+                CmbxSaveDataTypeWeek.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataTypeWeek);
                 //------
-                TxbxDataSaveVolMonth.Text = _mainSettingsModel.StoragesSetting.VolMonth.ToString();
-                CmbxSaveDataTypeMonth.SelectedItem = _mainSettingsModel.StoragesSetting.TypeSaveDataMonth;
+                TxbxDataSaveVolMonth.Text = _mainSettingsModel.StoragesSetting.DataSaveVolMonth.ToString();
+                CmbxSaveDataTypeMonth.SelectedItem = (TypeSaveData)Convert.ToInt32(_mainSettingsModel.StoragesSetting.SaveDataTypeMonth);
                 //------
 
             }
@@ -182,7 +183,7 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
 
             // Sets the same value as the try block above, so it still holds if the load failed
             // before that point.
-            ChbxIsOnlyReadFromDb.IsChecked = _mainSettingsModel.StoragesSetting.IsOnlyReadFromDb;
+            ChbxIsOnlyReadFromDb.IsChecked = _mainSettingsModel.StoragesSetting.IsOnlyRead;
 
             BtnPathHistoryStorageToCsv.Click += BtnPathHistoryStorageToCsv_Click;
 
@@ -219,11 +220,11 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
                 Debugger.Log(0, "Error", "[UcSetting UcStoragesSetting] " + e);
             }
 
-            _main.TabSetting.Visibility = Visibility.Hidden;
+            _main.GridWizard.Visibility = Visibility.Hidden;
             // основное описание работы
-            _main.MainGrid.Visibility = Visibility.Visible;
+            _main.GridSetting.Visibility = Visibility.Visible;
 
-            _main.TabcrlMain.IsEnabled = true;
+            _main.TrvSetting.IsEnabled = true;
         }
 
         /// <summary>
@@ -234,18 +235,18 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
         {
             try
             {
-                _mainSettingsModel.StoragesSetting.IsSaveAllTradesToDb = ChbxIsSaveAllTrades.IsChecked == true;
-                _mainSettingsModel.StoragesSetting.PeriodSaveAllTradesToDb = int.Parse(TxbxPeriodSaveAllTrades.Text);
+                _mainSettingsModel.StoragesSetting.IsSaveTicks = ChbxIsSaveAllTrades.IsChecked == true;
+                _mainSettingsModel.StoragesSetting.PeriodSaveTicksDays = int.Parse(TxbxPeriodSaveAllTrades.Text);
 
-                _mainSettingsModel.StoragesSetting.IsSaveQouteToDb = ChbxIsSaveQoutes.IsChecked == true;
-                _mainSettingsModel.StoragesSetting.PeriodSaveQouteToDb = int.Parse(TxbxPeriodSaveQoutes.Text);
+                _mainSettingsModel.StoragesSetting.IsSaveQoutes = ChbxIsSaveQoutes.IsChecked == true;
+                _mainSettingsModel.StoragesSetting.PeriodSaveQoutesDays = int.Parse(TxbxPeriodSaveQoutes.Text);
 
-                _mainSettingsModel.StoragesSetting.IsSaveOrdersLogToDb = ChbxIsSaveOrdersLog.IsChecked == true;
-                _mainSettingsModel.StoragesSetting.PeriodSaveOrdersLogToDb= int.Parse(TxbxPeriodSaveOrdersLog.Text);
+                _mainSettingsModel.StoragesSetting.IsSaveOrdersLog = ChbxIsSaveOrdersLog.IsChecked == true;
+                _mainSettingsModel.StoragesSetting.PeriodSaveOrdersLog= int.Parse(TxbxPeriodSaveOrdersLog.Text);
 
-                _mainSettingsModel.StoragesSetting.IsNotSaveTicks = ChbxIsNotSvaeTicsk.IsChecked == true;
+                _mainSettingsModel.StoragesSetting.IsNotSaveTicsk = ChbxIsNotSvaeTicsk.IsChecked == true;
 
-                _mainSettingsModel.StoragesSetting.PathHistoryStorageToCsv = TxbxPathHistoryStorageToCsv.Text;
+                _mainSettingsModel.StoragesSetting.PathSaveCsv = TxbxPathHistoryStorageToCsv.Text;
                 // An empty box keeps the stored day-candle count instead of throwing.
                 if (!string.IsNullOrEmpty(TxbxCountRewriteDayCandle.Text))
                 {
@@ -253,13 +254,13 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
                         int.Parse(TxbxCountRewriteDayCandle.Text);
                 }
 
-                _mainSettingsModel.StoragesSetting.IsSaveAllTradesToScv = ChbxIsSaveAllTradesToScv.IsChecked == true;
-                _mainSettingsModel.StoragesSetting.IsSaveOrdersLogToScv = ChbxIsSaveOrdersLogToCsv.IsChecked == true;
+                _mainSettingsModel.StoragesSetting.IsSaveTicksCsv = ChbxIsSaveAllTradesToScv.IsChecked == true;
+                _mainSettingsModel.StoragesSetting.IsSaveOrdersLogPlaza2Csv = ChbxIsSaveOrdersLogToCsv.IsChecked == true;
 
-                _mainSettingsModel.StoragesSetting.IsLoadFromDb = ChbxIsUseDb.IsChecked == true;
-                _mainSettingsModel.StoragesSetting.IsOnlyReadFromDb = ChbxIsOnlyReadFromDb.IsChecked == true;
+                _mainSettingsModel.StoragesSetting.IsUseDb = ChbxIsUseDb.IsChecked == true;
+                _mainSettingsModel.StoragesSetting.IsOnlyRead = ChbxIsOnlyReadFromDb.IsChecked == true;
 
-                _mainSettingsModel.StoragesSetting.PathHistoryStorageDb = TxbxPathHistoryStorageDb.Text;
+                _mainSettingsModel.StoragesSetting.PathSaveHistoryStorage = TxbxPathHistoryStorageDb.Text;
 
                 _mainSettingsModel.StoragesSetting.Login = TxbxLogin.Text;
                 _mainSettingsModel.StoragesSetting.Password = TxbxPas.Text;
@@ -275,79 +276,79 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
                 //---------------
                 int.TryParse(TxbxDataSaveVolAll.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.VolForAll = vol;
+                _mainSettingsModel.StoragesSetting.DataSaveVolAll = vol;
                 // If no type is selected, casting the null SelectedItem throws and the rest of
                 // Save is skipped.
-                _mainSettingsModel.StoragesSetting.TypeSaveDataForAll =
-                    (TypeSaveData)CmbxSaveDataTypeAll.SelectedItem;
+                _mainSettingsModel.StoragesSetting.SaveDataTypeAll =
+                    ((int)(TypeSaveData)CmbxSaveDataTypeAll.SelectedItem).ToString();
                 //------------
                 
                 //------------
                 int.TryParse(TxbxDataSaveVol1Minute.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.Vol1Minute = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveData1Minutes =
-                    (TypeSaveData)CmbxSaveDataType1Minute.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVol1Minute = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataType1Minute =
+                    ((int)(TypeSaveData)CmbxSaveDataType1Minute.SelectedItem).ToString();
                 //--------
                 int.TryParse(TxbxDataSaveVol5Minute.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.Vol5Minute = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveData5Minutes =
-                    (TypeSaveData)CmbxSaveDataType5Minute.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVol5Minute = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataType5Minute =
+                    ((int)(TypeSaveData)CmbxSaveDataType5Minute.SelectedItem).ToString();
                 //--------
                 int.TryParse(TxbxDataSaveVol10Minute.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.Vol10Minute = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveData10Minutes =
-                    (TypeSaveData)CmbxSaveDataType10Minute.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVol10Minute = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataType10Minute =
+                    ((int)(TypeSaveData)CmbxSaveDataType10Minute.SelectedItem).ToString();
                 //---------
                 int.TryParse(TxbxDataSaveVol15Minute.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.Vol15Minute = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveData15Minutes =
-                    (TypeSaveData)CmbxSaveDataType15Minute.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVol15Minute = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataType15Minute =
+                    ((int)(TypeSaveData)CmbxSaveDataType15Minute.SelectedItem).ToString();
                 //-------
                 int.TryParse(TxbxDataSaveVol30Minute.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.Vol30Minute = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveData30Minutes =
-                    (TypeSaveData)CmbxSaveDataType30Minute.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVol30Minute = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataType30Minute =
+                    ((int)(TypeSaveData)CmbxSaveDataType30Minute.SelectedItem).ToString();
                 //-----
                 int.TryParse(TxbxDataSaveVol60Minute.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.Vol60Minute = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveData60Minutes =
-                    (TypeSaveData)CmbxSaveDataType60Minute.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVol60Minute = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataType60Minute =
+                    ((int)(TypeSaveData)CmbxSaveDataType60Minute.SelectedItem).ToString();
                 //-------
                 int.TryParse(TxbxDataSaveVol120Minute.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.Vol120Minute = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveData120Minutes =
-                    (TypeSaveData)CmbxSaveDataType120Minute.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVol120Minute = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataType120Minute =
+                    ((int)(TypeSaveData)CmbxSaveDataType120Minute.SelectedItem).ToString();
                 //-----
                 int.TryParse(TxbxDataSaveVol240Minute.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.Vol240Minute = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveData240Minutes =
-                    (TypeSaveData)CmbxSaveDataType240Minute.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVol240Minute = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataType240Minute =
+                    ((int)(TypeSaveData)CmbxSaveDataType240Minute.SelectedItem).ToString();
                 //------
                 int.TryParse(TxbxDataSaveVolDay.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.VolDay = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveDataDay =
-                    (TypeSaveData)CmbxSaveDataTypeDay.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVolDay = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataTypeDay =
+                    ((int)(TypeSaveData)CmbxSaveDataTypeDay.SelectedItem).ToString();
                 //------
                 int.TryParse(TxbxDataSaveVolWeek.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.VolWeek = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveDataWeek =
-                    (TypeSaveData)CmbxSaveDataTypeWeek.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVolWeek = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataTypeWeek =
+                    ((int)(TypeSaveData)CmbxSaveDataTypeWeek.SelectedItem).ToString();
                 //------
                 int.TryParse(TxbxDataSaveVolMonth.Text, out vol);
 
-                _mainSettingsModel.StoragesSetting.VolMonth = vol;
-                _mainSettingsModel.StoragesSetting.TypeSaveDataMonth =
-                    (TypeSaveData)CmbxSaveDataTypeMonth.SelectedItem;
+                _mainSettingsModel.StoragesSetting.DataSaveVolMonth = vol;
+                _mainSettingsModel.StoragesSetting.SaveDataTypeMonth =
+                    ((int)(TypeSaveData)CmbxSaveDataTypeMonth.SelectedItem).ToString();
                 //------
 
             }
@@ -475,15 +476,15 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
 
                 // The summary reads the saved settings, not the check boxes, so it reflects what
                 // was last saved rather than unsaved ticks.
-                if (_mainSettingsModel.StoragesSetting.IsSaveQouteToDb == false &&
-                    _mainSettingsModel.StoragesSetting.IsSaveAllTradesToDb == false &&
-                    _mainSettingsModel.StoragesSetting.IsSaveOrdersLogToDb == false)
+                if (_mainSettingsModel.StoragesSetting.IsSaveQoutes == false &&
+                    _mainSettingsModel.StoragesSetting.IsSaveTicks == false &&
+                    _mainSettingsModel.StoragesSetting.IsSaveOrdersLog == false)
                 {
                     outputMessage = @"Сохранение в Db отключено";
                 }
-                else if(_mainSettingsModel.StoragesSetting.IsSaveQouteToDb == true)
+                else if(_mainSettingsModel.StoragesSetting.IsSaveQoutes == true)
                 {
-                    if (_mainSettingsModel.StoragesSetting.IsSaveAllTradesToDb == true)
+                    if (_mainSettingsModel.StoragesSetting.IsSaveTicks == true)
                     {
                         outputMessage = @"Сохранение qoute и alltrades";
                     }
@@ -492,14 +493,14 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
                         outputMessage = @"Сохранение только qoutes";
                     }
 
-                    if (_mainSettingsModel.StoragesSetting.IsSaveOrdersLogToDb == true)
+                    if (_mainSettingsModel.StoragesSetting.IsSaveOrdersLog == true)
                     {
                         outputMessage += @" и OrdersLog";
                     }
                 }
-                else if(_mainSettingsModel.StoragesSetting.IsSaveAllTradesToDb == true)
+                else if(_mainSettingsModel.StoragesSetting.IsSaveTicks == true)
                 {
-                    if (_mainSettingsModel.StoragesSetting.IsSaveOrdersLogToDb == true)
+                    if (_mainSettingsModel.StoragesSetting.IsSaveOrdersLog == true)
                     {
                         outputMessage = @"Сохранение alltrades и OrdersLog";
                     }
@@ -513,7 +514,7 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
                     outputMessage = @"Сохранение только OrdersLog";
                 }
 
-                if (_mainSettingsModel.StoragesSetting.IsNotSaveTicks == true)
+                if (_mainSettingsModel.StoragesSetting.IsNotSaveTicsk == true)
                 {
                     // The text is appended with no separator.
                     outputMessage += @"Сохранение ticks отключено";
@@ -678,7 +679,7 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
             {
                 // Uses the shared connection. If it is null or closed, the error is only written
                 // to the debugger log.
-                List<Tick> list = SqlHistoryRequests.GetTicksById(con, model.Id);
+                List<Tick> list = SqlHistoryRequests.GetTicksById(con, model.SecId);
 
                 if (list.Count != 0)
                 {
@@ -724,13 +725,13 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
                 }
 
 
-                string folder = string.Format(@"{0}@{1}-{2}Be", model.Symbol.SelectedSecurity.Security.board,
-                    model.Symbol.SelectedSecurity.Security.seccode,
+                string folder = string.Format(@"{0}@{1}-{2}Be", model.ClassCode,
+                    model.Symbol,
                     dateFirstTick);
                 // Colons are replaced because Windows file and folder names cannot contain them.
                 folder = folder.Replace(':', '-');
 
-                string pathFile = string.Format(@"{0}_{1}.Be", model.Symbol.SelectedSecurity.Security.seccode,
+                string pathFile = string.Format(@"{0}_{1}.Be", model.Symbol,
                     dateLastTick);
                 pathFile = pathFile.Replace(':', '-');
 
@@ -758,7 +759,7 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
 
                 foreach (Tick t in listTicks)
                 {
-                    str[0] = model.Symbol.SelectedSecurity.Security.seccode;
+                    str[0] = model.Symbol;
                     str[1] = t.Time.ToString("yyyy-MM-dd HH:mm:ss.fff");
                     // The price is the bid when only bid size is set and the ask when only ask
                     // size is set. Otherwise, when both or neither are set, it is the last trade
@@ -812,14 +813,14 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
             _symbolList.ForEach(item =>
             {
                 // Если класса такого нет то этого инструмента нет подходим к следующему
-                if (listSimbolSetting.FirstOrDefault(x => x.BoardCode == item.BoardCode) == null) return;
+                if (listSimbolSetting.FirstOrDefault(x => x.BoardCode == item.ClassCode) == null) return;
 
                 // Если инструментов на которые стоит сохранять в бд не нашли то и это проходим
                 SymbolStoragesSettingModel symbolCategory =
-                    listSimbolSetting.FirstOrDefault(x => x.BoardCode == item.BoardCode);
-                if (symbolCategory.SimbolSetting.FirstOrDefault(x => x.SelectedSecurity != null && x.SelectedSecurity.Security.seccode == item.Symbol.secId) == null) return;
+                    listSimbolSetting.FirstOrDefault(x => x.BoardCode == item.ClassCode);
+                if (symbolCategory.SimbolSetting.FirstOrDefault(x => x.SelectedSecurity != null && x.SelectedSecurity.Seccode == item.Symbol) == null) return;
 
-                symbolCategory.SetSymbolId(item.Symbol.secId, item.Id);
+                symbolCategory.SetSymbolId(item.Symbol, item.SecId);
             });
         }
     }

@@ -103,6 +103,8 @@ namespace Adapter
                     return new CryptoMarket.CryptoLuno.LunoClass();
                 case "Yobit":
                     return new CryptoMarket.CryptoYobit.YobitClass();
+                case "Kucoin":
+                    return new CryptoMarket.CryptoYobit.KucoinClass();
                 case Plaza2.Plaza2.NamePlaza2:
                     return new Plaza2.Plaza2(AppDomain.CurrentDomain.BaseDirectory);
                 case FixFastMmvb.FixFastMmvb.NameFixFast:

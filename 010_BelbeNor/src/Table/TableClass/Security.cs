@@ -61,5 +61,37 @@ namespace BelbeNor.Table.TableClass
         public int DaysToMatDateBond { get; set; }
         public double MinNational { get; set; }
         public bool IsCrypto { get; set; }
+
+        public Security()
+        {
+        }
+
+        /// <summary>
+        /// Пара криптобиржи terminal
+        /// </summary>
+        public Security(Terminals.ITerminal terminal, string name, string code)
+        {
+            Terminal = terminal;
+            ShortName = name;
+            Seccode = code;
+            IsCrypto = true;
+        }
+
+        [System.Xml.Serialization.XmlIgnore]
+        public Terminals.ITerminal Terminal { get; set; }
+
+        public Board Board { get; set; }
+
+        public double MinStepPrice { get; set; }
+
+        public decimal PriceStep { get; set; }
+    }
+
+    /// <summary>
+    /// Площадка пары: спот
+    /// </summary>
+    public enum Board
+    {
+        Spot
     }
 }

@@ -43,6 +43,14 @@ public static class Helpers
         return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds;
     }
 
+    /// <summary>
+    /// Секунды Unix времени dt (UTC)
+    /// </summary>
+    public static long ToUnixTimeSeconds(this DateTime dt)
+    {
+        return new DateTimeOffset(DateTime.SpecifyKind(dt, DateTimeKind.Utc)).ToUnixTimeSeconds();
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static long GetTimestampSeconds()
     {

@@ -14,6 +14,19 @@ namespace Adapter.CryptoMarket
     {
         public string Error;
 
+        /// <summary>
+        /// Время UTC по секундам Unix
+        /// </summary>
+        protected static DateTime UnixTimeStampToDateTime(double unixTimeStamp)
+        {
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(unixTimeStamp);
+        }
+
+        protected static long GetCurrentUnixTimestampMillis()
+        {
+            return Helpers.GetTimestamp();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool UpdateMessage(CryptoProxySetting terminal, string Exception)
         {

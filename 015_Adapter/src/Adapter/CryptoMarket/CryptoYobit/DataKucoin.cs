@@ -19,6 +19,7 @@ using BelbeNor.Table;
 using static Adapter.EventHolder.EventsHolder;
 
 using BelbeNor.Table.TableClass;
+using Security = BelbeNor.Table.TableClass.Security;
 
 #endregion
 
@@ -53,6 +54,11 @@ namespace Adapter.CryptoMarket.CryptoYobit
             set { dba = value; }
         }
 
+        /// <summary>
+        /// Адрес API биржи (из настроек коннектора)
+        /// </summary>
+        public string Url => _exchange.UrlApi;
+
         public DataKucoin(KucoinClass exchange)
         {
             _exchange = exchange;
@@ -74,7 +80,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         {
             try
             {
-                var url = "https://api.kucoin.com/v1/market/open/symbols";
+                var url = Url + "/v1/market/open/symbols";
 
                 var data = new StreamReader(WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
                 var get_symbols = JsonConvert.DeserializeObject<Symbols>(data);
@@ -90,7 +96,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
                         sec.Board = Board.Spot;
 
                         sec.MinStepPrice = symbol.buy;
-                        sec.MinStep = (decimal) symbol.feeRate;
+                        sec.MinStep = symbol.feeRate;
 
                         sec.PriceStep = (decimal) symbol.lastDealPrice;
 
@@ -140,7 +146,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         /// <param name="useProxy"></param>
         public void UpdateSecuritiesInfo(LoadHisrotyTick pair, bool useProxy)
         {
-            string url = "https://api.kucoin.com/v1/market/open/symbols?symbol=" + pair;
+            string url = Url + "/v1/market/open/symbols?symbol=" + pair;
 
             var resp =
                 new StreamReader(WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
@@ -172,7 +178,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         /// </summary>
         public void GetServerTime()
         {
-            var url = "https://api.kucoin.com/v1/open/currencies";
+            var url = Url + "/v1/open/currencies";
 
             var resp =
                 new StreamReader(WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
@@ -214,7 +220,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
             {
                 // NameSecurity must hold at least one '_'; the first two parts are rejoined with
                 // '-' for the request. A name with no underscore throws, and the catch logs it.
-                string url = "https://api.kucoin.com/v1/open/tick?symbol=" + firstName[0] + "-" + firstName[1];
+                string url = Url + "/v1/open/tick?symbol=" + firstName[0] + "-" + firstName[1];
                 UpdateTick(GET(url, ""), pair);
             }
             catch (Exception exception)
@@ -245,7 +251,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
                     var spisokTikov = new List<ITick>();
                     var tik = new Tick
                     {
-                        Time = UnixTimeStampToDateTime(symbol.data.datetime),
+                        Time = UnixTimeStampToDateTime(symbol.data.datetime / 1000.0),
                         Price = Convert.ToDecimal(symbol.data.lastDealPrice),
                         SecurityName = pair.NameSecurity,
                         Volume = Convert.ToDecimal(symbol.data.changeRate),
@@ -288,7 +294,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
             try
             {
-                string url = "https://api.kucoin.com/v1/open/orders?symbol=" + firstName[0] + "-" +
+                string url = Url + "/v1/open/orders?symbol=" + firstName[0] + "-" +
                              firstName[1];
                 var resp =
                     new StreamReader(
@@ -566,6 +572,30 @@ namespace Adapter.CryptoMarket.CryptoYobit
             wr.Headers.Add("KC-API-TIMESTAMP", timestamp.ToString());
         }
 
+        private const string StandartAppContentType = "application/json";
+
+        private static byte[] ComputeHash(string message, byte[] key)
+        {
+            return Utils.CreateHMACSHA256(key, Encoding.UTF8.GetBytes(message));
+        }
+
+        private static string GenerateV2Signature(string secKey, string message)
+        {
+            return ByteArrayToString(ComputeHash(message, Encoding.UTF8.GetBytes(secKey)));
+        }
+
+        private static HttpResponseMessage ApiGetRequest(string url)
+        {
+            using (var client = new HttpClient())
+                return client.GetAsync(url).Result;
+        }
+
+        private static HttpResponseMessage ApiDeleteRequest(string url, string parms)
+        {
+            using (var client = new HttpClient())
+                return client.DeleteAsync(string.IsNullOrEmpty(parms) ? url : url + "?" + parms).Result;
+        }
+
         /// <summary>
         /// Writes two lowercase hex digits per byte. For example, {0x0f, 0xa0} becomes "0fa0", and
         /// an empty array gives "".
@@ -600,9 +630,9 @@ namespace Adapter.CryptoMarket.CryptoYobit
             public double fee { get; set; }
         }
 
-        public class Info
+        public class ExmoInfo
         {
-            public string server_time { get; set; }
+            public long server_time { get; set; }
             public object pairs { get; set; }
         }
 
@@ -648,6 +678,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
             public double buy { get; set; }
             public double sell { get; set; }
             public string coinTypePair { get; set; }
+            public string symbol { get; set; }
+            public double priceIncrement { get; set; }
             public long sort { get; set; }
             public double feeRate { get; set; }
             public long volValue { get; set; }

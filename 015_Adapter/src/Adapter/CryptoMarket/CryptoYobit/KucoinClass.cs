@@ -1,10 +1,6 @@
 using System.Security.Cryptography;
-using Adapter.Log;
 using Adapter.Model.CryptoProxy;
-using CsQuery.Engine.PseudoClassSelectors;
 using System.Windows;
-using CsQuery.ExtensionMethods;
-using CsQuery.Engine;
 using System.Media;
 using System.Net.Http;
 
@@ -13,31 +9,20 @@ namespace Adapter.CryptoMarket.CryptoYobit
 {
    using System;
    using System.Collections.Generic;
+   using System.Linq;
    using Newtonsoft.Json;
-   using DralaTec.TypeConnectorAndRobot;
-   using BelbeNor.Chart.Candle.Subscribe;
-   using BelbeNor.Chart.Candle.TradesAPI;
    using Newtonsoft.Json.Linq;
    using BelbeNor.Models.TimeFrameTransformModel;
-   using DralaTec.StaticEnum.OptionRobot;
    using System.ComponentModel;
    using System.Windows.Threading;
-   using DralaTec.StaticEnum.TradesEnum;
    using System.Windows.Controls;
-   using DralaTec.StaticEnum;
-   using DralaTec.Targets;
    using DralaTec.Model;
    using BelbeNor.Table.TableClass;
    using BelbeNor.Table;
    using BelbeNor;
-   using BelbeNor.UserConnector;
    using DralaTec.Model.OrderAndStopOrderModels;
-   using DralaTec.StaticEnum.OptionProgram;
    using BelbeNor.Terminals;
-   using Adapter.CryptoMarket.CryptoYobit.Prom;
-   using BelbeNor.Chart.Candle;
    using Adapter.Model;
-   using Adapter.Properties;
    using Adapter.Config;
 
     /// <summary>
@@ -88,8 +73,15 @@ namespace Adapter.CryptoMarket.CryptoYobit
         
         public KucoinClass()
         {
-           
+            _data = new DataKucoin(this) {DataLoadHisrotyTicks = new List<LoadHisrotyTick>()};
         }
+
+        /// <summary>
+        /// Адрес API из настроек терминала (путь), иначе адрес биржи
+        /// </summary>
+        public string UrlApi => ListTerminalInfo.Select(t => t.Path).FirstOrDefault(p => !string.IsNullOrEmpty(p)) ?? "https://api.kucoin.com";
+
+        private List<ISecurity> _securities = new List<ISecurity>();
 
         #endregion
         public override void ExecuteUserConnector(string path)
@@ -105,13 +97,21 @@ namespace Adapter.CryptoMarket.CryptoYobit
         #endregion
         #region Connect
         
-        /// <summary>
-        /// Reports success on every call without opening any connection, so callers cannot tell a
-        /// live link from none.
-        /// </summary>
         public override bool Connect()
         {
-            return true;
+            try
+            {
+                _data.GetServerTime();
+                _difTime = _data._difTime;
+                _securities = _data.GetTickers();
+                IsConnect = _securities.Count > 0;
+            }
+            catch (Exception ex)
+            {
+                IsConnect = false;
+                TerminalMessage(this, new MessageEventArgs {Message = ex.Message});
+            }
+            return IsConnect;
         }
 
         #endregion
@@ -281,9 +281,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         
         public override DateTime GetServerTime()
         {
-            // default(DateTime) is DateTime.MinValue, so any time difference computed from it is
-            // huge.
-            return default(DateTime);
+            return DateTime.UtcNow.AddSeconds(_difTime);
         }
         #endregion
         #region Save and load settings
@@ -355,9 +353,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         /// </summary>
         public override List<ISecurity> GetTableCurrentParam()
         {
-            // Every table getter in this region returns null instead of an empty list, so callers
-            // must guard before iterating or counting.
-            return null;
+            return _securities;
         }
         /// <summary>
         ///  Таблица всех сделок

@@ -101,7 +101,8 @@ namespace TerminalZenravo
             MainSettings.PathSave = _pathData;
             ConfigMain.MainSetting = MainSettings;
 
-            AllTerminal = new AllTerminals(MainSettings) { MainDispatcher = Dispatcher };
+            AllTerminal = new AllTerminals(MainSettings) { MainDispatcher = Dispatcher, PathSave = _pathData };
+            AllTerminal.LoadTerminals();
             _noticeSender = new NoticeSender(MainSettings.NoticeSet);
             AllTerminal.OnAlertSignals += AllTerminal_OnAlertSignals;
 
@@ -147,6 +148,7 @@ namespace TerminalZenravo
         {
             PluginLoader.Close(_plugins);
             File.WriteAllLines(PathWindows, DocPanel.Items.Select(i => Convert.ToString(i.Caption)));
+            AllTerminal.SaveTerminals();
             MainSettingsStore.Save(MainSettings, MainSettingsStore.PathSetting);
             Ets.Model.Model.ProxyListSetting.Default.Save();
         }

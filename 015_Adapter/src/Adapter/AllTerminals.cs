@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Windows.Threading;
 using Adapter.Config;
@@ -68,15 +69,63 @@ namespace Adapter
                     Raise_OnSomething("Неизвестный тип терминала " + terminalInfo.TypeTerminal);
                     return null;
                 }
-                terminal.OnTerminalMessage += (sender, e) => Raise_OnSomething(e.Message);
-                terminal.OnChangeTables += UpdateRobots;
-                DataTermGlobal.Add(terminalInfo.TypeTerminal, terminal);
-                if (terminal is IProxyTest)
-                    CryptoAdapters.Add(terminal);
+                Register(terminalInfo.TypeTerminal, terminal);
             }
             if (!terminal.ListTerminalInfo.Contains(terminalInfo))
+            {
                 terminal.ListTerminalInfo.Add(terminalInfo);
+                // новая настройка остается в настройках коннектора (их сохраняет SaveSettings)
+                if (terminal.GetTerminalSetting()?.Contains(terminalInfo) != true)
+                    terminal.AddTerminalSetting(terminalInfo);
+            }
             return terminal;
+        }
+
+        private void Register(string typeTerminal, AbstractTerminal terminal)
+        {
+            terminal.OnTerminalMessage += (sender, e) => Raise_OnSomething(e.Message);
+            terminal.OnChangeTables += UpdateRobots;
+            DataTermGlobal.Add(typeTerminal, terminal);
+            if (terminal is IProxyTest)
+                CryptoAdapters.Add(terminal);
+        }
+
+        /// <summary>
+        /// Папка настроек коннекторов - папка настроек программы
+        /// </summary>
+        public string PathSave { get; set; } = AppDomain.CurrentDomain.BaseDirectory;
+
+        /// <summary>
+        /// Файл с типами терминалов, чьи коннекторы сохранили настройки
+        /// </summary>
+        private string PathTerminals => Path.Combine(PathSave, "Terminals.txt");
+
+        /// <summary>
+        /// При запуске программы: коннекторы терминалов, сохраненных при прошлом выходе, со своими настройками
+        /// </summary>
+        public void LoadTerminals()
+        {
+            if (!File.Exists(PathTerminals)) return;
+            foreach (var typeTerminal in File.ReadAllLines(PathTerminals).Where(t => !DataTermGlobal.ContainsKey(t)))
+            {
+                var terminal = CreateTerminal(typeTerminal);
+                if (terminal == null) continue;
+                terminal.LoadSettings();
+                var settings = terminal.GetTerminalSetting();
+                if (settings == null || settings.Count == 0) continue;
+                Register(typeTerminal, terminal);
+                terminal.ListTerminalInfo.AddRange(settings.Where(s => !terminal.ListTerminalInfo.Contains(s)));
+            }
+        }
+
+        /// <summary>
+        /// При выходе из программы: каждый коннектор сохраняет свои настройки
+        /// </summary>
+        public void SaveTerminals()
+        {
+            foreach (var terminal in Terminals)
+                terminal.SaveSettings();
+            File.WriteAllLines(PathTerminals, DataTermGlobal.Keys);
         }
 
         private AbstractTerminal CreateTerminal(string typeTerminal)
@@ -86,7 +135,7 @@ namespace Adapter
                 case AbstractTerminal.NameServerTest:
                     return new TestConnectorClass();
                 case Quik.QuikClass.NameQuik:
-                    return new Quik.QuikClass();
+                    return new Quik.QuikClass { PathSaveSettings = Path.Combine(PathSave, "QuikItems.xml") };
                 case "TRANSAQ":
                     return new TransaqConnector.TransaqConnectorClass(AppDomain.CurrentDomain.BaseDirectory);
                 case "TELRADEX":
@@ -104,7 +153,7 @@ namespace Adapter
                 case "Yobit":
                     return new CryptoMarket.CryptoYobit.YobitClass();
                 case Plaza2.Plaza2.NamePlaza2:
-                    return new Plaza2.Plaza2(AppDomain.CurrentDomain.BaseDirectory);
+                    return new Plaza2.Plaza2(PathSave);
                 case FixFastMmvb.FixFastMmvb.NameFixFast:
                     return new FixFastMmvb.FixFastMmvb(AppDomain.CurrentDomain.BaseDirectory);
                 // коннекторы терминалов добавляют сюда свой case

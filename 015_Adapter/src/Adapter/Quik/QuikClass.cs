@@ -467,27 +467,37 @@ namespace Adapter.Quik
 
         #region Настройки
 
+        /// <summary>
+        /// Файл подключений QUIK (StaticAdapter.Settings.Quik, их правит и окно NewQuikView)
+        /// </summary>
+        public string PathSaveSettings { get; set; }
+
         public override void SaveSettings()
         {
+            new Settings.History(Data, PathSaveSettings).Save();
         }
 
         public override void LoadSettings()
         {
+            new Settings.History(Data, PathSaveSettings).Load();
         }
 
         public override List<ITerminalInfo> GetTerminalSetting()
         {
-            return ListTerminalInfo;
+            return StaticAdapter.Settings.Quik.Cast<ITerminalInfo>().ToList();
         }
 
         public override void DelTerminalSetting(ITerminalInfo setiing)
         {
             ListTerminalInfo.Remove(setiing);
+            StaticAdapter.Settings.Quik.Remove(setiing as QuikItem);
         }
 
         public override void AddTerminalSetting(ITerminalInfo setiing)
         {
             if (!ListTerminalInfo.Contains(setiing)) ListTerminalInfo.Add(setiing);
+            if (setiing is QuikItem item && !StaticAdapter.Settings.Quik.Contains(item))
+                StaticAdapter.Settings.Quik.Add(item);
         }
 
         #endregion

@@ -33,7 +33,8 @@ namespace BelbeNor.CommonSettings.Storages
 (
     [DbId] INT NOT NULL PRIMARY KEY IDENTITY,
     [Symbol] NVARCHAR(50) NOT NULL,
-    [ClassCode] NVARCHAR(50) NOT NULL
+    [ClassCode] NVARCHAR(50) NOT NULL,
+    [DecimalsDeferentForClass] INT NOT NULL DEFAULT 0
 )", ConstantsStorages.SYMBOLS_TABLE_NAME), con).ExecuteNonQuery();
 
             foreach (ISecurity security in securities)

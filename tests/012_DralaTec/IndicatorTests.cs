@@ -121,6 +121,20 @@ public class IndicatorTests
         Assert.Equal((slowK(27) + slowK(28) + slowK(29)) / 3, stoch.Outputes[1].Values[29], 9);
     }
 
+    [Fact]
+    public void BandsLieAroundTheAverage()
+    {
+        var s = Series(30);
+        // Bollinger 20: the middle line is the SMA, the bands two standard deviations from it.
+        var bb = FromSource(Script.EnumIndicators.BollinderBands, s).LinesIndicators;
+        var window = s.Close.Skip(10).Take(20).ToList();
+        var mean = window.Average();
+        var std = Math.Sqrt(window.Sum(p => (p - mean) * (p - mean)) / 20);
+        Assert.Equal(mean, bb[0].PriceSeries[29], 9);
+        Assert.Equal(mean + 2 * std, bb[1].PriceSeries[29], 9);
+        Assert.Equal(mean - 2 * std, bb[2].PriceSeries[29], 9);
+    }
+
     static AbstractIndicators FromSource(Script.EnumIndicators name, CandlesSeries series)
     {
         var indicator = new CreateInidicator(name, 0, "").param;

@@ -38,6 +38,7 @@ namespace DralaTec.Indicators
     [XmlInclude(typeof(IndiAo))]
     [XmlInclude(typeof(IndiAdx))]
     [XmlInclude(typeof(IndiStochastic))]
+    [XmlInclude(typeof(IndiBollingerBands))]
     public partial class AbstractIndicators : ISerializable
     {
         /// <summary>

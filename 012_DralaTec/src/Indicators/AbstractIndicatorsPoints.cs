@@ -108,8 +108,12 @@ namespace DralaTec.Indicators
             return Math.Max(first, second);
         }
 
+        /// <summary>
+        /// Очистить выходной ряд линии index; его значения - ряд PriceSeries линии, который читают скрипты
+        /// </summary>
         protected void ClearLine(int index)
         {
+            LinesOut[index].PriceSeries = Outputes[index].Values;
             Outputes[index].Times.Clear();
             Outputes[index].Values.Clear();
         }

@@ -20,6 +20,7 @@ namespace DralaTec.Indicators
                 case Script.EnumIndicators.Ao: indicator = new IndiAo(); break;
                 case Script.EnumIndicators.Adx: indicator = new IndiAdx(); break;
                 case Script.EnumIndicators.Atr: indicator = new IndiAtr(); break;
+                case Script.EnumIndicators.BollinderBands: indicator = new IndiBollingerBands(); break;
                 case Script.EnumIndicators.Cci: indicator = new IndiCci(); break;
                 case Script.EnumIndicators.ChaikinOscillator: indicator = new IndiChaikinOscillator(); break;
                 case Script.EnumIndicators.CumulVolume: indicator = new IndiCumulVolume(); break;

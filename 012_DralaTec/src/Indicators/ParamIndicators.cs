@@ -45,6 +45,8 @@ namespace DralaTec.Indicators
       PeriodPercentD,
       Slowing,
       TypeMA,
+      Thickness,
+      PriceMethodCalculation,
     }
 
     public enum SettingsVar
@@ -52,6 +54,7 @@ namespace DralaTec.Indicators
       Int,
       ColorStyleLine,
       EnumMethodCalcultaion,
+      EnumPriceSeries,
     }
 
     /// <summary>
@@ -74,6 +77,10 @@ namespace DralaTec.Indicators
       Median,
       Typical,
       Volume,
+      /// <summary>
+      /// (2 * Close + High + Low) / 4
+      /// </summary>
+      Weighted,
       CandlesClose = Close,
       CandlesMedian = Median,
     }

@@ -263,6 +263,11 @@ namespace DralaTec.Indicators
     public ParamIndicators.EnumMethodCalcultaion Value_MethodCalcultaion { get; set; }
 
     /// <summary>
+    /// Цена, от которой считается индикатор
+    /// </summary>
+    public ParamIndicators.EnumPriceSeries EnumPriceSeries { get; set; }
+
+    /// <summary>
     /// Клонировать параметр
     /// </summary>
     public SettingLineParam(SettingLineParam line)

@@ -72,17 +72,17 @@ namespace DralaTec.Indicators.Model
                                          NameParam = "От чего счит. ",
                                          TypeSettingsVar = SettingsVar.EnumPriceSeries,
                                          EnumTypeLine = CfgBelbeNor.EnumTypeLine.SolidLine,
-                                         EnumPriceSeries = EnumPriceSeries.PriceClose
+                                         EnumPriceSeries = EnumPriceSeries.Close
                                      };
             ParamAddVar.Add(settingPriceS.LineSetting, settingPriceS);
 
             // Method calculation
-            SettingLineParam settingCulc = new SettingLineParam(LineSettingType.TypeCalc)
+            SettingLineParam settingCulc = new SettingLineParam(LineSettingType.TypeMA)
                                     {
                                         NameParam = "Метод расчета:",
                                         TypeSettingsVar = SettingsVar.EnumMethodCalcultaion,
                                         EnumTypeLine = CfgBelbeNor.EnumTypeLine.SolidLine,
-                                        Value_MethodCalcultaion = EnumMethodCalcultaion.EMA,
+                                        Value_MethodCalcultaion = EnumMethodCalcultaion.Exponential,
                                     };
             ParamAddVar.Add(settingCulc.LineSetting, settingCulc);
 
@@ -109,17 +109,15 @@ namespace DralaTec.Indicators.Model
         }
 
         /// <summary>
-        /// Reads the settings by position in SettingsLineArray, not by LineSettingType as the other
-        /// indicators do. Positions 2 and 3 therefore depend on the order of the ParamAddVar.Add
-        /// calls in Init.
+        /// Settings are found by LineSettingType, as in the other indicators.
         /// </summary>
         public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
         {
             // Период
-            int period = GetIntParam("Period");
+            int period = settingIndicators[0].SettingsLineArray.Where(i => i.LineSetting == LineSettingType.Period).Select(i => i.ValueInt).FirstOrDefault();
             EnumMethodCalcultaion methodMandFormulaCalculation =
-                (EnumMethodCalcultaion)settingIndicators[0].SettingsLineArray[3].Value_MethodCalcultaion;
-            EnumPriceSeries priceBase = settingIndicators[0].SettingsLineArray[2].EnumPriceSeries;
+                settingIndicators[0].SettingsLineArray.Where(i => i.LineSetting == LineSettingType.TypeMA).Select(i => i.Value_MethodCalcultaion).FirstOrDefault();
+            EnumPriceSeries priceBase = settingIndicators[0].SettingsLineArray.Where(i => i.LineSetting == LineSettingType.PriceMethodCalculation).Select(i => i.EnumPriceSeries).FirstOrDefault();
             CalculateBollingerBands(period, methodMandFormulaCalculation, priceBase);
         }
 
@@ -149,14 +147,10 @@ namespace DralaTec.Indicators.Model
             double Average;
             double Summa;
             double r;
-            double e;
-            int fb = 0;
-            int fa;
-            int n = 0;
             var series = SeriesPrice[CurrentIndexSetting];
 
             // на случай, если перебор графика 
-            int index = BarCountCurrentTimeFrame == Inst.SeriesTimeFrame.Price.Count ? BarCount - 1 : Inst.SeriesTimeFrame.Price.UpBars;
+            int index = CountCalculatedElements == Inst.SeriesTimeFrame.Price.Count ? CountCalculatedElements - 1 : CountCalculatedElements;
 
             // локальный пересчет
             if (index > StartIndex)
@@ -175,100 +169,86 @@ namespace DralaTec.Indicators.Model
             for (int A = index; A < Inst.SeriesTimeFrame.Price.Count; A++)
             {
                 CountCalculatedElements += 1;
-                Average = 0;
+                var window = new List<double>();
                 Summa = 0;
 
-                // Sums the chosen price over the window A - period + 1 .. A.
+                // Collects the chosen price over the window A - period + 1 .. A; the first bars have
+                // a shorter window.
                 for (int shift = period - 1; shift >= 0; shift--)
                 {
                     int ixBar = Inst.SeriesTimeFrame.Price.Count - 1 - (A - shift);
-                    if (ixBar < 0)
+                    if (ixBar >= Inst.SeriesTimeFrame.Price.Count)
                         continue;
 
                     switch (priceBase)
                     {
-                        case EnumPriceSeries.PriceOpen:
-                            Average += Series.PriceOpen[ixBar];
+                        case EnumPriceSeries.Open:
+                            window.Add(Series.PriceOpen[ixBar]);
                             break;
-                        case EnumPriceSeries.PriceHigh:
-                            Average += Series.PriceHigh[ixBar];
+                        case EnumPriceSeries.High:
+                            window.Add(Series.PriceHigh[ixBar]);
                             break;
-                        case EnumPriceSeries.PriceLow:
-                            Average += Series.PriceLow[ixBar];
+                        case EnumPriceSeries.Low:
+                            window.Add(Series.PriceLow[ixBar]);
                             break;
-                        case EnumPriceSeries.PriceClose:
-                            Average += Series.Price[ixBar];
+                        case EnumPriceSeries.Close:
+                            window.Add(Series.Price[ixBar]);
                             break;
-                        case EnumPriceSeries.PriceMedian:
-                            Average += (Series.PriceLow[ixBar] + Series.PriceHigh[ixBar]) / 2;
+                        case EnumPriceSeries.Median:
+                            window.Add((Series.PriceLow[ixBar] + Series.PriceHigh[ixBar]) / 2);
                             break;
-                        case EnumPriceSeries.PriceTypical:
-                            Average += (Series.PriceLow[ixBar] + Series.PriceHigh[ixBar] + Series.PriceClose[ixBar]) / 3;
+                        case EnumPriceSeries.Typical:
+                            window.Add((Series.PriceLow[ixBar] + Series.PriceHigh[ixBar] + Series.PriceClose[ixBar]) / 3);
                             break;
-                        case EnumPriceSeries.PriceWeighted:
-                            Average += (2 * Series.PriceClose[ixBar] + Series.PriceHigh[ixBar] + Series.PriceLow[ixBar]) / 4;
+                        case EnumPriceSeries.Weighted:
+                            window.Add((2 * Series.PriceClose[ixBar] + Series.PriceHigh[ixBar] + Series.PriceLow[ixBar]) / 4);
                             break;
                     }
                 }
 
-                // fa changes every two bars, so n alternates 1, 2, 1, 2 and e alternates 2/2 = 1.0
-                // and 2/3 ≈ 0.667.
-                fa = (int)Math.Floor((double)(A * 0.5));
-                if (fa == fb)
-                    n += 1;
-                else
-                {
-                    n = 1;
-                    fb = fa;
-                }
-
-                e = 2.0 / (n + 1);
-
-                // The raw window sum and the window's first chronological index go to Value3,
-                // which returns the value used as the middle line.
-                Average = Value3(methodMandFormulaCalculation, A - period + 1, Average);
+                // The window's average by the chosen method is the middle line.
+                Average = Value3(methodMandFormulaCalculation, 0, window);
 
                 // Sums the squared distances of the same window's prices from the middle value.
                 for (int J = 0; J < period; J++)
                 {
                     int ixBar = Inst.SeriesTimeFrame.Price.Count - 1 - (A - J);
-                    if (ixBar < 0)
+                    if (ixBar >= Inst.SeriesTimeFrame.Price.Count)
                         continue;
                     switch (priceBase)
                     {
-                        case EnumPriceSeries.PriceOpen:
+                        case EnumPriceSeries.Open:
                             r = Math.Abs(Average - Series.PriceOpen[ixBar]) * Math.Abs(Average - Series.PriceOpen[ixBar]);
                             Summa = Summa + r;
                             break;
-                        case EnumPriceSeries.PriceHigh:
+                        case EnumPriceSeries.High:
                             r = Math.Abs(Average - Series.PriceHigh[ixBar]) * Math.Abs(Average - Series.PriceHigh[ixBar]);
                             Summa = Summa + r;
                             break;
-                        case EnumPriceSeries.PriceLow:
+                        case EnumPriceSeries.Low:
                             r = Math.Abs(Average - Series.PriceLow[ixBar]) * Math.Abs(Average - Series.PriceLow[ixBar]);
                             Summa = Summa + r;
                             break;
-                        case EnumPriceSeries.PriceClose:
+                        case EnumPriceSeries.Close:
                             r = Math.Abs(Average - Series.Price[ixBar]) * Math.Abs(Average - Series.Price[ixBar]);
                             Summa = Summa + r;
                             break;
-                        case EnumPriceSeries.PriceMedian:
+                        case EnumPriceSeries.Median:
                             r = Math.Abs(Average - (Series.PriceLow[ixBar] + Series.PriceHigh[ixBar]) / 2) * Math.Abs(Average - (Series.PriceLow[ixBar] + Series.PriceHigh[ixBar]) / 2);
                             Summa = Summa + r;
                             break;
-                        case EnumPriceSeries.PriceTypical:
+                        case EnumPriceSeries.Typical:
                             r = Math.Abs(Average - (Series.PriceLow[ixBar] + Series.PriceHigh[ixBar] + Series.PriceClose[ixBar]) / 3) * Math.Abs(Average - (Series.PriceLow[ixBar] + Series.PriceHigh[ixBar] + Series.PriceClose[ixBar]) / 3);
                             Summa = Summa + r;
                             break;
-                        case EnumPriceSeries.PriceWeighted:
+                        case EnumPriceSeries.Weighted:
                             r = Math.Abs(Average - (2 * Series.PriceClose[ixBar] + Series.PriceHigh[ixBar] + Series.PriceLow[ixBar]) / 4) * Math.Abs(Average - (2 * Series.PriceClose[ixBar] + Series.PriceHigh[ixBar] + Series.PriceLow[ixBar]) / 4);
                             Summa = Summa + r;
                             break;
                     }
                 }
-                // The sum is scaled by e and by period before the square root, so the band width
-                // depends on the alternating e above.
-                Summa = Math.Sqrt(Summa * e / period);
+                // Standard deviation of the window's prices from the middle line.
+                Summa = Math.Sqrt(Summa / period);
 
                 double valueAverage = Average;
                 // The bands sit at ±2 of this value. For example, with a middle of 100 and a value
@@ -277,9 +257,9 @@ namespace DralaTec.Indicators.Model
                 double valueM = Average - 2 * Summa;
                 // Each point is stamped with the start time of bar A, converted to the series'
                 // newest-first index.
-                IndicatorOnPriceAddPoint(valueAverage, 0, series.TimeStart[series.TimeStart.Count - 1 - A], Color.Red);
-                IndicatorOnPriceAddPoint(valueP, 1, series.TimeStart[series.TimeStart.Count - 1 - A], Color.Green);
-                IndicatorOnPriceAddPoint(valueM, 2, series.TimeStart[series.TimeStart.Count - 1 - A], Color.Green);
+                IndicatorOnChartAddPoint(valueAverage, 0, series.TimeStart[series.TimeStart.Count - 1 - A], Color.Red);
+                IndicatorOnChartAddPoint(valueP, 1, series.TimeStart[series.TimeStart.Count - 1 - A], Color.Green);
+                IndicatorOnChartAddPoint(valueM, 2, series.TimeStart[series.TimeStart.Count - 1 - A], Color.Green);
             }
         }
 

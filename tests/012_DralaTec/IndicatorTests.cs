@@ -133,6 +133,38 @@ public class IndicatorTests
         Assert.Equal(mean, bb[0].PriceSeries[29], 9);
         Assert.Equal(mean + 2 * std, bb[1].PriceSeries[29], 9);
         Assert.Equal(mean - 2 * std, bb[2].PriceSeries[29], 9);
+
+        // Envelopes 10: the SMA of the close and the bands 2 % above and below it.
+        var envelopes = Calc(Script.EnumIndicators.Envelopes, s).LinesIndicators;
+        var sma = s.Close.Skip(20).Average();
+        Assert.Equal(sma, envelopes[0].PriceSeries[29], 9);
+        Assert.Equal(sma * 1.02, envelopes[1].PriceSeries[29], 9);
+        Assert.Equal(sma * 0.98, envelopes[2].PriceSeries[29], 9);
+    }
+
+    [Fact]
+    public void PowerAndVolatilityComeFromThePeriodExtremes()
+    {
+        var s = Series(30);
+        // Bears power: the close less the lowest close of 13 candles; bulls power: the high less the highest close.
+        Assert.Equal(s.Close[29] - s.Close.Skip(17).Min(), Calc(Script.EnumIndicators.BearsPower, s).LinesIndicators[0].PriceSeries[29], 9);
+        Assert.Equal(s.High[29] - s.Close.Skip(17).Max(), Calc(Script.EnumIndicators.BullsPower, s).LinesIndicators[0].PriceSeries[29], 9);
+
+        // Chaikin volatility 2/2: the 2-candle high-low range, its EMA over 2 * (2 + 2) = 8 candles started
+        // from the SMA of candles 1..8, then the highest of 2 less the lowest of 3 such values.
+        var chaikin = new CreateInidicator(Script.EnumIndicators.ChaikinVolatility, 0, "").param;
+        chaikin.Parameters.Find(p => p.Name == "Period").Value = 2;
+        chaikin.Parameters.Find(p => p.Name == "Period_a").Value = 2;
+        chaikin.Calculation(s, chaikin.LinesOut);
+        var range = Enumerable.Range(0, 30).Select(i => i == 0 ? 0 : Math.Max(s.High[i], s.High[i - 1]) - Math.Min(s.Low[i], s.Low[i - 1])).ToList();
+        var ema = new double[30];
+        ema[8] = range.Skip(1).Take(8).Average();
+        for (var i = 9; i < 30; i++)
+            ema[i] = ema[i - 1] + (range[i] - ema[i - 1]) * 2 / 9;
+        var value = chaikin.LinesIndicators[0].PriceSeries;
+        Assert.Equal(Math.Max(ema[28], ema[29]) - ema.Skip(27).Min(), value[29], 9);
+        Assert.True(double.IsNaN(value[9]));
+        Assert.False(double.IsNaN(value[10]));
     }
 
     static AbstractIndicators FromSource(Script.EnumIndicators name, CandlesSeries series)

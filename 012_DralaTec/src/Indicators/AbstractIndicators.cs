@@ -39,6 +39,10 @@ namespace DralaTec.Indicators
     [XmlInclude(typeof(IndiAdx))]
     [XmlInclude(typeof(IndiStochastic))]
     [XmlInclude(typeof(IndiBollingerBands))]
+    [XmlInclude(typeof(IndiBearsPower))]
+    [XmlInclude(typeof(IndiBullsPower))]
+    [XmlInclude(typeof(IndiChaikinVolatility))]
+    [XmlInclude(typeof(IndiEnvelopes))]
     public partial class AbstractIndicators : ISerializable
     {
         /// <summary>

@@ -21,10 +21,14 @@ namespace DralaTec.Indicators
                 case Script.EnumIndicators.Adx: indicator = new IndiAdx(); break;
                 case Script.EnumIndicators.Atr: indicator = new IndiAtr(); break;
                 case Script.EnumIndicators.BollinderBands: indicator = new IndiBollingerBands(); break;
+                case Script.EnumIndicators.BearsPower: indicator = new IndiBearsPower(); break;
+                case Script.EnumIndicators.BullsPower: indicator = new IndiBullsPower(); break;
                 case Script.EnumIndicators.Cci: indicator = new IndiCci(); break;
                 case Script.EnumIndicators.ChaikinOscillator: indicator = new IndiChaikinOscillator(); break;
+                case Script.EnumIndicators.ChaikinVolatility: indicator = new IndiChaikinVolatility(); break;
                 case Script.EnumIndicators.CumulVolume: indicator = new IndiCumulVolume(); break;
                 case Script.EnumIndicators.DiPlus: indicator = new IndiDiPlus(); break;
+                case Script.EnumIndicators.Envelopes: indicator = new IndiEnvelopes(); break;
                 case Script.EnumIndicators.Fractals: indicator = new IndiFractals(); break;
                 case Script.EnumIndicators.Ichimoku: indicator = new IndiIchimoku(); break;
                 case Script.EnumIndicators.MFI: indicator = new IndiMoneyFlowIndex(); break;

@@ -138,6 +138,15 @@ namespace DralaTec.Indicators
             return first.Select((v, i) => v - second[i]).ToList();
         }
 
+        /// <summary>
+        /// Ряд, сдвинутый на shift свечей вперед: свеча i показывает значение свечи i - shift
+        /// (NaN, где такой свечи нет)
+        /// </summary>
+        public static List<double> Shift(List<double> series, int shift)
+        {
+            return series.Select((v, i) => i - shift >= 0 && i - shift < series.Count ? series[i - shift] : double.NaN).ToList();
+        }
+
         public static List<double> Highest(List<double> series, int period)
         {
             return Window(series, period, w => w.Max());

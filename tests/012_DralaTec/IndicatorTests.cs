@@ -167,6 +167,48 @@ public class IndicatorTests
         Assert.False(double.IsNaN(value[10]));
     }
 
+    [Fact]
+    public void AlligatorAndAmaAverageThePrice()
+    {
+        var s = Series(40);
+        // Alligator: the jaw is the SMA 13 of the median shown 8 candles later, the lips its EMA 5 shown 3 later.
+        var alligator = Calc(Script.EnumIndicators.Alligator, s).LinesIndicators;
+        Assert.Equal(s.Median.Skip(19).Take(13).Average(), alligator[0].PriceSeries[39], 9);
+        Assert.True(double.IsNaN(alligator[0].PriceSeries[19]));
+        double lips = s.Median.Take(5).Average();
+        for (var i = 5; i <= 36; i++)
+            lips += (s.Median[i] - lips) / 3;
+        Assert.Equal(lips, alligator[2].PriceSeries[39], 9);
+
+        // AMA 10 (fast 2, slow 13) starts at close 9; at candle 10 the efficiency ratio is |c10 - c0| over the
+        // sum of the 10 changes, and the smoothing constant the square of the ratio's blend of 2/3 and 2/14.
+        var ama = Calc(Script.EnumIndicators.Ama, s).LinesIndicators[0].PriceSeries;
+        var er = Math.Abs(s.Close[10] - s.Close[0]) / Enumerable.Range(1, 10).Sum(i => Math.Abs(s.Close[i] - s.Close[i - 1]));
+        var sc = Math.Pow(er * (2.0 / 3 - 2.0 / 14) + 2.0 / 14, 2);
+        Assert.Equal(s.Close[9] + sc * (s.Close[10] - s.Close[9]), ama[10], 9);
+    }
+
+    [Fact]
+    public void Adx2SmoothsTheDirectionalMovesLikeWilder()
+    {
+        var s = Series(30);
+        // +DI and -DI of candle 14 are the directional moves of candles 1..14 over their true ranges;
+        // the ADX of candle 27 is the mean of the DX of candles 14..27.
+        var adx = Calc(Script.EnumIndicators.Adx2, s).LinesIndicators;
+        double pdm = 0, ndm = 0, tr = 0;
+        for (var i = 1; i <= 14; i++)
+        {
+            double up = s.High[i] - s.High[i - 1], down = s.Low[i - 1] - s.Low[i];
+            pdm += up > down && up > 0 ? up : 0;
+            ndm += down > up && down > 0 ? down : 0;
+            tr += Math.Max(s.High[i] - s.Low[i], Math.Max(Math.Abs(s.High[i] - s.Close[i - 1]), Math.Abs(s.Low[i] - s.Close[i - 1])));
+        }
+        Assert.Equal(100 * pdm / tr, adx[1].PriceSeries[14], 9);
+        Assert.Equal(100 * ndm / tr, adx[2].PriceSeries[14], 9);
+        var dx = Enumerable.Range(14, 14).Select(i => 100 * Math.Abs(adx[1].PriceSeries[i] - adx[2].PriceSeries[i]) / (adx[1].PriceSeries[i] + adx[2].PriceSeries[i]));
+        Assert.Equal(dx.Average(), adx[0].PriceSeries[27], 9);
+    }
+
     static AbstractIndicators FromSource(Script.EnumIndicators name, CandlesSeries series)
     {
         var indicator = new CreateInidicator(name, 0, "").param;

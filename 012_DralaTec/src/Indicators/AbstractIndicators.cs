@@ -43,6 +43,9 @@ namespace DralaTec.Indicators
     [XmlInclude(typeof(IndiBullsPower))]
     [XmlInclude(typeof(IndiChaikinVolatility))]
     [XmlInclude(typeof(IndiEnvelopes))]
+    [XmlInclude(typeof(Alligator))]
+    [XmlInclude(typeof(IndiAdx2))]
+    [XmlInclude(typeof(IndiAma))]
     public partial class AbstractIndicators : ISerializable
     {
         /// <summary>

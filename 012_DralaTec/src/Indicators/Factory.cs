@@ -19,6 +19,9 @@ namespace DralaTec.Indicators
                 case Script.EnumIndicators.Ad: indicator = new IndiAd(); break;
                 case Script.EnumIndicators.Ao: indicator = new IndiAo(); break;
                 case Script.EnumIndicators.Adx: indicator = new IndiAdx(); break;
+                case Script.EnumIndicators.Adx2: indicator = new IndiAdx2(); break;
+                case Script.EnumIndicators.Ama: indicator = new IndiAma(); break;
+                case Script.EnumIndicators.Alligator: indicator = new Alligator(); break;
                 case Script.EnumIndicators.Atr: indicator = new IndiAtr(); break;
                 case Script.EnumIndicators.BollinderBands: indicator = new IndiBollingerBands(); break;
                 case Script.EnumIndicators.BearsPower: indicator = new IndiBearsPower(); break;

@@ -16,135 +16,65 @@ namespace DralaTec.Indicators.Model
 	{
 		#region Method
 
-		/// <summary>
-		/// Defaults are set here because Init is not called when deriving from AbstractIndicators;
-		/// they are added only while the list is empty, so settings already present are kept.
-		/// </summary>
 		public Alligator()
 		{
-			//при наследовании от AbstractIndicators, не вызывается метод Init
-			//в конструкторе устанавливаем параметры
-			if (SettingParam == null)
-				SettingParam = new List<SettingLineParam>();
-			if (SettingParam.Count == 0)
-			{
-				SettingParam.Add(new SettingLineParam("ColorLineAlligatorJow", SettingLineParam.TypeSetting.Color, Color.FromArgb(115, 150, 250)));
-				SettingParam.Add(new SettingLineParam("ColorLineAlligatorTriggerz", SettingLineParam.TypeSetting.Color, Color.FromArgb(250, 95, 120)));
-				SettingParam.Add(new SettingLineParam("ColorLineAlligatorLip", SettingLineParam.TypeSetting.Color, Color.FromArgb(125, 220, 100)));
-				SettingParam.Add(new SettingLineParam("PriceSeries", (int)CfgBelbeNor.EnumTypeLine.Candle));
-				SettingParam.Add(new SettingLineParam("LipEma", ParamIndicators.EnumPriceSeries.EMA));
-				SettingParam.Add(new SettingLineParam("JawEma", ParamIndicators.EnumPriceSeries.SMA));
-				SettingParam.Add(new SettingLineParam("TriggerEma", ParamIndicators.EnumPriceSeries.EMA));
-				// Stores Full only when ConvertToEnums returns Full for this type; any other
-				// result stores Short, as an int.
-				SettingParam.Add(new SettingLineParam("MethodCalcultaion", (int)((ParamIndicators.EnumMethodCalcultaion?)((ParamIndicators.ConvertToEnums(typeof(ParamIndicators.EnumMethodCalcultaion),
-																typeof(DralaTec.Indicators.Model.Alligator)) == ParamIndicators.EnumMethodCalcultaion.Full) ? ParamIndicators.EnumMethodCalcultaion.Full :
-																ParamIndicators.EnumMethodCalcultaion.Short))));
-				SettingParam.Add(new SettingLineParam("ShowLine", 5));
-				SettingParam.Add(new SettingLineParam("Jperiod", 13));
-				SettingParam.Add(new SettingLineParam("Jshift", 8));
-				SettingParam.Add(new SettingLineParam("Tperiod", 8));
-				SettingParam.Add(new SettingLineParam("Tshift", 5));
-				SettingParam.Add(new SettingLineParam("Lperiod", 5));
-				SettingParam.Add(new SettingLineParam("Lshift", 3));
-				SettingParam.Add(new SettingLineParam("ColorLineTrend", SettingLineParam.TypeSetting.Color, Color.FromArgb(50, 250, 88)));
-				SettingParam.Add(new SettingLineParam("TrendVisible", false));
-				SettingParam.Add(new SettingLineParam("WidthLine", SettingLineParam.TypeSetting.TypeInt, 2));
-				SettingParam.Add(new SettingLineParam("TimeFrames", (int)TimeFrame.H1));
-				SettingParam.Add(new SettingLineParam("AddMVPrice", (ParamIndicators.EnumAddingPriceMaValue?)ParamIndicators.EnumAddingPriceMaValue.Close));
-				SettingParam.Add(new SettingLineParam("PeriodMAPrice", 3));
-				SettingParam.Add(new SettingLineParam("DChartShift", 0.0));
-			}
 		}
 
 		/// <summary>
-		/// Reads the typed parameters, then creates the lock object that Calculation needs. The
-		/// calculator is created and initialised once, guarded by isInitParam.
+		/// Three moving averages of the median price, each drawn shifted forward: the jaw (13
+		/// candles, shift 8), the teeth (8, shift 5) and the lips (5, shift 3).
 		/// </summary>
 		public override void Init()
 		{
-			DoubleParam();
-			IntParam();
-			BoolParam();
-			binning = new object();
-			SetUniqID();
-			SetDefaultColors();
-			if (!isInitParam)
+			ShortName = "Alligator";
+			SeparateWindow = false;
+			Parameters = new List<IndicatorParam>
 			{
-				indi = new IndicatorAlligator();
-				indi.Initialize(SettingParam);
-				isInitParam = true;
-			}
+				new IndicatorParam("Price", IndicatorParam.ValueType.Combobox, ParamIndicators.EnumPriceSeries.Median)
+				{
+					ListItem = new VectorSystem<ListItemParametrsCombobox>(typeof(ParamIndicators.EnumPriceSeries))
+				},
+				Method("JawEma", ParamIndicators.EnumMethodCalcultaion.Simple),
+				Method("TriggerEma", ParamIndicators.EnumMethodCalcultaion.Exponential),
+				Method("LipEma", ParamIndicators.EnumMethodCalcultaion.Exponential),
+				Int("Jperiod", 13, 1),
+				Int("Jshift", 8, 0),
+				Int("Tperiod", 8, 1),
+				Int("Tshift", 5, 0),
+				Int("Lperiod", 5, 1),
+				Int("Lshift", 3, 0),
+			};
+			SetLines(new List<SettingLineParam>
+			{
+				new SettingLineParam("ColorLineAlligatorJow") { isShowLine = true, TypeLine = CfgBelbeNor.EnumTypeLine.Line, ClrLine = Color.FromArgb(115, 150, 250), WidthLine = 2 },
+				new SettingLineParam("ColorLineAlligatorTriggerz") { isShowLine = true, TypeLine = CfgBelbeNor.EnumTypeLine.Line, ClrLine = Color.FromArgb(250, 95, 120), WidthLine = 2 },
+				new SettingLineParam("ColorLineAlligatorLip") { isShowLine = true, TypeLine = CfgBelbeNor.EnumTypeLine.Line, ClrLine = Color.FromArgb(125, 220, 100), WidthLine = 2 },
+			});
+		}
+
+		static IndicatorParam Int(string name, int value, int minimum)
+		{
+			return new IndicatorParam(name, IndicatorParam.ValueType.Integer, value) { Minimum = minimum, Maximum = 300, Increment = 1 };
+		}
+
+		static IndicatorParam Method(string name, ParamIndicators.EnumMethodCalcultaion value)
+		{
+			return new IndicatorParam(name, IndicatorParam.ValueType.Combobox, value)
+			{
+				ListItem = new VectorSystem<ListItemParametrsCombobox>(typeof(ParamIndicators.EnumMethodCalcultaion))
+			};
 		}
 
 		/// <summary>
-		/// Returns at once on an empty series or before Init has created the lock object; ds is
-		/// still set first. The lock keeps line rebuilding from interleaving.
+		/// Line 0 is the jaw, line 1 the teeth and line 2 the lips; candle i shows the average of
+		/// candle i - shift.
 		/// </summary>
 		public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
 		{
-			ds = seriesPrice;
-
-			if (seriesPrice.Count == 0 || binning == null)
-				return;
-
-			lock (binning)
-			{
-				IndicatorAlligator i = (IndicatorAlligator)indi;
-
-				// Re-applies SettingParam on every call so edited settings take effect before the
-				// lines are computed.
-				i.Initialize(SettingParam);
-
-				if (settingIndicators != null)
-				{
-					foreach (SettingLines settingLine in settingIndicators)
-					{
-						if (settingLine.name == BaseSourceLine())
-						{
-							// First throws if no "PriceSeries" entry exists; the constructor
-							// always adds one when it fills an empty list. The chart line's type
-							// becomes the price source.
-							SettingLineParam param = SettingParam.First(e => e.name == "PriceSeries");
-							param.type = SettingLineParam.TypeSetting.TypeInt;
-							param.value = (int)settingLine.type;
-						}
-
-						// Chart line settings are overwritten with this indicator's colours only
-						// while lineExist is true.
-						if (settingLine.name == LipLine() && lineExist)
-						{
-							settingLine.type = CfgBelbeNor.EnumTypeLine.Color;
-							settingLine.color = ColorLip;
-						}
-
-						if (settingLine.name == teethLine() && lineExist)
-						{
-							settingLine.type = CfgBelbeNor.EnumTypeLine.Color;
-							settingLine.color = ColorTeeth;
-						}
-
-						if (settingLine.name == jawLine() && lineExist)
-						{
-							settingLine.type = CfgBelbeNor.EnumTypeLine.Color;
-							settingLine.color = ColorJaw;
-						}
-					}
-				}
-
-				// Both lists are rebuilt from scratch, so index i1 in seriesLine and splitLines
-				// refers to the same line.
-				seriesLine = new List<List<SeriesPoint>>();
-				splitLines = new List<List<SourceLine>>();
-
-				for (int i1 = 0; i1 < i.LinesParams.Lines.Count; i1++)
-				{
-					// Each line gets its own clone of the candle series, so no line's calculation
-					// sees another's changes to the input.
-					seriesLine.Add(i.GetDefectLine((ICandlesSeries)seriesPrice.Clone(), i1));
-					splitLines.Add(DivideLines(seriesLine[i1]));
-				}
-			}
+			var price = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, GetParam<ParamIndicators.EnumPriceSeries>("Price"));
+			SetSeriesByIndex(0, Ma.Shift(Ma.Average(price, GetIntParam("Jperiod"), GetParam<ParamIndicators.EnumMethodCalcultaion>("JawEma")), GetIntParam("Jshift")));
+			SetSeriesByIndex(1, Ma.Shift(Ma.Average(price, GetIntParam("Tperiod"), GetParam<ParamIndicators.EnumMethodCalcultaion>("TriggerEma")), GetIntParam("Tshift")));
+			SetSeriesByIndex(2, Ma.Shift(Ma.Average(price, GetIntParam("Lperiod"), GetParam<ParamIndicators.EnumMethodCalcultaion>("LipEma")), GetIntParam("Lshift")));
 		}
 
 		#endregion

@@ -16,125 +16,53 @@ namespace DralaTec.Indicators.Model
 	{
 		#region Method
 
-		/// <summary>
-		/// Defaults are set here because Init is not called when deriving from AbstractIndicators;
-		/// they fill only an empty list, so existing settings survive.
-		/// </summary>
 		public IndiAdx2()
 		{
-			//при наследовании от AbstractIndicators, не вызывается метод Init
-			//в конструкторе устанавливаем параметры
-			if (SettingParam == null)
-				SettingParam = new List<SettingLineParam>();
-			if (SettingParam.Count == 0)
-			{
-				SettingParam.Add(new SettingLineParam("Color", SettingLineParam.TypeSetting.Color, Color.FromArgb(180, 0, 0)));
-				SettingParam.Add(new SettingLineParam("PriceSeries", (int)CfgBelbeNor.EnumTypeLine.Candle));
-				// Stores Full only when ConvertToEnums returns Full for this type; any other
-				// result gives Short.
-				SettingParam.Add(new SettingLineParam("MethodCalcultaion", (int)((ParamIndicators.EnumMethodCalcultaion?)((ParamIndicators.ConvertToEnums(typeof(ParamIndicators.EnumMethodCalcultaion),
-																typeof(DralaTec.Indicators.Model.IndiAdx2)) == ParamIndicators.EnumMethodCalcultaion.Full) ? ParamIndicators.EnumMethodCalcultaion.Full :
-																ParamIndicators.EnumMethodCalcultaion.Short))));
-				SettingParam.Add(new SettingLineParam("ShowLine", true));
-				SettingParam.Add(new SettingLineParam("Period", 14));
-				SettingParam.Add(new SettingLineParam("ColorADX", SettingLineParam.TypeSetting.Color, Color.FromArgb(250, 50, 120)));
-				SettingParam.Add(new SettingLineParam("ADXVisible", true));
-				SettingParam.Add(new SettingLineParam("ColorPlusDi", SettingLineParam.TypeSetting.Color, Color.FromArgb(60, 250, 110)));
-				SettingParam.Add(new SettingLineParam("PlusDIVisible", false));
-				SettingParam.Add(new SettingLineParam("ColorMinusDi", SettingLineParam.TypeSetting.Color, Color.FromArgb(80, 45, 250)));
-				SettingParam.Add(new SettingLineParam("MinusDIVisible", false));
-				SettingParam.Add(new SettingLineParam("WidthLine", SettingLineParam.TypeSetting.TypeInt, 2));
-				SettingParam.Add(new SettingLineParam("TimeFrames", (int)TimeFrame.H1));
-				SettingParam.Add(new SettingLineParam("AddMVPrice", (ParamIndicators.EnumAddingPriceMaValue?)ParamIndicators.EnumAddingPriceMaValue.Close));
-				SettingParam.Add(new SettingLineParam("PeriodMAPrice", 3));
-				SettingParam.Add(new SettingLineParam("DChartShift", 0.0));
-			}
 		}
 
 		/// <summary>
-		/// Creates the lock object needed by Calculation; the IndicatorAdx2 calculator is built and
-		/// initialised only once, guarded by isInitParam.
+		/// Average Directional Index with Wilder's smoothing: line 0 is ADX, line 1 +DI and line 2
+		/// -DI.
 		/// </summary>
 		public override void Init()
 		{
-			DoubleParam();
-			IntParam();
-			BoolParam();
-			binning = new object();
-			SetUniqID();
-			SetDefaultColors();
-			if (!isInitParam)
+			ShortName = "ADX";
+			SeparateWindow = true;
+			Parameters = new List<IndicatorParam>
 			{
-				indi = new IndicatorAdx2();
-				indi.Initialize(SettingParam);
-				isInitParam = true;
-			}
+				new IndicatorParam("Period", IndicatorParam.ValueType.Integer, 14) { Minimum = 1, Maximum = 300, Increment = 1 },
+			};
+			SetLines(new List<SettingLineParam>
+			{
+				new SettingLineParam("ColorADX") { isShowLine = true, TypeLine = CfgBelbeNor.EnumTypeLine.Line, ClrLine = Color.FromArgb(250, 50, 120), WidthLine = 2 },
+				new SettingLineParam("ColorPlusDi") { isShowLine = true, TypeLine = CfgBelbeNor.EnumTypeLine.Line, ClrLine = Color.FromArgb(60, 250, 110), WidthLine = 2 },
+				new SettingLineParam("ColorMinusDi") { isShowLine = true, TypeLine = CfgBelbeNor.EnumTypeLine.Line, ClrLine = Color.FromArgb(80, 45, 250), WidthLine = 2 },
+			});
 		}
 
 		/// <summary>
-		/// Returns early on an empty series or a missing lock object, after setting ds.
+		/// +DM and -DM are the larger of the two directional moves against the previous candle
+		/// (the other one is 0); they and the true range are smoothed over Period, DI = 100 * DM /
+		/// TR, DX = 100 * |+DI - -DI| / (+DI + -DI) and ADX is DX smoothed over Period.
 		/// </summary>
 		public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
 		{
-			ds = seriesPrice;
-
-			if (seriesPrice.Count == 0 || binning == null)
-				return;
-
-			lock (binning)
-			{
-				IndicatorAdx2 i = (IndicatorAdx2)indi;
-
-				// Settings are re-applied on each call so edits reach the calculator before lines
-				// are built.
-				i.Initialize(SettingParam);
-
-				if (settingIndicators != null)
-				{
-					foreach (SettingLines settingLine in settingIndicators)
-					{
-						if (settingLine.name == BaseSourceLine())
-						{
-							// First throws without a "PriceSeries" entry; the chart source line's
-							// type is stored as the price source.
-							SettingLineParam param = SettingParam.First(e => e.name == "PriceSeries");
-							param.type = SettingLineParam.TypeSetting.TypeInt;
-							param.value = (int)settingLine.type;
-						}
-
-						// The ADX, +DI and -DI lines each take their own colour, applied only
-						// while lineExist is true.
-						if (settingLine.name == ADXLine() && lineExist)
-						{
-							settingLine.type = CfgBelbeNor.EnumTypeLine.Color;
-							settingLine.color = ColorADX;
-						}
-
-						if (settingLine.name == PlusDILine() && lineExist)
-						{
-							settingLine.type = CfgBelbeNor.EnumTypeLine.Color;
-							settingLine.color = ColorPlusDi;
-						}
-
-						if (settingLine.name == MinusDILine() && lineExist)
-						{
-							settingLine.type = CfgBelbeNor.EnumTypeLine.Color;
-							settingLine.color = ColorMinusDi;
-						}
-					}
-				}
-
-				seriesLine = new List<List<SeriesPoint>>();
-				splitLines = new List<List<SourceLine>>();
-
-				for (int i1 = 0; i1 < i.LinesParams.Lines.Count; i1++)
-				{
-					// A separate candle clone per line keeps each calculation's input independent,
-					// and both output lists share the index.
-					seriesLine.Add(i.GetDefectLine((ICandlesSeries)seriesPrice.Clone(), i1));
-					splitLines.Add(DivideLines(seriesLine[i1]));
-				}
-			}
+			var period = GetIntParam("Period");
+			var high = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.High);
+			var low = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, ParamIndicators.EnumPriceSeries.Low);
+			var plusDm = high.Select((h, i) => i == 0 ? double.NaN : h - high[i - 1] > low[i - 1] - low[i] ? Math.Max(h - high[i - 1], 0) : 0).ToList();
+			var minusDm = low.Select((l, i) => i == 0 ? double.NaN : low[i - 1] - l > high[i] - high[i - 1] ? Math.Max(low[i - 1] - l, 0) : 0).ToList();
+			var tr = Ma.TrueRange(seriesPrice);
+			if (tr.Count > 0)
+				tr[0] = double.NaN;
+			var smoothedTr = Ma.Calculate2(tr, period, EnumTypeMa.Smma);
+			var plusDi = Ma.Calculate2(plusDm, period, EnumTypeMa.Smma).Select((v, i) => 100 * v / smoothedTr[i]).ToList();
+			var minusDi = Ma.Calculate2(minusDm, period, EnumTypeMa.Smma).Select((v, i) => 100 * v / smoothedTr[i]).ToList();
+			// When both DI are 0 the DX is 0 rather than NaN.
+			var dx = plusDi.Select((p, i) => p + minusDi[i] == 0 ? 0 : 100 * Math.Abs(p - minusDi[i]) / (p + minusDi[i])).ToList();
+			SetSeriesByIndex(0, Ma.Calculate2(dx, period, EnumTypeMa.Smma));
+			SetSeriesByIndex(1, plusDi);
+			SetSeriesByIndex(2, minusDi);
 		}
 
 		/// <summary>

@@ -16,111 +16,58 @@ namespace DralaTec.Indicators.Model
 	{
 		#region Method
 
-		/// <summary>
-		/// Defaults are set here because Init is not called when deriving from AbstractIndicators;
-		/// entries are added only to an empty list, keeping existing settings.
-		/// </summary>
 		public IndiAma()
 		{
-			//при наследовании от AbstractIndicators, не вызывается метод Init
-			//в конструкторе устанавливаем параметры
-			if (SettingParam == null)
-				SettingParam = new List<SettingLineParam>();
-			if (SettingParam.Count == 0)
-			{
-				SettingParam.Add(new SettingLineParam("Color", SettingLineParam.TypeSetting.Color, Color.Red));
-				SettingParam.Add(new SettingLineParam("PriceSeries", (int)CfgBelbeNor.EnumTypeLine.Candle));
-				// Stores Full only when ConvertToEnums returns Full for this type; otherwise
-				// Short.
-				SettingParam.Add(new SettingLineParam("MethodCalcultaion", (int)((ParamIndicators.EnumMethodCalcultaion?)((ParamIndicators.ConvertToEnums(typeof(ParamIndicators.EnumMethodCalcultaion),
-																typeof(DralaTec.Indicators.Model.IndiAma)) == ParamIndicators.EnumMethodCalcultaion.Full) ? ParamIndicators.EnumMethodCalcultaion.Full :
-																ParamIndicators.EnumMethodCalcultaion.Short))));
-				SettingParam.Add(new SettingLineParam("ShowLine", true));
-				SettingParam.Add(new SettingLineParam("Period", 10));
-				SettingParam.Add(new SettingLineParam("EMALen", 2));
-				SettingParam.Add(new SettingLineParam("SMomLen", 13));
-				SettingParam.Add(new SettingLineParam("ColorLineYS", SettingLineParam.TypeSetting.Color, Color.FromArgb(245, 40, 15)));
-				SettingParam.Add(new SettingLineParam("YSVisible", true));
-				SettingParam.Add(new SettingLineParam("WidthLine", SettingLineParam.TypeSetting.TypeInt, 2));
-				SettingParam.Add(new SettingLineParam("TimeFrames", (int)TimeFrame.H1));
-				SettingParam.Add(new SettingLineParam("AddMVPrice", (ParamIndicators.EnumAddingPriceMaValue?)ParamIndicators.EnumAddingPriceMaValue.Close));
-				SettingParam.Add(new SettingLineParam("PeriodMAPrice", 3));
-				SettingParam.Add(new SettingLineParam("DChartShift", 0.0));
-			}
 		}
 
 		/// <summary>
-		/// Creates the lock object Calculation depends on; the IndiAMA calculator is created once,
-		/// guarded by isInitParam.
+		/// Kaufman's adaptive moving average: Period candles give the efficiency ratio, EMALen is
+		/// the fast and SMomLen the slow EMA length between which the smoothing adapts.
 		/// </summary>
 		public override void Init()
 		{
-			DoubleParam();
-			IntParam();
-			BoolParam();
-			binning = new object();
-			SetUniqID();
-			SetDefaultColors();
-			if (!isInitParam)
+			ShortName = "AMA";
+			SeparateWindow = false;
+			Parameters = new List<IndicatorParam>
 			{
-				indi = new IndiAMA();
-				indi.Initialize(SettingParam);
-				isInitParam = true;
-			}
+				new IndicatorParam("Period", IndicatorParam.ValueType.Integer, 10) { Minimum = 1, Maximum = 300, Increment = 1 },
+				new IndicatorParam("EMALen", IndicatorParam.ValueType.Integer, 2) { Minimum = 1, Maximum = 300, Increment = 1 },
+				new IndicatorParam("SMomLen", IndicatorParam.ValueType.Integer, 13) { Minimum = 1, Maximum = 300, Increment = 1 },
+				new IndicatorParam("Price", IndicatorParam.ValueType.Combobox, ParamIndicators.EnumPriceSeries.Close)
+				{
+					ListItem = new VectorSystem<ListItemParametrsCombobox>(typeof(ParamIndicators.EnumPriceSeries))
+				},
+			};
+			SetLines(new List<SettingLineParam>
+			{
+				new SettingLineParam("YS") { isShowLine = true, TypeLine = CfgBelbeNor.EnumTypeLine.Line, ClrLine = Color.FromArgb(245, 40, 15), WidthLine = 2 },
+			});
 		}
 
 		/// <summary>
-		/// Empty input, or a call before Init, returns without computing; ds is assigned first
-		/// regardless.
+		/// The efficiency ratio is the net price change over Period candles divided by the sum of
+		/// the candle-to-candle changes; the smoothing constant is (ER * (fast - slow) + slow)^2
+		/// with fast = 2 / (EMALen + 1) and slow = 2 / (SMomLen + 1). The average starts at the
+		/// price of candle Period - 1.
 		/// </summary>
 		public override void Calculation(ICandlesSeries seriesPrice, List<SettingLines> settingIndicators)
 		{
-			ds = seriesPrice;
-
-			if (seriesPrice.Count == 0 || binning == null)
-				return;
-
-			lock (binning)
+			var period = GetIntParam("Period");
+			var price = ParamIndicators.GetSeriesFromTypeSeries(seriesPrice, GetParam<ParamIndicators.EnumPriceSeries>("Price"));
+			double fast = 2.0 / (GetIntParam("EMALen") + 1), slow = 2.0 / (GetIntParam("SMomLen") + 1);
+			var ama = Enumerable.Repeat(double.NaN, price.Count).ToList();
+			if (price.Count >= period)
+				ama[period - 1] = price[period - 1];
+			for (var i = period; i < price.Count; i++)
 			{
-				IndiAMA i = (IndiAMA)indi;
-
-				// Settings are re-applied each time so changes are picked up.
-				i.Initialize(SettingParam);
-
-				if (settingIndicators != null)
-				{
-					foreach (SettingLines settingLine in settingIndicators)
-					{
-						if (settingLine.name == BaseSourceLine())
-						{
-							// Throws if "PriceSeries" is missing; the source line's type becomes
-							// the price source.
-							SettingLineParam param = SettingParam.First(e => e.name == "PriceSeries");
-							param.type = SettingLineParam.TypeSetting.TypeInt;
-							param.value = (int)settingLine.type;
-						}
-
-						// Only the YS line is recoloured, using Color, and only while lineExist is
-						// true.
-						if (settingLine.name == YSLine() && lineExist)
-						{
-							settingLine.type = CfgBelbeNor.EnumTypeLine.Color;
-							settingLine.color = Color;
-						}
-					}
-				}
-
-				seriesLine = new List<List<SeriesPoint>>();
-				splitLines = new List<List<SourceLine>>();
-
-				for (int i1 = 0; i1 < i.LinesParams.Lines.Count; i1++)
-				{
-					// Each line index works on a fresh clone of the candles, and seriesLine and
-					// splitLines stay aligned by index.
-					seriesLine.Add(i.GetDefectLine((ICandlesSeries)seriesPrice.Clone(), i1));
-					splitLines.Add(DivideLines(seriesLine[i1]));
-				}
+				var volatility = 0.0;
+				for (var j = i - period + 1; j <= i; j++)
+					volatility += Math.Abs(price[j] - price[j - 1]);
+				var er = volatility == 0 ? 0 : Math.Abs(price[i] - price[i - period]) / volatility;
+				var sc = Math.Pow(er * (fast - slow) + slow, 2);
+				ama[i] = ama[i - 1] + sc * (price[i] - ama[i - 1]);
 			}
+			SetSeriesByIndex(0, ama);
 		}
 
 		/// <summary>

@@ -86,11 +86,11 @@ namespace ModulSolution.View.UC
             _start = 0;
             
 
-            _prevInstrument = brm.InstrumentName;
-            _prevTimeFrame = brm.SelectTimeFrame.TimeFrame;
-            _prevTypeTimeFrame = brm.SelectTimeFrame.TimeFrameType;
+            _prevInstrument = brm.Instrument;
+            _prevTimeFrame = brm.Timeframe;
+            _prevTypeTimeFrame = brm.TypeTimeframe;
 
-            var uc = brm.OnlyCandleByTimeFrame().Where(s => true).ToList();
+            var uc = brm.FinInfoBaseInstruments.FinInfo.CandlesItemsCompress.Where(s => true).ToList();
             // Candles are appended, not replaced, so calling this twice leaves earlier candles in
             // the list ahead of the new ones.
             _candleModelslist.AddRange(uc);
@@ -111,8 +111,8 @@ namespace ModulSolution.View.UC
 
             // Timeframes 1, 5, 15 and 20 anchor the visible range to the right and all other
             // timeframes to the left.
-            if (brm.SelectTimeFrame.TimeFrame == 1 || brm.SelectTimeFrame.TimeFrame == 5 ||
-                brm.SelectTimeFrame.TimeFrame == 15 || brm.SelectTimeFrame.TimeFrame == 20)
+            if (brm.Timeframe == 1 || brm.Timeframe == 5 ||
+                brm.Timeframe == 15 || brm.Timeframe == 20)
             {
                 _axisX.Range.Side = RangeSide.Right;
                 _axisX.Range.Side = RangeSide.Right;
@@ -134,10 +134,10 @@ namespace ModulSolution.View.UC
         public void VisibleDealOnGrafik(StatisticDeals deal)
         {
             //Находим дату в наших свечах
-            var d = deal.OpenDealTime.Date;
-            var t = deal.OpenDealTime.TimeOfDay;
+            var d = deal.DateTimeEnter.Date;
+            var t = deal.DateTimeEnter.TimeOfDay;
 
-            bool b = _candleModelslist.Any(item => item.OpenTime.Date == d && item.OpenTime.TimeOfDay <= t);
+            bool b = _candleModelslist.Any(item => item.DateTime.Date == d && item.DateTime.TimeOfDay <= t);
 
             if (!b)
                 return;
@@ -145,42 +145,42 @@ namespace ModulSolution.View.UC
             // The Any check above tests for a candle at or before the deal time on that date, but
             // this lookup needs an exact match of open time. With no exact match, number is null
             // and IndexOf returns -1, so the marker goes at X = -1.
-            var number = _candleModelslist.FindLast(item => item.OpenTime.Date == d && item.OpenTime.TimeOfDay == t);
+            var number = _candleModelslist.FindLast(item => item.DateTime.Date == d && item.DateTime.TimeOfDay == t);
 
             var index = _candleModelslist.IndexOf(number);
 
             string type;
 
-            if (deal.Direction.Contains(Options.Sell))
+            if (deal.TypeDirection == BelbeNor.Config.CfgBelbeNor.TypeTorgShort)
                 type = "\nSell";
             else
                 type = "\nBuy";
 
-            var point = new SeriesPoint(index, deal.OpenDealPrice);
+            var point = new SeriesPoint(index, deal.PriceEnter);
 
             ChartSource.DataPointStatic.Add(new ChartPoint(point, "Open Deal\nIndex: " + index + "\nPrice: "
-            + deal.OpenDealPrice.ToString() + "\nTime: " + deal.OpenDealTime.ToString() + type),
-            deal.Direction, deal.OpenDealTime);
+            + deal.PriceEnter.ToString() + "\nTime: " + deal.DateTimeEnter.ToString() + type),
+            deal.TypeDirection, deal.DateTimeEnter);
 
             // Year 1 is the year of DateTime.MinValue, taken here to mean the deal is still open,
             // so only the opening marker is added.
-            if (deal.ClosingDealTime.Year == 1)
+            if (deal.DateTimeExit.Year == 1)
                 return;
 
             //Находим дату закрытия в наших свечах
-            var cd = deal.ClosingDealTime.Date;
-            var ct = deal.ClosingDealTime.TimeOfDay;
+            var cd = deal.DateTimeExit.Date;
+            var ct = deal.DateTimeExit.TimeOfDay;
 
-            number = _candleModelslist.FindLast(item => item.OpenTime.Date == cd && item.OpenTime.TimeOfDay == ct);
+            number = _candleModelslist.FindLast(item => item.DateTime.Date == cd && item.DateTime.TimeOfDay == ct);
 
             index = _candleModelslist.IndexOf(number);
 
-            var pointClose = new SeriesPoint(index, deal.ClosingDealPrice);
+            var pointClose = new SeriesPoint(index, deal.PriceExit);
 
             // The close marker reuses the Sell or Buy label built from the opening direction.
             ChartSource.DataPointStatic.Add(new ChartPoint(pointClose, "Close Deal\nIndex: " + index + "\nPrice: "
-            + deal.ClosingDealPrice.ToString() + "\nTime: " + deal.ClosingDealTime.ToString() + type),
-            deal.Direction, deal.ClosingDealTime);
+            + deal.PriceExit.ToString() + "\nTime: " + deal.DateTimeExit.ToString() + type),
+            deal.TypeDirection, deal.DateTimeExit);
 
 
 
@@ -201,8 +201,8 @@ namespace ModulSolution.View.UC
             // GetChartData hands to the chart. With an empty list, Min and Max throw.
             var enumeratble = _candleModelslist.ToList().GetRange(_start, _end - _start).ToList();
 
-            var yMin = enumeratble.Min(x => x.MinPrice);
-            var yMax = enumeratble.Max(x => x.MaxPrice);
+            var yMin = enumeratble.Min(x => x.Low);
+            var yMax = enumeratble.Max(x => x.High);
 
             // A quarter of the range is added above and below. Example: a low of 100 and a high of
             // 120 give an axis from 95 to 125.
@@ -288,8 +288,8 @@ namespace ModulSolution.View.UC
                 // and both date and time fields are cleared.
                 var candle = _candleModelslist.ToList()[point];
 
-                TxbxDateCandle.Text = candle.SecurityId.DateSecurity.CorrectFormatDate();
-                TxbxTimeCandle.Text = candle.SecurityId.TimeSecurity.CorrectFormatTime();
+                TxbxDateCandle.Text = candle.DateTime.ToShortDateString();
+                TxbxTimeCandle.Text = candle.DateTime.ToLongTimeString();
 
             }
             catch (Exception ex)

@@ -66,6 +66,64 @@ namespace BelbeNor.Models
 
         #endregion
 
+        #region Хранилище истории
+
+        /// <summary>
+        /// Хранилище истории и его файлы
+        /// </summary>
+        public HistoryStorageModel Storage { get; } = new HistoryStorageModel();
+
+        /// <summary>
+        /// Имена подключенных файлов хранилища
+        /// </summary>
+        public ObservableCollection<string> HistoryStorages { get; } = new ObservableCollection<string>();
+
+        public HistoryStorageServer ServerConnect { get; } = new HistoryStorageServer();
+
+        /// <summary>
+        /// Сценарии роботов из файлов сценариев хранилища
+        /// </summary>
+        public ObservableCollection<ScenariesModel> ScenariesItems { get; } = new ObservableCollection<ScenariesModel>();
+
+        /// <summary>
+        /// Категории хранения истории
+        /// </summary>
+        public static List<CategoryHistoryModel> CategoryOfHistoryStorages { get; } = new List<CategoryHistoryModel>();
+
+        public void AddStorage(string storage)
+        {
+            if (!HistoryStorages.Contains(storage))
+                HistoryStorages.Add(storage);
+        }
+
+        /// <summary>
+        /// Отключить файл истории от источника данных на сервере
+        /// </summary>
+        public void RemoveHistoryStorage(string name, string link, string category, int timeFrame)
+        {
+            ServerConnect.RemoveHistoryStorage(name, link);
+        }
+
+        /// <summary>
+        /// Передать параметры хранилища; changed - имена измененных параметров
+        /// </summary>
+        public void UpdateStorageParams(List<string> changed, string name, int priority, string stgName, string stgVersion,
+            int dataType, bool filesOptimize, bool isNew, bool notDelHistory, int deepKeepHistory)
+        {
+            if (changed.Contains("name"))
+                ServerConnect.CreateDataSource(name, priority, dataType);
+            Storage.Name = name;
+            Storage.Priority = priority;
+            Storage.StgName = stgName;
+            Storage.StgVersion = stgVersion;
+            Storage.DataType = dataType;
+            Storage.FilesOptimize = filesOptimize;
+            Storage.NotDelHistory = notDelHistory;
+            Storage.DeepKeepHistory = deepKeepHistory;
+        }
+
+        #endregion
+
         #region Мастер загрузки из файла
 
         /// <summary>

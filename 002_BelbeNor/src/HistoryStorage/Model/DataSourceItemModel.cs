@@ -377,6 +377,34 @@ namespace HistoryStorage.Model
             set { _typeInterval = value; OnPropertyChanged(); }
         }
 
+        #region Файл хранилища истории
+
+        /// <summary>
+        /// Путь к файлу хранилища (*.dump)
+        /// </summary>
+        public string Link { get; set; }
+
+        public string Category { get; set; }
+
+        public int AllRecordCount { get; set; }
+
+        public int MaxDaysRecord { get; set; }
+
+        public DateTime LastRecord { get; set; }
+
+        public int DocType { get; set; }
+
+        public bool DoWeDeleteOldRecords { get; set; }
+
+        public int SecBetweenRecords { get; set; }
+
+        /// <summary>
+        /// Сценарий, к которому относится файл
+        /// </summary>
+        public BelbeNor.Models.Model.ScenariesModel Scenaries { get; set; }
+
+        #endregion
+
         /// <summary>
         /// Drops the candles loaded into the model.
         /// </summary>

@@ -125,6 +125,33 @@ namespace BelbeNor.Models.Model
         }
         #endregion
 
+        #region Робот сценария
+
+        public int NumberScenries { get; set; }
+
+        /// <summary>
+        /// Робот, который торгует по сценарию
+        /// </summary>
+        public RobotAccount Account { get; set; }
+
+        public string TerminalName { get; set; }
+
+        /// <summary>
+        /// Место робота в цикле роботов терминала
+        /// </summary>
+        public int PositionInCycle { get; set; }
+
+        /// <summary>
+        /// Записать сценарий в файл XML
+        /// </summary>
+        public void Save(string file)
+        {
+            using (var stream = System.IO.File.Create(file))
+                new XmlSerializer(GetType()).Serialize(stream, this);
+        }
+
+        #endregion
+
        #region ctor
 
         public ScenariesModel()

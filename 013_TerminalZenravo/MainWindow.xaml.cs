@@ -8,9 +8,13 @@ using System.Text;
 using System.Windows;
 using System.Windows.Threading;
 using Adapter;
+using Adapter.Model;
+using Adapter.Quik;
+using Adapter.Quik.View;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Notice;
 using BelbeNor.Models;
+using BelbeNor.Table;
 using cynolor.Controls.WPF;
 using DevExpress.Xpf.Docking;
 using DralaTec.Model;
@@ -103,6 +107,7 @@ namespace TerminalZenravo
 
             AllTerminal = new AllTerminals(MainSettings) { MainDispatcher = Dispatcher, PathSave = _pathData };
             AllTerminal.LoadTerminals();
+            ToListFromGrid();
             _noticeSender = new NoticeSender(MainSettings.NoticeSet);
             AllTerminal.OnAlertSignals += AllTerminal_OnAlertSignals;
 
@@ -178,6 +183,41 @@ namespace TerminalZenravo
         public void AddDockPanelModuls(DocumentPanel panel)
         {
             LM.DockController.Dock(panel, DocPanel);
+        }
+
+        #endregion
+
+        #region Терминалы
+
+        /// <summary>
+        /// Подключения всех терминалов в таблицу главного окна
+        /// </summary>
+        public void ToListFromGrid()
+        {
+            DtgdTerminals.ItemsSource = AllTerminal.Terminals.SelectMany(t => t.ListTerminalInfo).ToList();
+        }
+
+        private void BtnAddTerminal_Click(object sender, RoutedEventArgs e)
+        {
+            EditQuik(false, new QuikItem { TypeTerminal = QuikClass.NameQuik, IsUse = true, AccountsPairs = new ObservableCollection<AccountsPair>() });
+        }
+
+        private void BtnEditTerminal_Click(object sender, RoutedEventArgs e)
+        {
+            if (DtgdTerminals.SelectedItem is QuikItem item)
+                EditQuik(true, item);
+        }
+
+        /// <summary>
+        /// Окно подключения QUIK (счета отдает коннектор QUIK); сохраненное окном подключение получает коннектор
+        /// </summary>
+        private void EditQuik(bool edit, QuikItem item)
+        {
+            var quik = (QuikClass)AllTerminal.GetOrCreateTerminal(QuikClass.NameQuik);
+            new NewQuikView(edit, item, quik) { Owner = this }.ShowDialog();
+            if (StaticAdapter.Settings.Quik.Contains(item))
+                AllTerminal.AddTerminal(item);
+            ToListFromGrid();
         }
 
         #endregion

@@ -22,6 +22,9 @@ public class TerminalSettingsTests
             AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "LS1", ClientCode = "CS1" } }
         };
         var first = new AllTerminals(null) { PathSave = path };
+        // окно NewQuikView кладет подключение в настройки QUIK, главное окно подает его AllTerminals
+        first.GetOrCreateTerminal(QuikClass.NameQuik);
+        StaticAdapter.Settings.Quik.Add(quik);
         first.AddTerminal(quik);
         first.AddTerminal(new CgateItem { Name = "P1", TypeTerminal = Adapter.Plaza2.Plaza2.NamePlaza2, IsUse = true });
         first.SaveTerminals();

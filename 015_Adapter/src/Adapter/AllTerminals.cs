@@ -61,22 +61,33 @@ namespace Adapter
         /// </summary>
         public AbstractTerminal AddTerminal(ITerminalInfo terminalInfo)
         {
-            if (!DataTermGlobal.TryGetValue(terminalInfo.TypeTerminal, out var terminal))
-            {
-                terminal = CreateTerminal(terminalInfo.TypeTerminal);
-                if (terminal == null)
-                {
-                    Raise_OnSomething("Неизвестный тип терминала " + terminalInfo.TypeTerminal);
-                    return null;
-                }
-                Register(terminalInfo.TypeTerminal, terminal);
-            }
+            var terminal = GetOrCreateTerminal(terminalInfo.TypeTerminal);
+            if (terminal == null)
+                return null;
             if (!terminal.ListTerminalInfo.Contains(terminalInfo))
             {
                 terminal.ListTerminalInfo.Add(terminalInfo);
                 // новая настройка остается в настройках коннектора (их сохраняет SaveSettings)
                 if (terminal.GetTerminalSetting()?.Contains(terminalInfo) != true)
                     terminal.AddTerminalSetting(terminalInfo);
+            }
+            return terminal;
+        }
+
+        /// <summary>
+        /// Коннектор терминала этого типа (создается, если его еще нет; окно настройки подключения берет у него счета)
+        /// </summary>
+        public AbstractTerminal GetOrCreateTerminal(string typeTerminal)
+        {
+            if (!DataTermGlobal.TryGetValue(typeTerminal, out var terminal))
+            {
+                terminal = CreateTerminal(typeTerminal);
+                if (terminal == null)
+                {
+                    Raise_OnSomething("Неизвестный тип терминала " + typeTerminal);
+                    return null;
+                }
+                Register(typeTerminal, terminal);
             }
             return terminal;
         }

@@ -38,6 +38,14 @@ namespace DralaTec.Indicators
     [XmlInclude(typeof(IndiAo))]
     [XmlInclude(typeof(IndiAdx))]
     [XmlInclude(typeof(IndiStochastic))]
+    [XmlInclude(typeof(IndiBollingerBands))]
+    [XmlInclude(typeof(IndiBearsPower))]
+    [XmlInclude(typeof(IndiBullsPower))]
+    [XmlInclude(typeof(IndiChaikinVolatility))]
+    [XmlInclude(typeof(IndiEnvelopes))]
+    [XmlInclude(typeof(Alligator))]
+    [XmlInclude(typeof(IndiAdx2))]
+    [XmlInclude(typeof(IndiAma))]
     public partial class AbstractIndicators : ISerializable
     {
         /// <summary>

@@ -174,6 +174,11 @@ namespace DralaTec.Model
 
         public string ClientCode { get; set; }
 
+        /// <summary>
+        /// Торговый день сигнала
+        /// </summary>
+        public System.DateTime trade_day { get; set; }
+
         public string Account { get; set; }
 
         public IOrders Order { get; set; }

@@ -119,6 +119,11 @@ namespace DralaTec.Model.ModelsForRobots
             }
         }
 
+        /// <summary>
+        /// Торговля круглосуточно, без выходных (24/7)
+        /// </summary>
+        public bool is_24_7_model { get; set; }
+
         public bool IsUse
         {
             get { return _isUse; }

@@ -1,10 +1,7 @@
 using System;
-using Adapter.Data;
 using DralaTec.Data;
-using DralaTec.Function;
 using DralaTec.Model;
 using DralaTec.Model.ModelsForRobots;
-using DralaTec.Model.ModelsFromScript;
 
 namespace Adapter.Logic
 {

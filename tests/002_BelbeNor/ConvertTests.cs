@@ -57,3 +57,35 @@ public class ConvertTests
         Assert.Equal((101f, 104f, 102f, 103f, 1002L, 12, 22), (last.Low[0], last.High[0], last.Open[0], last.Close[0], last.Volume[0], last.TickVolume[0], last.RealVolume[0]));
     }
 }
+
+public class ConvertTimeFrameTests
+{
+    [Fact]
+    public void SourceMinuteCandlesAreConvertedToFiveMinutesOrSticksAndWritten()
+    {
+        var start = new DateTime(2016, 3, 1, 10, 0, 0);
+        var test = new HistoryStorage.Model.TimeFrameTestItem { TestDataTimeFrame = new TimeFrameItem { Period = 1, Type = "Minutes", Symbol = "SBER" } };
+        for (int i = 0; i < 10; i++)
+            test.Candles.Add(new CandleModel { DateTime = start.AddMinutes(i), Open = 100 + i, High = 102 + i, Low = 99 + i, Close = 101 + i, Volume = 10 });
+        var storages = new BelbeNor.Models.Storages();
+        storages.SourceData.Add(new HistoryStorage.Model.DataSourceItemModel { ListRootKeys = { @"Src\SBER\M0", @"Src\SBER\M1" }, Symbol = "SBER", TimeFrameListTest = { null, test } });
+
+        var model = new HistoryStorage.Model.DataSourceItemModel(@"Src\SBER\M1", storages);
+        var tmp = model.TimeFrameListTest[model.Index];
+        var fin = new FinInfoInstrument(tmp.TestDataTimeFrame);
+        var series = storages.TimeFrameTransform.StartTimeFrameTransform(tmp, 1, 5, fin, false, 1000, 5);
+        var sticks = storages.TimeFrameTransform.StartTimeFrameTransform(tmp, 1, 5, new FinInfoInstrument(), true, 3, 5);
+        var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "SBER.txt");
+        new HistoryStorage.Model.StockReaderWriter(new HistoryStorage.Model.DataSourceItemModel { SeriesOfCandles = series.GetSeriesOfCandles(), Symbol = "SBER" })
+            .WriteFile(file, fin, null);
+        var rows = File.ReadAllLines(file).SkipWhile(l => l != "<DATA>").Skip(2).Select(l => l.Split('|')).ToList();
+        Directory.Delete(Path.GetDirectoryName(file), true);
+
+        Assert.Equal("SBER", model.Symbol);
+        Assert.Equal((100.0, 106.0, 99.0, 105.0, 50.0), (series.Candles[0].Open, series.Candles[0].High, series.Candles[0].Low, series.Candles[0].Close, series.Candles[0].Volume));
+        Assert.Equal((4, 109.0, 30.0), (sticks.Count, sticks.Candles[3].Open, sticks.Candles[0].Volume));
+        Assert.Equal(2, rows.Count);
+        Assert.Equal(new[] { "105", "111", "104", "110" }, new[] { rows[1][1], rows[1][3], rows[1][4], rows[1][5] });
+        Assert.Equal(start.AddMinutes(5), DateTime.Parse(rows[1][6]));
+    }
+}

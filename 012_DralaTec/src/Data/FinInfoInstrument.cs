@@ -174,6 +174,24 @@ namespace DralaTec.Data
         [XmlIgnore]
         public bool IsSecondTimeFrame { get; set; } = true;
 
+        public FinInfoInstrument()
+        {
+        }
+
+        /// <summary>
+        /// Финансовая информация по таймфрейму инструмента
+        /// </summary>
+        public FinInfoInstrument(TimeFrameItem timeFrame)
+        {
+            TimeFrame = timeFrame;
+        }
+
+        /// <summary>
+        /// Свечи для записи в файл истории
+        /// </summary>
+        [XmlIgnore]
+        public BelbeNor.Models.SeriesOfCandles SeriesOfCandles { get; set; }
+
         /// <summary>
         ///     Установка времени фрейма
         /// </summary>

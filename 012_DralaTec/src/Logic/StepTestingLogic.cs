@@ -10,6 +10,16 @@ namespace DralaTec.Logic
 {
     public class StepTestingLogic
     {
+        private static StepTestingLogic _instance;
+
+        /// <summary>
+        /// Логика пошагового теста, одна на программу
+        /// </summary>
+        public static object GetInstance(object chartSetting, object actions, object storages, object robot, object terminals)
+        {
+            return _instance ?? (_instance = new StepTestingLogic());
+        }
+
         public void CompressTo(FinInfoInstrument tf, bool isMain)
         {
             // Свечи основного ряда (или ряда пошагового теста) сжимаются в таймфрейм инструмента

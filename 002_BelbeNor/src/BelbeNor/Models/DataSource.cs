@@ -16,6 +16,19 @@ namespace BelbeNor.Models
         }
 
         /// <summary>
+        /// "Add": добавить источник с описанием инструмента в хранилище
+        /// </summary>
+        public void StartUsingDataSource(string action, DataSourceItemModel item, SymbolDetailModel detail, bool isNew)
+        {
+            if (action != "Add")
+                return;
+            if (detail != null)
+                item.SymbolDetails = new ObservableCollection<SymbolDetailModel> { detail };
+            if (isNew || !_storages.SourceData.Contains(item))
+                _storages.SourceData.Add(item);
+        }
+
+        /// <summary>
         /// Набор источников данных хранилища
         /// </summary>
         public ObservableCollection<DataSourceItemModel> DscCollect

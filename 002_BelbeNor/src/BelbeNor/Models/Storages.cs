@@ -6,6 +6,7 @@ using BelbeNor.Models.Model;
 using BelbeNor.Models.Structure;
 using BelbeNor.ViewModel.DataSourcesVm;
 using DralaTec.Data;
+using HistoryStorage.Logic;
 using HistoryStorage.Model;
 
 namespace BelbeNor.Models
@@ -14,6 +15,14 @@ namespace BelbeNor.Models
     /// Хранилища истории: источники данных, инструменты хранилища и финансовая информация
     /// по инструментам для тестов на истории.
     /// </summary>
+    /// <summary>
+    /// Действия пошагового теста: настройки его графика
+    /// </summary>
+    public class StorageActions
+    {
+        public object TschartSetting { get; set; }
+    }
+
     public class Storages
     {
         #region Источники данных
@@ -63,6 +72,19 @@ namespace BelbeNor.Models
         /// Инструменты Transaq, из которых выбираются инструменты хранилища
         /// </summary>
         public List<Transaq.Instrument> StorageTransaqInstruments { get; } = new List<Transaq.Instrument>();
+
+        #endregion
+
+        #region Конвертация таймфреймов
+
+        public TimeFrameTransform TimeFrameTransform { get; } = new TimeFrameTransform();
+
+        public RequestToStorage RequestToStorage { get; }
+
+        /// <summary>
+        /// Действия пошагового теста
+        /// </summary>
+        public StorageActions Actions { get; } = new StorageActions();
 
         #endregion
 
@@ -287,6 +309,7 @@ namespace BelbeNor.Models
         public Storages()
         {
             DataSource = new DataSource(this);
+            RequestToStorage = new RequestToStorage(this);
             DataSourceStorageProvider = new ItemsProvider<DataSourceItemModel>(SourceData);
         }
     }

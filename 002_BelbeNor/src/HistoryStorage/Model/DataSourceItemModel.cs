@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows;
 using System.Xml.Serialization;
@@ -377,6 +378,100 @@ namespace HistoryStorage.Model
             set { _typeInterval = value; OnPropertyChanged(); }
         }
 
+        #region Наборы данных источника (корневые ключи) и конвертация
+
+        /// <summary>
+        /// Корневые ключи источника: пути его наборов данных
+        /// </summary>
+        public List<string> ListRootKeys { get; set; } = new List<string>();
+
+        /// <summary>
+        /// Номер выбранного набора в ListRootKeys
+        /// </summary>
+        public int Index { get; set; }
+
+        /// <summary>
+        /// Ключ нового набора
+        /// </summary>
+        public string New { get; set; }
+
+        /// <summary>
+        /// Части ключа таймфрейма набора
+        /// </summary>
+        public List<string> KeyTimeFrame { get; set; } = new List<string>();
+
+        /// <summary>
+        /// Наборы старых файлов записаны без шага цены
+        /// </summary>
+        public bool WithStep { get; set; } = true;
+
+        public string Symbol { get; set; }
+
+        public string TfShortDescription { get; set; }
+
+        public string DescriptionDataSource { get; set; }
+
+        /// <summary>
+        /// Тип свечей набора: 1 - свечи, 2 - стики, 3 - тики
+        /// </summary>
+        public int TypeShortDescriptionCode { get; set; }
+
+        public int PeriodTimeFrame { get; set; }
+
+        public double PriceStep { get; set; }
+
+        public TimeFrameTransformModel.TimeFrameItem FilterExecutingSecurities { get; set; }
+
+        /// <summary>
+        /// Таймфреймы тестов по наборам (по номеру в ListRootKeys)
+        /// </summary>
+        [XmlIgnore]
+        public List<TimeFrameTestItem> TimeFrameListTest { get; set; } = new List<TimeFrameTestItem>();
+
+        [XmlIgnore]
+        public SeriesOfCandles SeriesOfCandles { get; set; }
+
+        public string HistoryDataSetName { get; set; }
+
+        public string FilterTypeDataSource { get; set; }
+
+        public bool FilterCheckedRootKeys { get; set; }
+
+        public string FilterRootKey { get; set; }
+
+        public int PathPosition { get; set; }
+
+        public int PositionRootKey { get; set; }
+
+        public List<RadioSetTypeDataSource> RadioSetTypeDataSourceList { get; set; } = new List<RadioSetTypeDataSource>();
+
+        /// <summary>
+        /// Свечи выбранного набора
+        /// </summary>
+        public SeriesOfCandles GetTimeFrameCandles()
+        {
+            var test = Index < TimeFrameListTest.Count ? TimeFrameListTest[Index] : null;
+            if (test == null)
+                return SeriesOfCandles ?? new SeriesOfCandles();
+            var series = new TimeFrameTransformModel.CandlesSeries();
+            test.Candles.ForEach(series.Add);
+            return series.GetSeriesOfCandles();
+        }
+
+        /// <summary>
+        /// Перенести свечи набора New в источник model
+        /// </summary>
+        public void Decompress(DataSourceItemModel model)
+        {
+            var index = ListRootKeys.IndexOf(New);
+            model.TimeFrameListTest = index >= 0 && index < TimeFrameListTest.Count
+                ? new List<TimeFrameTestItem> { TimeFrameListTest[index] }
+                : new List<TimeFrameTestItem>();
+            model.SeriesOfCandles = SeriesOfCandles;
+        }
+
+        #endregion
+
         #region Файл хранилища истории
 
         /// <summary>
@@ -420,6 +515,38 @@ namespace HistoryStorage.Model
         /// </summary>
         public DataSourceItemModel()
         {
+        }
+
+        /// <summary>
+        /// Источник набора rootKey: данные источника хранилища, где есть этот набор
+        /// </summary>
+        public DataSourceItemModel(string rootKey, Storages storages)
+        {
+            var source = storages.SourceData.FirstOrDefault(s => s.ListRootKeys.Contains(rootKey));
+            New = rootKey;
+            if (source == null)
+            {
+                ListRootKeys = new List<string> { rootKey };
+                KeyTimeFrame = rootKey.Split('\\').ToList();
+                return;
+            }
+            ListRootKeys = source.ListRootKeys;
+            Index = ListRootKeys.IndexOf(rootKey);
+            KeyTimeFrame = source.KeyTimeFrame;
+            WithStep = source.WithStep;
+            Symbol = source.Symbol;
+            Period = source.Period;
+            PeriodTimeFrame = source.PeriodTimeFrame;
+            PriceStep = source.PriceStep;
+            TfShortDescription = source.TfShortDescription;
+            DescriptionDataSource = source.DescriptionDataSource;
+            TypeShortDescriptionCode = source.TypeShortDescriptionCode;
+            FilterExecutingSecurities = source.FilterExecutingSecurities;
+            TimeFrameListTest = source.TimeFrameListTest;
+            SeriesOfCandles = source.SeriesOfCandles;
+            FilterRootKey = source.FilterRootKey;
+            PositionRootKey = source.PositionRootKey;
+            RadioSetTypeDataSourceList = source.RadioSetTypeDataSourceList;
         }
 
         /// <summary>

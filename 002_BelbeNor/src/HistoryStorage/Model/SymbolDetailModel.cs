@@ -14,6 +14,28 @@ namespace HistoryStorage.Model
     [Serializable]
     public class SymbolDetailModel : ViewModelBase, ISerializable, ISymbolDetailModel
     {
+        #region Период и подробный анализ конвертированных данных
+
+        public string BeginPeriod { get; set; }
+
+        public string EndPeriod { get; set; }
+
+        public bool OpenParam { get; set; }
+
+        public bool OpenParamShow { get; set; }
+
+        public bool CloseParam { get; set; }
+
+        public bool CloseParamShow { get; set; }
+
+        public string FilterRootKey { get; set; }
+
+        public int PathPosition { get; set; }
+
+        public bool FilterCheckedRootKeys { get; set; }
+
+        #endregion
+
         #region Protected members
         /// <summary>
         /// Datasource

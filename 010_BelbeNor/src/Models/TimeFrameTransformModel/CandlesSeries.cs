@@ -86,6 +86,20 @@ namespace BelbeNor.Models.TimeFrameTransformModel
             _countInLast = 0;
         }
 
+        /// <summary>
+        /// Свечи ряда для записи в файл истории
+        /// </summary>
+        public SeriesOfCandles GetSeriesOfCandles()
+        {
+            var candles = new ServerTime[Candles.Count];
+            for (var i = 0; i < candles.Length; i++)
+            {
+                var c = Candles[i];
+                candles[i] = new ServerTime(c.DateTime, (decimal)c.Open, (decimal)c.High, (decimal)c.Low, (decimal)c.Close, (int)c.Volume, 0, 0, 0, 0, 0);
+            }
+            return new SeriesOfCandles { Candles = candles };
+        }
+
         public object Clone()
         {
             var copy = new CandlesSeries

@@ -77,8 +77,11 @@ namespace BelbeNor.Table.TableClass
             IsCrypto = true;
         }
 
+        [NonSerialized]
+        private Terminals.ITerminal _terminal;
+
         [System.Xml.Serialization.XmlIgnore]
-        public Terminals.ITerminal Terminal { get; set; }
+        public Terminals.ITerminal Terminal { get => _terminal; set => _terminal = value; }
 
         public Board Board { get; set; }
 

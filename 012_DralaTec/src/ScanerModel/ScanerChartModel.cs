@@ -96,6 +96,11 @@ namespace DralaTec.ScanerModel
             set { _thickness = value; }
         }
 
+        /// <summary>
+        /// Цвет всплывающей подсказки линии
+        /// </summary>
+        public C BalloonColor { get; set; }
+
         public  C Color
         {
             get { return _color; }

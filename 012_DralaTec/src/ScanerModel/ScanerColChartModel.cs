@@ -30,7 +30,7 @@ namespace DralaTec.ScanerModel
         /// <summary>
         /// Panels used for drawing. Each series' Pane value refers to one of them.
         /// </summary>
-        private List<int> _panes;//количество панелей для вывода
+        private List<ScanerPaneModel> _panes;//количество панелей для вывода
         /// <summary>
         /// Sizes of the panels, listed in the same order as Panes.
         /// </summary>
@@ -41,6 +41,21 @@ namespace DralaTec.ScanerModel
         /// </summary>
         public System.Collections.ObjectModel.ObservableCollection<ChartLineSettingScanerModel> ChartSettings { get; set; } = new System.Collections.ObjectModel.ObservableCollection<ChartLineSettingScanerModel>();
         public System.Collections.ObjectModel.ObservableCollection<ChartLineSettingScanerModel> ColChartLine { get; set; } = new System.Collections.ObjectModel.ObservableCollection<ChartLineSettingScanerModel>();
+
+        /// <summary>
+        /// Оси графика
+        /// </summary>
+        public ScanerAxisModel Axis { get; set; } = new ScanerAxisModel();
+
+        /// <summary>
+        /// Фон графика; прозрачный - фон не закрашивается
+        /// </summary>
+        public System.Drawing.Color ColorFon { get; set; } = System.Drawing.Color.Transparent;
+
+        /// <summary>
+        /// Положение легенды; Center - легенда скрыта
+        /// </summary>
+        public LegendAlignment LegendAlignment { get; set; }
 
         public string СhartName
         {
@@ -59,7 +74,7 @@ namespace DralaTec.ScanerModel
             get { return _sizePanes; }
             set { _sizePanes = value; }
         }
-        public List<int> Panes
+        public List<ScanerPaneModel> Panes
         {
             get { return _panes; }
             set { _panes = value; }
@@ -88,5 +103,34 @@ namespace DralaTec.ScanerModel
             get { return _listScanerChart; }
             set { _listScanerChart = value; }
         }
+    }
+
+    public enum LegendAlignment { Center, Left, Right }
+
+    /// <summary>
+    /// Панель графика сканера: заголовок, подсказка и фон
+    /// </summary>
+    public class ScanerPaneModel
+    {
+        public string TextTitle { get; set; } = "";
+        public string ToolTip { get; set; }
+        public System.Drawing.Color ColorFon { get; set; } = System.Drawing.Color.Transparent;
+    }
+
+    /// <summary>
+    /// Настройки осей графика сканера: сетка, метки и отступы по X, логарифм и сетка по Y
+    /// </summary>
+    public class ScanerAxisModel
+    {
+        public bool NetLinesXmajor { get; set; }
+        public bool NetLinesXminor { get; set; }
+        public int SpacingX { get; set; }
+        public int ValueMarkersXmajor { get; set; }
+        public int ValueMarkersXminor { get; set; }
+        public double SideMarginsX { get; set; }
+        public bool EnabledScaleX { get; set; }
+        public bool LogScaleY { get; set; }
+        public bool NetLinesYmajor { get; set; }
+        public bool NetLinesYminor { get; set; }
     }
 }

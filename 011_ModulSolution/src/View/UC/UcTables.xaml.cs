@@ -131,7 +131,7 @@ namespace ModulSolution.View.UC
 
             ((XYDiagram)chartControl.Diagram).Panes.Clear(); // чтобы панели корректно добавлялись надо их полностью очистить
 
-            foreach (var serie in chart.Series)
+            foreach (var serie in chart.ListScanerChart)
             {
                 // Balloon colour is set to mid grey on the description's series before the chart
                 // is built.
@@ -152,7 +152,7 @@ namespace ModulSolution.View.UC
             // again and it runs once per subscription.
             chart.CustomDrawCrosshair += chart_CustomDrawCrosshair;
 
-            if (col.ColorFon != Colors.Transparent)
+            if (col.ColorFon != Color.Transparent)
                 chart.BackColor = Color.FromArgb(col.ColorFon.A, col.ColorFon.R, col.ColorFon.G, col.ColorFon.B);
             else
                 chart.BackColor = Color.Transparent;
@@ -175,7 +175,7 @@ namespace ModulSolution.View.UC
             // least one entry or this throws.
             for (int i = 0; i < 1; i++)
             {
-                chart.Titles.Add(new ChartTitle { Text = colChartModel.Name[i], Visibility = DefaultBoolean.False });
+                chart.Titles.Add(new ChartTitle { Text = colChartModel.СhartName, Visibility = DefaultBoolean.False });
             }
 
             AddPanes(chart, colChartModel);

@@ -1,5 +1,4 @@
-// The licence-server client of the terminal; SymmetricalNoKey at the end of this file is a stand-in
-// for the outside cipher of the licence file (it decrypts nothing, see the README).
+// The licence-server client of the terminal.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -94,18 +93,6 @@ namespace TerminalZENRAVO.Controller.Csv
         public static string Base64DecodeString(string text)
         {
             return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(text));
-        }
-    }
-
-    /// <summary>
-    /// Stand-in (stub): the vendor's cipher of the licence file is outside code and not available.
-    /// It decrypts nothing, so a licence file never opens and the program stays on the free version.
-    /// </summary>
-    public static class SymmetricalNoKey
-    {
-        public static string DecryptString(string text)
-        {
-            throw new System.Security.Cryptography.CryptographicException("Шифр файла лицензии недоступен");
         }
     }
 }

@@ -769,9 +769,6 @@ namespace BelbeNor.CommonSettings.Storages
             }
         }
         /// <summary>
-        /// Имя сервера для подключения к БД.
-        /// </summary>
-        /// <summary>
         /// Имя базы данных на сервере
         /// </summary>
         public string NameDb
@@ -788,6 +785,9 @@ namespace BelbeNor.CommonSettings.Storages
             }
         }
 
+        /// <summary>
+        /// Имя сервера для подключения к БД.
+        /// </summary>
         public string NameServer
         {
             get

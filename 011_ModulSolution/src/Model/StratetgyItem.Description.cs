@@ -30,8 +30,17 @@ namespace ModulSolution.Model
 
     public partial class StratetgyItem
     {
+        private StratetgyDescription _stratetgy;
+
+        /// <summary>
+        /// Создаётся при первом обращении (окном описания), не при создании стратегии
+        /// </summary>
         [XmlIgnore, Newtonsoft.Json.JsonIgnore]
-        public StratetgyDescription Stratetgy { get; set; } = new StratetgyDescription();
+        public StratetgyDescription Stratetgy
+        {
+            get { return _stratetgy ?? (_stratetgy = new StratetgyDescription()); }
+            set { _stratetgy = value; }
+        }
 
         /// <summary>
         /// Сообщает подписчикам, что параметры стратегии изменены

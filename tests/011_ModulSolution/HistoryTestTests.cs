@@ -5,6 +5,7 @@ using System.Linq;
 using BelbeNor.Models.TimeFrameTransformModel;
 using DralaTec;
 using DralaTec.Data;
+using DralaTec.Indicators;
 using DralaTec.Model;
 using DralaTec.Model.Interfaces;
 using ModulSolution.Logic;
@@ -39,6 +40,18 @@ namespace Tests.ModulSolutionTests
             }
         }
 
+        // Стратегия с индикатором: на каждом баре читает скользящую среднюю этого бара
+        class MaScript : Script
+        {
+            public CreateInidicator Ma = new CreateInidicator(EnumIndicators.MovingAvarage, 0, "");
+            public readonly Dictionary<int, double> Seen = new Dictionary<int, double>();
+
+            public override void Execute()
+            {
+                Seen[IndexBar] = Ma.param.LinesIndicators[0].PriceSeries[IndexBar];
+            }
+        }
+
         static BaseRobotModel Robot(string seccode, params double[] closes)
         {
             var fin = new FinInfoInstrument { Seccode = seccode, ClassCode = "TQBR", Candles = new CandlesSeries() };
@@ -65,6 +78,21 @@ namespace Tests.ModulSolutionTests
             Assert.Equal(2, stat.ProfitDeals);
             Assert.Equal(-10, stat.MaxDrownDown, 6);
             Assert.Equal(5.2, stat.NetProfitLossPercent, 6);
+        }
+
+        [Fact]
+        public void StrategyIndicator_IsCalculatedOnTheTestCandles()
+        {
+            var robot = Robot("SBER", Closes);
+            var script = new MaScript { FinInfo = robot.ScriptRobot.FinInfo };
+            script.Ma.param.Parameters.Find(p => p.Name == "Period").Value = 3;
+            robot.ScriptRobot = script;
+
+            new NewLogicHistoryTest(null, false, null, null).StartTestLogic(null, null, robot);
+
+            Assert.True(double.IsNaN(script.Seen[1]));
+            Assert.Equal((105 + 95 + 90) / 3.0, script.Seen[4], 9);
+            Assert.Same(script.Ma.param, robot.IndicatorsRobot.Single());
         }
 
         [Fact]

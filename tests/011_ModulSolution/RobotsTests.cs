@@ -5,16 +5,20 @@ using System.Linq;
 using Adapter;
 using Adapter.ConnectorForTest;
 using Adapter.Plaza2.Model;
+using BelbeNor.Config;
+using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
 using DralaTec;
 using DralaTec.Data;
+using DralaTec.Indicators;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
 using DralaTec.Model.Portfels;
 using ModulSolution.Config;
 using ModulSolution.Logic;
 using ModulSolution.Model;
+using ModulSolution.Model.HistoryTest;
 using Xunit;
 
 namespace Tests.ModulSolutionTests
@@ -41,6 +45,20 @@ namespace Tests.ModulSolutionTests
             public override void Execute()
             {
                 SeenPosition = RobotModel.CurPosition;
+            }
+        }
+
+        // Стратегия с индикатором: видит последнюю свечу и скользящую среднюю последнего бара
+        class MaStrategy : Script
+        {
+            public CreateInidicator Ma = new CreateInidicator(EnumIndicators.MovingAvarage, 0, "");
+            public CandleModel Last;
+            public double SeenMa;
+
+            public override void Execute()
+            {
+                Last = Candles.Candles[IndexBar];
+                SeenMa = Ma.param.LinesIndicators[0].PriceSeries[IndexBar];
             }
         }
 
@@ -113,6 +131,32 @@ namespace Tests.ModulSolutionTests
             Assert.Equal(2, module.SeenPosition);
             Assert.Same(robot, logic.BaseRobotModelList.Single());
             Assert.Contains(robot.PersonalLogs, l => l.Message == "STARTROBOT");
+        }
+
+        [Fact]
+        public void StrategyRobot_BuildsItsCandlesFromQuotes_AndCalculatesItsIndicator_OnTheTestConnector()
+        {
+            var all = new AllTerminals(null);
+            var info = new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } };
+            var server = (TestConnectorClass)all.AddTerminal(info);
+            server.Connect();
+            // скрипт стратегии робота, как его ставят окна добавления робота
+            var script = new MaStrategy();
+            var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "SBER", TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, ScriptRobot = script };
+            var logic = new LogicModuls(all);
+            script.Ma.param.Parameters.Find(p => p.Name == "Period").Value = 2;
+            robot.IsRun = true;
+            logic.SetLogRobotOnandOff("STARTROBOT", robot, false);
+
+            foreach (var quote in new[] { (10, 100.0), (40, 102.0), (65, 104.0) })
+                server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = "SBER", ClassCode = "TQBR", LastPrice = quote.Item2, TimeLastChange = new DateTime(2024, 1, 1, 10, 0, quote.Item1 % 60).AddMinutes(quote.Item1 / 60) });
+
+            var first = robot.FinInfoBaseInstruments.FinInfo.Candles.Candles[0];
+            Assert.Equal(new[] { 100.0, 102, 100, 102 }, new[] { first.Open, first.High, first.Low, first.Close });
+            Assert.Equal(new DateTime(2024, 1, 1, 10, 1, 0), script.Last.DateTime);
+            Assert.Equal(104, script.Last.Close);
+            Assert.Equal(1, robot.IndexBar);
+            Assert.Equal(103, script.SeenMa, 9);
         }
     }
 }

@@ -6,10 +6,13 @@ using System.Threading.Tasks;
 using System.Windows.Threading;
 using Adapter;
 using Adapter.Config;
+using BelbeNor;
 using BelbeNor.Table;
 using BelbeNor.CommonSettings;
+using BelbeNor.Models.TimeFrameTransformModel;
 using DralaTec;
 using DralaTec.Data;
+using DralaTec.Indicators;
 using DralaTec.Logic;
 using DralaTec.Model;
 using DralaTec.Model.Statistics;
@@ -47,7 +50,7 @@ namespace ModulSolution.Logic
         public Dispatcher MainDispatcher { get; set; }
 
         /// <summary>
-        /// Роботы, логику которых исполняет модуль
+        /// Роботы, логику которых исполняет модуль, и запущенные роботы стратегий
         /// </summary>
         public ObservableCollection<BaseRobotModel> BaseRobotModelList { get; set; } = new ObservableCollection<BaseRobotModel>();
 
@@ -157,6 +160,71 @@ namespace ModulSolution.Logic
         }
 
         /// <summary>
+        /// Свечи робота стратегии: история терминала загружается один раз, котировки инструмента -
+        /// по подписке; последняя цена обновляет текущую свечу таймфрейма робота или начинает новую,
+        /// затем по свечам считаются индикаторы скрипта, номер бара - последняя свеча
+        /// </summary>
+        private static void SetCandles(BaseRobotModel brm, AbstractTerminal terminal)
+        {
+            var script = brm.ScriptRobot;
+            var finInfo = brm.FinInfoBaseInstruments.FinInfo;
+            if (!brm.IsHistoryLoad || finInfo.Candles == null)
+            {
+                script.SetParam(brm);
+                finInfo.Seccode = brm.Instrument;
+                finInfo.ClassCode = brm.TypeClassCode;
+                finInfo.Candles = new CandlesSeries();
+                finInfo.TimeFrame = new TimeFrameItem { Period = brm.Timeframe, Type = brm.TypeTimeframe, Symbol = brm.Instrument };
+                var history = terminal.GetHistoryData(new AvalibleInstrumentsModel { Symbol = brm.Instrument, SecCode = brm.Instrument, ClassCode = brm.TypeClassCode },
+                    brm.Timeframe + brm.TypeTimeframe, finInfo.TimeStartData, finInfo.TimeEndData, 0);
+                history?.Candle.ForEach(finInfo.Candles.Add);
+                brm.IsHistoryLoad = true;
+            }
+            if (!brm.IsSubscibeQuote)
+            {
+                terminal.SubScribeTickAndQuote(brm);
+                brm.IsSubscibeQuote = true;
+            }
+            var sec = terminal.GetSecurity(brm.Instrument, brm.TypeClassCode);
+            if (sec?.LastPrice > 0)
+                finInfo.Candles.Add(new CandleModel { DateTime = sec.TimeLastChange, Open = sec.LastPrice, High = sec.LastPrice, Low = sec.LastPrice, Close = sec.LastPrice });
+            finInfo.Security = sec;
+            script.FinInfo = finInfo;
+            script.Candles = finInfo.Candles;
+            CalcIndicators(brm);
+            brm.IndexBar = script.IndexBar = finInfo.Candles.Count - 1;
+            script.CandleCount = finInfo.Candles.Count;
+        }
+
+        /// <summary>
+        /// Индикаторы скрипта робота (поля CreateInidicator и CreateIndicator) по свечам скрипта:
+        /// индикатор робота с именем поля заменяет индикатор скрипта, недостающий добавляется роботу
+        /// </summary>
+        internal static void CalcIndicators(BaseRobotModel brm)
+        {
+            var script = brm.ScriptRobot;
+            foreach (var field in script.GetType().GetFields())
+            {
+                var value = field.GetValue(script);
+                var create = value as CreateInidicator;
+                var indicator = create?.param ?? (value as CreateIndicator)?.param;
+                if (indicator == null)
+                    continue;
+                var saved = brm.IndicatorsRobot.FirstOrDefault(i => i.NameForControl == field.Name);
+                if (saved == null)
+                {
+                    indicator.NameForControl = field.Name;
+                    brm.IndicatorsRobot.Add(saved = indicator);
+                }
+                if (create != null) create.param = saved;
+                else ((CreateIndicator)value).param = saved;
+                saved.FinInfo = script.FinInfo;
+                saved.RefreshSeries();
+                saved.Calculation(saved.CandlesSourceQutation, saved.LinesOut);
+            }
+        }
+
+        /// <summary>
         /// Стакан инструмента по котировке терминала: продажа по убыванию цены (лучшая - последняя),
         /// покупка по убыванию (лучшая - первая). Объемов уровней таблица инструментов не дает.
         /// </summary>
@@ -208,6 +276,8 @@ namespace ModulSolution.Logic
                 {
                     if (brm.ScriptRobot is ModulScriptModel)
                         SetModulData(brm, terminal);
+                    else
+                        SetCandles(brm, terminal);
                     brm.ScriptRobot.Execute();
                 }
                 catch (Exception ex)
@@ -226,8 +296,12 @@ namespace ModulSolution.Logic
             var time = AllTerminals?.TimeServer ?? DateTime.Now;
             brm.AddLog(mes, time);
             _logModulList.Add("INFO " + time + " | " + brm.Name + " | " + mes);
-            if (brm.IsRun)
-                AddEvent(brm);
+            if (!brm.IsRun)
+                return;
+            AddEvent(brm);
+            // запущенный робот стратегии исполняется, как и роботы модулей
+            if (!BaseRobotModelList.Contains(brm))
+                BaseRobotModelList.Add(brm);
         }
 
         /// <summary>

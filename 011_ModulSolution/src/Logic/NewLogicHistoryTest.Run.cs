@@ -160,6 +160,8 @@ namespace ModulSolution.Logic
                     modul.RobotModel = robots[r];
                 script.FinInfo = fins[r];
                 script.Candles = fins[r].Candles;
+                // индикаторы считаются один раз по всем свечам теста; значение бара скрипт берет по IndexBar
+                LogicModuls.CalcIndicators(robots[r]);
                 robots[r].EventBaseScript.OnSomething += send;
             }
 

@@ -11,6 +11,8 @@ using Adapter;
 using Adapter.Model;
 using Adapter.Quik;
 using Adapter.Quik.View;
+using Adapter.TransaqConnector.Model;
+using Adapter.TransaqConnector.View;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Notice;
 using BelbeNor.Models;
@@ -206,6 +208,29 @@ namespace TerminalZenravo
         {
             if (DtgdTerminals.SelectedItem is QuikItem item)
                 EditQuik(true, item);
+            else if (DtgdTerminals.SelectedItem is TrConItem trConItem)
+                EditTrCon(trConItem);
+        }
+
+        private void BtnAddTrCon_Click(object sender, RoutedEventArgs e)
+        {
+            EditTrCon(new TrConItem { Login = "", IsUse = true });
+        }
+
+        /// <summary>
+        /// Окно подключения TRANSAQ: UcTrConSettngs загружает подключение и при закрытии окна сохраняет его;
+        /// подключение с логином получает коннектор
+        /// </summary>
+        private void EditTrCon(TrConItem item)
+        {
+            var setting = new UcTrConSettngs();
+            setting.LoadSetting(item, AllTerminal.GetOrCreateTerminal(item.TypeTerminal), MainSettings);
+            new Window { Title = item.TypeTerminal, Content = setting, Owner = this, SizeToContent = SizeToContent.WidthAndHeight }.ShowDialog();
+            setting.SaveSetting(item);
+            item.Name = item.Name ?? item.Login;
+            if (item.Login != "")
+                AllTerminal.AddTerminal(item);
+            ToListFromGrid();
         }
 
         /// <summary>

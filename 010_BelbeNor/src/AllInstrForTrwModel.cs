@@ -91,6 +91,14 @@ namespace BelbeNor
     }
 
     /// <summary>
+    /// Инструмент класса в дереве инструментов подключения
+    /// </summary>
+    [Serializable]
+    public class InstrForTrwModel : AllInstrForTrwModel
+    {
+    }
+
+    /// <summary>
     /// Лимит по деньгам строки дерева инструментов
     /// </summary>
     [Serializable]

@@ -148,7 +148,8 @@ namespace Adapter
                 case Quik.QuikClass.NameQuik:
                     return new Quik.QuikClass { PathSaveSettings = Path.Combine(PathSave, "QuikItems.xml") };
                 case "TRANSAQ":
-                    return new TransaqConnector.TransaqConnectorClass(AppDomain.CurrentDomain.BaseDirectory);
+                    return new TransaqConnector.TransaqConnectorClass(AppDomain.CurrentDomain.BaseDirectory)
+                        { PathSaveSettings = PathSave.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar };
                 case "TELRADEX":
                     return new TransaqConnector.TelradexClass(AppDomain.CurrentDomain.BaseDirectory);
                 case "EXANTE":

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Adapter;
 using Adapter.Config;
@@ -34,6 +35,28 @@ public class TransaqTests
         var trCon = (TransaqConnectorClass)all.AddTerminal(new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900 });
         Assert.True(trCon.Connect());
         return trCon;
+    }
+
+    [Fact]
+    public void SavedConnectionIsRestoredAtStartAndConnectsWithItsLogin()
+    {
+        TxmlConnectorStandIn.Build();
+        var path = Path.Combine(Path.GetTempPath(), "trcon-settings-" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(path);
+        // окно UcTrConSettngs сохранило подключение, главное окно подало его AllTerminals
+        var first = new AllTerminals(null) { PathSave = path };
+        first.AddTerminal(new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true });
+        first.SaveTerminals();
+
+        var next = new AllTerminals(null) { PathSave = path };
+        next.LoadTerminals();
+        var trCon = (TransaqConnectorClass)next.GetTerminal("TRANSAQ", null, null);
+        var server = new ServerReplies { Reply = "<result success=\"true\"/>" };
+        trCon.OConn = server;
+        Assert.True(trCon.Connect());
+        Assert.Equal("<command id='connect'><login>user</login><password>pass</password><host>127.0.0.1</host><port>3900</port></command>",
+            server.Commands.Single());
+        Directory.Delete(path, true);
     }
 
     [Fact]

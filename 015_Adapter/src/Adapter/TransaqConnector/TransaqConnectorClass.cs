@@ -1,6 +1,7 @@
 using Adapter.Model;
 using Adapter.TransaqConnector.Logik;
 using Adapter.TransaqConnector.Model;
+using Adapter.TransaqConnector.Settings;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
 using BelbeNor;
@@ -277,12 +278,18 @@ namespace Adapter.TransaqConnector
             return clientCode;
         }
 
+        /// <summary>
+        /// Подключения коннектора в файл настроек (PathSaveSettings - папка настроек)
+        /// </summary>
         public override void SaveSettings()
         {
+            XmlHistory.SetXmlData(XmlHistory.FilenameTrConItemSetting, ListTerminalInfo.OfType<TrConItem>().ToList(), PathSaveSettings);
         }
 
         public override void LoadSettings()
         {
+            if (XmlHistory.GetXmlData(XmlHistory.FilenameTrConItemSetting, PathSaveSettings) is List<TrConItem> items)
+                items.ForEach(AddTerminalSetting);
         }
 
         /// <summary>

@@ -23,6 +23,20 @@ namespace Adapter.TransaqConnector.Model
 
         public int Port { get; set; }
 
+        /// <summary>
+        /// Автоподключение и окно реконнекта (чч:мм)
+        /// </summary>
+        public bool IsAutoConnect { get; set; }
+
+        public string TimeReconnectStart { get; set; }
+
+        public string TimeReconnectStop { get; set; }
+
+        /// <summary>
+        /// Пароль изменен при последнем сохранении настройки
+        /// </summary>
+        public bool IsPassChanged { get; set; }
+
         public string ClassCode { get; set; }
 
         public string SecCode { get; set; }

@@ -1,8 +1,10 @@
 #region
 
+using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Xml;
+using System.Xml.Serialization;
 using Adapter.TransaqConnector.Model;
 using Adapter.Model;
 using StyleAndControls.Message;
@@ -12,7 +14,8 @@ using StyleAndControls.Message;
 namespace Adapter.TransaqConnector.Settings
 {
     /// <summary>
-    /// Holds the settings file names for the Transaq connector, set once in the static constructor.
+    /// Holds the settings file names for the Transaq connector, set once in the static constructor;
+    /// the connections file holds the connector's TrConItem list.
     /// </summary>
     internal class XmlHistory
     {
@@ -25,10 +28,7 @@ namespace Adapter.TransaqConnector.Settings
             if (File.Exists(pathSave + filename))
                 using (var reader = XmlReader.Create(pathSave + filename))
                 {
-                    while (reader.Read()) // Считывание документа
-                    {
-                    }
-                    reader.Close();
+                    return new XmlSerializer(typeof(List<TrConItem>)).Deserialize(reader); // Считывание документа
                 }
 
             return null;
@@ -36,6 +36,8 @@ namespace Adapter.TransaqConnector.Settings
 
         public static void SetXmlData(string filename, dynamic list, string pathSave)
         {
+            using (var writer = XmlWriter.Create(pathSave + filename))
+                new XmlSerializer(((object)list).GetType()).Serialize(writer, (object)list);
         }
 
 

@@ -33,14 +33,14 @@ namespace Adapter.TransaqConnector.View
         {
         }
 
-        public void LoadSetting(BelbeNor.Terminals.ITerminalInfo terminalInfo,
+        public void LoadSetting(BelbeNor.Terminals.ITerminalInfo info,
             BelbeNor.Terminals.ITerminal terminal, MainSettingsModel mainSetting)
         {
+            // окно настраивает подключение коннектора
+            var terminalInfo = trConItem = (Model.TrConItem) info;
             // The terminal passed in is cast without a check, so this panel only works for a
             // TransaqConnectorClass; any other terminal throws InvalidCastException here.
             _trCon = ((TransaqConnectorClass) terminal);
-            // Opening the settings resets the reconnect attempt counter to zero.
-            _trCon.TryCountReconnect = 0;
 
             _mainSettingsModel = mainSetting;
 
@@ -58,17 +58,15 @@ namespace Adapter.TransaqConnector.View
             TxbxStartTimeReconnectTrCon.Text = terminalInfo.TimeReconnectStart;
             TxbxStopTimeReconnectTrCon.Text = terminalInfo.TimeReconnectStop;
 
-            CmbxLevelLogs.SelectedIndex = _mainSettingsModel.MainSettings.LevelLogs.ToInt();
-            TxbxDeepHistory.Text = _mainSettingsModel.MainSettings.DeepHistory.ToString();
-            var terTrCon = mainSetting.TrConSettingModels;
+            var terTrCon = mainSetting.TerminalSettng?.TrConSetting;
+            CmbxLevelLogs.SelectedIndex = terTrCon?.LevelLogs ?? 0;
+            TxbxDeepHistory.Text = _mainSettingsModel.DepthHistory.ToString();
 
 
             if (terTrCon != null)
             {
-                // The checkbox is the inverse of UseResponseMarketTrades: checked means that flag
-                // is false. If TrConSettingModels is null the checkbox keeps its XAML default
-                // (unchecked).
-                ChbxDontLoadHistoryTicks.IsChecked = !terTrCon.GetTrConOption().UseResponseMarketTrades;
+                // If TrConSetting is null the checkbox keeps its XAML default (unchecked).
+                ChbxDontLoadHistoryTicks.IsChecked = _mainSettingsModel.DontLoadHistoryTicks;
             }
             
 
@@ -121,8 +119,9 @@ namespace Adapter.TransaqConnector.View
             }
         }
 
-        public void SaveSetting(BelbeNor.Terminals.ITerminalInfo terminalInfo)
+        public void SaveSetting(BelbeNor.Terminals.ITerminalInfo info)
         {
+            var terminalInfo = trConItem = (Model.TrConItem) info;
             // && binds tighter than ||, so the reconnect times are taken from the boxes either
             // when all four credentials are filled or when auto-connect is checked on its own.
             if (TxbxTrConIp.Text != "" && TxbxTrConPort.Text != "" && TxbxTrConLogin.Text != "" &&
@@ -150,14 +149,6 @@ namespace Adapter.TransaqConnector.View
             if (TxbxTrConIp.Text != "" && TxbxTrConPort.Text != "" && TxbxTrConLogin.Text != "" &&
                 TxbxTrConPassword.Password != "")
             {
-                // внести изменения книги для последующей проверки не изменился ли пароль
-                var book = _mainSettingsModel.TrConSettingModels.GetOrCreateTrConOptions();
-                if (book.RecentTradesCountSetting == 0)
-                {
-                    // A zero count means it was never set, so it starts at 10000.
-                    book.RecentTradesCountSetting = 10000;
-                }
-
                 // The new password is compared with the stored one before it is overwritten a few
                 // lines below, so IsPassChanged records whether the user actually typed a
                 // different password.
@@ -177,23 +168,9 @@ namespace Adapter.TransaqConnector.View
                 terminalInfo.Port = MyConvertToType.StringToInt(TxbxTrConPort.Text);
                 terminalInfo.Password = TxbxTrConPassword.Password;
 
-                if (_trCon.AlreadyLoadTrades.Count > 0)
-                {
-                    // Once trades have been loaded, the count becomes the largest loaded key plus
-                    // 100, e.g. keys up to 5230 give 5330. This replaces the 10000 default set
-                    // above.
-                    book.RecentTradesCountSetting = _trCon.AlreadyLoadTrades.Keys.Max() + 100;
-                }
-
-                book.UseResponseMarketTrades = ChbxDontLoadHistoryTicks.IsChecked == false;
-                // The terminal gets the same history flag at once, as well as the stored options.
-                _trCon.UseHistory = book.UseResponseMarketTrades;
-                _mainSettingsModel.TrConSettingModels.SetTrConOptions(book);
-                // The combo box index is cast to LevelLogs and saved by name, so the order of the
-                // items in the XAML must match the enum order.
-                _mainSettingsModel.MainSettings.LevelLogs = ((LevelLogs) CmbxLevelLogs.SelectedIndex).ToString();
-                _mainSettingsModel.MainSettings.DeepHistory =
-                    MyConvertToType.StringToInt(TxbxDeepHistory.Text).ToString();
+                _mainSettingsModel.DontLoadHistoryTicks = ChbxDontLoadHistoryTicks.IsChecked == true;
+                _mainSettingsModel.TerminalSettng.TrConSetting.LevelLogs = CmbxLevelLogs.SelectedIndex;
+                _mainSettingsModel.DepthHistory = MyConvertToType.StringToInt(TxbxDeepHistory.Text);
             }
         }
 

@@ -168,7 +168,8 @@ namespace ModulSolution.Logic
         {
             var script = brm.ScriptRobot;
             var finInfo = brm.FinInfoBaseInstruments.FinInfo;
-            if (!brm.IsHistoryLoad || finInfo.Candles == null)
+            var load = !brm.IsHistoryLoad || finInfo.Candles == null;
+            if (load)
             {
                 script.SetParam(brm);
                 finInfo.Seccode = brm.Instrument;
@@ -180,7 +181,8 @@ namespace ModulSolution.Logic
                 history?.Candle.ForEach(finInfo.Candles.Add);
                 brm.IsHistoryLoad = true;
             }
-            if (!brm.IsSubscibeQuote)
+            // после перезапуска программы (свечей еще нет) подписка делается заново
+            if (load || !brm.IsSubscibeQuote)
             {
                 terminal.SubScribeTickAndQuote(brm);
                 brm.IsSubscibeQuote = true;

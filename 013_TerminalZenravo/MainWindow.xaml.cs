@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows;
+using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using Adapter;
 using Adapter.Model;
@@ -20,10 +21,15 @@ using BelbeNor.Table;
 using cynolor.Controls.WPF;
 using DevExpress.Xpf.Docking;
 using DralaTec.Model;
+using DralaTec.Model.Statistics;
+using HistoryStorage.Model;
 using ModulSolution.Config;
 using ModulSolution.Function;
 using ModulSolution.Logic;
 using ModulSolution.Model;
+using ModulSolution.View.HistoryTest;
+using ModulSolution.View.HistoryTest.AnalyzeUc;
+using ModulSolution.View.UC;
 using NLog;
 using TerminalZenravo.Logik;
 using TerminalZenravo.View.AboutForm;
@@ -115,6 +121,7 @@ namespace TerminalZenravo
 
             StorageItem = new Storages();
             DataRobotsRobotSolution = new DataRobots { Logic = new LogicModuls(AllTerminal, Dispatcher) };
+            DataRobotsRobotSolution.Logic.OnToTestRobot += Logic_OnToTestRobot;
 
             LoadPlugins();
 
@@ -255,6 +262,32 @@ namespace TerminalZenravo
         public void TimeTest(StratetgyItem stratetgy)
         {
             DataRobotsRobotSolution.Logic.Raise_ToTestRobot(stratetgy, null);
+        }
+
+        /// <summary>
+        /// Тест робота на истории: робот из окна робота, а из списка стратегий - робот стратегии в
+        /// списке роботов. Период теста выбирается в окне периода, тест идет на копии робота,
+        /// его свечи и сделки и прибыль по периодам - в панели теста
+        /// </summary>
+        private void Logic_OnToTestRobot(StratetgyItem stratetgy, BaseRobotModel brm)
+        {
+            var robot = brm ?? DataRobotsRobotSolution.RobotsItemList.FirstOrDefault(i => i.Stratetgy == stratetgy)?.BaseRobotModelList.FirstOrDefault();
+            var script = DataRobotsRobotSolution.Logic.GetScriptFromInstance(stratetgy);
+            var period = new PeriodTestModel { AllPeriod = true };
+            if (robot == null || script == null || new ChangePeriodTest(period) { Owner = this }.ShowDialog() != true)
+                return;
+            var test = new NewLogicHistoryTest(Dispatcher, false, DataRobotsRobotSolution, StorageItem).StartTestRobot(robot, script, period);
+            if (test == null)
+            {
+                ViewErrorDlg("Нет истории инструмента " + robot.Instrument, "MainWindow.Logic_OnToTestRobot");
+                return;
+            }
+            var grafik = new UcGrafik();
+            grafik.AddCandleToChart(test);
+            test.StatisticRobot.TradeDealsList.OfType<StatisticDeals>().ToList().ForEach(grafik.VisibleDealOnGrafik);
+            var profit = new UcPeriodProfit();
+            profit.CalcPeriod(test);
+            AddDockPanelModuls(new DocumentPanel { Caption = "Тест " + test.Name, Content = new UniformGrid { Rows = 2, Children = { grafik, profit } } });
         }
 
         /// <summary>

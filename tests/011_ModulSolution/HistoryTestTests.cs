@@ -110,6 +110,42 @@ namespace Tests.ModulSolutionTests
             Assert.Null(test.ReportOptimList[1].SelectSystem);
         }
 
+        // Робот в работе, как его передает программа: свечи - в FinInfoBaseInstruments
+        static BaseRobotModel LiveRobot()
+        {
+            var robot = Robot("SBER", Closes);
+            robot.Instrument = "SBER";
+            robot.TypeClassCode = "TQBR";
+            robot.FinInfoBaseInstruments.FinInfo = (FinInfoInstrument)robot.ScriptRobot.FinInfo;
+            return robot;
+        }
+
+        [Fact]
+        public void RobotFromTheProgram_IsTestedOnACopyOverTheChosenPeriod()
+        {
+            var robot = LiveRobot();
+            var period = new HistoryStorage.Model.PeriodTestModel { VarPeriod = true, StartVarPeriod = new DateTime(2024, 1, 2), EndVarPeriod = new DateTime(2024, 1, 5) };
+
+            var test = new NewLogicHistoryTest(null, false, null, null).StartTestRobot(robot, new HoldScript(), period);
+
+            Assert.Equal(new double[] { 105 - 112, 90 - 95 }, test.StatisticRobot.TradeDealsList.Select(d => d.ProfitLoss));
+            Assert.Equal(6, test.FinInfoBaseInstruments.FinInfo.CandlesItemsCompress.Count);
+            Assert.Empty(robot.TradeList);
+            Assert.Empty(robot.StatisticRobot.TradeDealsList);
+        }
+
+        [Fact]
+        public void RobotFromTheProgram_TakesStorageCandlesFirst_AndIsNotTestedWithoutCandles()
+        {
+            var storages = new BelbeNor.Models.Storages();
+            var stored = Robot("SBER", 10, 20, 30);
+            storages.DictFinInfoInstrument[new HistoryStorage.Model.SymbolDetailModel { Symbol = "SBER", ClassCode = "TQBR" }] = (FinInfoInstrument)stored.ScriptRobot.FinInfo;
+            var test = new NewLogicHistoryTest(null, false, null, storages);
+
+            Assert.Equal(new double[] { 10 }, test.StartTestRobot(LiveRobot(), new HoldScript(), null).StatisticRobot.TradeDealsList.Select(d => d.ProfitLoss));
+            Assert.Null(test.StartTestRobot(new BaseRobotModel { Instrument = "GAZP" }, new HoldScript(), null));
+        }
+
         [Fact]
         public void ForvardTest_PicksTheBestSystemOfEachPeriod()
         {

@@ -56,6 +56,27 @@ namespace ModulSolution.Logic
         }
 
         /// <summary>
+        /// Тест робота, переданного программой, на его копии со своим экземпляром скрипта: таблицы
+        /// робота в работе не меняются. Свечи - из хранилищ по инструменту робота, иначе свечи робота
+        /// в работе; без свечей теста нет (null)
+        /// </summary>
+        public BaseRobotModel StartTestRobot(BaseRobotModel robot, Script script, PeriodTestModel perTest)
+        {
+            var copy = (BaseRobotModel)ConfigTermins.DeepClone(robot);
+            copy.ScriptRobot = script;
+            var symbol = new SymbolDetailModel { Symbol = copy.Instrument, ClassCode = copy.TypeClassCode };
+            var candles = (_getFinInfo?.Invoke(symbol) ?? robot.FinInfoBaseInstruments.FinInfo)?.Candles;
+            if (candles == null)
+                return null;
+            script.FinInfo = copy.FinInfoBaseInstruments.FinInfo = new FinInfoInstrument
+            {
+                Seccode = copy.Instrument, ClassCode = copy.TypeClassCode, Candles = candles, CandlesItemsCompress = candles.Candles
+            };
+            StartTestLogic(null, perTest, copy);
+            return copy;
+        }
+
+        /// <summary>
         /// Остановить тест после текущего бара
         /// </summary>
         public void StopTest()

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using DralaTec.Model.ModelsForRobots;
 using BelbeNor;
+using BelbeNor.CommonSettings.Storages;
 
 namespace DralaTec.Model
 {
@@ -144,6 +145,11 @@ namespace DralaTec.Model
         public double CloseTimePozAfterOpenValue { get; set; }
         public int CloseTimePozAfterOpenValueMin { get; set; }
 
+        /// <summary>
+        /// Как сохраняются серии данных робота
+        /// </summary>
+        public TypeSaveData SaveSeriesData { get; set; }
+
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
 
@@ -192,6 +198,7 @@ namespace DralaTec.Model
                 this.ChartService.Copy(order.ChartService);
                 this.GlassSetting.Copy(order.GlassSetting);
                 this.TimeCloseBeforeCandle.Copy(order.TimeCloseBeforeCandle);
+                this.SaveSeriesData = order.SaveSeriesData;
                 // The source's timestamp is not copied. Copying counts as a fresh switch, so the
                 // time is reset to now.
                 this.LastTimeActivationDeactioan = DateTime.Now;

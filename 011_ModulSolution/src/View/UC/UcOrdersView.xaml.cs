@@ -52,6 +52,12 @@ namespace ModulSolution.View.UC
         public OrderOpenCloseTypeModel CurrentOrderOpenCloseTypeModel => _model;
 
         /// <summary>
+        /// Робот, ордера которого правятся (задает окно робота), и серия, выбранная ему главной
+        /// </summary>
+        public BaseRobotModel Robot { get; set; }
+        public BelbeNor.BaseClass.ICandlesSeries MySeries { get; set; }
+
+        /// <summary>
         /// Закрыть форму
         /// </summary>
         public delegate void CloseForm();
@@ -193,6 +199,7 @@ namespace ModulSolution.View.UC
                 else if (e.NewValue == TwiChart) page = new UcChartService(_model, this);
                 else if (e.NewValue == TwiComission) page = new UcComissionTrading(_allTerminals, _model, this);
                 else if (e.NewValue == TwiCommon) page = new UcCommonService(_model, this);
+                else if (e.NewValue == TwiSeriesData) page = new UcSaveSeriesData(_model, this);
                 else if (e.NewValue == TwiGlass) page = new UcGlassSetting(_model.GlassSetting, this);
                 if (page == null) return;
                 _pages[e.NewValue] = page;

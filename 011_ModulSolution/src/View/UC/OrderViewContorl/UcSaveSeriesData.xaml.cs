@@ -4,6 +4,8 @@ using System.Windows.Controls;
 using StyleAndControls.Controls;
 using DralaTec.Model;
 using DralaTec.MySeries;
+using BelbeNor.CommonSettings.Storages;
+using ModulSolution.Logic;
 
 namespace ModulSolution.View.UC.OrderViewContorl
 {
@@ -28,7 +30,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
             InitializeComponent();
             _ucUcOrdersView = ucOrdersView;
             LoadInitialSettings();
-            _ucUcOrdersView.OnCloseForm += new Action(ucOrdersView_OnCloseForm);
+            _ucUcOrdersView.OnCloseForm += ucOrdersView_OnCloseForm;
             QuanelinHelperService.Localization(this);
         }
 
@@ -41,7 +43,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
         {
             // Every SaveSeries value is offered, in declaration order, so a new enum member
             // appears without editing this list.
-            var res = new List<SaveSeries>((SaveSeries[])Enum.GetValues(typeof(SaveSeries)));
+            var res = new List<TypeSaveData>((TypeSaveData[])Enum.GetValues(typeof(TypeSaveData)));
             CmbxSaveSeries.ItemsSource = res;
 
             // Assigning SelectedItem here raises SelectionChanged, so UpdateSeries also runs once
@@ -52,7 +54,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
         public void SaveInitialSettings()
         {
             // The cast assumes a selection exists; the list always contains every enum value.
-            _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.SaveSeriesData = (SaveSeries)CmbxSaveSeries.SelectedItem;
+            _ucUcOrdersView.CurrentOrderOpenCloseTypeModel.SaveSeriesData = (TypeSaveData)CmbxSaveSeries.SelectedItem;
         }
 
         private void CmbxSaveSeries_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -62,23 +64,21 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
         private void UpdateSeries()
         {
-            // The series is replaced only when a robot is attached and SeriesChange.ChangeFlag()
-            // returns true.
-            if (_ucUcOrdersView.Robot != null && SeriesChange.ChangeFlag())
+            // The series is replaced only when a robot is attached and a new series was chosen.
+            if (_ucUcOrdersView.Robot != null && _ucUcOrdersView.MySeries != null)
             {
                 var mySeries = _ucUcOrdersView.MySeries;
 
                 // Устанавливаем главную серию
-                _ucUcOrdersView.Robot.MainSeries = mySeries;
+                _ucUcOrdersView.Robot.ScriptRobot.Candles = mySeries;
 
                 // Пересчитать соотношение в режиме реального времени, если была заменена серия. 
-                if ((_ucUcOrdersView.Robot.RobotState == RobotStateEnum.Started ||
-                     _ucUcOrdersView.Robot.RobotState == RobotStateEnum.IsWorking)
-                    && _ucUcOrdersView.Robot.RobotReleaseMode == RobotReleaseModes.RealTime)
+                if (_ucUcOrdersView.Robot.IsRun
+                    && _ucUcOrdersView.Robot.Status == RobotStates.Realtime)
                 {
-                    // Size properties are recalculated only for a robot that is started or working
-                    // in real-time mode.
-                    _ucUcOrdersView.Robot.RecalculateSizeProperties();
+                    // The values over the series (the script's indicators) are recalculated only
+                    // for a running robot in real-time mode.
+                    LogicModuls.CalcIndicators(_ucUcOrdersView.Robot);
                 }
             }
         }

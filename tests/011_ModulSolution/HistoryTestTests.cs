@@ -143,7 +143,9 @@ namespace Tests.ModulSolutionTests
             var test = new NewLogicHistoryTest(null, false, null, storages);
 
             Assert.Equal(new double[] { 10 }, test.StartTestRobot(LiveRobot(), new HoldScript(), null).StatisticRobot.TradeDealsList.Select(d => d.ProfitLoss));
-            Assert.Null(test.StartTestRobot(new BaseRobotModel { Instrument = "GAZP" }, new HoldScript(), null));
+            var noHistory = new BaseRobotModel { Instrument = "GAZP" };
+            noHistory.FinInfoBaseInstruments.FinInfo.Candles = new CandlesSeries();
+            Assert.Null(test.StartTestRobot(noHistory, new HoldScript(), null));
         }
 
         [Fact]

@@ -66,7 +66,7 @@ namespace ModulSolution.Logic
             copy.ScriptRobot = script;
             var symbol = new SymbolDetailModel { Symbol = copy.Instrument, ClassCode = copy.TypeClassCode };
             var candles = (_getFinInfo?.Invoke(symbol) ?? robot.FinInfoBaseInstruments.FinInfo)?.Candles;
-            if (candles == null)
+            if (!(candles?.Count > 0))
                 return null;
             script.FinInfo = copy.FinInfoBaseInstruments.FinInfo = new FinInfoInstrument
             {

@@ -35,6 +35,11 @@ namespace Adapter
         public List<ITerminalInfo> ListTerminalInfo { get; } = new List<ITerminalInfo>();
 
         /// <summary>
+        /// Клиент данных криптобиржи коннектора
+        /// </summary>
+        public CryptoMarket.RequestCryptoAsync BaseDataClass { get; protected set; }
+
+        /// <summary>
         /// Имя адаптера в настройках пользователя (тип терминала его настроек, у криптобиржи - биржа)
         /// </summary>
         public string NameUserAdapter => ListTerminalInfo.Count > 0 ? ListTerminalInfo[0].TypeTerminal : null;

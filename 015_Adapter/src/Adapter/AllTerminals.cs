@@ -166,6 +166,8 @@ namespace Adapter
                     return new CryptoMarket.CryptoYobit.YobitClass();
                 case "Kucoin":
                     return new CryptoMarket.CryptoYobit.KucoinClass();
+                case "Bitfinex":
+                    return new CryptoMarket.CryptoYobit.BitfinexClass();
                 case Plaza2.Plaza2.NamePlaza2:
                     return new Plaza2.Plaza2(PathSave);
                 case FixFastMmvb.FixFastMmvb.NameFixFast:

@@ -20,5 +20,14 @@ namespace BelbeNor.Table.TableClass
         public string Comment { get; set; }
         public string ClientCode { get; set; }
         public double Volume { get; set; }
+
+        /// <summary>
+        /// Сделка криптобиржи: внебиржевая, номер заявки, код организации, дата, номер сделки
+        /// </summary>
+        public bool NonTrade { get; set; }
+        public int OpenTransId { get; set; }
+        public string OrganizationCode { get; set; }
+        public DateTime Date { get; set; }
+        public int NumTrans { get; set; }
     }
 }

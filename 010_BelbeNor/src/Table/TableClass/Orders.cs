@@ -23,5 +23,14 @@ namespace BelbeNor.Table.TableClass
         public DateTime DateTimeKill { get; set; }
         public string Comment { get; set; }
         public bool AnotherServer { get; set; }
+
+        /// <summary>
+        /// Заявка криптобиржи: тип цены, снята, внебиржевая, договор, код организации
+        /// </summary>
+        public string PriceType { get; set; }
+        public bool Cancel { get; set; }
+        public bool NonTrade { get; set; }
+        public string Agreement { get; set; }
+        public string OrgCode { get; set; }
     }
 }

@@ -13,6 +13,11 @@ namespace BelbeNor.Table.TableClass
         public string NameSymbol { get; set; }
         public string Account { get; set; }
         public string ClientCode { get; set; }
+
+        /// <summary>
+        /// Публичный ключ счета криптобиржи
+        /// </summary>
+        public string Skey { get; set; }
         public double Balance { get; set; }
         public double EnterOst { get; set; }
         public DateTime LastTimeUpdate { get; set; }

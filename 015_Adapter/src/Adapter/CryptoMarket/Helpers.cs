@@ -51,6 +51,16 @@ public static class Helpers
         return new DateTimeOffset(DateTime.SpecifyKind(dt, DateTimeKind.Utc)).ToUnixTimeSeconds();
     }
 
+    public static bool IsEmpty(this string s)
+    {
+        return string.IsNullOrEmpty(s);
+    }
+
+    public static bool IsNotEmpty(this string s)
+    {
+        return !string.IsNullOrEmpty(s);
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static long GetTimestampSeconds()
     {

@@ -55,6 +55,12 @@ namespace Adapter.Model
         public string Comment { get; set; }
 
         /// <summary>
+        /// Ключи API счета криптобиржи
+        /// </summary>
+        public string UserID { get; set; }
+        public string UserSecondKey { get; set; }
+
+        /// <summary>
         /// Робот, чья это транзакция
         /// </summary>
         public BaseRobotModel Bot { get; set; }

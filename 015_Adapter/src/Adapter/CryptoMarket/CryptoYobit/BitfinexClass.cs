@@ -1,20 +1,15 @@
 using Adapter.Config;
-using Adapter.DataAdapterConvert;
-using Adapter.History.Terminal;
 using Adapter.Model;
 using Adapter.Model.CryptoProxy;
-using Adapter.RealChanging;
 using DralaTec;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
 using BelbeNor;
-using BelbeNor.Language.LanguageResources;
 using BelbeNor.Models;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using BelbeNor.Table.TableClass;
 using BelbeNor.Terminals;
-using BelbeNor.TerminalsThread;
 using BelbeNor.UserConnector;
 using System;
 using System.Collections.Generic;
@@ -27,20 +22,17 @@ using System.Windows;
 using System.Windows.Threading;
 using Order = BelbeNor.Table.TableClass.Orders;
 using Deal = BelbeNor.Table.TableClass.Deal;
-using Server = BelbeNor.ServerLimitClass;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections;
-using BelbeNor.Portfolios;
-using System.Net.Http.Formatting;
 using Microsoft.VisualBasic;
 
 namespace Adapter.CryptoMarket.CryptoYobit
 {
   /// <summary>
-  /// Every override returns a fixed value. The bool methods return true, the table, order and
-  /// history getters return null, and GetServerTime returns DateTime.MinValue. Callers get no data
-  /// from this connector and must handle these null results.
+  /// Connect reads the pairs of the settings filter and their prices, and GetTableCurrentParam
+  /// returns them. Every other override returns a fixed value: the bool methods return true, the
+  /// order and history getters return null, and GetServerTime returns DateTime.MinValue.
   /// </summary>
   public class BitfinexClass : AbstractTerminal, IProxyTest
   {
@@ -69,11 +61,60 @@ namespace Adapter.CryptoMarket.CryptoYobit
     public double DifTime;
     private CryptoProxyExhange cso;
 
+    /// <summary>
+    /// Код биржи: приставка пар в фильтре ("Bitfinex_BTC/USD")
+    /// </summary>
+    public string Code = "Bitfinex";
+
+    /// <summary>
+    /// Адрес API из настроек терминала (путь), иначе адрес биржи
+    /// </summary>
+    public BitfinexHost Host => new BitfinexHost { Data = ListTerminalInfo.Select(t => t.Path).FirstOrDefault(p => !string.IsNullOrEmpty(p)) ?? "https://api.bitfinex.com/v2" };
+
+    public BitfinexGlobalSettings GlobalSettingsClass { get; } = new BitfinexGlobalSettings();
+
+    /// <summary>
+    /// Классы пар по приставке кода биржи
+    /// </summary>
+    public Dictionary<string, string> GetClasses => new Dictionary<string, string> { { Code + "_", "CRYPTO" } };
+
+    public System.Globalization.NumberFormatInfo _nfi = System.Globalization.CultureInfo.CurrentCulture.NumberFormat;
+
+    private List<ISecurity> _securities = new List<ISecurity>();
+
+    public void AddText(string text)
+    {
+      TerminalMessage(this, new MessageEventArgs { Message = text });
+    }
+
+    public class BitfinexHost
+    {
+      public string Data;
+    }
+
+    public class BitfinexSettings
+    {
+      /// <summary>
+      /// Пары биржи через запятую
+      /// </summary>
+      public string SecFilter { get; set; } = "BTC/USD,ETH/USD,LTC/USD";
+    }
+
+    public class BitfinexGlobalSettings
+    {
+      private readonly BitfinexSettings _settings = new BitfinexSettings();
+
+      public BitfinexSettings CurrentSettings()
+      {
+        return _settings;
+      }
+    }
+
     public BitfinexClass()
     {
       // BaseDataClass must point to the same DataBitfinex instance as _data. Code in the base
       // terminal that reads BaseDataClass then works on this connector's data.
-      _data = new DataBitfinex();
+      _data = new DataBitfinex(this);
       BaseDataClass = _data;
 
       NameExchange = "Bitfinex";
@@ -99,13 +140,19 @@ namespace Adapter.CryptoMarket.CryptoYobit
     {
     }
 
-    /// <summary>
-    /// Always reports success, even though nothing is opened. A caller cannot tell from this result
-    /// whether the exchange is reachable.
-    /// </summary>
     public override bool Connect()
     {
-      return true;
+      try
+      {
+        _securities = _data.GetTickers();
+        IsConnect = _securities.Count > 0;
+      }
+      catch (Exception ex)
+      {
+        IsConnect = false;
+        AddText(ex.Message);
+      }
+      return IsConnect;
     }
 
     private void _dsTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
@@ -283,7 +330,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override List<ISecurity> GetTableCurrentParam()
     {
-      return null;
+      return _securities;
     }
 
     public override List<ITick> GetTableAllTradesOrTick()

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using DralaTec.Model.OrderAndStopOrderModels;
-using DralaTec.Service;
+using TableClass = BelbeNor.Table.TableClass;
 using BelbeNor;
 using BelbeNor.Table;
 using Newtonsoft.Json;
@@ -133,9 +133,9 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         private void UpdateSecuritiesInfoM(string res)
         {
-            // The ticker reply is read through an object whose "r" member carries the array text.
-            // That text is then parsed a second time as a JArray of rows.
-            var jres = new { r = "" };
+            // The ticker reply is read through an object whose "r" member carries the array of rows.
+            // Its text is then parsed a second time as a JArray of rows.
+            var jres = new { r = (object)"" };
             List<Tuple<int, string, string>> prices = new List<Tuple<int, string, string>>();
             jres = JsonConvert.DeserializeAnonymousType(res, jres);
             JArray ssJson = new JArray();
@@ -144,9 +144,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
             {
                 // Each ticker row is matched against one of the first three pairs only, so at
                 // least three pairs must be loaded or indexing cps throws. The symbol is compared
-                // after dropping "t" and turning "USD" into the last character of the third pair's
-                // code.
-                if (cps[2].Code.Replace("_", "").Replace("/", "") == token[0].ToString().Replace("t", "").Replace("USD", (cps[2].Code[cps[2].Code.Length - 1]).ToString()))
+                // after dropping its "t" prefix.
+                if (cps[2].Code.Replace("_", "").Replace("/", "") == token[0].ToString().Replace("t", ""))
                 {
                     // Slots 0 and 1 belong to cps[2], slots 2 and 3 to cps[1], and slots 4 and 5
                     // to cps[0]. The even slot holds field 1 as the buy price and the odd slot
@@ -154,12 +153,12 @@ namespace Adapter.CryptoMarket.CryptoYobit
                     prices.Add(Tuple.Create(0, GenFuncsCrypto.GetPrecision((double)token[3]).ToString(), token[1].ToString()));
                     prices.Add(Tuple.Create(1, GenFuncsCrypto.GetPrecision((double)token[3]).ToString(), token[3].ToString()));
                 }
-                else if (cps[1].Code == token[0].ToString().Replace("t", "").Replace("USD", (cps[2].Code[cps[2].Code.Length - 1]).ToString()))
+                else if (cps[1].Code == token[0].ToString().Replace("t", ""))
                 {
                     prices.Add(Tuple.Create(2, GenFuncsCrypto.GetPrecision((double)token[3]).ToString(), token[1].ToString()));
                     prices.Add(Tuple.Create(3, GenFuncsCrypto.GetPrecision((double)token[3]).ToString(), token[3].ToString()));
                 }
-                else if (cps[0].Code == token[0].ToString().Replace("t", "").Replace("USD", (cps[2].Code[cps[2].Code.Length - 1]).ToString()))
+                else if (cps[0].Code == token[0].ToString().Replace("t", ""))
                 {
                     prices.Add(Tuple.Create(4, GenFuncsCrypto.GetPrecision((double)token[3]).ToString(), token[1].ToString()));
                     prices.Add(Tuple.Create(5, GenFuncsCrypto.GetPrecision((double)token[3]).ToString(), token[3].ToString()));
@@ -277,6 +276,27 @@ namespace Adapter.CryptoMarket.CryptoYobit
         #endregion
 
         #region Ответ от сервера после выполнения запроса.
+        /// <summary>
+        /// GET запрос url с параметрами data
+        /// </summary>
+        private static string HTTP_Request(string url, string data, bool useProxy)
+        {
+            using (var sr = new StreamReader(WebRequest.Create(data.IsEmpty() ? url : url + "?" + data).GetResponse().GetResponseStream()))
+                return sr.ReadToEnd();
+        }
+
+        /// <summary>
+        /// Публичный запрос метода method пары pair: адрес/method/pair?query
+        /// </summary>
+        private string RequestExecute(string pair, string method, EnumApiMethod httpMethod, string data, bool useProxy,
+            string pubKey, string secKey, string query)
+        {
+            var req = WebRequest.Create(_exchange.Host.Data + "/" + method + "/" + pair + (query.IsEmpty() ? "" : "?" + query));
+            req.Method = httpMethod.ToString();
+            using (var sr = new StreamReader(req.GetResponse().GetResponseStream()))
+                return sr.ReadToEnd();
+        }
+
         public static string GET(string Url, string Data)
         {
             // "?" is always appended, so an empty Data still produces a URL ending in "?".
@@ -312,7 +332,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         {
             // The nonce is taken from the per-instance counter, and the order number must parse as
             // a long or the request constructor throws.
-            CancelOrderRequest cmd = new CancelOrderRequest(nonce++.ToString(), trade.OrderNum);
+            CancelOrderRequest cmd = new CancelOrderRequest(nonce++.ToString(), trade.OpenNubmer);
             string res = SendRequest(EnumApiMethod.POST, cmd, needAuth: true, pubKey: param.UserID, secKey: param.UserSecondKey);
             return;
         }
@@ -351,17 +371,17 @@ namespace Adapter.CryptoMarket.CryptoYobit
                 {
                     TableClass.Orders rec = new TableClass.Orders()
                     {
-                        OpenPrice = double.Parse(val["price"].Value, System.Globalization.CultureInfo.InvariantCulture),
+                        Price = double.Parse(val["price"].Value, System.Globalization.CultureInfo.InvariantCulture),
                         PriceType = "CRYPTO",
-                        OrderTimeCryptoDate = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds((double)((double)val["timestamp"])),
-                        OrderNum = val["id"].Value,
-                        SecCode = val["symbol"].Value,
+                        Time = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds((double)((double)val["timestamp"])),
+                        Number = val["id"].Value,
+                        Symbol = val["symbol"].Value,
                         Cancel = false,
                         NonTrade = false,
-                        Status = !bool.Parse(val["is_cancelled"].Value.ToString()),
-                        ClassName = "CRYPTO",
+                        Status = (!bool.Parse(val["is_cancelled"].Value.ToString())).ToString(),
+                        ClassCode = "CRYPTO",
                         Balance = int.Parse(val["original_amount"].Value, System.Globalization.CultureInfo.InvariantCulture),
-                        Operation = val["side"].Value.ToString() == "Buy" ? Operation.Buy : Operation.Sell,
+                        Operation = val["side"].Value.ToString() == "Buy" ? "Buy" : "Sell",
                         Agreement = "",
                         OrgCode = "CRYPTO",
                     };
@@ -400,15 +420,15 @@ namespace Adapter.CryptoMarket.CryptoYobit
                     TableClass.Deal rec = new TableClass.Deal()
                     {
                         Price = double.Parse(val["price"].Value, System.Globalization.CultureInfo.InvariantCulture),
-                        OrderSecCode = val["symbol"].Value,
+                        Symbol = val["symbol"].Value,
                         NonTrade = val["type"].Value != "Exchange Limit",
                         OpenTransId = int.Parse(val["order_id"].Value),
-                        BuySell = val["type"].Value == "Buy"
+                        Operation = val["type"].Value == "Buy"
                             ? "B"
                             : "S",
                         OrganizationCode = (key.Length > 12 && key[12] == '0') ? "DC0016600" : "DC0016612",
-                        ClassName = "CRYPTO",
-                        DateTime = time,
+                        ClassCode = "CRYPTO",
+                        DateTrade = time,
                         Date = time.Date,
                         NumTrans = int.Parse(val["tid"].Value),
                         Volume = double.Parse(val["amount"].Value.ToString().Replace(".", _exchange._nfi.NumberDecimalSeparator)),
@@ -438,7 +458,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
                 // The raw balances array is wrapped as {"r": ...} so that it deserializes through
                 // the same anonymous "r" shape used for tickers.
                 var resp = "{\"r\":" + balansts + "}";
-                var jres = new { r = "" };
+                var jres = new { r = (object)"" };
                 jres = JsonConvert.DeserializeAnonymousType(resp, jres);
                 JArray ssJson = new JArray();
                 ssJson = (JArray)JsonConvert.DeserializeObject(jres.r.ToString());
@@ -451,8 +471,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
                         continue;
                     }
                     TableClass.SecPosition sp = new TableClass.SecPosition();
-                    sp.NetPos = (double)token["amount"];
-                    sp.SecCode = "tUSD";
+                    sp.Balance = (double)token["amount"];
+                    sp.Symbol = "tUSD";
                     sp.Skey = pubKey;
                     response.Add(sp);
                 }
@@ -680,9 +700,9 @@ namespace Adapter.CryptoMarket.CryptoYobit
         {
             // No address name is passed, so payment_id is always empty here.
             var res = SendRequest(EnumApiMethod.POST,
-                                  new WithdrawlRequest(nonce++.ToString(), withdrawModel.CurrentCoin, withdrawModel.Quantity,
-                                                       withdrawModel.Address), needAuth: true,
-                                  pubKey: withdrawModel.PubApiKey, secKey: withdrawModel.SecretApiKey);
+                                  new WithdrawlRequest(nonce++.ToString(), withdrawModel.AssetCoin, withdrawModel.Amount,
+                                                       withdrawModel.Adress), needAuth: true,
+                                  pubKey: withdrawModel.PubKey, secKey: withdrawModel.SecKey);
 
 
             // The result is never marked successful, and the raw response is placed in both error

@@ -10,6 +10,11 @@ namespace Adapter.CryptoMarket.CryptoExmo.Models
         public string error { get; set; }
 
         /// <summary>
+        /// Ответ биржи текстом
+        /// </summary>
+        public string result_str { get; set; }
+
+        /// <summary>
         /// Номер задачи вывода на бирже
         /// </summary>
         public string task_id { get; set; }

@@ -27,15 +27,6 @@ namespace Tests.ModulSolutionTests
     public class RobotsTests
     {
         // Настройки тестового терминала, которые программа получает из окна настроек
-        class TerminalRow : ITerminalInfo
-        {
-            public string ColorStatusConnection { get; set; } public string AddInfo { get; set; } public bool IsConnect { get; set; }
-            public bool IsUse { get; set; } public string Comment { get; set; } public string Terminal { get; set; }
-            public string TypeTerminal { get; set; } public double TotalSecond { get; set; } public int CurCounTransaction { get; set; }
-            public string Name { get; set; } public string Path { get; set; } public ObservableCollection<AccountsPair> AccountsPairs { get; set; }
-            public string AccountsString { get; set; }
-        }
-
         // Логика модуля: покупает по лимиту, затем на каждом событии терминала видит позицию робота
         class BuyModule : ModulScriptModel
         {

@@ -41,15 +41,6 @@ namespace Tests.AdapterTests
         public bool IsCrypto { get; set; }
         }
 
-        class TerminalRow : ITerminalInfo
-        {
-        public string ColorStatusConnection { get; set; } public string AddInfo { get; set; } public bool IsConnect { get; set; }
-        public bool IsUse { get; set; } public string Comment { get; set; } public string Terminal { get; set; }
-        public string TypeTerminal { get; set; } public double TotalSecond { get; set; } public int CurCounTransaction { get; set; }
-        public string Name { get; set; } public string Path { get; set; } public ObservableCollection<AccountsPair> AccountsPairs { get; set; }
-        public string AccountsString { get; set; }
-        }
-
         readonly AllTerminals _all = new AllTerminals(null);
         readonly TestConnectorClass _server;
         readonly BaseRobotModel _robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1" };

@@ -16,20 +16,10 @@ using Xunit;
 
 public class ExmoTests
 {
-    class TerminalRow : ITerminalInfo
-    {
-        public string ColorStatusConnection { get; set; } public string AddInfo { get; set; } public bool IsConnect { get; set; }
-        public bool IsUse { get; set; } public string Comment { get; set; } public string Terminal { get; set; }
-        public string TypeTerminal { get; set; } public double TotalSecond { get; set; } public int CurCounTransaction { get; set; }
-        public string Name { get; set; } public string Path { get; set; } public string AccountsString { get; set; }
-        public ObservableCollection<AccountsPair> AccountsPairs { get; } =
-            new ObservableCollection<AccountsPair> { new AccountsPair { Account = "pub", ClientCode = "sec" } };
-    }
-
     static ExmoClass Exmo(LocalExchange exchange)
     {
         var exmo = new ExmoClass();
-        exmo.ListTerminalInfo.Add(new TerminalRow { TypeTerminal = "Exmo", Path = exchange.Url + "/v1/" });
+        exmo.ListTerminalInfo.Add(new TerminalRow { TypeTerminal = "Exmo", Path = exchange.Url + "/v1/", AccountsPairs = { new AccountsPair { Account = "pub", ClientCode = "sec" } } });
         return exmo;
     }
 
@@ -104,7 +94,7 @@ public class ExmoTests
                    : "{\"result\":true,\"error\":\"\",\"task_id\":\"467756\"}"))
         {
             var all = new AllTerminals(null);
-            all.AddTerminal(new TerminalRow { TypeTerminal = "Exmo", Path = exchange.Url + "/v1/" });
+            all.AddTerminal(new TerminalRow { TypeTerminal = "Exmo", Path = exchange.Url + "/v1/", AccountsPairs = { new AccountsPair { Account = "pub", ClientCode = "sec" } } });
             // так модуль ребалансировки выводит средства: адаптер криптобиржи как IProxyTest
             var adapter = (IProxyTest)all.CryptoAdapters.Single();
             var model = new CryptoWithdrawModel { PubKey = "pub", SecKey = "sec", AssetCoin = "BTC", Amount = 0.25m, Adress = "1Addr", AdressName = "memo" };

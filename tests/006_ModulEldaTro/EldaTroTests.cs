@@ -8,6 +8,7 @@ using Adapter;
 using Adapter.Config;
 using Adapter.ConnectorForTest;
 using Adapter.Model;
+using Adapter.Quik.Model.Tables;
 using TrConItem = Adapter.TransaqConnector.Model.TrConItem;
 using BelbeNor.Config;
 using BelbeNor.Table;
@@ -15,6 +16,7 @@ using Security = BelbeNor.Table.TableClass.Security;
 using DralaTec;
 using DralaTec.Model;
 using ModulEldaTro.Config;
+using ModulEldaTro.DataProviderPivodDu;
 using ModulEldaTro.Logic;
 using ModulEldaTro.Models;
 using ModulSolution.Logic;
@@ -218,29 +220,95 @@ namespace Tests.ModulEldaTroTests
             Assert.Equal(0, Position("C2", "SBER"));
             Assert.Equal(2, OrdersOf("C2").Length);
         }
-    
+
+        static string NewDir() => Path.Combine(Path.GetTempPath(), "eldatro_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+
+        // Save и Load модуля: каждый робот записан в файл своего вида один раз и после загрузки
+        // исполняется один раз на каждое изменение таблиц терминала
         [Fact]
-        public void AccountGroupsAndRobots_SavedAndReadBack()
+        public void Robots_SavedOnceAndReadBack_RunOncePerMasterDeal()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "eldatro_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            var dir = NewDir();
             var history = new History();
-            var sub = new SubAccountModel { SubAccount = "A2", SubClientCode = "C2" };
-            sub.InstrumentSubAccount.Add(new InstrumentSubAccountModel { MasterInstrument = "SBER TQBR", SubInstrument = "GAZP TQBR", Volume = 3 });
-            var group = new AccountGroupModel { Name = "G1", MasterAccount = "A1", MasterClientCode = "C1" };
-            group.SubAccounts.Add(sub);
             var robot = CopyRobot(CfgModulEldaTro.CopyDeal, ConfigTermins.OrderMarket, "SBER [TQBR]", "GAZP [TQBR]", CfgModulEldaTro.TypeVolumeContract, 3, CfgModulEldaTro.TypeCodirectionalTrue);
+            history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { robot }, dir, "RobotsCopyDeal.xml");
+            history.SaveSetResetPostion(new ObservableCollection<BaseRobotModel> { new BaseRobotModel { Name = "pos" } }, dir, "SetResetPostion.xml");
+            robot.IsRun = false;
 
-            history.SaveAccountGroupModel(new ObservableCollection<AccountGroupModel> { group }, dir, "AccountGroup.xml");
-            history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { robot }, dir, "copy.xml");
-
-            var read = history.LoadAccountGroupModel(dir, "AccountGroup.xml").Single();
-            var instr = read.SubAccounts.Single().InstrumentSubAccount.Single();
-            Assert.Equal(new object[] { "G1", "C1", "C2", "GAZP TQBR", 3.0 }, new object[] { read.Name, read.MasterClientCode, read.SubAccounts[0].SubClientCode, instr.SubInstrument, instr.Volume });
-            // параметры логики хранятся в роботе и возвращаются в новую логику модуля
+            var read = history.LoadBaseRobotModel(dir, "RobotsCopyDeal.xml").Single();
+            Assert.Equal("pos", history.LoadSetResetPostion(dir, "SetResetPostion.xml").Single().Name);
             var logic = new LogicCopyDeals();
-            new LogicModuls(_all).AddEvenForModuls(history.LoadBaseRobotModel(dir, "copy.xml").Single(), null, logic);
-            Assert.Equal(new object[] { CfgModulEldaTro.CopyDeal, "C2", "GAZP [TQBR]" }, new object[] { logic.TypeCopy.ValueString, logic.SubClientCode.ValueString, logic.SubInstrList.ListString.Single() });
-            Assert.Empty(history.LoadSetResetPostion(dir, "none.xml"));
+            new LogicModuls(_all).AddEvenForModuls(read, null, logic);
+            Quote("SBER", 99, 101, 1);
+            Order("C1", "SBER", 'B', 1);
+            Quote("SBER", 99, 101, 1);
+
+            // параметры логики возвращаются из файла, копия сделки - одна
+            Assert.Equal(new object[] { "C2", "GAZP [TQBR]" }, new object[] { logic.SubClientCode.ValueString, logic.SubInstrList.ListString.Single() });
+            Assert.Equal(3, OrdersOf("C2").Single().Quantity);
+        }
+
+        // Окно групп счетов: новая группа и правка идут через копию группы (ConfigTermins.DeepClone),
+        // счета - по кодам клиентов терминала; Save/Load модуля пишут и читают группы
+        [Fact]
+        public void AccountGroups_CreatedEditedAndReadBack()
+        {
+            var dir = NewDir();
+            var history = new History();
+            var data = new DataEldaTro();
+            var group = new AccountGroupModel();
+            var edit = (AccountGroupModel)ConfigTermins.DeepClone(group);
+            edit.SubAccounts.Add(new SubAccountModel { SubClientCode = "C2", SubAccount = _all.GetAccount("C2") });
+            Accept(group, edit, "G1", "C1");
+            data.AccountGroupModels.Add(group);
+
+            edit = (AccountGroupModel)ConfigTermins.DeepClone(group);
+            edit.SubAccounts[0].InstrumentSubAccount.Add(new InstrumentSubAccountModel { MasterInstrument = "SBER TQBR", SubInstrument = "GAZP TQBR", Volume = 3 });
+            // до подтверждения группа не меняется
+            Assert.Empty(group.SubAccounts[0].InstrumentSubAccount);
+            Accept(group, edit, "G2", "C1");
+            history.SaveAccountGroupModel(data.AccountGroupModels, dir, "AccountGroup.xml");
+
+            data.AccountGroupModels = history.LoadAccountGroupModel(dir, "AccountGroup.xml");
+            var read = data.AccountGroupModels.Single();
+            var instr = read.SubAccounts.Single().InstrumentSubAccount.Single();
+            Assert.Equal(new object[] { "G2", "A1", 1, "A2", "GAZP TQBR", 3.0 }, new object[] { read.Name, read.MasterAccount, read.CountSubAccount, read.SubAccounts[0].SubAccount, instr.SubInstrument, instr.Volume });
+        }
+
+        // Подтверждение окна AddNewAccountGroup: субсчета копии, мастер-счет по коду клиента
+        void Accept(AccountGroupModel group, AccountGroupModel edit, string name, string master)
+        {
+            group.SubAccounts.Clear();
+            foreach (var sub in edit.SubAccounts)
+                group.SubAccounts.Add(sub);
+            group.CountSubAccount = group.SubAccounts.Count;
+            group.MasterClientCode = master;
+            group.MasterAccount = _all.GetAccount(master);
+            group.Name = name;
+            group.TypeProduct = CfgModulEldaTro.NameSumMenuCopyDeals;
+        }
+
+        [Fact]
+        public void AccountGroups_UnreadableFile_GivesNoGroups()
+        {
+            var dir = NewDir();
+            Directory.CreateDirectory(dir + "SerializeData");
+            File.WriteAllText(dir + "SerializeData" + Path.DirectorySeparatorChar + "AccountGroup.xml", "<ArrayOfAccountGroupModel><Acc");
+
+            Assert.Empty(new History().LoadAccountGroupModel(dir, "AccountGroup.xml"));
+        }
+
+        // Сводная показывает позиции по фьючерсам счетов всех терминалов
+        [Fact]
+        public void Summary_ShowsTheFuturesPositionsOfTheAccountsOfEveryTerminal()
+        {
+            var info = new TrConItem { TypeTerminal = AbstractTerminal.NameServerTest };
+            info.AccountsPairs.Add(new AccountsPair { Account = "A3", ClientCode = "C3" });
+            var second = _all.AddTerminal(info);
+            _server.AddPositionFuture(_server.GetTablePositionFutures(), new PositionFuturesModel { ClientCode = "C1", Symbol = "SiH5", Balance = 2 });
+            second.AddPositionFuture(second.GetTablePositionFutures(), new PositionFuturesModel { ClientCode = "C3", Symbol = "SiH5", Balance = -1 });
+
+            Assert.Equal(new[] { "C1 2", "C3 -1" }, _all.GetTablePositionFutures().Select(p => p.ClientCode + " " + p.Balance).ToArray());
         }
     }
 }

@@ -81,7 +81,7 @@ namespace ModulEldaTro
         }
 
         /// <summary>
-        /// Builds the module menu with three entries. Each entry's handler marks the click handled
+        /// Builds the module menu with five entries. Each entry's handler marks the click handled
         /// so it does not bubble to parent items.
         /// </summary>
         public MenuItem GetMenu()
@@ -92,7 +92,7 @@ namespace ModulEldaTro
 
             MenuItem itemCopyDeals = new MenuItem();
             // The item created on the line above is replaced at once. The variable is reused for
-            // all three entries.
+            // all five entries.
             itemCopyDeals = new MenuItem();
             itemCopyDeals.Header = CfgModulEldaTro.NameSumMenuCopyDeals;
             itemCopyDeals.Foreground = new SolidColorBrush(Colors.Black);
@@ -109,6 +109,18 @@ namespace ModulEldaTro
             itemCopyDeals.Header = CfgModulEldaTro.NameSumMenuSetResetPostion;
             itemCopyDeals.Foreground = new SolidColorBrush(Colors.Black);
             itemCopyDeals.Click += new RoutedEventHandler(MenuItemNameSumMenuSetResetPosition_Click);
+            itemModulPrivDu.Items.Add(itemCopyDeals);
+
+            itemCopyDeals = new MenuItem();
+            itemCopyDeals.Header = CfgModulEldaTro.NameSumMenuGroupAccounts;
+            itemCopyDeals.Foreground = new SolidColorBrush(Colors.Black);
+            itemCopyDeals.Click += new RoutedEventHandler(MenuItemAccountGroup_Click);
+            itemModulPrivDu.Items.Add(itemCopyDeals);
+
+            itemCopyDeals = new MenuItem();
+            itemCopyDeals.Header = CfgModulEldaTro.NameSumMenuSummonary;
+            itemCopyDeals.Foreground = new SolidColorBrush(Colors.Black);
+            itemCopyDeals.Click += new RoutedEventHandler(MenuItemSumMenuSummonar_Click);
             itemModulPrivDu.Items.Add(itemCopyDeals);
             return itemModulPrivDu;
         }
@@ -433,11 +445,11 @@ namespace ModulEldaTro
         }
 
         /// <summary>
-        /// Роботы модуля: копирования сделок и установки/сброса позиций
+        /// Роботы модуля уже в списке модулей (AddRobotItemToModulsRobotList), программа их не добавляет
         /// </summary>
         public List<RobotsItem> GetRobotItems()
         {
-            return new List<RobotsItem> { (RobotsItem)robotItemCopyDeals, (RobotsItem)robotItemSetResetPostion };
+            return new List<RobotsItem>();
         }
 
         public List<RobotsItem> GetRobotItemsForTest()

@@ -8,6 +8,7 @@ namespace ModulEldaTro.View
         public Summonary(Adapter.AllTerminals absTerm)
         {
             InitializeComponent();
+            Caption = ModulEldaTro.Config.CfgModulEldaTro.NameSumMenuSummonary;
 
             // The table is fetched once at construction; columns are generated from its fields.
             DtgdFitPos.ItemsSource = absTerm.GetTablePositionFutures();

@@ -29,6 +29,8 @@ using ModulSolution.Logic;
 using ModulSolution.Model;
 using ModulSolution.View.HistoryTest;
 using ModulSolution.View.HistoryTest.AnalyzeUc;
+using ModulSolution.View.HistoryTest.UcEdit;
+using ModulSolution.View.Service;
 using ModulSolution.View.UC;
 using NLog;
 using TerminalZenravo.Logik;
@@ -122,6 +124,9 @@ namespace TerminalZenravo
             StorageItem = new Storages();
             DataRobotsRobotSolution = new DataRobots { Logic = new LogicModuls(AllTerminal, Dispatcher) };
             DataRobotsRobotSolution.Logic.OnToTestRobot += Logic_OnToTestRobot;
+            // Инструменты хранилища и портфели, сохраненные при выходе
+            StorageItem.LoadInstruments(PathStorageInstruments);
+            DataRobotsRobotSolution.Portfels = new History().LoadPortfels(PathPortfels) ?? DataRobotsRobotSolution.Portfels;
 
             LoadPlugins();
 
@@ -163,6 +168,8 @@ namespace TerminalZenravo
             PluginLoader.Close(_plugins);
             File.WriteAllLines(PathWindows, DocPanel.Items.Select(i => Convert.ToString(i.Caption)));
             AllTerminal.SaveTerminals();
+            StorageItem.SaveInstruments(PathStorageInstruments);
+            new History().SavePorfelsParams(DataRobotsRobotSolution.Portfels, PathPortfels);
             MainSettingsStore.Save(MainSettings, MainSettingsStore.PathSetting);
             Ets.Model.Model.ProxyListSetting.Default.Save();
         }
@@ -418,6 +425,60 @@ namespace TerminalZenravo
         private void MnitAbout_OnClick(object sender, RoutedEventArgs e)
         {
             new About { Owner = this }.ShowDialog();
+        }
+
+        #endregion
+
+        #region Сервис
+
+        private string PathStorageInstruments => Path.Combine(_pathData, "StorageInstruments.xml");
+        private string PathPortfels => Path.Combine(_pathData, "PortfelsParams.xml");
+
+        /// <summary>
+        /// Окно инструментов при закрытии прячется, меню показывает его снова
+        /// </summary>
+        private SymbolsDetail _symbolsDetail;
+
+        private void MnitAddInstrument_OnClick(object sender, RoutedEventArgs e)
+        {
+            new BelbeNor.Models.View.AddNewInstrument(StorageItem, AllTerminal) { Owner = this }.ShowDialog();
+        }
+
+        private void MnitDelInstruments_OnClick(object sender, RoutedEventArgs e)
+        {
+            new BelbeNor.Models.View.DelInstrumentsView(StorageItem) { Owner = this }.ShowDialog();
+        }
+
+        private void MnitSymbolsDetail_OnClick(object sender, RoutedEventArgs e)
+        {
+            _symbolsDetail = _symbolsDetail ?? new SymbolsDetail(DataRobotsRobotSolution, StorageItem) { Owner = this };
+            _symbolsDetail.Show();
+        }
+
+        private void MnitManagePortfel_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (CheckOpenDocumentBool("Управление портфелями"))
+                AddDockPanelModuls(new ManagePortfel(DataRobotsRobotSolution, AllTerminal));
+        }
+
+        /// <summary>
+        /// Описание стратегии, выбранной в списке стратегий
+        /// </summary>
+        private void MnitDescription_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (StratetgyItemChange == null)
+            {
+                MessageBox.Show("Выберите стратегию в списке стратегий", "Описание стратегии");
+                return;
+            }
+            var caption = "Описание " + StratetgyItemChange.RobotName;
+            if (!CheckOpenDocumentBool(caption))
+                return;
+            // Окно забирает абзацы описания из паспорта: паспорт читается заново из полей стратегии
+            StratetgyItemChange.Stratetgy = null;
+            var description = new UcDescription();
+            description.LoadStratetgyParam(StratetgyItemChange);
+            AddDockPanelModuls(new DocumentPanel { Caption = caption, Content = description });
         }
 
         #endregion

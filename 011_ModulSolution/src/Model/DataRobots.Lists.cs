@@ -4,6 +4,7 @@ using System.Management;
 using BelbeNor;
 using DralaTec.Model;
 using DralaTec.Model.ModelsForRobots;
+using DralaTec.Model.Portfels;
 using DralaTec.ScanerModel;
 using ModulSolution.Config;
 
@@ -41,6 +42,11 @@ namespace ModulSolution.Model
         /// Терминалы программы: те, что переданы логике модулей
         /// </summary>
         public Adapter.AllTerminals Q => Logic?.AllTerminals;
+
+        /// <summary>
+        /// Портфели роботов и их настройки (окно управления портфелями)
+        /// </summary>
+        public ObservableCollection<PortfelRobotModel> Portfels { get; set; } = new ObservableCollection<PortfelRobotModel>();
 
         /// <summary>
         /// Задания загрузки истории

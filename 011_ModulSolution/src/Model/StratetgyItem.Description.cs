@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Documents;
 using System.Xml.Serialization;
 
@@ -26,6 +27,24 @@ namespace ModulSolution.Model
         {
             return Name;
         }
+
+        /// <summary>
+        /// Паспорт из сохраненных полей стратегии: версия "1.2.3.4", имя, автор, даты и описание
+        /// </summary>
+        public static StratetgyDescription From(StratetgyItem item)
+        {
+            var version = (item.Version ?? "").Split('.').Select(v => int.TryParse(v, out var n) ? n : 0).Concat(new int[4]).ToArray();
+            DateTime.TryParse(item.DateRelease, out var dateRelease);
+            DateTime.TryParse(item.DateChange, out var dateChange);
+            var description = new StratetgyDescription
+            {
+                Version1 = version[0], Version2 = version[1], Version3 = version[2], Version4 = version[3],
+                Name = item.NameStratetgy, Author = item.Author, DateRelease = dateRelease, DateChange = dateChange
+            };
+            if (!string.IsNullOrEmpty(item.Description))
+                description.Description.Blocks.Add(new Paragraph(new Run(item.Description)));
+            return description;
+        }
     }
 
     public partial class StratetgyItem
@@ -33,12 +52,13 @@ namespace ModulSolution.Model
         private StratetgyDescription _stratetgy;
 
         /// <summary>
-        /// Создаётся при первом обращении (окном описания), не при создании стратегии
+        /// Создаётся при первом обращении (окном описания), не при создании стратегии, из ее
+        /// сохраненных полей
         /// </summary>
         [XmlIgnore, Newtonsoft.Json.JsonIgnore]
         public StratetgyDescription Stratetgy
         {
-            get { return _stratetgy ?? (_stratetgy = new StratetgyDescription()); }
+            get { return _stratetgy ?? (_stratetgy = StratetgyDescription.From(this)); }
             set { _stratetgy = value; }
         }
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using BelbeNor.Models.Model;
 using BelbeNor.Models.Structure;
 using BelbeNor.ViewModel.DataSourcesVm;
@@ -21,6 +23,16 @@ namespace BelbeNor.Models
     public class StorageActions
     {
         public object TschartSetting { get; set; }
+    }
+
+    /// <summary>
+    /// Файл инструментов хранилища: портфель и параметры инструментов
+    /// </summary>
+    public class StorageInstrumentsFile
+    {
+        public List<IDSCommon> Portfolio { get; set; } = new List<IDSCommon>();
+
+        public List<SymbolDetailModel> Symbols { get; set; } = new List<SymbolDetailModel>();
     }
 
     public class Storages
@@ -54,9 +66,14 @@ namespace BelbeNor.Models
         #region Инструменты хранилища
 
         /// <summary>
-        /// Коды инструментов хранилища
+        /// Коды инструментов портфеля хранилища; присвоенный список оставляет в портфеле только
+        /// инструменты с кодами из него (так окно удаления убирает инструменты)
         /// </summary>
-        public List<string> StorageInstruments { get; set; } = new List<string>();
+        public List<string> StorageInstruments
+        {
+            get { return Portfolio.SecureInstruments.Select(i => i.SecCode).ToList(); }
+            set { Portfolio.SecureInstruments.RemoveAll(i => !value.Contains(i.SecCode)); }
+        }
 
         /// <summary>
         /// Инструменты хранилища, показанные в окнах
@@ -69,9 +86,56 @@ namespace BelbeNor.Models
         public Portfolio Portfolio { get; } = new Portfolio();
 
         /// <summary>
-        /// Инструменты Transaq, из которых выбираются инструменты хранилища
+        /// Инструменты портфеля хранилища по классам, из которых выбираются удаляемые
         /// </summary>
-        public List<Transaq.Instrument> StorageTransaqInstruments { get; } = new List<Transaq.Instrument>();
+        public List<Transaq.Instrument> StorageTransaqInstruments
+        {
+            get { return Portfolio.SecureInstruments.Select(i => new Transaq.Instrument { SecClass = i.ClassCode, SecCode = i.SecCode }).ToList(); }
+        }
+
+        /// <summary>
+        /// Записать портфель хранилища и параметры его инструментов (шаг, стоимость шага, лот,
+        /// комиссия...) в файл XML
+        /// </summary>
+        public void SaveInstruments(string path)
+        {
+            var file = new StorageInstrumentsFile { Portfolio = Portfolio.SecureInstruments };
+            foreach (var symbol in DictFinInfoInstrument.Keys)
+            {
+                var detail = new SymbolDetailModel();
+                CopyDetails(symbol, detail);
+                file.Symbols.Add(detail);
+            }
+            using (var stream = File.Create(path))
+                new XmlSerializer(typeof(StorageInstrumentsFile)).Serialize(stream, file);
+        }
+
+        /// <summary>
+        /// Прочитать портфель из файла и вернуть сохраненные параметры инструментам хранилища с
+        /// тем же кодом класса и бумаги
+        /// </summary>
+        public void LoadInstruments(string path)
+        {
+            if (!File.Exists(path))
+                return;
+            StorageInstrumentsFile file;
+            using (var stream = File.OpenRead(path))
+                file = (StorageInstrumentsFile)new XmlSerializer(typeof(StorageInstrumentsFile)).Deserialize(stream);
+            Portfolio.SecureInstruments.Clear();
+            Portfolio.SecureInstruments.AddRange(file.Portfolio);
+            foreach (var symbol in DictFinInfoInstrument.Keys)
+            {
+                var saved = file.Symbols.FirstOrDefault(s => s.Symbol == symbol.Symbol && s.ClassCode == symbol.ClassCode);
+                if (saved != null)
+                    CopyDetails(saved, symbol);
+            }
+        }
+
+        private static void CopyDetails(ISymbolDetailModel from, ISymbolDetailModel to)
+        {
+            foreach (var property in typeof(ISymbolDetailModel).GetProperties())
+                property.SetValue(to, property.GetValue(from));
+        }
 
         #endregion
 

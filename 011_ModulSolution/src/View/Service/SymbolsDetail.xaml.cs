@@ -11,13 +11,13 @@ namespace ModulSolution.View.Service
         private readonly DataRobots _dataRobots;
 
         /// <summary>
-        /// storages is accepted but not kept.
+        /// Таблица - инструменты хранилищ; правки инструмента (SymbolsParam) пишутся прямо в них
         /// </summary>
         public SymbolsDetail(DataRobots dataRobots, Storages storages)
         {
             InitializeComponent();
             _dataRobots = dataRobots;
-            
+            DtgdInstrumentsParam.ItemsSource = storages.GetAllSymbols(false);
         }
         
         private void Window_Closing(object sender, CancelEventArgs e)

@@ -16,6 +16,9 @@ namespace BelbeNor.Models.View
         {
             InitializeComponent();
             _storages = storage;
+            // Классы инструментов хранилища: выбор класса показывает его инструменты
+            foreach (var classCode in _storages.StorageTransaqInstruments.Select(i => i.SecClass).Distinct())
+                CmbxClassCode.Items.Add(new Item { Content = classCode });
         }
 
         #region Обработчики событий
@@ -93,7 +96,7 @@ namespace BelbeNor.Models.View
 
         private void DelInstruments()
         {
-            var del = _storages.StorageInstruments.Where(cb => LbxInsntrumentDel.Items.Contains(cb));
+            var del = _storages.StorageInstruments.Where(cb => LbxInsntrumentDel.Items.Cast<Item>().Any(item => item.Content.ToString() == cb));
 
             _storages.StorageInstruments = _storages.StorageInstruments.Where(cd => (del.Contains(cd) == false)).ToList();
 

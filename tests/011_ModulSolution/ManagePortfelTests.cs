@@ -1,9 +1,9 @@
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using DralaTec.Model.ModelsForRobots;
 using DralaTec.Model.Portfels;
 using ModulSolution.Config;
-using ModulSolution.Model;
 using Xunit;
 
 namespace Tests.ModulSolutionTests
@@ -15,13 +15,14 @@ namespace Tests.ModulSolutionTests
         public void PortfolioSettingsChangedAreKeptAfterRestart()
         {
             var file = Path.GetTempFileName();
-            var robots = new DataRobots();
-            robots.Portfels.Add(new PortfelRobotModel { Name = "Портфель 1", ManagePortfel = new PortfelManageModel(), MoneyPortfel = new PortfelMoneyModel(), RiskPortfel = new RiskRobotModel() });
-            var portfel = robots.Portfels[0];
+            // DataRobots.Portfels, as the main window keeps it (DataRobots itself doesn't load under Mono)
+            var portfels = new ObservableCollection<PortfelRobotModel>();
+            portfels.Add(new PortfelRobotModel { Name = "Портфель 1", ManagePortfel = new PortfelManageModel(), MoneyPortfel = new PortfelMoneyModel(), RiskPortfel = new RiskRobotModel() });
+            var portfel = portfels[0];
             portfel.Account = "L01";
             portfel.ManagePortfel.CountInstrInPoz = 5;
             portfel.MoneyPortfel.PercentOfSumm = 20;
-            new History().SavePorfelsParams(robots.Portfels, file);
+            new History().SavePorfelsParams(portfels, file);
 
             var read = new History().LoadPortfels(file).Single();
             File.Delete(file);

@@ -95,6 +95,7 @@ namespace TerminalZenravo
         private readonly string _pathData = AppDomain.CurrentDomain.BaseDirectory;
         private string PathModuls => Path.Combine(_pathData, PluginLoader.ModulsFolder);
         private string PathWindows => Path.Combine(_pathData, "Windows.txt");
+        private string PathStratetgies => Path.Combine(_pathData, "Stratetgies.xml");
 
         private List<IPlugin> _plugins = new List<IPlugin>();
         private List<string> _windows = new List<string>();
@@ -122,6 +123,8 @@ namespace TerminalZenravo
             StorageItem = new Storages();
             DataRobotsRobotSolution = new DataRobots { Logic = new LogicModuls(AllTerminal, Dispatcher) };
             DataRobotsRobotSolution.Logic.OnToTestRobot += Logic_OnToTestRobot;
+            // Папки и стратегии списка стратегий (Терминал > Стратегии)
+            DataRobotsRobotSolution.StratetgyFolderList = new History().LoadStratetgyFolders(PathStratetgies);
 
             LoadPlugins();
 
@@ -163,6 +166,7 @@ namespace TerminalZenravo
             PluginLoader.Close(_plugins);
             File.WriteAllLines(PathWindows, DocPanel.Items.Select(i => Convert.ToString(i.Caption)));
             AllTerminal.SaveTerminals();
+            new History().SaveStratetgyFolders(DataRobotsRobotSolution.StratetgyFolderList, PathStratetgies);
             MainSettingsStore.Save(MainSettings, MainSettingsStore.PathSetting);
             Ets.Model.Model.ProxyListSetting.Default.Save();
         }
@@ -291,14 +295,21 @@ namespace TerminalZenravo
         }
 
         /// <summary>
-        /// Робот по скрипту стратегии в списке роботов
+        /// Робот по скрипту стратегии в списке роботов: инструмент, счет, код клиента и таймфрейм -
+        /// робота стратегии по умолчанию (DefaultParamOpt, его задает окно робота); робот запускается
+        /// и торгует в терминале своего счета
         /// </summary>
         public void AddNewRobotsForStrategy(StratetgyItem stratetgy)
         {
             if (stratetgy.ScriptInstance == null)
                 stratetgy.ScriptInstance = StrategyItemToSer.GetTypeFromScript(stratetgy);
             var plugins = DataRobotsRobotSolution.lPlugins;
-            var robot = DataRobotsRobotSolution.Logic.RobotStart(new BaseRobotModel { Name = stratetgy.RobotName }, stratetgy, ref plugins, null) as BaseRobotModel;
+            var setting = stratetgy.DefaultParamOpt;
+            var robot = DataRobotsRobotSolution.Logic.RobotStart(new BaseRobotModel
+            {
+                Name = stratetgy.RobotName, Instrument = setting.Instrument, TypeClassCode = setting.TypeClassCode, Account = setting.Account,
+                ClientCode = setting.ClientCode, Timeframe = setting.Timeframe, TypeTimeframe = setting.TypeTimeframe
+            }, stratetgy, ref plugins, null) as BaseRobotModel;
             if (robot == null)
             {
                 ViewErrorDlg("Нет скрипта стратегии " + stratetgy.RobotName, "MainWindow.AddNewRobotsForStrategy");
@@ -307,6 +318,8 @@ namespace TerminalZenravo
             var item = new RobotsItem { Stratetgy = stratetgy };
             item.BaseRobotModelList.Add(robot);
             DataRobotsRobotSolution.RobotsItemList.Add(item);
+            robot.IsRun = true;
+            DataRobotsRobotSolution.Logic.SetLogRobotOnandOff("STARTROBOT", robot, false);
         }
 
         public void UpdateHeaderPortfel()

@@ -14,9 +14,13 @@ namespace ModulSolution.Function
     /// </summary>
     public static class StrategyItemToSer
     {
+        /// <summary>
+        /// Скрипт - файл стратегии, а у стратегии из контейнера (путь - файл контейнера) - ее байты
+        /// </summary>
         public static Type GetTypeFromScript(StratetgyItem item)
         {
-            return Compile(Encoding.UTF8.GetString(File.Exists(item.Path) ? StringExtension.ReadScriptToByteArray(item.Path) : item.RobotByte));
+            var isFile = File.Exists(item.Path) && Path.GetExtension(item.Path) != ".container";
+            return Compile(Encoding.UTF8.GetString(isFile ? StringExtension.ReadScriptToByteArray(item.Path) : item.RobotByte));
         }
 
         public static Type GetTypeFromScript(string path)
@@ -25,7 +29,8 @@ namespace ModulSolution.Function
         }
 
         /// <summary>
-        /// Первый класс скрипта; null - скрипт не компилируется
+        /// Класс стратегии скрипта (наследник Script), а без него (контейнер) - первый класс;
+        /// null - скрипт не компилируется
         /// </summary>
         private static Type Compile(string code)
         {
@@ -36,7 +41,10 @@ namespace ModulSolution.Function
             using (var provider = new CSharpCodeProvider())
             {
                 var result = provider.CompileAssemblyFromSource(parameters, code);
-                return result.Errors.HasErrors ? null : result.CompiledAssembly.GetTypes().FirstOrDefault(t => t.IsClass);
+                if (result.Errors.HasErrors)
+                    return null;
+                var types = result.CompiledAssembly.GetTypes();
+                return types.FirstOrDefault(t => t.IsSubclassOf(typeof(DralaTec.Script))) ?? types.FirstOrDefault(t => t.IsClass);
             }
         }
     }

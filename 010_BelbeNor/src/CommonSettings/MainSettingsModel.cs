@@ -36,7 +36,6 @@ namespace BelbeNor.CommonSettings
     [KnownType(typeof(TerminalSettngModel))]
     [KnownType(typeof(ProxySettingModel))]
     [KnownType(typeof(DataSourceSettingModel))]
-    [KnownType(typeof(ObservableCollection<AllInstrForTrwModel>))]
     [KnownType(typeof(ObservableCollection<TerminalStorages>))]
     [KnownType(typeof(ObservableCollection<SymbolStoragesSettingModel>))]
     [Serializable]

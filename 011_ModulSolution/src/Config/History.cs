@@ -16,6 +16,7 @@ using BelbeNor;
 using BelbeNor.CommonSettings;
 using System.Windows;
 using DralaTec.Model.ModelsForRobots;
+using ModulSolution.View;
 
 namespace ModulSolution.Config
 {
@@ -583,8 +584,42 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-               
+                LogingShelf.CreateLogInformation("Не могу записать файл настроек " + path, false, ex);
             }
+        }
+
+        /// <summary>
+        /// Папки списка стратегий со стратегиями (XmlSerializer, как роботы и портфели)
+        /// </summary>
+        public void SaveStratetgyFolders(ObservableCollection<StratetgyListFolder> folders, string path)
+        {
+            try
+            {
+                using (var writer = XmlWriter.Create(path, null))
+                    new XmlSerializer(typeof(ObservableCollection<StratetgyListFolder>)).Serialize(writer, folders);
+            }
+            catch (Exception ex)
+            {
+                LogingShelf.CreateLogInformation("Не могу записать список стратегий " + path, false, ex);
+            }
+        }
+
+        /// <summary>
+        /// Список стратегий из файла; нет файла или он не читается - пустой список
+        /// </summary>
+        public ObservableCollection<StratetgyListFolder> LoadStratetgyFolders(string path)
+        {
+            try
+            {
+                if (File.Exists(path))
+                    using (var reader = XmlReader.Create(path))
+                        return (ObservableCollection<StratetgyListFolder>)new XmlSerializer(typeof(ObservableCollection<StratetgyListFolder>)).Deserialize(reader);
+            }
+            catch (Exception ex)
+            {
+                LogingShelf.CreateLogInformation("Не могу прочитать список стратегий " + path, false, ex);
+            }
+            return new ObservableCollection<StratetgyListFolder>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

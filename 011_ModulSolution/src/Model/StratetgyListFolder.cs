@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Xml.Serialization;
 using BelbeNor;
 
 namespace ModulSolution.Model
@@ -14,7 +15,7 @@ namespace ModulSolution.Model
         private int _stratetgyCount;
 
         /// <summary>
-        /// Имя папки; Name, Title и Text - то же имя
+        /// Имя папки; Name, Title и Text - то же имя (в файл списка не пишутся, как и Folders)
         /// </summary>
         public string NameFolder
         {
@@ -22,18 +23,21 @@ namespace ModulSolution.Model
             set { _nameFolder = value; OnPropertyChanged(); }
         }
 
+        [XmlIgnore]
         public string Name
         {
             get { return NameFolder; }
             set { NameFolder = value; }
         }
 
+        [XmlIgnore]
         public string Title
         {
             get { return NameFolder; }
             set { NameFolder = value; }
         }
 
+        [XmlIgnore]
         public string Text
         {
             get { return NameFolder; }
@@ -74,6 +78,7 @@ namespace ModulSolution.Model
         /// </summary>
         public ObservableCollection<StratetgyListFolder> ListStratetgy { get; set; } = new ObservableCollection<StratetgyListFolder>();
 
+        [XmlIgnore]
         public ObservableCollection<StratetgyListFolder> Folders
         {
             get { return ListStratetgy; }

@@ -116,11 +116,11 @@ namespace TerminalZenravo.View.RobotListView
                 
                 if (data != null)
                 {
-                    string[] vers = ((AssemblyFileVersionAttribute)data.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false)[0]).Version.Split('.');
+                    string[] vers = ((AssemblyFileVersionAttribute)data.Assembly.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false)[0]).Version.Split('.');
                     //---
                     _stratetgyItemTmp.Version = vers[0] + "." + vers[1] + ".x";
                     //---
-                    _stratetgyItemTmp.RobotName = ((AssemblyDescriptionAttribute)data.GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false)[0]).Description;
+                    _stratetgyItemTmp.RobotName = ((AssemblyDescriptionAttribute)data.Assembly.GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false)[0]).Description;
                 }
                 
             }
@@ -136,6 +136,9 @@ namespace TerminalZenravo.View.RobotListView
 			_stratetgyItem.RobotByte = _stratetgyItemTmp.RobotByte;
 			_stratetgyItem.Path = _stratetgyItemTmp.Path;
 			_stratetgyItem.Version = _stratetgyItemTmp.Version;
+			//--- Стратегия получает свой идентификатор: по нему ее ключ и контейнер
+			if (string.IsNullOrEmpty(_stratetgyItem.UidStrategy))
+				_stratetgyItem.UidStrategy = Guid.NewGuid().ToString();
 
 			#endregion
 

@@ -176,10 +176,9 @@ namespace TerminalZenravo.View.RobotListView
 
 		private bool CheckPassworForContainer(string path)
 		{
-			// A null password is normalised to empty, which is passed through undecrypted; a
-			// non-empty one is stored encrypted and decrypted here.
-			if (_stratetgyItemTmp.Password == null)
-				_stratetgyItemTmp.Password = "";
+			// The password typed in the box, held encrypted as the strategy keeps it and
+			// decrypted for the check below.
+			_stratetgyItemTmp.Password = RsaCrypt.Encrypt(TxbxPassword.Text);
 
 			// This renames the caller's item folder even if the check then fails.
 			_stratetgyItem.NameFolder = "Контейнер ТС_РБ";
@@ -198,6 +197,8 @@ namespace TerminalZenravo.View.RobotListView
 			}
 
 			BtnAccept.IsEnabled = true;
+			//--- Пароль открытого контейнера - пароль сеанса: стратегия с ним запускается из списка
+			OnStart.Password = container.Password;
 			return true;
 		}
 		#endregion

@@ -188,14 +188,16 @@ namespace TerminalZenravo.View.RobotListView
 		{
 			bool isStrategy = true;
 			int countStrategy = 0;
+			//--- Пункт «Добавить папку» дерева добавляет папку, «Добавить стратегию» - стратегию в выделенную папку
+			bool isAddFolder = sender == MnitAddDirectory;
 
 			//-----------------------------------------------------Если нет папок, добавлять стратегию некуда
-			if (stratetgList == null || stratetgList.Count == 0)
+			if (!isAddFolder && (stratetgList == null || stratetgList.Count == 0))
 			{
                 MessageBox.Show("Создайте папку для стратегий"); return;
 			}
 
-			if (TrvFoldersStrategy.SelectedItem == null)
+			if (!isAddFolder && TrvFoldersStrategy.SelectedItem == null)
 			{
 				MessageBox.Show("Выделите папку, где будет создана стратегия.");
 				return;
@@ -204,11 +206,10 @@ namespace TerminalZenravo.View.RobotListView
 			var selectedTreeItem = TrvFoldersStrategy.SelectedItem as TreeViewItem;
 			var selectedFolder = selectedTreeItem != null ? selectedTreeItem.Tag as StratetgyListFolder : null;
 
-			// A selected tree item that is one of the top-level folders means adding a strategy;
-			// anything else means adding a folder.
+			// A selected top-level folder means adding a strategy into it, unless a folder is added.
 			foreach (var stratet in stratetgList)
 			{
-				if (stratet == selectedFolder)
+				if (stratet == selectedFolder && !isAddFolder)
 				{
 					isStrategy = false;
 					break;
@@ -229,26 +230,21 @@ namespace TerminalZenravo.View.RobotListView
 
 			if (isStrategy)
 			{
-				foreach (var stratet in stratetgList)
+				AddNewFolder winAdd = new AddNewFolder(stratetgList);
+				winAdd.ShowDialog();
+
+				UpdateTrv();
+
+				TrvFoldersStrategy.Items.Refresh();
+				TrvFoldersStrategy.UpdateLayout();
+
+				// The new folder is assumed to be last in the list; if the dialog was
+				// cancelled, this selects the existing last folder.
+				if (stratetgList.Count > 0)
 				{
-					if (stratet == selectedFolder)
-					{
-						AddNewFolder winAdd = new AddNewFolder(stratetgList);
-						winAdd.ShowDialog();
+					ShowSelectedThing(TrvFoldersStrategy, stratetgList[stratetgList.Count - 1]);
 
-						UpdateTrv();
-
-						TrvFoldersStrategy.Items.Refresh();
-						TrvFoldersStrategy.UpdateLayout();
-
-						// The new folder is assumed to be last in the list; if the dialog was
-						// cancelled, this selects the existing last folder.
-						ShowSelectedThing(TrvFoldersStrategy, stratetgList[stratetgList.Count - 1]);
-
-						MainWindow.CurrentStratetgyItem = stratetgList[stratetgList.Count - 1];
-
-						break;
-					}
+					MainWindow.CurrentStratetgyItem = stratetgList[stratetgList.Count - 1];
 				}
 			}
 			else

@@ -97,6 +97,7 @@ namespace TerminalZenravo
         private readonly string _pathData = AppDomain.CurrentDomain.BaseDirectory;
         private string PathModuls => Path.Combine(_pathData, PluginLoader.ModulsFolder);
         private string PathWindows => Path.Combine(_pathData, "Windows.txt");
+        private string PathStratetgies => Path.Combine(_pathData, "Stratetgies.xml");
 
         private List<IPlugin> _plugins = new List<IPlugin>();
         private List<string> _windows = new List<string>();
@@ -127,6 +128,8 @@ namespace TerminalZenravo
             // Инструменты хранилища и портфели, сохраненные при выходе
             StorageItem.LoadInstruments(PathStorageInstruments);
             DataRobotsRobotSolution.Portfels = new History().LoadPortfels(PathPortfels) ?? DataRobotsRobotSolution.Portfels;
+            // Папки и стратегии списка стратегий (Терминал > Стратегии)
+            DataRobotsRobotSolution.StratetgyFolderList = new History().LoadStratetgyFolders(PathStratetgies);
 
             LoadPlugins();
 
@@ -170,6 +173,7 @@ namespace TerminalZenravo
             AllTerminal.SaveTerminals();
             StorageItem.SaveInstruments(PathStorageInstruments);
             new History().SavePorfelsParams(DataRobotsRobotSolution.Portfels, PathPortfels);
+            new History().SaveStratetgyFolders(DataRobotsRobotSolution.StratetgyFolderList, PathStratetgies);
             MainSettingsStore.Save(MainSettings, MainSettingsStore.PathSetting);
             Ets.Model.Model.ProxyListSetting.Default.Save();
         }
@@ -298,14 +302,21 @@ namespace TerminalZenravo
         }
 
         /// <summary>
-        /// Робот по скрипту стратегии в списке роботов
+        /// Робот по скрипту стратегии в списке роботов: инструмент, счет, код клиента и таймфрейм -
+        /// робота стратегии по умолчанию (DefaultParamOpt, его задает окно робота); робот запускается
+        /// и торгует в терминале своего счета
         /// </summary>
         public void AddNewRobotsForStrategy(StratetgyItem stratetgy)
         {
             if (stratetgy.ScriptInstance == null)
                 stratetgy.ScriptInstance = StrategyItemToSer.GetTypeFromScript(stratetgy);
             var plugins = DataRobotsRobotSolution.lPlugins;
-            var robot = DataRobotsRobotSolution.Logic.RobotStart(new BaseRobotModel { Name = stratetgy.RobotName }, stratetgy, ref plugins, null) as BaseRobotModel;
+            var setting = stratetgy.DefaultParamOpt;
+            var robot = DataRobotsRobotSolution.Logic.RobotStart(new BaseRobotModel
+            {
+                Name = stratetgy.RobotName, Instrument = setting.Instrument, TypeClassCode = setting.TypeClassCode, Account = setting.Account,
+                ClientCode = setting.ClientCode, Timeframe = setting.Timeframe, TypeTimeframe = setting.TypeTimeframe
+            }, stratetgy, ref plugins, null) as BaseRobotModel;
             if (robot == null)
             {
                 ViewErrorDlg("Нет скрипта стратегии " + stratetgy.RobotName, "MainWindow.AddNewRobotsForStrategy");
@@ -314,6 +325,8 @@ namespace TerminalZenravo
             var item = new RobotsItem { Stratetgy = stratetgy };
             item.BaseRobotModelList.Add(robot);
             DataRobotsRobotSolution.RobotsItemList.Add(item);
+            robot.IsRun = true;
+            DataRobotsRobotSolution.Logic.SetLogRobotOnandOff("STARTROBOT", robot, false);
         }
 
         public void UpdateHeaderPortfel()

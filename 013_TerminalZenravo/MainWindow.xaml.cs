@@ -106,6 +106,7 @@ namespace TerminalZenravo
             dispatcher = Dispatcher;
             DataContext = new MainWindowViewModel();
             SelectionController = this;
+            SettingProgram.SetServerUrls();
             if (File.Exists(PathWindows))
                 _windows = File.ReadAllLines(PathWindows).ToList();
 

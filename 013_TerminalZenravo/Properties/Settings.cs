@@ -31,6 +31,17 @@ namespace TerminalZenravo.Properties
             set { this["UpdateServerUrl"] = value; }
         }
 
+        /// <summary>
+        /// Адреса из настроек, если они заданы, - клиенту сервера лицензий и обновлений (cynolor.Controls)
+        /// </summary>
+        public void SetServerUrls()
+        {
+            if (!string.IsNullOrEmpty(LicenseServerUrl))
+                cynolor.Controls.Adapters.Constants.Url = LicenseServerUrl;
+            if (!string.IsNullOrEmpty(UpdateServerUrl))
+                cynolor.Controls.Adapters.Constants.UpdateUrl = UpdateServerUrl;
+        }
+
         [UserScopedSetting, DefaultSettingValue("https://api.telegram.org/bot")]
         public string TelegramApiUrl
         {

@@ -31,6 +31,13 @@ namespace LocalServers
         /// <summary>Body of the answer to a request for path with its query.</summary>
         protected abstract string Answer(string path, NameValueCollection query);
 
+        /// <summary>Answer as bytes (a file); null - not found.</summary>
+        protected virtual byte[] AnswerBytes(string path, NameValueCollection query)
+        {
+            string answer = Answer(path, query);
+            return answer == null ? null : Encoding.UTF8.GetBytes(answer);
+        }
+
         private void Listen()
         {
             while (listener.IsListening)
@@ -44,12 +51,12 @@ namespace LocalServers
                 {
                     return;
                 }
-                string answer;
+                byte[] answer;
                 lock (this)
                 {
-                    answer = Answer(context.Request.Url.AbsolutePath, context.Request.QueryString);
+                    answer = AnswerBytes(context.Request.Url.AbsolutePath, context.Request.QueryString);
                 }
-                byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
+                byte[] bytes = answer ?? new byte[0];
                 context.Response.StatusCode = answer == null ? 404 : 200;
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);

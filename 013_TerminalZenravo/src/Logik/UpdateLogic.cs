@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ionic.Zip;
 using System.Net.Http;
 using TerminalZenravo.Controller;
 using TerminalZenravo.Model;
@@ -141,6 +144,100 @@ namespace TerminalZenravo.Logik
             return dataUpdate;
         }
 
+
+        /// <summary>
+        /// Файл загруженного обновления версии version в папке программы dir
+        /// </summary>
+        public static string GetPathUpdateFile(string dir, string version)
+        {
+            return Path.Combine(dir, "Update_" + version + "_.7zip");
+        }
+
+        /// <summary>
+        /// Распаковывает обновление в папку Update программы
+        /// </summary>
+        public static void UnZipUpdate(string dir, string version)
+        {
+            string[] arrPathDir = Directory.GetDirectories(dir);
+            foreach (string strPath in arrPathDir)
+            {
+                if (strPath == Path.Combine(dir, "Update"))
+                {
+                    Directory.Delete(strPath, true);
+                    break;
+                }
+            }
+            
+            Directory.CreateDirectory(Path.Combine(dir, "Update"));
+            using (ZipFile zip = ZipFile.Read(GetPathUpdateFile(dir, version)))
+            {
+                foreach (ZipEntry e in zip)
+                {
+                    e.Extract(Path.Combine(dir, "Update"), ExtractExistingFileAction.OverwriteSilently);
+                }
+            }
+
+            if (CheckDirectory(dir))
+            {
+                //записывает скрипт
+                Decompress(new FileInfo(GetPathUpdateFile(dir, version)), dir);
+            }
+        }
+
+        /// <summary>
+        /// Разархивация файла
+        /// </summary>
+        /// <param name="fi">Файл</param>
+        /// <param name="dir">Папка программы</param>
+        public static void Decompress(FileInfo fi, string dir)
+        {
+            using (ZipFile _zip = ZipFile.Read(fi.FullName))
+            {
+                if (!_zip.Entries.Any(z => z.FileName == "Script/LUA_Script.cs"))
+                {
+                    return;
+                }
+                ZipEntry _entry = _zip["Script/LUA_Script.cs"];
+                string zipToUnpack = Path.Combine(dir, "Update");
+                _entry.Extract(Path.Combine(zipToUnpack, "LUA"), ExtractExistingFileAction.OverwriteSilently);
+            }
+            string[] arrPathDir = Directory.GetDirectories(Path.Combine(dir, "Update"));
+            foreach (string strPath in arrPathDir)
+            {
+                if (strPath == @".\Update\LUA")
+                {
+                    Directory.Delete(strPath, true);
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Проверяет не пустые ли папки с обновлением
+        /// </summary>
+        /// <returns>True- хотя бы одна папка не пустая</returns>
+        private static bool CheckDirectory(string dir)
+        {
+            string[] arrPathDir = Directory.GetDirectories(Path.Combine(dir, "Update"));
+            List<FileInfo> listFile = new List<FileInfo>();
+
+            foreach (string strPath in arrPathDir)
+            {
+                string[] arrPathFile = Directory.GetFiles(strPath);
+
+                foreach (string s in arrPathFile)
+                {
+                    FileInfo fileInfo = new FileInfo(s);
+                    if (fileInfo.Name == "LUA_Script.cs")
+                    {
+                        continue;
+                    }
+                    listFile.Add(fileInfo);
+                }
+            }
+
+            return listFile.Count > 0;
+        }
     }
 
 }

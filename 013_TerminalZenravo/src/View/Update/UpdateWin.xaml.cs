@@ -7,7 +7,7 @@ using System.Net;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
-using Ionic.Zip;
+using TerminalZenravo.Logik;
 using TerminalZenravo.Model;
 
 namespace TerminalZenravo.View.Update
@@ -68,92 +68,7 @@ namespace TerminalZenravo.View.Update
             WebClient web = new WebClient();
             web.DownloadProgressChanged += web_DownloadProgressChanged;
             web.DownloadFileCompleted += web_DownloadFileCompleted;
-            web.DownloadFileAsync(new Uri(url), Environment.CurrentDirectory + @"\Update_"+_lastVerstionUpdate+"_.7zip");
-        }
-
-        /// <summary>
-        /// Распаковывает обновление
-        /// </summary>
-        private void UnZipUpdate()
-        {
-            string[] arrPathDir = Directory.GetDirectories(Environment.CurrentDirectory);
-            foreach (string strPath in arrPathDir)
-            {
-                if (strPath == Environment.CurrentDirectory + @"\Update")
-                {
-                    Directory.Delete(strPath, true);
-                    break;
-                }
-            }
-            
-            Directory.CreateDirectory(Environment.CurrentDirectory + @"\Update");
-            using (ZipFile zip = ZipFile.Read(Environment.CurrentDirectory + @"\Update_" + _lastVerstionUpdate + "_.7zip"))
-            {
-                foreach (ZipEntry e in zip)
-                {
-                    e.Extract(Environment.CurrentDirectory + @"\Update", ExtractExistingFileAction.OverwriteSilently);
-                }
-            }
-
-            if (CheckDirectory())
-            {
-                //записывает скрипт
-                Decompress(new FileInfo(Environment.CurrentDirectory + @"\Update_" + _lastVerstionUpdate + "_.7zip"));
-            }
-        }
-
-        /// <summary>
-        /// Разархивация файла
-        /// </summary>
-        /// <param name="fi">Файл</param>
-        public static void Decompress(FileInfo fi)
-        {
-            using (ZipFile _zip = ZipFile.Read(fi.FullName))
-            {
-                if (!_zip.Entries.Any(z => z.FileName == "Script/LUA_Script.cs"))
-                {
-                    return;
-                }
-                ZipEntry _entry = _zip["Script/LUA_Script.cs"];
-                string zipToUnpack = Environment.CurrentDirectory + @"//Update";
-                _entry.Extract(zipToUnpack + @"//LUA", ExtractExistingFileAction.OverwriteSilently);
-            }
-            string[] arrPathDir = Directory.GetDirectories(Environment.CurrentDirectory + @"//Update");
-            foreach (string strPath in arrPathDir)
-            {
-                if (strPath == @".\Update\LUA")
-                {
-                    Directory.Delete(strPath, true);
-                    break;
-                }
-            }
-        }
-
-        /// <summary>
-        /// Проверяет не пустые ли папки с обновлением
-        /// </summary>
-        /// <returns>True- хотя бы одна папка не пустая</returns>
-        private bool CheckDirectory()
-        {
-            string[] arrPathDir = Directory.GetDirectories(Environment.CurrentDirectory + @"\Update");
-            List<FileInfo> listFile = new List<FileInfo>();
-
-            foreach (string strPath in arrPathDir)
-            {
-                string[] arrPathFile = Directory.GetFiles(strPath);
-
-                foreach (string s in arrPathFile)
-                {
-                    FileInfo fileInfo = new FileInfo(s);
-                    if (fileInfo.Name == "LUA_Script.cs")
-                    {
-                        continue;
-                    }
-                    listFile.Add(fileInfo);
-                }
-            }
-
-            return listFile.Count > 0;
+            web.DownloadFileAsync(new Uri(url), UpdateLogic.GetPathUpdateFile(Environment.CurrentDirectory, _lastVerstionUpdate));
         }
 
         /// <summary>
@@ -170,7 +85,7 @@ namespace TerminalZenravo.View.Update
 
             MessageBox.Show("Обновление успешно загружено", "Сообщение", MessageBoxButton.OK);
 
-            UnZipUpdate();
+            UpdateLogic.UnZipUpdate(Environment.CurrentDirectory, _lastVerstionUpdate);
 
             Close();
         }

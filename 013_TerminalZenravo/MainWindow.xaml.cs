@@ -99,6 +99,7 @@ namespace TerminalZenravo
         private List<IPlugin> _plugins = new List<IPlugin>();
         private List<string> _windows = new List<string>();
         private NoticeSender _noticeSender;
+        private readonly System.Windows.Media.MediaPlayer _noticePlayer = new System.Windows.Media.MediaPlayer();
 
         public MainWindow()
         {
@@ -118,6 +119,8 @@ namespace TerminalZenravo
             AllTerminal.LoadTerminals();
             ToListFromGrid();
             _noticeSender = new NoticeSender(MainSettings.NoticeSet);
+            _noticeSender.OnSound += NoticeSender_OnSound;
+            _noticeSender.OnMessage += NoticeSender_OnMessage;
             AllTerminal.OnAlertSignals += AllTerminal_OnAlertSignals;
 
             StorageItem = new Storages();
@@ -356,6 +359,32 @@ namespace TerminalZenravo
             {
                 LogError.Error(ex, "Уведомление " + typeNotice);
             }
+        }
+
+        /// <summary>
+        /// Звук уведомления
+        /// </summary>
+        private void NoticeSender_OnSound(string path)
+        {
+            Dispatcher.BeginInvoke((Action)(() =>
+            {
+                _noticePlayer.Open(new Uri(path));
+                _noticePlayer.Play();
+            }));
+        }
+
+        /// <summary>
+        /// Сообщение уведомления: окно уведомлений или окно сообщения (настройка уведомлений)
+        /// </summary>
+        private void NoticeSender_OnMessage(string caption, string text)
+        {
+            Dispatcher.BeginInvoke((Action)(() =>
+            {
+                if (MainSettings.NoticeSet.IsOpenMessageNoticeNewWindow)
+                    new NoticeBox(Notices) { Owner = this }.Show();
+                else
+                    MessageBox.Show(text, caption);
+            }));
         }
 
         #endregion

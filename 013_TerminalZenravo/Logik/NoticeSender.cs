@@ -3,18 +3,24 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Mail;
+using Adapter.Config;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Notice;
 using BelbeNor.CommonSettings.TimeLimit;
+using Ets.Model.DataModel.NoticeSettingsModel.MusicSignalModels;
+using Ets.Service.Provider;
+using NLog;
 
 namespace TerminalZenravo.Logik
 {
     /// <summary>
     /// Рассылка уведомлений терминала (AllTerminals.OnAlertSignals) по настройкам уведомлений:
-    /// почта, SMS, Telegram и файл сигналов
+    /// почта, SMS, Telegram, звук, сообщение и файл сигналов
     /// </summary>
     public class NoticeSender
     {
+        private static readonly Logger LogError = LogManager.GetLogger("LogError");
+
         private readonly NoticeSetting _setting;
 
         public NoticeSender(NoticeSetting setting)
@@ -23,8 +29,14 @@ namespace TerminalZenravo.Logik
         }
 
         /// <summary>
-        /// Уведомление типа typeNotice уходит по каналам, включенным для этого типа; файл сигналов
-        /// пишется для всех типов
+        /// Звук уведомления (путь к файлу) и сообщение уведомления (заголовок, текст) выводит главное окно
+        /// </summary>
+        public event Action<string> OnSound;
+        public event Action<string, string> OnMessage;
+
+        /// <summary>
+        /// Уведомление типа typeNotice уходит по каждому каналу, включенному для этого типа, даже если
+        /// другой канал не сработал (его ошибка пишется в журнал ошибок); файл сигналов пишется для всех типов
         /// </summary>
         public void Send(string typeNotice, NoticeModel notice)
         {
@@ -33,17 +45,54 @@ namespace TerminalZenravo.Logik
             if (channels != null)
             {
                 if (channels.IsByMail)
-                    SendMail(_setting.EmailNoticeSet, typeNotice, text);
+                    Try("почта", () => SendMail(_setting.EmailNoticeSet, typeNotice, text));
                 if (channels.IsBySms)
-                    WebRequestEts.SendRequest(Properties.Settings.Default.SmsGatewayUrl, _setting.SmsNoticeSet.Login,
-                        _setting.SmsNoticeSet.Password, _setting.SmsNoticeSet.NumberPhone, text, response => { });
+                    Try("SMS", () => WebRequestEts.SendRequest(Properties.Settings.Default.SmsGatewayUrl, _setting.SmsNoticeSet.Login,
+                        _setting.SmsNoticeSet.Password, _setting.SmsNoticeSet.NumberPhone, text, response =>
+                        {
+                            if (!response.StartsWith("OK"))
+                                LogError.Error("Уведомление " + typeNotice + ", SMS: " + response);
+                        }));
                 if (channels.IsByTelegram)
-                    new TelegramMethod(_setting.TelegramNoticeSet.Token).SendMessage(text, _setting.TelegramNoticeSet);
+                    Try("Telegram", () => new TelegramMethod(_setting.TelegramNoticeSet.Token).SendMessage(text, _setting.TelegramNoticeSet));
+                string sound = GetSoundPath(typeNotice);
+                if (channels.IsBySound && sound != "")
+                    Try("звук", () => OnSound?.Invoke(sound));
+                if (channels.IsByMessage)
+                    Try("сообщение", () => OnMessage?.Invoke(typeNotice, text));
             }
 
             var txt = _setting.TxtNoticeSet;
             if (txt != null && txt.IsWriteSignalToFile)
-                File.AppendAllText(Path.Combine(txt.PathToSave, "Signals.txt"), FormatSignal(txt, notice) + Environment.NewLine);
+                Try("файл сигналов", () => File.AppendAllText(Path.Combine(txt.PathToSave, "Signals.txt"), FormatSignal(txt, notice) + Environment.NewLine));
+
+            void Try(string channel, Action send)
+            {
+                try
+                {
+                    send();
+                }
+                catch (Exception ex)
+                {
+                    LogError.Error(ex, "Уведомление " + typeNotice + ", " + channel);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Файл звука, выбранный на странице звуков для этого типа уведомлений ("" - звук не выбран)
+        /// </summary>
+        private static string GetSoundPath(string typeNotice)
+        {
+            PathSetting signal = null;
+            if (typeNotice == ConfigTermins.NoticeConnect) signal = ConnectionSignal.Default;
+            else if (typeNotice == ConfigTermins.NoticeDisconnect) signal = DisconnectionSignal.Default;
+            else if (typeNotice == ConfigTermins.NoticeOpenPoz) signal = OpenPosTransactionSignal.Default;
+            else if (typeNotice == ConfigTermins.NoticeClosePoz) signal = ClosePosTransactionSignal.Default;
+            else if (typeNotice == ConfigTermins.NoticeChangeOrder) signal = ChangeOrderSignal.Default;
+            else if (typeNotice == ConfigTermins.NoticeSignalFromScript) signal = ScriptSignalSignal.Default;
+            else if (typeNotice == ConfigTermins.NoticeTransaction) signal = TransactionEndSignal.Default;
+            return signal != null && signal.Path == FolderType.PathToFile ? signal.PathFile : "";
         }
 
         private static void SendMail(EmailNotice mail, string subject, string text)

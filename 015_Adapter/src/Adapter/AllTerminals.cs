@@ -211,7 +211,8 @@ namespace Adapter
                 Raise_AlertSignals(ConfigTermins.NoticeSignalFromScript, new NoticeModel
                 {
                     Time = TimeServer, Comment = inn.Comment, Account = brm.Account, Symbol = inn.Symbol,
-                    NameRobot = brm.Name, NameStrategy = brm.NameScript
+                    NameRobot = brm.Name, NameStrategy = brm.NameScript,
+                    Operation = inn.Operation, Price = inn.OrderPrice.ToString(System.Globalization.CultureInfo.InvariantCulture)
                 });
                 return;
             }

@@ -23,6 +23,7 @@ namespace TerminalZenravo.View.Notice
 		{
 			InitializeComponent();
 			_noticeModelList = noticeModelList;
+			DtgdSignals.ItemsSource = _noticeModelList;
 		}
 
 		public void SetNewMessageVisible(int index)

@@ -22,6 +22,11 @@ namespace TerminalZenravo
         /// </summary>
         public bool IsLocalDataBase { get; set; }
 
+        /// <summary>
+        /// Проверка лицензии программы (файл лицензии, срок по времени сервера, активация демо)
+        /// </summary>
+        internal Logik.CheckTypeLicenceAndCount CheckTypeLicence { get; private set; }
+
         public ControllerTrModel ControllerTr { get; } = new ControllerTrModel();
         internal TerminalActionRegModel TerminalActionRegModel { get; } = new TerminalActionRegModel();
         public RegWindowModel RegWindowModel { get; } = new RegWindowModel();

@@ -31,6 +31,7 @@ using ModulSolution.View.HistoryTest;
 using ModulSolution.View.HistoryTest.AnalyzeUc;
 using ModulSolution.View.UC;
 using NLog;
+using TerminalAdapterAndCore.Security;
 using TerminalZenravo.Logik;
 using TerminalZenravo.View.AboutForm;
 using TerminalZenravo.View.MainSettingWizard;
@@ -80,7 +81,7 @@ namespace TerminalZenravo
         public Storages StorageItem { get; set; }
         public MainSettingsModel MainSettings { get; set; }
 
-        public cynolor.Controls.WPF.License License { get; set; } = new cynolor.Controls.WPF.License { LicenseType = "Registration" };
+        public cynolor.Controls.WPF.License License { get; set; } = new cynolor.Controls.WPF.License();
         public LicenseWindow WinLicense { get; set; }
         public Properties.Settings SettingProgram => Properties.Settings.Default;
 
@@ -110,6 +111,9 @@ namespace TerminalZenravo
             SettingProgram.SetServerUrls();
             if (File.Exists(PathWindows))
                 _windows = File.ReadAllLines(PathWindows).ToList();
+
+            CheckTypeLicence = new CheckTypeLicenceAndCount(this);
+            CheckTypeLicence.CheckLicence();
 
             MainSettings = MainSettingsStore.Load(MainSettingsStore.PathSetting);
             MainSettings.PathSave = _pathData;
@@ -397,9 +401,20 @@ namespace TerminalZenravo
             MessageBox.Show(message + Environment.NewLine + detail, where, MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
+        /// <summary>
+        /// Окно регистрации: учетная запись уходит на сервер лицензий; лицензию программа получает
+        /// только от сервера
+        /// </summary>
         public void OpenRegInfoWindow()
         {
-            new RegisterInfo { Owner = this }.ShowDialog();
+            var info = new RegisterInfo { Owner = this };
+            info.ShowDialog();
+            if (info.Cancel)
+                return;
+            if (new AuthInfo { License = License }.Registration(info.fio, info.email, info.call, info.skype, out string error))
+                MessageBox.Show("Регистрация выполнена, войдите с почтой и паролем", "Регистрация");
+            else
+                ViewErrorDlg("Регистрация не выполнена", "MainWindow.OpenRegInfoWindow", error);
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Adapter.Service;
 using cynolor.Controls.WPF;
@@ -27,6 +28,20 @@ namespace TerminalAdapterAndCore.Security
                 else
                     failure();
             });
+        }
+
+        /// <summary>
+        /// Регистрация учетной записи на сервере лицензий: логин - uid почты (как при входе), ФИО -
+        /// фамилия, имя и отчество; отказ сервера - false и текст ошибки
+        /// </summary>
+        public bool Registration(string fio, string email, string phone, string skype, out string error)
+        {
+            var names = (fio ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            License.Uid = Encrypt.GetHash(email);
+            var response = new cynolor.Controls.Adapters.Requests.Registration(License.Uid, email, names.ElementAtOrDefault(0) ?? "",
+                names.ElementAtOrDefault(1) ?? "", string.Join(" ", names.Skip(2)), skype, phone).Execute();
+            error = response.Error ? response.ErrorMessage : "";
+            return !response.Error;
         }
     }
 }

@@ -75,6 +75,7 @@ namespace TerminalZenravo.Logik
         public CheckTypeLicenceAndCount(MainWindow main)
         {
             this._mainWin = main;
+            InitSetRefData();
         }
 
 
@@ -158,6 +159,7 @@ namespace TerminalZenravo.Logik
         /// </summary>
         private void InitSetRefData()
         {
+            Uid = this._mainWin.ActionWithTerminalServer.Digest;
         }
 
 
@@ -521,7 +523,22 @@ namespace TerminalZenravo.Logik
         /// </summary>
         public void CheckLicence()
         {
+            RegInfoModulModel reg = this._mainWin.TerminalActionRegModel.RegInfoModul;
+            SetModulLicense(reg);
+            if (!string.IsNullOrEmpty(reg.Other))
+            {
+                SetTypeProduct(reg);
+                SetBtnContent(reg);
+            }
 
+            //Срок демо-версии и лицензии - по времени сервера
+            if (reg.TypeLicense == "Демонстрационная" || reg.TypeLicense == "Полная")
+            {
+                ServerDateTime = GetServerDateTime();
+                LastReqestServerTime = ServerDateTime;
+                if (reg.DateLicenseEnd <= ServerDateTime)
+                    AlertEndLicenseOrDemo();
+            }
         }
 
 

@@ -93,11 +93,13 @@ namespace cynolor.Controls.Adapters.Requests
         }
 
         /// <summary>
-        /// Takes the activation code that the request carries to the service.
+        /// Takes the activation code that the request carries to the service (activate?code=...).
         /// </summary>
         public CodeActivate(string code)
         {
-
+            apiUrl = Constants.GetUrl();
+            target = "activate";
+            urlParameters = new Dictionary<string, object> { { "code", System.Uri.EscapeDataString(code ?? "") } };
         }
     }
 }

@@ -25,10 +25,25 @@ namespace TerminalZenravo.View.Registration
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            // Окно, закрытое без регистрации, - отказ от нее
+            Cancel = true;
         }
 
         private void BtnRegistration_Click(object sender, RoutedEventArgs e)
         {
+            if (string.IsNullOrEmpty(textBox2.Text))
+            {
+                MessageBox.Show("Не указана почта", "Регистрация");
+                textBox2.Focus();
+                return;
+            }
+            fio = textBox1.Text;
+            email = textBox2.Text;
+            call = textBox3.Text;
+            broker = textBox4.Text;
+            skype = textBox5.Text;
+            Cancel = false;
+            Close();
         }
     }
 }

@@ -4,7 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
 using Adapter.Model;
+using cynolor.Controls.Adapters;
+using cynolor.Controls.Adapters.Requests;
 using cynolor.Controls.WPF;
+using TerminalZenravo.Model;
 
 namespace TerminalZenravo.View.Registration
 {
@@ -19,6 +22,8 @@ namespace TerminalZenravo.View.Registration
         {
             _mainWin = main;
             InitializeComponent();
+            // строка лицензии программы: кнопки лицензии и демо
+            DtgdLicense.ItemsSource = new[] { _mainWin.TerminalActionRegModel.RegInfoModul };
             
             VisibleControl();
             this.Closing += WinRegistrationAutorization_OnClosing;
@@ -133,6 +138,11 @@ namespace TerminalZenravo.View.Registration
 
                     this.Close();
                 }
+                else
+                {
+                    // запрос активации демо-версии на сервер лицензий
+                    _mainWin.CheckTypeLicence.AddActivationDemoProductNew((RegInfoModulModel)((FrameworkElement)sender).DataContext);
+                }
             }
             catch (Exception ex)
             {
@@ -140,8 +150,19 @@ namespace TerminalZenravo.View.Registration
             }
         }
 
+        /// <summary>
+        /// Код активации - на сервер лицензий; лицензию программа берет только из файла лицензии
+        /// </summary>
         private void BtnActivationCode_Click(object sender, RoutedEventArgs e)
         {
+            Response response = new CodeActivate(TxbxCodeActivation.Text).Execute();
+            if (response.Error)
+            {
+                _mainWin.ViewErrorDlg("Код не активирован", "TerminalZenravo.View.Registration.WinRegistrationAutorization.BtnActivationCode_Click", response.ErrorMessage);
+                return;
+            }
+            _mainWin.CheckTypeLicence.CheckLicence();
+            MessageBox.Show("Код активирован", "Регистрация");
         }
 
         private void WinRegistrationAutorization_OnClosing(object sender, System.ComponentModel.CancelEventArgs e)

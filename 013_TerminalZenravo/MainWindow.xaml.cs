@@ -27,6 +27,7 @@ using ModulSolution.Config;
 using ModulSolution.Function;
 using ModulSolution.Logic;
 using ModulSolution.Model;
+using ModulSolution.View;
 using ModulSolution.View.HistoryTest;
 using ModulSolution.View.HistoryTest.AnalyzeUc;
 using ModulSolution.View.UC;
@@ -121,6 +122,7 @@ namespace TerminalZenravo
 
             AllTerminal = new AllTerminals(MainSettings) { MainDispatcher = Dispatcher, PathSave = _pathData };
             AllTerminal.LoadTerminals();
+            AllTerminal.LoadCryptoProxy();
             ToListFromGrid();
             _noticeSender = new NoticeSender(MainSettings.NoticeSet);
             _noticeSender.OnSound += NoticeSender_OnSound;
@@ -171,6 +173,7 @@ namespace TerminalZenravo
             PluginLoader.Close(_plugins);
             File.WriteAllLines(PathWindows, DocPanel.Items.Select(i => Convert.ToString(i.Caption)));
             AllTerminal.SaveTerminals();
+            AllTerminal.SaveCryptoProxy();
             MainSettingsStore.Save(MainSettings, MainSettingsStore.PathSetting);
             Ets.Model.Model.ProxyListSetting.Default.Save();
         }
@@ -432,6 +435,24 @@ namespace TerminalZenravo
         private void MnitSetting_OnClick(object sender, RoutedEventArgs e)
         {
             new MainSetting(AllTerminal, DataRobotsRobotSolution, StorageItem) { Owner = this }.ShowDialog();
+        }
+
+        /// <summary>
+        /// Прокси криптобирж
+        /// </summary>
+        private void MnitCryptoProxy_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (CheckOpenDocumentBool("Прокси"))
+                AddDockPanelModuls(new WinCryptoCurrencyProxy(this, AllTerminal));
+        }
+
+        /// <summary>
+        /// Конструктор блоков стратегий
+        /// </summary>
+        private void MnitConstructor_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (CheckOpenDocumentBool("Конструктор"))
+                AddDockPanelModuls(new ConstructorView(AllTerminal, _pathData, DataRobotsRobotSolution.Logic, Dispatcher) { Caption = "Конструктор" });
         }
 
         private void MnitNotice_OnClick(object sender, RoutedEventArgs e)

@@ -15,6 +15,13 @@ namespace TerminalZenravo.View.MainSettingWizard
         {
             InitializeComponent();
             _cryptoProxySetting = cryptoProxySetting;
+            // правка прокси: в полях окна - его настройки
+            TxbxIp.Text = cryptoProxySetting.Ip ?? "";
+            TxbxPort.Text = cryptoProxySetting.Port ?? "";
+            TxbxName.Text = cryptoProxySetting.Name ?? "";
+            TxbxLogin.Text = cryptoProxySetting.Login ?? "";
+            TxbxPassword.Text = cryptoProxySetting.Password ?? "";
+            CmbxTypeIp.SelectedIndex = Array.IndexOf(new[] { "Http", "Socks4", "Socks5" }, cryptoProxySetting.TypeIp);
         }
 
         /// <summary>
@@ -71,7 +78,8 @@ namespace TerminalZenravo.View.MainSettingWizard
             // leaves it untouched.
             _cryptoProxySetting.Name = TxbxName.Text;
             _cryptoProxySetting.Ip = TxbxIp.Text;
-            string type = CmbxTypeIp.Text.Remove(0, 38);
+            // "System.Windows.Controls.ComboBoxItem: 10": the item's text after its 38-character type prefix
+            string type = CmbxTypeIp.SelectedItem.ToString().Remove(0, 38);
             // Type code 10 maps to Http and 1 to Socks4; every other code, including 2, maps to
             // Socks5.
             switch (type)

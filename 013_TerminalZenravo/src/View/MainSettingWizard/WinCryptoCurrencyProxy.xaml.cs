@@ -24,6 +24,7 @@ namespace TerminalZenravo.View.MainSettingWizard
             _main = main;
             _allTerminals = allTerminals;
             InitializeComponent();
+            DtgdProxy.ItemsSource = _allTerminals.CryptoProxySettings;
         }
 
         /// <summary>
@@ -41,7 +42,8 @@ namespace TerminalZenravo.View.MainSettingWizard
         {
             try
             {
-                var win = new AddNewCryptoCurrencyProxy(new CryptoProxySetting());
+                var proxy = new CryptoProxySetting();
+                var win = new AddNewCryptoCurrencyProxy(proxy);
                 // With the main window as owner, the dialog's CenterOwner start position places it
                 // over the main window.
                 win.Owner = Application.Current.MainWindow;
@@ -49,10 +51,12 @@ namespace TerminalZenravo.View.MainSettingWizard
                 // set, for example through Cancel.
                 if ((bool)win.ShowDialog())
                 {
+                    _allTerminals.CryptoProxySettings.Add(proxy);
                 }
             }
             catch (Exception exception)
             {
+                _main.ViewErrorDlg(exception.Message, "WinCryptoCurrencyProxy.AddProxy");
             }
         }
 
@@ -77,9 +81,13 @@ namespace TerminalZenravo.View.MainSettingWizard
                 if (MessageBox.Show("Вы действительно хотите удалить данную запись?", "", MessageBoxButton.YesNo) ==
                     MessageBoxResult.No)
                     return;
+
+                foreach (var proxy in DtgdProxy.SelectedItems.OfType<CryptoProxySetting>().ToList())
+                    _allTerminals.CryptoProxySettings.Remove(proxy);
             }
             catch (Exception exception)
             {
+                _main.ViewErrorDlg(exception.Message, "WinCryptoCurrencyProxy.DelProxy");
             }
         }
 
@@ -115,15 +123,16 @@ namespace TerminalZenravo.View.MainSettingWizard
         {
             try
             {
-                var win = new AddNewCryptoCurrencyProxy(new CryptoProxySetting());
+                // правится выбранный прокси; окно меняет его только при сохранении
+                var proxy = cryptoProxy ?? DtgdProxy.SelectedItem as CryptoProxySetting;
+                if (proxy == null) return;
+                var win = new AddNewCryptoCurrencyProxy(proxy);
                 win.Owner = Application.Current.MainWindow;
-                if ((bool)win.ShowDialog())
-                {
-                }
+                win.ShowDialog();
             }
             catch (Exception exception)
             {
-               
+                _main.ViewErrorDlg(exception.Message, "WinCryptoCurrencyProxy.EditProxy");
             }
         }
 
@@ -152,6 +161,7 @@ namespace TerminalZenravo.View.MainSettingWizard
         /// </summary>
         private void BtnTestIp_Click(object sender, RoutedEventArgs e)
         {
+            _allTerminals.UpdateListExchange();
             new WinTestIp(_allTerminals, _allTerminals.CryptoProxySettings).ShowDialog();
         }
 

@@ -79,8 +79,8 @@ namespace TerminalZenravo.View.MainSettingWizard
         {
             BtnStartTestIp.IsEnabled = true;
 
-            // Runs on the UI thread after the worker ends; throws if CryptoProxySettings is empty.
-            _allTerminal.CryptoProxyStatistic = _allTerminal.CryptoProxySettings[0];
+            // Runs on the UI thread after the worker ends; no proxy in the list - no statistic proxy.
+            _allTerminal.CryptoProxyStatistic = _allTerminal.CryptoProxySettings.FirstOrDefault();
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 
@@ -102,5 +103,55 @@ namespace Adapter
         public List<Model.CryptoProxy.CryptoProxyExhange> ListExchange { get; } = new List<Model.CryptoProxy.CryptoProxyExhange>();
         public System.Collections.ObjectModel.ObservableCollection<Model.CryptoProxy.CryptoProxySetting> CryptoProxySettings { get; } = new System.Collections.ObjectModel.ObservableCollection<Model.CryptoProxy.CryptoProxySetting>();
         public Model.CryptoProxy.CryptoProxySetting CryptoProxyStatistic { get; set; }
+
+        /// <summary>
+        /// Прокси и биржи прокси в папке настроек
+        /// </summary>
+        private string PathCryptoProxy => System.IO.Path.Combine(PathSave, "CryptoProxy.xml");
+        private string PathCryptoExchange => System.IO.Path.Combine(PathSave, "CryptoProxyExchange.xml");
+
+        /// <summary>
+        /// При запуске программы: прокси и биржи прокси, сохраненные при прошлом выходе
+        /// </summary>
+        public void LoadCryptoProxy()
+        {
+            if (System.IO.File.Exists(PathCryptoProxy))
+                using (var reader = System.Xml.XmlReader.Create(PathCryptoProxy))
+                    foreach (var proxy in (List<Model.CryptoProxy.CryptoProxySetting>)new XmlSerializer(typeof(List<Model.CryptoProxy.CryptoProxySetting>)).Deserialize(reader))
+                        CryptoProxySettings.Add(proxy);
+            if (System.IO.File.Exists(PathCryptoExchange))
+                using (var reader = System.Xml.XmlReader.Create(PathCryptoExchange))
+                    ListExchange.AddRange((List<Model.CryptoProxy.CryptoProxyExhange>)new XmlSerializer(typeof(List<Model.CryptoProxy.CryptoProxyExhange>)).Deserialize(reader));
+            UpdateListExchange();
+        }
+
+        /// <summary>
+        /// При выходе из программы: прокси и биржи прокси
+        /// </summary>
+        public void SaveCryptoProxy()
+        {
+            using (var writer = System.Xml.XmlWriter.Create(PathCryptoProxy))
+                new XmlSerializer(typeof(List<Model.CryptoProxy.CryptoProxySetting>)).Serialize(writer, CryptoProxySettings.ToList());
+            using (var writer = System.Xml.XmlWriter.Create(PathCryptoExchange))
+                new XmlSerializer(typeof(List<Model.CryptoProxy.CryptoProxyExhange>)).Serialize(writer, ListExchange);
+        }
+
+        /// <summary>
+        /// Биржа в списке бирж прокси для каждого коннектора криптобиржи (сохраненная - по имени);
+        /// проверяемые инструменты биржи - инструменты таблицы ее коннектора
+        /// </summary>
+        public void UpdateListExchange()
+        {
+            foreach (var terminal in DataTermGlobal.Where(t => t.Value is Config.IProxyTest))
+            {
+                var exchange = ListExchange.FirstOrDefault(e => e.Exhange == terminal.Key);
+                if (exchange == null)
+                    ListExchange.Add(exchange = new Model.CryptoProxy.CryptoProxyExhange { Exhange = terminal.Key, Use = true });
+                exchange.ExchangeCryptoCode = terminal.Key;
+                foreach (var security in terminal.Value.GetTableCurrentParam() ?? new List<BelbeNor.Table.ISecurity>())
+                    if (exchange.AvalibleInstrumentsByClassCode.All(i => i.Name != security.Seccode))
+                        exchange.AvalibleInstrumentsByClassCode.Add(new Model.CryptoProxy.CryptoCheckedItem { Name = security.Seccode, IsChecked = true });
+            }
+        }
     }
 }

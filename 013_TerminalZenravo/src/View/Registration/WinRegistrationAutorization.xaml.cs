@@ -122,8 +122,8 @@ namespace TerminalZenravo.View.Registration
         {
             try
             {
-                // Acts only for a Demo licence with Time at most 35; any other state makes the
-                // button do nothing.
+                // A Demo licence with Time at most 35 takes its Time from DemoLicense.xml; any other
+                // state asks the licence server to activate the demo.
                 if (_mainWin.License.LicenseType == "Demo" && _mainWin.License.Time <= 35)
                 {
                     // FileMode.Open throws when DemoLicense.xml is absent; the error dialog

@@ -40,11 +40,13 @@ namespace Tests.TerminalZenravoTests
                 // загрузка файла версии и распаковка в папку Update
                 TerminalZenravo.Properties.Settings.Default.SetServerUrls();
                 var update = Assert.Single(UpdateLogic.GetAvalibleUpdate(UpdateLogic.GetUpdate(), false));
+                File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(_dir, "Update")).FullName, "old.txt"), "1.0");
                 new WebClient().DownloadFile(update.Reference, UpdateLogic.GetPathUpdateFile(_dir, update.Verson));
                 UpdateLogic.UnZipUpdate(_dir, update.Verson);
 
                 Assert.Equal("2.0", File.ReadAllText(Path.Combine(_dir, "Update", "Bin", "TerminalZenravo.exe")));
                 Assert.Equal("lua", File.ReadAllText(Path.Combine(_dir, "Update", "LUA", "Script", "LUA_Script.cs")));
+                Assert.False(File.Exists(Path.Combine(_dir, "Update", "old.txt")));
             }
         }
     }

@@ -27,12 +27,14 @@ using ModulSolution.Config;
 using ModulSolution.Function;
 using ModulSolution.Logic;
 using ModulSolution.Model;
+using ModulSolution.View;
 using ModulSolution.View.HistoryTest;
 using ModulSolution.View.HistoryTest.AnalyzeUc;
 using ModulSolution.View.HistoryTest.UcEdit;
 using ModulSolution.View.Service;
 using ModulSolution.View.UC;
 using NLog;
+using TerminalAdapterAndCore.Security;
 using TerminalZenravo.Logik;
 using TerminalZenravo.View.AboutForm;
 using TerminalZenravo.View.MainSettingWizard;
@@ -82,7 +84,7 @@ namespace TerminalZenravo
         public Storages StorageItem { get; set; }
         public MainSettingsModel MainSettings { get; set; }
 
-        public cynolor.Controls.WPF.License License { get; set; } = new cynolor.Controls.WPF.License { LicenseType = "Registration" };
+        public cynolor.Controls.WPF.License License { get; set; } = new cynolor.Controls.WPF.License();
         public LicenseWindow WinLicense { get; set; }
         public Properties.Settings SettingProgram => Properties.Settings.Default;
 
@@ -102,6 +104,7 @@ namespace TerminalZenravo
         private List<IPlugin> _plugins = new List<IPlugin>();
         private List<string> _windows = new List<string>();
         private NoticeSender _noticeSender;
+        private readonly System.Windows.Media.MediaPlayer _noticePlayer = new System.Windows.Media.MediaPlayer();
 
         public MainWindow()
         {
@@ -109,8 +112,12 @@ namespace TerminalZenravo
             dispatcher = Dispatcher;
             DataContext = new MainWindowViewModel();
             SelectionController = this;
+            SettingProgram.SetServerUrls();
             if (File.Exists(PathWindows))
                 _windows = File.ReadAllLines(PathWindows).ToList();
+
+            CheckTypeLicence = new CheckTypeLicenceAndCount(this);
+            CheckTypeLicence.CheckLicence();
 
             MainSettings = MainSettingsStore.Load(MainSettingsStore.PathSetting);
             MainSettings.PathSave = _pathData;
@@ -118,8 +125,11 @@ namespace TerminalZenravo
 
             AllTerminal = new AllTerminals(MainSettings) { MainDispatcher = Dispatcher, PathSave = _pathData };
             AllTerminal.LoadTerminals();
+            AllTerminal.LoadCryptoProxy();
             ToListFromGrid();
             _noticeSender = new NoticeSender(MainSettings.NoticeSet);
+            _noticeSender.OnSound += NoticeSender_OnSound;
+            _noticeSender.OnMessage += NoticeSender_OnMessage;
             AllTerminal.OnAlertSignals += AllTerminal_OnAlertSignals;
 
             StorageItem = new Storages();
@@ -174,6 +184,7 @@ namespace TerminalZenravo
             StorageItem.SaveInstruments(PathStorageInstruments);
             new History().SavePorfelsParams(DataRobotsRobotSolution.Portfels, PathPortfels);
             new History().SaveStratetgyFolders(DataRobotsRobotSolution.StratetgyFolderList, PathStratetgies);
+            AllTerminal.SaveCryptoProxy();
             MainSettingsStore.Save(MainSettings, MainSettingsStore.PathSetting);
             Ets.Model.Model.ProxyListSetting.Default.Save();
         }
@@ -377,6 +388,32 @@ namespace TerminalZenravo
             }
         }
 
+        /// <summary>
+        /// Звук уведомления
+        /// </summary>
+        private void NoticeSender_OnSound(string path)
+        {
+            Dispatcher.BeginInvoke((Action)(() =>
+            {
+                _noticePlayer.Open(new Uri(path));
+                _noticePlayer.Play();
+            }));
+        }
+
+        /// <summary>
+        /// Сообщение уведомления: окно уведомлений или окно сообщения (настройка уведомлений)
+        /// </summary>
+        private void NoticeSender_OnMessage(string caption, string text)
+        {
+            Dispatcher.BeginInvoke((Action)(() =>
+            {
+                if (MainSettings.NoticeSet.IsOpenMessageNoticeNewWindow)
+                    new NoticeBox(Notices) { Owner = this }.Show();
+                else
+                    MessageBox.Show(text, caption);
+            }));
+        }
+
         #endregion
 
         #region Регистрация
@@ -387,9 +424,20 @@ namespace TerminalZenravo
             MessageBox.Show(message + Environment.NewLine + detail, where, MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
+        /// <summary>
+        /// Окно регистрации: учетная запись уходит на сервер лицензий; лицензию программа получает
+        /// только от сервера
+        /// </summary>
         public void OpenRegInfoWindow()
         {
-            new RegisterInfo { Owner = this }.ShowDialog();
+            var info = new RegisterInfo { Owner = this };
+            info.ShowDialog();
+            if (info.Cancel)
+                return;
+            if (new AuthInfo { License = License }.Registration(info.fio, info.email, info.call, info.skype, out string error))
+                MessageBox.Show("Регистрация выполнена, войдите с почтой и паролем", "Регистрация");
+            else
+                ViewErrorDlg("Регистрация не выполнена", "MainWindow.OpenRegInfoWindow", error);
         }
 
         #endregion
@@ -407,6 +455,24 @@ namespace TerminalZenravo
         private void MnitSetting_OnClick(object sender, RoutedEventArgs e)
         {
             new MainSetting(AllTerminal, DataRobotsRobotSolution, StorageItem) { Owner = this }.ShowDialog();
+        }
+
+        /// <summary>
+        /// Прокси криптобирж
+        /// </summary>
+        private void MnitCryptoProxy_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (CheckOpenDocumentBool("Прокси"))
+                AddDockPanelModuls(new WinCryptoCurrencyProxy(this, AllTerminal));
+        }
+
+        /// <summary>
+        /// Конструктор блоков стратегий
+        /// </summary>
+        private void MnitConstructor_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (CheckOpenDocumentBool("Конструктор"))
+                AddDockPanelModuls(new ConstructorView(AllTerminal, _pathData, DataRobotsRobotSolution.Logic, Dispatcher) { Caption = "Конструктор" });
         }
 
         private void MnitNotice_OnClick(object sender, RoutedEventArgs e)

@@ -288,6 +288,19 @@ namespace TerminalZenravo
             var profit = new UcPeriodProfit();
             profit.CalcPeriod(test);
             AddDockPanelModuls(new DocumentPanel { Caption = "Тест " + test.Name, Content = new UniformGrid { Rows = 2, Children = { grafik, profit } } });
+            OpenTestWindow(stratetgy, test, period);
+        }
+
+        /// <summary>
+        /// Окно теста стратегии (оптимизация): робот стратегии в нем - протестированная копия, на
+        /// ее свечах и периоде теста, с хранилищами программы
+        /// </summary>
+        private void OpenTestWindow(StratetgyItem stratetgy, BaseRobotModel test, PeriodTestModel period)
+        {
+            DataRobotsRobotSolution.Storages = StorageItem;
+            DataRobotsRobotSolution.PeriodTest = period;
+            stratetgy.DefaultParamOpt = test;
+            AddDockPanelModuls(new DocumentPanel { Caption = "Оптимизация " + test.Name, Content = new UcForTesting(Dispatcher, false, stratetgy, DataRobotsRobotSolution, StorageItem, period) });
         }
 
         /// <summary>

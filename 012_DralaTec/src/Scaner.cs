@@ -56,6 +56,15 @@ namespace DralaTec
         /// </summary>
         public ObservableCollection<IFinInfoInstrument> FinInfoList;
 
+        /// <summary>
+        /// Первый инструмент сканера, тип торгуемых инструментов и тип таймфрейма его свечей
+        /// </summary>
+        public string Instrument => FinInfoList != null && FinInfoList.Count > 0 ? FinInfoList[0].Seccode : null;
+
+        public string TypeTorg { get; set; }
+
+        public string TypePeriod { get; set; }
+
         private DescriptionParamStratetgiesModel _desParamStratetgy;
 
         /// <summary>

@@ -484,11 +484,17 @@ namespace DralaTec
         }
 
         /// <summary>
+        /// Скрипт остановил робота (RobotStop)
+        /// </summary>
+        public event Action<string> OnStopLogic;
+
+        /// <summary>
         /// Останавливает работу робота. Все открытые позиции будут закрыты в соответствии с сигналом выхода из позиции
         /// </summary>
         /// <param name="mes">Сообщение</param>
         public void RobotStop(string mes = "")
         {
+            OnStopLogic?.Invoke(mes);
             var robot = OrderRobot;
             if (robot == null) return;
             robot.IsAutomatStop = true;

@@ -211,6 +211,7 @@ namespace ModulSolution.Logic
                     robots[r].ScriptRobot.CandleCount = Math.Min(bar + 2, candles.Count);
                     robots[r].IndexBar = bar;
                     robots[r].ScriptRobot.Execute();
+                    RaiseRecivedQuotes(r, candles[bar]);
                 }
                 woker?.ReportProgress(100 * (bar + 1) / count);
             }

@@ -63,6 +63,29 @@ namespace ModulSolution.Model
         }
 
         /// <summary>
+        /// Имена колонок таблицы оптимизации окна теста: оптимизируется ли, имя и диапазон параметра
+        /// </summary>
+        public bool IsUse
+        {
+            get { return IsOptimization; }
+            set { IsOptimization = value; }
+        }
+
+        public string NameOfParam => Name;
+
+        public double RangeFrom
+        {
+            get { return Min; }
+            set { Min = value; }
+        }
+
+        public double RangeTo
+        {
+            get { return Max; }
+            set { Max = value; }
+        }
+
+        /// <summary>
         /// Copies the definition fields from another parameter; a null argument throws
         /// NullReferenceException.
         /// </summary>

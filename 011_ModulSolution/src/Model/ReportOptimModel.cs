@@ -77,6 +77,11 @@ namespace ModulSolution.Model
         public int NumberOptim { get; set; }
 
         /// <summary>
+        /// Папка сохраненного прохода (Portfel.txt и BaseHistoryTrading.zip)
+        /// </summary>
+        public string Path { get; set; }
+
+        /// <summary>
         /// Neither list is created here, so callers must assign Value and NormaValues before
         /// enumerating or adding to them.
         /// </summary>

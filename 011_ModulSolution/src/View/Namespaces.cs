@@ -63,6 +63,7 @@ namespace ModulSolution.Utils { }
 namespace ModulSolution.View.Auxiliary { }
 namespace ModulSolution.View.Forms { }
 namespace ModulSolution.View.HistoryTest.ScanerTest { }
+namespace ModulSolution.View.UC.HistoryTest { }
 namespace ModulSolution.View.MyControls.Error { }
 namespace ModulSolution.View.Windows { }
 namespace ModulSolution.ViewFCL { }

@@ -144,6 +144,15 @@ namespace DralaTec.Model
 
         public bool Check { get; set; }
         public bool IsStoprobot { get; set; }
+
+        /// <summary>
+        /// Скрипт остановил робота: робот помечается остановленным, сообщение - в Message
+        /// </summary>
+        public void InvokeOnStop(string message)
+        {
+            IsStoprobot = true;
+            Message = message;
+        }
         public bool IsAutomatStop { get; set; }
         public bool IsClearData { get; set; }
         public bool IsDelTradeOpenFromTradeList { get; set; }

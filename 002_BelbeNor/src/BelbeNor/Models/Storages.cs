@@ -33,6 +33,11 @@ namespace BelbeNor.Models
         public ObservableCollection<DataSourceItemModel> SourceData { get; } = new ObservableCollection<DataSourceItemModel>();
 
         /// <summary>
+        /// Источники тиков теста (файлы или папки с тиками инструментов)
+        /// </summary>
+        public List<ReadFromFiles> SourceIceberg { get; } = new List<ReadFromFiles>();
+
+        /// <summary>
         /// Работа с источниками данных хранилища
         /// </summary>
         public DataSource DataSource { get; }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -61,11 +63,11 @@ namespace ModulSolution.View.HistoryTest
 		/// <summary>
 		/// новая система тестирования
 		/// </summary>
-		private LogicTestHistory _logicTestHistory;
+		private NewLogicHistoryTest _logicTestHistory;
 		/// <summary>
 		/// Параметры тестирования
 		/// </summary>
-		private LogicTestParam _logicTestParam;
+		private NewLogicHistoryTest _logicTestParam;
 		#endregion
 
 		#region События
@@ -151,7 +153,7 @@ namespace ModulSolution.View.HistoryTest
 
 			// Both the quote subscription below and the bar drawing use this instance, so it must
 			// be created before the handler is attached.
-			_logicTestHistory = new LogicTestHistory(true);
+			_logicTestHistory = new NewLogicHistoryTest(mainDispatcher, isModul, dataRobots, storages);
 
 			// The bar count is updated on every bar. Drawing happens only while the chart is
 			// visible, so a hidden chart costs nothing per bar during a test.
@@ -161,6 +163,7 @@ namespace ModulSolution.View.HistoryTest
 				if (UcGrafikBase.IsVisible)
 					UcGrafikBase.DrawGraficBar(bar, logicTestHistory1.Id, logicTestHistory1.DateTime0day);
 			};
+			CreateOrChangeParamOptimization();
 		}
 
 		#endregion
@@ -199,12 +202,12 @@ namespace ModulSolution.View.HistoryTest
 		/// <returns></returns>
 		public void LoadInitialSettings(Script logic, BaseRobotModel brm, AllTerminals abstractTerminal, bool rebuild, bool useStepTest)
 		{
-			TxbxInstrument.Text = logic.Instrument;
-			CmbxTypeTorg.SelectedItem = logic.TypeTorg.ToString();
+			TxbxInstrument.Text = brm.Instrument;
+			CmbxTypeTorg.SelectedItem = brm.TypeTorg;
 			// This is two lookups: the script's period type gives a standard timeframe, and that
 			// timeframe gives the display name passed to UcTf. Either lookup throws
 			// KeyNotFoundException if the key is not in the dictionary.
-			var timeFrame = StandardTimeFrames.DescribingTimeFramesDictionary2StdTi[logic.TypePeriod];
+			var timeFrame = StandardTimeFrames.DescribingTimeFramesDictionary2StdTi[brm.TypeTimeframe];
 			var nameTf = StandardTimeFrames.DescribingTimeFramesDictionary[timeFrame];
 			UcTf.SetTimeFrame(nameTf);
 		}
@@ -273,12 +276,12 @@ namespace ModulSolution.View.HistoryTest
 		{
 			// This keeps the end date from before the check, so the test below can see whether the
 			// check moved the end date later.
-			var dd = periodTest.DataEnd;
+			var dd = periodTest.EndVarPeriod;
 			var res = CheckTestPeriodForModuls();
 
 			// The box turns Aqua only if the check returned true and pushed DataEnd past its
 			// earlier value. Otherwise it is reset to White.
-			textBox.Background = periodTest.DataEnd > dd && res
+			textBox.Background = periodTest.EndVarPeriod > dd && res
 				? textBox.Background = new SolidColorBrush(Colors.Aqua)
 				: new SolidColorBrush(Colors.White);
 		}
@@ -299,7 +302,7 @@ namespace ModulSolution.View.HistoryTest
 		{
 			// LogicTestHistory._logicStart is static, so a run in any instance blocks new settings
 			// here. The user gets a message instead.
-			if (!LogicTestHistory._logicStart)
+			if (!NewLogicHistoryTest._logicStart)
 			{
 				_breakTesting = false;
 
@@ -310,11 +313,11 @@ namespace ModulSolution.View.HistoryTest
 				if (TicksLogs.AnySymbolOneFile(storages.SourceIceberg))
 				{
 					isExactingTest = true;
-					periodTest.Step(10);
+					periodTest.StepNumber = 10;
 				}
 				else
 				{
-					periodTest.Step(60);
+					periodTest.StepNumber = 60;
 				}
 			}
 			else
@@ -385,8 +388,14 @@ namespace ModulSolution.View.HistoryTest
 		{
 		}
 
+		/// <summary>
+		/// Таблица оптимизации: параметры скрипта робота стратегии
+		/// </summary>
 		private void CreateOrChangeParamOptimization()
 		{
+			_paramOptimizationModels = new ObservableCollection<ParamOptimizationModel>(LogicTestParamOptimization.GetParamSystem(GetBrm()));
+			DtgdOptimization.ItemsSource = _paramOptimizationModels;
+			CountOptim();
 		}
 
 
@@ -397,26 +406,49 @@ namespace ModulSolution.View.HistoryTest
 
 		private void TextBoxBase_OnTextChanged(object sender, TextChangedEventArgs e)
 		{
+			CountOptim();
 		}
 
 		private void ChbxUseParamForOptim_OnClick(object sender, RoutedEventArgs e)
 		{
+			CountOptim();
 		}
 
+		/// <summary>
+		/// Число проходов оптимизации: произведение чисел значений оптимизируемых параметров
+		/// </summary>
 		private void CountOptim()
 		{
+			_countOptim = _paramOptimizationModels.Where(p => p.IsOptimization && p.Step > 0)
+				.Aggregate(1, (count, p) => count * ((int)Math.Floor((p.Max - p.Min) / p.Step + 1e-6) + 1));
+			TxblCountOptim.Text = _countOptim.ToString();
 		}
 
 		private void DtgdOptimization_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
 		{
+			CountOptim();
 		}
 
 		private void BtnStartOptimization_OnClick(object sender, RoutedEventArgs e)
 		{
+			StartOptimization();
 		}
 
+		/// <summary>
+		/// Оптимизация робота стратегии по параметрам таблицы в фоновом потоке
+		/// </summary>
 		private void StartOptimization()
 		{
+			listOptim = _paramOptimizationModels.ToList();
+			CountOptim();
+			BtnStartOptimization.IsEnabled = false;
+			ProgressBarOptimization.EditValue = 0;
+			_timeLastOptim = DateTime.Now.ToString(CultureInfo.InvariantCulture);
+			wokerOptimization = new BackgroundWorker { WorkerReportsProgress = true };
+			wokerOptimization.DoWork += WorkOptimization;
+			wokerOptimization.ProgressChanged += BackgroundWorkerOptimization_ProgressChanged;
+			wokerOptimization.RunWorkerCompleted += RunWokerCompleteWorkOptimization;
+			wokerOptimization.RunWorkerAsync(GetBrm());
 		}
 
 		private void SetUserStatisticParam(BaseRobotModel brm)
@@ -429,14 +461,42 @@ namespace ModulSolution.View.HistoryTest
 
 		private void WorkOptimization(object sender, DoWorkEventArgs e)
 		{
+			NewLogicHistoryTest._logicStart = true;
+			try
+			{
+				_logicTestHistory.StratOptimisation(wokerOptimization, _dataRobots.PeriodTest, listOptim, 0, (BaseRobotModel)e.Argument, _stratetgyItem);
+			}
+			finally
+			{
+				NewLogicHistoryTest._logicStart = false;
+			}
 		}
 
+		/// <summary>
+		/// Результаты оптимизации по местам - в отчет оптимизации
+		/// </summary>
 		private void RunWokerCompleteWorkOptimization(object sender, RunWorkerCompletedEventArgs e)
 		{
+			BtnStartOptimization.IsEnabled = true;
+			TxblTimeLastOptim.Text = _timeLastOptim;
+			if (e.Error != null)
+			{
+				MessageBox.Show(e.Error.Message);
+				return;
+			}
+			_reportOptimModelList = _logicTestHistory.ReportOptimList;
+			CalcLogicSelected(_reportOptimModelList.Count);
+			ReportOptim.CreateSource(_reportOptimModelList, GetBrm(), this);
+			TabReportOptim.IsSelected = true;
 		}
 
+		/// <summary>
+		/// Места countOptim лучших систем оптимизации
+		/// </summary>
 		public void CalcLogicSelected(int countOptim)
 		{
+			_logicSelected = _logicSelected ?? new LogicSelectedSystem();
+			_logicSelected.Execute(_dataRobots, _reportOptimModelList, countOptim);
 		}
 
 		public void OpenSettingWindow()
@@ -445,10 +505,12 @@ namespace ModulSolution.View.HistoryTest
 
 		private void BackgroundWorkerOptimization_ProgressChanged(object sender, ProgressChangedEventArgs e)
 		{
+			ProgressBarOptimization.EditValue = e.ProgressPercentage;
 		}
 
 		private void BtnEndOptimization_OnClick(object sender, RoutedEventArgs e)
 		{
+			_logicTestHistory.StopTest();
 		}
 
 		private void MenuItem_OnClick(object sender, RoutedEventArgs e)
@@ -499,7 +561,7 @@ namespace ModulSolution.View.HistoryTest
 			BtnSettingSizePos.Click += BtnSettingSizePos_OnClick;
 			// The position model is kept in a field so that SetPosition can refresh the text later
 			// without a robot model.
-			_posSize = brm.PositionSize;
+			_posSize = brm.PosSize;
 			var baseSize = _posSize.GetBaseSize();
 			var maxSize = Math.Abs(Convert.ToInt32(_posSize.StMaxSize));
 			// This uses the same "base/max" format as SetPosition, for example 2 and 2 give "2",

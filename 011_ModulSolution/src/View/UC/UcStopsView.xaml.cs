@@ -14,6 +14,18 @@ namespace ModulSolution.View.UC
     /// </summary>
     public partial class UcStopsView
     {
+        public delegate void ChangeParamStop(string typeStop, bool isUseTrallingStop, bool isHoldClosePos);
+
+        /// <summary>
+        /// Изменились тип стопа, трейлинг или закрытие позиции по времени
+        /// </summary>
+        public event ChangeParamStop OnChangeParamStop;
+
+        private void Raise_ChangeParamStop()
+        {
+            OnChangeParamStop?.Invoke(CmbxTypeStop.SelectedItem?.ToString(), ChbxSlIsUseTrellingStop.IsChecked == true, ChbxCloseTimePozAfterOpen.IsChecked == true);
+        }
+
         /// <summary>
         /// Отложенные заявки на закрытие позиций
         /// </summary>
@@ -1061,6 +1073,7 @@ namespace ModulSolution.View.UC
             }
 
             SetVisibleControlForTest();
+            Raise_ChangeParamStop();
         }
         private void CmbxSlOtstupType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -1081,6 +1094,7 @@ namespace ModulSolution.View.UC
         private void ChbxSlIsUseTrellingStop_Click(object sender, RoutedEventArgs e)
         {
             SetVisibleControlForTest();
+            Raise_ChangeParamStop();
         }
         private void CmbxTpActivationPriceType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -1367,6 +1381,7 @@ namespace ModulSolution.View.UC
             // IsChecked is a nullable bool. The indeterminate state (null) counts as unchecked.
             TxbxCloseTimePozAfterOpen.IsEnabled = ChbxCloseTimePozAfterOpen.IsChecked != null &&
                                                   (bool)ChbxCloseTimePozAfterOpen.IsChecked;
+            Raise_ChangeParamStop();
         }
 
         /// <summary>

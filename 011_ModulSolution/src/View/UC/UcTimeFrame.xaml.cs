@@ -110,6 +110,14 @@ namespace ModulSolution.View.UC
         {
         }
 
+        /// <summary>
+        /// Тип таймфрейма по его имени
+        /// </summary>
+        public void SetTimeFrame(string nameTimeFrame)
+        {
+            CmbxTypeTimeframe.SelectedItem = nameTimeFrame;
+        }
+
         public void SetTimeFrameHistory(string typeTimeFrame, int timeFrame, bool isSource = false)
         {
         }

@@ -1,0 +1,13 @@
+namespace ModulSolution.View.Charts
+{
+    /// <summary>
+    /// График просадки теста
+    /// </summary>
+    public partial class UcChartDrowDawn
+    {
+        public UcChartDrowDawn()
+        {
+            InitializeComponent();
+        }
+    }
+}

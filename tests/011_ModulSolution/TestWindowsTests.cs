@@ -71,16 +71,18 @@ namespace Tests.ModulSolutionTests
         public void OptimisationWindow_RanksTheStrategyOverItsParameterRange()
         {
             var storages = Storages(Fin("SBER", 100, 112, 105, 95, 90, 140));
-            var dataRobots = new DataRobots { Storages = storages, PeriodTest = new PeriodTestModel { AllPeriod = true } };
+            // период из окна периода (программа кладет его в DataRobots.PeriodTest; DataRobots со списком
+            // стратегий под Mono не загружается, окно и логика берут из него только период)
+            var period = new PeriodTestModel { AllPeriod = true };
             // программа: тест робота стратегии на копии, копия - робот окна теста
-            var test = new NewLogicHistoryTest(null, false, dataRobots, storages).StartTestRobot(Robot("SBER"), new HoldParamScript(), dataRobots.PeriodTest);
+            var test = new NewLogicHistoryTest(null, false, null, storages).StartTestRobot(Robot("SBER"), new HoldParamScript(), period);
 
             // окно: таблица оптимизации из параметров скрипта, пользователь отмечает параметр
             var param = LogicTestParamOptimization.GetParamSystem(test).Single();
             param.IsUse = true;
-            var logic = new NewLogicHistoryTest(null, false, dataRobots, storages);
-            logic.StratOptimisation(null, dataRobots.PeriodTest, new[] { param }.ToList(), 0, test);
-            new LogicSelectedSystem().Execute(dataRobots, logic.ReportOptimList, logic.ReportOptimList.Count);
+            var logic = new NewLogicHistoryTest(null, false, null, storages);
+            logic.StratOptimisation(null, period, new[] { param }.ToList(), 0, test);
+            new LogicSelectedSystem().Execute(null, logic.ReportOptimList, logic.ReportOptimList.Count);
 
             Assert.Equal("Hold", param.Name);
             Assert.Equal(new[] { 1.0, 2, 3 }, logic.ReportOptimList.Select(r => r.Value[0]));

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using BelbeNor.Models.TimeFrameTransformModel;
 
 namespace ModulSolution.Logic
@@ -40,7 +41,24 @@ namespace ModulSolution.Logic
             TotalBar++;
             Id = robot;
             DateTime0day = bar.DateTime.Date;
-            OnRecivedQuotes?.Invoke(this, bar);
+            if (OnRecivedQuotes == null)
+                return;
+            if (_mainDispatcher == null)
+                OnRecivedQuotes(this, bar);
+            else
+                InvokeInWindow(bar);
+        }
+
+        /// <summary>
+        /// Тест идет в фоновом потоке, а график окна - в потоке окна
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InvokeInWindow(CandleModel bar)
+        {
+            if (_mainDispatcher.CheckAccess())
+                OnRecivedQuotes?.Invoke(this, bar);
+            else
+                _mainDispatcher.Invoke((Delegate)new Action(() => OnRecivedQuotes?.Invoke(this, bar)));
         }
     }
 }

@@ -57,6 +57,10 @@ namespace ModulSolution.View.HistoryTest
 		/// </summary>
 		private StratetgyItem _stratetgyItem;
 		/// <summary>
+		/// начало последней оптимизации
+		/// </summary>
+		private DateTime _startOptimization;
+		/// <summary>
 		/// список параметров для тестирования
 		/// </summary>
 		private ObservableCollection<ParamOptimizationModel> _paramOptimizationModels;
@@ -279,7 +283,7 @@ namespace ModulSolution.View.HistoryTest
 			var dd = periodTest.EndVarPeriod;
 			var res = CheckTestPeriodForModuls();
 
-			// The box turns Aqua only if the check returned true and pushed DataEnd past its
+			// The box turns Aqua only if the check returned true and pushed EndVarPeriod past its
 			// earlier value. Otherwise it is reset to White.
 			textBox.Background = periodTest.EndVarPeriod > dd && res
 				? textBox.Background = new SolidColorBrush(Colors.Aqua)
@@ -300,7 +304,7 @@ namespace ModulSolution.View.HistoryTest
 		/// <returns></returns>
 		public bool SaveInitialSettings(Storages storages, bool isExactingTest, PeriodTestModel periodTest)
 		{
-			// LogicTestHistory._logicStart is static, so a run in any instance blocks new settings
+			// NewLogicHistoryTest._logicStart is static, so a run in any instance blocks new settings
 			// here. The user gets a message instead.
 			if (!NewLogicHistoryTest._logicStart)
 			{
@@ -443,7 +447,7 @@ namespace ModulSolution.View.HistoryTest
 			CountOptim();
 			BtnStartOptimization.IsEnabled = false;
 			ProgressBarOptimization.EditValue = 0;
-			_timeLastOptim = DateTime.Now.ToString(CultureInfo.InvariantCulture);
+			_startOptimization = DateTime.Now;
 			wokerOptimization = new BackgroundWorker { WorkerReportsProgress = true };
 			wokerOptimization.DoWork += WorkOptimization;
 			wokerOptimization.ProgressChanged += BackgroundWorkerOptimization_ProgressChanged;
@@ -478,13 +482,14 @@ namespace ModulSolution.View.HistoryTest
 		private void RunWokerCompleteWorkOptimization(object sender, RunWorkerCompletedEventArgs e)
 		{
 			BtnStartOptimization.IsEnabled = true;
+			_timeLastOptim = (DateTime.Now - _startOptimization).ToString(@"hh\:mm\:ss", CultureInfo.InvariantCulture);
 			TxblTimeLastOptim.Text = _timeLastOptim;
 			if (e.Error != null)
 			{
 				MessageBox.Show(e.Error.Message);
 				return;
 			}
-			_reportOptimModelList = _logicTestHistory.ReportOptimList;
+			_reportOptimModelList = new ObservableCollection<ReportOptimModel>(_logicTestHistory.ReportOptimList);
 			CalcLogicSelected(_reportOptimModelList.Count);
 			ReportOptim.CreateSource(_reportOptimModelList, GetBrm(), this);
 			TabReportOptim.IsSelected = true;

@@ -299,7 +299,7 @@ namespace TerminalZenravo
         {
             DataRobotsRobotSolution.Storages = StorageItem;
             DataRobotsRobotSolution.PeriodTest = period;
-            stratetgy.DefaultParamOpt = test;
+            stratetgy.RobotSetting = test;
             AddDockPanelModuls(new DocumentPanel { Caption = "Оптимизация " + test.Name, Content = new UcForTesting(Dispatcher, false, stratetgy, DataRobotsRobotSolution, StorageItem, period) });
         }
 

@@ -1,4 +1,6 @@
+using System.Xml.Serialization;
 using DralaTec.Model;
+using Newtonsoft.Json;
 
 namespace ModulSolution.Model
 {
@@ -8,11 +10,14 @@ namespace ModulSolution.Model
     public partial class StratetgyItem
     {
         /// <summary>
-        /// Робот стратегии, которого тестирует и оптимизирует окно теста
+        /// Робот стратегии, которого тестирует и оптимизирует окно теста (не сохраняется)
         /// </summary>
+        [XmlIgnore, JsonIgnore]
+        public BaseRobotModel RobotSetting { get; set; }
+
         public BaseRobotModel GetOrCreateRobotSetting()
         {
-            return DefaultParamOpt ?? (DefaultParamOpt = new BaseRobotModel());
+            return RobotSetting ?? (RobotSetting = new BaseRobotModel());
         }
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using Adapter;
@@ -17,12 +18,14 @@ using Adapter.TransaqConnector.View;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Notice;
 using BelbeNor.Models;
+using BelbeNor.Models.View.WizardAddNewData;
 using BelbeNor.Table;
 using cynolor.Controls.WPF;
 using DevExpress.Xpf.Docking;
 using DralaTec.Model;
 using DralaTec.Model.Statistics;
 using HistoryStorage.Model;
+using HistoryStorage.View;
 using ModulSolution.Config;
 using ModulSolution.Function;
 using ModulSolution.Logic;
@@ -119,11 +122,14 @@ namespace TerminalZenravo
             _noticeSender = new NoticeSender(MainSettings.NoticeSet);
             AllTerminal.OnAlertSignals += AllTerminal_OnAlertSignals;
 
-            StorageItem = new Storages();
+            // хранилища программы с инструментами и свечами файлов их папки
+            StorageItem = Storages.Get();
+            StorageItem.LoadStorage();
             DataRobotsRobotSolution = new DataRobots { Logic = new LogicModuls(AllTerminal, Dispatcher) };
             DataRobotsRobotSolution.Logic.OnToTestRobot += Logic_OnToTestRobot;
 
             LoadPlugins();
+            DataRobotsRobotSolution.LoadRobots(_pathData, StartRobotScript);
 
             // Стратегии модулей исполняются программой раз в секунду (StratetgyItem.OnExecute модулей)
             var executeModuls = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
@@ -163,6 +169,7 @@ namespace TerminalZenravo
             PluginLoader.Close(_plugins);
             File.WriteAllLines(PathWindows, DocPanel.Items.Select(i => Convert.ToString(i.Caption)));
             AllTerminal.SaveTerminals();
+            DataRobotsRobotSolution.SaveRobots(_pathData);
             MainSettingsStore.Save(MainSettings, MainSettingsStore.PathSetting);
             Ets.Model.Model.ProxyListSetting.Default.Save();
         }
@@ -309,6 +316,18 @@ namespace TerminalZenravo
             DataRobotsRobotSolution.RobotsItemList.Add(item);
         }
 
+        /// <summary>
+        /// Скрипт робота, прочитанного при запуске: скрипт его стратегии (файл стратегии
+        /// компилируется), иначе скрипт модуля с именем стратегии
+        /// </summary>
+        private void StartRobotScript(BaseRobotModel robot, StratetgyItem stratetgy)
+        {
+            if (stratetgy.ScriptInstance == null && (File.Exists(stratetgy.Path) || stratetgy.RobotByte != null))
+                stratetgy.ScriptInstance = StrategyItemToSer.GetTypeFromScript(stratetgy);
+            var plugins = DataRobotsRobotSolution.lPlugins;
+            DataRobotsRobotSolution.Logic.RobotStart(robot, stratetgy, ref plugins, null);
+        }
+
         public void UpdateHeaderPortfel()
         {
             Title = "TerminalZenravo - " + CurrentNameFolder;
@@ -370,6 +389,43 @@ namespace TerminalZenravo
         public void OpenRegInfoWindow()
         {
             new RegisterInfo { Owner = this }.ShowDialog();
+        }
+
+        #endregion
+
+        #region Хранилище
+
+        /// <summary>
+        /// Мастер загрузки свечей из текстового файла: завершение загружает их в хранилище
+        /// </summary>
+        private void MnitWizardAddData_OnClick(object sender, RoutedEventArgs e)
+        {
+            new WizardAddData(StorageItem, new DataSourceItemModel(), false) { Owner = this }.ShowDialog();
+        }
+
+        /// <summary>
+        /// Файлы хранилища (*.dump, *.qsh)
+        /// </summary>
+        private void MnitLoadHistoryToStorage_OnClick(object sender, RoutedEventArgs e)
+        {
+            new BelbeNor.Models.View.LoadHistoryToStorage(StorageItem, AllTerminal) { Owner = this }.ShowDialog();
+        }
+
+        /// <summary>
+        /// Конвертация таймфрейма: по пункту на источник хранилища со свечами
+        /// </summary>
+        private void MnitStorage_OnSubmenuOpened(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource != sender)
+                return;
+            MnitConvertTimeFrame.Items.Clear();
+            foreach (var source in StorageItem.SourceData.Where(s => s.TimeFrameListTest.Count > 0))
+            {
+                var item = new MenuItem { Header = source.Name };
+                item.Click += (s, a) => new WinConvertTimeFrame(StorageItem, source, AllTerminal) { Owner = this }.ShowDialog();
+                MnitConvertTimeFrame.Items.Add(item);
+            }
+            MnitConvertTimeFrame.IsEnabled = MnitConvertTimeFrame.Items.Count > 0;
         }
 
         #endregion

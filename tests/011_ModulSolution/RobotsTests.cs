@@ -139,7 +139,8 @@ namespace Tests.ModulSolutionTests
             robot.IsRun = true;
             logic.SetLogRobotOnandOff("STARTROBOT", robot, false);
 
-            foreach (var quote in new[] { (10, 100.0), (40, 102.0), (65, 104.0) })
+            // котировка 10:02 закрывает свечу 10:01: она - бар скрипта
+            foreach (var quote in new[] { (10, 100.0), (40, 102.0), (65, 104.0), (125, 105.0) })
                 server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = "SBER", ClassCode = "TQBR", LastPrice = quote.Item2, TimeLastChange = new DateTime(2024, 1, 1, 10, 0, quote.Item1 % 60).AddMinutes(quote.Item1 / 60) });
 
             var first = robot.FinInfoBaseInstruments.FinInfo.Candles.Candles[0];

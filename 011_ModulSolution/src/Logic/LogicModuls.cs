@@ -106,7 +106,7 @@ namespace ModulSolution.Logic
         /// Параметры логики - параметры робота: сохраненный у робота параметр с тем же именем
         /// заменяет параметр логики, недостающий берется из логики
         /// </summary>
-        private static void SetParamsModul(BaseRobotModel brm, ModulScriptModel logic)
+        internal static void SetParamsModul(BaseRobotModel brm, ModulScriptModel logic)
         {
             // параметр логики может стоять и в поле типа object
             foreach (var field in logic.GetType().GetFields().Where(f => f.GetValue(logic) is ParamOptimization))
@@ -160,9 +160,11 @@ namespace ModulSolution.Logic
         }
 
         /// <summary>
-        /// Свечи робота стратегии: история терминала загружается один раз, котировки инструмента -
-        /// по подписке; последняя цена обновляет текущую свечу таймфрейма робота или начинает новую,
-        /// затем по свечам считаются индикаторы скрипта, номер бара - последняя свеча
+        /// Свечи робота (стратегии и модуля): история терминала загружается один раз, котировки
+        /// инструмента - по подписке; последняя цена обновляет текущую свечу таймфрейма робота или
+        /// начинает новую, затем по свечам считаются индикаторы скрипта. Номер бара - последняя
+        /// закрытая свеча, следующая за ней - текущая: как в тесте на истории, скрипт ставит заявки
+        /// на бар после своего
         /// </summary>
         private static void SetCandles(BaseRobotModel brm, AbstractTerminal terminal)
         {
@@ -194,7 +196,7 @@ namespace ModulSolution.Logic
             script.FinInfo = finInfo;
             script.Candles = finInfo.Candles;
             CalcIndicators(brm);
-            brm.IndexBar = script.IndexBar = finInfo.Candles.Count - 1;
+            brm.IndexBar = script.IndexBar = finInfo.Candles.Count - 2;
             script.CandleCount = finInfo.Candles.Count;
         }
 
@@ -276,10 +278,9 @@ namespace ModulSolution.Logic
                     continue;
                 try
                 {
+                    SetCandles(brm, terminal);
                     if (brm.ScriptRobot is ModulScriptModel)
                         SetModulData(brm, terminal);
-                    else
-                        SetCandles(brm, terminal);
                     brm.ScriptRobot.Execute();
                 }
                 catch (Exception ex)

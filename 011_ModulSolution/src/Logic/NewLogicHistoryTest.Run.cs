@@ -8,6 +8,7 @@ using Adapter.Config;
 using Adapter.ConnectorForTest;
 using BelbeNor.BaseClass;
 using BelbeNor.Models;
+using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using DralaTec;
 using DralaTec.Data;
@@ -30,6 +31,11 @@ namespace ModulSolution.Logic
         /// Свечи инструмента из хранилищ истории (Storages.GetFinInfo)
         /// </summary>
         private Func<ISymbolDetailModel, FinInfoInstrument> _getFinInfo;
+
+        /// <summary>
+        /// Капитал теста робота без капитала и депозита (депозит по умолчанию расчета позиции)
+        /// </summary>
+        private const double DefaultCapital = 100000;
         private bool _isStop;
         private DateTime _start, _end;
 
@@ -57,21 +63,29 @@ namespace ModulSolution.Logic
 
         /// <summary>
         /// Тест робота, переданного программой, на его копии со своим экземпляром скрипта: таблицы
-        /// робота в работе не меняются. Свечи - из хранилищ по инструменту робота, иначе свечи робота
-        /// в работе; без свечей теста нет (null)
+        /// робота в работе не меняются. Свечи и инструмент (шаг цены) - из хранилищ по инструменту
+        /// робота, иначе робота в работе; без свечей теста нет (null). Скрипт получает сохраненные
+        /// параметры робота, капитал теста - капитал робота, иначе его депозит
         /// </summary>
         public BaseRobotModel StartTestRobot(BaseRobotModel robot, Script script, PeriodTestModel perTest)
         {
             var copy = (BaseRobotModel)ConfigTermins.DeepClone(robot);
             copy.ScriptRobot = script;
             var symbol = new SymbolDetailModel { Symbol = copy.Instrument, ClassCode = copy.TypeClassCode };
-            var candles = (_getFinInfo?.Invoke(symbol) ?? robot.FinInfoBaseInstruments.FinInfo)?.Candles;
+            var fin = _getFinInfo?.Invoke(symbol) ?? robot.FinInfoBaseInstruments.FinInfo;
+            var candles = fin?.Candles;
             if (!(candles?.Count > 0))
                 return null;
             script.FinInfo = copy.FinInfoBaseInstruments.FinInfo = new FinInfoInstrument
             {
-                Seccode = copy.Instrument, ClassCode = copy.TypeClassCode, Candles = candles, CandlesItemsCompress = candles.Candles
+                Seccode = copy.Instrument, ClassCode = copy.TypeClassCode, Candles = candles, CandlesItemsCompress = candles.Candles, Security = fin.Security
             };
+            if (script is ModulScriptModel modul)
+                LogicModuls.SetParamsModul(copy, modul);
+            else
+                copy.ParamOptimizationsRobot.Where(p => p.NameVariable != null).ToList().ForEach(script.ChangeParamOptimization);
+            copy.StatisticRobot.InitialCapital = robot.StatisticRobot?.InitialCapital > 0 ? robot.StatisticRobot.InitialCapital
+                : copy.PosSize.Deposit > 0 ? copy.PosSize.Deposit : DefaultCapital;
             StartTestLogic(null, perTest, copy);
             return copy;
         }
@@ -194,7 +208,7 @@ namespace ModulSolution.Logic
                 for (int r = 0; r < robots.Count; r++)
                 {
                     var candles = fins[r].Candles.Candles;
-                    if (bar >= candles.Count || !IsInPeriod(perTest, candles[bar].DateTime))
+                    if (bar >= candles.Count || !IsInPeriod(perTest, candles, bar))
                         continue;
                     if (first < 0) first = bar;
                     last = bar;
@@ -232,9 +246,27 @@ namespace ModulSolution.Logic
             server.GetPositionFromTradeList(brm);
         }
 
-        private static bool IsInPeriod(PeriodTestModel perTest, DateTime time)
+        /// <summary>
+        /// Бар в периоде теста: в заданное время дня (если задано) и в последних BarCount барах, или в
+        /// последних MostRecentCount днях (неделях, месяцах) до последней свечи, или между датами
+        /// </summary>
+        private static bool IsInPeriod(PeriodTestModel perTest, List<CandleModel> candles, int bar)
         {
-            return perTest == null || !perTest.VarPeriod || (time >= perTest.StartVarPeriod && time <= perTest.EndVarPeriod);
+            if (perTest == null)
+                return true;
+            var time = candles[bar].DateTime;
+            if (perTest.IsTimePeriod && (time.TimeOfDay < perTest.StartTimePeriod.TimeOfDay || time.TimeOfDay > perTest.EndTimePeriod.TimeOfDay))
+                return false;
+            if (perTest.BarCountPeriod)
+                return bar >= candles.Count - perTest.BarCount;
+            if (perTest.MostRecentPeriod)
+            {
+                var next = candles[candles.Count - 1].DateTime.Date.AddDays(1);
+                var start = perTest.MostRecentType == PeriodTestModel.MostRecentMonth ? next.AddMonths(-perTest.MostRecentCount)
+                    : next.AddDays(-perTest.MostRecentCount * (perTest.MostRecentType == PeriodTestModel.MostRecentWeek ? 7 : 1));
+                return time >= start;
+            }
+            return !perTest.VarPeriod || (time >= perTest.StartVarPeriod && time <= perTest.EndVarPeriod);
         }
 
         /// <summary>

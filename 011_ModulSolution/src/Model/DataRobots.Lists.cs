@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Management;
 using BelbeNor;
 using DralaTec.Model;
@@ -46,6 +48,37 @@ namespace ModulSolution.Model
         /// Задания загрузки истории
         /// </summary>
         public ObservableCollection<DownLoaderModel> DownLoaderModel { get; set; }
+
+        /// <summary>
+        /// Файл роботов стратегий в папке программы
+        /// </summary>
+        public const string NameFileRobots = "Robots";
+
+        /// <summary>
+        /// Роботы стратегий - в файл папки path (вместе с их настройками, параметрами и сделками)
+        /// </summary>
+        public void SaveRobots(string path)
+        {
+            history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel>(RobotsItemList.SelectMany(r => r.BaseRobotModelList)), path, NameFileRobots);
+        }
+
+        /// <summary>
+        /// Роботы стратегий, сохраненные SaveRobots, - в список роботов, каждый со стратегией своего
+        /// скрипта из списка стратегий (без нее - со стратегией с именем скрипта); startScript дает
+        /// роботу скрипт стратегии, запущенный робот снова работает
+        /// </summary>
+        public void LoadRobots(string path, Action<BaseRobotModel, StratetgyItem> startScript)
+        {
+            foreach (var robot in history.LoadBaseRobotModel(path, NameFileRobots) ?? new ObservableCollection<BaseRobotModel>())
+            {
+                var stratetgy = StratetgyFolderList.SelectMany(f => f.StratetgyItems).FirstOrDefault(s => s.NameStratetgy == robot.NameScript)
+                    ?? new StratetgyItem { NameStratetgy = robot.NameScript, RobotName = robot.Name };
+                startScript(robot, stratetgy);
+                RobotsItemList.Add(new RobotsItem { Stratetgy = stratetgy, BaseRobotModelList = { robot } });
+                if (robot.IsRun && robot.ScriptRobot != null)
+                    Logic.SetLogRobotOnandOff("Робот загружен", robot, false);
+            }
+        }
 
         /// <summary>
         /// Серийный номер тома системного диска (шестнадцатеричный), пусто - если не прочитан

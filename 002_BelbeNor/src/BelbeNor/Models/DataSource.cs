@@ -16,12 +16,15 @@ namespace BelbeNor.Models
         }
 
         /// <summary>
-        /// "Add": добавить источник с описанием инструмента в хранилище
+        /// "Add": добавить источник с описанием инструмента в хранилище; свечи, прочитанные для
+        /// источника из файла, - в файлы хранилища
         /// </summary>
         public void StartUsingDataSource(string action, DataSourceItemModel item, SymbolDetailModel detail, bool isNew)
         {
             if (action != "Add")
                 return;
+            if (item.ListCandleModel != null)
+                _storages.SaveCandles(item);
             if (detail != null)
                 item.SymbolDetails = new ObservableCollection<SymbolDetailModel> { detail };
             if (isNew || !_storages.SourceData.Contains(item))

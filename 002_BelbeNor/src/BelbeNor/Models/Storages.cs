@@ -1,13 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using BelbeNor.CommonSettings.Storages;
+using BelbeNor.Config;
+using BelbeNor.Models.ConfigStorages;
 using BelbeNor.Models.Model;
 using BelbeNor.Models.Structure;
+using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.ViewModel.DataSourcesVm;
 using DralaTec.Data;
+using DralaTec.Logic;
 using HistoryStorage.Logic;
 using HistoryStorage.Model;
+using HistoryStorage.Qsh;
 
 namespace BelbeNor.Models
 {
@@ -249,7 +256,8 @@ namespace BelbeNor.Models
         }
 
         /// <summary>
-        /// Финансовая информация по инструменту: по самому инструменту или по его классу и коду
+        /// Финансовая информация по инструменту: по самому инструменту или по его классу и коду; у
+        /// инструмента хранилища без класса (из файла свечей) - по коду
         /// </summary>
         public FinInfoInstrument GetFinInfo(ISymbolDetailModel security)
         {
@@ -257,6 +265,7 @@ namespace BelbeNor.Models
             if (DictFinInfoInstrument.TryGetValue(security, out finInfo))
                 return finInfo;
             return DictFinInfoInstrument.Where(t => t.Key.Symbol == security.Symbol && t.Key.ClassCode == security.ClassCode)
+                .Concat(DictFinInfoInstrument.Where(t => t.Key.Symbol == security.Symbol && string.IsNullOrEmpty(t.Key.ClassCode)))
                 .Select(t => t.Value).FirstOrDefault();
         }
 
@@ -274,6 +283,118 @@ namespace BelbeNor.Models
         public List<string> GetInstruments
         {
             get { return DictFinInfoInstrument.Keys.Select(s => s.Symbol).Distinct().ToList(); }
+        }
+
+        #endregion
+
+        #region Файлы хранилища
+
+        /// <summary>
+        /// Папка хранилища: файлы истории (*.dump) по инструментам
+        /// </summary>
+        public string PathStorage { get; set; } = DataStorage.DefaultStoragesPath;
+
+        /// <summary>
+        /// Инструменты и свечи файлов хранилища - источники данных и финансовая информация для тестов
+        /// </summary>
+        public void LoadStorage()
+        {
+            if (Directory.Exists(PathStorage))
+                foreach (var file in Directory.GetFiles(PathStorage, "*.dump"))
+                    DataSource.StartUsingDataSource("Add", ReadHistoryFile(file, new DataSourceItemModel()), null, true);
+        }
+
+        /// <summary>
+        /// Файл хранилища (*.dump) - копия в папке хранилища; файл QSH - сделки инструмента symbol
+        /// (всех его инструментов, если symbol не задан) минутными свечами в файлах хранилища
+        /// </summary>
+        public void ImportHistoryFile(string file, string symbol)
+        {
+            if (!string.Equals(Path.GetExtension(file), ".qsh", StringComparison.OrdinalIgnoreCase))
+            {
+                // файл, который не читается, в хранилище не попадает
+                new StockReaderWriter(new DataSourceItemModel()).ReadFile(file);
+                var copy = Path.Combine(PathStorage, Path.GetFileName(file));
+                Directory.CreateDirectory(PathStorage);
+                if (!string.Equals(Path.GetFullPath(file), Path.GetFullPath(copy), StringComparison.OrdinalIgnoreCase))
+                    File.Copy(file, copy, true);
+                DataSource.StartUsingDataSource("Add", ReadHistoryFile(copy, new DataSourceItemModel()), null, true);
+                return;
+            }
+            var data = QSHFile.GetData(file, new SymbolDetailModel { Symbol = symbol, ShortName = symbol ?? Path.GetFileName(file) }, true);
+            if (data == null)
+                throw new FileNotFoundException("Нет файла " + file, file);
+            foreach (var sec in data.SecData.Where(d => symbol == null || d.Key.Ticker == symbol))
+            {
+                var ticks = sec.Value.Deals.Select(d => new CandleModel
+                {
+                    DateTime = d.DateTime, Open = d.Price * sec.Key.Step, High = d.Price * sec.Key.Step, Low = d.Price * sec.Key.Step,
+                    Close = d.Price * sec.Key.Step, Volume = d.Volume
+                }).ToList();
+                var item = new DataSourceItemModel { Name = sec.Key.Ticker, TimeFrame = 1 };
+                SaveCandles(item, sec.Key.Ticker, StepTestingLogic.Compress(ticks, 1, CfgBelbeNor.TypeTimeFrameMinutes, null).Candles, sec.Key.Step);
+                DataSource.StartUsingDataSource("Add", item, null, true);
+            }
+        }
+
+        /// <summary>
+        /// Свечи, прочитанные мастером из файла (ListCandleModel), - в файлы хранилища, по файлу на
+        /// инструмент (поле тикера строки, без него - имя источника)
+        /// </summary>
+        public void SaveCandles(DataSourceItemModel item)
+        {
+            foreach (var symbol in item.ListCandleModel.SelectMany(l => l).GroupBy(c => c.DataStringArray?.FirstOrDefault() ?? item.Name))
+                SaveCandles(item, symbol.Key, symbol.ToList(), 0);
+        }
+
+        /// <summary>
+        /// Свечи инструмента - в файл хранилища (шаг цены, если не задан, - по знакам цен), затем в
+        /// источник item и финансовую информацию
+        /// </summary>
+        private void SaveCandles(DataSourceItemModel item, string symbol, List<CandleModel> candles, double step)
+        {
+            var prices = candles.SelectMany(c => new[] { c.Open, c.High, c.Low, c.Close }).ToList();
+            var decimals = Enumerable.Range(0, 9).FirstOrDefault(d => prices.All(p => Math.Abs(p * Math.Pow(10, d) - Math.Round(p * Math.Pow(10, d))) < 1e-6));
+            var series = new CandlesSeries();
+            candles.ForEach(series.Add);
+            var period = CfgStorages.TimeFrameList[item.TimeFrame];
+            var file = Path.Combine(PathStorage, symbol + "_" + period + ".dump");
+            Directory.CreateDirectory(PathStorage);
+            new StockReaderWriter(new DataSourceItemModel
+            {
+                Symbol = symbol, PeriodTimeFrame = period, PriceStep = step > 0 ? step : Math.Pow(10, -decimals), SeriesOfCandles = series.GetSeriesOfCandles()
+            }).WriteFile(file, null, null);
+            ReadHistoryFile(file, item);
+        }
+
+        /// <summary>
+        /// Свечи файла хранилища: в источник (его набор - файл, таймфрейм теста - свечи файла) и в
+        /// финансовую информацию по инструменту файла, прежняя информация по нему заменяется
+        /// </summary>
+        public DataSourceItemModel ReadHistoryFile(string file, DataSourceItemModel item)
+        {
+            var candles = new StockReaderWriter(item).ReadFile(file);
+            var detail = new SymbolDetailModel { Symbol = item.Symbol, ShortName = item.Symbol, MinStep = item.PriceStep, LotSize = 1 };
+            var timeFrame = new TimeFrameItem { Symbol = item.Symbol, Period = item.PeriodTimeFrame, Type = CfgBelbeNor.TypeTimeFrameMinutes };
+            item.Name = item.Name ?? item.Symbol;
+            item.Link = file;
+            item.ListRootKeys = new List<string> { file };
+            item.Index = 0;
+            item.SymbolDetails = new ObservableCollection<SymbolDetailModel> { detail };
+            item.TimeFrameListTest = new List<TimeFrameTestItem> { new TimeFrameTestItem { TestDataTimeFrame = timeFrame, Candles = candles } };
+            var series = new CandlesSeries();
+            candles.ForEach(series.Add);
+            foreach (var key in DictFinInfoInstrument.Keys.Where(k => k.Symbol == detail.Symbol && string.IsNullOrEmpty(k.ClassCode)).ToList())
+                DictFinInfoInstrument.Remove(key);
+            DictFinInfoInstrument[detail] = new FinInfoInstrument
+            {
+                Seccode = item.Symbol, Candles = series, CandlesItemsCompress = series.Candles,
+                Security = new BelbeNor.Table.TableClass.Security { Seccode = item.Symbol, ShortName = item.Symbol, MinStep = item.PriceStep, LotSize = 1 }
+            };
+            foreach (var source in SourceData.Where(i => i.Link == file && i != item).ToList())
+                SourceData.Remove(source);
+            AddStorage(Path.GetFileName(file));
+            return item;
         }
 
         #endregion

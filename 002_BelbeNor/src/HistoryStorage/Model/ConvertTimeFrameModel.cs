@@ -104,8 +104,8 @@ namespace HistoryStorage.Model
     }
 
     /// <summary>
-    /// Запись свечей инструмента в текстовый файл истории: заголовок, метка &lt;DATA&gt;, строка
-    /// имен полей и строки полей через "|"
+    /// Запись свечей инструмента в текстовый файл истории (он же файл хранилища *.dump) и чтение из
+    /// него: заголовок, метка &lt;DATA&gt;, строка имен полей и строки полей через "|"
     /// </summary>
     public class StockReaderWriter
     {
@@ -126,6 +126,7 @@ namespace HistoryStorage.Model
                 "Period:" + _model.PeriodTimeFrame,
                 "WithStep:" + _model.WithStep,
                 Path.GetFileNameWithoutExtension(pathAndFileName),
+                "Step:" + _model.PriceStep.ToString(s),
                 "<DATA>",
                 "N|Open|Value|High|Low|Close|Date|Volume|Oi|||||BidCount|AskCount|Spread"
             };
@@ -134,6 +135,30 @@ namespace HistoryStorage.Model
                 c.Low.ToString(s), c.Close.ToString(s), c.Date.ToString("yyyy-MM-dd HH:mm:ss.fff", s), c.Volume, c.Oi,
                 c.ClasterHigh, c.ClasterTime, "", "", c.BidCount, c.AskCount, c.Spread.ToString(s))));
             File.WriteAllLines(pathAndFileName, lines);
+        }
+
+        /// <summary>
+        /// Свечи файла; инструмент, период и шаг цены заголовка - в модель
+        /// </summary>
+        public List<CandleModel> ReadFile(string pathAndFileName)
+        {
+            var s = CultureInfo.InvariantCulture;
+            var lines = File.ReadAllLines(pathAndFileName);
+            var data = Array.IndexOf(lines, "<DATA>");
+            if (data < 0)
+                throw new FormatException(pathAndFileName + ": нет метки <DATA>");
+            foreach (var field in lines.Take(data).Select(l => l.Split(new[] { ':' }, 2)).Where(f => f.Length == 2))
+                switch (field[0])
+                {
+                    case "Symbol": _model.Symbol = field[1]; break;
+                    case "Period": _model.PeriodTimeFrame = int.Parse(field[1], s); break;
+                    case "Step": _model.PriceStep = double.Parse(field[1], s); break;
+                }
+            return lines.Skip(data + 2).Where(l => l.Trim().Length > 0).Select(l => l.Split('|')).Select(f => new CandleModel
+            {
+                Open = double.Parse(f[1], s), High = double.Parse(f[3], s), Low = double.Parse(f[4], s), Close = double.Parse(f[5], s),
+                DateTime = DateTime.Parse(f[6], s), Volume = double.Parse(f[7], s)
+            }).ToList();
         }
     }
 }

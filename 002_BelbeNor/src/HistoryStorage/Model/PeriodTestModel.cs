@@ -245,6 +245,11 @@ namespace HistoryStorage.Model
         }
 
         /// <summary>
+        /// Типы последнего периода
+        /// </summary>
+        public const string MostRecentDay = "День", MostRecentWeek = "Неделя", MostRecentMonth = "Месяц";
+
+        /// <summary>
         /// Тип выбранного последнего, ДЕнь/неделя/месяц
         /// </summary>
         public string MostRecentType

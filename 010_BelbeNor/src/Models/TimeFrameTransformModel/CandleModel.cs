@@ -30,13 +30,17 @@ namespace BelbeNor.Models.TimeFrameTransformModel
         /// </summary>
         public int Timeframe { get; set; }
 
-        public double OpenBid { get; set; }
+        /// <summary>
+        /// Цены свечи, прочитанной из файла (CfgStorages.GetRowdata): те же Open, High, Low и Close,
+        /// которые читают тест и графики
+        /// </summary>
+        public double OpenBid { get { return Open; } set { Open = value; } }
 
-        public double MaxBid { get; set; }
+        public double MaxBid { get { return High; } set { High = value; } }
 
-        public double MinBid { get; set; }
+        public double MinBid { get { return Low; } set { Low = value; } }
 
-        public double CloseBid { get; set; }
+        public double CloseBid { get { return Close; } set { Close = value; } }
 
         /// <summary>
         /// Биржевое время тика

@@ -26,6 +26,8 @@ namespace ModulSolution.View.HistoryTest
             TxbxBarCount.Text = _model.BarCount.ToString();
             ChbxMostRecentPeriod.IsChecked = _model.MostRecentPeriod;
             TxbxMostRecentCount.Text = _model.MostRecentCount.ToString();
+            CmbxMostRecentType.ItemsSource = new[] { PeriodTestModel.MostRecentDay, PeriodTestModel.MostRecentWeek, PeriodTestModel.MostRecentMonth };
+            CmbxMostRecentType.SelectedItem = _model.MostRecentType ?? PeriodTestModel.MostRecentDay;
             ChbxVarPeriod.IsChecked = _model.VarPeriod;
             DttmStartTime.Text = _model.StartVarPeriod.ToString();
             DttmEndTime.Text = _model.EndVarPeriod.ToString();
@@ -61,6 +63,7 @@ namespace ModulSolution.View.HistoryTest
             _model.BarCount = barCount;
             _model.MostRecentPeriod = ChbxMostRecentPeriod.IsChecked == true;
             _model.MostRecentCount = mostRecentCount;
+            _model.MostRecentType = (string)CmbxMostRecentType.SelectedItem;
             _model.VarPeriod = ChbxVarPeriod.IsChecked == true;
             _model.StartVarPeriod = start;
             _model.EndVarPeriod = end;

@@ -55,6 +55,11 @@ namespace Adapter.ConnectorForTest
         /// Рыночные заявки
         /// </summary>
         HashSet<IOrders> _marketOrders;
+
+        /// <summary>
+        /// Время последней котировки
+        /// </summary>
+        DateTime _serverTime;
         #endregion
 
         #region КОНСТРУКТОР
@@ -536,6 +541,7 @@ namespace Adapter.ConnectorForTest
             if (index < 0) securityTable.Add(secItem);
             else securityTable[index] = secItem;
             if (securityTable != _securities) return true;
+            _serverTime = secItem.TimeLastChange;
             Execute(secItem);
             // новая котировка - изменение таблицы текущих параметров, как у коннекторов терминалов
             ChangeTables();
@@ -794,10 +800,14 @@ namespace Adapter.ConnectorForTest
         }
         #endregion
 
+        /// <summary>
+        /// Время сервера - время последней котировки (в тесте на истории - время текущей свечи);
+        /// пока котировок со временем нет - текущее время
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override DateTime GetServerTime()
         {
-            return DateTime.Now;
+            return _serverTime == default(DateTime) ? DateTime.Now : _serverTime;
         }
     }
 

@@ -28,6 +28,15 @@ namespace BelbeNor.Models.ConfigStorages
         public static int TimeFrameOneDay = 1;
         public static int TimeFrameOneWeek = 1;
         public static int TimeFrameOneMonth = 1;
+
+        /// <summary>
+        /// Размеры таймфреймов в порядке ETimeFrame
+        /// </summary>
+        public static List<int> TimeFrameList = new List<int>
+        {
+            TimeFrameOneTick, TimeFrameOneMinute, TimeFrameFiveMinutes, TimeFrameTenMinutes, TimeFrameFifteenMinutes, TimeFrameThirtyMinutes,
+            TimeFrameOneHour, TimeFrameTwoHours, TimeFrameFourHours, TimeFrameOneDay, TimeFrameOneWeek, TimeFrameOneMonth
+        };
         #endregion
 
         #region Data storage

@@ -64,7 +64,7 @@ namespace BelbeNor.Models.View
                 var dlg = new OpenFileDialog();
                 dlg.Multiselect = false;
                 dlg.Title = "Select a storage";
-                dlg.Filter = "Storage|*.dump";
+                dlg.Filter = "Storage|*.dump;*.qsh";
                 // A cancelled dialog leaves the path empty, and the block below is skipped.
                 if (dlg.ShowDialog() == true)
                     ourStoragePath = dlg.FileName;
@@ -153,6 +153,8 @@ namespace BelbeNor.Models.View
                 }
 
                 _storages.AddStorage(storage);
+                // свечи файла - в папку и инструменты хранилища
+                _storages.ImportHistoryFile(file, _symbol);
                 // Hard-coded arguments 1 and 0 are passed for every data source created here.
                 _storages.ServerConnect.CreateDataSource(_storages.Storage.Name, 1, 0);
                 // Uses the field _symbol, not the symbol parameter, so the current combo box

@@ -44,6 +44,12 @@ namespace BelbeNor.Models.View.WizardAddNewData
 
             TxbxFormatDate.Text = _data.FormatDate;
             TxbxFormatTime.Text = _data.FormatTime;
+            // таймфрейм файла (его выбор читает файл), разделитель полей и первая строка данных
+            CmbxTimeFrame.ItemsSource = Enum.GetValues(typeof(ETimeFrame));
+            CmbxSeparatorFields.ItemsSource = new[] { ";", " ", ",", ":" };
+            CmbxSeparatorFields.SelectedIndex = Int32.Parse(_storages.BuffSeparatorField) - 1;
+            CmbxSeparatorFields.SelectionChanged += (s, e) => _storages.BuffSeparatorField = (CmbxSeparatorFields.SelectedIndex + 1).ToString();
+            TxbxIngorFirstRow.Text = (_data.IgnoreRowStratFile + 1).ToString();
         }
         #endregion
 
@@ -264,6 +270,10 @@ namespace BelbeNor.Models.View.WizardAddNewData
                 string format = _data.FormatDate + " " + _data.FormatTime;
                 _fileData = FileService.ReadFileAscii(_data.PathDataSource, format, fileSettings);
                 DtgdDataFile.ItemsSource = FileService.CandleToCandleView(_fileData);
+                // прочитанные свечи загрузит завершение мастера
+                _data.ListCandleModel = new List<List<CandleModel>> { _fileData.ToList() };
+                TxblErrorReadFile.Visibility = Visibility.Collapsed;
+                _btnFinish.Visibility = _fileData.Count > 0 ? Visibility.Visible : Visibility.Hidden;
             }
             catch (Exception ex)
             {
@@ -576,6 +586,7 @@ namespace BelbeNor.Models.View.WizardAddNewData
             // This handler reacts only when the timeframe differs from the last one handled.
             // Without this check, repeated selection events would re-read the file and append the
             // same rows to the cache again.
+            _data.TimeFrame = CmbxTimeFrame.SelectedIndex;
             if (_data.TimeFrame == _storages.TimeframeSelectionChanged)
                 return;
             else

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using HistoryStorage.Model;
 using BelbeNor;
 
@@ -237,7 +238,8 @@ namespace BelbeNor.Models.View.WizardAddNewData
                 BtnFinish.Visibility = Visibility.Hidden;
 
                 UcDataCandle ucDataCandle = new UcDataCandle();
-                GridForUc.Children.Add(ucDataCandle);
+                // под файлом свечей - его поля и предпросмотр; прочитанный файл открывает завершение
+                GridForUc.Children.Add(new StackPanel { Children = { ucDataCandle, new UcSettingFields(_storages, _initDataSourceItemModel, BtnFinish) } });
                 ucDataCandle.DataContext = _initDataSourceItemModel;
             }
             else if (Step == 4)
@@ -276,6 +278,8 @@ namespace BelbeNor.Models.View.WizardAddNewData
         {
             if (BtnFinish.Visibility == Visibility.Visible)
             {
+                // источник и прочитанные им свечи - в хранилище
+                _storages.DataSource.StartUsingDataSource("Add", _initDataSourceItemModel, null, !_storages.SourceData.Contains(_initDataSourceItemModel));
                 this.DialogResult = true;
             }
         }

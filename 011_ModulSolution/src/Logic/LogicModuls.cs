@@ -278,7 +278,9 @@ namespace ModulSolution.Logic
                     continue;
                 try
                 {
-                    SetCandles(brm, terminal);
+                    // робот модуля с таймфреймом получает его свечи, как робот стратегии
+                    if (!(brm.ScriptRobot is ModulScriptModel) || brm.Timeframe > 0)
+                        SetCandles(brm, terminal);
                     if (brm.ScriptRobot is ModulScriptModel)
                         SetModulData(brm, terminal);
                     brm.ScriptRobot.Execute();

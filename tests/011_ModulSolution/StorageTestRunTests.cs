@@ -33,6 +33,8 @@ namespace Tests.ModulSolutionTests
         public void Dispose()
         {
             Directory.Delete(_dir, true);
+            // History соединяет папку и имя файла через "\": на Linux это файл рядом с папкой
+            File.Delete(_dir + @"\" + DataRobots.NameFileRobots + ".settings");
         }
 
         // Стратегия: покупает по рынку и продает через Hold баров

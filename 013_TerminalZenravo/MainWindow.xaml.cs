@@ -10,6 +10,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using Adapter;
 using Adapter.Model;
+using Adapter.Plaza2.Model;
 using Adapter.Quik;
 using Adapter.Quik.View;
 using Adapter.TransaqConnector.Model;
@@ -118,6 +119,9 @@ namespace TerminalZenravo
             ToListFromGrid();
             _noticeSender = new NoticeSender(MainSettings.NoticeSet);
             AllTerminal.OnAlertSignals += AllTerminal_OnAlertSignals;
+            // Состояние подключений - в таблице терминалов; подключения с автоподключением подключаются
+            AllTerminal.OnConnectionChanged += terminal => Dispatcher.BeginInvoke((Action)ToListFromGrid);
+            AllTerminal.AutoConnect();
 
             StorageItem = new Storages();
             DataRobotsRobotSolution = new DataRobots { Logic = new LogicModuls(AllTerminal, Dispatcher) };
@@ -217,6 +221,8 @@ namespace TerminalZenravo
                 EditQuik(true, item);
             else if (DtgdTerminals.SelectedItem is TrConItem trConItem)
                 EditTrCon(trConItem);
+            else if (DtgdTerminals.SelectedItem is CgateItem cgateItem)
+                EditPlaza2(cgateItem);
         }
 
         private void BtnAddTrCon_Click(object sender, RoutedEventArgs e)

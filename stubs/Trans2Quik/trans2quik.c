@@ -1,13 +1,22 @@
 /* Stand-in for the QUIK transaction library TRANS2QUIK_{0..9}_64.DLL (one native library for the
- * ten copies, mapped by Adapter.dll.config). No QUIK terminal runs here, so it answers as the
- * library does without one: the connection finds no terminal, every call that needs the
- * connection reports that the library is not connected, and no reply or status callback is
- * ever called. */
+ * ten copies, mapped by Adapter.dll.config) and for the QUIK terminal it talks to. The terminal is
+ * found when its program file info.exe stands at the connection's path (the folder or the file
+ * itself); while connected, transactions are taken. No exchange stands behind the terminal, so no
+ * transaction reply or status callback is ever called: the terminal's tables (orders, deals,
+ * positions) reach the program through its DDE export. Without the terminal it answers as the
+ * library does without one. */
+#include <stdio.h>
 #include <string.h>
+#include <unistd.h>
 
 #define TRANS2QUIK_SUCCESS 0
 #define TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND 2
 #define TRANS2QUIK_DLL_NOT_CONNECTED 7
+#define TRANS2QUIK_QUIK_CONNECTED 8
+#define TRANS2QUIK_DLL_CONNECTED 10
+
+/* connections to terminals open now (the ten copies share this library) */
+static int connections;
 
 static int answer(int result, int *ext, char *message, unsigned int size, const char *text)
 {
@@ -22,14 +31,41 @@ static int answer(int result, int *ext, char *message, unsigned int size, const 
 #define NOT_CONNECTED(ext, message, size) \
     answer(TRANS2QUIK_DLL_NOT_CONNECTED, ext, message, size, "Not connected to QUIK terminal")
 
-int TRANS2QUIK_CONNECT(const char *path, int *ext, char *message, unsigned int size)
+/* the terminal's program file at the path, or the path is that file */
+static int terminal_at(const char *path)
 {
-    return answer(TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND, ext, message, size, "QUIK terminal not found");
+    char file[4096];
+    size_t len = path ? strlen(path) : 0;
+    if (len == 0) return 0;
+    if (len >= 8 && strcmp(path + len - 8, "info.exe") == 0) return access(path, F_OK) == 0;
+    snprintf(file, sizeof file, "%s/info.exe", path);
+    return access(file, F_OK) == 0;
 }
 
-int TRANS2QUIK_IS_QUIK_CONNECTED(int *ext, char *message, unsigned int size) { return NOT_CONNECTED(ext, message, size); }
-int TRANS2QUIK_IS_DLL_CONNECTED(int *ext, char *message, unsigned int size) { return NOT_CONNECTED(ext, message, size); }
-int TRANS2QUIK_DISCONNECT(int *ext, char *message, unsigned int size) { return NOT_CONNECTED(ext, message, size); }
+int TRANS2QUIK_CONNECT(const char *path, int *ext, char *message, unsigned int size)
+{
+    if (!terminal_at(path))
+        return answer(TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND, ext, message, size, "QUIK terminal not found");
+    connections++;
+    return answer(TRANS2QUIK_SUCCESS, ext, message, size, "Connected to QUIK terminal");
+}
+
+int TRANS2QUIK_IS_QUIK_CONNECTED(int *ext, char *message, unsigned int size)
+{
+    return connections > 0 ? answer(TRANS2QUIK_QUIK_CONNECTED, ext, message, size, "") : NOT_CONNECTED(ext, message, size);
+}
+
+int TRANS2QUIK_IS_DLL_CONNECTED(int *ext, char *message, unsigned int size)
+{
+    return connections > 0 ? answer(TRANS2QUIK_DLL_CONNECTED, ext, message, size, "") : NOT_CONNECTED(ext, message, size);
+}
+
+int TRANS2QUIK_DISCONNECT(int *ext, char *message, unsigned int size)
+{
+    if (connections == 0) return NOT_CONNECTED(ext, message, size);
+    connections--;
+    return answer(TRANS2QUIK_SUCCESS, ext, message, size, "Disconnected from QUIK terminal");
+}
 
 int TRANS2QUIK_SEND_SYNC_TRANSACTION(const char *transaction, int *reply, int *transId,
     unsigned long long *orderNum, char *result, unsigned int resultSize, int *ext, char *message, unsigned int size)
@@ -40,7 +76,7 @@ int TRANS2QUIK_SEND_SYNC_TRANSACTION(const char *transaction, int *reply, int *t
 
 int TRANS2QUIK_SEND_ASYNC_TRANSACTION(const char *transaction, int *ext, char *message, unsigned int size)
 {
-    return NOT_CONNECTED(ext, message, size);
+    return connections > 0 ? answer(TRANS2QUIK_SUCCESS, ext, message, size, "") : NOT_CONNECTED(ext, message, size);
 }
 
 int TRANS2QUIK_SET_TRANSACTIONS_REPLY_CALLBACK(void *callback, int *ext, char *message, unsigned int size)

@@ -1,8 +1,11 @@
 // Stand-in for the connection and listener classes of the CGate .NET API (ru.micexrts.cgate).
-// The real ones talk to the CGate router, a host program that is not rebuilt here: a connection
-// opens at once, and processing it only waits, because no router sends stream data; a listener
-// opens, tells its handler so, and has no scheme from the router.
+// The real ones talk to the CGate router, a host program that is not rebuilt here; the router's
+// stand-in (Router) takes the orders of the connection's publishers. A connection opens at once;
+// processing it hands the rows that the router sent for its streams to their open listeners, or
+// waits when there are none. A listener opens with its stream's scheme and goes online.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using ru.micexrts.cgate.message;
 
@@ -29,20 +32,53 @@ namespace ru.micexrts.cgate
 
         public State State { get; private set; } = State.Closed;
 
+        private readonly List<Listener> _listeners = new List<Listener>();
+        private readonly Queue<Tuple<string, message.Message>> _messages = new Queue<Tuple<string, message.Message>>();
+
         public void Open(string settings)
         {
             State = State.Active;
+            Router.Open(this);
         }
 
         public void Close()
         {
             State = State.Closed;
+            Router.Close(this);
         }
 
-        /// <summary>Ждет сообщений роутера не дольше timeout мс</summary>
+        internal void Add(Listener listener)
+        {
+            lock (_messages)
+                _listeners.Add(listener);
+        }
+
+        /// <summary>Сообщение роутера для потока подключения</summary>
+        internal void Enqueue(string stream, message.Message msg)
+        {
+            lock (_messages)
+            {
+                _messages.Enqueue(Tuple.Create(stream, msg));
+                Monitor.PulseAll(_messages);
+            }
+        }
+
+        /// <summary>Ждет сообщений роутера не дольше timeout мс и отдает их открытым слушателям их потоков</summary>
         public void Process(int timeout)
         {
-            Thread.Sleep(timeout);
+            List<Tuple<string, message.Message>> messages;
+            List<Listener> listeners;
+            lock (_messages)
+            {
+                if (_messages.Count == 0)
+                    Monitor.Wait(_messages, timeout);
+                messages = _messages.ToList();
+                _messages.Clear();
+                listeners = _listeners.ToList();
+            }
+            foreach (var msg in messages)
+                foreach (var listener in listeners.Where(l => l.State == State.Active && l.Stream == msg.Item1))
+                    listener.Handle(msg.Item2);
         }
 
         public void Dispose()
@@ -61,9 +97,13 @@ namespace ru.micexrts.cgate
             _connection = connection;
             Settings = settings;
             _handler = handler;
+            connection.Add(this);
         }
 
         public string Settings { get; }
+
+        /// <summary>Поток из настроек слушателя (p2repl://ПОТОК;...)</summary>
+        internal string Stream => Settings.Split(new[] { "://" }, StringSplitOptions.None).Last().Split(';')[0];
 
         public State State { get; private set; } = State.Closed;
 
@@ -73,7 +113,14 @@ namespace ru.micexrts.cgate
         public void Open(string settings)
         {
             State = State.Active;
+            Scheme = Router.GetScheme(Stream);
             _handler(_connection, this, new message.Message(MessageType.Open));
+            Router.Opened(_connection, Stream);
+        }
+
+        internal void Handle(message.Message msg)
+        {
+            _handler(_connection, this, msg);
         }
 
         public void Close()

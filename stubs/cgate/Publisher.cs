@@ -1,7 +1,6 @@
 // Stand-in for the publisher of the CGate .NET API (ru.micexrts.cgate): messages to the exchange
-// (order, cancel) go through the CGate router, a host program that is not rebuilt here. A
-// publisher opens on an open connection and takes the messages it is given; with no router
-// nothing carries them further, so no reply comes back.
+// (order, cancel) go to the router's stand-in (Router), which answers with the rows of the
+// connection's streams. A publisher opens on an open connection.
 using System;
 using System.Collections.Generic;
 
@@ -51,6 +50,8 @@ namespace ru.micexrts.cgate
         {
             if (State != State.Active)
                 throw new InvalidOperationException("Publisher is not open");
+            if (msg is message.DataMessage data)
+                Router.Post(_connection, data);
         }
 
         public void Dispose()

@@ -1,8 +1,14 @@
-/* Stand-in for the Transaq XML connector library (txmlconnector64_N.dll, loaded by TXmlConnector2..5):
-   no Transaq server is here, so it answers as a server it cannot reach. A connect command is accepted
-   and followed by server_status connected="error"; every other command is refused. */
+/* Stand-in for the Transaq XML connector library (txmlconnector64_N.dll, loaded by TXmlConnector2..5)
+   and for the Transaq server behind it, which is not rebuilt here. A connect command with a login
+   connects (server_status connected="true"); then the server takes new orders and cancels and keeps
+   one order book per board and security code: an order matches the resting orders of the other
+   side whose price it reaches (a price of 0 reaches any), at their price, oldest first. Each order
+   change comes back as <orders>, each match as <trades> for both orders, through the callback.
+   Without a connection every command but connect is refused. */
+#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 
 typedef int (*callback_t)(char *data);
 typedef int (*callback_ex_t)(char *data, void *user);
@@ -10,12 +16,152 @@ typedef int (*callback_ex_t)(char *data, void *user);
 static callback_t on_data;
 static callback_ex_t on_data_ex;
 static void *on_data_user;
+static int connected;
+
+typedef struct {
+    long transactionid, orderno;
+    char board[32], seccode[32], client[64], brokerref[64], buysell[2], status[16];
+    double price, quantity, balance;
+} order_t;
+
+#define MAX_ORDERS 4096
+static order_t orders[MAX_ORDERS];
+static int order_count;
+static long last_trade;
 
 static char *copy(const char *text)
 {
     char *res = malloc(strlen(text) + 1);
     strcpy(res, text);
     return res;
+}
+
+static void report(const char *data)
+{
+    if (on_data) on_data(copy(data));
+    else if (on_data_ex) on_data_ex(copy(data), on_data_user);
+}
+
+static char *result(int success, const char *message)
+{
+    char text[512];
+    if (success) return copy("<result success=\"true\"/>");
+    snprintf(text, sizeof text, "<result success=\"false\"><message>%s</message></result>", message);
+    return copy(text);
+}
+
+/* text of the first <name>...</name> of the command ("" when there is none) */
+static void element(const char *command, const char *name, char *value, size_t size)
+{
+    char open[64], close[64];
+    const char *start, *end;
+    snprintf(open, sizeof open, "<%s>", name);
+    snprintf(close, sizeof close, "</%s>", name);
+    value[0] = 0;
+    if (!(start = strstr(command, open)) || !(end = strstr(start, close))) return;
+    start += strlen(open);
+    if ((size_t)(end - start) >= size) end = start + size - 1;
+    memcpy(value, start, end - start);
+    value[end - start] = 0;
+}
+
+static void now(char *text, size_t size)
+{
+    time_t t = time(NULL);
+    strftime(text, size, "%d.%m.%Y %H:%M:%S", localtime(&t));
+}
+
+static void report_order(const order_t *o)
+{
+    char text[1024], moment[32];
+    now(moment, sizeof moment);
+    snprintf(text, sizeof text, "<orders><order transactionid=\"%ld\"><orderno>%ld</orderno><board>%s</board>"
+        "<seccode>%s</seccode><client>%s</client><status>%s</status><buysell>%s</buysell><time>%s</time>"
+        "<brokerref>%s</brokerref><balance>%g</balance><price>%.10g</price><quantity>%g</quantity></order></orders>",
+        o->transactionid, o->orderno, o->board, o->seccode, o->client, o->status, o->buysell, moment,
+        o->brokerref, o->balance, o->price, o->quantity);
+    report(text);
+}
+
+static void report_trade(const order_t *o, double price, double quantity)
+{
+    char text[1024], moment[32];
+    now(moment, sizeof moment);
+    snprintf(text, sizeof text, "<trades><trade><tradeno>%ld</tradeno><orderno>%ld</orderno><board>%s</board>"
+        "<seccode>%s</seccode><client>%s</client><buysell>%s</buysell><time>%s</time><brokerref>%s</brokerref>"
+        "<value>%.10g</value><price>%.10g</price><quantity>%g</quantity></trade></trades>",
+        last_trade, o->orderno, o->board, o->seccode, o->client, o->buysell, moment, o->brokerref,
+        price * quantity, price, quantity);
+    report(text);
+}
+
+/* the new order takes the resting orders of the other side that its price reaches */
+static void match(order_t *taker)
+{
+    int i;
+    for (i = 0; i < order_count - 1 && taker->balance > 0; i++) {
+        order_t *maker = &orders[i];
+        double quantity;
+        if (strcmp(maker->status, "active") || !strcmp(maker->buysell, taker->buysell)
+            || strcmp(maker->board, taker->board) || strcmp(maker->seccode, taker->seccode))
+            continue;
+        if (taker->price > 0 && (taker->buysell[0] == 'B' ? taker->price < maker->price : taker->price > maker->price))
+            continue;
+        quantity = taker->balance < maker->balance ? taker->balance : maker->balance;
+        taker->balance -= quantity;
+        maker->balance -= quantity;
+        if (maker->balance <= 0) strcpy(maker->status, "matched");
+        if (taker->balance <= 0) strcpy(taker->status, "matched");
+        last_trade++;
+        report_trade(maker, maker->price, quantity);
+        report_order(maker);
+        last_trade++;
+        report_trade(taker, maker->price, quantity);
+    }
+}
+
+static char *new_order(const char *command)
+{
+    char value[64], text[128];
+    order_t *o;
+    if (order_count == MAX_ORDERS) return result(0, "too many orders");
+    o = &orders[order_count++];
+    memset(o, 0, sizeof *o);
+    o->transactionid = order_count;
+    o->orderno = 1000000 + order_count;
+    element(command, "board", o->board, sizeof o->board);
+    element(command, "seccode", o->seccode, sizeof o->seccode);
+    element(command, "client", o->client, sizeof o->client);
+    element(command, "brokerref", o->brokerref, sizeof o->brokerref);
+    element(command, "buysell", o->buysell, sizeof o->buysell);
+    element(command, "price", value, sizeof value);
+    o->price = atof(value);
+    element(command, "quantity", value, sizeof value);
+    o->quantity = o->balance = atof(value);
+    if (o->quantity <= 0 || (o->buysell[0] != 'B' && o->buysell[0] != 'S')) {
+        order_count--;
+        return result(0, "wrong order");
+    }
+    strcpy(o->status, "active");
+    report_order(o);
+    match(o);
+    if (strcmp(o->status, "active") || o->balance < o->quantity) report_order(o);
+    snprintf(text, sizeof text, "<result success=\"true\" transactionid=\"%ld\"/>", o->transactionid);
+    return copy(text);
+}
+
+static char *cancel_order(const char *command)
+{
+    char value[64];
+    int i;
+    element(command, "transactionid", value, sizeof value);
+    for (i = 0; i < order_count; i++)
+        if (orders[i].transactionid == atol(value) && !strcmp(orders[i].status, "active")) {
+            strcpy(orders[i].status, "cancelled");
+            report_order(&orders[i]);
+            return result(1, NULL);
+        }
+    return result(0, "no active order");
 }
 
 int SetCallback(callback_t callback) { on_data = callback; return 1; }
@@ -27,11 +173,20 @@ int FreeMemory(char *data) { free(data); return 1; }
 
 char *SendCommand(const char *command)
 {
+    char login[128];
     if (strstr(command, "id='connect'") || strstr(command, "id=\"connect\"")) {
-        const char *status = "<server_status connected=\"error\">no server</server_status>";
-        if (on_data) on_data(copy(status));
-        else if (on_data_ex) on_data_ex(copy(status), on_data_user);
-        return copy("<result success=\"true\"/>");
+        element(command, "login", login, sizeof login);
+        connected = login[0] != 0;
+        report(connected ? "<server_status connected=\"true\"/>" : "<server_status connected=\"error\">no login</server_status>");
+        return result(1, NULL);
     }
-    return copy("<result success=\"false\"><message>not connected</message></result>");
+    if (!connected) return result(0, "not connected");
+    if (strstr(command, "id='disconnect'") || strstr(command, "id=\"disconnect\"")) {
+        connected = 0;
+        report("<server_status connected=\"false\"/>");
+        return result(1, NULL);
+    }
+    if (strstr(command, "id=\"neworder\"") || strstr(command, "id='neworder'")) return new_order(command);
+    if (strstr(command, "id='cancelorder'") || strstr(command, "id=\"cancelorder\"")) return cancel_order(command);
+    return result(0, "command not served");
 }

@@ -124,6 +124,36 @@ namespace Tests.AdapterTests
         }
 
         [Fact]
+        public void StopBesideTakeProfit_ClosesWithItsOwnDeals_AndWithdrawsTheTakeProfit()
+        {
+            var pos = (Position)_script.BuyAtMarket(_fin, 1, 2, "enter");
+            _script.SellAtProfit(2, pos, 110, "take");
+            _script.SellAtStop(2, pos, 97, "stop");
+            var trade = _robot.TradeList.Single();
+
+            Quote(96, 97);
+            Assert.Equal(0, _robot.CurPosition);
+            Assert.Equal((ConfigTermins.Performed, 96.0), (trade.StatusClose, trade.ClosePrice));
+            Assert.Equal(ConfigTermins.Cancel, trade.CloseTradeModel.Status);
+
+            // снятый тейк-профит не открывает позицию снова
+            Quote(111, 112);
+            Assert.Equal(0, _robot.CurPosition);
+            Assert.Single(trade.Deals, d => d.Direction == ConfigTermins.ClosePos);
+        }
+
+        [Fact]
+        public void OrderOnCodeOfAnotherCase_Fills_AndShortPositionIsItsQuantity()
+        {
+            // инструмент робота хранит код заглавными (SIH6), сервер знает его как SiH6
+            _server.AddSecurity(_server.GetTableCurrentParam(), new SecurityRow { Seccode = "SiH6", ClassCode = "SPBFUT", Bid = 80000, Offer = 80010 });
+            var pos = (Position)_script.ShortAtMarket(new FinInfoInstrument { Seccode = "SiH6", ClassCode = "SPBFUT" }, 1, 2, "short");
+
+            Assert.Equal(-2, _robot.CurPosition);
+            Assert.Equal((2.0, true, 80000.0), (pos.Pos, pos.IsShort, pos.EntryPrice));
+        }
+
+        [Fact]
         public void ManualOrder_GoesToTheTerminalOfTheAccount_AndIsKilledByNumber()
         {
             var terminal = _all.GetTerminal(null, "A1", "C1");

@@ -8,6 +8,23 @@ namespace BelbeNor.Table
     [Serializable]
     public class AccountsPair
     {
+        public AccountsPair()
+        {
+        }
+
+        /// <summary>
+        /// Счет терминала в списке счетов окна подключения
+        /// </summary>
+        public AccountsPair(bool isRealStop, string clientCode, string account, string typeClass, bool isCryptoExchange)
+        {
+            IsRealStop = isRealStop;
+            ClientCode = clientCode;
+            Account = account;
+            TypeClass = typeClass;
+            IsCryptoExchange = isCryptoExchange;
+            AccountClientCode = account + " " + clientCode;
+        }
+
         public string Account { get; set; }
 
         public string ClientCode { get; set; }
@@ -26,5 +43,10 @@ namespace BelbeNor.Table
         public bool IsRealStop { get; set; }
 
         public bool IsCryptoExchange { get; set; }
+
+        /// <summary>
+        /// Вид счета, с которым подключение сохраняет счет (вид счета терминала - TypeClass)
+        /// </summary>
+        public string AccountSys { get; set; }
     }
 }

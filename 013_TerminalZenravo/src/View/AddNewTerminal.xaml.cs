@@ -20,6 +20,7 @@ using BelbeNor.Table;
 using BelbeNor.Terminals;
 using BelbeNor.UserConnector;
 using ModulSolution.Logic;
+using TerminalZenravo.ViewModel.Converter;
 using NLog;
 using Logger = BelbeNor.Utils.Logger;
 namespace TerminalZenravo.View
@@ -35,19 +36,22 @@ namespace TerminalZenravo.View
              
         private readonly MainWindow _main;
         private UserControl _settingControl;
+        private readonly AbstractTerminal _adapter;
 
         [Logging(typeof(Logger))]
         public AddNewTerminal(MainWindow main, ITerminalInfo terminalInfo,AbstractTerminal absTerminal)
         {
             _main = main;
             _terminalInfo = terminalInfo;
+            _adapter = absTerminal;
             // InitializeComponent must run before SetUserControl, which fills the text boxes,
             // check boxes and lists created here.
             InitializeComponent();
-            SetUserControl(absTerminal, _terminalInfo.UserSetting);          
+            TxbxName.Text = _terminalInfo.Name;
+            SetUserControl(absTerminal, _terminalInfo);          
             
-            // Rows edited in this grid change the terminal's own DdeGlasses collection directly.
-            DtgdDdeGlass.ItemsSource = _terminalInfo.DdeGlasses;
+            // Rows edited in this grid change the DDE order books of the QUIK settings directly.
+            DtgdDdeGlass.ItemsSource = TwcInfo.GetGlasses(_main.AllTerminal);
             
             try
             {
@@ -71,7 +75,7 @@ namespace TerminalZenravo.View
         /// </summary>
         /// <param name="absTerminal">тусторонний коннектор</param>
         /// <param name="itemUserCon"> коллекция юзер адаптера</param>
-        private void SetUserControl(AbstractTerminal absTerminal,SettingUserCon itemUserCon)
+        private void SetUserControl(AbstractTerminal absTerminal,ITerminalInfo itemUserCon)
         {
             // IdSettingUser picks the cast: 1 expects a QuikItem, 2 a CgateItem, 3 a
             // SuppliesModel; a setting of another type throws InvalidCastException. Any other id
@@ -102,9 +106,9 @@ namespace TerminalZenravo.View
         }
 
         [Logging(typeof(Logger))]
-        private void LoadUserCon(List<SettingUserCon> userSettings)
+        private void LoadUserCon(List<ITerminalInfo> userSettings)
         {
-            switch (_terminalInfo.Adapter.IdSettingUser)
+            switch (_adapter.IdSettingUser)
             {
                 case 1: //quik
 
@@ -154,7 +158,7 @@ namespace TerminalZenravo.View
             // does the reverse.
             var strin = (AccountsPair)LbxAllAccounts.SelectedItem;
 
-                _terminalInfo.Accounts.Add(strin);
+                _accounts.Add(strin);
 
             _allAccounts.Remove(strin);
         }
@@ -183,7 +187,7 @@ namespace TerminalZenravo.View
 
             _allAccounts.Add(strin);
 
-                _terminalInfo.Accounts.Remove(strin);
+                _accounts.Remove(strin);
             
         }
        // добавления всех счетов
@@ -196,7 +200,7 @@ namespace TerminalZenravo.View
             foreach (var tmp in accounts)
             {
 
-             _terminalInfo.Accounts.Add(tmp);                 
+             _accounts.Add(tmp);                 
                 _allAccounts.Remove(tmp);
             }
         }
@@ -205,17 +209,17 @@ namespace TerminalZenravo.View
         {
             
             // The loop walks a copy because it removes from Accounts.
-            var account = _terminalInfo.Accounts.Select(_ => _).ToList();
+            var account = _accounts.Select(_ => _).ToList();
 
             foreach (var t in account)
             {               
                 _allAccounts.Add(t);                    
-             _terminalInfo.Accounts.Remove(t);
+             _accounts.Remove(t);
            }
 
             if (sender != null)// для того чтобы не вызывалось если вызывается ф. удаления всех
             {
-                BtnDellAll.IsEnabled = _terminalInfo.Accounts.Count != 0;
+                BtnDellAll.IsEnabled = _accounts.Count != 0;
             }
         }
        
@@ -230,7 +234,7 @@ namespace TerminalZenravo.View
             {
                 var account = new AccountsPair(false, tmp.Key, tmp.Value, quik.KindAccounts[tmp.Key],false);
 
-                if (!_terminalInfo.Accounts.Contains(account))
+                if (!_accounts.Contains(account))
                 {
                     _allAccounts.Add(account);
                 }
@@ -238,9 +242,9 @@ namespace TerminalZenravo.View
 
             // Accounts saved in the Quik setting are then selected and taken out of the available
             // list; Remove does nothing for one that is not in it.
-            foreach (var account in quikItem.Accounts.TradingAccounts)
+            foreach (var account in quikItem.AccountsPairs)
             {
-                _terminalInfo.Accounts.Add(account);
+                _accounts.Add(account);
 
                 _allAccounts.Remove(account);
 
@@ -270,7 +274,7 @@ namespace TerminalZenravo.View
             // terminal uses Quik.
             TxbxPathQuik.Text = dlg.FileName;
 
-            ((QuikItem)_terminalInfo.UserSetting).Path = dlg.FileName;
+            ((QuikItem)_terminalInfo).Path = dlg.FileName;
         }
 
         // проверка существования пути
@@ -302,7 +306,7 @@ namespace TerminalZenravo.View
                 // Same rule as for Quik: each firm key must also be in KindAccounts.
                 var account = new AccountsPair(false, tmp.Key, tmp.Value, plaza2.KindAccounts[tmp.Key], false);
 
-                if (!_terminalInfo.Accounts.Contains(account))
+                if (!_accounts.Contains(account))
                 {
                     _allAccounts.Add(account);
                 }
@@ -311,7 +315,7 @@ namespace TerminalZenravo.View
             foreach (var account in cgate.Accounts.Select(_ => _).ToList()) //единственное решение проблемы с перебором коллекции
             {
 
-                _terminalInfo.Accounts.Add(account);
+                _accounts.Add(account);
 
                 _allAccounts.Remove(account);
             }
@@ -326,8 +330,8 @@ namespace TerminalZenravo.View
             TxbxIqFeedPassword.Text = item.Password;
             // A missing version shows as an empty box.
             TxbxIqFeedVersion.Text = item.Version ?? "";
-            ChbxIqFeedSaveLogin.IsChecked = item.IsSaveLogin;
-            ChbxIqFeedAutoConnect.IsChecked = item.IsAutoConnect;          
+            ChbxIqFeedSaveLogin.IsChecked = item.SaveLoginInfo;
+            ChbxIqFeedAutoConnect.IsChecked = item.AutoConnect;          
                     
         }
 
@@ -343,14 +347,13 @@ namespace TerminalZenravo.View
         }
 
         [Logging(typeof(Logger))]
-        private void SaveUserSettings(List<SettingUserCon> userSettings)
+        private void SaveUserSettings(List<ITerminalInfo> userSettings)
         {
             // userSettings needs at least one entry, or the indexer throws. The first entry
-            // becomes the active setting, and its index is stored before CreateUserSettings is
-            // called.
-            _terminalInfo.UserSetting = userSettings[0];
-            _terminalInfo.Adapter.IdSettingUser = userSettings.IndexOf(_terminalInfo.UserSetting); //сделал так потому что у админа нет некоторых параметров а потому есть проблемы при запуске квика             
-            _terminalInfo.Adapter.CreateUserSettings();                     
+            // becomes the active setting, and its index is stored before the adapter takes it.
+            var userSetting = userSettings[0];
+            _adapter.IdSettingUser = userSettings.IndexOf(userSetting); //сделал так потому что у админа нет некоторых параметров а потому есть проблемы при запуске квика             
+            _adapter.AddTerminalSetting(userSetting);                     
         }
         /// <summary>
         /// метод генерит или подгружает настройки юзер коннекта
@@ -358,17 +361,18 @@ namespace TerminalZenravo.View
         [Logging(typeof(Logger))]
         private void LoadSetting()
         {
-            // A setting control of another type throws InvalidCastException.
-            UcAdminCon ucAdminCon = (UcAdminCon)_settingControl;
+            // Only an administrator's settings control gives settings; the window creates none for a user.
+            if (!(_settingControl is UcAdminCon ucAdminCon))
+                return;
 
 
-            var userSettings = ucAdminCon.GetAdapterSettingsModels(_terminalInfo.Adapter);//- обрабатывает некоторые кнопки в созданном юзер конект на форме
+            var userSettings = ucAdminCon.GetAdapterSettingsModels(_adapter);//- обрабатывает некоторые кнопки в созданном юзер конект на форме
 
 
             // A null or empty result falls back to GetAdapterSettingsModelsPrew.
             if (userSettings == null || userSettings.Count == 0)
             {
-                userSettings = ucAdminCon.GetAdapterSettingsModelsPrew(_terminalInfo.Adapter);
+                userSettings = ucAdminCon.GetAdapterSettingsModelsPrew(_adapter);
             }
 
             SaveUserSettings(userSettings);            
@@ -384,14 +388,17 @@ namespace TerminalZenravo.View
         [Logging(typeof(Logger))]
         private void Save()
         {
-            // AccountSys takes the KindAccount value for every selected account. Writing the pair
-            // back keeps the change when AccountsPair is a value type and pair is a copy.
-            for (var i = 0; i < _terminalInfo.Accounts.Count; i++)
+            // AccountSys takes the account kind for every selected account, and the selected
+            // accounts become the connection's accounts.
+            for (var i = 0; i < _accounts.Count; i++)
             {
-                var pair = _terminalInfo.Accounts[i];
-                pair.AccountSys = pair.KindAccount;
-                _terminalInfo.Accounts[i] = pair;
+                var pair = _accounts[i];
+                pair.AccountSys = pair.TypeClass;
+                _accounts[i] = pair;
             }   
+            var selected = _accounts.ToList();
+            _terminalInfo.AccountsPairs.Clear();
+            selected.ForEach(_terminalInfo.AccountsPairs.Add);
           
             // A whitespace-only name is stored as an empty string; any other name is stored
             // trimmed.
@@ -410,9 +417,9 @@ namespace TerminalZenravo.View
             LoadSetting();
             CloseUcTrading();
             
-            // Id 0 marks a terminal not yet added to the main window; an existing one is only
-            // refreshed and saved.
-            if (_terminalInfo.Id == 0)
+            // A connection no connector holds yet is added to the main window; an existing one is
+            // only refreshed and saved.
+            if (_main.AllTerminal.GetTerminal(_terminalInfo) == null)
             {
                 _main.AddTerminal(_terminalInfo);                
             }
@@ -474,12 +481,9 @@ namespace TerminalZenravo.View
 
         private void BtnAutoGenerationDdeGlas_Click(object sender, RoutedEventArgs e)
         {
-            // Math.Round with no digit count rounds 0.000001 to 0, so the second argument is 0.
-            // Convert.ToInt32 throws FormatException if the count box holds non-numeric text.
-            MaketDdeGlassesPipC maketDdeGlasses = new MaketDdeGlassesPipC(Convert.ToInt32(TxbxControlCountTransactionQtuik.Text),Math.Round(Convert.ToDouble("0.000001", CultureInfo.InvariantCulture)));
-              
-
-            maketDdeGlasses.GenerationDdeTables(DtgdDdeGlass, Convert.ToInt32(TxbxControlCountTransactionQtuik.Text));           
+            // The order books of the terminals' instruments are generated as the QUIK settings page does.
+            TwcInfo.Terminals = _main.AllTerminal;
+            TwcInfo.GenerationDdeGlasses(true, int.Parse(TwcInfo.GetSeance()));           
         }
     }
 }

@@ -49,10 +49,26 @@ namespace Adapter
         /// </summary>
         public int IdSettingUser { get; set; }
 
+        private bool _isConnect;
+
         /// <summary>
-        /// Есть ли подключение
+        /// Есть ли подключение; его изменение сообщает OnConnectionChanged
         /// </summary>
-        public bool IsConnect { get; set; }
+        public bool IsConnect
+        {
+            get { return _isConnect; }
+            set
+            {
+                if (_isConnect == value) return;
+                _isConnect = value;
+                OnConnectionChanged?.Invoke(this);
+            }
+        }
+
+        /// <summary>
+        /// Коннектор подключился или отключился
+        /// </summary>
+        public event Action<AbstractTerminal> OnConnectionChanged;
 
         /// <summary>
         /// Настройки сервера терминала

@@ -96,6 +96,7 @@ namespace Adapter
         {
             terminal.OnTerminalMessage += (sender, e) => Raise_OnSomething(e.Message);
             terminal.OnChangeTables += UpdateRobots;
+            terminal.OnConnectionChanged += ConnectionChanged;
             DataTermGlobal.Add(typeTerminal, terminal);
             if (terminal is IProxyTest)
                 CryptoAdapters.Add(terminal);
@@ -228,15 +229,19 @@ namespace Adapter
         }
 
         /// <summary>
-        /// Заявки, сделки и позиция коннектора в таблицы робота
+        /// Заявки, сделки и позиция коннектора в таблицы робота (поток коннектора и поток заявки
+        /// обновляют робота по очереди, последним - по последним таблицам)
         /// </summary>
         public void UpdateRobot(BaseRobotModel brm)
         {
             var terminal = GetTerminal(brm);
             if (terminal == null) return;
-            terminal.GetStatusAndBalanceOrder(brm);
-            terminal.SetDealTradeList(brm);
-            terminal.GetPositionFromTradeList(brm);
+            lock (brm)
+            {
+                terminal.GetStatusAndBalanceOrder(brm);
+                terminal.SetDealTradeList(brm);
+                terminal.GetPositionFromTradeList(brm);
+            }
         }
 
         private void UpdateRobots(AbstractTerminal terminal)

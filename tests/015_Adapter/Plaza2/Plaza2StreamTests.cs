@@ -10,8 +10,8 @@ using Adapter.Model;
 using Adapter.Plaza2;
 using Adapter.Plaza2.Model;
 using BelbeNor.Table;
+using DralaTec;
 using DralaTec.Model;
-using DralaTec.Model.OrderAndStopOrderModels;
 using ru.micexrts.cgate;
 using ru.micexrts.cgate.message;
 using Xunit;
@@ -78,7 +78,7 @@ namespace Tests.AdapterTests
         }
 
         [Fact]
-        public void RobotOrderGoesOutAndComesBackAsStatusDealAndPosition()
+        public void RobotOrderWaitsInTheBookAndIsKilled_WithoutConnectionNothingGoes()
         {
             var all = new AllTerminals(null);
             var messages = new List<string>();
@@ -86,36 +86,33 @@ namespace Tests.AdapterTests
             var plaza2 = (Plaza2)all.AddTerminal(new CgateItem
             {
                 Name = "P1", TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = "router",
-                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "A1" } }
+                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "K1", ClientCode = "K1" } }
             });
-            var order = new ParamOfTransactionModel { TypeOrder = ConfigTermins.TypeRequestForTransactionOrder, ClientCode = "A1", Symbol = "SiH4", Operation = 'B', Quantity = 3, Price = 92500 };
+            var robot = new BaseRobotModel { Name = "R1", Account = "K1", ClientCode = "K1" };
+            robot.EventBaseScript.OnSomething += all.SendTransaction;
+            var script = new ModulScriptModel { RobotModel = robot };
+            var fin = new DralaTec.Data.FinInfoInstrument { Seccode = "RIM7", ClassCode = ConfigTermins.ClasscodeSpbfut };
 
             // без подключения заявка не уходит
-            Assert.Null(plaza2.TransactionOrder(order, null));
+            script.BuyAtLimit(fin, 1, 100000, 1, "enter");
+            Assert.Null(robot.TradeList.Single().OpenTradeModel.Number);
             Assert.Contains(messages, m => m.Contains("нет подключения"));
 
-            Assert.True(plaza2.Connect());
+            Assert.True(all.Connect(plaza2.ListTerminalInfo.Single()));
             try
             {
                 for (var i = 0; i < 50 && !plaza2.IsConnect; i++) Thread.Sleep(100);
-                var number = plaza2.TransactionOrder(order, null);
-                Assert.Equal("1", number);
+                var pos = script.BuyAtLimit(fin, 1, 100000, 1, "enter");
+                var trade = robot.TradeList.Last();
+                // журнал заявок возвращает номер заявки биржи вместо номера транзакции
+                var transaction = trade.OpenTradeModel.Number;
+                for (var i = 0; i < 50 && trade.OpenNubmer == transaction; i++) Thread.Sleep(100);
+                Assert.Equal((ConfigTermins.Active, 1.0), (trade.StatusOpen, trade.OpenBalance));
 
-                var trade = new TradesOpen { Operation = ConfigTermins.Buy, OpenTradeModel = new OrderTradeModel { Number = number } };
-                var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "A1" };
-                robot.TradeList.Add(trade);
-                var data = plaza2.GetData();
-                Scheme(data, "FORTS_FUTTRADE_REPL", "orders_log", "replID", "id_ord", "isin_id", "amount", "amount_rest", "price", "moment", "dir", "action", "client_code", "ext_id");
-                Scheme(data, "FORTS_FUTTRADE_REPL", "deal", "id_deal", "isin_id", "amount", "id_ord_buy", "price", "moment", "code_buy");
-                data.AddStreamData("FORTS_FUTTRADE_REPL", Order(100, 2, 1, 1).Set("ext_id", 1));
-                data.AddStreamData("FORTS_FUTTRADE_REPL", new StreamDataMessage(0, "deal").Set("id_deal", 5000L).Set("isin_id", 7).Set("amount", 2)
-                    .Set("id_ord_buy", 100L).Set("price", 92500.0).Set("moment", Moment).Set("code_buy", "A1"));
-
-                all.UpdateRobot(robot);
-
-                Assert.Equal(("100", ConfigTermins.Active, 1.0), (trade.OpenTradeModel.Number, trade.StatusOpen, trade.OpenBalance));
-                Assert.Equal(("5000", 92500.0), (Assert.Single(trade.Deals).NumberDeal, trade.OpenPrice));
-                Assert.Equal(2, robot.CurPosition);
+                script.KillOrderOpen(1, pos);
+                for (var i = 0; i < 50 && trade.StatusOpen != ConfigTermins.Cancel; i++) Thread.Sleep(100);
+                Assert.Equal(ConfigTermins.Cancel, trade.StatusOpen);
+                Assert.Empty(trade.Deals);
             }
             finally
             {

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Text;
 using Adapter;
 using Adapter.Config;
 using Adapter.Model;
 using Adapter.Quik;
 using BelbeNor.Table;
 using DralaTec.Model;
-using NDde.Client;
 using Xunit;
 
 // Без QUIK: его таблицы приходят по DDE от клиента теста, библиотека trans2quik - ее заглушка
@@ -31,30 +29,7 @@ public class QuikConnectorTests
         });
     }
 
-    // Таблица в формате XlTable: размеры, затем ячейки по строкам
-    private static void Poke(string topic, params object[][] rows)
-    {
-        var data = new List<byte>();
-        void Block(int type, byte[] bytes)
-        {
-            data.AddRange(BitConverter.GetBytes((ushort)type));
-            data.AddRange(BitConverter.GetBytes((ushort)bytes.Length));
-            data.AddRange(bytes);
-        }
-        Block(16, BitConverter.GetBytes((ushort)rows.Length).Concat(BitConverter.GetBytes((ushort)rows[0].Length)).ToArray());
-        foreach (var cell in rows.SelectMany(row => row))
-        {
-            if (cell is string text)
-                Block(2, new[] { (byte)text.Length }.Concat(Encoding.ASCII.GetBytes(text)).ToArray());
-            else
-                Block(1, BitConverter.GetBytes(Convert.ToDouble(cell)));
-        }
-        using (var client = new DdeClient(Cfg.DdeServer, topic))
-        {
-            client.Connect();
-            client.Poke("R1C1", data.ToArray(), 1);
-        }
-    }
+    private static void Poke(string topic, params object[][] rows) => QuikDde.Poke(topic, rows);
 
     [Fact]
     public void DdeRowsBecomeSecuritiesOrdersDealsAndPositions()

@@ -63,9 +63,10 @@ public class TransaqTests
     public void RepliesFillSecuritiesOrdersAndDeals()
     {
         var trCon = Connected(out var messages);
-        // the stand-in library answers as a server it can't reach
-        Assert.False(trCon.BConnected);
-        Assert.Equal("no server", messages.Single());
+        // the stand-in server connects a login and tells so through server_status
+        Assert.True(trCon.BConnected);
+        Assert.True(trCon.ListTerminalInfo.Single().IsConnect);
+        Assert.Empty(messages);
 
         trCon.OConn.RaiseNewDataEvent("<securities><security secid=\"5\" active=\"true\"><seccode>SBER</seccode><board>TQBR</board>" +
             "<market>1</market><shortname>Sberbank</shortname><decimals>2</decimals><minstep>0.01</minstep><lotsize>10</lotsize>" +
@@ -154,6 +155,8 @@ public class TransaqTests
     public void RefusedOrderGivesNoNumberAndTellsWhy()
     {
         var trCon = Connected(out var messages);
+        trCon.Disconnect();
+        Assert.False(trCon.ListTerminalInfo.Single().IsConnect);
 
         var number = trCon.TransactionOrder(new ParamOfTransactionModel
         {

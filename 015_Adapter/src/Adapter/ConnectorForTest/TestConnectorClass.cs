@@ -97,7 +97,7 @@ namespace Adapter.ConnectorForTest
         {
             foreach (var symbol in brm.TradeList.Select(t => t.Symbol).Distinct().ToList())
             {
-                var sec = _securities.FirstOrDefault(s => s.Seccode == symbol);
+                var sec = _securities.FirstOrDefault(s => SameSymbol(s.Seccode, symbol));
                 if (sec != null)
                     Execute(sec);
             }
@@ -183,7 +183,7 @@ namespace Adapter.ConnectorForTest
         private void Execute(ISecurity sec)
         {
             var changed = false;
-            foreach (var stop in _stops.OfType<StopOrder>().Where(s => s.Status == ConfigTermins.Active && s.Symbol == sec.Seccode && s.ClassCode == sec.ClassCode).ToList())
+            foreach (var stop in _stops.OfType<StopOrder>().Where(s => s.Status == ConfigTermins.Active && SameSymbol(s.Symbol, sec.Seccode) && s.ClassCode == sec.ClassCode).ToList())
             {
                 var isBuy = stop.Operation == ConfigTermins.Buy;
                 var price = sec.LastPrice > 0 ? sec.LastPrice : (isBuy ? sec.Offer : sec.Bid);
@@ -194,7 +194,7 @@ namespace Adapter.ConnectorForTest
                     stop.Operation, stop.Price, stop.Quantity, stop.Price <= 0, "Стоп-заявка " + stop.Number).Number;
                 changed = true;
             }
-            foreach (var order in _activeOrders.Where(o => o.Symbol == sec.Seccode && o.ClassCode == sec.ClassCode).ToList())
+            foreach (var order in _activeOrders.Where(o => SameSymbol(o.Symbol, sec.Seccode) && o.ClassCode == sec.ClassCode).ToList())
             {
                 var isBuy = order.Operation == ConfigTermins.Buy;
                 var price = GetPrice(sec, isBuy);
@@ -248,7 +248,15 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override ISecurity GetSecurity(string instrument, string ClassCode)
         {
-            return _securities.FirstOrDefault(s => s.Seccode == instrument && (ClassCode == null || s.ClassCode == ClassCode));
+            return _securities.FirstOrDefault(s => SameSymbol(s.Seccode, instrument) && (ClassCode == null || s.ClassCode == ClassCode));
+        }
+
+        /// <summary>
+        /// Код инструмента без учета регистра: инструмент робота (FinInfoInstrument) хранит код заглавными
+        /// </summary>
+        private static bool SameSymbol(string a, string b)
+        {
+            return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
         }
 
         #endregion
@@ -348,7 +356,17 @@ namespace Adapter.ConnectorForTest
                     trade.OpenQty = open.Quantity;
                     trade.OpenBalance = open.Balance;
                 }
-                var close = Sent(trade.CloseTradeModel) ?? Sent(trade.CloseOrderFromStopOrderTradeModel);
+                // закрывает позицию исполненная заявка закрытия (тейк-профит или заявка стопа); остальные снимаются
+                var close = new[] { Sent(trade.CloseTradeModel), Sent(trade.CloseOrderFromStopOrderTradeModel) }
+                    .Where(m => m != null).OrderBy(m => m.Status != ConfigTermins.Performed).FirstOrDefault();
+                if (close?.Status == ConfigTermins.Performed)
+                {
+                    foreach (var number in new[] { trade.CloseTradeModel?.Number, trade.CloseStopOrderTradeModel?.Number }.Where(n => n != null))
+                        CancelOrder(number);
+                    SetStatus(trade.CloseTradeModel);
+                    if (trade.CloseStopOrderTradeModel != null)
+                        trade.CloseStopOrderTradeModel.Status = _stops.FirstOrDefault(st => st.Number == trade.CloseStopOrderTradeModel.Number)?.Status ?? trade.CloseStopOrderTradeModel.Status;
+                }
                 if (close != null)
                 {
                     trade.CloseNubmer = close.Number;
@@ -402,7 +420,8 @@ namespace Adapter.ConnectorForTest
             foreach (var trade in brm.TradeList)
             {
                 SetTradeDeals(trade, Sent(trade.OpenTradeModel) ?? Sent(trade.OpenOrderFromStopOrderTradeModel), ConfigTermins.OpenPos);
-                SetTradeDeals(trade, Sent(trade.CloseTradeModel) ?? Sent(trade.CloseOrderFromStopOrderTradeModel), ConfigTermins.ClosePos);
+                SetTradeDeals(trade, Sent(trade.CloseTradeModel), ConfigTermins.ClosePos);
+                SetTradeDeals(trade, Sent(trade.CloseOrderFromStopOrderTradeModel), ConfigTermins.ClosePos);
 
                 var open = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).ToList();
                 if (open.Count > 0)
@@ -461,7 +480,8 @@ namespace Adapter.ConnectorForTest
                 if (!(trade.PositionTrade is Position position)) continue;
                 position.QuantityOpen = opened;
                 position.QuantityClose = closed;
-                position.Pos = sign * (opened - closed);
+                // позиция - количество, сторону дают IsLong/IsShort (короткая позиция не отрицательна)
+                position.Pos = opened - closed;
                 var statistic = position.Statistic as DralaTec.Model.Statistics.StatisticDeals;
                 if (opened > 0) position.EntryPrice = trade.OpenPrice;
                 if (opened > 0 && statistic != null) statistic.PriceEnter = statistic.RealPriceEnter = trade.OpenPrice;

@@ -10,20 +10,29 @@ using BelbeNor.Table;
 namespace Adapter.FixFastMmvb
 {
 	/// <summary>
-	/// Terminal adapter whose overrides return fixed values: null for every table and lookup, true
-	/// for every bool query and add, and nothing done for void members.
+	/// Terminal adapter of the MOEX FIX/FAST market data: Connect starts the channel listener; the
+	/// other overrides return fixed values: null for every table and lookup, true for every bool
+	/// query and add, and nothing done for void members.
 	/// </summary>
 	public class FixFastMmvb : AbstractTerminal
 	{
 		#region Public Methods
 
 		/// <summary>
-		/// The path argument is not stored or read, so building an instance opens no file and no
-		/// connection.
+		/// Папка коннектора: в ней сетевая конфигурация каналов и шаблоны FAST, которые читает Connect
 		/// </summary>
 		public FixFastMmvb(string path)
 		{
+			_path = path;
 		}
+
+		private readonly string _path;
+
+		/// <summary>
+		/// Файлы сетевой конфигурации каналов и шаблонов FAST в папке коннектора
+		/// </summary>
+		public const string NetworkConfigFile = "config.xml";
+		public const string FastTemplateFile = "templates.xml";
 
 		#endregion Public Methods
 
@@ -75,11 +84,25 @@ namespace Adapter.FixFastMmvb
 		{
 		}
 
+		/// <summary>
+		/// Слушатель каналов по сетевой конфигурации и шаблонам FAST из папки коннектора начинает прием
+		/// </summary>
 		public override bool Connect()
 		{
-			// Always reports success, so the caller learns nothing about the real link state from
-			// this result.
-			return true;
+			try
+			{
+				var networkConfig = Path.Combine(_path ?? "", NetworkConfigFile);
+				var fastTemplate = Path.Combine(_path ?? "", FastTemplateFile);
+				Init(networkConfig, fastTemplate, new CyleVia.Connection.StockListener(networkConfig, fastTemplate));
+				Run();
+				IsConnect = true;
+			}
+			catch (Exception ex)
+			{
+				TerminalMessage(this, new MessageEventArgs { Message = "FixFast: " + ex.Message });
+				IsConnect = false;
+			}
+			return IsConnect;
 		}
 
 		/// <summary>
@@ -92,6 +115,9 @@ namespace Adapter.FixFastMmvb
 
 		public override void Disconnect()
 		{
+			if (IsConnect)
+				_listener.Stop();
+			IsConnect = false;
 		}
 
 		public override ISecurity GetSecurity(string instrument, string classCode)

@@ -129,7 +129,9 @@ namespace Adapter.Plaza2
                         this._data.SetScheme(stream, listener.Scheme);
                     break;
                 case ru.micexrts.cgate.message.MessageType.StreamData:
-                    this._data.AddStreamData(stream, (ru.micexrts.cgate.message.StreamDataMessage)msg);
+                    // таблицы читают и потоки роботов (GetStatusAndBalanceOrder, SetDealTradeList)
+                    lock (this._data)
+                        this._data.AddStreamData(stream, (ru.micexrts.cgate.message.StreamDataMessage)msg);
                     // свои заявки, сделки и позиции меняют таблицы роботов
                     if (stream == "FORTS_FUTTRADE_REPL" || stream == "FORTS_POS_REPL")
                         this.ChangeTables();
@@ -357,6 +359,7 @@ namespace Adapter.Plaza2
         public override void GetStatusAndBalanceOrder(DralaTec.Model.BaseRobotModel brm)
         {
             // Заявка робота находится по номеру заявки биржи или по номеру транзакции (ext_id)
+            lock (this._data)
             foreach (var trade in brm.TradeList)
             {
                 foreach (var model in new[] { trade.OpenTradeModel, trade.CloseTradeModel })
@@ -385,6 +388,7 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void SetDealTradeList(DralaTec.Model.BaseRobotModel brm)
         {
+            lock (this._data)
             foreach (var trade in brm.TradeList)
             {
                 this.SetDeals(trade, trade.OpenTradeModel, Adapter.Config.ConfigTermins.OpenPos);

@@ -85,7 +85,7 @@ namespace Adapter.Quik
         {
             var item = ListTerminalInfo.OfType<QuikItem>().FirstOrDefault(i => i.Name == name);
             if (item != null)
-                item.IsConn = isConnect;
+                item.IsConn = item.IsConnect = isConnect;
             NotifyMessage("Quik " + name + (isConnect ? ": подключен" : ": нет подключения. " + msgError));
         }
 

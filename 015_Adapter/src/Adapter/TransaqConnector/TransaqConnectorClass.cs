@@ -203,6 +203,7 @@ namespace Adapter.TransaqConnector
         {
             BConnecting = false;
             BConnected = connected == "true";
+            _useTrItems.ForEach(item => item.IsConnect = BConnected);
             IsConnect = BConnected;
             if (!BConnected)
                 TerminalMessage(this, new MessageEventArgs { Message = message });
@@ -221,7 +222,10 @@ namespace Adapter.TransaqConnector
             BDisconnecting = true;
             OConn.SendCommand(DataProvider.TransaqCommand.Disconnect());
             foreach (var item in _useTrItems)
+            {
+                item.IsConnect = false;
                 OConn.Unsubscribe(item);
+            }
             _useTrItems.Clear();
             BConnected = false;
             IsConnect = false;
@@ -314,20 +318,122 @@ namespace Adapter.TransaqConnector
             return true;
         }
 
+        /// <summary>
+        /// Заявка робота (или ее снятие) уходит на сервер; заявка сделки робота получает номер транзакции
+        /// </summary>
         public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
         {
+            var command = inn.NameSignalOrCommand ?? "";
+            var trade = inn.Pos == null ? null : brm.TradeList.FirstOrDefault(t => t.PositionTrade == inn.Pos);
+            if (command.StartsWith("KillOrder"))
+            {
+                var kill = command == DralaTec.Config.Cfg.EnumTypeCommand.KillOrderOpen.ToString() ? trade?.OpenTradeModel?.Number
+                    : command == DralaTec.Config.Cfg.EnumTypeCommand.KillOrderClose.ToString() ? trade?.CloseTradeModel?.Number
+                    : inn.Order?.Number;
+                if (kill != null)
+                    TransactionOrder(new Adapter.Model.ParamOfTransactionModel { TypeOrder = Adapter.Config.ConfigTermins.TypeRequestForTransactionKillOrder, OrderNumberForKill = kill, Bot = brm }, trade);
+                return;
+            }
+            var order = trade == null ? null : command.StartsWith("Buy") || command.StartsWith("Short") ? trade.OpenTradeModel : trade.CloseTradeModel;
+            var number = TransactionOrder(new Adapter.Model.ParamOfTransactionModel
+            {
+                TypeOrder = Adapter.Config.ConfigTermins.TypeRequestForTransactionOrder,
+                IsMarketOrder = inn.TypeOrders == BelbeNor.Config.CfgBelbeNor.EnumTypeOrders.Market ? Adapter.Config.ConfigTermins.Market : Adapter.Config.ConfigTermins.Limit,
+                Account = inn.Account ?? brm.Account,
+                ClientCode = inn.ClientCode ?? brm.ClientCode,
+                Symbol = inn.Symbol,
+                ClassCode = inn.ClassCode,
+                Operation = inn.Operation == Adapter.Config.ConfigTermins.Buy ? 'B' : 'S',
+                Price = inn.OrderPrice,
+                Quantity = inn.Lot,
+                Comment = inn.Comment,
+                Bot = brm
+            }, trade);
+            if (order == null || number == null) return;
+            order.Number = number;
+            order.Status = Adapter.Config.ConfigTermins.Active;
         }
 
+        /// <summary>
+        /// Заявка таблицы заявок по номеру транзакции (номер заявки робота)
+        /// </summary>
+        private IOrders GetOrder(DralaTec.Model.OrderAndStopOrderModels.OrderTradeModel model)
+        {
+            return model?.Number == null ? null : DataProvider.OrdersList.FirstOrDefault(o => o.Number == model.Number);
+        }
+
+        /// <summary>
+        /// Сделки заявок робота в его сделках (сделка несет номер заявки биржи)
+        /// </summary>
         public override void SetDealTradeList(BaseRobotModel brm)
         {
+            foreach (var trade in brm.TradeList)
+            {
+                SetDeals(trade, GetOrder(trade.OpenTradeModel), Adapter.Config.ConfigTermins.OpenPos);
+                SetDeals(trade, GetOrder(trade.CloseTradeModel), Adapter.Config.ConfigTermins.ClosePos);
+                var open = trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.OpenPos).ToList();
+                if (open.Count > 0)
+                {
+                    trade.OpenPrice = open.Sum(d => d.PriceDeal * d.QuantityDeal) / open.Sum(d => d.QuantityDeal);
+                    trade.OpenDateTime = open.Last().DateDeal;
+                }
+                var close = trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.ClosePos).ToList();
+                if (close.Count > 0)
+                {
+                    trade.ClosePrice = close.Sum(d => d.PriceDeal * d.QuantityDeal) / close.Sum(d => d.QuantityDeal);
+                    trade.CloseDateTime = close.Last().DateDeal;
+                }
+            }
         }
 
+        private void SetDeals(DralaTec.Model.OrderAndStopOrderModels.TradesOpen trade, IOrders order, string direction)
+        {
+            if (order == null) return;
+            foreach (var deal in DataProvider.DealsList.Where(d => d.Order == order.Id && trade.Deals.All(t => t.NumberDeal != d.NumberTrade)).ToList())
+            {
+                var item = new DealsOpenClose
+                {
+                    Direction = direction, NumberDeal = deal.NumberTrade, DateDeal = deal.DateTrade, NumberOrderDeal = deal.Order,
+                    SeccodeDeal = deal.Symbol, OperationDeal = deal.Operation, PriceDeal = deal.Price, QuantityDeal = deal.Quantity,
+                    VolumeDeal = deal.Volume, CommentDeal = deal.Comment
+                };
+                trade.Deals.Add(item);
+                trade.DealsForRowDetails.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Статус и остаток заявок сделок робота из таблицы заявок
+        /// </summary>
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
+            foreach (var trade in brm.TradeList)
+            {
+                var open = GetOrder(trade.OpenTradeModel);
+                if (open != null)
+                {
+                    trade.OpenTradeModel.Status = trade.StatusOpen = open.Status;
+                    trade.OpenTradeModel.Balance = trade.OpenBalance = open.Balance;
+                    trade.OpenNubmer = open.Number;
+                }
+                var close = GetOrder(trade.CloseTradeModel);
+                if (close != null)
+                {
+                    trade.CloseTradeModel.Status = trade.StatusClose = close.Status;
+                    trade.CloseTradeModel.Balance = trade.CloseBalance = close.Balance;
+                    trade.CloseNubmer = close.Number;
+                }
+            }
         }
 
+        /// <summary>
+        /// Позиция робота по его сделкам
+        /// </summary>
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
+            brm.CurPosition = brm.TradeList.Sum(trade => (trade.Operation == Adapter.Config.ConfigTermins.Buy ? 1 : -1) *
+                (trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.OpenPos).Sum(d => d.QuantityDeal) -
+                 trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.ClosePos).Sum(d => d.QuantityDeal)));
         }
 
         /// <summary>

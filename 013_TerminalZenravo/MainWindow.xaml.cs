@@ -11,6 +11,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using Adapter;
 using Adapter.Model;
+using Adapter.Plaza2.Model;
 using Adapter.Quik;
 using Adapter.Quik.View;
 using Adapter.TransaqConnector.Model;
@@ -134,6 +135,9 @@ namespace TerminalZenravo
             _noticeSender.OnSound += NoticeSender_OnSound;
             _noticeSender.OnMessage += NoticeSender_OnMessage;
             AllTerminal.OnAlertSignals += AllTerminal_OnAlertSignals;
+            // Состояние подключений - в таблице терминалов; подключения с автоподключением подключаются
+            AllTerminal.OnConnectionChanged += terminal => Dispatcher.BeginInvoke((Action)ToListFromGrid);
+            AllTerminal.AutoConnect();
 
             // хранилища программы с инструментами и свечами файлов их папки
             StorageItem = Storages.Get();
@@ -246,6 +250,8 @@ namespace TerminalZenravo
                 EditQuik(true, item);
             else if (DtgdTerminals.SelectedItem is TrConItem trConItem)
                 EditTrCon(trConItem);
+            else if (DtgdTerminals.SelectedItem is CgateItem cgateItem)
+                EditPlaza2(cgateItem);
         }
 
         private void BtnAddTrCon_Click(object sender, RoutedEventArgs e)

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using Adapter;
@@ -213,7 +214,9 @@ namespace TerminalZenravo
 
         private void BtnEditTerminal_Click(object sender, RoutedEventArgs e)
         {
-            if (DtgdTerminals.SelectedItem is QuikItem item)
+            if (DtgdTerminals.SelectedItem is QuikItem exchangeItem && AllTerminals.Exchanges.Contains(exchangeItem.TypeTerminal))
+                EditExchange(exchangeItem);
+            else if (DtgdTerminals.SelectedItem is QuikItem item)
                 EditQuik(true, item);
             else if (DtgdTerminals.SelectedItem is TrConItem trConItem)
                 EditTrCon(trConItem);
@@ -237,6 +240,48 @@ namespace TerminalZenravo
             item.Name = item.Name ?? item.Login;
             if (item.Login != "")
                 AllTerminal.AddTerminal(item);
+            ToListFromGrid();
+        }
+
+        private void BtnAddExchange_Click(object sender, RoutedEventArgs e)
+        {
+            EditExchange(new QuikItem
+            {
+                TypeTerminal = AllTerminals.Exchanges[0], IsUse = true,
+                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair() }
+            });
+        }
+
+        /// <summary>
+        /// Окно подключения криптобиржи: биржа (из тех, что знает AllTerminals), адрес API и пара
+        /// ключей (Account - публичный ключ, ClientCode - секретный); подключение с ключом получает
+        /// коннектор биржи
+        /// </summary>
+        private void EditExchange(QuikItem item)
+        {
+            var pair = item.AccountsPairs[0];
+            var exchange = new ComboBox { ItemsSource = AllTerminals.Exchanges, SelectedItem = item.TypeTerminal, IsEnabled = item.Name == null };
+            var url = new TextBox { Text = item.Path ?? "" };
+            var publicKey = new TextBox { Text = pair.Account ?? "" };
+            var secretKey = new PasswordBox { Password = pair.ClientCode ?? "" };
+            var ok = new Button { Content = "OK", IsDefault = true, Margin = new Thickness(0, 10, 0, 0) };
+            var panel = new StackPanel { Margin = new Thickness(10), MinWidth = 320 };
+            foreach (var row in new (string Label, Control Control)[] { ("Биржа", exchange), ("Адрес API", url), ("Публичный ключ", publicKey), ("Секретный ключ", secretKey) })
+            {
+                panel.Children.Add(new TextBlock { Text = row.Label });
+                panel.Children.Add(row.Control);
+            }
+            panel.Children.Add(ok);
+            var window = new Window { Title = "Криптобиржа", Content = panel, Owner = this, SizeToContent = SizeToContent.WidthAndHeight };
+            ok.Click += (s, a) => window.DialogResult = true;
+            if (window.ShowDialog() != true || publicKey.Text == "")
+                return;
+            item.TypeTerminal = (string)exchange.SelectedItem;
+            item.Name = item.TypeTerminal + " " + publicKey.Text;
+            item.Path = url.Text;
+            pair.Account = publicKey.Text;
+            pair.ClientCode = secretKey.Password;
+            AllTerminal.AddTerminal(item);
             ToListFromGrid();
         }
 

@@ -1,14 +1,21 @@
 // Stand-in for a crypto exchange's REST server (exchanges are servers and are not rebuilt). A local
 // HTTP listener on 127.0.0.1: it keeps each request (method, path, headers, body) and answers it
-// with the text the test's handler gives for that request.
+// in the exchange's own format from its Market (quotes, accounts, orders, fills, withdrawals).
+// Each exchange the terminal connects to is a subclass that reads its requests and checks their
+// keys and signatures; a refused request gets the exchange's error answer.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using System.Web;
+using Newtonsoft.Json.Linq;
 
 namespace ExchangeServer
 {
@@ -24,20 +31,50 @@ namespace ExchangeServer
         public NameValueCollection Headers { get; set; }
 
         public string Body { get; set; }
+
+        /// <summary>
+        /// Path without query, unescaped
+        /// </summary>
+        public string Route => Uri.UnescapeDataString(Path.Split('?')[0]);
+
+        public string Query => Path.Contains("?") ? Path.Substring(Path.IndexOf('?') + 1) : "";
+
+        /// <summary>
+        /// Parameters of the query and of the body (JSON or form)
+        /// </summary>
+        public NameValueCollection Params
+        {
+            get
+            {
+                var values = HttpUtility.ParseQueryString(Query);
+                var body = Body?.Trim() ?? "";
+                if (body.StartsWith("{"))
+                    foreach (var property in JObject.Parse(body).Properties())
+                        values[property.Name] = property.Value.Type == JTokenType.String ? (string)property.Value : property.Value.ToString();
+                else if (body.Length > 0)
+                    values.Add(HttpUtility.ParseQueryString(body));
+                return values;
+            }
+        }
+
+        public bool Is(string method, string route)
+        {
+            return Method == method && Route.TrimEnd('/').EndsWith(route.TrimEnd('/'));
+        }
     }
 
-    public class LocalExchange : IDisposable
+    public abstract class LocalExchange : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
-        private readonly Func<ExchangeRequest, string> _answer;
 
         public string Url { get; }
 
+        public Market Market { get; } = new Market();
+
         public List<ExchangeRequest> Received { get; } = new List<ExchangeRequest>();
 
-        public LocalExchange(Func<ExchangeRequest, string> answer)
+        protected LocalExchange()
         {
-            _answer = answer;
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
@@ -47,6 +84,21 @@ namespace ExchangeServer
             _listener.Start();
             new Thread(Listen) { IsBackground = true }.Start();
         }
+
+        /// <summary>
+        /// The exchange's answer to a request (null - no such request: 404)
+        /// </summary>
+        protected abstract string Answer(ExchangeRequest request);
+
+        /// <summary>
+        /// The exchange's answer to a refused request
+        /// </summary>
+        protected abstract string Error(string message);
+
+        /// <summary>
+        /// HTTP status of a refused request
+        /// </summary>
+        protected virtual int ErrorStatus => 400;
 
         private void Listen()
         {
@@ -75,7 +127,19 @@ namespace ExchangeServer
                 {
                     Received.Add(request);
                 }
-                byte[] answer = Encoding.UTF8.GetBytes(_answer(request) ?? "");
+                string text;
+                try
+                {
+                    text = Answer(request);
+                    if (text == null)
+                        context.Response.StatusCode = 404;
+                }
+                catch (Exception ex) when (ex is ExchangeError || ex is FormatException || ex is ArgumentException)
+                {
+                    context.Response.StatusCode = ErrorStatus;
+                    text = Error(ex.Message);
+                }
+                byte[] answer = Encoding.UTF8.GetBytes(text ?? "");
                 context.Response.ContentLength64 = answer.Length;
                 context.Response.OutputStream.Write(answer, 0, answer.Length);
                 context.Response.Close();
@@ -86,5 +150,39 @@ namespace ExchangeServer
         {
             _listener.Close();
         }
+
+        #region Helpers of the exchanges
+
+        protected static string Text(decimal value) => value.ToString(CultureInfo.InvariantCulture);
+
+        protected static decimal Number(string value)
+        {
+            if (value == null)
+                throw new ExchangeError("Missing parameter");
+            return decimal.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
+        }
+
+        protected static long Seconds(DateTime time) => (long)(time - new DateTime(1970, 1, 1)).TotalSeconds;
+
+        protected static long Milliseconds(DateTime time) => (long)(time - new DateTime(1970, 1, 1)).TotalMilliseconds;
+
+        protected static string Hex(HMAC hmac, string secret, string text)
+        {
+            hmac.Key = Encoding.UTF8.GetBytes(secret);
+            return string.Concat(hmac.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
+        }
+
+        /// <summary>
+        /// The account of the key, when the signature is right
+        /// </summary>
+        protected Account Signed(string key, Func<Account, bool> signatureIsRight)
+        {
+            var account = Market.Find(key);
+            if (!signatureIsRight(account))
+                throw new ExchangeError("Invalid signature");
+            return account;
+        }
+
+        #endregion
     }
 }

@@ -9,6 +9,7 @@ using Adapter.Config;
 using Adapter.ConnectorForTest;
 using Adapter.Model;
 using Adapter.Model.CryptoProxy;
+using Adapter.CryptoMarket.CryptoExmo;
 using BelbeNor.Config;
 using BelbeNor.Table;
 using BelbeNor.Table.TableClass;
@@ -19,7 +20,6 @@ using ModulRebalance.Logic;
 using ModulRebalance.Models;
 using ModulRebalance.Models.StatisticMoney;
 using ModulSolution.Logic;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests.ModulRebalanceTests
@@ -61,6 +61,10 @@ namespace Tests.ModulRebalanceTests
             if (System.IO.Directory.Exists(_dir))
                 System.IO.Directory.Delete(_dir, true);
         }
+
+        // стенд биржи Exmo (пути ее приватных запросов - имена программы)
+        static ExmoServer Exmo() => new ExmoServer(EndPoints.UserInfo, EndPoints.NewOrder, EndPoints.CancelOrder, EndPoints.UserOpenOrders,
+            EndPoints.UserTrades, EndPoints.Withdraw, EndPoints.DepositAdress);
 
         static RebalanceDirectoryModel Directory(int i, double minDeposit)
         {
@@ -138,10 +142,11 @@ namespace Tests.ModulRebalanceTests
         [Fact]
         public void StatisticMoney_SumsTheAccountsBalancesPerCurrencyAndExchange_AndTotalInBtc()
         {
-            using (var exchange = new LocalExchange(r => r.Method == "GET"
-                       ? "{\"BTC_USD\":{\"buy_price\":\"589\",\"sell_price\":\"592\",\"last_trade\":\"591\",\"high\":\"602\",\"low\":\"584\",\"updated\":1470250973}}"
-                       : "{\"uid\":1,\"server_date\":1470250973,\"balances\":{\"BTC\":\"0.5\",\"USD\":\"12.25\"},\"reserved\":{\"BTC\":\"0\",\"USD\":\"0\"}}"))
+            using (var exchange = Exmo())
             {
+                exchange.Market.Quote("BTC_USD", "BTC", "USD", 589, 592);
+                exchange.Market.Deposit("pub", "sec", "BTC", 0.5m);
+                exchange.Market.Deposit("pub", "sec", "USD", 12.25m);
                 var all = new AllTerminals(null);
                 var exmo = all.AddTerminal(new QuikItem
                 {
@@ -176,8 +181,9 @@ namespace Tests.ModulRebalanceTests
             history.SaveDictionary(CfgBelbeNor.ListRebalanceDirectory, _dir);
             CfgBelbeNor.ListRebalanceDirectory = history.LoadDictionary(_dir);
 
-            using (var exchange = new LocalExchange(r => "{\"result\":true,\"error\":\"\",\"task_id\":\"1\"}"))
+            using (var exchange = Exmo())
             {
+                exchange.Market.Deposit("A1", "C1", "BTC", 1);
                 var all = new AllTerminals(null);
                 all.AddTerminal(new QuikItem
                 {
@@ -194,9 +200,8 @@ namespace Tests.ModulRebalanceTests
                 });
 
                 Assert.True(sent);
-                var body = JObject.Parse(exchange.Received.Single().Body);
-                Assert.Equal(new[] { "addr3", "tag3", "A1" },
-                    new[] { (string)body["address"], (string)body["invoice"], exchange.Received[0].Headers["Key"] });
+                var withdrawal = exchange.Market.Withdrawals.Single();
+                Assert.Equal(new[] { "addr3", "tag3", "A1" }, new[] { withdrawal.Address, withdrawal.Tag, withdrawal.Account.Key });
             }
         }
 

@@ -155,19 +155,19 @@ namespace Adapter
                 case "EXANTE":
                     return new Exante.ExanteClass(AppDomain.CurrentDomain.BaseDirectory);
                 case "Exmo":
-                    return new ExmoClass();
+                    return Exchange(new ExmoClass(), typeTerminal);
                 case "Binance":
-                    return new CryptoMarket.CryptoBinance.BinanceClass();
+                    return Exchange(new CryptoMarket.CryptoBinance.BinanceClass(), typeTerminal);
                 case "Bitmex":
-                    return new CryptoMarket.CryptoBitmex.BitmexClass();
+                    return Exchange(new CryptoMarket.CryptoBitmex.BitmexClass(), typeTerminal);
                 case "Luno":
-                    return new CryptoMarket.CryptoLuno.LunoClass();
+                    return Exchange(new CryptoMarket.CryptoLuno.LunoClass(), typeTerminal);
                 case "Yobit":
-                    return new CryptoMarket.CryptoYobit.YobitClass();
+                    return Exchange(new CryptoMarket.CryptoYobit.YobitClass(), typeTerminal);
                 case "Kucoin":
-                    return new CryptoMarket.CryptoYobit.KucoinClass();
+                    return Exchange(new CryptoMarket.CryptoYobit.KucoinClass(), typeTerminal);
                 case "Bitfinex":
-                    return new CryptoMarket.CryptoYobit.BitfinexClass();
+                    return Exchange(new CryptoMarket.CryptoYobit.BitfinexClass(), typeTerminal);
                 case Plaza2.Plaza2.NamePlaza2:
                     return new Plaza2.Plaza2(PathSave);
                 case FixFastMmvb.FixFastMmvb.NameFixFast:
@@ -175,6 +175,20 @@ namespace Adapter
                 // коннекторы терминалов добавляют сюда свой case
             }
             return null;
+        }
+
+        /// <summary>
+        /// Криптобиржи, коннекторы которых создает CreateTerminal (подключение к бирже добавляют в списке терминалов)
+        /// </summary>
+        public static readonly string[] Exchanges = { "Exmo", "Binance", "Bitmex", "Luno", "Yobit", "Kucoin", "Bitfinex" };
+
+        /// <summary>
+        /// Коннектор криптобиржи хранит свои подключения в папке настроек программы
+        /// </summary>
+        private AbstractTerminal Exchange(AbstractTerminal terminal, string typeTerminal)
+        {
+            terminal.PathExchangeSettings = Path.Combine(PathSave, typeTerminal + "Items.xml");
+            return terminal;
         }
 
         #endregion

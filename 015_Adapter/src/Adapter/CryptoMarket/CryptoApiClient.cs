@@ -93,7 +93,7 @@ public abstract class CryptoApiClient : RequestCryptoAsync
                     }
             }
 
-            string url = apiUrl.TrimEnd('/') + "/" + endpoint.TrimStart('/');
+            string url = apiUrl.TrimEnd('/') + "/" + Utils.UrlPath(endpoint.TrimStart('/'));
             if (httpMethod == EnumApiMethod.GET && values != null)
             {
                 // Keys and values are joined without URL encoding, so they must already be safe

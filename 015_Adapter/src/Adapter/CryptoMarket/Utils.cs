@@ -103,6 +103,14 @@ namespace Adapter.CryptoMarket
             return hash.ComputeHash(inputBytes);
         }
 
+        /// <summary>
+        /// Путь запроса из имени метода API: '#' в нем - часть пути, а не начало фрагмента адреса
+        /// </summary>
+        public static string UrlPath(string endpoint)
+        {
+            return endpoint.Replace("#", "%23");
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ByteArrayToHexString(byte[] ba)
         {

@@ -80,6 +80,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
             try
             {
                 DefaultSetting();
+                _dataBinance = new DataBinance(this);
                 LoadSetting();
            
                 // Default candle timeframes are seeded only when loaded settings left the download
@@ -131,11 +132,25 @@ namespace Adapter.CryptoMarket.CryptoBinance
             }
         }
         public override void ExecuteUserConnector(string path) { }
+
+        /// <summary>
+        /// Адрес REST биржи из настроек подключения
+        /// </summary>
+        public string UrlApi => ExchangeUrl("https://api.binance.com");
+
+        private readonly List<ISecurity> _securities = new List<ISecurity>();
+        private readonly List<IPositionShares> _positions = new List<IPositionShares>();
+        private readonly List<IOrders> _orders = new List<IOrders>();
+        private readonly List<IDeals> _deals = new List<IDeals>();
+
         /// <summary>
         /// Получить тикер
         /// </summary>
         private void SetTicker()
         {
+            var tickers = _dataBinance.GetTickers() ?? throw new Exception(_dataBinance.Error);
+            foreach (var security in tickers)
+                AddSecurity(_securities, security);
         }
         #endregion
         #region[Initialize]
@@ -146,10 +161,20 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override bool Connect()
         {
-
-            // Reports success without opening any connection, so callers cannot rely on this
-            // result to know the exchange is reachable.
-            return true;
+            try
+            {
+                SetTicker();
+                IsConnect = GetTableCurrentParam().Count > 0;
+            }
+            catch (Exception ex)
+            {
+                ConnectError(ex);
+                return false;
+            }
+            // опрос биржи в фоне
+            if (IsConnect && !woker.IsBusy)
+                woker.RunWorkerAsync();
+            return IsConnect;
 
         }
         public void _dsTimer_Tick(object sender, EventArgs args)
@@ -160,6 +185,22 @@ namespace Adapter.CryptoMarket.CryptoBinance
         }
         private void Work(object sender, DoWorkEventArgs e)
         {
+            while (!woker.CancellationPending)
+            {
+                try
+                {
+                    SetTicker();
+                    WorkPrivate();
+                    _lastDateUpdate = DateTime.Now;
+                    ChangeTables();
+                }
+                catch (Exception ex)
+                {
+                    ConnectError(ex);
+                    return;
+                }
+                Thread.Sleep(1000);
+            }
         }
         private void WorkPrivate(object sender, DoWorkEventArgs e)
         {
@@ -178,29 +219,45 @@ namespace Adapter.CryptoMarket.CryptoBinance
 
         /// <summary>
         /// This parameterless overload is separate from the WorkPrivate DoWork handler above, which
-        /// takes the worker's sender and event arguments.
+        /// takes the worker's sender and event arguments. Остатки, активные заявки и сделки
+        /// каждого счета.
         /// </summary>
         private void WorkPrivate()
         {
+            foreach (var pair in KeyPairs)
+                PollAccount(pair, NameExchange, _positions, _orders, _deals,
+                    () => _dataBinance.GetAccountInfo(pair.Account, pair.ClientCode),
+                    symbols => _dataBinance.GetActiveOrders(pair.Account, pair.ClientCode),
+                    symbols =>
+                    {
+                        var deals = symbols.Select(symbol => _dataBinance.GetUserDeals(pair.Account, pair.ClientCode, symbol)).ToList();
+                        return deals.Any(d => d == null) ? null : deals.SelectMany(d => d).ToList();
+                    });
         }
         public bool Withdraw(CryptoWithdrawModel withdrawModel)
         {
-            // Returns true without sending anything, so a caller cannot treat the result as proof
-            // a withdrawal happened.
-            return true;
+            if (_dataBinance.Withdraw(withdrawModel))
+                return true;
+            AddLoging("Withdraw: " + _dataBinance.Error);
+            return false;
         }
         public void GetWallet(CryptoWithdrawModel withdrawModel)
         {
-
+            _dataBinance.GetWallet(withdrawModel);
         }
   
 
         private void ConnectError(Exception ex)
         {
+            IsConnect = false;
+            Error = ex.Message;
+            AddLoging(ex.Message);
         }
 
         public override void Disconnect()
         {
+            woker.CancelAsync();
+            IsConnect = false;
         }
         #endregion
         #region[DownLoad Connect robot]
@@ -228,9 +285,8 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
         {
-
-            // Accepts every security without adding it to the table.
-            return true;
+            // Строка заменяет строку того же инструмента
+            return SetRow(securityTable, secItem, s => s.Seccode == secItem.Seccode);
         }
 
         public override bool CheckAddSecurityToAll(ISecurity secItem)
@@ -244,7 +300,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
         {
-            return true;
+            return SetRow(positionSharesTable, posItem, p => p.Account == posItem.Account && p.Symbol == posItem.Symbol);
         }
         /// <summary>
         /// Транзакции Позиция по фьючерсу
@@ -283,8 +339,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override bool AddOrder(List<IOrders> orderTable, IOrders orderItem)
         {
-
-            return true;
+            return SetRow(orderTable, orderItem, o => o.Number == orderItem.Number);
         }
         /// <summary>
         /// Транзакции Сделки.
@@ -293,8 +348,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
         {
-
-            return true;
+            return SetRow(dealTable, dealItem, d => d.NumberTrade == dealItem.NumberTrade);
         }
         /// <summary>
         /// Транзакции Стоп-заявка.
@@ -313,9 +367,8 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
         {
-            // Returns null instead of an order number; callers that store or parse the returned
-            // number must handle null.
-            return null;
+            return PlaceOrder(paramOfTransaction, _orders, NameExchange, () => _dataBinance.PostNewOrder(paramOfTransaction),
+                () => _dataBinance.CancelOrder(paramOfTransaction), () => _dataBinance.Error);
         }
 
         /// <summary>
@@ -345,10 +398,8 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override DateTime GetServerTime()
         {
-
-            // Returns DateTime.MinValue, so any clock-offset calculation against local time yields
-            // a very large difference.
-            return default(DateTime);
+            // Биржа работает по времени компьютера
+            return DateTime.Now;
         }
         #endregion
 
@@ -361,12 +412,14 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// </summary>
         public override void SaveSettings()
         {
-
+            SaveExchangeSettings();
         }
         /// <summary>
         /// загрузить параметры подключения.
         /// </summary>
-        public override void LoadSettings() { }
+        public override void LoadSettings() {
+            LoadExchangeSettings();
+        }
 
         /// <summary>
         /// Настройки по умолчанию
@@ -394,7 +447,9 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// </summary>
         /// <param name="brm"></param>
         /// <param name="inn"></param>
-        public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn) { }
+        public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn) {
+            SendRobotOrder(brm, inn);
+        }
 
         /// <summary>
         /// COМ объект параметров программы.
@@ -402,17 +457,16 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override List<ITerminalInfo> GetTerminalSetting()
         {
-            // Returns null rather than an empty list, so callers iterating the result must check
-            // for null first.
-            return null;
+            // Подключения биржи
+            return ListTerminalInfo.ToList();
         }
         public override void DelTerminalSetting(ITerminalInfo setiing)
         {
-
+            ListTerminalInfo.Remove(setiing);
         }
         public override void AddTerminalSetting(ITerminalInfo setiing)
         {
-
+            AddExchangeSetting(setiing);
         }
 
 
@@ -433,18 +487,24 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// обновить сделки.
         /// </summary>
         /// <param name="brm"></param>
-        public override void SetDealTradeList(BaseRobotModel brm) { }
+        public override void SetDealTradeList(BaseRobotModel brm) {
+            SetRobotDeals(brm, GetTableDeals());
+        }
 
         /// <summary>
         /// получение баланса и статуса ордеров из сделок. 
         /// </summary>
         /// <param name="brm"></param>
-        public override void GetStatusAndBalanceOrder(BaseRobotModel brm) { }
+        public override void GetStatusAndBalanceOrder(BaseRobotModel brm) {
+            SetRobotOrders(brm, GetTableOrders());
+        }
 
         /// <summary>
         /// получить позиции из сделок. 
         /// </summary>
-        public override void GetPositionFromTradeList(BaseRobotModel brm) { }
+        public override void GetPositionFromTradeList(BaseRobotModel brm) {
+            SetRobotPosition(brm);
+        }
 
         /// <summary>
         /// получить инструменты.
@@ -452,9 +512,8 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override List<ISecurity> GetTableCurrentParam()
         {
-            // Every table getter below returns null rather than an empty list; code enumerating
-            // them must guard against null.
-            return null;
+            // Таблицы, которых у биржи нет, отдают null
+            return Rows(_securities);
         }
 
 
@@ -474,7 +533,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override List<IOrders> GetTableOrders()
         {
-            return null;
+            return Rows(_orders);
         }
 
         /// <summary>
@@ -492,7 +551,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override List<IDeals> GetTableDeals()
         {
-            return null;
+            return Rows(_deals);
         }
 
         /// <summary>
@@ -518,8 +577,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override List<IPositionShares> GetTablePositionShares()
         {
-
-            return null;
+            return Rows(_positions);
         }
 
         /// <summary>
@@ -548,12 +606,12 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override List<IOrders> GetOrders()
         {
-            return null;
+            return GetTableOrders();
         }
 
         public override List<IOrders> GetOrders(string clientCode, string instrument)
         {
-            return null;
+            return GetTableOrders().Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
         }
 
         public override IList<IStop> GetStops()
@@ -576,7 +634,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <returns></returns>
         public override ISecurity GetSecurity(string instrument, string classCode)
         {
-            return null;
+            return GetTableCurrentParam().FirstOrDefault(s => s.Seccode == instrument);
         }
 
         public string GetOrderBookTestProxy()

@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Timers;
 using System.Windows;
@@ -84,9 +85,21 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         /// </summary>
         public BitmexClass()
         {
+            NameExchange = "Bitmex";
+            _dataBitmex = new DataBitmex(this);
         }
 
         #endregion
+
+        /// <summary>
+        /// Адрес REST биржи из настроек подключения
+        /// </summary>
+        public string UrlApi => ExchangeUrl("https://www.bitmex.com");
+
+        private readonly List<ISecurity> _securities = new List<ISecurity>();
+        private readonly List<IPositionShares> _positions = new List<IPositionShares>();
+        private readonly List<IOrder> _orders = new List<IOrder>();
+        private readonly List<IDeals> _deals = new List<IDeals>();
 
         #region Methods
 
@@ -103,6 +116,9 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         /// </summary>
         private void SetTicker()
         {
+            var tickers = _dataBitmex.GetTickers() ?? throw new Exception(_dataBitmex.Error);
+            foreach (var security in tickers)
+                AddSecurity(_securities, security);
         }
 
         /// <summary>
@@ -111,10 +127,25 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         /// </summary>
         public override bool Connect()
         {
-            
-           // Connect always reports success even though no connection is opened. A caller that
-           // gates on this value will go on to use tables that come back null.
-           return true;
+            try
+            {
+                SetTicker();
+                IsConnect = GetTableCurrentParam().Count > 0;
+            }
+            catch (Exception ex)
+            {
+                ConnectError(ex);
+                return false;
+            }
+            // опрос биржи в фоне
+            if (woker == null)
+            {
+                woker = new BackgroundWorker { WorkerSupportsCancellation = true };
+                woker.DoWork += Work;
+            }
+            if (IsConnect && !woker.IsBusy)
+                woker.RunWorkerAsync();
+            return IsConnect;
         }
         
         /// <summary>
@@ -132,7 +163,22 @@ namespace Adapter.CryptoMarket.CryptoBitmex
 
         private void Work(object sender, DoWorkEventArgs e)
         {
-            
+            while (!woker.CancellationPending)
+            {
+                try
+                {
+                    SetTicker();
+                    WorkPrivate();
+                    _lastDateUpdate = DateTime.Now;
+                    ChangeTables();
+                }
+                catch (Exception ex)
+                {
+                    ConnectError(ex);
+                    return;
+                }
+                System.Threading.Thread.Sleep(1000);
+            }
         }
 
        
@@ -167,22 +213,26 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         /// </summary>
         private void WorkPrivate()
         {
-           
+            foreach (var pair in KeyPairs)
+                PollAccount(pair, NameExchange, _positions, _orders, _deals,
+                    () => _dataBitmex.GetAccountInfo(pair.Account, pair.ClientCode),
+                    symbols => _dataBitmex.GetActiveOrders(pair.Account, pair.ClientCode),
+                    symbols => _dataBitmex.GetUserDeals(pair.Account, pair.ClientCode));
         }
         /// <summary>
         /// Withdraw money
         /// </summary>
         public bool Withdraw(CryptoWithdrawModel withdrawModel)
         {
-           
-            // Reports a successful withdrawal without sending a request. The withdrawModel is not
-            // read or changed.
-            return true;
+            if (_dataBitmex.Withdraw(withdrawModel))
+                return true;
+            TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " Withdraw: " + _dataBitmex.Error });
+            return false;
         }
 
         public void GetWallet(CryptoWithdrawModel withdrawModel)
         {
-            
+            _dataBitmex.GetWallet(withdrawModel);
         }
         #endregion
 
@@ -191,12 +241,15 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         /// </summary>
         private void ConnectError(Exception ex)
         {
-
+            IsConnect = false;
+            Error = ex.Message;
+            TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " " + ex.Message });
         }
 
         public override void Disconnect()
         {
-            
+            woker?.CancelAsync();
+            IsConnect = false;
         }
 
         #endregion
@@ -208,10 +261,8 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         #region Methods Add
         public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
         {
-           
-            // The Add methods accept every item and leave the passed table untouched. The true
-            // result does not mean the item was stored.
-            return true;
+            // Строка заменяет строку того же инструмента
+            return SetRow(securityTable, secItem, s => s.Seccode == secItem.Seccode);
         }
 
         public override bool CheckAddSecurityToAll(ISecurity secItem)
@@ -222,8 +273,7 @@ namespace Adapter.CryptoMarket.CryptoBitmex
 
         public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
         {
-            
-            return true;
+            return SetRow(positionSharesTable, posItem, p => p.Account == posItem.Account && p.Symbol == posItem.Symbol);
         }
 
         public override bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem)
@@ -246,14 +296,12 @@ namespace Adapter.CryptoMarket.CryptoBitmex
 
         public override bool AddOrder(List<IOrder> orderTable, IOrder orderItem)
         {
-            
-            return true;
+            return SetRow(orderTable, orderItem, o => o.Number == orderItem.Number);
         }
 
         public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
         {
-            
-            return true;
+            return SetRow(dealTable, dealItem, d => d.NumberTrade == dealItem.NumberTrade);
         }
 
         public override bool AddStop(List<IStop> stopTable, IStop stopItem)
@@ -268,9 +316,8 @@ namespace Adapter.CryptoMarket.CryptoBitmex
 
         public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
         {
-           // A null transaction result is returned for every order. Callers must not treat null as
-           // an identifier they can cancel or track.
-           return null;
+            return PlaceOrder(paramOfTransaction, _orders, NameExchange, () => _dataBitmex.PostNewOrder(paramOfTransaction),
+                () => _dataBitmex.CancelOrder(paramOfTransaction), () => _dataBitmex.Error);
         }
         /// <summary>
         /// Set the time of fulfillment of the transaction
@@ -306,29 +353,27 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         #region Get server time
         public override DateTime GetServerTime()
         {
-            // Returns default(DateTime), which is DateTime.MinValue, instead of a server clock.
-            // Any offset worked out from it, such as against DateTime.Now, comes out as roughly
-            // two thousand years.
-            return default(DateTime);
+            // Биржа работает по времени компьютера
+            return DateTime.Now;
         }
         #endregion
 
         #region Method save load
         public override void SaveSettings()
         {
-            
+            SaveExchangeSettings();
         }
 
         public override void LoadSettings()
         {
-          
+            LoadExchangeSettings();
         }
         #endregion
 
         #region Send Transaction
         public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
         {
-           
+            SendRobotOrder(brm, inn);
         }
         #endregion
 
@@ -339,19 +384,18 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         /// </summary>
         public override List<ITerminalInfo> GetTerminalSetting()
         {
-            // Null rather than an empty list. Code that enumerates the terminal settings must
-            // check for null first.
-            return null;
+            // Подключения биржи
+            return ListTerminalInfo.ToList();
         }
 
         public override void DelTerminalSetting(ITerminalInfo setiing)
         {
-            
+            ListTerminalInfo.Remove(setiing);
         }
 
         public override void AddTerminalSetting(ITerminalInfo setiing)
         {
-            
+            AddExchangeSetting(setiing);
         }
 
         #endregion
@@ -374,17 +418,17 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         /// </summary>
         public override void SetDealTradeList(BaseRobotModel brm)        
         {
-           
+            SetRobotDeals(brm, GetTableDeals());
         }
 
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
-            
+            SetRobotOrders(brm, GetTableOrders());
         }
 
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
-            
+            SetRobotPosition(brm);
         }
 
         #endregion
@@ -393,10 +437,8 @@ namespace Adapter.CryptoMarket.CryptoBitmex
 
         public override List<ISecurity> GetTableCurrentParam()
         {
-         
-            // Each table getter returns null rather than an empty list. Callers have to null-check
-            // before they iterate or count.
-            return null;
+            // Таблицы, которых у биржи нет, отдают null
+            return Rows(_securities);
         }
 
         public override List<ITick> GetTableAllTradesOrTick()
@@ -407,9 +449,7 @@ namespace Adapter.CryptoMarket.CryptoBitmex
 
         public override List<IOrder> GetTableOrders()
         {
-         
-
-            return null;
+            return Rows(_orders);
         }
 
         public override List<IStop> GetTableStopOrders()
@@ -421,9 +461,7 @@ namespace Adapter.CryptoMarket.CryptoBitmex
 
         public override List<IDeals> GetTableDeals()
         {
-         
-
-            return null;
+            return Rows(_deals);
         }
 
         public override List<ISecurity> GetTableOptions()
@@ -438,7 +476,7 @@ namespace Adapter.CryptoMarket.CryptoBitmex
 
         public override List<IPositionShares> GetTablePositionShares()
         {
-            return null;
+            return Rows(_positions);
         }
 
         public override List<IMoneyFutures> GetTableLimitMoneyFurures()
@@ -462,15 +500,12 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         /// </summary>
         public override List<IOrder> GetOrders()
         {
-    
-            // No order collection exists, so the unfiltered and the filtered overloads both return
-            // null.
-            return null;
+            return GetTableOrders();
         }
        
         public override List<IOrder> GetOrders(string clientCode, string instrument)
         {
-            return null;
+            return GetTableOrders().Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
         }
 
         public override IList<IStop> GetStops()
@@ -496,8 +531,7 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         }  
         public override ISecurity GetSecurity(string instrument, string classCode)
         {
-            // No lookup is performed. Any instrument and classCode yields null.
-            return null;
+            return GetTableCurrentParam().FirstOrDefault(s => s.Seccode == instrument);
         }
         #endregion
 

@@ -11,7 +11,7 @@ public static class Helpers
     /// </summary>
     public static NameValueCollection ToNameValueCollection<TKey, TValue>(this IDictionary<TKey, TValue> dict)
     {
-        return null;
+        return CryptoMarket.Helpers.ToNameValueCollection(dict);
     }
 
     /// <summary>
@@ -20,7 +20,7 @@ public static class Helpers
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static long GetTimestamp()
     {
-        return 0L;
+        return CryptoMarket.Helpers.GetTimestamp();
     }
 }
 }

@@ -111,6 +111,31 @@ namespace Adapter.CryptoMarket.CryptoExmo
         }
 
         /// <summary>
+        /// Сделки счета по парам
+        /// </summary>
+        public List<Deal> GetUserTrades(string pubKey, string secKey, IEnumerable<string> pairs)
+        {
+            var resp = SendRequest(EnumApiMethod.POST, _exchange.UrlApi, EndPoints.UserTrades,
+                new NameValueCollection { { "nonce", Nonce }, { "pair", string.Join(",", pairs) }, { "limit", "100" } }, true, pubKey, secKey);
+            if (ResponseWithError(resp)) return null;
+
+            return JObject.Parse(resp).Properties().SelectMany(pair => pair.Value.Children<JObject>()).Select(t => new Deal
+            {
+                NumberTrade = (string)t["trade_id"],
+                Order = (string)t["order_id"],
+                Account = pubKey,
+                ClientCode = secKey,
+                ClassCode = _exchange.NameExchange,
+                Symbol = (string)t["pair"],
+                Operation = (string)t["type"] == "buy" ? ConfigTermins.Buy : ConfigTermins.Sell,
+                Price = (double)t["price"],
+                Quantity = (double)t["quantity"],
+                Volume = (double)t["amount"],
+                DateTrade = Utils.ToDateTimeFromSec((long)t["date"])
+            }).ToList();
+        }
+
+        /// <summary>
         /// Новая заявка; возвращает номер заявки на бирже
         /// </summary>
         public string PostNewOrder(ParamOfTransactionModel param)

@@ -105,6 +105,7 @@ namespace Adapter.CryptoMarket.CryptoExmo
         private readonly List<ISecurity> _securities = new List<ISecurity>();
         private readonly List<IPositionShares> _positions = new List<IPositionShares>();
         private readonly List<IOrders> _orders = new List<IOrders>();
+        private readonly List<IDeals> _deals = new List<IDeals>();
 
         public ExmoClass()
         {
@@ -139,10 +140,24 @@ namespace Adapter.CryptoMarket.CryptoExmo
         }
 
         /// <summary>
-        /// Запускает опрос биржи в фоне
+        /// Котировки пар, затем опрос биржи в фоне
         /// </summary>
         public override bool Connect()
         {
+            try
+            {
+                SetTicker();
+            }
+            catch (Exception ex)
+            {
+                ConnectError(ex);
+                return false;
+            }
+            if (GetTableCurrentParam().Count == 0)
+            {
+                ConnectError(new Exception("нет котировок"));
+                return false;
+            }
             if (woker == null)
             {
                 woker = new System.ComponentModel.BackgroundWorker { WorkerSupportsCancellation = true };
@@ -180,29 +195,15 @@ namespace Adapter.CryptoMarket.CryptoExmo
         }
 
         /// <summary>
-        /// Остатки и активные заявки каждого счета
+        /// Остатки, активные заявки и сделки каждого счета
         /// </summary>
         private void WorkPrivate()
         {
-            foreach (var pair in ListTerminalInfo.SelectMany(t => t.AccountsPairs).ToList())
-            {
-                // Биржа счета (как NameSymbol его остатков): каталог кошельков берет ее из TypeClass
-                pair.TypeClass = NameExchange;
-                var positions = _dataExmo.GetAccountInfo(pair.Account, pair.ClientCode);
-                if (positions != null)
-                    lock (_positions)
-                        foreach (var pos in positions)
-                            AddPositionShare(_positions, pos);
-
-                var orders = _dataExmo.GetActiveOrders(pair.Account, pair.ClientCode);
-                if (orders != null)
-                    lock (_orders)
-                    {
-                        _orders.RemoveAll(o => o.Account == pair.Account && orders.All(n => n.Number != o.Number));
-                        foreach (var order in orders)
-                            AddOrder(_orders, order);
-                    }
-            }
+            foreach (var pair in KeyPairs)
+                PollAccount(pair, NameExchange, _positions, _orders, _deals,
+                    () => _dataExmo.GetAccountInfo(pair.Account, pair.ClientCode),
+                    symbols => _dataExmo.GetActiveOrders(pair.Account, pair.ClientCode),
+                    symbols => symbols.Count == 0 ? new List<Deal>() : _dataExmo.GetUserTrades(pair.Account, pair.ClientCode, symbols));
         }
 
         private void CheckReferalBalance()
@@ -289,7 +290,7 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
         {
-            return true;
+            return SetRow(dealTable, dealItem, d => d.NumberTrade == dealItem.NumberTrade);
         }
 
 
@@ -311,7 +312,8 @@ namespace Adapter.CryptoMarket.CryptoExmo
                     return null;
                 }
                 lock (_orders)
-                    _orders.RemoveAll(o => o.Number == paramOfTransaction.OrderNumberForKill);
+                    foreach (var order in _orders.OfType<Orders>().Where(o => o.Number == paramOfTransaction.OrderNumberForKill))
+                        order.Status = ConfigTermins.Cancel;
                 return paramOfTransaction.OrderNumberForKill;
             }
 
@@ -356,33 +358,33 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         public override void SaveSettings()
         {
+            SaveExchangeSettings();
         }
 
         public override void LoadSettings()
         {
+            LoadExchangeSettings();
         }
 
         public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
         {
+            SendRobotOrder(brm, inn);
         }
 
 
         /// <summary>
-        /// Null rather than an empty list, so enumerating the result directly throws
-        /// NullReferenceException.
+        /// Подключения биржи
         /// </summary>
-        public override List<ITerminalInfo> GetTerminalSetting() => null;
+        public override List<ITerminalInfo> GetTerminalSetting() => ListTerminalInfo.ToList();
 
-        /// <summary>
-        /// Deleting or adding a terminal setting changes nothing, and GetTerminalSetting keeps
-        /// returning null afterwards.
-        /// </summary>
         public override void DelTerminalSetting(ITerminalInfo setiing)
     {
+            ListTerminalInfo.Remove(setiing);
     }
 
         public override void AddTerminalSetting(ITerminalInfo setiing)
     {
+            AddExchangeSetting(setiing);
     }
 
         public override void ExecutePartialOrders(BaseRobotModel brmodel)
@@ -393,14 +395,17 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         public override void SetDealTradeList(BaseRobotModel brm)
         {
+            SetRobotDeals(brm, GetTableDeals());
         }
 
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
+            SetRobotOrders(brm, GetTableOrders());
         }
 
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
+            SetRobotPosition(brm);
         }
 
         /// <summary>
@@ -420,7 +425,7 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         public override List<IStop> GetTableStopOrders() => null;
 
-        public override List<IDeals> GetTableDeals() => null;
+        public override List<IDeals> GetTableDeals() => Rows(_deals);
 
         public override List<ISecurity> GetTableOptions() => null;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using BelbeNor.Table;
@@ -67,8 +68,19 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public LunoClass()
         {
-
+            NameExchange = "Luno";
+            _data = new DataLuno(this);
         }
+
+        /// <summary>
+        /// Адрес REST биржи из настроек подключения
+        /// </summary>
+        public string UrlApi => ExchangeUrl("https://api.luno.com");
+
+        private readonly List<ISecurity> _securities = new List<ISecurity>();
+        private readonly List<IPositionShares> _positions = new List<IPositionShares>();
+        private readonly List<IOrders> _orders = new List<IOrders>();
+        private readonly List<IDeals> _deals = new List<IDeals>();
 
         public override void ExecuteUserConnector(string path)
         {
@@ -77,7 +89,9 @@ namespace Adapter.CryptoMarket.CryptoLuno
 
         private void SetTicker()
         {
-            
+            var tickers = _data.GetTickers() ?? throw new Exception(_data.Error);
+            foreach (var security in tickers)
+                AddSecurity(_securities, security);
         }
 
         /// <summary>
@@ -86,9 +100,25 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// <returns>Успешно или нет осуществлено подключение</returns>
         public override bool Connect()
         {
-            // Returns true without opening any channel, so callers treat the connector as
-            // connected even though no data or timers are started.
-            return true;
+            try
+            {
+                SetTicker();
+                IsConnect = GetTableCurrentParam().Count > 0;
+            }
+            catch (Exception ex)
+            {
+                ConnectError(ex);
+                return false;
+            }
+            // опрос биржи в фоне
+            if (woker == null)
+            {
+                woker = new BackgroundWorker { WorkerSupportsCancellation = true };
+                woker.DoWork += Work;
+            }
+            if (IsConnect && !woker.IsBusy)
+                woker.RunWorkerAsync();
+            return IsConnect;
         }
   
         public void _dsTimer_Tick(object sender, EventArgs args)
@@ -101,6 +131,22 @@ namespace Adapter.CryptoMarket.CryptoLuno
 
         private void Work(object sender, DoWorkEventArgs e)
         {
+            while (!woker.CancellationPending)
+            {
+                try
+                {
+                    SetTicker();
+                    WorkPrivate();
+                    _lastDateUpdate = DateTime.Now;
+                    ChangeTables();
+                }
+                catch (Exception ex)
+                {
+                    ConnectError(ex);
+                    return;
+                }
+                System.Threading.Thread.Sleep(1000);
+            }
         }
 
         /// <summary>
@@ -136,19 +182,28 @@ namespace Adapter.CryptoMarket.CryptoLuno
 
         private void WorkPrivate()
         {
-
+            foreach (var pair in KeyPairs)
+                PollAccount(pair, NameExchange, _positions, _orders, _deals,
+                    () => _data.GetAccountInfo(pair.Account, pair.ClientCode),
+                    symbols => _data.GetActiveOrders(pair.Account, pair.ClientCode),
+                    symbols =>
+                    {
+                        var deals = symbols.Select(symbol => _data.GetUserDeals(pair.Account, pair.ClientCode, symbol)).ToList();
+                        return deals.Any(d => d == null) ? null : deals.SelectMany(d => d).ToList();
+                    });
         }
 
         public bool Withdraw(CryptoWithdrawModel withdrawModel)
         {
-            // Reports success for every withdrawModel, including null, while nothing is sent, so a
-            // true result does not mean funds moved.
-            return true;
+            if (_data.Withdraw(withdrawModel))
+                return true;
+            TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " Withdraw: " + _data.Error });
+            return false;
         }
 
         public void GetWallet(CryptoWithdrawModel withdrawModel)
         {
-
+            _data.GetWallet(withdrawModel);
         }
 
         private string ChangeChar(string symbol)
@@ -160,6 +215,9 @@ namespace Adapter.CryptoMarket.CryptoLuno
 
         private void ConnectError(Exception ex)
         {
+            IsConnect = false;
+            Error = ex.Message;
+            TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " " + ex.Message });
         }
 
         /// <summary>
@@ -167,7 +225,8 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public override void Disconnect()
         {
-            
+            woker?.CancelAsync();
+            IsConnect = false;
         }
 
         /// <summary>
@@ -186,9 +245,8 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// <param name="secItem">Инструмент</param>
         public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
         {
-            // Returns true although secItem is never placed in securityTable; the list passed in
-            // comes back unchanged.
-            return true;
+            // Строка заменяет строку того же инструмента
+            return SetRow(securityTable, secItem, s => s.Seccode == secItem.Seccode);
         }
 
         /// <summary>
@@ -204,8 +262,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
 
         public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
         {
-            // Returns true and leaves positionSharesTable unchanged.
-            return true;
+            return SetRow(positionSharesTable, posItem, p => p.Account == posItem.Account && p.Symbol == posItem.Symbol);
         }
 
         public override bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem)
@@ -228,14 +285,12 @@ namespace Adapter.CryptoMarket.CryptoLuno
 
         public override bool AddOrder(List<IOrders> orderTable, IOrders orderItem)
         {
-            // Returns true and leaves orderTable unchanged.
-            return true;
+            return SetRow(orderTable, orderItem, o => o.Number == orderItem.Number);
         }
 
         public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
         {
-            // Returns true and leaves dealTable unchanged.
-            return true;
+            return SetRow(dealTable, dealItem, d => d.NumberTrade == dealItem.NumberTrade);
         }
 
         public override bool AddStop(List<IStop> stopTable, IStop stopItem)
@@ -251,9 +306,8 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// <param name="trade">Ордер</param>
         public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
         {
-            // Null rather than an order identifier or message, so callers that read the result
-            // must handle null.
-            return null;
+            return PlaceOrder(paramOfTransaction, _orders, NameExchange, () => _data.PostNewOrder(paramOfTransaction),
+                () => _data.CancelOrder(paramOfTransaction), () => _data.Error);
         }
 
         public override bool SetTransactionsPerSecond(TradesOpen trade, ParamOfTransactionModel paramOfTransaction)
@@ -272,9 +326,8 @@ namespace Adapter.CryptoMarket.CryptoLuno
 
         public override DateTime GetServerTime()
         {
-            // default(DateTime) is DateTime.MinValue, so any time difference computed against this
-            // value is meaningless; callers should treat MinValue as "no server time".
-            return  default(DateTime);
+            // Биржа работает по времени компьютера
+            return DateTime.Now;
         }
 
         #region Implementation of ISetting
@@ -284,7 +337,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public override void SaveSettings()
         {
-            
+            SaveExchangeSettings();
         }
 
         /// <summary>
@@ -292,7 +345,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public override void LoadSettings()
         {
-            
+            LoadExchangeSettings();
         }
 
         #endregion
@@ -302,7 +355,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
         {
-            
+            SendRobotOrder(brm, inn);
         }
 
         /// <summary>
@@ -310,13 +363,13 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public override List<ITerminalInfo> GetTerminalSetting()
         {
-            // Null, not an empty list, so code that iterates the settings must check for null
-            // first.
-            return null;
+            // Подключения биржи
+            return ListTerminalInfo.ToList();
         }
 
         public override void DelTerminalSetting(ITerminalInfo setiing)
         {
+            ListTerminalInfo.Remove(setiing);
         }
 
         /// <summary>
@@ -324,6 +377,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public override void AddTerminalSetting(ITerminalInfo setiing)
         {
+            AddExchangeSetting(setiing);
         }
 
         #region IUserConnector
@@ -344,11 +398,12 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public override void SetDealTradeList(BaseRobotModel brm)
         {
+            SetRobotDeals(brm, GetTableDeals());
         }
 
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
-            
+            SetRobotOrders(brm, GetTableOrders());
         }
 
         /// <summary>
@@ -357,12 +412,13 @@ namespace Adapter.CryptoMarket.CryptoLuno
         // ReSharper disable once RedundantOverridenMember
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
+            SetRobotPosition(brm);
         }
 
         public override List<ISecurity> GetTableCurrentParam()
         {
-            // Null instead of an empty list; enumerating it directly throws.
-            return null;
+            // Таблицы, которых у биржи нет, отдают null
+            return Rows(_securities);
         }
 
         /// <summary>
@@ -378,8 +434,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public override List<IOrders> GetTableOrders()
         {
-            // Null instead of an empty order list.
-            return null;
+            return Rows(_orders);
         }
         /// <summary>
         /// Таблица стопов
@@ -394,8 +449,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// </summary>
         public override List<IDeals> GetTableDeals()
         {
-            // Null instead of an empty deal list.
-            return null;
+            return Rows(_deals);
         }
         /// <summary>
         /// Таблица опционов (в случае крипто валюта букв)
@@ -412,8 +466,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
         }
         public override List<IPositionShares> GetTablePositionShares()
         {
-            // Null instead of an empty position list.
-            return null;
+            return Rows(_positions);
         }
         public override List<IMoneyFutures> GetTableLimitMoneyFurures()
         {
@@ -429,10 +482,9 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// Запрос обьекта для, получения его свойств, его ордеров и деревьев решений,
         /// необходим для фун-ии обновления данных из коннектора 
         /// </summary>
-        public override List<IOrders> GetOrders() 
+        public override List<IOrders> GetOrders()
         {
-            // Null for every call, so callers get no orders and no empty list.
-            return null;
+            return GetTableOrders();
         }
         /// <summary>
         /// Запрос обьекта для, получения его свойств, его ордеров и деревьев решений,
@@ -442,8 +494,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// <param name="instrument">код инструмента</param>
         public override List<IOrders> GetOrders(string clientCode, string instrument) 
         {
-            // Null for any clientCode and instrument, including ones that exist.
-            return null;
+            return GetTableOrders().Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
         }
         /// <summary>
         /// Запрос обьекта для, получения его свойств, его стоп-ордеров и деревьев решений,
@@ -479,9 +530,7 @@ namespace Adapter.CryptoMarket.CryptoLuno
         /// <param name="classCode">код класса</param>
         public override ISecurity GetSecurity(string instrument, string classCode)
         {
-            // Null for any instrument and classCode, so a lookup miss and a lookup hit look the
-            // same.
-            return null;
+            return GetTableCurrentParam().FirstOrDefault(s => s.Seccode == instrument);
         }
         #endregion
 

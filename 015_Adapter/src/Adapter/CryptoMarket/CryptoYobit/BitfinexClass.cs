@@ -30,9 +30,9 @@ using Microsoft.VisualBasic;
 namespace Adapter.CryptoMarket.CryptoYobit
 {
   /// <summary>
-  /// Connect reads the pairs of the settings filter and their prices, and GetTableCurrentParam
-  /// returns them. Every other override returns a fixed value: the bool methods return true, the
-  /// order and history getters return null, and GetServerTime returns DateTime.MinValue.
+  /// Коннектор Bitfinex: Connect читает пары фильтра настроек и их цены, затем опрос в фоне
+  /// обновляет их, остатки, активные заявки и сделки счетов (ключи: Account - публичный,
+  /// ClientCode - секретный); заявки роботов и вывод средств уходят на биржу.
   /// </summary>
   public class BitfinexClass : AbstractTerminal, IProxyTest
   {
@@ -81,6 +81,9 @@ namespace Adapter.CryptoMarket.CryptoYobit
     public System.Globalization.NumberFormatInfo _nfi = System.Globalization.CultureInfo.CurrentCulture.NumberFormat;
 
     private List<ISecurity> _securities = new List<ISecurity>();
+    private readonly List<IPositionShares> _positions = new List<IPositionShares>();
+    private readonly List<IOrders> _orders = new List<IOrders>();
+    private readonly List<IDeals> _deals = new List<IDeals>();
 
     public void AddText(string text)
     {
@@ -138,6 +141,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     private void SetTicker()
     {
+      foreach (var security in _data.GetTickers())
+        AddSecurity(_securities, security);
     }
 
     public override bool Connect()
@@ -146,6 +151,14 @@ namespace Adapter.CryptoMarket.CryptoYobit
       {
         _securities = _data.GetTickers();
         IsConnect = _securities.Count > 0;
+        // опрос биржи в фоне
+        if (woker == null)
+        {
+          woker = new BackgroundWorker { WorkerSupportsCancellation = true };
+          woker.DoWork += Work;
+        }
+        if (IsConnect && !woker.IsBusy)
+          woker.RunWorkerAsync();
       }
       catch (Exception ex)
       {
@@ -165,22 +178,50 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     private void Work(object sender, DoWorkEventArgs e)
     {
+      while (!woker.CancellationPending)
+      {
+        try
+        {
+          SetTicker();
+          WorkPrivate();
+          _lastDateUpdate = DateTime.Now;
+          ChangeTables();
+        }
+        catch (Exception ex)
+        {
+          ConnectError(ex);
+          return;
+        }
+        System.Threading.Thread.Sleep(1000);
+      }
     }
 
     private void CheckPrivateRequestTime()
     {
     }
 
+    /// <summary>
+    /// Остатки, активные заявки и сделки каждого счета (сделки - по парам его заявок, "BTC/USD")
+    /// </summary>
     private void WorkPrivate()
     {
+      foreach (var pair in KeyPairs)
+        PollAccount(pair, NameExchange, _positions, _orders, _deals,
+          () => _data.GetAccountInfo(pair.Account, pair.ClientCode),
+          symbols => _data.GetActiveOrders(pair.Account, pair.ClientCode, null),
+          symbols =>
+          {
+            var deals = symbols.Select(symbol => _data.GetUserDeals(pair.Account, pair.ClientCode, symbol.Insert(3, "/"), 100)).ToList();
+            return deals.Any(d => d == null) ? null : deals.SelectMany(d => d).ToList();
+          });
     }
 
-    /// <summary>
-    /// Returns true although no withdrawal is made, so the result does not confirm any transfer.
-    /// </summary>
     public bool Withdraw(CryptoWithdrawModel withdrawModel)
     {
-      return true;
+      var result = _data.Withdraw(withdrawModel);
+      if (!result.result)
+        AddText(NameExchange + " Withdraw: " + result.error);
+      return result.result;
     }
     public void GetWallet(CryptoWithdrawModel withdrawModel)
     {
@@ -188,10 +229,15 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     private void ConnectError(Exception ex)
     {
+      IsConnect = false;
+      Error = ex.Message;
+      AddText(NameExchange + " " + ex.Message);
     }
 
     public override void Disconnect()
     {
+      woker?.CancelAsync();
+      IsConnect = false;
     }
 
     #endregion
@@ -205,7 +251,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
     {
-      return true;
+      return SetRow(securityTable, secItem, s => s.Seccode == secItem.Seccode);
     }
 
     public override bool CheckAddSecurityToAll(ISecurity secItem)
@@ -215,7 +261,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
     {
-      return true;
+      return SetRow(positionSharesTable, posItem, p => p.Account == posItem.Account && p.Symbol == posItem.Symbol);
     }
 
     public override bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem)
@@ -235,13 +281,13 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override bool AddOrder(List<IOrders> orderTable, IOrders orderItem)
     {
-      return true;
+      return SetRow(orderTable, orderItem, o => o.Number == orderItem.Number);
     }
 
     public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
     {
 
-      return true;
+      return SetRow(dealTable, dealItem, d => d.NumberTrade == dealItem.NumberTrade);
     }
 
     public override bool AddStop(List<IStop> stopTable, IStop stopItem)
@@ -255,12 +301,18 @@ namespace Adapter.CryptoMarket.CryptoYobit
     #region [Транзакции]
 
     /// <summary>
-    /// Returns null instead of a transaction identifier. Any caller that uses the result must check
-    /// it for null.
+    /// Новая заявка или снятие заявки ключами счета; возвращает номер заявки на бирже (null - ошибка)
     /// </summary>
     public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
     {
-      return null;
+      paramOfTransaction.UserID = paramOfTransaction.UserID ?? paramOfTransaction.Account;
+      paramOfTransaction.UserSecondKey = paramOfTransaction.UserSecondKey ?? paramOfTransaction.ClientCode;
+      return PlaceOrder(paramOfTransaction, _orders, NameExchange, () => _data.PostNewOrder(trade, paramOfTransaction),
+        () =>
+        {
+          _data.CancelUserOrder(trade, paramOfTransaction);
+          return _data.Error == null;
+        }, () => _data.Error);
     }
 
     public override bool SetTransactionsPerSecond(TradesOpen trade, ParamOfTransactionModel paramOfTransaction)
@@ -276,41 +328,45 @@ namespace Adapter.CryptoMarket.CryptoYobit
     }
 
     /// <summary>
-    /// DateTime.MinValue stands for "no server time". Any time difference worked out from it will
-    /// be very large.
+    /// Биржа работает по времени компьютера
     /// </summary>
     public override DateTime GetServerTime()
     {
-      return DateTime.MinValue;
+      return DateTime.Now;
     }
 
     #region [Загрузка и сохранение настроек учетной записи]
 
     public override void SaveSettings()
     {
+      SaveExchangeSettings();
     }
     public override void LoadSettings()
     {
+      LoadExchangeSettings();
     }
 
     #endregion
 
     #region [Отправка транзакций]
 
-    public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn) { }
+    public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
+    {
+      SendRobotOrder(brm, inn);
+    }
 
     #endregion
 
     #region [Работа с настройками доступа]
     public override List<ITerminalInfo> GetTerminalSetting()
     {
-      return null;
+      return ListTerminalInfo.ToList();
 
     }
 
-    public override void DelTerminalSetting(ITerminalInfo setiing) { }
+    public override void DelTerminalSetting(ITerminalInfo setiing) { ListTerminalInfo.Remove(setiing); }
 
-    public override void AddTerminalSetting(ITerminalInfo setiing) { }
+    public override void AddTerminalSetting(ITerminalInfo setiing) { AddExchangeSetting(setiing); }
     #endregion
 
 
@@ -318,11 +374,11 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override void ExecutePartialOrders(BaseRobotModel brmodel) { }
 
-    public override void SetDealTradeList(BaseRobotModel brm) { }
+    public override void SetDealTradeList(BaseRobotModel brm) { SetRobotDeals(brm, GetTableDeals()); }
 
-    public override void GetStatusAndBalanceOrder(BaseRobotModel brm) { }
+    public override void GetStatusAndBalanceOrder(BaseRobotModel brm) { SetRobotOrders(brm, GetTableOrders()); }
 
-    public override void GetPositionFromTradeList(BaseRobotModel brm) { }
+    public override void GetPositionFromTradeList(BaseRobotModel brm) { SetRobotPosition(brm); }
 
     #endregion
 
@@ -330,7 +386,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override List<ISecurity> GetTableCurrentParam()
     {
-      return _securities;
+      return Rows(_securities);
     }
 
     public override List<ITick> GetTableAllTradesOrTick()
@@ -340,7 +396,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override List<IOrders> GetTableOrders()
     {
-      return null;
+      return Rows(_orders);
     }
 
     public override List<IStop> GetTableStopOrders()
@@ -350,7 +406,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override List<IDeals> GetTableDeals()
     {
-      return null;
+      return Rows(_deals);
     }
 
     public override List<ISecurity> GetTableOptions()
@@ -365,7 +421,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override List<IPositionShares> GetTablePositionShares()
     {
-      return null;
+      return Rows(_positions);
     }
 
     public override List<IMoneyFutures> GetTableLimitMoneyFurures()
@@ -381,13 +437,13 @@ namespace Adapter.CryptoMarket.CryptoYobit
     public override List<IOrders> GetOrders()
     {
 
-      return null;
+      return GetTableOrders();
     }
 
     public override List<IOrders> GetOrders(string clientCode, string instrument)
     {
 
-      return null;
+      return GetTableOrders().Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
     }
 
     public override IList<IStop> GetStops()
@@ -414,7 +470,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
     public override ISecurity GetSecurity(string instrument, string classCode)
     {
-      return null;
+      return GetTableCurrentParam().FirstOrDefault(s => s.Seccode == instrument);
     }
 
     #region [Test]

@@ -323,18 +323,35 @@ namespace Adapter.CryptoMarket.CryptoYobit
             
         }
 
+        /// <summary>
+        /// Новая заявка на бирже (пара - код без "/"); номер заявки, null - ошибка в Error
+        /// </summary>
         public string PostNewOrder(TradesOpen trade, ParamOfTransactionModel param)
         {
-            return "";
+            var side = param.Operation == 'B' ? OrderSide.Buy : OrderSide.Sell;
+            var type = param.IsMarketOrder == Config.ConfigTermins.Market ? OrderType.ExchangeMarket : OrderType.ExchangeLimit;
+            NewOrderRequest cmd = new NewOrderRequest(nonce++.ToString(), param.Symbol.ToLower(), param.Quantity, param.Price, side.ToString(), type);
+            string res = SendRequest(EnumApiMethod.POST, cmd, needAuth: true, pubKey: param.UserID, secKey: param.UserSecondKey);
+            return Answered(res) ? (string)JObject.Parse(res)["order_id"] : null;
         }
 
         public void CancelUserOrder(TradesOpen trade, ParamOfTransactionModel param)
         {
             // The nonce is taken from the per-instance counter, and the order number must parse as
             // a long or the request constructor throws.
-            CancelOrderRequest cmd = new CancelOrderRequest(nonce++.ToString(), trade.OpenNubmer);
+            CancelOrderRequest cmd = new CancelOrderRequest(nonce++.ToString(), param.OrderNumberForKill ?? trade.OpenNubmer);
             string res = SendRequest(EnumApiMethod.POST, cmd, needAuth: true, pubKey: param.UserID, secKey: param.UserSecondKey);
-            return;
+            Answered(res);
+        }
+
+        /// <summary>
+        /// Ответ без ошибки; текст ошибки биржи - в Error
+        /// </summary>
+        private bool Answered(string res)
+        {
+            var json = res.IsEmpty() ? null : JToken.Parse(res);
+            Error = json == null ? "Нет ответа от Bitfinex" : json is JObject error && error["message"] != null ? (string)error["message"] : null;
+            return Error == null;
         }
 
         public List<TableClass.Orders> GetCancelOrders(String key, String secret, int limit)
@@ -374,14 +391,17 @@ namespace Adapter.CryptoMarket.CryptoYobit
                         Price = double.Parse(val["price"].Value, System.Globalization.CultureInfo.InvariantCulture),
                         PriceType = "CRYPTO",
                         Time = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds((double)((double)val["timestamp"])),
-                        Number = val["id"].Value,
-                        Symbol = val["symbol"].Value,
+                        Number = val["id"].Value.ToString(),
+                        Symbol = ((string)val["symbol"].Value).ToUpper(),
+                        Account = key,
+                        ClientCode = secret,
                         Cancel = false,
                         NonTrade = false,
-                        Status = (!bool.Parse(val["is_cancelled"].Value.ToString())).ToString(),
+                        Status = bool.Parse(val["is_live"].Value.ToString()) ? Config.ConfigTermins.Active : Config.ConfigTermins.Cancel,
                         ClassCode = "CRYPTO",
-                        Balance = int.Parse(val["original_amount"].Value, System.Globalization.CultureInfo.InvariantCulture),
-                        Operation = val["side"].Value.ToString() == "Buy" ? "Buy" : "Sell",
+                        Quantity = double.Parse(val["original_amount"].Value, System.Globalization.CultureInfo.InvariantCulture),
+                        Balance = double.Parse(val["remaining_amount"].Value, System.Globalization.CultureInfo.InvariantCulture),
+                        Operation = val["side"].Value.ToString() == "buy" ? Config.ConfigTermins.Buy : Config.ConfigTermins.Sell,
                         Agreement = "",
                         OrgCode = "CRYPTO",
                     };
@@ -420,9 +440,14 @@ namespace Adapter.CryptoMarket.CryptoYobit
                     TableClass.Deal rec = new TableClass.Deal()
                     {
                         Price = double.Parse(val["price"].Value, System.Globalization.CultureInfo.InvariantCulture),
-                        Symbol = val["symbol"].Value,
+                        Symbol = req.ToUpper(),
+                        Account = key,
+                        ClientCode = secret,
+                        Order = val["order_id"].Value.ToString(),
+                        NumberTrade = val["tid"].Value.ToString(),
+                        Quantity = double.Parse(val["amount"].Value, System.Globalization.CultureInfo.InvariantCulture),
                         NonTrade = val["type"].Value != "Exchange Limit",
-                        OpenTransId = int.Parse(val["order_id"].Value),
+                        OpenTransId = int.Parse(val["order_id"].Value.ToString()),
                         Operation = val["type"].Value == "Buy"
                             ? "B"
                             : "S",
@@ -430,7 +455,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
                         ClassCode = "CRYPTO",
                         DateTrade = time,
                         Date = time.Date,
-                        NumTrans = int.Parse(val["tid"].Value),
+                        NumTrans = int.Parse(val["tid"].Value.ToString()),
                         Volume = double.Parse(val["amount"].Value.ToString().Replace(".", _exchange._nfi.NumberDecimalSeparator)),
                     };
 
@@ -465,14 +490,18 @@ namespace Adapter.CryptoMarket.CryptoYobit
                 foreach (JObject token in ssJson)
                 {
                     // Rows whose currency is "usd" are skipped. Every other row is recorded under
-                    // SecCode "tUSD" with its amount as NetPos.
+                    // its currency with its amount as the balance.
                     if ((string)token["currency"] == "usd")
                     {
                         continue;
                     }
                     TableClass.SecPosition sp = new TableClass.SecPosition();
                     sp.Balance = (double)token["amount"];
-                    sp.Symbol = "tUSD";
+                    sp.Symbol = ((string)token["currency"]).ToUpper();
+                    sp.NameSymbol = _exchange.NameExchange;
+                    sp.Account = pubKey;
+                    sp.ClientCode = secKey;
+                    sp.LastTimeUpdate = DateTime.Now;
                     sp.Skey = pubKey;
                     response.Add(sp);
                 }
@@ -495,6 +524,14 @@ namespace Adapter.CryptoMarket.CryptoYobit
             private static Dictionary<object, string> Get()
             {
                 Dictionary<object, string> dictionary = new Dictionary<object, string>();
+                dictionary.Add(OrderSide.Buy.ToString(), "buy");
+                dictionary.Add(OrderSide.Sell.ToString(), "sell");
+                dictionary.Add(OrderType.MarginMarket, "market");
+                dictionary.Add(OrderType.MarginLimit, "limit");
+                dictionary.Add(OrderType.MarginStop, "stop");
+                dictionary.Add(OrderType.MarginTrailingStop, "trailing-stop");
+                dictionary.Add(OrderType.ExchangeMarket, "exchange market");
+                dictionary.Add(OrderType.ExchangeLimit, "exchange limit");
                 return dictionary;
             }
 
@@ -561,13 +598,38 @@ namespace Adapter.CryptoMarket.CryptoYobit
         public string SendRequest(EnumApiMethod httpMethod, GenericRequest_v1 request, NameValueCollection values = null, Boolean needAuth = false, String pubKey = "", String secKey = "")
         {
 
-            return "";
+            return SendRequest2(request, httpMethod.ToString(), request.request, pubKey, secKey);
 
         }
 
+        /// <summary>
+        /// Запрос v1 с подписью: запрос в JSON, его Base64 в X-BFX-PAYLOAD, HMAC-SHA384 от него
+        /// секретным ключом в X-BFX-SIGNATURE; ответ биржи (и с ошибкой) текстом
+        /// </summary>
         private string SendRequest2(object request, string httpMethod, string apiMethod, string pubKey = "", string secKey = "")
         {
-            return "";
+            var json = JsonConvert.SerializeObject(request);
+            var payload = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
+            var req = (HttpWebRequest)WebRequest.Create(new Uri(new Uri(_exchange.Host.Data), apiMethod));
+            req.Method = httpMethod;
+            req.ContentType = "application/json";
+            req.Headers["X-BFX-APIKEY"] = pubKey;
+            req.Headers["X-BFX-PAYLOAD"] = payload;
+            using (var hmac = new HMACSHA384(Encoding.UTF8.GetBytes(secKey)))
+                req.Headers["X-BFX-SIGNATURE"] = GetHexString(hmac.ComputeHash(Encoding.UTF8.GetBytes(payload)));
+            var body = Encoding.UTF8.GetBytes(json);
+            using (var stream = req.GetRequestStream())
+                stream.Write(body, 0, body.Length);
+            try
+            {
+                using (var sr = new StreamReader(req.GetResponse().GetResponseStream()))
+                    return sr.ReadToEnd();
+            }
+            catch (WebException ex) when (ex.Response != null)
+            {
+                using (var sr = new StreamReader(ex.Response.GetResponseStream()))
+                    return sr.ReadToEnd();
+            }
         }
 
         public class NewOrderRequest : GenericRequest_v1
@@ -581,8 +643,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
                 this.request = "/v1/order/new";
                 this.nonce = nonce;
                 this.symbol = symbol;
-                this.amount = amount.ToString();
-                this.price = price.ToString();
+                this.amount = amount.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                this.price = price.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 this.exchange = exchange;
                 this.side = EnumHelper.EnumToStr(side);
                 this.type = EnumHelper.EnumToStr(type);
@@ -646,7 +708,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
                 this.withdraw_type = ConvertCoinToName(coinName);
                 // Withdrawals always draw from the "exchange" wallet.
                 this.walletselected = "exchange";
-                this.amount = amount.ToString();
+                this.amount = amount.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 this.address = address;
                 // With no address name, payment_id is sent as an empty string rather than omitted.
                 this.payment_id = addressName ?? "";
@@ -698,19 +760,20 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         public WithdrawExmoModel Withdraw(CryptoWithdrawModel withdrawModel)
         {
-            // No address name is passed, so payment_id is always empty here.
+            // The coin code is looked up in lower case; the address name goes as payment_id.
             var res = SendRequest(EnumApiMethod.POST,
-                                  new WithdrawlRequest(nonce++.ToString(), withdrawModel.AssetCoin, withdrawModel.Amount,
-                                                       withdrawModel.Adress), needAuth: true,
+                                  new WithdrawlRequest(nonce++.ToString(), withdrawModel.AssetCoin.ToLower(), withdrawModel.Amount,
+                                                       withdrawModel.Adress, withdrawModel.AdressName), needAuth: true,
                                   pubKey: withdrawModel.PubKey, secKey: withdrawModel.SecKey);
 
 
-            // The result is never marked successful, and the raw response is placed in both error
-            // and result_str for the caller to inspect.
+            // The withdrawal is made when the exchange answers "success"; the raw response goes
+            // into result_str, and its message into error otherwise.
+            var ok = Answered(res) && (string)JToken.Parse(res).First?["status"] == "success";
             var result = new WithdrawExmoModel
             {
-                result = false,
-                error = res,
+                result = ok,
+                error = ok ? null : Error ?? (string)JToken.Parse(res).First?["message"],
                 result_str = res
             };
 

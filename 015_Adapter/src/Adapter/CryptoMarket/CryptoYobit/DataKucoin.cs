@@ -14,6 +14,7 @@ using Adapter.CryptoMarket.CryptoExmo.Models;
 using Adapter.Model;
 using Adapter.Model.CryptoProxy;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using DralaTec.Model.OrderAndStopOrderModels;
 using BelbeNor.Table;
 using static Adapter.EventHolder.EventsHolder;
@@ -82,7 +83,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
             {
                 var url = Url + "/v1/market/open/symbols";
 
-                var data = new StreamReader(WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
+                var data = GET(url, "");
                 var get_symbols = JsonConvert.DeserializeObject<Symbols>(data);
                 // Only success with code "200000" produces securities. Any other reply falls
                 // through to the empty list.
@@ -95,7 +96,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
                         var sec = new Security(_exchange, symbol.symbol, symbol.symbol);
                         sec.Board = Board.Spot;
 
-                        sec.MinStepPrice = symbol.buy;
+                        sec.Bid = symbol.buy;
+                        sec.Offer = symbol.sell;
                         sec.MinStep = symbol.feeRate;
 
                         sec.PriceStep = (decimal) symbol.lastDealPrice;
@@ -133,7 +135,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
             }
             catch (Exception exception)
             {
-                SendNewLogEvent(exception.ToString(), Logging.StatusMessage.Error);
+                SendNewLogEvent?.Invoke(exception.ToString(), Logging.StatusMessage.Error);
             }
 
             return new List<ISecurity>();
@@ -149,7 +151,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
             string url = Url + "/v1/market/open/symbols?symbol=" + pair;
 
             var resp =
-                new StreamReader(WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
+                GET(url, "");
             var get_symbols = JsonConvert.DeserializeObject<Symbols>(resp);
             if (get_symbols.success && get_symbols.code == "200000")
             {
@@ -181,7 +183,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
             var url = Url + "/v1/open/currencies";
 
             var resp =
-                new StreamReader(WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
+                GET(url, "");
             var s = JsonConvert.DeserializeObject<ExmoInfo>(resp);
             // The sample is positive when the server clock is ahead of the local UTC clock, in
             // seconds.
@@ -225,7 +227,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
             }
             catch (Exception exception)
             {
-                SendNewLogEvent(exception.ToString(), Logging.StatusMessage.Error);
+                SendNewLogEvent?.Invoke(exception.ToString(), Logging.StatusMessage.Error);
             }
         }
 
@@ -276,7 +278,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
             }
             catch (Exception e)
             {
-                SendNewLogEvent(e.ToString(), Logging.StatusMessage.Error);
+                SendNewLogEvent?.Invoke(e.ToString(), Logging.StatusMessage.Error);
             }
         }
 
@@ -297,8 +299,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
                 string url = Url + "/v1/open/orders?symbol=" + firstName[0] + "-" +
                              firstName[1];
                 var resp =
-                    new StreamReader(
-                        WebRequest.Create(url).GetResponse().GetResponseStream()).ReadToEnd();
+                    GET(url, "");
                 var curTime = DateTime.UtcNow;
                 // The book time is shifted by the measured clock offset so that it lines up with
                 // exchange time.
@@ -307,7 +308,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
             }
             catch (Exception exception)
             {
-                SendNewLogEvent(exception.ToString(), Logging.StatusMessage.Error);
+                SendNewLogEvent?.Invoke(exception.ToString(), Logging.StatusMessage.Error);
             }
         }
 
@@ -361,6 +362,18 @@ namespace Adapter.CryptoMarket.CryptoYobit
         #region Запросы Private
 
         /// <summary>
+        /// Ответ приватного запроса: data при успехе, иначе null и текст ошибки в Error
+        /// </summary>
+        private JToken Result(string resp)
+        {
+            var json = string.IsNullOrEmpty(resp) ? null : JObject.Parse(resp);
+            Error = json == null ? "Нет ответа от Kucoin" : (bool?)json["success"] == true ? null : (string)json["msg"] ?? resp;
+            return Error == null ? json["data"] : null;
+        }
+
+        private static string Text(double value) => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>
         /// Создаем новую заявку
         /// </summary>
         /// <param name="trade"></param>
@@ -368,7 +381,12 @@ namespace Adapter.CryptoMarket.CryptoYobit
         /// <returns></returns>
         public string PostNewOrder(TradesOpen trade, ParamOfTransactionModel param)
         {
-            return null;
+            var data = Result(SendRequest(EnumApiMethod.POST, "/v1/order", new NameValueCollection
+            {
+                { "symbol", param.Symbol }, { "type", param.Operation == 'B' ? "BUY" : "SELL" },
+                { "price", Text(param.Price) }, { "amount", Text(param.Quantity) }
+            }, true, param.Account, param.ClientCode));
+            return (string)data?["orderOid"];
         }
 
         /// <summary>
@@ -378,6 +396,10 @@ namespace Adapter.CryptoMarket.CryptoYobit
         /// <param name="param"></param>
         public void CancelUserOrder(TradesOpen trade, ParamOfTransactionModel param)
         {
+            Result(SendRequest(EnumApiMethod.POST, "/v1/cancel-order", new NameValueCollection
+            {
+                { "symbol", param.Symbol }, { "orderOid", param.OrderNumberForKill }, { "type", param.Operation == 'B' ? "BUY" : "SELL" }
+            }, true, param.Account, param.ClientCode));
         }
 
         /// <summary>
@@ -390,24 +412,49 @@ namespace Adapter.CryptoMarket.CryptoYobit
             return cancel_orders;
         }
 
+        /// <summary>
+        /// Активные заявки счета по паре (null - ошибка)
+        /// </summary>
         public List<Orders> GetActiveOrders(string key, string secret, string symbol)
         {
-            // This returns null, not an empty list like its neighbours, so callers must handle
-            // null.
-            List<Orders> active_orders = null;
-            return active_orders;
+            var data = Result(SendRequest(EnumApiMethod.GET, "/v1/order/active", new NameValueCollection { { "symbol", symbol } }, true, key, secret));
+            return data?.Select(o => new Orders
+            {
+                Number = (string)o["oid"], Account = key, ClientCode = secret, ClassCode = _classCode, Symbol = symbol,
+                Operation = (string)o["type"] == "BUY" ? Config.ConfigTermins.Buy : Config.ConfigTermins.Sell, Price = (double)o["price"],
+                Quantity = (double)o["pendingAmount"] + (double)o["dealAmount"], Balance = (double)o["pendingAmount"],
+                Status = Config.ConfigTermins.Active, Time = UnixTimeStampToDateTime((long)o["createdAt"] / 1000.0)
+            }).ToList();
         }
 
+        /// <summary>
+        /// Сделки счета по паре (null - ошибка)
+        /// </summary>
         public List<Deal> GetUserDeals(string key, string secret,
             string symbols, int limit)
         {
-            return new List<Deal>();
+            var data = Result(SendRequest(EnumApiMethod.GET, "/v1/order/dealt",
+                new NameValueCollection { { "symbol", symbols }, { "limit", limit.ToString() } }, true, key, secret));
+            return data?["datas"].Select(d => new Deal
+            {
+                NumberTrade = (string)d["oid"], Order = (string)d["orderOid"], Account = key, ClientCode = secret, ClassCode = _classCode,
+                Symbol = symbols, Operation = (string)d["direction"] == "BUY" ? Config.ConfigTermins.Buy : Config.ConfigTermins.Sell, Price = (double)d["dealPrice"],
+                Quantity = (double)d["amount"], Volume = (double)d["dealPrice"] * (double)d["amount"],
+                DateTrade = UnixTimeStampToDateTime((long)d["createdAt"] / 1000.0)
+            }).ToList();
         }
 
+        /// <summary>
+        /// Остатки счета по валютам (null - ошибка)
+        /// </summary>
         public List<SecPosition> GetAccountInfo(string pubKey, string secKey)
         {
-            var allbalance = new List<SecPosition>();
-            return allbalance;
+            var data = Result(SendRequest(EnumApiMethod.GET, "/v1/account/balances", null, true, pubKey, secKey));
+            return data?.Select(b => new SecPosition
+            {
+                Symbol = (string)b["coinType"], NameSymbol = "Kucoin", Account = pubKey, ClientCode = secKey,
+                Balance = (double)b["balance"], LastTimeUpdate = DateTime.Now
+            }).ToList();
         }
         #endregion
 
@@ -449,7 +496,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
                     }
                     catch (Exception e)
                     {
-                        SendNewLogEvent(e.ToString(), Logging.StatusMessage.Error);
+                        SendNewLogEvent?.Invoke(e.ToString(), Logging.StatusMessage.Error);
                     }
 
                     break;
@@ -526,8 +573,9 @@ namespace Adapter.CryptoMarket.CryptoYobit
                 switch (httpMethod)
                 {
                     case EnumApiMethod.GET:
-                        // The '?' is always appended, even when there are no parameters.
-                        response = ApiGetRequest($"{completeUrl}?{parms}");
+                        // The '?' is always appended, even when there are no parameters. A signed
+                        // request goes with its headers.
+                        response = needAuth ? httpClient.GetAsync($"{completeUrl}?{parms}").Result : ApiGetRequest($"{completeUrl}?{parms}");
                         break;
                     
                     case EnumApiMethod.POST:
@@ -610,14 +658,32 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         #endregion
 
+        /// <summary>
+        /// Вывод средств на адрес (AdressName - тег получателя)
+        /// </summary>
         public WithdrawExmoModel Withdraw(CryptoWithdrawModel withdrawModel)
         {
-            return new WithdrawExmoModel();
+            var values = new NameValueCollection
+            {
+                { "coin", withdrawModel.AssetCoin }, { "amount", withdrawModel.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture) },
+                { "address", withdrawModel.Adress }
+            };
+            if (!string.IsNullOrEmpty(withdrawModel.AdressName))
+                values.Add("memo", withdrawModel.AdressName);
+            Result(SendRequest(EnumApiMethod.POST, "/v1/account/" + withdrawModel.AssetCoin + "/withdraw/apply", values, true,
+                withdrawModel.PubKey, withdrawModel.SecKey));
+            return new WithdrawExmoModel { result = Error == null, error = Error };
         }
         
+        /// <summary>
+        /// Адрес кошелька счета для валюты вывода
+        /// </summary>
         public void GetWallet(CryptoWithdrawModel withdrawModel)
         {
-            
+            var data = Result(SendRequest(EnumApiMethod.GET, "/v1/account/" + withdrawModel.AssetCoin + "/wallet/address", null, true,
+                withdrawModel.PubKey, withdrawModel.SecKey));
+            if (data != null)
+                withdrawModel.Adress = (string)data["address"];
         }
 
         public class Pair

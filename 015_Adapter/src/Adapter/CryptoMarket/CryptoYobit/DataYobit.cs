@@ -8,6 +8,10 @@ namespace Adapter.CryptoMarket.CryptoYobit
     using System.Net.Http;
     using System.Security.Cryptography;
     using System.Threading;
+    using System.Globalization;
+    using System.Linq;
+    using System.Text;
+    using System.Web;
     using System.Windows.Forms;
     using Adapter.Model;
     using Adapter.Model.CryptoProxy;
@@ -37,7 +41,15 @@ namespace Adapter.CryptoMarket.CryptoYobit
         public List<LoadHisrotyTick> DataLoadHisrotyTicks { get; set; } = new List<LoadHisrotyTick>();
         private int Deep = 0;
 
-        private string tapi = "https://yobit.net/tapi/";
+        /// <summary>
+        /// Адрес торгового API биржи (из настроек коннектора)
+        /// </summary>
+        private string tapi => _exchange.UrlApi + "/tapi/";
+
+        /// <summary>
+        /// Пары биржи из справочника пар
+        /// </summary>
+        private readonly List<string> _pairs = new List<string>();
 
         public DataYobit(YobitClass exchange)
         {
@@ -68,11 +80,29 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         #region Securities
 
+        /// <summary>
+        /// Пары справочника и их котировки (код пары - в верхнем регистре, как его пишет робот)
+        /// </summary>
         public List<ISecurity> GetTickers()
         {
             try
             {
-                return null;
+                UpdateSecuritiesInfo(null, false);
+                var tickers = JObject.Parse(GET(_exchange.UrlApi + "/api/3/ticker/" + string.Join("-", _pairs), ""));
+                return tickers.Properties().Select(pair => (ISecurity)new BelbeNor.Table.TableClass.Security
+                {
+                    Seccode = pair.Name.ToUpper(),
+                    ShortName = pair.Name,
+                    ClassCode = _exchange.NameExchange,
+                    Bid = (double)pair.Value["buy"],
+                    Offer = (double)pair.Value["sell"],
+                    LastPrice = (double)pair.Value["last"],
+                    MaxPrice = (double)pair.Value["high"],
+                    MinPrice = (double)pair.Value["low"],
+                    TimeLastChange = UnixTimeStampToDateTime((long)pair.Value["updated"]),
+                    IsTrade = true,
+                    IsCrypto = true
+                }).ToList();
             }
             catch (Exception ex)
             {
@@ -118,10 +148,17 @@ namespace Adapter.CryptoMarket.CryptoYobit
         {
             try
             {
-
+                var info = JObject.Parse(resp);
+                SetServerTime(UnixTimeStampToDateTime((long)info["server_time"]).ToLocalTime());
+                lock (_pairs)
+                {
+                    _pairs.Clear();
+                    _pairs.AddRange(((JObject)info["pairs"]).Properties().Select(p => p.Name));
+                }
             }
             catch (Exception error)
             {
+                _exchange.Util.OnLogMessage(EtsLogSeverity.Error, "Yobit info: " + error.Message);
             }
         }
 
@@ -242,21 +279,41 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
 
 
+        private static string Text(double value) => value.ToString(CultureInfo.InvariantCulture);
+
+        /// <summary>
+        /// Новая заявка (пара - в нижнем регистре); номер заявки, null - ошибка в Error
+        /// </summary>
         public string PostOrder(TradesOpen trade, ParamOfTransactionModel param)
         {
-
-            return "";
+            var result = CallMethod(param.Account, param.ClientCode, "Trade", new Dictionary<string, string>
+            {
+                { "pair", param.Symbol.ToLower() }, { "type", param.Operation == 'B' ? "buy" : "sell" },
+                { "rate", Text(param.Price) }, { "amount", Text(param.Quantity) }
+            });
+            return result == null ? null : (string)JObject.Parse(result)["order_id"];
         }
 
 
         public void OrderCancel(TradesOpen trade, ParamOfTransactionModel param)
         {
-
+            CallMethod(param.Account, param.ClientCode, "CancelOrder", new Dictionary<string, string> { { "order_id", param.OrderNumberForKill } });
         }
 
+        /// <summary>
+        /// Активные заявки счета по паре (null - ошибка)
+        /// </summary>
         public List<Orders> GetActiveOrders(string key, string secret, string pair)
         {
-            List<Orders> list_trades = new List<Orders>();
+            var result = CallMethod(key, secret, "ActiveOrders", new Dictionary<string, string> { { "pair", pair.ToLower() } });
+            if (result == null) return null;
+            List<Orders> list_trades = JObject.Parse(result).Properties().Select(o => new Orders
+            {
+                Number = o.Name, Account = key, ClientCode = secret, ClassCode = _exchange.NameExchange,
+                Symbol = ((string)o.Value["pair"]).ToUpper(), Operation = (string)o.Value["type"] == "buy" ? Config.ConfigTermins.Buy : Config.ConfigTermins.Sell,
+                Price = (double)o.Value["rate"], Quantity = (double)o.Value["amount"], Balance = (double)o.Value["amount"],
+                Status = Config.ConfigTermins.Active, Time = UnixTimeStampToDateTime((long)o.Value["timestamp_created"])
+            }).ToList();
             return list_trades;
         }
 
@@ -286,31 +343,88 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
 
 
+        /// <summary>
+        /// Сделки счета по паре (null - ошибка)
+        /// </summary>
         public List<Deal> GetUserDeals(string key, string secret, string pair)
         {
-            List<Deal> deals = new List<Deal>();
+            var result = CallMethod(key, secret, "TradeHistory", new Dictionary<string, string> { { "pair", pair.ToLower() } });
+            if (result == null) return null;
+            List<Deal> deals = JObject.Parse(result).Properties().Select(t => new Deal
+            {
+                NumberTrade = t.Name, Order = (string)t.Value["order_id"], Account = key, ClientCode = secret,
+                ClassCode = _exchange.NameExchange, Symbol = ((string)t.Value["pair"]).ToUpper(),
+                Operation = (string)t.Value["type"] == "buy" ? Config.ConfigTermins.Buy : Config.ConfigTermins.Sell, Price = (double)t.Value["rate"],
+                Quantity = (double)t.Value["amount"], Volume = (double)t.Value["rate"] * (double)t.Value["amount"],
+                DateTrade = UnixTimeStampToDateTime((long)t.Value["timestamp"])
+            }).ToList();
 
             return deals;
         }
 
 
 
+        /// <summary>
+        /// Остатки счета по валютам (null - ошибка)
+        /// </summary>
         public List<SecPosition> GetAccountInfo(string pubKey, string secKey, long recvWindow = 10000)
         {
-            return null;
+            var result = CallMethod(pubKey, secKey, "getInfo");
+            return result == null ? null : ((JObject)JObject.Parse(result)["funds"]).Properties().Select(f => new SecPosition
+            {
+                Symbol = f.Name.ToUpper(), NameSymbol = _exchange.NameExchange, Account = pubKey, ClientCode = secKey,
+                Balance = (double)f.Value, LastTimeUpdate = DateTime.Now
+            }).ToList();
         }
 
 
+        /// <summary>
+        /// Вывод средств на адрес; false - биржа отказала (ее ответ в Error)
+        /// </summary>
         public bool Withdraw(CryptoWithdrawModel withdrawModel)
         {
 
-            return true;
+            return CallMethod(withdrawModel.PubKey, withdrawModel.SecKey, "WithdrawCoinsToAddress", new Dictionary<string, string>
+            {
+                { "coinName", withdrawModel.AssetCoin.ToLower() }, { "amount", withdrawModel.Amount.ToString(CultureInfo.InvariantCulture) },
+                { "address", withdrawModel.Adress }
+            }) != null;
         }
 
 
+        /// <summary>
+        /// Метод торгового API: тело method, nonce и параметры, подпись HMAC-SHA512 тела секретным
+        /// ключом (заголовки Key и Sign); ответ - return, null - ошибка биржи в Error
+        /// </summary>
         private string CallMethod(string pubKey, string secKey, string methodname, Dictionary<string, string> param = null)
         {
-            return null;
+            int nonce;
+            lock (_lock)
+                nonce = ++_nonce;
+            var body = "method=" + methodname + "&nonce=" + nonce +
+                       string.Concat((param ?? new Dictionary<string, string>()).Select(p => "&" + p.Key + "=" + HttpUtility.UrlEncode(p.Value)));
+            var req = (HttpWebRequest)WebRequest.Create(tapi);
+            req.Method = "POST";
+            req.ContentType = "application/x-www-form-urlencoded";
+            req.Headers["Key"] = pubKey;
+            req.Headers["Sign"] = Utils.ByteArrayToHexString(Utils.CreateHMACSHA512(Encoding.UTF8.GetBytes(secKey), Encoding.UTF8.GetBytes(body)));
+            var bytes = Encoding.UTF8.GetBytes(body);
+            try
+            {
+                using (var stream = req.GetRequestStream())
+                    stream.Write(bytes, 0, bytes.Length);
+                using (var reader = new StreamReader(req.GetResponse().GetResponseStream()))
+                {
+                    var answer = JObject.Parse(reader.ReadToEnd());
+                    Error = (int)answer["success"] == 1 ? null : (string)answer["error"];
+                    return Error == null ? answer["return"].ToString() : null;
+                }
+            }
+            catch (WebException ex)
+            {
+                Error = ex.Message;
+                return null;
+            }
         }
 
     }

@@ -73,6 +73,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         
         public KucoinClass()
         {
+            NameExchange = "Kucoin";
             _data = new DataKucoin(this) {DataLoadHisrotyTicks = new List<LoadHisrotyTick>()};
         }
 
@@ -82,6 +83,9 @@ namespace Adapter.CryptoMarket.CryptoYobit
         public string UrlApi => ListTerminalInfo.Select(t => t.Path).FirstOrDefault(p => !string.IsNullOrEmpty(p)) ?? "https://api.kucoin.com";
 
         private List<ISecurity> _securities = new List<ISecurity>();
+        private readonly List<IPositionShares> _positions = new List<IPositionShares>();
+        private readonly List<IOrders> _orders = new List<IOrders>();
+        private readonly List<IDeals> _deals = new List<IDeals>();
 
         #endregion
         public override void ExecuteUserConnector(string path)
@@ -92,7 +96,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
         
         private void SetTicker()
         {
-           
+            foreach (var security in _data.GetTickers())
+                AddSecurity(_securities, security);
         }
         #endregion
         #region Connect
@@ -105,6 +110,14 @@ namespace Adapter.CryptoMarket.CryptoYobit
                 _difTime = _data._difTime;
                 _securities = _data.GetTickers();
                 IsConnect = _securities.Count > 0;
+                // опрос биржи в фоне
+                if (woker == null)
+                {
+                    woker = new BackgroundWorker { WorkerSupportsCancellation = true };
+                    woker.DoWork += Work;
+                }
+                if (IsConnect && !woker.IsBusy)
+                    woker.RunWorkerAsync();
             }
             catch (Exception ex)
             {
@@ -132,7 +145,22 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         private void Work(object sender, DoWorkEventArgs e)
         {
-           
+            while (!woker.CancellationPending)
+            {
+                try
+                {
+                    SetTicker();
+                    WorkPrivate();
+                    _lastDateUpdate = DateTime.Now;
+                    ChangeTables();
+                }
+                catch (Exception ex)
+                {
+                    ConnectError(ex);
+                    return;
+                }
+                System.Threading.Thread.Sleep(1000);
+            }
         }
         private void WorkPrivate(object sender, DoWorkEventArgs e)
         {
@@ -157,9 +185,25 @@ namespace Adapter.CryptoMarket.CryptoYobit
             return true;
         }
 
+        /// <summary>
+        /// Остатки, активные заявки и сделки каждого счета
+        /// </summary>
         private void WorkPrivate()
         {
-           
+            foreach (var pair in KeyPairs)
+                PollAccount(pair, NameExchange, _positions, _orders, _deals,
+                    () => _data.GetAccountInfo(pair.Account, pair.ClientCode),
+                    symbols => All(symbols.Select(symbol => _data.GetActiveOrders(pair.Account, pair.ClientCode, symbol))),
+                    symbols => All(symbols.Select(symbol => _data.GetUserDeals(pair.Account, pair.ClientCode, symbol, 100))));
+        }
+
+        /// <summary>
+        /// Ответы по всем парам (null - хоть один с ошибкой)
+        /// </summary>
+        private static List<T> All<T>(IEnumerable<List<T>> answers)
+        {
+            var all = answers.ToList();
+            return all.Any(a => a == null) ? null : all.SelectMany(a => a).ToList();
         }
        
         #endregion
@@ -167,13 +211,14 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         public bool Withdraw(CryptoWithdrawModel withdrawModel)
         {
-            // Returns true for any model, including null, and sends nothing, so a true result does
-            // not mean funds moved.
-            return true;
+            var result = _data.Withdraw(withdrawModel);
+            if (!result.result)
+                TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " Withdraw: " + result.error });
+            return result.result;
         }
         public void GetWallet(CryptoWithdrawModel withdrawModel)
         {
-           
+            _data.GetWallet(withdrawModel);
         }
         private string ChangeChar(string symbol)
         {
@@ -183,7 +228,9 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         private void ConnectError(Exception ex)
         {
-           
+            IsConnect = false;
+            Error = ex.Message;
+            TerminalMessage(this, new MessageEventArgs { Message = NameExchange + " " + ex.Message });
         }
 
         #endregion
@@ -191,7 +238,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
         
         public override void Disconnect()
         {
-           
+            woker?.CancelAsync();
+            IsConnect = false;
         }
         #endregion
         #region Get Connect
@@ -208,12 +256,11 @@ namespace Adapter.CryptoMarket.CryptoYobit
         #region Add table
         
         /// <summary>
-        /// Each Add method here returns true and leaves the passed table unchanged, so the item is
-        /// never actually inserted.
+        /// Строка заменяет строку с тем же ключом
         /// </summary>
         public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
         {
-            return true;
+            return SetRow(securityTable, secItem, s => s.Seccode == secItem.Seccode);
         }
         public override bool CheckAddSecurityToAll(ISecurity secItem)
         {
@@ -221,7 +268,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
         {
-            return true;
+            return SetRow(positionSharesTable, posItem, p => p.Account == posItem.Account && p.Symbol == posItem.Symbol);
         }
         public override bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem)
         {
@@ -238,11 +285,11 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         public override bool AddOrder(List<IOrders> orderTable, IOrders orderItem)
         {
-            return true;
+            return SetRow(orderTable, orderItem, o => o.Number == orderItem.Number);
         }
         public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
         {
-            return true;
+            return SetRow(dealTable, dealItem, d => d.NumberTrade == dealItem.NumberTrade);
         }
         public override bool AddStop(List<IStop> stopTable, IStop stopItem)
         {
@@ -253,11 +300,16 @@ namespace Adapter.CryptoMarket.CryptoYobit
         #region TransactionOrder
         
         /// <summary>
-        /// Returns null rather than a transaction id; callers must null-check before using it.
+        /// Новая заявка или снятие заявки; возвращает номер заявки на бирже (null - ошибка)
         /// </summary>
         public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
         {
-            return null;
+            return PlaceOrder(paramOfTransaction, _orders, NameExchange, () => _data.PostNewOrder(trade, paramOfTransaction),
+                () =>
+                {
+                    _data.CancelUserOrder(trade, paramOfTransaction);
+                    return _data.Error == null;
+                }, () => _data.Error);
         }
         #endregion
         #region SetTransactionsPerSecond
@@ -287,11 +339,11 @@ namespace Adapter.CryptoMarket.CryptoYobit
         #region Save and load settings
         public override void SaveSettings()
         {
-           
+            SaveExchangeSettings();
         }
         public override void LoadSettings()
         {
-           
+            LoadExchangeSettings();
         }
         #endregion
         #region SendTransaction
@@ -300,29 +352,31 @@ namespace Adapter.CryptoMarket.CryptoYobit
        
         public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
         {
-           
+            SendRobotOrder(brm, inn);
         }
 
         #endregion
         #region Get and set terminal settings
      
         
+        /// <summary>
+        /// Подключения биржи
+        /// </summary>
         public override List<ITerminalInfo> GetTerminalSetting()
         {
-            // Returns null, not an empty list; enumerating the result without a check throws.
-            return null;
+            return ListTerminalInfo.ToList();
         }
 
  
         
         public override void DelTerminalSetting(ITerminalInfo setiing)
         {
-           
+            ListTerminalInfo.Remove(setiing);
         }
 
         public override void AddTerminalSetting(ITerminalInfo setiing)
         {
-           
+            AddExchangeSetting(setiing);
         }
         #endregion
 
@@ -334,15 +388,15 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         public override void SetDealTradeList(BaseRobotModel brm)
         {
-           
+            SetRobotDeals(brm, GetTableDeals());
         }
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
-           
+            SetRobotOrders(brm, GetTableOrders());
         }
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
-           
+            SetRobotPosition(brm);
         }
 
         #endregion
@@ -353,7 +407,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         /// </summary>
         public override List<ISecurity> GetTableCurrentParam()
         {
-            return _securities;
+            return Rows(_securities);
         }
         /// <summary>
         ///  Таблица всех сделок
@@ -364,7 +418,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         public override List<IOrders> GetTableOrders()
         {
-            return null;
+            return Rows(_orders);
         }
         public override List<IStop> GetTableStopOrders()
         {
@@ -372,7 +426,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         public override List<IDeals> GetTableDeals()
         {
-            return null;
+            return Rows(_deals);
         }
 
         public override List<ISecurity> GetTableOptions()
@@ -385,7 +439,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         public override List<IPositionShares> GetTablePositionShares()
         {
-            return null;
+            return Rows(_positions);
         }
         public override List<IMoneyFutures> GetTableLimitMoneyFurures()
         {
@@ -399,16 +453,13 @@ namespace Adapter.CryptoMarket.CryptoYobit
         #endregion
         #region Get Data
 
-        /// <summary>
-        /// Both overloads return null whatever the client code or instrument.
-        /// </summary>
         public override List<IOrders> GetOrders()
         {
-            return null;
+            return GetTableOrders();
         }
         public override  List<IOrders> GetOrders(string clientCode, string instrument)
         {
-            return null;
+            return GetTableOrders().Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
         }
         /// <summary>
         /// Returns null even though the type is IList, so a Count call on the result throws.
@@ -431,7 +482,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         public override ISecurity GetSecurity(string instrument, string classCode)
         {
-            return null;
+            return GetTableCurrentParam().FirstOrDefault(s => s.Seccode == instrument);
         }
         /// <summary>
         /// The three proxy-test methods return null, so a proxy check gets no response text to

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Net.Http;
 using System.Runtime.Remoting;
@@ -93,7 +94,18 @@ namespace Adapter.CryptoMarket.CryptoYobit
         public YobitClass()
         {
             Util = new YobitUtil(this);
+            _data = new DataYobit(this);
         }
+
+        /// <summary>
+        /// Адрес биржи из настроек подключения
+        /// </summary>
+        public string UrlApi => ExchangeUrl("https://yobit.net");
+
+        private readonly List<ISecurity> _securities = new List<ISecurity>();
+        private readonly List<IPositionShares> _positions = new List<IPositionShares>();
+        private readonly List<IOrders> _orders = new List<IOrders>();
+        private readonly List<IDeals> _deals = new List<IDeals>();
 
         DateTime _lastTestReqest;
         public override void ExecuteUserConnector(string path)
@@ -103,15 +115,37 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         private void SetTicker()
         {
-            
-
+            var tickers = _data.GetTickers();
+            if (tickers == null)
+                throw new Exception(_data.Error ?? "нет котировок");
+            foreach (var security in tickers)
+                AddSecurity(_securities, security);
         }
 
+        /// <summary>
+        /// Справочник пар и их котировки, затем опрос биржи в фоне
+        /// </summary>
         public override bool Connect()
         {
-            // Always reports success without opening any connection, so callers that gate on this
-            // result carry on as if the exchange link were live.
-            return true;
+            UrlExchangeInfo = UrlApi + "/api/3/info";
+            try
+            {
+                SetTicker();
+                IsConnect = GetTableCurrentParam().Count > 0;
+            }
+            catch (Exception ex)
+            {
+                ConnectError(ex);
+                return false;
+            }
+            if (IsConnect && !woker.IsBusy)
+            {
+                woker.WorkerSupportsCancellation = true;
+                woker.DoWork -= Work;
+                woker.DoWork += Work;
+                woker.RunWorkerAsync();
+            }
+            return IsConnect;
         }
 
         bool update = true;
@@ -140,7 +174,22 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         private void Work(object sender, DoWorkEventArgs e)
         {
-            
+            while (!woker.CancellationPending)
+            {
+                try
+                {
+                    SetTicker();
+                    WorkPrivate();
+                    _lastDateUpdate = DateTime.Now;
+                    ChangeTables();
+                }
+                catch (Exception ex)
+                {
+                    ConnectError(ex);
+                    return;
+                }
+                System.Threading.Thread.Sleep(1000);
+            }
         }
 
         private void WorkPrivate(object sender, DoWorkEventArgs e)
@@ -160,17 +209,33 @@ namespace Adapter.CryptoMarket.CryptoYobit
             return true;
         }
 
+        /// <summary>
+        /// Остатки, активные заявки и сделки каждого счета
+        /// </summary>
         private void WorkPrivate()
         {
-            
+            foreach (var pair in KeyPairs)
+                PollAccount(pair, NameExchange, _positions, _orders, _deals,
+                    () => _data.GetAccountInfo(pair.Account, pair.ClientCode),
+                    symbols => All(symbols.Select(symbol => _data.GetActiveOrders(pair.Account, pair.ClientCode, symbol))),
+                    symbols => All(symbols.Select(symbol => _data.GetUserDeals(pair.Account, pair.ClientCode, symbol))));
+        }
 
+        /// <summary>
+        /// Ответы по всем парам (null - хоть один с ошибкой)
+        /// </summary>
+        private static List<T> All<T>(IEnumerable<List<T>> answers)
+        {
+            var all = answers.ToList();
+            return all.Any(a => a == null) ? null : all.SelectMany(a => a).ToList();
         }
 
         public bool Withdraw(CryptoWithdrawModel withdrawModel)
         {
-            // Returns true although no transfer is made; a caller cannot tell from this result
-            // whether funds moved.
-            return true;
+            if (_data.Withdraw(withdrawModel))
+                return true;
+            Util.OnLogMessage(EtsLogSeverity.Error, NameExchange + " Withdraw: " + _data.Error);
+            return false;
 
         }
 
@@ -181,14 +246,15 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         private void ConnectError(Exception ex)
         {
-            
-            
+            IsConnect = false;
+            Error = ex.Message;
+            Util.OnLogMessage(EtsLogSeverity.Error, NameExchange + " " + ex.Message);
         }
 
         public override void Disconnect()
         {
-
-            
+            woker.CancelAsync();
+            IsConnect = false;
         }
 
         public override bool GetConnecTerminalToServer(BaseRobotModel brm)
@@ -199,11 +265,12 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         }
 
+        /// <summary>
+        /// Строка заменяет строку с тем же ключом
+        /// </summary>
         public override bool AddSecurity(List<ISecurity> securityTable, ISecurity secItem)
         {
-            // Every Add* override returns true without touching the table passed in, so the list
-            // keeps exactly the rows it had before the call.
-            return true;
+            return SetRow(securityTable, secItem, s => s.Seccode == secItem.Seccode);
         }
 
         public override bool CheckAddSecurityToAll(ISecurity secItem)
@@ -213,7 +280,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
         {
-            return true;
+            return SetRow(positionSharesTable, posItem, p => p.Account == posItem.Account && p.Symbol == posItem.Symbol);
         }
 
         public override bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem)
@@ -238,7 +305,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         public override bool AddOrder(List<IOrders> orderTable, IOrders orderItem)
         {
            
-            return true;
+            return SetRow(orderTable, orderItem, o => o.Number == orderItem.Number);
         }
 
 
@@ -246,7 +313,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
         {
-            return true;
+            return SetRow(dealTable, dealItem, d => d.NumberTrade == dealItem.NumberTrade);
         }
 
         public override bool AddStop(List<IStop> stopTable, IStop stopItem)
@@ -255,13 +322,17 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
         #region translate
 
+        /// <summary>
+        /// Новая заявка или снятие заявки; возвращает номер заявки на бирже (null - ошибка)
+        /// </summary>
         public override string TransactionOrder(ParamOfTransactionModel paramOfTransaction, TradesOpen trade)
         {
-            
-
-            // Returns null rather than a transaction identifier, so callers that read or parse the
-            // returned text must handle null.
-            return null;
+            return PlaceOrder(paramOfTransaction, _orders, NameExchange, () => _data.PostOrder(trade, paramOfTransaction),
+                () =>
+                {
+                    _data.OrderCancel(trade, paramOfTransaction);
+                    return _data.Error == null;
+                }, () => _data.Error);
         }
 
         public override bool SetTransactionsPerSecond(TradesOpen trade, ParamOfTransactionModel paramOfTransaction)
@@ -283,45 +354,47 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         #endregion
 
+        /// <summary>
+        /// Время сервера из справочника пар (или время компьютера)
+        /// </summary>
         public override DateTime GetServerTime()
         {
-            // Returns default(DateTime), which is DateTime.MinValue; any time difference computed
-            // against it will be very large.
-            return default(DateTime);
+            return _data.LastServerTime == default(DateTime) ? DateTime.Now : _data.LastServerTime;
         }
 
         public override void SaveSettings()
         {
-            
+            SaveExchangeSettings();
         }
 
         public override void LoadSettings()
         {
-            
+            LoadExchangeSettings();
         }
 
 
 
         public override void SendTransaction(BaseRobotModel brm, InnerClassForTranslateParam inn)
         {
-          
+            SendRobotOrder(brm, inn);
         }
 
+        /// <summary>
+        /// Подключения биржи
+        /// </summary>
         public override List<ITerminalInfo> GetTerminalSetting()
         {
-            // The Get* table accessors in this class return null rather than an empty list, so
-            // enumerating a result without a null check throws.
-            return null;
+            return ListTerminalInfo.ToList();
          }
 
         public override void DelTerminalSetting(ITerminalInfo setiing)
         {
-           
+            ListTerminalInfo.Remove(setiing);
         }
 
         public override void AddTerminalSetting(ITerminalInfo setiing)
         {
-           
+            AddExchangeSetting(setiing);
         }
         public override void ExecutePartialOrders(BaseRobotModel brmodel)
         {
@@ -332,25 +405,25 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         public override void SetDealTradeList(BaseRobotModel brm)
         {
-            return;
+            SetRobotDeals(brm, GetTableDeals());
         }
 
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
-
-            
+            SetRobotOrders(brm, GetTableOrders());
         }
 
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
-            return;
+            SetRobotPosition(brm);
         }
 
+        /// <summary>
+        /// Таблицы, которых у биржи нет, отдают null
+        /// </summary>
         public override List<ISecurity> GetTableCurrentParam()
         {
-           // Null here as well; code that builds instrument or quote tables from this result must
-           // treat null as no data.
-           return null;
+           return Rows(_securities);
         }
 
         public override List<ITick> GetTableAllTradesOrTick()
@@ -361,7 +434,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         public override List<IOrders> GetTableOrders()
         {
-            return null;
+            return Rows(_orders);
            
 
         }
@@ -373,7 +446,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         public override List<IDeals> GetTableDeals()
         {
-         return null;
+         return Rows(_deals);
         }
 
         public override List<ISecurity> GetTableOptions()
@@ -391,7 +464,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         public override List<IPositionShares> GetTablePositionShares()
         {
-             return null;
+             return Rows(_positions);
         }
 
         public override List<IMoneyFutures> GetTableLimitMoneyFurures()
@@ -408,19 +481,15 @@ namespace Adapter.CryptoMarket.CryptoYobit
             
         }
 
-        /// <summary>
-        /// Both GetOrders overloads return null whatever the client code or instrument, so a
-        /// filtered lookup looks the same as an unfiltered one.
-        /// </summary>
         public override List<BelbeNor.Table.IOrders> GetOrders()
         {
-           return null;
+           return GetTableOrders();
         }
 
         public override List<BelbeNor.Table.IOrders> GetOrders(string clientCode, string instrument)
         {
            
-             return null;
+             return GetTableOrders().Where(o => o.ClientCode == clientCode && o.Symbol == instrument).ToList();
 
         }
 
@@ -444,9 +513,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         public override ISecurity GetSecurity(string instrument, string classCode)
         {
-           // No instrument is ever found; a null result cannot be told apart from an unknown
-           // symbol.
-           return null;
+           return GetTableCurrentParam().FirstOrDefault(s => s.Seccode == instrument);
             
         }
 

@@ -29,9 +29,9 @@ namespace Adapter.CryptoMarket.CryptoBitmex
     #region ClassSign
 
     /// <summary>
-    /// Every member of this connector is a placeholder, so it only satisfies the AbstractTerminal
-    /// and IProxyTest contracts. Callers get true, null, 0 or default(DateTime) no matter what they
-    /// pass, and nothing reaches the exchange.
+    /// Коннектор BitMEX: котировки инструментов, затем опрос в фоне (котировки, остатки, заявки и
+    /// исполнения счетов; ключи: Account - публичный, ClientCode - секретный); заявки роботов и
+    /// вывод средств уходят на биржу.
     /// </summary>
     public class BitmexClass : AbstractTerminal, IProxyTest
     {
@@ -122,8 +122,7 @@ namespace Adapter.CryptoMarket.CryptoBitmex
         }
 
         /// <summary>
-        /// Left empty, like Disconnect. Calling connect and disconnect in any order has no side
-        /// effects.
+        /// Котировки инструментов, затем опрос биржи в фоне
         /// </summary>
         public override bool Connect()
         {

@@ -514,8 +514,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
         }
 
         /// <summary>
-        /// The lookup table is filled once by the static constructor from Get(), which returns an
-        /// empty dictionary.
+        /// The lookup table is filled once by the static constructor from Get(): the exchange's names
+        /// of the order sides and types.
         /// </summary>
         public class EnumHelper
         {
@@ -536,8 +536,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
             }
 
             /// <summary>
-            /// The response is null whenever the item is not in the table, which with the current
-            /// Get() is every item.
+            /// The response is null whenever the item is not in the table.
             /// </summary>
             public static string EnumToStr(object enumItem)
             {

@@ -29,7 +29,8 @@ namespace Adapter.CryptoMarket.CryptoYobit
     /// <summary>
     /// Adapter for the Kucoin public REST endpoints. It registers spot pairs, turns the last tick
     /// and the order book into platform events, and tracks the clock offset to the exchange in
-    /// _difTime. Order, balance and withdrawal members return empty results.
+    /// _difTime. The signed v1 requests place and cancel orders and read active orders, deals and
+    /// balances, and withdraw.
     /// </summary>
     public class DataKucoin : RequestCryptoAsync
     {

@@ -26,8 +26,9 @@ namespace Adapter.CryptoMarket.CryptoYobit
    using Adapter.Config;
 
     /// <summary>
-    /// Exchange terminal for the robot platform that also answers proxy tests. Many members return
-    /// a fixed value (true, null or default) without contacting the exchange.
+    /// Коннектор Kucoin: время сервера и пары, затем опрос в фоне (пары, остатки, заявки и сделки
+    /// счетов; ключи: Account - публичный, ClientCode - секретный); заявки роботов и вывод
+    /// средств уходят на биржу.
     /// </summary>
     public class KucoinClass : AbstractTerminal, IProxyTest
     {

@@ -95,7 +95,12 @@ namespace Adapter
         private void Register(string typeTerminal, AbstractTerminal terminal)
         {
             terminal.OnTerminalMessage += (sender, e) => Raise_OnSomething(e.Message);
-            terminal.OnChangeTables += UpdateRobots;
+            // таблицы коннектора меняются в его потоке (опрос биржи, DDE); таблицы роботов - в потоке окон
+            terminal.OnChangeTables += t =>
+            {
+                if (MainDispatcher == null || MainDispatcher.CheckAccess()) UpdateRobots(t);
+                else MainDispatcher.BeginInvoke(new Action(() => UpdateRobots(t)));
+            };
             DataTermGlobal.Add(typeTerminal, terminal);
             if (terminal is IProxyTest)
                 CryptoAdapters.Add(terminal);

@@ -1,5 +1,5 @@
 // Stand-in for a crypto exchange's REST server (exchanges are servers and are not rebuilt). A local
-// HTTP listener on 127.0.0.1: it keeps each request (method, path, headers, body) and answers it
+// HTTP server on 127.0.0.1: it keeps each request (method, path, headers, body) and answers it
 // in the exchange's own format from its Market (quotes, accounts, orders, fills, withdrawals).
 // Each exchange the terminal connects to is a subclass that reads its requests and checks their
 // keys and signatures; a refused request gets the exchange's error answer.
@@ -65,23 +65,30 @@ namespace ExchangeServer
 
     public abstract class LocalExchange : IDisposable
     {
-        private readonly HttpListener _listener = new HttpListener();
+        private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
 
         public string Url { get; }
 
         public Market Market { get; } = new Market();
 
-        public List<ExchangeRequest> Received { get; } = new List<ExchangeRequest>();
+        private readonly List<ExchangeRequest> _received = new List<ExchangeRequest>();
+
+        /// <summary>
+        /// Requests received so far (a copy)
+        /// </summary>
+        public List<ExchangeRequest> Received
+        {
+            get
+            {
+                lock (_received)
+                    return _received.ToList();
+            }
+        }
 
         protected LocalExchange()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            Url = "http://127.0.0.1:" + port;
-            _listener.Prefixes.Add(Url + "/");
             _listener.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)_listener.LocalEndpoint).Port;
             new Thread(Listen) { IsBackground = true }.Start();
         }
 
@@ -102,53 +109,90 @@ namespace ExchangeServer
 
         private void Listen()
         {
-            while (_listener.IsListening)
+            while (true)
             {
-                HttpListenerContext context;
+                TcpClient client;
                 try
                 {
-                    context = _listener.GetContext();
+                    client = _listener.AcceptTcpClient();
                 }
                 catch (Exception)
                 {
                     return;
                 }
-                var request = new ExchangeRequest
-                {
-                    Method = context.Request.HttpMethod,
-                    Path = context.Request.RawUrl,
-                    Headers = context.Request.Headers
-                };
-                using (StreamReader reader = new StreamReader(context.Request.InputStream))
-                {
-                    request.Body = reader.ReadToEnd();
-                }
-                lock (Received)
-                {
-                    Received.Add(request);
-                }
-                string text;
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+            }
+        }
+
+        /// <summary>
+        /// One request on one connection (HTTP/1.1, the connection closes after the answer)
+        /// </summary>
+        private void Serve(TcpClient client)
+        {
+            using (client)
+            using (var stream = client.GetStream())
+            {
                 try
                 {
-                    text = Answer(request);
-                    if (text == null)
-                        context.Response.StatusCode = 404;
+                    var line = ReadLine(stream).Split(' ');
+                    var request = new ExchangeRequest { Method = line[0], Path = line[1], Headers = new NameValueCollection() };
+                    for (var header = ReadLine(stream); header != ""; header = ReadLine(stream))
+                        request.Headers.Add(header.Substring(0, header.IndexOf(':')), header.Substring(header.IndexOf(':') + 1).Trim());
+                    if (string.Equals(request.Headers["Expect"], "100-continue", StringComparison.OrdinalIgnoreCase))
+                        Write(stream, "HTTP/1.1 100 Continue\r\n\r\n");
+                    var body = new byte[int.Parse(request.Headers["Content-Length"] ?? "0")];
+                    for (var read = 0; read < body.Length;)
+                        read += stream.Read(body, read, body.Length - read);
+                    request.Body = Encoding.UTF8.GetString(body);
+                    lock (_received)
+                        _received.Add(request);
+
+                    var status = 200;
+                    string text;
+                    try
+                    {
+                        text = Answer(request);
+                        if (text == null)
+                            status = 404;
+                    }
+                    catch (Exception ex) when (ex is ExchangeError || ex is FormatException || ex is ArgumentException)
+                    {
+                        status = ErrorStatus;
+                        text = Error(ex.Message);
+                    }
+                    var answer = Encoding.UTF8.GetBytes(text ?? "");
+                    Write(stream, "HTTP/1.1 " + status + (status == 200 ? " OK" : " Error") + "\r\nContent-Type: application/json\r\nContent-Length: " +
+                                  answer.Length + "\r\nConnection: close\r\n\r\n");
+                    stream.Write(answer, 0, answer.Length);
                 }
-                catch (Exception ex) when (ex is ExchangeError || ex is FormatException || ex is ArgumentException)
+                catch (IOException)
                 {
-                    context.Response.StatusCode = ErrorStatus;
-                    text = Error(ex.Message);
                 }
-                byte[] answer = Encoding.UTF8.GetBytes(text ?? "");
-                context.Response.ContentLength64 = answer.Length;
-                context.Response.OutputStream.Write(answer, 0, answer.Length);
-                context.Response.Close();
             }
+        }
+
+        private static string ReadLine(Stream stream)
+        {
+            var line = new StringBuilder();
+            for (var b = stream.ReadByte(); b != '\n'; b = stream.ReadByte())
+            {
+                if (b < 0)
+                    throw new IOException("Connection closed");
+                if (b != '\r')
+                    line.Append((char)b);
+            }
+            return line.ToString();
+        }
+
+        private static void Write(Stream stream, string text)
+        {
+            var bytes = Encoding.ASCII.GetBytes(text);
+            stream.Write(bytes, 0, bytes.Length);
         }
 
         public void Dispose()
         {
-            _listener.Close();
+            _listener.Stop();
         }
 
         #region Helpers of the exchanges

@@ -20,11 +20,30 @@ namespace ExchangeServer
     {
         public string Key { get; set; }
         public string Secret { get; set; }
-        public Dictionary<string, decimal> Balances { get; } = new Dictionary<string, decimal>();
+        private readonly Dictionary<string, decimal> _balances = new Dictionary<string, decimal>();
+
+        /// <summary>
+        /// Balances by currency (a copy)
+        /// </summary>
+        public Dictionary<string, decimal> Balances
+        {
+            get
+            {
+                lock (_balances)
+                    return new Dictionary<string, decimal>(_balances);
+            }
+        }
 
         public decimal Balance(string currency)
         {
-            return Balances.TryGetValue(currency, out var balance) ? balance : 0;
+            lock (_balances)
+                return _balances.TryGetValue(currency, out var balance) ? balance : 0;
+        }
+
+        internal void Add(string currency, decimal amount)
+        {
+            lock (_balances)
+                _balances[currency] = Balance(currency) + amount;
         }
     }
 
@@ -80,11 +99,24 @@ namespace ExchangeServer
         private int _lastId = 1000;
         private readonly object _lock = new object();
 
-        public List<Account> Accounts { get; } = new List<Account>();
-        public List<Ticker> Tickers { get; } = new List<Ticker>();
-        public List<Order> Orders { get; } = new List<Order>();
-        public List<Trade> Trades { get; } = new List<Trade>();
-        public List<Withdrawal> Withdrawals { get; } = new List<Withdrawal>();
+        private readonly List<Account> _accounts = new List<Account>();
+        private readonly List<Ticker> _tickers = new List<Ticker>();
+        private readonly List<Order> _orders = new List<Order>();
+        private readonly List<Trade> _trades = new List<Trade>();
+        private readonly List<Withdrawal> _withdrawals = new List<Withdrawal>();
+
+        // copies, for the exchanges' answers and the tests, while requests go on
+        public List<Account> Accounts => Copy(_accounts);
+        public List<Ticker> Tickers => Copy(_tickers);
+        public List<Order> Orders => Copy(_orders);
+        public List<Trade> Trades => Copy(_trades);
+        public List<Withdrawal> Withdrawals => Copy(_withdrawals);
+
+        private List<T> Copy<T>(List<T> list)
+        {
+            lock (_lock)
+                return list.ToList();
+        }
 
         private string NextId() => (++_lastId).ToString();
 
@@ -95,11 +127,11 @@ namespace ExchangeServer
         {
             lock (_lock)
             {
-                var account = Accounts.FirstOrDefault(a => a.Key == key);
+                var account = _accounts.FirstOrDefault(a => a.Key == key);
                 if (account == null)
-                    Accounts.Add(account = new Account { Key = key, Secret = secret });
+                    _accounts.Add(account = new Account { Key = key, Secret = secret });
                 currency = currency.ToUpper();
-                account.Balances[currency] = account.Balance(currency) + amount;
+                account.Add(currency, amount);
             }
         }
 
@@ -110,13 +142,13 @@ namespace ExchangeServer
         {
             lock (_lock)
             {
-                var ticker = Tickers.FirstOrDefault(t => t.Symbol == symbol);
+                var ticker = _tickers.FirstOrDefault(t => t.Symbol == symbol);
                 if (ticker == null)
-                    Tickers.Add(ticker = new Ticker { Symbol = symbol, Base = baseCurrency, Quote = quoteCurrency });
+                    _tickers.Add(ticker = new Ticker { Symbol = symbol, Base = baseCurrency, Quote = quoteCurrency });
                 ticker.Bid = bid;
                 ticker.Ask = ask;
                 ticker.Time = DateTime.UtcNow;
-                foreach (var order in Orders.Where(o => o.Symbol == symbol && o.IsActive && Crosses(o, ticker)).ToList())
+                foreach (var order in _orders.Where(o => o.Symbol == symbol && o.IsActive && Crosses(o, ticker)).ToList())
                     Fill(order, ticker, order.Price);
             }
         }
@@ -124,13 +156,13 @@ namespace ExchangeServer
         public Account Find(string key)
         {
             lock (_lock)
-                return Accounts.FirstOrDefault(a => a.Key == key) ?? throw new ExchangeError("Invalid key " + key);
+                return _accounts.FirstOrDefault(a => a.Key == key) ?? throw new ExchangeError("Invalid key " + key);
         }
 
         public Ticker Pair(string symbol)
         {
             lock (_lock)
-                return Tickers.FirstOrDefault(t => string.Equals(t.Symbol, symbol, StringComparison.OrdinalIgnoreCase))
+                return _tickers.FirstOrDefault(t => string.Equals(t.Symbol, symbol, StringComparison.OrdinalIgnoreCase))
                        ?? throw new ExchangeError("Invalid pair " + symbol);
         }
 
@@ -161,7 +193,7 @@ namespace ExchangeServer
                     Id = NextId(), Account = account, Symbol = ticker.Symbol, IsBuy = isBuy, IsMarket = isMarket,
                     Price = isMarket ? 0 : price, Quantity = quantity, Time = DateTime.UtcNow
                 };
-                Orders.Add(order);
+                _orders.Add(order);
                 if (Crosses(order, ticker))
                     Fill(order, ticker, order.IsBuy ? ticker.Ask : ticker.Bid);
                 else if (isMarket)
@@ -175,18 +207,17 @@ namespace ExchangeServer
             var quantity = order.Quantity - order.Filled;
             order.Filled = order.Quantity;
             ticker.Last = price;
-            Trades.Add(new Trade { Id = NextId(), Order = order, Price = price, Quantity = quantity, Time = DateTime.UtcNow });
-            var balances = order.Account.Balances;
+            _trades.Add(new Trade { Id = NextId(), Order = order, Price = price, Quantity = quantity, Time = DateTime.UtcNow });
             var sign = order.IsBuy ? 1 : -1;
-            balances[ticker.Base] = order.Account.Balance(ticker.Base) + sign * quantity;
-            balances[ticker.Quote] = order.Account.Balance(ticker.Quote) - sign * quantity * price;
+            order.Account.Add(ticker.Base, sign * quantity);
+            order.Account.Add(ticker.Quote, -sign * quantity * price);
         }
 
         public Order Cancel(Account account, string id)
         {
             lock (_lock)
             {
-                var order = Orders.FirstOrDefault(o => o.Id == id && o.Account == account) ?? throw new ExchangeError("Order not found " + id);
+                var order = _orders.FirstOrDefault(o => o.Id == id && o.Account == account) ?? throw new ExchangeError("Order not found " + id);
                 if (!order.IsActive)
                     throw new ExchangeError("Order is not active " + id);
                 order.IsCancelled = true;
@@ -197,13 +228,13 @@ namespace ExchangeServer
         public List<Order> OrdersOf(Account account)
         {
             lock (_lock)
-                return Orders.Where(o => o.Account == account).ToList();
+                return _orders.Where(o => o.Account == account).ToList();
         }
 
         public List<Trade> TradesOf(Account account)
         {
             lock (_lock)
-                return Trades.Where(t => t.Order.Account == account).ToList();
+                return _trades.Where(t => t.Order.Account == account).ToList();
         }
 
         /// <summary>
@@ -218,9 +249,9 @@ namespace ExchangeServer
                     throw new ExchangeError("Invalid address");
                 if (amount <= 0 || account.Balance(currency) < amount)
                     throw new ExchangeError("Insufficient funds");
-                account.Balances[currency] -= amount;
+                account.Add(currency, -amount);
                 var withdrawal = new Withdrawal { Id = NextId(), Account = account, Currency = currency, Amount = amount, Address = address, Tag = tag };
-                Withdrawals.Add(withdrawal);
+                _withdrawals.Add(withdrawal);
                 return withdrawal;
             }
         }

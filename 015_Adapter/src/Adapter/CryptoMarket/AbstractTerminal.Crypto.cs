@@ -88,11 +88,12 @@ namespace Adapter
         }
 
         /// <summary>
-        /// Заявки счета по ответу биржи: строки активных заявок получают их остаток; заявка, которой
-        /// среди активных больше нет, исполнена (по ее сделкам) или снята. Заявки, выставленные после
-        /// запроса (requested), ответ еще не знает.
+        /// Заявки счета по ответу биржи: строки активных заявок получают их остаток; заявка пары из
+        /// запроса (symbols), которой среди активных больше нет, исполнена (по ее сделкам) или снята.
+        /// Заявки, выставленные после запроса (requested), ответ еще не знает.
         /// </summary>
-        protected static void SetAccountOrders(List<IOrders> table, string account, List<Orders> active, List<IDeals> deals, DateTime requested)
+        protected static void SetAccountOrders(List<IOrders> table, string account, List<Orders> active, List<IDeals> deals,
+            DateTime requested, List<string> symbols)
         {
             lock (table)
             {
@@ -104,7 +105,8 @@ namespace Adapter
                     else
                         row.Balance = order.Balance;
                 }
-                foreach (var row in table.OfType<Orders>().Where(o => o.Account == account && o.Status == ConfigTermins.Active && o.Time < requested))
+                foreach (var row in table.OfType<Orders>().Where(o => o.Account == account && o.Status == ConfigTermins.Active &&
+                                                                      o.Time < requested && symbols.Contains(o.Symbol)))
                 {
                     if (active.Any(o => o.Number == row.Number)) continue;
                     row.Balance = row.Quantity - deals.Where(d => d.Order == row.Number).Sum(d => d.Quantity);
@@ -125,14 +127,14 @@ namespace Adapter
             pair.TypeClass = exchange;
             foreach (var row in balances() ?? new List<SecPosition>())
                 SetRow(positions, row, p => p.Account == row.Account && p.Symbol == row.Symbol);
-            var symbols = Rows(orders).Where(o => o.Account == pair.Account).Select(o => o.Symbol).Distinct().ToList();
             var requested = DateTime.Now;
+            var symbols = Rows(orders).Where(o => o.Account == pair.Account).Select(o => o.Symbol).Distinct().ToList();
             var activeOrders = active(symbols);
             var newDeals = activeOrders == null ? null : trades(symbols);
             if (newDeals == null) return;
             foreach (var deal in newDeals)
                 SetRow(deals, deal, d => d.NumberTrade == deal.NumberTrade);
-            SetAccountOrders(orders, pair.Account, activeOrders, Rows(deals), requested);
+            SetAccountOrders(orders, pair.Account, activeOrders, Rows(deals), requested, symbols);
         }
 
         /// <summary>

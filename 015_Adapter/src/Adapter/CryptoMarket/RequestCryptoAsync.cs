@@ -12,7 +12,16 @@ namespace Adapter.CryptoMarket
 {
     public abstract class RequestCryptoAsync
     {
-        public string Error;
+        private readonly System.Threading.ThreadLocal<string> _error = new System.Threading.ThreadLocal<string>();
+
+        /// <summary>
+        /// Ошибка последнего запроса этого потока (опрос биржи и заявки роботов идут в разных потоках)
+        /// </summary>
+        public string Error
+        {
+            get => _error.Value;
+            set => _error.Value = value;
+        }
 
         /// <summary>
         /// Время UTC по секундам Unix

@@ -24,12 +24,12 @@ namespace Tests.TerminalZenravoTests
         public void ProxiesAndTheExchangesTheyServeAreSavedAndReadBackAtTheNextStart()
         {
             var all = new AllTerminals(null) { PathSave = _dir };
-            using (var exchange = new LocalExchange(r => r.Method == "GET"
-                ? "{\"BTC_USD\":{\"buy_price\":\"589\",\"sell_price\":\"592\",\"last_trade\":\"591\",\"high\":\"602\",\"low\":\"584\",\"updated\":1470250973}}"
-                : "{\"uid\":1,\"server_date\":1470250973,\"balances\":{\"BTC\":\"0.5\"},\"reserved\":{\"BTC\":\"0\"}}"))
+            using (var exchange = new ExmoServer(EndPoints.UserInfo, EndPoints.NewOrder, EndPoints.CancelOrder, EndPoints.UserOpenOrders,
+                EndPoints.UserTrades, EndPoints.Withdraw, EndPoints.DepositAdress))
             {
+                exchange.Market.Quote("BTC_USD", "BTC", "USD", 589, 592);
                 var exmo = (ExmoClass)all.GetOrCreateTerminal("Exmo");
-                exmo.ListTerminalInfo.Add(new TerminalRow { TypeTerminal = "Exmo", Path = exchange.Url + "/v1/", AccountsPairs = { new AccountsPair { Account = "pub", ClientCode = "sec" } } });
+                exmo.ListTerminalInfo.Add(new TerminalRow { TypeTerminal = "Exmo", Path = exchange.Url, AccountsPairs = { new AccountsPair { Account = "pub", ClientCode = "sec" } } });
                 exmo.Connect();
                 SpinWait.SpinUntil(() => exmo.GetTableCurrentParam().Count == 1, 10000);
                 exmo.Disconnect();

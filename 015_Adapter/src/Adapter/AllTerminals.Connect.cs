@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Adapter.Config;
+using Adapter.Model;
 using Adapter.TransaqConnector;
 using Adapter.TransaqConnector.Model;
 using BelbeNor.CommonSettings.Notice;
@@ -75,6 +76,9 @@ namespace Adapter
         /// </summary>
         private void ConnectionChanged(AbstractTerminal terminal)
         {
+            // подключения бирж (QuikItem) показывают в таблице терминалов состояние своего коннектора
+            if (terminal is IProxyTest)
+                terminal.ListTerminalInfo.OfType<QuikItem>().ToList().ForEach(i => i.IsConnect = terminal.IsConnect);
             var name = string.Join(", ", terminal.ListTerminalInfo.Select(i => i.Name));
             Raise_AlertSignals(terminal.IsConnect ? ConfigTermins.NoticeConnect : ConfigTermins.NoticeDisconnect, new NoticeModel
             {

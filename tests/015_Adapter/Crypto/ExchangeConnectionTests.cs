@@ -93,7 +93,9 @@ public class ExchangeConnectionTests
             all.LoadTerminals();
             var terminal = all.GetTerminal(null, "pub", "sec");
             Assert.Equal(new[] { exchange + " pub" }, terminal.ListTerminalInfo.Select(i => i.Name));
-            Assert.True(terminal.Connect());
+            var row = terminal.ListTerminalInfo.Single();
+            Assert.True(all.Connect(row));
+            Assert.True(row.IsConnect);
             try
             {
                 var robot = new BaseRobotModel { Name = "R1", Account = "pub", ClientCode = "sec" };
@@ -149,7 +151,9 @@ public class ExchangeConnectionTests
             all.OnSomething += messages.Add;
             server.Market.Withdraw(server.Market.Find("pub"), Pair(exchange).Quote, 990, "elsewhere", null);
             var terminal = all.AddTerminal(Connection(exchange, server.Url));
-            Assert.True(terminal.Connect());
+            var row = terminal.ListTerminalInfo.Single();
+            Assert.True(all.Connect(row));
+            Assert.True(row.IsConnect);
             try
             {
                 var robot = new BaseRobotModel { Name = "R1", Account = "pub", ClientCode = "sec" };
@@ -184,7 +188,9 @@ public class ExchangeConnectionTests
         {
             var all = new AllTerminals(null);
             var terminal = all.AddTerminal(Connection("Kucoin", server.Url));
-            Assert.True(terminal.Connect());
+            var row = terminal.ListTerminalInfo.Single();
+            Assert.True(all.Connect(row));
+            Assert.True(row.IsConnect);
             try
             {
                 var robot = new BaseRobotModel { Name = "R1", Account = "pub", ClientCode = "sec" };

@@ -24,6 +24,28 @@ namespace Adapter
     /// </summary>
     public abstract partial class AbstractTerminal
     {
+        /// <summary>
+        /// Опрос биржи в фоне раз в секунду, пока опрос не отменен: обновление (котировки, счета), затем
+        /// таблицы коннектора меняются; ошибка опроса останавливает его
+        /// </summary>
+        protected void PollExchange(System.ComponentModel.BackgroundWorker worker, Action refresh, Action<Exception> error)
+        {
+            while (!worker.CancellationPending)
+            {
+                try
+                {
+                    refresh();
+                    ChangeTables();
+                }
+                catch (Exception ex)
+                {
+                    error(ex);
+                    return;
+                }
+                System.Threading.Thread.Sleep(1000);
+            }
+        }
+
         #region Подключения криптобиржи
 
         /// <summary>

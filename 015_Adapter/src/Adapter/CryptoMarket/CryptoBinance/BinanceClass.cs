@@ -185,22 +185,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
         }
         private void Work(object sender, DoWorkEventArgs e)
         {
-            while (!woker.CancellationPending)
-            {
-                try
-                {
-                    SetTicker();
-                    WorkPrivate();
-                    _lastDateUpdate = DateTime.Now;
-                    ChangeTables();
-                }
-                catch (Exception ex)
-                {
-                    ConnectError(ex);
-                    return;
-                }
-                Thread.Sleep(1000);
-            }
+            PollExchange(woker, () => { SetTicker(); WorkPrivate(); _lastDateUpdate = DateTime.Now; }, ConnectError);
         }
         private void WorkPrivate(object sender, DoWorkEventArgs e)
         {

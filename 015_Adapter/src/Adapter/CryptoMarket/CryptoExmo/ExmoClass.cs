@@ -176,22 +176,7 @@ namespace Adapter.CryptoMarket.CryptoExmo
 
         private void Work(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            while (!woker.CancellationPending)
-            {
-                try
-                {
-                    SetTicker();
-                    WorkPrivate();
-                    _lastDateUpdate = DateTime.Now;
-                    ChangeTables();
-                }
-                catch (Exception ex)
-                {
-                    ConnectError(ex);
-                    return;
-                }
-                Thread.Sleep(1000);
-            }
+            PollExchange(woker, () => { SetTicker(); WorkPrivate(); _lastDateUpdate = DateTime.Now; }, ConnectError);
         }
 
         /// <summary>

@@ -174,22 +174,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
 
         private void Work(object sender, DoWorkEventArgs e)
         {
-            while (!woker.CancellationPending)
-            {
-                try
-                {
-                    SetTicker();
-                    WorkPrivate();
-                    _lastDateUpdate = DateTime.Now;
-                    ChangeTables();
-                }
-                catch (Exception ex)
-                {
-                    ConnectError(ex);
-                    return;
-                }
-                System.Threading.Thread.Sleep(1000);
-            }
+            PollExchange(woker, () => { SetTicker(); WorkPrivate(); _lastDateUpdate = DateTime.Now; }, ConnectError);
         }
 
         private void WorkPrivate(object sender, DoWorkEventArgs e)

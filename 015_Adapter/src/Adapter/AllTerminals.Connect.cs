@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Adapter.Config;
@@ -34,12 +35,19 @@ namespace Adapter
             var terminal = GetTerminal(terminalInfo);
             if (terminal == null)
                 return false;
+            // у каждого подключения QUIK свой терминал: подключается только выбранное
+            if (terminal is Quik.QuikClass quik && terminalInfo is QuikItem item)
+                return quik.Connect(item);
             return terminal.Connect();
         }
 
         public void Disconnect(ITerminalInfo terminalInfo)
         {
-            GetTerminal(terminalInfo)?.Disconnect();
+            var terminal = GetTerminal(terminalInfo);
+            if (terminal is Quik.QuikClass quik && terminalInfo is QuikItem item)
+                quik.Disconnect(item);
+            else
+                terminal?.Disconnect();
         }
 
         /// <summary>
@@ -72,18 +80,24 @@ namespace Adapter
         }
 
         /// <summary>
-        /// Подключение и отключение коннектора - в уведомления
+        /// Подключение и отключение коннектора - в уведомления (у QUIK - каждого его подключения, ConnectionChanged(terminal, item))
         /// </summary>
         private void ConnectionChanged(AbstractTerminal terminal)
         {
             // подключения бирж (QuikItem) показывают в таблице терминалов состояние своего коннектора
             if (terminal is IProxyTest)
                 terminal.ListTerminalInfo.OfType<QuikItem>().ToList().ForEach(i => i.IsConnect = terminal.IsConnect);
-            var name = string.Join(", ", terminal.ListTerminalInfo.Select(i => i.Name));
-            Raise_AlertSignals(terminal.IsConnect ? ConfigTermins.NoticeConnect : ConfigTermins.NoticeDisconnect, new NoticeModel
+            if (!(terminal is Quik.QuikClass))
+                ConnectionChanged(terminal, terminal.ListTerminalInfo, terminal.IsConnect);
+        }
+
+        private void ConnectionChanged(AbstractTerminal terminal, IEnumerable<ITerminalInfo> items, bool isConnect)
+        {
+            var name = string.Join(", ", items.Select(i => i.Name));
+            Raise_AlertSignals(isConnect ? ConfigTermins.NoticeConnect : ConfigTermins.NoticeDisconnect, new NoticeModel
             {
                 Time = DateTime.Now,
-                Comment = (terminal.IsConnect ? ConfigTermins.NoticeConnect : ConfigTermins.NoticeDisconnect) + ": " + terminal.NameUserAdapter + " " + name,
+                Comment = (isConnect ? ConfigTermins.NoticeConnect : ConfigTermins.NoticeDisconnect) + ": " + terminal.NameUserAdapter + " " + name,
                 IsImportantMessage = true
             });
             OnConnectionChanged?.Invoke(terminal);

@@ -102,6 +102,8 @@ namespace Adapter
                 else MainDispatcher.BeginInvoke(new Action(() => UpdateRobots(t)));
             };
             terminal.OnConnectionChanged += ConnectionChanged;
+            if (terminal is Quik.QuikClass quik)
+                quik.OnItemConnectionChanged += item => ConnectionChanged(quik, new[] { item }, item.IsConnect);
             DataTermGlobal.Add(typeTerminal, terminal);
             if (terminal is IProxyTest)
                 CryptoAdapters.Add(terminal);

@@ -39,6 +39,16 @@ namespace Adapter.Quik
         private int _transId;
 
         /// <summary>
+        /// Номера транзакций, которые trans2quik не принял
+        /// </summary>
+        private readonly HashSet<string> _refused = new HashSet<string>();
+
+        /// <summary>
+        /// Подключение QUIK подключилось или отключилось (у каждого подключения свой терминал)
+        /// </summary>
+        public event Action<QuikItem> OnItemConnectionChanged;
+
+        /// <summary>
         /// Фирма по коду клиента (из таблиц QUIK)
         /// </summary>
         public Dictionary<string, string> FirmDictionary { get; } = new Dictionary<string, string>();
@@ -84,9 +94,12 @@ namespace Adapter.Quik
         private void OnConnectionChanged(string msgError, string name, bool isConnect, object sender)
         {
             var item = ListTerminalInfo.OfType<QuikItem>().FirstOrDefault(i => i.Name == name);
-            if (item != null)
-                item.IsConn = item.IsConnect = isConnect;
             NotifyMessage("Quik " + name + (isConnect ? ": подключен" : ": нет подключения. " + msgError));
+            if (item == null || item.IsConnect == isConnect)
+                return;
+            item.IsConn = item.IsConnect = isConnect;
+            IsConnect = ListTerminalInfo.OfType<QuikItem>().Any(i => i.IsConnect);
+            OnItemConnectionChanged?.Invoke(item);
         }
 
         private void OnTransaction(object error, int tid, double orderId, string msgError)
@@ -95,6 +108,8 @@ namespace Adapter.Quik
             var order = Data.OrdersList.OfType<OrderModel>().FirstOrDefault(o => o.Id == tid.ToString());
             if (order != null && orderId > 0)
                 order.Number = orderId.ToString();
+            if (error is int result && result != 0)
+                lock (_refused) _refused.Add(tid.ToString());
             NotifyMessage("Quik: транзакция " + tid + ": " + msgError);
             ChangeTables();
         }
@@ -107,8 +122,24 @@ namespace Adapter.Quik
         {
             Data.T2QItems = ListTerminalInfo.OfType<QuikItem>().ToList();
             DdeProvider.Connect(this);
-            IsConnect = QuikTerminals.Connects();
-            return IsConnect;
+            return QuikTerminals.Connects();
+        }
+
+        /// <summary>
+        /// Подключение, выбранное в таблице терминалов: подключается только его терминал (DDE у подключений общий)
+        /// </summary>
+        public bool Connect(QuikItem item)
+        {
+            Data.T2QItems = ListTerminalInfo.OfType<QuikItem>().ToList();
+            DdeProvider.Connect(this);
+            return QuikTerminals.Connect(((List<QuikItem>)Data.T2QItems).IndexOf(item));
+        }
+
+        public void Disconnect(QuikItem item)
+        {
+            QuikTerminals.Disconnect((Data.T2QItems as List<QuikItem>)?.IndexOf(item) ?? -1);
+            if (!IsConnect)
+                DdeProvider.Disconnect();
         }
 
         public override void Disconnect()
@@ -198,7 +229,10 @@ namespace Adapter.Quik
         {
             paramOfTransaction.TrandId = ++_transId;
             if (QuikTerminals.SendOrder(paramOfTransaction) < 0)
+            {
                 NotifyMessage("Quik: нет подключения для счета " + paramOfTransaction.Account + " " + paramOfTransaction.ClientCode);
+                lock (_refused) _refused.Add(paramOfTransaction.TrandId.ToString());
+            }
             return paramOfTransaction.TrandId.ToString();
         }
 
@@ -217,7 +251,13 @@ namespace Adapter.Quik
                 foreach (var model in new[] { trade.OpenTradeModel, trade.CloseTradeModel })
                 {
                     var order = model?.Number == null ? null : Data.OrdersList.FirstOrDefault(o => o.Number == model.Number || o.Id == model.Number);
-                    if (order == null) continue;
+                    if (order == null)
+                    {
+                        // транзакцию, которую trans2quik не принял, робот не ждет
+                        lock (_refused)
+                            if (model?.Number != null && _refused.Contains(model.Number)) model.Status = ConfigTermins.Cancel;
+                        continue;
+                    }
                     model.Number = order.Number;
                     model.Status = order.Status;
                     model.Balance = order.Balance;

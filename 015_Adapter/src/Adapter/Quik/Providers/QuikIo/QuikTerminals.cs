@@ -81,14 +81,36 @@ namespace Adapter.Quik.Providers.QuikIo
             var items = (List<QuikItem>)((Data)_data).T2QItems;
             bool isConnect = items.Count > 0;
             for (int i = 0; i < items.Count && i < 10; i++)
-            {
-                var terminal = CreateTerminal(i, items[i].Name);
-                terminal.OnStatusChanged += (sender, e) => OnStatusChanged(e.MsgError, e.Name, e.IsConnect, sender);
-                terminal.OnStatusTrans += (error, e) => OnStatusTrans(error, e.Tid, e.OrderId, e.MsgError);
-                ((dynamic)terminal).Connect(items[i].Path, items[i].Is64Bit);
-                isConnect &= ((dynamic)terminal).IsConnected;
-            }
+                isConnect &= Connect(i);
             return isConnect;
+        }
+
+        /// <summary>
+        /// Терминал i-го подключения подключается (создается при первом подключении); true - подключен
+        /// </summary>
+        public bool Connect(int i)
+        {
+            var items = (List<QuikItem>)((Data)_data).T2QItems;
+            if (i < 0 || i >= items.Count || i >= 10)
+                return false;
+            var terminal = GetTerminal(i);
+            if (terminal == null)
+            {
+                var handlers = CreateTerminal(i, items[i].Name);
+                handlers.OnStatusChanged += (sender, e) => OnStatusChanged(e.MsgError, e.Name, e.IsConnect, sender);
+                handlers.OnStatusTrans += (error, e) => OnStatusTrans(error, e.Tid, e.OrderId, e.MsgError);
+                terminal = handlers;
+            }
+            terminal.Key = items[i].Name;
+            if (!terminal.IsConnected)
+                terminal.Connect(items[i].Path, items[i].Is64Bit);
+            return terminal.IsConnected;
+        }
+
+        public void Disconnect(int i)
+        {
+            if (i >= 0 && i < 10)
+                GetTerminal(i)?.Disconnect();
         }
 
 #if !DEBUG
@@ -113,7 +135,10 @@ namespace Adapter.Quik.Providers.QuikIo
                 if (items[i].AccountsPairs == null || !items[i].AccountsPairs.Any(p =>
                         p.Account == paramOfTransaction.Account && p.ClientCode == paramOfTransaction.ClientCode))
                     continue;
-                GetTerminal(i).SendOrder(paramOfTransaction);
+                var terminal = GetTerminal(i);
+                if (terminal == null)
+                    return -1;
+                terminal.SendOrder(paramOfTransaction);
                 return i;
             }
             return -1;

@@ -363,12 +363,13 @@ namespace BelbeNor.Models
         public string PathStorage { get; set; } = DataStorage.DefaultStoragesPath;
 
         /// <summary>
-        /// Инструменты и свечи файлов хранилища - источники данных и финансовая информация для тестов
+        /// Инструменты и свечи файлов хранилища - источники данных и финансовая информация для тестов;
+        /// файлы читаются по порядку имен, при каждом запуске одинаково
         /// </summary>
         public void LoadStorage()
         {
             if (Directory.Exists(PathStorage))
-                foreach (var file in Directory.GetFiles(PathStorage, "*.dump"))
+                foreach (var file in Directory.GetFiles(PathStorage, "*.dump").OrderBy(f => f, StringComparer.Ordinal))
                     DataSource.StartUsingDataSource("Add", ReadHistoryFile(file, new DataSourceItemModel()), null, true);
         }
 
@@ -400,33 +401,40 @@ namespace BelbeNor.Models
                     Close = d.Price * sec.Key.Step, Volume = d.Volume
                 }).ToList();
                 var item = new DataSourceItemModel { Name = sec.Key.Ticker, TimeFrame = 1 };
-                SaveCandles(item, sec.Key.Ticker, StepTestingLogic.Compress(ticks, 1, CfgBelbeNor.TypeTimeFrameMinutes, null).Candles, sec.Key.Step);
+                SaveCandles(item, sec.Key.Ticker, StepTestingLogic.Compress(ticks, 1, CfgBelbeNor.TypeTimeFrameMinutes, null).Candles, sec.Key.Step, 1, CfgBelbeNor.TypeTimeFrameMinutes);
                 DataSource.StartUsingDataSource("Add", item, null, true);
             }
         }
 
         /// <summary>
         /// Свечи, прочитанные мастером из файла (ListCandleModel), - в файлы хранилища, по файлу на
-        /// инструмент (поле тикера строки, без него - имя источника)
+        /// инструмент (поле тикера строки, без него - имя источника); источник item - у первого
+        /// инструмента, у каждого следующего - свой
         /// </summary>
         public void SaveCandles(DataSourceItemModel item)
         {
-            foreach (var symbol in item.ListCandleModel.SelectMany(l => l).GroupBy(c => c.DataStringArray?.FirstOrDefault() ?? item.Name))
-                SaveCandles(item, symbol.Key, symbol.ToList(), 0);
+            var symbols = item.ListCandleModel.SelectMany(l => l).GroupBy(c => c.DataStringArray?.FirstOrDefault() ?? item.Name).ToList();
+            foreach (var symbol in symbols)
+            {
+                var source = symbol == symbols[0] ? item : new DataSourceItemModel { TimeFrame = item.TimeFrame };
+                SaveCandles(source, symbol.Key, symbol.ToList(), 0, CfgStorages.TimeFrameList[item.TimeFrame], CfgStorages.TimeFrameTypeList[item.TimeFrame]);
+                if (source != item)
+                    SourceData.Add(source);
+            }
         }
 
         /// <summary>
-        /// Свечи инструмента - в файл хранилища (шаг цены, если не задан, - по знакам цен), затем в
-        /// источник item и финансовую информацию
+        /// Свечи инструмента таймфрейма period типа type - в файл хранилища (шаг цены, если не задан, -
+        /// по знакам цен), затем в источник item и финансовую информацию. Файл - symbol_period_type.dump,
+        /// минутный - symbol_period.dump
         /// </summary>
-        private void SaveCandles(DataSourceItemModel item, string symbol, List<CandleModel> candles, double step)
+        public void SaveCandles(DataSourceItemModel item, string symbol, List<CandleModel> candles, double step, int period, string type)
         {
             var prices = candles.SelectMany(c => new[] { c.Open, c.High, c.Low, c.Close }).ToList();
             var decimals = Enumerable.Range(0, 9).FirstOrDefault(d => prices.All(p => Math.Abs(p * Math.Pow(10, d) - Math.Round(p * Math.Pow(10, d))) < 1e-6));
             var series = new CandlesSeries();
             candles.ForEach(series.Add);
-            var period = CfgStorages.TimeFrameList[item.TimeFrame];
-            var file = Path.Combine(PathStorage, symbol + "_" + period + ".dump");
+            var file = Path.Combine(PathStorage, symbol + "_" + period + (type == CfgBelbeNor.TypeTimeFrameMinutes ? "" : "_" + type) + ".dump");
             Directory.CreateDirectory(PathStorage);
             new StockReaderWriter(new DataSourceItemModel
             {
@@ -436,14 +444,16 @@ namespace BelbeNor.Models
         }
 
         /// <summary>
-        /// Свечи файла хранилища: в источник (его набор - файл, таймфрейм теста - свечи файла) и в
-        /// финансовую информацию по инструменту файла, прежняя информация по нему заменяется
+        /// Свечи файла хранилища: в источник (его набор - файл, таймфрейм теста - свечи файла: период
+        /// заголовка, тип - в конце имени, без него - минуты) и в финансовую информацию по инструменту
+        /// файла; прежняя информация по нему заменяется, если ее таймфрейм не мельче
         /// </summary>
         public DataSourceItemModel ReadHistoryFile(string file, DataSourceItemModel item)
         {
             var candles = new StockReaderWriter(item).ReadFile(file);
             var detail = new SymbolDetailModel { Symbol = item.Symbol, ShortName = item.Symbol, MinStep = item.PriceStep, LotSize = 1 };
-            var timeFrame = new TimeFrameItem { Symbol = item.Symbol, Period = item.PeriodTimeFrame, Type = CfgBelbeNor.TypeTimeFrameMinutes };
+            var timeFrame = new TimeFrameItem { Symbol = item.Symbol, Period = item.PeriodTimeFrame,
+                Type = CfgBelbeNor.TypeTimeFrame.FirstOrDefault(t => Path.GetFileNameWithoutExtension(file).EndsWith("_" + t)) ?? CfgBelbeNor.TypeTimeFrameMinutes };
             item.Name = item.Name ?? item.Symbol;
             item.Link = file;
             item.ListRootKeys = new List<string> { file };
@@ -452,17 +462,30 @@ namespace BelbeNor.Models
             item.TimeFrameListTest = new List<TimeFrameTestItem> { new TimeFrameTestItem { TestDataTimeFrame = timeFrame, Candles = candles } };
             var series = new CandlesSeries();
             candles.ForEach(series.Add);
-            foreach (var key in DictFinInfoInstrument.Keys.Where(k => k.Symbol == detail.Symbol && string.IsNullOrEmpty(k.ClassCode)).ToList())
-                DictFinInfoInstrument.Remove(key);
-            DictFinInfoInstrument[detail] = new FinInfoInstrument
+            var kept = DictFinInfoInstrument.Where(k => k.Key.Symbol == detail.Symbol && string.IsNullOrEmpty(k.Key.ClassCode)).ToList();
+            if (!kept.Any(k => IsFiner(k.Value.TimeFrame, timeFrame)))
             {
-                Seccode = item.Symbol, Candles = series, CandlesItemsCompress = series.Candles,
-                Security = new BelbeNor.Table.TableClass.Security { Seccode = item.Symbol, ShortName = item.Symbol, MinStep = item.PriceStep, LotSize = 1 }
-            };
+                kept.ForEach(k => DictFinInfoInstrument.Remove(k.Key));
+                DictFinInfoInstrument[detail] = new FinInfoInstrument
+                {
+                    Seccode = item.Symbol, Candles = series, CandlesItemsCompress = series.Candles, TimeFrame = timeFrame,
+                    Security = new BelbeNor.Table.TableClass.Security { Seccode = item.Symbol, ShortName = item.Symbol, MinStep = item.PriceStep, LotSize = 1 }
+                };
+            }
             foreach (var source in SourceData.Where(i => i.Link == file && i != item).ToList())
                 SourceData.Remove(source);
             AddStorage(Path.GetFileName(file));
             return item;
+        }
+
+        /// <summary>
+        /// Таймфрейм a мельче b: тип раньше в CfgBelbeNor.TypeTimeFrame (тики, секунды, минуты, дни...),
+        /// в одном типе - меньше период
+        /// </summary>
+        private static bool IsFiner(TimeFrameItem a, TimeFrameItem b)
+        {
+            var type = CfgBelbeNor.TypeTimeFrame.IndexOf(a?.Type) - CfgBelbeNor.TypeTimeFrame.IndexOf(b.Type);
+            return a != null && (type < 0 || type == 0 && a.Period < b.Period);
         }
 
         #endregion

@@ -40,28 +40,10 @@ namespace HistoryStorage.Model
         };
 
         /// <summary>
-        /// Короткое имя минутного таймфрейма по периоду из двух цифр: "05" - "M5"
-        /// </summary>
-        public static Dictionary<string, string> ShortDescriptionDictionaryTimeFrame { get; } =
-            Enumerable.Range(1, 60).ToDictionary(p => p.ToString("D2"), p => "M" + p);
-
-        /// <summary>
         /// Номер типа таймфрейма по его имени
         /// </summary>
         public static Dictionary<string, int> ReverseShortDescriptionDictionaryTimeFrame { get; } =
             TypeNames.Select((name, i) => new { name, i }).ToDictionary(t => t.name, t => t.i);
-    }
-
-    /// <summary>
-    /// Перевод номера типа таймфрейма (маски периода) в его имя; остальное - как есть
-    /// </summary>
-    public static class PeriodMasksConverter
-    {
-        public static TOut Convert<TIn, TOut>(TIn value)
-        {
-            object result = value is int ? dTimeFrame.TypeNames[(int)(object)value] : (object)value;
-            return (TOut)System.Convert.ChangeType(result, typeof(TOut), CultureInfo.InvariantCulture);
-        }
     }
 
     /// <summary>

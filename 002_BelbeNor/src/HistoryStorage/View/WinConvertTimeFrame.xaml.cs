@@ -12,6 +12,7 @@ using HistoryStorage.Logic;
 using HistoryStorage.Model;
 using DralaTec.Data;
 using BelbeNor.Models;
+using BelbeNor.Models.ConfigStorages;
 
 namespace HistoryStorage.View {
   /// <summary>
@@ -40,6 +41,7 @@ namespace HistoryStorage.View {
     private int _clasterHigh; /* Кластер высотой в холос*/
     private DralaTec.Logic.StepTestingLogic _stepInstance;
     private BelbeNor.Models.TimeFrameTransformModel.CandlesSeries _candlesSeries;
+    private FinInfoInstrument _execute; // таймфрейм конвертированных свечей
     #endregion //filds
     #region Constructor
     public WinConvertTimeFrame(Storages storages, DataSourceItemModel model, AllTerminals allTerminals, bool isStick = false) {
@@ -54,32 +56,15 @@ namespace HistoryStorage.View {
         New = rootKey
       };
       _isStick = isStick;
-      //Для каких нибудь старых файлов With_Step.txt. Если WithStep == false
-      var typeStrings = new List<string>(_typeTimeFrames);
-      // When WithStep is false, the MilliSeconds entry is dropped from the list, so item 0 is
-      // Minutes. When it is true, the period of the source is preselected and locked.
-      if(_model.WithStep == false) {
-        typeStrings.RemoveAt(0);
-        CmbxTimeFrame.ItemsSource = typeStrings;
-        CmbxTimeFrame.SelectedIndex = 0;
-
-      }
-      else {
-        CmbxTimeFrame.ItemsSource = typeStrings;       
-        CmbxTimeFrame.SelectedIndex = 0;
-        CmbxTimeFrame.SelectedItem = PeriodMasksConverter.Convert<int, string>(model.Period);
-        // First() throws if the converted period string is not among the listed timeframe names.
-        // The SelectedItem assignment above has no effect of its own once SelectedIndex is set
-        // here.
-        var index = typeStrings.Select((value, i) => new { i, value }).First(p => p.value == PeriodMasksConverter.Convert<int, string>(model.Period)).i;
-        GridTimeFrame.IsEnabled = false;
-        CmbxTimeFrame.SelectedIndex = index;
-      }
+      // Периоды таймфрейма и его типы; выбраны период и тип источника
+      CmbxTimeFrame.ItemsSource = CfgStorages.TimeFrameList.Distinct().ToList();
+      CmbxTimeFrame.SelectedItem = _model.PeriodTimeFrame;
 
       foreach(var item in _typeCandles) {
         CmbxNewTypeCandle.Items.Add(item);
       }
       CmbxTypeTimeFrame.ItemsSource = _typeTimeFrames;
+      CmbxTypeTimeFrame.SelectedItem = _typeTimeFrames.FirstOrDefault(_model.TimeFrameListTest[_model.Index].TestDataTimeFrame.Type.StartsWith);
 
 
       LblName.Content = string.Format("{0} - {1} - {2}", _model.Symbol, _model.TfShortDescription, _model.DescriptionDataSource);
@@ -167,9 +152,9 @@ namespace HistoryStorage.View {
       }
 
       // GetPath takes model.KeyTimeFrame in reverse order, skips its first element and appends the
-      // rest as folders under the fixed export root. The new folder name is checked against the
-      // subfolders there. Answering No aborts; answering Yes lets WriteToFile write into the
-      // existing folder.
+      // rest as folders under the storage folder. The new folder name is checked against the
+      // subfolders there. Answering No aborts; answering Yes goes on, and WriteToFile writes the
+      // storage file of the new time frame into the storage folder.
       if((new DirectoryInfo(GetPath(_model))).GetDirectories().Select(t => t.Name).Contains(TxbxDirSaveNew.Text)) {
         var result = MessageBox.Show("Директория для таких данных уже создана, перезаписать данные ?",
           "Внимание",
@@ -256,11 +241,10 @@ namespace HistoryStorage.View {
     /// <returns></returns>
     private BelbeNor.Models.TimeFrameTransformModel.CandlesSeries SetCandlesSeries() {
       var tmp = _model.TimeFrameListTest[_model.Index];
-      var execute = new FinInfoInstrument(tmp.TestDataTimeFrame);
+      _execute = new FinInfoInstrument(tmp.TestDataTimeFrame);
       // The timeframe type is passed by its index in _typeTimeFrames, which always holds all six
-      // entries. The timeframe value is CmbxTimeFrame's selected text parsed as an integer, so
-      // those items must be numeric strings.
-      return _storages.TimeFrameTransform.StartTimeFrameTransform(tmp, CmbxTypeTimeFrame.SelectedIndex, Convert.ToInt32(CmbxTimeFrame.SelectedItem), execute, _isStick, Convert.ToInt32(TxbxClasterTime.Text), Convert.ToInt32(TxbxClasterHigh.Text));
+      // entries. The timeframe value is the period selected in CmbxTimeFrame.
+      return _storages.TimeFrameTransform.StartTimeFrameTransform(tmp, CmbxTypeTimeFrame.SelectedIndex, Convert.ToInt32(CmbxTimeFrame.SelectedItem), _execute, _isStick, Convert.ToInt32(TxbxClasterTime.Text), Convert.ToInt32(TxbxClasterHigh.Text));
     }
 
     private string GetPath(DataSourceItemModel model) {
@@ -268,61 +252,35 @@ namespace HistoryStorage.View {
       // folders. The result always ends with a backslash.
       var el = model.KeyTimeFrame.AsEnumerable().Reverse();
 
-      var pathDir = el.Skip(1).Aggregate(@"C:\QuikSharp\ExportTables\",
+      var pathDir = el.Skip(1).Aggregate(_storages.PathStorage + @"\",
                                          (current, d) =>
                                          current + (d + @"\"));
       return pathDir;
     }
 
     /// <summary>
-    /// сгенериравать файл и записать в него
+    /// сгенериравать файл хранилища нового таймфрейма и записать в него
     /// </summary>
-    /// <param name="model">путь к таймфрейму</param>
+    /// <param name="model">источник нового таймфрейма</param>
     /// <param name="finInfo">информация и информационной модели торгов по инструменту</param>
     /// <param name="detailModel"></param>
     private void WriteToFile(DataSourceItemModel model, FinInfoInstrument finInfo, SymbolDetailModel detailModel) {
-      // The root key is read back to front. Its first five elements are taken as year, month, day,
-      // hour and minute of the history start, and a non-numeric element throws.
-      var el = model.ListRootKeys[model.Index].AsEnumerable().Reverse();
-
-
-      var writeOrRead = new StockReaderWriter(model);
-
-      var pathDir = GetPath(model);
-      var startDateTestingHistory = new DateTime(Convert.ToInt32(el.First()),
-                                                 Convert.ToInt32(el.Skip(1).First()),
-                                                 Convert.ToInt32(el.Skip(2).First()),
-                                                 Convert.ToInt32(el.Skip(3).First()),
-                                                 Convert.ToInt32(el.Skip(4).First()), 0);
-      string directory = Path.Combine(pathDir, TxbxDirSaveNew.Text);
-      // The file name is built from eight fields: the label text, candle type, cluster height,
-      // cluster time, start date, last day, short timeframe name and period. The short name is
-      // looked up with the period padded to two digits, e.g. 5 gives "05".
-      var pathAndFileName = string.Concat(directory, Path.DirectorySeparatorChar, string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}.txt",
-                                                                        LblName.Content,
-                                                                        CmbxNewTypeCandle.Text,
-                                                                        TxbxClasterHigh.Text,
-                                                                        TxbxClasterTime.Text,
-                                                                        startDateTestingHistory.ToShortDateString(),
-                                                                        AllScriptSetting.LastDay.ToShortDateString(),
-                                                                        dTimeFrame.ShortDescriptionDictionaryTimeFrame[string.Format("{0}{1}", (model.PeriodTimeFrame <= 9 ? "0" : ""), model.PeriodTimeFrame)],
-                                                                        model.PeriodTimeFrame));
+      // История начинается с первой свечи
+      var startDateTestingHistory = model.SeriesOfCandles.Candles.First().Date;
 
       #region TimeFrameNew
-      writeOrRead.WriteFile(pathAndFileName, finInfo, detailModel);
+      _storages.SaveCandles(model, _model.Symbol, _candlesSeries.Candles, _model.PriceStep, _execute.TimeFrame.Period, _execute.TimeFrame.Type);
       #endregion
 
-      // The name registered as the data source uses a different lookup for the seventh field
-      // (KeyTimeFrame[1]) than the file name on disk. The two can differ.
-      SetDataSource(model, detailModel, string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}.txt",
+      SetDataSource(model, detailModel, string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}",
                                                       LblName.Content,
                                                       CmbxNewTypeCandle.Text,
                                                       TxbxClasterHigh.Text,
                                                       TxbxClasterTime.Text,
                                                       startDateTestingHistory.ToShortDateString(),
                                                       AllScriptSetting.LastDay.ToShortDateString(),
-                                                      PeriodMasksConverter.Convert<string, string>(dTimeFrame.ShortDescriptionDictionaryTimeFrame[model.KeyTimeFrame[1]]),
-                                                      model.PeriodTimeFrame));
+                                                      _execute.TimeFrame.Type,
+                                                      _execute.TimeFrame.Period));
     }
 
     /// <summary>
@@ -333,26 +291,19 @@ namespace HistoryStorage.View {
     /// <param name="symbolName"></param>
     private void SetDataSource(DataSourceItemModel sourceModel, SymbolDetailModel detailModel, string symbolName) {
 
-      var itTf = new DataSourceItemModel(sourceModel.ListRootKeys[sourceModel.Index], _storages)
-      {
-      HistoryDataSetName = symbolName,
-      FilterTypeDataSource = "Доступные графики",
-      FilterCheckedRootKeys = true
-      };
+      // Источник - файл хранилища нового таймфрейма, записанный для sourceModel
+      var itTf = sourceModel;
+      itTf.HistoryDataSetName = symbolName;
+      itTf.FilterTypeDataSource = "Доступные графики";
+      itTf.FilterCheckedRootKeys = true;
       itTf.PathPosition = itTf.PositionRootKey;
-      itTf.New = itTf.ListRootKeys[_model.Index];
+      itTf.New = itTf.ListRootKeys[itTf.Index];
 
-      // Replaces the last path segment of the root key with the new file name. LastIndexOf returns
-      // -1 when there is no backslash, and Remove then throws.
-      var index = itTf.New.LastIndexOf("\\", StringComparison.Ordinal);
-
-      itTf.New = itTf.New.Remove(index, itTf.New.Length - index) + @"\" + symbolName;
-
-      // Open and close settings come from the first two entries of RadioSetTypeDataSourceList, so
-      // it must hold at least two. The period bounds need at least one candle in the series.
+      // Open and close settings come from the first two entries of RadioSetTypeDataSourceList, by
+      // default none. The period bounds need at least one candle in the series.
       if(detailModel == null) {
-        var jtt = _model.RadioSetTypeDataSourceList.First();
-        var jr = _model.RadioSetTypeDataSourceList.Skip(1).First();
+        var jtt = _model.RadioSetTypeDataSourceList.FirstOrDefault() ?? new RadioSetTypeDataSource();
+        var jr = _model.RadioSetTypeDataSourceList.Skip(1).FirstOrDefault() ?? new RadioSetTypeDataSource();
 
         detailModel = new SymbolDetailModel
         {
@@ -369,23 +320,10 @@ namespace HistoryStorage.View {
         };
       }
 
-      // New is overwritten again here with only the folder name; the path built above is not used
-      // after this point.
-      itTf.New = TxbxDirSaveNew.Text;
       var dls = new DataSource(_storages);
 
       dls.StartUsingDataSource("Add", itTf, detailModel, true);
       _storages.RequestToStorage.SetAverageHistories();
-      // SetDecompress restores _model.New to its root key before decompressing into the new
-      // source.
-      SetDecompress(itTf);
-
-
-    }
-
-    private void SetDecompress(DataSourceItemModel model) {
-      _model.New = _model.ListRootKeys[_model.Index];
-      _model.Decompress(model);
     }
 
     #endregion //Private methods

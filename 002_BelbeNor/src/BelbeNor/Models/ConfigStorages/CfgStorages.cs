@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BelbeNor.Config;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 
@@ -36,6 +37,17 @@ namespace BelbeNor.Models.ConfigStorages
         {
             TimeFrameOneTick, TimeFrameOneMinute, TimeFrameFiveMinutes, TimeFrameTenMinutes, TimeFrameFifteenMinutes, TimeFrameThirtyMinutes,
             TimeFrameOneHour, TimeFrameTwoHours, TimeFrameFourHours, TimeFrameOneDay, TimeFrameOneWeek, TimeFrameOneMonth
+        };
+
+        /// <summary>
+        /// Типы таймфреймов (CfgBelbeNor.TypeTimeFrame*) в порядке ETimeFrame: вместе с размером
+        /// отличают тик, день, неделю и месяц от минуты
+        /// </summary>
+        public static List<string> TimeFrameTypeList = new List<string>
+        {
+            CfgBelbeNor.TypeTimeFrameTicks, CfgBelbeNor.TypeTimeFrameMinutes, CfgBelbeNor.TypeTimeFrameMinutes, CfgBelbeNor.TypeTimeFrameMinutes,
+            CfgBelbeNor.TypeTimeFrameMinutes, CfgBelbeNor.TypeTimeFrameMinutes, CfgBelbeNor.TypeTimeFrameMinutes, CfgBelbeNor.TypeTimeFrameMinutes,
+            CfgBelbeNor.TypeTimeFrameMinutes, CfgBelbeNor.TypeTimeFrameDays, CfgBelbeNor.TypeTimeFrameWeek, CfgBelbeNor.TypeTimeFrameMonth
         };
         #endregion
 

@@ -123,13 +123,26 @@ namespace ModulSolution.Logic
                 if (_isStop) break;
                 // каждый проход - новый экземпляр скрипта на тех же свечах
                 var fin = robotOptim.ScriptRobot.FinInfo;
-                robotOptim.ScriptRobot = (Script)Activator.CreateInstance(robotOptim.ScriptRobot.GetType());
-                robotOptim.ScriptRobot.FinInfo = fin;
-                for (int i = 0; i < listOpt.Count; i++)
-                    robotOptim.ScriptRobot.ChangeParamOptimization(new ParamOptimization
+                var script = robotOptim.ScriptRobot = (Script)Activator.CreateInstance(robotOptim.ScriptRobot.GetType());
+                script.FinInfo = fin;
+                // скрипт модуля получает параметры робота, как в тесте робота (StartTestRobot), а
+                // оптимизируемый параметр - копию параметра робота со значением прохода
+                if (script is ModulScriptModel modul)
+                {
+                    LogicModuls.SetParamsModul(robotOptim, modul);
+                    for (int i = 0; i < listOpt.Count; i++)
                     {
-                        NameVariable = listOpt[i].Name, Value = set[i], ValueInt = (int)set[i]
-                    });
+                        var field = script.GetType().GetField(listOpt[i].Name);
+                        if (listOpt[i].IsOptimization && field?.GetValue(script) is ParamOptimization own)
+                            field.SetValue(script, new ParamOptimization(own) { Value = set[i], ValueInt = (int)set[i] });
+                    }
+                }
+                else
+                    for (int i = 0; i < listOpt.Count; i++)
+                        script.ChangeParamOptimization(new ParamOptimization
+                        {
+                            NameVariable = listOpt[i].Name, Value = set[i], ValueInt = (int)set[i]
+                        });
                 StartTestLogic(wokerOptimization, perTest, robotOptim);
                 var stat = robotOptim.StatisticRobot;
                 reports.Add(new ReportOptimModel

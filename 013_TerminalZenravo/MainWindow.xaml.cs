@@ -18,6 +18,7 @@ using Adapter.TransaqConnector.Model;
 using Adapter.TransaqConnector.View;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Notice;
+using BelbeNor.Config;
 using BelbeNor.Models;
 using BelbeNor.Models.View.WizardAddNewData;
 using BelbeNor.Table;
@@ -383,16 +384,41 @@ namespace TerminalZenravo
         }
 
         /// <summary>
-        /// Робот по скрипту стратегии в списке роботов: инструмент, счет, код клиента и таймфрейм -
-        /// робота стратегии по умолчанию (DefaultParamOpt, его задает окно робота); робот запускается
-        /// и торгует в терминале своего счета
+        /// Робот по скрипту стратегии в списке роботов: инструмент, код класса, счет, код клиента и
+        /// таймфрейм задаются в окне, заполненном настройками робота стратегии по умолчанию
+        /// (DefaultParamOpt, они остаются для следующего робота); без инструмента или счета робота нет.
+        /// Робот запускается и торгует в терминале своего счета
         /// </summary>
         public void AddNewRobotsForStrategy(StratetgyItem stratetgy)
         {
+            var setting = stratetgy.DefaultParamOpt;
+            var instrument = new TextBox { Text = setting.Instrument ?? "" };
+            var classCode = new TextBox { Text = setting.TypeClassCode ?? "" };
+            var account = new TextBox { Text = setting.Account ?? "" };
+            var clientCode = new TextBox { Text = setting.ClientCode ?? "" };
+            var timeframe = new TextBox { Text = setting.Timeframe.ToString() };
+            var typeTimeframe = new ComboBox { ItemsSource = CfgBelbeNor.TypeTimeFrame, SelectedItem = setting.TypeTimeframe ?? CfgBelbeNor.TypeTimeFrameMinutes };
+            var ok = new Button { Content = "OK", IsDefault = true, Margin = new Thickness(0, 10, 0, 0) };
+            var panel = new StackPanel { Margin = new Thickness(10), MinWidth = 320 };
+            foreach (var row in new (string Label, Control Control)[] { ("Инструмент", instrument), ("Код класса", classCode), ("Счет", account), ("Код клиента", clientCode), ("Таймфрейм", timeframe), ("Тип таймфрейма", typeTimeframe) })
+            {
+                panel.Children.Add(new TextBlock { Text = row.Label });
+                panel.Children.Add(row.Control);
+            }
+            panel.Children.Add(ok);
+            var window = new Window { Title = "Робот " + stratetgy.RobotName, Content = panel, Owner = this, SizeToContent = SizeToContent.WidthAndHeight };
+            ok.Click += (s, a) => window.DialogResult = true;
+            if (window.ShowDialog() != true || instrument.Text == "" || account.Text == "")
+                return;
+            setting.Instrument = instrument.Text;
+            setting.TypeClassCode = classCode.Text;
+            setting.Account = account.Text;
+            setting.ClientCode = clientCode.Text;
+            setting.Timeframe = int.TryParse(timeframe.Text, out var period) ? period : setting.Timeframe;
+            setting.TypeTimeframe = (string)typeTimeframe.SelectedItem;
             if (stratetgy.ScriptInstance == null)
                 stratetgy.ScriptInstance = StrategyItemToSer.GetTypeFromScript(stratetgy);
             var plugins = DataRobotsRobotSolution.lPlugins;
-            var setting = stratetgy.DefaultParamOpt;
             var robot = DataRobotsRobotSolution.Logic.RobotStart(new BaseRobotModel
             {
                 Name = stratetgy.RobotName, Instrument = setting.Instrument, TypeClassCode = setting.TypeClassCode, Account = setting.Account,

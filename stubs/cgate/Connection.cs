@@ -1,6 +1,7 @@
 // Stand-in for the connection and listener classes of the CGate .NET API (ru.micexrts.cgate).
 // The real ones talk to the CGate router, a host program that is not rebuilt here; the router's
-// stand-in (Router) takes the orders of the connection's publishers. A connection opens at once;
+// stand-in (Router) takes the orders of the connection's publishers. A connection with a router's
+// address (its settings) opens at once, one without stays in error;
 // processing it hands the rows that the router sent for its streams to their open listeners, or
 // waits when there are none. A listener opens with its stream's scheme and goes online.
 using System;
@@ -37,6 +38,11 @@ namespace ru.micexrts.cgate
 
         public void Open(string settings)
         {
+            if (string.IsNullOrWhiteSpace(Settings))
+            {
+                State = State.Error;
+                return;
+            }
             State = State.Active;
             Router.Open(this);
         }

@@ -2,14 +2,19 @@
 // server that are not rebuilt here. Orders posted through a publisher (FutAddOrder, FutDelOrder)
 // go into one order book per instrument: an order matches the resting orders of the other side
 // whose price it reaches, at their price, oldest first; what remains of an order without a price
-// is withdrawn. Each connection gets the rows of its own orders, deals and positions on its
-// FORTS_FUTTRADE_REPL and FORTS_POS_REPL listeners, and every connection the instruments that
-// orders name (FORTS_FUTINFO_REPL), as replication stream rows with the streams' schemes.
+// is withdrawn; an order of no amount is refused and leaves no row. Each connection gets the rows
+// of its own orders, deals and positions on its FORTS_FUTTRADE_REPL and FORTS_POS_REPL listeners,
+// and every connection the instruments that orders name (FORTS_FUTINFO_REPL) and the firm's
+// clients with their money (FORTS_PART_REPL; the broker's deposit opens a client, Deposit), as
+// replication stream rows with the streams' schemes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using ru.micexrts.cgate.message;
+
+// тесты - брокер, который открывает клиентов фирмы (Router.Deposit)
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
 
 namespace ru.micexrts.cgate
 {
@@ -34,10 +39,12 @@ namespace ru.micexrts.cgate
         private static readonly string[] OrdersLog = { "replID", "id_ord", "isin_id", "amount", "amount_rest", "price", "moment", "dir", "action", "client_code", "comment", "ext_id" };
         private static readonly string[] Deal = { "id_deal", "isin_id", "amount", "id_ord_buy", "id_ord_sell", "price", "moment", "code_buy", "code_sell", "comment_buy", "comment_sell" };
         private static readonly string[] PositionRow = { "replID", "isin_id", "client_code", "pos", "buys_qty", "sells_qty", "waprice" };
+        private static readonly string[] Part = { "replID", "client_code", "money_amount", "money_free" };
 
         private static readonly object Lock = new object();
         private static readonly List<Connection> Connections = new List<Connection>();
         private static readonly Dictionary<string, int> Isins = new Dictionary<string, int>();
+        private static readonly Dictionary<string, double> Clients = new Dictionary<string, double>();
         private static readonly List<Order> Book = new List<Order>();
         private static readonly Dictionary<Tuple<Connection, string, int>, Position> Positions = new Dictionary<Tuple<Connection, string, int>, Position>();
         private static long _replId, _lastOrder = 1000000, _lastDeal = 1000000;
@@ -58,6 +65,9 @@ namespace ru.micexrts.cgate
                 case "FORTS_POS_REPL":
                     scheme.messages.Add(new MessageDesc("position", PositionRow));
                     break;
+                case "FORTS_PART_REPL":
+                    scheme.messages.Add(new MessageDesc("part", Part));
+                    break;
                 default:
                     return null;
             }
@@ -77,13 +87,29 @@ namespace ru.micexrts.cgate
                 Connections.Remove(connection);
         }
 
-        /// <summary>Открытый поток инструментов получает известные инструменты</summary>
+        /// <summary>Открытый поток инструментов получает известные инструменты, поток клиентов - клиентов фирмы</summary>
         public static void Opened(Connection connection, string stream)
         {
             lock (Lock)
+            {
                 if (stream == "FORTS_FUTINFO_REPL")
                     foreach (var isin in Isins)
                         connection.Enqueue(stream, Row("fut_instruments", FutInstruments, ++_replId, isin.Value, isin.Key, isin.Key));
+                if (stream == "FORTS_PART_REPL")
+                    foreach (var client in Clients)
+                        connection.Enqueue(stream, Row("part", Part, ++_replId, client.Key, client.Value, client.Value));
+            }
+        }
+
+        /// <summary>Брокер вносит деньги клиента (новый клиент становится клиентом фирмы); подключения получают его строку</summary>
+        internal static void Deposit(string clientCode, double money)
+        {
+            lock (Lock)
+            {
+                Clients[clientCode] = (Clients.TryGetValue(clientCode, out var old) ? old : 0) + money;
+                foreach (var c in Connections)
+                    c.Enqueue("FORTS_PART_REPL", Row("part", Part, ++_replId, clientCode, Clients[clientCode], Clients[clientCode]));
+            }
         }
 
         public static void Post(Connection connection, DataMessage msg)
@@ -104,6 +130,9 @@ namespace ru.micexrts.cgate
 
         private static void Add(Connection connection, DataMessage msg)
         {
+            // биржа отвергает заявку без количества
+            if (Convert.ToInt32(msg["amount"]) <= 0)
+                return;
             var symbol = Convert.ToString(msg["isin"]);
             if (!Isins.TryGetValue(symbol, out var isinId))
             {

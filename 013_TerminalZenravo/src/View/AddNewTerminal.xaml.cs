@@ -270,11 +270,12 @@ namespace TerminalZenravo.View
             // untouched.
             if (dlg.ShowDialog() != true) return;
 
-            // The chosen file goes both to the box and to the setting; the cast assumes the
-            // terminal uses Quik.
+            // The chosen file goes both to the box and to a Quik setting; Save takes a CGate
+            // connection's address from the box.
             TxbxPathQuik.Text = dlg.FileName;
 
-            ((QuikItem)_terminalInfo).Path = dlg.FileName;
+            if (_terminalInfo is QuikItem quikItem)
+                quikItem.Path = dlg.FileName;
         }
 
         // проверка существования пути
@@ -295,29 +296,31 @@ namespace TerminalZenravo.View
 
         private void Load(CgateItem cgate, Plaza2 plaza2)
         {
+            // адрес подключения CGate (его открывает Plaza2.Connect) - в поле пути
+            TxbxPathQuik.Text = cgate.Path;
 
             ChbxCgateOrdersLog.IsChecked = cgate.IsOrdersLog;
    
             ChbxCgateIsUseOption.IsChecked = cgate.IsOption;
             ChbxCgateIsTestPoligon.IsChecked = cgate.IsTestPoligon;
 
+            foreach (var account in cgate.Accounts.Select(_ => _).ToList()) //единственное решение проблемы с перебором коллекции
+            {
+
+                _accounts.Add(account);
+            }
+
+            // Счета, которые сообщил подключенный Plaza2 (FirmDictionary пуст до подключения); счета
+            // подключения в список доступных не идут.
             foreach (var tmp in plaza2.FirmDictionary)
             {
                 // Same rule as for Quik: each firm key must also be in KindAccounts.
                 var account = new AccountsPair(false, tmp.Key, tmp.Value, plaza2.KindAccounts[tmp.Key], false);
 
-                if (!_accounts.Contains(account))
+                if (!_accounts.Any(a => a.ClientCode == account.ClientCode && a.Account == account.Account))
                 {
                     _allAccounts.Add(account);
                 }
-            }
-
-            foreach (var account in cgate.Accounts.Select(_ => _).ToList()) //единственное решение проблемы с перебором коллекции
-            {
-
-                _accounts.Add(account);
-
-                _allAccounts.Remove(account);
             }
             LbxAllAccounts.ItemsSource = _allAccounts;
 
@@ -399,6 +402,15 @@ namespace TerminalZenravo.View
             var selected = _accounts.ToList();
             _terminalInfo.AccountsPairs.Clear();
             selected.ForEach(_terminalInfo.AccountsPairs.Add);
+
+            // адрес и флажки подключения CGate, которые показал Load(CgateItem)
+            if (_terminalInfo is CgateItem cgate)
+            {
+                cgate.Path = TxbxPathQuik.Text.Trim();
+                cgate.IsOrdersLog = ChbxCgateOrdersLog.IsChecked == true;
+                cgate.IsOption = ChbxCgateIsUseOption.IsChecked == true;
+                cgate.IsTestPoligon = ChbxCgateIsTestPoligon.IsChecked == true;
+            }
           
             // A whitespace-only name is stored as an empty string; any other name is stored
             // trimmed.

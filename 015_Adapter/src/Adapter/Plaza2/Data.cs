@@ -1407,7 +1407,7 @@ namespace Adapter.Plaza2
 
         #region Потоки Plaza2
 
-        /// <summary> Пары счет/код клиента, встреченные в заявках и позициях </summary>
+        /// <summary> Пары счет/код клиента: клиенты фирмы и коды, встреченные в заявках и позициях </summary>
         public List<AccountsPair> AccountsPair { get; set; }
 
         /// <summary> Время сервера по последнему сообщению потоков </summary>
@@ -1443,6 +1443,7 @@ namespace Adapter.Plaza2
                 case "FORTS_ORDLOG_REPL/orders_log": return Table14FortsOrdlogOrdersLogFields;
                 case "FORTS_ORDLOG_REPL/heartbeat": return Table16FortsOrdlogHeartBeatFields;
                 case "FORTS_POS_REPL/position": return Table33FortsPosPositionFields;
+                case "FORTS_PART_REPL/part": return Table35FortsPartPartFields;
                 case "FORTS_FUTINFO_REPL/fut_instruments": return Table50FortsFutInfoFutInstrumentsFields;
             }
             return null;
@@ -1494,6 +1495,11 @@ namespace Adapter.Plaza2
                     break;
                 case "FORTS_FUTINFO_REPL/fut_instruments":
                     AddSecurity(Table50FortsFutInfoFutInstrumentsModel.Parse(mes, fields));
+                    break;
+                case "FORTS_PART_REPL/part":
+                    var part = Table35FortsPartPartModel.Parse(mes, fields);
+                    ListTable35FortsPartPartModel.Add(part);
+                    AddAccount(part.ClientCode);
                     break;
             }
         }

@@ -12,7 +12,7 @@ namespace Adapter.Plaza2
         /// <summary>
         /// Потоки репликации, которые читает коннектор, если в настройках их нет
         /// </summary>
-        private static readonly string[] DefaultStreams = { "FORTS_FUTINFO_REPL", "FORTS_FUTTRADE_REPL", "FORTS_POS_REPL", "FORTS_ORDLOG_REPL" };
+        private static readonly string[] DefaultStreams = { "FORTS_FUTINFO_REPL", "FORTS_FUTTRADE_REPL", "FORTS_POS_REPL", "FORTS_PART_REPL", "FORTS_ORDLOG_REPL" };
 
         public Plaza2 StaticPlaza2;
         internal string PathSaveSettings;
@@ -289,13 +289,17 @@ namespace Adapter.Plaza2
         }
 
         /// <summary>
-        /// Счет и тип счета по коду клиента (из заявок и позиций потоков)
+        /// Счет и тип счета по коду клиента (из клиентов фирмы, заявок и позиций потоков; потоки пополняют их в своем потоке)
         /// </summary>
-        public System.Collections.Generic.Dictionary<string, string> FirmDictionary =>
-            this._data.AccountsPair.ToDictionary(pair => pair.ClientCode, pair => pair.Account);
+        public System.Collections.Generic.Dictionary<string, string> FirmDictionary
+        {
+            get { lock (this._data) return this._data.AccountsPair.ToDictionary(pair => pair.ClientCode, pair => pair.Account); }
+        }
 
-        public System.Collections.Generic.Dictionary<string, string> KindAccounts =>
-            this._data.AccountsPair.ToDictionary(pair => pair.ClientCode, pair => pair.TypeClass);
+        public System.Collections.Generic.Dictionary<string, string> KindAccounts
+        {
+            get { lock (this._data) return this._data.AccountsPair.ToDictionary(pair => pair.ClientCode, pair => pair.TypeClass); }
+        }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetAccount(string clientCode)

@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Adapter;
+using Adapter.Config;
+using Adapter.Plaza2;
+using Adapter.Plaza2.Model;
+using BelbeNor.Table;
+using DralaTec;
+using DralaTec.Data;
+using DralaTec.Model;
+using ru.micexrts.cgate;
+using Xunit;
+
+namespace Tests.AdapterTests
+{
+    /// <summary>
+    /// Подключение Plaza2, как его ведут главное окно и окно AddNewTerminal: адрес роутера CGate в поле
+    /// пути, флажки CGate, счета подключенного Plaza2; роботы торгуют через роутер CGate
+    /// </summary>
+    public class Plaza2ConnectionTests : IDisposable
+    {
+        // адрес роутера CGate на этой машине
+        private const string Address = "p2tcp://127.0.0.1:4001;app_name=zenravo";
+
+        private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        private readonly List<AllTerminals> _started = new List<AllTerminals>();
+
+        public void Dispose()
+        {
+            _started.SelectMany(all => all.Terminals).ToList().ForEach(t => t.Disconnect());
+            Directory.Delete(_dir, true);
+        }
+
+        private static void WaitFor(Func<bool> done)
+        {
+            for (var i = 0; i < 100 && !done(); i++)
+                Thread.Sleep(50);
+        }
+
+        private AllTerminals Start()
+        {
+            var all = new AllTerminals(null) { PathSave = _dir };
+            all.LoadTerminals();
+            _started.Add(all);
+            return all;
+        }
+
+        private static ModulScriptModel Robot(AllTerminals all, string account, out BaseRobotModel robot)
+        {
+            robot = new BaseRobotModel { Name = "R" + account, Account = account, ClientCode = account };
+            robot.EventBaseScript.OnSomething += all.SendTransaction;
+            return new ModulScriptModel { RobotModel = robot };
+        }
+
+        [Fact]
+        public void ConnectionWithItsAddress_TakesAnAccountPlaza2Reports_TradesARobot_AndIsThereAfterRestart()
+        {
+            // брокер открыл клиента фирмы на бирже
+            Router.Deposit("PZ7", 500000);
+            var all = Start();
+
+            // "Добавить Plaza2" (BtnAddPlaza2_Click); Save окна: имя, адрес из поля пути, флажки CGate
+            var item = new CgateItem { TypeTerminal = Plaza2.NamePlaza2, IsUse = true, AccountsPairs = new ObservableCollection<AccountsPair>() };
+            item.Name = "Plaza7";
+            item.Path = Address;
+            item.IsOrdersLog = true;
+            item.IsTestPoligon = true;
+            all.AddTerminal(item);
+            all.SaveTerminals();
+            var plaza2 = all.GetOrCreateTerminal(Plaza2.NamePlaza2).CurrentCgate;
+
+            // "Подключить"; подключенный Plaza2 сообщает счета фирмы
+            Assert.True(all.Connect(item));
+            WaitFor(() => item.IsConnect && plaza2.FirmDictionary.ContainsKey("PZ7"));
+            Assert.True(item.IsConnect);
+
+            // редактирование (EditPlaza2): Load(CgateItem) предлагает счет из FirmDictionary/KindAccounts, Save кладет его в подключение
+            var offered = new AccountsPair(false, "PZ7", plaza2.FirmDictionary["PZ7"], plaza2.KindAccounts["PZ7"], false);
+            offered.AccountSys = offered.TypeClass;
+            item.AccountsPairs.Add(offered);
+            all.SaveTerminals();
+
+            // покупка и продажа робота встречают заявки другого участника за роутером
+            var otherConnection = new Connection(Address);
+            otherConnection.Open("");
+            var other = new Publisher(otherConnection, "p2mq://FORTS_SRV");
+            other.Open("");
+            void OtherOrder(int dir, double price)
+            {
+                var msg = other.NewMessage(MessageKeyType.KeyName, "FutAddOrder");
+                msg["client_code"] = "OTHER7"; msg["isin"] = "SIZ7"; msg["dir"] = dir; msg["amount"] = 3;
+                msg["price"] = price.ToString(CultureInfo.InvariantCulture); msg["ext_id"] = 1;
+                other.Post(msg, PublishFlag.NeedReply);
+            }
+            // заявка исполнена раньше, чем приходит сделка: робот ждет цену сделки
+            var script = Robot(all, "PZ7", out var robot);
+            var pos = script.BuyAtLimit(new FinInfoInstrument { Seccode = "SIZ7", ClassCode = ConfigTermins.ClasscodeSpbfut }, 1, 91000, 3, "enter");
+            var trade = robot.TradeList.Single();
+            OtherOrder(2, 91000);
+            WaitFor(() => trade.OpenPrice == 91000);
+            Assert.Equal((ConfigTermins.Performed, 91000.0), (trade.StatusOpen, trade.OpenPrice));
+            script.SellAtProfit(2, pos, 91500, "exit");
+            OtherOrder(1, 91500);
+            WaitFor(() => trade.ClosePrice == 91500);
+            Assert.Equal((ConfigTermins.Performed, 91500.0), (trade.StatusClose, trade.ClosePrice));
+            Assert.Equal(new[] { ConfigTermins.Buy, ConfigTermins.Sell }, plaza2.GetOrders().Where(o => o.ClientCode == "PZ7").Select(o => o.Operation));
+            Assert.Equal(new[] { 273000.0, 274500.0 }, plaza2.GetTableDeals().Where(d => d.ClientCode == "PZ7").Select(d => d.Volume));
+            otherConnection.Close();
+
+            // выход из программы и следующий запуск: подключение с адресом, флажками и счетом подключается снова
+            all.Disconnect(item);
+            all.SaveTerminals();
+            var next = Start();
+            var restored = (CgateItem)next.GetTerminal(robot).ListTerminalInfo.Single();
+            Assert.Equal(("Plaza7", Address, true, false, true), (restored.Name, restored.Path, restored.IsOrdersLog, restored.IsOption, restored.IsTestPoligon));
+            Assert.Equal(ConfigTermins.ClasscodeSpbfut, restored.AccountsPairs.Single().AccountSys);
+            Assert.True(next.Connect(restored));
+            WaitFor(() => restored.IsConnect);
+            Assert.True(restored.IsConnect);
+        }
+
+        [Fact]
+        public void RobotOrderOfNoAmount_IsRefusedByTheExchange_AndNeverStandsInTheOrders()
+        {
+            var all = Start();
+            var item = new CgateItem
+            {
+                Name = "Plaza8", TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = Address,
+                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "PZ8", ClientCode = "PZ8" } }
+            };
+            var plaza2 = (Plaza2)all.AddTerminal(item);
+            Assert.True(all.Connect(item));
+            WaitFor(() => item.IsConnect);
+
+            var script = Robot(all, "PZ8", out var robot);
+            var fin = new FinInfoInstrument { Seccode = "SIH8", ClassCode = ConfigTermins.ClasscodeSpbfut };
+            script.BuyAtLimit(fin, 1, 80000, 0, "none");
+            script.BuyAtLimit(fin, 1, 80000, 1, "one");
+            // роутер отвечает на заявки по порядку: строка второй заявки приходит после ответа на первую
+            WaitFor(() => plaza2.GetOrders().Any(o => o.ClientCode == "PZ8"));
+
+            var order = Assert.Single(plaza2.GetOrders(), o => o.ClientCode == "PZ8");
+            Assert.Equal((1.0, ConfigTermins.Active), (order.Quantity, order.Status));
+            Assert.NotEqual(ConfigTermins.Performed, robot.TradeList[0].StatusOpen);
+        }
+    }
+}

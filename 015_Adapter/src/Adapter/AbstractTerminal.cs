@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Adapter.Config;
 using Adapter.Logic;
 using Adapter.Model;
 using BelbeNor;
@@ -7,6 +9,7 @@ using BelbeNor.Models;
 using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
+using DralaTec.Data;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
 
@@ -116,6 +119,43 @@ namespace Adapter
         public abstract void GetPositionFromTradeList(BaseRobotModel brm);
         public abstract void ExecutePartialOrders(BaseRobotModel brmodel);
         public abstract void SubScribeTickAndQuote(BaseRobotModel brm);
+
+        /// <summary>
+        /// Позиция робота (со знаком: покупка плюс, продажа минус) и позиции его скрипта по сделкам
+        /// его заявок (GetPositionFromTradeList каждого коннектора)
+        /// </summary>
+        protected static void SetRobotPosition(BaseRobotModel brm)
+        {
+            double pos = 0;
+            foreach (var trade in brm.TradeList)
+            {
+                var sign = trade.Operation == ConfigTermins.Buy ? 1 : -1;
+                var opened = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal);
+                var closed = trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).Sum(d => d.QuantityDeal);
+                pos += sign * (opened - closed);
+
+                // позиция скрипта
+                if (!(trade.PositionTrade is Position position)) continue;
+                position.QuantityOpen = opened;
+                position.QuantityClose = closed;
+                // позиция - количество, сторону дают IsLong/IsShort (короткая позиция не отрицательна)
+                position.Pos = opened - closed;
+                var statistic = position.Statistic as DralaTec.Model.Statistics.StatisticDeals;
+                if (opened > 0) position.EntryPrice = trade.OpenPrice;
+                if (opened > 0 && statistic != null) statistic.PriceEnter = statistic.RealPriceEnter = trade.OpenPrice;
+                // исполненная заявка, сделки которой еще не пришли, - вход еще исполняется
+                if (trade.StatusOpen != null)
+                    position.EntryIsActive = trade.StatusOpen == ConfigTermins.Active || trade.StatusOpen == ConfigTermins.Performed && opened <= 0;
+                if (closed > 0)
+                {
+                    position.ExitPrice = trade.ClosePrice;
+                    position.ExitTime = trade.CloseDateTime;
+                    if (statistic != null) statistic.PriceExit = statistic.RealPriceExit = trade.ClosePrice;
+                }
+                if (trade.StatusClose != null) position.ExitIsActive = trade.StatusClose == ConfigTermins.Active;
+            }
+            brm.CurPosition = pos;
+        }
         #endregion
 
         #region Добавление строк в таблицы

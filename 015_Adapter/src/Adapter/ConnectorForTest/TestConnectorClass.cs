@@ -473,33 +473,7 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
-            double pos = 0;
-            foreach (var trade in brm.TradeList)
-            {
-                var sign = trade.Operation == ConfigTermins.Buy ? 1 : -1;
-                var opened = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal);
-                var closed = trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).Sum(d => d.QuantityDeal);
-                pos += sign * (opened - closed);
-
-                // позиция скрипта
-                if (!(trade.PositionTrade is Position position)) continue;
-                position.QuantityOpen = opened;
-                position.QuantityClose = closed;
-                // позиция - количество, сторону дают IsLong/IsShort (короткая позиция не отрицательна)
-                position.Pos = opened - closed;
-                var statistic = position.Statistic as DralaTec.Model.Statistics.StatisticDeals;
-                if (opened > 0) position.EntryPrice = trade.OpenPrice;
-                if (opened > 0 && statistic != null) statistic.PriceEnter = statistic.RealPriceEnter = trade.OpenPrice;
-                if (trade.StatusOpen != null) position.EntryIsActive = trade.StatusOpen == ConfigTermins.Active;
-                if (closed > 0)
-                {
-                    position.ExitPrice = trade.ClosePrice;
-                    position.ExitTime = trade.CloseDateTime;
-                    if (statistic != null) statistic.PriceExit = statistic.RealPriceExit = trade.ClosePrice;
-                }
-                if (trade.StatusClose != null) position.ExitIsActive = trade.StatusClose == ConfigTermins.Active;
-            }
-            brm.CurPosition = pos;
+            SetRobotPosition(brm);
         }
 
         /// <summary>

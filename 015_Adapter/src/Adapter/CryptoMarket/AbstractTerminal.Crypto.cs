@@ -327,35 +327,6 @@ namespace Adapter
             }
         }
 
-        /// <summary>
-        /// Позиция робота и позиции его скрипта по сделкам
-        /// </summary>
-        protected static void SetRobotPosition(BaseRobotModel brm)
-        {
-            double pos = 0;
-            foreach (var trade in brm.TradeList)
-            {
-                var sign = trade.Operation == ConfigTermins.Buy ? 1 : -1;
-                var opened = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal);
-                var closed = trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).Sum(d => d.QuantityDeal);
-                pos += sign * (opened - closed);
-
-                if (!(trade.PositionTrade is Position position)) continue;
-                position.QuantityOpen = opened;
-                position.QuantityClose = closed;
-                position.Pos = sign * (opened - closed);
-                if (opened > 0) position.EntryPrice = trade.OpenPrice;
-                if (trade.StatusOpen != null) position.EntryIsActive = trade.StatusOpen == ConfigTermins.Active;
-                if (closed > 0)
-                {
-                    position.ExitPrice = trade.ClosePrice;
-                    position.ExitTime = trade.CloseDateTime;
-                }
-                if (trade.StatusClose != null) position.ExitIsActive = trade.StatusClose == ConfigTermins.Active;
-            }
-            brm.CurPosition = pos;
-        }
-
         #endregion
     }
 }

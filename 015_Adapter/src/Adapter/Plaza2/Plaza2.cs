@@ -427,9 +427,7 @@ namespace Adapter.Plaza2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void GetPositionFromTradeList(DralaTec.Model.BaseRobotModel brm)
         {
-            brm.CurPosition = brm.TradeList.Sum(trade => (trade.Operation == Adapter.Config.ConfigTermins.Buy ? 1 : -1) *
-                (trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.OpenPos).Sum(d => d.QuantityDeal) -
-                 trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.ClosePos).Sum(d => d.QuantityDeal)));
+            SetRobotPosition(brm);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

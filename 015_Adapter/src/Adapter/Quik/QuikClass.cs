@@ -282,9 +282,7 @@ namespace Adapter.Quik
         /// </summary>
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
-            brm.CurPosition = brm.TradeList.Sum(trade => (trade.Operation == ConfigTermins.Buy ? 1 : -1) *
-                (trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal) -
-                 trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).Sum(d => d.QuantityDeal)));
+            SetRobotPosition(brm);
         }
 
         public override void ExecutePartialOrders(BaseRobotModel brmodel)

@@ -431,9 +431,7 @@ namespace Adapter.TransaqConnector
         /// </summary>
         public override void GetPositionFromTradeList(BaseRobotModel brm)
         {
-            brm.CurPosition = brm.TradeList.Sum(trade => (trade.Operation == Adapter.Config.ConfigTermins.Buy ? 1 : -1) *
-                (trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.OpenPos).Sum(d => d.QuantityDeal) -
-                 trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.ClosePos).Sum(d => d.QuantityDeal)));
+            SetRobotPosition(brm);
         }
 
         /// <summary>

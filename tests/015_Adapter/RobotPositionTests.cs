@@ -1,0 +1,314 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Adapter;
+using Adapter.Config;
+using Adapter.Model;
+using Adapter.Plaza2;
+using Adapter.Plaza2.Model;
+using Adapter.Quik;
+using Adapter.TransaqConnector;
+using Adapter.TransaqConnector.Model;
+using BelbeNor.Config;
+using BelbeNor.Table;
+using BelbeNor.Terminals;
+using DralaTec.Data;
+using DralaTec.Model;
+using DralaTec.Model.OrderAndStopOrderModels;
+using ExchangeServer;
+using ModulArbitrage.Config;
+using ModulArbitrage.Logic;
+using ModulSolution.Logic;
+using ru.micexrts.cgate;
+using Xunit;
+using ExmoEndPoints = Adapter.CryptoMarket.CryptoExmo.EndPoints;
+
+namespace Tests.AdapterTests
+{
+    /// <summary>
+    /// Позиция робота и позиции его скрипта - одна у всех коннекторов (AbstractTerminal.SetRobotPosition):
+    /// количество, сторону дают IsLong/IsShort. Ее читает парный робот модуля 001.
+    /// </summary>
+    public class RobotPositionTests
+    {
+        const double Bid = 100, Offer = 105, MarketBid = 200, MarketOffer = 201;
+
+        static ObservableCollection<AccountsPair> Pairs(string account, string clientCode) =>
+            new ObservableCollection<AccountsPair> { new AccountsPair { Account = account, ClientCode = clientCode } };
+
+        static void WaitFor(Func<bool> done) => SpinWait.SpinUntil(done, 10000);
+
+        /// <summary>
+        /// Коннектор со своей заглушкой из stubs/: подключение из списка терминалов, котировки, встречная сделка
+        /// </summary>
+        abstract class Venue : IDisposable
+        {
+            public readonly AllTerminals All = new AllTerminals(null);
+            public AbstractTerminal Terminal;
+            public string Account = "C1", ClientCode = "C1", ClassCode = "TQBR", Limit = "SBER", Market = "GAZP";
+
+            protected void Connect(ITerminalInfo item)
+            {
+                Terminal = All.AddTerminal(item);
+                Assert.True(All.Connect(item));
+            }
+
+            public abstract void Quote(string symbol, double bid, double offer);
+
+            /// <summary>Другой участник покупает 2 лота по предложению: исполнена продажа робота</summary>
+            public abstract void TakeLimitLeg(TradesOpen trade);
+
+            public virtual void Dispose() => Terminal.Disconnect();
+        }
+
+        // QUIK: заявка уходит в trans2quik, таблицы терминала приходят по DDE
+        class QuikVenue : Venue
+        {
+            readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "quik-" + Guid.NewGuid().ToString("N"))).FullName;
+
+            public QuikVenue()
+            {
+                File.WriteAllText(Path.Combine(_dir, "info.exe"), "");
+                Connect(new QuikItem { Name = "Q1", TypeTerminal = QuikClass.NameQuik, IsUse = true, Path = _dir, AccountsPairs = Pairs(Account, ClientCode) });
+            }
+
+            public override void Quote(string symbol, double bid, double offer) => QuikDde.Poke(Cfg.DdeChannelCurrentList,
+                new object[] { "TICKER", "CLASSCODE", "PRICE_STEP", "BID", "OFFER" }, new object[] { symbol, ClassCode, 1, bid, offer });
+
+            public override void TakeLimitLeg(TradesOpen trade)
+            {
+                QuikDde.Poke(Cfg.DdeChannelOrders,
+                    new object[] { "ORDER_ID", "TRANS_ID", "TICKER", "PRICE", "QUANTITY", "BALANCE", "CLIENTCODE" },
+                    new object[] { 5001, Convert.ToDouble(trade.OpenTradeModel.Number), Limit, Offer, 2, 0, ClientCode });
+                QuikDde.Poke(Cfg.DdeChannelDealsList,
+                    new object[] { "TRADE_ID", "ORDER_ID", "TICKER", "OPERATION", "PRICE", "QUANTITY", "CLIENTCODE" },
+                    new object[] { 9001, 5001, Limit, "S", Offer, 2, ClientCode });
+            }
+
+            public override void Dispose()
+            {
+                base.Dispose();
+                Directory.Delete(_dir, true);
+            }
+        }
+
+        // TRANSAQ: сервер-заглушка сводит заявки робота и другого клиента
+        class TransaqVenue : Venue
+        {
+            int _secid;
+            TransaqConnectorClass TrCon => (TransaqConnectorClass)Terminal;
+
+            public TransaqVenue()
+            {
+                TxmlConnectorStandIn.Build();
+                Connect(new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true, AccountsPairs = Pairs(Account, ClientCode) });
+            }
+
+            public override void Quote(string symbol, double bid, double offer)
+            {
+                var secid = ++_secid;
+                TrCon.OConn.RaiseNewDataEvent($"<securities><security secid=\"{secid}\" active=\"true\"><seccode>{symbol}</seccode><board>{ClassCode}</board>" +
+                    "<market>1</market><decimals>2</decimals><minstep>1</minstep><lotsize>1</lotsize></security></securities>");
+                TrCon.OConn.RaiseNewDataEvent(string.Format(CultureInfo.InvariantCulture,
+                    "<quotations><quotation secid=\"{0}\"><bid>{1}</bid><offer>{2}</offer></quotation></quotations>", secid, bid, offer));
+            }
+
+            public override void TakeLimitLeg(TradesOpen trade) => TrCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
+                "<command id=\"neworder\"><security><board>{0}</board><seccode>{1}</seccode></security><client>OTHER</client>" +
+                "<price>{2}</price><quantity>2</quantity><buysell>B</buysell></command>", ClassCode, Limit, Offer));
+        }
+
+        // Plaza2: другой участник торгует через свое подключение к роутеру CGate
+        class Plaza2Venue : Venue
+        {
+            readonly Connection _other = new Connection("router");
+            readonly Publisher _publisher;
+
+            public Plaza2Venue()
+            {
+                ClassCode = ConfigTermins.ClasscodeSpbfut;
+                Limit = "SRZ9";
+                Market = "GZZ9";
+                var item = new CgateItem { Name = "P1", TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = "router", AccountsPairs = Pairs(Account, ClientCode) };
+                Connect(item);
+                WaitFor(() => item.IsConnect);
+                _other.Open("");
+                _publisher = new Publisher(_other, "p2mq://FORTS_SRV");
+                _publisher.Open("");
+            }
+
+            void Order(string symbol, int dir, double price, int amount)
+            {
+                var msg = _publisher.NewMessage(MessageKeyType.KeyName, "FutAddOrder");
+                msg["client_code"] = "OTHER"; msg["isin"] = symbol; msg["dir"] = dir; msg["amount"] = amount;
+                msg["price"] = price.ToString(CultureInfo.InvariantCulture); msg["ext_id"] = 1;
+                _publisher.Post(msg, PublishFlag.NeedReply);
+            }
+
+            // Потоки заглушки не несут котировок: заявка на покупку другого участника - спрос, строка
+            // инструмента, которую она открывает, получает котировку от теста
+            public override void Quote(string symbol, double bid, double offer)
+            {
+                Order(symbol, 1, bid, 1);
+                ISecurity row = null;
+                WaitFor(() => (row = Terminal.GetSecurity(symbol, null)) != null);
+                var security = (SecurityCGate)row;
+                security.Bid = bid;
+                security.Offer = offer;
+            }
+
+            public override void TakeLimitLeg(TradesOpen trade) => Order(Limit, 1, Offer, 2);
+
+            public override void Dispose()
+            {
+                base.Dispose();
+                _publisher.Close();
+                _other.Close();
+            }
+        }
+
+        // Криптобиржа: заявка исполняется, когда котировка ее пересекает
+        class ExchangeVenue : Venue
+        {
+            readonly ExmoServer _server = new ExmoServer(ExmoEndPoints.UserInfo, ExmoEndPoints.NewOrder, ExmoEndPoints.CancelOrder,
+                ExmoEndPoints.UserOpenOrders, ExmoEndPoints.UserTrades, ExmoEndPoints.Withdraw, ExmoEndPoints.DepositAdress);
+
+            public ExchangeVenue()
+            {
+                Account = "pub";
+                ClientCode = "sec";
+                ClassCode = "Exmo";
+                Limit = "BTC_USD";
+                Market = "ETH_USD";
+                _server.Market.Deposit("pub", "sec", "USD", 10000);
+                _server.Market.Deposit("pub", "sec", "BTC", 10);
+                // коннектор подключается, когда биржа дает котировки
+                Quote(Limit, Bid, Offer);
+                Connect(new QuikItem { TypeTerminal = ClassCode, Name = "Exmo pub", Path = _server.Url, IsUse = true, AccountsPairs = Pairs(Account, ClientCode) });
+            }
+
+            // котировка, которую коннектор прочел при опросе биржи
+            public override void Quote(string symbol, double bid, double offer)
+            {
+                _server.Market.Quote(symbol, symbol.Substring(0, 3), symbol.Substring(4), (decimal)bid, (decimal)offer);
+                if (Terminal != null)
+                    WaitFor(() => Terminal.GetSecurity(symbol, null)?.Bid == bid);
+            }
+
+            public override void TakeLimitLeg(TradesOpen trade) => Quote(Limit, Offer, Offer);
+
+            public override void Dispose()
+            {
+                base.Dispose();
+                _server.Dispose();
+            }
+        }
+
+        static Venue Open(string connector)
+        {
+            switch (connector)
+            {
+                case "Quik": return new QuikVenue();
+                case "Transaq": return new TransaqVenue();
+                case "Plaza2": return new Plaza2Venue();
+                default: return new ExchangeVenue();
+            }
+        }
+
+        // лимитный инструмент в шорт 2 лота, рыночный в лонг 1 лот с проскальзыванием 2 шага; лимитная
+        // позиция закрывается только при большой прибыли
+        static LogicPairTrade PairLogic(Venue venue)
+        {
+            var logic = new LogicPairTrade();
+            logic.MarketLim.ValueString = logic.ClassCodeLim.ValueString = venue.ClassCode;
+            logic.SymbolLim.ValueString = venue.Limit;
+            logic.DirectionLim.ValueString = CfgBelbeNor.DirectionShort;
+            logic.QtyLim.Value = logic.QtyLim.ValueInt = 2;
+            logic.ClientCodeMarket.ValueString = venue.ClientCode;
+            logic.AccountMarket.ValueString = venue.Account;
+            logic.ClassCodeList.ListString = new List<string> { venue.ClassCode };
+            logic.SymbolList.ListString = new List<string> { venue.Market };
+            logic.DirectionList.ListString = new List<string> { CfgBelbeNor.DirectionLong };
+            logic.QtyList.ListDouble = new List<double> { 1 };
+            logic.SlippageList.ListInt = new List<int> { 2 };
+            logic.ConditionLimOpenList.ListString = new List<string>();
+            logic.ConditionLimCloseList.ListString = new List<string> { CfgModulArbitrage.ConditionPairTradeProfit };
+            logic.ValueLimCloseList.ListDouble = new List<double> { 1000 };
+            logic.ValueLimCloseList.ListInt = new List<int> { 1000 };
+            return logic;
+        }
+
+        public static TheoryData<string> Connectors => new TheoryData<string> { "Quik", "Transaq", "Plaza2", "Exchange" };
+
+        [Theory]
+        [MemberData(nameof(Connectors))]
+        public void PairRobot_HedgesItsFilledLimitLeg_OnEveryConnector(string connector)
+        {
+            using (var venue = Open(connector))
+            {
+                venue.Quote(venue.Limit, Bid, Offer);
+                venue.Quote(venue.Market, MarketBid, MarketOffer);
+                var robot = new BaseRobotModel
+                {
+                    Name = "P1", Account = venue.Account, ClientCode = venue.ClientCode, Instrument = venue.Limit,
+                    TypeClassCode = venue.ClassCode, TypeRobot = ConfigTermins.TypeRobotDebug
+                };
+                var logic = PairLogic(venue);
+                new LogicModuls(venue.All).AddEvenForModuls(robot, null, logic);
+                // лимитная нога: скрипт робота продает по предложению, затем робот запускается
+                logic.ShortAtLimit(new FinInfoInstrument { Seccode = venue.Limit, ClassCode = venue.ClassCode }, 0, Offer, 2, "limit");
+                var limit = robot.TradeList.Single();
+                robot.IsRun = true;
+
+                venue.TakeLimitLeg(limit);
+
+                // покупка 1 лота рыночного инструмента (2 лота лимитной позиции * 1/2) не ниже предложения
+                TradesOpen hedge = null;
+                WaitFor(() => (hedge = robot.TradeList.ToArray().FirstOrDefault(t => t.Symbol == venue.Market)) != null);
+                Assert.NotNull(hedge);
+                Assert.Equal((2.0, true), (limit.PositionTrade.Pos, limit.PositionTrade.IsShort));
+                // исполненная заявка лимитной ноги не открывает ее снова, пока ее сделка не пришла
+                Assert.Equal(new[] { venue.Limit, venue.Market }, robot.TradeList.Select(t => t.Symbol));
+                var order = hedge.OpenTradeModel;
+                Assert.Equal((CfgBelbeNor.Buy, 1.0), (order.Operation, order.Quantity));
+                Assert.True(order.Price >= MarketOffer);
+                Assert.NotNull(order.Number);
+            }
+        }
+
+        [Fact]
+        public void ScriptPosition_IsTheHeldQuantity_LongShortFlat_AndAFilledEntryWaitsForItsDeals()
+        {
+            var all = new AllTerminals(null);
+            all.AddTerminal(new QuikItem { Name = "Q1", TypeTerminal = QuikClass.NameQuik, AccountsPairs = Pairs("C1", "C1") });
+            var robot = new BaseRobotModel { Name = "R1", Account = "C1", ClientCode = "C1" };
+            Position Trade(string operation, double opened, double closed)
+            {
+                var position = new Position { IsLong = operation == CfgBelbeNor.Buy, IsShort = operation != CfgBelbeNor.Buy };
+                var trade = new TradesOpen { Symbol = "SBER", Operation = operation, PositionTrade = position };
+                if (opened > 0)
+                    trade.Deals.Add(new DealsOpenClose { Direction = ConfigTermins.OpenPos, QuantityDeal = opened, PriceDeal = 100 });
+                if (closed > 0)
+                    trade.Deals.Add(new DealsOpenClose { Direction = ConfigTermins.ClosePos, QuantityDeal = closed, PriceDeal = 101 });
+                robot.TradeList.Add(trade);
+                return position;
+            }
+            var bought = Trade(CfgBelbeNor.Buy, 2, 0);
+            var sold = Trade(CfgBelbeNor.Sell, 3, 0);
+            var roundTrip = Trade(CfgBelbeNor.Buy, 1, 1);
+            // заявка исполнена, ее сделка еще не пришла
+            var awaited = Trade(CfgBelbeNor.Buy, 0, 0);
+            robot.TradeList.Last().StatusOpen = ConfigTermins.Performed;
+
+            all.UpdateRobot(robot);
+
+            Assert.Equal((2.0, 3.0, 0.0), (bought.Pos, sold.Pos, roundTrip.Pos));
+            Assert.Equal((0.0, true), (awaited.Pos, awaited.EntryIsActive));
+            Assert.Equal(-1, robot.CurPosition);
+        }
+    }
+}

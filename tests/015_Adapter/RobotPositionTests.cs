@@ -104,6 +104,9 @@ namespace Tests.AdapterTests
 
             public TransaqVenue()
             {
+                // свои инструменты: заявки остаются на сервере заглушки, общем для всех тестов
+                Limit = "MGNT";
+                Market = "LKOH";
                 TxmlConnectorStandIn.Build();
                 Connect(new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true, AccountsPairs = Pairs(Account, ClientCode) });
             }

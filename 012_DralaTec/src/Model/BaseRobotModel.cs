@@ -244,7 +244,7 @@ namespace DralaTec.Model
                 var pos = new Position
                 {
                     Symbol = trade.Symbol, ClassCode = trade.ClassCode, Account = Account, ClientCode = ClientCode,
-                    IsLong = qty > 0, IsShort = qty < 0, IsReal = true, Pos = qty, QuantityOpen = Math.Abs(qty),
+                    IsLong = qty > 0, IsShort = qty < 0, IsReal = true, Pos = Math.Abs(qty), QuantityOpen = Math.Abs(qty),
                     EntryPrice = price, EntryTime = trade.OpenTradeModel.Date, EntryNameSignal = trade.OpenTradeModel.Tag,
                     Statistic = new StatisticDeals { Symbol = trade.Symbol, IsLong = qty > 0, Quantity = Math.Abs(qty), PriceEnter = price, RealPriceEnter = price },
                 };

@@ -207,7 +207,8 @@ public class ExchangeConnectionTests
                 Assert.Equal(ConfigTermins.Cancel, trades[1].StatusOpen);
                 server.Market.Quote("BTC-USDT", "BTC", "USDT", 94, 94.5m);
 
-                Assert.True(SpinWait.SpinUntil(() => trades[0].StatusOpen == ConfigTermins.Performed, 10000));
+                // статус, сделки и позиция робота обновляются одним проходом потока опроса: ждем его конца
+                Assert.True(SpinWait.SpinUntil(() => trades[0].StatusOpen == ConfigTermins.Performed && robot.CurPosition > 0, 10000));
                 Assert.Equal((95.0, 0.5), (trades[0].OpenPrice, robot.CurPosition));
                 Assert.Equal(ConfigTermins.Cancel, trades[1].StatusOpen);
                 Assert.True(server.Market.Orders[1].IsCancelled);

@@ -31,6 +31,8 @@ namespace ModulEldaTro.View
             _logicModuls = logicModul;
             absTerminal = term;
             InitializeComponent();
+            // по заголовку меню модуля находит открытое окно (CheckOpenDocumentBool)
+            Caption = ModulEldaTro.Config.CfgModulEldaTro.NameMenuEldaTro;
             _dispatcher = dispatcher;
             _path = path;
 

@@ -309,6 +309,7 @@ namespace ModulSolution.Logic
                 var deal = new StatisticDeals
                 {
                     NameRobot = item.Robot.Name, Symbol = trade.Symbol, ClassCode = trade.ClassCode, IsLong = isLong,
+                    TypeDirection = isLong ? BelbeNor.Config.CfgBelbeNor.TypeTorgLong : BelbeNor.Config.CfgBelbeNor.TypeTorgShort,
                     Quantity = quantity, PriceEnter = trade.OpenPrice, PriceExit = trade.ClosePrice,
                     DateTimeEnter = trade.OpenDateTime, DateTimeExit = trade.CloseDateTime,
                     ProfitLoss = profit, IsDealClose = true, NumberDeal = stat.TradeDealsList.Count + 1

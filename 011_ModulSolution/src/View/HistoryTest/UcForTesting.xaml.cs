@@ -520,6 +520,7 @@ namespace ModulSolution.View.HistoryTest
 
 		private void MenuItem_OnClick(object sender, RoutedEventArgs e)
 		{
+			Close();
 		}
 
 		public bool ChangeStratetgy()
@@ -535,8 +536,14 @@ namespace ModulSolution.View.HistoryTest
 		{
 		}
 
+		/// <summary>
+		/// Закрыть окно теста: оптимизация останавливается, панель окна закрывается
+		/// </summary>
 		public void Close()
 		{
+			_logicTestHistory?.StopTest();
+			var panel = Parent as DevExpress.Xpf.Docking.DocumentPanel;
+			panel?.Manager?.DockController.Close(panel);
 		}
 
 		#endregion

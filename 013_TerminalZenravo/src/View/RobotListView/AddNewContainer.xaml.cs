@@ -46,7 +46,7 @@ namespace TerminalZenravo.View.RobotListView
 
         private void BtnCreate_OnClick(object sender, RoutedEventArgs e)
         {
-            if (TxbxPassword.Text.Length != 10 || ((int.Parse(TxbxLimitForContracts.DitgitBox.Text) == 0 && int.Parse(TxbxLimitForMoney.DitgitBox.Text) == 0)))
+            if (TxbxPassword.Text.Length != 10 || (TxbxLimitForContracts.Value == 0 && TxbxLimitForMoney.Value == 0))
             {
                 TxbxPassword.Background = Brushes.Red;
                 MessageBox.Show("Укажите пароль и лимит по деньгам/контрактам для создания контейнера");

@@ -116,6 +116,8 @@ namespace TerminalZenravo.View.RobotListView
                 
                 if (data != null)
                 {
+                    //--- Имя стратегии - класс скрипта: по нему роботы стратегии находят ее при запуске программы
+                    _stratetgyItemTmp.NameStratetgy = data.Name;
                     string[] vers = ((AssemblyFileVersionAttribute)data.Assembly.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false)[0]).Version.Split('.');
                     //---
                     _stratetgyItemTmp.Version = vers[0] + "." + vers[1] + ".x";
@@ -136,6 +138,7 @@ namespace TerminalZenravo.View.RobotListView
 			_stratetgyItem.RobotByte = _stratetgyItemTmp.RobotByte;
 			_stratetgyItem.Path = _stratetgyItemTmp.Path;
 			_stratetgyItem.Version = _stratetgyItemTmp.Version;
+			_stratetgyItem.NameStratetgy = _stratetgyItemTmp.NameStratetgy ?? _stratetgyItem.NameStratetgy;
 			//--- Стратегия получает свой идентификатор: по нему ее ключ и контейнер
 			if (string.IsNullOrEmpty(_stratetgyItem.UidStrategy))
 				_stratetgyItem.UidStrategy = Guid.NewGuid().ToString();

@@ -132,6 +132,8 @@ namespace TerminalZenravo.View.RobotListView
                 var item = stratetgList.FirstOrDefault(c => c.NameFolder == CurrentNameFolder);
 				//--- Меняем выбор и показ на найденный по имени элемент
 				ShowSelectedThing(TrvFoldersStrategy, item);
+				//--- Выбор сделан без обработчика: таблица заполняется стратегиями найденной папки
+				TrvFoldersStrategy_OnSelectedItemChanged(this, new RoutedPropertyChangedEventArgs<object>(null, TrvFoldersStrategy.SelectedItem));
 			}
 		}
 
@@ -356,6 +358,8 @@ namespace TerminalZenravo.View.RobotListView
 								{
 									tmpItem.SelectedItems.Remove((StratetgyItem) item);
 									stratetg.StratetgyItems.Remove(sss);
+									//--- Таблица показывает копию списка папки: удаленная стратегия убирается и из нее
+									((ObservableCollection<StratetgyItem>) tmpItem.ItemsSource).Remove(sss);
 									// The count is kept equal to the item list after each removal;
 									// other code relies on StratetgyCount rather than the list.
 									stratetg.StratetgyCount = stratetg.StratetgyItems.Count;

@@ -29,6 +29,7 @@ public class StatisticTests
 
         Assert.Equal(-1500, stat.MaxDrownDown);
         Assert.Equal(-1.5, stat.MaxDrownDownPercent, 10);
+        Assert.Equal(2, stat.FactorRecovery, 10);
         Assert.Equal(3, stat.ProfitFactor, 10);
         Assert.Equal(75, stat.ProfitDealsPercents, 10);
         Assert.Equal(1500.0 / 4500.0, stat.KoefWinning, 10);

@@ -727,9 +727,9 @@ namespace DralaTec.Model.Statistics
             // Drawdown from CalcDd is zero or negative, so this percent is too; e.g. -2000 on
             // 100000 gives -2.
             MaxDrownDownPercent = InitialCapital == 0 ? 0 : MaxDrownDown / InitialCapital * 100;
-            // Negative drawdown makes a profitable run give a negative factor; e.g. net 5000 over
-            // -2000 gives -2.5.
-            FactorRecovery = MaxDrownDown == 0 ? 0 : NetProfitLoss / MaxDrownDown;
+            // Drawdown is stored negative: the factor is net result over its size; e.g. net 5000
+            // over -2000 gives 2.5.
+            FactorRecovery = MaxDrownDown == 0 ? 0 : NetProfitLoss / -MaxDrownDown;
             ProfitDealsPercents = _countDeals == 0 ? 0 : (double) _profitDeals / (double) _countDeals * 100;
             // Absolute value makes the sign of the stored loss sum irrelevant; e.g. 600 over -300
             // gives 2. No losses yields 0, not infinity.

@@ -188,7 +188,7 @@ namespace ModulRiskManager.Logic
                     {
                         try
                         {
-                            currentPos = Math.Round(currentPos / position.Security.LotSize, (int)position.Security.LotSize);
+                            currentPos = Math.Round(currentPos / position.Security.LotSize, CfgBelbeNor.RoundTo);
                         }
                         catch (Exception)
                         {

@@ -154,7 +154,7 @@ namespace ModulRiskManager.Logic
                     
                     balance = _posShareses[i].Balance;
                     if (!SizeLot.ValueBool)
-                        balance = Math.Round(balance / posAcc.Security.LotSize, (int)posAcc.Security.LotSize);
+                        balance = Math.Round(balance / posAcc.Security.LotSize, CfgBelbeNor.RoundTo);
                     InitPosAcc(posAcc, balance, posAcc.Symbol, _posShareses[i].ClientCode);
                 }
             }

@@ -166,6 +166,7 @@ namespace ModulRebalance.View
         public void Save()
         {
             var tableItemsToSave = _logicModuls.RemoveVirtualDealsFromTradeListBeforeSave(_robotsItem);
+            _history.SaveBaseRobotModel(tableItemsToSave.BaseRobotModelList, _path, "NameModulsRebalance-" + _robotsItem.Stratetgy.NameStratetgy + ".mhs");
         }
         /// <summary>
         /// Вкл выкл роботов
@@ -388,6 +389,7 @@ namespace ModulRebalance.View
 
                                 copyModel.EventBaseScript = new BaseEventScript();
                                 copyModel.IsRun = false;
+                                copyModel.Check = false;
                                 copyModel.GuidRobotItem = Guid.NewGuid();
                                 copyModel.OnAddCommonLog += SetCommonLogToForm;
 

@@ -186,9 +186,9 @@ namespace OptionRehedger.View
 
 		public void Save()
 		{
-			// Virtual deals are removed before writing. The file is <path>\<strategy name>.xml.
+			// Virtual deals are removed before writing. The name is the one the plug-in loads (<strategy name>Param).
 			RobotsItem robotItem = (_logicModuls.RemoveVirtualDealsFromTradeListBeforeSave((RobotsItem)_robotsItem));
-			_history.SaveBaseRobotModel(robotItem.BaseRobotModelList, _path, _path + @"" + @"\" + ((StratetgyItem)_robotsItem.Stratetgy).NameStratetgy + ".xml");
+			_history.SaveBaseRobotModel(robotItem.BaseRobotModelList, _path, ((StratetgyItem)_robotsItem.Stratetgy).NameStratetgy + "Param");
 		}
 
 		#endregion
@@ -461,9 +461,8 @@ namespace OptionRehedger.View
 						for (i = 0; i < TableItems.Count; i++)
 						{
 							if (!TableItems[i].Check) continue;
-							// Copies are appended to TableItems while this loop runs. A copy keeps
-							// Check from the original, so the loop also reaches the new copies and
-							// copies them again.
+							// Copies are appended to TableItems while this loop runs, unchecked, so
+							// the loop passes over them.
 							var brm = (BaseRobotModel)ConfigTermins.DeepClone(TableItems[i]);
 							// The copy gets a new Guid, no portfolio, no trades, zero position and
 							// a fresh script event holder, so it does not share live state with
@@ -471,6 +470,7 @@ namespace OptionRehedger.View
 							brm.PortfelName = "";
 							brm.EventBaseScript = new BaseEventScript();
 							brm.IsRun = false;
+							brm.Check = false;
 							brm.GuidRobotItem = Guid.NewGuid();
 							brm.OnAddCommonLog += SetCommonLogToForm;
 							brm.CurPosition = 0;

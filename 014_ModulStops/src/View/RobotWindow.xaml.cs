@@ -147,7 +147,7 @@ namespace ModulStops.View {
       // Virtual deals are stripped from the level lists before the robots are written to the file
       // named after the strategy.
       var newRobotItem = _logicModul.RemoveVirtualDealsFromTradeListBeforeSave(_robotItem);
-      _history.SaveBaseRobotModel(newRobotItem.BaseRobotModelList, _pathSaveFile, ((StratetgyItem)_robotItem.Stratetgy).NameStratetgy + ".xml");
+      _history.SaveBaseRobotModel(newRobotItem.BaseRobotModelList, _pathSaveFile, "\\" + ((StratetgyItem)_robotItem.Stratetgy).NameStratetgy + "\\" + "BaseRobotModel");
     }
 
     /// <summary>
@@ -392,8 +392,8 @@ namespace ModulStops.View {
           return;
         }
         if (new DialogOkCancel("Удалить 1 и 2 этап и остановить данных роботов!", "ВНИМАНИЕ").Result == MessageBoxResult.OK) {
-          // Count is read on each pass, so clones appended inside the loop are visited too. They
-          // are copies of checked robots and keep Check set.
+          // Count is read on each pass, so clones appended inside the loop are visited too; they
+          // are unchecked, so they are not copied again.
           for (int j = 0; j < RobotModels.Count; j++) {
             if (RobotModels[j].Check) {
               // A deep clone gets a fresh event script, a new Guid, a zero position, an empty
@@ -402,6 +402,7 @@ namespace ModulStops.View {
               var newItem = (BaseRobotModel)ConfigTermins.DeepClone(RobotModels[j]);
               newItem.EventBaseScript = new BaseEventScript();
               newItem.IsRun = false;
+              newItem.Check = false;
               newItem.CurPosition = 0;
               newItem.GuidRobotItem = Guid.NewGuid();
               newItem.TradeList.Clear();

@@ -243,9 +243,8 @@ namespace ModulLevelCandle.View
             // Virtual deals are stripped out of the trade lists before the robot list is written,
             // so only what the helper returns is persisted.
             var fullRobotList = (RobotsItem)this._logic_schemes.RemoveVirtualDealsFromTradeListBeforeSave(this._stratetgy);
-            // The robot list file sits in a folder named after the strategy, under the base path;
-            // for a strategy named "A" the suffix is "\A\RobotList".
-            this._history.SaveBaseRobotModel(fullRobotList.BaseRobotModelList, this._path, "\\" + ((StratetgyItem)this._stratetgy.Stratetgy).NameStratetgy + "\\RobotList");
+            // The robot list file is the one the plug-in loads (ModLevelCandle.Load).
+            this._history.SaveBaseRobotModel(fullRobotList.BaseRobotModelList, this._path, (string)Config.CfgModulCandlePattern.NameMenuCandleLevel + ((StratetgyItem)this._stratetgy.Stratetgy).NameStratetgy + (string)Config.CfgModulCandlePattern.FileNameBaseRobot);
         }
 
         #endregion
@@ -402,9 +401,8 @@ namespace ModulLevelCandle.View
                 var da = new DialogOkCancel("Копировать отмеченные объекты?", "Вопрос!");
                 if (da.Result == MessageBoxResult.OK)
                 {
-                    // Clones are appended to the same list being walked; the bound is re-read each
-                    // pass and clones start unticked only if Check is reset, so each copy can be
-                    // copied again in this loop.
+                    // Clones are appended to the same list being walked; they start unticked, so
+                    // the loop passes over them.
                     for (int i = 0; i < this.RobotModels.Count; i++)
                     {
                         if (!this.RobotModels[i].Check)
@@ -442,6 +440,7 @@ namespace ModulLevelCandle.View
             cloneItem.PortfelName = string.Empty;
             cloneItem.EventBaseScript = new BaseEventScript();
             cloneItem.IsRun = false;
+            cloneItem.Check = false;
             cloneItem.CurPosition = 0d;
             // A new GUID keeps the clone apart from the source robot wherever robots are looked up
             // by this id.

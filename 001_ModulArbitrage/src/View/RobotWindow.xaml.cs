@@ -798,6 +798,8 @@ namespace ModulArbitrage.View
 
                         robotCopy.IsRun = false;
 
+                        robotCopy.Check = false;
+
                         robotCopy.GuidRobotItem = Guid.NewGuid();
 
                         // The copy is subscribed to the common log here, like robots added through
@@ -808,9 +810,8 @@ namespace ModulArbitrage.View
 
                         robotCopy.TradeList.Clear();
 
-                        // New copies are appended to the end of the list. The loop condition reads
-                        // Count each time, so the copies are reached as well; they are checked
-                        // only if their Check value is set.
+                        // New copies are appended to the end of the list, unchecked, so the loop
+                        // passes over them.
                         this.RobotModels.Add(robotCopy);
 
                         this.logicModuls.AddEvenForModuls(robotCopy, (StratetgyItem)this.robotsItem.Stratetgy, new ModulArbitrage.Logic.LogicPairTrade());

@@ -168,7 +168,7 @@ namespace OptionRehedger.View
             string step = "";
             foreach (ParamOptimization param in robot.ParamOptimizationsRobot)
             {
-                if (param.NameParam == Logic.NameParam.StepGrid) step = param.Value.ToString();
+                if (param.NameParam == Logic.NameParam.StepGrid) step = param.ValueInt.ToString();
             }
 
             if (!string.IsNullOrEmpty(_robot.Name) && _robot.Instrument + "%" + step == robot.Name)
@@ -438,7 +438,7 @@ namespace OptionRehedger.View
                 {
                     if (p.NameParam == Logic.NameParam.StepGrid)
                     {
-                        param = p.Value.ToString();
+                        param = p.ValueInt.ToString();
                     }
 
                     // Checkbox states are written back by parameter name. A parameter missing from

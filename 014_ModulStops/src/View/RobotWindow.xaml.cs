@@ -246,6 +246,8 @@ namespace ModulStops.View {
       if (newItem.ClientCode == null) {
         return;
       }
+      // the dialog may have given the robot its reserve logic: the robot trades through it
+      _logicModul.AddEvenForModuls(newItem, (StratetgyItem)_robotItem.Stratetgy, (ModulScriptModel)newItem.ScriptRobot);
 
       RobotModels.Add(newItem);
       // Each robot in the list must be subscribed to AddCommonLog so its common logs reach this
@@ -292,6 +294,7 @@ namespace ModulStops.View {
       // DialogResult is a nullable bool. Convert maps null (closed without a result) to false, so
       // the robot is only logged and saved after an explicit OK.
       if (Convert.ToBoolean(window.DialogResult)) {
+        _logicModul.AddEvenForModuls(robot, (StratetgyItem)_robotItem.Stratetgy, (ModulScriptModel)robot.ScriptRobot);
         _logicModul.SetLogRobotOnandOff("EDITROBOT", robot, false);
         Save();
       }
@@ -312,6 +315,7 @@ namespace ModulStops.View {
       var window = new AddNewRobot(robot, _allTerminals, (StratetgyItem)_robotItem.Stratetgy, newItem);
       window.ShowDialog();
       if (Convert.ToBoolean(window.DialogResult)) {
+        _logicModul.AddEvenForModuls(robot, (StratetgyItem)_robotItem.Stratetgy, (ModulScriptModel)robot.ScriptRobot);
         _logicModul.SetLogRobotOnandOff("EDITROBOT", robot, false);
         Save();
       }

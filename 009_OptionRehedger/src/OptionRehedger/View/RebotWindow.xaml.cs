@@ -295,6 +295,8 @@ namespace OptionRehedger.View
 			if (!Convert.ToBoolean(addNewRobot.DialogResult))
 				return;
 
+			// the dialog may have given the robot its reserve logic: the robot trades through it
+			_logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
 			_logicModuls.SetLogRobotOnandOff("Изменен", brm, false);
 			brm.Raise_AddTradesOpen(brm.TradeList);
 			Save();
@@ -384,6 +386,7 @@ namespace OptionRehedger.View
 			if (brm.ClientCode == null)
 				return;
 
+			_logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
 			TableItems.Add(brm);
 			brm.OnAddCommonLog += SetCommonLogToForm;
 			DtgdRobot.ItemsSource = TableItems;
@@ -525,6 +528,7 @@ namespace OptionRehedger.View
 					addNewRobot.ShowDialog();
 					if (Convert.ToBoolean(addNewRobot.DialogResult))
 					{
+						_logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
 						_logicModuls.SetLogRobotOnandOff("Изменен", brm, false);
 						brm.Raise_AddTradesOpen(brm.TradeList);
 						Save();

@@ -281,6 +281,8 @@ namespace ModulLevelCandle.View
                 return;
             }
 
+            // the dialog may have given the robot its reserve strategy: the robot trades through it
+            this._logic_schemes.AddEvenForModuls(robot, (StratetgyItem)this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
             this.RobotModels.Add(robot);
             // New robots must feed the common log just like robots loaded in the constructor.
             robot.OnAddCommonLog += this.Add_OnCommonLog;
@@ -319,6 +321,7 @@ namespace ModulLevelCandle.View
                 // without a result) into false, so only a confirmed edit is logged and saved.
                 if (Convert.ToBoolean(add.DialogResult))
                 {
+                    this._logic_schemes.AddEvenForModuls(robot, (StratetgyItem)this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
                     // The edit is logged as an on/off event with the message for a restart of the
                     // object.
                     this._logic_schemes.SetLogRobotOnandOff("Добавил объект и сделал рестарт", robot, false);
@@ -1375,6 +1378,7 @@ namespace ModulLevelCandle.View
                 // cancelled.
                 if (Convert.ToBoolean(add.DialogResult))
                 {
+                    this._logic_schemes.AddEvenForModuls(robot, (StratetgyItem)this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
                     this._logic_schemes.SetLogRobotOnandOff("Добавил объект и сделал рестарт", robot, false);
                     this.Save();
                 }

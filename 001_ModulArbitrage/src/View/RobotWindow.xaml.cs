@@ -312,6 +312,7 @@ namespace ModulArbitrage.View
                 return;
             }
 
+            this.logicModuls.AddEvenForModuls(robot, (StratetgyItem)this.robotsItem.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
             this.RobotModels.Add(robot);
 
             // Subscribe only once the robot is kept, so discarded robots never write to the common
@@ -858,6 +859,9 @@ namespace ModulArbitrage.View
                     // confirming skips the log, the save and the refresh.
                     if (Convert.ToBoolean(addNewRobotPairTrade.DialogResult))
                     {
+                        // the dialog may have given the robot its reserve logic: the robot trades through it
+                        this.logicModuls.AddEvenForModuls(robot, (StratetgyItem)this.robotsItem.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+
                         this.logicModuls.SetLogRobotOnandOff(
                             (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1992),
                             robot,
@@ -891,10 +895,10 @@ namespace ModulArbitrage.View
 
                 if (robot != null)
                 {
-                    // Unlike a double click, this path takes the script instance from the strategy
-                    // instead of creating a new LogicPairTrade.
+                    // The script instance comes from the strategy; the module's strategy names none,
+                    // so a new LogicPairTrade is taken, as on a double click.
                     DralaTec.Script script =
-                        (DralaTec.Script)this.logicModuls.GetScriptFromInstance((StratetgyItem)this.robotsItem.Stratetgy);
+                        (DralaTec.Script)this.logicModuls.GetScriptFromInstance((StratetgyItem)this.robotsItem.Stratetgy) ?? new ModulArbitrage.Logic.LogicPairTrade();
 
                     AddNewRobotPairTrade addNewRobotPairTrade =
                         new AddNewRobotPairTrade(robot, this.terminals, (StratetgyItem)this.robotsItem.Stratetgy, script);
@@ -903,6 +907,9 @@ namespace ModulArbitrage.View
 
                     if (Convert.ToBoolean(addNewRobotPairTrade.DialogResult))
                     {
+                        // the dialog may have given the robot its reserve logic: the robot trades through it
+                        this.logicModuls.AddEvenForModuls(robot, (StratetgyItem)this.robotsItem.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+
                         this.logicModuls.SetLogRobotOnandOff(
                             (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1992),
                             robot,

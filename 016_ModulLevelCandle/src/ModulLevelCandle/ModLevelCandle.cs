@@ -256,8 +256,9 @@ namespace ModulLevelCandle
         {
             if (((MainWindow)_main).CheckOpenDocumentBool((string)Config.CfgModulCandlePattern.NameMenuPattern))
             {
+                // программа находит открытое окно и открывает его снова при запуске по заголовку
                 ((TerminalZenravo.MainWindow)_main).AddDockPanelModuls(
-                    new WindowCreatePatterns((DataModulLevelCandle)_dataModulLevelCandle));
+                    new WindowCreatePatterns((DataModulLevelCandle)_dataModulLevelCandle) { Caption = Config.CfgModulCandlePattern.NameMenuPattern });
             }
         }
 

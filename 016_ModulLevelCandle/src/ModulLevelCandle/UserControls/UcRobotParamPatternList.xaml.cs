@@ -397,19 +397,19 @@ namespace ModulLevelCandle.UserControls
                 bar[1].Stroke = Brushes.LawnGreen;
                 bar[2].Stroke = Brushes.LawnGreen;
 
-                if (itemCandle.DivationFromLevel == ResourceKeys.SecondKey)
+                if ((string)itemCandle.DivationFromLevel == (string)ResourceKeys.SecondKey)
                 {
                     bar[0].Stroke = Brushes.DeepSkyBlue;
                     bar[1].Stroke = Brushes.DeepSkyBlue;
                     bar[2].Stroke = Brushes.DeepSkyBlue;
                 }
-                if (itemCandle.DivationFromLevel == ResourceKeys.ThirdKey)
+                if ((string)itemCandle.DivationFromLevel == (string)ResourceKeys.ThirdKey)
                 {
                     bar[0].Stroke = Brushes.OrangeRed;
                     bar[1].Stroke = Brushes.OrangeRed;
                     bar[2].Stroke = Brushes.OrangeRed;
                 }
-                if (itemCandle.DivationFromLevel == ResourceKeys.FourthKey)
+                if ((string)itemCandle.DivationFromLevel == (string)ResourceKeys.FourthKey)
                 {
                     bar[0].Stroke = Brushes.Magenta;
                     bar[1].Stroke = Brushes.Magenta;

@@ -229,17 +229,17 @@ namespace ModulLevelCandle.View {
                 bar[2].Stroke = System.Windows.Media.Brushes.LawnGreen;
                 // FirstKey and any unknown deviation stay LawnGreen. Only the Second, Third and
                 // Fourth keys change the colour.
-                if ((candlePatternModel.DivationFromLevel == global::Resources.ResourceKeys.SecondKey)) {
+                if (((string)candlePatternModel.DivationFromLevel == (string)global::Resources.ResourceKeys.SecondKey)) {
                     bar[0].Stroke = System.Windows.Media.Brushes.DeepSkyBlue;
                     bar[1].Stroke = System.Windows.Media.Brushes.DeepSkyBlue;
                     bar[2].Stroke = System.Windows.Media.Brushes.DeepSkyBlue;
                 }
-                if ((candlePatternModel.DivationFromLevel == global::Resources.ResourceKeys.ThirdKey)) {
+                if (((string)candlePatternModel.DivationFromLevel == (string)global::Resources.ResourceKeys.ThirdKey)) {
                     bar[0].Stroke = System.Windows.Media.Brushes.OrangeRed;
                     bar[1].Stroke = System.Windows.Media.Brushes.OrangeRed;
                     bar[2].Stroke = System.Windows.Media.Brushes.OrangeRed;
                 }
-                if ((candlePatternModel.DivationFromLevel == global::Resources.ResourceKeys.FourthKey)) {
+                if (((string)candlePatternModel.DivationFromLevel == (string)global::Resources.ResourceKeys.FourthKey)) {
                     bar[0].Stroke = System.Windows.Media.Brushes.Magenta;
                     bar[1].Stroke = System.Windows.Media.Brushes.Magenta;
                     bar[2].Stroke = System.Windows.Media.Brushes.Magenta;

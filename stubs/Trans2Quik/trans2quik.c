@@ -1,10 +1,11 @@
 /* Stand-in for the QUIK transaction library TRANS2QUIK_{0..9}_64.DLL (one native library for the
  * ten copies, mapped by Adapter.dll.config) and for the QUIK terminal it talks to. The terminal is
  * found when its program file info.exe stands at the connection's path (the folder or the file
- * itself); while connected, transactions are taken. No exchange stands behind the terminal, so no
- * transaction reply or status callback is ever called: the terminal's tables (orders, deals,
- * positions) reach the program through its DDE export. Without the terminal it answers as the
- * library does without one. */
+ * itself); while connected, transactions are taken. No exchange stands behind the terminal: its
+ * answer to a transaction comes from whoever plays the terminal (QUIK_REPLY, called by tests) and
+ * reaches the program through the reply callback; the status callback is never called, and the
+ * terminal's tables (orders, deals, positions) reach the program through its DDE export. Without
+ * the terminal it answers as the library does without one. */
 #include <stdio.h>
 #include <string.h>
 #include <unistd.h>
@@ -17,6 +18,11 @@
 
 /* connections to terminals open now (the ten copies share this library) */
 static int connections;
+
+typedef void (*reply_callback)(int result, int ext, int reply_code, unsigned int trans_id,
+    unsigned long long order_num, const char *message, void *descriptor);
+/* the reply callback set last (the ten copies share this library, so they share it too) */
+static reply_callback on_reply;
 
 static int answer(int result, int *ext, char *message, unsigned int size, const char *text)
 {
@@ -81,7 +87,14 @@ int TRANS2QUIK_SEND_ASYNC_TRANSACTION(const char *transaction, int *ext, char *m
 
 int TRANS2QUIK_SET_TRANSACTIONS_REPLY_CALLBACK(void *callback, int *ext, char *message, unsigned int size)
 {
+    on_reply = (reply_callback)callback;
     return answer(TRANS2QUIK_SUCCESS, ext, message, size, "");
+}
+
+/* The terminal answers a transaction it has taken: reply code (3 - executed), order number, text. */
+void QUIK_REPLY(int reply_code, unsigned int trans_id, unsigned long long order_num, const char *message)
+{
+    if (on_reply && connections > 0) on_reply(TRANS2QUIK_SUCCESS, 0, reply_code, trans_id, order_num, message, 0);
 }
 
 int TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK(void *callback, unsigned int ext, char *message, unsigned int size)
@@ -89,7 +102,7 @@ int TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK(void *callback, unsigned int ext, 
     return answer(TRANS2QUIK_SUCCESS, 0, message, size, "");
 }
 
-/* Fields of a transaction reply: there is never a reply, so there is nothing to read. */
+/* Fields of a transaction reply: a reply carries no descriptor, so there is nothing to read. */
 const char *TRANS2QUIK_TRANSACTION_REPLY_CLASS_CODE(void *reply) { return 0; }
 const char *TRANS2QUIK_TRANSACTION_REPLY_SEC_CODE(void *reply) { return 0; }
 const char *TRANS2QUIK_TRANSACTION_REPLY_FIRMID(void *reply) { return 0; }

@@ -3,7 +3,8 @@
 // stand-in (Router) takes the orders of the connection's publishers. A connection with a router's
 // address (its settings) opens at once, one without stays in error;
 // processing it hands the rows that the router sent for its streams to their open listeners, or
-// waits when there are none. A listener opens with its stream's scheme and goes online.
+// waits when there are none. A listener opens with its stream's scheme and goes online; a reply
+// listener (p2mqreply://) gets the router's replies to the connection's messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -108,8 +109,8 @@ namespace ru.micexrts.cgate
 
         public string Settings { get; }
 
-        /// <summary>Поток из настроек слушателя (p2repl://ПОТОК;...)</summary>
-        internal string Stream => Settings.Split(new[] { "://" }, StringSplitOptions.None).Last().Split(';')[0];
+        /// <summary>Поток из настроек слушателя (p2repl://ПОТОК;...), у слушателя ответов - ответы роутера</summary>
+        internal string Stream => Settings.StartsWith(Router.Replies) ? Router.Replies : Settings.Split(new[] { "://" }, StringSplitOptions.None).Last().Split(';')[0];
 
         public State State { get; private set; } = State.Closed;
 

@@ -1,6 +1,6 @@
 // Stand-in for the publisher of the CGate .NET API (ru.micexrts.cgate): messages to the exchange
 // (order, cancel) go to the router's stand-in (Router), which answers with the rows of the
-// connection's streams. A publisher opens on an open connection.
+// connection's streams and a reply to each message. A publisher opens on an open connection.
 using System;
 using System.Collections.Generic;
 

@@ -2,11 +2,12 @@
 // server that are not rebuilt here. Orders posted through a publisher (FutAddOrder, FutDelOrder)
 // go into one order book per instrument: an order matches the resting orders of the other side
 // whose price it reaches, at their price, oldest first; what remains of an order without a price
-// is withdrawn; an order of no amount is refused and leaves no row. Each connection gets the rows
-// of its own orders, deals and positions on its FORTS_FUTTRADE_REPL and FORTS_POS_REPL listeners,
-// and every connection the instruments that orders name (FORTS_FUTINFO_REPL) and the firm's
-// clients with their money (FORTS_PART_REPL; the broker's deposit opens a client, Deposit), as
-// replication stream rows with the streams' schemes.
+// is withdrawn; an order of no amount is refused and leaves no row. Each posted message gets a
+// reply with its UserId on the connection's reply listener: code 0 if taken, else 1 and the reason.
+// Each connection gets the rows of its own orders, deals and positions on its FORTS_FUTTRADE_REPL
+// and FORTS_POS_REPL listeners, and every connection the instruments that orders name
+// (FORTS_FUTINFO_REPL) and the firm's clients with their money (FORTS_PART_REPL; the broker's
+// deposit opens a client, Deposit), as replication stream rows with the streams' schemes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -48,6 +49,9 @@ namespace ru.micexrts.cgate
         private static readonly List<Order> Book = new List<Order>();
         private static readonly Dictionary<Tuple<Connection, string, int>, Position> Positions = new Dictionary<Tuple<Connection, string, int>, Position>();
         private static long _replId, _lastOrder = 1000000, _lastDeal = 1000000;
+
+        /// <summary>Поток подключения, по которому роутер отвечает на сообщения (слушатель p2mqreply)</summary>
+        internal const string Replies = "p2mqreply";
 
         /// <summary>Схема потока: таблицы, которые присылает роутер</summary>
         public static SchemeDesc GetScheme(string stream)
@@ -116,23 +120,31 @@ namespace ru.micexrts.cgate
         {
             lock (Lock)
             {
+                string refusal = null;
                 if (msg.MsgName == "FutAddOrder")
-                    Add(connection, msg);
+                    refusal = Add(connection, msg);
                 else if (msg.MsgName == "FutDelOrder")
                 {
                     var id = Convert.ToInt64(msg["order_id"]);
                     var order = Book.FirstOrDefault(o => o.Id == id && o.Connection == connection);
                     if (order != null)
                         Withdraw(order);
+                    else
+                        refusal = "no such order";
                 }
+                var reply = new DataMessage(msg.MsgName) { UserId = msg.UserId };
+                reply["code"] = refusal == null ? 0 : 1;
+                reply["message"] = refusal ?? "";
+                connection.Enqueue(Replies, reply);
             }
         }
 
-        private static void Add(Connection connection, DataMessage msg)
+        /// <summary>Заявка в книгу; причина отказа или null</summary>
+        private static string Add(Connection connection, DataMessage msg)
         {
             // биржа отвергает заявку без количества
             if (Convert.ToInt32(msg["amount"]) <= 0)
-                return;
+                return "no amount";
             var symbol = Convert.ToString(msg["isin"]);
             if (!Isins.TryGetValue(symbol, out var isinId))
             {
@@ -175,6 +187,7 @@ namespace ru.micexrts.cgate
             if (order.Rest > 0 && order.Price <= 0)
                 Withdraw(order);
             Book.RemoveAll(o => o.Rest == 0);
+            return null;
         }
 
         private static void Withdraw(Order order)

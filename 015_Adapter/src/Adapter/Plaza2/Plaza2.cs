@@ -41,6 +41,11 @@ namespace Adapter.Plaza2
         private ru.micexrts.cgate.Publisher _publisher;
         private int _transId;
 
+        /// <summary>
+        /// Номера транзакций, которые биржа отвергла (ответ на сообщение с ненулевым кодом)
+        /// </summary>
+        private readonly System.Collections.Generic.HashSet<string> _refused = new System.Collections.Generic.HashSet<string>();
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Plaza2(string path)
         {
@@ -89,7 +94,9 @@ namespace Adapter.Plaza2
             {
                 var listeners = streams.Select(stream => new ru.micexrts.cgate.Listener(connection, "p2repl://" + stream,
                     (conn, listener, msg) => this.OnStreamMessage(stream, listener, msg))).ToList();
-                var publisher = new ru.micexrts.cgate.Publisher(connection, "p2mq://FORTS_SRV;category=FORTS_MSG");
+                var publisher = new ru.micexrts.cgate.Publisher(connection, "p2mq://FORTS_SRV;category=FORTS_MSG;name=srvlink");
+                // ответы биржи на сообщения публикатора (NeedReply) приходят слушателю его ответов
+                listeners.Add(new ru.micexrts.cgate.Listener(connection, "p2mqreply://;ref=srvlink", (conn, listener, msg) => this.OnStreamMessage(null, listener, msg)));
                 while (!this._isExit)
                 {
                     if (connection.State != ru.micexrts.cgate.State.Active)
@@ -135,6 +142,16 @@ namespace Adapter.Plaza2
                     // свои заявки, сделки и позиции меняют таблицы роботов
                     if (stream == "FORTS_FUTTRADE_REPL" || stream == "FORTS_POS_REPL")
                         this.ChangeTables();
+                    break;
+                case ru.micexrts.cgate.message.MessageType.Data:
+                    // ответ на заявку (UserId - номер транзакции): код не 0 - биржа заявку отвергла
+                    var reply = (ru.micexrts.cgate.message.DataMessage)msg;
+                    if (System.Convert.ToInt32(reply["code"]) == 0)
+                        break;
+                    lock (this._data)
+                        this._refused.Add(reply.UserId.ToString());
+                    this.TerminalMessage(this, new MessageEventArgs { Message = "Plaza2: заявка " + reply.UserId + " отвергнута: " + reply["message"] });
+                    this.ChangeTables();
                     break;
                 case ru.micexrts.cgate.message.MessageType.P2ReplOnline:
                     this._data.IsOnline = true;
@@ -369,7 +386,12 @@ namespace Adapter.Plaza2
                 foreach (var model in new[] { trade.OpenTradeModel, trade.CloseTradeModel })
                 {
                     var order = model?.Number == null ? null : this._data.OrdersList.FirstOrDefault(o => o.Number == model.Number || o.Id == model.Number);
-                    if (order == null) continue;
+                    if (order == null)
+                    {
+                        // заявку, которую биржа отвергла, робот не ждет
+                        if (model?.Number != null && this._refused.Contains(model.Number)) model.Status = Adapter.Config.ConfigTermins.Cancel;
+                        continue;
+                    }
                     model.Number = order.Number;
                     model.Status = order.Status;
                     model.Balance = order.Balance;

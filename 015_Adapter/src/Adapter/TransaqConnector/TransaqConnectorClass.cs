@@ -349,7 +349,15 @@ namespace Adapter.TransaqConnector
                 Comment = inn.Comment,
                 Bot = brm
             }, trade);
-            if (order == null || number == null) return;
+            if (order == null) return;
+            if (number == null)
+            {
+                // заявку, которую сервер не принял (result success="false"), робот не ждет
+                order.Status = Adapter.Config.ConfigTermins.Cancel;
+                if (order == trade.OpenTradeModel) trade.StatusOpen = order.Status;
+                else trade.StatusClose = order.Status;
+                return;
+            }
             order.Number = number;
             order.Status = Adapter.Config.ConfigTermins.Active;
         }

@@ -99,7 +99,8 @@ namespace Adapter.Providers.QuikIo
 
         protected void ProcessReceivesOrder(int r, int err, int rc, int tid, double order_id, string msg)
         {
-            OnTransStatus(r, tid, order_id, msg);
+            // библиотека ответ получила (r = 0), но QUIK транзакцию не выполнил (код ответа не 3): код ответа - ошибка
+            OnTransStatus(r == 0 && rc != 3 ? rc : r, tid, order_id, msg);
         }
 
         #endregion

@@ -361,7 +361,15 @@ namespace Adapter.Plaza2
                 Comment = inn.Comment,
                 Bot = brm
             }, trade);
-            if (order == null || number == null) return;
+            if (order == null) return;
+            if (number == null)
+            {
+                // заявку, которая не ушла на биржу (нет подключения), робот не ждет
+                order.Status = Adapter.Config.ConfigTermins.Cancel;
+                if (order == trade.OpenTradeModel) trade.StatusOpen = order.Status;
+                else trade.StatusClose = order.Status;
+                return;
+            }
             order.Number = number;
             order.Status = Adapter.Config.ConfigTermins.Active;
         }
@@ -389,7 +397,8 @@ namespace Adapter.Plaza2
                     if (order == null)
                     {
                         // заявку, которую биржа отвергла, робот не ждет
-                        if (model?.Number != null && this._refused.Contains(model.Number)) model.Status = Adapter.Config.ConfigTermins.Cancel;
+                        lock (this._data)
+                            if (model?.Number != null && this._refused.Contains(model.Number)) model.Status = Adapter.Config.ConfigTermins.Cancel;
                         continue;
                     }
                     model.Number = order.Number;

@@ -12,6 +12,7 @@ namespace BelbeNor.CommonSettings.Forvard
     /// own name, so bound controls refresh on every assignment, even when the value is unchanged.
     /// </summary>
     [Serializable]
+    [KnownType(typeof(List<UserParamModel>))]
     public class ForvardSettingModel : ViewModelBase, ISerializable
     {
 
@@ -98,12 +99,8 @@ namespace BelbeNor.CommonSettings.Forvard
         private string _nameScript;
 
         //Параметры из скрипта.
-        private List<UserParamModel> _userParam;
+        private List<UserParamModel> _userParam = new List<UserParamModel>();
 
-        /// <summary>
-        /// Not written by GetObjectData and not read by the serialization constructor. After a
-        /// binary round trip it is null.
-        /// </summary>
         public string NameStratetgy
         {
             get => _nameStratetgy;
@@ -514,35 +511,16 @@ namespace BelbeNor.CommonSettings.Forvard
         }
 
         /// <summary>
-        /// Runs in place of the other constructors when a formatter rebuilds the object. Only five
-        /// values are restored, and every other field keeps its language default: 0, false or null.
-        /// The keys are literal strings that must equal the nameof keys in GetObjectData. Renaming
-        /// a property without changing the literal breaks reading, because GetString and GetInt32
-        /// throw when a key is absent. Assigning through the properties fires OnPropertyChanged
-        /// during deserialization.
+        /// Конструктор десериализации: все свойства, записанные GetObjectData (ViewModelBase)
         /// </summary>
         public ForvardSettingModel(SerializationInfo info, StreamingContext context)
         {
-            DirStratetgy = info.GetString("DirStratetgy");
-            HistoryTest = info.GetInt32("HistoryTest");
-            HistoryTestType = info.GetString("HistoryTestType");
-            RealTest = info.GetInt32("RealTest");
-            RealTestType = info.GetString("RealTestType");
+            GetSerializable(info, context);
         }
 
-        /// <summary>
-        /// Writes the same five values the serialization constructor reads. Adding a value here
-        /// needs a matching read there, or it is silently dropped when the object is read back. A
-        /// new property name changes the key, so data already stored under the old key can no
-        /// longer be read.
-        /// </summary>
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            info.AddValue(nameof(DirStratetgy), DirStratetgy);
-            info.AddValue(nameof(HistoryTest), HistoryTest);
-            info.AddValue(nameof(HistoryTestType), HistoryTestType);
-            info.AddValue(nameof(RealTest), RealTest);
-            info.AddValue(nameof(RealTestType), RealTestType);
+            base.GetObjectData(info, context);
         }
 
         #endregion

@@ -12,6 +12,7 @@ namespace BelbeNor.CommonSettings.Forvard
     /// name.
     /// </summary>
     [Serializable]
+    [KnownType(typeof(List<UserParamModel>))]
     public class OptimizationSettingModel : ViewModelBase, ISerializable
     {
 
@@ -294,24 +295,16 @@ namespace BelbeNor.CommonSettings.Forvard
         }
 
         /// <summary>
-        /// Restores nothing, so an object rebuilt by a formatter has every field at its default: 0,
-        /// false and null, including a null UserParam. Reading values here requires GetObjectData
-        /// to write them under the same keys.
+        /// Конструктор десериализации: все свойства, записанные GetObjectData (ViewModelBase)
         /// </summary>
         public OptimizationSettingModel(SerializationInfo info, StreamingContext context)
         {
-
+            GetSerializable(info, context);
         }
 
-        /// <summary>
-        /// Adds no values, so a serialized copy carries none of these settings. Any key added here
-        /// needs a matching read in the constructor above.
-        /// </summary>
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-
+            base.GetObjectData(info, context);
         }
-
-
     }
 }

@@ -132,7 +132,6 @@ namespace TerminalZenravo.View.MainSettingWizard
         #region Обработчик кнопки применения и закрытия
         private void BtnSave_Click(object sender, RoutedEventArgs e)
         {
-            GridWizard.Children.Clear();
             MainSettingsStore.Save(_settings, MainSettingsStore.PathSetting);
             Close();
         }

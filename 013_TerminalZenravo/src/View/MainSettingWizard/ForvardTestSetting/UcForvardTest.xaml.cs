@@ -229,6 +229,26 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             {
                 _main.LogError.ErrorCreate("Ошибка конвертации FactorRecovery : " + e);
             }
+            var forvard = _mainSettingsModel.ForvardSetting;
+            forvard.IsSaveTrades = ChbxSaveDeals.IsChecked == true;
+            forvard.HistoryTest = (int)TxbxTestHistory.Value;
+            forvard.HistoryTestType = CmbxTypeTestHistory.SelectedIndex.ToString();
+            forvard.RealTest = (int)TxbxTestReal.Value;
+            forvard.RealTestType = CmbxTypeTestReal.SelectedIndex.ToString();
+            forvard.IsFinalResultNormaFromMaxweight = ChbxIsFinalResultNormaFromMaxweight.IsChecked == true;
+            forvard.YearProfitPercents = TxbxProfit.Value;
+            forvard.YearProfitPercentsWeight = TxbxProfitWeight.Value;
+            forvard.KoefSharp = TxbxKoefSharp.Value;
+            forvard.KoefSharpWeight = TxbxKoefSharpWeight.Value;
+            forvard.Deals = (int)TxbxDeals.Value;
+            forvard.DealsWeight = TxbxDealsWeight.Value;
+            forvard.ProfitDealPercents = TxbxDealsProfit.Value;
+            forvard.ProfitDealPercentsWeight = TxbxDealsProfitWeight.Value;
+            forvard.DrowDawn = TxbxDd.Value;
+            forvard.DrowDawnWeight = TxbxDdtWeight.Value;
+            forvard.AvgProfitLoss = TxbxAvgProfitPercents.Value;
+            forvard.AvgProfitLossWeight = TxbxAvgProfitPercentsWeight.Value;
+            forvard.FactorRecovery = TxbxFactorRecovery.Value;
             _mainSettingsModel.ForvardSetting.FactorRecoveryWeight = Convert.ToDouble(TxbxFactorRecoveryWeight.Text);
 
             try

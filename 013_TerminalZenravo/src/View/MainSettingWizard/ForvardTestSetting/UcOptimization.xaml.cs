@@ -230,12 +230,29 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             }
         }
 
-        /// <summary>
-        /// The control values are never read back, so edits on this page are not saved into the
-        /// model.
-        /// </summary>
         private void Save()
         {
+            var setting = _mainSettingsModel.OptimizationSetting;
+            setting.IsFinalResultNormaFromMaxweight = ChbxIsFinalResultNormaFromMaxweight.IsChecked == true;
+            setting.YearProfitPercents = TxbxProfit.Value;
+            setting.YearProfitPercentsWeight = TxbxProfitWeight.Value;
+            setting.KoefSharp = TxbxKoefSharp.Value;
+            setting.KoefSharpWeight = TxbxKoefSharpWeight.Value;
+            setting.Deals = (int)TxbxDeals.Value;
+            setting.DealsWeight = TxbxDealsWeight.Value;
+            setting.ProfitDealPercents = TxbxDealsProfit.Value;
+            setting.ProfitDealPercentsWeight = TxbxDealsProfitWeight.Value;
+            setting.DrowDawn = TxbxDd.Value;
+            setting.DrowDawnWeight = TxbxDdtWeight.Value;
+            setting.AvgProfitLoss = TxbxAvgProfitPercents.Value;
+            setting.AvgProfitLossWeight = TxbxAvgProfitPercentsWeight.Value;
+            setting.FactorRecovery = TxbxFactorRecovery.Value;
+            setting.FactorRecoveryWeight = TxbxFactorRecoveryWeight.Value;
+            setting.ProfitFactor = TxbxProfitFacor.Value;
+            setting.ProfitFactorWeight = TxbxProfitFacorWeight.Value;
+            setting.CountThreads = (int)TxbxCountTrheads.Value;
+            setting.NameScript = CmbxSelectScriptStatistic.SelectedItem as string ?? setting.NameScript;
+            setting.UserParam = _names?.Select((name, i) => new UserParamModel { Name = name.Text, MaxValue = _values[i].Value, Weight = _weights[i].Value }).ToList() ?? setting.UserParam;
             MainSettingsStore.Save(_mainSettingsModel, MainSettingsStore.PathSetting);
         }
 
@@ -248,7 +265,6 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
         {
             try
             {
-                // The defaults are only shown. Nothing is written back to the settings.
                 var userParam = new OptimizationSettingModel();
 
                 _addGrids.Clear();

@@ -46,9 +46,22 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTestingSetting
 
         private void LoadSetting()
         {
-            // One-way copy from the settings into the check boxes; Save does not write them back.
-            ChbxUsePrivateComis.IsChecked = _mainSettingsModel.ComisTestSetting.UsePrivateComis;
-            ChbxUsePrivateSliping.IsChecked = _mainSettingsModel.ComisTestSetting.UsePrivateSliping;            
+            var test = _mainSettingsModel.TestingSetting;
+            var comis = _mainSettingsModel.ComisTestSetting;
+            ChbxUseSaveTimeFrame.IsChecked = test.UseSaveTimeFrame;
+            TxbxStartCandleForTest.Value = test.StartCandleForTest;
+            TxbxCountCandleVisible.Value = test.CountCandleVisibleOnChart;
+            ChbxVisibleStepTesting.IsChecked = test.IsVisibleStepTesing;
+            TxbxRiskFeeRate.Value = test.RiskFeeRate;
+            ChbxUseTestComiss.IsChecked = comis.UseTestComiss;
+            TxbxKomissOneContract.Value = comis.ComissOneContract;
+            ChbxUsePrivateComis.IsChecked = comis.UsePrivateComis;
+            ChbxUseTestSlippage.IsChecked = comis.UseTestSlippage;
+            TxbxSlippage.Value = comis.Slippage;
+            ChbxUsePrivateSliping.IsChecked = comis.UsePrivateSliping;
+            ChbxUseRepo.IsChecked = comis.IsUseRepo;
+            TxbxRepo.Value = comis.RepoRate;
+            ChbxLockInstr.IsChecked = comis.IsUseLockSymbol;
             TxbxStartCandleForTest.IsZeroEnable = false;
             TxbxCountCandleVisible.IsZeroEnable = false;
             TxbxKomissOneContract.IsZeroEnable = false;
@@ -63,13 +76,29 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTestingSetting
         #region CloseUcInstrForTesting - Закрытие SettingsWindow
         private void CloseUcTrading()
         {
+            Save();
+            _main.ReloaderControlMainSetting();
         }
         #endregion
 
         #region Обработчик кнопки сохранения и применения настроек и закрытия окна
         private void Save()
         {
-           
+            var test = _mainSettingsModel.TestingSetting;
+            var comis = _mainSettingsModel.ComisTestSetting;
+            test.UseSaveTimeFrame = ChbxUseSaveTimeFrame.IsChecked == true;
+            test.StartCandleForTest = (int)TxbxStartCandleForTest.Value;
+            test.CountCandleVisibleOnChart = (int)TxbxCountCandleVisible.Value;
+            test.IsVisibleStepTesing = ChbxVisibleStepTesting.IsChecked == true;
+            test.RiskFeeRate = TxbxRiskFeeRate.Value;
+            comis.UseTestComiss = ChbxUseTestComiss.IsChecked == true;
+            comis.ComissOneContract = TxbxKomissOneContract.Value;
+            comis.UsePrivateComis = ChbxUsePrivateComis.IsChecked == true;
+            comis.UseTestSlippage = ChbxUseTestSlippage.IsChecked == true;
+            comis.Slippage = (int)TxbxSlippage.Value;
+            comis.UsePrivateSliping = ChbxUsePrivateSliping.IsChecked == true;
+            comis.IsUseRepo = ChbxUseRepo.IsChecked == true;
+            comis.RepoRate = TxbxRepo.Value;
         }
         #endregion
         #endregion

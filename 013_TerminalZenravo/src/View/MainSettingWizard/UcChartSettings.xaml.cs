@@ -48,6 +48,15 @@ namespace TerminalZenravo.View.MainSettingWizard
         private void LoadSetting()
         {
             // Zero is rejected as a candle count.
+            var chart = _mainSettingsModel.ChartModelSet;
+            TxbxCandleCount.Value = chart.CandelCount;
+            ChbxVisibleVolumeOnChart.IsChecked = chart.IsVisibleVolumeOnChart;
+            ChbxVisibleInfoTableRight.IsChecked = chart.IsVisibleInfoTableRight;
+            var colors = new[] { chart.ColorLongProfit, chart.ColorLongLoss, chart.ColorShortProfit, chart.ColorShortLoss };
+            var buttons = new[] { BtnProfitLong, BtnLossLong, BtnProfitShort, BtnLossShort };
+            for (int i = 0; i < buttons.Length; i++)
+                if (colors[i] != 0)
+                    buttons[i].Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)(colors[i] >> 24), (byte)(colors[i] >> 16), (byte)(colors[i] >> 8), (byte)colors[i]));
             TxbxCandleCount.IsZeroEnable = false;
 
             foreach (var child in new[] { BtnProfitLong, BtnLossLong, BtnProfitShort, BtnLossShort })
@@ -66,12 +75,28 @@ namespace TerminalZenravo.View.MainSettingWizard
         #region CloseUcTrading - Закрытие SettingsWindow
         private void CloseUcTrading()
         {
+            Save();
+            _main.ReloaderControlMainSetting();
         }
         #endregion
 
         #region Обработчик кнопки сохранения и применения настроек и закрытия окна
         private void Save()
         {
+            var chart = _mainSettingsModel.ChartModelSet;
+            chart.CandelCount = (int)TxbxCandleCount.Value;
+            chart.IsVisibleVolumeOnChart = ChbxVisibleVolumeOnChart.IsChecked == true;
+            chart.IsVisibleInfoTableRight = ChbxVisibleInfoTableRight.IsChecked == true;
+            chart.ColorLongProfit = ToArgb(BtnProfitLong);
+            chart.ColorLongLoss = ToArgb(BtnLossLong);
+            chart.ColorShortProfit = ToArgb(BtnProfitShort);
+            chart.ColorShortLoss = ToArgb(BtnLossShort);
+        }
+
+        private static int ToArgb(Button button)
+        {
+            var color = ((SolidColorBrush)button.Background).Color;
+            return color.A << 24 | color.R << 16 | color.G << 8 | color.B;
         }
         #endregion
         #endregion

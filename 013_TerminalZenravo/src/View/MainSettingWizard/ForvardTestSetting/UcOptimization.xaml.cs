@@ -53,9 +53,8 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
             {
                 CmbxSelectScriptStatistic.Items.Clear();
 
-                // Relative to the current directory, not the exe folder. If the directory is
-                // missing, this throws, the catch logs it, and the rest of loading is skipped.
-                var allFileName = Directory.GetFiles($"Scrypts\\").ToList();
+                // Relative to the current directory, not the exe folder; no folder - no files.
+                var allFileName = Directory.Exists("Scrypts") ? Directory.GetFiles($"Scrypts\\").ToList() : new List<string>();
 
                 if (allFileName.Count > 0)
                 {

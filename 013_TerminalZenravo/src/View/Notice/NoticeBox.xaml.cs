@@ -47,9 +47,8 @@ namespace TerminalZenravo.View.Notice
 		/// </summary>
 		private void BtnSingleRight_OnClick(object sender, RoutedEventArgs e)
 		{
-			// Items are modified inside the loop over SelectedItems; reordering the list can
-			// change the selection and throw during enumeration.
-			var selectedNoticeItems = DtgdSignals.SelectedItems;
+			// A copy is iterated: moving an item in the list changes the selection.
+			var selectedNoticeItems = DtgdSignals.SelectedItems.OfType<NoticeModel>().ToList();
 			foreach (NoticeModel selectedNoticeItem in selectedNoticeItems)
 			{
 				selectedNoticeItem.Status = NoticeModel.StatusType.Recevive;
@@ -66,7 +65,7 @@ namespace TerminalZenravo.View.Notice
 		/// </summary>
 		private void BtnSingleLeft_OnClick(object sender, RoutedEventArgs e)
 		{
-			var selectedNoticeItems = DtgdSignals.SelectedItems;
+			var selectedNoticeItems = DtgdSignals.SelectedItems.OfType<NoticeModel>().ToList();
 			foreach (NoticeModel selectedNoticeItem in selectedNoticeItems)
 			{
 				selectedNoticeItem.Status = NoticeModel.StatusType.Trash;

@@ -148,6 +148,8 @@ namespace TerminalZenravo
             // Инструменты хранилища и портфели, сохраненные при выходе
             StorageItem.LoadInstruments(PathStorageInstruments);
             DataRobotsRobotSolution.Portfels = new History().LoadPortfels(PathPortfels) ?? DataRobotsRobotSolution.Portfels;
+            // Инструменты IB TWS (настройки, страница IB TWS)
+            DataRobotsRobotSolution.ForeignInstrumentModelList = new History().LoadForeignInstruments(PathForeignInstruments);
             // Папки и стратегии списка стратегий (Терминал > Стратегии)
             DataRobotsRobotSolution.StratetgyFolderList = new History().LoadStratetgyFolders(PathStratetgies);
 
@@ -194,6 +196,7 @@ namespace TerminalZenravo
             AllTerminal.SaveTerminals();
             StorageItem.SaveInstruments(PathStorageInstruments);
             new History().SavePorfelsParams(DataRobotsRobotSolution.Portfels, PathPortfels);
+            new History().SaveForeignInstruments(DataRobotsRobotSolution.ForeignInstrumentModelList, PathForeignInstruments);
             new History().SaveStratetgyFolders(DataRobotsRobotSolution.StratetgyFolderList, PathStratetgies);
             AllTerminal.SaveCryptoProxy();
             DataRobotsRobotSolution.SaveRobots(_pathData);
@@ -657,6 +660,7 @@ namespace TerminalZenravo
 
         private string PathStorageInstruments => Path.Combine(_pathData, "StorageInstruments.xml");
         private string PathPortfels => Path.Combine(_pathData, "PortfelsParams.xml");
+        private string PathForeignInstruments => Path.Combine(_pathData, "ForeignInstruments.dat");
 
         /// <summary>
         /// Окно инструментов при закрытии прячется, меню показывает его снова

@@ -50,16 +50,16 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
         {
             try
             {
-                // With no connector entry or no classes, the method returns before anything is
-                // loaded, including the reconnect times and history depth. Save later writes
-                // whatever the empty controls hold.
-                if (_mainSettingsModel.TerminaltrCon == null || _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes.Count== 0)
-                    return;
-
                 ChbxAutoConnectTrCon.IsChecked = _mainSettingsModel.AutoConnectToTransaqConnector;
 
                 TxbxStartTimeReconnectTrCon.Text = _mainSettingsModel.StartTimeReconnectTransaqConnector;
                 TxbxStopTimeReconnectTrCon.Text = _mainSettingsModel.StopTimeReconnectTransaqConnector;
+                TxbxDeepHistory.Text = _mainSettingsModel.DepthHistory.ToString();
+                ChbxDontLoadHistoryTicks.IsChecked = _mainSettingsModel.DontLoadHistoryTicks;
+
+                // With no connector entry or no classes there are no instruments to show
+                if (_mainSettingsModel.TerminaltrCon == null || _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes.Count== 0)
+                    return;
 
                 TreeViewInstr = new List<TreeViewItem>();
 
@@ -93,9 +93,6 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
                     });
                 }
                 TrvAvalibleInstruments.ItemsSource = TreeViewAvalibleInstr;
-
-                TxbxDeepHistory.Text = _mainSettingsModel.DepthHistory.ToString();
-                ChbxDontLoadHistoryTicks.IsChecked = _mainSettingsModel.DontLoadHistoryTicks;
             }
             catch (Exception exception)
             {

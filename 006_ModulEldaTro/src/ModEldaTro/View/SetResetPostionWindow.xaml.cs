@@ -450,8 +450,7 @@ namespace ModEldaTro.View
             // которые были добавлены при построении таблицы отчетов	    
             var newRobiteItem = _logicModuls.RemoveVirtualDealsFromTradeListBeforeSave(_robotsItem);
 
-            _history.SaveBaseRobotModel(newRobiteItem.BaseRobotModelList, _path, "Тип Модуля: " +
-                ((StratetgyItem)_robotsItem.Stratetgy).NameStratetgy);
+            _history.SaveSetResetPostion(newRobiteItem.BaseRobotModelList, _path, (string)XmlHistory.FileSetResetPostion);
         }
 
         #endregion
@@ -599,6 +598,8 @@ namespace ModEldaTro.View
                 // false, so nothing is saved.
                 if (Convert.ToBoolean(addNewContr.DialogResult)) 
                 {
+                    // the dialog may have given the robot its reserve logic: the robot trades through it
+                    _logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
                     _logicModuls.SetLogRobotOnandOff(ConstantLabels.SecuritySystemS.RECORD_OK, brm, false);
                     Save();
                 }
@@ -684,6 +685,8 @@ namespace ModEldaTro.View
                 return;
             }
 
+            // the dialog gave the robot its logic: the robot trades through it
+            _logicModuls.AddEvenForModuls(newBrm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)newBrm.ScriptRobot);
             TableItems.Add(newBrm);
 
             // подписка на общий лог
@@ -766,8 +769,8 @@ namespace ModEldaTro.View
                         ConstantLabels.SecuritySystemS.NOTIFICATION_OF_EVENT);
                     return;
                 }
-                // Clones are appended to the same list being iterated, and the loop bound is
-                // re-read on every pass.
+                // Clones are appended to the same list being iterated; they are unchecked, so
+                // each checked robot is copied once.
                 if (new DialogOkCancel(ConstantLabels.SecuritySystemS.COPY_CHECKED_ROW, ConstantLabels.SecuritySystemS.NOTIFICATION_OF_EVENT).Result ==
                     MessageBoxResult.OK)
                 {
@@ -780,6 +783,7 @@ namespace ModEldaTro.View
                             var brm = (BaseRobotModel)ConfigTermins.DeepClone(TableItems[i]);
 
                             brm.IsRun = false;
+                            brm.Check = false;
                             brm.CurPosition = 0.0;
                             brm.GuidRobotItem = Guid.NewGuid();
                             brm.EventBaseScript = new BaseEventScript();
@@ -816,6 +820,7 @@ namespace ModEldaTro.View
                     addNewContr.ShowDialog();
                     if (Convert.ToBoolean(addNewContr.DialogResult))
                     {
+                        _logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
                         _logicModuls.SetLogRobotOnandOff(ConstantLabels.SecuritySystemS.RECORD_OK, brm, false);
                         Save();
                     }

@@ -175,10 +175,10 @@ namespace ModulEldaTro.View
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Save()
         {
-            // Virtual deals are taken out of the trade lists before the catalog is written. The
-            // file is named after the strategy, so strategies with the same name share one file.
+            // Virtual deals are taken out of the trade lists before the catalog is written, to the
+            // file the module loads at start (ModEldaTro.Load).
             var catalog = _logicModuls.RemoveVirtualDealsFromTradeListBeforeSave(_robotsItem);
-            _history.SaveBaseRobotModel(catalog.BaseRobotModelList,_path, "RobotEldaTro\\To\\"+_robotsItem.Stratetgy.NameStratetgy +".rob");
+            _history.SaveBaseRobotModel(catalog.BaseRobotModelList,_path, (string)XmlHistory.FileRobotsCopyDeal);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -388,9 +388,8 @@ namespace ModulEldaTro.View
                 }
                 if (new DialogOkCancel("Make droblicate", "Warning").Result == MessageBoxResult.OK)
                 {
-                    // Copies appended during the loop are checked too, because they are deep
-                    // clones with Check set. The loop reads Count again on every pass, so they are
-                    // cloned once more, and it never ends while a checked copy keeps being added.
+                    // Copies are appended to the list being walked; they are unchecked, so each
+                    // checked robot is copied once.
                     for (int i = 0; i < TableItems.Count; i++)
                     {
                         if (!TableItems[i].Check)
@@ -403,6 +402,7 @@ namespace ModulEldaTro.View
                         robot = (BaseRobotModel)ConfigTermins.DeepClone(TableItems[i]);
                         robot.EventBaseScript = new BaseEventScript();
                         robot.IsRun = false;
+                        robot.Check = false;
                         robot.GuidRobotItem = Guid.NewGuid();
                         robot.OnAddCommonLog += SetCommonLogToForm;
                         robot.CurPosition = 0;

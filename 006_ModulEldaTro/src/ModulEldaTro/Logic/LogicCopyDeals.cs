@@ -782,22 +782,22 @@ namespace ModulEldaTro.Logic
         {
             // This method returns true when the order is taken as opening a position. It is always
             // true while copying without close detection. It is also true on a flat master
-            // position with an active order, and when a buy or sell sits inside a long or short
-            // balance at least as large as the order.
+            // position (no position row yet is flat too) with an active order, and when a buy or
+            // sell sits inside a long or short balance at least as large as the order.
             if (IsCopyDealsWithOutDetectedClose.ValueBool)
                 return true;
 
-            if (Math.Abs(masterPos.Balance) < CfgBelbeNor.MyEpsilon
+            if (Math.Abs(masterPos?.Balance ?? 0) < CfgBelbeNor.MyEpsilon
                 && order.Status == ConfigTermins.Active)
                 return true;
 
-            if (masterPos.Balance > 0
+            if (masterPos?.Balance > 0
                 && order.Operation == CfgModulEldaTro.Buy
                 && masterPos.Balance >= order.Quantity
                 && (order.Status == ConfigTermins.Active || order.Status == ConfigTermins.Performed))
                 return true;
 
-            if (masterPos.Balance < 0
+            if (masterPos?.Balance < 0
                 && order.Operation == CfgModulEldaTro.Sell
                 && Math.Abs(masterPos.Balance) >= order.Quantity
                 && (order.Status == ConfigTermins.Active || order.Status == ConfigTermins.Performed))

@@ -284,10 +284,11 @@ namespace ModulEldaTro.View
                 {
                     continue;
                 }
-                // The start is logged only on a transition from stopped to running. IsRun is set
-                // either way.
+                // The start is logged only on a transition from stopped to running, after IsRun is
+                // set, so the log call joins the robot to its terminal. IsRun is set either way.
                 if (!robot.IsRun)
                 {
+                    robot.IsRun = true;
                     _logicModuls.SetLogRobotOnandOff("btnStart_Click", robot, false);//щелкнули старт из панели
                 }
                 robot.IsRun = true;

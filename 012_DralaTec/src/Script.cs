@@ -1891,13 +1891,14 @@ namespace DralaTec
         public void ChangeParamOptimization(ParamOptimization param)
         {
             // The value is assigned to the script field or property named NameVariable. A field of type
-            // ParamOptimization takes the parameter itself, other fields take its value of their type.
+            // ParamOptimization, or one that holds a ParamOptimization, takes the parameter itself,
+            // other fields take its value of their type.
             var field = GetType().GetField(param.NameVariable);
             var property = field == null ? GetType().GetProperty(param.NameVariable) : null;
             var type = field?.FieldType ?? property?.PropertyType;
             if (type == null) return;
             object value;
-            if (type == typeof(ParamOptimization)) value = param;
+            if (type == typeof(ParamOptimization) || (field != null ? field.GetValue(this) : property.GetValue(this, null)) is ParamOptimization) value = param;
             else if (type == typeof(int)) value = param.ValueInt;
             else if (type == typeof(double)) value = param.Value;
             else if (type == typeof(bool)) value = param.ValueBool;

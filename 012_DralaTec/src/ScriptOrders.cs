@@ -218,7 +218,7 @@ namespace DralaTec
                     : IsSent(trade.CloseTradeModel?.Quantity, trade.CloseTradeModel?.Kill, trade.CloseTradeModel?.Status, trade.CloseTradeModel?.SignalPrice, price)))
                 return;
             if (lot <= 0)
-                lot = Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon ? Math.Abs(pos.Pos) : trade?.OpenTradeModel?.Quantity ?? trade?.OpenStopOrderTradeModel?.Quantity ?? 0;
+                lot = Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon ? Math.Abs(pos.Pos) : trade?.OpenTradeModel?.Quantity > 0 ? trade.OpenTradeModel.Quantity : trade?.OpenStopOrderTradeModel?.Quantity ?? 0;
 
             var inn = tralling ?? CreateCommand(command, bar, comment, add);
             inn.NameSignalOrCommand = command.ToString();

@@ -17,12 +17,14 @@ namespace Tests.DralaTecTests
         class ObjectParamScript : Script
         {
             public object Hold = new ParamOptimization(1d, 1d, 3d, 1d, "Hold");
+            // флажок не оптимизируется: каждый проход оставляет его своим
+            public ParamOptimization Enter = new ParamOptimization(true, "Enter");
             IPosition _pos;
             int _entry;
 
             public override void Execute()
             {
-                if (_pos == null)
+                if (_pos == null && Enter.ValueBool)
                 {
                     _pos = BuyAtMarket(IndexBar, 1, "in");
                     _entry = IndexBar;
@@ -47,6 +49,19 @@ namespace Tests.DralaTecTests
             }
         }
 
+        // Лимитная заявка входа исполняется на следующих барах: скрипт видит позицию на каждом баре
+        class LimitEntryScript : Script
+        {
+            public readonly System.Collections.Generic.List<double> Seen = new System.Collections.Generic.List<double>();
+
+            public override void Execute()
+            {
+                Seen.Add(MarketPosition);
+                if (IndexBar == 0)
+                    BuyAtLimit(IndexBar, 95, 2, "in");
+            }
+        }
+
         static BaseRobotModel Robot(Script script, params double[] closes)
         {
             var fin = new FinInfoInstrument { Seccode = "SBER", ClassCode = "TQBR", Candles = new CandlesSeries() };
@@ -63,7 +78,7 @@ namespace Tests.DralaTecTests
         {
             var robot = Robot(new ObjectParamScript(), 100, 112, 105, 95, 90, 140);
             var list = LogicTestParamOptimization.GetParamSystem(robot);
-            list.Single().IsOptimization = true;
+            list.Single(p => p.Name == "Hold").IsOptimization = true;
             var test = new NewLogicHistoryTest(null, false, null, null);
 
             test.StratOptimisation(null, null, list, 0, robot);
@@ -83,6 +98,16 @@ namespace Tests.DralaTecTests
             var deal = robot.StatisticRobot.TradeDealsList.Single();
             Assert.Equal(2, deal.Quantity);
             Assert.Equal((90 - 110) * 2, deal.ProfitLoss, 6);
+        }
+
+        [Fact]
+        public void LimitEntryFilledOnALaterBar_IsInTheScriptsMarketPosition()
+        {
+            var script = new LimitEntryScript();
+
+            new NewLogicHistoryTest(null, false, null, null).StartTestLogic(null, null, Robot(script, 100, 100, 90, 90));
+
+            Assert.Equal(new[] { 0.0, 0, 2, 2 }, script.Seen);
         }
     }
 }

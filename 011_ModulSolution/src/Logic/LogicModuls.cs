@@ -283,6 +283,7 @@ namespace ModulSolution.Logic
                         SetCandles(brm, terminal);
                     if (brm.ScriptRobot is ModulScriptModel)
                         SetModulData(brm, terminal);
+                    brm.ScriptRobot.SetMarketPosition();
                     brm.ScriptRobot.Execute();
                 }
                 catch (Exception ex)

@@ -139,10 +139,14 @@ namespace ModulSolution.Logic
                 }
                 else
                     for (int i = 0; i < listOpt.Count; i++)
-                        script.ChangeParamOptimization(new ParamOptimization
+                    {
+                        // параметр скрипта (флажок, строка, список) остается своим, меняется его значение
+                        var own = script.GetType().GetField(listOpt[i].Name)?.GetValue(script) as ParamOptimization;
+                        script.ChangeParamOptimization(new ParamOptimization(own ?? new ParamOptimization())
                         {
                             NameVariable = listOpt[i].Name, Value = set[i], ValueInt = (int)set[i]
                         });
+                    }
                 StartTestLogic(wokerOptimization, perTest, robotOptim);
                 var stat = robotOptim.StatisticRobot;
                 reports.Add(new ReportOptimModel
@@ -237,6 +241,8 @@ namespace ModulSolution.Logic
                     // свечи бара и следующей за ним: скрипт ставит заявки на следующий бар
                     robots[r].ScriptRobot.CandleCount = Math.Min(bar + 2, candles.Count);
                     robots[r].IndexBar = bar;
+                    // позиции скрипта - с исполнениями, пришедшими после его заявок
+                    robots[r].ScriptRobot.SetMarketPosition();
                     robots[r].ScriptRobot.Execute();
                     RaiseRecivedQuotes(r, candles[bar]);
                 }

@@ -7,8 +7,6 @@ using Adapter.Config;
 using BelbeNor.CommonSettings;
 using BelbeNor.CommonSettings.Notice;
 using BelbeNor.CommonSettings.TimeLimit;
-using Ets.Model.DataModel.NoticeSettingsModel.MusicSignalModels;
-using Ets.Service.Provider;
 using NLog;
 
 namespace TerminalZenravo.Logik
@@ -53,8 +51,10 @@ namespace TerminalZenravo.Logik
                             if (!response.StartsWith("OK"))
                                 LogError.Error("Уведомление " + typeNotice + ", SMS: " + response);
                         }));
+                var bot = _setting.TelegramNoticeSet;
                 if (channels.IsByTelegram)
-                    Try("Telegram", () => new TelegramMethod(_setting.TelegramNoticeSet.Token).SendMessage(text, _setting.TelegramNoticeSet));
+                    Try("Telegram", () => BelbeNor.CommonSettings.TelegramBot.SendingMessage.SendMessageTelegrammBot(false, bot.Token, bot.ChatId, text, typeNotice,
+                        bot.UseProxy, bot.Ip, bot.Port, bot.Login, bot.Password));
                 string sound = GetSoundPath(typeNotice);
                 if (channels.IsBySound && sound != "")
                     Try("звук", () => OnSound?.Invoke(sound));
@@ -82,17 +82,17 @@ namespace TerminalZenravo.Logik
         /// <summary>
         /// Файл звука, выбранный на странице звуков для этого типа уведомлений ("" - звук не выбран)
         /// </summary>
-        private static string GetSoundPath(string typeNotice)
+        private string GetSoundPath(string typeNotice)
         {
-            PathSetting signal = null;
-            if (typeNotice == ConfigTermins.NoticeConnect) signal = ConnectionSignal.Default;
-            else if (typeNotice == ConfigTermins.NoticeDisconnect) signal = DisconnectionSignal.Default;
-            else if (typeNotice == ConfigTermins.NoticeOpenPoz) signal = OpenPosTransactionSignal.Default;
-            else if (typeNotice == ConfigTermins.NoticeClosePoz) signal = ClosePosTransactionSignal.Default;
-            else if (typeNotice == ConfigTermins.NoticeChangeOrder) signal = ChangeOrderSignal.Default;
-            else if (typeNotice == ConfigTermins.NoticeSignalFromScript) signal = ScriptSignalSignal.Default;
-            else if (typeNotice == ConfigTermins.NoticeTransaction) signal = TransactionEndSignal.Default;
-            return signal != null && signal.Path == FolderType.PathToFile ? signal.PathFile : "";
+            var music = _setting.MusicNoticeSet;
+            if (typeNotice == ConfigTermins.NoticeConnect) return music.ConnectPath;
+            if (typeNotice == ConfigTermins.NoticeDisconnect) return music.DisconnectPath;
+            if (typeNotice == ConfigTermins.NoticeOpenPoz) return music.OpenPosPath;
+            if (typeNotice == ConfigTermins.NoticeClosePoz) return music.ClosePosPath;
+            if (typeNotice == ConfigTermins.NoticeChangeOrder) return music.ChangePath;
+            if (typeNotice == ConfigTermins.NoticeSignalFromScript) return music.SignalFromScriptPath;
+            if (typeNotice == ConfigTermins.NoticeTransaction) return music.TransactionPath;
+            return "";
         }
 
         private static void SendMail(EmailNotice mail, string subject, string text)

@@ -11,8 +11,6 @@ using BelbeNor.CommonSettings.Notice;
 using BelbeNor.CommonSettings.TimeLimit;
 using DralaTec.Config;
 using DralaTec.Model;
-using Ets.Model.DataModel.NoticeSettingsModel.MusicSignalModels;
-using Ets.Service.Provider;
 using LocalServers;
 using NLog;
 using NLog.Config;
@@ -64,6 +62,7 @@ namespace Tests.TerminalZenravoTests
                 EmailNoticeSet = new EmailNotice { MailServer = "127.0.0.1", MailPort = port, MailFrom = "robot@example.org", MailTo = "trader@example.org" },
                 SmsNoticeSet = new SmsSignalNotice { Login = "user", Password = "pwd", NumberPhone = phone },
                 TelegramNoticeSet = new TelegramNotice { Token = "123:abc", ChatId = "42" },
+                MusicNoticeSet = new MusicSignalNotice { SignalFromScriptPath = Path.Combine(_dir, "alert.wav") },
                 TxtNoticeSet = new TxtxNoticeModel
                 {
                     IsWriteSignalToFile = true, PathToSave = _dir, FormatSignal = "{SYMBOL};{ACTION};{PRICE}",
@@ -76,8 +75,6 @@ namespace Tests.TerminalZenravoTests
         [Fact]
         public void ScriptAlertReachesEveryChannelThatIsOnThoughTheMailFails()
         {
-            ScriptSignalSignal.Default.Path = FolderType.PathToFile;
-            ScriptSignalSignal.Default.PathFile = Path.Combine(_dir, "alert.wav");
             var sender = new NoticeSender(Setting(new SettingNoticesModel
             {
                 Name = ConfigTermins.NoticeSignalFromScript, IsByMail = true, IsBySms = true, IsByTelegram = true, IsBySound = true, IsByMessage = true
@@ -99,7 +96,7 @@ namespace Tests.TerminalZenravoTests
             Assert.Equal(new[] { "SBER;Buy;250.5" }, File.ReadAllLines(Path.Combine(_dir, "Signals.txt")));
             Assert.Contains("SBER Buy 250.5 вход", Assert.Single(_sms.Sent));
             Assert.Contains("SBER Buy 250.5", Assert.Single(_telegram.Sent).Text);
-            Assert.Equal(new[] { ScriptSignalSignal.Default.PathFile }, sounds);
+            Assert.Equal(new[] { Path.Combine(_dir, "alert.wav") }, sounds);
             Assert.Equal(new[] { ConfigTermins.NoticeSignalFromScript }, messages);
             Assert.Contains(_errors.Logs, l => l.Contains("почта") && l.Contains("SmtpException"));
         }
@@ -107,7 +104,6 @@ namespace Tests.TerminalZenravoTests
         [Fact]
         public void SmsGatewayErrorAnswerIsLoggedAndAnUnsetSoundIsNotPlayed()
         {
-            ConnectionSignal.Default.Path = FolderType.Defaults;
             var sender = new NoticeSender(Setting(new SettingNoticesModel { Name = ConfigTermins.NoticeConnect, IsBySms = true, IsBySound = true }, ""));
             var sounds = new List<string>();
             sender.OnSound += sounds.Add;

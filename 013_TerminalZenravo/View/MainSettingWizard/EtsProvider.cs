@@ -15,41 +15,6 @@ namespace Ets.Service.Provider
         PathToFile,
         PathToFolder
     }
-
-    /// <summary>
-    /// Путь к файлу или папке, который запоминает страница настроек
-    /// </summary>
-    public class PathSetting
-    {
-        public FolderType Path { get; set; }
-        public string PathFile { get; set; } = "";
-        public string PathFolder { get; set; } = "";
-    }
-
-    /// <summary>
-    /// Выгрузка хранилища истории в csv
-    /// </summary>
-    public static class HistoryStorageSetting
-    {
-        public static PathSetting Default { get; } = new PathSetting();
-    }
-
-}
-
-namespace Ets.Model.DataModel.NoticeSettingsModel.MusicSignalModels
-{
-    using Ets.Service.Provider;
-
-    /// <summary>
-    /// Звуки уведомлений по событиям
-    /// </summary>
-    public static class ConnectionSignal { public static PathSetting Default { get; } = new PathSetting(); }
-    public static class DisconnectionSignal { public static PathSetting Default { get; } = new PathSetting(); }
-    public static class OpenPosTransactionSignal { public static PathSetting Default { get; } = new PathSetting(); }
-    public static class ClosePosTransactionSignal { public static PathSetting Default { get; } = new PathSetting(); }
-    public static class ChangeOrderSignal { public static PathSetting Default { get; } = new PathSetting(); }
-    public static class ScriptSignalSignal { public static PathSetting Default { get; } = new PathSetting(); }
-    public static class TransactionEndSignal { public static PathSetting Default { get; } = new PathSetting(); }
 }
 
 namespace Ets.Model.DataModel.NoticeSettingsModel.SmsSignalModels

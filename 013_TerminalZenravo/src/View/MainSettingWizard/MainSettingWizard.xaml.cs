@@ -156,6 +156,13 @@ namespace TerminalZenravo.View.MainSettingWizard
             else if (e.NewValue == TrvHistoryStorage) page = new UcStoragesSetting(_settings, this, _allTerminals);
             else if (e.NewValue == TrvSourceData) page = new UcSourceDataSetting(_settings, this);
             else if (e.NewValue == TrvProxy) page = new ProxySetting.PorxySetting(_settings, this);
+            else if (e.NewValue == TrvNotice) page = new UcNoticeSetting.UcWizardMainSettingNotices(_settings, this);
+            else if (e.NewValue == TrvNoticeEmail) page = new UcNoticeSetting.UcWizardNoticeEmailSignal(_settings, this);
+            else if (e.NewValue == TrvNoticeSms) page = new UcNoticeSetting.UcWizardNoticeSmsSignal(_settings, this);
+            else if (e.NewValue == TrvNoticeTelegram) page = new UcNoticeSetting.UcWizardNoticeTelegramSignal(_settings, this);
+            else if (e.NewValue == TrvNoticeMusic) page = new UcNoticeSetting.UcWizardNoticeMusicSignal(_settings, this);
+            else if (e.NewValue == TrvNoticeTxt) page = new UcNoticeSetting.UcWizardNoticeTxt(_settings, this);
+            else if (e.NewValue == TrvTrading) page = new UcTradingSetting.UcTrading(_settings, this, _allTerminals);
             if (page == null)
                 return;
             UcSettings.Add(page);

@@ -53,10 +53,9 @@ namespace TerminalZenravo.View.MainSettingWizard.SourceDataSetting
         /// </summary>
         private void LoadSetting()
         {
-            // Any flag other than PathToFile, including Defaults, shows the stored folder path.
-            TxbxPathHistoryStorageToCsv.Text = HistoryStorageSetting.Default.Path.Equals(FolderType.PathToFile)
-                ? FormLoader.CheckingLoadFile(HistoryStorageSetting.Default.PathFile)
-                : FormLoader.CheckingLoadDirectory(HistoryStorageSetting.Default.PathFolder);
+            // Путь к котировкам из настроек (DataSourceSetting.PathSave): файл или папка, которые есть
+            var path = _mainSettingsModel.DataSourceSetting.PathSave;
+            TxbxPathHistoryStorageToCsv.Text = FormLoader.CheckingLoadFile(path) != "" ? path : FormLoader.CheckingLoadDirectory(path);
         }
 
         /// <summary>
@@ -83,26 +82,9 @@ namespace TerminalZenravo.View.MainSettingWizard.SourceDataSetting
         /// </summary>
         private void Save()
         {
-            // For an empty box only the folder is refreshed. PathFile keeps its previous value,
-            // but it is ignored while the flag is Defaults.
-            if (TxbxPathHistoryStorageToCsv.Text == "")
-            {
-                HistoryStorageSetting.Default.Path = FolderType.Defaults;
-                HistoryStorageSetting.Default.PathFolder =
-                    FormLoader.CheckingSaveDirectory(TxbxPathHistoryStorageToCsv);
-            }
-            else
-            {
-                // A non-empty text counts as a file only when CheckingSaveFile returns something.
-                // Otherwise it is saved as a folder.
-                HistoryStorageSetting.Default.Path =
-                    FormLoader.CheckingSaveFile(TxbxPathHistoryStorageToCsv) == ""
-                        ? FolderType.PathToFolder
-                        : FolderType.PathToFile;
-                HistoryStorageSetting.Default.PathFile = FormLoader.CheckingSaveFile(TxbxPathHistoryStorageToCsv);
-                HistoryStorageSetting.Default.PathFolder = FormLoader.CheckingSaveDirectory(TxbxPathHistoryStorageToCsv);
-            }
-
+            // Файл из поля, а если в поле не файл - папка ("" - такой папки нет)
+            var file = FormLoader.CheckingSaveFile(TxbxPathHistoryStorageToCsv);
+            _mainSettingsModel.DataSourceSetting.PathSave = file != "" ? file : FormLoader.CheckingSaveDirectory(TxbxPathHistoryStorageToCsv);
         }
 
         /// <summary>

@@ -80,6 +80,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         private void UcWizardNoticeEmailSignal_OnUnloaded(object sender, RoutedEventArgs e)
         {
             Save();
+            _main.ReloaderControlMainSetting();
         }
 
         /// <summary>

@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Ets.Model.DataModel.NoticeSettingsModel.MusicSignalModels;
 using Ets.Model.DataModel.SettingsTerminal;
-using Ets.Service.Provider;
 using Microsoft.Win32;
 using NLog;
 
@@ -15,9 +13,6 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
     /// </summary>
     public partial class UcWizardNoticeMusicSignal : UserControl
     {
-        /// <summary>
-        /// Kept from the constructor but not read by any member of this page.
-        /// </summary>
         private BelbeNor.CommonSettings.MainSettingsModel _mainSettingsModel;
 
         /// <summary>
@@ -57,33 +52,15 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         /// </summary>
         private void LoadSetting()
         {
-            // Each signal stores both a file path and a folder path, and the Path flag picks which
-            // one is shown. Any value other than PathToFile, including Defaults, falls back to the
-            // folder.
-            TxbxMusicConnectPath.Text = ConnectionSignal.Default.Path.Equals(FolderType.PathToFile)
-                ? FormLoader.CheckingLoadFile(ConnectionSignal.Default.PathFile)
-                : FormLoader.CheckingLoadDirectory(ConnectionSignal.Default.PathFolder);
-            TxbxMusicDisconnectPath.Text = DisconnectionSignal.Default.Path.Equals(FolderType.PathToFile)
-                ? FormLoader.CheckingLoadFile(DisconnectionSignal.Default.PathFile)
-                : FormLoader.CheckingLoadDirectory(DisconnectionSignal.Default.PathFolder);
-            TxbxMusicOpenPosPath.Text = OpenPosTransactionSignal.Default.Path.Equals(FolderType.PathToFile)
-                ? FormLoader.CheckingLoadFile(OpenPosTransactionSignal.Default.PathFile)
-                : FormLoader.CheckingLoadDirectory(OpenPosTransactionSignal.Default.PathFolder);
-            TxbxMusicClosePosPath.Text = ClosePosTransactionSignal.Default.Path.Equals(FolderType.PathToFile)
-                ? FormLoader.CheckingLoadFile(ClosePosTransactionSignal.Default.PathFile)
-                : FormLoader.CheckingLoadDirectory(ClosePosTransactionSignal.Default.PathFolder);
-            TxbxMusicChangeOrderPath.Text = ChangeOrderSignal.Default.Path.Equals(FolderType.PathToFile)
-                ? FormLoader.CheckingLoadFile(ChangeOrderSignal.Default.PathFile)
-                : FormLoader.CheckingLoadDirectory(ChangeOrderSignal.Default.PathFolder);
-
-            // The script-signal row is filled before the change-order row here, but the order does
-            // not matter because each row is independent.
-            TxbxMusicSignalFromScriptPath.Text = ScriptSignalSignal.Default.Path.Equals(FolderType.PathToFile)
-                ? FormLoader.CheckingLoadFile(ScriptSignalSignal.Default.PathFile)
-                : FormLoader.CheckingLoadDirectory(ScriptSignalSignal.Default.PathFolder);
-            TxbxMusicTransactionPath.Text = TransactionEndSignal.Default.Path.Equals(FolderType.PathToFile)
-                ? FormLoader.CheckingLoadFile(TransactionEndSignal.Default.PathFile)
-                : FormLoader.CheckingLoadDirectory(TransactionEndSignal.Default.PathFolder);
+            // Звуки уведомлений программы (NoticeSet.MusicNoticeSet); файла, которого больше нет, поле не показывает
+            var music = _mainSettingsModel.NoticeSet.MusicNoticeSet;
+            TxbxMusicConnectPath.Text = FormLoader.CheckingLoadFile(music.ConnectPath);
+            TxbxMusicDisconnectPath.Text = FormLoader.CheckingLoadFile(music.DisconnectPath);
+            TxbxMusicOpenPosPath.Text = FormLoader.CheckingLoadFile(music.OpenPosPath);
+            TxbxMusicClosePosPath.Text = FormLoader.CheckingLoadFile(music.ClosePosPath);
+            TxbxMusicChangeOrderPath.Text = FormLoader.CheckingLoadFile(music.ChangePath);
+            TxbxMusicSignalFromScriptPath.Text = FormLoader.CheckingLoadFile(music.SignalFromScriptPath);
+            TxbxMusicTransactionPath.Text = FormLoader.CheckingLoadFile(music.TransactionPath);
         }
 
         /// <summary>
@@ -289,65 +266,15 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         /// </summary>
         private void Save()
         {
-            // The mode has three outcomes. An empty box gives Defaults. If CheckingSaveFile yields
-            // "", the text is treated as a folder. Otherwise it is treated as a file.
-            ConnectionSignal.Default.Path = TxbxMusicConnectPath.Text == ""
-                ? FolderType.Defaults
-                : FormLoader.CheckingSaveFile(TxbxMusicConnectPath) == ""
-                    ? FolderType.PathToFolder
-                    : FolderType.PathToFile;
-            // Both PathFile and PathFolder are overwritten on every save. LoadSetting then relies
-            // on the Path flag to decide which of the two is shown.
-            ConnectionSignal.Default.PathFile = FormLoader.CheckingSaveFile(TxbxMusicConnectPath);
-            ConnectionSignal.Default.PathFolder = FormLoader.CheckingSaveDirectory(TxbxMusicConnectPath);
-
-            DisconnectionSignal.Default.Path = TxbxMusicDisconnectPath.Text == ""
-                ? FolderType.Defaults
-                : FormLoader.CheckingSaveFile(TxbxMusicDisconnectPath) == ""
-                    ? FolderType.PathToFolder
-                    : FolderType.PathToFile;
-            DisconnectionSignal.Default.PathFile = FormLoader.CheckingSaveFile(TxbxMusicDisconnectPath);
-            DisconnectionSignal.Default.PathFolder = FormLoader.CheckingSaveDirectory(TxbxMusicDisconnectPath);
-
-            OpenPosTransactionSignal.Default.Path = TxbxMusicOpenPosPath.Text == ""
-                ? FolderType.Defaults
-                : FormLoader.CheckingSaveFile(TxbxMusicOpenPosPath) == ""
-                    ? FolderType.PathToFolder
-                    : FolderType.PathToFile;
-            OpenPosTransactionSignal.Default.PathFile = FormLoader.CheckingSaveFile(TxbxMusicOpenPosPath);
-            OpenPosTransactionSignal.Default.PathFolder = FormLoader.CheckingSaveDirectory(TxbxMusicOpenPosPath);
-
-            ClosePosTransactionSignal.Default.Path = TxbxMusicClosePosPath.Text == ""
-                ? FolderType.Defaults
-                : FormLoader.CheckingSaveFile(TxbxMusicClosePosPath) == ""
-                    ? FolderType.PathToFolder
-                    : FolderType.PathToFile;
-            ClosePosTransactionSignal.Default.PathFile = FormLoader.CheckingSaveFile(TxbxMusicClosePosPath);
-            ClosePosTransactionSignal.Default.PathFolder = FormLoader.CheckingSaveDirectory(TxbxMusicClosePosPath);
-
-            ChangeOrderSignal.Default.Path = TxbxMusicChangeOrderPath.Text == ""
-                ? FolderType.Defaults
-                : FormLoader.CheckingSaveFile(TxbxMusicChangeOrderPath) == ""
-                    ? FolderType.PathToFolder
-                    : FolderType.PathToFile;
-            ChangeOrderSignal.Default.PathFile = FormLoader.CheckingSaveFile(TxbxMusicChangeOrderPath);
-            ChangeOrderSignal.Default.PathFolder = FormLoader.CheckingSaveDirectory(TxbxMusicChangeOrderPath);
-
-            ScriptSignalSignal.Default.Path = TxbxMusicSignalFromScriptPath.Text == ""
-                ? FolderType.Defaults
-                : FormLoader.CheckingSaveFile(TxbxMusicSignalFromScriptPath) == ""
-                    ? FolderType.PathToFolder
-                    : FolderType.PathToFile;
-            ScriptSignalSignal.Default.PathFile = FormLoader.CheckingSaveFile(TxbxMusicSignalFromScriptPath);
-            ScriptSignalSignal.Default.PathFolder = FormLoader.CheckingSaveDirectory(TxbxMusicSignalFromScriptPath);
-
-            TransactionEndSignal.Default.Path = TxbxMusicTransactionPath.Text == ""
-                ? FolderType.Defaults
-                : FormLoader.CheckingSaveFile(TxbxMusicTransactionPath) == ""
-                    ? FolderType.PathToFolder
-                    : FolderType.PathToFile;
-            TransactionEndSignal.Default.PathFile = FormLoader.CheckingSaveFile(TxbxMusicTransactionPath);
-            TransactionEndSignal.Default.PathFolder = FormLoader.CheckingSaveDirectory(TxbxMusicTransactionPath);
+            // Звук - файл из поля; поле без файла - звука нет
+            var music = _mainSettingsModel.NoticeSet.MusicNoticeSet;
+            music.ConnectPath = FormLoader.CheckingSaveFile(TxbxMusicConnectPath);
+            music.DisconnectPath = FormLoader.CheckingSaveFile(TxbxMusicDisconnectPath);
+            music.OpenPosPath = FormLoader.CheckingSaveFile(TxbxMusicOpenPosPath);
+            music.ClosePosPath = FormLoader.CheckingSaveFile(TxbxMusicClosePosPath);
+            music.ChangePath = FormLoader.CheckingSaveFile(TxbxMusicChangeOrderPath);
+            music.SignalFromScriptPath = FormLoader.CheckingSaveFile(TxbxMusicSignalFromScriptPath);
+            music.TransactionPath = FormLoader.CheckingSaveFile(TxbxMusicTransactionPath);
         }
     }
 }

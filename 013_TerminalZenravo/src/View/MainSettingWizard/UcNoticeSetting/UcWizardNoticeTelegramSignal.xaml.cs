@@ -71,8 +71,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         /// </summary>
         private void Save()
         {
-            // Every tester entry receives the same values. Proxy login and password are not
-            // written here, so their stored tester values stay as they were.
+            // Every tester entry receives the same values.
             foreach (var telegramTester in TestTelegramSignal.Default.TestersTelegramServerses)
             {
                 telegramTester.User = TxbxUserName.Text;
@@ -82,6 +81,8 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
                 telegramTester.CommandToken = TxbxPassword.Text;
                 telegramTester.ProxyIp = TxbxIp.Text;
                 telegramTester.ProxyPort = TxbxPort.Text;
+                telegramTester.ProxyLogin = TxbxLogin.Text;
+                telegramTester.ProxyPassword = TxbxPassword.Text;
                 telegramTester.UseProxy = ChbxUseProxy.IsChecked != null && ChbxUseProxy.IsChecked.Value;
                 telegramTester.Message = TxbxMessage.Text;
             }

@@ -40,6 +40,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
         private void UcTrading_OnUnloaded(object sender, RoutedEventArgs e)
         {
             Save();
+            _main.ReloaderControlMainSetting();
         }
 
         private void LoadSetting()

@@ -65,6 +65,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         private void UcWizardNoticeTxt_OnUnloaded(object sender, RoutedEventArgs e)
         {
             Save();
+            _main.ReloaderControlMainSetting();
         }
 
         private void Save()

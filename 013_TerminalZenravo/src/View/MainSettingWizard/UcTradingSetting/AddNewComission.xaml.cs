@@ -21,14 +21,14 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
         }
 
         /// <summary>
-        /// A null model gets a new one with a default rate of "0.045". For a non-null model only
-        /// the symbol is preselected.
+        /// A null model gets a new one with a default rate of "0.045"; a given model's values are shown.
         /// </summary>
         public AddNewComission(AllTerminals allTerminals, ComissionSettingModel comisModel)
         {
             _comisModel = comisModel;
 
             InitializeComponent();
+            CmbxSymbol.ItemsSource = allTerminals.GetSeccodeList();
 
             if (_comisModel == null)
             {
@@ -40,20 +40,21 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
             }
             else
             {
-                // Runs while CmbxSymbol has no items source, so the selection may not take.
                 CmbxSymbol.SelectedItem = _comisModel.Symbol;
+                TxbxComission.Text = _comisModel.Comission.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                TxbxMinComis.Text = _comisModel.MinComis.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                TxbxMaxComis.Text = _comisModel.MaxComis.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                TxbxRepo.Text = _comisModel.Repo.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             TxbxAccuracy.Text = _comisModel.Accuracy.ToString();
 
             CmbxClassCode.ItemsSource = Enum.GetValues(typeof(TypeCommission));;
 
-            // Always preselects TQBR and the rouble cap type, even when an existing model is being
-            // edited.
-            CmbxClassCode.SelectedValue = (TypeCommission)Enum.Parse(typeof(TypeCommission), "TQBR");
+            CmbxClassCode.SelectedValue = (TypeCommission)Enum.Parse(typeof(TypeCommission), _comisModel.ClassCode ?? "TQBR");
 
             CmbxMaxComisType.ItemsSource = Enum.GetValues(typeof(TypeForMaxCommission));
-            CmbxMaxComisType.SelectedItem = TypeForMaxCommission.Rub;
+            CmbxMaxComisType.SelectedItem = (TypeForMaxCommission)Enum.Parse(typeof(TypeForMaxCommission), _comisModel.MaxTypeComis ?? "Rub");
         }
 
         private void BtnCancel_OnClick(object sender, RoutedEventArgs e)

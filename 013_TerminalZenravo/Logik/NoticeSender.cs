@@ -55,8 +55,8 @@ namespace TerminalZenravo.Logik
                 if (channels.IsByTelegram)
                     Try("Telegram", () => BelbeNor.CommonSettings.TelegramBot.SendingMessage.SendMessageTelegrammBot(false, bot.Token, bot.ChatId, text, typeNotice,
                         bot.UseProxy, bot.Ip, bot.Port, bot.Login, bot.Password));
-                string sound = GetSoundPath(typeNotice);
-                if (channels.IsBySound && sound != "")
+                string sound = channels.IsBySound ? GetSoundPath(typeNotice) : "";
+                if (sound != "")
                     Try("звук", () => OnSound?.Invoke(sound));
                 if (channels.IsByMessage)
                     Try("сообщение", () => OnMessage?.Invoke(typeNotice, text));

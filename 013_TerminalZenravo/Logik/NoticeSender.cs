@@ -53,8 +53,10 @@ namespace TerminalZenravo.Logik
                             if (!response.StartsWith("OK"))
                                 LogError.Error("Уведомление " + typeNotice + ", SMS: " + response);
                         }));
+                var bot = _setting.TelegramNoticeSet;
                 if (channels.IsByTelegram)
-                    Try("Telegram", () => new TelegramMethod(_setting.TelegramNoticeSet.Token).SendMessage(text, _setting.TelegramNoticeSet));
+                    Try("Telegram", () => BelbeNor.CommonSettings.TelegramBot.SendingMessage.SendMessageTelegrammBot(false, bot.Token, bot.ChatId, text, typeNotice,
+                        bot.UseProxy, bot.Ip, bot.Port, bot.Login, bot.Password));
                 string sound = GetSoundPath(typeNotice);
                 if (channels.IsBySound && sound != "")
                     Try("звук", () => OnSound?.Invoke(sound));

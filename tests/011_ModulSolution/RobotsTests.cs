@@ -50,6 +50,8 @@ namespace Tests.ModulSolutionTests
             {
                 Last = Candles.Candles[IndexBar];
                 SeenMa = Ma.param.LinesIndicators[0].PriceSeries[IndexBar];
+                // сигнал повторяется на каждом запуске: пока его заявка стоит, живой робот ее не повторяет
+                BuyAtLimit(IndexBar, 90, 1, "in");
             }
         }
 
@@ -149,6 +151,7 @@ namespace Tests.ModulSolutionTests
             Assert.Equal(104, script.Last.Close);
             Assert.Equal(1, robot.IndexBar);
             Assert.Equal(103, script.SeenMa, 9);
+            Assert.Single(robot.TradeList);
         }
     }
 }

@@ -125,8 +125,8 @@ namespace ModulSolution.Logic
         }
 
         /// <summary>
-        /// Данные терминала для логики модуля: инструмент робота, время сервера, позиция счета по
-        /// инструменту и таблицы заявок, сделок и стоп-заявок
+        /// Данные терминала для логики модуля: инструмент робота, позиция счета по инструменту и
+        /// таблицы заявок, сделок и стоп-заявок
         /// </summary>
         private static void SetModulData(BaseRobotModel brm, AbstractTerminal terminal)
         {
@@ -139,7 +139,6 @@ namespace ModulSolution.Logic
             finInfo.Account = brm.Account;
             finInfo.ClientCode = brm.ClientCode;
             logic.FinInfo = finInfo;
-            logic.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode, IsRealAction = true };
             logic.Tables = new TableDataModel
             {
                 PositionShares = terminal.GetTablePositionShares()?.FirstOrDefault(p => p.Symbol == brm.Instrument && p.ClientCode == brm.ClientCode),
@@ -281,6 +280,8 @@ namespace ModulSolution.Logic
                     // робот модуля с таймфреймом получает его свечи, как робот стратегии
                     if (!(brm.ScriptRobot is ModulScriptModel) || brm.Timeframe > 0)
                         SetCandles(brm, terminal);
+                    // живой робот (модуля и стратегии): время сервера, счет; сигнал, чья сделка держится, не повторяется
+                    brm.ScriptRobot.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode, IsRealAction = true };
                     if (brm.ScriptRobot is ModulScriptModel)
                         SetModulData(brm, terminal);
                     brm.ScriptRobot.SetMarketPosition();

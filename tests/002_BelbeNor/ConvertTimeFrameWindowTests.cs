@@ -29,24 +29,35 @@ public class ConvertTimeFrameWindowTests : IDisposable
         storages.ImportHistoryFile(dump, null);
         var source = storages.SourceData.Single();
 
-        // окно: модель источника по его корневому ключу; тип "Minutes" (номер 1), период 5, без кластеров
-        var model = new DataSourceItemModel(source.ListRootKeys[source.Index], storages);
-        var tmp = model.TimeFrameListTest[model.Index];
-        var execute = new FinInfoInstrument(tmp.TestDataTimeFrame);
-        var series = storages.TimeFrameTransform.StartTimeFrameTransform(tmp, 1, 5, execute, false, 1000, 5);
-        var converted = new DataSourceItemModel { SeriesOfCandles = series.GetSeriesOfCandles() };
-        storages.SaveCandles(converted, model.Symbol, series.Candles, model.PriceStep, execute.TimeFrame.Period, execute.TimeFrame.Type);
-        new DataSource(storages).StartUsingDataSource("Add", converted, new SymbolDetailModel { Symbol = model.Symbol }, true);
+        // окно: модель источника по его корневому ключу; тип по номеру (1 - "Minutes"), период, стики; новый
+        // источник - с наборами источника, как у окна (WriteToFile, SetDataSource)
+        DataSourceItemModel ConvertInWindow(int typeIndex, int period, bool isStick)
+        {
+            var model = new DataSourceItemModel(source.ListRootKeys[source.Index], storages);
+            var tmp = model.TimeFrameListTest[model.Index];
+            var execute = new FinInfoInstrument(tmp.TestDataTimeFrame);
+            var series = storages.TimeFrameTransform.StartTimeFrameTransform(tmp, typeIndex, period, execute, isStick, 1000, 5);
+            var result = new DataSourceItemModel { ListRootKeys = model.ListRootKeys, Index = model.Index, SeriesOfCandles = series.GetSeriesOfCandles() };
+            storages.SaveCandles(result, model.Symbol, series.Candles, model.PriceStep, execute.TimeFrame.Period, execute.TimeFrame.Type);
+            new DataSource(storages).StartUsingDataSource("Add", result, new SymbolDetailModel { Symbol = model.Symbol }, true);
+            storages.RequestToStorage.SetAverageHistories();
+            return result;
+        }
+        ConvertInWindow(1, 5, false);
+        var converted = ConvertInWindow(1, 5, false);
+        ConvertInWindow(1, 5, true); // стики по 1000 свечей - не мельче минут источника
 
         Assert.Contains(converted, storages.SourceData);
         var restarted = new Storages { PathStorage = storages.PathStorage };
         restarted.LoadStorage();
+        Assert.Equal(new[] { "SBER_1000_Ticks.dump", "SBER_5.dump", "sber.dump" }, storages.SourceData.Select(s => Path.GetFileName(s.Link)).OrderBy(f => f, StringComparer.Ordinal));
+        Assert.Equal(storages.SourceData.Count, restarted.SourceData.Count);
         var fiveMinutes = restarted.SourceData.Single(s => s.PeriodTimeFrame == 5);
         var test = fiveMinutes.TimeFrameListTest[fiveMinutes.Index];
         Assert.Equal((5, "Minutes", "SBER_5.dump"), (test.TestDataTimeFrame.Period, test.TestDataTimeFrame.Type, Path.GetFileName(fiveMinutes.Link)));
         Assert.Equal(new[] { (100.0, 106.0, 99.0, 105.0, 50.0), (105.0, 107.0, 104.0, 106.0, 10.0) },
             test.Candles.Select(c => (c.Open, c.High, c.Low, c.Close, c.Volume)));
         Assert.Equal(new[] { new DateTime(2016, 3, 1, 10, 0, 0), new DateTime(2016, 3, 1, 10, 5, 0) }, test.Candles.Select(c => c.DateTime));
-        Assert.Equal(6, restarted.GetFinInfo(new SymbolDetailModel { Symbol = "SBER" }).Candles.Count);
+        Assert.Equal(new[] { 6, 6 }, new[] { storages, restarted }.Select(s => s.GetFinInfo(new SymbolDetailModel { Symbol = "SBER" }).Candles.Count));
     }
 }

@@ -480,11 +480,12 @@ namespace BelbeNor.Models
 
         /// <summary>
         /// Таймфрейм a мельче b: тип раньше в CfgBelbeNor.TypeTimeFrame (тики, секунды, минуты, дни...),
-        /// в одном типе - меньше период
+        /// в одном типе - меньше период; свечи из нескольких тиков (стики) - после месяцев
         /// </summary>
         private static bool IsFiner(TimeFrameItem a, TimeFrameItem b)
         {
-            var type = CfgBelbeNor.TypeTimeFrame.IndexOf(a?.Type) - CfgBelbeNor.TypeTimeFrame.IndexOf(b.Type);
+            Func<TimeFrameItem, int> rank = t => t?.Type == CfgBelbeNor.TypeTimeFrameTicks && t.Period > 1 ? CfgBelbeNor.TypeTimeFrame.Count : CfgBelbeNor.TypeTimeFrame.IndexOf(t?.Type);
+            var type = rank(a) - rank(b);
             return a != null && (type < 0 || type == 0 && a.Period < b.Period);
         }
 

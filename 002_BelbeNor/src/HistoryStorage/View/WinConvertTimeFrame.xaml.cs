@@ -56,7 +56,7 @@ namespace HistoryStorage.View {
         New = rootKey
       };
       _isStick = isStick;
-      // Периоды таймфрейма и его типы; выбраны период и тип источника
+      // Периоды таймфрейма и его типы; выбраны период и тип источника (тики - MilliSeconds)
       CmbxTimeFrame.ItemsSource = CfgStorages.TimeFrameList.Distinct().ToList();
       CmbxTimeFrame.SelectedItem = _model.PeriodTimeFrame;
 
@@ -64,7 +64,7 @@ namespace HistoryStorage.View {
         CmbxNewTypeCandle.Items.Add(item);
       }
       CmbxTypeTimeFrame.ItemsSource = _typeTimeFrames;
-      CmbxTypeTimeFrame.SelectedItem = _typeTimeFrames.FirstOrDefault(_model.TimeFrameListTest[_model.Index].TestDataTimeFrame.Type.StartsWith);
+      CmbxTypeTimeFrame.SelectedItem = _typeTimeFrames.FirstOrDefault(_model.TimeFrameListTest[_model.Index].TestDataTimeFrame.Type.StartsWith) ?? _typeTimeFrames[0];
 
 
       LblName.Content = string.Format("{0} - {1} - {2}", _model.Symbol, _model.TfShortDescription, _model.DescriptionDataSource);

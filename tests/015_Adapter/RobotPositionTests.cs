@@ -269,9 +269,10 @@ namespace Tests.AdapterTests
 
                 venue.TakeLimitLeg(limit);
 
-                // покупка 1 лота рыночного инструмента (2 лота лимитной позиции * 1/2) не ниже предложения
+                // покупка 1 лота рыночного инструмента (2 лота лимитной позиции * 1/2) не ниже предложения;
+                // сделка робота появляется раньше, чем ее заявка ушла и получила номер
                 TradesOpen hedge = null;
-                WaitFor(() => (hedge = robot.TradeList.ToArray().FirstOrDefault(t => t.Symbol == venue.Market)) != null);
+                WaitFor(() => (hedge = robot.TradeList.ToArray().FirstOrDefault(t => t.Symbol == venue.Market))?.OpenTradeModel.Number != null);
                 Assert.NotNull(hedge);
                 Assert.Equal((2.0, true), (limit.PositionTrade.Pos, limit.PositionTrade.IsShort));
                 // исполненная заявка лимитной ноги не открывает ее снова, пока ее сделка не пришла

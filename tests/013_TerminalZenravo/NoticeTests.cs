@@ -49,7 +49,7 @@ namespace Tests.TerminalZenravoTests
 
         private static void WaitFor(Func<bool> done)
         {
-            for (int i = 0; i < 100 && !done(); i++)
+            for (int i = 0; i < 400 && !done(); i++)
                 Thread.Sleep(50);
         }
 

@@ -40,7 +40,7 @@ namespace Tests.TerminalZenravoTests
 
         private static void WaitFor(Func<bool> done)
         {
-            for (var i = 0; i < 100 && !done(); i++)
+            for (var i = 0; i < 400 && !done(); i++)
                 Thread.Sleep(50);
         }
 

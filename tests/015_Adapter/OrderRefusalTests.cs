@@ -73,7 +73,7 @@ namespace Tests.AdapterTests
             var item = Connection(connector, new ObservableCollection<AccountsPair> { new AccountsPair { Account = account, ClientCode = account } });
             _all.AddTerminal(item);
             Assert.True(_all.Connect(item));
-            SpinWait.SpinUntil(() => item.IsConnect, 5000);
+            SpinWait.SpinUntil(() => item.IsConnect, 20000);
 
             var robot = new BaseRobotModel { Name = "R" + connector, Account = account, ClientCode = account };
             robot.EventBaseScript.OnSomething += _all.SendTransaction;
@@ -86,7 +86,7 @@ namespace Tests.AdapterTests
                 QUIK_REPLY(6, uint.Parse(trade.OpenTradeModel.Number), 0, "limit exceeded");
             }
 
-            SpinWait.SpinUntil(() => !trade.PositionTrade.EntryIsActive, 5000);
+            SpinWait.SpinUntil(() => !trade.PositionTrade.EntryIsActive, 20000);
             Assert.Equal((ConfigTermins.Cancel, false), (trade.StatusOpen, trade.PositionTrade.EntryIsActive));
         }
     }

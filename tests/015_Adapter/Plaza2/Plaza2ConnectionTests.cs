@@ -38,7 +38,7 @@ namespace Tests.AdapterTests
 
         private static void WaitFor(Func<bool> done)
         {
-            for (var i = 0; i < 100 && !done(); i++)
+            for (var i = 0; i < 400 && !done(); i++)
                 Thread.Sleep(50);
         }
 

@@ -121,6 +121,35 @@ namespace Adapter
         public abstract void SubScribeTickAndQuote(BaseRobotModel brm);
 
         /// <summary>
+        /// Номера транзакций, которые брокер не принял
+        /// </summary>
+        private readonly HashSet<string> _refused = new HashSet<string>();
+
+        protected void Refuse(string number)
+        {
+            lock (_refused) _refused.Add(number);
+        }
+
+        /// <summary>
+        /// Заявка робота, которой нет в таблице заявок: если брокер ее не принял, она снята и робот ее не ждет
+        /// </summary>
+        protected void SetRefused(OrderTradeModel model)
+        {
+            lock (_refused)
+                if (model?.Number != null && _refused.Contains(model.Number)) model.Status = ConfigTermins.Cancel;
+        }
+
+        /// <summary>
+        /// Заявка робота, которая не ушла брокеру (нет номера транзакции), снята: робот ее не ждет
+        /// </summary>
+        protected static void CancelUnsent(TradesOpen trade, OrderTradeModel order)
+        {
+            order.Status = ConfigTermins.Cancel;
+            if (order == trade.OpenTradeModel) trade.StatusOpen = order.Status;
+            else trade.StatusClose = order.Status;
+        }
+
+        /// <summary>
         /// Позиция робота (со знаком: покупка плюс, продажа минус) и позиции его скрипта по сделкам
         /// его заявок (GetPositionFromTradeList каждого коннектора)
         /// </summary>

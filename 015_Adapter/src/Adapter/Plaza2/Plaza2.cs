@@ -41,11 +41,6 @@ namespace Adapter.Plaza2
         private ru.micexrts.cgate.Publisher _publisher;
         private int _transId;
 
-        /// <summary>
-        /// Номера транзакций, которые биржа отвергла (ответ на сообщение с ненулевым кодом)
-        /// </summary>
-        private readonly System.Collections.Generic.HashSet<string> _refused = new System.Collections.Generic.HashSet<string>();
-
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Plaza2(string path)
         {
@@ -148,8 +143,7 @@ namespace Adapter.Plaza2
                     var reply = (ru.micexrts.cgate.message.DataMessage)msg;
                     if (System.Convert.ToInt32(reply["code"]) == 0)
                         break;
-                    lock (this._data)
-                        this._refused.Add(reply.UserId.ToString());
+                    this.Refuse(reply.UserId.ToString());
                     this.TerminalMessage(this, new MessageEventArgs { Message = "Plaza2: заявка " + reply.UserId + " отвергнута: " + reply["message"] });
                     this.ChangeTables();
                     break;
@@ -364,10 +358,8 @@ namespace Adapter.Plaza2
             if (order == null) return;
             if (number == null)
             {
-                // заявку, которая не ушла на биржу (нет подключения), робот не ждет
-                order.Status = Adapter.Config.ConfigTermins.Cancel;
-                if (order == trade.OpenTradeModel) trade.StatusOpen = order.Status;
-                else trade.StatusClose = order.Status;
+                // заявка не ушла на биржу (нет подключения)
+                CancelUnsent(trade, order);
                 return;
             }
             order.Number = number;
@@ -397,8 +389,7 @@ namespace Adapter.Plaza2
                     if (order == null)
                     {
                         // заявку, которую биржа отвергла, робот не ждет
-                        lock (this._data)
-                            if (model?.Number != null && this._refused.Contains(model.Number)) model.Status = Adapter.Config.ConfigTermins.Cancel;
+                        this.SetRefused(model);
                         continue;
                     }
                     model.Number = order.Number;

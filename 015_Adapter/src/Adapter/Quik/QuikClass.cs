@@ -39,11 +39,6 @@ namespace Adapter.Quik
         private int _transId;
 
         /// <summary>
-        /// Номера транзакций, которые trans2quik не принял
-        /// </summary>
-        private readonly HashSet<string> _refused = new HashSet<string>();
-
-        /// <summary>
         /// Подключение QUIK подключилось или отключилось (у каждого подключения свой терминал)
         /// </summary>
         public event Action<QuikItem> OnItemConnectionChanged;
@@ -109,7 +104,7 @@ namespace Adapter.Quik
             if (order != null && orderId > 0)
                 order.Number = orderId.ToString();
             if (error is int result && result != 0)
-                lock (_refused) _refused.Add(tid.ToString());
+                Refuse(tid.ToString());
             NotifyMessage("Quik: транзакция " + tid + ": " + msgError);
             ChangeTables();
         }
@@ -231,7 +226,7 @@ namespace Adapter.Quik
             if (QuikTerminals.SendOrder(paramOfTransaction) < 0)
             {
                 NotifyMessage("Quik: нет подключения для счета " + paramOfTransaction.Account + " " + paramOfTransaction.ClientCode);
-                lock (_refused) _refused.Add(paramOfTransaction.TrandId.ToString());
+                Refuse(paramOfTransaction.TrandId.ToString());
             }
             return paramOfTransaction.TrandId.ToString();
         }
@@ -254,8 +249,7 @@ namespace Adapter.Quik
                     if (order == null)
                     {
                         // транзакцию, которую trans2quik не принял, робот не ждет
-                        lock (_refused)
-                            if (model?.Number != null && _refused.Contains(model.Number)) model.Status = ConfigTermins.Cancel;
+                        SetRefused(model);
                         continue;
                     }
                     model.Number = order.Number;

@@ -352,10 +352,8 @@ namespace Adapter.TransaqConnector
             if (order == null) return;
             if (number == null)
             {
-                // заявку, которую сервер не принял (result success="false"), робот не ждет
-                order.Status = Adapter.Config.ConfigTermins.Cancel;
-                if (order == trade.OpenTradeModel) trade.StatusOpen = order.Status;
-                else trade.StatusClose = order.Status;
+                // сервер заявку не принял (result success="false")
+                CancelUnsent(trade, order);
                 return;
             }
             order.Number = number;

@@ -291,6 +291,24 @@ namespace TerminalZenravo
         }
 
         /// <summary>
+        /// Окно с полями rows под их подписями и кнопкой OK; true - значения приняты
+        /// </summary>
+        private bool AskValues(string title, params (string Label, Control Control)[] rows)
+        {
+            var ok = new Button { Content = "OK", IsDefault = true, Margin = new Thickness(0, 10, 0, 0) };
+            var panel = new StackPanel { Margin = new Thickness(10), MinWidth = 320 };
+            foreach (var row in rows)
+            {
+                panel.Children.Add(new TextBlock { Text = row.Label });
+                panel.Children.Add(row.Control);
+            }
+            panel.Children.Add(ok);
+            var window = new Window { Title = title, Content = panel, Owner = this, SizeToContent = SizeToContent.WidthAndHeight };
+            ok.Click += (s, a) => window.DialogResult = true;
+            return window.ShowDialog() == true;
+        }
+
+        /// <summary>
         /// Окно подключения криптобиржи: биржа (из тех, что знает AllTerminals), адрес API и пара
         /// ключей (Account - публичный ключ, ClientCode - секретный); подключение с ключом получает
         /// коннектор биржи
@@ -302,17 +320,7 @@ namespace TerminalZenravo
             var url = new TextBox { Text = item.Path ?? "" };
             var publicKey = new TextBox { Text = pair.Account ?? "" };
             var secretKey = new PasswordBox { Password = pair.ClientCode ?? "" };
-            var ok = new Button { Content = "OK", IsDefault = true, Margin = new Thickness(0, 10, 0, 0) };
-            var panel = new StackPanel { Margin = new Thickness(10), MinWidth = 320 };
-            foreach (var row in new (string Label, Control Control)[] { ("Биржа", exchange), ("Адрес API", url), ("Публичный ключ", publicKey), ("Секретный ключ", secretKey) })
-            {
-                panel.Children.Add(new TextBlock { Text = row.Label });
-                panel.Children.Add(row.Control);
-            }
-            panel.Children.Add(ok);
-            var window = new Window { Title = "Криптобиржа", Content = panel, Owner = this, SizeToContent = SizeToContent.WidthAndHeight };
-            ok.Click += (s, a) => window.DialogResult = true;
-            if (window.ShowDialog() != true || publicKey.Text == "")
+            if (!AskValues("Криптобиржа", ("Биржа", exchange), ("Адрес API", url), ("Публичный ключ", publicKey), ("Секретный ключ", secretKey)) || publicKey.Text == "")
                 return;
             item.TypeTerminal = (string)exchange.SelectedItem;
             item.Name = item.TypeTerminal + " " + publicKey.Text;
@@ -401,17 +409,8 @@ namespace TerminalZenravo
             var clientCode = new TextBox { Text = setting.ClientCode ?? "" };
             var timeframe = new TextBox { Text = setting.Timeframe.ToString() };
             var typeTimeframe = new ComboBox { ItemsSource = CfgBelbeNor.TypeTimeFrame, SelectedItem = setting.TypeTimeframe ?? CfgBelbeNor.TypeTimeFrameMinutes };
-            var ok = new Button { Content = "OK", IsDefault = true, Margin = new Thickness(0, 10, 0, 0) };
-            var panel = new StackPanel { Margin = new Thickness(10), MinWidth = 320 };
-            foreach (var row in new (string Label, Control Control)[] { ("Инструмент", instrument), ("Код класса", classCode), ("Счет", account), ("Код клиента", clientCode), ("Таймфрейм", timeframe), ("Тип таймфрейма", typeTimeframe) })
-            {
-                panel.Children.Add(new TextBlock { Text = row.Label });
-                panel.Children.Add(row.Control);
-            }
-            panel.Children.Add(ok);
-            var window = new Window { Title = "Робот " + stratetgy.RobotName, Content = panel, Owner = this, SizeToContent = SizeToContent.WidthAndHeight };
-            ok.Click += (s, a) => window.DialogResult = true;
-            if (window.ShowDialog() != true || instrument.Text == "" || account.Text == "")
+            if (!AskValues("Робот " + stratetgy.RobotName, ("Инструмент", instrument), ("Код класса", classCode), ("Счет", account),
+                    ("Код клиента", clientCode), ("Таймфрейм", timeframe), ("Тип таймфрейма", typeTimeframe)) || instrument.Text == "" || account.Text == "")
                 return;
             setting.Instrument = instrument.Text;
             setting.TypeClassCode = classCode.Text;

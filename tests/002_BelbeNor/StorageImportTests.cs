@@ -12,7 +12,7 @@ using Xunit;
 
 // Окна загрузки истории (мастер, файлы хранилища) пишут свечи в папку хранилища; после перезапуска
 // хранилища читают их оттуда для тестов и для конвертации таймфрейма
-public class StorageImportTests : IDisposable
+public partial class StorageImportTests : IDisposable
 {
     private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "st_" + Guid.NewGuid().ToString("N"))).FullName;
 

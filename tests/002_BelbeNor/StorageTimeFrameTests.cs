@@ -13,18 +13,12 @@ using Xunit;
 
 // Файлы хранилища разных таймфреймов и инструментов: мастер (Хранилище > мастер данных) и окно файлов
 // хранилища пишут их в папку хранилища, при запуске Storages.LoadStorage читает их оттуда
-public class StorageTimeFrameTests : IDisposable
+public partial class StorageImportTests
 {
-    private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "stf_" + Guid.NewGuid().ToString("N"))).FullName;
-
-    public void Dispose()
+    // запуск программы: хранилища читают свои файлы
+    private Storages Start()
     {
-        Directory.Delete(_dir, true);
-    }
-
-    private Storages NewStorages()
-    {
-        var storages = new Storages { PathStorage = Path.Combine(_dir, "Storages") };
+        var storages = NewStorages();
         storages.LoadStorage();
         return storages;
     }
@@ -51,11 +45,11 @@ public class StorageTimeFrameTests : IDisposable
     [Fact]
     public void DailyAndMinuteCandlesOfOneSymbol_AreReadBackAfterARestartWithTheirOwnTimeFrames()
     {
-        var storages = NewStorages();
+        var storages = Start();
         Import(storages, "day", ETimeFrame.Day, "SNGS;1;2016-03-01;30;31;29;30.5;1000", "SNGS;1;2016-03-02;30.5;32;30;31.5;900");
         Import(storages, "min", ETimeFrame.Min1, "SNGS;1;2016-03-02 10:00;30.5;30.6;30.4;30.55;10");
 
-        var restarted = NewStorages();
+        var restarted = Start();
 
         Assert.Equal(new[] { "SNGS SNGS_1.dump 1 Minutes 30.55", "SNGS SNGS_1_Days.dump 1 Days 30.5;31.5" },
             restarted.SourceData.Select(Describe).OrderBy(d => d, StringComparer.Ordinal));
@@ -74,12 +68,12 @@ public class StorageTimeFrameTests : IDisposable
             "0|150|0|151|149|150.5|2016-03-01 10:00:00.000|10|0|0|0|||0|0|0",
             "1|150.5|0|152|150|151.5|2016-03-01 10:05:00.000|20|0|0|0|||0|0|0",
             "2|151.5|0|153|151|152.5|2016-03-01 10:10:00.000|30|0|0|0|||0|0|0" });
-        var storages = NewStorages();
+        var storages = Start();
         storages.ImportHistoryFile(qsh, "SBER");
         storages.ImportHistoryFile(dump, null);
 
         var sber = new SymbolDetailModel { Symbol = "SBER" };
-        foreach (var start in new[] { storages, NewStorages(), NewStorages() })
+        foreach (var start in new[] { storages, Start(), Start() })
         {
             Assert.Equal(new[] { 149.8 }, start.GetFinInfo(sber).Candles.Candles.Select(c => c.Close));
             Assert.Equal(new[] { 1, 5 }, start.SourceData.Select(s => s.PeriodTimeFrame).OrderBy(p => p));
@@ -89,7 +83,7 @@ public class StorageTimeFrameTests : IDisposable
     [Fact]
     public void WizardFileOfTwoTickers_GivesEachTickerItsOwnSourceAtOnce()
     {
-        var storages = NewStorages();
+        var storages = Start();
         var item = Import(storages, "Акции", ETimeFrame.Min1, "SBER;1;2016-03-01 10:00;150;151;149;150.5;10",
             "GAZP;1;2016-03-01 10:00;200;201;199;200.5;20", "SBER;1;2016-03-01 10:01;150.5;152;150;151.5;30");
 
@@ -97,6 +91,6 @@ public class StorageTimeFrameTests : IDisposable
 
         Assert.Equal(("Акции", "SBER"), (item.Name, item.Symbol));
         Assert.Equal(new[] { "GAZP GAZP_1.dump 1 Minutes 200.5", "SBER SBER_1.dump 1 Minutes 150.5;151.5" }, sources);
-        Assert.Equal(sources, NewStorages().SourceData.Select(Describe).OrderBy(d => d, StringComparer.Ordinal));
+        Assert.Equal(sources, Start().SourceData.Select(Describe).OrderBy(d => d, StringComparer.Ordinal));
     }
 }

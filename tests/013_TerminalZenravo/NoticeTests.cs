@@ -19,6 +19,7 @@ using NLog.Config;
 using NLog.Targets;
 using TerminalZenravo.Logik;
 using Xunit;
+using static TerminalTestHelpers;
 
 namespace Tests.TerminalZenravoTests
 {
@@ -45,12 +46,6 @@ namespace Tests.TerminalZenravoTests
             _sms.Dispose();
             _telegram.Dispose();
             Directory.Delete(_dir, true);
-        }
-
-        private static void WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 400 && !done(); i++)
-                Thread.Sleep(50);
         }
 
         private NoticeSetting Setting(SettingNoticesModel channels, string phone)

@@ -19,6 +19,7 @@ using DralaTec.Data;
 using DralaTec.Model;
 using ru.micexrts.cgate;
 using Xunit;
+using static TerminalTestHelpers;
 
 namespace Tests.TerminalZenravoTests
 {
@@ -38,12 +39,6 @@ namespace Tests.TerminalZenravoTests
             Directory.Delete(_dir, true);
         }
 
-        private static void WaitFor(Func<bool> done)
-        {
-            for (var i = 0; i < 400 && !done(); i++)
-                Thread.Sleep(50);
-        }
-
         // запуск главного окна: терминалы прошлого выхода, автоподключение
         private AllTerminals Start(List<string> alerts)
         {
@@ -53,14 +48,6 @@ namespace Tests.TerminalZenravoTests
             all.AutoConnect();
             _started.Add(all);
             return all;
-        }
-
-        // робот, чьи команды скрипта LogicModuls передает в AllTerminals
-        private static ModulScriptModel Robot(AllTerminals all, string account, out BaseRobotModel robot)
-        {
-            robot = new BaseRobotModel { Name = "R" + account, Account = account, ClientCode = account };
-            robot.EventBaseScript.OnSomething += all.SendTransaction;
-            return new ModulScriptModel { RobotModel = robot };
         }
 
         private static ObservableCollection<AccountsPair> Account(string code) =>

@@ -20,6 +20,7 @@ using TerminalZenravo.Controller;
 using TerminalZenravo.Logik;
 using TerminalZenravo.Model;
 using Xunit;
+using static TerminalTestHelpers;
 
 namespace Tests.TerminalZenravoTests
 {
@@ -31,12 +32,6 @@ namespace Tests.TerminalZenravoTests
         public void Dispose()
         {
             Directory.Delete(_dir, true);
-        }
-
-        private static void WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 400 && !done(); i++)
-                Thread.Sleep(50);
         }
 
         [Fact]

@@ -25,6 +25,7 @@ using ModulArbitrage.Logic;
 using ModulSolution.Logic;
 using ru.micexrts.cgate;
 using Xunit;
+using static TerminalTestHelpers;
 using ExmoEndPoints = Adapter.CryptoMarket.CryptoExmo.EndPoints;
 
 namespace Tests.AdapterTests
@@ -39,8 +40,6 @@ namespace Tests.AdapterTests
 
         static ObservableCollection<AccountsPair> Pairs(string account, string clientCode) =>
             new ObservableCollection<AccountsPair> { new AccountsPair { Account = account, ClientCode = clientCode } };
-
-        static void WaitFor(Func<bool> done) => SpinWait.SpinUntil(done, 10000);
 
         /// <summary>
         /// Коннектор со своей заглушкой из stubs/: подключение из списка терминалов, котировки, встречная сделка

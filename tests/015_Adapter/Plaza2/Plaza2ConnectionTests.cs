@@ -15,6 +15,7 @@ using DralaTec.Data;
 using DralaTec.Model;
 using ru.micexrts.cgate;
 using Xunit;
+using static TerminalTestHelpers;
 
 namespace Tests.AdapterTests
 {
@@ -36,25 +37,12 @@ namespace Tests.AdapterTests
             Directory.Delete(_dir, true);
         }
 
-        private static void WaitFor(Func<bool> done)
-        {
-            for (var i = 0; i < 400 && !done(); i++)
-                Thread.Sleep(50);
-        }
-
         private AllTerminals Start()
         {
             var all = new AllTerminals(null) { PathSave = _dir };
             all.LoadTerminals();
             _started.Add(all);
             return all;
-        }
-
-        private static ModulScriptModel Robot(AllTerminals all, string account, out BaseRobotModel robot)
-        {
-            robot = new BaseRobotModel { Name = "R" + account, Account = account, ClientCode = account };
-            robot.EventBaseScript.OnSomething += all.SendTransaction;
-            return new ModulScriptModel { RobotModel = robot };
         }
 
         [Fact]

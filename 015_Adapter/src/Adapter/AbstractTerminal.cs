@@ -121,6 +121,25 @@ namespace Adapter
         public abstract void SubScribeTickAndQuote(BaseRobotModel brm);
 
         /// <summary>
+        /// Цены и время входа и выхода сделки робота - средние по ее сделкам открытия и закрытия
+        /// </summary>
+        protected static void SetTradePrices(TradesOpen trade)
+        {
+            var open = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).ToList();
+            if (open.Count > 0)
+            {
+                trade.OpenPrice = open.Sum(d => d.PriceDeal * d.QuantityDeal) / open.Sum(d => d.QuantityDeal);
+                trade.OpenDateTime = open.Last().DateDeal;
+            }
+            var close = trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).ToList();
+            if (close.Count > 0)
+            {
+                trade.ClosePrice = close.Sum(d => d.PriceDeal * d.QuantityDeal) / close.Sum(d => d.QuantityDeal);
+                trade.CloseDateTime = close.Last().DateDeal;
+            }
+        }
+
+        /// <summary>
         /// Номера транзакций, которые брокер не принял
         /// </summary>
         private readonly HashSet<string> _refused = new HashSet<string>();

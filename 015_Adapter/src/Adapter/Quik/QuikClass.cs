@@ -280,18 +280,7 @@ namespace Adapter.Quik
             {
                 SetDeals(trade, trade.OpenTradeModel, ConfigTermins.OpenPos);
                 SetDeals(trade, trade.CloseTradeModel, ConfigTermins.ClosePos);
-                var open = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).ToList();
-                if (open.Count > 0)
-                {
-                    trade.OpenPrice = open.Sum(d => d.PriceDeal * d.QuantityDeal) / open.Sum(d => d.QuantityDeal);
-                    trade.OpenDateTime = open.Last().DateDeal;
-                }
-                var close = trade.Deals.Where(d => d.Direction == ConfigTermins.ClosePos).ToList();
-                if (close.Count > 0)
-                {
-                    trade.ClosePrice = close.Sum(d => d.PriceDeal * d.QuantityDeal) / close.Sum(d => d.QuantityDeal);
-                    trade.CloseDateTime = close.Last().DateDeal;
-                }
+                SetTradePrices(trade);
             }
         }
 

@@ -377,18 +377,7 @@ namespace Adapter.TransaqConnector
             {
                 SetDeals(trade, GetOrder(trade.OpenTradeModel), Adapter.Config.ConfigTermins.OpenPos);
                 SetDeals(trade, GetOrder(trade.CloseTradeModel), Adapter.Config.ConfigTermins.ClosePos);
-                var open = trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.OpenPos).ToList();
-                if (open.Count > 0)
-                {
-                    trade.OpenPrice = open.Sum(d => d.PriceDeal * d.QuantityDeal) / open.Sum(d => d.QuantityDeal);
-                    trade.OpenDateTime = open.Last().DateDeal;
-                }
-                var close = trade.Deals.Where(d => d.Direction == Adapter.Config.ConfigTermins.ClosePos).ToList();
-                if (close.Count > 0)
-                {
-                    trade.ClosePrice = close.Sum(d => d.PriceDeal * d.QuantityDeal) / close.Sum(d => d.QuantityDeal);
-                    trade.CloseDateTime = close.Last().DateDeal;
-                }
+                SetTradePrices(trade);
             }
         }
 

@@ -150,6 +150,42 @@ namespace Adapter
         }
 
         /// <summary>
+        /// Заявки робота по таблице заявок коннектора (строка - по номеру заявки или номеру транзакции):
+        /// номер, состояние и остаток - в заявки и сделки робота; заявка без строки, которую брокер не
+        /// принял, снята
+        /// </summary>
+        protected void SetRobotOrdersByNumberOrTransaction(BaseRobotModel brm, List<IOrders> orders)
+        {
+            foreach (var trade in brm.TradeList)
+            {
+                foreach (var model in new[] { trade.OpenTradeModel, trade.CloseTradeModel })
+                {
+                    var order = model?.Number == null ? null : orders.FirstOrDefault(o => o.Number == model.Number || o.Id == model.Number);
+                    if (order == null)
+                    {
+                        SetRefused(model);
+                        continue;
+                    }
+                    model.Number = order.Number;
+                    model.Status = order.Status;
+                    model.Balance = order.Balance;
+                }
+                if (trade.OpenTradeModel?.Number != null)
+                {
+                    trade.OpenNubmer = trade.OpenTradeModel.Number;
+                    trade.StatusOpen = trade.OpenTradeModel.Status;
+                    trade.OpenBalance = trade.OpenTradeModel.Balance;
+                }
+                if (trade.CloseTradeModel?.Number != null)
+                {
+                    trade.CloseNubmer = trade.CloseTradeModel.Number;
+                    trade.StatusClose = trade.CloseTradeModel.Status;
+                    trade.CloseBalance = trade.CloseTradeModel.Balance;
+                }
+            }
+        }
+
+        /// <summary>
         /// Заявка робота, которой нет в таблице заявок: если брокер ее не принял, она снята и робот ее не ждет
         /// </summary>
         protected void SetRefused(OrderTradeModel model)

@@ -381,34 +381,7 @@ namespace Adapter.Plaza2
         {
             // Заявка робота находится по номеру заявки биржи или по номеру транзакции (ext_id)
             lock (this._data)
-            foreach (var trade in brm.TradeList)
-            {
-                foreach (var model in new[] { trade.OpenTradeModel, trade.CloseTradeModel })
-                {
-                    var order = model?.Number == null ? null : this._data.OrdersList.FirstOrDefault(o => o.Number == model.Number || o.Id == model.Number);
-                    if (order == null)
-                    {
-                        // заявку, которую биржа отвергла, робот не ждет
-                        this.SetRefused(model);
-                        continue;
-                    }
-                    model.Number = order.Number;
-                    model.Status = order.Status;
-                    model.Balance = order.Balance;
-                }
-                if (trade.OpenTradeModel?.Number != null)
-                {
-                    trade.OpenNubmer = trade.OpenTradeModel.Number;
-                    trade.StatusOpen = trade.OpenTradeModel.Status;
-                    trade.OpenBalance = trade.OpenTradeModel.Balance;
-                }
-                if (trade.CloseTradeModel?.Number != null)
-                {
-                    trade.CloseNubmer = trade.CloseTradeModel.Number;
-                    trade.StatusClose = trade.CloseTradeModel.Status;
-                    trade.CloseBalance = trade.CloseTradeModel.Balance;
-                }
-            }
+                this.SetRobotOrdersByNumberOrTransaction(brm, this._data.OrdersList);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -241,34 +241,7 @@ namespace Adapter.Quik
         /// </summary>
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
-            foreach (var trade in brm.TradeList)
-            {
-                foreach (var model in new[] { trade.OpenTradeModel, trade.CloseTradeModel })
-                {
-                    var order = model?.Number == null ? null : Data.OrdersList.FirstOrDefault(o => o.Number == model.Number || o.Id == model.Number);
-                    if (order == null)
-                    {
-                        // транзакцию, которую trans2quik не принял, робот не ждет
-                        SetRefused(model);
-                        continue;
-                    }
-                    model.Number = order.Number;
-                    model.Status = order.Status;
-                    model.Balance = order.Balance;
-                }
-                if (trade.OpenTradeModel?.Number != null)
-                {
-                    trade.OpenNubmer = trade.OpenTradeModel.Number;
-                    trade.StatusOpen = trade.OpenTradeModel.Status;
-                    trade.OpenBalance = trade.OpenTradeModel.Balance;
-                }
-                if (trade.CloseTradeModel?.Number != null)
-                {
-                    trade.CloseNubmer = trade.CloseTradeModel.Number;
-                    trade.StatusClose = trade.CloseTradeModel.Status;
-                    trade.CloseBalance = trade.CloseTradeModel.Balance;
-                }
-            }
+            SetRobotOrdersByNumberOrTransaction(brm, Data.OrdersList);
         }
 
         /// <summary>

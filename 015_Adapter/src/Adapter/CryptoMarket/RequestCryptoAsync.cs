@@ -31,6 +31,31 @@ namespace Adapter.CryptoMarket
             return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(unixTimeStamp);
         }
 
+        /// <summary>
+        /// Пишет тело (если есть) и читает ответ или текст ответа с ошибкой; null - ответа нет, причина в Error
+        /// </summary>
+        protected string ReadAnswer(System.Net.WebRequest request, byte[] body = null)
+        {
+            try
+            {
+                if (body != null)
+                    using (var stream = request.GetRequestStream())
+                        stream.Write(body, 0, body.Length);
+                using (var reader = new System.IO.StreamReader(request.GetResponse().GetResponseStream()))
+                    return reader.ReadToEnd();
+            }
+            catch (System.Net.WebException ex)
+            {
+                if (ex.Response == null)
+                {
+                    Error = ex.Message;
+                    return null;
+                }
+                using (var reader = new System.IO.StreamReader(ex.Response.GetResponseStream()))
+                    return reader.ReadToEnd();
+            }
+        }
+
         protected static long GetCurrentUnixTimestampMillis()
         {
             return Helpers.GetTimestamp();

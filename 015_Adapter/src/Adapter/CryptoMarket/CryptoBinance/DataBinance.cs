@@ -50,22 +50,9 @@ namespace Adapter.CryptoMarket.CryptoBinance
                 request.ContentLength = 0;
             if (pubKey != null)
                 request.Headers["X-MBX-APIKEY"] = pubKey;
-            string text;
-            try
-            {
-                using (var reader = new StreamReader(request.GetResponse().GetResponseStream()))
-                    text = reader.ReadToEnd();
-            }
-            catch (WebException ex)
-            {
-                if (ex.Response == null)
-                {
-                    Error = ex.Message;
-                    return null;
-                }
-                using (var reader = new StreamReader(ex.Response.GetResponseStream()))
-                    text = reader.ReadToEnd();
-            }
+            var text = ReadAnswer(request);
+            if (text == null)
+                return null;
             var answer = JToken.Parse(text);
             Error = answer is JObject error && (error["code"] != null || (bool?)error["success"] == false) ? (string)error["msg"] : null;
             return Error == null ? answer : null;

@@ -47,28 +47,15 @@ namespace Adapter.CryptoMarket.CryptoBitmex
                 request.Headers["api-signature"] = Utils.ByteArrayToHexString(Utils.CreateHMACSHA256(Encoding.UTF8.GetBytes(secKey),
                     Encoding.UTF8.GetBytes(method + new Uri(url).PathAndQuery + expires + text)));
             }
-            try
+            byte[] bytes = null;
+            if (text != "")
             {
-                if (text != "")
-                {
-                    request.ContentType = "application/json";
-                    var bytes = Encoding.UTF8.GetBytes(text);
-                    using (var stream = request.GetRequestStream())
-                        stream.Write(bytes, 0, bytes.Length);
-                }
-                using (var reader = new StreamReader(request.GetResponse().GetResponseStream()))
-                    text = reader.ReadToEnd();
+                request.ContentType = "application/json";
+                bytes = Encoding.UTF8.GetBytes(text);
             }
-            catch (WebException ex)
-            {
-                if (ex.Response == null)
-                {
-                    Error = ex.Message;
-                    return null;
-                }
-                using (var reader = new StreamReader(ex.Response.GetResponseStream()))
-                    text = reader.ReadToEnd();
-            }
+            text = ReadAnswer(request, bytes);
+            if (text == null)
+                return null;
             var answer = JToken.Parse(text);
             Error = answer is JObject error && error["error"] != null ? (string)error["error"]["message"] : null;
             return Error == null ? answer : null;

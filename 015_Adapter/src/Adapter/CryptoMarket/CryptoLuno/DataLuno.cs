@@ -42,29 +42,15 @@ namespace Adapter.CryptoMarket.CryptoLuno
             request.Method = method;
             if (pubKey != null)
                 request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(pubKey + ":" + secKey));
-            string text;
-            try
+            byte[] bytes = null;
+            if (method == "POST")
             {
-                if (method == "POST")
-                {
-                    request.ContentType = "application/x-www-form-urlencoded";
-                    var bytes = Encoding.UTF8.GetBytes(form);
-                    using (var stream = request.GetRequestStream())
-                        stream.Write(bytes, 0, bytes.Length);
-                }
-                using (var reader = new StreamReader(request.GetResponse().GetResponseStream()))
-                    text = reader.ReadToEnd();
+                request.ContentType = "application/x-www-form-urlencoded";
+                bytes = Encoding.UTF8.GetBytes(form);
             }
-            catch (WebException ex)
-            {
-                if (ex.Response == null)
-                {
-                    Error = ex.Message;
-                    return null;
-                }
-                using (var reader = new StreamReader(ex.Response.GetResponseStream()))
-                    text = reader.ReadToEnd();
-            }
+            var text = ReadAnswer(request, bytes);
+            if (text == null)
+                return null;
             var answer = JObject.Parse(text);
             Error = (string)answer["error"];
             return Error == null ? answer : null;

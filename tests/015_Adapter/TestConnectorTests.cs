@@ -143,6 +143,13 @@ namespace Tests.AdapterTests
         }
 
         [Fact]
+        public void RobotOrderOfZeroLots_IsCancelled_AndTheRobotDoesNotWaitOnIt()
+        {
+            var pos = (Position)_script.BuyAtLimit(_fin, 1, 95, 0, "none");
+            Assert.Equal((ConfigTermins.Cancel, false), (_robot.TradeList.Single().StatusOpen, pos.EntryIsActive));
+        }
+
+        [Fact]
         public void OrderOnCodeOfAnotherCase_Fills_AndShortPositionIsItsQuantity()
         {
             // инструмент робота хранит код заглавными (SIH6), сервер знает его как SiH6

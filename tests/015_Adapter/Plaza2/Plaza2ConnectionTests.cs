@@ -136,5 +136,42 @@ namespace Tests.AdapterTests
             Assert.Equal((1.0, ConfigTermins.Active), (order.Quantity, order.Status));
             Assert.NotEqual(ConfigTermins.Performed, robot.TradeList[0].StatusOpen);
         }
+
+        [Fact]
+        public void RobotOnAMixedCaseCode_BuysAndSells_UnderTheCodeTheExchangeLists()
+        {
+            var all = Start();
+            var item = new CgateItem
+            {
+                Name = "Plaza9", TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = Address,
+                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "PZ9", ClientCode = "PZ9" } }
+            };
+            var plaza2 = (Plaza2)all.AddTerminal(item);
+            Assert.True(all.Connect(item));
+            WaitFor(() => item.IsConnect);
+
+            // другой участник ждет покупателя и продавца; биржа знает инструмент как SiU7
+            var otherConnection = new Connection(Address);
+            otherConnection.Open("");
+            var other = new Publisher(otherConnection, "p2mq://FORTS_SRV");
+            other.Open("");
+            foreach (var (dir, price) in new[] { (2, "91000"), (1, "90000") })
+            {
+                var msg = other.NewMessage(MessageKeyType.KeyName, "FutAddOrder");
+                msg["client_code"] = "OTHER9"; msg["isin"] = "SiU7"; msg["dir"] = dir; msg["amount"] = 3; msg["price"] = price; msg["ext_id"] = 1;
+                other.Post(msg, PublishFlag.NeedReply);
+            }
+            WaitFor(() => plaza2.GetTableCurrentParam().Any(s => s.Seccode == "SiU7"));
+
+            // инструмент робота хранит код заглавными (SIU7)
+            var script = Robot(all, "PZ9", out var robot);
+            var pos = script.BuyAtLimit(new FinInfoInstrument { Seccode = "SiU7", ClassCode = ConfigTermins.ClasscodeSpbfut }, 1, 91000, 3, "enter");
+            var trade = robot.TradeList.Single();
+            WaitFor(() => trade.OpenPrice == 91000);
+            script.SellAtProfit(2, pos, 90000, "exit");
+            WaitFor(() => trade.ClosePrice == 90000);
+            Assert.Equal((91000.0, 90000.0, 0.0), (trade.OpenPrice, trade.ClosePrice, robot.CurPosition));
+            otherConnection.Close();
+        }
     }
 }

@@ -304,6 +304,8 @@ namespace Adapter.ConnectorForTest
             if (trade == null ? command != Command.SendOrder.ToString() : (isStop ? stop?.Quantity > 0 != true : order?.Quantity > 0 != true))
             {
                 TerminalMessage(this, new MessageEventArgs { Message = "Команда не поддерживается тестовым сервером: " + command });
+                // заявка сделки, которую сервер не принял, снята: робот ее не ждет
+                if (order != null && !isStop) CancelUnsent(trade, order);
                 return;
             }
 

@@ -511,7 +511,8 @@ namespace Adapter.Plaza2
             {
                 msg = publisher.NewMessage(ru.micexrts.cgate.MessageKeyType.KeyName, "FutAddOrder");
                 msg["client_code"] = p.ClientCode;
-                msg["isin"] = p.Symbol;
+                // код инструмента - как в таблице инструментов коннектора (у робота он заглавными)
+                msg["isin"] = this._data.CurrentList.FirstOrDefault(s => string.Equals(s.Seccode, p.Symbol, System.StringComparison.OrdinalIgnoreCase))?.Seccode ?? p.Symbol;
                 msg["dir"] = p.Operation == 'B' ? 1 : 2;
                 msg["type"] = p.IsMarketOrder == Adapter.Config.ConfigTermins.Market ? 2 : 1;
                 msg["amount"] = (int)p.Quantity;

@@ -571,7 +571,7 @@ namespace TerminalZenravo
         }
 
         /// <summary>
-        /// Конвертация таймфрейма: по пункту на источник хранилища со свечами
+        /// Конвертация таймфрейма: по пункту (имя, период и тип таймфрейма) на источник хранилища со свечами
         /// </summary>
         private void MnitStorage_OnSubmenuOpened(object sender, RoutedEventArgs e)
         {
@@ -580,7 +580,8 @@ namespace TerminalZenravo
             MnitConvertTimeFrame.Items.Clear();
             foreach (var source in StorageItem.SourceData.Where(s => s.TimeFrameListTest.Count > 0))
             {
-                var item = new MenuItem { Header = source.Name };
+                var timeFrame = source.TimeFrameListTest[source.Index].TestDataTimeFrame;
+                var item = new MenuItem { Header = source.Name + " " + timeFrame.Period + " " + timeFrame.Type };
                 item.Click += (s, a) => new WinConvertTimeFrame(StorageItem, source, AllTerminal) { Owner = this }.ShowDialog();
                 MnitConvertTimeFrame.Items.Add(item);
             }

@@ -83,6 +83,33 @@ public partial class StorageImportTests : IDisposable
         Assert.Throws<FormatException>(() => NewStorages().ImportHistoryFile(broken, null));
     }
 
+    // Скрипт: на барах 0 и 3 покупает по рынку, тейк-профит 99.05 и стоп 98.9 - с точностью инструмента
+    class TakeAndStopScript : DralaTec.Script
+    {
+        public override void Execute()
+        {
+            if (IndexBar % 3 != 0)
+                return;
+            var pos = BuyAtMarket(IndexBar, 1, "in");
+            SellAtProfit(IndexBar, pos, GetValueScale(FinInfo, 99.05), "take");
+            SellAtStop(IndexBar, pos, GetValueScale(FinInfo, 98.9), "stop");
+        }
+    }
+
+    [Fact]
+    public void FractionalStepFile_KeepsItsDecimals_SoATestExitsAtTheScriptsTakeProfitAndStop()
+    {
+        var closes = new[] { 99.0, 99.02, 99.05, 99.0, 98.95, 98.9 };
+        var dump = WriteFile("step.dump", new[] { "Symbol:STEP01", "Period:1", "WithStep:True", "step", "Step:0.01", "<DATA>", "N|Open|Value|High|Low|Close|Date|Volume" }
+            .Concat(closes.Select((c, i) => string.Join("|", i, c, 0, c, c, c, new DateTime(2016, 3, 1, 10, i, 0).ToString("yyyy-MM-dd HH:mm:ss"), 10))).ToArray());
+        var storages = NewStorages();
+        storages.ImportHistoryFile(dump, null);
+
+        var test = new ModulSolution.Logic.NewLogicHistoryTest(null, false, null, storages).StartTestRobot(new DralaTec.Model.BaseRobotModel { Instrument = "STEP01" }, new TakeAndStopScript(), null);
+
+        Assert.Equal(new[] { (99.0, 99.05), (99.0, 98.9) }, test.TradeList.Select(t => (t.OpenPrice, t.ClosePrice)));
+    }
+
     [Fact]
     public void QshFileDeals_BecomeMinuteCandlesOfItsInstrument_AndTheInstrumentIsBookmarked()
     {

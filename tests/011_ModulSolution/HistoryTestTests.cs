@@ -96,7 +96,7 @@ namespace Tests.ModulSolutionTests
         }
 
         [Fact]
-        public void Optimisation_RanksParameterSetsByProfit_AndSelectsTheBest()
+        public void Optimisation_RanksParameterSetsByProfit_AndSelectsTheBest_AndLeavesTheRobotItsOwnScript()
         {
             var robot = Robot("SBER", Closes);
             var test = new NewLogicHistoryTest(null, false, null, null);
@@ -108,6 +108,9 @@ namespace Tests.ModulSolutionTests
             Assert.Equal(new[] { 52.0, 50, -5 }, test.ReportOptimList.Select(r => r.ProfitLoss));
             Assert.Equal(1, test.ReportOptimList[0].SelectSystem.Place);
             Assert.Null(test.ReportOptimList[1].SelectSystem);
+            // тест робота после оптимизации - с его скриптом (Hold = 1), а не с последним проходом
+            test.StartTestLogic(null, null, robot);
+            Assert.Equal(52, robot.StatisticRobot.NetProfitLoss, 6);
         }
 
         // Робот в работе, как его передает программа: свечи - в FinInfoBaseInstruments

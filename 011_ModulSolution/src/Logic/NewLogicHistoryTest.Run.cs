@@ -118,6 +118,7 @@ namespace ModulSolution.Logic
             }
 
             var reports = new List<ReportOptimModel>();
+            var ownScript = robotOptim.ScriptRobot;
             foreach (var set in sets)
             {
                 if (_isStop) break;
@@ -170,6 +171,8 @@ namespace ModulSolution.Logic
                     End = _end
                 });
             }
+            // после проходов у робота снова свой скрипт с его параметрами
+            robotOptim.ScriptRobot = ownScript;
             foreach (var report in reports.OrderByDescending(r => r.ProfitLoss).Take(countOptim > 0 ? countOptim : reports.Count))
                 ReportOptimList.Add(report);
         }

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using Adapter.CryptoMarket;
 using BelbeNor.CommonSettings.Storages;
 using BelbeNor.Config;
 using BelbeNor.Models.ConfigStorages;
@@ -451,7 +452,7 @@ namespace BelbeNor.Models
         public DataSourceItemModel ReadHistoryFile(string file, DataSourceItemModel item)
         {
             var candles = new StockReaderWriter(item).ReadFile(file);
-            var detail = new SymbolDetailModel { Symbol = item.Symbol, ShortName = item.Symbol, MinStep = item.PriceStep, LotSize = 1 };
+            var detail = new SymbolDetailModel { Symbol = item.Symbol, ShortName = item.Symbol, MinStep = item.PriceStep, Accuracy = GenFuncsCrypto.GetPrecision(item.PriceStep), LotSize = 1 };
             var timeFrame = new TimeFrameItem { Symbol = item.Symbol, Period = item.PeriodTimeFrame,
                 Type = CfgBelbeNor.TypeTimeFrame.FirstOrDefault(t => Path.GetFileNameWithoutExtension(file).EndsWith("_" + t)) ?? CfgBelbeNor.TypeTimeFrameMinutes };
             item.Name = item.Name ?? item.Symbol;
@@ -469,7 +470,7 @@ namespace BelbeNor.Models
                 DictFinInfoInstrument[detail] = new FinInfoInstrument
                 {
                     Seccode = item.Symbol, Candles = series, CandlesItemsCompress = series.Candles, TimeFrame = timeFrame,
-                    Security = new BelbeNor.Table.TableClass.Security { Seccode = item.Symbol, ShortName = item.Symbol, MinStep = item.PriceStep, LotSize = 1 }
+                    Security = new BelbeNor.Table.TableClass.Security { Seccode = item.Symbol, ShortName = item.Symbol, MinStep = item.PriceStep, Accuracy = detail.Accuracy, LotSize = 1 }
                 };
             }
             foreach (var source in SourceData.Where(i => i.Link == file && i != item).ToList())

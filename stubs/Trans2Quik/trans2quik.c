@@ -1,11 +1,13 @@
-/* Stand-in for the QUIK transaction library TRANS2QUIK_{0..9}_64.DLL (one native library for the
- * ten copies, mapped by Adapter.dll.config) and for the QUIK terminal it talks to. The terminal is
- * found when its program file info.exe stands at the connection's path (the folder or the file
- * itself); while connected, transactions are taken. No exchange stands behind the terminal: its
- * answer to a transaction comes from whoever plays the terminal (QUIK_REPLY, called by tests) and
- * reaches the program through the reply callback; the status callback is never called, and the
- * terminal's tables (orders, deals, positions) reach the program through its DDE export. Without
- * the terminal it answers as the library does without one. */
+/* Stand-in for the QUIK transaction library TRANS2QUIK_{0..9}_64.DLL and for the QUIK terminal it
+ * talks to. Like the ten libraries, it is built once per copy (libtrans2quik.so for copy 0,
+ * libtrans2quik_N.so for copy N, mapped by Adapter.dll.config), so each copy has its own connection
+ * and reply callback. The terminal is found when its program file info.exe stands at the
+ * connection's path (the folder or the file itself); while connected, transactions are taken. No
+ * exchange stands behind the terminal: its answer to a transaction comes from whoever plays the
+ * terminal (QUIK_REPLY of that copy, called by tests) and reaches the program through the reply
+ * callback; the status callback is never called, and the terminal's tables (orders, deals,
+ * positions) reach the program through its DDE export. Without the terminal it answers as the
+ * library does without one. */
 #include <stdio.h>
 #include <string.h>
 #include <unistd.h>
@@ -16,12 +18,12 @@
 #define TRANS2QUIK_QUIK_CONNECTED 8
 #define TRANS2QUIK_DLL_CONNECTED 10
 
-/* connections to terminals open now (the ten copies share this library) */
+/* connections of this copy to terminals open now */
 static int connections;
 
 typedef void (*reply_callback)(int result, int ext, int reply_code, unsigned int trans_id,
     unsigned long long order_num, const char *message, void *descriptor);
-/* the reply callback set last (the ten copies share this library, so they share it too) */
+/* the reply callback this copy set last */
 static reply_callback on_reply;
 
 static int answer(int result, int *ext, char *message, unsigned int size, const char *text)

@@ -60,9 +60,12 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
             Path = path;
             byte[] message = new byte[EMsgSz = 1024];
             var connect_result = Trans2Quik.Connect(path, ref rez, message, EMsgSz);
-            Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 1, message, EMsgSz);
-            Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
             IsConnected = connect_result == Trans2Quik.TRANS2QUIK_SUCCESS;
+            if (IsConnected)
+            {
+                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 1, message, EMsgSz);
+                Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
+            }
             OnChangedStatus(Trans2Quik.ResultToString(connect_result), (string)Key, IsConnected, this);
         }
 
@@ -138,7 +141,8 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
 
                     break;
             }
-
+            GetConverResultTransaction(nTransactionResult, nTransactionExtendedErrorCode, nTransactionReplyCode, dwTransId, nOrderNum,
+                TransactionReplyMessage, pTransactionReplyDescriptor);
         }
         /// <summary>
         /// Exceptions from logging are caught and logged again, so none propagates back into the
@@ -158,10 +162,12 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
 
         public void Disconnect()
         {
+            if (!IsConnected) return;
             // 1024 is passed as the message size here, instead of TRANS2QUIK_STR_SIZE as in
             // QuikTerminal3.
             EMsg = Trans2Quik.DisconnectResult();
             IsConnected = false;
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
         }
 
         public bool IsConnectToTerminal()

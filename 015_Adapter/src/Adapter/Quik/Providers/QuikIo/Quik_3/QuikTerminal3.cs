@@ -55,10 +55,13 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
             // so it never writes past the array.
             byte[] message = new byte[Trans2Quik.TRANS2QUIK_STR_SIZE];
             var connect_result = Trans2Quik3Bit64.Connect(path, ref rez, message, (uint)message.Length);
-            var status_set_callback = Trans2Quik3Bit64.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, EMsgSz, message, (uint)message.Length);
-            var transaction_reply_callback = Trans2Quik3Bit64.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref rez, message, (uint)message.Length);
             Path = path;
             IsConnected = connect_result == Trans2Quik.TRANS2QUIK_SUCCESS;
+            if (IsConnected)
+            {
+                var status_set_callback = Trans2Quik3Bit64.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, EMsgSz, message, (uint)message.Length);
+                var transaction_reply_callback = Trans2Quik3Bit64.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref rez, message, (uint)message.Length);
+            }
             OnChangedStatus(Trans2Quik.ResultToString(connect_result), (string)Key, IsConnected, this);
         }
 
@@ -143,6 +146,8 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
 
                     break;
             }
+            GetConverResultTransaction(nTransactionResult, nTransactionExtendedErrorCode, nTransactionReplyCode, dwTransId, nOrderNum,
+                TransactionReplyMessage, pTransactionReplyDescriptor);
         }
         private void StatusCallback(Trans2Quik.Result evnt, int err, string m)
         {
@@ -153,8 +158,10 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
 
         public void Disconnect()
         {
+            if (!IsConnected) return;
             EMsg = Trans2Quik.DisconnectResult();
             IsConnected = false;
+            OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);
         }
 
         /// <summary>
@@ -172,7 +179,9 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
             DataProvider._lstParamOfTransaction.Add(paramOfTransaction);
             _data.DicTransact3[(uint)paramOfTransaction.TrandId] = DataProvider._lstParamOfTransaction.Count - 1;
             msg = GetstringFormatTransaction(paramOfTransaction);
-            rez = Trans2Quik.send_async_transaction_test((string)msg);
+            // send_async_transaction_test would show a message box on every order
+            var message = new byte[Trans2Quik.TRANS2QUIK_STR_SIZE];
+            rez = Trans2Quik.send_async_transaction((string)msg, ref error, message, (uint)message.Length);
             if (rez != Trans2Quik.TRANS2QUIK_SUCCESS)
                 OnTransStatus(rez, paramOfTransaction.TrandId, 0, Trans2Quik.ResultToString(rez) + ": " + msg);
         }

@@ -40,7 +40,6 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_6 {
 
     /// <param name="is64">Используется ли 64-битная версия QUIK</param>
     public void Connect(string path, bool is64) {
-      Key = 0;
       Path = path;
       _is64bit = is64;
       var message = new byte[EMsgSz = 1024];
@@ -147,16 +146,19 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_6 {
           commission = 0
         }
       };
+      ProcessReceivesOrder((int)r, err, rc, tid, order_id, msg);
     }
     #region Функции обертки QuikTerminal.dll
 
     public void Disconnect() {
+      if (!IsConnected) return;
       // Only a non-null result is written to the log.
       string _message = Trans2Quik.DisconnectResult();
       if (_message != null) {
         Provider.OnLog(LogMessageTypeIo.Info, "Trans2Quik6bit64 (Отключение)=" + _message);
       }
       IsConnected = false;
+      OnChangedStatus(_message, Convert.ToString(Key), IsConnected, this);
     }
 
     public bool IsConnectToTerminal() {

@@ -124,7 +124,7 @@ namespace DralaTec
         {
             var robot = OrderRobot;
             // Живой робот повторяет сигнал на каждом тике: пока сделка с этим сигналом входа держится, заявка не повторяется
-            var held = Service?.IsRealAction == true && !string.IsNullOrEmpty(comment) ? robot?.TradeList.FirstOrDefault(t => IsHeld(t, comment)) : null;
+            var held = Service?.IsRealAction == true && !string.IsNullOrEmpty(comment) ? robot?.TradeList.FirstOrDefault(t => IsHeld(t, comment, symbol?.Seccode, account ?? add?.Account ?? robot.Account)) : null;
             if (held != null)
                 return held.PositionTrade;
             // isPart: заявка только на объем, которого не хватает открытым позициям этого сигнала до lot
@@ -321,11 +321,14 @@ namespace DralaTec
         }
 
         /// <summary>
-        /// Сделка открыта сигналом comment и держится: ее заявка входа еще работает, а сделка уровня без позиции - пока не закрыта и не удаляется
+        /// Сделка открыта сигналом comment на инструменте seccode (и счете account, если он у сделки есть) и держится:
+        /// ее заявка входа еще работает, а сделка уровня без позиции - пока не закрыта и не удаляется
         /// </summary>
-        static bool IsHeld(TradesOpen t, string comment)
+        static bool IsHeld(TradesOpen t, string comment, string seccode, string account)
         {
             if (t.SignalOpen != comment && t.OpenTradeModel?.Tag != comment && t.OpenStopOrderTradeModel?.Tag != comment)
+                return false;
+            if (!string.Equals(t.Symbol, seccode, StringComparison.OrdinalIgnoreCase) || t.Account != null && t.Account != account)
                 return false;
             var p = t.PositionTrade;
             if (p == null)

@@ -7,13 +7,16 @@ using Adapter.Config;
 using Adapter.ConnectorForTest;
 using Adapter.Model;
 using Adapter.Plaza2.Model;
+using Adapter.Quik;
 using BelbeNor.Config;
 using BelbeNor.Table;
+using DralaTec.Data;
 using DralaTec.Model;
 using ModulArbitrage.Config;
 using ModulArbitrage.Logic;
 using ModulSolution.Logic;
 using Xunit;
+using static TerminalTestHelpers;
 
 namespace Tests.ModulArbitrageTests
 {
@@ -110,6 +113,57 @@ namespace Tests.ModulArbitrageTests
             Assert.Equal(new object[] { "P1", "SBER", "A1" }, new object[] { loaded.Name, loaded.Instrument, loaded.Account });
             Assert.Equal("SBER", loaded.ParamOptimizationsRobot.Single(p => p.NameParam == _logic.SymbolLim.NameParam).ValueString);
             Assert.NotEqual(guid, loaded.GuidRobotItem);
+        }
+
+        [Fact]
+        public void LimitLegFilled_SendsEveryHedgeLeg_WhileTheFirstRests_OnQuik()
+        {
+            // QUIK: заявки уходят в trans2quik, таблицы приходят по DDE
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "m001_" + Path.GetRandomFileName())).FullName;
+            File.WriteAllText(Path.Combine(dir, "info.exe"), "");
+            var all = new AllTerminals(null);
+            var item = new QuikItem { Name = "Q1", TypeTerminal = QuikClass.NameQuik, IsUse = true, Path = dir, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "C1", ClientCode = "C1" } } };
+            var quik = all.AddTerminal(item);
+            Assert.True(all.Connect(item));
+            try
+            {
+                foreach (var symbol in new[] { "MTSS", "AFLT", "ALRS" })
+                    QuikDde.Poke(Cfg.DdeChannelCurrentList, new object[] { "TICKER", "CLASSCODE", "PRICE_STEP", "BID", "OFFER" }, new object[] { symbol, "TQBR", 1, 100, 105 });
+                // лимитный MTSS в шорт 2 лота, рыночные AFLT и ALRS в лонг по 1 лоту
+                var robot = new BaseRobotModel { Name = "P2", Account = "C1", ClientCode = "C1", Instrument = "MTSS", TypeClassCode = "TQBR", TypeRobot = ConfigTermins.TypeRobotDebug };
+                var logic = new LogicPairTrade();
+                logic.MarketLim.ValueString = logic.ClassCodeLim.ValueString = "TQBR";
+                logic.SymbolLim.ValueString = "MTSS";
+                logic.DirectionLim.ValueString = CfgBelbeNor.DirectionShort;
+                logic.QtyLim.Value = logic.QtyLim.ValueInt = 2;
+                logic.ClientCodeMarket.ValueString = logic.AccountMarket.ValueString = "C1";
+                logic.ClassCodeList.ListString = new List<string> { "TQBR", "TQBR" };
+                logic.SymbolList.ListString = new List<string> { "AFLT", "ALRS" };
+                logic.DirectionList.ListString = new List<string> { CfgBelbeNor.DirectionLong, CfgBelbeNor.DirectionLong };
+                logic.QtyList.ListDouble = new List<double> { 1, 1 };
+                logic.SlippageList.ListInt = new List<int> { 2, 2 };
+                logic.ConditionLimOpenList.ListString = new List<string>();
+                logic.ConditionLimCloseList.ListString = new List<string>();
+                new LogicModuls(all).AddEvenForModuls(robot, null, logic);
+                logic.ShortAtLimit(new FinInfoInstrument { Seccode = "MTSS", ClassCode = "TQBR" }, 0, 105, 2, "limit");
+                var limit = robot.TradeList.Single();
+                robot.IsRun = true;
+
+                // другой участник покупает 2 лота: продажа робота исполнена, заявки ног никто не исполняет
+                QuikDde.Poke(Cfg.DdeChannelOrders, new object[] { "ORDER_ID", "TRANS_ID", "TICKER", "PRICE", "QUANTITY", "BALANCE", "CLIENTCODE" },
+                    new object[] { 5101, System.Convert.ToDouble(limit.OpenTradeModel.Number), "MTSS", 105, 2, 0, "C1" });
+                QuikDde.Poke(Cfg.DdeChannelDealsList, new object[] { "TRADE_ID", "ORDER_ID", "TICKER", "OPERATION", "PRICE", "QUANTITY", "CLIENTCODE" },
+                    new object[] { 9101, 5101, "MTSS", "S", 105, 2, "C1" });
+
+                WaitFor(() => robot.TradeList.ToArray().Count(t => t.OpenTradeModel.Number != null) == 3);
+                Assert.Equal(new[] { "MTSS", "AFLT", "ALRS" }, robot.TradeList.Select(t => t.Symbol));
+                Assert.All(robot.TradeList.Skip(1), t => Assert.Equal((CfgBelbeNor.Buy, 1.0, 107.0), (t.OpenTradeModel.Operation, t.OpenTradeModel.Quantity, t.OpenTradeModel.Price)));
+            }
+            finally
+            {
+                quik.Disconnect();
+                Directory.Delete(dir, true);
+            }
         }
     }
 }

@@ -55,6 +55,19 @@ namespace Tests.ModulSolutionTests
             }
         }
 
+        // Стратегия: без позиции покупает, с позицией продает
+        class InAndOut : Script
+        {
+            public override void Execute()
+            {
+                var open = GetPositon();
+                if (open.Count == 0)
+                    BuyAtMarket(IndexBar, 1, "in");
+                else
+                    SellAtMarket(IndexBar, open[0], "out");
+            }
+        }
+
         static string NewDir()
         {
             var dir = Path.Combine(Path.GetTempPath(), "ms_" + Guid.NewGuid().ToString("N"));
@@ -152,6 +165,35 @@ namespace Tests.ModulSolutionTests
             Assert.Equal(1, robot.IndexBar);
             Assert.Equal(103, script.SeenMa, 9);
             Assert.Single(robot.TradeList);
+        }
+
+        [Fact]
+        public void StrategyRobotLongAtExit_ClosesAndTradesAgainAfterARestart_OnTheTestConnector()
+        {
+            var all = new AllTerminals(null);
+            var server = (TestConnectorClass)all.AddTerminal(new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
+            server.Connect();
+            void Quote(double price, int minute) => server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = "SBER", ClassCode = "TQBR", LastPrice = price, TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) });
+            BaseRobotModel Start(BaseRobotModel robot)
+            {
+                robot.ScriptRobot = new InAndOut();
+                new LogicModuls(all).SetLogRobotOnandOff("Робот загружен", robot, false);
+                return robot;
+            }
+            var before = Start(new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "SBER", TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, IsRun = true });
+            Quote(100, 0);
+            Assert.Equal(1, before.CurPosition);
+
+            // выход из программы с длинной позицией и запуск: роботы - из файла Robots, сервер хранит свои заявки
+            var dir = NewDir();
+            new History().SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { before }, dir, DataRobots.NameFileRobots);
+            before.IsRun = false;
+            var robot = Start(new History().LoadBaseRobotModel(dir, DataRobots.NameFileRobots).Single());
+            Quote(101, 1);
+            Quote(102, 2);
+
+            Assert.Equal(new[] { CfgBelbeNor.Buy, CfgBelbeNor.Sell, CfgBelbeNor.Buy }, server.GetTableOrders().Select(o => o.Operation));
+            Assert.Equal((2, 1.0), (robot.TradeList.Count, robot.CurPosition));
         }
     }
 }

@@ -5,6 +5,7 @@ using BelbeNor.Config;
 using BelbeNor.Models.TimeFrameTransformModel;
 using DralaTec;
 using DralaTec.Data;
+using DralaTec.Logic;
 using DralaTec.Model;
 using Xunit;
 
@@ -122,5 +123,22 @@ public class ScriptOrderTests
         robot.RiskRobotModel.StopRobotDateTime = DateTime.Now.AddHours(1);
         script.SendClosePosOnRiskFromForm(4, "risk");
         Assert.Equal("SellAtMarket", sent.Last().NameSignalOrCommand);
+    }
+
+    [Fact]
+    public void LiveSignalIsHeldOnItsOwnInstrumentAndAccountOnly()
+    {
+        var robot = new BaseRobotModel { Account = "A1", ClientCode = "C1" };
+        var script = new ModulScriptModel { RobotModel = robot, Service = new ServicePropertiesModel { IsRealAction = true } };
+        var sber = new FinInfoInstrument { Seccode = "SBER", ClassCode = "TQBR" };
+
+        // The live robot repeats its signal on every tick: the resting entry is not sent again,
+        // the same signal on another instrument or account is.
+        script.BuyAtLimit(0, 100, 1, "in", null, null, sber);
+        script.BuyAtLimit(0, 100, 1, "in", null, null, sber);
+        script.BuyAtLimit(0, 100, 1, "in", null, null, new FinInfoInstrument { Seccode = "GAZP", ClassCode = "TQBR" });
+        script.BuyAtLimit(0, 100, 1, "in", null, "A2", sber);
+
+        Assert.Equal(new[] { ("SBER", "A1"), ("GAZP", "A1"), ("SBER", "A2") }, robot.TradeList.Select(t => (t.Symbol, t.Account)));
     }
 }

@@ -378,6 +378,9 @@ namespace ModulSolution.Config
                     var serializeble = new XmlSerializer(typeof(ObservableCollection<BaseRobotModel>));
                     var reader = XmlReader.Create(new StringReader(result));
                     var robotParams = (ObservableCollection<BaseRobotModel>)serializeble.Deserialize(reader);
+                    // Positions are not saved: each robot rebuilds them from its trades' deals.
+                    foreach (var robot in robotParams)
+                        robot.Raise_AddTradesOpen(robot.TradeList);
                     return robotParams;
                 }
             }

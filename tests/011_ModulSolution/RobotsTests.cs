@@ -170,9 +170,14 @@ namespace Tests.ModulSolutionTests
         [Fact]
         public void StrategyRobotLongAtExit_ClosesAndTradesAgainAfterARestart_OnTheTestConnector()
         {
-            var all = new AllTerminals(null);
-            var server = (TestConnectorClass)all.AddTerminal(new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
-            server.Connect();
+            AllTerminals all = null;
+            TestConnectorClass server = null;
+            void Connect()
+            {
+                all = new AllTerminals(null);
+                server = (TestConnectorClass)all.AddTerminal(new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
+                server.Connect();
+            }
             void Quote(double price, int minute) => server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = "SBER", ClassCode = "TQBR", LastPrice = price, TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) });
             BaseRobotModel Start(BaseRobotModel robot)
             {
@@ -180,19 +185,21 @@ namespace Tests.ModulSolutionTests
                 new LogicModuls(all).SetLogRobotOnandOff("Робот загружен", robot, false);
                 return robot;
             }
+            Connect();
             var before = Start(new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "SBER", TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, IsRun = true });
             Quote(100, 0);
             Assert.Equal(1, before.CurPosition);
 
-            // выход из программы с длинной позицией и запуск: роботы - из файла Robots, сервер хранит свои заявки
+            // выход из программы с длинной позицией и новый запуск: роботы - из файла Robots, тестовый сервер - новый
             var dir = NewDir();
             new History().SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { before }, dir, DataRobots.NameFileRobots);
             before.IsRun = false;
+            Connect();
             var robot = Start(new History().LoadBaseRobotModel(dir, DataRobots.NameFileRobots).Single());
             Quote(101, 1);
             Quote(102, 2);
 
-            Assert.Equal(new[] { CfgBelbeNor.Buy, CfgBelbeNor.Sell, CfgBelbeNor.Buy }, server.GetTableOrders().Select(o => o.Operation));
+            Assert.Equal(new[] { CfgBelbeNor.Sell, CfgBelbeNor.Buy }, server.GetTableOrders().Select(o => o.Operation));
             Assert.Equal((2, 1.0), (robot.TradeList.Count, robot.CurPosition));
         }
     }

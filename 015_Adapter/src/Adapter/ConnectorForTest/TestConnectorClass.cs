@@ -30,11 +30,11 @@ namespace Adapter.ConnectorForTest
         /// <summary>
         /// Номер последней заявки (стоп-заявки)
         /// </summary>
-        int id;
+        long id;
         /// <summary>
         /// Номер последней сделки
         /// </summary>
-        int idDeal;
+        long idDeal;
 
         /// <summary>
         /// Активные заявки
@@ -78,8 +78,8 @@ namespace Adapter.ConnectorForTest
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearData()
         {
-            id = 0;
-            idDeal = 0;
+            // номера растут и от запуска к запуску, как у сервера: сделки роботов, прочитанные при запуске, не совпадут с новыми
+            id = idDeal = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             _activeOrders = new List<Orders>();
             _securities = new List<ISecurity>();
             _ticks = new List<ITick>();

@@ -123,10 +123,14 @@ namespace DralaTec
             string clientCode = null, string account = null, bool isPart = false)
         {
             var robot = OrderRobot;
-            // Живой робот повторяет сигнал на каждом тике: пока сделка с этим сигналом входа держится, заявка не повторяется
+            // Живой робот повторяет сигнал на каждом тике: пока сделка с этим сигналом входа держится, заявка не повторяется;
+            // работающая лимитная заявка входа, которой сигнал дает другую цену, снимается, и выставляется новая
             var held = Service?.IsRealAction == true && !string.IsNullOrEmpty(comment) ? robot?.TradeList.FirstOrDefault(t => IsHeld(t, comment)) : null;
-            if (held != null)
+            var entry = held?.OpenTradeModel;
+            if (held != null && (typeOrder != CfgBelbeNor.EnumTypeOrders.Limit || entry?.Status != CfgBelbeNor.Active || Math.Abs(entry.SignalPrice - price) < CfgBelbeNor.MyEpsilon))
                 return held.PositionTrade;
+            if (held != null)
+                KillPositionOrder(Cfg.EnumTypeCommand.KillOrderOpen, held.PositionTrade, bar, comment, true, false);
             // isPart: заявка только на объем, которого не хватает открытым позициям этого сигнала до lot
             if (isPart && Service?.IsRealAction == true && !string.IsNullOrEmpty(comment))
             {
@@ -325,7 +329,8 @@ namespace DralaTec
         /// </summary>
         static bool IsHeld(TradesOpen t, string comment)
         {
-            if (t.SignalOpen != comment && t.OpenTradeModel?.Tag != comment && t.OpenStopOrderTradeModel?.Tag != comment)
+            // снятая заявка входа сигнал не держит
+            if (t.SignalOpen != comment && t.OpenTradeModel?.Tag != comment && t.OpenStopOrderTradeModel?.Tag != comment || t.OpenTradeModel?.Kill == true)
                 return false;
             var p = t.PositionTrade;
             if (p == null)

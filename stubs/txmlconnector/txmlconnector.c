@@ -3,7 +3,9 @@
    connects (server_status connected="true"); then the server takes new orders and cancels and keeps
    one order book per board and security code: an order matches the resting orders of the other
    side whose price it reaches (a price of 0 reaches any), at their price, oldest first. Each order
-   change comes back as <orders>, each match as <trades> for both orders, through the callback.
+   change comes back as <orders>, each match as <trades> for both orders, through the callback. A
+   subscription to quotations answers with <quotations> of the security (best resting bid and offer,
+   0 without one, and the last deal price), then sends the fields that change.
    Without a connection every command but connect is refused. */
 #include <stdio.h>
 #include <stdlib.h>
@@ -28,6 +30,16 @@ typedef struct {
 static order_t orders[MAX_ORDERS];
 static int order_count;
 static long last_trade;
+
+typedef struct {
+    char board[32], seccode[32];
+    int subscribed;
+    double last, bid, offer, sent_last; /* last deal price; bid, offer and last deal price sent */
+} security_t;
+
+#define MAX_SECURITIES 256
+static security_t securities[MAX_SECURITIES];
+static int security_count;
 
 static char *copy(const char *text)
 {
@@ -71,6 +83,45 @@ static void now(char *text, size_t size)
     strftime(text, size, "%d.%m.%Y %H:%M:%S", localtime(&t));
 }
 
+/* the security of the board and code, added at its first use (NULL when the table is full) */
+static security_t *security(const char *board, const char *seccode)
+{
+    int i;
+    for (i = 0; i < security_count; i++)
+        if (!strcmp(securities[i].board, board) && !strcmp(securities[i].seccode, seccode)) return &securities[i];
+    if (security_count == MAX_SECURITIES) return NULL;
+    memset(&securities[security_count], 0, sizeof securities[0]);
+    strcpy(securities[security_count].board, board);
+    strcpy(securities[security_count].seccode, seccode);
+    return &securities[security_count++];
+}
+
+/* quotation of a subscribed security from the book: every field, or only those that changed */
+static void report_quotation(security_t *s, int all)
+{
+    char text[512], *end;
+    double bid = 0, offer = 0;
+    int i;
+    if (!s || !s->subscribed) return;
+    for (i = 0; i < order_count; i++) {
+        const order_t *o = &orders[i];
+        if (strcmp(o->status, "active") || o->price <= 0 || strcmp(o->board, s->board) || strcmp(o->seccode, s->seccode))
+            continue;
+        if (o->buysell[0] == 'B' && o->price > bid) bid = o->price;
+        if (o->buysell[0] == 'S' && (offer == 0 || o->price < offer)) offer = o->price;
+    }
+    if (!all && bid == s->bid && offer == s->offer && s->last == s->sent_last) return;
+    end = text + sprintf(text, "<quotations><quotation><board>%s</board><seccode>%s</seccode>", s->board, s->seccode);
+    if (all || bid != s->bid) end += sprintf(end, "<bid>%.10g</bid>", bid);
+    if (all || offer != s->offer) end += sprintf(end, "<offer>%.10g</offer>", offer);
+    if (all ? s->last > 0 : s->last != s->sent_last) end += sprintf(end, "<last>%.10g</last>", s->last);
+    strcpy(end, "</quotation></quotations>");
+    s->bid = bid;
+    s->offer = offer;
+    s->sent_last = s->last;
+    report(text);
+}
+
 static void report_order(const order_t *o)
 {
     char text[1024], moment[32];
@@ -102,6 +153,7 @@ static void match(order_t *taker)
     for (i = 0; i < order_count - 1 && taker->balance > 0; i++) {
         order_t *maker = &orders[i];
         double quantity;
+        security_t *s;
         if (strcmp(maker->status, "active") || !strcmp(maker->buysell, taker->buysell)
             || strcmp(maker->board, taker->board) || strcmp(maker->seccode, taker->seccode))
             continue;
@@ -112,6 +164,7 @@ static void match(order_t *taker)
         maker->balance -= quantity;
         if (maker->balance <= 0) strcpy(maker->status, "matched");
         if (taker->balance <= 0) strcpy(taker->status, "matched");
+        if ((s = security(taker->board, taker->seccode))) s->last = maker->price;
         last_trade++;
         report_trade(maker, maker->price, quantity);
         report_order(maker);
@@ -146,6 +199,7 @@ static char *new_order(const char *command)
     report_order(o);
     match(o);
     if (strcmp(o->status, "active") || o->balance < o->quantity) report_order(o);
+    report_quotation(security(o->board, o->seccode), 0);
     snprintf(text, sizeof text, "<result success=\"true\" transactionid=\"%ld\"/>", o->transactionid);
     return copy(text);
 }
@@ -159,9 +213,28 @@ static char *cancel_order(const char *command)
         if (orders[i].transactionid == atol(value) && !strcmp(orders[i].status, "active")) {
             strcpy(orders[i].status, "cancelled");
             report_order(&orders[i]);
+            report_quotation(security(orders[i].board, orders[i].seccode), 0);
             return result(1, NULL);
         }
     return result(0, "no active order");
+}
+
+/* subscription to the quotations of the securities (board and code) of the command */
+static char *subscribe(const char *command)
+{
+    char board[32], seccode[32];
+    const char *part = strstr(command, "<quotations>");
+    security_t *s;
+    if (!part) return result(0, "command not served");
+    while ((part = strstr(part, "<security>"))) {
+        element(part, "board", board, sizeof board);
+        element(part, "seccode", seccode, sizeof seccode);
+        if (!seccode[0] || !(s = security(board, seccode))) return result(0, "unknown security");
+        s->subscribed = 1;
+        report_quotation(s, 1);
+        part += strlen("<security>");
+    }
+    return result(1, NULL);
 }
 
 int SetCallback(callback_t callback) { on_data = callback; return 1; }
@@ -188,5 +261,6 @@ char *SendCommand(const char *command)
     }
     if (strstr(command, "id=\"neworder\"") || strstr(command, "id='neworder'")) return new_order(command);
     if (strstr(command, "id='cancelorder'") || strstr(command, "id=\"cancelorder\"")) return cancel_order(command);
+    if (strstr(command, "id='subscribe'") || strstr(command, "id=\"subscribe\"")) return subscribe(command);
     return result(0, "command not served");
 }

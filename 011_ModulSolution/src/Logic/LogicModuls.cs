@@ -277,9 +277,14 @@ namespace ModulSolution.Logic
                     continue;
                 try
                 {
-                    // робот модуля с таймфреймом получает его свечи, как робот стратегии
+                    // робот модуля с таймфреймом получает его свечи, как робот стратегии, без таймфрейма - котировки своего инструмента
                     if (!(brm.ScriptRobot is ModulScriptModel) || brm.Timeframe > 0)
                         SetCandles(brm, terminal);
+                    else if (!brm.IsSubscibeQuote)
+                    {
+                        terminal.SubScribeTickAndQuote(brm);
+                        brm.IsSubscibeQuote = true;
+                    }
                     // живой робот (модуля и стратегии): время сервера, счет; сигнал, чья сделка держится, не повторяется
                     brm.ScriptRobot.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode, IsRealAction = true };
                     if (brm.ScriptRobot is ModulScriptModel)

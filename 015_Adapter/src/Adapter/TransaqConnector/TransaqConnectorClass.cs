@@ -210,7 +210,7 @@ namespace Adapter.TransaqConnector
         }
 
         /// <summary>
-        /// Изменились заявки, сделки или позиции
+        /// Изменились котировки, заявки, сделки или позиции
         /// </summary>
         internal void TablesChanged()
         {

@@ -98,6 +98,7 @@ namespace Adapter.TransaqConnector.Logik
             if (quotation.status != null) security.Status = quotation.status;
             if (quotation.tradingstatus != null) security.TradingStatus = quotation.tradingstatus;
             if (quotation.time != null) security.TimeLastChange = TrConTime.Parse(quotation.time);
+            _trCon.TablesChanged();
         }
 
         public void UpdateSecurity(SecInfoUpdTransaq info, object level1, DateTime serverTime)

@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Linq;
+using Adapter;
+using Adapter.Config;
+using Adapter.Model;
+using Adapter.TransaqConnector;
+using Adapter.TransaqConnector.Model;
+using BelbeNor.Config;
+using BelbeNor.Table;
+using DralaTec.Model;
+using ModulArbitrage.Logic;
+using ModulSolution.Logic;
+using Xunit;
+using static TerminalTestHelpers;
+
+public class TransaqQuotesTests
+{
+    // свои инструменты: книга заявок заглушки общая для всех тестов
+    const string Limit = "NLMK", Market = "CHMF", Board = "TQBR";
+
+    [Fact]
+    public void PairRobot_SendsAndMovesItsLimitLeg_OnQuotesOfTheStandInBook()
+    {
+        TxmlConnectorStandIn.Build();
+        var all = new AllTerminals(null);
+        var item = new TrConItem
+        {
+            Name = "trq", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
+            AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "C1", ClientCode = "C1" } }
+        };
+        var trCon = (TransaqConnectorClass)all.AddTerminal(item);
+        Assert.True(all.Connect(item));
+        // список инструментов сервера
+        trCon.OConn.RaiseNewDataEvent($"<securities><security secid=\"41\" active=\"true\"><seccode>{Limit}</seccode><board>{Board}</board>" +
+            $"<minstep>1</minstep><lotsize>1</lotsize></security><security secid=\"42\" active=\"true\"><seccode>{Market}</seccode>" +
+            $"<board>{Board}</board><minstep>1</minstep><lotsize>1</lotsize></security></securities>");
+        // парный робот: лимитный инструмент в шорт 2 лота, рыночный в лонг 1 лот
+        var robot = new BaseRobotModel
+        {
+            Name = "PQ", Account = "C1", ClientCode = "C1", Instrument = Limit, TypeClassCode = Board, TypeRobot = ConfigTermins.TypeRobotDebug
+        };
+        var logic = new LogicPairTrade();
+        logic.MarketLim.ValueString = logic.ClassCodeLim.ValueString = Board;
+        logic.SymbolLim.ValueString = Limit;
+        logic.DirectionLim.ValueString = CfgBelbeNor.DirectionShort;
+        logic.QtyLim.Value = logic.QtyLim.ValueInt = 2;
+        logic.ClientCodeMarket.ValueString = logic.AccountMarket.ValueString = "C1";
+        logic.ClassCodeList.ListString = new List<string> { Board };
+        logic.SymbolList.ListString = new List<string> { Market };
+        logic.DirectionList.ListString = new List<string> { CfgBelbeNor.DirectionLong };
+        logic.QtyList.ListDouble = new List<double> { 1 };
+        logic.SlippageList.ListInt = new List<int> { 2 };
+        logic.ConditionLimOpenList.ListString = new List<string>();
+        logic.ConditionLimCloseList.ListString = new List<string>();
+        new LogicModuls(all).AddEvenForModuls(robot, null, logic);
+        robot.IsRun = true;
+        // другой клиент ставит заявки в книгу сервера
+        void Other(char side, double price) => trCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
+            "<command id=\"neworder\"><security><board>{0}</board><seccode>{1}</seccode></security><client>OTHER</client>" +
+            "<price>{2}</price><quantity>1</quantity><buysell>{3}</buysell></command>", Board, Limit, price, side));
+        IOrders[] Mine() => trCon.GetTableOrders().Where(o => o.ClientCode == "C1" && o.Symbol == Limit).ToArray();
+
+        Other('B', 100);
+        Other('S', 105);
+
+        // лимитная нога - по лучшему предложению
+        WaitFor(() => Mine().Length == 1);
+        var sent = Mine().Single();
+        Assert.Equal((ConfigTermins.Sell, 105.0, 2.0, ConfigTermins.Active), (sent.Operation, sent.Price, sent.Quantity, sent.Status));
+        Assert.Equal(105, trCon.GetSecurity(Limit, Board).Offer);
+
+        // предложение другого клиента лучше - нога переставляется на него
+        Other('S', 104);
+
+        WaitFor(() => Mine().Length == 2);
+        Assert.Equal(new[] { (105.0, ConfigTermins.Cancel), (104.0, ConfigTermins.Active) }, Mine().Select(o => (o.Price, o.Status)));
+        Assert.Equal(new[] { ConfigTermins.Cancel, ConfigTermins.Active }, robot.TradeList.Select(t => t.StatusOpen));
+        trCon.Disconnect();
+    }
+}

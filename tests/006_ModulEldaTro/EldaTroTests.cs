@@ -97,7 +97,7 @@ namespace Tests.ModulEldaTroTests
             // сделка до запуска не копируется, новая - рыночной заявкой в инструмент субсчета
             Assert.Equal(3, Position("C2", "GAZP"));
             var copy = OrdersOf("C2").Single();
-            Assert.Equal(new object[] { ConfigTermins.Buy, 3.0, CfgModulEldaTro.CopyDealMaster + "2" }, new object[] { copy.Operation, copy.Quantity, copy.Comment });
+            Assert.Equal(new object[] { ConfigTermins.Buy, 3.0, CfgModulEldaTro.CopyDealMaster + _server.GetTableDeals().Last(d => d.ClientCode == "C1").NumberTrade }, new object[] { copy.Operation, copy.Quantity, copy.Comment });
         }
 
         [Fact]

@@ -5,7 +5,9 @@
    side whose price it reaches (a price of 0 reaches any), at their price, oldest first. Each order
    change comes back as <orders>, each match as <trades> for both orders, through the callback. A
    subscription to quotations answers with <quotations> of the security (best resting bid and offer,
-   0 without one, and the last deal price), then sends the fields that change.
+   0 without one, and the last deal price), then sends the fields that change. The server lists its
+   securities (<securities>: secid, code, board; every one with 2 decimals, a price step of 0.01 and
+   a lot of 1) at connect, and each new one as it first appears.
    Without a connection every command but connect is refused. */
 #include <stdio.h>
 #include <stdlib.h>
@@ -83,7 +85,17 @@ static void now(char *text, size_t size)
     strftime(text, size, "%d.%m.%Y %H:%M:%S", localtime(&t));
 }
 
-/* the security of the board and code, added at its first use (NULL when the table is full) */
+/* a security of the server's list; its secid is its place in the list */
+static void report_security(const security_t *s)
+{
+    char text[512];
+    snprintf(text, sizeof text, "<securities><security secid=\"%d\" active=\"true\"><seccode>%s</seccode><board>%s</board>"
+        "<decimals>2</decimals><minstep>0.01</minstep><lotsize>1</lotsize></security></securities>",
+        (int)(s - securities) + 1, s->seccode, s->board);
+    report(text);
+}
+
+/* the security of the board and code, added to the list and reported at its first use (NULL when the table is full) */
 static security_t *security(const char *board, const char *seccode)
 {
     int i;
@@ -93,6 +105,7 @@ static security_t *security(const char *board, const char *seccode)
     memset(&securities[security_count], 0, sizeof securities[0]);
     strcpy(securities[security_count].board, board);
     strcpy(securities[security_count].seccode, seccode);
+    report_security(&securities[security_count]);
     return &securities[security_count++];
 }
 
@@ -196,6 +209,7 @@ static char *new_order(const char *command)
         return result(0, "wrong order");
     }
     strcpy(o->status, "active");
+    security(o->board, o->seccode);
     report_order(o);
     match(o);
     if (strcmp(o->status, "active") || o->balance < o->quantity) report_order(o);
@@ -247,10 +261,12 @@ int FreeMemory(char *data) { free(data); return 1; }
 char *SendCommand(const char *command)
 {
     char login[128];
+    int i;
     if (strstr(command, "id='connect'") || strstr(command, "id=\"connect\"")) {
         element(command, "login", login, sizeof login);
         connected = login[0] != 0;
         report(connected ? "<server_status connected=\"true\"/>" : "<server_status connected=\"error\">no login</server_status>");
+        for (i = 0; connected && i < security_count; i++) report_security(&securities[i]);
         return result(1, NULL);
     }
     if (!connected) return result(0, "not connected");

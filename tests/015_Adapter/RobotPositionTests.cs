@@ -98,7 +98,6 @@ namespace Tests.AdapterTests
         // TRANSAQ: сервер-заглушка сводит заявки робота и другого клиента
         class TransaqVenue : Venue
         {
-            int _secid;
             TransaqConnectorClass TrCon => (TransaqConnectorClass)Terminal;
 
             public TransaqVenue()
@@ -110,13 +109,13 @@ namespace Tests.AdapterTests
                 Connect(new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true, AccountsPairs = Pairs(Account, ClientCode) });
             }
 
+            // инструмент - по коду и режиму торгов: номера (secid) дает список инструментов сервера
             public override void Quote(string symbol, double bid, double offer)
             {
-                var secid = ++_secid;
-                TrCon.OConn.RaiseNewDataEvent($"<securities><security secid=\"{secid}\" active=\"true\"><seccode>{symbol}</seccode><board>{ClassCode}</board>" +
+                TrCon.OConn.RaiseNewDataEvent($"<securities><security active=\"true\"><seccode>{symbol}</seccode><board>{ClassCode}</board>" +
                     "<market>1</market><decimals>2</decimals><minstep>1</minstep><lotsize>1</lotsize></security></securities>");
                 TrCon.OConn.RaiseNewDataEvent(string.Format(CultureInfo.InvariantCulture,
-                    "<quotations><quotation secid=\"{0}\"><bid>{1}</bid><offer>{2}</offer></quotation></quotations>", secid, bid, offer));
+                    "<quotations><quotation><board>{0}</board><seccode>{1}</seccode><bid>{2}</bid><offer>{3}</offer></quotation></quotations>", ClassCode, symbol, bid, offer));
             }
 
             public override void TakeLimitLeg(TradesOpen trade) => TrCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,

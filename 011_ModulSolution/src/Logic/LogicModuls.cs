@@ -277,10 +277,11 @@ namespace ModulSolution.Logic
                     continue;
                 try
                 {
-                    // робот модуля с таймфреймом получает его свечи, как робот стратегии, без таймфрейма - котировки своего инструмента
+                    // робот модуля с таймфреймом получает его свечи, как робот стратегии, без таймфрейма - котировки своего
+                    // инструмента; после перезапуска программы (данных логики еще нет) подписка делается заново
                     if (!(brm.ScriptRobot is ModulScriptModel) || brm.Timeframe > 0)
                         SetCandles(brm, terminal);
-                    else if (!brm.IsSubscibeQuote)
+                    else if (!brm.IsSubscibeQuote || brm.ScriptRobot.FinInfo == null)
                     {
                         terminal.SubScribeTickAndQuote(brm);
                         brm.IsSubscibeQuote = true;

@@ -32,14 +32,11 @@ public class TransaqQuotesTests
         };
         var trCon = (TransaqConnectorClass)all.AddTerminal(item);
         Assert.True(all.Connect(item));
-        // список инструментов сервера
-        trCon.OConn.RaiseNewDataEvent($"<securities><security secid=\"41\" active=\"true\"><seccode>{Limit}</seccode><board>{Board}</board>" +
-            $"<minstep>1</minstep><lotsize>1</lotsize></security><security secid=\"42\" active=\"true\"><seccode>{Market}</seccode>" +
-            $"<board>{Board}</board><minstep>1</minstep><lotsize>1</lotsize></security></securities>");
-        // парный робот: лимитный инструмент в шорт 2 лота, рыночный в лонг 1 лот
+        // парный робот: лимитный инструмент в шорт 2 лота, рыночный в лонг 1 лот; прочитан при запуске с флагом подписки прошлого сеанса
         var robot = new BaseRobotModel
         {
-            Name = "PQ", Account = "C1", ClientCode = "C1", Instrument = Limit, TypeClassCode = Board, TypeRobot = ConfigTermins.TypeRobotDebug
+            Name = "PQ", Account = "C1", ClientCode = "C1", Instrument = Limit, TypeClassCode = Board, TypeRobot = ConfigTermins.TypeRobotDebug,
+            IsSubscibeQuote = true
         };
         var logic = new LogicPairTrade();
         logic.MarketLim.ValueString = logic.ClassCodeLim.ValueString = Board;
@@ -56,7 +53,7 @@ public class TransaqQuotesTests
         logic.ConditionLimCloseList.ListString = new List<string>();
         new LogicModuls(all).AddEvenForModuls(robot, null, logic);
         robot.IsRun = true;
-        // другой клиент ставит заявки в книгу сервера
+        // другой клиент ставит заявки в книгу сервера; инструменты сервер сообщает сам
         void Other(char side, double price) => trCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
             "<command id=\"neworder\"><security><board>{0}</board><seccode>{1}</seccode></security><client>OTHER</client>" +
             "<price>{2}</price><quantity>1</quantity><buysell>{3}</buysell></command>", Board, Limit, price, side));

@@ -109,18 +109,26 @@ namespace Tests.AdapterTests
                 Connect(new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true, AccountsPairs = Pairs(Account, ClientCode) });
             }
 
-            // инструмент - по коду и режиму торгов: номера (secid) дает список инструментов сервера
+            // котировки сервер считает по книге заявок: другой клиент ставит покупку по bid и продажу по offer
             public override void Quote(string symbol, double bid, double offer)
             {
-                TrCon.OConn.RaiseNewDataEvent($"<securities><security active=\"true\"><seccode>{symbol}</seccode><board>{ClassCode}</board>" +
-                    "<market>1</market><decimals>2</decimals><minstep>1</minstep><lotsize>1</lotsize></security></securities>");
-                TrCon.OConn.RaiseNewDataEvent(string.Format(CultureInfo.InvariantCulture,
-                    "<quotations><quotation><board>{0}</board><seccode>{1}</seccode><bid>{2}</bid><offer>{3}</offer></quotation></quotations>", ClassCode, symbol, bid, offer));
+                Other(symbol, 'B', bid, 1);
+                Other(symbol, 'S', offer, 1);
+                WaitFor(() => TrCon.GetSecurity(symbol, ClassCode) != null);
             }
 
-            public override void TakeLimitLeg(TradesOpen trade) => TrCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
+            // запущенный робот подписывает котировки своих ног при изменении таблиц; затем другой клиент покупает
+            // и продажу другого клиента по этой цене, стоящую в очереди первой
+            public override void TakeLimitLeg(TradesOpen trade)
+            {
+                Quote(Market, MarketBid, MarketOffer);
+                WaitFor(() => TrCon.GetSecurity(Market, ClassCode)?.Offer == MarketOffer);
+                Other(Limit, 'B', Offer, 3);
+            }
+
+            void Other(string symbol, char side, double price, int qty) => TrCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
                 "<command id=\"neworder\"><security><board>{0}</board><seccode>{1}</seccode></security><client>OTHER</client>" +
-                "<price>{2}</price><quantity>2</quantity><buysell>B</buysell></command>", ClassCode, Limit, Offer));
+                "<price>{2}</price><quantity>{3}</quantity><buysell>{4}</buysell></command>", ClassCode, symbol, price, qty, side));
         }
 
         // Plaza2: другой участник торгует через свое подключение к роутеру CGate

@@ -242,6 +242,13 @@ namespace ModulArbitrage.Logic
                     posClose.Add(pm);
                 }
 
+                // Рыночные ноги - связанные инструменты робота: терминал подписывает их котировки
+                if (RobotModel != null)
+                {
+                    RobotModel.FinInfoBaseInstruments.ColFinInfoFromScript = new System.Collections.ObjectModel.ObservableCollection<DralaTec.Data.FinInfoInstrument>(posClose.Select(p => p.FinInfo));
+                    RobotModel.IsSubscibeQuote = false;
+                }
+
                 // The limit leg starts with a ratio of 1, and the loop below may raise it.
                 pos[0].KoefvolOpenMarket = 1.0;
 

@@ -21,7 +21,7 @@ public class TransaqQuotesTests
     const string Limit = "NLMK", Market = "CHMF", Board = "TQBR";
 
     [Fact]
-    public void PairRobot_SendsAndMovesItsLimitLeg_OnQuotesOfTheStandInBook()
+    public void PairRobot_SendsAndMovesItsLimitLeg_AndHedgesAtTheMarketLegsOffer_OnQuotesOfTheStandInBook()
     {
         TxmlConnectorStandIn.Build();
         var all = new AllTerminals(null);
@@ -52,14 +52,17 @@ public class TransaqQuotesTests
         logic.ConditionLimOpenList.ListString = new List<string>();
         logic.ConditionLimCloseList.ListString = new List<string>();
         new LogicModuls(all).AddEvenForModuls(robot, null, logic);
-        robot.IsRun = true;
         // другой клиент ставит заявки в книгу сервера; инструменты сервер сообщает сам
-        void Other(char side, double price) => trCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
+        void Other(char side, double price, string code = Limit, int qty = 1) => trCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
             "<command id=\"neworder\"><security><board>{0}</board><seccode>{1}</seccode></security><client>OTHER</client>" +
-            "<price>{2}</price><quantity>1</quantity><buysell>{3}</buysell></command>", Board, Limit, price, side));
-        IOrders[] Mine() => trCon.GetTableOrders().Where(o => o.ClientCode == "C1" && o.Symbol == Limit).ToArray();
+            "<price>{2}</price><quantity>{4}</quantity><buysell>{3}</buysell></command>", Board, code, price, side, qty));
+        IOrders[] Mine(string code = Limit) => trCon.GetTableOrders().Where(o => o.ClientCode == "C1" && o.Symbol == code).ToArray();
 
+        // робот запущен, когда сервер сообщил оба инструмента
+        Other('S', 200, Market);
         Other('B', 100);
+        WaitFor(() => trCon.GetSecurity(Market, Board) != null && trCon.GetSecurity(Limit, Board) != null);
+        robot.IsRun = true;
         Other('S', 105);
 
         // лимитная нога - по лучшему предложению
@@ -74,6 +77,13 @@ public class TransaqQuotesTests
         WaitFor(() => Mine().Length == 2);
         Assert.Equal(new[] { (105.0, ConfigTermins.Cancel), (104.0, ConfigTermins.Active) }, Mine().Select(o => (o.Price, o.Status)));
         Assert.Equal(new[] { ConfigTermins.Cancel, ConfigTermins.Active }, robot.TradeList.Select(t => t.StatusOpen));
+
+        // лимитная нога исполнена - рыночная нога покупается по предложению своего инструмента с проскальзыванием
+        Other('B', 104, Limit, 2);
+
+        WaitFor(() => Mine(Market).Length == 1);
+        var hedge = Mine(Market).Single();
+        Assert.Equal((ConfigTermins.Buy, 200.02, 1.0), (hedge.Operation, hedge.Price, hedge.Quantity));
         trCon.Disconnect();
     }
 }

@@ -470,6 +470,13 @@ namespace Adapter.TransaqConnector
         public override void SubScribeTickAndQuote(BaseRobotModel brm)
         {
             Sibscribes(brm, brm.Instrument);
+            // и связанные инструменты робота (рыночные ноги парного робота)
+            foreach (var finInfo in brm.FinInfoBaseInstruments.ColFinInfoFromScript)
+            {
+                var sec = GetSecurity(finInfo.Seccode, finInfo.ClassCode);
+                if (sec != null)
+                    SubScribeQuote(sec);
+            }
         }
 
         private void Sibscribes(BaseRobotModel brm, string symbol)

@@ -55,6 +55,7 @@ namespace ModulRebalance.UserControls
             // Status, time and the transfer button are set before any withdrawal is attempted, so
             // a row can't be sent twice even if the withdrawal fails.
             row.DateTimeTransaction = DateTime.Now.ToString();
+            row.DateTimeTransactionDt = DateTime.Now;
             row.StatusTransaction = CfgModulRebalance.TransferStatusWithDraw;
             row.IsWaitTransction = false;
 
@@ -102,6 +103,11 @@ namespace ModulRebalance.UserControls
                                 // step.
                                 row.StatusTransaction = CfgModulRebalance.TransferStatusError;
                                 row.IsEnableCancel = false;
+                            }
+                            else
+                            {
+                                // принятый вывод: деньги ждут только на счете получателя, как при автоматическом выводе
+                                row.WithdrawAwaitMoney.Withdraw = 0;
                             }
                         }
                     }

@@ -63,10 +63,17 @@ namespace ModulSolution.Model
         }
 
         /// <summary>
-        /// Сообщает подписчикам, что параметры стратегии изменены
+        /// Правка паспорта - в сохраняемые поля стратегии (имя - имя ее класса, по нему роботы находят
+        /// стратегию, оно не меняется); сообщает подписчикам, что параметры стратегии изменены
         /// </summary>
         public void ChangeParameters()
         {
+            var passport = Stratetgy;
+            Version = passport.Version1 + "." + passport.Version2 + "." + passport.Version3 + "." + passport.Version4;
+            Author = passport.Author;
+            DateRelease = passport.DateRelease.ToShortDateString();
+            DateChange = passport.DateChange.ToShortDateString();
+            Description = new TextRange(passport.Description.ContentStart, passport.Description.ContentEnd).Text.TrimEnd();
             Raise_ChangeStratetgy(true);
         }
     }

@@ -99,8 +99,9 @@ namespace Tests.OptionRehedgerTests
             Param("TYPEORDER").ValueBool = true;
             Param("STEPLADDER").ValueInt = 5;
             Param("PRICESTART").Value = 102;
-            Param("COUNTACTIVELEVEL").ValueInt = 2;
-            Param("QTY").ValueInt = 1;
+            // количество уровней и лоты - как их пишет панель уровней
+            Param("COUNTLEVERLEDGE").ValueInt = 2;
+            Param("QTY").Value = 3;
             _robot.TypeTorg = CfgBelbeNor.TypeTorgLong;
             _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.StopOrderNotUse;
             Levels();
@@ -108,10 +109,10 @@ namespace Tests.OptionRehedgerTests
 
             // сетка от цены старта 102 с шагом 5: ниже цены 118 - 117 и 112
             Quote(118);
-            Assert.Equal(new[] { new object[] { ConfigTermins.Buy, 112.0, 1.0 }, new object[] { ConfigTermins.Buy, 117.0, 1.0 } }, Active);
+            Assert.Equal(new[] { new object[] { ConfigTermins.Buy, 112.0, 3.0 }, new object[] { ConfigTermins.Buy, 117.0, 3.0 } }, Active);
 
             Quote(128);
-            Assert.Equal(new[] { new object[] { ConfigTermins.Buy, 122.0, 1.0 }, new object[] { ConfigTermins.Buy, 127.0, 1.0 } }, Active);
+            Assert.Equal(new[] { new object[] { ConfigTermins.Buy, 122.0, 3.0 }, new object[] { ConfigTermins.Buy, 127.0, 3.0 } }, Active);
             Assert.Equal(2, _server.GetTableOrders().Count(o => o.Status == ConfigTermins.Cancel));
         }
 

@@ -75,7 +75,10 @@ namespace Tests.ModulLevelCandleTests
         }
 
         // Робот модуля со скриптом для теста, паттерн "критерий 1" по умолчанию (лонг от трех минимумов) на свечах робота
-        private BaseRobotModel RunRobot(params double[] lows)
+        private BaseRobotModel RunRobot(params double[] lows) => RunRobot(new ParamOptimization[0], lows);
+
+        // saved - параметры робота, как их пишет панель параметров робота (по имени)
+        private BaseRobotModel RunRobot(ParamOptimization[] saved, params double[] lows)
         {
             var data = new DataModulLevelCandle();
             LoadDefaultPatterns(data);
@@ -89,6 +92,8 @@ namespace Tests.ModulLevelCandleTests
             ((ParamOptimization)script.GetType().GetField("StringParams").GetValue(script)).ListString.Add(StataticDataPattern.StaticPatternList[0].NamePattern);
             script.FinInfo = fin;
             var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", ScriptRobot = script };
+            robot.ParamOptimizationsRobot.AddRange(saved);
+            new LogicModuls().AddEvenForModuls(robot, null, (ModulScriptModel)script);
             robot.StopOrdersForRobot.SlOtstup = 10;
             robot.StopOrdersForRobot.SlOtstupType = CfgBelbeNor.StopsTypePricePoint;
             robot.StopOrdersForRobot.LimitPrice = 20;
@@ -109,6 +114,15 @@ namespace Tests.ModulLevelCandleTests
             Assert.Equal(99, trade.OpenPrice);
             Assert.Equal(99 - 10, trade.CloseStopOrderTradeModel.Price);
             Assert.Equal(99 + 20, trade.CloseTradeModel.Price);
+        }
+
+        [Fact]
+        public void RobotPanelParam_IsTheOneTheStrategyTradesWith()
+        {
+            // "Тип условия открытия через свечу" - сдвиг цены лимитной заявки от уровня в шагах
+            var robot = RunRobot(new[] { new ParamOptimization { NameParam = "Тип условия открытия через свечу", ValueInt = 2 } }, 110, 112, 100, 100, 100, 95, 97, 99);
+
+            Assert.Equal(102, robot.TradeList.Single().OpenTradeModel.Price);
         }
 
         [Fact]

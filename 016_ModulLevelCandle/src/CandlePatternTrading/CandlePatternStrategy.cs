@@ -216,17 +216,17 @@ namespace CandlePatternTrading
         public CandlePatternStrategy()
         {
             StringParams = new ParamOptimization("", new List<string>() { }, "Слова разделенные запятыми-->коэф1", "", "");
-            LongDeviation = new ParamOptimization(1, 0, 5, 1, "Коэф дляостановки 3,14", "", "");
-            NearDeviation = new ParamOptimization(2, 0, 5, 1, "Коэф дляостановки 1.314", "", "");
-            ShortDeviation = new ParamOptimization(3, 0, 5, 1, "Коэффициент длины квадрата", "", "");
-            MaxDeviation = new ParamOptimization(4, 0, 5, 1, "Коэф разбежности цен", "", "");
-            EntryOffset = new ParamOptimization(5, 0, 5, 1, "Коэф для определения тени", "", "");
-            MaxTrades = new ParamOptimization(4, 0, 5, 1, "Коэф разбежности Тейк ко стопу", "", "");
-            MaxBarsAfter = new ParamOptimization(4, 0, 5, 1, "Коэф для отрезания баров", "", "");
-            MaxBarsBack = new ParamOptimization(4, 0, 5, 1, "Кол-во сумерек", "", "");
-            MinBars = new ParamOptimization(4, 0, 5, 1, "Коэф для установки стоп заявки", "", "");
-            BreakoutOffset = new ParamOptimization(6, 0, 5, 1, "Коэф для оценки 2 дневных баров", "", "");
-            UseFilter = new ParamOptimization(false, "Чекбокс для разрешения торговли с одного пона", "", "");
+            LongDeviation = new ParamOptimization(1, 0, 5, 1, "Отскок на условия лонг", "", "");
+            NearDeviation = new ParamOptimization(2, 0, 5, 1, "Отскок от вершины/впадины  лонг", "", "");
+            ShortDeviation = new ParamOptimization(3, 0, 5, 1, "Отскок на условия шорт", "", "");
+            MaxDeviation = new ParamOptimization(4, 0, 5, 1, "Отскок от вершины/впадины  шорт", "", "");
+            EntryOffset = new ParamOptimization(5, 0, 5, 1, "Тип условия открытия через свечу", "", "");
+            MaxTrades = new ParamOptimization(4, 0, 5, 1, "Порог длины ложного тренда", "", "");
+            MaxBarsAfter = new ParamOptimization(4, 0, 5, 1, "Максимальный отскок при пробое", "", "");
+            MaxBarsBack = new ParamOptimization(4, 0, 5, 1, "Максимальный отскок от вершины/впадины  при ложном пробое", "", "");
+            MinBars = new ParamOptimization(4, 0, 5, 1, "Отскок от вершины/впадины ", "", "");
+            BreakoutOffset = new ParamOptimization(6, 0, 5, 1, "Условия открытия через N свечей", "", "");
+            UseFilter = new ParamOptimization(false, "Проверять ложные пробои", "", "");
             patternLabel = "";
             trades = new List<TradePosition>();
 

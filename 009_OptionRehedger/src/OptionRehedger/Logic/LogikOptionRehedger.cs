@@ -400,9 +400,9 @@ namespace OptionRehedger.Logic
                         var typeStopLimit = RobotModel.StopOrdersForRobot.TypeStopLimit;
                         bool isLimit = ((ParamOptimization)IsLimit).ValueBool;
                         bool isStop = ((ParamOptimization)IsStop).ValueBool;
-                        // Grid quantity is the integer Qty parameter and is the same for every
-                        // grid level.
-                        double qty = ((ParamOptimization)Qty).ValueInt;
+                        // Grid quantity is the Qty parameter (lots, as the level panel writes it)
+                        // and is the same for every grid level.
+                        double qty = ((ParamOptimization)Qty).Value;
                         double lastPrice = security.LastPrice;
 
                         bool isInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)

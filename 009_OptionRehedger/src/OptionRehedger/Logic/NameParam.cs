@@ -54,7 +54,8 @@ namespace OptionRehedger.Logic
         public const string DistanceActiveCloseOrderLevel = "DISTANCEMARKETCLOSE";
         public const string IsKillOrderAndStopOrderOnStopRobot = "КиллЗаявкиИСтопЗаявокПриОстановкеРоботаЛогически";
         public const string IsFullComplete = "ФормироватьЗаявкуПолностью";
-        public const string CountActiveLevel = "COUNTACTIVELEVEL";
+        // уровни бесконечной сетки - количество уровней панели
+        public const string CountActiveLevel = CountLevel;
     }
 
     internal static class NameGroup

@@ -68,7 +68,7 @@ namespace ModulLevelCandle.UserControls
           TxbxConditionTypeOrder.Text = item.ValueInt.ToString();
         }
 
-        if (item.NameParam == "Отскок на условия лонг")
+        if (item.NameParam == "Условия открытия через N свечей")
         {
           TxbxConditionIgnoreSignal.Text = item.ValueInt.ToString();
         }
@@ -149,7 +149,7 @@ namespace ModulLevelCandle.UserControls
         if (item.NameParam == "Тип условия открытия через свечу")
           item.ValueInt = Convert.ToInt32(TxbxConditionTypeOrder.Text);
 
-        if (item.NameParam == "Отскок на условия лонг")
+        if (item.NameParam == "Условия открытия через N свечей")
           item.ValueInt = Convert.ToInt32(TxbxConditionIgnoreSignal.Text);
 
         // A null IsChecked converts to false.

@@ -219,4 +219,33 @@ public class ExchangeConnectionTests
             }
         }
     }
+
+    // отключение и новое подключение из списка терминалов, пока идет проход опроса: опрос продолжается
+    [Fact]
+    public void ReconnectedExchange_GoesOnPolling_SoARobotLimitOrderFills()
+    {
+        using (var server = Server("Exmo"))
+        {
+            var all = new AllTerminals(null);
+            var terminal = all.AddTerminal(Connection("Exmo", server.Url));
+            var row = terminal.ListTerminalInfo.Single();
+            Assert.True(all.Connect(row));
+            Assert.True(SpinWait.SpinUntil(() => all.PositionSharesList.Any(), 10000));
+            all.Disconnect(row);
+            Assert.True(all.Connect(row));
+            try
+            {
+                var robot = new BaseRobotModel { Name = "R1", Account = "pub", ClientCode = "sec" };
+                robot.EventBaseScript.OnSomething += all.SendTransaction;
+                new ModulScriptModel { RobotModel = robot }.BuyAtLimit(new FinInfoInstrument { Seccode = "BTC_USD", ClassCode = "Exmo" }, 1, 95, 0.5, "wait");
+                server.Market.Quote("BTC_USD", "BTC", "USD", 94, 94.5m);
+
+                Assert.True(SpinWait.SpinUntil(() => robot.TradeList.Single().StatusOpen == ConfigTermins.Performed && robot.CurPosition == 0.5, 10000));
+            }
+            finally
+            {
+                terminal.Disconnect();
+            }
+        }
+    }
 }

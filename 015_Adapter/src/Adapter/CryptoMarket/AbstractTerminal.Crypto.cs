@@ -25,12 +25,13 @@ namespace Adapter
     public abstract partial class AbstractTerminal
     {
         /// <summary>
-        /// Опрос биржи в фоне раз в секунду, пока опрос не отменен: обновление (котировки, счета), затем
-        /// таблицы коннектора меняются; ошибка опроса останавливает его
+        /// Опрос биржи в фоне раз в секунду, пока опрос не отменен (подключение, снова поданное до конца
+        /// прохода, его продолжает): обновление (котировки, счета), затем таблицы коннектора меняются;
+        /// ошибка опроса останавливает его
         /// </summary>
         protected void PollExchange(System.ComponentModel.BackgroundWorker worker, Action refresh, Action<Exception> error)
         {
-            while (!worker.CancellationPending)
+            while (!worker.CancellationPending || IsConnect)
             {
                 try
                 {

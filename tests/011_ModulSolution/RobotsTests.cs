@@ -202,5 +202,28 @@ namespace Tests.ModulSolutionTests
             Assert.Equal(new[] { CfgBelbeNor.Sell, CfgBelbeNor.Buy }, server.GetTableOrders().Select(o => o.Operation));
             Assert.Equal((2, 1.0), (robot.TradeList.Count, robot.CurPosition));
         }
+
+        [Fact]
+        public void RobotReadBackWithAWorkingEntry_GetsItsFill()
+        {
+            var all = new AllTerminals(null);
+            var server = (TestConnectorClass)all.AddTerminal(new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
+            server.Connect();
+            void Quote(double price) => server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = "SBER", ClassCode = "TQBR", LastPrice = price, TimeLastChange = DateTime.Now });
+            Quote(100);
+            var before = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "SBER", TypeClassCode = "TQBR" };
+            before.EventBaseScript.OnSomething += all.SendTransaction;
+            new ModulScriptModel { RobotModel = before }.BuyAtLimit(new FinInfoInstrument { Seccode = "SBER", ClassCode = "TQBR" }, 1, 99, 1, "in");
+
+            // выход из программы с работающей заявкой входа (она остается у брокера) и запуск
+            var dir = NewDir();
+            new History().SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { before }, dir, DataRobots.NameFileRobots);
+            var robot = new History().LoadBaseRobotModel(dir, DataRobots.NameFileRobots).Single();
+            robot.IsRun = true;
+            new LogicModuls(all).SetLogRobotOnandOff("Робот загружен", robot, false);
+            Quote(98);
+
+            Assert.Equal((CfgBelbeNor.Performed, 1.0), (robot.TradeList.Single().StatusOpen, robot.CurPosition));
+        }
     }
 }

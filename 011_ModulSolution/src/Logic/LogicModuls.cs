@@ -253,6 +253,8 @@ namespace ModulSolution.Logic
             brm.EventBaseScript.OnSomething -= AllTerminals.SendTransaction;
             brm.EventBaseScript.OnSomething += AllTerminals.SendTransaction;
             SubscribeTerminal(AllTerminals.GetTerminal(brm));
+            // запущенный робот (и прочитанный при запуске с работающей заявкой) получает исполнения своих заявок
+            AllTerminals.UpdateRobot(brm);
         }
 
         private void SubscribeTerminal(AbstractTerminal terminal)

@@ -244,18 +244,19 @@ namespace Adapter
                 Raise_OnSomething("Нет терминала для счета " + brm.Account + " " + brm.ClientCode);
                 return;
             }
-            if (!_robots.Contains(brm))
-                _robots.Add(brm);
             terminal.SendTransaction(brm, inn);
             UpdateRobot(brm);
         }
 
         /// <summary>
         /// Заявки, сделки и позиция коннектора в таблицы робота (поток коннектора и поток заявки
-        /// обновляют робота по очереди, последним - по последним таблицам)
+        /// обновляют робота по очереди, последним - по последним таблицам); дальше робот обновляется
+        /// с каждым изменением таблиц своего терминала
         /// </summary>
         public void UpdateRobot(BaseRobotModel brm)
         {
+            if (!_robots.Contains(brm))
+                _robots.Add(brm);
             var terminal = GetTerminal(brm);
             if (terminal == null) return;
             lock (brm)

@@ -32,6 +32,8 @@ namespace BelbeNor.Models.View.WizardAddNewData
         {
             InitializeComponent();
             _storages = storages;
+            // новый мастер читает файл и при том же таймфрейме, что выбирался в прошлом
+            _storages.TimeframeSelectionChanged = -1;
             _data = data;
             _btnFinish = btnFinish;
             itemRowFromFile = new List<string>();

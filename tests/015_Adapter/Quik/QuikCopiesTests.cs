@@ -16,8 +16,8 @@ using Xunit;
 namespace Tests.AdapterTests
 {
     /// <summary>
-    /// Семь подключений QUIK в таблице терминалов: у каждого своя копия trans2quik (строки 3, 4 и 7 -
-    /// копии 2, 3 и 6), подключения через AllTerminals, заявки из скрипта робота
+    /// Семь подключений QUIK в таблице терминалов: у каждого своя копия trans2quik (строки 3, 4, 6 и 7 -
+    /// копии 2, 3, 5 и 6), подключения через AllTerminals, заявки из скрипта робота
     /// </summary>
     public class QuikCopiesTests : IDisposable
     {
@@ -26,6 +26,8 @@ namespace Tests.AdapterTests
         private static extern void Reply3(int replyCode, uint transId, ulong orderNum, string message);
         [DllImport("libtrans2quik_3.so", EntryPoint = "QUIK_REPLY")]
         private static extern void Reply4(int replyCode, uint transId, ulong orderNum, string message);
+        [DllImport("libtrans2quik_5.so", EntryPoint = "QUIK_REPLY")]
+        private static extern void Reply6(int replyCode, uint transId, ulong orderNum, string message);
         [DllImport("libtrans2quik_6.so", EntryPoint = "QUIK_REPLY")]
         private static extern void Reply7(int replyCode, uint transId, ulong orderNum, string message);
 
@@ -72,6 +74,9 @@ namespace Tests.AdapterTests
 
         public static TheoryData<int> Rows => new TheoryData<int> { 3, 4, 7 };
 
+        // строка 6 (копия 5): библиотека передает номер транзакции и заявки значениями
+        public static TheoryData<int> ReplyRows => new TheoryData<int> { 3, 4, 6, 7 };
+
         [Theory]
         [MemberData(nameof(Rows))]
         public void Row_ConnectsAndDisconnects_WithItsNoticeAndState(int row)
@@ -84,15 +89,38 @@ namespace Tests.AdapterTests
         }
 
         [Theory]
-        [MemberData(nameof(Rows))]
+        [MemberData(nameof(ReplyRows))]
         public void OrderQuikRefuses_OnRow_IsCancelled(int row)
         {
             _all.Connect(_rows[row - 1]);
             var trade = Buy(row);
             Assert.Equal(ConfigTermins.Active, trade.StatusOpen);
-            var reply = row == 3 ? Reply3 : row == 4 ? (Action<int, uint, ulong, string>)Reply4 : Reply7;
+            var reply = row == 3 ? Reply3 : row == 4 ? Reply4 : row == 6 ? (Action<int, uint, ulong, string>)Reply6 : Reply7;
             reply(6, uint.Parse(trade.OpenTradeModel.Number), 0, "limit exceeded");
             Assert.Equal((ConfigTermins.Cancel, false), (trade.StatusOpen, trade.PositionTrade.EntryIsActive));
+        }
+
+        [Fact]
+        public void KilledExitOrder_SendsNoNewOrder_SoItsFillClosesTheRobotPosition()
+        {
+            _all.Connect(_rows[1]);
+            var script = TerminalTestHelpers.Robot(_all, "QA2", out var robot);
+            var pos = script.BuyAtLimit(new FinInfoInstrument { Seccode = "QKIL", ClassCode = "TQBR" }, 1, 99.5, 1, "enter");
+            var trade = robot.TradeList.Single();
+            void Fill(string transId, int order, int deal, string operation)
+            {
+                QuikDde.Poke(Cfg.DdeChannelOrders, new object[] { "ORDER_ID", "TRANS_ID", "TICKER", "BALANCE", "CLIENTCODE" },
+                    new object[] { order, Convert.ToDouble(transId), "QKIL", 0, "QA2" });
+                QuikDde.Poke(Cfg.DdeChannelDealsList, new object[] { "TRADE_ID", "ORDER_ID", "TICKER", "OPERATION", "PRICE", "QUANTITY", "CLIENTCODE" },
+                    new object[] { deal, order, "QKIL", operation, 99.5, 1, "QA2" });
+            }
+            Fill(trade.OpenTradeModel.Number, 7101, 8101, "B");
+            script.SellAtProfit(2, pos, 100, "exit");
+            var exit = trade.CloseTradeModel.Number;
+            script.KillOrderClose(3, pos);
+            // заявка выхода исполнилась, пока снятие шло в QUIK
+            Fill(exit, 7102, 8102, "S");
+            Assert.Equal(0, robot.CurPosition);
         }
 
         [Fact]

@@ -36,7 +36,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
 
 		// Делегаты обратного вызова живут, пока библиотека может их вызвать
 		private Trans2Quik.connection_status_callback _statusCallback;
-		private Trans2Quik.transaction_reply_callback _replyCallback;
+		private OnResultCallback _replyCallback;
 
 		public void Connect(string path, bool is64)
 		{
@@ -48,7 +48,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
             if (IsConnected)
             {
                 Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 0, message, EMsgSz);
-                Trans2Quik.set_transaction_reply_callback(_replyCallback = (int r, int e, int rc, ref int id, ref ulong number, string m, IntPtr d) => transaction_reply_callback_impl(r, e, rc, (uint)id, number, m, d), ref error, message, EMsgSz);
+                Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
             }
             EMsg = Trans2Quik.ResultToString(rez) + " " + Trans2Quik.ByteToString(message);
             OnChangedStatus((string)EMsg, (string)Key, IsConnected, this);

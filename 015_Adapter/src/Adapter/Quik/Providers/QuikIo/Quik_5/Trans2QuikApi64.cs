@@ -202,7 +202,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         ///<returns>Значение By DLL: TRANS2QUIK_SUCCESS if success, error, code otherwise</returns>
         [DllImport(DllName, CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "TRANS2QUIK_SET_TRANSACTIONS_REPLY_CALLBACK")]
         public static extern int set_transaction_reply_callback(
-            transaction_reply_callback pfTransactionReplyCallback,
+            OnResultCallback pfTransactionReplyCallback,
             ref int pnExtendedErrorCode,
             [Out] byte[] lpstrErrorMessage,
             uint dwErrorMessageSize);

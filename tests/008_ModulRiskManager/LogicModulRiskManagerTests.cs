@@ -97,6 +97,33 @@ namespace Tests.ModulRiskManagerTests
         }
 
         [Fact]
+        public void DealsPerDayRule_BlocksTradingAfterTheDaysSecondClosedDeal()
+        {
+            var risk = new RiskModel
+            {
+                IsUse = true, TypeRisk = CfgBelbeNor.RiskTypeCountDeals, Change = 2, Action = CfgBelbeNor.RiskTypeActionStopEndDay,
+                TimeStartRisk = new DateTime(2017, 1, 1, 0, 0, 0), TimeEdnRisk = new DateTime(2017, 1, 1, 23, 59, 59)
+            };
+            _robot.RiskRobotModel.Conditions = new ObservableCollection<RiskModel> { risk };
+            Run(6);
+            Order("A1", "SBER", 'B', 1);
+            Order("A1", "SBER", 'S', 1);
+            Run(4);
+            Assert.Equal(1, _robot.StatisticDay.CountDeals);
+            Assert.Equal(1, _robot.StatisticDay.LossDeals);
+            Assert.True(string.IsNullOrEmpty(risk.ActivatedMessage));
+
+            Order("A1", "SBER", 'B', 1);
+            Order("A1", "SBER", 'S', 1);
+            Run(4);
+            Assert.Equal(2, _robot.StatisticDay.CountDeals);
+            Assert.Equal(-4, _robot.StatisticDay.RealCurProfitLossDay, 6);
+            Assert.False(string.IsNullOrEmpty(risk.ActivatedMessage));
+            Assert.True(_robot.RiskRobotModel.StopRobotDateTime > _server.GetServerTime());
+            Assert.Equal(_robot.RiskRobotModel.Status, Param(LocalData.Off).ValueString);
+        }
+
+        [Fact]
         public void DealOverTheInstrumentLimit_IsCancelled_AndAnInstrumentWithoutLimitIsReported()
         {
             Param(NameParamLogicModulRisk.UseRmLimitInstr).ValueBool = true;

@@ -1,5 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using DralaTec;
+using DralaTec.Logic;
+using DralaTec.Logic.Test;
+using DralaTec.Model;
+using DralaTec.Model.OrderAndStopOrderModels;
 using DralaTec.Model.Statistics;
 using Xunit;
 
@@ -37,5 +43,56 @@ public class StatisticTests
         Assert.Equal(3, stat.EquityPercents, 10);
         // Mean of the equity points over the spread of their changes.
         Assert.Equal(101100 / Math.Sqrt(10.5e6 / 3), stat.KoefSharp, 6);
+    }
+
+    // Сделка робота по инструменту: вход и выход (покупка и продажа, у короткой - наоборот)
+    static TradesOpen Trade(string symbol, DateTime time, double buy, double sell, double qty, bool isLong = true)
+    {
+        var trade = new TradesOpen { Symbol = symbol };
+        trade.Deals.Add(new DealsOpenClose { OperationDeal = isLong ? "B" : "S", PriceDeal = isLong ? buy : sell, QuantityDeal = qty, DateDeal = time });
+        trade.Deals.Add(new DealsOpenClose { OperationDeal = isLong ? "S" : "B", PriceDeal = isLong ? sell : buy, QuantityDeal = qty, DateDeal = time.AddMinutes(5) });
+        return trade;
+    }
+
+    [Fact]
+    public void DayStatistic_CountsTheDaysClosedDealsOnce_StreaksAndPL_AndResetsOnANewDay()
+    {
+        var day = new DateTime(2024, 3, 5, 10, 0, 0);
+        var service = new ServicePropertiesModel { ServerTime = day };
+        var robot = new BaseRobotModel { ScriptRobot = new Script { Service = service } };
+        robot.TradeList.Add(Trade("A", day.AddDays(-1), 100, 150, 1));   // вчерашняя
+        robot.TradeList.Add(Trade("A", day, 100, 110, 2));               // +20
+        robot.TradeList.Add(Trade("B", day.AddMinutes(1), 100, 120, 1, false)); // короткая +20
+        // позиция одной сделки, закрытая другой сделкой робота (как у риск-менеджера): -15
+        var open = Trade("C", day.AddMinutes(2), 100, 95, 3);
+        var close = new TradesOpen { Symbol = "C" };
+        close.Deals.Add(open.Deals[1]);
+        open.Deals.RemoveAt(1);
+        robot.TradeList.Add(open);
+        robot.TradeList.Add(close);
+        robot.TradeList.Add(Trade("D", day, 100, 90, 1));
+        robot.TradeList.Last().Deals.RemoveAt(1);                         // открыта
+        var logic = new LogikStatisticDay();
+
+        logic.Execute(robot);
+        logic.Execute(robot);
+        var st = robot.StatisticDay;
+        Assert.Equal(3, st.CountDeals);
+        Assert.Equal(2, st.ProfitDeals);
+        Assert.Equal(1, st.LossDeals);
+        Assert.Equal(0, st.CurStreakDealProfit);
+        Assert.Equal(1, st.CurStreakDealLoss);
+        Assert.Equal(2, st.MaxStreakDealProfit);
+        Assert.Equal(25, st.RealCurProfitLossDay, 10);
+        Assert.Equal(25, st.CurProfitLossDay, 10);
+        Assert.Equal(10 + 20 - 5, st.RealCurProfitLossDayPoint, 10);
+        Assert.Equal(40, st.MaxProfit, 10);
+
+        service.ServerTime = day.AddDays(1);
+        logic.Execute(robot);
+        Assert.Equal(0, st.CountDeals);
+        Assert.Equal(0, st.LossDeals);
+        Assert.Equal(0, st.CurStreakDealLoss);
+        Assert.Equal(0, st.RealCurProfitLossDay);
     }
 }

@@ -35,6 +35,8 @@ namespace ModulSolution.Logic
 
         private bool _isExecuteRobots;
 
+        private readonly DralaTec.Logic.Test.LogikStatisticDay _logikStatisticDay = new DralaTec.Logic.Test.LogikStatisticDay();
+
         public LogicModuls()
         {
         }
@@ -290,6 +292,8 @@ namespace ModulSolution.Logic
                     }
                     // живой робот (модуля и стратегии): время сервера, счет; сигнал, чья сделка держится, не повторяется
                     brm.ScriptRobot.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode, IsRealAction = true };
+                    // статистика дня по сделкам робота - до его логики и правил риск-менеджера
+                    _logikStatisticDay.Execute(brm);
                     if (brm.ScriptRobot is ModulScriptModel)
                         SetModulData(brm, terminal);
                     brm.ScriptRobot.SetMarketPosition();

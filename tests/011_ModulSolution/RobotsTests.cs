@@ -204,6 +204,25 @@ namespace Tests.ModulSolutionTests
         }
 
         [Fact]
+        public void LiveStrategyRobot_ClosedTradeBecomesOneStatisticDeal()
+        {
+            var all = new AllTerminals(null);
+            var server = (TestConnectorClass)all.AddTerminal(new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
+            server.Connect();
+            void Quote(double price, int minute) => server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = "STATD", ClassCode = "TQBR", LastPrice = price, TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) });
+            var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "STATD", TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, IsRun = true, ScriptRobot = new InAndOut() };
+            new LogicModuls(all).SetLogRobotOnandOff("Робот загружен", robot, false);
+            Quote(100, 0);
+            Quote(103, 1);
+            Assert.Single(robot.StatisticRobot.TradeDealsList);
+            // следующий проход (робот снова покупает) - сделка в статистике не повторяется
+            Quote(104, 2);
+
+            var deal = robot.StatisticRobot.TradeDealsList.Single();
+            Assert.Equal((true, 3.0, 1), (deal.IsLong, deal.ProfitLoss, robot.CountDeals));
+        }
+
+        [Fact]
         public void RobotReadBackWithAWorkingEntry_GetsItsFill()
         {
             var all = new AllTerminals(null);

@@ -298,6 +298,13 @@ namespace ModulSolution.Logic
                         SetModulData(brm, terminal);
                     brm.ScriptRobot.SetMarketPosition();
                     brm.ScriptRobot.Execute();
+                    // закрытая сделка робота - в его статистику один раз (как в тесте на истории)
+                    foreach (var trade in brm.TradeList.Where(t => t.StatusClose == ConfigTermins.Performed && t.Statistic == null).OrderBy(t => t.CloseDateTime).ToList())
+                    {
+                        trade.Statistic = NewLogicHistoryTest.NewStatisticDeal(brm.Name, trade, brm.StatisticRobot.TradeDealsList.Count + 1);
+                        brm.StatisticRobot.TradeDealsList.Add(trade.Statistic);
+                        brm.Raise_AddNewDeal(trade.Statistic);
+                    }
                 }
                 catch (Exception ex)
                 {

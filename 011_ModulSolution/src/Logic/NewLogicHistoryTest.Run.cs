@@ -13,6 +13,7 @@ using BelbeNor.Table;
 using DralaTec;
 using DralaTec.Data;
 using DralaTec.Model;
+using DralaTec.Model.OrderAndStopOrderModels;
 using DralaTec.Model.Statistics;
 using HistoryStorage.Model;
 using ModulSolution.Model;
@@ -311,18 +312,8 @@ namespace ModulSolution.Logic
             double grossProfit = 0, grossLoss = 0;
             foreach (var item in closed)
             {
-                var trade = item.Trade;
-                var quantity = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal);
-                var isLong = trade.Operation == BelbeNor.Config.CfgBelbeNor.Buy;
-                var profit = (trade.ClosePrice - trade.OpenPrice) * quantity * (isLong ? 1 : -1);
-                var deal = new StatisticDeals
-                {
-                    NameRobot = item.Robot.Name, Symbol = trade.Symbol, ClassCode = trade.ClassCode, IsLong = isLong,
-                    TypeDirection = isLong ? BelbeNor.Config.CfgBelbeNor.TypeTorgLong : BelbeNor.Config.CfgBelbeNor.TypeTorgShort,
-                    Quantity = quantity, PriceEnter = trade.OpenPrice, PriceExit = trade.ClosePrice,
-                    DateTimeEnter = trade.OpenDateTime, DateTimeExit = trade.CloseDateTime,
-                    ProfitLoss = profit, IsDealClose = true, NumberDeal = stat.TradeDealsList.Count + 1
-                };
+                var deal = NewStatisticDeal(item.Robot.Name, item.Trade, stat.TradeDealsList.Count + 1);
+                var profit = deal.ProfitLoss;
                 stat.TradeDealsList.Add(deal);
                 item.Robot.StatisticRobot.TradeDealsList.Add(deal);
                 item.Robot.Raise_AddNewDeal(deal);
@@ -339,6 +330,23 @@ namespace ModulSolution.Logic
             stat.CalcDd(stat.EquityPoint);
             stat.CalcStatistic(start, end, 2);
             return stat;
+        }
+
+        /// <summary>
+        /// Закрытая сделка робота в его статистике (тест на истории и живой робот)
+        /// </summary>
+        internal static StatisticDeals NewStatisticDeal(string nameRobot, TradesOpen trade, int numberDeal)
+        {
+            var quantity = trade.Deals.Where(d => d.Direction == ConfigTermins.OpenPos).Sum(d => d.QuantityDeal);
+            var isLong = trade.Operation == BelbeNor.Config.CfgBelbeNor.Buy;
+            return new StatisticDeals
+            {
+                NameRobot = nameRobot, Symbol = trade.Symbol, ClassCode = trade.ClassCode, IsLong = isLong,
+                TypeDirection = isLong ? BelbeNor.Config.CfgBelbeNor.TypeTorgLong : BelbeNor.Config.CfgBelbeNor.TypeTorgShort,
+                Quantity = quantity, PriceEnter = trade.OpenPrice, PriceExit = trade.ClosePrice,
+                DateTimeEnter = trade.OpenDateTime, DateTimeExit = trade.CloseDateTime,
+                ProfitLoss = (trade.ClosePrice - trade.OpenPrice) * quantity * (isLong ? 1 : -1), IsDealClose = true, NumberDeal = numberDeal
+            };
         }
     }
 }

@@ -123,6 +123,37 @@ namespace Tests.ModulStopsTests
         }
 
         [Fact]
+        public void RobotWithAPositionAndItsStop_ReadBackAtStart_KeepsOneStopThatStillTriggers()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
+            _robot.StopOrdersForRobot.LimitPrice = 5;
+            _robot.StopOrdersForRobot.SlOtstup = 3;
+            Trade('B', 2);
+            Assert.Single(ActiveStops);
+            var dir = Path.Combine(Path.GetTempPath(), "stops_" + System.Guid.NewGuid().ToString("N"));
+            // сохранение как в ModStops.Save: без первичных позиций, затем запуск программы с прочитанным роботом
+            var saved = (BaseRobotModel)ConfigTermins.DeepClone(_robot);
+            saved.TradeList.RemoveAll(t => t.IsFirstInitializationDeal);
+            new History().SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { saved }, dir, "/Стопы/BaseRobotModel");
+            _robot.IsRun = false;
+            var robot = new History().LoadBaseRobotModel(dir, "/Стопы/BaseRobotModel").Single();
+            var modules = new LogicModuls(_all);
+            modules.AddEvenForModuls(robot, null, new LogicModulStops());
+            robot.IsRun = true;
+            modules.SetLogRobotOnandOff("STARTROBOT", robot, false);
+
+            Quote(100);
+            Quote(99);
+            Assert.Single(ActiveStops);
+            Assert.Single(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+            Quote(96);
+
+            Assert.Empty(ActiveStops);
+            Assert.DoesNotContain(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+            Assert.Equal(0, _server.GetTablePositionShares().Where(p => p.Symbol == "SBER").Sum(p => p.Balance));
+        }
+
+        [Fact]
         public void Robots_SavedAndReadBack()
         {
             var dir = Path.Combine(Path.GetTempPath(), "stops_" + System.Guid.NewGuid().ToString("N"));

@@ -128,9 +128,11 @@ namespace ModulStops.Logic
             foreach (var position in GetPositon())
             {
                 // Positions carrying either info tag are left alone; only untagged ones get a
-                // standard stop.
+                // standard stop. A position without a working exit (rebuilt at start) first takes
+                // the stops already working for it.
                 if (StringNotEquals(GetPositionInfo(position), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(5898))
-                    && StringNotEquals(GetPositionInfo(position), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(5956)))
+                    && StringNotEquals(GetPositionInfo(position), StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(5956))
+                    && (IsExitActive(position) || !ApplyStopsToPosition(position)))
                     SendStandardStopFromForm(this, 0, position, "");
             }
 

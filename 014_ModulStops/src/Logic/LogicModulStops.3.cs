@@ -27,7 +27,7 @@ namespace ModulStops.Logic
 
         /// <summary>
         /// Returns false only when the stop send type is not standard, telling the caller this
-        /// method did nothing; otherwise a stop is always sent or scheduled.
+        /// method did nothing; otherwise the working stops are bound and the missing ones sent.
         /// </summary>
         private bool ApplyStopsToPosition(IPosition position)
         {
@@ -53,13 +53,11 @@ namespace ModulStops.Logic
             {
                 IStop stop = tableData.Stops[i];
 
-                if (!StringEquals(GetStopOrderType(GetStopOrdersForRobot(robot)), GetStopType(stop)))
-                    continue;
                 if (!StringEquals(GetStopStatus(stop), CfgBelbeNor.Active))
                     continue;
                 // Only a stop sized to the whole position can close it, so partial-volume stops
                 // are skipped.
-                if (AbsoluteValue(GetStopBalance(stop)) != AbsoluteValue(positionVolume))
+                if (AbsoluteValue(GetStopQuantity(stop)) != AbsoluteValue(positionVolume))
                     continue;
 
                 // Стоп должен быть направлен против позиции
@@ -153,18 +151,28 @@ namespace ModulStops.Logic
                     break;
             }
 
-            if (isBound)
+            // Рабочий тейк-профит позиции: активная заявка против нее на весь объем
+            var closeOrder = robot.TradeList[0].CloseTradeModel;
+            foreach (var order in tableData.Orders)
             {
-                // After binding, the check time is reset so the periodic resend below waits
-                // another 3 seconds.
-                LastCheckTime = GetCurrentTime();
-                SendStandardStopFromForm(this, 0, position, "");
-            }
-            else if (IsBefore(LastCheckTime.AddSeconds(3), GetCurrentTime()))
-            {
-                SendStandardStopFromForm(this, 0, position, "");
+                if (!IsEmptyString(closeOrder.Number) || order.Status != CfgBelbeNor.Active || AbsoluteValue(order.Balance) != AbsoluteValue(positionVolume)
+                    || order.Operation != (positionVolume > 0 ? CfgBelbeNor.Sell : CfgBelbeNor.Buy) || order.Symbol != robot.Instrument
+                    || order.ClientCode != robot.ClientCode || order.Account != robot.Account)
+                    continue;
+                closeOrder.Number = order.Number;
+                closeOrder.Seccode = order.Symbol;
+                closeOrder.ClassCode = order.ClassCode;
+                closeOrder.Operation = order.Operation;
+                closeOrder.Price = closeOrder.SignalPrice = order.Price;
+                closeOrder.Quantity = closeOrder.Balance = order.Balance;
+                closeOrder.Status = order.Status;
+                isBound = true;
             }
 
+            // Позиция с привязанными заявками имеет рабочий выход; стопы, которых нет, выставляются сразу
+            if (isBound && position is DralaTec.Data.Position bound)
+                bound.ExitIsActive = true;
+            SendStandardStopFromForm(this, 0, position, "");
             return true;
         }
 

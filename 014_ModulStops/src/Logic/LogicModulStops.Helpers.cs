@@ -259,11 +259,6 @@ namespace ModulStops.Logic
             return ((BaseRobotModel)robot).StopOrdersForRobot;
         }
 
-        internal static object GetStopOrderType(object stops)
-        {
-            return ((StopOrdersForRobotModel)stops).TypeStopLimit;
-        }
-
         internal static object GetStopOrdersLimitTypePriceCalculation(object stops)
         {
             return ((StopOrdersForRobotModel)stops).LimitTypePriceStrartCalculation;
@@ -424,19 +419,9 @@ namespace ModulStops.Logic
             return ((IDeals)deal).NumberTrade;
         }
 
-        internal static object GetStopType(object stop)
-        {
-            return ((IStop)stop).TypeStop;
-        }
-
         internal static object GetStopStatus(object stop)
         {
             return ((IStop)stop).Status;
-        }
-
-        internal static double GetStopBalance(object stop)
-        {
-            return ((IStop)stop).Balance;
         }
 
         internal static object GetStopOperation(object stop)

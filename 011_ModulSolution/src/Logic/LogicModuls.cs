@@ -185,11 +185,7 @@ namespace ModulSolution.Logic
                 brm.IsHistoryLoad = true;
             }
             // после перезапуска программы (свечей еще нет) подписка делается заново
-            if (load || !brm.IsSubscibeQuote)
-            {
-                terminal.SubScribeTickAndQuote(brm);
-                brm.IsSubscibeQuote = true;
-            }
+            SubscribeQuotes(brm, terminal, load);
             var sec = terminal.GetSecurity(brm.Instrument, brm.TypeClassCode);
             if (sec?.LastPrice > 0)
                 finInfo.Candles.Add(new CandleModel { DateTime = sec.TimeLastChange, Open = sec.LastPrice, High = sec.LastPrice, Low = sec.LastPrice, Close = sec.LastPrice });
@@ -267,6 +263,17 @@ namespace ModulSolution.Logic
         }
 
         /// <summary>
+        /// Подписка робота на котировки: один раз, again - заново
+        /// </summary>
+        private static void SubscribeQuotes(BaseRobotModel brm, AbstractTerminal terminal, bool again)
+        {
+            if (!again && brm.IsSubscibeQuote)
+                return;
+            terminal.SubScribeTickAndQuote(brm);
+            brm.IsSubscibeQuote = true;
+        }
+
+        /// <summary>
         /// Логика запущенных роботов терминала
         /// </summary>
         private void ExecuteRobots(AbstractTerminal terminal)
@@ -285,11 +292,8 @@ namespace ModulSolution.Logic
                     // инструмента; после перезапуска программы (данных логики еще нет) подписка делается заново
                     if (!(brm.ScriptRobot is ModulScriptModel) || brm.Timeframe > 0)
                         SetCandles(brm, terminal);
-                    else if (!brm.IsSubscibeQuote || brm.ScriptRobot.FinInfo == null)
-                    {
-                        terminal.SubScribeTickAndQuote(brm);
-                        brm.IsSubscibeQuote = true;
-                    }
+                    else
+                        SubscribeQuotes(brm, terminal, brm.ScriptRobot.FinInfo == null);
                     // живой робот (модуля и стратегии): время сервера, счет; сигнал, чья сделка держится, не повторяется
                     brm.ScriptRobot.Service = new ServicePropertiesModel { ServerTime = terminal.GetServerTime(), Account = brm.Account, ClientCode = brm.ClientCode, IsRealAction = true };
                     // статистика дня по сделкам робота - до его логики и правил риск-менеджера

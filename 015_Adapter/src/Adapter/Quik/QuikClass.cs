@@ -197,8 +197,8 @@ namespace Adapter.Quik
         {
             var command = inn.NameSignalOrCommand ?? "";
             var trade = inn.Pos == null ? null : brm.TradeList.FirstOrDefault(t => t.PositionTrade == inn.Pos);
-            // снятие заявки не уходит в QUIK новой заявкой и не подменяет номер заявки робота
-            if (command.StartsWith("KillOrder"))
+            // снятие заявки или стоп-заявки не уходит в QUIK новой заявкой и не подменяет номер заявки робота
+            if (command.StartsWith("Kill"))
                 return;
             var order = trade == null ? null : command.StartsWith("Buy") || command.StartsWith("Short") ? trade.OpenTradeModel : trade.CloseTradeModel;
             var number = TransactionOrder(new ParamOfTransactionModel

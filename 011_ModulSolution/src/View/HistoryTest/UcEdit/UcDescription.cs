@@ -3,9 +3,11 @@ namespace ModulSolution.View.HistoryTest.UcEdit
     using ModulSolution.Model;
     using ModulSolution.Model.HistoryTest;
     using System;
+    using System.IO;
     using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Documents;
 
     public partial class UcDescription : UserControl
     {
@@ -26,6 +28,21 @@ namespace ModulSolution.View.HistoryTest.UcEdit
             this.InitializeComponent();
         }
 
+        /// <summary>
+        /// Replaces the content of <paramref name="to"/> with a copy of <paramref name="from"/>;
+        /// adding the blocks themselves would move them out of their document.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void CopyDescription(FlowDocument from, FlowDocument to)
+        {
+            using (var stream = new MemoryStream())
+            {
+                new TextRange(from.ContentStart, from.ContentEnd).Save(stream, DataFormats.XamlPackage);
+                stream.Position = 0;
+                new TextRange(to.ContentStart, to.ContentEnd).Load(stream, DataFormats.XamlPackage);
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Dtpc_OnSelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -37,7 +54,7 @@ namespace ModulSolution.View.HistoryTest.UcEdit
         {
             // True as soon as any version, name, author or the day part of either date differs;
             // times of day are ignored.
-            if (!(this.TxbxVer1.Text != this._stratetgy.Stratetgy.Version1 + "") && !(this.TxbxVer2.Text != this._stratetgy.Stratetgy.Version2 + "") && (!(this.TxbxVer3.Text != this._stratetgy.Stratetgy.Version3 + "") && !(this.TxbxVer4.Text != this._stratetgy.Stratetgy.Version4 + "")) && (!(this.TxbxNameStratetgy.Text != this._stratetgy.Stratetgy.Name + "") && !(this.TxbxAuthor.Text != this._stratetgy.Stratetgy.Author + "") && (!(this._stratetgy.Stratetgy.DateRelease.ToShortDateString() != this.DtpcDateRelease.DisplayDate.ToShortDateString()) && !(this._stratetgy.Stratetgy.DateChange.ToShortDateString() != this.DtpcDateChange.DisplayDate.ToShortDateString()))))
+            if (!(this.TxbxVer1.Text != this._stratetgy.Stratetgy.Version1 + "") && !(this.TxbxVer2.Text != this._stratetgy.Stratetgy.Version2 + "") && (!(this.TxbxVer3.Text != this._stratetgy.Stratetgy.Version3 + "") && !(this.TxbxVer4.Text != this._stratetgy.Stratetgy.Version4 + "")) && (!(this.TxbxNameStratetgy.Text != this._stratetgy.Stratetgy.Name + "") && !(this.TxbxAuthor.Text != this._stratetgy.Stratetgy.Author + "") && (!(this._stratetgy.Stratetgy.DateRelease.ToShortDateString() != (this.DtpcDateRelease.SelectedDate ?? this.DtpcDateRelease.DisplayDate).ToShortDateString()) && !(this._stratetgy.Stratetgy.DateChange.ToShortDateString() != (this.DtpcDateChange.SelectedDate ?? this.DtpcDateChange.DisplayDate).ToShortDateString()))))
             {
                 // Falls back to comparing the description documents only when every plain field
                 // matches.
@@ -56,17 +73,15 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                 this._isLoad = true;
                 this._stratetgy = stratetgy;
                 // A date in the future or equal to DateTime.MinValue is shown as today instead.
-                this.DtpcDateRelease.DisplayDate = ((stratetgy.Stratetgy.DateRelease.Ticks <= DateTime.Now.Ticks) && (stratetgy.Stratetgy.DateRelease.Ticks > DateTime.MinValue.Ticks)) ? stratetgy.Stratetgy.DateRelease : DateTime.Now;
-                this.DtpcDateChange.DisplayDate = ((stratetgy.Stratetgy.DateChange.Ticks <= DateTime.Now.Ticks) && (stratetgy.Stratetgy.DateChange.Ticks > DateTime.MinValue.Ticks)) ? stratetgy.Stratetgy.DateChange : DateTime.Now;
+                this.DtpcDateRelease.SelectedDate = this.DtpcDateRelease.DisplayDate = ((stratetgy.Stratetgy.DateRelease.Ticks <= DateTime.Now.Ticks) && (stratetgy.Stratetgy.DateRelease.Ticks > DateTime.MinValue.Ticks)) ? stratetgy.Stratetgy.DateRelease : DateTime.Now;
+                this.DtpcDateChange.SelectedDate = this.DtpcDateChange.DisplayDate = ((stratetgy.Stratetgy.DateChange.Ticks <= DateTime.Now.Ticks) && (stratetgy.Stratetgy.DateChange.Ticks > DateTime.MinValue.Ticks)) ? stratetgy.Stratetgy.DateChange : DateTime.Now;
                 this.TxbxVer1.Text = stratetgy.Stratetgy.Version1 + "";
                 this.TxbxVer2.Text = stratetgy.Stratetgy.Version2 + "";
                 this.TxbxVer3.Text = stratetgy.Stratetgy.Version3 + "";
                 this.TxbxVer4.Text = stratetgy.Stratetgy.Version4 + "";
                 this.TxbxNameStratetgy.Text = stratetgy.Stratetgy.Name;
                 this.TxbxAuthor.Text = stratetgy.Stratetgy.Author;
-                this.RtbxDescription.Document.Blocks.Clear();
-                // Moves the strategy's blocks into the editor rather than copying them.
-                this.RtbxDescription.Document.Blocks.AddRange(stratetgy.Stratetgy.Description.Blocks);
+                CopyDescription(stratetgy.Stratetgy.Description, this.RtbxDescription.Document);
                 // Any exception above leaves this flag true, and later edits are then never pushed
                 // back.
                 this._isLoad = false;
@@ -105,13 +120,10 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                 this._stratetgy.Stratetgy.Version3 = Convert.ToInt32(this.TxbxVer3.Text);
                 this._stratetgy.Stratetgy.Version4 = Convert.ToInt32(this.TxbxVer4.Text);
                 this._stratetgy.Stratetgy.Name = this.TxbxNameStratetgy.Text;
-                this._stratetgy.Stratetgy.DateRelease = this.DtpcDateRelease.DisplayDate;
-                this._stratetgy.Stratetgy.DateChange = this.DtpcDateChange.DisplayDate;
+                this._stratetgy.Stratetgy.DateRelease = this.DtpcDateRelease.SelectedDate ?? this.DtpcDateRelease.DisplayDate;
+                this._stratetgy.Stratetgy.DateChange = this.DtpcDateChange.SelectedDate ?? this.DtpcDateChange.DisplayDate;
                 this._stratetgy.Stratetgy.Author = this.TxbxAuthor.Text;
-                this._stratetgy.Stratetgy.Description.Blocks.Clear();
-                // Moves the editor's blocks into the strategy, mirroring the transfer made at
-                // load.
-                this._stratetgy.Stratetgy.Description.Blocks.AddRange(this.RtbxDescription.Document.Blocks);
+                CopyDescription(this.RtbxDescription.Document, this._stratetgy.Stratetgy.Description);
                 this._stratetgy.ChangeParameters();
             }
         }

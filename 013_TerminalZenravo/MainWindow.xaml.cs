@@ -702,7 +702,7 @@ namespace TerminalZenravo
             var caption = "Описание " + StratetgyItemChange.RobotName;
             if (!CheckOpenDocumentBool(caption))
                 return;
-            // Окно забирает абзацы описания из паспорта: паспорт читается заново из полей стратегии
+            // Паспорт читается заново из полей стратегии
             StratetgyItemChange.Stratetgy = null;
             var description = new UcDescription();
             description.LoadStratetgyParam(StratetgyItemChange);

@@ -64,7 +64,11 @@ namespace Tests.ModulArbitrageTests
 
         void Quote(string seccode, double bid, double offer)
         {
-            _server.AddSecurity(_server.GetTableCurrentParam(), new SecurityCGate { Seccode = seccode, ClassCode = "TQBR", Bid = bid, Offer = offer, LastPrice = bid, MinStep = 1, LotSize = 1, Accuracy = 2 });
+            // котировка известного инструмента меняет его строку, как у коннекторов терминалов
+            var sec = _server.GetTableCurrentParam().OfType<SecurityCGate>().FirstOrDefault(s => s.Seccode == seccode) ?? new SecurityCGate { Seccode = seccode, ClassCode = "TQBR", MinStep = 1, LotSize = 1, Accuracy = 2 };
+            sec.Bid = sec.LastPrice = bid;
+            sec.Offer = offer;
+            _server.AddSecurity(_server.GetTableCurrentParam(), sec);
         }
 
         IOrders[] Orders(string seccode) => _server.GetTableOrders().Where(o => o.Symbol == seccode).ToArray();
@@ -90,6 +94,24 @@ namespace Tests.ModulArbitrageTests
             // шорт 1 лот (2 лота лимитного * 1/2) по спросу 200 минус 2 шага проскальзывания
             var hedge = Orders("GAZP").Single();
             Assert.Equal(new object[] { CfgBelbeNor.Sell, 198.0, 1.0, "A1", "C1" }, new object[] { hedge.Operation, hedge.Price, hedge.Quantity, hedge.Account, hedge.ClientCode });
+        }
+
+        [Theory]
+        [InlineData(true, 99, 100)]
+        [InlineData(false, 105, 106)]
+        public void LimitLegFilledAndHedged_QuotesThatMoveThePrice_SendNoFurtherEntry(bool isLong, double fillBid, double fillOffer)
+        {
+            _logic.DirectionLim.ValueString = isLong ? CfgBelbeNor.DirectionLong : CfgBelbeNor.DirectionShort;
+            Quote("SBER", 100, 105);
+            Quote("SBER", fillBid, fillOffer);
+            Assert.Single(Orders("GAZP"));
+
+            // цена входа уходит от исполненной, выход не исполняется
+            Quote("SBER", 98, 107);
+            Quote("SBER", 97, 110);
+
+            // одна заявка входа лимитного инструмента, ни повторной, ни нулевой
+            Assert.Single(_robot.TradeList.ToArray(), t => t.Symbol == "SBER");
         }
 
         [Fact]

@@ -600,10 +600,10 @@ namespace ModulArbitrage.Logic
                             continue;
                         }
 
-                        if (instPos.Dir == CfgBelbeNor.DirectionLong && security.Bid > 0 && instPos.Pos.Count > 0)
+                        if (instPos.Dir == CfgBelbeNor.DirectionLong && security.Bid > 0 && instPos.Pos.Count > 0 && instPos.Pos[0].Pos < instPos.Qty)
                         {
                             // A resting entry order is moved only when its price differs from the
-                            // newly computed FirstPrice.
+                            // newly computed FirstPrice. A filled entry is not sent again.
                             if (Math.Abs(FirstPrice - instPos.Pos[0].Statistic.PriceEnterCurrent) > CfgBelbeNor.MyEpsilon)
                             {
                                 // The first tick that sees a price change starts the timer. The
@@ -630,7 +630,7 @@ namespace ModulArbitrage.Logic
                             }
                         }
 
-                        if (instPos.Dir == CfgBelbeNor.DirectionShort && security.Offer > 0 && instPos.Pos.Count > 0)
+                        if (instPos.Dir == CfgBelbeNor.DirectionShort && security.Offer > 0 && instPos.Pos.Count > 0 && instPos.Pos[0].Pos < instPos.Qty)
                         {
                             if (Math.Abs(FirstPrice - instPos.Pos[0].Statistic.PriceEnterCurrent) > CfgBelbeNor.MyEpsilon)
                             {
@@ -642,9 +642,9 @@ namespace ModulArbitrage.Logic
                                 if (OrderNeedTime.AddSeconds(WaitForSignalOpen) <= DateTime.Now ||
                                     RobotModel.TypeRobot == Adapter.Config.ConfigTermins.TypeRobotDebug)
                                 {
-                                    // For a short entry, the full configured quantity is
+                                    // As for a long entry, only the part not yet filled is
                                     // re-requested.
-                                    ShortAtLimit(instPos.FinInfo, 0, FirstPrice, instPos.Qty,
+                                    ShortAtLimit(instPos.FinInfo, 0, FirstPrice, instPos.Qty - instPos.Pos[0].Pos,
                                         StringLookup.ResourceStrings.GetString(8408), null);
                                     IsBuyOrder = false;
                                 }

@@ -154,6 +154,24 @@ namespace Tests.ModulStopsTests
         }
 
         [Fact]
+        public void FreshPosition_GetsItsOwnStop_AndTheStopOfAnotherInstrumentOnTheAccountStaysWorking()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
+            _robot.StopOrdersForRobot.LimitPrice = 5;
+            _robot.StopOrdersForRobot.SlOtstup = 3;
+            // LKOH 2 of the same account, protected by its own stop S 2
+            _server.TransactionOrder(new ParamOfTransactionModel
+            {
+                TypeOrder = ConfigTermins.TypeRequestForTransactionStopLimit, Account = "A1", ClientCode = "C1",
+                Symbol = "LKOH", ClassCode = "TQBR", Operation = 'S', PriceStop = 6900, Price = 6890, Quantity = 2
+            }, null);
+
+            Trade('B', 2);
+
+            Assert.Equal(new[] { "LKOH 6900", "SBER 97" }, ActiveStops.Select(s => $"{s.Symbol} {s.StopPrice}").OrderBy(s => s));
+        }
+
+        [Fact]
         public void Robots_SavedAndReadBack()
         {
             var dir = Path.Combine(Path.GetTempPath(), "stops_" + System.Guid.NewGuid().ToString("N"));

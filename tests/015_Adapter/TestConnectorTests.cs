@@ -142,10 +142,12 @@ namespace Tests.AdapterTests
             Assert.Single(trade.Deals, d => d.Direction == ConfigTermins.ClosePos);
         }
 
-        [Fact]
-        public void RobotOrderOfZeroLots_IsCancelled_AndTheRobotDoesNotWaitOnIt()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RobotOrderOfZeroLots_IsCancelled_AndTheRobotDoesNotWaitOnIt(bool isStop)
         {
-            var pos = (Position)_script.BuyAtLimit(_fin, 1, 95, 0, "none");
+            var pos = (Position)(isStop ? _script.BuyGreater(_fin, 1, 105, 0, "none") : _script.BuyAtLimit(_fin, 1, 95, 0, "none"));
             Assert.Equal((ConfigTermins.Cancel, false), (_robot.TradeList.Single().StatusOpen, pos.EntryIsActive));
         }
 

@@ -69,6 +69,8 @@ namespace ModulStops.Logic
                     continue;
                 if (!StringEquals(GetRobotAccount(robot), GetStopAccount(stop)))
                     continue;
+                if (stop.Symbol != robot.Instrument)
+                    continue;
 
                 foreach (var trade in robot.TradeList)
                 {

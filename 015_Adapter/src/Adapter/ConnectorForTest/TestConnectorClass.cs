@@ -306,6 +306,7 @@ namespace Adapter.ConnectorForTest
                 TerminalMessage(this, new MessageEventArgs { Message = "Команда не поддерживается тестовым сервером: " + command });
                 // заявка сделки, которую сервер не принял, снята: робот ее не ждет
                 if (order != null && !isStop) CancelUnsent(trade, order);
+                if (stop != null && isStop && isOpen) trade.StatusOpen = stop.Status = ConfigTermins.Cancel;
                 return;
             }
 

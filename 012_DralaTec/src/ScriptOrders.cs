@@ -221,6 +221,9 @@ namespace DralaTec
                     ? IsSent(trade.CloseStopOrderTradeModel?.Quantity, trade.CloseStopOrderTradeModel?.Kill, trade.CloseStopOrderTradeModel?.Status, trade.CloseStopOrderTradeModel?.SignalPrice, price)
                     : IsSent(trade.CloseTradeModel?.Quantity, trade.CloseTradeModel?.Kill, trade.CloseTradeModel?.Status, trade.CloseTradeModel?.SignalPrice, price)))
                 return;
+            // a working limit exit that the signal prices anew is cancelled before the new one is sent, as an entry is
+            if (Service?.IsRealAction == true && tralling == null && typeOrder == CfgBelbeNor.EnumTypeOrders.Limit && trade?.CloseTradeModel?.Status == CfgBelbeNor.Active && trade.CloseTradeModel.Kill != true)
+                KillPositionOrder(Cfg.EnumTypeCommand.KillOrderClose, pos, bar, comment, false, false);
             if (lot <= 0)
                 lot = Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon ? Math.Abs(pos.Pos) : trade?.OpenTradeModel?.Quantity > 0 ? trade.OpenTradeModel.Quantity : trade?.OpenStopOrderTradeModel?.Quantity ?? 0;
 
@@ -331,7 +334,8 @@ namespace DralaTec
         static bool IsHeld(TradesOpen t, string comment, string seccode, string account)
         {
             // снятая заявка входа сигнал не держит
-            if (t.SignalOpen != comment && t.OpenTradeModel?.Tag != comment && t.OpenStopOrderTradeModel?.Tag != comment || t.OpenTradeModel?.Kill == true)
+            if (t.SignalOpen != comment && t.OpenTradeModel?.Tag != comment && t.OpenStopOrderTradeModel?.Tag != comment || t.OpenTradeModel?.Kill == true
+                || t.Deals.Count == 0 && (t.OpenTradeModel?.Status ?? t.OpenStopOrderTradeModel?.Status) == CfgBelbeNor.Cancel)
                 return false;
             if (!string.Equals(t.Symbol, seccode, StringComparison.OrdinalIgnoreCase) || t.Account != null && t.Account != account)
                 return false;

@@ -1,12 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
+using Adapter;
+using Adapter.ConnectorForTest;
 using BelbeNor.Config;
 using BelbeNor.Models.TimeFrameTransformModel;
+using BelbeNor.Table;
 using DralaTec;
 using DralaTec.Data;
 using DralaTec.Logic;
 using DralaTec.Model;
+using DralaTec.Model.OrderAndStopOrderModels;
+using ModulSolution.Logic;
+using ModulSolution.Model.HistoryTest;
 using Xunit;
 
 public class ScriptOrderTests
@@ -140,5 +147,46 @@ public class ScriptOrderTests
         script.BuyAtLimit(0, 100, 1, "in", null, "A2", sber);
 
         Assert.Equal(new[] { ("SBER", "A1"), ("GAZP", "A1"), ("SBER", "A2") }, robot.TradeList.Select(t => (t.Symbol, t.Account)));
+    }
+
+    [Fact]
+    public void LiveSignalIsNotHeldByAReadBackEntryCancelledAtTheBroker()
+    {
+        var robot = new BaseRobotModel { Account = "A1", ClientCode = "C1" };
+        var script = new ModulScriptModel { RobotModel = robot, Service = new ServicePropertiesModel { IsRealAction = true } };
+        // The saved trade is read back without a position: its entry was cancelled while the program was closed.
+        robot.TradeList.Add(new TradesOpen { Symbol = "SBER", Account = "A1", SignalOpen = "in", OpenTradeModel = new OrderTradeModel { Tag = "in", Status = CfgBelbeNor.Cancel } });
+
+        script.BuyAtLimit(0, 100, 1, "in", null, null, new FinInfoInstrument { Seccode = "SBER", ClassCode = "TQBR" });
+
+        Assert.Equal(2, robot.TradeList.Count);
+    }
+
+    // Buys at market, then sells 10 above the bar's close: the exit is priced anew on every bar.
+    class MovedExit : Script
+    {
+        public override void Execute()
+        {
+            var open = GetPositon();
+            if (open.Count == 0)
+                BuyAtMarket(IndexBar, 1, "in");
+            else
+                SellAtProfit(IndexBar, open[0], Candles.Candles[IndexBar].Close + 10, "out");
+        }
+    }
+
+    [Fact]
+    public void LiveRobotsMovedLimitExit_LeavesOneExitWorking_OnTheTestConnector()
+    {
+        var all = new AllTerminals(null);
+        var server = (TestConnectorClass)all.AddTerminal(new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
+        server.Connect();
+        var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "MOVEX", TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, IsRun = true, ScriptRobot = new MovedExit() };
+        new LogicModuls(all).SetLogRobotOnandOff("Робот загружен", robot, false);
+
+        foreach (var minute in new[] { 0, 1, 2, 3 })
+            server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = "MOVEX", ClassCode = "TQBR", LastPrice = 100 + minute, TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) });
+
+        Assert.Equal(new[] { 112.0 }, server.GetTableOrders().Where(o => o.Status == CfgBelbeNor.Active).Select(o => o.Price));
     }
 }

@@ -221,7 +221,7 @@ namespace DralaTec
                     ? IsSent(trade.CloseStopOrderTradeModel?.Quantity, trade.CloseStopOrderTradeModel?.Kill, trade.CloseStopOrderTradeModel?.Status, trade.CloseStopOrderTradeModel?.SignalPrice, price)
                     : IsSent(trade.CloseTradeModel?.Quantity, trade.CloseTradeModel?.Kill, trade.CloseTradeModel?.Status, trade.CloseTradeModel?.SignalPrice, price)))
                 return;
-            // a working limit exit that the signal prices anew is cancelled before the new one is sent, as an entry is
+            // работающая лимитная заявка выхода с новой ценой сигнала снимается до новой, как заявка входа
             if (Service?.IsRealAction == true && tralling == null && typeOrder == CfgBelbeNor.EnumTypeOrders.Limit && trade?.CloseTradeModel?.Status == CfgBelbeNor.Active && trade.CloseTradeModel.Kill != true)
                 KillPositionOrder(Cfg.EnumTypeCommand.KillOrderClose, pos, bar, comment, false, false);
             if (lot <= 0)

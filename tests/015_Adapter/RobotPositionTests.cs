@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading;
 using Adapter;
 using Adapter.Config;
+using Adapter.ConnectorForTest;
 using Adapter.Model;
 using Adapter.Plaza2;
 using Adapter.Plaza2.Model;
@@ -16,6 +17,7 @@ using Adapter.TransaqConnector.Model;
 using BelbeNor.Config;
 using BelbeNor.Table;
 using BelbeNor.Terminals;
+using DralaTec;
 using DralaTec.Data;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
@@ -23,6 +25,8 @@ using ExchangeServer;
 using ModulArbitrage.Config;
 using ModulArbitrage.Logic;
 using ModulSolution.Logic;
+using ModulSolution.Model;
+using ModulSolution.Model.HistoryTest;
 using ru.micexrts.cgate;
 using Xunit;
 using static TerminalTestHelpers;
@@ -319,6 +323,55 @@ namespace Tests.AdapterTests
             Assert.Equal((2.0, 3.0, 0.0), (bought.Pos, sold.Pos, roundTrip.Pos));
             Assert.Equal((0.0, true), (awaited.Pos, awaited.EntryIsActive));
             Assert.Equal(-1, robot.CurPosition);
+        }
+
+        // Стратегия: без позиции ставит лимитный вход (покупка 2 по 99 или продажа 1 по 101), с позицией закрывает ее по рынку
+        class LimitInMarketOut : Script
+        {
+            public bool IsLong;
+
+            public override void Execute()
+            {
+                var open = GetPositon();
+                if (open.Count == 0 && IsLong) BuyAtLimit(IndexBar, 99, 2, "in");
+                else if (open.Count == 0) ShortAtLimit(IndexBar, 101, 1, "in");
+                else if (IsLong) SellAtMarket(IndexBar, open[0], "out");
+                else CoverAtMarket(IndexBar, open[0], "out");
+            }
+        }
+
+        [Theory]
+        [InlineData(true, 2)]
+        [InlineData(false, -1)]
+        public void RobotSavedWithAWorkingEntry_GetsItsPositionWhenTheEntryFillsAfterTheRestart_AndExits(bool isLong, double filled)
+        {
+            var all = new AllTerminals(null);
+            var server = (TestConnectorClass)all.AddTerminal(new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = Pairs("A1", "C1") });
+            server.Connect();
+            void Quote(double price, int minute) => server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = "MTSS", ClassCode = "TQBR", LastPrice = price, TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) });
+            BaseRobotModel Start(BaseRobotModel robot)
+            {
+                robot.ScriptRobot = new LimitInMarketOut { IsLong = isLong };
+                new LogicModuls(all).SetLogRobotOnandOff("Робот загружен", robot, false);
+                return robot;
+            }
+            var before = Start(new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "MTSS", TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, IsRun = true });
+            Quote(100, 0);
+
+            // выход из программы с работающей заявкой входа (она остается у брокера) и запуск; затем вход исполняется
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rp-" + Guid.NewGuid().ToString("N"))).FullName;
+            new ModulSolution.Config.History().SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { before }, dir, DataRobots.NameFileRobots);
+            before.IsRun = false;
+            var robot = Start(new ModulSolution.Config.History().LoadBaseRobotModel(dir, DataRobots.NameFileRobots).Single());
+            Quote(isLong ? 98 : 102, 1);
+            Assert.Equal(filled, robot.CurPosition);
+            Quote(100, 2);
+
+            var entry = isLong ? CfgBelbeNor.Buy : CfgBelbeNor.Sell;
+            var exit = isLong ? CfgBelbeNor.Sell : CfgBelbeNor.Buy;
+            // выход по сигналу скрипта, как без перезапуска
+            Assert.Equal(new[] { entry, exit }, server.GetTableOrders().Take(2).Select(o => o.Operation));
+            Assert.Equal((CfgBelbeNor.Performed, 0.0), (robot.TradeList[0].StatusClose, robot.CurPosition));
         }
     }
 }

@@ -228,9 +228,10 @@ namespace DralaTec.Model
 
         /// <summary>
         /// Сделка без позиции в позициях робота (загруженная или выставленная модулем по позиции счета)
-        /// получает позицию по своим сделкам: объем и направление - по операциям, цена входа - средняя
+        /// получает позицию по своим сделкам: объем и направление - по операциям, цена входа - средняя.
+        /// Коннекторы зовут ее и для сделки, сделки которой пришли после загрузки (SetRobotPosition)
         /// </summary>
-        private void SetPositionsFromTradeList()
+        public void SetPositionsFromTradeList()
         {
             var positions = FinInfoBaseInstruments.Positions;
             foreach (var trade in TradeList)

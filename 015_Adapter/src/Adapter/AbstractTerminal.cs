@@ -210,6 +210,9 @@ namespace Adapter
         /// </summary>
         protected static void SetRobotPosition(BaseRobotModel brm)
         {
+            // сделка без позиции (вход прочитанного при запуске робота), сделки которой пришли, получает ее, как при загрузке
+            if (brm.TradeList.Any(t => t.PositionTrade == null && t.Deals.Count > 0))
+                brm.SetPositionsFromTradeList();
             double pos = 0;
             foreach (var trade in brm.TradeList)
             {

@@ -27,6 +27,23 @@ namespace ModulSolution.View
 		    _account = account;
 		    _isRealTorg = isRealTorg;
 		    CmbxTypeSourceInititalSumm.ItemsSource = _listSourceSumm;
+		    // The window shows the size model it edits; Accept writes the fields back into it.
+		    TxbxDeposit.Value = posSize.Deposit;
+		    ChbxIsFixContracts.IsChecked = posSize.IsFixContract;
+		    TxbxFixContract.Value = posSize.FixContract;
+		    ChbxIsFixSumm.IsChecked = posSize.IsFixSumm;
+		    TxbxFixSumm.Value = posSize.FixSumm;
+		    ChbxIsPercentsOfDeposit.IsChecked = posSize.IsPercentsOfDeposit;
+		    TxbxPercentsOfDeposit.Value = posSize.PercentsOfDeposit;
+		    ChbxIsFromScript.IsChecked = posSize.IsFromScript;
+		    ChbxUseLavarage.IsChecked = posSize.IsUseLeverage;
+		    // The model keeps the leverage as a share of the deposit, the window as percents.
+		    TxbxLeverageLong.Value = posSize.LeverageLong * 100;
+		    TxbxLeverageShort.Value = posSize.LeverageShort * 100;
+		    ChbxUseGoForCalcPozFuture.IsChecked = posSize.IsCalcFromGo;
+		    TxbxKoefGo.Value = posSize.KoefGo;
+		    ChbxIsUseFractionalContract.IsChecked = posSize.IsUseFractionalContract;
+		    ChbxIsChecked_OnClick(null, null);
 		    // Syncs the leverage grid to the checkbox's starting state, since Checked/Unchecked
 		    // fire only on later changes.
 		    GridUseLavarage.IsEnabled = ChbxUseLavarage.IsChecked == true;
@@ -52,6 +69,20 @@ namespace ModulSolution.View
 				    return;
 			    }
 		    }
+		    _posSize.Deposit = TxbxDeposit.Value;
+		    _posSize.IsFixContract = ChbxIsFixContracts.IsChecked == true;
+		    _posSize.FixContract = TxbxFixContract.Value;
+		    _posSize.IsFixSumm = ChbxIsFixSumm.IsChecked == true;
+		    _posSize.FixSumm = TxbxFixSumm.Value;
+		    _posSize.IsPercentsOfDeposit = ChbxIsPercentsOfDeposit.IsChecked == true;
+		    _posSize.PercentsOfDeposit = TxbxPercentsOfDeposit.Value;
+		    _posSize.IsFromScript = ChbxIsFromScript.IsChecked == true;
+		    _posSize.IsUseLeverage = ChbxUseLavarage.IsChecked == true;
+		    _posSize.LeverageLong = TxbxLeverageLong.Value / 100;
+		    _posSize.LeverageShort = TxbxLeverageShort.Value / 100;
+		    _posSize.IsCalcFromGo = ChbxUseGoForCalcPozFuture.IsChecked == true;
+		    _posSize.KoefGo = TxbxKoefGo.Value;
+		    _posSize.IsUseFractionalContract = ChbxIsUseFractionalContract.IsChecked == true;
 		    this.Close();
 	    }
 	    private void BtnCancel_Click(object sender, RoutedEventArgs e)

@@ -17,8 +17,7 @@ namespace ModulSolution.View.UC
 		private readonly TimeOpenPozModel _timeOpenPozModel;
 
 		/// <summary>
-		/// The checkboxes, times and combo box start empty: this constructor copies nothing from
-		/// the model into the controls, and the xaml fills only the combo box's items.
+		/// A new range starts with empty controls; an edited range shows its model's values.
 		/// </summary>
 		public AddNewTradeTimeView(TimeOpenPozModel timeOpenPozModel, bool isNew)
 		{
@@ -38,6 +37,24 @@ namespace ModulSolution.View.UC
 			// disabled state it starts with in xaml.
 			ChbxIsClosePoz.Checked += ChbxIsClosePoz_OnChecked;
 			ChbxIsClosePoz.Unchecked += ChbxIsClosePoz_OnUnchecked;
+			if (isNew)
+				return;
+			ChbxMonday.IsChecked = timeOpenPozModel.IsTorgMonday;
+			ChbxTuesday.IsChecked = timeOpenPozModel.IsTorgTuesday;
+			ChbxWednesday.IsChecked = timeOpenPozModel.IsTorgWednesday;
+			ChbxThursday.IsChecked = timeOpenPozModel.IsTorgThursday;
+			ChbxFriday.IsChecked = timeOpenPozModel.IsTorgFriday;
+			ChbxSaturday.IsChecked = timeOpenPozModel.IsTorgSaturday;
+			ChbxSunday.IsChecked = timeOpenPozModel.IsTorgSunday;
+			TxbxStartTime.Text = timeOpenPozModel.TimeStart.ToString(@"HH\:mm");
+			TxbxEndTime.Text = timeOpenPozModel.TimeEnd.ToString(@"HH\:mm");
+			// The action is chosen before the ticks, since choosing it sets "Закрыть позицию".
+			if (Enum.TryParse(timeOpenPozModel.TypeAction, out TypeActionAfterTimeTrade typeAction))
+				CmbxTypeAction.SelectedItem = typeAction;
+			ChbxIsClosePoz.IsChecked = timeOpenPozModel.IsClosePoz;
+			TxbxTimeBeforeClose.Text = timeOpenPozModel.TimeEnd.AddSeconds(-timeOpenPozModel.TimeBeforeEnd).ToString(@"HH\:mm");
+			ChbxKillOpenOrder.IsChecked = timeOpenPozModel.IsKillOrdersForOpen;
+			ChbxKillCloseOrder.IsChecked = timeOpenPozModel.IsKillOrdersForClose;
 		}
 
 		private void EnabledControl(bool tmp)

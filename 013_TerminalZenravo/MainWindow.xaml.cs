@@ -127,6 +127,7 @@ namespace TerminalZenravo
             MainSettings = MainSettingsStore.Load(MainSettingsStore.PathSetting);
             MainSettings.PathSave = _pathData;
             ConfigMain.MainSetting = MainSettings;
+            Ets.Model.DataModel.NoticeSettingsModel.MusicSignalModels.MusicSignals.Load(MainSettings.NoticeSet.MusicNoticeSet);
 
             AllTerminal = new AllTerminals(MainSettings) { MainDispatcher = Dispatcher, PathSave = _pathData };
             AllTerminal.LoadTerminals();

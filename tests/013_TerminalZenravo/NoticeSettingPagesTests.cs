@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Threading.Tasks;
 using Adapter.Config;
 using BelbeNor.CommonSettings.Notice;
+using Ets.Model.DataModel.NoticeSettingsModel.MusicSignalModels;
+using Ets.Service.Provider;
 using NLog;
 using NLog.Config;
 using NLog.Targets;
@@ -71,6 +74,34 @@ namespace Tests.TerminalZenravoTests
 
             Assert.StartsWith("GET http://api.telegram.test/bot123:abc/sendMessage?chat_id=42&", requestLine);
             Assert.Empty(_errors.Logs);
+        }
+
+        [Fact]
+        public void SoundChosenOnTheSoundPageIsPlayedAfterTheNextStart()
+        {
+            // страницу звуков покинули: ее звук уходит в настройки уведомлений, они - в файл настроек
+            ClosePosTransactionSignal.Default.Path = FolderType.PathToFile;
+            ClosePosTransactionSignal.Default.PathFile = "/sounds/close.wav";
+            var music = new MusicSignalNotice();
+            MusicSignals.Save(music);
+            var serializer = new DataContractSerializer(typeof(MusicSignalNotice));
+            var file = new MemoryStream();
+            serializer.WriteObject(file, music);
+            file.Position = 0;
+
+            // следующий запуск: звуки страницы читаются из файла настроек
+            ClosePosTransactionSignal.Default.Path = FolderType.Defaults;
+            ClosePosTransactionSignal.Default.PathFile = "";
+            MusicSignals.Load((MusicSignalNotice)serializer.ReadObject(file));
+            var sender = new NoticeSender(new NoticeSetting
+            {
+                SettingNoticesModels = new List<SettingNoticesModel> { new SettingNoticesModel { Name = ConfigTermins.NoticeClosePoz, IsBySound = true } }
+            });
+            var sounds = new List<string>();
+            sender.OnSound += sounds.Add;
+            sender.Send(ConfigTermins.NoticeClosePoz, new NoticeModel { Symbol = "GAZP" });
+
+            Assert.Equal(new[] { "/sounds/close.wav" }, sounds);
         }
     }
 }

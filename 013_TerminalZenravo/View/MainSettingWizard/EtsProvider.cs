@@ -50,6 +50,46 @@ namespace Ets.Model.DataModel.NoticeSettingsModel.MusicSignalModels
     public static class ChangeOrderSignal { public static PathSetting Default { get; } = new PathSetting(); }
     public static class ScriptSignalSignal { public static PathSetting Default { get; } = new PathSetting(); }
     public static class TransactionEndSignal { public static PathSetting Default { get; } = new PathSetting(); }
+
+    /// <summary>
+    /// Звуки хранятся в настройках уведомлений программы (MusicNoticeSet файла настроек): страница
+    /// звуков отдает их туда, когда ее покидают, программа читает их оттуда при запуске
+    /// </summary>
+    public static class MusicSignals
+    {
+        public static void Save(BelbeNor.CommonSettings.Notice.MusicSignalNotice music)
+        {
+            music.ConnectPath = SoundFile(ConnectionSignal.Default);
+            music.DisconnectPath = SoundFile(DisconnectionSignal.Default);
+            music.OpenPosPath = SoundFile(OpenPosTransactionSignal.Default);
+            music.ClosePosPath = SoundFile(ClosePosTransactionSignal.Default);
+            music.ChangePath = SoundFile(ChangeOrderSignal.Default);
+            music.SignalFromScriptPath = SoundFile(ScriptSignalSignal.Default);
+            music.TransactionPath = SoundFile(TransactionEndSignal.Default);
+        }
+
+        public static void Load(BelbeNor.CommonSettings.Notice.MusicSignalNotice music)
+        {
+            SetSoundFile(ConnectionSignal.Default, music.ConnectPath);
+            SetSoundFile(DisconnectionSignal.Default, music.DisconnectPath);
+            SetSoundFile(OpenPosTransactionSignal.Default, music.OpenPosPath);
+            SetSoundFile(ClosePosTransactionSignal.Default, music.ClosePosPath);
+            SetSoundFile(ChangeOrderSignal.Default, music.ChangePath);
+            SetSoundFile(ScriptSignalSignal.Default, music.SignalFromScriptPath);
+            SetSoundFile(TransactionEndSignal.Default, music.TransactionPath);
+        }
+
+        private static string SoundFile(PathSetting signal)
+        {
+            return signal.Path == FolderType.PathToFile ? signal.PathFile : "";
+        }
+
+        private static void SetSoundFile(PathSetting signal, string file)
+        {
+            signal.Path = string.IsNullOrEmpty(file) ? FolderType.Defaults : FolderType.PathToFile;
+            signal.PathFile = file ?? "";
+        }
+    }
 }
 
 namespace Ets.Model.DataModel.NoticeSettingsModel.SmsSignalModels

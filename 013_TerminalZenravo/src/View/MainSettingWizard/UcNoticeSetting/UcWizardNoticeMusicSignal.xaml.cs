@@ -16,7 +16,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
     public partial class UcWizardNoticeMusicSignal : UserControl
     {
         /// <summary>
-        /// Kept from the constructor but not read by any member of this page.
+        /// Настройки программы: звуки страницы уходят в их MusicNoticeSet
         /// </summary>
         private BelbeNor.CommonSettings.MainSettingsModel _mainSettingsModel;
 
@@ -281,6 +281,7 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
             // Same reload request as the other wizard pages. It runs on every unload, whether or
             // not Save was ever called.
             Save();
+            MusicSignals.Save(_mainSettingsModel.NoticeSet.MusicNoticeSet);
             _main.ReloaderControlMainSetting();
         }
 

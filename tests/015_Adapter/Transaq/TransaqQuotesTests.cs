@@ -78,12 +78,18 @@ public class TransaqQuotesTests
         Assert.Equal(new[] { (105.0, ConfigTermins.Cancel), (104.0, ConfigTermins.Active) }, Mine().Select(o => (o.Price, o.Status)));
         Assert.Equal(new[] { ConfigTermins.Cancel, ConfigTermins.Active }, robot.TradeList.Select(t => t.StatusOpen));
 
-        // лимитная нога исполнена - рыночная нога покупается по предложению своего инструмента с проскальзыванием
-        Other('B', 104, Limit, 2);
+        // лимитная нога исполнена целиком (2 лота после 1 лота другого клиента) - рыночная нога покупается по предложению своего инструмента с проскальзыванием
+        Other('B', 104, Limit, 3);
 
         WaitFor(() => Mine(Market).Length == 1);
         var hedge = Mine(Market).Single();
         Assert.Equal((ConfigTermins.Buy, 200.02, 1.0), (hedge.Operation, hedge.Price, hedge.Quantity));
+
+        // нога исполнена: лучшее предложение другого клиента новой заявки ноги не дает
+        Other('S', 103);
+        WaitFor(() => trCon.GetSecurity(Limit, Board).Offer == 103);
+        System.Threading.Thread.Sleep(500);
+        Assert.Equal(2, Mine().Count(o => o.Operation == ConfigTermins.Sell));
         trCon.Disconnect();
     }
 }

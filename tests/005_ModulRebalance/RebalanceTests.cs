@@ -119,6 +119,19 @@ namespace Tests.ModulRebalanceTests
         }
 
         [Fact]
+        public void Rebalance_AccountTakenOffTheRobotInItsWindow_GetsNoMoreTransfers()
+        {
+            Assert.Single(Rebalance(150, 30, 120));
+
+            // окно робота: счет A2 убран из счетов робота
+            Param("AccountNameTwo").ListString = new List<string> { "first", "third" };
+            Param("AccountCodeTwo").ListString = new List<string> { "A1", "A3" };
+            Param("AccountClientCodeTwo").ListString = new List<string> { "C1", "C3" };
+
+            Assert.Empty(Rebalance(150, 30, 120));
+        }
+
+        [Fact]
         public void Rebalance_LeavesOutAccountsWithoutAWalletInTheCatalog()
         {
             CfgBelbeNor.ListRebalanceDirectory.RemoveAt(1);

@@ -48,6 +48,7 @@ namespace ModulRebalance.Logic
 
         List<IPositionShares> _poses;
         private int _count;
+        private string _accounts;
         /// <summary>
         /// Событие обновления списка переводов для отображения
         /// </summary>
@@ -432,12 +433,15 @@ namespace ModulRebalance.Logic
                 return;
             }
 
-            // Rebuild only when the symbol count or the number of positions changes. An in-place
-            // change to an existing position's fields does not trigger it.
-            if (ListRebalnce.Count == SymbolSymbol.ListString.Count && positions.Count == _count)
+            // Rebuild only when the symbol count, the number of positions or the robot's accounts
+            // (edited in the robot window) change. An in-place change to an existing position's
+            // fields does not trigger it.
+            var accounts = string.Join(";", AccountAccounts.ListString) + "|" + string.Join(";", AccountClientCodes.ListString);
+            if (ListRebalnce.Count == SymbolSymbol.ListString.Count && positions.Count == _count && accounts == _accounts)
                 return;
 
             _count = positions.Count;
+            _accounts = accounts;
 
             foreach (var symbol in SymbolSymbol.ListString)
             {
@@ -450,8 +454,11 @@ namespace ModulRebalance.Logic
                     {
                         find = true;
                         // An existing model is reused so its BalanceList and pending-money state
-                        // survive; only new positions are appended.
+                        // survive; only new positions are appended, and accounts taken off the
+                        // robot drop out.
                         model = ListRebalnce[i];
+                        model.BalanceList.RemoveAll(b => !Enumerable.Range(0, AccountAccounts.ListString.Count).Any(j =>
+                            b.Position.Account == AccountAccounts.ListString[j] && b.Position.ClientCode == AccountClientCodes.ListString[j]));
                     }
                 }
 

@@ -418,9 +418,9 @@ namespace ModulLevelCandle
                             // lists unchanged.
                             if (((List<string>)item.ListString).Count > 0)
                             {
-                                ((List<string>)item.ListString).Add(newName);
-                                
-                                ((List<string>)item.ListString).Remove(oldName);
+                                // the new name replaces the old one only in a list that holds it
+                                if (((List<string>)item.ListString).Remove(oldName))
+                                    ((List<string>)item.ListString).Add(newName);
 
                                 break;
                             }

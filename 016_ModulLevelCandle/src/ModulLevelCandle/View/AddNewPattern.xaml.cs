@@ -136,14 +136,14 @@ namespace ModulLevelCandle.View {
             _pattern.FullDescription = this.TxbxFullDescription.Text;
             bool dontShowInPatternsRobot = System.Convert.ToBoolean(this.ChbxDontShowInPatternsRobot.IsChecked);
             // A new pattern, which has an empty name, raises no visibility event. For an existing
-            // one, checking "don't show" raises Add and unchecking raises Remove, both under the
-            // new name.
+            // one, checking "don't show" takes it off the robots and unchecking lists it again,
+            // both under the new name.
             if (!string.IsNullOrEmpty(_pattern.NamePattern) && (_pattern.DontShowInPatternsRobot != dontShowInPatternsRobot)) {
                 if (dontShowInPatternsRobot) {
-                    ModulLevelCandle.Data.StataticDataPattern.Raise_AddPatterns(this.TxbxNamePattern.Text);
+                    ModulLevelCandle.Data.StataticDataPattern.Raise_RemovePatterns(this.TxbxNamePattern.Text);
                 }
                 else {
-                    ModulLevelCandle.Data.StataticDataPattern.Raise_RemovePatterns(this.TxbxNamePattern.Text);
+                    ModulLevelCandle.Data.StataticDataPattern.Raise_AddPatterns(this.TxbxNamePattern.Text);
                 }
             }
             // The name and the flag are written last so that the checks above still compare

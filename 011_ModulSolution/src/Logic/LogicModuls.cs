@@ -7,6 +7,7 @@ using System.Windows.Threading;
 using Adapter;
 using Adapter.Config;
 using BelbeNor;
+using BelbeNor.Config;
 using BelbeNor.Table;
 using BelbeNor.CommonSettings;
 using BelbeNor.Models.TimeFrameTransformModel;
@@ -15,6 +16,8 @@ using DralaTec.Data;
 using DralaTec.Indicators;
 using DralaTec.Logic;
 using DralaTec.Model;
+using DralaTec.Model.Interfaces;
+using DralaTec.Model.OrderAndStopOrderModels;
 using DralaTec.Model.Statistics;
 using ModulSolution.Model;
 
@@ -282,7 +285,8 @@ namespace ModulSolution.Logic
             if (_isExecuteRobots)
                 return;
             _isExecuteRobots = true;
-            foreach (var brm in BaseRobotModelList.Where(r => r.IsRun && r.ScriptRobot != null).ToList())
+            // остановленный робот с IsStoprobot еще снимает заявки по команде окна
+            foreach (var brm in BaseRobotModelList.Where(r => (r.IsRun || r.IsStoprobot) && r.ScriptRobot != null).ToList())
             {
                 if (AllTerminals.GetTerminal(brm) != terminal)
                     continue;
@@ -301,7 +305,8 @@ namespace ModulSolution.Logic
                     if (brm.ScriptRobot is ModulScriptModel)
                         SetModulData(brm, terminal);
                     brm.ScriptRobot.SetMarketPosition();
-                    brm.ScriptRobot.Execute();
+                    if (ExecuteTradeFlags(brm) && brm.IsRun)
+                        brm.ScriptRobot.Execute();
                     // закрытая сделка робота - в его статистику один раз (как в тесте на истории)
                     foreach (var trade in brm.TradeList.Where(t => t.StatusClose == ConfigTermins.Performed && t.Statistic == null).OrderBy(t => t.CloseDateTime).ToList())
                     {
@@ -316,6 +321,51 @@ namespace ModulSolution.Logic
                 }
             }
             _isExecuteRobots = false;
+        }
+
+        /// <summary>
+        /// Команды окна робота по его сделкам: IsKillOrdersTradeOpen - снять работающие заявки и стоп-заявки сделки,
+        /// IsClosePosTradeOpen - затем закрыть ее позицию по рынку, IsDelTradeOpen - убрать из списка сделок робота
+        /// с IsDelTradeOpenFromTradeList сделку без позиции и работающих заявок; IsStoprobot - остановить робота, когда
+        /// снимать и закрывать больше нечего. Пока есть что снимать или закрывать, логика робота не исполняется (false)
+        /// </summary>
+        private static bool ExecuteTradeFlags(BaseRobotModel brm)
+        {
+            var script = brm.ScriptRobot;
+            bool IsOpen(IPosition pos) => pos != null && Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon;
+            bool IsWorking(TradesOpen t) => new[] { t.OpenTradeModel?.Status, t.OpenStopOrderTradeModel?.Status, t.CloseTradeModel?.Status, t.CloseStopOrderTradeModel?.Status }
+                .Any(s => s == ConfigTermins.Active || s == ConfigTermins.Unknown);
+            foreach (var trade in brm.TradeList.ToList())
+            {
+                var pos = trade.PositionTrade;
+                if (trade.IsKillOrdersTradeOpen)
+                {
+                    if (trade.OpenTradeModel?.Status == ConfigTermins.Active && !trade.OpenTradeModel.Kill) script.KillOrderOpen(script.IndexBar, pos);
+                    if (trade.OpenStopOrderTradeModel?.Status == ConfigTermins.Active && !trade.OpenStopOrderTradeModel.Kill) script.KillStopOrderOpen(script.IndexBar, pos);
+                    if (trade.CloseTradeModel?.Status == ConfigTermins.Active && !trade.CloseTradeModel.Kill) script.KillOrderClose(script.IndexBar, pos);
+                    if (trade.CloseStopOrderTradeModel?.Status == ConfigTermins.Active && !trade.CloseStopOrderTradeModel.Kill) script.KillStopOrderClose(script.IndexBar, pos);
+                }
+                trade.IsKillOrdersTradeOpen &= IsWorking(trade);
+                // позиция закрывается после снятия заявок, один раз: рыночная заявка работает до исполнения
+                if (trade.IsClosePosTradeOpen && !trade.IsKillOrdersTradeOpen && !IsWorking(trade) && IsOpen(pos))
+                {
+                    if (pos.IsLong) script.SellAtMarket(script.IndexBar, pos, "");
+                    else script.CoverAtMarket(script.IndexBar, pos, "");
+                }
+                if (IsWorking(trade) || IsOpen(pos))
+                    continue;
+                trade.IsClosePosTradeOpen = false;
+                if (brm.IsDelTradeOpenFromTradeList && trade.IsDelTradeOpen)
+                {
+                    brm.TradeList.Remove(trade);
+                    brm.FinInfoBaseInstruments.Positions.Remove(pos);
+                }
+            }
+            if (brm.TradeList.Any(t => t.IsKillOrdersTradeOpen || t.IsClosePosTradeOpen))
+                return false;
+            if (brm.IsStoprobot)
+                brm.IsRun = brm.IsStoprobot = false;
+            return true;
         }
 
         /// <summary>

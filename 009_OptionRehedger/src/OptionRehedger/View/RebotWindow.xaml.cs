@@ -756,7 +756,7 @@ namespace OptionRehedger.View
 		
 		/// <summary>
 		/// Does something only when the robot's parameter
-		/// Ожидать_закрытия_позиции_с_завершением_сделок is true; otherwise a stop just clears
+		/// IsKillOrderAndStopOrderOnStopRobot (the dialog's kill-on-stop box) is true; otherwise a stop just clears
 		/// IsRun and leaves orders as they are.
 		/// </summary>
 		private void KillOrdersAndStopOrders(BaseRobotModel brm, string mes)
@@ -767,7 +767,7 @@ namespace OptionRehedger.View
 			// default is false.
 			foreach (ParamOptimization param in brm.ParamOptimizationsRobot)
 			{
-				if (param.NameParam == @"Ожидать_закрытия_позиции_с_завершением_сделок")
+				if (param.NameParam == NameParam.IsKillOrderAndStopOrderOnStopRobot)
 				{
 					kocp = param.ValueBool;
 				}

@@ -27,6 +27,11 @@ namespace DralaTec
         DateTime ServerTime => Service?.ServerTime ?? DateTime.Now;
 
         /// <summary>
+        /// Живой робот и тест на истории повторяют сигнал на каждом тике (баре), заявки работают до снятия
+        /// </summary>
+        bool IsRepeating => Service?.IsRealAction == true || OrderRobot?.Status == RobotStates.Testing;
+
+        /// <summary>
         /// Передать команду хосту робота
         /// </summary>
         internal void SendCommand(InnerClassForTranslateParam inn)
@@ -125,14 +130,14 @@ namespace DralaTec
             var robot = OrderRobot;
             // Живой робот повторяет сигнал на каждом тике: пока сделка с этим сигналом входа держится, заявка не повторяется;
             // работающая лимитная заявка входа, которой сигнал дает другую цену, снимается, и выставляется новая
-            var held = Service?.IsRealAction == true && !string.IsNullOrEmpty(comment) ? robot?.TradeList.FirstOrDefault(t => IsHeld(t, comment, symbol?.Seccode, account ?? add?.Account ?? robot.Account)) : null;
+            var held = IsRepeating && !string.IsNullOrEmpty(comment) ? robot?.TradeList.FirstOrDefault(t => IsHeld(t, comment, symbol?.Seccode, account ?? add?.Account ?? robot.Account)) : null;
             var entry = held?.OpenTradeModel;
             if (held != null && (typeOrder != CfgBelbeNor.EnumTypeOrders.Limit || entry?.Status != CfgBelbeNor.Active || Math.Abs(entry.SignalPrice - price) < CfgBelbeNor.MyEpsilon))
                 return held.PositionTrade;
             if (held != null)
                 KillPositionOrder(Cfg.EnumTypeCommand.KillOrderOpen, held.PositionTrade, bar, comment, true, false);
             // isPart: заявка только на объем, которого не хватает открытым позициям этого сигнала до lot
-            if (isPart && Service?.IsRealAction == true && !string.IsNullOrEmpty(comment))
+            if (isPart && IsRepeating && !string.IsNullOrEmpty(comment))
             {
                 var open = OpenPositions(symbol).Where(p => p.EntryNameSignal == comment).ToList();
                 lot -= open.Sum(p => Math.Abs(p.Pos));
@@ -216,14 +221,15 @@ namespace DralaTec
             var robot = OrderRobot;
             var trade = GetTrade(pos);
             // Живой робот: тот же выход по той же цене уже выставлен
-            if (Service?.IsRealAction == true && trade != null && tralling == null
+            if (IsRepeating && trade != null && tralling == null
                 && (typeOrder == CfgBelbeNor.EnumTypeOrders.Stop
                     ? IsSent(trade.CloseStopOrderTradeModel?.Quantity, trade.CloseStopOrderTradeModel?.Kill, trade.CloseStopOrderTradeModel?.Status, trade.CloseStopOrderTradeModel?.SignalPrice, price)
                     : IsSent(trade.CloseTradeModel?.Quantity, trade.CloseTradeModel?.Kill, trade.CloseTradeModel?.Status, trade.CloseTradeModel?.SignalPrice, price)))
                 return;
-            // работающая лимитная заявка выхода с новой ценой сигнала снимается до новой, как заявка входа
-            if (Service?.IsRealAction == true && tralling == null && typeOrder == CfgBelbeNor.EnumTypeOrders.Limit && trade?.CloseTradeModel?.Status == CfgBelbeNor.Active && trade.CloseTradeModel.Kill != true)
-                KillPositionOrder(Cfg.EnumTypeCommand.KillOrderClose, pos, bar, comment, false, false);
+            // работающая заявка выхода (лимитная или стоп), которую заменяет новая (с новой ценой сигнала или рыночная), снимается до новой, как заявка входа
+            var isStop = typeOrder == CfgBelbeNor.EnumTypeOrders.Stop;
+            if (IsRepeating && tralling == null && (isStop ? trade?.CloseStopOrderTradeModel?.Status == CfgBelbeNor.Active && trade.CloseStopOrderTradeModel.Kill != true : trade?.CloseTradeModel?.Status == CfgBelbeNor.Active && trade.CloseTradeModel.Kill != true))
+                KillPositionOrder(isStop ? Cfg.EnumTypeCommand.KillStopOrderClose : Cfg.EnumTypeCommand.KillOrderClose, pos, bar, comment, false, isStop);
             if (lot <= 0)
                 lot = Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon ? Math.Abs(pos.Pos) : trade?.OpenTradeModel?.Quantity > 0 ? trade.OpenTradeModel.Quantity : trade?.OpenStopOrderTradeModel?.Quantity ?? 0;
 

@@ -178,15 +178,93 @@ public class ScriptOrderTests
     [Fact]
     public void LiveRobotsMovedLimitExit_LeavesOneExitWorking_OnTheTestConnector()
     {
+        var server = RunOnTestConnector("MOVEX", new MovedExit(), 100, 101, 102, 103);
+
+        Assert.Equal(new[] { 112.0 }, server.GetTableOrders().Where(o => o.Status == CfgBelbeNor.Active).Select(o => o.Price));
+    }
+
+    // Buys at market, then moves its stop-loss 10 below the bar's close on every bar.
+    class MovedStop : Script
+    {
+        public override void Execute()
+        {
+            var open = GetPositon();
+            if (open.Count == 0)
+                BuyAtMarket(IndexBar, 1, "in");
+            else
+                SellAtStop(IndexBar, open[0], Candles.Candles[IndexBar].Close - 10, "stop");
+        }
+    }
+
+    // Buys at market, sets a limit exit 10 above on the next bar and closes at market on the one after.
+    class MarketExitOverLimit : Script
+    {
+        public override void Execute()
+        {
+            var open = GetPositon();
+            if (open.Count == 0 && IndexBar == 0)
+                BuyAtMarket(IndexBar, 1, "in");
+            else if (open.Count > 0 && IndexBar == 1)
+                SellAtProfit(IndexBar, open[0], Candles.Candles[IndexBar].Close + 10, "profit");
+            else if (open.Count > 0)
+                SellAtMarket(IndexBar, open[0], "out");
+        }
+    }
+
+    static TestConnectorClass RunOnTestConnector(string seccode, Script script, params double[] prices)
+    {
         var all = new AllTerminals(null);
         var server = (TestConnectorClass)all.AddTerminal(new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
         server.Connect();
-        var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "MOVEX", TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, IsRun = true, ScriptRobot = new MovedExit() };
+        var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = seccode, TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, IsRun = true, ScriptRobot = script };
         new LogicModuls(all).SetLogRobotOnandOff("Робот загружен", robot, false);
+        for (var minute = 0; minute < prices.Length; minute++)
+            server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = seccode, ClassCode = "TQBR", LastPrice = prices[minute], TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) });
+        return server;
+    }
 
-        foreach (var minute in new[] { 0, 1, 2, 3 })
-            server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = "MOVEX", ClassCode = "TQBR", LastPrice = 100 + minute, TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) });
+    [Fact]
+    public void LiveRobotsMovedStopExit_LeavesOneStopWorking_OnTheTestConnector()
+    {
+        var server = RunOnTestConnector("MOVST", new MovedStop(), 100, 101, 102, 103);
 
-        Assert.Equal(new[] { 112.0 }, server.GetTableOrders().Where(o => o.Status == CfgBelbeNor.Active).Select(o => o.Price));
+        Assert.Equal(new[] { 92.0 }, server.GetTableStopOrders().Where(s => s.Status == CfgBelbeNor.Active).Select(s => s.StopPrice));
+    }
+
+    [Fact]
+    public void LiveRobotsMarketExit_CancelsItsWorkingLimitExit_OnTheTestConnector()
+    {
+        // The limit exit is set at 111; the market exit closes the position at 102; the price then reaches 115.
+        var server = RunOnTestConnector("MKTEX", new MarketExitOverLimit(), 100, 101, 102, 103, 115, 116);
+
+        Assert.Equal(0, server.GetTablePositionShares().Single().Balance);
+        Assert.Empty(server.GetTableOrders().Where(o => o.Status == CfgBelbeNor.Active));
+    }
+
+    // Bids 5 below the bar's close until its entry fills, sells at market two bars after the entry.
+    class MovedEntry : Script
+    {
+        public override void Execute()
+        {
+            var open = GetPositon().Where(p => p.Pos > 0).ToList();
+            if (open.Count == 0)
+                BuyAtLimit(IndexBar, Candles.Candles[IndexBar].Close - 5, 1, "in");
+            else if (IndexBar - open[0].EntryBar >= 2)
+                SellAtMarket(IndexBar, open[0], "out");
+        }
+    }
+
+    [Fact]
+    public void HistoryTestOfARepricedEntry_GivesTheLiveRobotsOneDeal()
+    {
+        var fin = new FinInfoInstrument { Seccode = "HMOVE", ClassCode = "TQBR", Candles = new CandlesSeries() };
+        foreach (var close in new double[] { 100, 99, 98, 97, 96, 91, 92, 93, 94 })
+            fin.Candles.Add(new CandleModel { DateTime = new DateTime(2024, 1, 1, 10, fin.Candles.Count, 0), Open = close, High = close, Low = close, Close = close });
+        var robot = new BaseRobotModel { Name = "H1", Account = "A1", ClientCode = "C1", ScriptRobot = new MovedEntry { FinInfo = fin } };
+
+        new NewLogicHistoryTest(null, false, null, null).StartTestLogic(null, null, robot);
+
+        // The entries of the earlier bars were cancelled as the live robot's are: one entry at 91, one exit at 92.
+        Assert.Equal(new[] { (91.0, 92.0) }, robot.StatisticRobot.TradeDealsList.Select(d => (d.PriceEnter, d.PriceExit)));
     }
 }

@@ -142,6 +142,18 @@ namespace Tests.AdapterTests
             Assert.Single(trade.Deals, d => d.Direction == ConfigTermins.ClosePos);
         }
 
+        [Fact]
+        public void TrailingProfitBesideTakeProfit_IsRefused_AndThePositionClosesOnce()
+        {
+            var pos = (Position)_script.BuyAtMarket(_fin, 1, 2, "enter");
+            _script.SellAtProfit(2, pos, 110, "take");
+            _script.SellAtTrallingProfit(2, pos, 105, 2, false, "trail");
+
+            Quote(111, 112);
+            Assert.Equal(0, ((PositionSharesModel)_all.PositionSharesList.Single()).Balance);
+            Assert.Equal(0, _robot.CurPosition);
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

@@ -296,7 +296,8 @@ namespace Adapter.ConnectorForTest
             var isOpen = command.StartsWith("Buy") || command.StartsWith("Short");
             OrderTradeModel order = null;
             StopOrderTradeModel stop = null;
-            if (trade != null)
+            // the test server keeps no trailing profit: the command is refused, the trade's take-profit keeps working
+            if (trade != null && !command.Contains("Tralling"))
             {
                 order = isOpen ? trade.OpenTradeModel : trade.CloseTradeModel;
                 stop = isOpen ? trade.OpenStopOrderTradeModel : trade.CloseStopOrderTradeModel;

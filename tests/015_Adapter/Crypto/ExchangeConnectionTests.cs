@@ -248,4 +248,39 @@ public class ExchangeConnectionTests
             }
         }
     }
+
+    // тейк-профит и стоп-лосс позиции: стоп-заявки биржа не принимает; ни она, ни ее снятие не подменяют работающий тейк-профит
+    [Fact]
+    public void RobotsStopExit_AndItsCancel_LeaveTheLimitExitWorking()
+    {
+        using (var server = Server("Exmo"))
+        {
+            var all = new AllTerminals(null);
+            var terminal = all.AddTerminal(Connection("Exmo", server.Url));
+            Assert.True(all.Connect(terminal.ListTerminalInfo.Single()));
+            try
+            {
+                var robot = new BaseRobotModel { Name = "R1", Account = "pub", ClientCode = "sec" };
+                robot.EventBaseScript.OnSomething += all.SendTransaction;
+                var script = new ModulScriptModel { RobotModel = robot };
+                var pos = script.BuyAtLimit(new FinInfoInstrument { Seccode = "BTC_USD", ClassCode = "Exmo" }, 1, 101, 0.5, "in");
+                var trade = robot.TradeList.Single();
+                Assert.True(SpinWait.SpinUntil(() => pos.Pos == 0.5, 10000));
+
+                script.SellAtProfit(2, pos, 110, "take");
+                var take = trade.CloseTradeModel.Number;
+                script.SellAtStop(3, pos, 90, "stop");
+                script.KillStopOrderClose(4, pos, "stop off");
+                all.UpdateRobot(robot);
+
+                Assert.Equal((take, ConfigTermins.Active), (trade.CloseTradeModel.Number, trade.CloseTradeModel.Status));
+                Assert.Equal(ConfigTermins.Cancel, trade.CloseStopOrderTradeModel.Status);
+                Assert.Equal(new[] { 101m, 110m }, server.Market.Orders.Select(o => o.Price));
+            }
+            finally
+            {
+                terminal.Disconnect();
+            }
+        }
+    }
 }

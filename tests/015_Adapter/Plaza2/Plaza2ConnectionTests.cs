@@ -173,5 +173,52 @@ namespace Tests.AdapterTests
             Assert.Equal((91000.0, 90000.0, 0.0), (trade.OpenPrice, trade.ClosePrice, robot.CurPosition));
             otherConnection.Close();
         }
+
+        [Fact]
+        public void RobotsStopExit_IsNotSentAtMarket_AndItsCancelLeavesTheLimitExitWorking()
+        {
+            var all = Start();
+            var item = new CgateItem
+            {
+                Name = "Plaza6", TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = Address,
+                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "PZ6", ClientCode = "PZ6" } }
+            };
+            var plaza2 = (Plaza2)all.AddTerminal(item);
+            Assert.True(all.Connect(item));
+            WaitFor(() => item.IsConnect);
+            var otherConnection = new Connection(Address);
+            otherConnection.Open("");
+            var other = new Publisher(otherConnection, "p2mq://FORTS_SRV");
+            other.Open("");
+            void OtherOrder(int dir, double price)
+            {
+                var msg = other.NewMessage(MessageKeyType.KeyName, "FutAddOrder");
+                msg["client_code"] = "OTHER6"; msg["isin"] = "SIM6"; msg["dir"] = dir; msg["amount"] = 1;
+                msg["price"] = price.ToString(CultureInfo.InvariantCulture); msg["ext_id"] = 1;
+                other.Post(msg, PublishFlag.NeedReply);
+            }
+            var script = Robot(all, "PZ6", out var robot);
+            script.Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true };
+            var pos = script.BuyAtLimit(new FinInfoInstrument { Seccode = "SIM6", ClassCode = ConfigTermins.ClasscodeSpbfut }, 1, 90000, 1, "enter");
+            OtherOrder(2, 90000);
+            WaitFor(() => pos.Pos == 1);
+            var trade = robot.TradeList.Single();
+
+            // тейк-профит и стоп-лосс позиции; покупатель стоит выше стопа
+            OtherOrder(1, 89950);
+            script.SellAtProfit(2, pos, 90500, "take");
+            script.SellAtStop(3, pos, 89000, "stop");
+            WaitFor(() => trade.StatusClose == ConfigTermins.Active);
+            Assert.Equal(1, pos.Pos);
+            Assert.DoesNotContain(plaza2.GetTableDeals(), d => d.ClientCode == "PZ6" && d.Price == 89950);
+
+            // снятие стоп-заявки не трогает работающий тейк-профит
+            script.KillStopOrderClose(4, pos, "stop off");
+            Thread.Sleep(300);
+            all.UpdateRobot(robot);
+            Assert.Equal(ConfigTermins.Active, trade.CloseTradeModel.Status);
+            Assert.Equal(ConfigTermins.Active, plaza2.GetOrders().Single(o => o.ClientCode == "PZ6" && o.Price == 90500).Status);
+            otherConnection.Close();
+        }
     }
 }

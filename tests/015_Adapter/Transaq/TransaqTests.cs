@@ -172,4 +172,38 @@ public class TransaqTests
         Assert.Null(number);
         Assert.Equal("not connected", messages.Last());
     }
+
+    [Fact]
+    public void RobotsStopExit_IsNoOrderAtZero_AndItsCancelLeavesTheLimitExitWorking()
+    {
+        TxmlConnectorStandIn.Build();
+        var all = new AllTerminals(null);
+        var item = new TrConItem { Name = "trs", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
+            AccountsPairs = new System.Collections.ObjectModel.ObservableCollection<BelbeNor.Table.AccountsPair> { new BelbeNor.Table.AccountsPair { Account = "ST1", ClientCode = "ST1" } } };
+        var trCon = (TransaqConnectorClass)all.AddTerminal(item);
+        Assert.True(all.Connect(item));
+        void Other(char side, double price, int qty) => trCon.OConn.SendCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+            "<command id=\"neworder\"><security><board>TQBR</board><seccode>STPX</seccode></security><client>OTHER</client>" +
+            "<price>{0}</price><quantity>{1}</quantity><buysell>{2}</buysell></command>", price, qty, side));
+        var script = TerminalTestHelpers.Robot(all, "ST1", out var robot);
+        script.Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true };
+        var pos = script.BuyAtLimit(new DralaTec.Data.FinInfoInstrument { Seccode = "STPX", ClassCode = "TQBR" }, 1, 100, 2, "in");
+        Other('S', 100, 2);
+        TerminalTestHelpers.WaitFor(() => pos.Pos == 2);
+        var trade = robot.TradeList.Single();
+
+        // тейк-профит и стоп-лосс позиции; покупатель выше стопа не исполняет стоп
+        script.SellAtProfit(2, pos, 120, "take");
+        script.SellAtStop(3, pos, 90, "stop");
+        Other('B', 95, 1);
+        all.UpdateRobot(robot);
+        Assert.Equal(2, pos.Pos);
+        Assert.DoesNotContain(trCon.GetTableOrders(), o => o.Symbol == "STPX" && o.Price == 0);
+
+        // снятие стоп-заявки не трогает работающий тейк-профит
+        script.KillStopOrderClose(4, pos, "stop off");
+        all.UpdateRobot(robot);
+        Assert.Equal(ConfigTermins.Active, trade.CloseTradeModel.Status);
+        Assert.Equal(ConfigTermins.Active, trCon.GetTableOrders().Single(o => o.Symbol == "STPX" && o.Price == 120).Status);
+    }
 }

@@ -232,8 +232,20 @@ namespace Adapter
                 }, trade);
                 return;
             }
+            // снятие без номера (стоп-заявки биржа не принимает) не уходит новой заявкой
+            if (command.StartsWith("Kill"))
+                return;
 
             var isOpen = command.StartsWith("Buy") || command.StartsWith("Short");
+            if (inn.TypeOrders == CfgBelbeNor.EnumTypeOrders.Stop || inn.TypeOrders == CfgBelbeNor.EnumTypeOrders.StopMarket)
+            {
+                // биржа не принимает стоп-заявок: стоп-заявка робота не уходит заявкой по нулевой цене и не подменяет заявку выхода
+                TerminalMessage(this, new MessageEventArgs { Message = "Стоп-заявка не поддерживается биржей " + inn.Symbol });
+                var stop = trade == null ? null : isOpen ? trade.OpenStopOrderTradeModel : trade.CloseStopOrderTradeModel;
+                if (stop != null) stop.Status = ConfigTermins.Cancel;
+                if (stop != null && isOpen) trade.StatusOpen = stop.Status;
+                return;
+            }
             var order = trade == null ? null : isOpen ? trade.OpenTradeModel : trade.CloseTradeModel;
             var isBuy = inn.Operation == ConfigTermins.Buy;
             var isMarket = inn.TypeOrders == CfgBelbeNor.EnumTypeOrders.Market;

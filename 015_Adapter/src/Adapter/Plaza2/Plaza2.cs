@@ -331,7 +331,7 @@ namespace Adapter.Plaza2
             var trade = inn.Pos == null ? null : brm.TradeList.FirstOrDefault(t => t.PositionTrade == inn.Pos);
             var isOpen = command.StartsWith("Buy") || command.StartsWith("Short");
             var order = trade == null ? null : isOpen ? trade.OpenTradeModel : trade.CloseTradeModel;
-            if (command.StartsWith("KillOrder"))
+            if (command.StartsWith("Kill"))
             {
                 // снятие заявки робота или заявки открытия/закрытия сделки
                 var kill = command == DralaTec.Config.Cfg.EnumTypeCommand.KillOrderOpen.ToString() ? trade?.OpenTradeModel?.Number
@@ -339,6 +339,15 @@ namespace Adapter.Plaza2
                     : inn.Order?.Number;
                 if (kill != null)
                     this.TransactionOrder(new Adapter.Model.ParamOfTransactionModel { TypeOrder = Adapter.Config.ConfigTermins.TypeRequestForTransactionKillOrder, OrderNumberForKill = kill, Bot = brm }, trade);
+                return;
+            }
+            if (inn.TypeOrders == BelbeNor.Config.CfgBelbeNor.EnumTypeOrders.Stop || inn.TypeOrders == BelbeNor.Config.CfgBelbeNor.EnumTypeOrders.StopMarket)
+            {
+                // биржа не принимает стоп-заявок: стоп-заявка робота не уходит заявкой без цены (по рынку), она снята
+                this.TerminalMessage(this, new MessageEventArgs { Message = "Plaza2: стоп-заявка не поддерживается биржей " + inn.Symbol + " " + inn.ClientCode });
+                var stop = trade == null ? null : isOpen ? trade.OpenStopOrderTradeModel : trade.CloseStopOrderTradeModel;
+                if (stop != null) stop.Status = Adapter.Config.ConfigTermins.Cancel;
+                if (stop != null && isOpen) trade.StatusOpen = stop.Status;
                 return;
             }
             var number = this.TransactionOrder(new Adapter.Model.ParamOfTransactionModel

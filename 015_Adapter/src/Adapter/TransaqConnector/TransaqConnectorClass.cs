@@ -325,31 +325,47 @@ namespace Adapter.TransaqConnector
         {
             var command = inn.NameSignalOrCommand ?? "";
             var trade = inn.Pos == null ? null : brm.TradeList.FirstOrDefault(t => t.PositionTrade == inn.Pos);
-            if (command.StartsWith("KillOrder"))
+            // снятие заявки или стоп-заявки: стоп-заявка снимается командой снятия стоп-заявки
+            if (command.StartsWith("Kill"))
             {
+                var isStopKill = command.StartsWith("KillStop");
                 var kill = command == DralaTec.Config.Cfg.EnumTypeCommand.KillOrderOpen.ToString() ? trade?.OpenTradeModel?.Number
                     : command == DralaTec.Config.Cfg.EnumTypeCommand.KillOrderClose.ToString() ? trade?.CloseTradeModel?.Number
-                    : inn.Order?.Number;
+                    : command == DralaTec.Config.Cfg.EnumTypeCommand.KillStopOrderOpen.ToString() ? trade?.OpenStopOrderTradeModel?.Number
+                    : command == DralaTec.Config.Cfg.EnumTypeCommand.KillStopOrderClose.ToString() ? trade?.CloseStopOrderTradeModel?.Number
+                    : isStopKill ? inn.StopOrder?.Number : inn.Order?.Number;
                 if (kill != null)
-                    TransactionOrder(new Adapter.Model.ParamOfTransactionModel { TypeOrder = Adapter.Config.ConfigTermins.TypeRequestForTransactionKillOrder, OrderNumberForKill = kill, Bot = brm }, trade);
+                    TransactionOrder(new Adapter.Model.ParamOfTransactionModel { TypeOrder = isStopKill ? Adapter.Config.ConfigTermins.TypeRequestForTransactionKillStopOrder : Adapter.Config.ConfigTermins.TypeRequestForTransactionKillOrder, OrderNumberForKill = kill, Bot = brm }, trade);
                 return;
             }
-            var order = trade == null ? null : command.StartsWith("Buy") || command.StartsWith("Short") ? trade.OpenTradeModel : trade.CloseTradeModel;
+            var isOpen = command.StartsWith("Buy") || command.StartsWith("Short");
+            var order = trade == null ? null : isOpen ? trade.OpenTradeModel : trade.CloseTradeModel;
+            // стоп-заявка робота уходит стоп-заявкой сервера (цена активации - цена стопа)
+            var isStop = inn.TypeOrders == BelbeNor.Config.CfgBelbeNor.EnumTypeOrders.Stop || inn.TypeOrders == BelbeNor.Config.CfgBelbeNor.EnumTypeOrders.StopMarket;
+            var stop = trade == null || !isStop ? null : isOpen ? trade.OpenStopOrderTradeModel : trade.CloseStopOrderTradeModel;
             var number = TransactionOrder(new Adapter.Model.ParamOfTransactionModel
             {
-                TypeOrder = Adapter.Config.ConfigTermins.TypeRequestForTransactionOrder,
+                TypeOrder = isStop ? Adapter.Config.ConfigTermins.TypeRequestForTransactionStopLimit : Adapter.Config.ConfigTermins.TypeRequestForTransactionOrder,
+                PriceStop = inn.StopOrderPrice,
                 IsMarketOrder = inn.TypeOrders == BelbeNor.Config.CfgBelbeNor.EnumTypeOrders.Market ? Adapter.Config.ConfigTermins.Market : Adapter.Config.ConfigTermins.Limit,
                 Account = inn.Account ?? brm.Account,
                 ClientCode = inn.ClientCode ?? brm.ClientCode,
                 Symbol = inn.Symbol,
                 ClassCode = inn.ClassCode,
                 Operation = inn.Operation == Adapter.Config.ConfigTermins.Buy ? 'B' : 'S',
-                Price = inn.OrderPrice,
+                Price = isStop ? inn.StopFilled : inn.OrderPrice,
                 Quantity = inn.Lot,
                 Comment = inn.Comment,
                 Bot = brm
             }, trade);
-            if (order == null) return;
+            if (stop != null)
+            {
+                stop.Number = number;
+                stop.Status = number == null ? Adapter.Config.ConfigTermins.Cancel : Adapter.Config.ConfigTermins.Active;
+                if (number == null && isOpen) trade.StatusOpen = stop.Status;
+                return;
+            }
+            if (order == null || isStop) return;
             if (number == null)
             {
                 // сервер заявку не принял (result success="false")

@@ -108,5 +108,25 @@ namespace Tests.AdapterTests
             // у подключения, которое не подключали, терминала нет
             Assert.Equal(ConfigTermins.Cancel, Buy("L02", out _).StatusOpen);
         }
+
+        [Fact]
+        public void RobotsStopExit_DoesNotTakeTheNumberOfItsWorkingLimitExit()
+        {
+            var good = AddRow("Quik1", "L01", true);
+            Assert.True(_all.Connect(good));
+            var trade = Buy("L01", out var robot);
+            QuikDde.Poke(Cfg.DdeChannelOrders,
+                new object[] { "ORDER_ID", "TRANS_ID", "TICKER", "PRICE", "QUANTITY", "BALANCE", "CLIENTCODE" },
+                new object[] { 5002, Convert.ToDouble(trade.OpenTradeModel.Number), "SBER", 250.5, 3, 0, "L01" });
+            var script = new ModulScriptModel { RobotModel = robot };
+
+            // тейк-профит и стоп-лосс позиции: стоп-заявка не уходит заявкой без цены
+            script.SellAtProfit(2, trade.PositionTrade, 260, "take");
+            var take = trade.CloseTradeModel.Number;
+            script.SellAtStop(3, trade.PositionTrade, 240, "stop");
+
+            Assert.Equal((take, ConfigTermins.Active), (trade.CloseTradeModel.Number, trade.CloseTradeModel.Status));
+            Assert.Equal(ConfigTermins.Cancel, trade.CloseStopOrderTradeModel.Status);
+        }
     }
 }

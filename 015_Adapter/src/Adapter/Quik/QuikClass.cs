@@ -200,7 +200,17 @@ namespace Adapter.Quik
             // снятие заявки или стоп-заявки не уходит в QUIK новой заявкой и не подменяет номер заявки робота
             if (command.StartsWith("Kill"))
                 return;
-            var order = trade == null ? null : command.StartsWith("Buy") || command.StartsWith("Short") ? trade.OpenTradeModel : trade.CloseTradeModel;
+            var isOpen = command.StartsWith("Buy") || command.StartsWith("Short");
+            if (inn.TypeOrders == CfgBelbeNor.EnumTypeOrders.Stop || inn.TypeOrders == CfgBelbeNor.EnumTypeOrders.StopMarket)
+            {
+                // транзакция QUIK - только новая заявка: стоп-заявка робота не уходит заявкой без цены и не подменяет номер заявки выхода
+                NotifyMessage("Quik: стоп-заявка не поддерживается " + inn.Symbol + " " + inn.ClientCode);
+                var stop = trade == null ? null : isOpen ? trade.OpenStopOrderTradeModel : trade.CloseStopOrderTradeModel;
+                if (stop != null) stop.Status = ConfigTermins.Cancel;
+                if (stop != null && isOpen) trade.StatusOpen = stop.Status;
+                return;
+            }
+            var order = trade == null ? null : isOpen ? trade.OpenTradeModel : trade.CloseTradeModel;
             var number = TransactionOrder(new ParamOfTransactionModel
             {
                 TypeOrder = ConfigTermins.TypeRequestForTransactionOrder,

@@ -7,7 +7,12 @@
    subscription to quotations answers with <quotations> of the security (best resting bid and offer,
    0 without one, and the last deal price), then sends the fields that change. The server lists its
    securities (<securities>: secid, code, board; every one with 2 decimals, a price step of 0.01 and
-   a lot of 1) at connect, and each new one as it first appears.
+   a lot of 1) at connect, and each new one as it first appears. A stop order (newstoporder with a
+   <stoploss>: activation price, order price, 0 or <bymarket/> for a market order) watches the deals
+   of its security under its own transactionid, reported as <stoporders> (status watching); a deal
+   that reaches its activation price (a sell stop at or below, a buy stop at or above) turns it into
+   a new order, and it reports sl_executed with the order's number (activeorderno). cancelstoporder
+   cancels a watching one (status cancelled). Take-profit stop orders are not served.
    Without a connection every command but connect is refused. */
 #include <stdio.h>
 #include <stdlib.h>
@@ -31,7 +36,17 @@ typedef struct {
 #define MAX_ORDERS 4096
 static order_t orders[MAX_ORDERS];
 static int order_count;
-static long last_trade;
+static long last_trade, last_transaction; /* orders and stop orders share the transaction numbers */
+
+typedef struct {
+    long transactionid, activeorderno;
+    char board[32], seccode[32], client[64], brokerref[64], buysell[2], status[16];
+    double activation, orderprice, quantity;
+} stop_t;
+
+#define MAX_STOPS 1024
+static stop_t stops[MAX_STOPS];
+static int stop_count;
 
 typedef struct {
     char board[32], seccode[32];
@@ -186,6 +201,61 @@ static void match(order_t *taker)
     }
 }
 
+static void report_stop(const stop_t *s)
+{
+    char text[1024], moment[32];
+    now(moment, sizeof moment);
+    snprintf(text, sizeof text, "<stoporders><stoporder transactionid=\"%ld\"><activeorderno>%ld</activeorderno><board>%s</board>"
+        "<seccode>%s</seccode><client>%s</client><buysell>%s</buysell><accepttime>%s</accepttime><status>%s</status>"
+        "<stoploss><activationprice>%.10g</activationprice><brokerref>%s</brokerref><quantity>%g</quantity>"
+        "<orderprice>%.10g</orderprice></stoploss></stoporder></stoporders>",
+        s->transactionid, s->activeorderno, s->board, s->seccode, s->client, s->buysell, moment, s->status,
+        s->activation, s->brokerref, s->quantity, s->orderprice);
+    report(text);
+}
+
+static void place(order_t *o);
+
+/* the watching stop orders of the security that its last deal price reaches become orders */
+static void trigger(const security_t *sec)
+{
+    int i;
+    for (i = 0; sec && i < stop_count; i++) {
+        stop_t *s = &stops[i];
+        order_t *o;
+        if (strcmp(s->status, "watching") || strcmp(s->board, sec->board) || strcmp(s->seccode, sec->seccode)
+            || (s->buysell[0] == 'B' ? sec->last < s->activation : sec->last > s->activation) || order_count == MAX_ORDERS)
+            continue;
+        o = &orders[order_count++];
+        memset(o, 0, sizeof *o);
+        strcpy(o->board, s->board);
+        strcpy(o->seccode, s->seccode);
+        strcpy(o->client, s->client);
+        strcpy(o->brokerref, s->brokerref);
+        strcpy(o->buysell, s->buysell);
+        o->price = s->orderprice;
+        o->quantity = o->balance = s->quantity;
+        strcpy(s->status, "sl_executed");
+        place(o);
+        s->activeorderno = o->orderno;
+        report_stop(s);
+    }
+}
+
+/* the new order (the last of the book) takes what it reaches; the stop orders its deals reach follow */
+static void place(order_t *o)
+{
+    o->transactionid = ++last_transaction;
+    o->orderno = 1000000 + (o - orders) + 1;
+    strcpy(o->status, "active");
+    security(o->board, o->seccode);
+    report_order(o);
+    match(o);
+    if (strcmp(o->status, "active") || o->balance < o->quantity) report_order(o);
+    report_quotation(security(o->board, o->seccode), 0);
+    trigger(security(o->board, o->seccode));
+}
+
 static char *new_order(const char *command)
 {
     char value[64], text[128];
@@ -193,8 +263,6 @@ static char *new_order(const char *command)
     if (order_count == MAX_ORDERS) return result(0, "too many orders");
     o = &orders[order_count++];
     memset(o, 0, sizeof *o);
-    o->transactionid = order_count;
-    o->orderno = 1000000 + order_count;
     element(command, "board", o->board, sizeof o->board);
     element(command, "seccode", o->seccode, sizeof o->seccode);
     element(command, "client", o->client, sizeof o->client);
@@ -208,12 +276,7 @@ static char *new_order(const char *command)
         order_count--;
         return result(0, "wrong order");
     }
-    strcpy(o->status, "active");
-    security(o->board, o->seccode);
-    report_order(o);
-    match(o);
-    if (strcmp(o->status, "active") || o->balance < o->quantity) report_order(o);
-    report_quotation(security(o->board, o->seccode), 0);
+    place(o);
     snprintf(text, sizeof text, "<result success=\"true\" transactionid=\"%ld\"/>", o->transactionid);
     return copy(text);
 }
@@ -231,6 +294,49 @@ static char *cancel_order(const char *command)
             return result(1, NULL);
         }
     return result(0, "no active order");
+}
+
+static char *new_stop_order(const char *command)
+{
+    char value[64], text[128];
+    stop_t *s;
+    if (!strstr(command, "<stoploss>")) return result(0, "command not served");
+    if (stop_count == MAX_STOPS) return result(0, "too many stop orders");
+    s = &stops[stop_count];
+    memset(s, 0, sizeof *s);
+    element(command, "board", s->board, sizeof s->board);
+    element(command, "seccode", s->seccode, sizeof s->seccode);
+    element(command, "client", s->client, sizeof s->client);
+    element(command, "BrokerRef", s->brokerref, sizeof s->brokerref);
+    element(command, "buysell", s->buysell, sizeof s->buysell);
+    element(command, "quantity", value, sizeof value);
+    s->quantity = atof(value);
+    element(command, "activationprice", value, sizeof value);
+    s->activation = atof(value);
+    element(command, "orderprice", value, sizeof value);
+    s->orderprice = strstr(command, "<bymarket") ? 0 : atof(value);
+    if (s->quantity <= 0 || s->activation <= 0 || (s->buysell[0] != 'B' && s->buysell[0] != 'S') || !security(s->board, s->seccode))
+        return result(0, "wrong stop order");
+    s->transactionid = ++last_transaction;
+    strcpy(s->status, "watching");
+    stop_count++;
+    report_stop(s);
+    snprintf(text, sizeof text, "<result success=\"true\" transactionid=\"%ld\"/>", s->transactionid);
+    return copy(text);
+}
+
+static char *cancel_stop_order(const char *command)
+{
+    char value[64];
+    int i;
+    element(command, "transactionid", value, sizeof value);
+    for (i = 0; i < stop_count; i++)
+        if (stops[i].transactionid == atol(value) && !strcmp(stops[i].status, "watching")) {
+            strcpy(stops[i].status, "cancelled");
+            report_stop(&stops[i]);
+            return result(1, NULL);
+        }
+    return result(0, "no watching stop order");
 }
 
 /* subscription to the quotations of the securities (board and code) of the command */
@@ -277,6 +383,8 @@ char *SendCommand(const char *command)
     }
     if (strstr(command, "id=\"neworder\"") || strstr(command, "id='neworder'")) return new_order(command);
     if (strstr(command, "id='cancelorder'") || strstr(command, "id=\"cancelorder\"")) return cancel_order(command);
+    if (strstr(command, "id=\"newstoporder\"") || strstr(command, "id='newstoporder'")) return new_stop_order(command);
+    if (strstr(command, "id='cancelstoporder'") || strstr(command, "id=\"cancelstoporder\"")) return cancel_stop_order(command);
     if (strstr(command, "id='subscribe'") || strstr(command, "id=\"subscribe\"")) return subscribe(command);
     return result(0, "command not served");
 }

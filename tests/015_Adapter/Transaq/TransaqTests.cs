@@ -206,4 +206,48 @@ public class TransaqTests
         Assert.Equal(ConfigTermins.Active, trade.CloseTradeModel.Status);
         Assert.Equal(ConfigTermins.Active, trCon.GetTableOrders().Single(o => o.Symbol == "STPX" && o.Price == 120).Status);
     }
+
+    [Fact]
+    public void RobotsStopLoss_WhenDealsReachIt_ClosesThePositionByItsOrder_AndACancelledStopDoesNot()
+    {
+        TxmlConnectorStandIn.Build();
+        var all = new AllTerminals(null);
+        var item = new TrConItem { Name = "trsl", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
+            AccountsPairs = new System.Collections.ObjectModel.ObservableCollection<BelbeNor.Table.AccountsPair> { new BelbeNor.Table.AccountsPair { Account = "SL1", ClientCode = "SL1" } } };
+        var trCon = (TransaqConnectorClass)all.AddTerminal(item);
+        Assert.True(all.Connect(item));
+        void Other(char side, double price, int qty) => trCon.OConn.SendCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+            "<command id=\"neworder\"><security><board>TQBR</board><seccode>SLPX</seccode></security><client>OTHER</client>" +
+            "<price>{0}</price><quantity>{1}</quantity><buysell>{2}</buysell></command>", price, qty, side));
+        var script = TerminalTestHelpers.Robot(all, "SL1", out var robot);
+        script.Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true };
+        var pos = script.BuyAtLimit(new DralaTec.Data.FinInfoInstrument { Seccode = "SLPX", ClassCode = "TQBR" }, 1, 100, 2, "in");
+        Other('S', 100, 2);
+        TerminalTestHelpers.WaitFor(() => pos.Pos == 2);
+        var trade = robot.TradeList.Single();
+
+        // снятая стоп-заявка не срабатывает на сделке по ее цене
+        script.SellAtStop(2, pos, 95, "stop");
+        all.UpdateRobot(robot);
+        Assert.Equal(ConfigTermins.Active, trade.CloseStopOrderTradeModel.Status);
+        script.KillStopOrderClose(3, pos, "stop off");
+        Other('B', 94, 1);
+        Other('S', 94, 1);
+        all.UpdateRobot(robot);
+        Assert.Equal(ConfigTermins.Cancel, trade.CloseStopOrderTradeModel.Status);
+        Assert.Equal(2, pos.Pos);
+
+        // сделка другого клиента по цене стоп-лосса: его рыночная заявка закрывает позицию по цене покупателя
+        script.SellAtStop(4, pos, 90, "stop");
+        Other('B', 88, 2);
+        Other('B', 90, 1);
+        Other('S', 90, 1);
+        TerminalTestHelpers.WaitFor(() => pos.Pos == 0);
+        all.UpdateRobot(robot);
+        Assert.Equal(0, pos.Pos);
+        Assert.Equal(0, robot.CurPosition);
+        Assert.Equal(88, trade.Deals.Single(d => d.Direction == ConfigTermins.ClosePos).PriceDeal);
+        Assert.Equal(ConfigTermins.Performed, trade.StatusClose);
+        Assert.Equal(ConfigTermins.Performed, trade.CloseStopOrderTradeModel.Status);
+    }
 }

@@ -385,6 +385,31 @@ namespace Adapter.TransaqConnector
         }
 
         /// <summary>
+        /// Статус стоп-заявки робота из таблицы стоп-заявок; заявка, выставленная сработавшей стоп-заявкой
+        /// (номер заявки биржи в строке стоп-заявки), - заявка робота от стоп-заявки
+        /// </summary>
+        private void SetStopOrder(StopOrderTradeModel stopModel, DralaTec.Model.OrderAndStopOrderModels.OrderTradeModel model)
+        {
+            var stop = stopModel?.Number == null ? null : DataProvider.StopsList.FirstOrDefault(s => s.Number == stopModel.Number);
+            if (stop == null) return;
+            stopModel.Status = stop.Status;
+            var order = DataProvider.OrdersList.FirstOrDefault(o => o.Id == stop.NumberOrder);
+            if (order != null) model.Number = stopModel.NumberLinkedOrder = order.Number;
+        }
+
+        /// <summary>
+        /// Статус и остаток заявки робота из таблицы заявок
+        /// </summary>
+        private IOrders SetOrder(DralaTec.Model.OrderAndStopOrderModels.OrderTradeModel model)
+        {
+            var order = GetOrder(model);
+            if (order == null) return null;
+            model.Status = order.Status;
+            model.Balance = order.Balance;
+            return order;
+        }
+
+        /// <summary>
         /// Сделки заявок робота в его сделках (сделка несет номер заявки биржи)
         /// </summary>
         public override void SetDealTradeList(BaseRobotModel brm)
@@ -392,7 +417,9 @@ namespace Adapter.TransaqConnector
             foreach (var trade in brm.TradeList)
             {
                 SetDeals(trade, GetOrder(trade.OpenTradeModel), Adapter.Config.ConfigTermins.OpenPos);
+                SetDeals(trade, GetOrder(trade.OpenOrderFromStopOrderTradeModel), Adapter.Config.ConfigTermins.OpenPos);
                 SetDeals(trade, GetOrder(trade.CloseTradeModel), Adapter.Config.ConfigTermins.ClosePos);
+                SetDeals(trade, GetOrder(trade.CloseOrderFromStopOrderTradeModel), Adapter.Config.ConfigTermins.ClosePos);
                 SetTradePrices(trade);
             }
         }
@@ -414,24 +441,29 @@ namespace Adapter.TransaqConnector
         }
 
         /// <summary>
-        /// Статус и остаток заявок сделок робота из таблицы заявок
+        /// Статус и остаток заявок и стоп-заявок сделок робота из таблиц заявок и стоп-заявок; заявка сделки -
+        /// ее заявка или заявка ее сработавшей стоп-заявки (исполненная из них)
         /// </summary>
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
             foreach (var trade in brm.TradeList)
             {
-                var open = GetOrder(trade.OpenTradeModel);
+                SetStopOrder(trade.OpenStopOrderTradeModel, trade.OpenOrderFromStopOrderTradeModel);
+                SetStopOrder(trade.CloseStopOrderTradeModel, trade.CloseOrderFromStopOrderTradeModel);
+                var open = new[] { SetOrder(trade.OpenTradeModel), SetOrder(trade.OpenOrderFromStopOrderTradeModel) }
+                    .Where(o => o != null).OrderBy(o => o.Status != Adapter.Config.ConfigTermins.Performed).FirstOrDefault();
                 if (open != null)
                 {
-                    trade.OpenTradeModel.Status = trade.StatusOpen = open.Status;
-                    trade.OpenTradeModel.Balance = trade.OpenBalance = open.Balance;
+                    trade.StatusOpen = open.Status;
+                    trade.OpenBalance = open.Balance;
                     trade.OpenNubmer = open.Number;
                 }
-                var close = GetOrder(trade.CloseTradeModel);
+                var close = new[] { SetOrder(trade.CloseTradeModel), SetOrder(trade.CloseOrderFromStopOrderTradeModel) }
+                    .Where(o => o != null).OrderBy(o => o.Status != Adapter.Config.ConfigTermins.Performed).FirstOrDefault();
                 if (close != null)
                 {
-                    trade.CloseTradeModel.Status = trade.StatusClose = close.Status;
-                    trade.CloseTradeModel.Balance = trade.CloseBalance = close.Balance;
+                    trade.StatusClose = close.Status;
+                    trade.CloseBalance = close.Balance;
                     trade.CloseNubmer = close.Number;
                 }
             }

@@ -241,6 +241,11 @@ namespace Adapter.TransaqConnector.Model
         [XmlIgnore]
         public double price => stoploss != null ? stoploss.orderprice : takeprofit?.activationprice ?? 0;
 
+        /// <summary>
+        /// Стоп-заявка сработала и выставила заявку (activeorderno)
+        /// </summary>
+        private bool IsExecuted => status == "sl_executed" || status == "tp_executed";
+
         private int _killCount;
 
         bool IStop.AnotherServer => false;
@@ -257,11 +262,11 @@ namespace Adapter.TransaqConnector.Model
         double IStop.StopPrice => stoploss?.activationprice ?? takeprofit?.activationprice ?? 0;
         double IStop.Price => price;
         double IStop.Quantity => stoploss?.quantity ?? takeprofit?.quantity ?? 0;
-        double IStop.Balance => status == "matched" ? 0 : ((IStop)this).Quantity;
-        double IStop.FilledQuantity => status == "matched" ? ((IStop)this).Quantity : 0;
+        double IStop.Balance => IsExecuted ? 0 : ((IStop)this).Quantity;
+        double IStop.FilledQuantity => IsExecuted ? ((IStop)this).Quantity : 0;
         string IStop.Comment => stoploss?.brokerref ?? takeprofit?.brokerref;
         string IStop.NumberOrder => activeorderno.ToString();
-        string IStop.Status => status == "matched" ? ConfigTermins.Performed : OrderTrCon.GetStatus(status);
+        string IStop.Status => IsExecuted ? ConfigTermins.Performed : OrderTrCon.GetStatus(status);
         string IStop.Result => status;
         string IStop.Id => transactionid.ToString();
         double IStop.Spread => takeprofit?.guardspread ?? 0;

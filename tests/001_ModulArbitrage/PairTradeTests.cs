@@ -138,6 +138,30 @@ namespace Tests.ModulArbitrageTests
         }
 
         [Fact]
+        public void PairOpen_ReadBackAtStart_ClosesTheHedgeWhenTheLimitLegExits()
+        {
+            Quote("SBER", 100, 105);
+            Quote("SBER", 99, 100);
+            // хедж исполнен, выход лимитного инструмента работает
+            Quote("GAZP", 199, 200);
+            Assert.Equal(-1, _server.GetTablePositionShares().Single(p => p.Symbol == "GAZP").Balance);
+            // сохранение при закрытии программы и загрузка при запуске (ModArbitrage.Save/Load)
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "m001_" + Path.GetRandomFileName())).FullName;
+            new History().SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { _robot }, dir, "history.xml");
+            _robot.IsRun = false;
+            var robot = new History().LoadBaseRobotModel(dir, "history.xml").Single();
+            new LogicModuls(_all).AddEvenForModuls(robot, null, new LogicPairTrade());
+            robot.IsRun = true;
+
+            // выход исполнен: робот закрывает и хедж
+            Quote("SBER", 104, 106);
+            Quote("SBER", 104, 106);
+            Quote("GAZP", 201, 202);
+
+            Assert.Equal(new[] { 0.0, 0.0 }, new[] { "SBER", "GAZP" }.Select(s => _server.GetTablePositionShares().Single(p => p.Symbol == s).Balance));
+        }
+
+        [Fact]
         public void LimitLegFilled_SendsEveryHedgeLeg_WhileTheFirstRests_OnQuik()
         {
             // QUIK: заявки уходят в trans2quik, таблицы приходят по DDE

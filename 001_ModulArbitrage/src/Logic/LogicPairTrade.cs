@@ -174,7 +174,8 @@ namespace ModulArbitrage.Logic
         /// </summary>
         private void InitPostions()
         {
-            if (Restart.ValueBool)
+            // Restart is saved cleared; a logic read back at start has no lists yet and builds them too
+            if (Restart.ValueBool || pos.Count == 0)
             {
                 // Thresholds not named in the condition lists stay at 0, which switches off the
                 // volume filters, the minimum gap, the profit checks and the delays.
@@ -203,7 +204,7 @@ namespace ModulArbitrage.Logic
                 }
 
                 // Clearing the flag makes this full rebuild run once. The rebuild starts again
-                // only when the setting is turned back on.
+                // when the setting is turned back on.
                 Restart.ValueBool = false;
 
                 pos = new List<ModelPos>();

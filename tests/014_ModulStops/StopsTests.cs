@@ -91,6 +91,20 @@ namespace Tests.ModulStopsTests
         }
 
         [Fact]
+        public void StopOfTheAccountPosition_Triggers_AndClosesThePositionOnce()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
+            _robot.StopOrdersForRobot.LimitPrice = 5;
+            _robot.StopOrdersForRobot.SlOtstup = 3;
+            Trade('B', 2);
+
+            Quote(96);
+
+            Assert.Empty(ActiveStops);
+            Assert.Equal(0, _server.GetTableDeals().Where(d => d.Symbol == "SBER").Sum(d => d.Operation == ConfigTermins.Buy ? d.Quantity : -d.Quantity));
+        }
+
+        [Fact]
         public void ClosedPosition_RemovesItsStops()
         {
             _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;

@@ -348,7 +348,7 @@ namespace Adapter.ConnectorForTest
         public override void GetStatusAndBalanceOrder(BaseRobotModel brm)
         {
             UpdateOrders(brm);
-            foreach (var trade in brm.TradeList)
+            foreach (var trade in brm.TradeList.ToList())
             {
                 trade.OpenOrderFromStopOrderTradeModel = GetOrderFromStop(trade.OpenStopOrderTradeModel) ?? trade.OpenOrderFromStopOrderTradeModel;
                 trade.CloseOrderFromStopOrderTradeModel = GetOrderFromStop(trade.CloseStopOrderTradeModel) ?? trade.CloseOrderFromStopOrderTradeModel;

@@ -41,8 +41,10 @@ namespace ModulSolution.Model
                 Version1 = version[0], Version2 = version[1], Version3 = version[2], Version4 = version[3],
                 Name = item.NameStratetgy, Author = item.Author, DateRelease = dateRelease, DateChange = dateChange
             };
+            // строка сохраненного текста - абзац, как при наборе
             if (!string.IsNullOrEmpty(item.Description))
-                description.Description.Blocks.Add(new Paragraph(new Run(item.Description)));
+                foreach (var line in item.Description.Split('\n'))
+                    description.Description.Blocks.Add(new Paragraph(new Run(line.TrimEnd('\r'))));
             return description;
         }
     }

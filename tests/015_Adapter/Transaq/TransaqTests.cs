@@ -250,4 +250,41 @@ public class TransaqTests
         Assert.Equal(ConfigTermins.Performed, trade.StatusClose);
         Assert.Equal(ConfigTermins.Performed, trade.CloseStopOrderTradeModel.Status);
     }
+
+    // тейк-профит и стоп-лосс одной сделки: выход, закрывший позицию, снимает другой, и позиция не закрывается второй раз
+    [Fact]
+    public void RobotsTakeProfitAndStopLoss_WhenOneClosesThePosition_TheOtherIsCancelled()
+    {
+        TxmlConnectorStandIn.Build();
+        var all = new AllTerminals(null);
+        var item = new TrConItem { Name = "trtp", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
+            AccountsPairs = new System.Collections.ObjectModel.ObservableCollection<BelbeNor.Table.AccountsPair> { new BelbeNor.Table.AccountsPair { Account = "TS1", ClientCode = "TS1" } } };
+        var trCon = (TransaqConnectorClass)all.AddTerminal(item);
+        Assert.True(all.Connect(item));
+        void Other(string code, char side, double price, int qty) => trCon.OConn.SendCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+            "<command id=\"neworder\"><security><board>TQBR</board><seccode>{3}</seccode></security><client>OTHER</client>" +
+            "<price>{0}</price><quantity>{1}</quantity><buysell>{2}</buysell></command>", price, qty, side, code));
+        void ThroughStop(string code) { Other(code, 'B', 88, 2); Other(code, 'B', 90, 1); Other(code, 'S', 90, 1); }
+        var script = TerminalTestHelpers.Robot(all, "TS1", out var robot);
+        script.Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true };
+        foreach (var code in new[] { "TPSX", "TPTX" })
+        {
+            var pos = script.BuyAtLimit(new DralaTec.Data.FinInfoInstrument { Seccode = code, ClassCode = "TQBR" }, 1, 100, 2, "in");
+            Other(code, 'S', 100, 2);
+            TerminalTestHelpers.WaitFor(() => pos.Pos == 2);
+            var trade = robot.TradeList.Single(t => t.PositionTrade == pos);
+            script.SellAtProfit(2, pos, 110, "take");
+            script.SellAtStop(3, pos, 90, "stop");
+            // TPSX: сделки других клиентов доходят до стопа; TPTX: покупатель исполняет тейк-профит
+            if (code == "TPSX") ThroughStop(code); else Other(code, 'B', 110, 2);
+            TerminalTestHelpers.WaitFor(() => { all.UpdateRobot(robot); return pos.Pos == 0
+                && (code == "TPSX" ? trade.CloseTradeModel.Status : trade.CloseStopOrderTradeModel.Status) == ConfigTermins.Cancel; });
+            // снятый выход не закрывает позицию второй раз
+            if (code == "TPSX") Other(code, 'B', 110, 2); else ThroughStop(code);
+            all.UpdateRobot(robot);
+            Assert.Equal(0, pos.Pos);
+            Assert.Single(trade.Deals, d => d.Direction == ConfigTermins.ClosePos);
+            Assert.DoesNotContain(trCon.GetTableOrders(), o => o.Symbol == code && o.Account == "TS1" && o.Status == ConfigTermins.Active);
+        }
+    }
 }

@@ -460,6 +460,14 @@ namespace Adapter.TransaqConnector
                 }
                 var close = new[] { SetOrder(trade.CloseTradeModel), SetOrder(trade.CloseOrderFromStopOrderTradeModel) }
                     .Where(o => o != null).OrderBy(o => o.Status != Adapter.Config.ConfigTermins.Performed).FirstOrDefault();
+                // исполненная заявка закрытия закрыла позицию: другой работающий выход сделки (тейк-профит или стоп-заявка) снимается
+                if (close?.Status == Adapter.Config.ConfigTermins.Performed)
+                {
+                    if (trade.CloseTradeModel?.Status == Adapter.Config.ConfigTermins.Active)
+                        TransactionOrder(new Adapter.Model.ParamOfTransactionModel { TypeOrder = Adapter.Config.ConfigTermins.TypeRequestForTransactionKillOrder, OrderNumberForKill = trade.CloseTradeModel.Number, Bot = brm }, trade);
+                    if (trade.CloseStopOrderTradeModel?.Status == Adapter.Config.ConfigTermins.Active)
+                        TransactionOrder(new Adapter.Model.ParamOfTransactionModel { TypeOrder = Adapter.Config.ConfigTermins.TypeRequestForTransactionKillStopOrder, OrderNumberForKill = trade.CloseStopOrderTradeModel.Number, Bot = brm }, trade);
+                }
                 if (close != null)
                 {
                     trade.StatusClose = close.Status;

@@ -45,6 +45,36 @@ namespace Tests.AdapterTests
             return all;
         }
 
+        // подключенный Plaza2 со счетом робота
+        private static Plaza2 Connected(AllTerminals all, string name, string account)
+        {
+            var item = new CgateItem
+            {
+                Name = name, TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = Address,
+                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = account, ClientCode = account } }
+            };
+            var plaza2 = (Plaza2)all.AddTerminal(item);
+            Assert.True(all.Connect(item));
+            WaitFor(() => item.IsConnect);
+            return plaza2;
+        }
+
+        // заявки (направление, цена) другого участника за роутером; соединение закрывает тест
+        private static Action<int, double> OtherOrders(string client, string isin, int amount, out Connection connection)
+        {
+            connection = new Connection(Address);
+            connection.Open("");
+            var other = new Publisher(connection, "p2mq://FORTS_SRV");
+            other.Open("");
+            return (dir, price) =>
+            {
+                var msg = other.NewMessage(MessageKeyType.KeyName, "FutAddOrder");
+                msg["client_code"] = client; msg["isin"] = isin; msg["dir"] = dir; msg["amount"] = amount;
+                msg["price"] = price.ToString(CultureInfo.InvariantCulture); msg["ext_id"] = 1;
+                other.Post(msg, PublishFlag.NeedReply);
+            };
+        }
+
         [Fact]
         public void ConnectionWithItsAddress_TakesAnAccountPlaza2Reports_TradesARobot_AndIsThereAfterRestart()
         {
@@ -74,17 +104,7 @@ namespace Tests.AdapterTests
             all.SaveTerminals();
 
             // покупка и продажа робота встречают заявки другого участника за роутером
-            var otherConnection = new Connection(Address);
-            otherConnection.Open("");
-            var other = new Publisher(otherConnection, "p2mq://FORTS_SRV");
-            other.Open("");
-            void OtherOrder(int dir, double price)
-            {
-                var msg = other.NewMessage(MessageKeyType.KeyName, "FutAddOrder");
-                msg["client_code"] = "OTHER7"; msg["isin"] = "SIZ7"; msg["dir"] = dir; msg["amount"] = 3;
-                msg["price"] = price.ToString(CultureInfo.InvariantCulture); msg["ext_id"] = 1;
-                other.Post(msg, PublishFlag.NeedReply);
-            }
+            var OtherOrder = OtherOrders("OTHER7", "SIZ7", 3, out var otherConnection);
             // заявка исполнена раньше, чем приходит сделка: робот ждет цену сделки
             var script = Robot(all, "PZ7", out var robot);
             var pos = script.BuyAtLimit(new FinInfoInstrument { Seccode = "SIZ7", ClassCode = ConfigTermins.ClasscodeSpbfut }, 1, 91000, 3, "enter");
@@ -116,14 +136,7 @@ namespace Tests.AdapterTests
         public void RobotOrderOfNoAmount_IsRefusedByTheExchange_AndNeverStandsInTheOrders()
         {
             var all = Start();
-            var item = new CgateItem
-            {
-                Name = "Plaza8", TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = Address,
-                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "PZ8", ClientCode = "PZ8" } }
-            };
-            var plaza2 = (Plaza2)all.AddTerminal(item);
-            Assert.True(all.Connect(item));
-            WaitFor(() => item.IsConnect);
+            var plaza2 = Connected(all, "Plaza8", "PZ8");
 
             var script = Robot(all, "PZ8", out var robot);
             var fin = new FinInfoInstrument { Seccode = "SIH8", ClassCode = ConfigTermins.ClasscodeSpbfut };
@@ -141,26 +154,12 @@ namespace Tests.AdapterTests
         public void RobotOnAMixedCaseCode_BuysAndSells_UnderTheCodeTheExchangeLists()
         {
             var all = Start();
-            var item = new CgateItem
-            {
-                Name = "Plaza9", TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = Address,
-                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "PZ9", ClientCode = "PZ9" } }
-            };
-            var plaza2 = (Plaza2)all.AddTerminal(item);
-            Assert.True(all.Connect(item));
-            WaitFor(() => item.IsConnect);
+            var plaza2 = Connected(all, "Plaza9", "PZ9");
 
             // другой участник ждет покупателя и продавца; биржа знает инструмент как SiU7
-            var otherConnection = new Connection(Address);
-            otherConnection.Open("");
-            var other = new Publisher(otherConnection, "p2mq://FORTS_SRV");
-            other.Open("");
-            foreach (var (dir, price) in new[] { (2, "91000"), (1, "90000") })
-            {
-                var msg = other.NewMessage(MessageKeyType.KeyName, "FutAddOrder");
-                msg["client_code"] = "OTHER9"; msg["isin"] = "SiU7"; msg["dir"] = dir; msg["amount"] = 3; msg["price"] = price; msg["ext_id"] = 1;
-                other.Post(msg, PublishFlag.NeedReply);
-            }
+            var OtherOrder = OtherOrders("OTHER9", "SiU7", 3, out var otherConnection);
+            OtherOrder(2, 91000);
+            OtherOrder(1, 90000);
             WaitFor(() => plaza2.GetTableCurrentParam().Any(s => s.Seccode == "SiU7"));
 
             // инструмент робота хранит код заглавными (SIU7)
@@ -178,25 +177,8 @@ namespace Tests.AdapterTests
         public void RobotsStopExit_IsNotSentAtMarket_AndItsCancelLeavesTheLimitExitWorking()
         {
             var all = Start();
-            var item = new CgateItem
-            {
-                Name = "Plaza6", TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = Address,
-                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "PZ6", ClientCode = "PZ6" } }
-            };
-            var plaza2 = (Plaza2)all.AddTerminal(item);
-            Assert.True(all.Connect(item));
-            WaitFor(() => item.IsConnect);
-            var otherConnection = new Connection(Address);
-            otherConnection.Open("");
-            var other = new Publisher(otherConnection, "p2mq://FORTS_SRV");
-            other.Open("");
-            void OtherOrder(int dir, double price)
-            {
-                var msg = other.NewMessage(MessageKeyType.KeyName, "FutAddOrder");
-                msg["client_code"] = "OTHER6"; msg["isin"] = "SIM6"; msg["dir"] = dir; msg["amount"] = 1;
-                msg["price"] = price.ToString(CultureInfo.InvariantCulture); msg["ext_id"] = 1;
-                other.Post(msg, PublishFlag.NeedReply);
-            }
+            var plaza2 = Connected(all, "Plaza6", "PZ6");
+            var OtherOrder = OtherOrders("OTHER6", "SIM6", 1, out var otherConnection);
             var script = Robot(all, "PZ6", out var robot);
             script.Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true };
             var pos = script.BuyAtLimit(new FinInfoInstrument { Seccode = "SIM6", ClassCode = ConfigTermins.ClasscodeSpbfut }, 1, 90000, 1, "enter");

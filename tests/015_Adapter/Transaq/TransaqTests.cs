@@ -173,29 +173,42 @@ public class TransaqTests
         Assert.Equal("not connected", messages.Last());
     }
 
-    [Fact]
-    public void RobotsStopExit_IsNoOrderAtZero_AndItsCancelLeavesTheLimitExitWorking()
+    // подключенный TRANSAQ со счетом робота, чьи заявки идут на биржу; other(seccode, side, price, qty) ставит заявку другого клиента
+    private static (AllTerminals, TransaqConnectorClass, DralaTec.ModulScriptModel, DralaTec.Model.BaseRobotModel, System.Action<string, char, double, int>) RealRobot(string name, string account)
     {
         TxmlConnectorStandIn.Build();
         var all = new AllTerminals(null);
-        var item = new TrConItem { Name = "trs", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
-            AccountsPairs = new System.Collections.ObjectModel.ObservableCollection<BelbeNor.Table.AccountsPair> { new BelbeNor.Table.AccountsPair { Account = "ST1", ClientCode = "ST1" } } };
+        var item = new TrConItem { Name = name, Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
+            AccountsPairs = new System.Collections.ObjectModel.ObservableCollection<BelbeNor.Table.AccountsPair> { new BelbeNor.Table.AccountsPair { Account = account, ClientCode = account } } };
         var trCon = (TransaqConnectorClass)all.AddTerminal(item);
         Assert.True(all.Connect(item));
-        void Other(char side, double price, int qty) => trCon.OConn.SendCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture,
-            "<command id=\"neworder\"><security><board>TQBR</board><seccode>STPX</seccode></security><client>OTHER</client>" +
-            "<price>{0}</price><quantity>{1}</quantity><buysell>{2}</buysell></command>", price, qty, side));
-        var script = TerminalTestHelpers.Robot(all, "ST1", out var robot);
+        var script = TerminalTestHelpers.Robot(all, account, out var robot);
         script.Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true };
-        var pos = script.BuyAtLimit(new DralaTec.Data.FinInfoInstrument { Seccode = "STPX", ClassCode = "TQBR" }, 1, 100, 2, "in");
-        Other('S', 100, 2);
+        return (all, trCon, script, robot, (code, side, price, qty) => trCon.OConn.SendCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+            "<command id=\"neworder\"><security><board>TQBR</board><seccode>{3}</seccode></security><client>OTHER</client>" +
+            "<price>{0}</price><quantity>{1}</quantity><buysell>{2}</buysell></command>", price, qty, side, code)));
+    }
+
+    // позиция 2 @100, купленная у другого клиента
+    private static DralaTec.Model.Interfaces.IPosition Bought(DralaTec.ModulScriptModel script, System.Action<string, char, double, int> other, string code)
+    {
+        var pos = script.BuyAtLimit(new DralaTec.Data.FinInfoInstrument { Seccode = code, ClassCode = "TQBR" }, 1, 100, 2, "in");
+        other(code, 'S', 100, 2);
         TerminalTestHelpers.WaitFor(() => pos.Pos == 2);
+        return pos;
+    }
+
+    [Fact]
+    public void RobotsStopExit_IsNoOrderAtZero_AndItsCancelLeavesTheLimitExitWorking()
+    {
+        var (all, trCon, script, robot, Other) = RealRobot("trs", "ST1");
+        var pos = Bought(script, Other, "STPX");
         var trade = robot.TradeList.Single();
 
         // тейк-профит и стоп-лосс позиции; покупатель выше стопа не исполняет стоп
         script.SellAtProfit(2, pos, 120, "take");
         script.SellAtStop(3, pos, 90, "stop");
-        Other('B', 95, 1);
+        Other("STPX", 'B', 95, 1);
         all.UpdateRobot(robot);
         Assert.Equal(2, pos.Pos);
         Assert.DoesNotContain(trCon.GetTableOrders(), o => o.Symbol == "STPX" && o.Price == 0);
@@ -210,20 +223,8 @@ public class TransaqTests
     [Fact]
     public void RobotsStopLoss_WhenDealsReachIt_ClosesThePositionByItsOrder_AndACancelledStopDoesNot()
     {
-        TxmlConnectorStandIn.Build();
-        var all = new AllTerminals(null);
-        var item = new TrConItem { Name = "trsl", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
-            AccountsPairs = new System.Collections.ObjectModel.ObservableCollection<BelbeNor.Table.AccountsPair> { new BelbeNor.Table.AccountsPair { Account = "SL1", ClientCode = "SL1" } } };
-        var trCon = (TransaqConnectorClass)all.AddTerminal(item);
-        Assert.True(all.Connect(item));
-        void Other(char side, double price, int qty) => trCon.OConn.SendCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture,
-            "<command id=\"neworder\"><security><board>TQBR</board><seccode>SLPX</seccode></security><client>OTHER</client>" +
-            "<price>{0}</price><quantity>{1}</quantity><buysell>{2}</buysell></command>", price, qty, side));
-        var script = TerminalTestHelpers.Robot(all, "SL1", out var robot);
-        script.Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true };
-        var pos = script.BuyAtLimit(new DralaTec.Data.FinInfoInstrument { Seccode = "SLPX", ClassCode = "TQBR" }, 1, 100, 2, "in");
-        Other('S', 100, 2);
-        TerminalTestHelpers.WaitFor(() => pos.Pos == 2);
+        var (all, trCon, script, robot, Other) = RealRobot("trsl", "SL1");
+        var pos = Bought(script, Other, "SLPX");
         var trade = robot.TradeList.Single();
 
         // снятая стоп-заявка не срабатывает на сделке по ее цене
@@ -231,17 +232,17 @@ public class TransaqTests
         all.UpdateRobot(robot);
         Assert.Equal(ConfigTermins.Active, trade.CloseStopOrderTradeModel.Status);
         script.KillStopOrderClose(3, pos, "stop off");
-        Other('B', 94, 1);
-        Other('S', 94, 1);
+        Other("SLPX", 'B', 94, 1);
+        Other("SLPX", 'S', 94, 1);
         all.UpdateRobot(robot);
         Assert.Equal(ConfigTermins.Cancel, trade.CloseStopOrderTradeModel.Status);
         Assert.Equal(2, pos.Pos);
 
         // сделка другого клиента по цене стоп-лосса: его рыночная заявка закрывает позицию по цене покупателя
         script.SellAtStop(4, pos, 90, "stop");
-        Other('B', 88, 2);
-        Other('B', 90, 1);
-        Other('S', 90, 1);
+        Other("SLPX", 'B', 88, 2);
+        Other("SLPX", 'B', 90, 1);
+        Other("SLPX", 'S', 90, 1);
         TerminalTestHelpers.WaitFor(() => pos.Pos == 0);
         all.UpdateRobot(robot);
         Assert.Equal(0, pos.Pos);
@@ -255,23 +256,11 @@ public class TransaqTests
     [Fact]
     public void RobotsTakeProfitAndStopLoss_WhenOneClosesThePosition_TheOtherIsCancelled()
     {
-        TxmlConnectorStandIn.Build();
-        var all = new AllTerminals(null);
-        var item = new TrConItem { Name = "trtp", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
-            AccountsPairs = new System.Collections.ObjectModel.ObservableCollection<BelbeNor.Table.AccountsPair> { new BelbeNor.Table.AccountsPair { Account = "TS1", ClientCode = "TS1" } } };
-        var trCon = (TransaqConnectorClass)all.AddTerminal(item);
-        Assert.True(all.Connect(item));
-        void Other(string code, char side, double price, int qty) => trCon.OConn.SendCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture,
-            "<command id=\"neworder\"><security><board>TQBR</board><seccode>{3}</seccode></security><client>OTHER</client>" +
-            "<price>{0}</price><quantity>{1}</quantity><buysell>{2}</buysell></command>", price, qty, side, code));
+        var (all, trCon, script, robot, Other) = RealRobot("trtp", "TS1");
         void ThroughStop(string code) { Other(code, 'B', 88, 2); Other(code, 'B', 90, 1); Other(code, 'S', 90, 1); }
-        var script = TerminalTestHelpers.Robot(all, "TS1", out var robot);
-        script.Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true };
         foreach (var code in new[] { "TPSX", "TPTX" })
         {
-            var pos = script.BuyAtLimit(new DralaTec.Data.FinInfoInstrument { Seccode = code, ClassCode = "TQBR" }, 1, 100, 2, "in");
-            Other(code, 'S', 100, 2);
-            TerminalTestHelpers.WaitFor(() => pos.Pos == 2);
+            var pos = Bought(script, Other, code);
             var trade = robot.TradeList.Single(t => t.PositionTrade == pos);
             script.SellAtProfit(2, pos, 110, "take");
             script.SellAtStop(3, pos, 90, "stop");

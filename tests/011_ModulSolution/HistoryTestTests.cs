@@ -152,6 +152,24 @@ namespace Tests.ModulSolutionTests
         }
 
         [Fact]
+        public void RobotWithATimeFrame_IsTestedOnCandlesOfItsTimeFrame_NotOnTheMinutesOfTheStorage()
+        {
+            var storages = new BelbeNor.Models.Storages();
+            var minutes = new FinInfoInstrument { Seccode = "TFRM", Candles = new CandlesSeries() };
+            for (int i = 0; i < 15; i++)
+                minutes.Candles.Add(new CandleModel { DateTime = new DateTime(2024, 1, 1, 10, i, 0), Open = 100 + i, High = 100 + i, Low = 100 + i, Close = 100 + i });
+            storages.DictFinInfoInstrument[new HistoryStorage.Model.SymbolDetailModel { Symbol = "TFRM" }] = minutes;
+            var robot = new BaseRobotModel { Name = "TFRM", Instrument = "TFRM", TypeClassCode = "TQBR", Account = "A1", ClientCode = "C1", Timeframe = 5, TypeTimeframe = BelbeNor.Config.CfgBelbeNor.TypeTimeFrameMinutes };
+            robot.StatisticRobot.InitialCapital = 1000;
+
+            var test = new NewLogicHistoryTest(null, false, null, storages).StartTestRobot(robot, new HoldScript(), null);
+
+            // 5-minute bars close at 104, 109 and 114, as the live robot's: bought at 104, sold at 109
+            Assert.Equal(new double[] { 5 }, test.StatisticRobot.TradeDealsList.Select(d => d.ProfitLoss));
+            Assert.Equal(15, minutes.Candles.Count);
+        }
+
+        [Fact]
         public void ForvardTest_PicksTheBestSystemOfEachPeriod()
         {
             ReportOptimModel Report(int month, double profit) => new ReportOptimModel { Start = new DateTime(2024, month, 1), ProfitLoss = profit };

@@ -12,6 +12,7 @@ using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using DralaTec;
 using DralaTec.Data;
+using DralaTec.Logic;
 using DralaTec.Model;
 using DralaTec.Model.OrderAndStopOrderModels;
 using DralaTec.Model.Statistics;
@@ -77,6 +78,9 @@ namespace ModulSolution.Logic
             var candles = fin?.Candles;
             if (!(candles?.Count > 0))
                 return null;
+            // свечи - в таймфрейме робота, как у робота в работе: хранилище держит самый мелкий таймфрейм инструмента
+            if (copy.Timeframe > 0 && !string.IsNullOrEmpty(copy.TypeTimeframe))
+                candles = StepTestingLogic.Compress(candles.Candles, copy.Timeframe, copy.TypeTimeframe, null);
             script.FinInfo = copy.FinInfoBaseInstruments.FinInfo = new FinInfoInstrument
             {
                 Seccode = copy.Instrument, ClassCode = copy.TypeClassCode, Candles = candles, CandlesItemsCompress = candles.Candles, Security = fin.Security

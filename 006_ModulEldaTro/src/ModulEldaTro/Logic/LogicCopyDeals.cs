@@ -176,6 +176,12 @@ namespace ModulEldaTro.Logic
                 if (orderActive.OrdersSubAccount == null)
                     continue;
 
+                // A connector may put a new row in place of a changed order (TRANSAQ), so the
+                // master order is read again by its number.
+                foreach (IOrders order in AllTables.Orders)
+                    if (order.Number == orderActive.ActiveOrderMaster.Number)
+                        orderActive.ActiveOrderMaster = order;
+
                 if (orderActive.ActiveOrderMaster.Status == CfgBelbeNor.Cancel
                     && orderActive.OrdersSubAccount.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Active)
                 {

@@ -194,6 +194,22 @@ namespace Tests.ModulEldaTroTests
             Assert.All(OrdersOf("C2").Skip(1), o => Assert.Equal(101, o.Price));
         }
 
+        // робот из окна (не отладочный) сверяет позицию, пока она не устоится; у счета еще нет строки позиции
+        [Fact]
+        public void SetResetPosition_WithoutAPositionRow_SynchronisesAtZero_AndTrades()
+        {
+            var robot = SetResetRobot(3, 3, 101, 110);
+            robot.TypeRobot = null;
+
+            for (var i = 0; i < 30 && Position("C2", "SBER") < 3; i++)
+            {
+                Thread.Sleep(300);
+                Quote("SBER", 99, 101, 1);
+            }
+
+            Assert.Equal(3, Position("C2", "SBER"));
+        }
+
         [Fact]
         public void SetResetPosition_AfterAFill_WaitsTheOrderTimeout()
         {

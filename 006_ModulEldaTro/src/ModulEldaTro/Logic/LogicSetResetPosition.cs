@@ -60,16 +60,16 @@ namespace ModulEldaTro.Logic
                     this._countDeals = this.MyTableDeals.Count;
                 }
             }
-            //Позиция по акциям
-            if (this.Tables.PositionShares != null)
+            //Позиция по акциям; без строки позиции по фьючерсам и акциям позиция - 0
+            if (this.Tables.PositionShares != null || this.Tables.PositionFutures == null)
             {
                 this._countCheck++;
                 // With SizeLot set the share balance is taken as is; otherwise it is converted to
                 // lots, e.g. a balance of 300 with LotSize 100 gives 3.
                 if (this.SizeLot.ValueBool)
-                    posFin = this.Tables.PositionShares.Balance;
+                    posFin = this.Tables.PositionShares?.Balance ?? 0;
                 else
-                    posFin = this.Tables.PositionShares.Balance / this.FinInfo.Security.LotSize;
+                    posFin = (this.Tables.PositionShares?.Balance ?? 0) / this.FinInfo.Security.LotSize;
                 if (Math.Abs(this._lastSynchPos - posFin) > CfgBelbeNor.MyEpsilon
                     || this._countDeals != this.MyTableDeals.Count)
                 {

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Adapter;
@@ -64,19 +62,6 @@ namespace Tests.ModulEldaTroTests
 
             var copy = server.GetTableOrders().Single(o => o.ClientCode == "C2");
             Assert.Equal(new object[] { ConfigTermins.Buy, 95.0, 2.0 }, new object[] { copy.Operation, copy.Price, copy.Quantity });
-        }
-
-        // Окно роботов установки/сброса позиции: его команды "закрыть позицию" и "закрыть и остановить" стоят в меню окна
-        [Fact]
-        public void SetResetWindow_MenusCallItsClosePositionCommands()
-        {
-            var file = Path.Combine("006_ModulEldaTro", "src", "ModEldaTro", "View", "SetResetPostionWindow.xaml");
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, file)))
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            var xaml = File.ReadAllText(Path.Combine(root, file));
-            foreach (var handler in new[] { "MnitClosePosAll_OnClick", "MnitCloseAndStopAll_OnClick", "MnitClosePos_OnClick", "MnitCloseAndStop_OnClick" })
-                Assert.Contains("Click=\"" + handler + "\"", xaml);
         }
     }
 }

@@ -1149,7 +1149,11 @@ namespace DralaTec
         /// </summary>
         void KillOrdersAndClose(int bar, IPosition pos, string comment, bool killOpen, bool killClose, bool isMarket)
         {
-            if (pos.ExitIsActive && pos.ExitNameSignal == comment)
+            // та же команда: работающая заявка выхода - рыночная или по цене закрытия бара, на котором она выставлена
+            var trade = GetTrade(pos);
+            var close = trade?.CloseTradeModel;
+            if (pos.ExitIsActive && pos.ExitNameSignal == comment && close != null && close.Kill != true && close.Status != CfgBelbeNor.Cancel
+                && (isMarket ? trade.CloseTypeOrder == CfgBelbeNor.EnumTypeOrders.Market.ToString() : Math.Abs(close.SignalPrice - GetClosePrice(FinInfo, close.Bar)) < CfgBelbeNor.MyEpsilon))
                 return;
             if (killOpen && pos.EntryIsActive)
             {

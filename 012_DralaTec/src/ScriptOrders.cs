@@ -220,18 +220,18 @@ namespace DralaTec
                 return;
             var robot = OrderRobot;
             var trade = GetTrade(pos);
-            // Живой робот: тот же выход по той же цене уже выставлен
+            if (lot <= 0)
+                lot = Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon ? Math.Abs(pos.Pos) : trade?.OpenTradeModel?.Quantity > 0 ? trade.OpenTradeModel.Quantity : trade?.OpenStopOrderTradeModel?.Quantity ?? 0;
+            // Живой робот: тот же выход по той же цене на тот же объем уже выставлен
             if (IsRepeating && trade != null && tralling == null
                 && (typeOrder == CfgBelbeNor.EnumTypeOrders.Stop
-                    ? IsSent(trade.CloseStopOrderTradeModel?.Quantity, trade.CloseStopOrderTradeModel?.Kill, trade.CloseStopOrderTradeModel?.Status, trade.CloseStopOrderTradeModel?.SignalPrice, price)
-                    : IsSent(trade.CloseTradeModel?.Quantity, trade.CloseTradeModel?.Kill, trade.CloseTradeModel?.Status, trade.CloseTradeModel?.SignalPrice, price)))
+                    ? IsSent(trade.CloseStopOrderTradeModel?.Quantity, trade.CloseStopOrderTradeModel?.Kill, trade.CloseStopOrderTradeModel?.Status, trade.CloseStopOrderTradeModel?.SignalPrice, price, lot)
+                    : IsSent(trade.CloseTradeModel?.Quantity, trade.CloseTradeModel?.Kill, trade.CloseTradeModel?.Status, trade.CloseTradeModel?.SignalPrice, price, lot)))
                 return;
             // работающая заявка выхода (лимитная или стоп), которую заменяет новая (с новой ценой сигнала или рыночная), снимается до новой, как заявка входа
             var isStop = typeOrder == CfgBelbeNor.EnumTypeOrders.Stop;
             if (IsRepeating && tralling == null && (isStop ? trade?.CloseStopOrderTradeModel?.Status == CfgBelbeNor.Active && trade.CloseStopOrderTradeModel.Kill != true : trade?.CloseTradeModel?.Status == CfgBelbeNor.Active && trade.CloseTradeModel.Kill != true))
                 KillPositionOrder(isStop ? Cfg.EnumTypeCommand.KillStopOrderClose : Cfg.EnumTypeCommand.KillOrderClose, pos, bar, comment, false, isStop);
-            if (lot <= 0)
-                lot = Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon ? Math.Abs(pos.Pos) : trade?.OpenTradeModel?.Quantity > 0 ? trade.OpenTradeModel.Quantity : trade?.OpenStopOrderTradeModel?.Quantity ?? 0;
 
             var inn = tralling ?? CreateCommand(command, bar, comment, add);
             inn.NameSignalOrCommand = command.ToString();
@@ -352,11 +352,11 @@ namespace DralaTec
         }
 
         /// <summary>
-        /// Заявка выхода выставлена по этой цене и не снята
+        /// Заявка выхода выставлена по этой цене на этот объем и не снята
         /// </summary>
-        static bool IsSent(double? qty, bool? kill, string status, double? signalPrice, double price)
+        static bool IsSent(double? qty, bool? kill, string status, double? signalPrice, double price, double lot)
         {
-            return qty > 0 && kill != true && status != CfgBelbeNor.Cancel && Math.Abs((signalPrice ?? 0) - price) < CfgBelbeNor.MyEpsilon;
+            return qty > 0 && Math.Abs(qty.Value - lot) < CfgBelbeNor.MyEpsilon && kill != true && status != CfgBelbeNor.Cancel && Math.Abs((signalPrice ?? 0) - price) < CfgBelbeNor.MyEpsilon;
         }
 
         /// <summary>

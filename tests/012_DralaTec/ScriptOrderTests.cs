@@ -128,8 +128,26 @@ public class ScriptOrderTests
 
         robot.RiskRobotModel.IsCloseAndKillOrdersOnRobot = true;
         robot.RiskRobotModel.StopRobotDateTime = DateTime.Now.AddHours(1);
-        script.SendClosePosOnRiskFromForm(4, "risk");
+        // The robot's exits share one comment (016's is ""): the form's stops do not stand for the close at market.
+        script.SendClosePosOnRiskFromForm(4, "SYSTEM1");
         Assert.Equal("SellAtMarket", sent.Last().NameSignalOrCommand);
+    }
+
+    [Fact]
+    public void LiveExitsAtTheSamePrice_FollowThePositionGrownByASecondFill()
+    {
+        var robot = new BaseRobotModel();
+        var script = new ModulScriptModel { RobotModel = robot, Service = new ServicePropertiesModel { IsRealAction = true } };
+        script.BuyAtLimit(0, 100, 2, "level", null, null, new FinInfoInstrument { Seccode = "SiH4" });
+        var pos = (Position)robot.FinInfoBaseInstruments.Positions.Single();
+        var trade = robot.TradeList.Single();
+        foreach (var filled in new[] { 1, 2 })
+        {
+            pos.Pos = filled;
+            script.SellAtProfit(filled, pos, 110, "take");
+            script.SellAtStop(filled, pos, 95, "stop");
+        }
+        Assert.Equal((2.0, 2.0), (trade.CloseTradeModel.Quantity, trade.CloseStopOrderTradeModel.Quantity));
     }
 
     [Fact]

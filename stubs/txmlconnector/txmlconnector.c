@@ -5,7 +5,8 @@
    side whose price it reaches (a price of 0 reaches any), at their price, oldest first. Each order
    change comes back as <orders>, each match as <trades> for both orders, through the callback. A
    subscription to quotations answers with <quotations> of the security (best resting bid and offer,
-   0 without one, and the last deal price), then sends the fields that change. The server lists its
+   0 without one, the last deal price and <time>, this machine's time at that deal), then sends the
+   fields that change. The server lists its
    securities (<securities>: secid, code, board; every one with 2 decimals, a price step of 0.01 and
    a lot of 1) at connect, and each new one as it first appears. A stop order (newstoporder with a
    <stoploss>: activation price, order price, 0 or <bymarket/> for a market order) watches the deals
@@ -52,6 +53,7 @@ typedef struct {
     char board[32], seccode[32];
     int subscribed;
     double last, bid, offer, sent_last; /* last deal price; bid, offer and last deal price sent */
+    time_t deal, sent_deal; /* time of the last deal and the one sent */
 } security_t;
 
 #define MAX_SECURITIES 256
@@ -138,15 +140,17 @@ static void report_quotation(security_t *s, int all)
         if (o->buysell[0] == 'B' && o->price > bid) bid = o->price;
         if (o->buysell[0] == 'S' && (offer == 0 || o->price < offer)) offer = o->price;
     }
-    if (!all && bid == s->bid && offer == s->offer && s->last == s->sent_last) return;
+    if (!all && bid == s->bid && offer == s->offer && s->last == s->sent_last && s->deal == s->sent_deal) return;
     end = text + sprintf(text, "<quotations><quotation><board>%s</board><seccode>%s</seccode>", s->board, s->seccode);
     if (all || bid != s->bid) end += sprintf(end, "<bid>%.10g</bid>", bid);
     if (all || offer != s->offer) end += sprintf(end, "<offer>%.10g</offer>", offer);
     if (all ? s->last > 0 : s->last != s->sent_last) end += sprintf(end, "<last>%.10g</last>", s->last);
+    if (all ? s->last > 0 : s->deal != s->sent_deal) end += strftime(end, 40, "<time>%d.%m.%Y %H:%M:%S</time>", localtime(&s->deal));
     strcpy(end, "</quotation></quotations>");
     s->bid = bid;
     s->offer = offer;
     s->sent_last = s->last;
+    s->sent_deal = s->deal;
     report(text);
 }
 
@@ -192,7 +196,7 @@ static void match(order_t *taker)
         maker->balance -= quantity;
         if (maker->balance <= 0) strcpy(maker->status, "matched");
         if (taker->balance <= 0) strcpy(taker->status, "matched");
-        if ((s = security(taker->board, taker->seccode))) s->last = maker->price;
+        if ((s = security(taker->board, taker->seccode))) s->last = maker->price, s->deal = time(NULL);
         last_trade++;
         report_trade(maker, maker->price, quantity);
         report_order(maker);

@@ -92,4 +92,42 @@ public class TransaqQuotesTests
         Assert.Equal(2, Mine().Count(o => o.Operation == ConfigTermins.Sell));
         trCon.Disconnect();
     }
+
+    [Fact]
+    public void ModuleRobotWithTimeFrame_GetsCandleDatedByTheDealTimeOfTheStandInQuotation()
+    {
+        const string Code = "MAGN";
+        TxmlConnectorStandIn.Build();
+        var all = new AllTerminals(null);
+        var item = new TrConItem
+        {
+            Name = "trt", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
+            AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "C2", ClientCode = "C2" } }
+        };
+        var trCon = (TransaqConnectorClass)all.AddTerminal(item);
+        Assert.True(all.Connect(item));
+        // робот модуля с минутным таймфреймом: свечи по котировкам своего инструмента
+        var robot = new BaseRobotModel
+        {
+            Name = "TQ", Account = "C2", ClientCode = "C2", Instrument = Code, TypeClassCode = Board, TypeRobot = ConfigTermins.TypeRobotDebug,
+            Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes
+        };
+        new LogicModuls(all).AddEvenForModuls(robot, null, new DralaTec.ModulScriptModel());
+        void Other(char side) => trCon.OConn.SendCommand("<command id=\"neworder\"><security><board>" + Board + "</board><seccode>" + Code +
+            "</seccode></security><client>OTHER</client><price>100</price><quantity>1</quantity><buysell>" + side + "</buysell></command>");
+        Other('S');
+        WaitFor(() => trCon.GetSecurity(Code, Board) != null);
+        robot.IsRun = true;
+        var start = System.DateTime.Now.AddSeconds(-2);
+
+        // сделка другого клиента: время последней сделки инструмента и свеча робота - сейчас
+        Other('B');
+
+        var sec = trCon.GetSecurity(Code, Board);
+        var candles = robot.FinInfoBaseInstruments.FinInfo;
+        WaitFor(() => candles.Candles?.Candles.LastOrDefault()?.DateTime.Year > 1);
+        Assert.InRange(sec.TimeLastChange, start, System.DateTime.Now);
+        Assert.Equal(sec.TimeLastChange.AddSeconds(-sec.TimeLastChange.Second), candles.Candles.Candles.Last().DateTime);
+        trCon.Disconnect();
+    }
 }

@@ -20,18 +20,25 @@ public class TransaqQuotesTests
     // свои инструменты: книга заявок заглушки общая для всех тестов
     const string Limit = "NLMK", Market = "CHMF", Board = "TQBR";
 
-    [Fact]
-    public void PairRobot_SendsAndMovesItsLimitLeg_AndHedgesAtTheMarketLegsOffer_OnQuotesOfTheStandInBook()
+    // соединение с заглушкой сервера TRANSAQ со своим счетом
+    static TransaqConnectorClass Connected(string name, string account, out AllTerminals all)
     {
         TxmlConnectorStandIn.Build();
-        var all = new AllTerminals(null);
+        all = new AllTerminals(null);
         var item = new TrConItem
         {
-            Name = "trq", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
-            AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "C1", ClientCode = "C1" } }
+            Name = name, Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
+            AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = account, ClientCode = account } }
         };
         var trCon = (TransaqConnectorClass)all.AddTerminal(item);
         Assert.True(all.Connect(item));
+        return trCon;
+    }
+
+    [Fact]
+    public void PairRobot_SendsAndMovesItsLimitLeg_AndHedgesAtTheMarketLegsOffer_OnQuotesOfTheStandInBook()
+    {
+        var trCon = Connected("trq", "C1", out var all);
         // парный робот: лимитный инструмент в шорт 2 лота, рыночный в лонг 1 лот; прочитан при запуске с флагом подписки прошлого сеанса
         var robot = new BaseRobotModel
         {
@@ -97,15 +104,7 @@ public class TransaqQuotesTests
     public void ModuleRobotWithTimeFrame_GetsCandleDatedByTheDealTimeOfTheStandInQuotation()
     {
         const string Code = "MAGN";
-        TxmlConnectorStandIn.Build();
-        var all = new AllTerminals(null);
-        var item = new TrConItem
-        {
-            Name = "trt", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true,
-            AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "C2", ClientCode = "C2" } }
-        };
-        var trCon = (TransaqConnectorClass)all.AddTerminal(item);
-        Assert.True(all.Connect(item));
+        var trCon = Connected("trt", "C2", out var all);
         // робот модуля с минутным таймфреймом: свечи по котировкам своего инструмента
         var robot = new BaseRobotModel
         {

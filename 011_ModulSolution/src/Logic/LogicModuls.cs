@@ -190,8 +190,11 @@ namespace ModulSolution.Logic
             // после перезапуска программы (свечей еще нет) подписка делается заново
             SubscribeQuotes(brm, terminal, load);
             var sec = terminal.GetSecurity(brm.Instrument, brm.TypeClassCode);
-            if (sec?.LastPrice > 0)
+            // only a new deal of the instrument goes to the candle, not another change of the terminal's tables
+            if (sec?.LastPrice > 0 && (load || sec.TimeLastChange != finInfo.LasDateTimeCountAdd || sec.LastPrice != finInfo.LastPriceQoutation))
                 finInfo.Candles.Add(new CandleModel { DateTime = sec.TimeLastChange, Open = sec.LastPrice, High = sec.LastPrice, Low = sec.LastPrice, Close = sec.LastPrice });
+            if (sec != null)
+                (finInfo.LasDateTimeCountAdd, finInfo.LastPriceQoutation) = (sec.TimeLastChange, sec.LastPrice);
             finInfo.Security = sec;
             script.FinInfo = finInfo;
             script.Candles = finInfo.Candles;

@@ -190,7 +190,7 @@ namespace ModulSolution.Logic
             // после перезапуска программы (свечей еще нет) подписка делается заново
             SubscribeQuotes(brm, terminal, load);
             var sec = terminal.GetSecurity(brm.Instrument, brm.TypeClassCode);
-            // only a new deal of the instrument goes to the candle, not another change of the terminal's tables
+            // в свечу идет только новая сделка инструмента, не другое изменение таблиц терминала
             if (sec?.LastPrice > 0 && (load || sec.TimeLastChange != finInfo.LasDateTimeCountAdd || sec.LastPrice != finInfo.LastPriceQoutation))
                 finInfo.Candles.Add(new CandleModel { DateTime = sec.TimeLastChange, Open = sec.LastPrice, High = sec.LastPrice, Low = sec.LastPrice, Close = sec.LastPrice });
             if (sec != null)

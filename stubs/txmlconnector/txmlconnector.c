@@ -2,7 +2,8 @@
    and for the Transaq server behind it, which is not rebuilt here. A connect command with a login
    connects (server_status connected="true"); then the server takes new orders and cancels and keeps
    one order book per board and security code: an order matches the resting orders of the other
-   side whose price it reaches (a price of 0 reaches any), at their price, oldest first. Each order
+   side whose price it reaches (a price of 0 reaches any), at their price, oldest first; what a
+   market order (price 0) does not meet is cancelled at once, it never rests. Each order
    change comes back as <orders>, each match as <trades> for both orders, through the callback. A
    subscription to quotations answers with <quotations> of the security (best resting bid and offer,
    0 without one, the last deal price and <time>, this machine's time at that deal), then sends the
@@ -246,7 +247,8 @@ static void trigger(const security_t *sec)
     }
 }
 
-/* the new order (the last of the book) takes what it reaches; the stop orders its deals reach follow */
+/* the new order (the last of the book) takes what it reaches, the rest of a market order is cancelled;
+   the stop orders its deals reach follow */
 static void place(order_t *o)
 {
     o->transactionid = ++last_transaction;
@@ -255,6 +257,7 @@ static void place(order_t *o)
     security(o->board, o->seccode);
     report_order(o);
     match(o);
+    if (o->price <= 0 && o->balance > 0) strcpy(o->status, "cancelled");
     if (strcmp(o->status, "active") || o->balance < o->quantity) report_order(o);
     report_quotation(security(o->board, o->seccode), 0);
     trigger(security(o->board, o->seccode));

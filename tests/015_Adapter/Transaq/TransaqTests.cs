@@ -276,4 +276,35 @@ public class TransaqTests
             Assert.DoesNotContain(trCon.GetTableOrders(), o => o.Symbol == code && o.Account == "TS1" && o.Status == ConfigTermins.Active);
         }
     }
+
+    // рыночная заявка без встречной снимается сразу; сделки по цене 0 нет, поздняя лимитная заявка стоит по своей цене
+    [Fact]
+    public void MarketOrderMeetingNoCounterOrder_IsCancelled_AndALaterLimitOrderRestsAtItsPrice()
+    {
+        var (_, trCon, _, _, Other) = RealRobot("trm", "MK1");
+        Other("MKTX", 'S', 0, 1);
+        Other("MKTX", 'B', 120, 1);
+
+        var orders = trCon.GetTableOrders().Where(o => o.Symbol == "MKTX").ToArray();
+        Assert.Equal(new[] { (0.0, ConfigTermins.Cancel, 1.0), (120.0, ConfigTermins.Active, 1.0) }, orders.Select(o => (o.Price, o.Status, o.Balance)));
+        Assert.DoesNotContain(trCon.GetTableDeals(), d => d.Symbol == "MKTX");
+    }
+
+    // рыночный выход робота без покупателя снят, позиция остается открытой и не закрывается поздним покупателем
+    [Fact]
+    public void RobotsMarketExitWithNoBid_EndsCanceled_AndThePositionStaysOpen()
+    {
+        var (all, trCon, script, robot, Other) = RealRobot("trmx", "MX1");
+        var pos = Bought(script, Other, "MKXX");
+        var trade = robot.TradeList.Single();
+
+        script.SellAtMarket(2, pos, "out");
+        Other("MKXX", 'B', 95, 2);
+        all.UpdateRobot(robot);
+
+        Assert.Equal(ConfigTermins.Cancel, trade.CloseTradeModel.Status);
+        Assert.Equal(2, pos.Pos);
+        Assert.DoesNotContain(trade.Deals, d => d.Direction == ConfigTermins.ClosePos);
+        Assert.Equal(ConfigTermins.Active, trCon.GetTableOrders().Single(o => o.Symbol == "MKXX" && o.Price == 95).Status);
+    }
 }

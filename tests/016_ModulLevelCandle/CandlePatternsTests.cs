@@ -78,12 +78,16 @@ namespace Tests.ModulLevelCandleTests
         private BaseRobotModel RunRobot(params double[] lows) => RunRobot(new ParamOptimization[0], lows);
 
         // saved - параметры робота, как их пишет панель параметров робота (по имени)
-        private BaseRobotModel RunRobot(ParamOptimization[] saved, params double[] lows)
+        private BaseRobotModel RunRobot(ParamOptimization[] saved, params double[] lows) => RunRobot(saved, null, lows);
+
+        // editPattern - правка паттерна в редакторе паттернов до запуска робота
+        private BaseRobotModel RunRobot(ParamOptimization[] saved, Action<PatternModel> editPattern, params double[] lows)
         {
             var data = new DataModulLevelCandle();
             LoadDefaultPatterns(data);
             _history.SavePatternList(data.PatternModelsList, _dir);
             StataticDataPattern.StaticPatternList = _history.LoadPatternList(_dir);
+            editPattern?.Invoke(StataticDataPattern.StaticPatternList[0]);
 
             var fin = new FinInfoInstrument { Seccode = "SBER", ClassCode = "TQBR", Candles = new CandlesSeries(), Security = new BelbeNor.Table.TableClass.Security { MinStep = 1 } };
             for (int i = 0; i < lows.Length; i++)
@@ -123,6 +127,17 @@ namespace Tests.ModulLevelCandleTests
             var robot = RunRobot(new[] { new ParamOptimization { NameParam = "Тип условия открытия через свечу", ValueInt = 2 } }, 110, 112, 100, 100, 100, 95, 97, 99);
 
             Assert.Equal(102, robot.TradeList.Single().OpenTradeModel.Price);
+        }
+
+        [Fact]
+        public void DeviationUpOrDown_AcceptsPriceAboveTheLevel()
+        {
+            // первая свеча паттерна с отклонением "Локально вверх - много вниз": минимум 101 на шаг выше уровня 100
+            // (допуск вверх "Отскок на условия лонг" = 1 шаг) входит в паттерн
+            var robot = RunRobot(new[] { new ParamOptimization { NameParam = "Отскок на условия лонг", ValueInt = 1 } },
+                p => p.CandlePatternModelsList[0].DivationFromLevel = "Локально вверх - много вниз", 110, 112, 101, 100, 100, 95, 97, 99);
+
+            Assert.Equal(100, robot.TradeList.Single().OpenTradeModel.Price);
         }
 
         [Fact]

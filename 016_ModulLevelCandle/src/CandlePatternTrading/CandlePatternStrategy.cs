@@ -396,8 +396,9 @@ namespace CandlePatternTrading
         /// <summary>
         /// Compares a price with the level according to the model's deviation key. FirstKey needs
         /// equality within epsilon. SecondKey needs the price at or above the level, by at most
-        /// LongDeviation (long) or ShortDeviation (short) steps. ThirdKey or FourthKey needs the
-        /// price at or below the level, by at most NearDeviation or MaxDeviation steps. For
+        /// LongDeviation (long) or ShortDeviation (short) steps. ThirdKey needs the price at or
+        /// below the level, by at most NearDeviation or MaxDeviation steps. FourthKey accepts
+        /// either side, each within its own limit. For
         /// example, with SecondKey, a long, level 100.0, step 0.5 and LongDeviation 1, prices 100.0
         /// to 100.5 match.
         /// </summary>
@@ -408,7 +409,7 @@ namespace CandlePatternTrading
             {
                 return (true);
             }
-            if ((string)model.DivationFromLevel == (string)Resources.ResourceKeys.SecondKey)
+            if ((string)model.DivationFromLevel == (string)Resources.ResourceKeys.SecondKey || (string)model.DivationFromLevel == (string)Resources.ResourceKeys.FourthKey)
             {
                 if (typeTorg == ConfigTermins.TypeTorgLong && price - level <= GetParamIntValue(LongDeviation) * FinInfo.Security.MinStep && price - level >= 0)
                 {

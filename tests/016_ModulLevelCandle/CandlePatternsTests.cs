@@ -141,6 +141,38 @@ namespace Tests.ModulLevelCandleTests
         }
 
         [Fact]
+        public void FalseBreakoutCheck_BuysOnStopAtTheLevel()
+        {
+            // уровень 100 на баре 4, отскок вверх на баре 5, пробой вниз на баре 6, ложный пробой глубиной 3 шага на баре 7 - стоп-заявка на покупку от уровня
+            var robot = RunRobot(new[]
+            {
+                new ParamOptimization { NameParam = "Проверять ложные пробои", ValueBool = true },
+                new ParamOptimization { NameParam = "Отскок от вершины/впадины ", ValueInt = 2 },
+                new ParamOptimization { NameParam = "Максимальный отскок при пробое", ValueInt = 5 },
+                new ParamOptimization { NameParam = "Максимальный отскок от вершины/впадины  при ложном пробое", ValueInt = 8 },
+                new ParamOptimization { NameParam = "Порог длины ложного тренда", ValueInt = 2 },
+            }, 110, 112, 100, 100, 100, 101, 99, 97, 99, 99);
+
+            var trade = robot.TradeList.Single();
+            // бар 8 открывается выше стоп-цены: покупка по открытию 101
+            Assert.Equal(new object[] { 100d, ConfigTermins.Performed, 101d }, new object[] { trade.OpenStopOrderTradeModel.Price, trade.StatusOpen, trade.OpenPrice });
+        }
+
+        [Fact]
+        public void RobotsSavedAndReadBack_KeepTheirPatternList()
+        {
+            var robot = RunRobot(110, 112, 100, 100, 100, 95, 97, 99);
+            robot.Instrument = "SBER";
+            _history.SaveBaseRobotModel(new System.Collections.ObjectModel.ObservableCollection<BaseRobotModel> { robot }, _dir, "RobotList.xml");
+
+            var read = _history.LoadBaseRobotModel(_dir, "RobotList.xml").Single();
+            var script = new InstanceLogicModCandleLevel().GetScriptForTest();
+            new LogicModuls().AddEvenForModuls(read, null, (ModulScriptModel)script);
+            Assert.Equal(new object[] { "R1", "SBER", StataticDataPattern.StaticPatternList[0].NamePattern },
+                new object[] { read.Name, read.Instrument, ((ParamOptimization)script.GetType().GetField("StringParams").GetValue(script)).ListString.Single() });
+        }
+
+        [Fact]
         public void NoMatch_NoOrder()
         {
             var robot = RunRobot(110, 112, 101, 100, 100, 95, 97, 99);

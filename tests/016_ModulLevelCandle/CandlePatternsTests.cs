@@ -78,12 +78,16 @@ namespace Tests.ModulLevelCandleTests
         private BaseRobotModel RunRobot(params double[] lows) => RunRobot(new ParamOptimization[0], lows);
 
         // saved - параметры робота, как их пишет панель параметров робота (по имени)
-        private BaseRobotModel RunRobot(ParamOptimization[] saved, params double[] lows)
+        private BaseRobotModel RunRobot(ParamOptimization[] saved, params double[] lows) => RunRobot(saved, null, lows);
+
+        // editPattern - правка паттерна в редакторе паттернов до запуска робота
+        private BaseRobotModel RunRobot(ParamOptimization[] saved, Action<PatternModel> editPattern, params double[] lows)
         {
             var data = new DataModulLevelCandle();
             LoadDefaultPatterns(data);
             _history.SavePatternList(data.PatternModelsList, _dir);
             StataticDataPattern.StaticPatternList = _history.LoadPatternList(_dir);
+            editPattern?.Invoke(StataticDataPattern.StaticPatternList[0]);
 
             var fin = new FinInfoInstrument { Seccode = "SBER", ClassCode = "TQBR", Candles = new CandlesSeries(), Security = new BelbeNor.Table.TableClass.Security { MinStep = 1 } };
             for (int i = 0; i < lows.Length; i++)
@@ -123,6 +127,49 @@ namespace Tests.ModulLevelCandleTests
             var robot = RunRobot(new[] { new ParamOptimization { NameParam = "Тип условия открытия через свечу", ValueInt = 2 } }, 110, 112, 100, 100, 100, 95, 97, 99);
 
             Assert.Equal(102, robot.TradeList.Single().OpenTradeModel.Price);
+        }
+
+        [Fact]
+        public void DeviationUpOrDown_AcceptsPriceAboveTheLevel()
+        {
+            // первая свеча паттерна с отклонением "Локально вверх - много вниз": минимум 101 на шаг выше уровня 100
+            // (допуск вверх "Отскок на условия лонг" = 1 шаг) входит в паттерн
+            var robot = RunRobot(new[] { new ParamOptimization { NameParam = "Отскок на условия лонг", ValueInt = 1 } },
+                p => p.CandlePatternModelsList[0].DivationFromLevel = "Локально вверх - много вниз", 110, 112, 101, 100, 100, 95, 97, 99);
+
+            Assert.Equal(100, robot.TradeList.Single().OpenTradeModel.Price);
+        }
+
+        [Fact]
+        public void FalseBreakoutCheck_BuysOnStopAtTheLevel()
+        {
+            // уровень 100 на баре 4, отскок вверх на баре 5, пробой вниз на баре 6, ложный пробой глубиной 3 шага на баре 7 - стоп-заявка на покупку от уровня
+            var robot = RunRobot(new[]
+            {
+                new ParamOptimization { NameParam = "Проверять ложные пробои", ValueBool = true },
+                new ParamOptimization { NameParam = "Отскок от вершины/впадины ", ValueInt = 2 },
+                new ParamOptimization { NameParam = "Максимальный отскок при пробое", ValueInt = 5 },
+                new ParamOptimization { NameParam = "Максимальный отскок от вершины/впадины  при ложном пробое", ValueInt = 8 },
+                new ParamOptimization { NameParam = "Порог длины ложного тренда", ValueInt = 2 },
+            }, 110, 112, 100, 100, 100, 101, 99, 97, 99, 99);
+
+            var trade = robot.TradeList.Single();
+            // бар 8 открывается выше стоп-цены: покупка по открытию 101
+            Assert.Equal(new object[] { 100d, ConfigTermins.Performed, 101d }, new object[] { trade.OpenStopOrderTradeModel.Price, trade.StatusOpen, trade.OpenPrice });
+        }
+
+        [Fact]
+        public void RobotsSavedAndReadBack_KeepTheirPatternList()
+        {
+            var robot = RunRobot(110, 112, 100, 100, 100, 95, 97, 99);
+            robot.Instrument = "SBER";
+            _history.SaveBaseRobotModel(new System.Collections.ObjectModel.ObservableCollection<BaseRobotModel> { robot }, _dir, "RobotList.xml");
+
+            var read = _history.LoadBaseRobotModel(_dir, "RobotList.xml").Single();
+            var script = new InstanceLogicModCandleLevel().GetScriptForTest();
+            new LogicModuls().AddEvenForModuls(read, null, (ModulScriptModel)script);
+            Assert.Equal(new object[] { "R1", "SBER", StataticDataPattern.StaticPatternList[0].NamePattern },
+                new object[] { read.Name, read.Instrument, ((ParamOptimization)script.GetType().GetField("StringParams").GetValue(script)).ListString.Single() });
         }
 
         [Fact]

@@ -63,8 +63,8 @@ namespace ModulLevelCandle.View
 
 			UpdateCompressControls();
 
-			// When account and client code differ, the stored key is rebuilt in the same composed
-			// form the client combo uses, so an unchanged selection compares equal below.
+			// When account and client code differ, the stored key is composed from both; the
+			// selected pair (its keys) is composed the same way, so an unchanged selection compares equal below.
 			string clientCode = robotModel.ClientCode != robotModel.Account
 				? string.Concat(robotModel.ClientCode, LocalizedStrings.Messages.GetString(772), robotModel.Account, LocalizedStrings.Messages.GetString(780))
 				: robotModel.ClientCode;
@@ -72,7 +72,7 @@ namespace ModulLevelCandle.View
 			// A different instrument or account makes existing trades, deals and positions
 			// meaningless, so they are cleared and the switch is logged.
 			if (CmbxTypeInstrument.SelectedValue.ToString() != robotModel.Instrument
-				|| CmbxTypeClientCode.SelectedValue.ToString() != clientCode)
+				|| (InstrumentKey != ClientCodeKey ? string.Concat(InstrumentKey, LocalizedStrings.Messages.GetString(772), ClientCodeKey, LocalizedStrings.Messages.GetString(780)) : InstrumentKey) != clientCode)
 			{
 				robotModel.TradeList.Clear();
 				robotModel.PersonalLogs.Clear();

@@ -509,8 +509,8 @@ namespace ModulVelvabexCo.Logic
                     {
                         // Resizing from the real fill happens once. It needs a take-profit already
                         // sent, no "Final" mark yet, and a known fill price (RealPriceEnter above
-                        // zero).
-                        if (!string.IsNullOrEmpty(trade.CloseTradeModel.Id) && string.IsNullOrEmpty(trade.Info) && trade.PositionTrade.Statistic.RealPriceEnter > 0.0000001)
+                        // zero; an entry not yet filled has no position and no fill price).
+                        if (!string.IsNullOrEmpty(trade.CloseTradeModel.Id) && string.IsNullOrEmpty(trade.Info) && trade.PositionTrade?.Statistic.RealPriceEnter > 0.0000001)
                         {
                             var userID = trade.OpenTradeModel.Id;
                             // The "after" levels are taken from the actual fill price, not the

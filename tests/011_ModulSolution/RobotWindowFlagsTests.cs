@@ -23,29 +23,8 @@ namespace Tests.ModulSolutionTests
         [Fact]
         public void CloseAndStop_CancelsTheOrders_ClosesThePosition_DeletesTheTrades_AndStopsTheRobot()
         {
-            var all = new AllTerminals(null);
-            var server = (TestConnectorClass)all.AddTerminal(new QuikItem { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
-            server.Connect();
-            var brm = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = "WFLG", TypeClassCode = "TQBR", TypeRobot = CfgBelbeNor.TypeRobotDebug };
-            brm.OrderOpenCloseType.OpenManagmentOrders.OrderType = ConfigTermins.OrderLimit;
-            brm.OrderOpenCloseType.OpenManagmentOrders.IsPhysicalOrder = true;
-            brm.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
-            var modules = new LogicModuls(all);
-            modules.AddEvenForModuls(brm, null, (ModulScriptModel)new InstanceLogicModGridOrders().GetScriptForTest());
-            void Param(string name, System.Action<ParamOptimization> set) => set(brm.ParamOptimizationsRobot.Single(p => p.NameParam == name));
-            Param("LEVELS", p => p.ListDouble = new[] { 99.0, 101 }.ToList());
-            Param("OPERATIONLEVELS", p => p.ListString = new[] { "BUY", "SELL" }.ToList());
-            Param("TYPEORDERLEVELS", p => p.ListString = new[] { "Лимитная", "Лимитная" }.ToList());
-            Param("QTYLEVELS", p => p.ListDouble = new[] { 2.0, 2 }.ToList());
-            Param("PROFITLEVELS", p => p.ListDouble = new[] { 103.0, 98 }.ToList());
-            Param("STOPLEVELS", p => p.ListDouble = new[] { 96.0, 104 }.ToList());
-            Param("TYPELEVELACTION", p => p.ListInt = new[] { 0, 0 }.ToList());
-            Param("TYPECURLEVELACTION", p => p.ListInt = new[] { 0, 0 }.ToList());
-            Param("LEVELLASTACTIONTIME", p => p.ListString = new[] { "", "" }.ToList());
-            Param("DISTANCEMARKETADD", p => p.ValueInt = 1);
-            void Quote(double price) => server.AddSecurity(server.GetTableCurrentParam(), new SecurityCGate { Seccode = "WFLG", ClassCode = "TQBR", Bid = price, Offer = price, LastPrice = price, MinStep = 1, LotSize = 1, Accuracy = 2 });
-            brm.IsRun = true;
-            modules.SetLogRobotOnandOff("STARTROBOT", brm, false);
+            var brm = GridRobot("WFLG", out var server, out var modules);
+            void Quote(double price) => RobotWindowFlagsTests.Quote(server, "WFLG", price);
             foreach (var price in new[] { 100.0, 100, 99, 99 })
                 Quote(price);
             Assert.Equal(2, brm.CurPosition);
@@ -71,6 +50,50 @@ namespace Tests.ModulSolutionTests
             var close = server.GetTableOrders().Last();
             Assert.Equal((ConfigTermins.Sell, 2.0, ConfigTermins.Performed), (close.Operation, close.Quantity, close.Status));
             Assert.Equal((0.0, 0, false), (brm.CurPosition, brm.TradeList.Count, brm.IsRun));
+        }
+
+        // Запущенный робот-сетка (009): покупка 2 от 99 и продажа 2 от 101, у покупки профит 103 и стоп 96
+        private static BaseRobotModel GridRobot(string seccode, out TestConnectorClass server, out LogicModuls modules)
+        {
+            var all = new AllTerminals(null);
+            server = (TestConnectorClass)all.AddTerminal(new QuikItem { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
+            server.Connect();
+            var brm = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = seccode, TypeClassCode = "TQBR", TypeRobot = CfgBelbeNor.TypeRobotDebug };
+            brm.OrderOpenCloseType.OpenManagmentOrders.OrderType = ConfigTermins.OrderLimit;
+            brm.OrderOpenCloseType.OpenManagmentOrders.IsPhysicalOrder = true;
+            brm.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
+            modules = new LogicModuls(all);
+            modules.AddEvenForModuls(brm, null, (ModulScriptModel)new InstanceLogicModGridOrders().GetScriptForTest());
+            void Param(string name, System.Action<ParamOptimization> set) => set(brm.ParamOptimizationsRobot.Single(p => p.NameParam == name));
+            Param("LEVELS", p => p.ListDouble = new[] { 99.0, 101 }.ToList());
+            Param("OPERATIONLEVELS", p => p.ListString = new[] { "BUY", "SELL" }.ToList());
+            Param("TYPEORDERLEVELS", p => p.ListString = new[] { "Лимитная", "Лимитная" }.ToList());
+            Param("QTYLEVELS", p => p.ListDouble = new[] { 2.0, 2 }.ToList());
+            Param("PROFITLEVELS", p => p.ListDouble = new[] { 103.0, 98 }.ToList());
+            Param("STOPLEVELS", p => p.ListDouble = new[] { 96.0, 104 }.ToList());
+            Param("TYPELEVELACTION", p => p.ListInt = new[] { 0, 0 }.ToList());
+            Param("TYPECURLEVELACTION", p => p.ListInt = new[] { 0, 0 }.ToList());
+            Param("LEVELLASTACTIONTIME", p => p.ListString = new[] { "", "" }.ToList());
+            Param("DISTANCEMARKETADD", p => p.ValueInt = 1);
+            brm.IsRun = true;
+            modules.SetLogRobotOnandOff("STARTROBOT", brm, false);
+            return brm;
+        }
+
+        private static void Quote(TestConnectorClass server, string seccode, double price) =>
+            server.AddSecurity(server.GetTableCurrentParam(), new SecurityCGate { Seccode = seccode, ClassCode = "TQBR", Bid = price, Offer = price, LastPrice = price, MinStep = 1, LotSize = 1, Accuracy = 2 });
+
+        // Окно правки робота при смене инструмента или счета ставит роботу новый скрипт (AddNewRobot: _robot.ScriptRobot = _script);
+        // логика подключает его к роботу и его сохраненным параметрам, как при запуске
+        [Fact]
+        public void ScriptPutByTheRobotsEditDialog_TradesForTheRobot_WithItsSavedParams()
+        {
+            var brm = GridRobot("WED1", out var server, out _);
+            brm.Instrument = "WED2";
+            brm.ScriptRobot = new InstanceLogicModGridOrders().GetScriptForTest();
+            foreach (var price in new[] { 100.0, 100, 99, 99 })
+                Quote(server, "WED2", price);
+            Assert.Equal(2, brm.CurPosition);
         }
     }
 }

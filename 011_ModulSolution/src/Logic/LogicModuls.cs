@@ -295,6 +295,9 @@ namespace ModulSolution.Logic
                     continue;
                 try
                 {
+                    // скрипт, которым окно правки заменило скрипт робота (смена инструмента или счета), подключается к роботу и его параметрам
+                    if (brm.ScriptRobot is ModulScriptModel replaced && replaced.RobotModel != brm)
+                        AddEvenForModuls(brm, null, replaced);
                     // робот модуля с таймфреймом получает его свечи, как робот стратегии, без таймфрейма - котировки своего
                     // инструмента; после перезапуска программы (данных логики еще нет) подписка делается заново
                     if (!(brm.ScriptRobot is ModulScriptModel) || brm.Timeframe > 0)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DralaTec;
 using BelbeNor;
 using BelbeNor.Config;
@@ -175,6 +176,15 @@ namespace ModulRiskManager.Logic
             SizeLot = new ParamOptimization(true, NameParamLogicModulRisk.SizeLot);
             Restart = new ParamOptimization(true, LocalData.Restart, LocalData.Restart);
             Status = new ParamOptimization(string.Empty, LocalData.Off, false);
+
+            // Параметры-списки начинают с переданных им пустых списков: лимиты и окна настроек читают их
+            foreach (var param in GetType().GetFields().Select(f => f.GetValue(this)).OfType<ParamOptimization>())
+            {
+                param.ListString = param.ListString ?? param.Source as List<string>;
+                param.ListInt = param.ListInt ?? param.Source as List<int>;
+                param.ListBool = param.ListBool ?? param.Source as List<bool>;
+                param.ListDouble = param.ListDouble ?? param.Source as List<double>;
+            }
         }
         #endregion
     }

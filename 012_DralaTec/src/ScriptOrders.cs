@@ -27,6 +27,11 @@ namespace DralaTec
         DateTime ServerTime => Service?.ServerTime ?? DateTime.Now;
 
         /// <summary>
+        /// Скрипт создан (робот запущен): заявки, прочитанные при запуске из сохраненного файла, отправлены раньше
+        /// </summary>
+        readonly DateTime _created = DateTime.Now;
+
+        /// <summary>
         /// Живой робот и тест на истории повторяют сигнал на каждом тике (баре), заявки работают до снятия
         /// </summary>
         bool IsRepeating => Service?.IsRealAction == true || OrderRobot?.Status == RobotStates.Testing;
@@ -130,7 +135,7 @@ namespace DralaTec
             var robot = OrderRobot;
             // Живой робот повторяет сигнал на каждом тике: пока сделка с этим сигналом входа держится, заявка не повторяется;
             // работающая лимитная заявка входа, которой сигнал дает другую цену, снимается, и выставляется новая
-            var held = IsRepeating && !string.IsNullOrEmpty(comment) ? robot?.TradeList.FirstOrDefault(t => IsHeld(t, comment, symbol?.Seccode, account ?? add?.Account ?? robot.Account)) : null;
+            var held = IsRepeating && !string.IsNullOrEmpty(comment) ? robot?.TradeList.FirstOrDefault(t => IsHeld(t, comment, symbol?.Seccode, account ?? add?.Account ?? robot.Account, bar)) : null;
             var entry = held?.OpenTradeModel;
             if (held != null && (typeOrder != CfgBelbeNor.EnumTypeOrders.Limit || entry?.Status != CfgBelbeNor.Active || Math.Abs(entry.SignalPrice - price) < CfgBelbeNor.MyEpsilon))
                 return held.PositionTrade;
@@ -225,8 +230,10 @@ namespace DralaTec
             // Живой робот: тот же выход по той же цене на тот же объем уже выставлен
             if (IsRepeating && trade != null && tralling == null
                 && (typeOrder == CfgBelbeNor.EnumTypeOrders.Stop
-                    ? IsSent(trade.CloseStopOrderTradeModel?.Quantity, trade.CloseStopOrderTradeModel?.Kill, trade.CloseStopOrderTradeModel?.Status, trade.CloseStopOrderTradeModel?.SignalPrice, price, lot)
-                    : IsSent(trade.CloseTradeModel?.Quantity, trade.CloseTradeModel?.Kill, trade.CloseTradeModel?.Status, trade.CloseTradeModel?.SignalPrice, price, lot)))
+                    ? IsSent(trade.CloseStopOrderTradeModel?.Quantity, trade.CloseStopOrderTradeModel?.Kill, trade.CloseStopOrderTradeModel?.Status, trade.CloseStopOrderTradeModel?.SignalPrice, price, lot,
+                        IsRefusedInBar(trade.CloseStopOrderTradeModel?.Bar, trade.CloseStopOrderTradeModel?.DateLocal, bar))
+                    : IsSent(trade.CloseTradeModel?.Quantity, trade.CloseTradeModel?.Kill, trade.CloseTradeModel?.Status, trade.CloseTradeModel?.SignalPrice, price, lot,
+                        IsRefusedInBar(trade.CloseTradeModel?.Bar, trade.CloseTradeModel?.DateLocal, bar))))
                 return;
             // работающая заявка выхода (лимитная или стоп), которую заменяет новая (с новой ценой сигнала или рыночная), снимается до новой, как заявка входа
             var isStop = typeOrder == CfgBelbeNor.EnumTypeOrders.Stop;
@@ -337,14 +344,16 @@ namespace DralaTec
         /// Сделка открыта сигналом comment на инструменте seccode (и счете account, если он у сделки есть) и держится:
         /// ее заявка входа еще работает, а сделка уровня без позиции - пока не закрыта и не удаляется
         /// </summary>
-        static bool IsHeld(TradesOpen t, string comment, string seccode, string account)
+        bool IsHeld(TradesOpen t, string comment, string seccode, string account, int bar)
         {
             // снятая заявка входа сигнал не держит
-            if (t.SignalOpen != comment && t.OpenTradeModel?.Tag != comment && t.OpenStopOrderTradeModel?.Tag != comment || t.OpenTradeModel?.Kill == true
-                || t.Deals.Count == 0 && (t.OpenTradeModel?.Status ?? t.OpenStopOrderTradeModel?.Status) == CfgBelbeNor.Cancel)
+            if (t.SignalOpen != comment && t.OpenTradeModel?.Tag != comment && t.OpenStopOrderTradeModel?.Tag != comment || t.OpenTradeModel?.Kill == true)
                 return false;
             if (!string.Equals(t.Symbol, seccode, StringComparison.OrdinalIgnoreCase) || t.Account != null && t.Account != account)
                 return false;
+            // отклоненная заявка входа (снята без сделок) держит сигнал только до следующего бара
+            if (t.Deals.Count == 0 && (t.OpenTradeModel?.Status ?? t.OpenStopOrderTradeModel?.Status) == CfgBelbeNor.Cancel)
+                return t.OpenTradeModel?.Status != null ? IsRefusedInBar(t.OpenTradeModel.Bar, t.OpenTradeModel.DateLocal, bar) : IsRefusedInBar(t.OpenStopOrderTradeModel.Bar, t.OpenStopOrderTradeModel.DateLocal, bar);
             var p = t.PositionTrade;
             if (p == null)
                 return !t.IsDelTradeOpen && t.StatusClose != CfgBelbeNor.Performed;
@@ -352,11 +361,21 @@ namespace DralaTec
         }
 
         /// <summary>
-        /// Заявка выхода выставлена по этой цене на этот объем и не снята
+        /// Заявка выхода выставлена по этой цене на этот объем и не снята (или отклонена в этом баре: refused)
         /// </summary>
-        static bool IsSent(double? qty, bool? kill, string status, double? signalPrice, double price, double lot)
+        static bool IsSent(double? qty, bool? kill, string status, double? signalPrice, double price, double lot, bool refused)
         {
-            return qty > 0 && Math.Abs(qty.Value - lot) < CfgBelbeNor.MyEpsilon && kill != true && status != CfgBelbeNor.Cancel && Math.Abs((signalPrice ?? 0) - price) < CfgBelbeNor.MyEpsilon;
+            return qty > 0 && Math.Abs(qty.Value - lot) < CfgBelbeNor.MyEpsilon && kill != true && (status != CfgBelbeNor.Cancel || refused) && Math.Abs((signalPrice ?? 0) - price) < CfgBelbeNor.MyEpsilon;
+        }
+
+        /// <summary>
+        /// Снятая заявка отправлена этим скриптом на баре bar, и это текущий бар его свечей: живой робот, как тест на истории,
+        /// где скрипт идет раз за бар, не повторяет отклоненный сигнал в том же баре и повторяет на следующем.
+        /// У модуля без свечей баров нет (бар всегда 0): его сигнал повторяется при каждом запуске
+        /// </summary>
+        bool IsRefusedInBar(int? orderBar, DateTime? sent, int bar)
+        {
+            return orderBar == bar && sent >= _created && IndexBar <= bar && bar < Candles?.Count;
         }
 
         /// <summary>

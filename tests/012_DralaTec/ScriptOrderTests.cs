@@ -11,6 +11,7 @@ using DralaTec;
 using DralaTec.Data;
 using DralaTec.Logic;
 using DralaTec.Model;
+using DralaTec.Model.Interfaces;
 using DralaTec.Model.OrderAndStopOrderModels;
 using ModulSolution.Logic;
 using ModulSolution.Model.HistoryTest;
@@ -171,8 +172,11 @@ public class ScriptOrderTests
     public void LiveSignalIsNotHeldByAReadBackEntryCancelledAtTheBroker()
     {
         var robot = new BaseRobotModel { Account = "A1", ClientCode = "C1" };
-        var script = new ModulScriptModel { RobotModel = robot, Service = new ServicePropertiesModel { IsRealAction = true } };
-        // The saved trade is read back without a position: its entry was cancelled while the program was closed.
+        var candles = new CandlesSeries();
+        candles.Add(new CandleModel());
+        var script = new ModulScriptModel { RobotModel = robot, Candles = candles, Service = new ServicePropertiesModel { IsRealAction = true } };
+        // The saved trade is read back without a position: its entry was cancelled while the program was closed,
+        // on a bar of the number the restarted robot is on.
         robot.TradeList.Add(new TradesOpen { Symbol = "SBER", Account = "A1", SignalOpen = "in", OpenTradeModel = new OrderTradeModel { Tag = "in", Status = CfgBelbeNor.Cancel } });
 
         script.BuyAtLimit(0, 100, 1, "in", null, null, new FinInfoInstrument { Seccode = "SBER", ClassCode = "TQBR" });
@@ -239,6 +243,36 @@ public class ScriptOrderTests
         for (var minute = 0; minute < prices.Length; minute++)
             server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = seccode, ClassCode = "TQBR", LastPrice = prices[minute], TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) });
         return server;
+    }
+
+    // Buys at a stop 1 above the bar's close while it has no position: 0 lots (refused by the server) on bars 0 and 1, then 1 lot.
+    class RefusedStopEntry : Script
+    {
+        public readonly HashSet<IPosition> Sent = new HashSet<IPosition>();
+
+        public override void Execute()
+        {
+            if (IndexBar >= 0 && GetPositon().Count == 0)
+                Sent.Add(BuyGreater(IndexBar, Candles.Candles[IndexBar].Close + 1, IndexBar < 2 ? 0 : 1, "in"));
+        }
+    }
+
+    [Fact]
+    public void LiveRobotsRefusedEntry_IsSentOnceABar_AndTheRobotTradesOn_OnTheTestConnector()
+    {
+        var script = new RefusedStopEntry();
+        var server = RunOnTestConnector("REFST", script, 100);
+        // each bar's quote comes twice: the script runs twice in every bar
+        for (var minute = 1; minute < 5; minute++)
+        {
+            var quote = new HistoryQuote { Seccode = "REFST", ClassCode = "TQBR", LastPrice = 100 + minute, TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) };
+            server.AddSecurity(server.GetTableCurrentParam(), quote);
+            server.AddSecurity(server.GetTableCurrentParam(), quote);
+        }
+
+        // bars 0 and 1: one refused entry each; bar 2: the entry of 1 lot fills
+        Assert.Equal(3, script.Sent.Count);
+        Assert.Equal(1, server.GetTablePositionShares().Single().Balance);
     }
 
     [Fact]

@@ -7,6 +7,7 @@ using Adapter;
 using Adapter.Config;
 using Adapter.Model;
 using Adapter.Quik;
+using BelbeNor.Models.TimeFrameTransformModel;
 using BelbeNor.Table;
 using DralaTec;
 using DralaTec.Data;
@@ -127,6 +128,26 @@ namespace Tests.AdapterTests
 
             Assert.Equal((take, ConfigTermins.Active), (trade.CloseTradeModel.Number, trade.CloseTradeModel.Status));
             Assert.Equal(ConfigTermins.Cancel, trade.CloseStopOrderTradeModel.Status);
+        }
+
+        [Fact]
+        public void LiveRobotsStopExit_IsRefusedWithOneNoticeABar_NotOnEveryRunOfItsScript()
+        {
+            var good = AddRow("Quik1", "L01", true);
+            Assert.True(_all.Connect(good));
+            var trade = Buy("L01", out var robot);
+            var notices = new List<string>();
+            _all.OnSomething += notices.Add;
+            var candles = new CandlesSeries();
+            for (var minute = 0; minute < 5; minute++)
+                candles.Add(new CandleModel { DateTime = new DateTime(2024, 1, 1, 10, minute, 0), Open = 250, High = 250, Low = 250, Close = 250 });
+            var script = new ModulScriptModel { RobotModel = robot, Candles = candles, Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true } };
+
+            // живой робот повторяет стоп-лосс при каждом запуске скрипта: дважды на баре 3, раз на баре 4
+            foreach (var bar in new[] { 3, 3, 4 })
+                script.SellAtStop(bar, trade.PositionTrade, 240, "stop");
+
+            Assert.Equal(2, notices.Count(n => n.StartsWith("Quik: стоп-заявка")));
         }
     }
 }

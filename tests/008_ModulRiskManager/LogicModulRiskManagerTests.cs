@@ -69,12 +69,15 @@ namespace Tests.ModulRiskManagerTests
 
         double Balance(string symbol) => _all.PositionSharesList.Where(p => p.Account == "A1" && p.Symbol == symbol).Sum(p => p.Balance);
 
-        [Fact]
-        public void LossPastTheDayLimit_ClosesPositionsAndBlocksTrading_AndTheViolationIsRecorded()
+        // просадка дня: панель прибыли/убытка хранит её отрицательной, окно риска - положительной
+        [Theory]
+        [InlineData(-1000)]
+        [InlineData(1000)]
+        public void LossPastTheDayLimit_ClosesPositionsAndBlocksTrading_AndTheViolationIsRecorded(double change)
         {
             var risk = new RiskModel
             {
-                IsUse = true, TypeRisk = CfgBelbeNor.RiskTypeDrowDawnFact, TypePointChange = CfgBelbeNor.RiskTypePointChangeMoney, Change = -1000,
+                IsUse = true, TypeRisk = CfgBelbeNor.RiskTypeDrowDawnFact, TypePointChange = CfgBelbeNor.RiskTypePointChangeMoney, Change = change,
                 Action = CfgBelbeNor.RiskTypeActionStopEndDay, ClosePosAndKillOrders = true,
                 TimeStartRisk = new DateTime(2017, 1, 1, 0, 0, 0), TimeEdnRisk = new DateTime(2017, 1, 1, 23, 59, 59)
             };

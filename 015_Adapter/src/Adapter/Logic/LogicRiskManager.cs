@@ -371,18 +371,21 @@ namespace Adapter.Logic
         }
 
         /// <summary>
-        /// Блокировка, когда значение опустилось до порога Change
+        /// Блокировка, когда значение опустилось до порога Change. Просадка - убыток |Change|:
+        /// окно риска задаёт её положительной, панель прибыли/убытка - отрицательной
         /// </summary>
         private void CheckDown(BaseRobotModel brm, RiskModel risk, IService service, double value, string name, string unit)
         {
-            if (!(risk.Change >= value))
+            var level = risk.TypeRisk == CfgBelbeNor.RiskTypeDrowDawn || risk.TypeRisk == CfgBelbeNor.RiskTypeDrowDawnFact
+                ? -Math.Abs(risk.Change) : risk.Change;
+            if (!(level >= value))
                 return;
 
             if (!string.IsNullOrEmpty(risk.ActivatedMessage))
                 return;
 
             SetBlockingToDateTime(brm, risk, service, name + " составляет: " + value + unit,
-                name + ": порог " + Math.Round(risk.Change, 2) + unit + ". Текущее значение: " + value + unit);
+                name + ": порог " + Math.Round(level, 2) + unit + ". Текущее значение: " + value + unit);
         }
 
         /// <summary>

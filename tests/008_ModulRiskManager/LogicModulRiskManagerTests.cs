@@ -156,6 +156,22 @@ namespace Tests.ModulRiskManagerTests
         }
 
         [Fact]
+        public void WindowMadeInTheTimeDialog_AllowsTradingInsideIt()
+        {
+            // окно, как его оставляют вкладка времени (новая строка) и окно диапазона, включено в таблице
+            _robot.TimeTradeModel.TimeOpenPozModelslist.Add(new TimeOpenPozModel
+            {
+                TypeAction = CfgBelbeNor.TypeTimeActionOpen, IsUse = true, TimeStart = DateTime.Parse("00:00"), TimeEnd = DateTime.Parse("23:59"),
+                IsTorgMonday = true, IsTorgTuesday = true, IsTorgWednesday = true, IsTorgThursday = true, IsTorgFriday = true, IsTorgSaturday = true, IsTorgSunday = true,
+                IsKillOrdersForClose = true, TypeActionAfterTimeTrade = TypeActionAfterTimeTrade.KillOpenAndCloseOrder
+            });
+            var waiting = Order("A1", "SBER", 'B', 2, 60);
+            Run(6);
+            Assert.Equal(ConfigTermins.Active, _all.Orders.Single(o => o.Number == waiting).Status);
+            Assert.Equal("", Param(LocalData.Off).ValueString);
+        }
+
+        [Fact]
         public void TradeIsAllow_RefusesOnlyWhenAnEnabledWindowMisses()
         {
             var logic = new LogicModulRiskManager { Service = new DralaTec.Logic.ServicePropertiesModel { ServerTime = new DateTime(2024, 3, 5, 12, 0, 0) } };
@@ -177,12 +193,14 @@ namespace Tests.ModulRiskManagerTests
         {
             var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             _robot.RiskRobotModel.Conditions = new ObservableCollection<RiskModel> { new RiskModel { IsUse = true, TypeRisk = CfgBelbeNor.RiskTypeDrowDawnFact, Change = -1000 } };
+            _robot.TimeTradeModel.TimeOpenPozModelslist.Add(new TimeOpenPozModel { TypeAction = CfgBelbeNor.TypeTimeActionOpen, TypeActionAfterTimeTrade = TypeActionAfterTimeTrade.KillOpenAndCloseOrder });
             var history = new History();
             history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { _robot }, dir, "\\RM\\StratObrab\\");
 
             var robot = history.LoadBaseRobotModel(dir, "\\RM\\StratObrab\\").Single();
             Assert.Equal("A1", robot.Account);
             Assert.Equal(-1000, robot.RiskRobotModel.Conditions.Single().Change);
+            Assert.Equal(TypeActionAfterTimeTrade.KillOpenAndCloseOrder, robot.TimeTradeModel.TimeOpenPozModelslist.Last().TypeActionAfterTimeTrade);
             Assert.Equal(new[] { "SBER" }, robot.ParamOptimizationsRobot.Single(p => p.NameParam == NameParamLogicModulRisk.Symbol).ListString);
             Assert.Equal(nameof(LogicModulRiskManager.SymbolList), robot.ParamOptimizationsRobot.Single(p => p.NameParam == NameParamLogicModulRisk.Symbol).NameVariable);
             Assert.NotEqual(Guid.Empty, robot.GuidRobotItem);

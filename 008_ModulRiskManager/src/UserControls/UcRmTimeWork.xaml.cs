@@ -92,7 +92,8 @@ namespace ModulRiskManager.UserControls
 
         private void BtnAddRow_Click(object sender, RoutedEventArgs e)
         {
-            TimeOpenPozModel timeOpenPozModel = new TimeOpenPozModel();
+            // Строка вкладки - окно торговли: фильтр времени (TradeIsAllow) пропускает торговлю в окнах типа "Открытие"
+            TimeOpenPozModel timeOpenPozModel = new TimeOpenPozModel { TypeAction = BelbeNor.Config.CfgBelbeNor.TypeTimeActionOpen };
 
             AddNewTradeTimeView window = new AddNewTradeTimeView(timeOpenPozModel, true);
             window.ShowDialog();

@@ -49,8 +49,7 @@ namespace ModulSolution.View.UC
 			TxbxStartTime.Text = timeOpenPozModel.TimeStart.ToString(@"HH\:mm");
 			TxbxEndTime.Text = timeOpenPozModel.TimeEnd.ToString(@"HH\:mm");
 			// The action is chosen before the ticks, since choosing it sets "Закрыть позицию".
-			if (Enum.TryParse(timeOpenPozModel.TypeAction, out TypeActionAfterTimeTrade typeAction))
-				CmbxTypeAction.SelectedItem = typeAction;
+			CmbxTypeAction.SelectedItem = timeOpenPozModel.TypeActionAfterTimeTrade;
 			ChbxIsClosePoz.IsChecked = timeOpenPozModel.IsClosePoz;
 			TxbxTimeBeforeClose.Text = timeOpenPozModel.TimeEnd.AddSeconds(-timeOpenPozModel.TimeBeforeEnd).ToString(@"HH\:mm");
 			ChbxKillOpenOrder.IsChecked = timeOpenPozModel.IsKillOrdersForOpen;
@@ -166,7 +165,7 @@ namespace ModulSolution.View.UC
 			_timeOpenPozModel.IsKillOrdersForClose = ChbxKillCloseOrder.IsChecked == true;
 
 
-			_timeOpenPozModel.TypeAction = typeAction.ToString();
+			_timeOpenPozModel.TypeActionAfterTimeTrade = typeAction;
 
 			// Setting DialogResult on a window opened with ShowDialog already closes it.
 			DialogResult = true;

@@ -23,6 +23,7 @@ namespace DralaTec.Model.ModelsForRobots
 
         private int _timeBeforeEnd;
         private bool _isMarket;
+        private TypeActionAfterTimeTrade _typeActionAfterTimeTrade;
 
         // Только в эти дни будет разрешена торговля
         private bool _isTorgMonday;
@@ -230,6 +231,19 @@ namespace DralaTec.Model.ModelsForRobots
         }
 
         /// <summary>
+        /// Действие по окончании диапазона (окно диапазона времени)
+        /// </summary>
+        public TypeActionAfterTimeTrade TypeActionAfterTimeTrade
+        {
+            get { return _typeActionAfterTimeTrade; }
+            set
+            {
+                _typeActionAfterTimeTrade = value;
+                OnPropertyChanged("TypeActionAfterTimeTrade");
+            }
+        }
+
+        /// <summary>
         /// Builds a space-separated list of the enabled days in Monday to Sunday order, each
         /// followed by a space. Monday and Friday give "Monday Friday " with a trailing space; no
         /// days gives an empty string.
@@ -283,6 +297,7 @@ namespace DralaTec.Model.ModelsForRobots
             this.IsKillOrdersForOpen = (bool)info.GetValue("IsKillOrdersForOpen", typeof(bool));
             this.TimeBeforeEnd = (int)info.GetValue("TimeBeforeEnd", typeof(int));
             this.IsMarket = (bool)info.GetValue("IsMarket", typeof(bool));
+            this.TypeActionAfterTimeTrade = (TypeActionAfterTimeTrade)info.GetValue("TypeActionAfterTimeTrade", typeof(TypeActionAfterTimeTrade));
             this.IsTorgMonday = (bool)info.GetValue("IsTorgMonday", typeof(bool));
             this.IsTorgTuesday = (bool)info.GetValue("IsTorgTuesday", typeof(bool));
             this.IsTorgWednesday = (bool)info.GetValue("IsTorgWednesday", typeof(bool));

@@ -100,6 +100,7 @@ namespace DralaTec.Model.ModelsForRobots
                 timpmodel.IsKillOrdersForClose = ttm.TimeOpenPozModelslist[i].IsKillOrdersForClose;
                 timpmodel.TimeBeforeEnd = ttm.TimeOpenPozModelslist[i].TimeBeforeEnd;
                 timpmodel.IsMarket = ttm.TimeOpenPozModelslist[i].IsMarket;
+                timpmodel.TypeActionAfterTimeTrade = ttm.TimeOpenPozModelslist[i].TypeActionAfterTimeTrade;
                 timpmodel.TimeStart = ttm.TimeOpenPozModelslist[i].TimeStart;
                 timpmodel.TimeEnd = ttm.TimeOpenPozModelslist[i].TimeEnd;
                 timpmodel.IsTorgMonday = ttm.TimeOpenPozModelslist[i].IsTorgMonday;

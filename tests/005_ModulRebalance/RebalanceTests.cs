@@ -153,6 +153,41 @@ namespace Tests.ModulRebalanceTests
         }
 
         [Fact]
+        public void Rebalance_OnACryptoExchange_TakesTheBalancesOfEachNewPoll()
+        {
+            using (var exchange = Exmo())
+            {
+                exchange.Market.Quote("BTC_USD", "BTC", "USD", 589, 592);
+                exchange.Market.Deposit("A1", "C1", "BTC", 150);
+                exchange.Market.Deposit("A2", "C2", "BTC", 30);
+                var all = new AllTerminals(null);
+                var exmo = all.AddTerminal(new QuikItem
+                {
+                    TypeTerminal = "Exmo", Path = exchange.Url + "/v1/",
+                    AccountsPairs = new ObservableCollection<AccountsPair>
+                    {
+                        new AccountsPair { Account = "A1", ClientCode = "C1" }, new AccountsPair { Account = "A2", ClientCode = "C2" }
+                    }
+                });
+                // робот модуля на счете биржи: его логика идет при каждом опросе биржи
+                var modules = new LogicModuls(all);
+                modules.AddEvenForModuls(_robot, null, _logic);
+                modules.SetLogRobotOnandOff("STARTROBOT", _robot, false);
+                _transfers = null;
+                Assert.True(exmo.Connect());
+                TerminalTestHelpers.WaitFor(() => _transfers?.Count == 1);
+                Assert.Equal(new[] { new object[] { "A1", "addr2", 60.0 } }, _transfers.Select(Row));
+
+                // A2 получил перевод: 150 и 90 - никто не ниже минимума
+                exchange.Market.Deposit("A2", "C2", "BTC", 60);
+                TerminalTestHelpers.WaitFor(() => _transfers.Count == 0);
+                exmo.Disconnect();
+
+                Assert.Empty(_transfers);
+            }
+        }
+
+        [Fact]
         public void StatisticMoney_SumsTheAccountsBalancesPerCurrencyAndExchange_AndTotalInBtc()
         {
             using (var exchange = Exmo())

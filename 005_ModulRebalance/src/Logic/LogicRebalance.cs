@@ -433,11 +433,12 @@ namespace ModulRebalance.Logic
                 return;
             }
 
-            // Rebuild only when the symbol count, the number of positions or the robot's accounts
-            // (edited in the robot window) change. An in-place change to an existing position's
-            // fields does not trigger it.
+            // Rebuild only when the symbol count, the number of positions, the robot's accounts
+            // (edited in the robot window) or a listed position row change. A crypto connector
+            // puts a new row in place of the old one at each poll of the exchange.
             var accounts = string.Join(";", AccountAccounts.ListString) + "|" + string.Join(";", AccountClientCodes.ListString);
-            if (ListRebalnce.Count == SymbolSymbol.ListString.Count && positions.Count == _count && accounts == _accounts)
+            if (ListRebalnce.Count == SymbolSymbol.ListString.Count && positions.Count == _count && accounts == _accounts &&
+                ListRebalnce.All(r => r.BalanceList.All(b => positions.Contains(b.Position))))
                 return;
 
             _count = positions.Count;
@@ -472,10 +473,12 @@ namespace ModulRebalance.Logic
                         bool exist = false;
                         foreach (var balance in model.BalanceList)
                         {
-                            // Compared by reference: a position object already listed is not added
-                            // again.
-                            if (balance.Position == positions[i])
+                            // The position of a listed account and exchange is not added again: its
+                            // new row takes the place of the old one, keeping the pending money.
+                            if (balance.Position.Account == positions[i].Account && balance.Position.ClientCode == positions[i].ClientCode &&
+                                balance.Position.NameSymbol == positions[i].NameSymbol)
                             {
+                                balance.Position = positions[i];
                                 exist = true;
                             }
                         }

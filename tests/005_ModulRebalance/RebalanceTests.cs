@@ -188,6 +188,29 @@ namespace Tests.ModulRebalanceTests
         }
 
         [Fact]
+        public void Rebalance_WithEmulatorBalances_GoesOnWhileAWithdrawalAwaitsItsDeposit()
+        {
+            Param("Exchanges").ListString = new List<string> { "Exmo", "Kraken" };
+            Param("Accounts").ListString = new List<string> { "A1", "A2" };
+            Param("ClientCodes").ListString = new List<string> { "C1", "C2" };
+            Param("Currencies").ListString = new List<string> { "BTC", "BTC" };
+            Param("Balances").ListDouble = new List<double> { 200, 0 };
+            var transfer = Rebalance(150, 30, 120).Single();
+
+            // как окно робота (SetAutomatWithdraw): биржа приняла вывод, перевод ждет зачисления на A2
+            var money = new WithdrawAwaitMoneyModel
+            {
+                ExchangeWithdraw = "Exmo", ExchangeAwait = "Kraken", Await = transfer.Amount, TimeEndTransfer = DateTime.Now.AddSeconds(600)
+            };
+            transfer.RebalanceModelFrom.WithdrawAwaitMoneyModels.Add(money);
+            transfer.RebalanceModelTo.WithdrawAwaitMoneyModels.Add(money);
+            _transfers = null;
+
+            // A2 с ожидаемыми 100 уже не ниже минимума: нового перевода нет
+            Assert.Empty(Rebalance(150, 30, 120));
+        }
+
+        [Fact]
         public void StatisticMoney_SumsTheAccountsBalancesPerCurrencyAndExchange_AndTotalInBtc()
         {
             using (var exchange = Exmo())

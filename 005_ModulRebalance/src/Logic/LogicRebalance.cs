@@ -161,9 +161,9 @@ namespace ModulRebalance.Logic
                             if (!(money.Withdraw > 0 && difference > 0) &&
                                 money.ExchangeAwait == t.Position.NameSymbol && money.Await > 0)
                             {
-                                // Assumes the position is a SecPosition; any other type gives null
-                                // here and throws on the access below.
-                                var position = t.Position as SecPosition;
+                                // An emulator position is no SecPosition: it has no deposit, so
+                                // only the deadline settles its incoming amount.
+                                var position = t.Position as SecPosition ?? new SecPosition();
                                 if ((money.TimeEndTransfer <= DateTime.Now && money.TimeEndTransfer.Year > 1) ||
                                     (position.LastTimeDeposit.AddSeconds(10) >= DateTime.Now && position.Deposit > 0))
                                 {

@@ -112,6 +112,16 @@ namespace Tests.ModulRebalanceTests
         }
 
         [Fact]
+        public void Rebalance_AReceiverBelowItsMinimumButAboveTheAverage_GetsNothing_AndTheDonorSendsNoMoreThanItCan()
+        {
+            for (int i = 0; i < 3; i++)
+                CfgBelbeNor.ListRebalanceDirectory[i] = Directory(i + 1, 130);
+
+            // среднее 106.67: A2 (120) ниже своего минимума, но выше среднего; A1 может отдать 200 - 130 = 70
+            Assert.Equal(new[] { new object[] { "A1", "addr3", 70.0 } }, Rebalance(200, 120, 0).Select(Row));
+        }
+
+        [Fact]
         public void Rebalance_SplitsALargeSurplus_NoReceiverAboveTheAverage()
         {
             Assert.Equal(new[] { new object[] { "A1", "addr2", 100.0 }, new object[] { "A1", "addr3", 100.0 } },

@@ -256,7 +256,8 @@ namespace ModulRebalance.Logic
         }
         /// <summary>
         /// Pairs donors with receivers in list order. Each receiver gets at most one transfer per
-        /// pass; AmountTranser &gt; 0 marks it as served.
+        /// pass; AmountTranser &gt; 0 marks it as served. A receiver already at or above avg (its
+        /// MinDeposit is above avg) gets nothing: a transfer only fills up to avg.
         /// </summary>
         private void SetTranserDetatils(List<RebalanceBalanceModel> from, List<RebalanceBalanceModel> to, double avg)
         {
@@ -265,7 +266,7 @@ namespace ModulRebalance.Logic
                 double amount = from[i].Transfer;
                 for (int j = 0; j < to.Count; j++)
                 {
-                    if (to[j].AmountTranser <= 0)
+                    if (to[j].AmountTranser <= 0 && to[j].Position.Balance < avg)
                     {
                         var detail = new RebalanceTransferDetailModel();
                         double amount000 = amount;

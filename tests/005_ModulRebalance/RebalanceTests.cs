@@ -112,6 +112,16 @@ namespace Tests.ModulRebalanceTests
         }
 
         [Fact]
+        public void Rebalance_AReceiverBelowItsMinimumButAboveTheAverage_GetsNothing_AndTheDonorSendsNoMoreThanItCan()
+        {
+            for (int i = 0; i < 3; i++)
+                CfgBelbeNor.ListRebalanceDirectory[i] = Directory(i + 1, 130);
+
+            // среднее 106.67: A2 (120) ниже своего минимума, но выше среднего; A1 может отдать 200 - 130 = 70
+            Assert.Equal(new[] { new object[] { "A1", "addr3", 70.0 } }, Rebalance(200, 120, 0).Select(Row));
+        }
+
+        [Fact]
         public void Rebalance_SplitsALargeSurplus_NoReceiverAboveTheAverage()
         {
             Assert.Equal(new[] { new object[] { "A1", "addr2", 100.0 }, new object[] { "A1", "addr3", 100.0 } },
@@ -150,6 +160,64 @@ namespace Tests.ModulRebalanceTests
             Param("Balances").ListDouble = new List<double> { 200, 0 };
 
             Assert.Equal(new[] { new object[] { "A1", "addr2", 100.0 } }, Rebalance(150, 30, 120).Select(Row));
+        }
+
+        [Fact]
+        public void Rebalance_OnACryptoExchange_TakesTheBalancesOfEachNewPoll()
+        {
+            using (var exchange = Exmo())
+            {
+                exchange.Market.Quote("BTC_USD", "BTC", "USD", 589, 592);
+                exchange.Market.Deposit("A1", "C1", "BTC", 150);
+                exchange.Market.Deposit("A2", "C2", "BTC", 30);
+                var all = new AllTerminals(null);
+                var exmo = all.AddTerminal(new QuikItem
+                {
+                    TypeTerminal = "Exmo", Path = exchange.Url + "/v1/",
+                    AccountsPairs = new ObservableCollection<AccountsPair>
+                    {
+                        new AccountsPair { Account = "A1", ClientCode = "C1" }, new AccountsPair { Account = "A2", ClientCode = "C2" }
+                    }
+                });
+                // робот модуля на счете биржи: его логика идет при каждом опросе биржи
+                var modules = new LogicModuls(all);
+                modules.AddEvenForModuls(_robot, null, _logic);
+                modules.SetLogRobotOnandOff("STARTROBOT", _robot, false);
+                _transfers = null;
+                Assert.True(exmo.Connect());
+                TerminalTestHelpers.WaitFor(() => _transfers?.Count == 1);
+                Assert.Equal(new[] { new object[] { "A1", "addr2", 60.0 } }, _transfers.Select(Row));
+
+                // A2 получил перевод: 150 и 90 - никто не ниже минимума
+                exchange.Market.Deposit("A2", "C2", "BTC", 60);
+                TerminalTestHelpers.WaitFor(() => _transfers.Count == 0);
+                exmo.Disconnect();
+
+                Assert.Empty(_transfers);
+            }
+        }
+
+        [Fact]
+        public void Rebalance_WithEmulatorBalances_GoesOnWhileAWithdrawalAwaitsItsDeposit()
+        {
+            Param("Exchanges").ListString = new List<string> { "Exmo", "Kraken" };
+            Param("Accounts").ListString = new List<string> { "A1", "A2" };
+            Param("ClientCodes").ListString = new List<string> { "C1", "C2" };
+            Param("Currencies").ListString = new List<string> { "BTC", "BTC" };
+            Param("Balances").ListDouble = new List<double> { 200, 0 };
+            var transfer = Rebalance(150, 30, 120).Single();
+
+            // как окно робота (SetAutomatWithdraw): биржа приняла вывод, перевод ждет зачисления на A2
+            var money = new WithdrawAwaitMoneyModel
+            {
+                ExchangeWithdraw = "Exmo", ExchangeAwait = "Kraken", Await = transfer.Amount, TimeEndTransfer = DateTime.Now.AddSeconds(600)
+            };
+            transfer.RebalanceModelFrom.WithdrawAwaitMoneyModels.Add(money);
+            transfer.RebalanceModelTo.WithdrawAwaitMoneyModels.Add(money);
+            _transfers = null;
+
+            // A2 с ожидаемыми 100 уже не ниже минимума: нового перевода нет
+            Assert.Empty(Rebalance(150, 30, 120));
         }
 
         [Fact]

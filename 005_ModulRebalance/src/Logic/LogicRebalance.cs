@@ -161,9 +161,9 @@ namespace ModulRebalance.Logic
                             if (!(money.Withdraw > 0 && difference > 0) &&
                                 money.ExchangeAwait == t.Position.NameSymbol && money.Await > 0)
                             {
-                                // Assumes the position is a SecPosition; any other type gives null
-                                // here and throws on the access below.
-                                var position = t.Position as SecPosition;
+                                // An emulator position is no SecPosition: it has no deposit, so
+                                // only the deadline settles its incoming amount.
+                                var position = t.Position as SecPosition ?? new SecPosition();
                                 if ((money.TimeEndTransfer <= DateTime.Now && money.TimeEndTransfer.Year > 1) ||
                                     (position.LastTimeDeposit.AddSeconds(10) >= DateTime.Now && position.Deposit > 0))
                                 {
@@ -256,7 +256,8 @@ namespace ModulRebalance.Logic
         }
         /// <summary>
         /// Pairs donors with receivers in list order. Each receiver gets at most one transfer per
-        /// pass; AmountTranser &gt; 0 marks it as served.
+        /// pass; AmountTranser &gt; 0 marks it as served. A receiver already at or above avg (its
+        /// MinDeposit is above avg) gets nothing: a transfer only fills up to avg.
         /// </summary>
         private void SetTranserDetatils(List<RebalanceBalanceModel> from, List<RebalanceBalanceModel> to, double avg)
         {
@@ -265,7 +266,7 @@ namespace ModulRebalance.Logic
                 double amount = from[i].Transfer;
                 for (int j = 0; j < to.Count; j++)
                 {
-                    if (to[j].AmountTranser <= 0)
+                    if (to[j].AmountTranser <= 0 && to[j].Position.Balance < avg)
                     {
                         var detail = new RebalanceTransferDetailModel();
                         double amount000 = amount;
@@ -433,11 +434,12 @@ namespace ModulRebalance.Logic
                 return;
             }
 
-            // Rebuild only when the symbol count, the number of positions or the robot's accounts
-            // (edited in the robot window) change. An in-place change to an existing position's
-            // fields does not trigger it.
+            // Rebuild only when the symbol count, the number of positions, the robot's accounts
+            // (edited in the robot window) or a listed position row change. A crypto connector
+            // puts a new row in place of the old one at each poll of the exchange.
             var accounts = string.Join(";", AccountAccounts.ListString) + "|" + string.Join(";", AccountClientCodes.ListString);
-            if (ListRebalnce.Count == SymbolSymbol.ListString.Count && positions.Count == _count && accounts == _accounts)
+            if (ListRebalnce.Count == SymbolSymbol.ListString.Count && positions.Count == _count && accounts == _accounts &&
+                ListRebalnce.All(r => r.BalanceList.All(b => positions.Contains(b.Position))))
                 return;
 
             _count = positions.Count;
@@ -472,10 +474,12 @@ namespace ModulRebalance.Logic
                         bool exist = false;
                         foreach (var balance in model.BalanceList)
                         {
-                            // Compared by reference: a position object already listed is not added
-                            // again.
-                            if (balance.Position == positions[i])
+                            // The position of a listed account and exchange is not added again: its
+                            // new row takes the place of the old one, keeping the pending money.
+                            if (balance.Position.Account == positions[i].Account && balance.Position.ClientCode == positions[i].ClientCode &&
+                                balance.Position.NameSymbol == positions[i].NameSymbol)
                             {
+                                balance.Position = positions[i];
                                 exist = true;
                             }
                         }

@@ -52,18 +52,20 @@ namespace Tests.ModulSolutionTests
             Assert.Equal((0.0, 0, false), (brm.CurPosition, brm.TradeList.Count, brm.IsRun));
         }
 
-        // Запущенный робот-сетка (009): покупка 2 от 99 и продажа 2 от 101, у покупки профит 103 и стоп 96
-        private static BaseRobotModel GridRobot(string seccode, out TestConnectorClass server, out LogicModuls modules)
+        // Запущенный робот-сетка (009): покупка 2 от 99 и продажа 2 от 101, у покупки профит 103 и стоп 96.
+        // byStartButton - как новый робот окна: подключен к логике до диалога, где ему задан счет, и запущен кнопкой "Старт"
+        private static BaseRobotModel GridRobot(string seccode, out TestConnectorClass server, out LogicModuls modules, bool byStartButton = false)
         {
             var all = new AllTerminals(null);
             server = (TestConnectorClass)all.AddTerminal(new QuikItem { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
             server.Connect();
-            var brm = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = seccode, TypeClassCode = "TQBR", TypeRobot = CfgBelbeNor.TypeRobotDebug };
+            var brm = new BaseRobotModel { Name = "R1", Account = byStartButton ? null : "A1", ClientCode = byStartButton ? null : "C1", Instrument = seccode, TypeClassCode = "TQBR", TypeRobot = CfgBelbeNor.TypeRobotDebug };
             brm.OrderOpenCloseType.OpenManagmentOrders.OrderType = ConfigTermins.OrderLimit;
             brm.OrderOpenCloseType.OpenManagmentOrders.IsPhysicalOrder = true;
             brm.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
             modules = new LogicModuls(all);
             modules.AddEvenForModuls(brm, null, (ModulScriptModel)new InstanceLogicModGridOrders().GetScriptForTest());
+            (brm.Account, brm.ClientCode) = ("A1", "C1");
             void Param(string name, System.Action<ParamOptimization> set) => set(brm.ParamOptimizationsRobot.Single(p => p.NameParam == name));
             Param("LEVELS", p => p.ListDouble = new[] { 99.0, 101 }.ToList());
             Param("OPERATIONLEVELS", p => p.ListString = new[] { "BUY", "SELL" }.ToList());
@@ -75,8 +77,9 @@ namespace Tests.ModulSolutionTests
             Param("TYPECURLEVELACTION", p => p.ListInt = new[] { 0, 0 }.ToList());
             Param("LEVELLASTACTIONTIME", p => p.ListString = new[] { "", "" }.ToList());
             Param("DISTANCEMARKETADD", p => p.ValueInt = 1);
-            brm.IsRun = true;
+            brm.IsRun = !byStartButton;
             modules.SetLogRobotOnandOff("STARTROBOT", brm, false);
+            brm.IsRun = true;
             return brm;
         }
 
@@ -93,6 +96,16 @@ namespace Tests.ModulSolutionTests
             brm.ScriptRobot = new InstanceLogicModGridOrders().GetScriptForTest();
             foreach (var price in new[] { 100.0, 100, 99, 99 })
                 Quote(server, "WED2", price);
+            Assert.Equal(2, brm.CurPosition);
+        }
+
+        // Кнопка "Старт" окна пишет лог запуска, пока робот еще остановлен, и затем включает его
+        [Fact]
+        public void NewRobotStartedByTheStartButton_Trades()
+        {
+            var brm = GridRobot("WST1", out var server, out _, byStartButton: true);
+            foreach (var price in new[] { 100.0, 100, 99, 99 })
+                Quote(server, "WST1", price);
             Assert.Equal(2, brm.CurPosition);
         }
     }

@@ -382,9 +382,11 @@ namespace ModulSolution.Logic
             var time = AllTerminals?.TimeServer ?? DateTime.Now;
             brm.AddLog(mes, time);
             _logModulList.Add("INFO " + time + " | " + brm.Name + " | " + mes);
+            // терминал робота (счет задан в диалоге после подключения к логике) исполняет его логику и при запуске кнопкой "Старт",
+            // которая пишет лог до включения робота
+            AddEvent(brm);
             if (!brm.IsRun)
                 return;
-            AddEvent(brm);
             // запущенный робот стратегии исполняется, как и роботы модулей
             if (!BaseRobotModelList.Contains(brm))
                 BaseRobotModelList.Add(brm);

@@ -16,9 +16,10 @@ namespace OptionRehedger.UserControls
             _level = level;
 
             // The stored operation must match one of these strings exactly to be selected on
-            // reopen, and Save compares against the same literals.
-            CmbxOperation.ItemsSource = new List<string> { "Реализация", "Выкуп" };
-            // Sell is the default when the level has no saved operation; a non-empty saved value
+            // reopen, and Save compares against the same literals: the values the level panel
+            // writes and the robot's logic reads (BUY/SELL).
+            CmbxOperation.ItemsSource = new List<string> { "BUY", "SELL" };
+            // Buy is the default when the level has no saved operation; a non-empty saved value
             // overrides it.
             CmbxOperation.SelectedIndex = 0;
             if (!string.IsNullOrEmpty(level.Operation))
@@ -29,8 +30,8 @@ namespace OptionRehedger.UserControls
             TxbxLevelStop.Text = level.LevelStop.ToString();
             TxbxQty.Text = level.Quantity.ToString();
 
-            CmbxTypeOrder.ItemsSource = new List<string> { "GTC", "DAY" };
-            // GTC is the default when no order type is stored.
+            CmbxTypeOrder.ItemsSource = new List<string> { "Лимитная", "Стоп" };
+            // A limit order is the default when no order type is stored.
             CmbxTypeOrder.SelectedIndex = 0;
             if (!string.IsNullOrEmpty(level.TypeOrder))
                 CmbxTypeOrder.SelectedItem = level.TypeOrder;
@@ -55,9 +56,9 @@ namespace OptionRehedger.UserControls
                     return;
                 }
 
-                // For a sell, the order price must be strictly above the estimated price. For
-                // example, with an estimated price of 100, 105 is accepted and 100 is rejected.
-                if (CmbxOperation.SelectedItem.ToString() == "Реализация")
+                // For a buy level, the take-profit must be strictly above the level. For
+                // example, with a level of 100, 105 is accepted and 100 is rejected.
+                if (CmbxOperation.SelectedItem.ToString() == "BUY")
                 {
                     if (levelSteep <= level)
                     {
@@ -65,10 +66,10 @@ namespace OptionRehedger.UserControls
                         return;
                     }
                 }
-                else if (CmbxOperation.SelectedItem.ToString() == "Выкуп")
+                else if (CmbxOperation.SelectedItem.ToString() == "SELL")
                 {
-                    // For a buy-back, the order price must be strictly below the estimated price.
-                    // For example, with an estimated price of 100, 95 is accepted.
+                    // For a sell level, the take-profit must be strictly below the level.
+                    // For example, with a level of 100, 95 is accepted.
                     if (levelSteep >= level)
                     {
                         new DialogMessage("Для выкупа цена должна быть меньше расчетной", "Внимание");

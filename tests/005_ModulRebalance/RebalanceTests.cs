@@ -149,15 +149,20 @@ namespace Tests.ModulRebalanceTests
             Assert.Empty(Rebalance(150, 30, 120));
         }
 
-        [Fact]
-        public void Rebalance_WithEmulatorBalances_UsesThemInsteadOfTheTerminal()
+        // вкладка эмулятора окна робота: BTC 200 на A1 и 0 на A2 на биржах exchange1 и exchange2
+        void Emulator(string exchange1, string exchange2)
         {
-            // вкладка эмулятора окна робота
-            Param("Exchanges").ListString = new List<string> { "Exmo", "Exmo" };
+            Param("Exchanges").ListString = new List<string> { exchange1, exchange2 };
             Param("Accounts").ListString = new List<string> { "A1", "A2" };
             Param("ClientCodes").ListString = new List<string> { "C1", "C2" };
             Param("Currencies").ListString = new List<string> { "BTC", "BTC" };
             Param("Balances").ListDouble = new List<double> { 200, 0 };
+        }
+
+        [Fact]
+        public void Rebalance_WithEmulatorBalances_UsesThemInsteadOfTheTerminal()
+        {
+            Emulator("Exmo", "Exmo");
 
             Assert.Equal(new[] { new object[] { "A1", "addr2", 100.0 } }, Rebalance(150, 30, 120).Select(Row));
         }
@@ -200,11 +205,7 @@ namespace Tests.ModulRebalanceTests
         [Fact]
         public void Rebalance_WithEmulatorBalances_GoesOnWhileAWithdrawalAwaitsItsDeposit()
         {
-            Param("Exchanges").ListString = new List<string> { "Exmo", "Kraken" };
-            Param("Accounts").ListString = new List<string> { "A1", "A2" };
-            Param("ClientCodes").ListString = new List<string> { "C1", "C2" };
-            Param("Currencies").ListString = new List<string> { "BTC", "BTC" };
-            Param("Balances").ListDouble = new List<double> { 200, 0 };
+            Emulator("Exmo", "Kraken");
             var transfer = Rebalance(150, 30, 120).Single();
 
             // как окно робота (SetAutomatWithdraw): биржа приняла вывод, перевод ждет зачисления на A2

@@ -157,5 +157,27 @@ namespace Tests.OptionRehedgerTests
             Assert.DoesNotContain(Active, o => (double)o[1] == 99.0);
             Assert.Single(_server.GetTableOrders(), o => o.Price == 99.0);
         }
+
+        // Без связанных стопов (выход - свой профит робота) уровень с открытой позицией не покупает снова,
+        // пока цена стоит на уровне; после закрытия позиции профитом уровень снова входит
+        [Fact]
+        public void Progression_WithoutLinkedStops_LevelWithOpenPosition_IsNotEnteredAgain()
+        {
+            Levels((99, "BUY", 103, 96));
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.StopOrderNotUse;
+            Start();
+            Quote(100);
+            Quote(99);
+            Quote(99);
+            Quote(99);
+            Quote(98);
+
+            Assert.Single(_server.GetTableOrders(), o => o.Price == 99.0);
+            Assert.Equal(new[] { new object[] { ConfigTermins.Sell, 103.0, 2.0 } }, Active);
+
+            Quote(103);
+            Quote(100);
+            Assert.Equal(2, _server.GetTableOrders().Count(o => o.Price == 99.0));
+        }
     }
 }

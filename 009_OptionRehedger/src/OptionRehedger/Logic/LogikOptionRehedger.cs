@@ -155,6 +155,10 @@ namespace OptionRehedger.Logic
                         var openOrders = RobotModel.OrderOpenCloseType.OpenManagmentOrders;
                         var typeStopLimit = RobotModel.StopOrdersForRobot.TypeStopLimit;
                         string name = price.ToString() + "_" + levelType[e];
+                        // A level whose position is open (its entry filled) does not enter again
+                        // until that position is closed.
+                        if (GetPositon().Any(p => p.EntryNameSignal == name && Math.Abs(p.Pos) > CfgBelbeNor.MyEpsilon))
+                            continue;
                         bool isLimitType = levelType[e] == Constants.LevelLimit;
                         bool isStopType = levelType[e] == Constants.LevelStop;
                         bool isBuy = levelDir[e] == Constants.Buy;

@@ -1723,6 +1723,11 @@ namespace ConstructorLib.Logic
                         block = CreateLoopFromUser(tmpBlock.BlockInformation.Id);
                         break;
                     }
+                case ((int)Helper.BlockType.DeclareMethod):
+                    {
+                        block = CreateMethod(tmpBlock.BlockInformation.Id);
+                        break;
+                    }
                 case ((int)Helper.BlockType.Indicator):
                     {
                         block = CreateIndicatorObjFromUser(tmpBlock.BlockInformation.Id);

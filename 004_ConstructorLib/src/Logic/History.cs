@@ -194,6 +194,13 @@ namespace ConstructorLib.Logic {
 
                     break;
 
+                case UndoLastAction.BlockCreation:
+                    if (operationItem.Block != null && operationItem.StackPanel != null) {
+                        operationItem.StackPanel.Children.Remove(operationItem.Block);
+                    }
+
+                    break;
+
                 case UndoLastAction.BlockChanging:
                     // Undo for BlockChanging restores nothing; the record still moves to the redo
                     // stack.
@@ -298,6 +305,14 @@ namespace ConstructorLib.Logic {
                         // After redo, the target becomes the first row's old position, so the next
                         // undo moves the group back there.
                         operationItem.RowIndex = firstIndex;
+                    }
+
+                    break;
+
+                case UndoLastAction.BlockCreation:
+                    if (operationItem.Block != null && operationItem.StackPanel != null &&
+                        !operationItem.StackPanel.Children.Contains(operationItem.Block)) {
+                        operationItem.StackPanel.Children.Insert(operationItem.DropIndex, operationItem.Block);
                     }
 
                     break;

@@ -22,8 +22,9 @@ namespace ConstructorLib.View.Contorols
             DataProvider = provider;
             InitialBlock = initialBlock;
             // A time stored on the related argument takes precedence and is copied into this
-            // property before anything else reads it.
-            if(CurrentProperty.RelatedArg.TimeOnly != DateTime.MinValue)
+            // property before anything else reads it; the "time" property of the date-and-time
+            // value block has no related argument.
+            if(CurrentProperty.RelatedArg != null && CurrentProperty.RelatedArg.TimeOnly != DateTime.MinValue)
             {
                 TimePicker.Value = CurrentProperty.RelatedArg.TimeOnly;
                 CurrentProperty.TimeOnly = CurrentProperty.RelatedArg.TimeOnly;

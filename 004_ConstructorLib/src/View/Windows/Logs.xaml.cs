@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,6 +17,15 @@ namespace ConstructorLib.View.Windows
         {
             // Clearing the text only empties the window and does not affect any stored log.
             txtBlock.Text = "";
+        }
+
+        /// <summary>
+        /// The window is hidden instead of closed, so ConstructorTab can show it again.
+        /// </summary>
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            e.Cancel = true;
+            Hide();
         }
     }
 }

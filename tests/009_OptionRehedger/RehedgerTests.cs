@@ -92,8 +92,8 @@ namespace Tests.OptionRehedgerTests
         }
     
 
-        [Fact]
-        public void UnlimitedGrid_MovesItsOrdersWithThePrice()
+        // Бесконечная сетка на покупку лимитными заявками: старт 102, шаг 5, два уровня по 3 лота, без стопов
+        void UnlimitedLongGrid()
         {
             Param("TYPEGRID").ValueString = CfgLedder.TypeGridUnlimit;
             Param("TYPEORDER").ValueBool = true;
@@ -106,6 +106,12 @@ namespace Tests.OptionRehedgerTests
             _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.StopOrderNotUse;
             Levels();
             Start();
+        }
+
+        [Fact]
+        public void UnlimitedGrid_MovesItsOrdersWithThePrice()
+        {
+            UnlimitedLongGrid();
 
             // сетка от цены старта 102 с шагом 5: ниже цены 118 - 117 и 112
             Quote(118);
@@ -114,6 +120,19 @@ namespace Tests.OptionRehedgerTests
             Quote(128);
             Assert.Equal(new[] { new object[] { ConfigTermins.Buy, 122.0, 3.0 }, new object[] { ConfigTermins.Buy, 127.0, 3.0 } }, Active);
             Assert.Equal(2, _server.GetTableOrders().Count(o => o.Status == ConfigTermins.Cancel));
+        }
+
+        // Исполненная линия сетки с открытой позицией не покупает снова, пока цена стоит на ней
+        [Fact]
+        public void UnlimitedGrid_LineWithOpenPosition_IsNotEnteredAgain()
+        {
+            UnlimitedLongGrid();
+            Quote(118);
+            Quote(117);
+            Quote(117);
+            Quote(117);
+
+            Assert.Single(_server.GetTableOrders(), o => o.Price == 117.0);
         }
 
         [Fact]

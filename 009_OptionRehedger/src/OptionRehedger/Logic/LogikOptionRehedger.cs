@@ -393,6 +393,10 @@ namespace OptionRehedger.Logic
                     for (int ce = 0; ce < gridLevels.Count; ce++)
                     {
                         double price = gridLevels[ce];
+                        // A grid line whose position is open (its entry filled) does not enter
+                        // again until that position is closed.
+                        if (GetPositon().Any(p => p.EntryNameSignal == price.ToString() && Math.Abs(p.Pos) > CfgBelbeNor.MyEpsilon))
+                            continue;
 
                         // Here the grid index is checked against the per-level action list,
                         // although grid lines move with the price, so an index does not stay on

@@ -127,9 +127,7 @@ namespace OptionRehedger.UserControls
                 if (item.NameParam == "COUNTLEVERLEDGE") TxbxCountLevel.Text = item.ValueInt.ToString();
                 if (item.NameParam == "PROGRESSEXIT") TxbxStopOtstupActive.Text = item.ValueInt.ToString();
                 if (item.NameParam == "TYPEGRID") CmbxTypeGrid.SelectedItem = item.ValueString;
-                // This is applied only if the LEVELS item came earlier in ParamOptimizationsRobot,
-                // because listLev stays empty until that item is reached in this loop.
-                if (item.NameParam == "DISTANCEMARKETADD" && listLev.Count != 0) TxbxDistanceActivatedBuyOpenOrders.Text = item.ValueInt.ToString();
+                if (item.NameParam == "DISTANCEMARKETADD") TxbxDistanceActivatedBuyOpenOrders.Text = item.ValueInt.ToString();
                 if (item.NameParam == "TYPEORDER")
                 {
                     if (item.ValueBool) CmbxTypeOrder.SelectedIndex = 0;

@@ -162,6 +162,7 @@ namespace OptionRehedger.View
 
             CmbxTypeTorg.ItemsSource = ConfigTermins.TypeTorg;
             CmbxTypeTorg.SelectedValue = ConfigTermins.TypeTorgLongAndShort;
+            if (_robot.TypeTorg != null) CmbxTypeTorg.SelectedValue = _robot.TypeTorg;
 
             TxbxName.Text = robot.Name;
 

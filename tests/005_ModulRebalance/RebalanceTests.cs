@@ -128,9 +128,11 @@ namespace Tests.ModulRebalanceTests
                 Rebalance(300, 0, 0).Select(Row));
         }
 
-        [Fact]
-        public void Rebalance_AccountTakenOffTheRobotInItsWindow_GetsNoMoreTransfers()
+        [Theory, InlineData(false), InlineData(true)]
+        public void Rebalance_AccountTakenOffTheRobotInItsWindow_GetsNoMoreTransfers(bool emulator)
         {
+            if (emulator)
+                Emulator("Exmo", "Exmo");
             Assert.Single(Rebalance(150, 30, 120));
 
             // окно робота: счет A2 убран из счетов робота
@@ -229,17 +231,22 @@ namespace Tests.ModulRebalanceTests
                 exchange.Market.Quote("BTC_USD", "BTC", "USD", 589, 592);
                 exchange.Market.Deposit("pub", "sec", "BTC", 0.5m);
                 exchange.Market.Deposit("pub", "sec", "USD", 12.25m);
+                // второй счет той же биржи: колонка биржи - сумма счетов, как общая
+                exchange.Market.Deposit("pub2", "sec2", "USD", 1.75m);
                 var all = new AllTerminals(null);
                 var exmo = all.AddTerminal(new QuikItem
                 {
                     TypeTerminal = "Exmo", Path = exchange.Url + "/v1/",
-                    AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "pub", ClientCode = "sec" } }
+                    AccountsPairs = new ObservableCollection<AccountsPair>
+                    {
+                        new AccountsPair { Account = "pub", ClientCode = "sec" }, new AccountsPair { Account = "pub2", ClientCode = "sec2" }
+                    }
                 });
                 Assert.True(exmo.Connect());
-                SpinWait.SpinUntil(() => exmo.GetTablePositionShares().Count == 2, 10000);
+                SpinWait.SpinUntil(() => exmo.GetTablePositionShares().Count == 3, 10000);
 
                 var stat = new StatMoneyAccountModel { Name = "S1", IsRun = true };
-                stat.AccountList.Add("pub");
+                stat.AccountList.AddRange(new[] { "pub", "pub2" });
                 stat.CurrencyList.AddRange(new[] { "BTC", "USD" });
                 var live = new StatMoneyCommonModel { FixDateTime = DateTime.Now };
                 live.DetailStatistic.Add(new StatMoneyDetailCommonModel { Currency = "BTC" });
@@ -252,7 +259,7 @@ namespace Tests.ModulRebalanceTests
                 exmo.Disconnect();
 
                 var usd = live.DetailStatistic[1];
-                Assert.Equal(new[] { 0.5, 12.25, 12.25 }, new[] { live.AmountBtc, usd.StatCommon.Amount, usd.StatExmo.Amount });
+                Assert.Equal(new[] { 0.5, 14, 14 }, new[] { live.AmountBtc, usd.StatCommon.Amount, usd.StatExmo.Amount });
             }
         }
 

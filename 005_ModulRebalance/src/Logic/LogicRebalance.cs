@@ -361,12 +361,14 @@ namespace ModulRebalance.Logic
             }
 
             var positions = AllTables.PositionShares;
+            var accounts = string.Join(";", AccountAccounts.ListString) + "|" + string.Join(";", AccountClientCodes.ListString);
 
             if (EmulatorSymbols.ListString.Count != 0)
             {
                 // Same count: values are refreshed in place. If any symbol differs, the cache is
                 // cleared so the next pass rebuilds it; ListRebalnce stays as is for this pass.
-                if (_poses.Count == EmulatorSymbols.ListString.Count)
+                // Changed robot accounts or currencies rebuild at once, as with terminal balances.
+                if (_poses.Count == EmulatorSymbols.ListString.Count && accounts == _accounts && ListRebalnce.Count == SymbolSymbol.ListString.Count)
                 {
                     bool isChange = false;
                     for (int i = 0; i < EmulatorSymbols.ListString.Count; i++)
@@ -389,6 +391,7 @@ namespace ModulRebalance.Logic
                 }
 
                 _poses.Clear();
+                _accounts = accounts;
                 for (int i = 0; i < EmulatorSymbols.ListString.Count; i++)
                 {
                     PositionSharesModel pos = new PositionSharesModel();
@@ -437,7 +440,6 @@ namespace ModulRebalance.Logic
             // Rebuild only when the symbol count, the number of positions, the robot's accounts
             // (edited in the robot window) or a listed position row change. A crypto connector
             // puts a new row in place of the old one at each poll of the exchange.
-            var accounts = string.Join(";", AccountAccounts.ListString) + "|" + string.Join(";", AccountClientCodes.ListString);
             if (ListRebalnce.Count == SymbolSymbol.ListString.Count && positions.Count == _count && accounts == _accounts &&
                 ListRebalnce.All(r => r.BalanceList.All(b => positions.Contains(b.Position))))
                 return;

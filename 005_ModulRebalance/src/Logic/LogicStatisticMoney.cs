@@ -25,6 +25,11 @@ namespace ModulRebalance.Logic
         private bool fix;
 
         /// <summary>
+        /// Колонки бирж, заполненные за текущий проход: следующий счет той же биржи прибавляется.
+        /// </summary>
+        private readonly HashSet<StatMoneyDetailInfoModel> added = new HashSet<StatMoneyDetailInfoModel>();
+
+        /// <summary>
         /// Получить информацию по инструменту
         /// </summary>
         /// <param name="stat">Статистика информации</param>
@@ -63,6 +68,7 @@ namespace ModulRebalance.Logic
 
             this._lastTimeUpdate = DateTime.Now;
             this._allTerminals = allTerminals;
+            this.added.Clear();
 
             // Entries that are stopped, being edited, or seen while the terminals are disconnected
             // are left unchanged on this pass.
@@ -205,7 +211,7 @@ namespace ModulRebalance.Logic
             StatMoneyDetailInfoModel curDetaial)
         {
             curDetaial.Position = pos;
-            curDetaial.Amount = curDetaial.Position.Balance;
+            curDetaial.Amount = (this.added.Add(curDetaial) ? 0 : curDetaial.Amount) + pos.Balance;
 
             // The security is looked up only once per exchange detail and is then reused on later
             // passes.
@@ -219,23 +225,23 @@ namespace ModulRebalance.Logic
 
             if (curDetaial.Security != null)
             {
-                // Only pairs quoted against BTC can be valued here. Amount times LastPrice gives
+                // Only pairs quoted against BTC can be valued here. Balance times LastPrice gives
                 // the value in bitcoin.
                 if (curDetaial.Security.BaseActive.ToUpper() == "BTC"
                     || curDetaial.Security.BaseActive.ToUpper() == "BTC")
                 {
                     curDetaial.Price = curDetaial.Security.LastPrice;
-                    btc += curDetaial.Price * curDetaial.Amount;
+                    btc += curDetaial.Price * pos.Balance;
                 }
             }
 
             // A BTC balance is already in bitcoin, so it is added to the total directly.
             if (pos.Symbol.ToUpper() == "BTC" || pos.Symbol.ToUpper() == "BTC")
             {
-                btc += curDetaial.Amount;
+                btc += pos.Balance;
             }
 
-            detail.StatCommon.Amount += curDetaial.Amount;
+            detail.StatCommon.Amount += pos.Balance;
 
             if (curDetaial.Security != null)
             {

@@ -108,6 +108,8 @@ namespace ModulRebalance.UserControls
                             {
                                 // принятый вывод: деньги ждут только на счете получателя, как при автоматическом выводе
                                 row.WithdrawAwaitMoney.Withdraw = 0;
+                                // зачисление ждется до срока кошелька (по умолчанию час), как при автоматическом выводе
+                                row.WithdrawAwaitMoney.TimeEndTransfer = DateTime.Now.AddSeconds(row.WalletFrom != null && row.WalletFrom.TimeAwaitDeposit > 0 ? row.WalletFrom.TimeAwaitDeposit : 3600);
                             }
                         }
                     }

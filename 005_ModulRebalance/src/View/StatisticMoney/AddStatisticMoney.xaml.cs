@@ -34,6 +34,8 @@ namespace ModulRebalance.View.StatisticMoney
       this._stat = stat;
       this._term = all;
       this._stat.IsEdit = true;
+      // отмена или закрытие окна тоже заканчивает правку: статистика записи идет дальше
+      this.Closed += (s, e) => this._stat.IsEdit = false;
 
       foreach (string currency in this._stat.CurrencyList)
         this._currency.Add(currency);

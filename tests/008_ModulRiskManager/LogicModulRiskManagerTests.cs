@@ -171,6 +171,22 @@ namespace Tests.ModulRiskManagerTests
             Assert.Equal("", Param(LocalData.Off).ValueString);
         }
 
+        // включенное окно закрытия (как окна по умолчанию нового робота) действует в свое время, а не запрещает торговлю весь день
+        [Fact]
+        public void CloseWindowSwitchedOn_LeavesTradingAllowedOutsideIt()
+        {
+            var now = _server.GetServerTime();
+            _robot.TimeTradeModel.TimeOpenPozModelslist.Add(new TimeOpenPozModel
+            {
+                IsUse = true, TypeAction = CfgBelbeNor.TypeTimeActionKillAndClose, TimeStart = now.AddHours(1), TimeEnd = now.AddHours(1).AddMinutes(1),
+                IsTorgMonday = true, IsTorgTuesday = true, IsTorgWednesday = true, IsTorgThursday = true, IsTorgFriday = true, IsTorgSaturday = true, IsTorgSunday = true
+            });
+            var waiting = Order("A1", "SBER", 'B', 2, 60);
+            Run(6);
+            Assert.Equal(ConfigTermins.Active, _all.Orders.Single(o => o.Number == waiting).Status);
+            Assert.Equal("", Param(LocalData.Off).ValueString);
+        }
+
         [Fact]
         public void TradeIsAllow_RefusesOnlyWhenAnEnabledWindowMisses()
         {

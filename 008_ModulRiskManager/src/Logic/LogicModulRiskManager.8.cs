@@ -41,13 +41,14 @@ namespace ModulRiskManager.Logic
                     IsDayTrade(posModel, curDate))
                     return true;
 
-                // Any enabled window that did not match marks trading as time-limited, so the loop
-                // keeps looking for another window that does match instead of failing at once.
-                if (posModel.IsUse)
+                // Any enabled open window that did not match marks trading as time-limited, so the loop
+                // keeps looking for another window that does match instead of failing at once; close
+                // windows act at their own time (CheckTimeWork) and do not limit trading.
+                if (posModel.IsUse && posModel.TypeAction == CfgBelbeNor.TypeTimeActionOpen)
                     isTimeLimited = true;
             }
-            // Trading is refused only when at least one window is enabled and none of them
-            // matched; if every window is disabled, trading stays allowed.
+            // Trading is refused only when at least one open window is enabled and none of them
+            // matched; if every open window is disabled, trading stays allowed.
             return !isTimeLimited;
         }
 

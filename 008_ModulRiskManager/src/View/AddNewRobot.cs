@@ -87,8 +87,6 @@ namespace ModulRiskManager.View
             OrdersView.LoadInitialSettings(_absTerminal, _stratetgyItem, _robot.OrderOpenCloseType, _robot.StopOrdersForRobot, ConfigTermins.ModulNameRiskManager);
             OrdersView.SetCollapsedRm();
 
-            UcTimeTrade.LoadInitialSettings(_robot.TimeTradeModel, false);
-
             // Index 0 is read as the lot-size flag. ParamOptimizationsRobot must contain at least
             // one element, or this throws.
             ChbxIsSizeLot.IsChecked = Convert.ToBoolean(_robot.ParamOptimizationsRobot[0].ValueBool);
@@ -168,6 +166,9 @@ namespace ModulRiskManager.View
             {
                 Title = "Редактирование (" + stratetgyItem.NameStratetgy + ", " + stratetgyItem.Version + ")";
             }
+
+            // Loaded after the defaults above, so the tab's copy (saved back on Accept) keeps them.
+            UcTimeTrade.LoadInitialSettings(_robot.TimeTradeModel, false);
 
             // These subscriptions attach this window to the robot's shared Templates object.
             // UnsubscribeEvents detaches them on close, so the robot does not keep a closed window

@@ -145,7 +145,8 @@ namespace Tests.ModulEldaTroTests
         {
             Order("C1", "GAZP", 'B', 10);
             Order("C2", "GAZP", 'B', 40);
-            CopyRobot(CfgModulEldaTro.CopyOpen, ConfigTermins.OrderMarket, "GAZP [TQBR]", "GAZP [TQBR]", CfgModulEldaTro.TypeVolumeContract, 7, CfgModulEldaTro.TypeCodirectionalTrue, 0, false);
+            // окно копирования не задает роботу инструмент: у логики нет своего инструмента
+            CopyRobot(CfgModulEldaTro.CopyOpen, ConfigTermins.OrderMarket, "GAZP [TQBR]", "GAZP [TQBR]", CfgModulEldaTro.TypeVolumeContract, 7, CfgModulEldaTro.TypeCodirectionalTrue, 0, false).Instrument = null;
 
             Order("C1", "GAZP", 'S', 10);
             // заявка моложе двух секунд ждет, пока ее сделки не отразятся в позиции

@@ -767,10 +767,9 @@ namespace ModulEldaTro.Logic
         /// </summary>
         private double GetBalanceOnLotSize(IFinInfoInstrument finInfo, bool isMicex, double balance)
         {
-            // The balance is divided by the lot size and then rounded to lot accuracy. The
-            // rounding uses the lot size of the FinInfo member, not the one from the argument.
+            // The balance is divided by the lot size and then rounded to lot accuracy.
             if (isMicex)
-                return CfgBelbeNor.GetLotAccuracy(balance / finInfo.Security.LotSize, FinInfo.Security.LotSize);
+                return CfgBelbeNor.GetLotAccuracy(balance / finInfo.Security.LotSize, finInfo.Security.LotSize);
 
             return balance;
         }

@@ -214,9 +214,10 @@ namespace ModulEldaTro.View
                         }
                     case ConfigTermins.TypeCopy:
                         {
-                            // The copy-type list comes from the parameter itself. Index 0 is
-                            // selected before the stored value is applied.
-                            CmbxTypeCopy.ItemsSource = item.Source;
+                            // The copy-type list comes from the parameter itself; a parameter read
+                            // from the file or copied has no list, so the logic's list is taken.
+                            // Index 0 is selected before the stored value is applied.
+                            CmbxTypeCopy.ItemsSource = item.Source ?? new Logic.LogicCopyDeals().TypeCopy.Source;
                             CmbxTypeCopy.SelectedIndex = 0;
                             CmbxTypeCopy.SelectedItem = item.ValueString;
 

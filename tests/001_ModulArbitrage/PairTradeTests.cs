@@ -96,6 +96,20 @@ namespace Tests.ModulArbitrageTests
             Assert.Equal(new object[] { CfgBelbeNor.Sell, 198.0, 1.0, "A1", "C1" }, new object[] { hedge.Operation, hedge.Price, hedge.Quantity, hedge.Account, hedge.ClientCode });
         }
 
+        [Fact]
+        public void MarketInstrumentQuotedAfterTheRobotsFirstRun_IsHedged()
+        {
+            // рыночный LKOH терминал узнает после первого запуска логики (по котировке SBER)
+            _logic.SymbolList.ListString = new List<string> { "LKOH" };
+            Quote("SBER", 100, 103);
+            Quote("LKOH", 300, 301);
+            Quote("SBER", 100, 105);
+            Quote("SBER", 99, 100);
+
+            var hedge = Orders("LKOH").Single();
+            Assert.Equal(new object[] { CfgBelbeNor.Sell, 298.0, 1.0 }, new object[] { hedge.Operation, hedge.Price, hedge.Quantity });
+        }
+
         [Theory]
         [InlineData(true, 99, 100)]
         [InlineData(false, 105, 106)]

@@ -156,8 +156,8 @@ namespace ModulArbitrage.Logic
                 break;
             }
 
-            // An unknown code yields an instrument with no Security. Any later access to its
-            // prices then fails inside Execute's catch.
+            // An unknown code yields an instrument with no Security. Access to its prices fails
+            // inside Execute's catch until InitPostions finds it at a later run.
             var ret = new DralaTec.Data.FinInfoInstrument();
             if (security != null)
             {
@@ -174,8 +174,9 @@ namespace ModulArbitrage.Logic
         /// </summary>
         private void InitPostions()
         {
-            // Restart is saved cleared; a logic read back at start has no lists yet and builds them too
-            if (Restart.ValueBool || pos.Count == 0)
+            // Restart is saved cleared; a logic read back at start has no lists yet and builds them too,
+            // and an instrument the terminal did not know yet is looked up again at the next run
+            if (Restart.ValueBool || pos.Count == 0 || pos.Concat(posClose).Any(p => p.FinInfo.Security == null))
             {
                 // Thresholds not named in the condition lists stay at 0, which switches off the
                 // volume filters, the minimum gap, the profit checks and the delays.

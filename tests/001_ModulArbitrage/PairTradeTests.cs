@@ -175,55 +175,101 @@ namespace Tests.ModulArbitrageTests
             Assert.Equal(new[] { 0.0, 0.0 }, new[] { "SBER", "GAZP" }.Select(s => _server.GetTablePositionShares().Single(p => p.Symbol == s).Balance));
         }
 
-        [Fact]
-        public void LimitLegFilled_SendsEveryHedgeLeg_WhileTheFirstRests_OnQuik()
+        // QUIK: заявки уходят в trans2quik, таблицы приходят по DDE; tickers - лимитный и рыночные инструменты по 100/105
+        static void OnQuik(string account, string[] tickers, System.Action<AllTerminals> run)
         {
-            // QUIK: заявки уходят в trans2quik, таблицы приходят по DDE
             var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "m001_" + Path.GetRandomFileName())).FullName;
             File.WriteAllText(Path.Combine(dir, "info.exe"), "");
             var all = new AllTerminals(null);
-            var item = new QuikItem { Name = "Q1", TypeTerminal = QuikClass.NameQuik, IsUse = true, Path = dir, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "C1", ClientCode = "C1" } } };
+            var item = new QuikItem { Name = "Q1", TypeTerminal = QuikClass.NameQuik, IsUse = true, Path = dir, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = account, ClientCode = account } } };
             var quik = all.AddTerminal(item);
             Assert.True(all.Connect(item));
             try
             {
-                foreach (var symbol in new[] { "MTSS", "AFLT", "ALRS" })
+                foreach (var symbol in tickers)
                     QuikDde.Poke(Cfg.DdeChannelCurrentList, new object[] { "TICKER", "CLASSCODE", "PRICE_STEP", "BID", "OFFER" }, new object[] { symbol, "TQBR", 1, 100, 105 });
-                // лимитный MTSS в шорт 2 лота, рыночные AFLT и ALRS в лонг по 1 лоту
-                var robot = new BaseRobotModel { Name = "P2", Account = "C1", ClientCode = "C1", Instrument = "MTSS", TypeClassCode = "TQBR", TypeRobot = ConfigTermins.TypeRobotDebug };
-                var logic = new LogicPairTrade();
-                logic.MarketLim.ValueString = logic.ClassCodeLim.ValueString = "TQBR";
-                logic.SymbolLim.ValueString = "MTSS";
-                logic.DirectionLim.ValueString = CfgBelbeNor.DirectionShort;
-                logic.QtyLim.Value = logic.QtyLim.ValueInt = 2;
-                logic.ClientCodeMarket.ValueString = logic.AccountMarket.ValueString = "C1";
-                logic.ClassCodeList.ListString = new List<string> { "TQBR", "TQBR" };
-                logic.SymbolList.ListString = new List<string> { "AFLT", "ALRS" };
-                logic.DirectionList.ListString = new List<string> { CfgBelbeNor.DirectionLong, CfgBelbeNor.DirectionLong };
-                logic.QtyList.ListDouble = new List<double> { 1, 1 };
-                logic.SlippageList.ListInt = new List<int> { 2, 2 };
-                logic.ConditionLimOpenList.ListString = new List<string>();
-                logic.ConditionLimCloseList.ListString = new List<string>();
-                new LogicModuls(all).AddEvenForModuls(robot, null, logic);
-                logic.ShortAtLimit(new FinInfoInstrument { Seccode = "MTSS", ClassCode = "TQBR" }, 0, 105, 2, "limit");
-                var limit = robot.TradeList.Single();
-                robot.IsRun = true;
-
-                // другой участник покупает 2 лота: продажа робота исполнена, заявки ног никто не исполняет
-                QuikDde.Poke(Cfg.DdeChannelOrders, new object[] { "ORDER_ID", "TRANS_ID", "TICKER", "PRICE", "QUANTITY", "BALANCE", "CLIENTCODE" },
-                    new object[] { 5101, System.Convert.ToDouble(limit.OpenTradeModel.Number), "MTSS", 105, 2, 0, "C1" });
-                QuikDde.Poke(Cfg.DdeChannelDealsList, new object[] { "TRADE_ID", "ORDER_ID", "TICKER", "OPERATION", "PRICE", "QUANTITY", "CLIENTCODE" },
-                    new object[] { 9101, 5101, "MTSS", "S", 105, 2, "C1" });
-
-                WaitFor(() => robot.TradeList.ToArray().Count(t => t.OpenTradeModel.Number != null) == 3);
-                Assert.Equal(new[] { "MTSS", "AFLT", "ALRS" }, robot.TradeList.Select(t => t.Symbol));
-                Assert.All(robot.TradeList.Skip(1), t => Assert.Equal((CfgBelbeNor.Buy, 1.0, 107.0), (t.OpenTradeModel.Operation, t.OpenTradeModel.Quantity, t.OpenTradeModel.Price)));
+                run(all);
             }
             finally
             {
                 quik.Disconnect();
                 Directory.Delete(dir, true);
             }
+        }
+
+        // лимитный инструмент в direction qty лотов, рыночные - в legDirection по 1 лоту с проскальзыванием 2 шага
+        static LogicPairTrade PairOnQuik(AllTerminals all, BaseRobotModel robot, string direction, string legDirection, params string[] legs)
+        {
+            var logic = new LogicPairTrade();
+            logic.MarketLim.ValueString = logic.ClassCodeLim.ValueString = "TQBR";
+            logic.SymbolLim.ValueString = robot.Instrument;
+            logic.DirectionLim.ValueString = direction;
+            logic.QtyLim.Value = logic.QtyLim.ValueInt = 2;
+            logic.ClientCodeMarket.ValueString = logic.AccountMarket.ValueString = robot.Account;
+            logic.ClassCodeList.ListString = legs.Select(l => "TQBR").ToList();
+            logic.SymbolList.ListString = legs.ToList();
+            logic.DirectionList.ListString = legs.Select(l => legDirection).ToList();
+            logic.QtyList.ListDouble = legs.Select(l => 1.0).ToList();
+            logic.SlippageList.ListInt = legs.Select(l => 2).ToList();
+            logic.ConditionLimOpenList.ListString = new List<string>();
+            logic.ConditionLimCloseList.ListString = new List<string>();
+            new LogicModuls(all).AddEvenForModuls(robot, null, logic);
+            return logic;
+        }
+
+        // другой участник исполняет заявку робота по DDE
+        static void FillOnQuik(DralaTec.Model.OrderAndStopOrderModels.TradesOpen trade, int id, string ticker, string operation, double price, string client)
+        {
+            QuikDde.Poke(Cfg.DdeChannelOrders, new object[] { "ORDER_ID", "TRANS_ID", "TICKER", "PRICE", "QUANTITY", "BALANCE", "CLIENTCODE" },
+                new object[] { id, System.Convert.ToDouble(trade.OpenTradeModel.Number), ticker, price, 2, 0, client });
+            QuikDde.Poke(Cfg.DdeChannelDealsList, new object[] { "TRADE_ID", "ORDER_ID", "TICKER", "OPERATION", "PRICE", "QUANTITY", "CLIENTCODE" },
+                new object[] { id + 4000, id, ticker, operation, price, 2, client });
+        }
+
+        [Fact]
+        public void LimitLegFilled_SendsEveryHedgeLeg_WhileTheFirstRests_OnQuik()
+        {
+            OnQuik("C1", new[] { "MTSS", "AFLT", "ALRS" }, all =>
+            {
+                // лимитный MTSS в шорт 2 лота, рыночные AFLT и ALRS в лонг по 1 лоту
+                var robot = new BaseRobotModel { Name = "P2", Account = "C1", ClientCode = "C1", Instrument = "MTSS", TypeClassCode = "TQBR", TypeRobot = ConfigTermins.TypeRobotDebug };
+                var logic = PairOnQuik(all, robot, CfgBelbeNor.DirectionShort, CfgBelbeNor.DirectionLong, "AFLT", "ALRS");
+                logic.ShortAtLimit(new FinInfoInstrument { Seccode = "MTSS", ClassCode = "TQBR" }, 0, 105, 2, "limit");
+                var limit = robot.TradeList.Single();
+                robot.IsRun = true;
+
+                // другой участник покупает 2 лота: продажа робота исполнена, заявки ног никто не исполняет
+                FillOnQuik(limit, 5101, "MTSS", "S", 105, "C1");
+
+                WaitFor(() => robot.TradeList.ToArray().Count(t => t.OpenTradeModel.Number != null) == 3);
+                Assert.Equal(new[] { "MTSS", "AFLT", "ALRS" }, robot.TradeList.Select(t => t.Symbol));
+                Assert.All(robot.TradeList.Skip(1), t => Assert.Equal((CfgBelbeNor.Buy, 1.0, 107.0), (t.OpenTradeModel.Operation, t.OpenTradeModel.Quantity, t.OpenTradeModel.Price)));
+            });
+        }
+
+        [Fact]
+        public void QuotesChangedAfterTheRobotsFirstRun_PriceTheHedge_OnQuik()
+        {
+            OnQuik("C7", new[] { "PHOR", "TATN" }, all =>
+            {
+                // лимитный PHOR в лонг 2 лота, рыночный TATN в шорт 1 лот
+                var robot = new BaseRobotModel { Name = "P3", Account = "C7", ClientCode = "C7", Instrument = "PHOR", TypeClassCode = "TQBR", TypeRobot = ConfigTermins.TypeRobotDebug };
+                PairOnQuik(all, robot, CfgBelbeNor.DirectionLong, CfgBelbeNor.DirectionShort, "TATN");
+                robot.IsRun = true;
+                // робот запущен и ставит лимитную заявку по спросу 100
+                QuikDde.Poke(Cfg.DdeChannelCurrentList, new object[] { "TICKER", "CLASSCODE", "PRICE_STEP", "BID", "OFFER" }, new object[] { "PHOR", "TQBR", 1, 100, 105 });
+                WaitFor(() => robot.TradeList.ToArray().Any(t => t.OpenTradeModel.Number != null));
+                var limit = robot.TradeList.Single();
+
+                // QUIK присылает новую строку котировок TATN, затем покупка робота исполнена
+                QuikDde.Poke(Cfg.DdeChannelCurrentList, new object[] { "TICKER", "CLASSCODE", "PRICE_STEP", "BID", "OFFER" }, new object[] { "TATN", "TQBR", 1, 210, 211 });
+                FillOnQuik(limit, 5201, "PHOR", "B", 100, "C7");
+
+                // хедж - по новому спросу 210 минус 2 шага
+                WaitFor(() => robot.TradeList.ToArray().Count(t => t.OpenTradeModel.Number != null) == 2);
+                var hedge = robot.TradeList.Last().OpenTradeModel;
+                Assert.Equal((CfgBelbeNor.Sell, 1.0, 208.0), (hedge.Operation, hedge.Quantity, hedge.Price));
+            });
         }
     }
 }

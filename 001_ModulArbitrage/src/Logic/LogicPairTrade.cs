@@ -274,6 +274,11 @@ namespace ModulArbitrage.Logic
             if (pos.Count == 0)
                 return;
 
+            // Each leg takes the current row of its instrument, as a terminal (QUIK) may put a new
+            // row in place of the old one at each quote.
+            foreach (var model in pos.Concat(posClose))
+                model.FinInfo.Security = GetFinInfoInstrumentFromString(model.Symbol).Security;
+
             // The limit position is refreshed every tick, because the market-leg targets are
             // derived from it.
             pos[0].Pos = GetPositon(pos[0].FinInfo);

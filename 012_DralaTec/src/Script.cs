@@ -1137,9 +1137,9 @@ namespace DralaTec
 
         void UseTimeFromForm(int bar, IPosition pos, string comment)
         {
-            // В окне используемого правила закрытия заявки позиции снимаются по флагам правила, позиция закрывается
+            // Во время закрытия используемой строки с "Закрыть позицию" заявки позиции снимаются по флагам строки, позиция закрывается
             var time = GetTimeBar(bar, false);
-            var rule = TimeRules().FirstOrDefault(t => t.IsClosePoz && IsDayTrade(t, time));
+            var rule = TimeRules().FirstOrDefault(t => t.IsClosePoz && IsDayTrade(t, time, true));
             if (rule != null)
                 KillOrdersAndClose(bar, pos, comment, rule.IsKillOrdersForOpen, rule.IsKillOrdersForClose, rule.IsMarket);
         }
@@ -1951,7 +1951,7 @@ namespace DralaTec
 
         /// <summary>
         /// Разрешена ли торговля на баре bar по настройкам времени робота: время бара попадает в окно
-        /// одного из используемых правил открытия (или таких правил нет) и не попадает в окно правила закрытия
+        /// одного из используемых окон торговли (или таких окон нет) и не попадает во время закрытия позиции
         /// </summary>
         /// <param name="bar">Номер бара</param>
         /// <param name="checkByCandle">Проверять по времени свечи бара, а не по времени сервера</param>
@@ -1960,8 +1960,8 @@ namespace DralaTec
             bool res = false;
             var time = GetTimeBar(bar, checkByCandle);
             var rules = TimeRules().ToList();
-            var open = rules.Where(t => !t.IsClosePoz).ToList();
-            res = (open.Count == 0 || open.Any(t => IsDayTrade(t, time))) && !rules.Any(t => t.IsClosePoz && IsDayTrade(t, time));
+            var open = rules.Where(t => !IsCloseRule(t)).ToList();
+            res = (open.Count == 0 || open.Any(t => IsDayTrade(t, time))) && !rules.Any(t => t.IsClosePoz && IsDayTrade(t, time, true));
 
             return res;
         }
@@ -1972,6 +1972,15 @@ namespace DralaTec
         IEnumerable<TimeOpenPozModel> TimeRules()
         {
             return OrderRobot?.TimeTradeModel?.TimeOpenPozModelslist?.Where(t => t.IsUse) ?? Enumerable.Empty<TimeOpenPozModel>();
+        }
+
+        /// <summary>
+        /// Правило закрытия - строка с действием закрытия (строки закрытия модулей по умолчанию и TimeTradeModel);
+        /// остальные строки - окна торговли, в них "Закрыть позицию" закрывает позицию за TimeBeforeEnd секунд до конца окна
+        /// </summary>
+        static bool IsCloseRule(TimeOpenPozModel timeModel)
+        {
+            return new[] { "Close", CfgBelbeNor.TypeTimeActionClose, CfgBelbeNor.TypeTimeActionKillAndClose }.Contains(timeModel.TypeAction);
         }
 
         /// <summary>
@@ -1989,13 +1998,16 @@ namespace DralaTec
         /// </summary>
         /// <param name="timeModel">Настройки времени</param>
         /// <param name="curDate">Текущая дата</param>
-        bool IsDayTrade(TimeOpenPozModel timeModel, DateTime curDate)
+        /// <param name="isClose">Проверять время закрытия позиции: от начала правила закрытия (от конца окна торговли) за TimeBeforeEnd секунд до конца</param>
+        bool IsDayTrade(TimeOpenPozModel timeModel, DateTime curDate, bool isClose = false)
         {
             bool res = true;
             // День недели отмечен в правиле, время дня - между началом и концом окна (концы включены)
             var days = new[] { timeModel.IsTorgSunday, timeModel.IsTorgMonday, timeModel.IsTorgTuesday, timeModel.IsTorgWednesday,
                 timeModel.IsTorgThursday, timeModel.IsTorgFriday, timeModel.IsTorgSaturday };
-            res = days[(int)curDate.DayOfWeek] && timeModel.TimeStart.TimeOfDay <= curDate.TimeOfDay && curDate.TimeOfDay <= timeModel.TimeEnd.TimeOfDay;
+            var start = !isClose ? timeModel.TimeStart.TimeOfDay
+                : (IsCloseRule(timeModel) ? timeModel.TimeStart : timeModel.TimeEnd).TimeOfDay - TimeSpan.FromSeconds(timeModel.TimeBeforeEnd);
+            res = days[(int)curDate.DayOfWeek] && start <= curDate.TimeOfDay && curDate.TimeOfDay <= timeModel.TimeEnd.TimeOfDay;
 
             return res;
         }

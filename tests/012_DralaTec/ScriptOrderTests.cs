@@ -12,6 +12,7 @@ using DralaTec.Data;
 using DralaTec.Logic;
 using DralaTec.Model;
 using DralaTec.Model.Interfaces;
+using DralaTec.Model.ModelsForRobots;
 using DralaTec.Model.OrderAndStopOrderModels;
 using ModulSolution.Logic;
 using ModulSolution.Model.HistoryTest;
@@ -100,6 +101,45 @@ public class ScriptOrderTests
         script.SendTimePosCloseFromForm(3, "time");
         Assert.Equal(2, sent.Count);
         Assert.Equal("SellAtMarket", sent[1].NameSignalOrCommand);
+    }
+
+    [Fact]
+    public void TradeWindowWithClosePositionAllowsTradingAndClosesBeforeItsEnd()
+    {
+        var robot = new BaseRobotModel { Status = RobotStates.Testing };
+        var rules = robot.TimeTradeModel.TimeOpenPozModelslist;
+        // As the range dialog leaves it: 10:00-18:45 Monday to Friday, "Закрыть позицию" at 18:40 (300 s before the end).
+        rules.Add(new TimeOpenPozModel { IsUse = true, TimeStart = new DateTime(1, 1, 1, 10, 0, 0), TimeEnd = new DateTime(1, 1, 1, 18, 45, 0),
+            IsClosePoz = true, TimeBeforeEnd = 300, TypeActionAfterTimeTrade = TypeActionAfterTimeTrade.OnClosePositionOpenNewPoz,
+            IsTorgMonday = true, IsTorgTuesday = true, IsTorgWednesday = true, IsTorgThursday = true, IsTorgFriday = true });
+        // A module's default close row (014/016), switched on: closes 15 s before 23:45.
+        rules.Add(new TimeOpenPozModel { IsUse = true, IsClosePoz = true, TimeBeforeEnd = 15, TypeAction = CfgBelbeNor.TypeTimeActionClose, IsMarket = true,
+            TimeStart = new DateTime(1, 1, 1, 23, 45, 0), TimeEnd = new DateTime(1, 1, 1, 23, 45, 0), IsTorgFriday = true });
+        // Friday 11:00, 18:42, 20:00, 23:44:50.
+        var candles = new CandlesSeries();
+        foreach (var time in new[] { new DateTime(2024, 3, 1, 11, 0, 0), new DateTime(2024, 3, 1, 18, 42, 0), new DateTime(2024, 3, 1, 20, 0, 0), new DateTime(2024, 3, 1, 23, 44, 50) })
+            candles.Add(new CandleModel { DateTime = time, Open = 100, High = 100, Low = 100, Close = 100 });
+        var sent = new List<InnerClassForTranslateParam>();
+        robot.EventBaseScript.OnSomething += (inn, r) => sent.Add(inn);
+        var script = new ModulScriptModel { RobotModel = robot, Candles = candles };
+
+        Assert.Equal(new[] { true, false, false, false }, Enumerable.Range(0, 4).Select(bar => script.CheckTradeTime(bar)));
+
+        // A position is closed 18:40-18:45 by the window and 23:44:45-23:45 by the close row, not at 11:00 or 20:00.
+        foreach (var bar in new[] { 0, 2 })
+        {
+            script.BuyAtLimit(bar, 100, 1, "enter", null, null, new FinInfoInstrument { Seccode = "SiH4" });
+            var pos = (Position)robot.FinInfoBaseInstruments.Positions.Last();
+            pos.Pos = 1;
+            pos.EntryPrice = 100;
+            pos.EntryIsActive = false;
+            script.SendTimePosCloseFromForm(bar, "time");
+            Assert.Equal("BuyAtLimit", sent.Last().NameSignalOrCommand);
+            script.SendTimePosCloseFromForm(bar + 1, "time");
+            pos.ExitPrice = 100;
+            pos.ExitIsActive = false;
+        }
+        Assert.Equal(new[] { "BuyAtLimit", "SellAtClose", "BuyAtLimit", "SellAtMarket" }, sent.Select(s => s.NameSignalOrCommand));
     }
 
     [Fact]

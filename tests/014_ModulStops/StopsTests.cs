@@ -121,6 +121,37 @@ namespace Tests.ModulStopsTests
         }
 
         [Fact]
+        public void FixedSumStopAndProfit_AreTheSumSharedOverThePositionVolume_FromTheEntry()
+        {
+            var stops = _robot.StopOrdersForRobot;
+            stops.TypeStopLimit = ConfigTermins.LinkedOrder;
+            stops.SlTypeCalculation = stops.LimitTypeCalculation = ConfigTermins.TypeCalculationFixSumm;
+            stops.SlOtstupFromEnterMoney = 6;
+            stops.LimitFromEnterMoney = 10;
+
+            Trade('B', 2);
+
+            Assert.Equal(97, ActiveStops.Single().StopPrice);
+            Assert.Equal(105, _server.GetTableOrders().Single(o => o.Status == ConfigTermins.Active).Price);
+        }
+
+        [Fact]
+        public void StopMovedToBreakeven_StaysThere_WhenThePriceFallsBack()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.StopLimit;
+            _robot.StopOrdersForRobot.SlOtstup = 3;
+            _robot.StopOrdersForRobot.SlBreakeven = 4;
+            _robot.StopOrdersForRobot.SlBreakevenType = CfgBelbeNor.StopsTypePricePoint;
+            _robot.StopOrdersForRobot.SlBreakevenOtstup = 1;
+            Trade('B', 2);
+
+            Quote(104);
+            Quote(103);
+
+            Assert.Equal(101, ActiveStops.Single().StopPrice);
+        }
+
+        [Fact]
         public void ManyLevelMode_PlacesOneStopPerLevel_AtTheLevelOffsetForItsPartOfTheVolume()
         {
             _logic.TypeStopSend.ValueString = CfgModulAutoStop.TypeStopSendManyLevel;

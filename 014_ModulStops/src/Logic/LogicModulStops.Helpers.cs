@@ -58,10 +58,11 @@ namespace ModulStops.Logic
             if (trade == null)
                 return;
 
-            // Направление и цена входа - позиции; безубыток и трейлинг хранятся в сделке
+            // Направление, объем и цена входа - позиции; безубыток и трейлинг хранятся в сделке
             var calc = new TradesOpen
             {
                 Deals = trade.Deals,
+                CountQuantityForMiddlePriceOpen = pos.Pos,
                 IsFirstInitializationDeal = trade.IsFirstInitializationDeal,
                 CloseTrallingProfitTradeModel = trade.CloseTrallingProfitTradeModel
             };
@@ -82,7 +83,6 @@ namespace ModulStops.Logic
             else
                 logic._calcParamStop.CalcPriceStopOrders(logic.RobotModel, calc, (FinInfoInstrument)logic.FinInfo,
                     new InnerClassForTranslateParam { Bar = bar, Pos = pos });
-            trade.CloseStopOrderTradeModel.IsBreakevenActive = calc.CloseStopOrderTradeModel.IsBreakevenActive;
 
             // Сработавший трейлинг ведет стоп, если он ближе к цене
             var stop = calc.CloseStopOrderTradeModel.Price;
@@ -98,6 +98,8 @@ namespace ModulStops.Logic
             if (stop > 0 && trade.CloseStopOrderTradeModel.Status == CfgBelbeNor.Active)
                 logic.KillStopOrderClose(bar, pos, (string)comment);
             logic.SendStandartStopFromForm(bar, pos, (string)comment, profit, stop, 0);
+            // безубыток - в стоп сделки, и новый, выставленный сейчас
+            trade.CloseStopOrderTradeModel.IsBreakevenActive = calc.CloseStopOrderTradeModel.IsBreakevenActive;
         }
 
         /// <summary>

@@ -151,20 +151,41 @@ namespace Tests.ModulStopsTests
             Assert.Equal(101, ActiveStops.Single().StopPrice);
         }
 
-        [Fact]
-        public void ManyLevelMode_PlacesOneStopPerLevel_AtTheLevelOffsetForItsPartOfTheVolume()
+        // Два уровня: 25 % объема со стопом в 3 пункта, 75 % - в 6 пунктов
+        void TwoLevels(double firstLevelProfit)
         {
             _logic.TypeStopSend.ValueString = CfgModulAutoStop.TypeStopSendManyLevel;
             _logic.LevelCount.ValueInt = 2;
             _logic.LevelPartValues.ListDouble.AddRange(new[] { 25d, 75d });
             _logic.LevelSlOtstup.ListDouble.AddRange(new[] { 3d, 6d });
             _logic.LevelSlOtstupType.ListString.AddRange(new[] { CfgBelbeNor.StopsTypePricePoint, CfgBelbeNor.StopsTypePricePoint });
-            _logic.LevelProfitOtstup.ListDouble.AddRange(new[] { 0d, 0d });
+            _logic.LevelProfitOtstup.ListDouble.AddRange(new[] { firstLevelProfit, 0d });
+            _logic.LevelProfitOtstupType.ListString.AddRange(new[] { CfgBelbeNor.StopsTypePricePoint, CfgBelbeNor.StopsTypePricePoint });
+        }
+
+        [Fact]
+        public void ManyLevelMode_PlacesOneStopPerLevel_AtTheLevelOffsetForItsPartOfTheVolume()
+        {
+            TwoLevels(0);
 
             Trade('B', 4);
             Quote(100);
 
             Assert.Equal(new[] { "S 97 1", "S 94 3" }, ActiveStops.Select(s => $"{s.Operation} {s.StopPrice} {s.Quantity}").OrderByDescending(s => s));
+        }
+
+        [Fact]
+        public void ManyLevelMode_StopOfOneLevelFilled_KillsItsProfit_AndLeavesTheOtherLevelsStop()
+        {
+            TwoLevels(5);
+            Trade('B', 4);
+
+            Quote(96);
+            Quote(96);
+
+            Assert.Equal(new[] { "S 94 3" }, ActiveStops.Select(s => $"{s.Operation} {s.StopPrice} {s.Quantity}"));
+            Assert.DoesNotContain(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+            Assert.Equal(3, _server.GetTablePositionShares().Where(p => p.Symbol == "SBER").Sum(p => p.Balance));
         }
 
         [Fact]

@@ -209,6 +209,20 @@ namespace ModulStops.Logic
             RecalculateResultLot();
             if (GetTradesCount(OpenTrades) > 0 && AbsoluteValue(positionVolume - levelVolume) < CfgBelbeNor.MyEpsilon)
                 return;
+            // Объем уменьшил сработавший выход уровня: другой выход этого уровня снимается, уровень убирается, остальные уровни остаются
+            var filled = OpenTrades.FindAll(t => t.CloseStopOrderTradeModel?.Status == ConfigTermins.Performed || t.CloseTradeModel?.Status == ConfigTermins.Performed);
+            if (filled.Count > 0 && positionVolume * levelVolume > 0 && AbsoluteValue(positionVolume) < AbsoluteValue(levelVolume))
+            {
+                foreach (TradesOpen levelTrade in filled)
+                {
+                    CloseOrderWithKill(this, 0, GetPositionTrade(levelTrade), "");
+                    CloseStopOrderWithKill(this, 0, GetPositionTrade(levelTrade), "");
+                    OpenTrades.Remove(levelTrade);
+                    ((FinInfoCollection)GetRobotFinInfoInstruments(GetRobotModel(this))).Positions.Remove(levelTrade.PositionTrade);
+                }
+                levelVolume = positionVolume;
+                return;
+            }
             foreach (TradesOpen levelTrade in OpenTrades)
             {
                 if (levelTrade.PositionTrade?.ExitIsActive != true)

@@ -188,16 +188,10 @@ namespace Tests.ModulStopsTests
             Assert.Equal(3, _server.GetTablePositionShares().Where(p => p.Symbol == "SBER").Sum(p => p.Balance));
         }
 
-        [Fact]
-        public void RobotWithAPositionAndItsStop_ReadBackAtStart_KeepsOneStopThatStillTriggers()
+        // сохранение как в ModStops.Save: без первичных позиций, затем запуск программы с прочитанным роботом
+        void ReadBackAtStart()
         {
-            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
-            _robot.StopOrdersForRobot.LimitPrice = 5;
-            _robot.StopOrdersForRobot.SlOtstup = 3;
-            Trade('B', 2);
-            Assert.Single(ActiveStops);
             var dir = Path.Combine(Path.GetTempPath(), "stops_" + System.Guid.NewGuid().ToString("N"));
-            // сохранение как в ModStops.Save: без первичных позиций, затем запуск программы с прочитанным роботом
             var saved = (BaseRobotModel)ConfigTermins.DeepClone(_robot);
             saved.TradeList.RemoveAll(t => t.IsFirstInitializationDeal);
             new History().SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { saved }, dir, "/Стопы/BaseRobotModel");
@@ -207,6 +201,17 @@ namespace Tests.ModulStopsTests
             modules.AddEvenForModuls(robot, null, new LogicModulStops());
             robot.IsRun = true;
             modules.SetLogRobotOnandOff("STARTROBOT", robot, false);
+        }
+
+        [Fact]
+        public void RobotWithAPositionAndItsStop_ReadBackAtStart_KeepsOneStopThatStillTriggers()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
+            _robot.StopOrdersForRobot.LimitPrice = 5;
+            _robot.StopOrdersForRobot.SlOtstup = 3;
+            Trade('B', 2);
+            Assert.Single(ActiveStops);
+            ReadBackAtStart();
 
             Quote(100);
             Quote(99);
@@ -216,6 +221,23 @@ namespace Tests.ModulStopsTests
 
             Assert.Empty(ActiveStops);
             Assert.DoesNotContain(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+            Assert.Equal(0, _server.GetTablePositionShares().Where(p => p.Symbol == "SBER").Sum(p => p.Balance));
+        }
+
+        [Fact]
+        public void ManyLevelRobot_ReadBackAtStart_KeepsTheLevelStopsWorking_WithoutSecondOnes()
+        {
+            TwoLevels(5);
+            Trade('B', 4);
+            Quote(100);
+            ReadBackAtStart();
+
+            Quote(100);
+            Quote(99);
+            Assert.Equal(new[] { "S 97 1", "S 94 3" }, ActiveStops.Select(s => $"{s.Operation} {s.StopPrice} {s.Quantity}").OrderByDescending(s => s));
+            Assert.Single(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+            Quote(93);
+
             Assert.Equal(0, _server.GetTablePositionShares().Where(p => p.Symbol == "SBER").Sum(p => p.Balance));
         }
 

@@ -93,6 +93,28 @@ namespace ModulStops.Logic
             if (!IsNewPrice(trade.CloseStopOrderTradeModel.Status, trade.CloseStopOrderTradeModel.Price, stop))
                 stop = 0;
 
+            // Выход, который уже работает на бирже для позиции (робот прочитан при запуске), берется в сделку, а не выставляется второй раз
+            var robot = logic.RobotModel;
+            var tables = (TableDataModulModel)GetModulTableData(robot);
+            var lot = Math.Abs(pos.Pos) > CfgBelbeNor.MyEpsilon ? Math.Abs(pos.Pos) : trade.OpenTradeModel.Quantity;
+            var exitSide = pos.IsLong ? CfgBelbeNor.Sell : CfgBelbeNor.Buy;
+            var workingStop = stop > 0 && string.IsNullOrEmpty(trade.CloseStopOrderTradeModel.Status) ? tables.Stops.FirstOrDefault(s => s.Status == CfgBelbeNor.Active
+                && s.Operation == exitSide && s.Symbol == pos.Symbol && s.ClientCode == robot.ClientCode && s.Account == robot.Account && Math.Abs(s.StopPrice - stop) < CfgBelbeNor.MyEpsilon
+                && Math.Abs(s.Quantity - lot) < CfgBelbeNor.MyEpsilon && robot.TradeList.All(t => t.CloseStopOrderTradeModel?.Number != s.Number)) : null;
+            if (workingStop != null)
+            {
+                trade.CloseStopOrderTradeModel = new StopOrderTradeModel { Number = workingStop.Number, Status = workingStop.Status, Seccode = pos.Symbol, Operation = exitSide, Quantity = lot, Price = stop, SignalPrice = stop };
+                stop = 0;
+            }
+            var workingProfit = profit > 0 && string.IsNullOrEmpty(trade.CloseTradeModel.Status) ? tables.Orders.FirstOrDefault(o => o.Status == CfgBelbeNor.Active
+                && o.Operation == exitSide && o.Symbol == pos.Symbol && o.ClientCode == robot.ClientCode && o.Account == robot.Account && Math.Abs(o.Price - profit) < CfgBelbeNor.MyEpsilon
+                && Math.Abs(o.Balance - lot) < CfgBelbeNor.MyEpsilon && robot.TradeList.All(t => t.CloseTradeModel?.Number != o.Number)) : null;
+            if (workingProfit != null)
+            {
+                trade.CloseTradeModel = new OrderTradeModel { Number = workingProfit.Number, Status = workingProfit.Status, Seccode = pos.Symbol, Operation = exitSide, Quantity = lot, Balance = lot, Price = profit, SignalPrice = profit };
+                profit = 0;
+            }
+
             if (profit > 0 && trade.CloseTradeModel.Status == CfgBelbeNor.Active)
                 logic.KillOrderClose(bar, pos, (string)comment);
             if (stop > 0 && trade.CloseStopOrderTradeModel.Status == CfgBelbeNor.Active)

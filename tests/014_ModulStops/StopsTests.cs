@@ -121,19 +121,86 @@ namespace Tests.ModulStopsTests
         }
 
         [Fact]
-        public void ManyLevelMode_PlacesOneStopPerLevel_AtTheLevelOffsetForItsPartOfTheVolume()
+        public void FixedSumStopAndProfit_AreTheSumSharedOverThePositionVolume_FromTheEntry()
+        {
+            var stops = _robot.StopOrdersForRobot;
+            stops.TypeStopLimit = ConfigTermins.LinkedOrder;
+            stops.SlTypeCalculation = stops.LimitTypeCalculation = ConfigTermins.TypeCalculationFixSumm;
+            stops.SlOtstupFromEnterMoney = 6;
+            stops.LimitFromEnterMoney = 10;
+
+            Trade('B', 2);
+
+            Assert.Equal(97, ActiveStops.Single().StopPrice);
+            Assert.Equal(105, _server.GetTableOrders().Single(o => o.Status == ConfigTermins.Active).Price);
+        }
+
+        [Fact]
+        public void StopMovedToBreakeven_StaysThere_WhenThePriceFallsBack()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.StopLimit;
+            _robot.StopOrdersForRobot.SlOtstup = 3;
+            _robot.StopOrdersForRobot.SlBreakeven = 4;
+            _robot.StopOrdersForRobot.SlBreakevenType = CfgBelbeNor.StopsTypePricePoint;
+            _robot.StopOrdersForRobot.SlBreakevenOtstup = 1;
+            Trade('B', 2);
+
+            Quote(104);
+            Quote(103);
+
+            Assert.Equal(101, ActiveStops.Single().StopPrice);
+        }
+
+        // Два уровня: 25 % объема со стопом в 3 пункта, 75 % - в 6 пунктов
+        void TwoLevels(double firstLevelProfit)
         {
             _logic.TypeStopSend.ValueString = CfgModulAutoStop.TypeStopSendManyLevel;
             _logic.LevelCount.ValueInt = 2;
             _logic.LevelPartValues.ListDouble.AddRange(new[] { 25d, 75d });
             _logic.LevelSlOtstup.ListDouble.AddRange(new[] { 3d, 6d });
             _logic.LevelSlOtstupType.ListString.AddRange(new[] { CfgBelbeNor.StopsTypePricePoint, CfgBelbeNor.StopsTypePricePoint });
-            _logic.LevelProfitOtstup.ListDouble.AddRange(new[] { 0d, 0d });
+            _logic.LevelProfitOtstup.ListDouble.AddRange(new[] { firstLevelProfit, 0d });
+            _logic.LevelProfitOtstupType.ListString.AddRange(new[] { CfgBelbeNor.StopsTypePricePoint, CfgBelbeNor.StopsTypePricePoint });
+        }
+
+        [Fact]
+        public void ManyLevelMode_PlacesOneStopPerLevel_AtTheLevelOffsetForItsPartOfTheVolume()
+        {
+            TwoLevels(0);
 
             Trade('B', 4);
             Quote(100);
 
             Assert.Equal(new[] { "S 97 1", "S 94 3" }, ActiveStops.Select(s => $"{s.Operation} {s.StopPrice} {s.Quantity}").OrderByDescending(s => s));
+        }
+
+        [Fact]
+        public void ManyLevelMode_StopOfOneLevelFilled_KillsItsProfit_AndLeavesTheOtherLevelsStop()
+        {
+            TwoLevels(5);
+            Trade('B', 4);
+
+            Quote(96);
+            Quote(96);
+
+            Assert.Equal(new[] { "S 94 3" }, ActiveStops.Select(s => $"{s.Operation} {s.StopPrice} {s.Quantity}"));
+            Assert.DoesNotContain(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+            Assert.Equal(3, _server.GetTablePositionShares().Where(p => p.Symbol == "SBER").Sum(p => p.Balance));
+        }
+
+        // сохранение как в ModStops.Save: без первичных позиций, затем запуск программы с прочитанным роботом
+        void ReadBackAtStart()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "stops_" + System.Guid.NewGuid().ToString("N"));
+            var saved = (BaseRobotModel)ConfigTermins.DeepClone(_robot);
+            saved.TradeList.RemoveAll(t => t.IsFirstInitializationDeal);
+            new History().SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { saved }, dir, "/Стопы/BaseRobotModel");
+            _robot.IsRun = false;
+            var robot = new History().LoadBaseRobotModel(dir, "/Стопы/BaseRobotModel").Single();
+            var modules = new LogicModuls(_all);
+            modules.AddEvenForModuls(robot, null, new LogicModulStops());
+            robot.IsRun = true;
+            modules.SetLogRobotOnandOff("STARTROBOT", robot, false);
         }
 
         [Fact]
@@ -144,17 +211,7 @@ namespace Tests.ModulStopsTests
             _robot.StopOrdersForRobot.SlOtstup = 3;
             Trade('B', 2);
             Assert.Single(ActiveStops);
-            var dir = Path.Combine(Path.GetTempPath(), "stops_" + System.Guid.NewGuid().ToString("N"));
-            // сохранение как в ModStops.Save: без первичных позиций, затем запуск программы с прочитанным роботом
-            var saved = (BaseRobotModel)ConfigTermins.DeepClone(_robot);
-            saved.TradeList.RemoveAll(t => t.IsFirstInitializationDeal);
-            new History().SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { saved }, dir, "/Стопы/BaseRobotModel");
-            _robot.IsRun = false;
-            var robot = new History().LoadBaseRobotModel(dir, "/Стопы/BaseRobotModel").Single();
-            var modules = new LogicModuls(_all);
-            modules.AddEvenForModuls(robot, null, new LogicModulStops());
-            robot.IsRun = true;
-            modules.SetLogRobotOnandOff("STARTROBOT", robot, false);
+            ReadBackAtStart();
 
             Quote(100);
             Quote(99);
@@ -164,6 +221,23 @@ namespace Tests.ModulStopsTests
 
             Assert.Empty(ActiveStops);
             Assert.DoesNotContain(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+            Assert.Equal(0, _server.GetTablePositionShares().Where(p => p.Symbol == "SBER").Sum(p => p.Balance));
+        }
+
+        [Fact]
+        public void ManyLevelRobot_ReadBackAtStart_KeepsTheLevelStopsWorking_WithoutSecondOnes()
+        {
+            TwoLevels(5);
+            Trade('B', 4);
+            Quote(100);
+            ReadBackAtStart();
+
+            Quote(100);
+            Quote(99);
+            Assert.Equal(new[] { "S 97 1", "S 94 3" }, ActiveStops.Select(s => $"{s.Operation} {s.StopPrice} {s.Quantity}").OrderByDescending(s => s));
+            Assert.Single(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+            Quote(93);
+
             Assert.Equal(0, _server.GetTablePositionShares().Where(p => p.Symbol == "SBER").Sum(p => p.Balance));
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using BelbeNor.Models.FileSettingsModel;
@@ -31,5 +32,25 @@ public class CandleFileTests
         // The period field moves the time to the candle's last minute.
         Assert.Equal(new DateTime(2016, 3, 1, 13, 9, 0), candles[1].DateTime);
         Assert.Equal(new[] { 1, 1 }, candles.Select(c => c.Timeframe));
+    }
+
+    [Fact]
+    public void OnARussianSystem_PricesWithAPointOrACommaAreRead()
+    {
+        var path = Path.GetTempFileName();
+        File.WriteAllLines(path, new[] { "SBER;1;2016-03-01 10:00;150.5;151.25;150.1;150.8;1000", "SBER;1;2016-03-01 10:01;150,8;151;150,7;150,9;700" });
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        try
+        {
+            var candles = FileService.ReadFileAscii(path, "", new FormatFileSettingsModel { StayRows = 2, SeparatorField = ";" });
+
+            Assert.Equal(new[] { (150.5, 151.25, 150.1, 150.8), (150.8, 151.0, 150.7, 150.9) }, candles.Select(c => (c.OpenBid, c.MaxBid, c.MinBid, c.CloseBid)));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            File.Delete(path);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using BelbeNor.Models.ConfigStorages;
@@ -16,7 +17,8 @@ namespace BelbeNor.Models.FileSettingsModel
         /// <summary>
         /// Свечи из строк файла с SkipRows по StayRows (пустые строки не считаются); строка
         /// с иным числом полей пропускается. Дата берется по формату format, время сдвигается
-        /// на TimeZone часов.
+        /// на TimeZone часов; дробная часть цен (через точку или запятую) - через десятичный
+        /// разделитель системы.
         /// </summary>
         public static ObservableCollection<CandleModel> ReadFileAscii(string path, string format, FormatFileSettingsModel settings)
         {
@@ -26,7 +28,7 @@ namespace BelbeNor.Models.FileSettingsModel
             for (int i = settings.SkipRows; i < settings.StayRows && i < rows.Count; i++)
             {
                 var fields = rows[i].Split(separator);
-                var candle = CfgStorages.GetRowdata(fields, CfgStorages.DecimalSeaparatorPeriod);
+                var candle = CfgStorages.GetRowdata(fields, CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
                 if (candle == null)
                     continue;
                 candle.DataStringArray = fields;

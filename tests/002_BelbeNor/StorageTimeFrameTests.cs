@@ -81,6 +81,17 @@ public partial class StorageImportTests
     }
 
     [Fact]
+    public void FileOfTheNextDay_AddsItsCandlesToTheInstrumentsStoredOnes_ACandleOfTheSameTimeIsReplaced()
+    {
+        var storages = Start();
+        Import(storages, "d1", ETimeFrame.Min1, "SBER;1;2016-03-01 10:00;150;151;149;150.5;10", "SBER;1;2016-03-01 10:01;150.5;151;150;150.6;10");
+        Import(storages, "d2", ETimeFrame.Min1, "SBER;1;2016-03-01 10:01;150.5;151;150;150.7;10", "SBER;1;2016-03-02 10:00;151;152;150;151.5;20");
+
+        foreach (var start in new[] { storages, Start() })
+            Assert.Equal(new[] { 150.5, 150.7, 151.5 }, start.GetFinInfo(new SymbolDetailModel { Symbol = "SBER" }).Candles.Candles.Select(c => c.Close));
+    }
+
+    [Fact]
     public void WizardFileOfTwoTickers_GivesEachTickerItsOwnSourceAtOnce()
     {
         var storages = Start();

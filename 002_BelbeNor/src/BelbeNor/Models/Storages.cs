@@ -427,15 +427,21 @@ namespace BelbeNor.Models
         /// <summary>
         /// Свечи инструмента таймфрейма period типа type - в файл хранилища (шаг цены, если не задан, -
         /// по знакам цен), затем в источник item и финансовую информацию. Файл - symbol_period_type.dump,
-        /// минутный - symbol_period.dump
+        /// минутный - symbol_period.dump; свечи, уже записанные в файл, остаются в нем, кроме свечей того
+        /// же времени, что у новых
         /// </summary>
         public void SaveCandles(DataSourceItemModel item, string symbol, List<CandleModel> candles, double step, int period, string type)
         {
+            var file = Path.Combine(PathStorage, symbol + "_" + period + (type == CfgBelbeNor.TypeTimeFrameMinutes ? "" : "_" + type) + ".dump");
+            if (File.Exists(file))
+            {
+                var times = new HashSet<DateTime>(candles.Select(c => c.DateTime));
+                candles = new StockReaderWriter(new DataSourceItemModel()).ReadFile(file).Where(c => !times.Contains(c.DateTime)).Concat(candles).OrderBy(c => c.DateTime).ToList();
+            }
             var prices = candles.SelectMany(c => new[] { c.Open, c.High, c.Low, c.Close }).ToList();
             var decimals = Enumerable.Range(0, 9).FirstOrDefault(d => prices.All(p => Math.Abs(p * Math.Pow(10, d) - Math.Round(p * Math.Pow(10, d))) < 1e-6));
             var series = new CandlesSeries();
             candles.ForEach(series.Add);
-            var file = Path.Combine(PathStorage, symbol + "_" + period + (type == CfgBelbeNor.TypeTimeFrameMinutes ? "" : "_" + type) + ".dump");
             Directory.CreateDirectory(PathStorage);
             new StockReaderWriter(new DataSourceItemModel
             {

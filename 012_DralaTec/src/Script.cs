@@ -1121,11 +1121,11 @@ namespace DralaTec
                 if (pos.IsLong) SellAtProfit(bar, pos, profit, comment);
                 else CoverAtProfit(bar, pos, profit, comment);
             }
+            // Стоп - стоп-лимит: его лимитная цена на спред формы дальше цены стопа против позиции (0 - рыночная заявка)
+            var stops = OrderRobot?.StopOrdersForRobot;
             if (stop > 0)
-            {
-                if (pos.IsLong) SellAtStop(bar, pos, stop, comment);
-                else CoverAtStop(bar, pos, stop, comment);
-            }
+                ClosePosition(pos.IsLong ? Cfg.EnumTypeCommand.SellAtStop : Cfg.EnumTypeCommand.CoverAtStop, pos, bar, CfgBelbeNor.EnumTypeOrders.Stop, stop, 0, comment, null,
+                    stopFilled: stops == null || stops.SlSperdIsMarketOrder ? 0 : GetPriceFromForm(stop, (pos.IsLong ? -1 : 1) * stops.SlSpred, stops.SlSpredType));
         }
 
         bool CheckPriceOnStandartStopFromForm(InnerClassForTranslateParam inn)

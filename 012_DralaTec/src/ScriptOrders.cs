@@ -219,7 +219,7 @@ namespace DralaTec
         /// </summary>
         internal void ClosePosition(Cfg.EnumTypeCommand command, IPosition pos, int bar, CfgBelbeNor.EnumTypeOrders typeOrder,
             double price, double lot, string comment, AddInfoToOrder add, string clientCode = null, string account = null,
-            bool isPart = false, InnerClassForTranslateParam tralling = null)
+            bool isPart = false, InnerClassForTranslateParam tralling = null, double stopFilled = 0)
         {
             if (pos == null)
                 return;
@@ -255,6 +255,7 @@ namespace DralaTec
             inn.OrderPrice = typeOrder == CfgBelbeNor.EnumTypeOrders.Stop ? 0 : price;
             inn.SingalOrderPrice = price;
             inn.StopOrderPrice = typeOrder == CfgBelbeNor.EnumTypeOrders.Stop ? price : 0;
+            inn.StopFilled = stopFilled;
 
             var time = ServerTime;
             if (trade != null)

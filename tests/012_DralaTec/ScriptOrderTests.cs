@@ -273,12 +273,14 @@ public class ScriptOrderTests
         }
     }
 
-    static TestConnectorClass RunOnTestConnector(string seccode, Script script, params double[] prices)
+    static TestConnectorClass RunOnTestConnector(string seccode, Script script, params double[] prices) => RunOnTestConnector(seccode, script, new StopOrdersForRobotModel(), prices);
+
+    static TestConnectorClass RunOnTestConnector(string seccode, Script script, StopOrdersForRobotModel stops, params double[] prices)
     {
         var all = new AllTerminals(null);
         var server = (TestConnectorClass)all.AddTerminal(new TerminalRow { TypeTerminal = AbstractTerminal.NameServerTest, AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = "A1", ClientCode = "C1" } } });
         server.Connect();
-        var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = seccode, TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, IsRun = true, ScriptRobot = script };
+        var robot = new BaseRobotModel { Name = "R1", Account = "A1", ClientCode = "C1", Instrument = seccode, TypeClassCode = "TQBR", Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes, IsRun = true, ScriptRobot = script, StopOrdersForRobot = stops };
         new LogicModuls(all).SetLogRobotOnandOff("Робот загружен", robot, false);
         for (var minute = 0; minute < prices.Length; minute++)
             server.AddSecurity(server.GetTableCurrentParam(), new HistoryQuote { Seccode = seccode, ClassCode = "TQBR", LastPrice = prices[minute], TimeLastChange = new DateTime(2024, 1, 1, 10, minute, 0) });
@@ -313,6 +315,30 @@ public class ScriptOrderTests
         // bars 0 and 1: one refused entry each; bar 2: the entry of 1 lot fills
         Assert.Equal(3, script.Sent.Count);
         Assert.Equal(1, server.GetTablePositionShares().Single().Balance);
+    }
+
+    // Buys at market, then sends the form's stops on every bar.
+    class FormStops : Script
+    {
+        public override void Execute()
+        {
+            if (GetPositon().Count == 0)
+                BuyAtMarket(IndexBar, 1, "in");
+            else
+                SendStandartStopFromForm(IndexBar, "SYSTEM1");
+        }
+    }
+
+    [Fact]
+    public void FormStopWithSpread_IsAStopLimitPricedTheSpreadPastTheStop_OnTheTestConnector()
+    {
+        // Stop 10 % below the entry at 100, its limit price 1 % of the stop below it.
+        var stops = new StopOrdersForRobotModel { SlOtstup = 10, SlOtstupType = CfgBelbeNor.StopsTypePricePercent, SlSpred = 1, SlSpredType = CfgBelbeNor.StopsTypePricePercent };
+        // the price falls through the stop to 85: the sell limit at 89.1 waits
+        var server = RunOnTestConnector("FSPRD", new FormStops(), stops, 100, 101, 85);
+
+        Assert.Equal((90.0, 89.1), server.GetTableStopOrders().Select(s => (s.StopPrice, Math.Round(s.Price, 6))).First());
+        Assert.Equal(new[] { 89.1 }, server.GetTableOrders().Where(o => o.Status == CfgBelbeNor.Active).Select(o => Math.Round(o.Price, 6)));
     }
 
     [Fact]

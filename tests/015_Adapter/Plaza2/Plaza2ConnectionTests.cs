@@ -45,13 +45,13 @@ namespace Tests.AdapterTests
             return all;
         }
 
-        // подключенный Plaza2 со счетом робота
-        private static Plaza2 Connected(AllTerminals all, string name, string account)
+        // подключенный Plaza2 со счетами роботов
+        private static Plaza2 Connected(AllTerminals all, string name, params string[] accounts)
         {
             var item = new CgateItem
             {
                 Name = name, TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = Address,
-                AccountsPairs = new ObservableCollection<AccountsPair> { new AccountsPair { Account = account, ClientCode = account } }
+                AccountsPairs = new ObservableCollection<AccountsPair>(accounts.Select(a => new AccountsPair { Account = a, ClientCode = a }))
             };
             var plaza2 = (Plaza2)all.AddTerminal(item);
             Assert.True(all.Connect(item));
@@ -171,6 +171,24 @@ namespace Tests.AdapterTests
             WaitFor(() => trade.ClosePrice == 90000);
             Assert.Equal((91000.0, 90000.0, 0.0), (trade.OpenPrice, trade.ClosePrice, robot.CurPosition));
             otherConnection.Close();
+        }
+
+        [Fact]
+        public void RobotsOfTwoClientsOfTheConnection_TradingWithEachOther_BothGetTheDealAndPosition()
+        {
+            var all = Start();
+            Connected(all, "Plaza10", "PZ10B", "PZ10S");
+            var fin = new FinInfoInstrument { Seccode = "SIU0", ClassCode = ConfigTermins.ClasscodeSpbfut };
+
+            // продавец ждет в книге, покупатель другого клиента той же фирмы его встречает
+            var seller = Robot(all, "PZ10S", out var sellRobot);
+            seller.ShortAtLimit(fin, 1, 90000, 2, "sell");
+            var buyer = Robot(all, "PZ10B", out var buyRobot);
+            buyer.BuyAtLimit(fin, 1, 90000, 2, "buy");
+
+            WaitFor(() => buyRobot.CurPosition == 2 && sellRobot.CurPosition == -2);
+            Assert.Equal((2.0, -2.0), (buyRobot.CurPosition, sellRobot.CurPosition));
+            Assert.Equal(90000.0, sellRobot.TradeList.Single().OpenPrice);
         }
 
         [Fact]

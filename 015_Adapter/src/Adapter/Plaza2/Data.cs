@@ -1564,30 +1564,33 @@ namespace Adapter.Plaza2
         }
 
         /// <summary>
-        /// Своя сделка: своя сторона - та, у которой есть код клиента
+        /// Своя сделка: своя сторона - та, у которой есть код клиента (у сделки двух своих клиентов - обе)
         /// </summary>
         private void AddDeal(Table3FortsFuttradeDealModel row)
         {
             ListTable3FortsFuttradeDealModel.Add(row);
             var number = row.IdDeal.ToString();
             if (DealList.Any(d => d.NumberTrade == number)) return;
-            var isBuy = !string.IsNullOrEmpty(row.CodeBuy);
-            var clientCode = isBuy ? row.CodeBuy : row.CodeSell;
-            DealList.Add(new DealCGateModel
+            var own = !string.IsNullOrEmpty(row.CodeBuy);
+            foreach (var isBuy in own && !string.IsNullOrEmpty(row.CodeSell) ? new[] { true, false } : new[] { own })
             {
-                NumberTrade = number,
-                Order = (isBuy ? row.IdOrdBuy : row.IdOrdSell).ToString(),
-                DateTrade = row.Moment,
-                Symbol = GetSeccodeByIsin(row.IsinId),
-                ClassCode = Adapter.Config.ConfigTermins.ClasscodeSpbfut,
-                Operation = isBuy ? Adapter.Config.ConfigTermins.Buy : Adapter.Config.ConfigTermins.Sell,
-                Account = clientCode,
-                ClientCode = clientCode,
-                Price = row.Price,
-                Quantity = row.Amount,
-                Volume = row.Price * row.Amount,
-                Comment = isBuy ? row.CommentBuy : row.CommentSell
-            });
+                var clientCode = isBuy ? row.CodeBuy : row.CodeSell;
+                DealList.Add(new DealCGateModel
+                {
+                    NumberTrade = number,
+                    Order = (isBuy ? row.IdOrdBuy : row.IdOrdSell).ToString(),
+                    DateTrade = row.Moment,
+                    Symbol = GetSeccodeByIsin(row.IsinId),
+                    ClassCode = Adapter.Config.ConfigTermins.ClasscodeSpbfut,
+                    Operation = isBuy ? Adapter.Config.ConfigTermins.Buy : Adapter.Config.ConfigTermins.Sell,
+                    Account = clientCode,
+                    ClientCode = clientCode,
+                    Price = row.Price,
+                    Quantity = row.Amount,
+                    Volume = row.Price * row.Amount,
+                    Comment = isBuy ? row.CommentBuy : row.CommentSell
+                });
+            }
         }
 
         /// <summary>

@@ -38,6 +38,9 @@ namespace Adapter
             // у каждого подключения QUIK свой терминал: подключается только выбранное
             if (terminal is Quik.QuikClass quik && terminalInfo is QuikItem item)
                 return quik.Connect(item);
+            // у Plaza2 подключается выбранное подключение (поток читает адрес одного)
+            if (terminal is Plaza2.Plaza2 plaza2 && terminalInfo is Plaza2.Model.CgateItem cgate)
+                return plaza2.Connect(cgate);
             return terminal.Connect();
         }
 

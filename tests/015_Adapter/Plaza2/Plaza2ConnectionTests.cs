@@ -192,6 +192,22 @@ namespace Tests.AdapterTests
         }
 
         [Fact]
+        public void ConnectOnTheSecondRow_ConnectsThatRow_NotTheFirst()
+        {
+            var all = Start();
+            CgateItem Row(string name) => new CgateItem { Name = name, TypeTerminal = Plaza2.NamePlaza2, IsUse = true, Path = Address, AccountsPairs = new ObservableCollection<AccountsPair>() };
+            var first = Row("Plaza13");
+            var second = Row("Plaza14");
+            all.AddTerminal(first);
+            all.AddTerminal(second);
+
+            // "Подключить" на второй строке таблицы терминалов
+            Assert.True(all.Connect(second));
+            WaitFor(() => second.IsConnect || first.IsConnect);
+            Assert.Equal((false, true), (first.IsConnect, second.IsConnect));
+        }
+
+        [Fact]
         public void RobotsStopExit_IsNotSentAtMarket_AndItsCancelLeavesTheLimitExitWorking()
         {
             var all = Start();

@@ -24,6 +24,7 @@ namespace Adapter.Plaza2
         private System.Threading.Thread _cGateThreadDeal;
         private System.Threading.Thread _cGateThreadOrdersLog;
         private System.Collections.Generic.List<Adapter.Plaza2.Model.CgateItem> _useCgateItem;
+        private Adapter.Plaza2.Model.CgateItem _selectedItem;
         internal bool CriticalError;
         private bool _isExit;
         private bool _isConnect;
@@ -224,7 +225,7 @@ namespace Adapter.Plaza2
         {
             // Подключения из настроек, которые используются
             this._useCgateItem = this._setting.Users.Concat(this.ListTerminalInfo.OfType<Adapter.Plaza2.Model.CgateItem>())
-                .Where(item => item.IsUse).Distinct().ToList();
+                .Where(item => item.IsUse).Distinct().OrderBy(item => item != this._selectedItem).ToList();
             if (this._useCgateItem.Count == 0)
             {
                 this.TerminalMessage(this, new MessageEventArgs { Message = "Plaza2: нет подключений в настройках" });
@@ -234,6 +235,15 @@ namespace Adapter.Plaza2
             this._cGateThread = new System.Threading.Thread(this.Start) { IsBackground = true, Name = NamePlaza2 };
             this._cGateThread.Start();
             return true;
+        }
+
+        /// <summary>
+        /// Подключение, выбранное в таблице терминалов: поток подключается по его адресу
+        /// </summary>
+        public bool Connect(Adapter.Plaza2.Model.CgateItem item)
+        {
+            this._selectedItem = item;
+            return this.Connect();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -41,6 +41,9 @@ namespace Adapter
             // у Plaza2 подключается выбранное подключение (поток читает адрес одного)
             if (terminal is Plaza2.Plaza2 plaza2 && terminalInfo is Plaza2.Model.CgateItem cgate)
                 return plaza2.Connect(cgate);
+            // у TRANSAQ подключается выбранное подключение (библиотека коннектора держит одно)
+            if (terminal is TransaqConnectorClass transaq && terminalInfo is TrConItem trConItem)
+                return transaq.Connect(trConItem);
             return terminal.Connect();
         }
 

@@ -60,6 +60,21 @@ public class TransaqTests
     }
 
     [Fact]
+    public void ConnectOnTheSecondRow_ConnectsWithThatRowsLogin()
+    {
+        var all = new AllTerminals(null);
+        all.AddTerminal(new TrConItem { Name = "tr1", Login = "user1", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true });
+        var second = new TrConItem { Name = "tr2", Login = "user2", Password = "pass", IP = "127.0.0.1", Port = 3900, IsUse = true };
+        var trCon = (TransaqConnectorClass)all.AddTerminal(second);
+        var server = new ServerReplies { Reply = "<result success=\"true\"/>" };
+        trCon.OConn = server;
+
+        // "Подключить" на второй строке таблицы терминалов
+        Assert.True(all.Connect(second));
+        Assert.Contains("<login>user2</login>", server.Commands.Single());
+    }
+
+    [Fact]
     public void RepliesFillSecuritiesOrdersAndDeals()
     {
         var trCon = Connected(out var messages);

@@ -140,12 +140,23 @@ namespace Adapter.TransaqConnector
         }
 
         /// <summary>
-        /// Подключение по первой настройке коннектора; сервер отвечает о подключении через server_status
+        /// Подключение по настройке, выбранной в таблице терминалов (иначе по первой); сервер отвечает о подключении через server_status
         /// </summary>
         public override bool Connect()
         {
-            var settingTrCon = ListTerminalInfo.OfType<TrConItem>().FirstOrDefault();
+            var settingTrCon = ListTerminalInfo.OfType<TrConItem>().OrderBy(item => item != _selectedItem).FirstOrDefault();
             return settingTrCon != null && Connecting(settingTrCon);
+        }
+
+        TrConItem _selectedItem;
+
+        /// <summary>
+        /// Подключение, выбранное в таблице терминалов
+        /// </summary>
+        public bool Connect(TrConItem item)
+        {
+            _selectedItem = item;
+            return Connect();
         }
 
         /// <summary>

@@ -130,6 +130,9 @@ namespace Adapter.TransaqConnector.Model
                 case "removed":
                 case "expired":
                 case "rejected":
+                case "refused":
+                case "failed":
+                case "disabled":
                     return ConfigTermins.Cancel;
             }
             return ConfigTermins.Active;

@@ -12,13 +12,13 @@ namespace TerminalZenravo.ViewModel.Converter
     public class DdeGlassQuik
     {
         /// <summary>
-        /// Копия стаканов настроек; true - по этим терминалам строит стаканы автогенерация
+        /// Стаканы настроек (в них же добавляет автогенерация); true - по этим терминалам строит стаканы автогенерация
         /// </summary>
         public ObservableCollection<DdeGlass> GetListDdeGlasses(AllTerminals allTerminals, bool isGeneration)
         {
             if (isGeneration)
                 TwcInfo.Terminals = allTerminals;
-            return new ObservableCollection<DdeGlass>(TwcInfo.GetGlasses(allTerminals));
+            return TwcInfo.GetGlasses(allTerminals);
         }
     }
 

@@ -25,8 +25,6 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
             _mainSettingsModel = setting;
             _main = main;
 
-            // The list is built once when the page is created. Links produced by the generate
-            // button do not show here until the page is recreated.
             DtgdDdeGlass.ItemsSource = new DdeGlassQuik().GetListDdeGlasses(allTerminals, true);
 
             LoadSetting();

@@ -137,6 +137,10 @@ namespace TerminalZenravo
             _noticeSender.OnSound += NoticeSender_OnSound;
             _noticeSender.OnMessage += NoticeSender_OnMessage;
             AllTerminal.OnAlertSignals += AllTerminal_OnAlertSignals;
+            // Сообщения терминалов и модулей - в журнал событий, сообщения пользователю - в окно сообщения
+            AllTerminal.OnSomething += EventLogItemCreate;
+            AllTerminal.OnAddWriteToLog += EventLogItemCreate;
+            AllTerminal.OnAddMessage += (message, caption) => Dispatcher.BeginInvoke((Action)(() => MessageBox.Show(message, caption)));
             // Состояние подключений - в таблице терминалов; подключения с автоподключением подключаются
             AllTerminal.OnConnectionChanged += terminal => Dispatcher.BeginInvoke((Action)ToListFromGrid);
             AllTerminal.AutoConnect();

@@ -114,5 +114,21 @@ namespace Tests.TerminalZenravoTests
             Assert.Contains("SMS: ERROR = 1", Assert.Single(_errors.Logs));
             Assert.Empty(sounds);
         }
+
+        [Fact]
+        public void FailedChannelIsWrittenToTheProgramsErrorLog()
+        {
+            // журнал ошибок программы - файл, который задает NLog.config папки программы
+            var program = Path.GetDirectoryName(typeof(NoticeSender).Assembly.Location);
+            LogManager.Configuration = new XmlLoggingConfiguration(Path.Combine(program, "NLog.config"));
+            var log = Path.Combine(program, "Logs", "LogError.txt");
+            var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+            var sender = new NoticeSender(Setting(new SettingNoticesModel { Name = ConfigTermins.NoticeClosePoz, IsByMail = true }, ""));
+
+            sender.Send(ConfigTermins.NoticeClosePoz, new NoticeModel { Symbol = "GAZP" });
+            LogManager.Flush();
+
+            Assert.Contains("Уведомление " + ConfigTermins.NoticeClosePoz + ", почта", File.ReadAllText(log).Substring(before));
+        }
     }
 }

@@ -165,6 +165,10 @@ namespace TerminalZenravo
             var executeModuls = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
             executeModuls.Tick += (s, e) => DataRobotsRobotSolution.ModulsItemList.ToList().ForEach(item => item.Stratetgy?.Raise_Execute());
             executeModuls.Start();
+
+            // Проверка обновлений при запуске, если она включена (настройки, страница «Общие»)
+            if (MainSettings.ComSetting.CheckAutoUpdate)
+                Loaded += (s, e) => CheckUpdate(false);
         }
 
         /// <summary>
@@ -640,17 +644,25 @@ namespace TerminalZenravo
 
         private void MnitUpdate_OnClick(object sender, RoutedEventArgs e)
         {
+            CheckUpdate(true);
+        }
+
+        /// <summary>
+        /// Обновления этой версии - в окне обновления; isMenu - сообщить и о том, что их нет
+        /// </summary>
+        private void CheckUpdate(bool isMenu)
+        {
             try
             {
                 var updates = UpdateLogic.GetAvalibleUpdate(UpdateLogic.GetUpdate(), false);
-                if (updates.Count == 0)
+                if (updates.Count == 0 && isMenu)
                     MessageBox.Show("Обновлений нет", "Обновление");
-                else
+                else if (updates.Count > 0)
                     new UpdateWin(updates) { Owner = this }.ShowDialog();
             }
             catch (Exception ex)
             {
-                ViewErrorDlg(ex.Message, "MainWindow.MnitUpdate_OnClick");
+                ViewErrorDlg(ex.Message, "MainWindow.CheckUpdate");
             }
         }
 

@@ -140,35 +140,37 @@ namespace Tests.ModulRiskManagerTests
             Assert.Contains(_robot.PersonalLogs, l => l.Message == "GAZP" + StyleAndControls.Properties.Resource.LimitifHasBeenExceeded);
         }
 
+        // включенное окно времени робота (все дни недели), заявка счета ждет, шесть проходов логики: статус заявки и состояние робота
+        (string, string) WaitingOrderWithWindow(string typeAction, DateTime start, DateTime end, Action<TimeOpenPozModel> set = null)
+        {
+            var window = new TimeOpenPozModel
+            {
+                IsUse = true, TypeAction = typeAction, TimeStart = start, TimeEnd = end,
+                IsTorgMonday = true, IsTorgTuesday = true, IsTorgWednesday = true, IsTorgThursday = true, IsTorgFriday = true, IsTorgSaturday = true, IsTorgSunday = true
+            };
+            set?.Invoke(window);
+            _robot.TimeTradeModel.TimeOpenPozModelslist.Add(window);
+            var waiting = Order("A1", "SBER", 'B', 2, 60);
+            Run(6);
+            return (_all.Orders.Single(o => o.Number == waiting).Status, Param(LocalData.Off).ValueString);
+        }
+
         [Fact]
         public void TradingOutsideTheAllowedTime_IsBlocked()
         {
             var now = _server.GetServerTime();
-            _robot.TimeTradeModel.TimeOpenPozModelslist.Add(new TimeOpenPozModel
-            {
-                IsUse = true, TypeAction = CfgBelbeNor.TypeTimeActionOpen, TimeStart = now.AddHours(1), TimeEnd = now.AddHours(1).AddMinutes(1),
-                IsTorgMonday = true, IsTorgTuesday = true, IsTorgWednesday = true, IsTorgThursday = true, IsTorgFriday = true, IsTorgSaturday = true, IsTorgSunday = true
-            });
-            var waiting = Order("A1", "SBER", 'B', 2, 60);
-            Run(6);
-            Assert.Equal(ConfigTermins.Cancel, _all.Orders.Single(o => o.Number == waiting).Status);
-            Assert.Equal("TRADE_NOT_ALLOWED", Param(LocalData.Off).ValueString);
+            Assert.Equal((ConfigTermins.Cancel, "TRADE_NOT_ALLOWED"), WaitingOrderWithWindow(CfgBelbeNor.TypeTimeActionOpen, now.AddHours(1), now.AddHours(1).AddMinutes(1)));
         }
 
         [Fact]
         public void WindowMadeInTheTimeDialog_AllowsTradingInsideIt()
         {
             // окно, как его оставляют вкладка времени (новая строка) и окно диапазона, включено в таблице
-            _robot.TimeTradeModel.TimeOpenPozModelslist.Add(new TimeOpenPozModel
+            Assert.Equal((ConfigTermins.Active, ""), WaitingOrderWithWindow(CfgBelbeNor.TypeTimeActionOpen, DateTime.Parse("00:00"), DateTime.Parse("23:59"), window =>
             {
-                TypeAction = CfgBelbeNor.TypeTimeActionOpen, IsUse = true, TimeStart = DateTime.Parse("00:00"), TimeEnd = DateTime.Parse("23:59"),
-                IsTorgMonday = true, IsTorgTuesday = true, IsTorgWednesday = true, IsTorgThursday = true, IsTorgFriday = true, IsTorgSaturday = true, IsTorgSunday = true,
-                IsKillOrdersForClose = true, TypeActionAfterTimeTrade = TypeActionAfterTimeTrade.KillOpenAndCloseOrder
-            });
-            var waiting = Order("A1", "SBER", 'B', 2, 60);
-            Run(6);
-            Assert.Equal(ConfigTermins.Active, _all.Orders.Single(o => o.Number == waiting).Status);
-            Assert.Equal("", Param(LocalData.Off).ValueString);
+                window.IsKillOrdersForClose = true;
+                window.TypeActionAfterTimeTrade = TypeActionAfterTimeTrade.KillOpenAndCloseOrder;
+            }));
         }
 
         // включенное окно закрытия (как окна по умолчанию нового робота) действует в свое время, а не запрещает торговлю весь день
@@ -176,15 +178,7 @@ namespace Tests.ModulRiskManagerTests
         public void CloseWindowSwitchedOn_LeavesTradingAllowedOutsideIt()
         {
             var now = _server.GetServerTime();
-            _robot.TimeTradeModel.TimeOpenPozModelslist.Add(new TimeOpenPozModel
-            {
-                IsUse = true, TypeAction = CfgBelbeNor.TypeTimeActionKillAndClose, TimeStart = now.AddHours(1), TimeEnd = now.AddHours(1).AddMinutes(1),
-                IsTorgMonday = true, IsTorgTuesday = true, IsTorgWednesday = true, IsTorgThursday = true, IsTorgFriday = true, IsTorgSaturday = true, IsTorgSunday = true
-            });
-            var waiting = Order("A1", "SBER", 'B', 2, 60);
-            Run(6);
-            Assert.Equal(ConfigTermins.Active, _all.Orders.Single(o => o.Number == waiting).Status);
-            Assert.Equal("", Param(LocalData.Off).ValueString);
+            Assert.Equal((ConfigTermins.Active, ""), WaitingOrderWithWindow(CfgBelbeNor.TypeTimeActionKillAndClose, now.AddHours(1), now.AddHours(1).AddMinutes(1)));
         }
 
         [Fact]

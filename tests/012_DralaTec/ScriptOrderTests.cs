@@ -81,12 +81,7 @@ public class ScriptOrderTests
             rule.IsTorgMonday = rule.IsTorgTuesday = rule.IsTorgWednesday = rule.IsTorgThursday = rule.IsTorgFriday = true;
         }
         // Friday 9:00, Friday 11:00, Saturday 11:00, Friday 18:10.
-        var candles = new CandlesSeries();
-        foreach (var time in new[] { new DateTime(2024, 3, 1, 9, 0, 0), new DateTime(2024, 3, 1, 11, 0, 0), new DateTime(2024, 3, 2, 11, 0, 0), new DateTime(2024, 3, 8, 18, 10, 0) })
-            candles.Add(new CandleModel { DateTime = time, Open = 100, High = 100, Low = 100, Close = 100 });
-        var sent = new List<InnerClassForTranslateParam>();
-        robot.EventBaseScript.OnSomething += (inn, r) => sent.Add(inn);
-        var script = new ModulScriptModel { RobotModel = robot, Candles = candles };
+        var script = TimedScript(robot, out var sent, new DateTime(2024, 3, 1, 9, 0, 0), new DateTime(2024, 3, 1, 11, 0, 0), new DateTime(2024, 3, 2, 11, 0, 0), new DateTime(2024, 3, 8, 18, 10, 0));
 
         Assert.Equal(new[] { false, true, false, false }, Enumerable.Range(0, 4).Select(bar => script.CheckTradeTime(bar)));
 
@@ -103,6 +98,17 @@ public class ScriptOrderTests
         Assert.Equal("SellAtMarket", sent[1].NameSignalOrCommand);
     }
 
+    // Script of a robot in test on candles of these times (price 100); the commands it sends go to sent.
+    private static ModulScriptModel TimedScript(BaseRobotModel robot, out List<InnerClassForTranslateParam> sent, params DateTime[] times)
+    {
+        var candles = new CandlesSeries();
+        foreach (var time in times)
+            candles.Add(new CandleModel { DateTime = time, Open = 100, High = 100, Low = 100, Close = 100 });
+        var commands = sent = new List<InnerClassForTranslateParam>();
+        robot.EventBaseScript.OnSomething += (inn, r) => commands.Add(inn);
+        return new ModulScriptModel { RobotModel = robot, Candles = candles };
+    }
+
     [Fact]
     public void TradeWindowWithClosePositionAllowsTradingAndClosesBeforeItsEnd()
     {
@@ -116,12 +122,7 @@ public class ScriptOrderTests
         rules.Add(new TimeOpenPozModel { IsUse = true, IsClosePoz = true, TimeBeforeEnd = 15, TypeAction = CfgBelbeNor.TypeTimeActionClose, IsMarket = true,
             TimeStart = new DateTime(1, 1, 1, 23, 45, 0), TimeEnd = new DateTime(1, 1, 1, 23, 45, 0), IsTorgFriday = true });
         // Friday 11:00, 18:42, 20:00, 23:44:50.
-        var candles = new CandlesSeries();
-        foreach (var time in new[] { new DateTime(2024, 3, 1, 11, 0, 0), new DateTime(2024, 3, 1, 18, 42, 0), new DateTime(2024, 3, 1, 20, 0, 0), new DateTime(2024, 3, 1, 23, 44, 50) })
-            candles.Add(new CandleModel { DateTime = time, Open = 100, High = 100, Low = 100, Close = 100 });
-        var sent = new List<InnerClassForTranslateParam>();
-        robot.EventBaseScript.OnSomething += (inn, r) => sent.Add(inn);
-        var script = new ModulScriptModel { RobotModel = robot, Candles = candles };
+        var script = TimedScript(robot, out var sent, new DateTime(2024, 3, 1, 11, 0, 0), new DateTime(2024, 3, 1, 18, 42, 0), new DateTime(2024, 3, 1, 20, 0, 0), new DateTime(2024, 3, 1, 23, 44, 50));
 
         Assert.Equal(new[] { true, false, false, false }, Enumerable.Range(0, 4).Select(bar => script.CheckTradeTime(bar)));
 

@@ -58,14 +58,20 @@ namespace Tests.ModulStopsTests
             }, null);
         }
 
+        // связанные стоп (3 пункта от входа) и тейк-профит (5 пунктов)
+        void StopAndTakeProfit()
+        {
+            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
+            _robot.StopOrdersForRobot.LimitPrice = 5;
+            _robot.StopOrdersForRobot.SlOtstup = 3;
+        }
+
         StopOrder[] ActiveStops => _server.GetTableStopOrders().OfType<StopOrder>().Where(s => s.Status == ConfigTermins.Active).ToArray();
 
         [Fact]
         public void PositionOfTheAccount_GetsStopAndTakeProfit_AtTheConfiguredDistance()
         {
-            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
-            _robot.StopOrdersForRobot.LimitPrice = 5;
-            _robot.StopOrdersForRobot.SlOtstup = 3;
+            StopAndTakeProfit();
 
             Trade('B', 2);
 
@@ -93,9 +99,7 @@ namespace Tests.ModulStopsTests
         [Fact]
         public void StopOfTheAccountPosition_Triggers_AndClosesThePositionOnce()
         {
-            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
-            _robot.StopOrdersForRobot.LimitPrice = 5;
-            _robot.StopOrdersForRobot.SlOtstup = 3;
+            StopAndTakeProfit();
             Trade('B', 2);
 
             Quote(96);
@@ -107,9 +111,7 @@ namespace Tests.ModulStopsTests
         [Fact]
         public void ClosedPosition_RemovesItsStops()
         {
-            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
-            _robot.StopOrdersForRobot.LimitPrice = 5;
-            _robot.StopOrdersForRobot.SlOtstup = 3;
+            StopAndTakeProfit();
             Trade('B', 2);
 
             Trade('S', 2);
@@ -206,9 +208,7 @@ namespace Tests.ModulStopsTests
         [Fact]
         public void RobotWithAPositionAndItsStop_ReadBackAtStart_KeepsOneStopThatStillTriggers()
         {
-            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
-            _robot.StopOrdersForRobot.LimitPrice = 5;
-            _robot.StopOrdersForRobot.SlOtstup = 3;
+            StopAndTakeProfit();
             Trade('B', 2);
             Assert.Single(ActiveStops);
             ReadBackAtStart();
@@ -244,9 +244,7 @@ namespace Tests.ModulStopsTests
         [Fact]
         public void FreshPosition_GetsItsOwnStop_AndTheStopOfAnotherInstrumentOnTheAccountStaysWorking()
         {
-            _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.LinkedOrder;
-            _robot.StopOrdersForRobot.LimitPrice = 5;
-            _robot.StopOrdersForRobot.SlOtstup = 3;
+            StopAndTakeProfit();
             // LKOH 2 of the same account, protected by its own stop S 2
             _server.TransactionOrder(new ParamOfTransactionModel
             {

@@ -168,7 +168,8 @@ namespace Tests.AdapterTests
             var trade = robot.TradeList.Single();
             WaitFor(() => trade.OpenPrice == 91000);
             script.SellAtProfit(2, pos, 90000, "exit");
-            WaitFor(() => trade.ClosePrice == 90000);
+            // цену выхода и позицию робота одно обновление ставит по очереди
+            WaitFor(() => trade.ClosePrice == 90000 && robot.CurPosition == 0);
             Assert.Equal((91000.0, 90000.0, 0.0), (trade.OpenPrice, trade.ClosePrice, robot.CurPosition));
             otherConnection.Close();
         }

@@ -255,8 +255,10 @@ namespace Adapter
         /// </summary>
         public void UpdateRobot(BaseRobotModel brm)
         {
-            if (!_robots.Contains(brm))
-                _robots.Add(brm);
+            // список роботов пополняет поток заявки и читает поток коннектора
+            lock (_robots)
+                if (!_robots.Contains(brm))
+                    _robots.Add(brm);
             var terminal = GetTerminal(brm);
             if (terminal == null) return;
             lock (brm)
@@ -269,7 +271,10 @@ namespace Adapter
 
         private void UpdateRobots(AbstractTerminal terminal)
         {
-            foreach (var brm in _robots.Where(r => GetTerminal(r) == terminal).ToList())
+            List<BaseRobotModel> robots;
+            lock (_robots)
+                robots = _robots.Where(r => GetTerminal(r) == terminal).ToList();
+            foreach (var brm in robots)
                 UpdateRobot(brm);
         }
 

@@ -42,9 +42,9 @@ namespace InfoStructure.Service
     public static class CollectionsForChoose
     {
         /// <summary>
-        /// Коды классов, по которым фильтруются инструменты
+        /// Коды классов, по которым фильтруются инструменты, каждый по разу
         /// </summary>
-        public static List<string> ClassCodeForCombox { get; } = new List<string>();
+        public static HashSet<string> ClassCodeForCombox { get; } = new HashSet<string>();
     }
 }
 

@@ -24,6 +24,11 @@ namespace BelbeNor.Models.View
         /// instruments are added or removed.
         /// </summary>
         private Storages _storages;
+
+        /// <summary>
+        /// Class code of each shown instrument string, recorded where the string is joined.
+        /// </summary>
+        private readonly Dictionary<string, string> _classCodes = new Dictionary<string, string>();
         #endregion
 
         #region Constructors
@@ -43,6 +48,7 @@ namespace BelbeNor.Models.View
             foreach (IDSCommon instrmntAdd in _storages.Portfolio.SecureInstruments)
             {
                 LbxInsntrumentAdd.Items.Add(instrmntAdd.ClassCode + "" + instrmntAdd.SecCode);
+                _classCodes[instrmntAdd.ClassCode + instrmntAdd.SecCode] = instrmntAdd.ClassCode;
             }
 
 
@@ -64,6 +70,8 @@ namespace BelbeNor.Models.View
             // available list simply stays empty.
             try
             {
+                foreach (var security in terminal.AllSecurities)
+                    _classCodes[security.ClassCode + security.SecureCode] = security.ClassCode;
                 // Only codes not already in the portfolio list are offered, so an instrument never
                 // appears in both lists at once.
                 foreach (var elemindex in terminal.ArrayCodeInstruments.Where(elemindex => !LbxInsntrumentAdd.Items.Contains(elemindex)).ToList())
@@ -121,8 +129,8 @@ namespace BelbeNor.Models.View
         }
 
         /// <summary>
-        /// Splits each added string at character 4: "TQBRSBER" gives ClassCode "TQBR" and SecCode
-        /// "SBER". Entries already in the portfolio, by IDSCommon equality, are not added twice.
+        /// Splits each added string after its class code: "SPBFUTRIZ5" gives ClassCode "SPBFUT" and
+        /// SecCode "RIZ5". Entries already in the portfolio, by IDSCommon equality, are not added twice.
         /// </summary>
         public void AddInstruments()
         {
@@ -130,8 +138,8 @@ namespace BelbeNor.Models.View
             {
                 IDSCommon instrmnt = new IDSCommon
                 {
-                    SecCode = elemindex.ToString().Substring(4),
-                    ClassCode = elemindex.ToString().Substring(0, 4)
+                    SecCode = elemindex.ToString().Substring(ClassCodeOf(elemindex).Length),
+                    ClassCode = ClassCodeOf(elemindex)
                 };
                 if (!_storages.Portfolio.SecureInstruments.Contains(instrmnt))
                     _storages.Portfolio.SecureInstruments.Add(instrmnt);
@@ -172,10 +180,9 @@ namespace BelbeNor.Models.View
                 if (!LbxInitialInstrumtns.Items.IsEmpty)
                     LbxInitialInstrumtns.SelectedIndex = 0;
             }
-            // Drops the class code of the first added instrument (its first 4 characters) from the
-            // class filter.
+            // Drops the class code of the first added instrument from the class filter.
             if (LbxInsntrumentAdd.Items.Count > 0)
-                CmbxClassCode.Items.Remove(LbxInsntrumentAdd.Items[0].ToString().Substring(0, 4));
+                CmbxClassCode.Items.Remove(ClassCodeOf(LbxInsntrumentAdd.Items[0]));
         }
 
 
@@ -195,20 +202,20 @@ namespace BelbeNor.Models.View
                     LbxInitialInstrumtns.SelectedIndex = 0;
             }
             if (LbxInsntrumentAdd.Items.Count > 0)
-                CmbxClassCode.Items.Remove(LbxInsntrumentAdd.Items[0].ToString().Substring(0, 4));
+                CmbxClassCode.Items.Remove(ClassCodeOf(LbxInsntrumentAdd.Items[0]));
         }
 
         /// <summary>
         /// Removes the selected added instruments from the portfolio at once, rebuilding each
-        /// IDSCommon from the displayed string with the same 4-character split used when adding.
+        /// IDSCommon from the displayed string with the same split used when adding.
         /// </summary>
         private void DelInstruments()
         {
             foreach (IDSCommon instrmnt in LbxInsntrumentAdd.SelectedItems.Cast<object>().Select(elemindex => new IDSCommon
             {
                 Info = elemindex.ToString(),
-                SecCode = elemindex.ToString().Substring(4),
-                ClassCode = elemindex.ToString().Substring(0, 4)
+                SecCode = elemindex.ToString().Substring(ClassCodeOf(elemindex).Length),
+                ClassCode = ClassCodeOf(elemindex)
             }))
             {
                 if (_storages.Portfolio.SecureInstruments.Contains(instrmnt))
@@ -231,11 +238,11 @@ namespace BelbeNor.Models.View
 
             // When the item's class matches the chosen filter it only goes back to the available
             // list; otherwise its class code is first registered in the filter.
-            if (CmbxClassCode.SelectedItem != null && LbxInsntrumentAdd.Items[LbxInsntrumentAdd.SelectedIndex].ToString().Substring(0,4) == CmbxClassCode.SelectedItem.ToString())
+            if (CmbxClassCode.SelectedItem != null && ClassCodeOf(LbxInsntrumentAdd.Items[LbxInsntrumentAdd.SelectedIndex]) == CmbxClassCode.SelectedItem.ToString())
                 LbxInitialInstrumtns.Items.Add(LbxInsntrumentAdd.SelectedItem);
             else
             {
-                AddToLbxInititalInstruments(LbxInsntrumentAdd.SelectedItem.ToString().Substring(0, 4));
+                AddToLbxInititalInstruments(ClassCodeOf(LbxInsntrumentAdd.SelectedItem));
                 LbxInitialInstrumtns.Items.Add(LbxInsntrumentAdd.SelectedItem);
             }
             // Moves the selection in the available list one step down.
@@ -258,8 +265,8 @@ namespace BelbeNor.Models.View
             if (LbxInsntrumentAdd.SelectedItem == null)
                 return;
 
-            if (!LbxInitialInstrumtns.Items.Contains(LbxInsntrumentAdd.SelectedItem.ToString().Substring(0, 4)))
-                AddToLbxInititalInstruments(LbxInsntrumentAdd.SelectedItem.ToString().Substring(0, 4));
+            if (!LbxInitialInstrumtns.Items.Contains(ClassCodeOf(LbxInsntrumentAdd.SelectedItem)))
+                AddToLbxInititalInstruments(ClassCodeOf(LbxInsntrumentAdd.SelectedItem));
             
             LbxInitialInstrumtns.Items.Add(LbxInsntrumentAdd.SelectedItem);
             if (LbxInitialInstrumtns.Items.Contains(LbxInsntrumentAdd.SelectedItem))
@@ -280,11 +287,11 @@ namespace BelbeNor.Models.View
             // them return to the available list.
             while (LbxInsntrumentAdd.Items.Count > 0)
             {
-                if (CmbxClassCode.SelectedItem != null && LbxInsntrumentAdd.Items[0].ToString().Substring(0, 4) == CmbxClassCode.SelectedItem.ToString())
+                if (CmbxClassCode.SelectedItem != null && ClassCodeOf(LbxInsntrumentAdd.Items[0]) == CmbxClassCode.SelectedItem.ToString())
                     LbxInitialInstrumtns.Items.Add(LbxInsntrumentAdd.Items[0]);
                 else
                 {
-                    AddToLbxInititalInstruments(LbxInsntrumentAdd.Items[0].ToString().Substring(0, 4));
+                    AddToLbxInititalInstruments(ClassCodeOf(LbxInsntrumentAdd.Items[0]));
                     LbxInitialInstrumtns.Items.Add(LbxInsntrumentAdd.Items[0]);
                 }
                 LbxInsntrumentAdd.Items.RemoveAt(0);
@@ -292,9 +299,9 @@ namespace BelbeNor.Models.View
         }
 
         /// <summary>
-        /// Only the listed class codes are registered; any other code is ignored. Each call appends
-        /// to the shared CollectionsForChoose.ClassCodeForCombox and rebuilds the combo box from
-        /// it, so the box always mirrors that collection.
+        /// Only the listed class codes are registered; any other code is ignored. Each call adds
+        /// the code once to the shared CollectionsForChoose.ClassCodeForCombox and rebuilds the
+        /// combo box from it, so the box always mirrors that collection.
         /// </summary>
         private void AddToLbxInititalInstruments(string classCode)
         {
@@ -360,6 +367,14 @@ namespace BelbeNor.Models.View
         }
 
         /// <summary>
+        /// Class code with which the shown instrument string was joined.
+        /// </summary>
+        private string ClassCodeOf(object code)
+        {
+            return _classCodes[code.ToString()];
+        }
+
+        /// <summary>
         /// Sets the available list to start with the first instrument of the chosen class.
         /// </summary>
         private void CmbxClassCode_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -369,11 +384,11 @@ namespace BelbeNor.Models.View
             if (CmbxClassCode.SelectedItem == null)
                 return;
             // Nothing to do when the list already begins with the chosen class.
-            if (CmbxClassCode.SelectedItem.ToString().Substring(0) == LbxInitialInstrumtns.Items[0].ToString().Substring(0, 4))
+            if (CmbxClassCode.SelectedItem.ToString().Substring(0) == ClassCodeOf(LbxInitialInstrumtns.Items[0]))
                 return;
             // Rotates the list by moving the head to the tail, so the cyclic order of instruments
             // is kept and the chosen class comes first.
-            while (LbxInitialInstrumtns.Items[0].ToString().Substring(0, 4) != CmbxClassCode.SelectedItem.ToString().Substring(0))
+            while (ClassCodeOf(LbxInitialInstrumtns.Items[0]) != CmbxClassCode.SelectedItem.ToString().Substring(0))
             {
                 LbxInitialInstrumtns.Items.Add(LbxInitialInstrumtns.Items[0]);
                 LbxInitialInstrumtns.Items.RemoveAt(0);

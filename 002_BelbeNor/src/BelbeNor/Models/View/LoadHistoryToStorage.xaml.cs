@@ -237,7 +237,7 @@ namespace BelbeNor.Models.View
                 if (scenaries == null)
                     return;
                 // ToArray snapshots the matches so the list can be modified inside the loop.
-                var itemsRemove = _storages.Storage.DataSourceItems.Where(it => it.Scenaries.NumberScenries == scenaries.NumberScenries).ToArray();
+                var itemsRemove = _storages.Storage.DataSourceItems.Where(it => it.Scenaries != null && it.Scenaries.NumberScenries == scenaries.NumberScenries).ToArray();
                 foreach (var it in itemsRemove)
                 {
                     _storages.RemoveHistoryStorage(_storages.Storage.Name, it.Link, it.Category, it.TimeFrame);

@@ -127,6 +127,21 @@ namespace Tests.ModulEldaTroTests
             Assert.StartsWith(CfgModulEldaTro.CopyOrderMaster, copy.Comment);
         }
 
+        // рыночная заявка мастера (цена 0) по акции без ценовых лимитов: лимитная копия от последней цены со сдвигом, и она исполняется
+        [Theory]
+        [InlineData('B', 101.0, 2.0)]
+        [InlineData('S', 97.0, -2.0)]
+        public void CopyOpen_MasterMarketOrder_WithoutPriceLimits_IsCopiedFromTheLastPrice(char operation, double price, double position)
+        {
+            CopyRobot(CfgModulEldaTro.CopyOpen, ConfigTermins.OrderLimit, "SBER [TQBR]", "SBER [TQBR]", CfgModulEldaTro.TypeVolumeContract, 2, CfgModulEldaTro.TypeCodirectionalTrue, 2);
+
+            Order("C1", "SBER", operation, 5);
+            Quote("SBER", 99, 101, 1);
+
+            var copy = OrdersOf("C2").Single();
+            Assert.Equal(new object[] { operation == 'B' ? ConfigTermins.Buy : ConfigTermins.Sell, price, position }, new object[] { copy.Operation, copy.Price, Position("C2", "SBER") });
+        }
+
         [Fact]
         public void CopyOpen_MasterCancelsItsOrder_TheSubOrderIsCancelledToo()
         {

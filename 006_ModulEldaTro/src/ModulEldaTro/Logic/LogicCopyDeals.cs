@@ -264,7 +264,8 @@ namespace ModulEldaTro.Logic
 
                 // When the master price is zero or sits at a price limit of the sub instrument,
                 // the limit price is the master instrument's upper limit for buys or lower limit
-                // for sells. Otherwise it is 0, and crypto instruments also get 0 in this method.
+                // for sells. Without that limit it is the last price shifted by slippage, as below;
+                // crypto instruments get 0 in this method.
                 if (Math.Abs(order.Price) < double.Epsilon
                     || Math.Abs(order.Price - subSecurity.MaxPrice) < double.Epsilon
                     || Math.Abs(order.Price - subSecurity.MinPrice) < double.Epsilon)
@@ -274,6 +275,8 @@ namespace ModulEldaTro.Logic
                     {
                         if (masterSecurity.MaxPrice > 0 && !masterSecurity.IsCrypto)
                             limitPrice = masterSecurity.MaxPrice;
+                        else if (!masterSecurity.IsCrypto)
+                            limitPrice = price + SlippageList.ListInt[index] * masterSecurity.MinStep;
 
                         orderActive.OrdersSubAccount = BuyAtLimit(
                             new FinInfoInstrument { Seccode = subSymbol, ClassCode = subClassCode }, 0, limitPrice, volume,
@@ -285,6 +288,8 @@ namespace ModulEldaTro.Logic
                     {
                         if (masterSecurity.MinPrice > 0 && !masterSecurity.IsCrypto)
                             limitPrice = masterSecurity.MinPrice;
+                        else if (!masterSecurity.IsCrypto)
+                            limitPrice = price - SlippageList.ListInt[index] * masterSecurity.MinStep;
 
                         orderActive.OrdersSubAccount = ShortAtLimit(
                             new FinInfoInstrument { Seccode = subSymbol, ClassCode = subClassCode }, 0, limitPrice, volume,

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.Linq;
 using Adapter;
 using Adapter.Config;
@@ -31,9 +30,7 @@ namespace Tests.ModulEldaTroTests
             Assert.True(_all.Connect(item));
         }
 
-        string Send(string client, string code, char side, double price, int qty) => _trCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
-            "<command id=\"neworder\"><security><board>TQBR</board><seccode>{3}</seccode></security><client>{4}</client>" +
-            "<price>{0}</price><quantity>{1}</quantity><buysell>{2}</buysell></command>", price, qty, side, code, client));
+        string Send(string client, string code, char side, double price, int qty) => TxmlConnectorStandIn.NewOrder(_trCon, "TQBR", code, client, side, price, qty);
 
         void Cancel(string reply) => _trCon.OConn.SendCommand("<command id='cancelorder'><transactionid>" + System.Xml.Linq.XElement.Parse(reply).Attribute("transactionid").Value + "</transactionid></command>");
 

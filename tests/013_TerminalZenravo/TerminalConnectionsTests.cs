@@ -95,10 +95,10 @@ namespace Tests.TerminalZenravoTests
             var trPos = trScript.BuyAtLimit(gazp, 1, 160, 5, "enter");
             var trTrade = trRobot.TradeList.Single();
             Assert.Equal((ConfigTermins.Active, 0.0), (trTrade.StatusOpen, trRobot.CurPosition));
-            trCon.OConn.SendCommand("<command id=\"neworder\"><security><board>TQBR</board><seccode>GAZP</seccode></security><client>OTHER</client><price>159</price><quantity>5</quantity><buysell>S</buysell></command>");
+            TxmlConnectorStandIn.NewOrder(trCon, "TQBR", "GAZP", "OTHER", 'S', 159, 5);
             Assert.Equal((ConfigTermins.Performed, 5.0, 160.0), (trTrade.StatusOpen, trRobot.CurPosition, trTrade.OpenPrice));
             trScript.SellAtProfit(2, trPos, 161, "exit");
-            trCon.OConn.SendCommand("<command id=\"neworder\"><security><board>TQBR</board><seccode>GAZP</seccode></security><client>OTHER</client><price>161</price><quantity>5</quantity><buysell>B</buysell></command>");
+            TxmlConnectorStandIn.NewOrder(trCon, "TQBR", "GAZP", "OTHER", 'B', 161, 5);
             Assert.Equal((ConfigTermins.Performed, 0.0, 161.0), (trTrade.StatusClose, trRobot.CurPosition, trTrade.ClosePrice));
 
             // Plaza2: заявки робота и другого участника встречаются на бирже за роутером CGate

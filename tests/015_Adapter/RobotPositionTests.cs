@@ -130,9 +130,7 @@ namespace Tests.AdapterTests
                 Other(Limit, 'B', Offer, 3);
             }
 
-            void Other(string symbol, char side, double price, int qty) => TrCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
-                "<command id=\"neworder\"><security><board>{0}</board><seccode>{1}</seccode></security><client>OTHER</client>" +
-                "<price>{2}</price><quantity>{3}</quantity><buysell>{4}</buysell></command>", ClassCode, symbol, price, qty, side));
+            void Other(string symbol, char side, double price, int qty) => TxmlConnectorStandIn.NewOrder(TrCon, ClassCode, symbol, "OTHER", side, price, qty);
         }
 
         // Plaza2: другой участник торгует через свое подключение к роутеру CGate

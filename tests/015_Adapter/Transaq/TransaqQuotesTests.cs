@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.Linq;
 using Adapter;
 using Adapter.Config;
@@ -60,9 +59,7 @@ public class TransaqQuotesTests
         logic.ConditionLimCloseList.ListString = new List<string>();
         new LogicModuls(all).AddEvenForModuls(robot, null, logic);
         // другой клиент ставит заявки в книгу сервера; инструменты сервер сообщает сам
-        void Other(char side, double price, string code = Limit, int qty = 1) => trCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
-            "<command id=\"neworder\"><security><board>{0}</board><seccode>{1}</seccode></security><client>OTHER</client>" +
-            "<price>{2}</price><quantity>{4}</quantity><buysell>{3}</buysell></command>", Board, code, price, side, qty));
+        void Other(char side, double price, string code = Limit, int qty = 1) => TxmlConnectorStandIn.NewOrder(trCon, Board, code, "OTHER", side, price, qty);
         IOrders[] Mine(string code = Limit) => trCon.GetTableOrders().Where(o => o.ClientCode == "C1" && o.Symbol == code).ToArray();
 
         // робот запущен, когда сервер сообщил оба инструмента
@@ -112,8 +109,7 @@ public class TransaqQuotesTests
             Timeframe = 1, TypeTimeframe = CfgBelbeNor.TypeTimeFrameMinutes
         };
         new LogicModuls(all).AddEvenForModuls(robot, null, new DralaTec.ModulScriptModel());
-        void Other(char side) => trCon.OConn.SendCommand("<command id=\"neworder\"><security><board>" + Board + "</board><seccode>" + Code +
-            "</seccode></security><client>OTHER</client><price>100</price><quantity>1</quantity><buysell>" + side + "</buysell></command>");
+        void Other(char side) => TxmlConnectorStandIn.NewOrder(trCon, Board, Code, "OTHER", side, 100, 1);
         Other('S');
         WaitFor(() => trCon.GetSecurity(Code, Board) != null);
         robot.IsRun = true;

@@ -199,9 +199,7 @@ public class TransaqTests
         Assert.True(all.Connect(item));
         var script = TerminalTestHelpers.Robot(all, account, out var robot);
         script.Service = new DralaTec.Logic.ServicePropertiesModel { IsRealAction = true };
-        return (all, trCon, script, robot, (code, side, price, qty) => trCon.OConn.SendCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture,
-            "<command id=\"neworder\"><security><board>TQBR</board><seccode>{3}</seccode></security><client>OTHER</client>" +
-            "<price>{0}</price><quantity>{1}</quantity><buysell>{2}</buysell></command>", price, qty, side, code)));
+        return (all, trCon, script, robot, (code, side, price, qty) => TxmlConnectorStandIn.NewOrder(trCon, "TQBR", code, "OTHER", side, price, qty));
     }
 
     // позиция 2 @100, купленная у другого клиента

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Builds the native stand-in stubs/txmlconnector for the test run next to the loaded Adapter.dll,
@@ -25,5 +26,15 @@ internal static class TxmlConnectorStandIn
             gcc.WaitForExit();
         }
         _built = true;
+    }
+
+    /// <summary>
+    /// An order of another client (client) sent to the stand-in's server through the connector's library; the server's reply.
+    /// </summary>
+    public static string NewOrder(Adapter.TransaqConnector.TransaqConnectorClass trCon, string board, string code, string client, char side, double price, int qty)
+    {
+        return trCon.OConn.SendCommand(string.Format(CultureInfo.InvariantCulture,
+            "<command id=\"neworder\"><security><board>{0}</board><seccode>{1}</seccode></security><client>{2}</client>" +
+            "<price>{3}</price><quantity>{4}</quantity><buysell>{5}</buysell></command>", board, code, client, price, qty, side));
     }
 }

@@ -51,7 +51,7 @@ internal class XmlHistory {
             }
             return returned_list;
         } catch (Exception) {
-            return new ObservableCollection<BaseRobotModel>();
+            throw;
         }
     }
 
@@ -75,6 +75,7 @@ internal class XmlHistory {
                 xs.Serialize(sw, list);
             }
         } catch {
+            throw;
         }
     }
 

@@ -135,7 +135,8 @@ namespace ModulArbitrage.Logic
 
                             // After an entry is placed, skipping the rest of the loop body keeps
                             // the top-up branch from sending a second order in the same pass.
-                            continue;
+                            if (el.Pos.Count == 0)
+                                continue;
                         }
                     }
 
@@ -173,10 +174,10 @@ namespace ModulArbitrage.Logic
                         // DirectionShort
                         if (el.Dir == BelbeNor.Config.CfgBelbeNor.DirectionShort)
                         {
-                            // The short entry limit is also priced above the offer, the same side
-                            // as the long entry.
+                            // The short entry limit is priced below the bid, the mirror of the
+                            // long entry.
                             if (SlippageMarketOrder.ValueInt != 0)
-                                ShortAtLimit(0, el.FinInfo.Security.Offer + SlippageMarketOrder.ValueInt * el.FinInfo.Security.MinStep, el.CurOpenPosMarket, "ArbiEnter2", ClientCodeMarket.ValueString, AccountMarket.ValueString, el.FinInfo, true);
+                                ShortAtLimit(0, el.FinInfo.Security.Bid - SlippageMarketOrder.ValueInt * el.FinInfo.Security.MinStep, el.CurOpenPosMarket, "ArbiEnter2", ClientCodeMarket.ValueString, AccountMarket.ValueString, el.FinInfo, true);
                             else
                                 ShortAtMarket(0, el.CurOpenPosMarket, "ArbiEnter2", ClientCodeMarket.ValueString, AccountMarket.ValueString, el.FinInfo, true);
                         }
@@ -229,10 +230,10 @@ namespace ModulArbitrage.Logic
 
                         if (el.Dir == BelbeNor.Config.CfgBelbeNor.DirectionShort)
                         {
-                            // The cover limit is priced below the bid, the same formula as the
+                            // The cover limit is priced above the offer, the mirror of the
                             // long exit.
                             if (SlippageMarketOrder.ValueInt != 0)
-                                CoverAtProfit(0, el.Pos[0], el.FinInfo.Security.Bid - SlippageMarketOrder.ValueInt * el.FinInfo.Security.MinStep, "ArbiExit2", el.CurClosePosMarket, true);
+                                CoverAtProfit(0, el.Pos[0], el.FinInfo.Security.Offer + SlippageMarketOrder.ValueInt * el.FinInfo.Security.MinStep, "ArbiExit2", el.CurClosePosMarket, true);
                             else
                                 CoverAtMarket(0, el.Pos[0], "ArbiExit2", el.CurClosePosMarket, true);
                         }

@@ -44,8 +44,7 @@ namespace RobotStorage
             }
 
             // Folders are created before the key check, so a caller with the wrong key still gets
-            // them made; it then gets null, unlike the empty collection returned on a missing file
-            // or read error.
+            // them made; it then gets null, unlike the empty collection returned on a missing file.
             if ((string)source != (string)ComparisonValue)
             {
                 return null;
@@ -77,7 +76,7 @@ namespace RobotStorage
             }
             catch (System.Exception)
             {
-                return new ObservableCollection<BaseRobotModel>();
+                throw;
             }
         }
 
@@ -110,7 +109,7 @@ namespace RobotStorage
             try
             {
                 // selectedMethod must be a List<BaseRobotModel> at run time; any other type makes
-                // Serialize throw, which the empty catch hides.
+                // Serialize throw, and the failure is shown below.
                 var xmlSerial = new XmlSerializer(typeof(List<BaseRobotModel>));
                 // StreamWriter overwrites any existing file with the same name.
                 var sw = new StreamWriter(_systemFolder + (string)fileName);
@@ -119,9 +118,21 @@ namespace RobotStorage
                     xmlSerial.Serialize(sw, selectedMethod);
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                // Shown rather than thrown: the window's handlers and the module's save at exit
+                // do not catch it.
+                ShowSaveError(ex);
             }
+        }
+
+        /// <summary>
+        ///     Сообщение об ошибке сохранения
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ShowSaveError(System.Exception ex)
+        {
+            System.Windows.MessageBox.Show("Не удается сохранить роботов: " + ex.Message);
         }
 #endregion метод для старого метода Strategy
     }

@@ -41,7 +41,7 @@ namespace ModulArbitrage.UserControl.Arbitrage
             List<string> clCode = new List<string>();
             List<string> symbol = new List<string>();
             List<string> dir = new List<string>();
-            List<int> qty = new List<int>();
+            List<double> qty = new List<double>();
             List<int> slid = new List<int>();
             List<double> timePrice = new List<double>();
             List<string> tag = new List<string>();
@@ -71,7 +71,7 @@ namespace ModulArbitrage.UserControl.Arbitrage
                 }
                 else if (paramOpt.NameParam == "InstrumentQtyP")
                 {
-                    qty = paramOpt.ListInt;
+                    qty = paramOpt.ListDouble;
                 }
                 else if (paramOpt.NameParam == "InstrumentSlippageP")
                 {

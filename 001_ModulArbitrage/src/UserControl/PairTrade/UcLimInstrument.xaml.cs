@@ -263,6 +263,7 @@ namespace ModulArbitrage.UserControl.PairTrade
             if (comboBox != null)
             {
                 IList<string> secCodeList = _MyTerminal.GetSeccodeList(comboBox.SelectedItem.ToString());
+                if (secCodeList == null) return;
                 CmbxSymbol.ItemsSource = secCodeList.OrderBy(p => p);
                 CmbxSymbol.SelectedIndex = 0;
             }

@@ -162,24 +162,28 @@ namespace ModulArbitrage.UserControl
 				switch (i.NameParam)
 				{
 					case "Инструмент лимитного ордера":
-						// SelectedItem is null when the list is empty, and ToString then throws;
-						// the same holds for every combo box read here.
-						i.ValueString = CmbxSymbolLimitOrder.SelectedItem.ToString();
+						// SelectedItem is null when the list is empty; the stored value is then kept,
+						// here and for every combo box read below.
+						if (CmbxSymbolLimitOrder.SelectedItem != null)
+							i.ValueString = CmbxSymbolLimitOrder.SelectedItem.ToString();
 						break;
 
 					case "Класс кода лимитного ордера":
 						// Also mirrors the class code into entry 0 of the loaded robot, which the
 						// load step reads as the limit class code.
-						i.ValueString = _robot.ParamOptimizationsRobot[0].ValueString = CmbxClassCodeLimOrder.SelectedItem.ToString();
+						if (CmbxClassCodeLimOrder.SelectedItem != null)
+							i.ValueString = _robot.ParamOptimizationsRobot[0].ValueString = CmbxClassCodeLimOrder.SelectedItem.ToString();
 						break;
 
 					case "Класс кода рыночного ордера":
 						// Mirrors the market class code into entry 1 of the loaded robot.
-						i.ValueString = _robot.ParamOptimizationsRobot[1].ValueString = CmbxClassCodeMarketOrder.SelectedItem.ToString();
+						if (CmbxClassCodeMarketOrder.SelectedItem != null)
+							i.ValueString = _robot.ParamOptimizationsRobot[1].ValueString = CmbxClassCodeMarketOrder.SelectedItem.ToString();
 						break;
 
 					case "Инструмент рыночного ордера":
-						i.ValueString = CmbxSymbolMarketOrder.SelectedItem.ToString();
+						if (CmbxSymbolMarketOrder.SelectedItem != null)
+							i.ValueString = CmbxSymbolMarketOrder.SelectedItem.ToString();
 						break;
 
 					case "Время выставления лимитного ордера в открытие":
@@ -221,7 +225,8 @@ namespace ModulArbitrage.UserControl
 						break;
 
 					case "SymbolMarketOrder":
-						i.ValueString = CmbxSymbolMarketOrder.SelectedItem.ToString();
+						if (CmbxSymbolMarketOrder.SelectedItem != null)
+							i.ValueString = CmbxSymbolMarketOrder.SelectedItem.ToString();
 						break;
 				}
 			}

@@ -103,15 +103,25 @@ namespace ModulArbitrage.View.Arbitrage
             // dialog stays open.
             if ((this.CmbxSymbol.SelectedItem != null) && (!string.IsNullOrEmpty(this.CmbxSymbol.SelectedItem.ToString())))
             {
+                int qty;
+                double timeCheckPrice;
+                int slippage;
+                if (!int.TryParse(this.TxbxQty.Text, out qty)
+                    || !double.TryParse(this.TxbxCheckPrice.Text, out timeCheckPrice)
+                    || !int.TryParse(this.TxbxLimitDevation.Text, out slippage))
+                {
+                    return;
+                }
+
                 this.instrArbeModel.Group = this.CmbxGroup.SelectedItem.ToString();
                 this.instrArbeModel.Market = this.CmbxClassCode.SelectedItem.ToString();
                 // Market and ClassCode are both set to the same selected class code.
                 this.instrArbeModel.ClassCode = this.CmbxClassCode.SelectedItem.ToString();
                 this.instrArbeModel.Symbol = this.CmbxSymbol.SelectedItem.ToString();
                 this.instrArbeModel.Dir = this.CmbxDirection.SelectedItem.ToString();
-                this.instrArbeModel.Qty = Convert.ToInt32(this.TxbxQty.Text);
-                this.instrArbeModel.TimeCheckPrice = Convert.ToDouble(this.TxbxCheckPrice.Text);
-                this.instrArbeModel.Slippage = Convert.ToInt32(this.TxbxLimitDevation.Text);
+                this.instrArbeModel.Qty = qty;
+                this.instrArbeModel.TimeCheckPrice = timeCheckPrice;
+                this.instrArbeModel.Slippage = slippage;
                 this.instrArbeModel.Tag = this.TxbxTagForFormul.Text;
 
                 // Only this path returns true to the caller. Cancel closes without setting

@@ -89,6 +89,19 @@ namespace ModulArbitrage.View.Arbitrage
             // _clientCode and _account.
             CmbxTypeClientCode.SelectedIndex = 0;
 
+            foreach (var item in CmbxTypeClientCode.Items)
+            {
+                ParseClientCode(item.ToString());
+                if (_clientCode == _robot.ClientCode && _account == (_robot.Account ?? ""))
+                {
+                    CmbxTypeClientCode.SelectedItem = item;
+                    break;
+                }
+            }
+
+            if (CmbxTypeClientCode.SelectedItem != null)
+                ParseClientCode(CmbxTypeClientCode.SelectedItem.ToString());
+
             CmbxTypeMarketClientCode.ItemsSource = _terminals.GetClienCodes();
             CmbxTypeMarketClientCode.SelectedIndex = 0;
 
@@ -104,8 +117,8 @@ namespace ModulArbitrage.View.Arbitrage
                     account = param.ValueString;
             }
 
-            var marketClientCode = clientCode != account
-                ? clientCode + "\"  Версия:" + account + "-"
+            var marketClientCode = clientCode != account && !String.IsNullOrEmpty(account)
+                ? clientCode + " МатЕзито-" + account
                 : clientCode;
 
             if (clientCode != null && CmbxTypeMarketClientCode.Items.Contains(marketClientCode))
@@ -301,62 +314,8 @@ namespace ModulArbitrage.View.Arbitrage
                         param.ValueString = ClientCodeMM;
                 }
 
-                //Если сменились инструмент, код клиента или счёт, то очищаем данные робота
-                if (CmbxTypeInstrument.SelectedValue.ToString() != _robot.Instrument ||
-                    _clientCode != _robot.ClientCode ||
-                    _account != _robot.Account)
-                {
-                    _robot.TradeList.Clear();
-                    _robot.PersonalLogs.Clear();
-                    _robot.StatisticRobot.TradeDealsList.Clear();
-                    _robot.FinInfoBaseInstruments.Positions.Clear();
-
-                    // Subscribers are notified with the now-empty trade list so their views drop
-                    // the old trades.
-                    _robot.Raise_AddTradesOpen(_robot.TradeList);
-                    _robot.CurPosition = 0;
-
-                    //Формируем лог
-                    var personLog = new PersonalLog();
-                    personLog.ClientCode = _robot.ClientCode;
-                    personLog.DateTimeMessage = _terminals.TimeServer;
-                    personLog.NameStatetgy = _robot.NameScript;
-                    personLog.NameRobot = _robot.Name;
-                    // The personal log was just cleared, so this number normally starts again at
-                    // 1.
-                    personLog.NumberMessage = _robot.PersonalLogs.Count + 1;
-
-                    var msg = string.Concat("Изменены параметры робота. Было: ", _robot.ClientCode, "; ", _robot.Instrument,
-                        ". Стало: ", CmbxTypeClientCode.SelectedValue, "; ", CmbxTypeInstrument.SelectedValue, ".");
-                    personLog.Message = msg;
-                    _robot.PersonalLogs.Insert(0, personLog);
-
-                    personLog = new PersonalLog();
-                    personLog.ClientCode = _robot.ClientCode;
-                    personLog.DateTimeMessage = _terminals.TimeServer;
-                    personLog.NameStatetgy = _robot.NameScript;
-                    personLog.NameRobot = _robot.Name;
-                    // The common log is not cleared, so its numbering continues after the existing
-                    // entries.
-                    personLog.NumberMessage = _robot.CommonLogs.Count + 1;
-                    personLog.Message = msg;
-                    _robot.CommonLogs.Insert(0, personLog);
-
-                    // The cached counters must follow the cleared lists, or displays bound to them
-                    // keep the old totals.
-                    _robot.CountCommonLogs = _robot.CommonLogs.Count;
-                    _robot.CountPersonalLogs = _robot.PersonalLogs.Count;
-                    _robot.CountTradeList = _robot.TradeList.Count;
-                    _robot.CountDeals = _robot.StatisticRobot.TradeDealsList.Count;
-
-                    _robot.Raise_OnAddPersonalLog(personLog);
-                    _robot.Raise_AddCommonLog(personLog);
-
-                    _terminals.Raise_AddWriteToLog(msg);
-                }
-
-                // Validation of the timeframe happens after the data clearing above. A rejected
-                // timeframe therefore still leaves the trades and logs cleared.
+                // Validation of the timeframe happens before the data clearing below. A rejected
+                // timeframe therefore leaves the trades and logs intact.
                 if (Convert.ToInt32(TxbxTimeframe.Text) == 0)
                 {
                     new DialogMessage("Таймфрейм не может быть равен нулю.", "Внимание!");
@@ -439,6 +398,60 @@ namespace ModulArbitrage.View.Arbitrage
                             "Внимание!");
                         return;
                     }
+                }
+
+                //Если сменились инструмент, код клиента или счёт, то очищаем данные робота
+                if (CmbxTypeInstrument.SelectedValue.ToString() != _robot.Instrument ||
+                    _clientCode != _robot.ClientCode ||
+                    _account != _robot.Account)
+                {
+                    _robot.TradeList.Clear();
+                    _robot.PersonalLogs.Clear();
+                    _robot.StatisticRobot.TradeDealsList.Clear();
+                    _robot.FinInfoBaseInstruments.Positions.Clear();
+
+                    // Subscribers are notified with the now-empty trade list so their views drop
+                    // the old trades.
+                    _robot.Raise_AddTradesOpen(_robot.TradeList);
+                    _robot.CurPosition = 0;
+
+                    //Формируем лог
+                    var personLog = new PersonalLog();
+                    personLog.ClientCode = _robot.ClientCode;
+                    personLog.DateTimeMessage = _terminals.TimeServer;
+                    personLog.NameStatetgy = _robot.NameScript;
+                    personLog.NameRobot = _robot.Name;
+                    // The personal log was just cleared, so this number normally starts again at
+                    // 1.
+                    personLog.NumberMessage = _robot.PersonalLogs.Count + 1;
+
+                    var msg = string.Concat("Изменены параметры робота. Было: ", _robot.ClientCode, "; ", _robot.Instrument,
+                        ". Стало: ", CmbxTypeClientCode.SelectedValue, "; ", CmbxTypeInstrument.SelectedValue, ".");
+                    personLog.Message = msg;
+                    _robot.PersonalLogs.Insert(0, personLog);
+
+                    personLog = new PersonalLog();
+                    personLog.ClientCode = _robot.ClientCode;
+                    personLog.DateTimeMessage = _terminals.TimeServer;
+                    personLog.NameStatetgy = _robot.NameScript;
+                    personLog.NameRobot = _robot.Name;
+                    // The common log is not cleared, so its numbering continues after the existing
+                    // entries.
+                    personLog.NumberMessage = _robot.CommonLogs.Count + 1;
+                    personLog.Message = msg;
+                    _robot.CommonLogs.Insert(0, personLog);
+
+                    // The cached counters must follow the cleared lists, or displays bound to them
+                    // keep the old totals.
+                    _robot.CountCommonLogs = _robot.CommonLogs.Count;
+                    _robot.CountPersonalLogs = _robot.PersonalLogs.Count;
+                    _robot.CountTradeList = _robot.TradeList.Count;
+                    _robot.CountDeals = _robot.StatisticRobot.TradeDealsList.Count;
+
+                    _robot.Raise_OnAddPersonalLog(personLog);
+                    _robot.Raise_AddCommonLog(personLog);
+
+                    _terminals.Raise_AddWriteToLog(msg);
                 }
 
                 _robot.ClientCode = _clientCode;
@@ -628,7 +641,7 @@ namespace ModulArbitrage.View.Arbitrage
         private void ParseClientCode(string text)
         {
             // This uses the same format as in ButtonAccept_Click. Without the marker, _account
-            // keeps its previous value.
+            // is empty.
             if (text.Contains("МатЕзито"))
             {
                 var part = text.Split(' ')[1];
@@ -638,6 +651,7 @@ namespace ModulArbitrage.View.Arbitrage
             else
             {
                 _clientCode = text;
+                _account = "";
             }
         }
 

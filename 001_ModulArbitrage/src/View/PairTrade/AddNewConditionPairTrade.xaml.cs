@@ -109,8 +109,15 @@ namespace ModulArbitrage.View.PairTrade
                 return;
             }
 
+            double value;
+            if (!double.TryParse(TxbxValue.Text, out value))
+            {
+                new DialogMessage("Некорректное значение", "Введите числовое значение!");
+                return;
+            }
+
             _model.Condition = (string)CmbxCondition.SelectedItem;
-            _model.Value = Convert.ToDouble(TxbxValue.Text);
+            _model.Value = value;
             // Setting DialogResult closes a dialog opened with ShowDialog; Cancel leaves it unset,
             // so the caller sees false.
             DialogResult = true;

@@ -105,12 +105,17 @@ namespace ModulArbitrage.View.PairTrade
             // Without a selected symbol nothing is saved and the dialog stays open.
             if (CmbxSymbol.SelectedItem != null && !string.IsNullOrEmpty(CmbxSymbol.SelectedItem.ToString()))
             {
+                int qty, slippage;
+                if (!int.TryParse(TxbxQty.Text, out qty) || !int.TryParse(TxbxLimitDevation.Text, out slippage))
+                {
+                    return;
+                }
                 _model.Market = CmbxClassCode.SelectedItem.ToString();
                 _model.ClassCode = CmbxClassCode.SelectedItem.ToString();
                 _model.Symbol = CmbxSymbol.SelectedItem.ToString();
                 _model.Dir = CmbxDirection.SelectedItem.ToString();
-                _model.Qty = Convert.ToInt32(TxbxQty.Text); 
-                _model.Slippage = Convert.ToInt32(TxbxLimitDevation.Text);
+                _model.Qty = qty;
+                _model.Slippage = slippage;
                 // Lets ShowDialog return true, so the caller can tell a save from a cancel.
                 DialogResult = true;
                 Close();

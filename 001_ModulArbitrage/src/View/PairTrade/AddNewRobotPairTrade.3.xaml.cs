@@ -24,9 +24,8 @@ namespace ModulArbitrage.View.PairTrade
     {
         /// <summary>
         /// Copies the form onto the robot after validation. Returns true when a check fails and the
-        /// window should stay open, false when everything was applied. An early return can still
-        /// leave changes on the robot: the instrument, limit and account parameters are saved
-        /// before the timeframe checks run.
+        /// window should stay open, false when everything was applied. The timeframe checks run
+        /// before any change is made to the robot.
         /// </summary>
         private bool ApplyRobotSettings(BaseRobotModel robot)
         {
@@ -42,6 +41,82 @@ namespace ModulArbitrage.View.PairTrade
                 new DialogMessage(StringLookup.ResourceStrings.GetString(3500), StringLookup.ResourceStrings.GetString(3624));
                 return true;
             }
+
+            #region проверка таймфрейма
+
+            // A value that converts to 0 is rejected here, before any type-specific checks run.
+            int timeframe = ConvertToInt(GetTextBoxText(TxbxTimeframe));
+
+            if (timeframe == 0)
+            {
+                new DialogMessage(StringLookup.ResourceStrings.GetString(4344), StringLookup.ResourceStrings.GetString(3624));
+                return true;
+            }
+
+            string typeTimeframe = GetSelectedItem(CmbxTypeTimeframe).ToString();
+
+            // Without compression, only native timeframes are accepted. Ticks, days, weeks and
+            // months must be 1, and seconds are always rejected.
+            if (IsStringNotEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameNotUse)
+                && !ConvertToBool(ChbxIsCompress.IsChecked))
+            {
+                if ((StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameTicks) && timeframe != 1)
+                    || (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameDays) && timeframe != 1)
+                    || (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameWeek) && timeframe != 1)
+                    || (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameMonth) && timeframe != 1)
+                    || StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameSeconds))
+                {
+                    new DialogMessage(StringLookup.ResourceStrings.GetString(4426), StringLookup.ResourceStrings.GetString(3624));
+                    return true;
+                }
+
+                // Minutes are limited to these native periods. For example, 45 would be rejected
+                // here, but it could pass with compression from 15.
+                if (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameMinutes)
+                    && timeframe != 1 && timeframe != 5 && timeframe != 10 && timeframe != 15
+                    && timeframe != 30 && timeframe != 60 && timeframe != 120 && timeframe != 240)
+                {
+                    new DialogMessage(StringLookup.ResourceStrings.GetString(4426), StringLookup.ResourceStrings.GetString(3624));
+                    return true;
+                }
+            }
+
+            // When compression is on, a source of 1 tick is rejected.
+            if (ConvertToBool(ChbxIsCompress.IsChecked)
+                && StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameTicks)
+                && timeframe == 1)
+            {
+                new DialogMessage(StringLookup.ResourceStrings.GetString(4648), StringLookup.ResourceStrings.GetString(3624));
+                return true;
+            }
+
+            // Compressing a series into the same type and period as its source is rejected.
+            if (ConvertToBool(ChbxIsCompress.IsChecked)
+                && StringsEqual(typeTimeframe, GetSelectedItem(CmbxTypeTimeframeCompress).ToString())
+                && timeframe == ConvertObjectToInt(GetSelectedItem(CmbxTimeframeCompress)))
+            {
+                new DialogMessage(StringLookup.ResourceStrings.GetString(4874), StringLookup.ResourceStrings.GetString(3624));
+                return true;
+            }
+
+            if (IsStringNotEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameNotUse)
+                && ConvertToBool(ChbxIsCompress.IsChecked))
+            {
+                // The target timeframe must be an exact multiple of the source period. For
+                // example, 60 % 15 = 0 passes, while 50 % 15 = 5 fails, though this is enforced
+                // only for minutes. A compress source that converts to 0 leaves the whole
+                // timeframe as the remainder.
+                int compressFrom = ConvertObjectToInt(GetSelectedItem(CmbxTimeframeCompress));
+                int remainder = compressFrom == 0 ? timeframe : timeframe % compressFrom;
+
+                if (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameMinutes) && remainder > 0)
+                {
+                    new DialogMessage(StringLookup.ResourceStrings.GetString(5144), StringLookup.ResourceStrings.GetString(3624));
+                    return true;
+                }
+            }
+
+            #endregion
 
             #region проверка изменения инструментов и направлений
 
@@ -236,81 +311,6 @@ namespace ModulArbitrage.View.PairTrade
                 RaiseAddPersonalLog(robot, personalLog);
                 RaiseAddCommonLog(robot, personalLog);
                 RaiseAddWriteToLog(terminals, message);
-            }
-
-            #endregion
-
-            #region проверка таймфрейма
-
-            // A value that converts to 0 is rejected here, before any type-specific checks run.
-            int timeframe = ConvertToInt(GetTextBoxText(TxbxTimeframe));
-
-            if (timeframe == 0)
-            {
-                new DialogMessage(StringLookup.ResourceStrings.GetString(4344), StringLookup.ResourceStrings.GetString(3624));
-                return true;
-            }
-
-            string typeTimeframe = GetSelectedItem(CmbxTypeTimeframe).ToString();
-
-            // Without compression, only native timeframes are accepted. Ticks, days, weeks and
-            // months must be 1, and seconds are always rejected.
-            if (IsStringNotEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameNotUse)
-                && !ConvertToBool(ChbxIsCompress.IsChecked))
-            {
-                if ((StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameTicks) && timeframe != 1)
-                    || (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameDays) && timeframe != 1)
-                    || (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameWeek) && timeframe != 1)
-                    || (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameMonth) && timeframe != 1)
-                    || StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameSeconds))
-                {
-                    new DialogMessage(StringLookup.ResourceStrings.GetString(4426), StringLookup.ResourceStrings.GetString(3624));
-                    return true;
-                }
-
-                // Minutes are limited to these native periods. For example, 45 would be rejected
-                // here, but it could pass with compression from 15.
-                if (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameMinutes)
-                    && timeframe != 1 && timeframe != 5 && timeframe != 10 && timeframe != 15
-                    && timeframe != 30 && timeframe != 60 && timeframe != 120 && timeframe != 240)
-                {
-                    new DialogMessage(StringLookup.ResourceStrings.GetString(4426), StringLookup.ResourceStrings.GetString(3624));
-                    return true;
-                }
-            }
-
-            // When compression is on, a source of 1 tick is rejected.
-            if (ConvertToBool(ChbxIsCompress.IsChecked)
-                && StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameTicks)
-                && timeframe == 1)
-            {
-                new DialogMessage(StringLookup.ResourceStrings.GetString(4648), StringLookup.ResourceStrings.GetString(3624));
-                return true;
-            }
-
-            // Compressing a series into the same type and period as its source is rejected.
-            if (ConvertToBool(ChbxIsCompress.IsChecked)
-                && StringsEqual(typeTimeframe, GetSelectedItem(CmbxTypeTimeframeCompress).ToString())
-                && timeframe == ConvertObjectToInt(GetSelectedItem(CmbxTimeframeCompress)))
-            {
-                new DialogMessage(StringLookup.ResourceStrings.GetString(4874), StringLookup.ResourceStrings.GetString(3624));
-                return true;
-            }
-
-            if (IsStringNotEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameNotUse)
-                && ConvertToBool(ChbxIsCompress.IsChecked))
-            {
-                // The target timeframe must be an exact multiple of the source period. For
-                // example, 60 % 15 = 0 passes, while 50 % 15 = 5 fails, though this is enforced
-                // only for minutes. A compress source that converts to 0 would throw a
-                // divide-by-zero here.
-                int remainder = timeframe % ConvertObjectToInt(GetSelectedItem(CmbxTimeframeCompress));
-
-                if (StringsEqual(typeTimeframe, CfgBelbeNor.TypeTimeFrameMinutes) && remainder > 0)
-                {
-                    new DialogMessage(StringLookup.ResourceStrings.GetString(5144), StringLookup.ResourceStrings.GetString(3624));
-                    return true;
-                }
             }
 
             #endregion

@@ -271,9 +271,9 @@ namespace BelbeNor.Models.ConfigStorages
 
             if (separaotr.ToString().Contains(FieldSeaparatorPeriodAndComma.ToString()))
             {
-                // Any choice containing ",." gives the second character of that pair, '.', instead
-                // of the leading ','.
-                return FieldSeaparatorPeriodAndComma.ToString()[1];
+                // Any choice containing ",." gives the semicolon that the period-and-comma entry
+                // stands for.
+                return ';';
             }
 
             // Single-character choices map to themselves. An empty string throws here because
@@ -285,6 +285,10 @@ namespace BelbeNor.Models.ConfigStorages
         {
             // The listed cases map those exact strings to a separator or to an empty string. Any
             // other choice, including ".", "," and " ", is returned unchanged.
+            if (separaotr.ToString() == DecimalSeaparatorNone.ToString())
+            {
+                return "";
+            }
             switch (separaotr.ToString())
             {
                 case "ъ":
@@ -345,11 +349,12 @@ namespace BelbeNor.Models.ConfigStorages
 
         public static DateTime GetDateAndTime(object stringDateWithTime, object format)
         {
-            // The case label has no quote marks, so only that exact text parses. Any other format
+            // The case labels accept this format with or without quote marks. Any other format
             // falls through to DateTime.Now.
             switch (format.ToString())
             {
                 case "yyyymmdd HH:mm":
+                case "yyyymmdd HH':'mm":
                     // Text shorter than 13 characters is read as a date only, set to midnight.
                     // Characters 0-3 are the year, 4-5 the month and 6-7 the day.
                     if (stringDateWithTime.ToString().Length < 13)

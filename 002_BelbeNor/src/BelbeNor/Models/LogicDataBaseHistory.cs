@@ -531,9 +531,9 @@ namespace BelbeNor.Models
             {
                 conSql.Open();
                 var orderLogForSelectedSecIdCount =
-                    conSql.ExecuteScalar<int>(
-                        "SELECT COUNT(*) FROM Table14FortsOrdlogOrdersLogModel WHERE (@StartTime <= sys_time AND sys_time <= @EndTime)",
-                        new { StartTime = startTime, EndTime = endTime });
+                    listSymbolModelDb.Sum(symbolIdDb => conSql.ExecuteScalar<int>(
+                        "SELECT COUNT(*) FROM Table14FortsOrdlogOrdersLogModel WHERE (SecId = @SecId AND @StartTime <= sys_time AND sys_time <= @EndTime)",
+                        new { SecId = symbolIdDb.DbId, StartTime = startTime, EndTime = endTime }));
 
                 conSql.Close();
                 return orderLogForSelectedSecIdCount;
@@ -561,7 +561,7 @@ namespace BelbeNor.Models
                 {
                     var orderLogForSelectedSecIdCount =
                         conSql.ExecuteScalar<int>(
-                            "SELECT COUNT(*) FROM Table14FortsOrdlogOrdersLogModel WHERE (SecId = @SecId AND @StartTime <= sys_time AND sys_time <= @EndTime)",
+                            "SELECT COUNT(*) FROM TickMOEXModel WHERE (SecId = @SecId AND @StartTime <= [Time] AND [Time] <= @EndTime)",
                             new { SecId = symbolIdDb.DbId, StartTime = startTime, EndTime = endTime });
                     list.Add(orderLogForSelectedSecIdCount);
                 }
@@ -1117,7 +1117,7 @@ namespace BelbeNor.Models
 
                     conSql.Execute(
                         @"INSERT INTO Table14FortsOrdlogOrdersLogModel (Symbol, ClassCode, Time, Time_mcs, SessId, OrderNo, Id_Ord, Moment, Date_start, Fill, Dir, Status, Amount, Amount_rest, Price, Type,  Info, Subconto, Market, Flags, Id_Deal_Multileg, Moment_Multileg, CODE_VCB, Oi, Deal_Price, Iceberg_Validity_Type, Tst, Kind, Deal_Type, Disclose_Amount, Auto_Cover, Moment_MP, Auto_Reject, SENDER_CODE, AUTOREJECT_REASON, IS_OVER_MAX_LIMIT, OPTION_PRICE, LAST_FIXING_DATE, ID_FAIRLY_PRICE, MAX_NOMINAL_AMOUNT, FORS_CODE, COMPANY_CODE_ENG, SENDER_CODE_ENG, USER_ID, ID_COMBO, sys_time, local_time, SecurityIdExpDate, SecId, NumPerMicroSec) VALUES (@Symbol, @ClassCode, @Time, @Time_mcs, @SessId, @OrderNo, @Id_Ord, @Moment, @Date_start, @Fill, @Dir, @Status, @Amount, @Amount_rest, @Price, @Type,  @Info, @Subconto, @Market, @Flags, @Id_Deal_Multileg, @Moment_Multileg, @CODE_VCB, @Oi, @Deal_Price, @Iceberg_Validity_Type, @Tst, @Kind, @Deal_Type, @Disclose_Amount, @Auto_Cover, @Moment_MP, @Auto_Reject, @SENDER_CODE, @AUTOREJECT_REASON, @IS_OVER_MAX_LIMIT, @OPTION_PRICE, @LAST_FIXING_DATE, @ID_FAIRLY_PRICE, @MAX_NOMINAL_AMOUNT, @FORS_CODE,  @COMPANY_CODE_ENG, @SENDER_CODE_ENG, @USER_ID, @ID_COMBO, @sys_time, @local_time, @SecurityIdExpDate, @SecId, @NumPerMicroSec)",
-                        datatable);
+                        datatable.Rows.Cast<DataRow>().Select(r => new DynamicParameters(datatable.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => r.IsNull(c) ? null : r[c]))).ToList());
                     conSql.Close();
                 }
             }

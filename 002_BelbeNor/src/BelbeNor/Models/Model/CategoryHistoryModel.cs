@@ -96,5 +96,13 @@ namespace BelbeNor.Models.Model
         {
             _timeFrameInstrumentsList = new ObservableCollection<TimeFrameInstruments>();
         }
+
+        protected CategoryHistoryModel(SerializationInfo info, StreamingContext context)
+        {
+            _timeFrameInstrumentsList = (ObservableCollection<TimeFrameInstruments>)info.GetValue("TimeFrameInstrumentsList", typeof(ObservableCollection<TimeFrameInstruments>));
+            _typeCategory = info.GetString("TypeCategory");
+            _maxDaysKeepHisotry = info.GetInt32("MaxDaysKeepHisotry");
+            _notDelhistory = info.GetBoolean("NotDelhistory");
+        }
     }
 }

@@ -551,10 +551,12 @@ namespace BelbeNor.Models.View
                     }
                     else
                     {
-                        // When interrupted, the source is marked Actual and Work returns early. In
-                        // that case the final 100 percent and the reset of the request flag below
-                        // do not happen.
+                        // When interrupted, the source is marked Actual, both interrupt flags are
+                        // cleared and Work returns early. In that case the final 100 percent below
+                        // does not happen.
                         data.ModelState = HistoryDataQueue.EnumStateData.Actual;
+                        data.InterruptingHistoryFiles = false;
+                        data.UpdateQueue.InterruptingHistoryFilesRequest = false;
                         return;
                     }
                 }
@@ -747,11 +749,11 @@ namespace BelbeNor.Models.View
                         }));
                     };
 
-                    // The conversion itself runs on the UI thread through Invoke; the worker
-                    // thread waits until it finishes.
+                    // The conversion itself runs on the worker thread; only the final progress
+                    // value is set on the UI thread.
+                    provider.ConvertHistory(dataItem, res1 == MessageBoxResult.Yes);
                     Dispatcher.Invoke((System.Action)(() =>
                     {
-                        provider.ConvertHistory(dataItem, res1 == MessageBoxResult.Yes);
                         ProgressBarRefresh.Value = 100d;
                     }));
                     isBusy = false;
@@ -773,9 +775,10 @@ namespace BelbeNor.Models.View
                         formatValue = DataProvidersFactory.FileFormats.Fix8;
                     if (changedDataProvider.RadioBtnSierraCcurFile1)
                         formatValue = DataProvidersFactory.FileFormats.Ccur;
-                    dataItem.FormatValue = formatValue;
-                    // The same item instance is added again, so the list then holds it twice.
-                    _storages.SourceData.Add(dataItem);
+                    var convertedItem = dataItem.ToCloneModel();
+                    convertedItem.FormatValue = formatValue;
+                    // A copy of the item is added, so the original row keeps its format.
+                    _storages.SourceData.Add(convertedItem);
                     UpdateDataList();
                 }
             }

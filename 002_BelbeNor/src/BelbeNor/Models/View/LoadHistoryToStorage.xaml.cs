@@ -102,8 +102,8 @@ namespace BelbeNor.Models.View
 
         /// <summary>
         /// Adds the item to the storage model, offers to replace an existing entry on conflict, and
-        /// then registers the file on the server. The server calls run whether or not a replacement
-        /// was accepted.
+        /// then registers the file on the server. The server calls are skipped when a replacement
+        /// is declined.
         /// </summary>
         private void AddHistoryStorage(DataSourceItemModel item, string file, string symbol)
         {
@@ -117,11 +117,11 @@ namespace BelbeNor.Models.View
                 // text.
                 if (index == -1)
                 {
-                    // Answering No skips the replacement, but execution still falls through to the
-                    // server registration below.
+                    // Answering No skips the replacement and the server registration below.
                     if (
                         MessageBox.Show("Такой инструмент уже присутствует\nЖелаете заменить хранилище?",
-                            "Ошибка создания хранилища!", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                            "Ошибка создания хранилища!", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+                        return;
                         if (
                             _storages.Storage.DataSourceItems.FirstOrDefault(it => it.Link == item.Link && it.Category == item.Category && it.TimeFrame == item.TimeFrame) != null)
                         {
@@ -270,15 +270,20 @@ namespace BelbeNor.Models.View
 
         private void DtgdScenaries_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // Assumes a row is selected and that it is a SettingsShelveModel; otherwise the cast
-            // yields null and the Account access throws.
-            var robotEdit = new AddRobot((DtgdScenaries.SelectedItem as SettingsShelveModel).Account, true);
+            // Does nothing unless a row is selected and it is a SettingsShelveModel.
+            var selected = DtgdScenaries.SelectedItem as SettingsShelveModel;
+            if (selected == null)
+                return;
+            var robotEdit = new AddRobot(selected.Account, true);
             robotEdit.ShowDialog();
         }
 
         private void MnitEditRobot_OnClick(object sender, RoutedEventArgs e)
         {
-            var robotEdit = new AddRobot((DtgdScenaries.SelectedItem as SettingsShelveModel).Account, true);
+            var selected = DtgdScenaries.SelectedItem as SettingsShelveModel;
+            if (selected == null)
+                return;
+            var robotEdit = new AddRobot(selected.Account, true);
             robotEdit.ShowDialog();
         }
 
@@ -288,9 +293,15 @@ namespace BelbeNor.Models.View
             // gap in PositionInCycle for the same terminal.
             if (MessageBox.Show("Вы действительно хотите удалить выбранный робот?", "Удаление", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
-                var account = (DtgdScenaries.SelectedItem as SettingsShelveModel).Account;
+                var selected = DtgdScenaries.SelectedItem as SettingsShelveModel;
+                if (selected == null)
+                    return;
+                var account = selected.Account;
                 File.Delete(ConnectortoDB.PathExps + @"\Expert\" + account.Name + ".expert.xml");
                 File.Delete(ConnectortoDB.PathExps + @"\BackgroundExpert\" + account.Name + ".backgroundExpert.xml");
+                var scenarioFile = Path.Combine(ConnectortoDB.BaseDirectory, "Scenaries", account.Name + ".xml");
+                if (File.Exists(scenarioFile))
+                    File.Delete(scenarioFile);
                 var robots = _storages.ScenariesItems.Where(it => it.Account.Name == account.Name).ToList();
                 // The terminal and position are read before removal, because afterwards no row for
                 // this account remains to read them from.

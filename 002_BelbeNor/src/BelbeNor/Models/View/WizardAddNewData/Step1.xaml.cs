@@ -72,7 +72,7 @@ namespace BelbeNor.Models.View.WizardAddNewData
         }
         private void AddItemToLbx(string typeFile)
         {
-            if (!String.IsNullOrEmpty(typeFile) && !String.IsNullOrEmpty(TxbxPath.Text))
+            if (!String.IsNullOrEmpty(typeFile) && !String.IsNullOrEmpty(TxbxPath.Text) && Directory.Exists(TxbxPath.Text))
             {
                 var dir = new DirectoryInfo(TxbxPath.Text);
                 FileInfo[] fileInfos = dir.GetFiles(typeFile);

@@ -72,15 +72,13 @@ namespace BelbeNor.Models.View.WizardAddNewData
                     {
                         ((List<NameFieldFileItemModel>)NameFieldFileItemModel.GetListNameFieldFile()).ForEach(delegate(NameFieldFileItemModel model)
                         {
-                            // A slot is filled only while indexList is below the list box item
-                            // count.
-                            if (model.Index == indexField && indexList < LbxSettingFields.Items.Count)
+                            // Each saved field is appended to the panel in saved order.
+                            if (model.Index == indexField)
                             {
                                 MenuItem it = CreateMenuItem(model.Name);
                                 it.StaysOpenOnClick = false;
-                                // Assigning by index replaces an existing panel child, so the slot
-                                // at indexList must already exist.
-                                PnlFieldFile.Children[indexList] = it;
+                                // The panel child is added at the end, in position indexList.
+                                PnlFieldFile.Children.Add(it);
                                 indexList++;
                             }
                         });
@@ -105,6 +103,7 @@ namespace BelbeNor.Models.View.WizardAddNewData
             {
                 SetEnabledFieldOnPnlFieldFile();
             }
+            SaveParam();
         }
         private MenuItem CreateMenuItem(string header)
         {
@@ -144,16 +143,16 @@ namespace BelbeNor.Models.View.WizardAddNewData
             {
                 ((List<NameFieldFileItemModel>)NameFieldFileItemModel.GetListNameFieldFile()).ForEach(delegate(NameFieldFileItemModel model)
                 {
-                    item.Items.Add(model.Name); item.StaysOpenOnClick = true;
+                    if (!item.Items.OfType<MenuItem>().Any(m => model.Name.Equals(m.Header))) item.Items.Add(model.Name); item.StaysOpenOnClick = true;
                 });
             }
 
             List<int> listIndex = new List<int>();
             for (int i = 0; i < PnlFieldFile.Children.Count; i++)
             {
-                foreach (string item in PnlFieldFile.Children)
+                foreach (MenuItem item in PnlFieldFile.Children)
                 {
-                    int index = listFieldFile.IndexOf(item);
+                    int index = listFieldFile.IndexOf(item.Header.ToString());
                     listIndex.Add(index);
                 }
 
@@ -468,10 +467,10 @@ namespace BelbeNor.Models.View.WizardAddNewData
             }
             try
             {
-                // The parse only validates the reordered text under the current culture; the
+                // The parse only validates the reordered text under the invariant culture; the
                 // result is discarded. FormatDate is updated only when the parse succeeds,
                 // otherwise the previous value stays.
-                DateTime dt = DateTime.Parse(text);
+                DateTime dt = DateTime.Parse(text, CultureInfo.InvariantCulture);
                 _data.FormatDate = example;
             }
             catch (Exception exception)

@@ -60,7 +60,8 @@ namespace HistoryStorage.View.DataProviders
         /// <summary>
         /// Выбранный источник данных
         /// </summary>
-        private ObservableCollection<ForeignInstrumentModel> _foreignInstrument;
+        private ObservableCollection<ForeignInstrumentModel> _foreignInstrument =
+            new ObservableCollection<ForeignInstrumentModel>();
 
         /// <summary>
         ///     Добавлением новых данных провайдера
@@ -332,7 +333,7 @@ namespace HistoryStorage.View.DataProviders
                 }).Concat(source)
                 .ToList();
             }
-            else
+            else if (!_edit || DtgdForeignInstruments.ItemsSource != null)
             {
                 // Broker rows carry only seven fields; the price magnifier and minimum tick are
                 // not written.
@@ -350,11 +351,11 @@ namespace HistoryStorage.View.DataProviders
                     item.TypeInstr
                 }).ToList();
 
-                // Every registered source with the same name gets the current grid collection as
+                // The source registered for the current loader gets the current grid collection as
                 // its instruments.
                 foreach (var t in _model.NameProviderDataProvider)
-                    if (t.Key.NameProvider == _data.NameProvider)
-                        t.Key.Instruments = _foreignInstrument;
+                    if (t.Key == _dlModel)
+                        t.Value.Instruments = _foreignInstrument;
             }
             //Сохраняем резервированные синаквые наименования
             _data.TickerTSSynonymList = new List<InstrTsSynList>();
@@ -419,7 +420,7 @@ namespace HistoryStorage.View.DataProviders
             if (!_model.NameProviderDataProvider.ContainsKey(dl))
             {
                 _foreignInstrument = new ObservableCollection<ForeignInstrumentModel>();
-                _model.NameProviderDataProvider.Add(dl, new DataProvider { lsTicker = new List<string[]>() });
+                _model.NameProviderDataProvider.Add(dl, new DataProvider { lsTicker = new List<string[]>(), Instruments = _foreignInstrument });
             }
             else
                 _foreignInstrument = _model.NameProviderDataProvider[dl].Instruments;

@@ -73,6 +73,10 @@ namespace HistoryStorage.View {
       TxbxDirSaveNew.Text = @"Convert";
       DtgdFiles.ItemsSource = new[] {_model};
       SetTypeCandle();
+      // Обработчики - один раз: после ошибки окно остается открытым и конвертацию можно повторить
+      woker.DoWork += Work;
+      woker.ProgressChanged += BackgroundWorker1_ProgressChanged;
+      woker.RunWorkerCompleted += RunWokerCompleteWork;
 
     }
     #endregion //Constructor
@@ -140,13 +144,18 @@ namespace HistoryStorage.View {
     /// </summary>
     private void BtnConvert_Click(object sender, RoutedEventArgs e) {
 
-      // Convert.ToInt32 throws on an empty or non-numeric field before _isStick is tested. Either
-      // cluster field must therefore hold an integer even when sticks are not selected.
-      if(Convert.ToInt32(TxbxClasterHigh.Text) <= 0 && _isStick) {
+      // Either cluster field must hold an integer even when sticks are not selected.
+      int clasterHigh;
+      int clasterTime;
+      if(!int.TryParse(TxbxClasterHigh.Text, out clasterHigh) || !int.TryParse(TxbxClasterTime.Text, out clasterTime)) {
+        MessageBox.Show("Значение кластера должно быть целым числом","Внимание: ");
+        return;
+      }
+      if(clasterHigh <= 0 && _isStick) {
         MessageBox.Show("Высота кластера в тиках не может быть меньше нуля или равно нулю","Внимание: ");
         return;
       }
-      if(Convert.ToInt32(TxbxClasterTime.Text) <= 0 && _isStick) {
+      if(clasterTime <= 0 && _isStick) {
         MessageBox.Show("Высота кластера по оси X не может быть меньше нуля или равно нулю","Внимание: ");
         return;
       }
@@ -168,11 +177,6 @@ namespace HistoryStorage.View {
       BtnCancel.IsEnabled = false;
       Dispatcher.Invoke(() => ProgressBarConvert.IsEnabled = true);
       woker.WorkerReportsProgress = true;
-      // Handlers are added on every click and never removed. A second conversion in the same
-      // window would run Work and the completion handler once per earlier click.
-      woker.DoWork += Work;
-      woker.ProgressChanged += BackgroundWorker1_ProgressChanged;
-      woker.RunWorkerCompleted += RunWokerCompleteWork;
       woker.RunWorkerAsync();
     }
 
@@ -187,6 +191,10 @@ namespace HistoryStorage.View {
       BtnConvert.IsEnabled = true;
       BtnCancel.IsEnabled = true;
 
+      if(e.Error != null) {
+        MessageBox.Show(e.Error.Message, "Ошибка");
+        return;
+      }
       MessageBox.Show("Конвертация завершена.", "Внимание");
       Close();
     }
@@ -356,7 +364,7 @@ namespace HistoryStorage.View {
         tmpClasterOi = Convert.ToInt32(fileNames[fileNames.Length - 2]);
         tmpClasterHigh = Convert.ToInt32(fileNames[fileNames.Length - 1]);
         _nameDir = _nameDir.Remove(index - fileNames[fileNames.Length - 1].Length, fileNames[fileNames.Length - 1].Length);
-        _nameDir = _nameDir.Remove(index - fileNames[fileNames.Length - 2].Length, fileNames[fileNames.Length - 2].Length);
+        _nameDir = _nameDir.Remove(_nameDir.Length - 1 - fileNames[fileNames.Length - 2].Length, fileNames[fileNames.Length - 2].Length);
       }
       var symbol = fileData[0].Split(':')[1];
       var candles = new List<ServerTime>();

@@ -559,9 +559,10 @@ namespace ModulVelvabexCo.Logic
                                     ScaleInitLevelSize = (int)((trade.OpenStopOrderTradeModel.Quantity / 100.0) * ProfitVol.ValueInt),
                                     ScaleSubsLevelSize = (int)((trade.OpenStopOrderTradeModel.Quantity / 100.0) * StepVol.ValueInt),
                                     ScalePriceIncrement = Step.ValueInt * FinInfo.Security.MinStep,
+                                    FaProfile = fa,
                                 };
                                 // This replaces the IbTwsOrder built above, and the replacement
-                                // sets no FaProfile.
+                                // keeps the same FaProfile.
                                 ord.IbTwsOrder = volBig;
                             }
                             trade.CloseTradeModel.Id = SendOrder(ord);

@@ -489,9 +489,9 @@ namespace ModulVelvabexCo.View
                     if (param.NameParam == "Исп. треил") param.ValueBool = Convert.ToBoolean(ChbxUseTrail.IsChecked);
                     if (param.NameParam == "ИспОтменуГэпа") param.ValueBool = Convert.ToBoolean(ChbxUseCancelGap.IsChecked);
                     if (param.NameParam == "ИспЛожныйПробой") param.ValueBool = Convert.ToBoolean(ChbxFalseProboy.IsChecked);
-                    if (param.NameParam == "УровеньЛожногоПробоя") param.Value = Convert.ToDouble(TxbxFalseProboyLevel.Text);
+                    if (param.NameParam == "УровеньЛожногоПробоя") param.Value = TxbxFalseProboyLevel.Text.ConvertToDoubleMy();
                     if (param.NameParam == "ИспБезубыток") param.ValueBool = Convert.ToBoolean(ChbxUseBreakEven.IsChecked);
-                    if (param.NameParam == "Безубыток") param.Value = Convert.ToDouble(TxbxBreakeven.Text);
+                    if (param.NameParam == "Безубыток") param.Value = TxbxBreakeven.Text.ConvertToDoubleMy();
 
                     // The cast truncates toward zero. For example, 2.7 becomes 2 and -2.7 becomes
                     // -2.
@@ -508,9 +508,9 @@ namespace ModulVelvabexCo.View
                 if (_isUseDialogResalt) DialogResult = true;
                 Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                new DialogMessage(ex.Message, "Ошибки в настройках!");
             }
         }
 
@@ -774,9 +774,9 @@ namespace ModulVelvabexCo.View
                 if (param.NameParam == "ИспОтменуГэпа") param.ValueBool = Convert.ToBoolean(ChbxUseCancelGap.IsChecked);
                 if (param.NameParam == "Отмена гэпа") param.Value = TxbxCancelGap.Text.ConvertToDoubleMy();
                 if (param.NameParam == "ИспЛожныйПробой") param.ValueBool = Convert.ToBoolean(ChbxFalseProboy.IsChecked);
-                if (param.NameParam == "УровеньЛожногоПробоя") param.Value = Convert.ToDouble(TxbxFalseProboyLevel.Text);
+                if (param.NameParam == "УровеньЛожногоПробоя") param.Value = TxbxFalseProboyLevel.Text.ConvertToDoubleMy();
                 if (param.NameParam == "ИспБезубыток") param.ValueBool = Convert.ToBoolean(ChbxUseBreakEven.IsChecked);
-                if (param.NameParam == "Безубыток") param.Value = Convert.ToDouble(TxbxBreakeven.Text);
+                if (param.NameParam == "Безубыток") param.Value = TxbxBreakeven.Text.ConvertToDoubleMy();
 
                 param.ValueInt = (int)param.Value;
             }

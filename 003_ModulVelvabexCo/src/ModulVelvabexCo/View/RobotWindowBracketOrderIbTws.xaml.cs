@@ -550,6 +550,7 @@ namespace ModulVelvabexCo.View
             {
                 foreach (var item in this.TableItems)
                 {
+                    if (!item.Check) continue;
                     var trade = this.absTerminal.GetTerminal(item);
                     if (item.IsRun)
                     {
@@ -579,6 +580,7 @@ namespace ModulVelvabexCo.View
 
 			    foreach (var item in this.TableItems)
 			    {
+				    if (!item.Check) continue;
 				    var trade = this.absTerminal.GetTerminal(item);
 				    if (item.IsRun)
 				    {
@@ -1281,6 +1283,8 @@ namespace ModulVelvabexCo.View
 		        {
 			        try
 			        {
+				        foreach (var code in clientCodeList)
+				        {
 						var newItem = new BaseRobotModel();
 				        _logicModuls.AddEvent(_robotsItem, newItem);
 				        // УСТАНАВЛИВАЕМ ПАРАМЕТРЫ ПО УМОЛЧАНИЮ
@@ -1290,8 +1294,6 @@ namespace ModulVelvabexCo.View
 				        var dialog = new AddRobotBracketOrderIbTws(newItem, absTerminal, _robotsItem.Stratetgy, newItem.ScriptRobot);
 						dialog.Show();
                         dialog.SaveFrom();
-				        foreach (var code in clientCodeList)
-				        {
 					       
                             if (newItem.ClientCode != null)
 					        {

@@ -316,7 +316,7 @@ namespace ConstructorLib.Logic
                                 // rejected, because a section cannot be placed inside itself.
                                 if (dragBlock.RowIndex < targetSpotIndex)
                                 {
-                                    if(targetSpotIndex <= dragBlock.Brackets.Find(x => x.BlockInformation.Id.Contains("r_action")).RowIndex)
+                                    if(targetSpotIndex <= lastRow)
                                     {
                                         DnDEnd();
                                         e.Handled = true;
@@ -577,10 +577,7 @@ namespace ConstructorLib.Logic
                             break;
                         }
 
-                        // The moved block takes the target block's row. This assignment happens
-                        // before the Ctrl check, so the original is rebound even when only a copy
-                        // is placed.
-                        dragBlock.OriginalRow = targetBlock.OriginalRow;
+                        // The placed block, moved or copied, takes the target block's row.
 
                         // Если нажат Ctrl, то копируем блок
                         if (e.KeyStates.HasFlag(DragDropKeyStates.ControlKey))
@@ -590,11 +587,13 @@ namespace ConstructorLib.Logic
                                 break;
 
                             var blockCopy = BlockCreator.CopyBlock(block);
+                            blockCopy.OriginalRow = targetBlock.OriginalRow;
                             BlockToTargetSpot(blockCopy);
                             BlockVisual.BlockUpdateTitle(blockCopy);
                         }
                         else
                         {
+                            dragBlock.OriginalRow = targetBlock.OriginalRow;
                             BlockToTargetSpot(dragBlock);
                         }
 

@@ -196,6 +196,16 @@ namespace ConstructorLib.Logic
             var row = info.BeginRow;
             // The last collected row is taken as the row to delete together with the begin row.
             var rowEnd = info.RowList.Last();
+            if (!info.IsVisible)
+            {
+                foreach (var item in info.RowList)
+                {
+                    item.RegionShowCount--;
+                    if (item.RegionShowCount <= 0)
+                        (item.Parent as ListBoxItem).Visibility = Visibility.Visible;
+                }
+                info.IsVisible = true;
+            }
             // A fresh row control is built only to reach DeleteRow.
             var btn = new UcRowConstructor(DataProvider);
             btn.DeleteRow(row, false);
@@ -273,7 +283,7 @@ namespace ConstructorLib.Logic
                 else
                 {
                     var listItem = (row.Parent as ListBoxItem);
-                    listItem.Visibility = Visibility.Hidden;
+                    listItem.Visibility = Visibility.Collapsed;
                 }
             }
             // Flipped after the loop because the loop reads the state before the toggle.

@@ -149,10 +149,10 @@ namespace ConstructorLib.Logic {
 
             for (var i = 0; i < argsNum; i++) {
               var varn = BlockLanguage.GetProp(declareVar, $"var_name_{i}");
-              // New arguments are named after the variable name, not "paramN", so the Contains
-              // lookups by "paramN" will not find them on later updates.
+              // New arguments are named "paramN", so the Contains lookups by "paramN" find them on
+              // later updates.
               if (!buttonVarInfo.Arguments.Where(x => x.ArgName.Contains($"param{i}")).Any()) {
-                buttonVarInfo.Arguments.Add(new Argument() {ArgName = varn.ValStr, BlockArgDisplayName = varn.ValStr});
+                buttonVarInfo.Arguments.Add(new Argument() {ArgName = $"param{i}", BlockArgDisplayName = varn.ValStr});
               }
               else {
                 buttonVarInfo.Arguments.Find(x => x.ArgName.Contains($"param{i}")).BlockArgDisplayName = varn.ValStr;
@@ -192,7 +192,7 @@ namespace ConstructorLib.Logic {
                     var varn = BlockLanguage.GetProp(declareVar, $"var_name_{i}");
                     if (!constBlock.BlockInformation.Arguments.Where(x => x.ArgName.Contains($"param{i}")).Any()) {
                       constBlock.BlockInformation.Arguments.Add(new Argument()
-                        {ArgName = varn.ValStr, BlockArgDisplayName = varn.ValStr});
+                        {ArgName = $"param{i}", BlockArgDisplayName = varn.ValStr});
                     }
                     else {
                       constBlock.BlockInformation.Arguments.Find(x => x.ArgName.Contains($"param{i}")).BlockArgDisplayName =

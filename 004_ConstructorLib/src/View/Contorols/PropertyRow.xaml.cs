@@ -122,7 +122,7 @@ namespace ConstructorLib.View.Contorols
         }
         private void digitTxtBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            PropValUpdate.UpdateValStr(CurrentProperty, txtBox.Text, InitialBlock);
+            PropValUpdate.UpdateValStr(CurrentProperty, digitTxtBox.Text, InitialBlock);
         }
 
         private void txtBox_PreviewTextInput(object sender, TextCompositionEventArgs e)

@@ -35,8 +35,8 @@ namespace ConstructorLib.View.Contorols
             {
                 CurrentProperty.DateOnly = DatePicker.Value;
             }
-            // The block must have a "time" property. Its value is read only here, so later time
-            // edits reach this row only when it is rebuilt.
+            // The block must have a "time" property. Its value is read here and again on each
+            // date change.
             TimeOnly = BlockLanguage.GetProp(InitialBlock, "time").TimeOnly;
             DateOnly = CurrentProperty.DateOnly;
 
@@ -66,6 +66,7 @@ namespace ConstructorLib.View.Contorols
             // The picker value includes a time of day, but only its date part is used below.
             CurrentProperty.DateOnly = DatePicker.Value;
             DateOnly = CurrentProperty.DateOnly;
+            TimeOnly = BlockLanguage.GetProp(InitialBlock, "time").TimeOnly;
 
             if (TimeOnly != DateTime.MinValue)
             {

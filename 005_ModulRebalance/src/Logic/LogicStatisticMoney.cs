@@ -254,11 +254,10 @@ namespace ModulRebalance.Logic
                      + curDetaial.Price)
                     / (detail.StatCommon.PriceChage + 1),
                     curDetaial.Security.Accuracy);
-            }
 
-            // The counter rises even when no security was found, so a later price is weighted as
-            // if the skipped exchange had contributed one.
-            detail.StatCommon.PriceChage += 1;
+                // The counter rises only when a price was averaged in.
+                detail.StatCommon.PriceChage += 1;
+            }
 
             return btc;
         }

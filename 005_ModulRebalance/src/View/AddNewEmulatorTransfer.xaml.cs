@@ -13,7 +13,7 @@ namespace ModulRebalance.View
     {
         /// <summary>
         /// Transfer record edited in place; the caller's instance receives the choices only when OK
-        /// is pressed with an account selected.
+        /// is pressed with an account and a currency selected and a valid balance entered.
         /// </summary>
         RebalanceEmulatorTransferModel _model;
 
@@ -83,11 +83,13 @@ namespace ModulRebalance.View
                 TxbxBalance.Text = "0";
             }
 
-            if (CmbxAccount.SelectedItem is AccountsPair)
+            if (CmbxAccount.SelectedItem is AccountsPair && CmbxCurrency.SelectedItem != null
+                && double.TryParse(TxbxBalance.Text.Replace(',', '.'), System.Globalization.NumberStyles.Float,
+                    System.Globalization.CultureInfo.InvariantCulture, out double balance))
             {
                 _model.Account = (CmbxAccount.SelectedItem as AccountsPair).Account;
                 _model.ClientCode = (CmbxAccount.SelectedItem as AccountsPair).ClientCode;
-                _model.Balance = System.Convert.ToDouble(TxbxBalance.Text);
+                _model.Balance = balance;
             }
             else
                 return;

@@ -44,6 +44,8 @@ namespace ModulRebalance.View
             _stratetgyItem = stratetgyItem;
             _absTerminal = absAbsTerminal;
             _robot = robot;
+            _account = robot.Account;
+            _clientCode = robot.ClientCode;
             // An empty Guid means a new robot: the strategy name is appended to the window title;
             // an existing robot's title is replaced by it.
             if (_robot.GuidRobotItem == Guid.Empty)
@@ -112,9 +114,9 @@ namespace ModulRebalance.View
             try
             {
                 // Only a change of account or client code resets history; saving with the same
-                // pair keeps trades, logs and position. The fields start empty and are filled only
-                // by the account combo handler, so an untouched combo compares empty strings
-                // against the robot's stored pair.
+                // pair keeps trades, logs and position. The fields start with the robot's stored
+                // pair and are changed only by the account combo handler, so an untouched combo
+                // keeps the stored pair.
                 if (_clientCode != _robot.ClientCode || _account != _robot.Account)
                 {
                     // Trades, deals and positions are cleared before the change is logged, so the

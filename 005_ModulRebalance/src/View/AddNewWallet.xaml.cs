@@ -101,15 +101,27 @@ namespace ModulRebalance.View
                 new DialogMessage("Ошибка", "Установите монету (Валюту)");
                 return;
             }
+            double minDeposit, minVol, comisInput, comisWithdrawal;
+            int minVolAccuracy, timeAwaitDeposit;
+            if (!TryParseDouble(TxbxMinDeposit.Text, out minDeposit)
+                || !TryParseDouble(TxbxMinVol.Text, out minVol)
+                || !int.TryParse(TxbxMinVolAccuracy.Text, out minVolAccuracy)
+                || !TryParseDouble(TxbxInputOfFunds.Text, out comisInput)
+                || !TryParseDouble(TxbxComisWithdrawal.Text, out comisWithdrawal)
+                || !int.TryParse(TxbxTimeAwaitDeposit.Text, out timeAwaitDeposit))
+            {
+                new DialogMessage("Ошибка", "Проверьте числовые поля");
+                return;
+            }
             _wallet.Currency = CmbxCurrency.SelectedItem.ToString();
-            _wallet.MinDeposit = Convert.ToDouble(TxbxMinDeposit.Text);
-            _wallet.MinVol = Convert.ToDouble(TxbxMinVol.Text);
-            _wallet.MinVolAccuracy = Convert.ToInt32(TxbxMinVolAccuracy.Text);
+            _wallet.MinDeposit = minDeposit;
+            _wallet.MinVol = minVol;
+            _wallet.MinVolAccuracy = minVolAccuracy;
             _wallet.Tag = TxbxTag.Text;
             _wallet.Wallet = TxbxWallet.Text;
-            _wallet.ComisInputOfFunds = Convert.ToDouble(TxbxInputOfFunds.Text);
-            _wallet.ComisWithdrawal = Convert.ToDouble(TxbxComisWithdrawal.Text);
-            _wallet.TimeAwaitDeposit = Convert.ToInt32(TxbxTimeAwaitDeposit.Text);
+            _wallet.ComisInputOfFunds = comisInput;
+            _wallet.ComisWithdrawal = comisWithdrawal;
+            _wallet.TimeAwaitDeposit = timeAwaitDeposit;
             // When editing, the wallet object already in the directory is changed in place, so
             // only a new wallet is added to the list.
             if (!_edit)
@@ -117,6 +129,16 @@ namespace ModulRebalance.View
                 _dic.ListWalletInfo.Add(_wallet);
             }
             this.Close();
+        }
+
+        /// <summary>
+        /// Takes a point or a comma as the decimal separator, like ConfigTermins.ConvertToDoubleMy
+        /// in the handlers below, but text that is not a number fails instead of giving 0.
+        /// </summary>
+        private static bool TryParseDouble(string text, out double value)
+        {
+            return double.TryParse(text.Replace(',', '.'), System.Globalization.NumberStyles.Float,
+                System.Globalization.CultureInfo.InvariantCulture, out value);
         }
 
         private void ButtonCancel_Click(object sender, RoutedEventArgs e)
@@ -199,9 +221,9 @@ namespace ModulRebalance.View
                 // before line 253 replaces it. For the same address, the minimum and fee are only
                 // ever raised. A different address takes the exchange values even when they are
                 // lower.
-                if (wlt.MinWithdrawAmount > Convert.ToDouble(TxbxMinVol.Text) || TxbxWallet.Text != wlt.Adress)
+                if (wlt.MinWithdrawAmount > ConfigTermins.ConvertToDoubleMy(TxbxMinVol.Text) || TxbxWallet.Text != wlt.Adress)
                     TxbxMinVol.Text = wlt.MinWithdrawAmount.ToString();
-                if (wlt.WithdrawFee > Convert.ToDouble(TxbxComisWithdrawal.Text) || TxbxWallet.Text != wlt.Adress)
+                if (wlt.WithdrawFee > ConfigTermins.ConvertToDoubleMy(TxbxComisWithdrawal.Text) || TxbxWallet.Text != wlt.Adress)
                     TxbxComisWithdrawal.Text = wlt.WithdrawFee.ToString();
                 TxbxWallet.Text = wlt.Adress;
                 TxbxTag.Text = wlt.AdressName;

@@ -377,7 +377,7 @@ namespace ModulRebalance.View
                     if (new ClassControlsAndStyle.Dialogs.DialogOkCancel(LanguageModulRebalance.iAGT7PZUW(2492), LanguageModulRebalance.iAGT7PZUW(1294)).Result
                         == MessageBoxResult.OK)
                     {
-                        for (int j = 0; j < TableItems.Count; j++)
+                        for (int j = 0, count = TableItems.Count; j < count; j++)
                         {
                             if (TableItems[j].Check)
                             {

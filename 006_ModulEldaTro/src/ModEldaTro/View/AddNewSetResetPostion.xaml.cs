@@ -317,6 +317,12 @@ namespace ModEldaTro.View
                 CmbxTypeInstrument.SelectedValue.ToString() == Adapter.Config.ConfigTermins.Unknown)
                 exeptionFormatStringInError.Add(TxblTypeInstrument.GetHashCode());
 
+            //если числовые поля не преобразуются в число
+            if (IsNotNumber(TxbxTargetPos.Text) || IsNotNumber(TxbxUpRange.Text) ||
+                IsNotNumber(TxbxDownRange.Text) || IsNotNumber(TxbxSendOrderTimeout.Text) ||
+                IsNotNumber(TxbxMaxQtyOrder.Text))
+                exeptionFormatStringInError.Add(TxbxTargetPos.GetHashCode());
+
             //если есть ошибки
             if (exeptionFormatStringInError.Count > 0)
             {
@@ -412,9 +418,9 @@ namespace ModEldaTro.View
             robot.OrderOpenCloseType.OpenManagmentOrders.IsPhysicalOrder = true;
 
             #region Заполняем параметры
-            // The loop goes over _robot's parameters even when Save is called with another robot,
-            // as in a template export. tmpRobot's own parameters are then left unset.
-            foreach (ParamOptimization param in _robot.ParamOptimizationsRobot)
+            // The loop goes over the parameters of the robot passed to Save, so a template export
+            // fills tmpRobot's own parameters.
+            foreach (ParamOptimization param in robot.ParamOptimizationsRobot)
             {
                 #region Заполняем данные полей ввода
                 if (param.NameParam == Adapter.Config.ConfigTermins.TargetPosition)
@@ -464,6 +470,12 @@ namespace ModEldaTro.View
                 robot.Name = robot.Instrument + "" + robot.StopOrdersForRobot.TypeStopLimit;
 
             return false;
+        }
+
+        private static bool IsNotNumber(string text)
+        {
+            double value;
+            return !double.TryParse(text, out value);
         }
 
         /// <summary>

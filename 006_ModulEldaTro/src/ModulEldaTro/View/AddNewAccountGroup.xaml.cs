@@ -117,15 +117,17 @@ namespace ModulEldaTro.View
                     CmbxMasterAccount.IsEnabled = true;
 
                     CmbxMasterAccount.ItemsSource = _terminal.GetClienCodes();
-                    // Selecting index 0 raises CmbxMasterAccount_SelectionChanged at once, which
-                    // takes that code out of both lists. The model's saved master is then selected
-                    // below, and the handler puts code 0 back through _prevAccount.
-                    CmbxMasterAccount.SelectedIndex = 0;
-
+                    // Selecting a code raises CmbxMasterAccount_SelectionChanged at once, which
+                    // takes that code out of both lists and the model's sub-accounts. The saved
+                    // master is selected directly; index 0 is used only when there is none.
                     if (_tmpAccModel.MasterClientCode != null &&
                         CmbxMasterAccount.Items.Contains(_tmpAccModel.MasterClientCode))
                     {
                         CmbxMasterAccount.SelectedValue = _tmpAccModel.MasterClientCode;
+                    }
+                    else
+                    {
+                        CmbxMasterAccount.SelectedIndex = 0;
                     }
                 }
                 else

@@ -291,6 +291,9 @@ namespace ModulEldaTro.View
                 if (string.IsNullOrEmpty(CmbxTypeMasterClientCode.SelectedValue.ToString()))
                     exeptionListName.Add(TxblTypeClientCode.GetHashCode());
 
+                if (!(CmbxTypeSubClientCode.SelectedItem is AccountsPair))
+                    exeptionListName.Add(TxblTypeClientCode.GetHashCode());
+
                 if (exeptionListName.Count > 0)
                 {
                     SetErrorTxbl(exeptionListName);
@@ -478,6 +481,7 @@ namespace ModulEldaTro.View
             }
             catch (Exception)
             {
+                new DialogMessage(Config.TitleWarning, Config.TextDataErrorAddRobot);
             }
         }
 

@@ -372,8 +372,8 @@ namespace ModulEldaTro.View
         {
             int i;
 
-            // In option mode the security is found by base asset, strike and option type. The
-            // first match in CurrentList is returned, whatever its expiry date.
+            // In option mode the security is found by base asset, expiry date, strike and option
+            // type. The first match in CurrentList is returned.
             if (CmbxClasscode.SelectedItem != null &&
                 CmbxClasscode.SelectedItem.ToString().ToUpper().Contains(CfgBelbeNor.ClasscodeOption) &&
                 CmbxStrike.SelectedItem != null && CmbxTypeOption.SelectedItem != null)
@@ -382,6 +382,10 @@ namespace ModulEldaTro.View
                 {
                     if (
                         _allTerminal.CurrentList[i].BaseActive.ToString() != CmbxBaseActive.SelectedItem.ToString()) continue;
+
+                    if (CmbxDateExpire.SelectedItem != null &&
+                        ((ISecurity)_allTerminal.CurrentList[i]).DateExpire.ToShortDateString() !=
+                        CmbxDateExpire.SelectedItem.ToString()) continue;
 
                     var str = ((ISecurity)_allTerminal.CurrentList[i]).Strike;
                     // Strikes are compared through their string forms, so both sides go through
@@ -509,8 +513,8 @@ namespace ModulEldaTro.View
 
             param.IsMarketOrder = ConfigTermins.Limit;
 
-            // Throws if no order type is selected; the caller does not catch it.
-            if (CmbxTypeOrder.SelectedItem.ToString() == ConfigTermins.Market)
+            // With no order type selected the order stays a limit order.
+            if (CmbxTypeOrder.SelectedItem?.ToString() == ConfigTermins.Market)
                 isMarketOrder = true;
 
             param.Account = account.Account;
@@ -629,8 +633,9 @@ namespace ModulEldaTro.View
             if (DtgdOrders.SelectedItem is OrderChange != true) return;
 
             // Stops the same order being queued twice for an upward move. Orders already marked
-            // "UpDowned" are not checked here.
+            // "UpDowned" are not queued again either.
             if (((OrderChange)DtgdOrders.SelectedItem).Order.Comment == "Waited") return;
+            if (((OrderChange)DtgdOrders.SelectedItem).Order.Comment == "UpDowned") return;
 
             ((OrderChange)DtgdOrders.SelectedItem).Order.Comment = "Waited";
 
@@ -701,8 +706,10 @@ namespace ModulEldaTro.View
             if (DtgdOrders.SelectedItem is OrderChange != true) return;
 
             // Comment doubles as the direction flag: ChangeOrder treats "Waited" as up and
-            // anything else as down.
+            // anything else as down. An order already queued in either direction is not queued
+            // again.
             if (((OrderChange)DtgdOrders.SelectedItem).Order.Comment == "UpDowned") return;
+            if (((OrderChange)DtgdOrders.SelectedItem).Order.Comment == "Waited") return;
 
             ((OrderChange)DtgdOrders.SelectedItem).Order.Comment = "UpDowned";
 

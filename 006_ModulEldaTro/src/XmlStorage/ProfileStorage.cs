@@ -206,11 +206,15 @@ namespace XmlStorage
                 try
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(StratetgyItem));
-                    // StreamWriter truncates an existing file before writing. If serialization
-                    // then fails, the earlier contents are already lost and nothing is reported.
-                    using (var strwriter = new StreamWriter(path + (string)RobotsKey))
+                    // The item is serialized in memory first, so a failed serialization leaves
+                    // the existing file untouched. Failures are still not reported.
+                    using (var buffer = new MemoryStream())
                     {
-                        serializer.Serialize(strwriter, data);
+                        using (var strwriter = new StreamWriter(buffer))
+                        {
+                            serializer.Serialize(strwriter, data);
+                        }
+                        File.WriteAllBytes(path + (string)RobotsKey, buffer.ToArray());
                     }
                 }
                 catch
@@ -242,9 +246,13 @@ namespace XmlStorage
                 try
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(List<BaseRobotModel>));
-                    using (var strwriter = new StreamWriter(path + (string)fileName))
+                    using (var buffer = new MemoryStream())
                     {
-                        serializer.Serialize(strwriter, data);
+                        using (var strwriter = new StreamWriter(buffer))
+                        {
+                            serializer.Serialize(strwriter, data);
+                        }
+                        File.WriteAllBytes(path + (string)fileName, buffer.ToArray());
                     }
                 }
                 catch (Exception)

@@ -3,8 +3,8 @@ using System;
 namespace cynolor.Controls.Adapters
 {
     /// <summary>
-    /// Raised when required input fields are empty; Message returns this class's own field instead
-    /// of the base exception text.
+    /// Raised when required input fields are empty; Message returns this class's own field when set,
+    /// otherwise the base exception text.
     /// </summary>
     public class EmptyFields : Exception
     {
@@ -14,7 +14,7 @@ namespace cynolor.Controls.Adapters
         {
             get
             {
-                return message;
+                return message ?? base.Message;
             }
         }
 

@@ -117,17 +117,28 @@ namespace ModulRiskManager.Config
                     // StreamWriter replaces any existing file with this name.
                     using (StreamWriter sw = new StreamWriter(memoryPath + name))
                     {
-                        // Write errors are swallowed, so a failed save leaves the caller no sign
-                        // that it failed.
+                        // A write error is shown to the user, so a failed save is not mistaken
+                        // for a successful one.
                         serializer.Serialize(sw, list);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    // Shown here, not thrown: the callers (the robot window's buttons, the module's
+                    // Save on exit before the program's other saves) do not catch it.
+                    ShowSaveError(ex);
                 }
 
             }
+        }
+
+        /// <summary>
+        /// Kept out of SetXmlData, so the window library is loaded only when a save fails.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ShowSaveError(Exception ex)
+        {
+            System.Windows.MessageBox.Show("Рисковый менеджер: роботы не сохранены. " + ex.Message);
         }
     }
 }

@@ -37,8 +37,9 @@ namespace ModulRiskManager.Logic
                 {
                     // Clearing ActivatedMessage re-arms every condition; each check returns early
                     // while that message is non-empty, so a condition fires at most once per day.
-                    // MaxTrellingProfit is not reset here.
+                    // MaxTrellingProfit is reset here as well.
                     ry.IsActiveTralling = false;
+                    ry.MaxTrellingProfit = 0;
                     ry.TimeActivationBlocking = new DateTime();
                     ry.ActivatedMessage = "";
                 }

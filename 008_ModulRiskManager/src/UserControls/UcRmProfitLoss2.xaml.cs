@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using DralaTec.Model;
@@ -91,7 +92,7 @@ namespace ModulRiskManager.UserControls
                 {
                     IsUse = true,
                     Name = CfgModulRm.MainRiskDd,
-                    Change = Convert.ToDouble(TxbxDdBlock.Text),
+                    Change = ParseDouble(TxbxDdBlock.Text, default(double)),
                     TypePointChange = CmbxTypeCalcDd.SelectedItem.ToString(),
                     Action = CfgBelbeNor.RiskTypeActionStopEndDay,
                     TimeEdnRisk = new DateTime(2017, 1, 1, 23, 59, 59),
@@ -103,7 +104,7 @@ namespace ModulRiskManager.UserControls
                 {
                     IsUse = true,
                     Name = CfgModulRm.MainRiskProfit,
-                    Change = Convert.ToDouble(TxbxProfit.Text),
+                    Change = ParseDouble(TxbxProfit.Text, default(double)),
                     TypePointChange = CmbxTypeCalcProfit.SelectedItem.ToString(),
                     Action = CfgBelbeNor.RiskTypeActionStopEndDay,
                     TimeEdnRisk = new DateTime(2017, 1, 1, 23, 59, 59),
@@ -117,7 +118,7 @@ namespace ModulRiskManager.UserControls
                 {
                     IsUse = true,
                     Name = CfgModulRm.MainRiskMoneyOnAccount,
-                    Change = Convert.ToDouble(TxbxMinLevelMoneyOnAccount.Text),
+                    Change = ParseDouble(TxbxMinLevelMoneyOnAccount.Text, default(double)),
                     TypePointChange = CmbxTypeCalcProfit.SelectedItem.ToString(),
                     Action = CfgBelbeNor.RiskTypeActionStopEndDay,
                     TimeEdnRisk = new DateTime(2017, 1, 1, 23, 59, 59),
@@ -129,8 +130,8 @@ namespace ModulRiskManager.UserControls
                 {
                     IsUse = Convert.ToBoolean(ChbxActiveDefenseProfit.IsChecked),
                     Name = CfgModulRm.MainRiskDefenseProfit,
-                    Change = Convert.ToDouble(TxbxDefendProfitOtstup.Text),
-                    ConditionActivation = Convert.ToDouble(TxbxDefendProfitActivation.Text),
+                    Change = ParseDouble(TxbxDefendProfitOtstup.Text, default(double)),
+                    ConditionActivation = ParseDouble(TxbxDefendProfitActivation.Text, default(double)),
                     TypePointChange = CmbxTypeCalcProfit.SelectedItem.ToString(),
                     Action = CfgBelbeNor.RiskTypeActionStopEndDay,
                     TimeEdnRisk = new DateTime(2017, 1, 1, 23, 59, 59),
@@ -142,8 +143,8 @@ namespace ModulRiskManager.UserControls
                 {
                     IsUse = Convert.ToBoolean(ChbxActiveTrallingProfit.IsChecked),
                     Name = CfgModulRm.MainRiskTrelling,
-                    Change = Convert.ToDouble(TxbxTrallingProfitTypeCalcOtstup.Text),
-                    ConditionActivation = Convert.ToDouble(TxbxTrallingProfitTypeCalcActivation.Text),
+                    Change = ParseDouble(TxbxTrallingProfitTypeCalcOtstup.Text, default(double)),
+                    ConditionActivation = ParseDouble(TxbxTrallingProfitTypeCalcActivation.Text, default(double)),
                     TypePointChange = CmbxTypeCalcProfit.SelectedItem.ToString(),
                     Action = CfgBelbeNor.RiskTypeActionStopEndDay,
                     TimeEdnRisk = new DateTime(2017, 1, 1, 23, 59, 59),
@@ -161,9 +162,9 @@ namespace ModulRiskManager.UserControls
                 {
                     case string name when name == CfgModulRm.MainRiskTrelling:
                         {
-                            condition.Change = Convert.ToDouble(TxbxTrallingProfitTypeCalcOtstup.Text);
+                            condition.Change = ParseDouble(TxbxTrallingProfitTypeCalcOtstup.Text, condition.Change);
                             condition.TypePointChange = CmbxTypeCalcProfit.SelectedItem.ToString();
-                            condition.ConditionActivation = Convert.ToDouble(TxbxTrallingProfitTypeCalcActivation.Text);
+                            condition.ConditionActivation = ParseDouble(TxbxTrallingProfitTypeCalcActivation.Text, condition.ConditionActivation);
                             // Convert.ToBoolean on a null bool? gives false, so an indeterminate
                             // check box saves as off.
                             condition.IsUse = Convert.ToBoolean(ChbxActiveTrallingProfit.IsChecked);
@@ -172,7 +173,7 @@ namespace ModulRiskManager.UserControls
                     case string name when name == CfgModulRm.MainRiskDd:
                         {
                             condition.TypePointChange = CmbxTypeCalcDd.SelectedItem.ToString();
-                            condition.Change = Convert.ToDouble(TxbxDdBlock.Text);
+                            condition.Change = ParseDouble(TxbxDdBlock.Text, condition.Change);
                             // Drawdown is switched on by magnitude, so a negative value such as
                             // -500 counts as set, while anything within MyEpsilon of zero turns it
                             // off.
@@ -181,15 +182,15 @@ namespace ModulRiskManager.UserControls
                         }
                     case string name when name == CfgModulRm.MainRiskDefenseProfit:
                         {
-                            condition.ConditionActivation = Convert.ToDouble(TxbxDefendProfitActivation.Text);
-                            condition.Change = Convert.ToDouble(TxbxDefendProfitOtstup.Text);
+                            condition.ConditionActivation = ParseDouble(TxbxDefendProfitActivation.Text, condition.ConditionActivation);
+                            condition.Change = ParseDouble(TxbxDefendProfitOtstup.Text, condition.Change);
                             condition.TypePointChange = CmbxTypeCalcProfit.SelectedItem.ToString();
                             condition.IsUse = Convert.ToBoolean(ChbxActiveDefenseProfit.IsChecked);
                             break;
                         }
                     case string name when name == CfgModulRm.MainRiskMoneyOnAccount:
                         {
-                            condition.Change = Convert.ToDouble(TxbxMinLevelMoneyOnAccount.Text);
+                            condition.Change = ParseDouble(TxbxMinLevelMoneyOnAccount.Text, condition.Change);
                             // Unlike drawdown, only a positive amount above MyEpsilon switches
                             // this on; 0 or a negative balance leaves the rule off.
                             condition.IsUse = condition.Change > CfgBelbeNor.MyEpsilon;
@@ -197,7 +198,7 @@ namespace ModulRiskManager.UserControls
                         }
                     case string name when name == CfgModulRm.MainRiskProfit:
                         {
-                            condition.Change = Convert.ToDouble(TxbxProfit.Text);
+                            condition.Change = ParseDouble(TxbxProfit.Text, condition.Change);
                             condition.TypePointChange = CmbxTypeCalcProfit.SelectedItem.ToString();
                             // Profit likewise needs a positive target; entering 0 disables it
                             // without removing the condition.
@@ -208,6 +209,17 @@ namespace ModulRiskManager.UserControls
         }
 
         #region Utils
+
+        private static double ParseDouble(string text, double fallback)
+        {
+            double value;
+            if (text != null && double.TryParse(text.Trim().Replace(',', '.'), NumberStyles.Float,
+                    CultureInfo.InvariantCulture, out value))
+            {
+                return value;
+            }
+            return fallback;
+        }
 
         #region Метод устанавливает тип в блоках
 

@@ -44,7 +44,14 @@ namespace ModulRiskManager.View
             // The count must be positive only when the action is not
             // TypeActionBlockingOnPeriodDay. With that action the count field is disabled, and
             // zero or negative counts are saved as they are.
-            if (Convert.ToInt32( TxbxCountBlocking.Text) <= 0 &&
+            int countBlock, periodBlock;
+            if (!int.TryParse( TxbxCountBlocking.Text, out countBlock ) ||
+                !int.TryParse( TxbxPeriodBlocking.Text, out periodBlock ))
+            {
+                new DialogMessage( "Ошибка" , "Количество срабатываний и период должны быть целыми числами" );
+                return;
+            }
+            if (countBlock <= 0 &&
                 CmbxActionBlockingOnPeriod.SelectedItem.ToString() != CfgModulRm.TypeActionBlockingOnPeriodDay)
             {
                 new DialogMessage( "Ошибка" , "Количество срабатываний должно быть положительным числом" );
@@ -52,8 +59,8 @@ namespace ModulRiskManager.View
             }
             // The model is written only after the check passes, so a rejected save leaves it
             // unchanged.
-            _model.CountBlock = Convert.ToInt32( TxbxCountBlocking.Text );
-            _model.PeriodBlocking = Convert.ToInt32( TxbxPeriodBlocking.Text );
+            _model.CountBlock = countBlock;
+            _model.PeriodBlocking = periodBlock;
 
             _model.ActionBlockingOnPeriod = CmbxActionBlockingOnPeriod.SelectedItem.ToString();
             _model.RuleBlocking = CmbxRule.SelectedItem.ToString();

@@ -100,9 +100,11 @@ namespace ModulRiskManager.View
         private void BtnSave_Click(object sender, RoutedEventArgs e)
         {
             // Pause must be a positive number of seconds only when the pause action is chosen;
-            // other actions skip this check. Convert.ToInt32 throws on non-numeric text, and an
-            // empty string also throws, so the field needs a numeric value before saving.
-            if ((CmbxAction.SelectedItem.ToString() == CfgBelbeNor.RiskTypeActionPausaSeconds) && (Convert.ToInt32(TxbxPause.Text) <= 0))
+            // other actions skip this check. Non-numeric or empty text parses as 0 and shows the
+            // same error; with another action it is saved as a pause of 0.
+            int pause;
+            int.TryParse(TxbxPause.Text, out pause);
+            if ((CmbxAction.SelectedItem.ToString() == CfgBelbeNor.RiskTypeActionPausaSeconds) && (pause <= 0))
             {
                 new DialogMessage(
                     "Время паузы не должно быть <= 0",
@@ -113,7 +115,8 @@ namespace ModulRiskManager.View
             // The same TxbxChange text is stored below both as Change (double) and ChangeInt
             // (int), so it must parse as an integer; a fractional value fails here before either
             // field is written.
-            if (Convert.ToInt32(TxbxChange.Text) <= 0)
+            int change;
+            if (!int.TryParse(TxbxChange.Text, out change) || change <= 0)
             {
                 new DialogMessage(
                     "Минимальное значение условия больше 0, Если REJECT = 0",
@@ -133,7 +136,7 @@ namespace ModulRiskManager.View
             _risk.ChangeInt = Convert.ToInt32(TxbxChange.Text);
             _risk.ClosePosAndKillOrders = Convert.ToBoolean(ChbxKillAllOrdersAndClose.IsChecked);
             _risk.ConditionActivation = Convert.ToDouble(TxbxCondition.Text);
-            _risk.Pause = Convert.ToInt32(TxbxPause.Text);
+            _risk.Pause = pause;
             _risk.TypeRisk = CmbxTypeRisk.SelectedItem.ToString();
             _risk.TimeEdnRisk = Convert.ToDateTime(TxbxTimeEndRisk.Text);
             _risk.TimeStartRisk = Convert.ToDateTime(TxbxTimeStartRisk.Text);

@@ -79,18 +79,27 @@ namespace ModulRiskManager.View
                 return;
             }
 
+            int limitShort, limitLong, noticeDecrease, alertDecrease;
+            if (!int.TryParse(TxbxLimitShort.Text, out limitShort) || !int.TryParse(TxbxLimiLong.Text, out limitLong)
+                || !int.TryParse(TxbxRuleNoticeDecreaseLimit.Text, out noticeDecrease)
+                || !int.TryParse(TxbxRuleAlertDecreaseLimit.Text, out alertDecrease))
+            {
+                new DialogMessage("Лимиты и их снижение должны быть целыми числами", LocalizationStrings.MsgWarningHeader);
+                return;
+            }
+
             // The caller's model is changed in place, and only after the symbol check passes; the
             // caller reads it when DialogResult is true.
             _limit.Symbol = CmbxSymbol.SelectedItem.ToString();
-            _limit.LimitShort = Convert.ToInt32(TxbxLimitShort.Text);
-            _limit.LimitLong = Convert.ToInt32(TxbxLimiLong.Text);
+            _limit.LimitShort = limitShort;
+            _limit.LimitLong = limitLong;
 
             _limit.RuleNotice = CmbxRuleNotice.SelectedItem.ToString();
-            _limit.RuleNoticeDecreaseLimit = Convert.ToInt32(TxbxRuleNoticeDecreaseLimit.Text);
+            _limit.RuleNoticeDecreaseLimit = noticeDecrease;
             // The common-rule text is cleared on every save, whatever rule is chosen.
             _limit.RuleNoticeCommon = "";
             _limit.RuleAlert = CmbxRuleAlert.SelectedItem.ToString();
-            _limit.RuleAlertDecreaseLimit = Convert.ToInt32(TxbxRuleAlertDecreaseLimit.Text);
+            _limit.RuleAlertDecreaseLimit = alertDecrease;
             _limit.RuleAlertCommon = "";
 
             DialogResult = true;

@@ -406,8 +406,9 @@ namespace OptionRehedger.Logic
 
                         var orderType = RobotModel.OrderOpenCloseType.OpenManagmentOrders.OrderType;
                         var typeStopLimit = RobotModel.StopOrdersForRobot.TypeStopLimit;
-                        bool isLimit = ((ParamOptimization)IsLimit).ValueBool;
-                        bool isStop = ((ParamOptimization)IsStop).ValueBool;
+                        // Limit lines are added to gridLevels first, stop lines after them.
+                        bool isLimit = ((ParamOptimization)IsLimit).ValueBool && ce < countActiveLevel;
+                        bool isStop = ((ParamOptimization)IsStop).ValueBool && (!((ParamOptimization)IsLimit).ValueBool || ce >= countActiveLevel);
                         // Grid quantity is the Qty parameter (lots, as the level panel writes it)
                         // and is the same for every grid level.
                         double qty = ((ParamOptimization)Qty).Value;
@@ -561,7 +562,8 @@ namespace OptionRehedger.Logic
                                     continue;
 
                                 CoverAtProfit(cg + 1, pos, levelProfit[co], "", null);
-                                CoverAtStop(cg + 1, pos, levelStop[co], "", null);
+                                if (levelStop[co] > 1e-09)
+                                    CoverAtStop(cg + 1, pos, levelStop[co], "", null);
                                 CalcLevelAction(co, pos);
                                 break;
                             }
@@ -583,7 +585,7 @@ namespace OptionRehedger.Logic
                                                        || (profit <= security.MaxPrice && profit >= security.MinPrice);
 
                                 if (isProfitInRange)
-                                    SendStandartStopFromForm(0, positions[cr], Constants.StandartStop);
+                                    SendStandartStopFromForm(cg + 1, positions[cr], Constants.StandartStop);
 
                                 CalcLevelAction(cs, positions[cr]);
                                 break;

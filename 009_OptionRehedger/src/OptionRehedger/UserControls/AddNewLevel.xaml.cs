@@ -77,13 +77,18 @@ namespace OptionRehedger.UserControls
                     }
                 }
 
+                var levelStop = ConfigTermins.ConvertToDoubleMy(TxbxLevelStop.Text);
+                var quantity = Convert.ToDouble(TxbxQty.Text);
+                var levelAction = Convert.ToInt32(TxbxLevelAction.Text);
+                var levelCurAction = Convert.ToInt32(TxbxLevelCurAction.Text);
+
                 // The passed level object is written only after all price checks pass.
-                _level.Level = ConfigTermins.ConvertToDoubleMy(TxbxLevel.Text);
-                _level.LevelProfit = ConfigTermins.ConvertToDoubleMy(TxbxLevelProfit.Text);
-                _level.LevelStop = ConfigTermins.ConvertToDoubleMy(TxbxLevelStop.Text);
-                _level.Quantity = Convert.ToDouble(TxbxQty.Text);
-                _level.LevelAction = Convert.ToInt32(TxbxLevelAction.Text);
-                _level.LevelCurAction = Convert.ToInt32(TxbxLevelCurAction.Text);
+                _level.Level = level;
+                _level.LevelProfit = levelSteep;
+                _level.LevelStop = levelStop;
+                _level.Quantity = quantity;
+                _level.LevelAction = levelAction;
+                _level.LevelCurAction = levelCurAction;
                 _level.TypeOrder = CmbxTypeOrder.SelectedItem.ToString();
                 _level.Operation = CmbxOperation.SelectedItem.ToString();
                 // An unset (null) check state is stored as false.
@@ -96,6 +101,7 @@ namespace OptionRehedger.UserControls
             }
             catch (Exception)
             {
+                new DialogMessage("Проверьте введенные значения!", "Внимание");
             }
         }
 

@@ -471,8 +471,10 @@ namespace OptionRehedger.View
 
                 Close();
             }
-            catch
+            catch (Exception ex)
             {
+                _absTerminal.Raise_AddWriteToLog(ex.Message);
+                _ = new DialogMessage(ex.Message, "Диалог сообщения");
             }
         }
         #endregion

@@ -90,7 +90,7 @@ namespace BelbeNor.CommonSettings
         private DataSourceSettingModel _dataSourceSetting;
 
         /// <summary>
-        /// XmlIgnore members are still written and read by the ISerializable path below.
+        /// XmlIgnore members are still written and read by the ISerializable path below (the owner window as null).
         /// </summary>
         [XmlIgnore]
         public bool IsUpdateForeignInst
@@ -401,9 +401,10 @@ namespace BelbeNor.CommonSettings
             {
                 // FullName is null only for types such as generic parameters. Properties of those
                 // types are not written.
+                // The owner window cannot be serialized, so it is written as null.
                 if (field.PropertyType.FullName != null)
                 {
-                    info.AddValue(field.Name, field.GetValue(this, null));
+                    info.AddValue(field.Name, typeof(Window).IsAssignableFrom(field.PropertyType) ? null : field.GetValue(this, null));
                 }
 
             }

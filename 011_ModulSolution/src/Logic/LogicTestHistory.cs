@@ -193,7 +193,7 @@ namespace ModulSolution.Logic
                                     // collecting, so the memory they hold can be reclaimed before
                                     // the next attempt. The wait grows by 100 ms per retry: 100,
                                     // 200, ... 1100 ms.
-                                    robot.CandleList.Clear();
+                                    robot.CandleList?.Clear();
                                     NewDisposeStatistighas();
                                     i++;
                                     Thread.Sleep(i*100);
@@ -584,7 +584,7 @@ namespace ModulSolution.Logic
                     else throw e;
                 }
 
-            } while (listOptimClass.Any(x => x.IsOptim == false) && i <= 10);
+            } while (((listOptimClass.Count == 0 && i > 0) || listOptimClass.Any(x => x.IsOptim == false)) && i <= 10);
 
             List<string> lstErrorRobots = new List<string>();
 
@@ -654,16 +654,18 @@ namespace ModulSolution.Logic
             // whose value is a double.
             repOptim.ListUserParam = list.Select(l => l.UserParam).OrderByDescending(x => (double)x.First(o => o.Name == "Profit").Value).ToList();
             // Finds the last sorted entry whose profit text equals the first set's ProfitPip text,
-            // and uses that position as an index back into the unsorted list.
+            // and maps that entry back to its position in the unsorted list.
             int index =
                 repOptim.ListUserParam.IndexOf(
                     repOptim.ListUserParam.Last(
                         u => u.First(z => z.Name == "Profit").Value.ToString() == list[0].ReportTest.ProfitPip.ToString()));
 
-            repOptim.ReportTest = list[index].ReportTest;
+            int listIndex = list.FindIndex(l => object.ReferenceEquals(l.UserParam, repOptim.ListUserParam[index]));
+
+            repOptim.ReportTest = list[listIndex].ReportTest;
             repOptim.ReportTest.OptimNumber = $"({index})";
             repOptim.NumberOptim = numberOptim;
-            repOptim.SourceTestName = list[index].SymbolDetail;
+            repOptim.SourceTestName = list[listIndex].SymbolDetail;
             _logicTestParam.StopwatchElapsedMilliseconds = _logicTestParam.Stopwatch.Elapsed;
             return repOptim;
         }
@@ -1099,9 +1101,8 @@ namespace ModulSolution.Logic
                     }
                     catch (Exception ex)
                     {
-                        // Retries the pass up to 11 times only on out-of-memory text; a failure
-                        // caught inside Work does not reach here, so IsOptim is set after one
-                        // call.
+                        // Retries the pass up to 11 times only on out-of-memory text; any other
+                        // failure from Work is passed on.
                         if (ex.Message.Contains("недостаточно памяти") ||
                             ex.Message.Contains("There is not enough memory"))
                         {
@@ -1152,7 +1153,8 @@ namespace ModulSolution.Logic
                         ReportForvard = fr;
                         ReportForvard.ReportOptimModel = Report;
 
-                        profit = ReportForvard.ReportTest.ProfitPip;
+                        if (ReportForvard.ReportTest != null)
+                            profit = ReportForvard.ReportTest.ProfitPip;
                     }
 
                     logicTestHistory.EditParamOptimization((BaseRobotModel) Brm);
@@ -1203,7 +1205,8 @@ namespace ModulSolution.Logic
 
                     ((BaseRobotModel) Brm).LastTraidPeriod = DateTime.Now;
                     ((BaseRobotModel) Brm).LastTraidEquti = (double)accItem.Balance;
-                    ((BaseRobotModel) Brm).LastRecvertFactor = profit / ReportForvard.ReportTest.AbsoluteDrawdown;
+                    if (ReportForvard?.ReportTest != null)
+                        ((BaseRobotModel) Brm).LastRecvertFactor = profit / ReportForvard.ReportTest.AbsoluteDrawdown;
 
 
                     logicTestHistory._dataRobots.TerminalHistory.TradersTimeEvents(((BaseRobotModel)Brm).DayTimeBacktest);
@@ -1251,6 +1254,7 @@ namespace ModulSolution.Logic
                 catch (Exception ex)
                 {
                     MessageBox.ShowDialog(error + ex.Message);
+                    throw;
                 }
                 finally
                 {

@@ -80,6 +80,10 @@ namespace ModulSolution.Logic.TestingPortfelForvard
                 owner, paramsScript.RobotModel.Account, null, bagetTest, DateTime.Today, Storages.EngineLinux ? sessionsTimes[0].StartSession.TimeOfDay : storages.StartSession, Storages.EngineLinux ? sessionsTimes[0].EndSession.TimeOfDay :
                 storages.EndSession, null, null, sessionsTimes[0].CloseAllPositions, sessionsTimes[0].CloseAllPositions >= TimeSpan.Zero, null, 1, 0, paramsScript.RobotModel.ScriptRobotName.Length <=0 ? "BrinoLio.RandomConvergencesRobot":
                 paramsScript.RobotModel.ScriptRobotName, new StrConfiguration { ServerIp="0.0.0.0",ServerStatus =""});
+            _logicTestParamOptim.SetCommonParamTestModel(_scriptReserv.SelectedInstrument.ClassCode, _scriptReserv.SelectedInstrument.SecCode,string.Empty, "TestinRobot" + Guid.NewGuid().ToString(), _scriptReserv.Type,
+                owner, paramsScript.RobotModel.Account, null, bagetTest, DateTime.Today, Storages.EngineLinux ? sessionsTimes[0].StartSession.TimeOfDay : storages.StartSession, Storages.EngineLinux ? sessionsTimes[0].EndSession.TimeOfDay :
+                storages.EndSession, null, null, sessionsTimes[0].CloseAllPositions, sessionsTimes[0].CloseAllPositions >= TimeSpan.Zero, null, 1, 0, paramsScript.RobotModel.ScriptRobotName.Length <=0 ? "BrinoLio.RandomConvergencesRobot":
+                paramsScript.RobotModel.ScriptRobotName, new StrConfiguration { ServerIp="0.0.0.0",ServerStatus =""});
 
             foreach (var param in _scriptReserv.ListPotimisationParam)
             {
@@ -97,6 +101,7 @@ namespace ModulSolution.Logic.TestingPortfelForvard
                 LogicTestParam = _logicTestParam
             };
             _logicTestParam.StorageMarketData = storageMarket;
+            _logicTestParamOptim.StorageMarketData = storageMarket;
             _logicTestParam.StorageMarketData.AddCandles(valuesForTesting.LogicTestParam, valuesForTesting.StartDate, valuesForTesting.StopDate);
 
 
@@ -117,7 +122,7 @@ namespace ModulSolution.Logic.TestingPortfelForvard
                     Step = param.Step,
                     Selected = param.Selected
                 });
-
+                _logicTestParamOptim.ParamsScriptWithValues.Add(param.Name, param.Min);
             }
             LikeOriginalRobotFactory fac = (from x in _dataRobots.AllRobots
                                             where x.TypeRobot.Name == robotOptim.Type &&

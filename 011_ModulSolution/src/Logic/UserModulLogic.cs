@@ -287,8 +287,11 @@ namespace ModulSolution.Logic
             string assemblyList = ChekcDirectory("LIB");
             if (Directory.GetFiles(assemblyList).Length > 0)
             {
-                ZipFile zip = new ZipFile(assemblyList);
-                zip.ExtractAll(System.IO.Directory.GetCurrentDirectory());
+                foreach (var zipPath in Directory.GetFiles(assemblyList))
+                {
+                    ZipFile zip = new ZipFile(zipPath);
+                    zip.ExtractAll(System.IO.Directory.GetCurrentDirectory(), ExtractExistingFileAction.DoNotOverwrite);
+                }
             }
 
             string path = String.Format(@"{0}\{1}", brm.TypeRobot, "Configurations");
@@ -354,7 +357,7 @@ namespace ModulSolution.Logic
                     using (var strReader = new StreamReader(output))
                     using (var jsonReader = new Newtonsoft.Json.JsonTextReader(strReader))
                     {
-                        return (List<object>)binFormat.Deserialize(jsonReader);
+                        return binFormat.Deserialize<List<object>>(jsonReader);
                     }
                 }
             }

@@ -116,8 +116,8 @@ namespace ModulSolution.Model
                     baseRobot.Stratetgy.BaseRobotName = bRobot.Name;
                     // Asterisks are removed and the title is cut to 90 characters, so a
                     // 120-character title keeps its first 90.
-                    bRobot.Title = bRobot.Title.Replace("*", "");
-                    if (bRobot.Title.Length > 90)
+                    bRobot.Title = bRobot.Title?.Replace("*", "");
+                    if (bRobot.Title != null && bRobot.Title.Length > 90)
                         bRobot.Title = bRobot.Title.Substring(0, 90);
                     baseRobot.Stratetgy.RobotTitle = bRobot.Title;
                     baseRobot.Stratetgy.RobotCode = bRobot.Code;
@@ -250,8 +250,8 @@ namespace ModulSolution.Model
         public void SaveScanersSetting(string path)
         {
             // Builds a JSON object by hand. Each key is a scanner code and each value is an array
-            // of the saved robot models. A comma is added after every entry except the last by
-            // comparing running counters with the counts.
+            // of the saved robot models, separated by commas. A comma is added after every scanner
+            // entry except the last by comparing a running counter with the count.
             var scanersSave = "{";
             var countScanerItem = ScanerItemList.Count;
             var index = 1;
@@ -263,11 +263,12 @@ namespace ModulSolution.Model
                 foreach (var item in scaner.BaseRobotModelList)
                 {
                     if (item.CanSave())
+                    {
+                        if (i > 1)
+                            scanersSave += ",";
                         scanersSave += item.Save();
-                    
-                    if (countItemRobot != i)
-                        scanersSave += ",";
-                    i++;
+                        i++;
+                    }
                 }
                 scanersSave += "]";
 

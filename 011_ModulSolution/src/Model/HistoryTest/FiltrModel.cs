@@ -288,15 +288,31 @@ namespace ModulSolution.Model.HistoryTest
                 // throwing.
                 return;
             }
-            // Only the colour is restored from the stream; name, code, condition, IsUse and the
-            // ColorA to ColorB fields keep their defaults, so IsUse comes back true.
+            // The colour, name, description, code, condition and IsUse are restored from the stream;
+            // the ColorA to ColorB fields keep their defaults, and IsUse stays true when absent.
             Color = Color.FromArgb(info.GetInt32("ColorA"), info.GetInt32("ColorR"), info.GetInt32("ColorG"), info.GetInt32("ColorB"));
+            foreach (SerializationEntry entry in info)
+            {
+                switch (entry.Name)
+                {
+                    case "Name": _name = (string)entry.Value; break;
+                    case "Description": _discriprion = (string)entry.Value; break;
+                    case "Code": _code = (string)entry.Value; break;
+                    case "Condition": _condition = (string)entry.Value; break;
+                    case "IsUse": _isUse = (bool)entry.Value; break;
+                }
+            }
         }
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            // Writes only the four channel bytes of Color, not the ColorA to ColorB properties, so
+            // Writes the four channel bytes of Color, not the ColorA to ColorB properties, so
             // those properties are never what gets saved here.
+            info.AddValue("Name", this.Name);
+            info.AddValue("Description", this.Description);
+            info.AddValue("Code", this.Code);
+            info.AddValue("Condition", this.Condition);
+            info.AddValue("IsUse", this.IsUse);
             info.AddValue("ColorA", this.Color.A);
             info.AddValue("ColorR", this.Color.R);
             info.AddValue("ColorG", this.Color.G);

@@ -387,8 +387,8 @@ namespace ModulSolution.Model.HistoryTest
             #endregion
 
             #region Цикл
-            // Runs until every instrument has no trades, every instrument has left the test
-            // period, or the run is stopped.
+            // Runs until every instrument has been replayed or has no trades, every instrument has
+            // left the test period, or the run is stopped.
             while (true)
             {
                 
@@ -449,6 +449,7 @@ namespace ModulSolution.Model.HistoryTest
                                 storages.CreateFromGlassDepthModel(glass.CurrTick, glass.SecurityDepth.ID);
                             }
                         }
+                    countDataAndGlass++;
                 }
                 // All three exits are checked after each full pass over the instruments.
                 if (countDataAndGlass == (ulong)storages.DictFinInfoInstrument.Count || countNotCritlExcept == storages.DictFinInfoInstrument.Count ||
@@ -473,7 +474,7 @@ namespace ModulSolution.Model.HistoryTest
 
 
                 // программа тестер, всегда ждет
-                test1.ListHashedOrderRequest.Leave();
+                test1.ListHashedOrderRequest?.Leave();
 
                 if (glass != null) //если глубина не создавалась, то может быть нулл стакан
                 {
@@ -505,8 +506,8 @@ namespace ModulSolution.Model.HistoryTest
             {
                 FinInfoInstrument test1;
                 FinInfoInstrument test;
-                // Each file-backed security loads its depth and ticks; glass is used without a
-                // null check, so a glass must exist for every security in the files.
+                // Each file-backed security loads its depth and ticks; a security without a glass
+                // gets only its ticks.
                 foreach (
                     SymbolDetailModel securDetail in new FileLogic().GetSecurity(periodTest.PathsTrades, periodTest.PathsDepth))
                 {
@@ -529,10 +530,11 @@ namespace ModulSolution.Model.HistoryTest
                             // If no snapshot matches, IndexOf of null gives -1 and Skip(-1) copies
                             // the whole depth.
                             var indexed = findDepth.Depth.IndexOf(needData.FirstOrDefault());
-                            glass.LBook.AddRange(findDepth.Depth.Skip(indexed));
+                            glass?.LBook.AddRange(findDepth.Depth.Skip(indexed));
                         }
                     }
-                    glass.TestLogicGlass = true;
+                    if (glass != null)
+                        glass.TestLogicGlass = true;
                     test1.AllTrades = new List<TradesModel>();
                     var all = test1.AllTrades;
 
@@ -542,10 +544,11 @@ namespace ModulSolution.Model.HistoryTest
                     {
                         all.AddRange(findTick.Ticks);
                     }
-                    test1.ListHashedOrderRequest.AlwaysDisableBinary = false;
+                    if (test1.ListHashedOrderRequest != null)
+                        test1.ListHashedOrderRequest.AlwaysDisableBinary = false;
 
                     // программа тестер, всегда ждет
-                    test1.ListHashedOrderRequest.Leave();
+                    test1.ListHashedOrderRequest?.Leave();
 
                     //сигнал что торги начались, можно ловить стратегией
                     Logger.MessageFromEts.IsTestingNow = true;
@@ -599,7 +602,7 @@ namespace ModulSolution.Model.HistoryTest
 
                         // NumCalc holds the index of the last record at or before the current
                         // trade, as the query comment below notes.
-                        test1.NumCalc = (ulong)BelbeNor.Logic.Tools.SearchMinSystemTime(storages.AllData, test1.CurrTrade.SystemTime);
+                        if (glass != null)
                         foreach (Book book in from Book book in glass.LBook
                                               let indexTick = (ulong)BelbeNor.Logic.Tools.SearchMinSystemTime(storages.AllData, test1.CurrTrade.SystemTime)
                                               //index определяет последнет обработанную котировку,т.к. searchMin ищет меньший или равные.
@@ -609,6 +612,7 @@ namespace ModulSolution.Model.HistoryTest
                         {
                             storages.CreateFromGlassDepthModel(book, glass.SecurityDepth.ID);
                         }
+                        test1.NumCalc = (ulong)BelbeNor.Logic.Tools.SearchMinSystemTime(storages.AllData, test1.CurrTrade.SystemTime);
                         // A null trade list counts toward the end condition; the Count check above
                         // runs first, so a null list would throw there.
                         if (test1.AllTrades == null)
@@ -631,6 +635,7 @@ namespace ModulSolution.Model.HistoryTest
 
                             }
                         }
+                        countDataAndGlass++;
 
                     }
                     if (countDataAndGlass == (ulong)storages.DictFinInfoInstrument.Count || countNotCritlExcept == storages.DictFinInfoInstrument.Count ||
@@ -653,7 +658,7 @@ namespace ModulSolution.Model.HistoryTest
 
 
                     // программа тестер, всегда ждет
-                    test1.ListHashedOrderRequest.Leave();
+                    test1.ListHashedOrderRequest?.Leave();
 
                     if (test1.AllTrades == null)
                     {
@@ -783,9 +788,10 @@ namespace ModulSolution.Model.HistoryTest
                 finInfo.ResetTestInfo();
 
 
-                test1.ListHashedOrderRequest.AlwaysDisableBinary = false;
+                if (test1.ListHashedOrderRequest != null)
+                    test1.ListHashedOrderRequest.AlwaysDisableBinary = false;
 
-                test1.ListHashedOrderRequest.Leave();
+                test1.ListHashedOrderRequest?.Leave();
 
                 // Old position, net quantity and current position all start from zero.
                 test1.LogicPositionOld.LogicPosNow =

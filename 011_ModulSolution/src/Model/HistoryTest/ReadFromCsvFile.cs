@@ -280,8 +280,8 @@ namespace ModulSolution.Model.HistoryTest
 
         /// <summary>
         /// Opens the file for NameFilesOrdersLog[0]. With next set, it first discards that day. The
-        /// file name is built as yyyyMMdd.log, which differs from the names matched by
-        /// *OrdLog*.log. Any failure sets _finish instead of throwing.
+        /// file is the first one matching yyyyMMdd*OrdLog*.log for that day. Any failure sets
+        /// _finish instead of throwing.
         /// </summary>
         public void CreateReaderOrderLog(bool next)
         {
@@ -302,17 +302,17 @@ namespace ModulSolution.Model.HistoryTest
                 if (NameFilesOrdersLog.Count <= 0)
                 {
                     LastOrdersLog = 0;
-                    CloseReader();
+                    CloseOrdersLogReader();
                     return;
                 }
 
                 if (readerOrdersLog != null)
                 {
-                    CloseReader();
+                    CloseOrdersLogReader();
                     curMinDateOrdersLog = new DateTime();
                 }
 
-                var path = _path + @"\" + NameFilesOrdersLog[0].ToString("yyyyMMdd") + ".log";
+                var path = Directory.GetFiles(_path, NameFilesOrdersLog[0].ToString("yyyyMMdd") + "*OrdLog*.log").FirstOrDefault();
                 readerOrdersLog = new StreamReader(path);
             }
             catch (Exception ex)
@@ -374,11 +374,11 @@ namespace ModulSolution.Model.HistoryTest
 
                 var dtNow = new DateTime(year, month, day, hour, minute, sec);
 
-                // A record is kept only if its date is the day after curMinDateOrdersLog's date.
+                // A record is kept only if curMinDateOrdersLog is unset or has the same date.
                 // When that does not hold, the reader closes and moves to the next file.
-                if (NameFilesOrdersLog.Count > 0 && curMinDateOrdersLog.Date.AddDays(1) != dtNow.Date)
+                if (NameFilesOrdersLog.Count > 0 && curMinDateOrdersLog != new DateTime() && curMinDateOrdersLog.Date != dtNow.Date)
                 {
-                    CloseReader();
+                    CloseOrdersLogReader();
                     line = null;
                     next = true;
                 }
@@ -392,10 +392,9 @@ namespace ModulSolution.Model.HistoryTest
                     orderLog.Board = item[0];
                     orderLog.CodeInstr = item[1];
                     buySell = item[2];
-                    // Swapping '.' for ',' makes the parse depend on the current culture using a
-                    // comma decimal separator.
-                    orderLog.Active = Decimal.Parse(item[8].Replace('.', ','));
-                    orderLog.Price = Decimal.Parse(item[9].Replace('.', ','));
+                    // Prices are parsed with the invariant culture.
+                    orderLog.Active = Decimal.Parse(item[8], CultureInfo.InvariantCulture);
+                    orderLog.Price = Decimal.Parse(item[9], CultureInfo.InvariantCulture);
                     dealState = item[16];
                     orderLog.OrderNumber = long.Parse(item[27]);
                     orderLog.DealNumber = long.Parse(item[28]);
@@ -408,7 +407,7 @@ namespace ModulSolution.Model.HistoryTest
                     orderLog.Dir = BelbeNor.Table.Models.Direction.Forward;
                     orderLog.DealState = dealState == "1" ? DealState.Start : DealState.Finish;
 
-                    if (curMinDate == new DateTime())
+                    if (curMinDateOrdersLog == new DateTime())
                     {
                         curMinDateOrdersLog = orderLog.AddTime;
                     }
@@ -428,7 +427,7 @@ namespace ModulSolution.Model.HistoryTest
                 if ((i >= deep && deep > 0) || line == null) break;
             }
 
-            if (finishOrdersLog && NameFilesOrdersLog.Count <= 1) CloseReader();
+            if (finishOrdersLog && NameFilesOrdersLog.Count <= 1) CloseOrdersLogReader();
 
             LastOrdersLog = ListOrdersLog.Count;
 
@@ -505,10 +504,11 @@ namespace ModulSolution.Model.HistoryTest
 
             // Only checks whether any matching xml file exists, setting IsXml. These files are not
             // read.
-            foreach (var itemFile in Directory.GetFiles(_path, "*qs*.xml"))
-            {
-                IsXml = true;
-            }
+            if (Directory.Exists(_path))
+                foreach (var itemFile in Directory.GetFiles(_path, "*qs*.xml"))
+                {
+                    IsXml = true;
+                }
 
             if (NameFiles.Count > 0)
             {
@@ -559,9 +559,8 @@ namespace ModulSolution.Model.HistoryTest
             }
             try
             {
-                // Clearing curMinDate makes ReadFile's date check differ from every tick date
-                // unless it is set again. As a result, a freshly opened file yields no ticks
-                // before moving on.
+                // Clearing curMinDate lets ReadFile take the date of the first tick it reads
+                // from the freshly opened file.
                 curMinDate = new DateTime();
                 if (next)
                 {
@@ -570,13 +569,13 @@ namespace ModulSolution.Model.HistoryTest
                 if (NameFiles.Count <= 0)
                 {
                     LastTick = 0;
-                    CloseReader();
+                    CloseTickReader();
                     return;
                 }
 
                 if (reader != null)
                 {
-                    CloseReader();
+                    CloseTickReader();
                     curMinDate = new DateTime();
                 }
 
@@ -628,9 +627,9 @@ namespace ModulSolution.Model.HistoryTest
                 // 101500250" is 12 Mar 2015 10:15:00.250.
                 var dtNow = DateTime.ParseExact(item[2] + " " + item[3], "ddMMyy HHmmssfff", null);
 
-                if (NameFiles.Count > 0 && curMinDate.Date != dtNow.Date)
+                if (NameFiles.Count > 0 && curMinDate != new DateTime() && curMinDate.Date != dtNow.Date)
                 {
-                    CloseReader();
+                    CloseTickReader();
                     line = null;
                     next = true;
                 }
@@ -638,11 +637,13 @@ namespace ModulSolution.Model.HistoryTest
                 {
                     var cat = new CandleModel();
 
-                    cat.Open = Decimal.Parse(item[4].Replace('.', ','));
+                    cat.Open = Decimal.Parse(item[4].Replace(',', '.'), CultureInfo.InvariantCulture);
                     cat.Close = cat.Open;
                     cat.High = cat.Open;
                     cat.Low = cat.Open;
-                    cat.Volume = Decimal.Parse(item[5].Replace('.', ','));
+                    cat.Volume = Decimal.Parse(item[5].Replace(',', '.'), CultureInfo.InvariantCulture);
+
+                    if (curMinDate == new DateTime()) curMinDate = dtNow;
 
                     cat.TimeMarketTick = dtNow;
                     cat.AddTime = DateTime.Now.ToUniversalTime();
@@ -662,7 +663,7 @@ namespace ModulSolution.Model.HistoryTest
 
             // Once the list is complete and only the current day remains, the file is closed after
             // this batch.
-            if (finish && NameFiles.Count <= 1) CloseReader();
+            if (finish && NameFiles.Count <= 1) CloseTickReader();
 
             LastTick = ListTicks.Count;
 
@@ -687,8 +688,8 @@ namespace ModulSolution.Model.HistoryTest
         }
 
         /// <summary>
-        /// Closes both the tick reader and the order-log reader. Because of this, ending either
-        /// stream also ends the other.
+        /// Closes both the tick reader and the order-log reader. Each stream, when it ends,
+        /// closes only its own reader.
         /// </summary>
         public void CloseReader()
         {
@@ -698,6 +699,24 @@ namespace ModulSolution.Model.HistoryTest
                 reader = null;
             }
 
+            if (readerOrdersLog != null)
+            {
+                readerOrdersLog.Close();
+                readerOrdersLog = null;
+            }
+        }
+
+        private void CloseTickReader()
+        {
+            if (reader != null)
+            {
+                reader.Close();
+                reader = null;
+            }
+        }
+
+        private void CloseOrdersLogReader()
+        {
             if (readerOrdersLog != null)
             {
                 readerOrdersLog.Close();
@@ -757,7 +776,7 @@ namespace ModulSolution.Model.HistoryTest
         {
             if (_modelTxt == null) return;
             // Reads only when the stored model still points at the file that is open now.
-            if (_path != _modelTxt.FullPath) return;
+            if (_path != (String.IsNullOrEmpty(_modelTxt.FullPath) ? _modelTxt.Path : _modelTxt.FullPath)) return;
 
             if (storageItem == null) return;
             if (_readerTxt == null) CreateTxtFile(_modelTxt, storageItem);

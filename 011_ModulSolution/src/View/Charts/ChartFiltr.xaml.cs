@@ -108,15 +108,15 @@ namespace ModulSolution.View.Charts
             _translateCode.Add(translaterCode);
 
             // Order matters because TxbxFormula_TextChanged applies the Name-to-NameCode
-            // replacements in list order. Entries with a longer NameCode come first, and ties go
-            // to the longer Name.
+            // replacements in list order. Entries with a longer Name come first, and ties go
+            // to the longer NameCode.
             _translateCode.Sort((a, b) =>
             {
-                if (a.NameCode.Length > b.NameCode.Length ||
-                    (a.NameCode.Length == b.NameCode.Length && a.Name.Length > b.Name.Length))
+                if (a.Name.Length > b.Name.Length ||
+                    (a.Name.Length == b.Name.Length && a.NameCode.Length > b.NameCode.Length))
                     return -1;
-                if (a.NameCode.Length < b.NameCode.Length ||
-                    (a.NameCode.Length == b.NameCode.Length && a.Name.Length < b.Name.Length))
+                if (a.Name.Length < b.Name.Length ||
+                    (a.Name.Length == b.Name.Length && a.NameCode.Length < b.NameCode.Length))
                     return 1;
                 if (a.NameCode == b.NameCode && a.Name == b.Name)
                     return 0;
@@ -144,7 +144,7 @@ namespace ModulSolution.View.Charts
             TxbxName.Text = _filtrTmp.Name;
             // The name box width scales with the formula length. For example, a 10-character
             // NameCode gives a width of 270.
-            TxbxName.Width = _filtrTmp.NameCode.Length * 27;
+            TxbxName.Width = _filtrTmp.NameCode.Length > 0 ? _filtrTmp.NameCode.Length * 27 : double.NaN;
             parag.Inlines.Clear();
             // The whole stored formula goes in as one run, replacing whatever the XAML paragraph
             // held.
@@ -447,24 +447,24 @@ namespace ModulSolution.View.Charts
         private void MnitCondition_Click(object sender, RoutedEventArgs e)
         {
             string code = ((MenuItem)sender).DataContext.ToString();
-            // The code is inserted into the current run at the caret. _change then makes the
-            // resulting text event skip its rebuild.
+            // The code is inserted into the current run at the caret, and the resulting text
+            // event rebuilds NameCode.
             TxbxFormula.CaretPosition.InsertTextInRun(code);
-            _change = true;
+            _change = false;
         }
 
         private void MnitAdd_Click(object sender, RoutedEventArgs e)
         {
             string code = ((MenuItem)sender).DataContext.ToString();
             TxbxFormula.CaretPosition.InsertTextInRun(code);
-            _change = true;
+            _change = false;
         }
 
         private void MnitCandle_Click(object sender, RoutedEventArgs e)
         {
             string code = ((MenuItem)sender).DataContext.ToString();
             TxbxFormula.CaretPosition.InsertTextInRun(code);
-            _change = true;
+            _change = false;
         }
 
         private void BtnSave_Click(object sender, RoutedEventArgs e)
@@ -509,8 +509,8 @@ namespace ModulSolution.View.Charts
             if (_filtrTmp == null)
                 return;
 
-            // A menu insertion sets _change so that the next text event skips one rebuild of
-            // NameCode, then clears the flag.
+            // When _change is set, the next text event skips one rebuild of NameCode, then
+            // clears the flag.
             if (_change)
             {
                 _change = false;

@@ -86,9 +86,10 @@ namespace ModulSolution.View.ForvardTest
             }
             catch (Exception ex)
             {
-                // Every exception ends the worker quietly; it is only logged, and the completion
-                // handler still runs as for a normal finish.
+                // Every exception ends the worker; it is logged and rethrown, so the completion
+                // handler receives it in e.Error.
                 LogicOptimizManag.Logger.Info("Work -  " + ex.Message + " - " + ex.StackTrace);
+                throw;
             }
         }
 
@@ -165,6 +166,7 @@ namespace ModulSolution.View.ForvardTest
             catch (Exception ex)
             {
                 LogicOptimizManag.Logger.Info("DoWorkCombination -  " + ex.Message + " - " + ex.StackTrace);
+                throw;
             }
         }
 
@@ -173,6 +175,14 @@ namespace ModulSolution.View.ForvardTest
         /// </summary>
         private void RunWokerCompleteWork(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                LogicOptimizManag.Logger.Info("Форвардное тестирование прервано ошибкой: " + e.Error.Message);
+                LogicOptimizManag.WindowTitle = "Форвардное тестирование прервано ошибкой";
+                this.TxblTimeTest.Visibility = Visibility.Hidden;
+                return;
+            }
+
             if (e.Cancelled)
             {
                 LogicOptimizManag.Logger.Info("RANok  !!! Отмена тестирования");

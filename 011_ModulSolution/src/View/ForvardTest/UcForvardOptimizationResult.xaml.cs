@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -151,10 +152,10 @@ namespace ModulSolution.View.ForvardTest
 
             var periodArrayF = new List<int>();
 
-            // DealsSale must hold at least one deal, since its first entry is read without a
-            // check.
-            DateTime dateChangeF = report.ForvardModel.DealsSale[0].Period;
-            profitChageDictionaryF.Add(report.ForvardModel.DealsSale[0].ProfitAccumulation, 0);
+            // DealsSale may be empty; its first entry is read only when it holds a deal.
+            DateTime dateChangeF = report.ForvardModel.DealsSale.Any() ? report.ForvardModel.DealsSale[0].Period : DateTime.MinValue;
+            if (report.ForvardModel.DealsSale.Any())
+                profitChageDictionaryF.Add(report.ForvardModel.DealsSale[0].ProfitAccumulation, 0);
 
             // Each distinct accumulated profit gets a day offset once; repeated values reuse it.
             // Example: deals on days 0, 3, 3 with profits 10, 20, 20 give offsets 0, 3, 6.

@@ -142,6 +142,7 @@ namespace ModulSolution.View.HistoryTest
                 {
                     //If the parent is epxanded and the search returns true then make sure we expand the parent so the item is shown
                     currentContainer.IsExpanded = true;
+                    currentContainer.UpdateLayout();
                     // The branch is expanded before recursing so that its child containers can be
                     // generated, and it is collapsed again if the target is not inside it.
                     if (ShowSelectedThing(currentContainer, ThingToFind))

@@ -79,18 +79,18 @@ namespace ModulSolution.View.HistoryTest
             _symbolsDetail.NameStorage = TxbxNameStorages.Text;
             _symbolsDetail.TypeInstrument = (TypeInstrument)CmbxTypeInstrument.SelectedItem;
             // Unparseable fields never block saving. They fall back to defaults: 0 for steps,
-            // margins and accuracy, 1 for cost, slippage and commission. Integer fields reject
-            // decimals, e.g. a cost of "12.50" fails int parsing and is stored as 1.
+            // margins and accuracy, 1 for cost, slippage and commission. Integer fields accept
+            // decimals and keep the whole part, e.g. a cost of "12.00" is stored as 12.
             _symbolsDetail.MinStep = double.TryParse(TxbxMinStep.Text, out dTemp) ? dTemp : 0;
             _symbolsDetail.Qoutation = double.TryParse(CmbxQoutation.Text, out dTemp) ? dTemp : 0;
-            _symbolsDetail.AccuracyValue = int.TryParse(TxbxAccuracy.Text, out iTemp) ? iTemp : 0;
-            _symbolsDetail.CostStep = int.TryParse(TxbxCostPoint.Text, out iTemp) ? iTemp : 1;
-            _symbolsDetail.Slippage = Int32.TryParse(TxbxSlippage.Text, out iTemp) ? iTemp : 1;
-            _symbolsDetail.Commission = int.TryParse(TxbxComis.Text, out iTemp) ? iTemp : 1;
+            _symbolsDetail.AccuracyValue = double.TryParse(TxbxAccuracy.Text, out dTemp) ? (int)dTemp : 0;
+            _symbolsDetail.CostStep = double.TryParse(TxbxCostPoint.Text, out dTemp) ? (int)dTemp : 1;
+            _symbolsDetail.Slippage = double.TryParse(TxbxSlippage.Text, out dTemp) ? (int)dTemp : 1;
+            _symbolsDetail.Commission = double.TryParse(TxbxComis.Text, out dTemp) ? (int)dTemp : 1;
             _symbolsDetail.GoSell = double.TryParse(TxbxGoSell.Text, out dTemp) ? dTemp : 0;
             _symbolsDetail.GoBuy = double.TryParse(TxbxGoBuy.Text, out dTemp) ? dTemp : 0;
             _symbolsDetail.MinLots = double.TryParse(TxbxLotnonst.Text, out dTemp) ? dTemp : 0;
-            _symbolsDetail.LotNonstSound = int.TryParse(TxbxLotnonst.Text, out iTemp) ? iTemp : 0;
+            _symbolsDetail.LotNonstSound = double.TryParse(TxbxLotnonst.Text, out dTemp) ? (int)dTemp : 0;
 
             // The commission type is kept unchanged when nothing is selected. Otherwise it is
             // parsed back from the item's text into the enum.

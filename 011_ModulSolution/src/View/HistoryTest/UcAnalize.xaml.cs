@@ -111,11 +111,11 @@ namespace ModulSolution.View.HistoryTest
                     //После поступления заявки статистика должна учесть сделки
                     if (nextStn.DateStat > currenStn.DateStat)
                     {
-                        // This check and the one below are independent, so one signal can add the
-                        // same model twice, once as Normal and once as Error.
+                        // A signal matched here is listed once as Normal and skips the check below.
                         dtp.CommentLine = $"Поступил новый бар.\r\nDateStat={currenStn.DateStat}-{nextStn.DateStat}";
                         dtp.TypeLine = TypeLineForAnalize.Normal;
                         _listSignals.Add(dtp);
+                        continue; //следующий элемент
                     }
 
                     //Если мы не выставили заявку на следующем баре, но мы наблюдаем в нее фиксации сделки

@@ -199,6 +199,7 @@ namespace ModulSolution.View.HistoryTest.UcEdit
             catch (Exception res)
             {
                 DevMessageBox.Warning("Компиляция не полная\r\n" + res.Message);
+                return false;
             }
 
             if (results != null)

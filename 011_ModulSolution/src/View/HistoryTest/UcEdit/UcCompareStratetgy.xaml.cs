@@ -93,7 +93,7 @@ namespace ModulSolution.View.HistoryTest.UcEdit
             // Rebuilds both name lists so the indices used below match what the boxes show.
             SetNameStratetgies();
             compareStep = 0;
-            if (CmbxCompareStratetgyFirst.SelectedIndex != 0)
+            if (CmbxCompareStratetgyFirst.SelectedIndex > 0)
             {
                 if (CmbxCompareStratetgyFirst.SelectedIndex != 1)
                 {
@@ -153,9 +153,9 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                     brm = statistic != null ? Statistic.DrawingAndCountIndicators(statistic) : (BaseRobotModel)null;
                     if (brm != null)
                     {
-                        // Index 0 of the second box runs the current test instead of loading a
-                        // strategy by name.
-                        if (CmbxCompareStratetgySecond.SelectedIndex != 0)
+                        // With nothing selected in the second box, the current test runs instead
+                        // of loading a strategy by name.
+                        if (CmbxCompareStratetgySecond.SelectedIndex >= 0)
                         {
                             // Set before subscribing and loading, so the returning result is
                             // routed to case 1.
@@ -198,7 +198,7 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                     brm = statistic != null ? Statistic.DrawingAndCountIndicators(statistic) : (BaseRobotModel)null;
                     if (brm != null)
                     {
-                        if (CmbxCompareStratetgySecond.SelectedIndex != 0)
+                        if (CmbxCompareStratetgySecond.SelectedIndex >= 0)
                         {
                             compareStep = 1;
                             _logic.OnModelResultReceived += SecondComapre;
@@ -368,10 +368,10 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                         }
                     }
                 }
-                // Must run before the grid is rebound, because the marking reads rows back through
+                // Must run after the grid is rebound, because the marking reads rows back through
                 // DtgdRobot.Items.
-                CompareSeetingTestAndBrm();
                 DtgdRobot.ItemsSource = colResultCompare;
+                CompareSeetingTestAndBrm();
             }
         }
 

@@ -144,6 +144,10 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                 StratetgyListFolder folder1 = list.FirstOrDefault(i => i.Title == parentItem.Title)?.ListStratetgy.FirstOrDefault(i => i.Title == item.Stratetgy.ToString());
                 StratetgyListFolder folder1Scaner = _listScaner.FirstOrDefault(i => i.Title == item.Stratetgy.ToString());
                 if (folder1 == null || folder1Scaner == null) return;
+                if (((MainWindow)System.Windows.Application.Current.MainWindow).LisBoxStratetgy.Items.Contains($"{item.Title}   [{item.Path}]"))
+                {
+                    MessageBox.Show("Невозможно создать новый, т.к уже существует скрипт с таким именем по указанному пути! \nРекомендации: выгрузите текущие изменении в скрипте и закройте его."); return;
+                }
                 folder1.AddStratetgy(folder);
                 folder1Scaner.AddStratetgy(folderScaner);
 
@@ -524,7 +528,7 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                 // The method then returns null, so the caller in BtnSave_OnClick still treats this
                 // step as successful.
                 string result = VisualAndLogicTreeHelper.SetStratetgyInTree(item, item.ParentItem,
-                    (StratetgyType)CmbxType.SelectedIndex);
+                    item.StratetgyType);
                 if (result != null)
                 {
                     MessageBox.Show("Произошла ошибка! \nИнформация об ошибке: \n" + result);
@@ -558,7 +562,7 @@ namespace ModulSolution.View.HistoryTest.UcEdit
 
 
                 }, item.ParentItemScaner,
-                    (StratetgyType)CmbxType.SelectedIndex);
+                    item.StratetgyType);
                 if (result != null)
                 {
                     MessageBox.Show("Произошла ошибка! \nИнформация об ошибке: \n" + result);
@@ -766,7 +770,7 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                         // the combo list is empty and SelectedIndex 0 leaves no selection.
                         if (st.IndexFolder != pair.IndexFolder) continue;
                         if (!File.Exists(pair.Value + st.Stratetgy.Title + ".xaml")||!File.Exists(pair.Value + st.Stratetgy.Title + ".cs")) continue;
-                        listPath.Add(pair.Value);
+                        listPath.Add(pair.Title);
                     }
                 }
                 CmbxPathSave.ItemsSource = listPath;

@@ -106,7 +106,7 @@ namespace ModulSolution.View.HistoryTest
             var index = DtgdReportOptimization.Items.IndexOf(DtgdReportOptimization.SelectedItem);
             if (index == -1) return;
 
-            _ucForTesting.ChangeNewPortfolio(_list, index);
+            if (!_ucForTesting.ChangeNewPortfolio(_list, index)) return;
 
             var p = new Portfolio("Test New Portfolio");
             // Only parameter entries with Check set become strategies of the new portfolio.

@@ -135,8 +135,7 @@ namespace ModulSolution.View.HistoryTest
 
             foreach (ResultStatisticModel resultStatisticModel in _resultStatisticModels)
             {
-                resultStatisticModel.NumberOfTimeDisplay =
-                    resultStatisticModel.UserStatisticParam.DataStatistic.Count;
+                resultStatisticModel.NumberOfTimeDisplay = 0;
             }
 
             DtgdStat.Items.Refresh();

@@ -290,8 +290,11 @@ namespace ModulSolution.View
             }
             else
             {
-                // With a filter, the index is searched in the old items before the source is
-                // replaced. The last equal item wins, and 0 is used if none matches.
+                // With a filter, the index of the equal item is searched before the source is
+                // set. The last equal item wins, and 0 is used if none matches.
+                foreach (var symb in costInstruments ?? new List<string>())
+                    allInstr.Add(symb);
+
                 foreach (string item in CmbxTypeInstrument.Items)
                 {
                     if (item == _filtrInstrument)
@@ -379,7 +382,7 @@ namespace ModulSolution.View
                         return;
                     case false
                         when TmpAvalibleInstrumentsModels is null || _filtrTypeIntervals == "":
-                        return;
+                        break;
                 }
 
                 switch (new[] { item.DESIGNATIONFACTS, item.STOCK }
@@ -445,7 +448,7 @@ namespace ModulSolution.View
                         return;
                     case false
                         when TmpAvalibleInstrumentsModels is null || _filtrItrevals == "":
-                        return;
+                        break;
                 }
 
                 switch (new[] { item.DESIGNATIONFACTS, item.STOCK }
@@ -738,7 +741,9 @@ namespace ModulSolution.View
 
             // ReSharper disable once PossibleUnintendedReferenceComparison
             AccountsPair item =
-                ALLClients.Instance.AllClients.FirstOrDefault(x => x.ClientCode == CmbxTypeClientCode.Text);
+                ALLClients.Instance.AllClients.FirstOrDefault(x => x.ClientCode == CmbxTypeClientCode.SelectedItem as string);
+            if (item == null)
+                return;
             // ReSharper disable once PossibleNullReferenceException
             TmpAvalibleInstrumentsModels.First().ClientCode = item.ClientCode;
             TmpAvalibleInstrumentsModels.First().Firm = item.FirmName;
@@ -893,7 +898,7 @@ namespace ModulSolution.View
                         brm.GetTypeProperty(nameof(PropertiesRobot.TypeTimeFrame)).SetValue(brm, Convert.ToInt32(
                             Enum.Parse(typeof(TypeTimeFrame), TmpAvalibleInstrumentsModels.First().SecCode.Split(' ')[0])));
                     else
-                        continue;
+                        brm.GetTypeProperty(((PropertiesRobot)item.Item).ToString()).SetValue(brm, item.NewValue);
 
                     // Time-frame fields were written above, so the generic write below is skipped
                     // for them.
@@ -1028,10 +1033,12 @@ namespace ModulSolution.View
                                     : Convert.ToDecimal((int)Enum.Parse(typeof(TimeFrameNew),
                                         TmpAvalibleInstrumentsModels.First().SecCode.Split(' ')[1])));
                         }
-                        else
+                        else if ((PropertiesRobot)setItem.Item == PropertiesRobot.TypeTimeFrame)
                             robot.GetTypeProperty(nameof(PropertiesRobot.TypeTimeFrame)).SetValue(robot,
                                     Convert.ToInt32(Enum.Parse(typeof(TypeTimeFrame),
                                         TmpAvalibleInstrumentsModels.First().SecCode.Split(' ')[0])));
+                        else
+                            robot.GetTypeProperty(((PropertiesRobot)setItem.Item).ToString()).SetValue(robot, setItem.NewValue);
                     }
                     else if (setItem.NewValue != setItem.CurrentValue)
                         robot.GetTypeProperty(((PropertiesRobot)setItem.Item).ToString()).SetValue(robot,
@@ -1220,7 +1227,7 @@ namespace ModulSolution.View
                                 var factChbx = RobotsView.FindVisualChildByName<CheckBox>(factCell,
                                     "ChbxRobots");
 
-                                factChbx.IsChecked = !factChbx.IsChecked;
+                                factChbx.IsChecked = false;
                                 continue;
                             }
 
@@ -1337,8 +1344,8 @@ namespace ModulSolution.View
                     if ((int)_robot.GetTypeProperty(nameof(PropertiesRobot.Credit)).GetValue(_robot) !=
                         Convert.ToInt32(UcRobotView.TxbxCredit.Text.Replace('.', ',').Split(',').First()) ||
                         ((int)TmpAvalibleInstrumentsModels.First().Position == 0 &&
-                         (int)_robot.GetTypeProperty(nameof(PropertiesRobot.TradeState)).GetValue(_robot) !=
-                         TmpAvalibleInstrumentsModels.First().Position))
+                         (decimal)_robot.GetTypeProperty(nameof(PropertiesRobot.TradeState)).GetValue(_robot) !=
+                         (decimal)TmpAvalibleInstrumentsModels.First().Position))
                     {
                         break;
                     }
@@ -1825,7 +1832,11 @@ namespace ModulSolution.View
 
         private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
         {
-            DelInstrFromAvalible(((TreeViewItem)((TreeViewItem)((FrameworkElement)e.Source).Tag).Parent).Tag.ToString(), ((FrameworkElement)e.Source).Tag.ToString(), ((TreeViewItem)((FrameworkElement)e.Source).Tag).Tag.ToString());
+            DependencyObject node = (FrameworkElement)e.Source;
+            while (node != null && node is not TreeViewItem)
+                node = VisualTreeHelper.GetParent(node);
+
+            DelInstrFromAvalible(((TreeViewItem)((TreeViewItem)node).Parent).Tag.ToString(), ((FrameworkElement)e.Source).Tag.ToString(), ((TreeViewItem)node).Tag.ToString());
         }
 
         /// <summary>

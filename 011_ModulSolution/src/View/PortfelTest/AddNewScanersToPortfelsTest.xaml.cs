@@ -121,11 +121,18 @@ namespace ModulSolution.View.PortfelTest
             if(TrvAvalibleInstruments.SelectedItem!=null)
             {
 
-                    // The cast fails for any selected entry that is not an
-                    // AvalibleInstrumentsModel, such as one added by
-                    // TrvCurScaners_MouseDoubleClick.
+                    // An entry added by TrvCurScaners_MouseDoubleClick is a plain
+                    // AllInstrForTrwModel; it is wrapped the way the constructor wraps the
+                    // incoming instruments, so it can be moved too.
                     AvalibleInstrumentsModel item =
-                        (AvalibleInstrumentsModel)TrvAvalibleInstruments.SelectedItem;
+                        TrvAvalibleInstruments.SelectedItem as AvalibleInstrumentsModel;
+                    if (item == null)
+                    {
+                        var plain = TrvAvalibleInstruments.SelectedItem as AllInstrForTrwModel;
+                        if (plain == null)
+                            return;
+                        item = new AvalibleInstrumentsModel(plain) { Source = plain.Source };
+                    }
                     PortfelTestRobotlAndScanerModel scaner = new PortfelTestRobotlAndScanerModel(item.ClassCode, item.Seccode,
                         item.ShortName);
                     scaner.Seccode = item.Seccode;
@@ -154,7 +161,7 @@ namespace ModulSolution.View.PortfelTest
         private void DelInstrFromAvalible(string classCode, string shortName, string symbol)
         {
             //Если выбранно два и более сканера одного инструмента
-            if (AvalibleInstrumentsModels.Count(el => el.Seccode == symbol) > 1)
+            if (AvalibleInstrumentsModels.Count(el => el.Seccode == shortName) > 1)
             {
                 // Selects by Seccode against shortName and ClassCode against classCode, so the
                 // values passed in decide which entry is matched.

@@ -61,15 +61,21 @@ namespace ModulSolution.View.PortfelTest
             if (_scanersOnPortfel != null)
             {
                 // The current scanner is matched by RobotName. More than one match is treated as
-                // an inconsistent state and aborts the dialog; zero matches offers every portfolio
-                // scanner as available.
+                // an inconsistent state and aborts the dialog; zero matches keeps the current
+                // scanner as used and offers the other portfolio scanners as available.
                 var lll = _scanersOnPortfel.Where(s => s.PortfelTest.RobotName == _ptrasm.PortfelTest.RobotName).ToList();
 
                 if (lll.Count() > 1)
                     throw (new Exception("Такого сканера не может быть. Скорее всего произошла ошибка"));
                 if (lll.Count() == 0)
                 {
-                    foreach (var scaner in _dataRobots.ScanersPortfel)
+                    listUseScaner.Add(new ScanersNames()
+                    {
+                        ScanerName = _ptrasm.PortfelTest.RobotName,
+                        Priority = _ptrasm.Priority,
+                        ToOtherScaners = _ptrasm.ToOtherScaners
+                    });
+                    foreach (var scaner in _dataRobots.ScanersPortfel.Where(s => s != _ptrasm.PortfelTest.RobotName).ToList())
                     {                        
                         ScanersNames sn = new ScanersNames() { ScanerName = scaner };
                         listAllScaner.Add(sn);
@@ -154,6 +160,11 @@ namespace ModulSolution.View.PortfelTest
                 return;
             _ptrasm.Priority = priority;
             _ptrasm.ToOtherScaners = 0;
+            if (listUseScaner.Count > 0)
+            {
+                listUseScaner.First().Priority = priority;
+                listUseScaner.First().ToOtherScaners = 0;
+            }
             DrawingRow();
         }
 

@@ -6,6 +6,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -384,10 +385,8 @@ namespace ModulSolution.View.PortfelTest
             int y = 0;
             foreach (var item in _dataRobots.TestRobots)
             {
-                // y counts entries in TestRobots and reads Isuse from the robot at the same
-                // position in the full list. TestRobots holds only robots in use, so the positions
-                // match only when no earlier robot is switched off.
-                item.IsUse = (bool)_dataRobots.PortfelTestRobotlAndScanerModel[y].Isuse;
+                // Each test robot takes the in-use flag of the robot it was built from.
+                item.IsUse = item.RobotTest.Isuse == true;
 
                 // если запускается после завершения процесса тестирования резетим результаты прежнего теста
                 item.RobotTest.Reset(1);
@@ -573,11 +572,13 @@ namespace ModulSolution.View.PortfelTest
                 {
                     for (var i = _dataRobots.TestRobots.Count - 1; i >= 0; i--)
                     {
-                        // The return sits inside the loop body, so only the last robot's Work
-                        // runs, and DoWork ends after that single pass whatever Work returns.
+                        // Every robot's Work runs once per pass. A failed call clears IsSet and
+                        // ends DoWork.
                         if (!_dataRobots.TestRobots[i].Work())
+                        {
                             _dataRobots.IsSet = false; 
-                        return;
+                            return;
+                        }
                     }
                 }
                 else
@@ -673,10 +674,11 @@ namespace ModulSolution.View.PortfelTest
 
             #region Отчет во время тестирования
             // ReportsDany is indexed in step with TestRobots. It needs at least as many entries as
-            // there are robots, which the optimization branch of StartTest guarantees by adding
-            // one entry per robot.
+            // there are robots, so a missing entry is added here.
             for (int i = 0; i < _dataRobots.TestRobots.Count; i++)
             {
+                if (_dataRobots.ReportsDany.Count <= i)
+                    _dataRobots.ReportsDany.Add(new ReportsDany());
                 _dataRobots.ReportsDany[i].ReportLogDatasList =
                     _dataRobots.TestRobots[i].RobotTest.RLogData.ReportLogDatasList;
                 _dataRobots.ReportsDany[i].ObjOptim = _dataRobots.TestRobots[i].RobotTest.RLogData.ObjOptim[0];
@@ -1095,7 +1097,7 @@ namespace ModulSolution.View.PortfelTest
         /// <summary>
         /// Discription: опимизация робота
         /// </summary>
-        private void StartOptimization()
+        private async void StartOptimization()
         {
             DateTime dateStartDT;
             DateTime dateEndDT;
@@ -1198,18 +1200,19 @@ namespace ModulSolution.View.PortfelTest
 
             var portfel = _dataRobots.PortfelTestRobotlAndScanerModel;
             // maxTest is raised by one before each test and lowered by one after it, so it stays
-            // equal to minrob across passes. minrob therefore keeps its value, and the loop visits
-            // every robot index unless maxrob equals minrob.
+            // equal to minrob across passes. minrob therefore keeps its value, and the loop tests
+            // only portfolios of minrob to maxrob robots.
             int maxTest = minrob;
 
             var numberRobots = new List<int>();
-            for (uint i = 0; i < portfel.Count; i++)
+            for (uint i = 0; i < portfel.Count && i < maxrob; i++)
             {
                 if (maxrob == minrob) break;
 
                 // numberRobots keeps growing across passes, so pass k tests the robots with Ids
                 // 0..k-1 as one portfolio.
                 numberRobots.Add((int)i);
+                if (numberRobots.Count < minrob) continue;
                 maxTest++;
 
                 uint max;
@@ -1236,6 +1239,7 @@ namespace ModulSolution.View.PortfelTest
 
                 // In optimization mode StartTest selects only robots that are in use and whose Id
                 // is listed in numberRobots.
+                while (woker.IsBusy) await Task.Delay(100);
                 StartTest(true, numberRobots);
 
                 maxTest--;
@@ -1244,6 +1248,7 @@ namespace ModulSolution.View.PortfelTest
             BtnStopOpimtzation.IsEnabled = false;
             BtnStartOpimtzation.IsEnabled = true;
 
+            while (woker.IsBusy) await Task.Delay(100);
             LoadingReport();
 
             DataTable dt = new DataTable();
@@ -1524,6 +1529,7 @@ namespace ModulSolution.View.PortfelTest
         /// Param di for drag and drop
         /// </summary>
         private bool di;
+        private AdornerControl _dragAdorner;
         private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // A drag starts only when a row is already selected. Header clicks set the flag but no
@@ -1586,6 +1592,12 @@ namespace ModulSolution.View.PortfelTest
             MouseMove -= OnMouseMove;
             di = false;
             DraggedItem = null;
+            if (_dragAdorner != null)
+            {
+                AdornerLayer layer = AdornerLayer.GetAdornerLayer(this);
+                if (layer != null) layer.Remove(_dragAdorner);
+                _dragAdorner = null;
+            }
         }
         private void OnMouseMove(object sender, MouseEventArgs e)
         {
@@ -1632,12 +1644,14 @@ namespace ModulSolution.View.PortfelTest
                         newStackPanel.Margin = new Thickness(5);
                         #endregion
 
-                        // Every mouse move while dragging adds a new adorner at the cursor, offset
-                        // by 4 pixels.
+                        // Every mouse move while dragging replaces the adorner at the cursor,
+                        // offset by 4 pixels.
                         AdornerControl newAdornerControl = new AdornerControl(this, newStackPanel);
                         AdornerLayer newAdornerLayer = AdornerLayer.GetAdornerLayer(this);
 
+                        if (_dragAdorner != null) newAdornerLayer.Remove(_dragAdorner);
                         newAdornerLayer.Add(newAdornerControl);
+                        _dragAdorner = newAdornerControl;
 
                         newAdornerControl.LeftOffset = position.X + 4;
                         newAdornerControl.TopOffset = position.Y + 4;

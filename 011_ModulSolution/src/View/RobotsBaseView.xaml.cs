@@ -149,8 +149,8 @@ namespace ModulSolution.View
 
         /// <summary>
         /// The cell's check box is bound OneWay to IsScan, so the click writes the new state to the
-        /// model here. When the box is checked, a confirmation dialog is shown but its result is
-        /// not read, so the robot starts whatever the user answers.
+        /// model here. When the box is checked, a confirmation dialog is shown and the robot starts
+        /// only when the user answers Yes; otherwise IsScan is set back to false.
         /// </summary>
         private void ChbxOnOff_OnClick(object sender, RoutedEventArgs e)
         {
@@ -184,6 +184,12 @@ namespace ModulSolution.View
                 {
                     var dial = new MyDialog("Запустить " + item, "", WindowType.WarningClearAndCancel) { Title = "Внимание!!!" };
                     dial.ShowDialog();
+                    MessageBoxResult dialogResult = dial.DialogResult;
+                    if (MessageBoxResult.Yes != dialogResult)
+                    {
+                        robot.IsScan = false;
+                        return;
+                    }
                     robot.QuikService.Start();
                     if (robot.QuikService.IsStart)
                     {
@@ -207,7 +213,7 @@ namespace ModulSolution.View
 
         /// <summary>
         /// Same as ChbxOnOff_OnClick, except that the robot is started only when the dialog returns
-        /// Yes. IsScan has already been set before the dialog is shown, whatever the answer.
+        /// Yes. IsScan is set before the dialog is shown and set back to false for any other answer.
         /// </summary>
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
@@ -246,6 +252,10 @@ namespace ModulSolution.View
                         {
                             robot.Clear();
                         }
+                    }
+                    else
+                    {
+                        robot.IsScan = false;
                     }
                 }
                 else
@@ -559,7 +569,7 @@ namespace ModulSolution.View
             Position position = null;
 
             // Takes the last position in the portfolio that has contracts and whose ISIN equals
-            // the robot name. If none matches, position stays null, and so does totalPosition.
+            // the robot name. If none matches, position stays null and totalPosition is 0.
             foreach (var position_i in portfolio.Positions)
             {
                 if (position_i.Value.Contracts.Count != 0 && position_i.Value.ISIN == item.Name)
@@ -568,7 +578,7 @@ namespace ModulSolution.View
                 }
             }
 
-            var totalPosition = position?.CurrentPos.GetValueOrDefault();
+            var totalPosition = position?.CurrentPos.GetValueOrDefault() ?? 0;
             var virtualTotalPosition =
                 portfolio.GetPosition(item.Name, item.TypeMoney).VirtualPosition;
             // When the real and virtual positions are both zero, the user still gets a prompt, and
@@ -599,7 +609,7 @@ namespace ModulSolution.View
                 {
                     return;
                 }
-                totalPosition = position?.CurrentPos.GetValueOrDefault();
+                totalPosition = position?.CurrentPos.GetValueOrDefault() ?? 0;
                 virtualTotalPosition = portfolio.GetPosition(item.Name,item.TypeMoney).VirtualPosition;
             }
             // Flat runs only after the positions agree. It is skipped when no terminal instance
@@ -1089,11 +1099,12 @@ namespace ModulSolution.View
 
         /// <summary>
         /// The pressed row is remembered on preview, before the grid changes the selection, so
-        /// DraggedItem holds the row that was selected before the click. It may be null.
+        /// DraggedItem holds the robot of the row under the mouse. It may be null.
         /// </summary>
         private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            DraggedItem = (BaseRobotModel)DtgdRobot.SelectedItem;
+            DataGridRow row = FindVisualParent<DataGridRow>((DependencyObject)e.OriginalSource);
+            DraggedItem = row?.Item as BaseRobotModel;
         }
 
         private void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)

@@ -109,10 +109,9 @@ namespace ModulSolution.View.ScanersView
                 // Each saved instrument is matched to a tree node only by class code.
                 foreach (var allInstrForTree in allInstr.Select(instr => tmp.FirstOrDefault(ins => ins.ClassInstr == instr.ClassInstr)))
                 {
-                    // A saved instrument whose class is missing from the tree ends the whole
-                    // constructor here, so the trees and per-instrument fields below are left
-                    // unfilled.
-                    if (allInstrForTree == null) return;
+                    // A saved instrument whose class is missing from the tree is skipped, so the
+                    // trees and per-instrument fields below are still filled.
+                    if (allInstrForTree == null) continue;
                     // Keeps only the models whose class, base asset and time frame all differ from
                     // every saved instrument.
                     var tmpList = allInstrForTree.ListInstrumetModels.Where(
@@ -129,10 +128,10 @@ namespace ModulSolution.View.ScanersView
             TrvInstruments.ItemsSource = tmp;
 
             // The result lines up by index with ScanerAddedInstruments; an entry is null where no
-            // trader instrument shares the class code.
-            var tmpList1 = _robotItem.ScanerItem.ScanerAddedInstruments.Select(sourse =>
+            // trader instrument shares the class code, base asset and time frame.
+            var tmpList1 = _robotItem.ScanerItem.ScanerAddedInstruments.Select(sourse => sourse.GetAvalibleInstrumentsModelItem()).Select(sourse =>
                 _logicModul.ListAllIntrumentsForTrader.FirstOrDefault(
-                destination => destination.ClassInstr == sourse.ClassInstr)).ToList();
+                destination => destination.ClassInstr == sourse.ClassInstr && destination.BaseActiv == sourse.BaseActiv && destination.TimeFrame == sourse.TimeFrame)).ToList();
 
             // The null-conditional keeps a null entry in the list, so the indexes stay aligned
             // with the saved instruments.
@@ -157,10 +156,12 @@ namespace ModulSolution.View.ScanersView
             UcRobotView.SpreadDefaultList = new ObservableCollection<string>(defSpred);
             UcRobotView.InputVolList = new ObservableCollection<string>(inputList);
             for (var i = 0; i < count; i++) {
-                // Null entries draw no row, yet the fill loop below still counts them, so for
-                // every index a row named with that number has to exist.
+                // Null entries draw their row from the saved instrument, since the fill loop below
+                // counts them, so for every index a row named with that number has to exist.
                 if (tmpList1[i] != null)
                     UcRobotView.AddNewInstrumentsDraw(tmpList1[i].ClassInstr, tmpList1[i].BaseActiv, tmpList1[i].TimeFrame);
+                else
+                    UcRobotView.AddNewInstrumentsDraw(allInstr[i].ClassInstr, allInstr[i].BaseActiv, allInstr[i].TimeFrame);
             }
             for (var i = 0; i < count; i++) {
                 // Boxes are found by name with a 1-based suffix, so index 0 fills TxbxPriceStep1;

@@ -25,15 +25,17 @@ namespace ModulSolution.View.Service
 
             _dataRobots = dataRobots;
 
-            // Indexing element 0 below throws if either class has no securities in the terminal.
+            // A class with no securities in the terminal adds no class code below.
             ObservableCollection<SecurityInf> fortsSecurity = term.SecurityInfs.FindAll(new string[] { "Фьючерсы" });
             ObservableCollection<SecurityInf> shareSecirity = term.SecurityInfs.FindAll(new string[] { "Акции" });
 
             // Holds the parent class codes, shares first then futures, that still need a default
             // row.
             ObservableCollection<string> classCodes = new ObservableCollection<string>();
-            classCodes.Add(shareSecirity[0].TypeCodeParent);
-            classCodes.Add(fortsSecurity[0].TypeCodeParent);
+            if (shareSecirity.Count > 0)
+                classCodes.Add(shareSecirity[0].TypeCodeParent);
+            if (fortsSecurity.Count > 0)
+                classCodes.Add(fortsSecurity[0].TypeCodeParent);
             DtgdGlassSetting.ItemsSource = dataRobots.InfGlassSettings;
 
             // Drops any class code that already has a setting row; i is decremented after RemoveAt
@@ -78,9 +80,9 @@ namespace ModulSolution.View.Service
             // Guards against no selection and an index outside the collection before removing.
             if (DtgdGlassSetting.SelectedIndex < 0 || DtgdGlassSetting.SelectedIndex >= _dataRobots.InfGlassSettings.Count)
                 return;
-            // The grid index matches the collection index because the grid is bound directly to
-            // InfGlassSettings.
-            _dataRobots.InfGlassSettings.RemoveAt(DtgdGlassSetting.SelectedIndex);
+            // The selected item is removed by reference, since the grid index follows the sorted
+            // view rather than InfGlassSettings.
+            _dataRobots.InfGlassSettings.Remove(DtgdGlassSetting.SelectedItem as InfGlassSetting);
             _dataRobots.Save(DralaTec.Model.SaveLoad.OnClosingData);
         }
 
@@ -91,6 +93,8 @@ namespace ModulSolution.View.Service
                 // With nothing selected the first row is chosen, so SelectedItems[0] below has an
                 // item whenever the grid has rows.
                 DtgdGlassSetting.SelectedIndex = 0;
+                if (DtgdGlassSetting.SelectedItems.Count <= 0)
+                    return;
             }
 
             var dkgll = (InfGlassSetting)DtgdGlassSetting.SelectedItems[0];

@@ -22,7 +22,7 @@ using MessageBox = System.Windows.MessageBox;
 
 namespace ModulSolution.View.Service
 {
-    public partial class ManageRobots
+    public partial class ManageRobots : INotifyPropertyChanged
     {
         /// <summary>
         /// Для работы с дд из другого потока
@@ -43,9 +43,11 @@ namespace ModulSolution.View.Service
         /// instance rather than the old one.
         /// </summary>
         public event PropertyChangedEventHandler PropertyChangedInfo;
+        public event PropertyChangedEventHandler PropertyChanged;
         protected void RaisePropertyChangedInfo(string propertyName)
         {
             PropertyChangedInfo?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         #endregion

@@ -30,11 +30,12 @@ namespace ModulSolution.View.Service
             if (result == MessageBoxResult.No)
             {
                 e.Cancel = true;
+                Hide();
             }
             else if (result == MessageBoxResult.Yes)
             {
                 e.Cancel = true;
-                // Yes hides the window; No leaves it open and visible.
+                // Yes hides the window, as No does.
                 Hide();
             }
 

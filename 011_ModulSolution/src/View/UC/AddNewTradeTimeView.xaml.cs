@@ -130,6 +130,14 @@ namespace ModulSolution.View.UC
 				return;
 			}
 
+			DateTime timeBeforeClose;
+			if(ChbxIsClosePoz.IsChecked == true && !DateTime.TryParse(TxbxTimeBeforeClose.Text, out timeBeforeClose))
+			{
+				MessageBox.Show("Установите корректное время до закрытия позиции!", "Cправка!", MessageBoxButton.OK,
+					MessageBoxImage.Information);
+				return;
+			}
+
 			// если время торговли меньше чем за времени до закрытия (чтобы открылиного было)
 			if(ChbxIsClosePoz.IsChecked == true && endTime < DateTime.Parse(TxbxTimeBeforeClose.Text))
 			{

@@ -156,9 +156,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
                 // state. The checkboxes here are two-state, so it is always true or false.
                 model.OpenManagmentOrders.IsLimitActivation = ChbxOpenOrderIsUseActivate.IsChecked.Value;
                 model.OpenManagmentOrders.IsLimitDeactivation = ChbxOpenOrderIsUseDeactivate.IsChecked.Value;
-                // int.Parse throws on empty or non-numeric text, and on a fraction such as "12.5".
-                // An exception
-                // here stops the save partway, so fields assigned before it are already changed.
+                // CheckPriceSetting has already accepted every box as an integer, so no int.Parse
+                // here throws and the save is never stopped partway.
                 model.OpenManagmentOrders.LimitValueActivation = int.Parse(TxbxOpenOrderValueActivate.Text);
                 model.OpenManagmentOrders.LimitValueDeactivation = int.Parse(TxbxOpenOrderValueDeactivate.Text);
                 model.OpenManagmentOrders.IsStopLimitActivation = ChbxOpenStopOrderIsUseActivate.IsChecked.Value;
@@ -187,14 +186,33 @@ namespace ModulSolution.View.UC.OrderViewContorl
                 model.CloseManagmentOrders.TrellingValueDeactivation = int.Parse(TxbxCloseTrellingOrderValueDeactivate.Text);
             }
 
-            // int.Parse throws on empty text or on values outside the Int32 range.
+            // Checked by CheckPriceSetting as well, like the price boxes above.
             model.TimeChekcActivationDeaction = int.Parse(TxbxTimeCheck.Text);
             
         }
 
         private bool CheckPriceSetting()
         {
-            return true;
+            if (GridOpen.IsEnabled && !(IsIntegerText(TxbxOpenOrderValueActivate) && IsIntegerText(TxbxOpenOrderValueDeactivate)
+                && IsIntegerText(TxbxOpenStopOrderValueActivate) && IsIntegerText(TxbxOpenStopOrderValueDeactivate)
+                && IsIntegerText(TxbxOpenTrellingOrderValueActivate) && IsIntegerText(TxbxOpenTrellingOrderValueDeactivate)))
+            {
+                return false;
+            }
+            if (GridClose.IsEnabled && !(IsIntegerText(TxbxCloseOrderValueActivate) && IsIntegerText(TxbxCloseOrderValueDeactivate)
+                && IsIntegerText(TxbxCloseStopOrderValueActivate) && IsIntegerText(TxbxCloseStopOrderValueDeactivate)
+                && IsIntegerText(TxbxCloseTrellingOrderValueActivate) && IsIntegerText(TxbxCloseTrellingOrderValueDeactivate)))
+            {
+                return false;
+            }
+            int timeCheck;
+            return int.TryParse(TxbxTimeCheck.Text, out timeCheck);
+        }
+
+        private bool IsIntegerText(TextBox textBox)
+        {
+            int value;
+            return int.TryParse(textBox.Text, out value);
         }
 
         /// <summary>

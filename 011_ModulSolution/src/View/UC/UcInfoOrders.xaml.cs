@@ -98,7 +98,8 @@ namespace ModulSolution.View.UC
                     // matched through its real ticket rather than its own ticket.
                     if (trade.RealTicket == item.Ticket && trade.OpenTypeOrder.Contains("stopoder"))
                     {
-                        item.BoolVirtual = true;
+                        item.BoolVirtual = false;
+                        item.VirtualOnOff = false;
                         item.RealTicket = trade.RealTicket;
                         item.TextBoxColor = "Black";
                         // Each branch ends with continue, so one trade item gets at most one of

@@ -796,6 +796,7 @@ namespace DralaTec.Data
         /// <summary>
         ///     Таблица покупки
         /// </summary>
+        [XmlIgnore]
         public List<IGlassQuotation> QuotationsBuy
         {
             get { return _quotationsBuy; }
@@ -805,6 +806,7 @@ namespace DralaTec.Data
         /// <summary>
         ///     Таблица продажи
         /// </summary>
+        [XmlIgnore]
         public List<IGlassQuotation> QuotationsSell
         {
             get { return _quotationsSell; }
@@ -814,6 +816,7 @@ namespace DralaTec.Data
         /// <summary>
         ///     Полный список стакана
         /// </summary>
+        [XmlIgnore]
         public ObservableCollection<IGlassQuotation> GlassFull
         {
             get { return _glassFull; }

@@ -156,9 +156,11 @@ namespace DralaTec.Indicators
                 // not change LineIndicatorsQutation; the SettingLines objects themselves are still
                 // shared.
                 LineIndicatorsQutation = new List<SettingLines>(settingIndicators);
-                // This branch reads CandlesSourceQutation.Candles directly, so RefreshSeries or
-                // PreInit must have loaded a non-null series first; seriesCandleDecompress is
-                // ignored here.
+                // This branch reads CandlesSourceQutation.Candles directly, so the calculation is
+                // skipped when RefreshSeries or PreInit has loaded no series or no candle list;
+                // seriesCandleDecompress is ignored here.
+                if (CandlesSourceQutation?.Candles == null)
+                    return;
                 AddBufPriceSeriesAfterDecompress(CandlesSourceQutation.Candles, LineIndicatorsQutation,isDecompress,candleCount);
             }
             else

@@ -196,7 +196,7 @@ namespace DralaTec.Indicators.Model
                     adxNDI = 100 * NDx / TR;
 
                     var denominator = (adxPDI + adxNDI);
-                    var numerator = k * (adxPDI - adxNDI);
+                    var numerator = (adxPDI - adxNDI);
                     // When both DI values are 0 the divisor falls back to 1, so the result is 0
                     // rather than NaN.
                     var divide = numerator / (denominator == 0 ? 1 : denominator);

@@ -31,7 +31,7 @@ namespace DralaTec.Indicators.Model
         /// <summary>
         /// Конструктор десериализации
         /// </summary>
-        public IndiChaikinVolatility(SerializationInfo info, StreamingContext context) { }
+        public IndiChaikinVolatility(SerializationInfo info, StreamingContext context) : base(info, context) { }
         #endregion
 
         #region methods

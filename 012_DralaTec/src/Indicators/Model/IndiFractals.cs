@@ -25,6 +25,14 @@ namespace DralaTec.Indicators.Model
 		public IndiFractals()
 		{
 			Name = "Indi Fractals";
+			InitSettings();
+		}
+
+		/// <summary>
+		///     Описание и линии индикатора; имя задаётся конструктором или восстанавливается из сохранения.
+		/// </summary>
+		private void InitSettings()
+		{
 			ShortName = "Fractals";
 			Description = "Indicator Fractals";
 			// False puts the crosses on the price chart itself instead of in a separate pane below
@@ -90,7 +98,9 @@ namespace DralaTec.Indicators.Model
 		///     Serialization constructor.
 		/// </summary>
 		public IndiFractals(SerializationInfo info, StreamingContext context)
+			: base(info, context)
 		{
+			InitSettings();
 		}
 		#endregion
 	}

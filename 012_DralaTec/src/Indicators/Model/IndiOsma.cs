@@ -25,6 +25,14 @@ namespace DralaTec.Indicators.Model
 		public IndiOsma()
 		{
 			Name = "Indi OSMA";
+			InitSettings();
+		}
+
+		/// <summary>
+		///     Параметры и линии индикатора; имя задаётся конструктором или восстанавливается из сохранения.
+		/// </summary>
+		private void InitSettings()
+		{
 			ShortName = "OSMA";
 			Description = "Индикатор Osma";
 			SeparateWindow = true;
@@ -247,7 +255,9 @@ namespace DralaTec.Indicators.Model
 		///     Serialization constructor.
 		/// </summary>
 		public IndiOsma(SerializationInfo info, StreamingContext context)
+			: base(info, context)
 		{
+			InitSettings();
 		}
 
 		#endregion

@@ -61,9 +61,8 @@ namespace DralaTec.Indicators.Model
 
         // Serialization constructor
         public PriceChannel(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
-            // Необходимо вызывать обязательно, иначе будут глюки сераилизации
-            GetObjectData(info, context);
         }
 
         #endregion

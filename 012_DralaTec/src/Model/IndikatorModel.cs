@@ -24,6 +24,23 @@ namespace DralaTec.Model
         {
         }
 
+        protected IndikatorModel(SerializationInfo info, StreamingContext context)
+        {
+            _name = info.GetDouble("Name");
+            _width = info.GetDouble("Width");
+            _colorLine = (Color)info.GetValue("ColorLine", typeof(Color));
+            _typeLine = (CfgBelbeNor.EnumTypeLine)info.GetValue("TypeLine", typeof(CfgBelbeNor.EnumTypeLine));
+            _colorLineForHistogramm = info.GetBoolean("ColorLineForHistogramm");
+            _colorLineUpHistoram = (Color)info.GetValue("ColorLineUpHistoram", typeof(Color));
+            _colorLineDownHistogramm = (Color)info.GetValue("ColorLineDownHistogramm", typeof(Color));
+            _enumPriceSeries = (EnumPriceSeries)info.GetValue("TypePriceSeries", typeof(EnumPriceSeries));
+            _priceSeries = (List<double>)info.GetValue("PriceSeries", typeof(List<double>));
+            _enumMethodCalcultaion = (EnumMethodCalcultaion)info.GetValue("MethodCalculation", typeof(EnumMethodCalcultaion));
+            _period = info.GetInt32("Period");
+            _interval = info.GetInt32("Interval");
+            _shift = info.GetInt32("Shift");
+        }
+
         /// <summary>
         /// Stored as a double and saved under the key "Name".
         /// </summary>

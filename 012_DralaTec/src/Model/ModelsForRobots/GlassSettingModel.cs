@@ -85,12 +85,13 @@ namespace DralaTec.Model.ModelsForRobots
         }
 
         /// <summary>
-        /// Writes nothing, so binary serialization through this interface stores no threshold
-        /// values.
+        /// Writes both threshold values, so binary serialization through this interface stores
+        /// them.
         /// </summary>
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-
+            info.AddValue("MinVolIceberg", this.MinVolIceberg);
+            info.AddValue("VolIcebergDeals", this.VolIcebergDeals);
         }
 
         public GlassSettingModel()

@@ -155,12 +155,12 @@ namespace DralaTec.Model.ModelsForRobots
 
 
         /// <summary>
-        /// Writes nothing, so binary serialization through this interface stores no values; the
-        /// reading constructor below then finds none of the names it asks for.
+        /// The base writes every public property without XmlIgnore under its own name, which are
+        /// the names the reading constructor below asks for.
         /// </summary>
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-           
+            base.GetObjectData(info, context);
         }
 
         /// <summary>
@@ -181,8 +181,8 @@ namespace DralaTec.Model.ModelsForRobots
         }
 
         /// <summary>
-        /// Description is not copied. TimeStart and TimeEnd are assigned by reference, so both
-        /// objects share the same lists and an edit through either shows in both.
+        /// TimeStart, TimeEnd and Description are copied into new lists, so an edit through either
+        /// object does not show in the other.
         /// </summary>
         public void Copy(TimeCloseBeforeCandleModel tim)
         {
@@ -191,8 +191,9 @@ namespace DralaTec.Model.ModelsForRobots
 
             this.SecondsDurationFixClose = tim.SecondsDurationFixClose;
             this.TypeByClose = tim.TypeByClose;
-            this.TimeStart = tim.TimeStart;
-            this.TimeEnd = tim.TimeEnd;
+            this.TimeStart = tim.TimeStart == null ? null : new List<DateTime>(tim.TimeStart);
+            this.TimeEnd = tim.TimeEnd == null ? null : new List<DateTime>(tim.TimeEnd);
+            this.Description = tim.Description == null ? null : new List<string>(tim.Description);
 
             this.IsCheckRestorationPos = tim.IsCheckRestorationPos;
             this.CheckPeriodRestorationPos = tim.CheckPeriodRestorationPos;

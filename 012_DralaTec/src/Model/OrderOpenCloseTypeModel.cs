@@ -176,6 +176,7 @@ namespace DralaTec.Model
         public OrderOpenCloseTypeModel(OrderOpenCloseTypeModel order)
             : this()
         {
+            this.Copy(order);
         }
 
         /// <summary>
@@ -198,6 +199,7 @@ namespace DralaTec.Model
                 this.ChartService.Copy(order.ChartService);
                 this.GlassSetting.Copy(order.GlassSetting);
                 this.TimeCloseBeforeCandle.Copy(order.TimeCloseBeforeCandle);
+                this.TimeChekcActivationDeaction = order.TimeChekcActivationDeaction;
                 this.SaveSeriesData = order.SaveSeriesData;
                 // The source's timestamp is not copied. Copying counts as a fresh switch, so the
                 // time is reset to now.
@@ -210,6 +212,7 @@ namespace DralaTec.Model
         }
 
         public OrderOpenCloseTypeModel(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : this()
         {
         }
     }

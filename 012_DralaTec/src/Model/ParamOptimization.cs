@@ -372,6 +372,8 @@ namespace DralaTec.Model
             ValueInt = param.ValueInt;
             ValueBool = param.ValueBool;
             ValueDateTime = param.ValueDateTime; 
+            TimeFrame = param.TimeFrame;
+            TypeTimeFrame = param.TypeTimeFrame;
             // Source is not carried over by the copy, so the copy starts without items until
             // someone assigns them.
             Source = null;

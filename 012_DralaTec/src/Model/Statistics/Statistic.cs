@@ -445,7 +445,7 @@ namespace DralaTec.Model.Statistics
         {
             get
             {
-                return _avaregeProfitLossPercent/(double) _countDeals;
+                return _countDeals == 0 ? 0 : _avaregeProfitLossPercent/(double) _countDeals;
             }
             set
             {
@@ -505,7 +505,7 @@ namespace DralaTec.Model.Statistics
         {
             get
             {
-                return _avaregeProfitPercent / (double)_profitDeals;
+                return _profitDeals == 0 ? 0 : _avaregeProfitPercent / (double)_profitDeals;
             }
             set
             {
@@ -577,7 +577,7 @@ namespace DralaTec.Model.Statistics
         {
             get
             {
-                return _avaregeLossPercent/(double)_lossDeals;
+                return _lossDeals == 0 ? 0 : _avaregeLossPercent/(double)_lossDeals;
             }
             set
             {
@@ -722,7 +722,7 @@ namespace DralaTec.Model.Statistics
             // A zero rate leaves only the mean over the spread in GetKoefSharp.
             const double riskFreeRate = 0.0;
             // Writes the field directly, so no setter logic runs for KoefSharp here.
-            _koefSharp = GetKoefSharp(EquityPoint, riskFreeRate);
+            _koefSharp = GetKoefSharp(EquityPoint.Zip(EquityPoint.Skip(1), (prev, next) => next / prev - 1).ToList(), riskFreeRate);
 
             // Drawdown from CalcDd is zero or negative, so this percent is too; e.g. -2000 on
             // 100000 gives -2.
@@ -735,10 +735,9 @@ namespace DralaTec.Model.Statistics
             // gives 2. No losses yields 0, not infinity.
             ProfitFactor = _grossLoss == 0 ? 0 : Math.Abs(_grossProfit / _grossLoss);
             LossDealsPercents = _countDeals == 0 ? 0 : (double)_lossDeals / (double)_countDeals * 100; 
-            // These assign the raw sums; the per-deal averages come only from the percent getters,
-            // which divide on read.
-            AvaregeProfit = _avaregeProfitPercent;
-            AvaregeLoss = _avaregeLossPercent;
+            // These assign the per-deal averages; zero deals of a kind give 0.
+            AvaregeProfit = _profitDeals == 0 ? 0 : _avaregeProfitPercent / _profitDeals;
+            AvaregeLoss = _lossDeals == 0 ? 0 : _avaregeLossPercent / _lossDeals;
 
 
             // Ending capital is reset to the initial value here, not taken from equity.
@@ -758,8 +757,8 @@ namespace DralaTec.Model.Statistics
             GrossFixProfitLossPercents = Math.Round(GrossFixProfitLoss / Capital * 100, round, MidpointRounding.ToEven);
             RealGrossFixProfitLossPercents = Math.Round(RealGrossFixProfitLoss / Capital * 100, round, MidpointRounding.ToEven);
 
-            // Always reset to zero after every calculation.
-            AvaregeProfitLoss = 0;
+            // Average net result per deal; zero deals give 0.
+            AvaregeProfitLoss = _countDeals == 0 ? 0 : NetProfitLoss / _countDeals;
         }
 
 
@@ -833,8 +832,8 @@ namespace DralaTec.Model.Statistics
             {
                 doublM.Add(EqvityDiaries[i] / EqvityDiaries[i - 1] - 1);
             }
-            // Compounds the per-day figure over 365 days; a ratio of 0.001 gives about 1.44.
-            KoefSharp = Math.Pow(1 + GetKoefSharp(doublM, RiskFreRate), 365);
+            // Scales the per-day figure by the square root of 365; a ratio of 0.001 gives about 0.019.
+            KoefSharp = GetKoefSharp(doublM, RiskFreRate) * Math.Sqrt(365);
         }
 
         /// <summary>
@@ -850,14 +849,14 @@ namespace DralaTec.Model.Statistics
                     // Annual rate spread over 365 days.
                     double k0 = riskFeeRate / 365;
                     double _sum0 = 0;
-                    for (int i = 1; i < list.Count; i++)
+                    double mean = list.Average();
+                    for (int i = 0; i < list.Count; i++)
                     {
-                        // Squares of consecutive differences, not deviations from the mean; for 1,
-                        // 2, 3 this sums to 2.
-                        _sum0 += (list[i] - list[i - 1]) * (list[i] - list[i - 1]);
+                        // Squares of deviations from the mean; for 1, 2, 3 this sums to 2.
+                        _sum0 += (list[i] - mean) * (list[i] - mean);
                     }
-                    // Count - 2 is at least 1 because Count exceeds 2.
-                    _sum0 = Math.Sqrt(_sum0 / (list.Count - 2));
+                    // Count - 1 is at least 2 because Count exceeds 2.
+                    _sum0 = Math.Sqrt(_sum0 / (list.Count - 1));
                     // A flat list makes the spread zero, so the result is infinity or NaN.
                     koefSharp = ((m0 - k0) / _sum0);
                 }

@@ -833,6 +833,7 @@ namespace DralaTec.Model.Statistics
             // number.
             MaePoint = sd.MaePoint;
             MfePoint = sd.MfePoint;
+            Comission = sd.Comission;
             BarEnter = sd.BarEnter;
             BarExit = sd.BarExit;
             BarHoldPosition = sd.BarHoldPosition;

@@ -364,17 +364,17 @@ namespace DralaTec
             // processed keep their restored values.
             try
             {
-                // This loop walks the chart's lines and copies visibility and color from the saved
+                // This loop walks the saved lines and copies visibility and color into the chart's
                 // settings with the same Name; note the arguments run the other way round from
-                // ColumnsSettingsLineLoad, so the second argument is the one modified.
+                // ColumnsSettingsLineLoad, so the first argument is the one modified.
                 for (int y = 0; y < ScanerChart.ColChartLine.Count; y++)
                 {
                     for (int i = 0; i < ChartSettings.Count; i++)
                     {
                         if (ScanerChart.ColChartLine[y].Name == ChartSettings[i].Name)
                         {
-                            ScanerChart.ColChartLine[y].ShowColum = ChartSettings[i].ShowColum;
-                            ScanerChart.ColChartLine[y].Color = ChartSettings[i].Color;
+                            ChartSettings[i].ShowColum = ScanerChart.ColChartLine[y].ShowColum;
+                            ChartSettings[i].Color = ScanerChart.ColChartLine[y].Color;
                         }
                     }
                 }

@@ -999,8 +999,8 @@ namespace DralaTec.ScanerModel
                 }
 
                 // Uses the index left by the cascade above. With ScanerParamList filled and
-                // ScanerParamList2 empty, index is 1, so ScanerTable2 is replaced by
-                // ScanerParamList after its rows were copied into ScanerParamList2. With both
+                // ScanerParamList2 empty, index is 1, so ScanerTable2 becomes ScanerParamList2,
+                // the list just rebuilt from its rows. With both
                 // empty, index is 0 and ScanerTable becomes the list just rebuilt from it.
                 switch (index)
                 {
@@ -1010,25 +1010,25 @@ namespace DralaTec.ScanerModel
                         ScanerTable = ScanerParamList;
                         break;
                     case 1:
-                        ScanerTable2 = ScanerParamList;
+                        ScanerTable2 = ScanerParamList2;
                         break;
                     case 2:
-                        ScanerTable3 = ScanerParamList;
+                        ScanerTable3 = ScanerParamList3;
                         break;
                     case 3:
-                        ScanerTable4 = ScanerParamList;
+                        ScanerTable4 = ScanerParamList4;
                         break;
                     case 4:
-                        ScanerTable5 = ScanerParamList;
+                        ScanerTable5 = ScanerParamList5;
                         break;
                     case 5:
-                        ScanerTable6 = ScanerParamList;
+                        ScanerTable6 = ScanerParamList6;
                         break;
                     case 6:
-                        ScanerTable7 = ScanerParamList;
+                        ScanerTable7 = ScanerParamList7;
                         break;
                     case 7:
-                        ScanerTable8 = ScanerParamList;
+                        ScanerTable8 = ScanerParamList8;
                         break;
                 }
 

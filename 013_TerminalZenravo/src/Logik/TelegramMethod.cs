@@ -56,7 +56,7 @@ namespace TerminalZenravo.Logik
             switch (setting.MessageMarkup)
             {
                 case "html":
-                    message = message.Replace(System.Environment.NewLine, "<br />");
+                    message = message.Replace(System.Environment.NewLine, "\n");
                     break;
             }
 

@@ -29,7 +29,7 @@ namespace TerminalZenravo.View
         {
             // Strategies come from the selected robot only while a log row is also selected;
             // DtgdLog_OnSelectionChanged checks the robot grid the same way.
-            if(DtgdLog.SelectedIndex!=-1)
+            if(DtgdLog.SelectedIndex!=-1 && DtgdRobot.SelectedIndex!=-1)
             {
                 CmbxStratetgy.ItemsSource =
                     ((TerminalSystem) ((DataGrid) sender).SelectedItem).Selections.Select(_ => _.Strategy);
@@ -38,7 +38,7 @@ namespace TerminalZenravo.View
 
         private void DtgdLog_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (DtgdRobot.SelectedIndex != -1)
+            if (DtgdRobot.SelectedIndex != -1 && DtgdLog.SelectedIndex != -1)
             {
                 CmbxStratetgy.ItemsSource =
                     ((Bars.StateBar) ((DataGrid) sender).SelectedItem).Selections.

@@ -96,10 +96,12 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting
 
                 _mainSettingsModel.ComSetting.IsSaveTradeListInRobot = ChbxSaveTradeList.IsChecked.Value;     //сохранять записи о сделках в отдельный файл (только по включенным роботам)
                 _mainSettingsModel.ComSetting.IsSaveClasterVolume = ChbxSaveClasterVolume.IsChecked.Value;  // сохранять кластерные свечи в файл
-                // Convert.ToInt32 throws on empty or non-numeric text or on values past int range.
-                // The catch below then skips every assignment after this line and the model's own
-                // Save.
-                _mainSettingsModel.DeepSaveClasterPrice = Convert.ToInt32(TxbxDeepSaveClaster.Text); //глубина сохранения цены в кластерные свечи
+                // Empty or non-numeric text, or a value past int range, keeps the stored depth,
+                // so the remaining settings and the model's own Save still run.
+                if (int.TryParse(TxbxDeepSaveClaster.Text, out var deepSaveClaster))
+                    _mainSettingsModel.DeepSaveClasterPrice = deepSaveClaster; //глубина сохранения цены в кластерные свечи
+                else
+                    _main.Logger.Error($"Некорректное значение глубины сохранения кластеров: {TxbxDeepSaveClaster.Text}");
 
                 _mainSettingsModel.AutoLoadScirpt = ChbxAutoLoadScirpt.IsChecked.Value; // автоматическая загрязка .cs файла
                 // An empty path falls back to StartScript.cs in the application folder.

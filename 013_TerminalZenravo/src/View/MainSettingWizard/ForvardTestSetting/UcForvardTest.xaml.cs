@@ -93,13 +93,14 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
 
         private void CloseUcTrading()
         {
-            // Takes the last entry of _main.UcSettings. If it is null the dock panel is left
-            // untouched.
+            // Takes the last entry of _main.UcSettings. If it is null, or this page is no longer the
+            // last child of the wizard's page grid, the grid is left untouched.
             var param = _main.UcSettings[_main.UcSettingsCount - 1];
-            if (param != null)
+            if (param != null && _main.GridWizard.Children.Count > 0
+                && _main.GridWizard.Children[_main.GridWizard.Children.Count - 1] == this)
             {
-                // Removes the last child of the dock panel, which this code treats as the current
-                // page, and puts the stored page back in its place.
+                // Removes the last child of the page grid, which is this page, and puts the stored
+                // page back in its place.
                 _main.GridWizard.Children.RemoveAt(_main.GridWizard.Children.Count - 1);
                 _main.GridWizard.Children.Add(param);
             }
@@ -425,8 +426,8 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
                         }
                     }
                 };
-                // Both boxes are added with no Grid.Column set, so they share the first column and
-                // overlap; the weight box goes in first and the value box is drawn on top of it.
+                // The weight box sits in the first column and the value box in the second.
+                Grid.SetColumn(tBox1, 1);
                 grid.Children.Add(tBox2);
                 grid.Children.Add(tBox1);
 

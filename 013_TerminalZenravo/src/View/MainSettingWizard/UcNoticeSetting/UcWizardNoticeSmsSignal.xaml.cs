@@ -79,9 +79,8 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
                 smsSettTester.TextMessage = TxbxTextMessage.Text;
             }
 
-            // If the text does not parse, intervalCheck is 0. LoadSetting feeds this value back
-            // into SelectedIndex, so the stored number is used as a list position.
-            int.TryParse(CmbxTypeCheck.Text, out var intervalCheck);
+            // LoadSetting feeds this value back into SelectedIndex, so the list position is stored.
+            var intervalCheck = CmbxTypeCheck.SelectedIndex;
             if (smsSettTester != null)
                 smsSettTester.SecondIntervalCheck = intervalCheck;
 

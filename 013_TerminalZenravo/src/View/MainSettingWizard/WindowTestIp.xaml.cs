@@ -152,6 +152,10 @@ namespace TerminalZenravo.View.MainSettingWizard
         /// </summary>
         private async void HTTPS_GET( CryptoProxyExhange exhange, CryptoProxySetting crypto, string targetUrl , string typeRequest)
         { 
+            // An exchange with no request address of its own is tested against the fixed address.
+            if (string.IsNullOrEmpty(targetUrl))
+                targetUrl = "https://ya.ru";
+
             // First Ethernet interface that is up; ClientIp stays empty when there is none or it
             // has no IPv4 address.
             var netIf = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(z => z.OperationalStatus.Equals(OperationalStatus.Up) && z.NetworkInterfaceType.Equals(NetworkInterfaceType.Ethernet));
@@ -207,9 +211,8 @@ namespace TerminalZenravo.View.MainSettingWizard
                 var owh = Stopwatch.StartNew();
                 try
                 {
-                    // The request goes to this fixed address; targetUrl is only stored in
-                    // TargetHost.
-                    var result = await reqestHttp.GetAsync("https://ya.ru");
+                    // The request goes to targetUrl, which is also stored in TargetHost.
+                    var result = await reqestHttp.GetAsync(targetUrl);
                     owh.Stop();
                     resultRequest.IsAvailable = result.IsSuccessStatusCode ? $"TEST request sucessfull with {crypto.Name} wait time {owh.Elapsed}" : resultRequest.IsAvailable; ;
                     string content;

@@ -28,11 +28,11 @@ namespace TerminalZenravo.View.Notice
 
 		public void SetNewMessageVisible(int index)
 		{
-			// The binding source is the integer index, not a notice, so the "IsNew" path does not
-			// resolve against a notice.
+			// The binding source is the notice shown in the row at the given index, so the "IsNew"
+			// path resolves against that notice.
 			var bind = new Binding("IsNew")
 				{
-					Source = index,
+					Source = DtgdSignals.Items[index],
 					Mode = BindingMode.Default,
 					UpdateSourceTrigger = UpdateSourceTrigger.Explicit,
 					Converter = new BoolToStringConverter()

@@ -22,8 +22,13 @@ namespace TerminalZenravo.View
         {
             _crypto.User.Login = TxbxLogin.Text;
             _crypto.User.Password = TxbxPassword.Text;
-            // A date must be chosen: casting a null SelectedDate throws InvalidOperationException,
+            // A date must be chosen: without one the user is asked to choose it,
             // and CreateUser is then not called.
+            if (DtpcDateEnd.SelectedDate == null)
+            {
+                MessageBox.Show("Выберите дату окончания.");
+                return;
+            }
             _crypto.User.DataEnd = (DateTime) DtpcDateEnd.SelectedDate;
             _crypto.User.AddInfo = TxbxAddInfo.Text;
 

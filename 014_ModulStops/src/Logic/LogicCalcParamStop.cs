@@ -142,7 +142,8 @@ namespace ModulStops.Logic
                     && pos.Symbol == order.Seccode
                     && order.Operation != oper
                     && !stop.DontOrderInTerminal
-                    && tralling.Status != Adapter.Config.ConfigTermins.Cancel
+                    && order.Status != Adapter.Config.ConfigTermins.Cancel
+                    && stop.Status != Adapter.Config.ConfigTermins.Cancel
                     && _inn.Comment == stop.Tag
                     && stop.Operation != oper
                     && pos.Symbol == stop.Seccode;
@@ -181,11 +182,10 @@ namespace ModulStops.Logic
         /// <returns></returns>
         private bool ChangePriceOrQuantityOrder(IOrderTrade item, double newLot, double price, bool isClose, bool isPart)
         {
-            // A close order must be active or performed to be compared. Open orders skip this
-            // gate.
+            // A close order must be active to be compared; a performed one is filled and has
+            // nothing left to change. Open orders skip this gate.
             if (item.Status != Adapter.Config.ConfigTermins.Active
-                && isClose
-                && item.Status != Adapter.Config.ConfigTermins.Performed)
+                && isClose)
                 return false;
 
             var command = _inn.NameSignalOrCommand;

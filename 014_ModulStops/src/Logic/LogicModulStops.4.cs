@@ -59,7 +59,7 @@ namespace ModulStops.Logic
                                 ClearPartialExecutionOrders(TradesAll.ClosePartOrderTradeModel);
                                 ClearPartialExecutionOrders(TradesAll.OpenPartOrderTradeModel);
                             }
-                            SetOrderPrice(GetOpenTradeModel(TradesAll), 50d);
+                            SetOrderPrice(GetOpenTradeModel(TradesAll), GetSecurityLastPrice(GetInstrumentSecurity(GetFinInfo(this))));
                         }
                         // Read before the tag is overwritten below: an empty tag marks a trade
                         // that has not been set up yet and must still be registered in OpenTrades.
@@ -88,23 +88,21 @@ namespace ModulStops.Logic
                         {
                             if (StringEquals(GetParamString(TypeStopSend), CfgModulAutoStop.TypeStopSendStandart))
                             {
-                                // When the recorded deals match this trade's deals in count, the
-                                // method returns without registering the trade unless at least one
-                                // deal number agrees at the same index; with zero deals on both
-                                // sides it always returns.
-                                if (GetDealsOpenCloseCount(OpenDealCloseRecords) == GetDealsOpenCloseCount(TradesAll.Deals))
+                                // Deals already recorded (the same count, every deal number
+                                // agreeing at the same index) are not added again; the trade is
+                                // registered either way.
+                                var isTakeSignaleEquees = GetDealsOpenCloseCount(OpenDealCloseRecords) == GetDealsOpenCloseCount(TradesAll.Deals);
+                                for (var j = 0; isTakeSignaleEquees && j < GetDealsOpenCloseCount(OpenDealCloseRecords); j++)
                                 {
-                                    var isTakeSignaleEquees = false;
-                                    for (var j = 0; j < GetDealsOpenCloseCount(OpenDealCloseRecords); j++)
-                                    {
-                                        if (ObjectsEqual(GetDealOpenCloseNumber(OpenDealCloseRecords[j]), GetDealOpenCloseNumber(TradesAll.Deals[j])))
-                                            isTakeSignaleEquees = true;
-                                    }
-                                    if (!isTakeSignaleEquees) return;
+                                    if (!ObjectsEqual(GetDealOpenCloseNumber(OpenDealCloseRecords[j]), GetDealOpenCloseNumber(TradesAll.Deals[j])))
+                                        isTakeSignaleEquees = false;
                                 }
-                                foreach (DealsOpenClose tradese in TradesAll.Deals)
+                                if (!isTakeSignaleEquees)
                                 {
-                                    OpenDealCloseRecords.Add(tradese);
+                                    foreach (DealsOpenClose tradese in TradesAll.Deals)
+                                    {
+                                        OpenDealCloseRecords.Add(tradese);
+                                    }
                                 }
                             }
                             OpenTrades.Add(TradesAll);

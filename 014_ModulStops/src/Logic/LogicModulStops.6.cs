@@ -99,7 +99,7 @@ namespace ModulStops.Logic
                     isFound = true;
                     dealOpenClose = item;
 
-                    if (restQuantity != CfgBelbeNor.MyEpsilon)
+                    if (AbsoluteValue(restQuantity) > CfgBelbeNor.MyEpsilon)
                         break;
 
                     trade.Deals.Remove(item);

@@ -33,7 +33,7 @@ namespace ModulStops.Logic
     /// <summary>
     /// Логическая часть робота модуля записи позиции по инструменту
     /// </summary>
-    public class LogicModulStops : ModulScriptModel
+    public partial class LogicModulStops : ModulScriptModel
     {
 
         #region Для вывода в робота и для всех вкладок

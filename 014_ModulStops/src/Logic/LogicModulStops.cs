@@ -244,9 +244,10 @@ namespace ModulStops.Logic
                     }
                     else
                     {
-                        // Removing at i shifts the following trades down, so the trade that moves
-                        // into slot i is not checked in this pass.
+                        // Removing at i shifts the following trades down, so i is stepped back
+                        // to check the trade that moves into slot i.
                         RemoveTradeAt(OpenTrades, i);
+                        i--;
                     }
                 }
 

@@ -145,12 +145,12 @@ namespace RobotTradeOrders
                        && pos.Symbol == trade.CloseTradeModel.Seccode
                        && trade.CloseTradeModel.Operation != operation
                        && !trade.CloseStopOrderTradeModel.DontOrderInTerminal
-                       && trade.CloseTrallingProfitTradeModel.Status != ConfigTermins.Cancel
+                       && trade.CloseTradeModel.Status != ConfigTermins.Cancel
                        && _param.Comment == trade.CloseStopOrderTradeModel.Tag
                        && trade.CloseStopOrderTradeModel.Operation != operation
                        && pos.Symbol == trade.CloseStopOrderTradeModel.Seccode
                        && !trade.CloseStopOrderTradeModel.DontOrderInTerminal
-                       && trade.CloseTrallingProfitTradeModel.Status != ConfigTermins.Cancel;
+                       && trade.CloseStopOrderTradeModel.Status != ConfigTermins.Cancel;
             }
 
             if (_param.Comment == trade.CloseTradeModel.Tag
@@ -198,7 +198,7 @@ namespace RobotTradeOrders
         /// </summary>
         private bool CheckTpOrder(IOrderTrade order, double position, double price, bool checkBalance, bool isPart)
         {
-            if (order.Status != ConfigTermins.Active && checkBalance && order.Status != ConfigTermins.Performed)
+            if (order.Status != ConfigTermins.Active && (checkBalance || order.Status != ConfigTermins.Performed))
             {
                 return false;
             }

@@ -210,7 +210,7 @@ namespace ModulStops.UserControls
                 return;
 
             var sd = sender as ComboBox;
-            if (sd == null)
+            if (sd?.SelectedItem == null)
                 return;
 
             ApplyOrderTypeLayout(sd.SelectedItem.ToString());

@@ -367,10 +367,13 @@ namespace Adapter
             public static string TypeStreamOrders;
             /// <summary>
             /// Static field initializers run once, in textual order, when the type is first
-            /// initialized. At that moment the four TypeStream fields have no initializer, so they
-            /// are still null.
+            /// initialized. TypeStreams is therefore built on each read, so it holds the current
+            /// values of the four TypeStream fields.
             /// </summary>
-            public static List<string> TypeStreams = new List<string>() { TypeStreamNothing, TypeStreamAll, TypeStreamDeals, TypeStreamOrders };
+            public static List<string> TypeStreams
+            {
+                get { return new List<string>() { TypeStreamNothing, TypeStreamAll, TypeStreamDeals, TypeStreamOrders }; }
+            }
 
             /// <summary>
             /// These three status labels are plain strings with no initializer. Comparisons against

@@ -151,8 +151,8 @@ public abstract class CryptoApiClient : RequestCryptoAsync
                 DoSign(ref wReq, ref json, endpoint, pubKey, secKey);
             }
 
-            // Non-JSON bodies are still serialized as JSON even though the content type says
-            // form-urlencoded. PUT and DELETE never send a body.
+            // Non-JSON bodies are also serialized as JSON and sent with a JSON content type.
+            // PUT and DELETE never send a body.
             if (httpMethod == EnumApiMethod.POST && values != null)
             {
                 var json = string.Empty;
@@ -184,7 +184,7 @@ public abstract class CryptoApiClient : RequestCryptoAsync
                     }
                 }
                 var reqBodyBuff = Encoding.UTF8.GetBytes(json);
-                wReq.ContentType = isJson ? "application/json; charset=utf-8" : "application/x-www-form-urlencoded";
+                wReq.ContentType = "application/json; charset=utf-8";
                 wReq.ContentLength = reqBodyBuff.LongLength;
                 var reqStream = wReq.GetRequestStream();
                 reqStream.Write(reqBodyBuff, 0, reqBodyBuff.Length);

@@ -56,6 +56,9 @@ namespace Adapter.CryptoMarket.CryptoBinance
         /// <summary>The _lock.</summary>
         private static readonly object _lock = new object();
 
+        /// <summary>The last nonce sent by ApiQuery.</summary>
+        private static long _queryNonce;
+
         #endregion
 
         #region Constructors and Destructors
@@ -205,7 +208,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
                             Step = double.Parse(Convert.ToString(currentPair.min_amount), CultureInfo.InvariantCulture),
                             DecimalsVolume = Convert.ToString(currentPair.amount_precision).Length-2,
                             Decimals = Convert.ToString(currentPair.price_precision).Length-2,
-                            TrueNameInstrument = currentPair.base_unit.ToUpper(),
+                            TrueNameInstrument = Convert.ToString(currentPair.base_unit).ToUpper(),
                             SecurityType = SecurityType.Crypto,
                             UniqueNameInstrument = string.Format("{0}#{1}", currentPair.base_unit, _exchange.Name),
                             Class = string.Format("{0}_{1}", currentPair.base_unit, currentPair.quote_unit),
@@ -263,8 +266,8 @@ namespace Adapter.CryptoMarket.CryptoBinance
 
             var curTime = DateTime.UtcNow;
 
-            // The shared nonce becomes the current Unix time in seconds. ApiQuery reads it through
-            // Nonce, so every instance sees the value set by the latest tick request.
+            // The shared nonce becomes the current Unix time in seconds. Nonce exposes it as text
+            // to every instance.
             _nounce = curTime.ToUnixTimeStamp();
 
             // Wait time between history requests, in milliseconds. It is 2000 when the warning
@@ -603,6 +606,20 @@ namespace Adapter.CryptoMarket.CryptoBinance
         #region KEY
         /// <summary>Gets the nonce.</summary>
         private string Nonce => _nounce.ToString(CultureInfo.InvariantCulture);
+
+        /// <summary>Returns a nonce greater than any returned before.</summary>
+        private static string NextNonce()
+        {
+            long current, next;
+            do
+            {
+                current = Interlocked.Read(ref _queryNonce);
+                next = Math.Max(current + 1, DateTime.UtcNow.ToUnixTimeStamp());
+            }
+            while (Interlocked.CompareExchange(ref _queryNonce, next, current) != current);
+
+            return next.ToString(CultureInfo.InvariantCulture);
+        }
         #endregion
 
         /// <summary>The post new order.</summary>
@@ -636,6 +653,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
                     ? $"Take Profit"
                     : trade.SlOrVTp == PriceType.PriceStopLoss ? $"Stop Loss" : $"{trade.Action}");
                 args.Add("ordertype", trade.OrderTypeForBase == OrderTypeForBase.WaitFilled ? $"{trade.OrderTypeForBase}Maker" : $"{trade.OrderTypeForBase}");
+                args.Add("action", $"{trade.Action}");
 
                 if (trade.TimeSides.Equals(TimeSides.Day))
                 {
@@ -792,9 +810,8 @@ namespace Adapter.CryptoMarket.CryptoBinance
                             continue;
                         }
 
-                        // Buy is chosen when the order's type equals its "bids" field; everything
-                        // else is a sell.
-                        var side = readerOrder.Value<string>("type") == readerOrder.Value<string>("bids") ? TypeOfTransaction.Buy : TypeOfTransaction.Sell;
+                        // Buy is chosen when the order's type is "buy"; everything else is a sell.
+                        var side = string.Equals(readerOrder.Value<string>("type"), "buy", StringComparison.OrdinalIgnoreCase) ? TypeOfTransaction.Buy : TypeOfTransaction.Sell;
                         // Order types other than "limit" and "market" are all treated as
                         // stop-market.
                         var order = readerOrder.Value<string>("ordertype") == "limit"
@@ -867,7 +884,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
                         var cancelOrder = (JProperty)valueCod;
                         var order = (JObject)cancelOrder.Value["descr"];
                         
-                        var side = order.Value<string>("type") == order.Value<string>("bids") ? TypeOfTransaction.Buy : TypeOfTransaction.Sell;
+                        var side = string.Equals(order.Value<string>("type"), "buy", StringComparison.OrdinalIgnoreCase) ? TypeOfTransaction.Buy : TypeOfTransaction.Sell;
                         var typeOrder = order.Value<string>("ordertype") == "limit"
                             ? OrderType.Limit
                                         : (order.Value<string>("ordertype") == "market" ? OrderType.Market : OrderType.StopMarket);
@@ -950,10 +967,10 @@ namespace Adapter.CryptoMarket.CryptoBinance
 
                         var deal = new Deal
                         {
-                            TypeDeal = order.Value<string>("type") == order.Value<string>("bids") ? TypeOfTransaction.Buy : TypeOfTransaction.Sell,
+                            TypeDeal = string.Equals(order.Value<string>("type"), "buy", StringComparison.OrdinalIgnoreCase) ? TypeOfTransaction.Buy : TypeOfTransaction.Sell,
                             ValueDeal = double.Parse(order.Value<string>("price"), CultureInfo.InvariantCulture),
                             VolumeDeal = double.Parse(cancelOrder.Value.Value<string>("vol"), CultureInfo.InvariantCulture),
-                            LeavesVolume = double.Parse(cancelOrder.Value.Value<string>("vol_exec"), CultureInfo.InvariantCulture),
+                            LeavesVolume = double.Parse(cancelOrder.Value.Value<string>("vol"), CultureInfo.InvariantCulture) - double.Parse(cancelOrder.Value.Value<string>("vol_exec"), CultureInfo.InvariantCulture),
                             NumberDeal = cancelOrder.Name,
                             OrderType = order.Value<string>("ordertype") == "limit"
                                 ? OrderType.Limit
@@ -1041,10 +1058,11 @@ namespace Adapter.CryptoMarket.CryptoBinance
 
                 ////// URLEncoded body
                 var param = $"user_sid={key}";
-                // The order arguments must contain "type", "volume", "price" and "pair", or the
-                // indexer throws. Only a type of "buy", in any letter case, maps to bid; every
-                // other type, including the stop and take-profit labels, maps to ask.
-                var side = string.Equals(req["type"], "buy", StringComparison.OrdinalIgnoreCase) ? "bid" : "ask";
+                // The order arguments must contain "volume", "price", "pair", and "action" or
+                // "type", or the indexer throws. The side is read from "action" when present,
+                // else from "type"; only "buy", in any letter case, maps to bid, else ask.
+                string action;
+                var side = string.Equals(req.TryGetValue("action", out action) ? action : req["type"], "buy", StringComparison.OrdinalIgnoreCase) ? "bid" : "ask";
                 var volume = req["volume"];
                 var price = req["price"];
                 var pair = req["pair"];
@@ -1116,7 +1134,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
             do
             {
                 // URL (and body, could be used for both GET and POST)
-                var param = $"user_sid={key}&nonce={Nonce}";
+                var param = $"user_sid={key}&nonce={NextNonce()}";
                 if (req != null)
                 {
                     // Pairs with an empty or whitespace key or value are skipped. The rest are

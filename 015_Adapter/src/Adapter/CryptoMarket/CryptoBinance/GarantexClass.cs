@@ -177,10 +177,10 @@ namespace Adapter.CryptoMarket.CryptoBinance
                             }
                             if (trad.ticker.sell != null)
                             {
-                                // The sell price is parsed with the RU-ru culture, whose decimal
-                                // separator is a comma; if parsing fails vTick stays 0 and the
+                                // The sell price is parsed with the invariant culture, whose decimal
+                                // separator is a dot; if parsing fails vTick stays 0 and the
                                 // check below drops the quote instead of publishing a zero price.
-                                double.TryParse(trad.ticker.sell, NumberStyles.Float, CultureInfo.GetCultureInfo("RU-ru"), out double vTick);
+                                double.TryParse(trad.ticker.sell, NumberStyles.Float, CultureInfo.InvariantCulture, out double vTick);
                                 // double.MaxValue is rejected as well as non-positive values, so
                                 // only a real positive ask reaches the candle builder and the
                                 // quote queue.

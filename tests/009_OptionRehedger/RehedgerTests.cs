@@ -122,6 +122,21 @@ namespace Tests.OptionRehedgerTests
             Assert.Equal(2, _server.GetTableOrders().Count(o => o.Status == ConfigTermins.Cancel));
         }
 
+        // Сетка и лимитными, и стоп-заявками: лимитные покупки - на линиях ниже цены, стоп-покупки - выше
+        [Fact]
+        public void UnlimitedGrid_WithLimitAndStopOrders_BuysAtLimitBelowThePrice_AndAtStopAboveIt()
+        {
+            Param("ISSTOPORDER").ValueBool = true;
+            UnlimitedLongGrid();
+
+            Quote(118);
+
+            // ни одной лимитной покупки выше цены, которая исполнилась бы сразу
+            Assert.Equal(new[] { new object[] { ConfigTermins.Buy, 112.0, ConfigTermins.Active }, new object[] { ConfigTermins.Buy, 117.0, ConfigTermins.Active } },
+                _server.GetTableOrders().OrderBy(o => o.Price).Select(o => new object[] { o.Operation, o.Price, o.Status }));
+            Assert.Equal(new[] { 122.0, 127.0 }, _server.GetTableStopOrders().Where(s => s.Status == ConfigTermins.Active && s.Operation == ConfigTermins.Buy).Select(s => s.StopPrice).OrderBy(p => p));
+        }
+
         // Исполненная линия сетки с открытой позицией не покупает снова, пока цена стоит на ней
         [Fact]
         public void UnlimitedGrid_LineWithOpenPosition_IsNotEnteredAgain()

@@ -152,6 +152,22 @@ namespace Tests.ModulArbitrageTests
         }
 
         [Fact]
+        public void RobotList_ReadFromADamagedFile_IsNotTakenForAnEmptyList()
+        {
+            var parent = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "m001_" + Path.GetRandomFileName())).FullName;
+            var dir = Path.Combine(parent, "save");
+            var history = new History();
+            history.SaveBaseRobotModel(new ObservableCollection<BaseRobotModel> { _robot }, dir, "robots.xml");
+            // файл роботов поврежден: обрезан на середине
+            var file = Directory.GetFiles(parent, "*robots.xml", SearchOption.AllDirectories).Single();
+            var text = File.ReadAllText(file);
+            File.WriteAllText(file, text.Substring(0, text.Length / 2));
+
+            // пустой список при запуске модуля затер бы файл при выходе (ArbitrageMenuPlugin.Save)
+            Assert.ThrowsAny<System.Exception>(() => history.LoadBaseRobotModel(dir, "robots.xml"));
+        }
+
+        [Fact]
         public void PairOpen_ReadBackAtStart_ClosesTheHedgeWhenTheLimitLegExits()
         {
             Quote("SBER", 100, 105);

@@ -82,8 +82,10 @@ namespace ConstructorLib.View.Contorols
         {
             CurrentProperty.TimeOnly = TimePicker.Value;
             TimeOnly = CurrentProperty.TimeOnly;
-            // DateOnly is read only once, in the constructor, so a later date change is not seen
-            // here.
+            // The date is read again on each change, so a date chosen after this row was built is
+            // used; blocks of type 8 keep no date, as in the constructor.
+            if (!InitialBlock.BlockInformation.BlockType.Equals(8))
+                DateOnly = BlockLanguage.GetProp(InitialBlock, "date").DateOnly;
             if (DateOnly != DateTime.MinValue)
             {
                 var dateTime = ((DateOnly).Date).Add(TimeOnly.TimeOfDay);

@@ -264,6 +264,44 @@ namespace Tests.ModulRebalanceTests
         }
 
         [Fact]
+        public void StatisticMoney_AveragesTheCurrencyPrice_OverTheExchangesThatQuoteIt_Only()
+        {
+            var all = new AllTerminals(null);
+            var server = (TestConnectorClass)all.AddTerminal(new QuikItem
+            {
+                TypeTerminal = AbstractTerminal.NameServerTest,
+                AccountsPairs = new ObservableCollection<AccountsPair>
+                {
+                    new AccountsPair { Account = "S1", ClientCode = "K1" }, new AccountsPair { Account = "S2", ClientCode = "K2" }
+                }
+            });
+            server.Connect();
+            // ETH на Kraken (есть пара ETH/BTC) и на Exmo (пары нет); позиции идут с конца таблицы - Exmo первой
+            server.AddPositionShare(server.GetTablePositionShares(), new SecPosition { Symbol = "ETH", NameSymbol = "Kraken", Account = "S2", ClientCode = "K2", Balance = 2 });
+            server.AddPositionShare(server.GetTablePositionShares(), new SecPosition { Symbol = "ETH", NameSymbol = "Exmo", Account = "S1", ClientCode = "K1", Balance = 1 });
+            server.AddSecurity(server.GetTableCurrentParam(), new BelbeNor.Table.TableClass.Security
+            {
+                Seccode = "ETH_BTC", ShortName = "ETH", ClassCode = "Kraken", BaseActive = "BTC", LastPrice = 0.05, Accuracy = 8
+            });
+
+            var stat = new StatMoneyAccountModel { Name = "S2", IsRun = true };
+            stat.AccountList.AddRange(new[] { "S1", "S2" });
+            stat.CurrencyList.Add("ETH");
+            var live = new StatMoneyCommonModel { FixDateTime = DateTime.Now };
+            live.DetailStatistic.Add(new StatMoneyDetailCommonModel { Currency = "ETH" });
+            stat.Statistics.Add(live);
+            CfgModulRebalance.StatMoney.Clear();
+            CfgModulRebalance.StatMoney.Add(stat);
+
+            new LogicStatisticMoney().Execute(all);
+            server.Disconnect();
+
+            // цена - средняя по биржам с котировкой: Exmo без пары ее не уменьшает
+            var eth = live.DetailStatistic[0].StatCommon;
+            Assert.Equal(new[] { 0.05, 3, 0.1 }, new[] { eth.Price, eth.Amount, live.AmountBtc });
+        }
+
+        [Fact]
         public void ManualTransfer_SendsTheWithdrawalToTheReceiversWalletFromTheSavedCatalog()
         {
             var history = new History();

@@ -247,12 +247,13 @@ namespace ModulEldaTro.Config
                         using (StreamWriter fs = new StreamWriter(path + name))
                             formatter.Serialize(fs, list);
                     }
-                    catch
+                    catch (System.Exception ex)
                     {
+                        ShowSaveError(ex);
                     }
                 }
-                // The catch blocks swallow every error, so the caller cannot tell whether the save
-                // succeeded.
+                // The strategy and account-group catch blocks above swallow errors; a failed save
+                // of a robot list is shown to the user.
                 if ((string)filename == (string)FileSetResetPostion)
                 {
                     try
@@ -261,12 +262,21 @@ namespace ModulEldaTro.Config
                         using (StreamWriter fs = new StreamWriter(path + name))
                             formatter.Serialize(fs, list);
                     }
-                    catch (System.Exception )
+                    catch (System.Exception ex)
                     {
-                      
+                        ShowSaveError(ex);
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Kept out of SetXmlData, so the window library is loaded only when a save fails.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ShowSaveError(System.Exception ex)
+        {
+            System.Windows.MessageBox.Show("Не смогли сохранить роботов модуля: " + ex.Message);
         }
     }
 }

@@ -97,17 +97,20 @@ namespace ModulRiskManager.View
 
         private void BtnSave_Click(object sender, RoutedEventArgs e)
         {
-            // The pause is checked only for the pause action, yet it is parsed and saved further
-            // down whatever the action is.
+            // The pause is checked only for the pause action, yet it is saved further down
+            // whatever the action is; empty or non-numeric text counts as 0.
+            int pause;
+            int.TryParse(TxbxPause.Text, out pause);
             if (CmbxAction.SelectedItem.ToString() == CfgBelbeNor.RiskTypeActionPausaSeconds &&
-                Convert.ToInt32(TxbxPause.Text) <= 0)
+                pause <= 0)
             {
                 new DialogMessage("The pause must be greater than zero", "Error");
                 return;
             }
             // Validation runs before any field is written, so a rejected save leaves the risk
             // unchanged.
-            if (Convert.ToInt32(TxbxChange.Text) <= 0)
+            int change;
+            if (!int.TryParse(TxbxChange.Text, out change) || change <= 0)
             {
                 new DialogMessage("The change must be greater than zero", "Error");
                 return;
@@ -130,7 +133,7 @@ namespace ModulRiskManager.View
             // string, only whole numbers pass both conversions.
             _risk.ChangeInt = Convert.ToInt32(this.TxbxChange.Text);
             _risk.ClosePosAndKillOrders = Convert.ToBoolean(ChbxKillAllOrdersAndClose.IsChecked);
-            _risk.Pause = Convert.ToInt32(TxbxPause.Text);
+            _risk.Pause = pause;
             // Only the time of day is used from these values; Convert.ToDateTime applies today's
             // date to a plain time string.
             _risk.TimeEdnRisk = Convert.ToDateTime(TxbxTimeEndRisk.Text);

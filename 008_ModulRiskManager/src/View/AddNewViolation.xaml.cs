@@ -38,9 +38,16 @@ namespace ModulRiskManager.View
 
         private void BtnSave_OnClick(object sender, RoutedEventArgs e)
         {
-            // Convert.ToInt32 throws on empty or non-numeric text, so non-digit input stops the
-            // save with an exception rather than a message.
-            if (Convert.ToInt32(TxbxNumberViolation.Text) <= 0)
+            // Empty or non-numeric text in any field stops the save with a message, before the
+            // model is touched.
+            int number, period, decrease, pausa;
+            if (!int.TryParse(TxbxNumberViolation.Text, out number) || !int.TryParse(TxbxPeriodDecreaseLimit.Text, out period)
+                || !int.TryParse(TxbxDecreaseLimit.Text, out decrease) || !int.TryParse(TxbxPausa.Text, out pausa))
+            {
+                new ClassControlsAndStyle.Dialogs.DialogMessage("Предупреждение", "Поля условия должны быть целыми числами");
+                return;
+            }
+            if (number <= 0)
             {
                 new ClassControlsAndStyle.Dialogs.DialogMessage("Предупреждение", "Номер условия должен быть больше 0");
                 return;
@@ -48,10 +55,10 @@ namespace ModulRiskManager.View
 
             // The model is changed in place and only here, so Cancel leaves the caller's object
             // untouched.
-            _model.NumberViolation = Convert.ToInt32(TxbxNumberViolation.Text);
-            _model.PeriodDecreaseLimit = Convert.ToInt32(TxbxPeriodDecreaseLimit.Text);
-            _model.DecreaseLimit = Convert.ToInt32(TxbxDecreaseLimit.Text);
-            _model.Pausa = Convert.ToInt32(TxbxPausa.Text);
+            _model.NumberViolation = number;
+            _model.PeriodDecreaseLimit = period;
+            _model.DecreaseLimit = decrease;
+            _model.Pausa = pausa;
             // Convert.ToBoolean maps an unset (null) check state to false.
             _model.ClosePos = Convert.ToBoolean(ChbxClosePos.IsChecked);
             // Text is the displayed string of the selected item, the same strings the handler

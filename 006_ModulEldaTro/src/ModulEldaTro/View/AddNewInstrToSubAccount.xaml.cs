@@ -88,6 +88,15 @@ namespace ModulEldaTro.View
         /// </summary>
         private void BtnSave_OnClick(object sender, RoutedEventArgs e)
         {
+            // Numbers are checked before the rule is touched, so bad text leaves it unchanged.
+            int slippage;
+            double volume;
+            if (!int.TryParse(TxbxSlippage.Text, out slippage) || !double.TryParse(TxbxVolume.Text, out volume))
+            {
+                new ClassControlsAndStyle.Dialogs.DialogMessage("Проскальзывание и объем должны быть числами", "Предупреждение");
+                return;
+            }
+
             ISecurity s;
             s = CmbxMasterInstr.SelectedItem as ISecurity;
             _instrumentSubAccount.MasterInstrument =
@@ -98,8 +107,8 @@ namespace ModulEldaTro.View
             _instrumentSubAccount.TypeTorg = CmbxTypeTorg.SelectedItem.ToString();
             _instrumentSubAccount.TypeVolume = CmbxTypeVolume.SelectedItem.ToString();
             _instrumentSubAccount.Codirectional = CmbxDirection.SelectedItem.ToString();
-            _instrumentSubAccount.Slippage = Convert.ToInt32(TxbxSlippage.Text);
-            _instrumentSubAccount.Volume = Convert.ToDouble(TxbxVolume.Text);
+            _instrumentSubAccount.Slippage = slippage;
+            _instrumentSubAccount.Volume = volume;
             DialogResult = true;
             Close();
         }

@@ -168,9 +168,11 @@ namespace ModulRiskManager.UserControls
                         item.ListBool = isRun;
                         break;
                     case "CurrentBlock":
-                        // Convert.ToInt32 throws FormatException on non-numeric text; an empty
-                        // string also throws, while null would give 0.
-                        item.ValueInt = Convert.ToInt32(TxbxCurBlock.Text);
+                        // Empty or non-numeric text keeps the current value, as in UcRmProfitLoss2,
+                        // instead of aborting the robot's save halfway.
+                        int curBlock;
+                        if (int.TryParse(TxbxCurBlock.Text, out curBlock))
+                            item.ValueInt = curBlock;
                         break;
                 }
             }

@@ -195,10 +195,11 @@ namespace ModulRiskManager.UserControls
 				}
 				if (parameter.NameParam == "ТекущаяЧислоНарушений")
 				{
-					// Convert.ToInt32 throws FormatException on non-numeric text and
-					// OverflowException on values beyond Int32; the earlier parameters in the loop
-					// are already assigned by then.
-					parameter.ValueInt = Convert.ToInt32(TxbxCurNumberViolation.Text);
+					// Empty, non-numeric or out-of-range text keeps the current value, as in
+					// UcRmProfitLoss2, instead of aborting the robot's save halfway.
+					int curNumber;
+					if (int.TryParse(TxbxCurNumberViolation.Text, out curNumber))
+						parameter.ValueInt = curNumber;
 				}
 				if (parameter.NameParam == "ЗапускРискМенеджера")
 				{

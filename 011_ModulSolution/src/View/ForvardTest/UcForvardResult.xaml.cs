@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -131,9 +132,10 @@ namespace ModulSolution.View.ForvardTest
 
             var periodArrayF = new List<int>();
 
-            // The forward deal list must be non-empty.
-            DateTime dateChangeF = report.ForvardModel.DealsSale[0].Period;
-            profitChageDictionaryF.Add(report.ForvardModel.DealsSale[0].ProfitAccumulation, 0);
+            // The forward deal list may be empty; its first entry is read only when it holds a deal.
+            DateTime dateChangeF = report.ForvardModel.DealsSale.Any() ? report.ForvardModel.DealsSale[0].Period : DateTime.MinValue;
+            if (report.ForvardModel.DealsSale.Any())
+                profitChageDictionaryF.Add(report.ForvardModel.DealsSale[0].ProfitAccumulation, 0);
 
             // Offsets accumulate per new profit level. Example: days 0, 3, 3 with profits 10, 20,
             // 20 give 0, 3, 6.

@@ -44,11 +44,14 @@ namespace ModulSolution.View.UC.OrderViewContorl
         public void SaveInitialSettings()
         {
             model.ChartService.IsUseTimePeriodForDataCandle = ChbxIsUseTimePeriodForDataCandle.IsChecked.Value;
-            // DateTime.Parse of an "HH:mm" string gives that time on the current date, so the date
-            // part saved differs from the one loaded. It throws FormatException if the masked text
-            // is not a valid time.
-            model.ChartService.StartTimePeriodForDataCandle = DateTime.Parse(TxbxStartTimeDataCandle.Text);
-            model.ChartService.EndTimePeriodForDataCandle = DateTime.Parse(TxbxEndTimeDataCandle.Text);
+            // Parsing an "HH:mm" string gives that time on the current date, so the date part
+            // saved differs from the one loaded. A masked text that is not a valid time, such as
+            // an empty box, leaves the saved time as it was.
+            DateTime time;
+            if (DateTime.TryParse(TxbxStartTimeDataCandle.Text, out time))
+                model.ChartService.StartTimePeriodForDataCandle = time;
+            if (DateTime.TryParse(TxbxEndTimeDataCandle.Text, out time))
+                model.ChartService.EndTimePeriodForDataCandle = time;
         }
     }
 }

@@ -138,11 +138,17 @@ namespace ModulSolution.View.UC.OrderViewContorl
         }
 
         /// <summary>
-        /// Values are written field by field. If a text box holds empty or non-numeric text,
-        /// Convert throws FormatException partway, and only the fields before it have been updated.
+        /// Values are written field by field. If a number box holds empty or non-numeric text,
+        /// nothing is written, so the model is never left partly updated.
         /// </summary>
         public void SaveInitialSettings()
         {
+            if (!(IsNumberText(TxbxSlippageInitialOpenorder, false) && IsNumberText(TxbxSlippageSecondOpenorder, false)
+                && IsNumberText(TxbxCountMoveOpenOrder, true) && IsNumberText(TxbxPeriodWaitOpenOrder, true)
+                && IsNumberText(TxbxPeriodMoveOpenOrder, true) && IsNumberText(TxbxMinStepForKillOpenOrder, false)
+                && IsNumberText(TxbxBeforeCloseCandleOpenOrder, true) && IsNumberText(TxbxAfterCloseCandleOpenOrder, true)
+                && IsNumberText(TxbxCandleWaitBeforeKillOpenOrder, true)))
+                return;
             var orders = model.OpenManagmentOrders;
             orders.OrderType = CmbxOpenOrderType.SelectedItem as string;
             orders.PriceMoveOrderType = CmbxPriceMoveOpenOrderType.SelectedItem as string;
@@ -157,7 +163,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
             orders.TypeSlippageInitialorder = CmbxSlippageInitialOpenorderType.SelectedItem as string;
             orders.SlippageSecondorder = Convert.ToDouble(TxbxSlippageSecondOpenorder.Text);
             orders.TypeSlippageSecondorder = CmbxSlippageSecondOpenorderType.SelectedItem as string;
-            // Integer fields reject fractional text such as "1.5" with a FormatException.
+            // Integer fields take whole numbers only; fractional text such as "1.5" was turned
+            // away by the check at the top.
             orders.CountMoveOrder = Convert.ToInt32(TxbxCountMoveOpenOrder.Text);
             orders.PeriodWaitOrder = Convert.ToInt32(TxbxPeriodWaitOpenOrder.Text);
             orders.PeriodMoveOrder = Convert.ToInt32(TxbxPeriodMoveOpenOrder.Text);
@@ -170,6 +177,11 @@ namespace ModulSolution.View.UC.OrderViewContorl
             orders.IsCandleWaitPerfomedForKillOrder = (bool)ChbxKillCandleOpenOrder.IsChecked;
             orders.CandleWaitPerfomedForKillOrder = Convert.ToInt32(TxbxCandleWaitBeforeKillOpenOrder.Text);
 
+        }
+
+        private static bool IsNumberText(TextBox textBox, bool isInteger)
+        {
+            return isInteger ? int.TryParse(textBox.Text, out _) : double.TryParse(textBox.Text, out _);
         }
 
         /// <summary>

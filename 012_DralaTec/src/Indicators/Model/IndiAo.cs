@@ -23,6 +23,14 @@ namespace DralaTec.Indicators.Model
 		public IndiAo()
 		{
 			Name = "Indi Awesome Oscilator";
+			InitSettings();
+		}
+
+		/// <summary>
+		///     Параметры и линии индикатора; имя задаётся конструктором или восстанавливается из сохранения.
+		/// </summary>
+		private void InitSettings()
+		{
 			ShortName = "AO";
 			Description = "Indi Awesome Oscilator";
 			SeparateWindow = true;
@@ -141,7 +149,9 @@ namespace DralaTec.Indicators.Model
 		///     Serialization constructor.
 		/// </summary>
 		public IndiAo(SerializationInfo info, StreamingContext context)
+			: base(info, context)
 		{
+			InitSettings();
 		}
 
 		#endregion

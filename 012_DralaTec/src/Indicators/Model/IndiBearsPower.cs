@@ -31,7 +31,7 @@ namespace DralaTec.Indicators.Model
         /// <summary>
         /// Конструктор десериализации
         /// </summary>
-        public IndiBearsPower(SerializationInfo info, StreamingContext context) { }
+        public IndiBearsPower(SerializationInfo info, StreamingContext context) : base(info, context) { }
         #endregion
 
         #region methods

@@ -31,7 +31,7 @@ namespace DralaTec.Indicators.Model
         /// <summary>
         /// Конструктор десериализации
         /// </summary>
-        public IndiBullsPower(SerializationInfo info, StreamingContext context) { }
+        public IndiBullsPower(SerializationInfo info, StreamingContext context) : base(info, context) { }
         #endregion
 
         #region methods

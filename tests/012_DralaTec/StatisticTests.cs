@@ -41,8 +41,14 @@ public class StatisticTests
         Assert.Equal(1500.0 / 4500.0, stat.KoefWinning, 10);
         Assert.Equal(3, stat.NetProfitLossPercent, 10);
         Assert.Equal(3, stat.EquityPercents, 10);
-        // Mean of the equity points over the spread of their changes.
-        Assert.Equal(101100 / Math.Sqrt(10.5e6 / 3), stat.KoefSharp, 6);
+        // Mean of the returns between equity points over their standard deviation.
+        var returns = new[] { 101000 / 100000.0 - 1, 99500 / 101000.0 - 1, 102000 / 99500.0 - 1, 103000 / 102000.0 - 1 };
+        var mean = returns.Average();
+        Assert.Equal(mean / Math.Sqrt(returns.Sum(r => (r - mean) * (r - mean)) / 3), stat.KoefSharp, 10);
+        // Averages per deal: 4500 over three profits, -1500 over one loss, 3000 over four deals.
+        Assert.Equal(1500, stat.AvaregeProfit, 10);
+        Assert.Equal(-1500, stat.AvaregeLoss, 10);
+        Assert.Equal(750, stat.AvaregeProfitLoss, 10);
     }
 
     // Сделка робота по инструменту: вход и выход (покупка и продажа, у короткой - наоборот)

@@ -100,18 +100,26 @@ public class IndicatorTests
         ichimoku.Calculation(s, null);
         Assert.Equal((s.High.Skip(4).Take(26).Max() + s.Low.Skip(4).Take(26).Min()) / 2, ichimoku.Outputes[1].Values[29], 9);
 
-        // ADX: +DI and -DI are the directional moves over the true range, smoothed with 1/14 from zero.
+        // ADX: +DI and -DI are the directional moves over the true range, smoothed with 1/14 from zero;
+        // ADX is 100 times |+DI - -DI| / (+DI + -DI), smoothed with 1/14 from its first value at bar 14.
         var adx = FromSource(Script.EnumIndicators.Adx, s);
         double k = 1.0 / 14, pdm = 0, ndm = 0, tr = 0;
+        double? dxSmooth = null;
         for (var i = 1; i < 30; i++)
         {
             double up = s.High[i] - s.High[i - 1], down = s.Low[i - 1] - s.Low[i];
             pdm = k * (up > down && up > 0 ? up : 0) + (1 - k) * pdm;
             ndm = k * (down > up && down > 0 ? down : 0) + (1 - k) * ndm;
             tr = k * Math.Max(s.High[i] - s.Low[i], Math.Max(Math.Abs(s.High[i] - s.Close[i - 1]), Math.Abs(s.Low[i] - s.Close[i - 1]))) + (1 - k) * tr;
+            if (i >= 14)
+            {
+                var dx = Math.Abs(pdm - ndm) / (pdm + ndm);
+                dxSmooth = k * dx + (1 - k) * (dxSmooth ?? dx);
+            }
         }
         Assert.Equal(100 * pdm / tr, adx.Outputes[1].Values.Last(), 9);
         Assert.Equal(100 * ndm / tr, adx.Outputes[2].Values.Last(), 9);
+        Assert.Equal(100 * dxSmooth.Value, adx.Outputes[0].Values.Last(), 9);
 
         // Stochastic 5/3/3: %K is the 3-bar mean of the close within the 5-bar high-low range, %D the 3-bar mean of %K.
         var stoch = FromSource(Script.EnumIndicators.Stochastic, s);

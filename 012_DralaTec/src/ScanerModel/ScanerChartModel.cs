@@ -1,5 +1,6 @@
 using BelbeNor.Models.TimeFrameTransformModel;
 using System.Collections.Generic;
+using System.Xml.Serialization;
 using C = System.Drawing.Color;
 
 namespace DralaTec.ScanerModel
@@ -42,6 +43,7 @@ namespace DralaTec.ScanerModel
         /// <summary>
         /// Свечи для вывода
         /// </summary>
+        [XmlIgnore]
         public List<ICandle> Candles
         {
             // Plain property with no change notification. A chart bound to it must be redrawn

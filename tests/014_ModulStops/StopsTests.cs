@@ -82,6 +82,22 @@ namespace Tests.ModulStopsTests
         }
 
         [Fact]
+        public void PositionOpenedAgainAfterAClose_GetsItsStopAndTakeProfit()
+        {
+            StopAndTakeProfit();
+            Trade('B', 2);
+            Trade('S', 2);
+            Quote(100);
+
+            Trade('B', 2);
+            Quote(100);
+
+            var stop = ActiveStops.Single();
+            Assert.Equal(new object[] { ConfigTermins.Sell, 97.0, 2.0 }, new object[] { stop.Operation, stop.StopPrice, stop.Quantity });
+            Assert.Single(_server.GetTableOrders(), o => o.Status == ConfigTermins.Active);
+        }
+
+        [Fact]
         public void TrailingStop_FollowsTheBestPrice_AndStaysWhenThePriceFalls()
         {
             _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.TrallingProfit;

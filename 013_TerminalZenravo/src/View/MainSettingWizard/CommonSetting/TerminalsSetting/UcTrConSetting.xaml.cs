@@ -122,9 +122,10 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
                 _mainSettingsModel.StartTimeReconnectTransaqConnector = TxbxStartTimeReconnectTrCon.Text;
                 _mainSettingsModel.StopTimeReconnectTransaqConnector = TxbxStopTimeReconnectTrCon.Text;
 
-                // Non-numeric or empty depth text throws here, and the logged exception skips the
-                // model Save.
-                _mainSettingsModel.DepthHistory = Convert.ToInt32(TxbxDeepHistory.Text);
+                // Empty or non-numeric depth text keeps the stored depth, so the settings below
+                // and the model Save still run.
+                if (int.TryParse(TxbxDeepHistory.Text, out var depthHistory))
+                    _mainSettingsModel.DepthHistory = depthHistory;
                 _mainSettingsModel.DontLoadHistoryTicks = ChbxDontLoadHistoryTicks.IsChecked.Value;
 
                 _mainSettingsModel.Save();

@@ -100,9 +100,10 @@ namespace TerminalZenravo.View.MainSettingWizard.UcTradingSetting
         {
             try
             {
-                // int.Parse throws on empty text, and the catch then skips every field below. The
-                // double fields use TryParse and become 0 when the text is bad.
-                _mainSettingsModel.CommonTradingSet.PreTradeRange = int.Parse(TxbxPreTradeRange.Text);
+                // Empty or non-numeric text keeps the stored range, so every field below is still
+                // saved. The double fields use TryParse and become 0 when the text is bad.
+                if (int.TryParse(TxbxPreTradeRange.Text, out var preTradeRange))
+                    _mainSettingsModel.CommonTradingSet.PreTradeRange = preTradeRange;
                 // --- Торговые объекты
                 
                 // Объекты в работе (управление позицией по шорту, лонгу и успешность торговли)

@@ -103,9 +103,10 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
                 _mainSettingsModel.NoticeSet.EmailNoticeSet.MailFrom = TxbxEmailFrom.Text;
                 _mainSettingsModel.NoticeSet.EmailNoticeSet.MailPassword = TxbxMailPassword.Text;
                 _mainSettingsModel.NoticeSet.EmailNoticeSet.MailServer = TxbxMailServer.Text;
-                // An empty or non-numeric port throws here, and SetToMail and SetUseSsl are then
-                // not saved.
-                _mainSettingsModel.NoticeSet.EmailNoticeSet.MailPort = int.Parse(TxbxMailPort.Text);
+                // An empty or non-numeric port keeps the stored port, so the recipient and the SSL
+                // flag below are still saved.
+                if (int.TryParse(TxbxMailPort.Text, out var mailPort))
+                    _mainSettingsModel.NoticeSet.EmailNoticeSet.MailPort = mailPort;
                 _mainSettingsModel.NoticeSet.EmailNoticeSet.MailTo = TxbxEmailTo.Text;
                 _mainSettingsModel.NoticeSet.EmailNoticeSet.UseSsl = ChbxUseSsl.IsChecked == true;
             }

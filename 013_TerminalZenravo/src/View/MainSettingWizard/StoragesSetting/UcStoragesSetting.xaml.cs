@@ -228,30 +228,32 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
         }
 
         /// <summary>
-        /// The int.Parse calls throw on empty or non-numeric text. The catch then skips every
-        /// assignment after the failing one, so part of the form is silently not saved.
+        /// Empty or non-numeric text in a period box keeps the stored period, so the rest of the
+        /// form is still saved.
         /// </summary>
         private void Save()
         {
             try
             {
                 _mainSettingsModel.StoragesSetting.IsSaveTicks = ChbxIsSaveAllTrades.IsChecked == true;
-                _mainSettingsModel.StoragesSetting.PeriodSaveTicksDays = int.Parse(TxbxPeriodSaveAllTrades.Text);
+                if (int.TryParse(TxbxPeriodSaveAllTrades.Text, out var periodSaveTicks))
+                    _mainSettingsModel.StoragesSetting.PeriodSaveTicksDays = periodSaveTicks;
 
                 _mainSettingsModel.StoragesSetting.IsSaveQoutes = ChbxIsSaveQoutes.IsChecked == true;
-                _mainSettingsModel.StoragesSetting.PeriodSaveQoutesDays = int.Parse(TxbxPeriodSaveQoutes.Text);
+                if (int.TryParse(TxbxPeriodSaveQoutes.Text, out var periodSaveQoutes))
+                    _mainSettingsModel.StoragesSetting.PeriodSaveQoutesDays = periodSaveQoutes;
 
                 _mainSettingsModel.StoragesSetting.IsSaveOrdersLog = ChbxIsSaveOrdersLog.IsChecked == true;
-                _mainSettingsModel.StoragesSetting.PeriodSaveOrdersLog= int.Parse(TxbxPeriodSaveOrdersLog.Text);
+                if (int.TryParse(TxbxPeriodSaveOrdersLog.Text, out var periodSaveOrdersLog))
+                    _mainSettingsModel.StoragesSetting.PeriodSaveOrdersLog = periodSaveOrdersLog;
 
                 _mainSettingsModel.StoragesSetting.IsNotSaveTicsk = ChbxIsNotSvaeTicsk.IsChecked == true;
 
                 _mainSettingsModel.StoragesSetting.PathSaveCsv = TxbxPathHistoryStorageToCsv.Text;
-                // An empty box keeps the stored day-candle count instead of throwing.
-                if (!string.IsNullOrEmpty(TxbxCountRewriteDayCandle.Text))
+                // An empty or non-numeric box keeps the stored day-candle count instead of throwing.
+                if (int.TryParse(TxbxCountRewriteDayCandle.Text, out var countRewriteDayCandle))
                 {
-                    _mainSettingsModel.StoragesSetting.CountRewriteDayCandle =
-                        int.Parse(TxbxCountRewriteDayCandle.Text);
+                    _mainSettingsModel.StoragesSetting.CountRewriteDayCandle = countRewriteDayCandle;
                 }
 
                 _mainSettingsModel.StoragesSetting.IsSaveTicksCsv = ChbxIsSaveAllTradesToScv.IsChecked == true;

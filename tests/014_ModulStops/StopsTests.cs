@@ -206,6 +206,23 @@ namespace Tests.ModulStopsTests
             Assert.Equal(3, _server.GetTablePositionShares().Where(p => p.Symbol == "SBER").Sum(p => p.Balance));
         }
 
+        [Fact]
+        public void ManyLevelMode_PositionClosed_KillsTheStopOfALevelBehindALevelWithoutExit()
+        {
+            // первый уровень без стопа и профита, второй - со стопом в 6 пунктов
+            TwoLevels(0);
+            _logic.LevelSlOtstup.ListDouble[0] = 0;
+            Trade('B', 4);
+            Quote(100);
+            Assert.Equal(new[] { "S 94 3" }, ActiveStops.Select(s => $"{s.Operation} {s.StopPrice} {s.Quantity}"));
+
+            Trade('S', 4);
+            Quote(100);
+            Quote(100);
+
+            Assert.Empty(ActiveStops);
+        }
+
         // сохранение как в ModStops.Save: без первичных позиций, затем запуск программы с прочитанным роботом
         void ReadBackAtStart()
         {

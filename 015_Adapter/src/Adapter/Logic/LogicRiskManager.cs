@@ -34,6 +34,7 @@ namespace Adapter.Logic
                 foreach (var ry in brm.RiskRobotModel.Conditions)
                 {
                     ry.IsActiveTralling = false;
+                    ry.MaxTrellingProfit = 0;
                     ry.TimeActivationBlocking = new DateTime();
                     ry.ActivatedMessage = "";
                 }

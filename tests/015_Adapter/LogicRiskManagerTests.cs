@@ -83,6 +83,15 @@ namespace Tests.AdapterTests
             robot.StatisticDay.RealCurProfitLossDay = 850;
             logic.CheckProfitLoss(robot, script, -1);
             Assert.Equal(Now.Date.AddDays(1), robot.RiskRobotModel.StopRobotDateTime);
+
+            // на следующий день траллинг считается от максимума нового дня
+            ((ServicePropertiesModel)script.Service).ServerTime = Now.AddDays(1);
+            logic.CheckDate(robot, script.Service, script);
+            robot.StatisticDay.RealCurProfitLossDay = 1000;
+            logic.CheckProfitLoss(robot, script, -1);
+            robot.StatisticDay.RealCurProfitLossDay = 880;
+            logic.CheckProfitLoss(robot, script, -1);
+            Assert.Equal(Now.Date.AddDays(1), robot.RiskRobotModel.StopRobotDateTime);
         }
     }
 }

@@ -154,7 +154,7 @@ namespace ModelSerialization
 			}
 			catch (Exception)
 			{
-				return new ObservableCollection<BaseRobotModel>();
+				throw;
 			}
 		}
 
@@ -183,7 +183,7 @@ namespace ModelSerialization
 				try
 				{
 					// The robots argument must be a List<BaseRobotModel>, or something the
-					// serializer accepts for that type. Otherwise the exception is swallowed.
+					// serializer accepts for that type. Otherwise the failure is shown below.
 					SerializeTo(serializer, writer, robots);
 				}
 				finally
@@ -194,9 +194,18 @@ namespace ModelSerialization
 					}
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				// Shown rather than thrown: the robot window's handlers and the module's save at
+				// exit do not catch it.
+				ShowSaveError(ex);
 			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void ShowSaveError(Exception ex)
+		{
+			System.Windows.MessageBox.Show("Не удается сохранить роботов: " + ex.Message);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

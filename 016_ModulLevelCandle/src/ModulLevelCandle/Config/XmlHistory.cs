@@ -174,14 +174,14 @@ namespace ModulLevelCandle.Config
                 }
                 catch (Exception)
                 {
-                    return new ObservableCollection<BaseRobotModel>();
+                    throw;
                 }
             }
         }
 
         /// <summary>
         /// Writes the robot list under the given name, replacing any existing file. It does nothing
-        /// unless filename matches the robot file name, and it swallows errors.
+        /// unless filename matches the robot file name, and it shows a failed write to the user.
         /// </summary>
         public static void SetXmlData(object filename, object list, object pathSave, object name)
         {
@@ -205,9 +205,23 @@ namespace ModulLevelCandle.Config
                         XmlSerializer serializer = new XmlSerializer(typeof(List<BaseRobotModel>));
                         using (StreamWriter sw = new StreamWriter(pathRobotList + name)) { serializer.Serialize(sw, list); }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        // Shown rather than thrown: the robot windows' handlers and the modules'
+                        // save at exit do not catch it.
+                        ShowSaveError(ex);
+                    }
                 }
             }
+        }
+
+        /// <summary>
+        /// Kept out of SetXmlData, so the window library is loaded only when a save fails.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ShowSaveError(Exception ex)
+        {
+            System.Windows.MessageBox.Show("Не удается сохранить роботов: " + ex.Message);
         }
     }
 }

@@ -45,7 +45,7 @@ namespace ModulLevelCandle.Config
             }
             catch
             {
-                // Template save errors are ignored in the same way as robot list saves.
+                // Template save errors are ignored; a failed robot list save is shown to the user.
                 return;
             }
         }

@@ -30,8 +30,8 @@ namespace ModulStops.Config
             }
             catch (Exception)
             {
-                // Испорченный файл читается как пустой список
-                return new ObservableCollection<BaseRobotModel>();
+                // Испорченный файл не выдается за пустой список: его затерло бы сохранение при выходе
+                throw;
             }
         }
 

@@ -191,8 +191,8 @@ namespace ModulRebalance.Config
                 try
                 {
                     // The serializer is typed as List of the model, so list must be a List of that
-                    // type, not an ObservableCollection, or Serialize throws and the catch drops
-                    // it.
+                    // type, not an ObservableCollection, or Serialize throws and the failure is
+                    // shown below.
                     var serializer = new XmlSerializer(typeof(List<BaseRobotModel>));
                     // StreamWriter overwrites an existing file, so each save replaces earlier
                     // history rather than adding to it.
@@ -201,8 +201,11 @@ namespace ModulRebalance.Config
                         serializer.Serialize(writer, list);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    // Shown rather than thrown: the robot window's handlers and the module's save
+                    // at exit do not catch it.
+                    ShowSaveError(ex);
                 }
             }
             else if (filename == FileStatMoney)
@@ -235,6 +238,15 @@ namespace ModulRebalance.Config
                 {
                 }
             }
+        }
+
+        /// <summary>
+        /// Сообщение об ошибке сохранения роботов
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ShowSaveError(Exception ex)
+        {
+            System.Windows.MessageBox.Show("Не удается сохранить роботов: " + ex.Message);
         }
     }
 }

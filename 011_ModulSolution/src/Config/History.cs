@@ -639,8 +639,16 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                
+                // Shown rather than thrown: the program's and the modules' saves at exit do not
+                // catch it.
+                ShowSaveError(ex);
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ShowSaveError(Exception ex)
+        {
+            MessageBox.Show("Не удается сохранить роботов: " + ex.Message);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -74,10 +74,9 @@ namespace ModulRiskManager.Config
                 }
                 catch (Exception)
                 {
-
-                    // A corrupt or unreadable file is treated like a missing one and gives an
-                    // empty list, with no error raised.
-                    return new ObservableCollection<BaseRobotModel>();
+                    // A corrupt or unreadable file is not taken for a missing one: the module's
+                    // start catches and reports it, and the file is not saved over at exit.
+                    throw;
                 }
             }
             return null;

@@ -13,7 +13,7 @@ namespace ModulRiskManager.Config
         public ObservableCollection<BaseRobotModel> LoadBaseRobotModel(string path, string name)
         {
             // The cast holds because that key makes GetXmlData return a collection, empty when the
-            // file is missing or unreadable.
+            // file is missing; an unreadable file throws.
             return (ObservableCollection<BaseRobotModel>)XmlHistory.GetXmlData(XmlHistory.FileRobotList, path, name);
         }
 

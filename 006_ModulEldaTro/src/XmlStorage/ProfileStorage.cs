@@ -183,7 +183,7 @@ namespace XmlStorage
 
         /// <summary>
         /// Writes data as XML for the given key. The runtime type of data must match the serializer
-        /// type chosen by the key, or Serialize throws and the failure is swallowed.
+        /// type chosen by the key, or Serialize throws; a failed robot list save is shown.
         /// </summary>
         public static void SaveCollection(object key, object data, object folder, object fileName)
         {
@@ -255,10 +255,20 @@ namespace XmlStorage
                         File.WriteAllBytes(path + (string)fileName, buffer.ToArray());
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    ShowSaveError(ex);
                 }
             }
+        }
+
+        /// <summary>
+        /// Kept out of SaveCollection, so the window library is loaded only when a save fails.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ShowSaveError(Exception ex)
+        {
+            System.Windows.MessageBox.Show("Не смогли сохранить роботов модуля: " + ex.Message);
         }
     }
 }

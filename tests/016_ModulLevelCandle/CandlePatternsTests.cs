@@ -173,6 +173,20 @@ namespace Tests.ModulLevelCandleTests
         }
 
         [Fact]
+        public void RobotList_ReadFromADamagedFile_IsNotTakenForAnEmptyList()
+        {
+            var dir = Path.Combine(_dir, "save");
+            _history.SaveBaseRobotModel(new System.Collections.ObjectModel.ObservableCollection<BaseRobotModel> { new BaseRobotModel { Name = "R1" } }, dir, "RobotList.xml");
+            // файл роботов поврежден: обрезан на середине
+            var file = Directory.GetFiles(_dir, "*RobotList.xml", SearchOption.AllDirectories).Single();
+            var text = File.ReadAllText(file);
+            File.WriteAllText(file, text.Substring(0, text.Length / 2));
+
+            // пустой список при запуске модуля затер бы файл при выходе (ModLevelCandle.Save)
+            Assert.ThrowsAny<Exception>(() => _history.LoadBaseRobotModel(dir, "RobotList.xml"));
+        }
+
+        [Fact]
         public void NoMatch_NoOrder()
         {
             var robot = RunRobot(110, 112, 101, 100, 100, 95, 97, 99);

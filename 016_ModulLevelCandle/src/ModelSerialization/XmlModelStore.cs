@@ -203,7 +203,7 @@ namespace ModelSerialization
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void ShowSaveError(Exception ex)
+		internal static void ShowSaveError(Exception ex)
 		{
 			System.Windows.MessageBox.Show("Не удается сохранить роботов: " + ex.Message);
 		}

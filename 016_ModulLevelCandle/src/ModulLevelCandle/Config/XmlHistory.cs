@@ -209,19 +209,10 @@ namespace ModulLevelCandle.Config
                     {
                         // Shown rather than thrown: the robot windows' handlers and the modules'
                         // save at exit do not catch it.
-                        ShowSaveError(ex);
+                        ModelSerialization.XmlModelStore.ShowSaveError(ex);
                     }
                 }
             }
-        }
-
-        /// <summary>
-        /// Kept out of SetXmlData, so the window library is loaded only when a save fails.
-        /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static void ShowSaveError(Exception ex)
-        {
-            System.Windows.MessageBox.Show("Не удается сохранить роботов: " + ex.Message);
         }
     }
 }

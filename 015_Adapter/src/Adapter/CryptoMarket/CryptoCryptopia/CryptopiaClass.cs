@@ -202,8 +202,8 @@ namespace Adapter.CryptoMarket.CryptoCryptopia
         private void Work(object sender, DoWorkEventArgs e)
         {
             // This loop polls tickers with no delay between calls until the terminal reaches the
-            // Stopped state; CancelAsync from Disconnect is not checked here.
-            while (StateTerminal != StateTerminal.Stopped)
+            // Stopped state or CancelAsync from Disconnect is requested.
+            while (StateTerminal != StateTerminal.Stopped && !((BackgroundWorker)sender).CancellationPending)
             {
                 try
                 {
@@ -344,6 +344,7 @@ namespace Adapter.CryptoMarket.CryptoCryptopia
                     _dsTimer.Tick -= _dsTimer_Tick;
                 woker.CancelAsync();
                 woker.Dispose();
+                _firstInit = true;
             }
 
             if (wokerPrivate?.IsBusy ?? false)
@@ -361,7 +362,6 @@ namespace Adapter.CryptoMarket.CryptoCryptopia
             // Setup happens only in the Connected state; the method returns true in every state.
             if (StateTerminal == StateTerminal.Connected)
             {
-                GetSymbolsSupplyData();
                 lock (ThreadLocker)
                 {
                     // The trade index is reset under ThreadLocker because the worker threads and
@@ -370,6 +370,7 @@ namespace Adapter.CryptoMarket.CryptoCryptopia
                 }
                 brm.StateTerminalFlag.FlagStarted = false;
                 SubScribeTickAndQuote(brm);
+                GetSymbolsSupplyData();
 
                 if (!_isConnectorPrivate)
                     _isConnectorPrivate = true;
@@ -462,8 +463,9 @@ namespace Adapter.CryptoMarket.CryptoCryptopia
             if (StateTerminal != StateTerminal.Connected)
                 return;
 
-            // The flag is set by ExecuteUserConnector when a settings path is given, so the first
-            // subscription after loading settings builds the data object and both pollers.
+            // The flag is set by ExecuteUserConnector when a settings path is given and by
+            // Disconnect, so the first subscription after loading settings or after a disconnect
+            // builds the data object and both pollers.
             if (_firstInit)
             {
                 _data = new DataCryptopia(_proxySet);

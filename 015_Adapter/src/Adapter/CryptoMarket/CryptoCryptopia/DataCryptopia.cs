@@ -342,14 +342,14 @@ namespace Adapter.CryptoMarket.CryptoCryptopia
             orderRequest.Amount = quantity;
             orderRequest.TradePairId = 0;
 
-            var tmp = symbol.Split('_');
+            var tmp = symbol.Split('_', '/');
 
-            // Without an underscore, ToSymbol below would index past the split result, so such
+            // Without an underscore or slash, ToSymbol below would index past the split result, so such
             // pairs return early.
             if (tmp.Length < 2)
                 return string.Empty;
 
-            var pair = ToSymbol(symbol);
+            var pair = ToSymbol(symbol.Replace('/', '_'));
 
             try
             {

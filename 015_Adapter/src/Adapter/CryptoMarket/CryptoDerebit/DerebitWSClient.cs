@@ -2,6 +2,7 @@ using QUIK_DERIBIT_ADAPTER;
 using SweetServiceStack;
 using System;
 using System.Linq;
+using System.IO;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
@@ -19,6 +20,7 @@ namespace Adapter.CryptoMarket.CryptoDerebit
         /// The lock is static, so subscriptions on every client instance share one lock.
         /// </summary>
         private static readonly object _lock = new object();
+        private readonly object _sendLock = new object();
         private DerebitClass _derebit;
 
         #region Events
@@ -92,6 +94,7 @@ namespace Adapter.CryptoMarket.CryptoDerebit
         {
             _cts = new CancellationTokenSource();
             _socket = new ClientWebSocket();
+            _socket.ConnectAsync(new Uri(_url), _cts.Token).GetAwaiter().GetResult();
 
             Task x = Task.Factory.StartNew(
                 () =>
@@ -117,22 +120,34 @@ namespace Adapter.CryptoMarket.CryptoDerebit
                     try
                     {
                         // Each receive reads at most 8192 bytes; a larger message arrives over
-                        // several receives, and each chunk is decoded and parsed on its own.
+                        // several receives, which are joined before the message is decoded and parsed.
                         ArraySegment<byte> buf = new ArraySegment<byte>(new byte[8192]);
-                        WebSocketReceiveResult receiveResult = await _socket.ReceiveAsync(buf, _cts.Token);
-
-                        // Only binary frames are decoded and dispatched; frames of other types are
-                        // read and dropped.
-                        if (receiveResult.MessageType == WebSocketMessageType.Binary)
+                        WebSocketReceiveResult receiveResult;
+                        using (MemoryStream ms = new MemoryStream())
                         {
-                            result = Encoding.UTF8.GetString(buf.Array, 0, receiveResult.Count);
-                            ProcessMessage(result);
+                            do
+                            {
+                                receiveResult = await _socket.ReceiveAsync(buf, _cts.Token);
+                                ms.Write(buf.Array, 0, receiveResult.Count);
+                            } while (!receiveResult.EndOfMessage);
+
+                            // Text and binary frames are decoded and dispatched; close frames are
+                            // read and dropped.
+                            if (receiveResult.MessageType != WebSocketMessageType.Close)
+                            {
+                                result = Encoding.UTF8.GetString(ms.ToArray());
+                                ProcessMessage(result);
+                            }
                         }
                     }
                     catch (Exception ex)
                     {
                         _derebit.ApiClient.Log($"{result}");
                         _derebit.ApiClient.Log(ex.Message);
+                        if (_socket.State != WebSocketState.Open)
+                        {
+                            break;
+                        }
                         continue;
                     }
 
@@ -386,9 +401,11 @@ namespace Adapter.CryptoMarket.CryptoDerebit
         {
             try
             {
-                // SendAsync is not awaited: only exceptions thrown synchronously reach the catch,
-                // and several sends can overlap on the socket.
-                _socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(message)), WebSocketMessageType.Text, true, _cts.Token);
+                // Sends are serialized and completed before returning, so failures reach the catch.
+                lock (_sendLock)
+                {
+                    _socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(message)), WebSocketMessageType.Text, true, _cts.Token).GetAwaiter().GetResult();
+                }
             }
             catch
             {

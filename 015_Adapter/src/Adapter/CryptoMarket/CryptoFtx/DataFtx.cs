@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using BelbeNor;
 using BelbeNor.Models;
 using BelbeNor.Table;
@@ -56,7 +57,7 @@ namespace Adapter.CryptoMarket.CryptoFtx
             {
                 var resp = GET(_exchange.RestUrl, "/api/markets");
                 _exchange.AddError(resp);
-                var respSt = JsonConvert.DeserializeObject<dynamic>(resp);
+                var respSt = JsonConvert.DeserializeObject<ExpandoObject>(resp, new ExpandoObjectConverter());
 
                 if (respSt == null)
                 {
@@ -467,7 +468,7 @@ namespace Adapter.CryptoMarket.CryptoFtx
                 var request = (HttpWebRequest)WebRequest.Create(urlNew);
 
                 // ReSharper disable once SimplifyConditionalTernaryExpression
-                if (pubKey == "" && secKey == "") return SendRequestSimple(request, httpMethod.ToString()) ? "" : "";
+                if (pubKey == "" && secKey == "") return SendRequestSimple(request, httpMethod.ToString()) ? ReadResponse(request) : "";
 
                 // Milliseconds since the Unix epoch in UTC, taken from Asg.Time.CurrentTime. The
                 // same value goes into FTX-TS and into the signed text, so both must come from
@@ -494,6 +495,13 @@ namespace Adapter.CryptoMarket.CryptoFtx
                 _exchange.AddError($"SendRequest()/{e.Message}");
                 return "";
             }
+        }
+
+        private static string ReadResponse(HttpWebRequest request)
+        {
+            using var response = (HttpWebResponse)request.GetResponse();
+            using var reader = new StreamReader(response.GetResponseStream() ?? throw new NullReferenceException());
+            return reader.ReadToEnd();
         }
 
         /// <summary>

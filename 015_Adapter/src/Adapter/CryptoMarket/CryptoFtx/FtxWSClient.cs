@@ -22,6 +22,9 @@ namespace Adapter.CryptoMarket.CryptoFtx
 
         private static readonly object _lock = new object();
 
+        private readonly SemaphoreSlim _sendLock = new SemaphoreSlim(1, 1);
+        private readonly List<string> _subscriptions = new List<string>();
+
         private StockHandler stockHandler;
         private TradesHandler tradesHandler;
         private TickerHandler tickerHandler;
@@ -90,7 +93,11 @@ namespace Adapter.CryptoMarket.CryptoFtx
 
             _cts = new CancellationTokenSource();
 
-            Task.Run(() => ReceiveMessages(), _cts.Token);
+            Task.Run(() =>
+            {
+                try { ReceiveMessages(); }
+                catch (Exception ex) { _ftx.SendLogMessage("FTX WebSocket receive error: " + ex, Logging.LogMessageType.System); }
+            }, _cts.Token);
         }
 
         private void ProcessMessage(string jsonString)
@@ -135,9 +142,9 @@ namespace Adapter.CryptoMarket.CryptoFtx
             candle.TimeStart = curTime;
             candle.State = CandleState.Finished;
 
-            // Raises the event with no null check, so a ticker message with no subscriber throws.
+            // Raises the event only when a subscriber is attached.
             // The static lock serializes handler calls across all instances.
-            lock (_lock) { stockHandler(candle); }
+            lock (_lock) { stockHandler?.Invoke(candle); }
 
         }
 
@@ -152,8 +159,8 @@ namespace Adapter.CryptoMarket.CryptoFtx
                 Trade stTrade = new Trade();
 
                 stTrade.Id = ftxTrade.id;
-                // DateTime.Parse turns the time text into local time unless it is told otherwise.
-                stTrade.Time = DateTime.Parse(ftxTrade.time);
+                // The time token is read as a DateTime and kept in UTC.
+                stTrade.Time = ((DateTime)ftxTrade.time).ToUniversalTime();
                 stTrade.Price = ftxTrade.price;
                 stTrade.SecurityNameCode = ftxTrade.market;
                 // Any side other than "buy" is recorded as Sell.
@@ -165,7 +172,7 @@ namespace Adapter.CryptoMarket.CryptoFtx
             }
 
             // All trades from one message are delivered together in a single call.
-            lock (_lock) { tradesHandler(trades); }
+            lock (_lock) { tradesHandler?.Invoke(trades); }
         }
 
         private void ProcessBookMessage(object obj)
@@ -204,17 +211,26 @@ namespace Adapter.CryptoMarket.CryptoFtx
             };
 
             string opStr = JsonConvert.SerializeObject(op);
+            lock (_subscriptions) { _subscriptions.Add(opStr); }
             return opStr;
         }
 
         public void SendCommand(string message)
         {
             // The send is fire-and-forget: the caller does not wait, and a failure stays inside
-            // the task. ClientWebSocket allows only one send at a time, so overlapping calls can
-            // fail.
+            // the task. ClientWebSocket allows only one send at a time, so sends are queued one
+            // after another.
             Task.Run(async () =>
             {
-                await _socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(message)), WebSocketMessageType.Text, true, CancellationToken.None);
+                await _sendLock.WaitAsync();
+                try
+                {
+                    await _socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(message)), WebSocketMessageType.Text, true, CancellationToken.None);
+                }
+                finally
+                {
+                    _sendLock.Release();
+                }
             });
         }
 
@@ -232,11 +248,12 @@ namespace Adapter.CryptoMarket.CryptoFtx
                     result = _socket.ReceiveAsync(buffer, CancellationToken.None).Result;
                     // On a server close the token is cancelled and OpenStream builds a new socket
                     // and a new receive task, then this loop returns. Earlier subscriptions are
-                    // not sent again on the new socket.
+                    // sent again on the new socket.
                     if (result.MessageType == WebSocketMessageType.Close)
                     {
                         _cts.Cancel();
                         OpenStream();
+                        lock (_subscriptions) { foreach (var sub in _subscriptions) { SendCommand(sub); } }
                         return;
                     }
                     // A message larger than the buffer arrives in several chunks; each pass grows

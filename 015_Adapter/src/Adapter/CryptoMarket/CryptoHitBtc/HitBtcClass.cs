@@ -127,10 +127,10 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
             {
                 woker.WorkerReportsProgress = true;
                 woker.WorkerSupportsCancellation = true;
-                // The websocket path starts the background connection monitor and opens the
-                // socket. The polling path starts the 1-second DispatcherTimer instead, which
-                // pulls data on the UI dispatcher.
-                if (_dataHitBtc._isWebSocket == false)
+                // The websocket path also starts the background connection monitor and opens the
+                // socket. Both paths start the 1-second DispatcherTimer, which pulls data on the UI
+                // dispatcher in either mode.
+                if (_dataHitBtc._isWebSocket)
                 {
                     // The handler is added on every successful Connect. A second Connect on the
                     // same instance would attach Work twice and RunWorkerAsync would throw while
@@ -139,15 +139,13 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
                     woker.RunWorkerAsync();
                     _dataHitBtc.StartWebSocket();
                 }
-                else
-                {
-                    // The Tick handler is also added again on each Connect, so repeated connects
-                    // make every tick run the data fetch several times.
-                    _dsTimer.Tick += _dsTimer_Tick;
-                    _dsTimer.Interval = TimeSpan.FromMilliseconds(1000);
-                    _dsTimer.Start();
-                    _dataHitBtc.IsFirstInit = true;
-                }
+                // The Tick handler is detached before it is added, so repeated connects keep a
+                // single handler.
+                _dsTimer.Tick -= _dsTimer_Tick;
+                _dsTimer.Tick += _dsTimer_Tick;
+                _dsTimer.Interval = TimeSpan.FromMilliseconds(1000);
+                _dsTimer.Start();
+                _dataHitBtc.IsFirstInit = true;
                 
             }
             return IsConnected;
@@ -271,20 +269,17 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
         {
             IsConnected = false;
             _dataHitBtc.IsConnect = false;
-            // Stops whichever driver Connect started: the worker in non-websocket mode, the timer
-            // and socket otherwise.
-            if(!_dataHitBtc._isWebSocket)
-                woker.CancelAsync();
-            else
+            // Stops what Connect started: the worker and socket in websocket mode, and the timer.
+            if(_dataHitBtc._isWebSocket)
             {
-                _dsTimer.Stop();
+                woker.CancelAsync();
                 _dataHitBtc._ws.Close();
             }
+            _dsTimer.Stop();
             // Transactions are saved to file before the reference is cleared and removed from the
             // shared registry. Reordering these steps would save null or lose the data.
             TransactionsAll.SaveTransactionToFile(((Transactions.CryptoTransactionsClass)Transactions), NameExchange);
-            // After this GetStatusAndBalanceOrder returns early, but SetDealTradeList would throw
-            // because it reads Transactions without a null check.
+            // After this GetStatusAndBalanceOrder and SetDealTradeList return early.
             Transactions = null;
             EtsInstance.GetInstanse(0).Transactions.AllTransactions.Remove(NameExchange);
             EtsInstance.GetInstanse(0).Terminal.CloseCurrentActiveTerminal();
@@ -385,10 +380,10 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
 
         public override bool AddDeal(List<IDeals> dealTable, IDeals dealItem)
         {
-            // This adds nothing to the table. It returns true only when a deal with the same
-            // number is already present.
-            if (dealTable.FindIndex(o => o.DealNumber == dealItem.DealNumber) == -1)
+            // A deal whose number is already present is not added again.
+            if (dealTable.FindIndex(o => o.DealNumber == dealItem.DealNumber) != -1)
                 return false;
+            dealTable.Add(dealItem);
             return true;
         }
 
@@ -565,6 +560,8 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
             // Each new deal is matched first against the buy order and then against the sell order
             // of trades still opening, closing or modifying. The ExtIdInt check stops the same
             // deal from being applied twice.
+            if (Transactions == null)
+                return;
             for (int i = 0; i < Transactions.NewDeals.Count; i++)
             {                
                 var trade =
@@ -575,14 +572,12 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
                              p.StatusTrade == StatusTradeEnum.TradeModifying));
                 if (trade != null)
                 {
-                    // OrderVolume is overwritten with this deal's amount truncated to int, not
-                    // accumulated. The average below is the total filled value divided by that
-                    // last amount. Example: fills of 2 at 100 and then 3 at 110 give (200+330)/3 ≈
-                    // 176.7. An amount under 1 becomes 0 and the division is by zero.
-                    trade.OrderBuy.OrderVolume = (int)Transactions.NewDeals[i].Amount;
+                    // Entry average adds the new amount before dividing. Example: 2 at 100, then 3
+                    // at 110 gives 530/5 = 106. The volume is then stored as an int.
                     trade.OrderBuy.VolumeCurrencyTransaction += Transactions.NewDeals[i].Amount * Transactions.NewDeals[i].Price;
                     trade.AveragePriceEnter = trade.OrderBuy.VolumeCurrencyTransaction /
-                                              trade.OrderBuy.OrderVolume;
+                                              (trade.OrderBuy.OrderVolume + Transactions.NewDeals[i].Amount);
+                    trade.OrderBuy.OrderVolume = (int)(trade.OrderBuy.OrderVolume + Transactions.NewDeals[i].Amount);
                     var chekorder =
                         brm.OrderSends.items.FirstOrDefault(
                             p => p.TransactionId == trade.OrderBuy.TransactionId);
@@ -646,7 +641,7 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
                     int index = trademod.OrderBuy.OrderStatus.FindIndex(o => Transactions.NewBalanceOrders[i].StatusOrder.ToString() == o.ToString());
                     if (index != -1)
                     {
-                        trademod.OrderSale.VolumeCurrentExecuted += ((trademod.OrderBuy.OrderVolume - Transactions.NewBalanceOrders[i].Amount) - trademod.OrderBuy.VolumeCurrentExecuted);
+                        trademod.OrderBuy.VolumeCurrentExecuted += ((trademod.OrderBuy.OrderVolume - Transactions.NewBalanceOrders[i].Amount) - trademod.OrderBuy.VolumeCurrentExecuted);
                     }
                     // Adding (OrderVolume − remaining) − executed makes VolumeCurrentExecuted
                     // equal OrderVolume − remaining. Example: volume 10 with 4 remaining gives

@@ -99,13 +99,14 @@ namespace Adapter.CryptoMarket.CryptoHuobi
         }
 
         /// <summary>
-        /// Stores the new time before taking the difference, so each entry added here is the gap
-        /// between the date and itself; the list only ever holds zeros.
+        /// Adds the gap between the previous stored time and the date, then stores the date; the
+        /// first call only stores the date.
         /// </summary>
         private void SetTime(DateTime date)
         {
+            if (_lastTimeUpdate != default(DateTime))
+                _difTimeList.Add(date.Subtract(_lastTimeUpdate).TotalMilliseconds);
             _lastTimeUpdate = date;
-            _difTimeList.Add(date.Subtract(_lastTimeUpdate).TotalMilliseconds);
             // Keeps the list short: when the tenth entry arrives the oldest is dropped, so the
             // count stays at nine after the first nine calls.
             if (_difTimeList.Count == 10)
@@ -125,9 +126,8 @@ namespace Adapter.CryptoMarket.CryptoHuobi
             {
                 dif += (int)idx;
             }
-            // On the first call the list is empty, and the average 0.0 / 0 gives NaN, which is
-            // passed on to the converter as the offset.
-            var result = HuobiDataConverter.RequestServerTime(resp, (double)((double)dif / _difTimeList.Count));
+            // While the list is empty, an offset of zero is passed on to the converter.
+            var result = HuobiDataConverter.RequestServerTime(resp, _difTimeList.Count == 0 ? 0d : (double)((double)dif / _difTimeList.Count));
             SetTime(result);
         }
 
@@ -242,7 +242,7 @@ namespace Adapter.CryptoMarket.CryptoHuobi
                 {"price", DralaTec.Controller._Controller.PriceToMinPriceStep(trade.SecondAsset, price).ToString(CultureInfo.InvariantCulture) },
                 {"source", "android" },
                 {"amount", DralaTec.Controller._Controller.VolToMinPriceStep(trade.Security, volume, param.PublicApi, param.SecretApi, param.SlippageType).ToString(CultureInfo.InvariantCulture) },
-                {"type", trade.Position.Equals("Buyl") ? "buy-limit" : "sell-limit" }
+                {"type", trade.Position.Equals("Buy") ? "buy-limit" : "sell-limit" }
             }, 15, param.ProxyOn, param.ProxyIp, param.ProxyPort, param.ProxyLogin, param.ProxyPassword, param.PublicApi, param.SecretApi);
             // Failures are detected by searching the response text for a known marker, so any
             // other error text comes back as a normal result.

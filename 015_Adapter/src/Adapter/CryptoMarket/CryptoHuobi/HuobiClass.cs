@@ -245,8 +245,8 @@ namespace Adapter.CryptoMarket.CryptoHuobi
                         {
                             if (order.Security.Code.Contains("GLC"))
                             {
-                                // The ticker is matched by Id against the lower-cased order code.
-                                var sec = _data.Tickers.FirstOrDefault(t => t.Id == order.Security.Code.ToLower());
+                                // The ticker is matched by Id against the upper-cased order code.
+                                var sec = _data.Tickers.FirstOrDefault(t => t.Id == order.Security.Code.ToUpper());
                                 if (sec != null)
                                 {
 
@@ -408,24 +408,31 @@ namespace Adapter.CryptoMarket.CryptoHuobi
             else
             {
                 lock (TablePortfolio)
-                    for (var index = 0; index < TablePortfolio.ToList().Count; index++)
+                {
+                    var list = TablePortfolio.ToList();
+                    for (var index = 0; index < list.Count; index++)
                     {
-                        var security = TablePortfolio.ToList()[index];
+                        var security = list[index];
                         if (security.Code != secItem.Code || security.ClassCode != secItem.ClassCode) continue;
-                        TablePortfolio.ToList()[index] = secItem;
+                        list[index] = secItem;
                         break;
                     }
+                    ISecurity removed;
+                    while (TablePortfolio.TryTake(out removed)) { }
+                    foreach (var item in list)
+                        TablePortfolio.Add(item);
+                }
             }
             return false;
         }
 
 
         /// <summary>
-        /// Presence is checked by Code only, but replacement needs both Code and Account to match.
+        /// Presence and replacement both need Code and Account to match.
         /// </summary>
         public override bool AddPositionShare(List<IPositionShares> positionSharesTable, IPositionShares posItem)
         {
-            var contains = positionSharesTable.Any(sec => sec.Code == posItem.Code);
+            var contains = positionSharesTable.Any(sec => sec.Code == posItem.Code && sec.Account == posItem.Account);
             if (!contains)
             {
                 positionSharesTable.Add(posItem);

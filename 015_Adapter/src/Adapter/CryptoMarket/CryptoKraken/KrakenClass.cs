@@ -565,12 +565,14 @@ namespace Adapter.CryptoMarket.CryptoKraken
                 ClearSecurity();
                 _kraken.ClearAllListData();
                 // The extra unsubscription and disposal run only when both workers are still busy,
-                // and they read Securities[0] and [1], so at least two securities must exist at
-                // that point.
+                // and Securities[0] and [1] are read only when at least two securities remain.
                 if (woker.IsBusy && wokerPrivate.IsBusy)
                 {
-                    _kraken.SecuritiesChanged -= _kraken.Securities[0].AlertDataSecurities;
-                    _kraken.SecuritiesChanged -= _kraken.Securities[1].AlertDataSecurities;
+                    if (_kraken.Securities.Count() > 1)
+                    {
+                        _kraken.SecuritiesChanged -= _kraken.Securities[0].AlertDataSecurities;
+                        _kraken.SecuritiesChanged -= _kraken.Securities[1].AlertDataSecurities;
+                    }
                     woker.Dispose();
                     wokerPrivate.Dispose();
                 }
@@ -966,10 +968,8 @@ namespace Adapter.CryptoMarket.CryptoKraken
                     if (!item.StateOrder.In(StateOrder.Closing, StateOrder.Completed))
                     {
                         var tStatus = brm._oKrakenClass._kraken.GetOrderInfo(item.NumberUser.ToString());
-                        // Orders whose returned ID matches the user number are skipped, so the
-                        // status assignment below only ever runs when the IDs differ and always
-                        // sets Killing.
-                        if (tStatus.UserOrderID == item.NumberUser.ToString()) continue;
+                        // Orders whose returned ID matches the user number get the reported
+                        // status; all others are set to Killing.
 
 
                         item.StateOrder = item.NumberUser.ToString() == tStatus.UserOrderID
@@ -1035,11 +1035,12 @@ namespace Adapter.CryptoMarket.CryptoKraken
 
                     // A moved trade is inserted into the list whose index matches the position of
                     // its instrument in _allSetting, starting at position 1; removing it from
-                    // tradeinfo[j] shifts the later items, so the next item in that list is
-                    // skipped.
+                    // tradeinfo[j] shifts the later items, so the index is stepped back to keep
+                    // the next item in that list.
                     tradeinfo[instr.IndexOf(item.SecurityCode)].Insert(number, item);
 
                     tradeinfo[j].Remove(item);
+                    if (instr.IndexOf(item.SecurityCode) != j) i--;
                 }
             }
 

@@ -170,12 +170,15 @@ namespace Adapter.CryptoMarket.CryptoLiqui
 
             double difBetweenTimeServers = (DateTime.Now - _lastTimeUpdate).TotalSeconds;
 
-            if(_exchange.TypeUsedTime == TypeDateTime.ServerTime)
+            bool isLess = _difTimeList.All(l => l > difBetweenTimeServers) && _exchange.TypeUsedTime == TypeDateTime.ServerTime;
+
+            if(isLess)
             {
+                _difTimeList.Clear();
                 _difTimeList.Add(difBetweenTimeServers);
             }
 
-            return _difTimeList.All(l => l > difBetweenTimeServers) && _exchange.TypeUsedTime == TypeDateTime.ServerTime;
+            return isLess;
         }
 
         /// <summary>
@@ -202,6 +205,11 @@ namespace Adapter.CryptoMarket.CryptoLiqui
             }
             catch (WebException e)
             {
+                if (e.Response == null)
+                {
+                    OnError(_exchange, "Oшибка при создании запроса на получение тиков: " + e.Message);
+                    return;
+                }
                 using (StreamReader r = new StreamReader(e.Response.GetResponseStream()))
                 {
                     string jsonError = r.ReadToEnd();
@@ -327,8 +335,8 @@ namespace Adapter.CryptoMarket.CryptoLiqui
                     var order = new Order
                     {
                         time = curTime,
-                        amount = (double)b.First,
-                        price = Math.Round((double)b.Last, _exchange.prescision),
+                        amount = (double)b.Last,
+                        price = Math.Round((double)b.First, _exchange.prescision),
                         volume = Math.Round(Math.Round((double)b.First, _exchange.prescision) * Math.Round((double)b.Last, _exchange.prescision), _exchange.prescision),
                         direction = Order.Direction.Buy
                     };
@@ -341,8 +349,8 @@ namespace Adapter.CryptoMarket.CryptoLiqui
                     var order = new Order
                     {
                         time = curTime,
-                        amount = (double)b.First,
-                        price = Math.Round((double)b.Last, _exchange.prescision),
+                        amount = (double)b.Last,
+                        price = Math.Round((double)b.First, _exchange.prescision),
                         volume = Math.Round(Math.Round((double)b.First, _exchange.prescision) * Math.Round((double)b.Last, _exchange.prescision), _exchange.prescision),
                         direction = Order.Direction.Sell
                     };
@@ -364,7 +372,7 @@ namespace Adapter.CryptoMarket.CryptoLiqui
             var deltaTime = (long)(_currentTime - _exchange.DataRequestTime).TotalSeconds;
             long fromUnixTime = (long)(_exchange.DataRequestTime - new DateTime(1970, 1, 1, 0, 0, 0)).TotalSeconds;
 
-            string endpoint = $"/api/trades/{pair._instr}?limit=" + deep;
+            string endpoint = $"/api/trades/{pair._instr}";
             string timeframe = ConvertedTimeTransaction(deltaTime);
 #if DEBUG
             Console.WriteLine($"{_exchange.Title} - {pair._namePair} - {Thread.CurrentThread.ManagedThreadId}: " +
@@ -373,7 +381,7 @@ namespace Adapter.CryptoMarket.CryptoLiqui
             try
             {
                 var wb = new WebClient();
-                endpoint += "/" + fromUnixTime + "/" + timeframe;
+                endpoint += "/" + fromUnixTime + "/" + timeframe + "?limit=" + deep;
                 byte[] resp = wb.DownloadData(_publicApiUrl + endpoint);
                 string responseInString = Encoding.UTF8.GetString(resp);
                 List<Trade> trades = GetQuotesFromExchange(pair._namePair, Encoding.UTF8.GetString(resp)).ToList();
@@ -510,7 +518,7 @@ namespace Adapter.CryptoMarket.CryptoLiqui
             string sideOfOrder;
             var ordersList = new List<Orders>();
 
-            foreach (var o in orders.Children())
+            foreach (var o in orders["return"].Children())
             {
                 string pair = (string)o.First["pair"];
 

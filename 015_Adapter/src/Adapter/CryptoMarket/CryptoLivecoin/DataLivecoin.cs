@@ -355,7 +355,12 @@ namespace Adapter.CryptoMarket.CryptoLivecoin
                 var request0 = (System.Net.HttpWebRequest) WebRequest.Create(_publicApiUrl + part);
                 request0.Method = "POST";
                 DoSign(ref request0, ref query, "", key, secret);
-                return _Exchange.Connectivity.HttpClient.GetStringAsync(_publicApiUrl + part).Result;
+                request0.ContentType = "application/x-www-form-urlencoded";
+                using (var writer0 = new System.IO.StreamWriter(request0.GetRequestStream()))
+                    writer0.Write(query);
+                using (var response0 = request0.GetResponse())
+                using (var reader0 = new System.IO.StreamReader(response0.GetResponseStream()))
+                    return reader0.ReadToEnd();
             }
 
             var stringResult = this.Connectivity.CryProxyCli.SetRequest(_publicApiUrl + part, "POST", query,"method","PostOrder", "", key, secret);
@@ -368,7 +373,9 @@ namespace Adapter.CryptoMarket.CryptoLivecoin
             var part = "/exchange/cancellimit";
             if (this.Rest != null && trade.ConnectorName.Contains("Crypto"))
             {
-                var stringResult = this.Connectivity.CryProxyCli.SetRequest(_publicApiUrl + part, "POST", query,"method", "TransOrderUserCancel");
+                var secret = param.GetParam("DataKeyOfUser") as string;
+                var key = param.GetParam("SecondKeyOfUser") as string;
+                var stringResult = this.Connectivity.CryProxyCli.SetRequest(_publicApiUrl + part, "POST", query,"method", "TransOrderUserCancel", "", key, secret);
             }
         }
 
@@ -461,15 +468,15 @@ namespace Adapter.CryptoMarket.CryptoLivecoin
             if (pubKey != null)
             {
 
-                // The nonce is built from the local time of day, so 13:05:07.123456 gives
-                // 130507123456 * 1000. The value depends on the clock, not on a counter.
-                var nonce = Convert.ToInt64(Convert.ToDouble(DateTime.Now.ToString("HHmmssffffff")) * 1000);
+                // The nonce is built from the Unix time in milliseconds times 1000, and never
+                // falls below the last nonce used plus one.
+                var nonce = Math.Max(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() * 1000, _nounce);
                 _nounce = nonce + 1;
 
-                parameters = $"nonce={nonce}&" + (parameters != null ? ("?" + parameters) : "");
-                // The HMAC-SHA256 is keyed with pubKey over the endpoint followed by the
+                parameters = $"nonce={nonce}&" + (parameters ?? "");
+                // The HMAC-SHA256 is keyed with secKey over the endpoint followed by the
                 // parameters, and is sent Base64-encoded in the "Sign" header.
-                wr.Headers.Add("Sign", Convert.ToBase64String(new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(pubKey))
+                wr.Headers.Add("Sign", Convert.ToBase64String(new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(secKey))
                     .ComputeHash(System.Text.Encoding.UTF8.GetBytes(endpoint + parameters))));
             }
         }

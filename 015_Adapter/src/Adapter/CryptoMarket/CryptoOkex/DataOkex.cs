@@ -117,8 +117,8 @@ namespace Adapter.CryptoMarket.CryptoOkex
                 var updated = new FormattedTick()
                 {
                     LastPrice = info.last,
-                    BestAsk = info.buy,
-                    BestBid = info.sell,
+                    BestAsk = info.sell,
+                    BestBid = info.buy,
                     Security_exchange_id = pair.NameShares,
                 };
                 pair.History.UpdateTable(updated);

@@ -227,10 +227,9 @@ namespace Adapter.CryptoMarket.CryptoOkex
                 // Polling speeds up once instruments are loaded: 800 ms above 30 instruments,
                 // otherwise 600 ms, replacing the initial 5000 ms interval.
                 _dsTimer.Interval = allSec.Count > 30 ? TimeSpan.FromMilliseconds(800) : TimeSpan.FromMilliseconds(600);
-                // The worker is started only when the instrument count has grown since the last
-                // run, so a steady list of instruments does not trigger repeated order book pulls
-                // from this tick.
-                if (woker.IsBusy == false && allSec.Count > _lastCount)
+                // The worker is started on every tick where the previous run has finished, so
+                // order book pulls never overlap.
+                if (woker.IsBusy == false)
                 {
                     // SetTicker runs once, on the first qualifying tick, before the first
                     // background order book request.
@@ -240,8 +239,7 @@ namespace Adapter.CryptoMarket.CryptoOkex
                         SetTicker();
                     }
                     woker.RunWorkerAsync();
-                    // Storing the count after starting the worker means the next run needs at
-                    // least one more instrument than now.
+                    // The instrument count is stored after starting the worker.
                     _lastCount = allSec.Count;
 
                     _lastDateUpdate = DateTime.Now;

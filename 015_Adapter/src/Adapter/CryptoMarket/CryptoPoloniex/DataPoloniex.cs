@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
@@ -27,6 +28,7 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
         private PoloniexClass _exchange;
         private string _classCode;
         private List<LoadHisrotyTick> _dataLoadHisrotyTicks;
+        private readonly ConcurrentDictionary<string, string> _pairNames = new ConcurrentDictionary<string, string>();
 
         /// <summary>
         /// The starting nonce is the UTC tick count at type load, so it is shared by every instance
@@ -89,6 +91,7 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
                 var cur = dic as JProperty;
                 if (cur == null) continue;
                 var symbol = cur.Name.Replace("_", string.Empty);
+                _pairNames[symbol] = cur.Name;
 
                 var tick = Tickers.FirstOrDefault(elem =>
                     elem.Instrument.Name == symbol)?.Instrument as Securities;
@@ -120,10 +123,10 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
                 secFound.BestBid = (double) cur.Value["highestBid"];
                 secFound.BestAsk = (double) cur.Value["lowestAsk"];
                 secFound.LastTrade = (double) cur.Value["last"];
-                secFound.Open = (double) cur.Value["lowestAsk"];
-                secFound.Low = (double) cur.Value["lowestAsk"];
+                secFound.Open = (double) cur.Value["last"] / (1 + (double) cur.Value["percentChange"]);
+                secFound.Low = (double) cur.Value["low24hr"];
                 secFound.Volume = (double) cur.Value["baseVolume"];
-                secFound.High = (double) cur.Value["highestBid"];
+                secFound.High = (double) cur.Value["high24hr"];
 
 
                 // A zero last price falls back to the highest bid so LastTrade is nonzero when any
@@ -339,7 +342,7 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
             var result = SendRequest(EnumApiMethod.Buy, "Buy", new NameValueCollection()
                 {
                     {"command", "Buy"},
-                    {"currencyPair", trade.Security.Name},
+                    {"currencyPair", _pairNames.TryGetValue(trade.Security.Name, out var pairName) ? pairName : trade.Security.Name},
                     {"rate", $"{price}"},
                     {"amount", $"{trade.Qty}"}
                 },

@@ -66,6 +66,12 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
             else
                 count = 10;
 
+            if (_dsTimer != null)
+            {
+                _dsTimer.Stop();
+                _dsTimer.Tick -= _dsTimer_Tick;
+            }
+
             _dsTimer = new DispatcherTimer
             {
                 Interval = TimeSpan.FromMilliseconds(400 * (count))
@@ -85,7 +91,7 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
                 woker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
                 // ProgressChanged is raised on the thread that called RunWorkerAsync, so SetTicker
                 // can create a DispatcherTimer there. It runs after every successful ticker poll,
-                // and each call makes and starts one more timer.
+                // and each call replaces the previous timer with a new started one.
                 woker.ProgressChanged += (sender, args) => SetTicker();
                 woker.DoWork += Work;
                 EhcekCountTimer = DateTime.Now;
@@ -228,6 +234,10 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
         {
             Connected = false;
 
+            var timer = _dsTimer;
+            if (timer != null)
+                timer.Stop();
+
             UnSubScribeQuote();
             UnsubScribeTicks();
 
@@ -346,11 +356,10 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
             var periodSec = DateTime.Now - LastSendTransaction;
 
             // Throttles only new orders, not cancels and not actions on an existing trade. For
-            // example, a limit of 10 per second gives 1000 / 5 = 200 ms between orders. Integer
-            // division makes the result zero when the limit is above 2000, and a limit of 0 or 1
-            // gives a divisor of zero.
+            // example, a limit of 10 per second gives 1000 / 5 = 200 ms between orders. A limit
+            // of 0 gives an unbounded interval, so new orders are held back.
             if (periodSec.TotalMilliseconds <
-                1000 / (CommonSetting.MaxTransactionsPerSecondForSynteticOrder / 2) &&
+                1000.0 / (CommonSetting.MaxTransactionsPerSecondForSynteticOrder / 2.0) &&
                 paramOfTransaction.Action.IsAction(new[] { Action.KillOrder }) == false &&
                 trade == null)
             {
@@ -490,6 +499,7 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
             shiftDataHistory.ConnectorSettingValue = ShiftDataHistory.ToString();
             shiftDataHistory.ConnectorSettingPassword = "";
             TableSettings.Terminals.AddUserConnectorItems(shiftDataHistory);
+            UserConnectorTable = TableSettings.Terminals.GetUserConnectorList.Where(it => it.ConnectorName == NameTerminal).ToList();
 
         }
 

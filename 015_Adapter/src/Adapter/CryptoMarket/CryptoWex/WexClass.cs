@@ -122,10 +122,11 @@ namespace Adapter.CryptoMarket.CryptoWex
                 return;
 
             // Treats a gap of more than 15 seconds since the previous tick as a lost connection:
-            // it shows a message and returns before _lastDateUpdate is refreshed, so every later
-            // tick takes the same branch until something else resets that time.
-            if ((DateTime.Now - _lastDateUpdate).TotalSeconds > 15)
+            // it refreshes _lastDateUpdate, shows a message and returns, so the next tick polls again.
+            // The check is skipped while no tick has set _lastDateUpdate yet.
+            if (_lastDateUpdate != default(DateTime) && (DateTime.Now - _lastDateUpdate).TotalSeconds > 15)
             {
+                _lastDateUpdate = DateTime.Now;
                 System.Windows.MessageBox.Show("ForeignConnect");
                 return;
             }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -257,7 +258,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
                         Time = UnixTimeStampToDateTime(symbol.data.datetime / 1000.0),
                         Price = Convert.ToDecimal(symbol.data.lastDealPrice),
                         SecurityName = pair.NameSecurity,
-                        Volume = Convert.ToDecimal(symbol.data.changeRate),
+                        Volume = Convert.ToDecimal(symbol.data.vol, CultureInfo.InvariantCulture),
                         Period = pair.HistoryType,
                         Interval = pair.Interval
                     };

@@ -2,6 +2,7 @@ namespace Adapter.CryptoMarket;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 
 public static class Helpers
@@ -19,10 +20,12 @@ public static class Helpers
             }
             else if (kvp.Value is double || kvp.Value is decimal)
             {
-                // Decimals are converted through double, so digits past double precision can be
-                // lost. The format gives plain notation with no trailing zeros, for example
+                // Decimals are formatted directly, so their digits are kept. The format gives
+                // plain notation with no trailing zeros, for example
                 // 0.00012000 becomes "0.00012".
-                value = Convert.ToDouble(kvp.Value).ToString("0.#############################");
+                value = kvp.Value is decimal dec
+                    ? dec.ToString("0.#############################", CultureInfo.InvariantCulture)
+                    : Convert.ToDouble(kvp.Value).ToString("0.#############################", CultureInfo.InvariantCulture);
             }
             else
             {

@@ -186,10 +186,10 @@ namespace Adapter.CryptoMarket
                                             history.TimeConnect = curTime;
                                         }
                                         exhange.IndexNew = exhange.TerminalCrypto.IndexOf(exhange.TerminalCrypto[exhange.TerminalCrypto.Count - 1]);
-                                        // c.Foo[c.MessageType] throws KeyNotFoundException if no
-                                        // response for this type was cached before, and the catch
-                                        // block then runs.
-                                        this.Update(typeRequest, history, c.Foo[c.MessageType], curTime);
+                                        // Update is called only when a response for this type was
+                                        // cached before.
+                                        if (c.Foo.ContainsKey(c.MessageType))
+                                            this.Update(typeRequest, history, c.Foo[c.MessageType], curTime);
                                     }
                                 }
                             }
@@ -217,9 +217,9 @@ namespace Adapter.CryptoMarket
                     }
                     exhange.IndexNew = exhange.TerminalCrypto.IndexOf(exhange.TerminalCrypto[exhange.TerminalCrypto.Count - 1]);
 
-                    // This indexer can throw again inside the catch, and because the method is
-                    // async void the exception reaches the synchronization context.
-                    this.Update(typeRequest, history, c.Foo[c.MessageType], curTime);
+                    // Update is called only when a response for this type was cached before.
+                    if (c.Foo.ContainsKey(c.MessageType))
+                        this.Update(typeRequest, history, c.Foo[c.MessageType], curTime);
                     this.UpdateMessage(c, "HTTPS_GET");
 
 

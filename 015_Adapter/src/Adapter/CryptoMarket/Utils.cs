@@ -64,10 +64,11 @@ namespace Adapter.CryptoMarket
         {
             //Создаем переменную для конвертации  sec в DateTime
 
-            string unixTimestamp = Convert.ToString(sec, CultureInfo.InvariantCulture).Replace(".", "");
+            double wholeSeconds = Math.Truncate(sec);
+            long fractionTicks = (long)Math.Round((sec - wholeSeconds) * TimeSpan.TicksPerSecond);
 
             DateTime myDate = new DateTime(1970, 1, 1, 10, 0, 0);
-            DateTime newDate = myDate.AddTicks(TytanKit.Lib.TimeConverter.FromUnitToTicks(Int64.Parse(unixTimestamp + "0"), false));
+            DateTime newDate = myDate.AddTicks(TytanKit.Lib.TimeConverter.FromUnitToTicks((long)wholeSeconds, false) + fractionTicks);
 
             return newDate;
         }

@@ -153,10 +153,9 @@ namespace Adapter.CryptoMarket
             using (var sr = new System.IO.StreamReader(wr.GetResponse().GetResponseStream()))
             {
                 string response = sr.ReadToEnd();
-                // Every "null" substring is removed before parsing, including any inside string
-                // values. For example, {"a":null} becomes {"a":}, so the result depends on how the
-                // parser treats the missing value.
-                return JsonConvert.DeserializeObject<T>(response.Replace("null", ""));
+                // Null values in the response are skipped during parsing, so the matching fields
+                // keep their defaults.
+                return JsonConvert.DeserializeObject<T>(response, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
             }
         }
 

@@ -98,11 +98,11 @@ namespace Adapter.IbTws
 					// The seed keeps only the low 16 bits of the tick count, so it repeats every
 					// 65536 ticks; a value in that range still works as a seed.
 					var random = new Random((Int32)(DateTime.UtcNow.Ticks & 0x0000FFFF));
-					// Next throws when the list is empty, so this branch needs at least one queued
-					// request time; the list also keeps growing, because earlier times are never
-					// removed.
+					// With an empty list no reconnect time is chosen; the list also keeps growing,
+					// because earlier times are never removed.
 					var result = random.Next(_listDateTimes.Count);
-					DataProvider.ReconnectDs(_listDateTimes[result]);
+					if (_listDateTimes.Count > 0)
+						DataProvider.ReconnectDs(_listDateTimes[result]);
 				}
 				else
 				{
@@ -392,7 +392,7 @@ namespace Adapter.IbTws
 							{
 								//если робот запущен
 								//проверим актуальность данных
-								if (_startTime.DayOfYear - item.GetTickerForPosition().Time.DayOfYear <= 1
+								if ((_startTime.Date - item.GetTickerForPosition().Time.Date).TotalDays <= 1
 									&& paramOfTransaction.Data[indexbrm] >= 0)
 								{
 									var data = item.GetTickerForPosition();
@@ -834,13 +834,16 @@ namespace Adapter.IbTws
 													};
 					brm.SetSelectedSecurity();
 					brm.TypeOfTrade = TypeOfTradeEnum.RF;
-					var backWork = new BackgroundWorker();
-					backWork.DoWork += Work;
-					backWork.WorkerReportsProgress = true;
-					backWork.WorkerSupportsCancellation = true;
-					// A new worker starts on every subscription, and each one polls market data
-					// under the same id 1001.
-					backWork.RunWorkerAsync(robotWithTiker);
+					if (woker == null || !woker.IsBusy)
+					{
+						var backWork = new BackgroundWorker();
+						backWork.DoWork += Work;
+						backWork.WorkerReportsProgress = true;
+						backWork.WorkerSupportsCancellation = true;
+						// A single worker polls market data under id 1001.
+						backWork.RunWorkerAsync(robotWithTiker);
+						woker = backWork;
+					}
 					_eWrapper.SettingLoading = true;
 					_eWrapper.SetCurrentSecurity(security);
 
@@ -939,11 +942,8 @@ namespace Adapter.IbTws
 		}
 		private void SubScribeHistory(ISecurity sec, int period, int timeFrame, string typeTimeFrame)
 		{
-			// The hash set's private DataStore field is read by reflection; when it is missing, no
-			// history is requested.
-			var listtini = typeof(HashSet<string>).InvokeMember("DataStore",
-				BindingFlags.GetField | BindingFlags.FlattenHierarchy | BindingFlags.Instance |
-				BindingFlags.NonPublic, null, DataProvider.Started, new object[] { });
+			// The started entries are copied into a list of strings.
+			var listtini = DataProvider.Started.Cast<string>().ToList();
 			if (listtini == null) return;
 			var cont = ((List<string>)listtini).Exists(s =>
 				string.Equals(s.Trim(), sec.Code + sec.ClassCode + _ibTwsItem.ServerType, StringComparison.OrdinalIgnoreCase));

@@ -273,7 +273,7 @@ namespace Adapter.Logic.LogicServerHistory
 
             dynamic ltfs = DbTerminal.GetContentTable(resultSqlGetCheck);
 
-            var tber = ltfs.ToList();
+            var tber = ((System.Collections.IEnumerable)ltfs).Cast<object>().ToList();
             // True means the table has no row for this symbol, time frame and type. The caller
             // then returns true without starting a load.
             if (tber.Count==0)

@@ -337,13 +337,13 @@ namespace Adapter.Logic
 								key.SpecialName,
 								"-1_StatTmpParam_.tmp");
 
+							StatisticTmpParam instrTmpParam = tmpParam;
 							if (statTmpParam2 != null && statTmpParam2.Count > 0) {
 
-								// The newest stored temporary parameter replaces tmpParam with its
-								// lot multiplier forced to 1; this replacement persists for the
-								// following instruments of the loop as well.
-								tmpParam = statTmpParam2[statTmpParam2.Count - 1];
-								tmpParam.LotController = 1;
+								// The newest stored temporary parameter is used for this instrument
+								// only, with its lot multiplier forced to 1.
+								instrTmpParam = statTmpParam2[statTmpParam2.Count - 1];
+								instrTmpParam.LotController = 1;
 							}
 
 							Statistic _stat = new Statistic();
@@ -352,7 +352,7 @@ namespace Adapter.Logic
 
 							_stat.Netting = 1;
 
-							_stat.TmpResult = tmpParam;
+							_stat.TmpResult = instrTmpParam;
 							_stat.Exitfromnetting = 1;
 							_stat.psymbol = key.SpecialName;
 
@@ -454,10 +454,11 @@ namespace Adapter.Logic
 					else {
 						var statTmpParam2 = _commonFunction.IxroliaSerialization.DeserializatonStatisticFile<StatisticTmpParam>(brm._ppgName + "_", key.SpecialName, "-1_StatTmpParam_.tmp");
 
+						StatisticTmpParam instrTmpParam = tmpParam;
 						if (statTmpParam2 != null && statTmpParam2.Count > 0) {
 
-							tmpParam = statTmpParam2[statTmpParam2.Count - 1];
-							tmpParam.LotController = 1;
+							instrTmpParam = statTmpParam2[statTmpParam2.Count - 1];
+							instrTmpParam.LotController = 1;
 						}
 
 						Statistic _stat = new Statistic();
@@ -466,7 +467,7 @@ namespace Adapter.Logic
 
 						_stat.Netting = 1;
 
-						_stat.TmpResult = tmpParam;
+						_stat.TmpResult = instrTmpParam;
 						_stat.Exitfromnetting = 1;
 						_stat.psymbol = key.SpecialName;
 

@@ -57,7 +57,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
         }
 
         /// <summary>
-        /// isin_id
+        /// isin_base
         /// </summary>
         private string _isinBase;
         public string IsinBase
@@ -264,8 +264,8 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                     case "isin":
                         if (mes.IsFieldSet(fn.Field)) Isin = mes.GetString(fn.Field).Trim();
                         break;
-                    case "isin_id":
-                        // The feed name is isin_id, but the value is read with GetString and
+                    case "isin_base":
+                        // The feed name is isin_base, and the value is read with GetString and
                         // trimmed into IsinBase, a string. This differs from the futures table,
                         // where isin_id is read as an int into IsinId, so keys from the two tables
                         // are not the same type.

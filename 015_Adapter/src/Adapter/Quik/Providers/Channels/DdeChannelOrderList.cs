@@ -62,6 +62,7 @@ namespace Adapter.Quik.Providers.Channels
                             // These casts throw at runtime if the cell does not hold exactly that
                             // numeric type, and the exception ends processing of the whole table.
                             order["Price"] = (decimal)o;
+                            order["AdapterInfo_OriginalPrice"] = (decimal)o;
                             break;
                         case "QUANTITY":
                             order["Quantity"] = (int)o;
@@ -95,9 +96,6 @@ namespace Adapter.Quik.Providers.Channels
                             break;
                         case "VOLAT":
                             order["Volat"] = (decimal)o;
-                            // Volatility is copied in as the original price, next to its own
-                            // field.
-                            order["AdapterInfo_OriginalPrice"] = (decimal)o;
                             break;
                         case "YIELD":
                             order["Yield"] = o;

@@ -104,11 +104,13 @@ namespace Adapter.Quik.Providers.Channels
                     }
 
                 }
+                // A row with no TICKER cell, such as a blank row, has no entry to merge into.
+                if (!position.ContainsKey("Ticker"))
+                    continue;
                 var thisEts = this.EtsContext;
                 lock (thisEts)
                 {
-                    // The lookup indexes position["Ticker"] directly, so a row with no TICKER cell
-                    // throws KeyNotFoundException.
+                    // The lookup indexes position["Ticker"], which rows reaching here always have.
                     var positionFutures = thisEts.PositionFuturesList.FindBy(
                         Ticker: position["Ticker"]
                         );

@@ -126,9 +126,18 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_0
         /// </summary>
         [DllImport(DllName, EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK",
              CallingConvention = CallingConvention.StdCall)]
-        public static extern int set_connection_status_callback(connection_status_callback pfConnectionStatusCallback,
-                                                                uint pnExtendedErrorCode, byte[] lpstrErrorMessage,
-                                                                uint dwErrorMessageSize);
+        private static extern int set_connection_status_callback_impl(connection_status_callback pfConnectionStatusCallback,
+                                                                      ref int pnExtendedErrorCode, byte[] lpstrErrorMessage,
+                                                                      uint dwErrorMessageSize);
+
+        public static int set_connection_status_callback(connection_status_callback pfConnectionStatusCallback,
+                                                         uint pnExtendedErrorCode, byte[] lpstrErrorMessage,
+                                                         uint dwErrorMessageSize)
+        {
+            int extendedErrorCode = unchecked((int) pnExtendedErrorCode);
+            return set_connection_status_callback_impl(pfConnectionStatusCallback, ref extendedErrorCode,
+                                                       lpstrErrorMessage, dwErrorMessageSize);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsQuikConnected()

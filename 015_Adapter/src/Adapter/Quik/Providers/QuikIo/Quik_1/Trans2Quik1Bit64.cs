@@ -208,8 +208,14 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         /// Here the extended error code is passed by value. In the other setter and calls it is a
         /// ref, so no error code is written back to the caller from this call.
         /// </summary>
+        public static int set_connection_status_callback(connection_status_callback pfConnectionStatusCallback, uint pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize)
+        {
+            uint extendedErrorCode = pnExtendedErrorCode;
+            return set_connection_status_callback_impl(pfConnectionStatusCallback, ref extendedErrorCode, lpstrErrorMessage, dwErrorMessageSize);
+        }
+
         [DllImport("TRANS2QUIK_1_64.DLL", EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK", CallingConvention = CallingConvention.StdCall)]
-        public static extern int set_connection_status_callback(connection_status_callback pfConnectionStatusCallback, uint pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
+        private static extern int set_connection_status_callback_impl(connection_status_callback pfConnectionStatusCallback, ref uint pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ResultToString(int Result)

@@ -322,11 +322,23 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_4
         /// Если функция возвращает ошибку, что был передан слишком короткий буфер - необходимо выделить
         /// буфер размером не менее этого, в идеале выделить 1KB.</param>
         /// <returns>Результат выполнения функции.</returns>
-        [DllImport(DllName, EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK", CallingConvention = CallingConvention.StdCall)]
-        public static extern Int32 set_connection_status_callback
+        public static Int32 set_connection_status_callback
         (
             connection_status_callback pfConnectionStatusCallback,
             UInt32 pnExtendedErrorCode,
+            byte[] lpstrErrorMessage,
+            UInt32 dwErrorMessageSize
+        )
+        {
+            Int32 extendedErrorCode = unchecked((Int32)pnExtendedErrorCode);
+            return set_connection_status_callback_native(pfConnectionStatusCallback, ref extendedErrorCode, lpstrErrorMessage, dwErrorMessageSize);
+        }
+
+        [DllImport(DllName, EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK", CallingConvention = CallingConvention.StdCall)]
+        private static extern Int32 set_connection_status_callback_native
+        (
+            connection_status_callback pfConnectionStatusCallback,
+            ref Int32 pnExtendedErrorCode,
             [MarshalAs(UnmanagedType.LPArray, SizeConst = 1024)] byte[] lpstrErrorMessage,
             UInt32 dwErrorMessageSize
         );

@@ -236,8 +236,8 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
             int nTransactionResult,
             int nTransactionExtendedErrorCode,
             int nTransactionReplyCode,
-            ref int dwTransId,
-            ref ulong nOrderNum,
+            uint dwTransId,
+            ulong nOrderNum,
             [MarshalAs(UnmanagedType.LPStr)] string TransactionReplyMessage,
             IntPtr pTransactionReplyDescriptor);
         #endregion public delegate void transaction_reply_callback
@@ -454,7 +454,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         [DllImport(DllName, CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK")]
         public static extern int set_connection_status_callback(
            connection_status_callback pfConnectionStatusCallback,
-           uint pnExtendedErrorCode,
+           ref int pnExtendedErrorCode,
            [Out] byte[] lpstrErrorMessage,
            uint dwErrorMessageSize);
         #region public delegate void connection_status_callback
@@ -474,7 +474,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_5
         public delegate void connection_status_callback(
            int nConnectionEvent,
            uint nExtendedErrorCode,
-           [MarshalAs(UnmanagedType.LPStr)]byte[] lpstrInfoMessage);
+           [MarshalAs(UnmanagedType.LPStr)]string lpstrInfoMessage);
         #endregion public delegate void connection_status_callback
     }
 }

@@ -245,10 +245,21 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_6
 		public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(System.IntPtr tradeDescriptor);
 
 		// Регистрирует callback-функцию, которая будет информировать об изменении состояния подключения терминала
-		[DllImport(DllName, EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK", CallingConvention = CallingConvention.StdCall)]
-		public static extern int set_connection_status_callback(
+		public static int set_connection_status_callback(
 	        connection_status_callback pfConnectionStatusCallback,
 	        uint pnExtendedErrorCode,
+	        byte[] lpstrErrorMessage,
+	        uint dwErrorMessageSize
+		)
+		{
+			int extendedErrorCode = (int)pnExtendedErrorCode;
+			return set_connection_status_callback_impl(pfConnectionStatusCallback, ref extendedErrorCode, lpstrErrorMessage, dwErrorMessageSize);
+		}
+
+		[DllImport(DllName, EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK", CallingConvention = CallingConvention.StdCall)]
+		private static extern int set_connection_status_callback_impl(
+	        connection_status_callback pfConnectionStatusCallback,
+	        ref int pnExtendedErrorCode,
 	        byte[] lpstrErrorMessage,
 	        uint dwErrorMessageSize
 		);

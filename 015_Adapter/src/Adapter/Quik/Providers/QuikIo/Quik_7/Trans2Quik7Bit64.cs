@@ -86,9 +86,15 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_7 {
     /// Unlike the other calls, the extended error code here is passed by value, so the library
     /// cannot report a code back through it.
     /// </summary>
+    public static int set_connection_status_callback(
+      connection_status_callback pfConnectionStatusCallback, uint pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize) {
+      int extendedErrorCode = (int)pnExtendedErrorCode;
+      return set_connection_status_callback_native(pfConnectionStatusCallback, ref extendedErrorCode, lpstrErrorMessage, dwErrorMessageSize);
+    }
+
     [DllImport(DllName, EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK", CallingConvention = CallingConvention.StdCall)]
-    public static extern int set_connection_status_callback(
-      connection_status_callback pfConnectionStatusCallback, uint pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
+    private static extern int set_connection_status_callback_native(
+      connection_status_callback pfConnectionStatusCallback, ref int pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
     #endregion
     #region Методы получения реквизитов сделок
     /// <summary>

@@ -194,7 +194,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_8
             EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK")]
         public static extern int set_connection_status_callback(
                                connection_status_callback pfConnectionStatusCallback,
-                        uint pnExtendedErrorCode, byte[] lpstrErrorMessage, UInt32 dwErrorMessageSize);
+                        ref Int32 pnExtendedErrorCode, byte[] lpstrErrorMessage, UInt32 dwErrorMessageSize);
 
         #endregion
     }

@@ -32,15 +32,15 @@ namespace Adapter.Quik.View
             _staticQuik = statiQuik;
 
             // Both checks run before the path is shown; if either is cancelled the window closes
-            // from inside its constructor and the caller's ShowDialog returns straight away.
+            // as soon as it is loaded and the caller's ShowDialog returns straight away.
             if (!CheckStopQuik())
             {
-                Close();
+                Loaded += (sender, args) => Close();
                 return;
             }
             if (!CheckExistPathQuik())
             {
-                Close();
+                Loaded += (sender, args) => Close();
                 return;
             }
 

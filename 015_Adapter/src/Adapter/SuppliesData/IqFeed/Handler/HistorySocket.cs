@@ -83,7 +83,21 @@ namespace Adapter.SuppliesData.IqFeed.Handler
         {
             var theSockId = (SocketPacket)asyn.AsyncState;
             // EndReceive rethrows any socket failure here, inside the callback thread.
-            var iRx = theSockId.thisSocket.EndReceive(asyn);
+            int iRx;
+            try
+            {
+                iRx = theSockId.thisSocket.EndReceive(asyn);
+            }
+            catch (Exception)
+            {
+                connect = false;
+                return;
+            }
+            if (iRx == 0)
+            {
+                connect = false;
+                return;
+            }
             var chars = new char[iRx + 1];
             var d = Encoding.UTF8.GetDecoder();
             var charLen = d.GetChars(theSockId.dataArrayBuffer, 0, iRx, chars, 0);
@@ -115,10 +129,23 @@ namespace Adapter.SuppliesData.IqFeed.Handler
                 Array.Clear(m_szLookupSocketBuffer, 0, m_szLookupSocketBuffer.Length);
                 var listHis = _historyData.ToList();
                 _historyData.Clear();
-                SetCandleForHistory(listHis);
+                try
+                {
+                    SetCandleForHistory(listHis);
+                }
+                catch (Exception)
+                {
+                }
             }
 
-            WaitForData("LOOKUP");
+            try
+            {
+                WaitForData("LOOKUP");
+            }
+            catch (Exception)
+            {
+                connect = false;
+            }
         }
 
         private void SetCandleForHistory(List<string> listMessage)

@@ -51,8 +51,9 @@ namespace Adapter.SuppliesData.IqFeed
             // 2022-10-08; both dates use the yyyy-MM-dd form.
             _iq.IqFeedStartDateHistory = DateTime.Now.AddDays(-631).ToString("yyyy-MM-dd");
             _iq.IqFeedEndDateHistory = DateTime.Now.ToString("yyyy-MM-dd");
-            // The history socket takes the instrument last stored by SubScribeTickAndQuote, so
-            // that call must have run first for this symbol.
+            // The history socket takes the instrument matching the requested symbol, or the one
+            // last stored by SubScribeTickAndQuote when no match is found.
+            this._symbolForIqFeed = GetInstrument(GetAllInstrumentFromIQ, suuplies.Symbol) ?? this._symbolForIqFeed;
             _historySocket = new Adapter.SuppliesData.IqFeed.Handler.HistorySocket(suuplies, this._symbolForIqFeed, this._iq.Connection);
 
           

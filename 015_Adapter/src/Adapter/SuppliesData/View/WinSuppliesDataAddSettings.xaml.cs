@@ -102,7 +102,18 @@ namespace Adapter.SuppliesData.View
                         // Each line is listed twice: once as raw text, then as the parsed object
                         // that SetHistory adds.
                         LbxDataLoad.Items.Add(stt);
-                        SetHistory(stt);
+                        try
+                        {
+                            SetHistory(stt);
+                        }
+                        catch (IndexOutOfRangeException)
+                        {
+                            break;
+                        }
+                        catch (FormatException)
+                        {
+                            break;
+                        }
                     }
                 }
             }

@@ -50,9 +50,9 @@ namespace Adapter.TransaqConnector.Model
                     this._positionFuturesList = new List<BelbeNor.Table.IPositionFutures>();
                 }
                 this._positionFuturesList = value;
-                // The event name differs from the property name, so bindings to
-                // PositionFuturesList itself are not notified.
-                RaisePropertyChanged("PositionFutures");
+                // The event name matches the property name, so bindings to
+                // PositionFuturesList itself are notified.
+                RaisePropertyChanged("PositionFuturesList");
                 return;
             }
         }
@@ -68,7 +68,7 @@ namespace Adapter.TransaqConnector.Model
                     this._positionSharesList = new List<BelbeNor.Table.IPositionShares>();
                 }
                 this._positionSharesList = value;
-                RaisePropertyChanged("PositionShares");
+                RaisePropertyChanged("PositionSharesList");
                 return;
             }
         }
@@ -116,8 +116,8 @@ namespace Adapter.TransaqConnector.Model
                     this._dealsList = new List<BelbeNor.Table.IDeals>();
                 }
                 this._dealsList = value;
-                // Raises "Deals", not "DealsList"; the same mismatch holds for Stops and Orders.
-                RaisePropertyChanged("Deals");
+                // Raises "DealsList"; Stops and Orders likewise raise their own property names.
+                RaisePropertyChanged("DealsList");
                 return;
             }
         }
@@ -133,7 +133,7 @@ namespace Adapter.TransaqConnector.Model
                     this._stopsList = new List<BelbeNor.Table.IStop>();
                 }
                 this._stopsList = value;
-                RaisePropertyChanged("Stops");
+                RaisePropertyChanged("StopsList");
                 return;
             }
         }
@@ -149,7 +149,7 @@ namespace Adapter.TransaqConnector.Model
                     this._ordersList = new List<BelbeNor.Table.IOrders>();
                 }
                 this._ordersList = value;
-                RaisePropertyChanged("Orders");
+                RaisePropertyChanged("OrdersList");
                 return;
             }
         }

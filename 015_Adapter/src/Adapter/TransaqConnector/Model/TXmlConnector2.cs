@@ -151,7 +151,7 @@ namespace Adapter.TransaqConnector.Model
 
             // The reply is copied into a managed string before FreeMemory, since the native buffer
             // is invalid once it is released.
-            string sRet = Marshal.PtrToStringAuto(ret_val); //Get command answer
+            string sRet = Marshal.PtrToStringAnsi(ret_val); //Get command answer
             FreeMemory(ret_val); //Free memory
                         
             // The command buffer is freed only after the call returns; an exception before this

@@ -138,7 +138,7 @@ namespace Adapter.TransaqConnector.Model
 
 
         /// <summary>
-        /// The command is sent as ANSI and the reply is read with PtrToStringAuto; the reply is
+        /// The command is sent as ANSI and the reply is read with PtrToStringAnsi; the reply is
         /// copied before the native buffer is released.
         /// </summary>
         public string SendCommand(string command)
@@ -146,7 +146,7 @@ namespace Adapter.TransaqConnector.Model
             IntPtr pDest = Marshal.StringToHGlobalAnsi(command);
             IntPtr ret_val = SendCommand(pDest);//Send command
 
-            string sRet = Marshal.PtrToStringAuto(ret_val); //Get command answer
+            string sRet = Marshal.PtrToStringAnsi(ret_val); //Get command answer
             FreeMemory(ret_val); //Free memory
 
             // The command buffer stays allocated until the native call has returned.
@@ -168,7 +168,7 @@ namespace Adapter.TransaqConnector.Model
             //  3 - Error, command status and debug information.
             IntPtr ret_val = Initialize(pDest, logLevel);
 
-            string sRet = Marshal.PtrToStringAuto(ret_val); //Get command answer
+            string sRet = Marshal.PtrToStringAnsi(ret_val); //Get command answer
             _ = FreeMemory(ret_val); //Free memory
 
             Marshal.FreeHGlobal(pDest);
@@ -184,7 +184,7 @@ namespace Adapter.TransaqConnector.Model
         {
             IntPtr ret_val = UnInitialize();
 
-            string sRet = Marshal.PtrToStringAuto(ret_val); //Get command answer
+            string sRet = Marshal.PtrToStringAnsi(ret_val); //Get command answer
             _ = FreeMemory(ret_val); //Free memory
             return sRet;
 

@@ -142,7 +142,7 @@ namespace Adapter.TransaqConnector.Model
             IntPtr pDest = Marshal.StringToHGlobalAnsi(command);
             IntPtr ret_val = SendCommand(pDest);//Send command
 
-            string sRet = Marshal.PtrToStringAuto(ret_val); //Get command answer
+            string sRet = Marshal.PtrToStringAnsi(ret_val); //Get command answer
             FreeMemory(ret_val); //Free memory
 
             // Freed only after the native call, since the DLL reads the command from this buffer
@@ -165,7 +165,7 @@ namespace Adapter.TransaqConnector.Model
             //  3 - Error, command status and debug information.
             IntPtr ret_val = Initialize(pDest, logLevel);
 
-            string sRet = Marshal.PtrToStringAuto(ret_val); //Get command answer
+            string sRet = Marshal.PtrToStringAnsi(ret_val); //Get command answer
             _ = FreeMemory(ret_val); //Free memory
 
             Marshal.FreeHGlobal(pDest);
@@ -180,7 +180,7 @@ namespace Adapter.TransaqConnector.Model
         {
             IntPtr ret_val = UnInitialize();
 
-            string sRet = Marshal.PtrToStringAuto(ret_val); //Get command answer
+            string sRet = Marshal.PtrToStringAnsi(ret_val); //Get command answer
             _ = FreeMemory(ret_val); //Free memory
             return sRet;
 

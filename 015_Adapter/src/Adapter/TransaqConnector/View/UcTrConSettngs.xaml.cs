@@ -90,10 +90,10 @@ namespace Adapter.TransaqConnector.View
 
         private void BtnChangePaswordTrCon_OnClick(object sender, RoutedEventArgs e)
         {
-            // The cancel branch is taken whenever the label is anything other than "Изменить";
-            // LoadSetting sets it to "Изменение пароля", so the first click after loading hides
-            // the fields again rather than showing them.
-            if (LblTrConPassword.Content.ToString() == "Изменить")
+            // The cancel branch is taken whenever the label is anything other than "Изменение пароля";
+            // LoadSetting sets it to "Изменение пароля", so the first click after loading shows
+            // the fields.
+            if (LblTrConPassword.Content.ToString() == "Изменение пароля")
             {
                 //Lebel пароля
                 LblTrConPassword.Content = "Отменить";

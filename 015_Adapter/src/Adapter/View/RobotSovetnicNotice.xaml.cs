@@ -67,7 +67,9 @@ namespace Adapter.View
             {
                 // Example: timeVisible 30, signal Time 10:00:00, server 10:00:12 gives 30 - 12 =
                 // 18 seconds left.
-                var timeLeft = timeVisible - (int)(timeServer - _noticeRobotSovetnicList[0].Time).TotalSeconds;
+                var timeLeft = _noticeRobotSovetnicList.Count > 0
+                    ? timeVisible - (int)(timeServer - _noticeRobotSovetnicList[0].Time).TotalSeconds
+                    : -1;
 
 
                 // Negative values are not shown, so the label keeps its last non-negative number.
@@ -134,9 +136,15 @@ namespace Adapter.View
             {
                 // No order type selected falls back to "Limit".
                 selectModel.TypeOrder = !string.IsNullOrEmpty((string)CmbxTypeOrder.SelectedItem) ? (string)CmbxTypeOrder.SelectedItem : "Limit";
-                // Throws FormatException if the slippage text is empty or not a number in the
+                // Stops with a warning if the slippage text is empty or not a number in the
                 // current culture.
-                selectModel.Slippage = double.Parse(TxbxSlippage.Text);
+                double slippage;
+                if (!double.TryParse(TxbxSlippage.Text, out slippage))
+                {
+                    MessageBox.Show("Неверное значение проскальзывания!", "Инфо", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    return;
+                }
+                selectModel.Slippage = slippage;
                 selectModel.IsAcceptOrder = true;
                 selectModel.Decision = true;
                 selectModel.Message = "Ок";

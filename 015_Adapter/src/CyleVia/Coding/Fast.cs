@@ -73,9 +73,11 @@ namespace CyleVia.Coding
             // Each load replaces the whole template list, so templates from an earlier load are
             // dropped.
             _tpls = new List<FastTemplate>();
-            // Every child node of the document is cast to XmlElement, so a comment or whitespace
-            // node at this level throws InvalidCastException.
-            foreach (XmlElement xitem in doc.ChildNodes)
+            // A root <template> element is the only template; otherwise each element under the
+            // root is read as one template. Other node types are skipped.
+            XmlElement root = doc.DocumentElement;
+            foreach (XmlElement xitem in root.Name == "template"
+                ? new[] { root } : root.ChildNodes.OfType<XmlElement>().ToArray())
             {
                 FastTemplate item = new FastTemplate();
 

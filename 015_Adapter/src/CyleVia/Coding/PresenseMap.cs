@@ -159,9 +159,8 @@ namespace CyleVia.Coding
                 }
                 currentbyte = (Byte)cur;
                 buffer.Add(currentbyte);
-                // A zero byte also ends the map here, as well as a byte with the stop bit set.
-                if (((currentbyte & 0x80) != 0x00) ||
-                    (currentbyte == 0x00))
+                // Only a byte with the stop bit set ends the map.
+                if ((currentbyte & 0x80) != 0x00)
                 {
                     result = false;
                 }

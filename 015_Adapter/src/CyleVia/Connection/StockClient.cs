@@ -191,10 +191,10 @@ namespace CyleVia.Connection
             // lock keeps them a single step.
             lock (_lock)
             {
-                // The id is recorded before Check runs, so Check sees this message's id in its own
+                // Check runs before the id is recorded, so Check sees the previous id in this
                 // stream's slot.
-                RegisterMsgId(msgId, key, stream);
                 Check(msgId, key, stream, out awaited, out drop, out missed);
+                RegisterMsgId(msgId, key, stream);
             }
 
             // The gap is reported before the message itself is passed on.
@@ -260,8 +260,8 @@ namespace CyleVia.Connection
         }
 
         /// <summary>
-        /// Check decides what happens to a message already registered by RegisterMsgId. It defaults
-        /// to dropping it, and the outputs stay that way when the key has no cache entry.
+        /// Check decides what happens to a message before RegisterMsgId records it. It defaults
+        /// to dropping it. A key with no cache entry is treated as streams that delivered nothing.
         /// </summary>
         private void Check(ulong msgId, string key, int stream, out bool awaited, out bool drop, out bool missed)
         {
@@ -270,7 +270,7 @@ namespace CyleVia.Connection
             missed = false;
             StreamMessages messages;
             if (!_cache.TryGetValue(key, out messages))
-                return;
+                messages = new StreamMessages();
 
             //If this is the second of A and B just shut down 
             if (messages.AID != 0 && messages.BID != 0)

@@ -23,6 +23,7 @@ namespace CyleVia.Connection
 
         private IPAddress _selfIp;
         private List<Subscription> _subscriptions;
+        private readonly object _subsLock = new object();
         private bool _isWorking;
         private Thread _thread;
         private FileStream _log;
@@ -139,18 +140,21 @@ namespace CyleVia.Connection
 
             // Each subscription contributes up to two sockets, A and B. The count lets Run tell
             // when there is nothing to poll.
-            foreach (Subscription s in _subscriptions)
+            lock (_subsLock)
             {
-                if (s.SocketA != null)
+                foreach (Subscription s in _subscriptions)
                 {
-                    rs.Add(s.SocketA);
-                    attached++;
-                }
+                    if (s.SocketA != null)
+                    {
+                        rs.Add(s.SocketA);
+                        attached++;
+                    }
 
-                if (s.SocketB != null)
-                {
-                    rs.Add(s.SocketB);
-                    attached++;
+                    if (s.SocketB != null)
+                    {
+                        rs.Add(s.SocketB);
+                        attached++;
+                    }
                 }
             }
 
@@ -166,6 +170,7 @@ namespace CyleVia.Connection
             feed = null;
             stream = 0;
 
+            lock (_subsLock)
             foreach (Subscription subs in _subscriptions)
             {
                 // Sockets are matched by reference. If a socket belongs to no subscription,
@@ -299,6 +304,7 @@ namespace CyleVia.Connection
         public void Stop()
         {
             _isWorking = false;
+            _thread.Join();
             // This iterates over a copy because Unsubscribe removes entries from _subscriptions.
             foreach (Subscription s in _subscriptions.ToArray())
             {
@@ -350,7 +356,12 @@ namespace CyleVia.Connection
                 s.Feed = feed;
                 s.SocketA = socketA;
                 s.SocketB = socketB;
-                _subscriptions.Add(s);
+                lock (_subsLock) _subscriptions.Add(s);
+            }
+            else
+            {
+                CloseSocket(socketA, aFeed);
+                CloseSocket(socketB, _configuration[channel][feed].FeedB);
             }
 
             return noerr;
@@ -372,7 +383,7 @@ namespace CyleVia.Connection
             {
                 CloseSocket(_s.SocketA, _configuration[channel][feed].FeedA);
                 CloseSocket(_s.SocketB, _configuration[channel][feed].FeedB);
-                _subscriptions.Remove(_s);
+                lock (_subsLock) _subscriptions.Remove(_s);
                 // Removing the last subscription ends the Run loop. A later Subscribe then needs
                 // Start to be called again to receive anything.
                 if (_subscriptions.Count == 0) _isWorking = false;

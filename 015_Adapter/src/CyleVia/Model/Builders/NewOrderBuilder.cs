@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace CyleVia.Model.Builders
@@ -121,7 +122,7 @@ namespace CyleVia.Model.Builders
 		private int                _orderQuantity;          // 38: Объём покупки или продажи
 		private double?            _cashOrderQuantity;      // 152: Объём покупки или продажи (в валюте расчётов)
 		private string             _orderType;              // 40: Тип заявки
-		private PriceTypes         _priceType;              // 423: Формат цены
+		private PriceTypes         _priceType = PriceTypes.UNKNOWN; // 423: Формат цены
 		private decimal            _price;                  // 44: Цена
 		private string             _timeInForce;            // 59: Срок действия заявки
 		private DateTime?          _effectiveTime;          // 168: Время вступления в силу
@@ -202,22 +203,22 @@ namespace CyleVia.Model.Builders
 			if (EffectiveTime        != null) msg[FixConstants.EffectiveTime       ] = Utils.DateTimeToTagToStr(EffectiveTime.Value);
 			// Zero or negative quantity is treated as unset and the OrderQty tag is left out.
 			if (OrderQuantity         > 0   ) msg[FixConstants.OrderQty            ] = OrderQuantity.ToString();
-			// The double is formatted with the current culture, so a fraction like 1.5 may come
-			// out with a comma separator.
-			if (CashOrderQuantity    != null) msg[FixConstants.CashOrderQty        ] = CashOrderQuantity.ToString();
+			// The double is formatted with the invariant culture, so a fraction like 1.5 always
+			// comes out with a dot separator.
+			if (CashOrderQuantity    != null) msg[FixConstants.CashOrderQty        ] = CashOrderQuantity.Value.ToString(CultureInfo.InvariantCulture);
 			// An unassigned TransactTime stays at DateTime.MinValue and is skipped rather than
 			// sent as that date.
 			if (TransactTime        != default(DateTime))
 				                             msg[FixConstants.TransactTime         ] = Utils.DateTimeToTagToStr(TransactTime);
 			// UNKNOWN suppresses the tag; any other value is sent as its number, e.g. PER_SHARE
-			// becomes "2". A new builder starts at 0, which is not UNKNOWN, so it sends "0" unless
+			// becomes "2". A new builder starts at UNKNOWN, so it sends no tag unless
 			// PriceType is assigned.
 			if (PriceType            != PriceTypes.UNKNOWN)
 				                             msg[FixConstants.PriceType            ] = ((int) PriceType).ToString();
 			// Price goes out only when positive, so a zero or negative price never appears; the
-			// text comes from decimal.ToString, which uses the current culture's decimal
-			// separator.
-			if (Price                 > 0   ) msg[FixConstants.Price                ] = Price.ToString();
+			// text comes from decimal.ToString with the invariant culture, so the decimal
+			// separator is a dot.
+			if (Price                 > 0   ) msg[FixConstants.Price                ] = Price.ToString(CultureInfo.InvariantCulture);
 			if (Parties              != null)
 			{
 				for (var i = 0; i < Parties.Count; ++i)

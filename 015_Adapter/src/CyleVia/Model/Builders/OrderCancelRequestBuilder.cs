@@ -32,8 +32,9 @@ namespace CyleVia.Model.Builders
 		{
 			if (msg == null) return;
 
-			// All four fields are assigned even when null; an unset TransactTime is sent as the
+			// All five fields are assigned even when null; an unset TransactTime is sent as the
 			// formatted DateTime.MinValue.
+			msg[FixTags.ORIGINAL_CLIENT_ORDER_ID] = OrigClOrderID;
 			msg[FixConstants.OrderID       ] = OrderID;
 			msg[FixConstants.ClOrderID     ] = ClOrderID;
 			msg[FixConstants.Side          ] = Side;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CyleVia.Model.Builders
 {
@@ -186,8 +187,8 @@ namespace CyleVia.Model.Builders
                 msg.Set(41, (String)_origClOrderId);
             if (_account != null)
                 msg.Set(1, (String)_account);
-            // The party group follows the same rule as in the mass cancel builder. The index is a
-            // running count of fields written, and the count tag is written last from that count.
+            // The party group follows the same rule as in the mass cancel builder. The index is the
+            // party's position, and the count tag is written last from the number of parties.
             if (_parties != null)
             {
                 int grCount = 0;
@@ -196,12 +197,10 @@ namespace CyleVia.Model.Builders
                     if (item.PartyID != null)
                     {
                         msg.Set(448, (String)item.PartyID, grCount, 453, 1);
-                        ++grCount;
                     }
                     if (item.PartyIDSource != null)
                     {
                         msg.Set(447, (String)item.PartyIDSource, grCount, 453, 1);
-                        ++grCount;
                     }
                     // The role is an int, so it is written for every party, including 0.
                     msg.Set(452, "" + item.PartyRole, grCount, 453, 1);
@@ -217,9 +216,9 @@ namespace CyleVia.Model.Builders
                 msg.Set(461, (String)_cfiCode);
             if (_securityType != null)
                 msg.Set(167, (String)_securityType);
-            // The decimal becomes text through concatenation, so the string keeps the decimal's
+            // The decimal becomes text with the invariant culture, so the string keeps the decimal's
             // own scale. For example, 1.50m is written as "1.50".
-            msg.Set(44, "" + _price);
+            msg.Set(44, _price.ToString(CultureInfo.InvariantCulture));
             msg.Set(38, _orderQuantity);
             if (_secondaryClOrderId != null)
                 msg.Set(526, (String)_secondaryClOrderId);

@@ -52,28 +52,25 @@ namespace CyleVia.Model.Connectivity {
             conf.Updated = CyleVia.Utils.XML.DeserializeInteger(doc.SelectSingleNode("/configuration").Attributes.GetNamedItem("updated").Value, 0).ToString();
 
             foreach (XmlNode node in doc.SelectNodes("/configuration/channel")) {
-                // Channel.ParseXml already adds one Connection per connection element, so the loop
-                // below adds a second Connection for each of them to the same channel.
+                // Channel.ParseXml already adds one Connection per connection element, in the same
+                // order, so the loop below fills in that Connection instead of adding another.
                 var channel = Channel.ParseXml((XmlElement)node);;
                 conf.Channels.Add(channel);
 
+                int index = 0;
                 foreach ( XmlNode nodecx in node.SelectNodes("connection")) {
-                    XmlElement xel = (XmlElement) nodecx;
-                    Connection cx = new Connection();
-                    cx.ID = CyleVia.Utils.XML.DeserializeString(xel.GetAttribute("id"),"");
+                    Connection cx = channel.Connections[index++];
 
-                    // type, typeName and protocol are read from the connection element, not from
-                    // the receiver; each receiver child repeats the same assignment, and a
+                    // type, typeName and protocol are read from the receiver element; a later
+                    // receiver child overwrites earlier values, and a
                     // connection with no receiver keeps them null.
                     foreach (XmlNode noderec in nodecx.SelectNodes("receiver")) {
                         // A missing type, typeName or protocol child throws a
                         // NullReferenceException while a receiver is present.
-                        cx.Type = CyleVia.Utils.XML.DeserializeString(nodecx.SelectSingleNode("type").InnerText, "");
-                        cx.TypeName = CyleVia.Utils.XML.DeserializeString(nodecx.SelectSingleNode("typeName").InnerText, "");
-                        cx.Protocol = CyleVia.Utils.XML.DeserializeString(nodecx.SelectSingleNode("protocol").InnerText, "");
+                        cx.Type = CyleVia.Utils.XML.DeserializeString(noderec.SelectSingleNode("type").InnerText, "");
+                        cx.TypeName = CyleVia.Utils.XML.DeserializeString(noderec.SelectSingleNode("typeName").InnerText, "");
+                        cx.Protocol = CyleVia.Utils.XML.DeserializeString(noderec.SelectSingleNode("protocol").InnerText, "");
                     }
-
-                    channel.Connections.Add(cx);
                 }
             }
 

@@ -48,10 +48,9 @@ namespace CyleVia.Model.Connectivity {
 
             conn.ID = CyleVia.Utils.XML.DeserializeString(xconnection.GetAttribute("id"), "");
 
-            // Only direct feed children are selected, so their parent is always this connection
-            // element; a feed counts as FeedA or FeedB only if the connection element itself is
-            // named feedA or feedB.
-            foreach (XmlNode node in xconnection.SelectNodes("feed")) {
+            // Feed elements anywhere below this connection element are selected; a feed counts
+            // as FeedA or FeedB when its parent element is named feedA or feedB.
+            foreach (XmlNode node in xconnection.SelectNodes(".//feed")) {
                 XmlElement elnode = (XmlElement) node;
                 if (elnode.ParentNode.Name == "feedA") {
                     conn.FeedA = Feed.ParseXml(elnode);

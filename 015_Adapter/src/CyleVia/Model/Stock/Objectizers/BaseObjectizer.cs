@@ -212,8 +212,10 @@ namespace CyleVia.Model.Stock.Objectizers {
             
             DateTime res;
 
-            // Substring throws ArgumentOutOfRangeException when the string has fewer than 8
-            // characters, because no length check comes first.
+            // The first 8 characters are read as YYYYMMDD, so a shorter string gives null.
+            if (x.Length < 8)
+                return null;
+
             if (DateTime.TryParse(
                     string.Concat(x.Substring(0, 4), '/', x.Substring(4, 2), '/', x.Substring(6, 2)),
                     out res

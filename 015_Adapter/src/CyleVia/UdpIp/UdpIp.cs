@@ -29,6 +29,18 @@ namespace CyleVia.UdpIp
             }
         }
 
+        private static bool ReadFully(Stream s, byte[] buf, int offset, int count)
+        {
+            while (count > 0)
+            {
+                int n = s.Read(buf, offset, count);
+                if (n <= 0) return false;
+                offset += n;
+                count -= n;
+            }
+            return true;
+        }
+
         public static Ip Parse(Stream ist)
         {
             Ip ip = new Ip();
@@ -49,7 +61,7 @@ namespace CyleVia.UdpIp
             ip._header = new byte[ihl * 4];
             ip._header[0] = (byte)b1;
 
-            if(ist.Read(ip._header, 1, ip._header.Length - 1)<0)
+            if(!ReadFully(ist, ip._header, 1, ip._header.Length - 1))
                 return null;
 
             // Total length is big-endian in header bytes 2 and 3. For example, 0x01 0x2C gives
@@ -64,7 +76,7 @@ namespace CyleVia.UdpIp
                 return null;
             ip._data=new byte[dataLength];
 
-            if(ist.Read(ip._data, 0, ip._data.Length)<0)
+            if(!ReadFully(ist, ip._data, 0, ip._data.Length))
                 return null;
 
             return ip;

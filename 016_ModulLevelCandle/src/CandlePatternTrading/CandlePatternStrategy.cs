@@ -172,8 +172,11 @@ namespace CandlePatternTrading
                                     continue;
                                 }
                                 // Entry is skipped, and the position dropped, when the next bar
-                                // opens at or above the level plus BreakoutOffset steps.
-                                if (!(Candles.OpenSeries[bar + 1] < position.Price() + GetParamIntValue(BreakoutOffset) * FinInfo.Security.MinStep))
+                                // opens at or above the level plus BreakoutOffset steps for a long,
+                                // or at or below the level minus BreakoutOffset steps for a short.
+                                if (position.IsClosed()
+                                    ? !(Candles.OpenSeries[bar + 1] < position.Price() + GetParamIntValue(BreakoutOffset) * FinInfo.Security.MinStep)
+                                    : !(Candles.OpenSeries[bar + 1] > position.Price() - GetParamIntValue(BreakoutOffset) * FinInfo.Security.MinStep))
                                 {
                                     trades.RemoveAt(tradeIndex);
                                     continue;

@@ -62,6 +62,7 @@ namespace ModulLevelCandle.Logic
                             continue;
 
                         CheckConditionForPattern(patternModel, indexBar);
+                    }
 
                         #region Блок проверки
                         // Walk backwards because levels are removed with RemoveAt inside the loop,
@@ -191,7 +192,8 @@ namespace ModulLevelCandle.Logic
                                     level.DeepFalseProboy = (int)((Candles.HighSeries[indexBar] - level.Level) / FinInfo.Security.MinStep);
                                 }
                             }
-                            if (level.BarFalseProboy == 0 && ((ParamOptimization)DeepFalseProboy).ValueInt <= level.DeepFalseProboy)
+                            if (level.BarProboy > 0 && level.BarProboy < indexBar &&
+                                level.BarFalseProboy == 0 && ((ParamOptimization)DeepFalseProboy).ValueInt <= level.DeepFalseProboy)
                             {
                                 level.BarFalseProboy = indexBar;
                             }
@@ -220,7 +222,6 @@ namespace ModulLevelCandle.Logic
                             }
                         }
                         #endregion
-                    }
                 }
 
                 // Risk, stop and time exits are sent every bar while any position is open,

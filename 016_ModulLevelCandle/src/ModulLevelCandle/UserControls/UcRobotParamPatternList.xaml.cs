@@ -70,6 +70,7 @@ namespace ModulLevelCandle.UserControls
         public void LoadRobotParam(BaseRobotModel robot, UserModulLogic userLogic = null, bool isTest = false)
         {
             _torgPatterns.Clear();
+            _patterns.Clear();
             foreach (var item in robot.ParamOptimizationsRobot)
                 if (item.NameVariable == nameof(CandlePatternTrading.CandlePatternStrategy.StringParams))
                 {

@@ -113,6 +113,11 @@ namespace ModulLevelCandle.View {
                     return;
                 }
             }
+            int deepDaysAnalize;
+            if (!int.TryParse(this.TxbxDeepDaysAnalize.Text, out deepDaysAnalize)) {
+                new ClassControlsAndStyle.Dialogs.DialogMessage("Укажите глубину анализа целым числом.", "Ошибка");
+                return;
+            }
             // The rename event fires only for a pattern that already had a name, and it fires
             // before the other fields are written.
             if (!string.IsNullOrEmpty(_pattern.NamePattern) && (_pattern.NamePattern != this.TxbxNamePattern.Text)) {
@@ -129,9 +134,8 @@ namespace ModulLevelCandle.View {
                     _pattern.CandlePatternModelsList.Add(newPartPattern);
                 }
             }
-            // Convert.ToInt32 throws if the text is empty or does not fit in an int. That happens
-            // after the earlier fields and the rename event have already been applied.
-            _pattern.DeepDaysAnalize = System.Convert.ToInt32(this.TxbxDeepDaysAnalize.Text);
+            // The depth text was parsed above, before any field or the rename event was applied.
+            _pattern.DeepDaysAnalize = deepDaysAnalize;
             _pattern.ShortDescription = this.TxbxShortDescription.Text;
             _pattern.FullDescription = this.TxbxFullDescription.Text;
             bool dontShowInPatternsRobot = System.Convert.ToBoolean(this.ChbxDontShowInPatternsRobot.IsChecked);

@@ -132,9 +132,8 @@ namespace ModulLevelCandle.View {
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnConfirm(object a, System.Windows.RoutedEventArgs f) {
             WhiteForegroundTxbl();
-            // DialogResult stays false unless every save step below succeeds, so any exit through
-            // the early return or the catch reports the dialog as not confirmed.
-            DialogResult = false;
+            // DialogResult stays unset unless every save step below succeeds, so any exit through
+            // the early return or the catch leaves the dialog open and not confirmed.
             try
             {
                 // A true result from SaveRobot stops here with the dialog left open.

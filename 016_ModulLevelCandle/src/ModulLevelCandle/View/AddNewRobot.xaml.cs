@@ -214,7 +214,7 @@ namespace ModulLevelCandle.View
             {
                 List<BelbeNor.Table.AccountsPair> listAccs = new List<AccountsPair>();
                 var pair = new BelbeNor.Table.AccountsPair();
-                SetAccountClientCode(pair, GetExceptionJob(robotModel));
+                SetAccountClientCode(pair, (string)GetRobotClientCode(robotModel));
                 listAccs.Add(pair);
                 CmbxTypeClientCode.ItemsSource = listAccs;
                 CmbxTypeClientCode.SelectedIndex = 0;

@@ -357,7 +357,7 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
             SendRequest(EnumApiMethod.CancelUserOrder, "CancelUserOrder", new NameValueCollection()
             {
                 {"command", "CancelUserOrder"},
-                {"currencyPair", trade.Security.Name},
+                {"currencyPair", _pairNames.TryGetValue(trade.Security.Name, out var pairName) ? pairName : trade.Security.Name},
                 {"commission", "0.001"},
                 {"type", trade.Direction},
                 {"price", $"{trade.Price}"},

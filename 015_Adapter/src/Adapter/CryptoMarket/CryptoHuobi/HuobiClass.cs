@@ -453,7 +453,7 @@ namespace Adapter.CryptoMarket.CryptoHuobi
 
         public override bool AddPositionFuture(List<IPositionFutures> positionFutureTable, IPositionFutures posItem)
         {
-            var contains = positionFutureTable.Any(sec => sec.Code == posItem.Code);
+            var contains = positionFutureTable.Any(sec => sec.Code == posItem.Code && sec.Account == posItem.Account);
             if (!contains)
             {
                 positionFutureTable.Add(posItem);

@@ -388,6 +388,8 @@ namespace Adapter.CryptoMarket.CryptoLiqui
             }
             catch (WebException e)
             {
+                if (e.Response == null)
+                    return;
                 using (StreamReader r = new StreamReader(e.Response.GetResponseStream()))
                 { string jsonx = r.ReadToEnd(); }
             }

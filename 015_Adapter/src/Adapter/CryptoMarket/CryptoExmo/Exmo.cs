@@ -17,7 +17,7 @@ namespace Adapter.CryptoMarket.CryptoExmo
             {
                 string value = null;
                 // A null value stays null in the collection rather than becoming an empty string.
-                if (kvp.Value != null) value = kvp.Value.ToString();
+                if (kvp.Value != null) value = Convert.ToString(kvp.Value, System.Globalization.CultureInfo.InvariantCulture);
 
                 // If two keys share the same ToString text, NameValueCollection keeps both values
                 // under one name, joined by commas. Entries follow the dictionary's enumeration

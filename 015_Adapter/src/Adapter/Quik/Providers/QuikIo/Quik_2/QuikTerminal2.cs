@@ -63,7 +63,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
             IsConnected = connect_result == Trans2Quik.TRANS2QUIK_SUCCESS;
             if (IsConnected)
             {
-                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 1, message, EMsgSz);
+                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, ref error, message, EMsgSz);
                 Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
             }
             OnChangedStatus(Trans2Quik.ResultToString(connect_result), (string)Key, IsConnected, this);

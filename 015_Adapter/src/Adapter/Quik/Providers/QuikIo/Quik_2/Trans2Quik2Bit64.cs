@@ -101,12 +101,10 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
         public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(IntPtr tradeDescriptor);
 
         /// <summary>
-        /// Unlike the other imports, the extended error code here is a uint passed by value, so no
-        /// extended code is returned to the caller. The status delegate has the same lifetime rule
-        /// as the reply callback.
+        /// The status delegate has the same lifetime rule as the reply callback.
         /// </summary>
         [DllImport("TRANS2QUIK_2_64.DLL", EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-        public static extern int set_connection_status_callback(Adapter.Quik.Providers.QuikIo.Quik_2.Trans2Quik2Bit64.connection_status_callback pfConnectionStatusCallback, uint pnExtendedErrorCode, [Out] byte[] lpstrErrorMessage, uint dwErrorMessageSize);
+        public static extern int set_connection_status_callback(Adapter.Quik.Providers.QuikIo.Quik_2.Trans2Quik2Bit64.connection_status_callback pfConnectionStatusCallback, ref int pnExtendedErrorCode, [Out] byte[] lpstrErrorMessage, uint dwErrorMessageSize);
 
         /// <summary>
         /// NoInlining keeps each wrapper as its own call frame, so it can still be seen and

@@ -59,7 +59,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
             IsConnected = connect_result == Trans2Quik.TRANS2QUIK_SUCCESS;
             if (IsConnected)
             {
-                var status_set_callback = Trans2Quik3Bit64.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, EMsgSz, message, (uint)message.Length);
+                var status_set_callback = Trans2Quik3Bit64.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, ref rez, message, (uint)message.Length);
                 var transaction_reply_callback = Trans2Quik3Bit64.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref rez, message, (uint)message.Length);
             }
             OnChangedStatus(Trans2Quik.ResultToString(connect_result), (string)Key, IsConnected, this);

@@ -46,7 +46,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
             IsConnected = rez == Trans2Quik.TRANS2QUIK_SUCCESS || rez == Trans2Quik.TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK;
             if (IsConnected)
             {
-                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, 0, message, EMsgSz);
+                Trans2Quik.set_connection_status_callback(_statusCallback = Connection_status_callback_Report, ref error, message, EMsgSz);
                 Trans2Quik.set_transaction_reply_callback(_replyCallback = transaction_reply_callback_impl, ref error, message, EMsgSz);
             }
             EMsg = Trans2Quik.ResultToString(rez) + " " + Trans2Quik.ByteToString(message);

@@ -108,12 +108,8 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_9
         [DllImport(DllName, EntryPoint = "TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr TRANS2QUIK_TRANSACTION_REPLY_EXCHANGE_CODE_IMPL(IntPtr tradeDescriptor);
 
-        /// <summary>
-        /// Unlike the other calls, the extended error code is passed by value here, so the library
-        /// cannot report it back to the caller.
-        /// </summary>
         [DllImport(DllName, EntryPoint = "TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK", CallingConvention = CallingConvention.StdCall)]
-        public static extern int set_connection_status_callback(connection_status_callback pfConnectionStatusCallback, uint pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
+        public static extern int set_connection_status_callback(connection_status_callback pfConnectionStatusCallback, ref int pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
 
         public static bool IsQuikConnected()
         {

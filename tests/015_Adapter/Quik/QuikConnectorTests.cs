@@ -83,6 +83,24 @@ public class QuikConnectorTests
     }
 
     [Fact]
+    public void BlankRowOfFuturesPositionsLeavesTheRowsAfterIt()
+    {
+        var quik = NewQuik();
+        quik.Connect();
+        try
+        {
+            Poke(Cfg.DdeChannelPositionToClientAccount,
+                new object[] { "TICKER", "NET" }, new object[] { null, null }, new object[] { "RIZ4", 3 });
+            var position = Assert.Single(quik.GetTablePositionFutures());
+            Assert.Equal(("RIZ4", 3.0), (position.Symbol, position.Balance));
+        }
+        finally
+        {
+            quik.Disconnect();
+        }
+    }
+
+    [Fact]
     public void ConnectionDialogOffersEachTradeAccountOfTheLimitsTableOnce()
     {
         var quik = NewQuik();

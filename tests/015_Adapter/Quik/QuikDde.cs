@@ -23,7 +23,9 @@ internal static class QuikDde
         Block(16, BitConverter.GetBytes((ushort)rows.Length).Concat(BitConverter.GetBytes((ushort)rows[0].Length)).ToArray());
         foreach (var cell in rows.SelectMany(row => row))
         {
-            if (cell is string text)
+            if (cell == null)
+                Block(5, BitConverter.GetBytes((ushort)1));
+            else if (cell is string text)
                 Block(2, new[] { (byte)text.Length }.Concat(Encoding.ASCII.GetBytes(text)).ToArray());
             else
                 Block(1, BitConverter.GetBytes(Convert.ToDouble(cell)));

@@ -1,5 +1,6 @@
 using CyleVia.Coding.Coders;
 using CyleVia.Model;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 
@@ -47,8 +48,8 @@ namespace CyleVia.Coding.Operators
         private void CalculateDeltaFieldValue()
         {
             var baseValue = PreviousValue ?? InitialValue ?? GetFieldBaseValue();
-            var value = System.Convert.ToDecimal(Item.GetValueRelated(baseValue.ToString())) + (long)_delta.Current;
-            Item.Current = Item.GetValueRelated(value.ToString());
+            var value = System.Convert.ToDecimal(Item.GetValueRelated(System.Convert.ToString(baseValue, CultureInfo.InvariantCulture))) + (long)_delta.Current;
+            Item.Current = Item.GetValueRelated(value.ToString(CultureInfo.InvariantCulture));
         }
     }
 }

@@ -1,5 +1,6 @@
 using CyleVia.Coding.Coders;
 using CyleVia.Model;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 
@@ -48,7 +49,7 @@ namespace CyleVia.Coding.Operators
             _isUndefinedPrevValue = PreviousValue == null;
             Item.Current = _isUndefinedPrevValue
                 ? InitialValue
-                : Item.GetValueRelated(Item.Increment(PreviousValue).ToString());
+                : Item.GetValueRelated(System.Convert.ToString(Item.Increment(PreviousValue), CultureInfo.InvariantCulture));
         }
 
         private bool _isUndefinedPrevValue;

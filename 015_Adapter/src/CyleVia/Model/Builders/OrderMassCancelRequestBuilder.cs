@@ -162,23 +162,20 @@ namespace CyleVia.Model.Builders
             // still writes a count of 0.
             if (_parties != null)
             {
-                // A single counter is shared by every field in the group. It is passed as the
-                // index for each Set call and advances after each field is written.
+                // The counter is the party's position. It is passed as the index for each Set call
+                // and advances after each party.
                 int grCount = 0;
                 foreach (var item in _parties)
                 {
                     // PartyID and PartyIDSource are each written only when set, so a party can add
-                    // one, two or three fields. For example, a party with only a role adds one
-                    // field and moves the counter by one.
+                    // one, two or three fields.
                     if (item.PartyID != null)
                     {
                         msg.Set(448, item.PartyID, grCount, 453, 1);
-                        ++grCount;
                     }
                     if (item.PartyIDSource != null)
                     {
                         msg.Set(447, item.PartyIDSource, grCount, 453, 1);
-                        ++grCount;
                     }
                     // The role is an int and always has a value, so it is written for every party,
                     // even when it is 0.

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace CyleVia.Model.Stock.Objectizers
 {
@@ -22,7 +23,7 @@ namespace CyleVia.Model.Stock.Objectizers
 
             // A missing or unreadable tag 270 leaves Price null rather than zero, because TryParse
             // on null returns false.
-            mdi.Price = decimal.TryParse(msg.GetValue(270, out var price) ? price : null, out var p)
+            mdi.Price = decimal.TryParse(msg.GetValue(270, out var price) ? price : null, NumberStyles.Number, CultureInfo.InvariantCulture, out var p)
                 ? (decimal?)p
                 : null;
 

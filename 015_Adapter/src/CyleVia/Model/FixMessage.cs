@@ -79,10 +79,11 @@ namespace CyleVia.Model
             AddTuple(tag, value);
         }
 
-        /// <summary> Текст первого поля с тегом или null </summary>
+        /// <summary> Текст первого поля с тегом или null; числа пишутся с точкой (инвариантная культура) </summary>
         public string GetValue(int tag)
         {
-            return FindFirstByTag(tag)?.ToString();
+            var value = FindFirstByTag(tag);
+            return value == null ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public bool GetValue(int tag, out string value)

@@ -4,6 +4,9 @@ using System.Linq;
 using CyleVia.Coding;
 using CyleVia.Model;
 using CyleVia.Model.Builders;
+using CyleVia.Model.Connectivity;
+using CyleVia.Model.Stock;
+using CyleVia.Model.Stock.Objectizers;
 using Xunit;
 
 namespace Tests.AdapterTests
@@ -66,6 +69,68 @@ namespace Tests.AdapterTests
             // copy повторяет прежний код, delta прибавляет 5, default приходит значением
             Assert.Equal(new[] { "SBER", "255", "2", "MOEX" }, new[] { 55, 270, 279, 207 }.Select(messages[1].GetValue));
             Assert.Equal(5, messages[1].MsgType);
+        }
+
+        [Fact]
+        public void FastTemplatesLoadFromFileWithDeclarationAndRoot()
+        {
+            var fast = new Fast();
+            fast.LoadFromXml("<?xml version=\"1.0\"?><templates>" +
+                             "<template name=\"A\" id=\"1\"/><template name=\"B\" id=\"2\"/></templates>");
+            Assert.Equal(new[] { 1, 2 }, fast.Tpls.Select(t => t.Id));
+        }
+
+        [Fact]
+        public void FastDecimalPriceUnderCommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+            try
+            {
+                var fast = new Fast();
+                fast.LoadFromXml("<template name=\"P\" id=\"5\"><default name=\"Action\" id=\"279\" type=\"uint32\" value=\"0\"/>" +
+                                 "<delta name=\"Price\" id=\"270\" type=\"decimal\" value=\"1.5\"/></template>");
+                // карта присутствия, номер шаблона, дельта +1
+                var msg = fast.Decode(new byte[] { 0x80, 0x85, 0x81 });
+                Assert.Equal(2.5m, ((MarketDataIncrement)new MarketDataIncrementOlrCurrObjectizer().ParseObject(msg)).Price);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void CancelRequestCarriesOriginalOrderId()
+        {
+            Assert.Equal("42", new OrderCancelRequestBuilder { OrigClOrderID = "42" }.Build().GetValue(41));
+        }
+
+        [Fact]
+        public void OrderPricesUseDotUnderCommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+            try
+            {
+                var order = new NewOrderBuilder { Price = 1.5m, CashOrderQuantity = 2.5 }.Build();
+                Assert.Equal(new[] { "1.5", "2.5", null }, new[] { 44, 152, 423 }.Select(order.GetValue));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void NetworkConfigurationReadsReceiverAndFeeds()
+        {
+            var conf = Configuration.LoadFromXml("<configuration environment=\"test\" updated=\"1\"><channel id=\"OLR\">" +
+                "<connection id=\"X\"><receiver><type>Incremental</type><typeName>T</typeName><protocol>UDP</protocol></receiver>" +
+                "<feedA><feed><ip>ipA</ip><port>1</port></feed></feedA><feedB><feed><ip>ipB</ip><port>2</port></feed></feedB>" +
+                "</connection></channel></configuration>");
+            var cx = Assert.Single(conf["OLR"].Connections);
+            Assert.Equal(new[] { "Incremental", "ipA", "ipB" }, new[] { cx.Type, cx.FeedA.Ip, cx.FeedB.Ip });
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using CyleVia.Model.Stock;
 using CyleVia.Model.Common;
@@ -95,7 +96,7 @@ namespace CyleVia.Model.Stock.Objectizers {
                 return null;
             
             try {
-                return Convert.ToDecimal(value);
+                return Convert.ToDecimal(value, CultureInfo.InvariantCulture);
             }
             catch (Exception) {
                 return null;
@@ -110,7 +111,7 @@ namespace CyleVia.Model.Stock.Objectizers {
                 return null;
             
             try {
-                return Convert.ToDouble(value);
+                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
             }
             catch (Exception) {
                 return null;

@@ -174,7 +174,7 @@ namespace Adapter.TransaqConnector.Model
             //  3 - Error, command status and debug information.
             IntPtr ret_val = Initialize(pDest, logLevel);
 
-            string sRet = Marshal.PtrToStringAuto(ret_val); //Get command answer
+            string sRet = Marshal.PtrToStringAnsi(ret_val); //Get command answer
             _ = FreeMemory(ret_val); //Free memory
             
             Marshal.FreeHGlobal(pDest);            
@@ -189,7 +189,7 @@ namespace Adapter.TransaqConnector.Model
         {
             IntPtr ret_val = UnInitialize();
 
-            string sRet = Marshal.PtrToStringAuto(ret_val); //Get command answer
+            string sRet = Marshal.PtrToStringAnsi(ret_val); //Get command answer
             _ = FreeMemory(ret_val); //Free memory
             return sRet;
 

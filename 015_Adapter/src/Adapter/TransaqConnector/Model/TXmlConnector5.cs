@@ -103,7 +103,7 @@ namespace Adapter.TransaqConnector.Model
         {
             IntPtr pDest = Marshal.StringToHGlobalAnsi(command);
             IntPtr retVal = SendCommand(pDest);
-            string sRet = Marshal.PtrToStringAuto(retVal);
+            string sRet = Marshal.PtrToStringAnsi(retVal);
             FreeMemory(retVal);
             Marshal.FreeHGlobal(pDest);
             return sRet;
@@ -113,7 +113,7 @@ namespace Adapter.TransaqConnector.Model
         {
             IntPtr pDest = Marshal.StringToHGlobalAnsi(path);
             IntPtr retVal = Initialize(pDest, logLevel);
-            string sRet = Marshal.PtrToStringAuto(retVal);
+            string sRet = Marshal.PtrToStringAnsi(retVal);
             FreeMemory(retVal);
             Marshal.FreeHGlobal(pDest);
             return sRet;
@@ -122,7 +122,7 @@ namespace Adapter.TransaqConnector.Model
         public string ConnectorUnInitialize()
         {
             IntPtr retVal = UnInitialize();
-            string sRet = Marshal.PtrToStringAuto(retVal);
+            string sRet = Marshal.PtrToStringAnsi(retVal);
             FreeMemory(retVal);
             return sRet;
         }

@@ -175,7 +175,14 @@ namespace Adapter.SuppliesData.IqFeed
             int recv;
 
             // EndReceive runs before the flag check so the pending receive always completes.
-            recv = m_sockAdmin.EndReceive(asyn);
+            try
+            {
+                recv = m_sockAdmin.EndReceive(asyn);
+            }
+            catch (Exception)
+            {
+                return;
+            }
 
             //m_bAdminNeedBeginReceive will be false if disconnect was called
             if (m_bAdminNeedBeginReceive == false)

@@ -105,8 +105,9 @@ namespace ModelSerialization
 					}
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				ShowSaveError(ex, "паттерны");
 			}
 		}
 
@@ -203,9 +204,9 @@ namespace ModelSerialization
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void ShowSaveError(Exception ex)
+		internal static void ShowSaveError(Exception ex, string what = "роботов")
 		{
-			System.Windows.MessageBox.Show("Не удается сохранить роботов: " + ex.Message);
+			System.Windows.MessageBox.Show("Не удается сохранить " + what + ": " + ex.Message);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -91,7 +91,7 @@ namespace ModulLevelCandle.Config
 
         /// <summary>
         /// Saves the pattern list, overwriting any existing file. Other filenames are ignored, and
-        /// write errors are swallowed, so a failed save gives no signal.
+        /// a failed write is shown to the user.
         /// </summary>
         public static void SetXmlData(object filename, object list, object pathSave)
         {
@@ -115,7 +115,10 @@ namespace ModulLevelCandle.Config
                         XmlSerializer serializer = new XmlSerializer(typeof(List<PatternModel>));
                         using (StreamWriter sw = new StreamWriter(pathPatternLevel + filename)) { serializer.Serialize(sw, list); }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        ModelSerialization.XmlModelStore.ShowSaveError(ex, "паттерны");
+                    }
                 }
             }
         }

@@ -53,10 +53,11 @@ namespace CandlePatternTrading
                             continue;
                         }
                         TryMatchPattern(pattern, bar);
+                    }
 
                         // Walks backward so that RemoveAt leaves the indexes still to be visited
-                        // unchanged. This loop sits inside the name loop, so it runs once for
-                        // every listed name on each bar.
+                        // unchanged. This loop runs once on each bar, after every listed name has
+                        // been tried.
                         for (int tradeIndex = trades.Count - 1; tradeIndex >= 0; tradeIndex--)
                         {
                             TradePosition position = trades[tradeIndex];
@@ -199,7 +200,6 @@ namespace CandlePatternTrading
                                 }
                             }
                         }
-                    }
                 }
 
                 // Risk, standard stop and time exits from the form are resent on every bar while

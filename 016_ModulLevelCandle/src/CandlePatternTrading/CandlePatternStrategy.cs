@@ -138,7 +138,8 @@ namespace CandlePatternTrading
                                 }
                                 // Reaching MaxTrades steps past the level arms the order. From
                                 // then on an order is sent on every bar until one is accepted.
-                                if (position.Attempts() == 0 && GetParamIntValue(MaxTrades) <= position.Shift())
+                                if (position.PositionSide() > 0 && position.PositionSide() < bar &&
+                                    position.Attempts() == 0 && GetParamIntValue(MaxTrades) <= position.Shift())
                                 {
                                     position.SetAttempts(bar);
                                 }

@@ -83,9 +83,11 @@ namespace ModulLevelCandle.Logic
                                 }
 
                                 // Enter only if the next bar opens below level + IgnoreSignalValue
-                                // steps. Example: level 100, IgnoreSignalValue 6, MinStep 0.01
-                                // gives open < 100.06. This holds for both long and short levels.
-                                if (Candles.OpenSeries[indexBar + 1] < level.Level + ((ParamOptimization)IgnoreSignalValue).ValueInt * FinInfo.Security.MinStep)
+                                // steps for a long, above level - IgnoreSignalValue steps for a short.
+                                // Example: level 100, IgnoreSignalValue 6, MinStep 0.01 gives open < 100.06.
+                                if (level.IsLong
+                                    ? Candles.OpenSeries[indexBar + 1] < level.Level + ((ParamOptimization)IgnoreSignalValue).ValueInt * FinInfo.Security.MinStep
+                                    : Candles.OpenSeries[indexBar + 1] > level.Level - ((ParamOptimization)IgnoreSignalValue).ValueInt * FinInfo.Security.MinStep)
                                 {
                                     string comment = level.Signal + " Level=" + level.Level + " BarSignal=" + level.BarSignal + ", ";
                                     if (level.IsLong)

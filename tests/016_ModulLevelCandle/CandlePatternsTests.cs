@@ -159,6 +159,35 @@ namespace Tests.ModulLevelCandleTests
         }
 
         [Fact]
+        public void FalseBreakoutCheck_NoReturnThroughTheLevel_NoOrder_AlsoWithThresholdZero()
+        {
+            // отскок вверх на баре 5, цена к уровню 100 больше не возвращается - ложного пробоя нет
+            var robot = RunRobot(new[]
+            {
+                new ParamOptimization { NameParam = "Проверять ложные пробои", ValueBool = true },
+                new ParamOptimization { NameParam = "Отскок от вершины/впадины ", ValueInt = 2 },
+                new ParamOptimization { NameParam = "Максимальный отскок при пробое", ValueInt = 5 },
+                new ParamOptimization { NameParam = "Порог длины ложного тренда", ValueInt = 0 },
+            }, 110, 112, 100, 100, 100, 101, 103, 104, 105);
+
+            Assert.Empty(robot.TradeList);
+        }
+
+        [Fact]
+        public void ShortPattern_NextBarOpensAboveTheLevel_SellsLimitAtTheLevel()
+        {
+            // шорт от трех максимумов 108 (зеркало "критерия 1"), следующий бар открывается выше уровня - продажа лимитом по уровню
+            var robot = RunRobot(new ParamOptimization[0], p =>
+            {
+                p.TypeTorg = ConfigTermins.TypeTorgShort;
+                p.CandlePatternModelsList.ForEach(c => c.TypePrice = Cfg.TypeCandlePriceHigh);
+            }, 110, 112, 100, 100, 100, 107, 103, 101);
+
+            var trade = robot.TradeList.Single();
+            Assert.Equal(new object[] { 108d, CfgBelbeNor.Sell }, new object[] { trade.OpenTradeModel.Price, trade.Operation });
+        }
+
+        [Fact]
         public void RobotsSavedAndReadBack_KeepTheirPatternList()
         {
             var robot = RunRobot(110, 112, 100, 100, 100, 95, 97, 99);

@@ -267,12 +267,11 @@ namespace StrategyPlugin
                         {
                             // Only the first parameter that has a non-empty string list is changed
                             // in each model; later parameters are left as they are. The new name
-                            // is appended even when the old name was not in the list.
+                            // replaces the old one only in a list that holds it.
                             if (paramOptimization.ListString.Count > 0)
                             {
-                                paramOptimization.ListString.Remove(nameOld);
-
-                                paramOptimization.ListString.Add(nameNew);
+                                if (paramOptimization.ListString.Remove(nameOld))
+                                    paramOptimization.ListString.Add(nameNew);
 
                                 break;
                             }

@@ -333,7 +333,7 @@ namespace Adapter.CryptoMarket.CryptoHuobi
             {
                   {"comment", $"test by Alex"},
                         {"account", $""},
-                        {"amount", $"{withdrawModel.Qtty}"},
+                        {"amount", FormattableString.Invariant($"{withdrawModel.Qtty}")},
                         {"currency", $"{WithdrawN(withdrawModel.Currency)}"},
                         {"address", $"{withdrawModel.Address}"},
                         {"invoice", $"{withdrawModel.Invoice}"},

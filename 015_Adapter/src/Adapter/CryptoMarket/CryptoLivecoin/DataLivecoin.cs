@@ -344,7 +344,7 @@ namespace Adapter.CryptoMarket.CryptoLivecoin
             var part = "/3/order/create";
             // The price always has two decimals and a dot separator whatever the local culture;
             // for example, 123.456 becomes "123.46".
-            string query = "quantity=" + (trade.Qty/2) + "&price=" + string.Format(CultureInfo.InvariantCulture, "{0:F2}", trade.Price);
+            string query = "quantity=" + FormattableString.Invariant($"{trade.Qty/2}") + "&price=" + string.Format(CultureInfo.InvariantCulture, "{0:F2}", trade.Price);
             var secret = param.GetParam("DataKeyOfUser") as string;
             var key = param.GetParam("SecondKeyOfUser") as string;
 

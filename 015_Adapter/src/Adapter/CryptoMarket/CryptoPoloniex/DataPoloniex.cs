@@ -343,8 +343,8 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
                 {
                     {"command", "Buy"},
                     {"currencyPair", _pairNames.TryGetValue(trade.Security.Name, out var pairName) ? pairName : trade.Security.Name},
-                    {"rate", $"{price}"},
-                    {"amount", $"{trade.Qty}"}
+                    {"rate", FormattableString.Invariant($"{price}")},
+                    {"amount", FormattableString.Invariant($"{trade.Qty}")}
                 },
                 true, param.Key, param.Secret);
 
@@ -360,8 +360,8 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
                 {"currencyPair", _pairNames.TryGetValue(trade.Security.Name, out var pairName) ? pairName : trade.Security.Name},
                 {"commission", "0.001"},
                 {"type", trade.Direction},
-                {"price", $"{trade.Price}"},
-                {"amount", $"{trade.Qty}"}
+                {"price", FormattableString.Invariant($"{trade.Price}")},
+                {"amount", FormattableString.Invariant($"{trade.Qty}")}
             }, true, param.Key, param.Secret);
         }
 

@@ -99,9 +99,9 @@ void QUIK_REPLY(int reply_code, unsigned int trans_id, unsigned long long order_
     if (on_reply && connections > 0) on_reply(TRANS2QUIK_SUCCESS, 0, reply_code, trans_id, order_num, message, 0);
 }
 
-int TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK(void *callback, unsigned int ext, char *message, unsigned int size)
+int TRANS2QUIK_SET_CONNECTION_STATUS_CALLBACK(void *callback, int *ext, char *message, unsigned int size)
 {
-    return answer(TRANS2QUIK_SUCCESS, 0, message, size, "");
+    return answer(TRANS2QUIK_SUCCESS, ext, message, size, "");
 }
 
 /* Fields of a transaction reply: a reply carries no descriptor, so there is nothing to read. */

@@ -186,15 +186,15 @@ namespace ArbitragePlugin
                         continue;
                     }
 
-                    foreach (var item1 in robot.BaseRobotModelList)
+                    foreach (var robotModel in robot.BaseRobotModelList)
                     {
                         // Walks backwards so RemoveAt does not shift the indices still to be
                         // visited; a forward loop would skip the deal after each removed one.
-                        for (int i1 = item1.TradeList.Count - 1; i1 >= 0; i1--)
+                        for (int j = robotModel.TradeList.Count - 1; j >= 0; j--)
                         {
-                            if (item1.TradeList[i1].IsFirstInitializationDeal)
+                            if (robotModel.TradeList[j].IsFirstInitializationDeal)
                             {
-                                item1.TradeList.RemoveAt(i1);
+                                robotModel.TradeList.RemoveAt(j);
                             }
                         }
                     }

@@ -208,15 +208,15 @@ namespace ModulArbitrage.Models
             // key and breaks loading of files saved before the rename. A missing key makes the
             // read throw, so any field added later also breaks loading of older saved data. Values
             // go through the property setters, so change notifications fire during loading.
-            Group = (string)info.GetString(nameof(Group));
-            Market = (string)info.GetString(nameof(Market));
-            ClassCode = (string)info.GetString(nameof(ClassCode));            
-            Symbol = (string)info.GetString(nameof(Symbol));
-            Dir = (string)info.GetString(nameof(Dir));
-            Qty = (double)info.GetDouble(nameof(Qty));
-            Slippage = (int)info.GetInt32(nameof(Slippage));
-            TimeCheckPrice = (double)info.GetDouble(nameof(TimeCheckPrice));
-            Tag = (string)info.GetString(nameof(Tag));
+            Group = info.GetString(nameof(Group));
+            Market = info.GetString(nameof(Market));
+            ClassCode = info.GetString(nameof(ClassCode));            
+            Symbol = info.GetString(nameof(Symbol));
+            Dir = info.GetString(nameof(Dir));
+            Qty = info.GetDouble(nameof(Qty));
+            Slippage = info.GetInt32(nameof(Slippage));
+            TimeCheckPrice = info.GetDouble(nameof(TimeCheckPrice));
+            Tag = info.GetString(nameof(Tag));
         }
 
         /// <summary>

@@ -119,8 +119,8 @@ namespace ModulArbitrage.Models
         /// </summary>
         public PairTradeLimModel(SerializationInfo info,StreamingContext context)
         {
-            Condition = (string)info.GetString("Condition");
-            Dir = (string)info.GetString("Dir");
+            Condition = info.GetString("Condition");
+            Dir = info.GetString("Dir");
             Value = info.GetDouble("Value");
             Min = info.GetDouble("Min");
             Max = info.GetDouble("Max");

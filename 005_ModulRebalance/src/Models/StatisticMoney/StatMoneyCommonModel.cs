@@ -124,7 +124,7 @@ namespace ModulRebalance.Models.StatisticMoney
             AmountUsd = info.GetDouble("AmountUsd");
             ChangeBtc = info.GetDouble("ChangeBtc");
             ChangeUsd = info.GetDouble("ChangeUsd");
-            WithdrawDepositBtc = (string)info.GetString("WithdrawDepositBtc");
+            WithdrawDepositBtc = info.GetString("WithdrawDepositBtc");
             // Reading DetailStatistic through the setter replaces the lazily created collection
             // with the stored one, so rows saved with the snapshot come back as the same list the
             // UI binds to.

@@ -37,7 +37,7 @@ namespace ModulRebalance.View.StatisticMoney
             {
                 var accountItem = CmbxAccount.Items[i] as BelbeNor.Table.AccountsPair;
                 if (accountItem != null)
-                    if ((string)accountItem.Account == account)
+                    if (accountItem.Account == account)
                     {
                         CmbxAccount.SelectedIndex = i;
                         break;

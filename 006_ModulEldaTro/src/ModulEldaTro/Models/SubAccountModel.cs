@@ -23,8 +23,8 @@ namespace ModulEldaTro.Models
         /// </summary>
         public SubAccountModel(SerializationInfo info, StreamingContext context)
         {
-            SubAccount = (string)info.GetString("SubAccount");
-            SubClientCode = (string)info.GetString("SubClientCode");
+            SubAccount = info.GetString("SubAccount");
+            SubClientCode = info.GetString("SubClientCode");
             // Assigning through the property can still raise PropertyChanged while the object is
             // being restored.
             InstrumentSubAccount = (ObservableCollection<InstrumentSubAccountModel>)info.GetValue("InstrumentSubAccount", typeof(ObservableCollection<InstrumentSubAccountModel>));

@@ -19,7 +19,7 @@ namespace ModulEldaTro.Runtime
         {
             // 0x02000000 is the TypeDef table prefix of a metadata token, so typemdt is a row
             // number in that table.
-            Type type = TargetModule.ResolveType((int)(0x02000000 + typemdt));
+            Type type = TargetModule.ResolveType(0x02000000 + typemdt);
             FieldInfo[] mas = type.GetFields();
             int i = 0;
             while (i < mas.Length)
@@ -28,7 +28,7 @@ namespace ModulEldaTro.Runtime
 
                 // Each field's own metadata token plus 0x06000000 is taken as the token of the
                 // target method.
-                MethodInfo mInfo = (MethodInfo)TargetModule.ResolveMethod((int)(0x06000000 + fieldInfo.MetadataToken));
+                MethodInfo mInfo = (MethodInfo)TargetModule.ResolveMethod(0x06000000 + fieldInfo.MetadataToken);
                 // The delegate type is the resolved type itself. The value is stored on a static
                 // field, so no target object is passed.
                 fieldInfo.SetValue(null, Delegate.CreateDelegate(type, mInfo));

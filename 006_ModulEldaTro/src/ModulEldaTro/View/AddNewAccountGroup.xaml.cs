@@ -424,7 +424,7 @@ namespace ModulEldaTro.View
 
             // A master account cannot also be a sub-account, so its code is removed from the model
             // and from both lists.
-            DelSubAccount((string) _tmpAccModel.MasterClientCode);
+            DelSubAccount(_tmpAccModel.MasterClientCode);
 
             //убираем мастер-счет из списка всех счетов
             if(_allAccounts.Contains(tmp))

@@ -58,9 +58,7 @@ namespace ModulEldaTro.View
             // skip the item after each removal.
             for (var i = _data.AccountGroupModels.Count - 1; i >= 0; i--)
             {
-                // The cast requires Check to hold a value; a null Check throws here and aborts the
-                // remaining deletions.
-                if ((bool)_data.AccountGroupModels[i].Check)
+                if (_data.AccountGroupModels[i].Check)
                 {
                     _data.AccountGroupModels.RemoveAt(i);
                 }

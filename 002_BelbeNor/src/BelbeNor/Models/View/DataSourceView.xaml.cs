@@ -386,7 +386,7 @@ namespace BelbeNor.Models.View
             var curr_date = DateTime.Now;
             // A symbol ending in "#" skips the second stage below and goes straight to the final
             // state check.
-            bool b = data.Symbol.EndsWith("#");
+            bool symbolEndsWithHash = data.Symbol.EndsWith("#");
             bool rightSymbol = data.SecurityCode > 0;
             //
             // Деление окна загрузки на 4 части (необходимо для
@@ -416,11 +416,11 @@ namespace BelbeNor.Models.View
 
                     var start = periodArray[period];
                     var end = periodArray[period + 1];
-                    var flag1 = UiAdapter.CreateReladForward(data.AbstractPeriod,
+                    var reloadForward = UiAdapter.CreateReladForward(data.AbstractPeriod,
                                 start, end, data.FolderName, data.FolderNameTmp,
                                 data.Symbol,
                                 data.SecurityCode, true, false);
-                    var flag2 = UiAdapter.CreateReladBack(data.AbstractPeriod,
+                    var reloadBack = UiAdapter.CreateReladBack(data.AbstractPeriod,
                                 start, end, data.FolderName, data.FolderNameTmp,
                                 data.Symbol,
                                 data.SecurityCode, true, false);
@@ -429,7 +429,7 @@ namespace BelbeNor.Models.View
                     // неполный набор загруженных файлов.
                     // Необходимо докачать
                     //
-                    var normalisedDates = flag1.Item1 && flag2.Item1;
+                    var normalisedDates = reloadForward.Item1 && reloadBack.Item1;
                     // Each completed window adds 25 percent only when both passes report complete
                     // data, so progress goes 25, 50, 75. A window with gaps reports 0. The final
                     // 100 is sent at the end of Work.
@@ -449,7 +449,7 @@ namespace BelbeNor.Models.View
             }
             if (data.AbstractPeriod != "0")
             {
-                if (b == false)
+                if (symbolEndsWithHash == false)
                 {
                     if (data.InterruptingHistoryFiles == false)
                     {
@@ -721,7 +721,7 @@ namespace BelbeNor.Models.View
                     var provider = fr.Create(type);
                     provider.Report = pg;
                     var progressBuffer = 0d;
-                    pg.ProgressChanged += (s, o1) =>
+                    pg.ProgressChanged += (s, value) =>
                     {
                         // When the provider is not executing, the last accepted value is shown
                         // again.
@@ -736,16 +736,16 @@ namespace BelbeNor.Models.View
 
                         // Progress values lower than the last accepted one are ignored, so the bar
                         // never moves backwards.
-                        if (progressBuffer > o1)
+                        if (progressBuffer > value)
                         {
                             return;
                         }
                         
-                        progressBuffer = o1;
+                        progressBuffer = value;
                         Dispatcher.Invoke((System.Action)(() =>
                         {
-                            TxblProgressBar.Text = ((o1) * 100d).ToStringInvariant() + "%";
-                            ProgressBarRefresh.Value = (o1) * 100d;
+                            TxblProgressBar.Text = ((value) * 100d).ToStringInvariant() + "%";
+                            ProgressBarRefresh.Value = (value) * 100d;
                         }));
                     };
 

@@ -41,7 +41,7 @@ namespace HistoryStorage.Qsh.Reader.V4
 			do
 			{
 				b = base.ReadByte();
-				value |= (Int64)((Int64)((UInt64)((Byte)(b & 127))) << shift);
+				value |= (Int64)((UInt64)((Byte)(b & 127))) << shift;
 				shift += 7;
 			}
 			while ((b & 128) != 0);

@@ -207,11 +207,11 @@ namespace ConstructorLib.Logic
                     }
 
 
-                    switch ((SyntaxKind)innerNode.AsNode().Kind())
+                    switch (innerNode.AsNode().Kind())
                     {
                         case SyntaxKind.ReturnStatement:
 
-                            var returnNode = (ReturnStatementSyntax)((SyntaxNode)innerNode.AsNode());
+                            var returnNode = (ReturnStatementSyntax)innerNode.AsNode();
                             var returnBlock = BlockCreator.CreateBlockById("return");
                             var newList = new List<ConstBlock>();
                             AnalyzeNodeHelper(returnNode.Expression, newList);
@@ -222,7 +222,7 @@ namespace ConstructorLib.Logic
                             break;
                         case SyntaxKind.StringLiteralExpression:
 
-                            var stringNode = (LiteralExpressionSyntax)(SyntaxNode)innerNode.AsNode();
+                            var stringNode = (LiteralExpressionSyntax)innerNode.AsNode();
 
                             blockLst.Add(BlockCreator.CreateValueFromCode("str", ((SyntaxNode)stringNode).ToString().Trim('"')));
 
@@ -245,7 +245,7 @@ namespace ConstructorLib.Logic
 
                         case SyntaxKind.NumericLiteralExpression:
 
-                            var number = (LiteralExpressionSyntax)(SyntaxNode)innerNode.AsNode();
+                            var number = (LiteralExpressionSyntax)innerNode.AsNode();
 
                             blockLst.Add(BlockCreator.CreateValueFromCode("num", ((SyntaxNode)number).ToString()));
 
@@ -254,14 +254,14 @@ namespace ConstructorLib.Logic
 
                         case SyntaxKind.IdentifierName:
 
-                            var blockById = (IdentifierNameSyntax)(SyntaxNode)innerNode.AsNode();
+                            var blockById = (IdentifierNameSyntax)innerNode.AsNode();
 
                             blockLst.Add(BlockCreator.CreateBlockById(blockById.Identifier.ValueText));
 
                             break;
 
                         case SyntaxKind.ElementAccessExpression:
-                            var elemenAccessExp = (ElementAccessExpressionSyntax)(SyntaxNode)innerNode.AsNode();
+                            var elemenAccessExp = (ElementAccessExpressionSyntax)innerNode.AsNode();
 
 
 

@@ -1439,10 +1439,7 @@ namespace DralaTec
         public List<IPosition> GetPositon()
         {
             // A new list is built on every call, so changing it does not affect stored positions.
-            List<IPosition> res = new List<IPosition>(OpenPositions(null));
-
-
-            return res;
+            return new List<IPosition>(OpenPositions(null));
         }
 
         /// <summary>

@@ -456,7 +456,7 @@ namespace DralaTec.Indicators
             sum = double.NaN;
             break;
           }
-          sum += (double) (currentSeries[j]*volume[j]);
+          sum += currentSeries[j]*volume[j];
           divider += volume[j];
         }
         // A window whose volume sums to zero gives NaN, not infinity.

@@ -114,13 +114,10 @@ namespace DralaTec.Logic
             }
             catch (Exception)
             {
-                var dt2 = (from c in candles.Candles
-                           where c.DateTime.Date >= dateTime.Date
-                           orderby c.DateTime
-                           select c.DateTime).FirstOrDefault();
-
-
-                dt = dt2;
+                dt = (from c in candles.Candles
+                      where c.DateTime.Date >= dateTime.Date
+                      orderby c.DateTime
+                      select c.DateTime).FirstOrDefault();
             }
 
 

@@ -89,11 +89,10 @@ namespace DralaTec.Indicators.Model
         [MethodImpl(MethodImplOptions.NoInlining)]
         private Setting SetSetting(string name, string text, int value)
         {
-            var setting = new Setting
+            return new Setting
             {
                 Name = name, Text = text, TypeSetting = EnumTypeSetting.Int, IntValue = value
             };
-            return setting;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

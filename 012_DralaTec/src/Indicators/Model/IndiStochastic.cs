@@ -249,8 +249,7 @@ namespace DralaTec.Indicators.Model
             {
                 double x1 = h1 - l1;
                 double x2 = c1 - l1;
-                double x5 = x2 / x1;
-                _raw_value = x5;
+                _raw_value = x2 / x1;
             }
 
             return (double)_raw_value;

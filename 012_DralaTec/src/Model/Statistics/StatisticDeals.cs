@@ -229,9 +229,7 @@ namespace DralaTec.Model.Statistics
                     return Convert.ToDouble(((TypeDirection == CfgBelbeNor.TypeTorgLong) ? _priceEnter - _realPriceEnterQoutation : (_priceExit - _realPriceExitQoutation)));
                 };
 
-                var d = f();
-
-                return d;
+                return f();
             }
             // Assigned values are dropped, so a slippage can only be changed through the price
             // fields.

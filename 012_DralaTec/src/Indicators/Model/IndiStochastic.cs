@@ -247,9 +247,9 @@ namespace DralaTec.Indicators.Model
             }
             else
             {
-                double x1 = h1 - l1;
-                double x2 = c1 - l1;
-                _raw_value = x2 / x1;
+                double barRange = h1 - l1;
+                double closeAboveLow = c1 - l1;
+                _raw_value = closeAboveLow / barRange;
             }
 
             return (double)_raw_value;

@@ -845,20 +845,20 @@ namespace DralaTec.Model.Statistics
             {
                 if (list.Count > 2)
                 {
-                    double m0 = list.Sum() / list.Count;
+                    double averageReturn = list.Sum() / list.Count;
                     // Annual rate spread over 365 days.
-                    double k0 = riskFeeRate / 365;
-                    double _sum0 = 0;
+                    double dailyRiskFreeRate = riskFeeRate / 365;
+                    double spread = 0;
                     double mean = list.Average();
                     for (int i = 0; i < list.Count; i++)
                     {
                         // Squares of deviations from the mean; for 1, 2, 3 this sums to 2.
-                        _sum0 += (list[i] - mean) * (list[i] - mean);
+                        spread += (list[i] - mean) * (list[i] - mean);
                     }
                     // Count - 1 is at least 2 because Count exceeds 2.
-                    _sum0 = Math.Sqrt(_sum0 / (list.Count - 1));
+                    spread = Math.Sqrt(spread / (list.Count - 1));
                     // A flat list makes the spread zero, so the result is infinity or NaN.
-                    koefSharp = ((m0 - k0) / _sum0);
+                    koefSharp = ((averageReturn - dailyRiskFreeRate) / spread);
                 }
             }
             return koefSharp;

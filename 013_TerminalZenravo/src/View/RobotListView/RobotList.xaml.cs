@@ -579,14 +579,14 @@ namespace TerminalZenravo.View.RobotListView
 			// Accessing the current item as a folder assumes it is non-null; the menu is only
 			// refreshed from the selection handler once a folder is current.
 			if ((item.RobotName == "" && item.FileName == "") ||
-				(MainWindow.CurrentStratetgyItem as StratetgyListFolder).NameFolder == "Контейнер ТС_РБ")
+				MainWindow.CurrentStratetgyItem.NameFolder == "Контейнер ТС_РБ")
 			{
 				MnitTestStrategy.IsEnabled = false;
                 MnitRunStratetgy.IsEnabled = false;
                 MnitLoadContainer.IsEnabled = false;
 			}
 			else if ((item.RobotName == Strings.StrategiesFolder) &&
-				(MainWindow.CurrentStratetgyItem as StratetgyListFolder).NameFolder != "Контейнер ТС_РБ")
+				MainWindow.CurrentStratetgyItem.NameFolder != "Контейнер ТС_РБ")
 			{
 				MnitCreateContainer.IsEnabled = false;
 				MnitDelStrategy.IsEnabled = false;

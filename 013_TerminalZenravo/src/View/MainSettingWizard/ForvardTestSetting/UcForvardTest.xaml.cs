@@ -312,7 +312,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
                 // Builds one saved parameter per row that AddControls created; the three lists and
                 // _addGrids share an index, so row i's name, weight and value always go together.
                 // The weight is passed before the value, matching the constructor order used here.
-                UserParamModel userParamModel = new UserParamModel { Name = _names[i].Text, Weight = Convert.ToDouble((_weights[i] as TextBox).Text), Value = Convert.ToDouble((_values[i] as TextBox).Text) };
+                UserParamModel userParamModel = new UserParamModel { Name = _names[i].Text, Weight = Convert.ToDouble(_weights[i].Text), Value = Convert.ToDouble(_values[i].Text) };
 
                 _mainSettingsModel.ForvardSetting.UserParam.Add(userParamModel);
             }
@@ -365,8 +365,8 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
                 // made exactly one row per entry of that list, so the indices line up.
                 for (int i = 0; i < _addGrids.Count; i++)
                 {
-                    (_values[i] as TextBox).Text = script.StratedyParameters[i].Value.ToString();
-                    (_weights[i] as TextBox).Text = script.StratedyParameters[i].Weight.ToString();
+                    _values[i].Text = script.StratedyParameters[i].Value.ToString();
+                    _weights[i].Text = script.StratedyParameters[i].Weight.ToString();
                 }
             }
             else

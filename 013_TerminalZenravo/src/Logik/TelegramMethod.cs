@@ -25,8 +25,7 @@ namespace TerminalZenravo.Logik
             {
                 using (StreamReader sr = new StreamReader(s))
                 {
-                    var json = sr.ReadToEnd();
-                    return json;
+                    return sr.ReadToEnd();
                 }
             }
         }

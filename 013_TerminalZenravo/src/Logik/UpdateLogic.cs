@@ -22,8 +22,7 @@ namespace TerminalZenravo.Logik
         {
             try
             {
-                List<UpdateInfoModel> update = UpdateController.GetUpdate();
-                return update;
+                return UpdateController.GetUpdate();
             }
             catch (Exception ee)
             {

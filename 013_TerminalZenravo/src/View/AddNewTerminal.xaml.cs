@@ -284,8 +284,7 @@ namespace TerminalZenravo.View
             // An empty box counts as valid; only a non-empty path is checked on disk.
             if (TxbxPathQuik.Text != "")
             {
-               var res = File.Exists(TxbxPathQuik.Text);
-               return res;
+               return File.Exists(TxbxPathQuik.Text);
             }
             return true;
         }

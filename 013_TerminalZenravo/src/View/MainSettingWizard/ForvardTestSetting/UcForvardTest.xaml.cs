@@ -387,9 +387,9 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
         {
             // The styles are looked up from the application resources because these controls are
             // created in code, not in XAML. A missing key makes FindResource throw.
-            var sty1 =
+            var textBlockStyle =
                 Application.Current.FindResource("MyTextBlock") as Style;
-            var sty2 =
+            var numberBoxStyle =
                 Application.Current.FindResource("NumbericUpDawnStyle") as Style;
 
             _names = new List<TextBlock>();
@@ -403,15 +403,15 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
 
             foreach (var v in list)
             {
-                MyDitgitTexBox tBox1 = new MyDitgitTexBox()
+                MyDitgitTexBox valueBox = new MyDitgitTexBox()
                 {
                     Text = v.Value.ToString(),
-                    Style = sty2
+                    Style = numberBoxStyle
                 };
-                MyDitgitTexBox tBox2 = new MyDitgitTexBox()
+                MyDitgitTexBox weightBox = new MyDitgitTexBox()
                  {
                      Text = v.Weight.ToString(),
-                     Style = sty2
+                     Style = numberBoxStyle
                  };
 
 
@@ -427,20 +427,20 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
                     }
                 };
                 // The weight box sits in the first column and the value box in the second.
-                Grid.SetColumn(tBox1, 1);
-                grid.Children.Add(tBox2);
-                grid.Children.Add(tBox1);
+                Grid.SetColumn(valueBox, 1);
+                grid.Children.Add(weightBox);
+                grid.Children.Add(valueBox);
 
                 TextBlock textBlock = new TextBlock()
                 {
-                    Style = sty1,
+                    Style = textBlockStyle,
                     Text = v.Name
                 };
 
                 _addGrids.Add(grid);
                 _names.Add(textBlock);
-                _weights.Add(tBox2);
-                _values.Add(tBox1);
+                _weights.Add(weightBox);
+                _values.Add(valueBox);
             }
 
             // Rows are added to the panel only after every control is built, as a name caption

@@ -592,7 +592,7 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                 }
                 // The source is read and written back in code page 1251, so Cyrillic text in the
                 // copied script keeps the same bytes.
-                var str1 = File.ReadAllText(filePath, Encoding.GetEncoding(1251));
+                var baseScriptText = File.ReadAllText(filePath, Encoding.GetEncoding(1251));
 
                 // The new files are named from the transliterated dialog name but placed in the
                 // base strategy's directory. The template .cs written here is then overwritten by
@@ -605,7 +605,7 @@ namespace ModulSolution.View.HistoryTest.UcEdit
                 string fileCsNewStratetgy = System.IO.Path.Combine(_baseStatetgyItem.Path +
                                                                    MainWindow.GetTranslIt(TxbxStratetgy.Text) + ".cs");
 
-                File.WriteAllText(fileCsNewStratetgy, str1, Encoding.GetEncoding(1251));
+                File.WriteAllText(fileCsNewStratetgy, baseScriptText, Encoding.GetEncoding(1251));
                 // Clearing the base item means a second copy requires a new selection in the tree.
                 _baseStatetgyItem=null;
                 return null;

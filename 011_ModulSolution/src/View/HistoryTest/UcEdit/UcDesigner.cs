@@ -36,10 +36,10 @@ namespace ModulSolution.View.HistoryTest.UcEdit
             {
                 DependencyObject container = ItemsControl.ContainerFromElement(source, element);
                 // UnsetValue marks a hit that landed outside any item container.
-                object obj2 = (container != null) ? source.ItemContainerGenerator.ItemFromContainer(container) : DependencyProperty.UnsetValue;
-                if (!ReferenceEquals(obj2, DependencyProperty.UnsetValue))
+                object data = (container != null) ? source.ItemContainerGenerator.ItemFromContainer(container) : DependencyProperty.UnsetValue;
+                if (!ReferenceEquals(data, DependencyProperty.UnsetValue))
                 {
-                    return obj2;
+                    return data;
                 }
             }
             // Null means no item lies under the point.

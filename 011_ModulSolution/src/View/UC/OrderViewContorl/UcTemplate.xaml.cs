@@ -432,48 +432,48 @@ namespace ModulSolution.View.UC.OrderViewContorl
                 var temp = (TemplateModel)DtgdTemplate.SelectedItem;
                 var freshTemplate = (OrderOpenCloseTypeModel)temp.OrderOpenCloseTypeModel;
 
-                bool value1 = false;
-                bool value2 = false;
-                bool value3 = false;
-                bool value4 = false;
-                bool value5 = false;
-                bool value6 = false;
+                bool currentHasStopOrderIndicators = false;
+                bool templateHasStopOrderIndicators = false;
+                bool currentHasIndicators = false;
+                bool templateHasIndicators = false;
+                bool templateHasTimer = false;
+                bool currentHasTimer = false;
 
                 // Each flag pair records whether the current model and the template have entries
                 // of one kind. A prompt appears only when the current model has entries and the
                 // template has none.
                 if (_orderOpenCloseTypeModel.IndicatorsForStopOrders.Length > 0)
                 {
-                    value1 = true;
+                    currentHasStopOrderIndicators = true;
                 }
 
                 if (freshTemplate.IndicatorsForStopOrders.Length > 0)
                 {
-                    value2 = true;
+                    templateHasStopOrderIndicators = true;
                 }
 
                 if (_orderOpenCloseTypeModel.Indicators.Length > 0)
                 {
-                    value3 = true;
+                    currentHasIndicators = true;
                 }
 
                 if (freshTemplate.Indicators.Length > 0)
                 {
-                    value4 = true;
+                    templateHasIndicators = true;
                 }
 
                 if (freshTemplate._OnTimer.Count > 0)
                 {
-                    value5 = true;
+                    templateHasTimer = true;
                 }
 
                 if (_orderOpenCloseTypeModel._OnTimer.Count > 0)
                 {
-                    value6 = true;
+                    currentHasTimer = true;
                 }
 
                 // Answering No to any prompt aborts Apply before the current model is touched.
-                if (value1 && value2 == false)
+                if (currentHasStopOrderIndicators && templateHasStopOrderIndicators == false)
                 {
                     var res = MessageBox.Show("Rule on other candle scripts will be deleted! Continue?", "Hint",
                         MessageBoxButton.YesNo);
@@ -484,7 +484,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
                     }
                 }
 
-                if (value3 && value4 == false)
+                if (currentHasIndicators && templateHasIndicators == false)
                 {
                     var res = MessageBox.Show("Rule on candle scripts will be deleted! Continue?", "Hint",
                         MessageBoxButton.YesNo);
@@ -495,7 +495,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
                     }
                 }
 
-                if (value6 && value5 == false)
+                if (currentHasTimer && templateHasTimer == false)
                 {
                     var res = MessageBox.Show("Rule on timer will be deleted! Continue?", "Hint",
                         MessageBoxButton.YesNo);

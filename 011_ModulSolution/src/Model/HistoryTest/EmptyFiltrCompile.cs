@@ -8,7 +8,7 @@ namespace ModulSolution.Model.HistoryTest
     /// Inherits the base behaviour and overrides Execute with the same result, so a caller always
     /// gets null from it.
     /// </summary>
-    public class Class31:FiltrCompile
+    public class EmptyFiltrCompile:FiltrCompile
     {
         public override List<bool> Execute(BaseRobotModel brm)
         {

@@ -85,8 +85,7 @@ namespace ModulSolution.Config
                             var result = r.ReadToEnd();
                             var serializeble = new XmlSerializer(typeof(List<BaseRobotModel>));
                             var reader = XmlReader.Create(new StringReader(result));
-                            var baserobot1 = (List<BaseRobotModel>)serializeble.Deserialize(reader);
-                            return baserobot1;
+                            return (List<BaseRobotModel>)serializeble.Deserialize(reader);
                         }
                     }
                     catch (Exception ex)
@@ -137,8 +136,7 @@ namespace ModulSolution.Config
                             var result = r.ReadToEnd();
                             var serializeble = new DataContractSerializer(typeof(List<BaseScanerModel>));
                             var reader = XmlReader.Create(new StringReader(result));
-                            var baserobot1 = (List<BaseScanerModel>)serializeble.ReadObject(reader);
-                            return baserobot1;
+                            return (List<BaseScanerModel>)serializeble.ReadObject(reader);
                         }
                     }
                     catch (Exception ex)
@@ -181,8 +179,7 @@ namespace ModulSolution.Config
                     var result = r.ReadToEnd();
                     var serializeble = new DataContractSerializer(typeof(MainSettingsModel));
                     var reader = XmlReader.Create(new StringReader(result));
-                    var mainSettingsModel = (MainSettingsModel)serializeble.ReadObject(reader);
-                    return mainSettingsModel;
+                    return (MainSettingsModel)serializeble.ReadObject(reader);
                 }
             }
             catch (Exception ex)
@@ -304,8 +301,7 @@ namespace ModulSolution.Config
                         var result = r.ReadToEnd();
                         var serializer = new XmlSerializer(typeof(ObservableCollection<PortfelRobotModel>));
                         var reader = XmlReader.Create(new StringReader(result));
-                        var robotParams = (ObservableCollection<PortfelRobotModel>)serializer.Deserialize(reader);
-                        return robotParams;
+                        return (ObservableCollection<PortfelRobotModel>)serializer.Deserialize(reader);
                     }
                 }
                 return new ObservableCollection<PortfelRobotModel>();
@@ -328,8 +324,7 @@ namespace ModulSolution.Config
                         var result = r.ReadToEnd();
                         var serializeble = new XmlSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
                         var reader = XmlReader.Create(new StringReader(result));
-                        var robotParams = (ObservableCollection<PortfelTestRobotlAndScanerModel>)serializeble.Deserialize(reader);
-                        return robotParams;
+                        return (ObservableCollection<PortfelTestRobotlAndScanerModel>)serializeble.Deserialize(reader);
                     }
                 }
                 return new ObservableCollection<PortfelTestRobotlAndScanerModel>();
@@ -352,8 +347,7 @@ namespace ModulSolution.Config
                         var result = r.ReadToEnd();
                         var serializeble = new XmlSerializer(typeof(ObservableCollection<PortfelTestRobotlAndScanerModel>));
                         var reader = XmlReader.Create(new StringReader(result));
-                        var robotParams = (ObservableCollection<PortfelTestRobotlAndScanerModel>)serializeble.Deserialize(reader);
-                        return robotParams;
+                        return (ObservableCollection<PortfelTestRobotlAndScanerModel>)serializeble.Deserialize(reader);
                     }
                 }
                 return new ObservableCollection<PortfelTestRobotlAndScanerModel>();
@@ -401,8 +395,7 @@ namespace ModulSolution.Config
                     var result = r.ReadToEnd();
                     var serializeble = new DataContractSerializer(typeof(BaseScanerModel));
                     var reader = XmlReader.Create(new StringReader(result));
-                    var robotParams = (BaseScanerModel)serializeble.ReadObject(reader);
-                    return robotParams;
+                    return (BaseScanerModel)serializeble.ReadObject(reader);
                 }
             }
             catch (Exception ex)

@@ -632,8 +632,7 @@ namespace ModulSolution.View.Charts
         {
             // The compiler result is returned as is. The caller must inspect it for success or
             // errors.
-            var result = Compiler.Compile(scriptSource);
-            return result;
+            return Compiler.Compile(scriptSource);
         }
 
         private void BtnColor_Click(object sender, RoutedEventArgs e)

@@ -118,7 +118,7 @@ namespace CyleVia.Coding
                 // Presence map is written first, then the id and field bytes are appended after
                 // it.
                 pmap.Write(ms2);
-                var b = ((MemoryStream)ms).ToArray();
+                var b = ms.ToArray();
                 ms2.Write(b, 0, b.Length);
                 return ms2.ToArray();
             }

@@ -280,7 +280,7 @@ namespace CyleVia.Connection
                                         // HEARTBEAT_TIMEOUT seconds, so at most one is sent per
                                         // timeout period.
                                         if ((now - (DateTime)conn.LastReadTime).TotalSeconds > Adapter.HEARTBEAT_TIMEOUT &&
-                                            (now - (DateTime)conn.LastTestTime).TotalSeconds > Adapter.HEARTBEAT_TIMEOUT)
+                                            (now - conn.LastTestTime).TotalSeconds > Adapter.HEARTBEAT_TIMEOUT)
                                         {
                                             // The test request id is the current UTC time, for
                                             // example 05.03.2024T14:07:09,123.
@@ -475,22 +475,22 @@ namespace CyleVia.Connection
                     switch (connectionType)
                     {
                         case ConnectionTypes.MFIX_TRADE:
-                            return (int)_config.CurrMFixTradePort;
+                            return _config.CurrMFixTradePort;
                         case ConnectionTypes.MFIX_TRADE_CAPTURE:
-                            return (int)_config.CurrMFixTradeCapturePort;
+                            return _config.CurrMFixTradeCapturePort;
                         case ConnectionTypes.DROP_COPY:
-                            return (int)_config.CurrDropCopyPort;
+                            return _config.CurrDropCopyPort;
                     }
                     break;
                 case StockTypes.FOND:
                     switch (connectionType)
                     {
                         case ConnectionTypes.MFIX_TRADE:
-                            return (int)_config.FondMFixTradePort;
+                            return _config.FondMFixTradePort;
                         case ConnectionTypes.MFIX_TRADE_CAPTURE:
-                            return (int)_config.FondMFixTradeCapturePort;
+                            return _config.FondMFixTradeCapturePort;
                         case ConnectionTypes.DROP_COPY:
-                            return (int)_config.FondDropCopyPort;
+                            return _config.FondDropCopyPort;
                     }
                     break;
             }

@@ -196,11 +196,11 @@ namespace CyleVia.Model.Builders
                 {
                     if (item.PartyID != null)
                     {
-                        msg.Set(448, (String)item.PartyID, grCount, 453, 1);
+                        msg.Set(448, item.PartyID, grCount, 453, 1);
                     }
                     if (item.PartyIDSource != null)
                     {
-                        msg.Set(447, (String)item.PartyIDSource, grCount, 453, 1);
+                        msg.Set(447, item.PartyIDSource, grCount, 453, 1);
                     }
                     // The role is an int, so it is written for every party, including 0.
                     msg.Set(452, "" + item.PartyRole, grCount, 453, 1);

@@ -41,7 +41,7 @@ namespace Adapter.Quik.Providers.Channels
                 if (netto is string)
                 {
                     var q = ((string)netto).Split(new[] { ' ' });
-                    portfel["Current_Firm_Id"] = (string)q[0];
+                    portfel["Current_Firm_Id"] = q[0];
                     portfel["Net"] = Double.Parse(q[2].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else

@@ -56,9 +56,9 @@ internal class DdeChannelStopOrderList : XlDdeChannel
                 if (c.Column == 2) odList.Last().FirmId = c.StringValue;
 
                 // Date cells are cast to nullable DateTime, so an empty cell can stay unset.
-                if (c.Column == 3) odList.Last().DateTime_ = (DateTime?)c.DateValue;
+                if (c.Column == 3) odList.Last().DateTime_ = c.DateValue;
 
-                if (c.Column == 4) odList.Last().LastChangeTime = (DateTime?)c.DateValue;
+                if (c.Column == 4) odList.Last().LastChangeTime = c.DateValue;
 
                 if (c.Column == 5) odList.Last().ClientCode = c.StringValue;
 
@@ -77,7 +77,7 @@ internal class DdeChannelStopOrderList : XlDdeChannel
 
                 if (c.Column == 12) odList.Last().Suspended = c.BoolValue;
 
-                if (c.Column == 13) odList.Last().ActivationTime = (DateTime?)c.DateValue;
+                if (c.Column == 13) odList.Last().ActivationTime = c.DateValue;
 
                 if (c.Column == 14) odList.Last().Flags = (long?)c.NumValue;
 
@@ -89,7 +89,7 @@ internal class DdeChannelStopOrderList : XlDdeChannel
 
                 if (c.Column == 18) odList.Last().ExecutedOrderNum = (long?)c.NumValue;
 
-                if (c.Column == 19) odList.Last().ExecutedOrderDateTime = (DateTime?)c.DateValue;
+                if (c.Column == 19) odList.Last().ExecutedOrderDateTime = c.DateValue;
 
                 if (c.Column == 20) odList.Last().OrderPrice = c.NumValue;
 
@@ -103,9 +103,9 @@ internal class DdeChannelStopOrderList : XlDdeChannel
 
                 if (c.Column == 25) odList.Last().OrderText = c.StringValue;
 
-                if (c.Column == 26) odList.Last().OrderStartTime = (DateTime?)c.DateValue;
+                if (c.Column == 26) odList.Last().OrderStartTime = c.DateValue;
 
-                if (c.Column == 27) odList.Last().OrderEndTime = (DateTime?)c.DateValue;
+                if (c.Column == 27) odList.Last().OrderEndTime = c.DateValue;
 
                 if (c.Column == 28) odList.Last().OrderpricePrev = c.NumValue;
 

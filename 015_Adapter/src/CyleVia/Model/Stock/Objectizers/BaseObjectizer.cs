@@ -60,7 +60,7 @@ namespace CyleVia.Model.Stock.Objectizers {
         protected static int ParseInt32NotNull(object value) {
             // A missing or bad value maps to -1, which matches the UNKNOWN member of the enums
             // above.
-            return (int) (ParseInt32(value) ?? -1);
+            return ParseInt32(value) ?? -1;
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace CyleVia.Model.Stock.Objectizers {
         {
             // A missing or bad value maps to 0. Negative input overflows uint and so also ends up
             // as 0.
-            return (uint) (ParseUInt32(value) ?? 0);
+            return ParseUInt32(value) ?? 0;
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace CyleVia.Model.Stock.Objectizers {
             bool ? res = ParseBooleanFromString(value);
 
             // Anything other than "Y" becomes false.
-            return (bool) (res ?? false);
+            return res ?? false;
         }
 
         /// <summary>

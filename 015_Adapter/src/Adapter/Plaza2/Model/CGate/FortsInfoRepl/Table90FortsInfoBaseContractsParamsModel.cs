@@ -212,13 +212,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                         // A field that is not set in the message is skipped, not zeroed, so the
                         // property keeps whatever it held before. On a fresh instance from Parse
                         // that is the type default.
-                        if (mes.IsFieldSet(fn.Field)) ReplId = (long)mes.GetLong(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ReplId = mes.GetLong(fn.Field);
                         break;
                     case "replRev":
-                        if (mes.IsFieldSet(fn.Field)) ReplRev = (long)mes.GetLong(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ReplRev = mes.GetLong(fn.Field);
                         break;
                     case "replAct":
-                        if (mes.IsFieldSet(fn.Field)) ReplAct = (long)mes.GetLong(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ReplAct = mes.GetLong(fn.Field);
                         break;
                     case "fut_vcb":
                         // Trim is called on the returned string directly, so this line relies on
@@ -232,10 +232,10 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                     case "fut_volat_num":
                         // Fixed-width text padding is removed by Trim above, while numeric fields
                         // such as this one are stored as read, with only a cast to int.
-                        if (mes.IsFieldSet(fn.Field)) VolatNum = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) VolatNum = mes.GetInt(fn.Field);
                         break;
                     case "fut_points_num":
-                        if (mes.IsFieldSet(fn.Field)) PointsNum = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) PointsNum = mes.GetInt(fn.Field);
                         break;
                     case "subrisk_step":
                         // Amount and percent rates share this record. IsPercent decides whether
@@ -247,7 +247,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                         // Kept as a raw int flag rather than a bool. Per the field comment, zero
                         // means amounts and any non-zero value means percent, so a test must
                         // compare against zero, not against 1.
-                        if (mes.IsFieldSet(fn.Field)) IsPercent = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) IsPercent = mes.GetInt(fn.Field);
                         break;
                     case "percent_rate":
                         if (mes.IsFieldSet(fn.Field)) PercentRate = mes.GetDouble(fn.Field);
@@ -259,7 +259,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                     case "is_usd":
                         // Stored as a raw int with no mapping to a bool, so any non-zero value
                         // reaches bound views unchanged.
-                        if (mes.IsFieldSet(fn.Field)) IsUsd = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) IsUsd = mes.GetInt(fn.Field);
                         break;
                     case "usd_rate_curv_radius":
                         if (mes.IsFieldSet(fn.Field)) UsdRateCurvRadius = mes.GetDouble(fn.Field);

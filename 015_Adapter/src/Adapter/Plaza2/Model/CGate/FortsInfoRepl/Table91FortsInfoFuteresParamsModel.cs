@@ -232,19 +232,19 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                 switch (fn.Name)
                 {
                     case "replID":
-                        if (mes.IsFieldSet(fn.Field)) ReplId = (long)mes.GetLong(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ReplId = mes.GetLong(fn.Field);
                         break;
                     case "replRev":
-                        if (mes.IsFieldSet(fn.Field)) ReplRev = (long)mes.GetLong(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ReplRev = mes.GetLong(fn.Field);
                         break;
                     case "replAct":
-                        if (mes.IsFieldSet(fn.Field)) ReplAct = (long)mes.GetLong(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ReplAct = mes.GetLong(fn.Field);
                         break;
                     case "isin":
                         if (mes.IsFieldSet(fn.Field)) isin = mes.GetString(fn.Field).Trim();
                         break;
                     case "isin_id":
-                        if (mes.IsFieldSet(fn.Field)) IsinId = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) IsinId = mes.GetInt(fn.Field);
                         break;
                     case "short_isin":
                         // The feed field short_isin is stored under CodeVcb, the same property
@@ -260,12 +260,12 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                         if (mes.IsFieldSet(fn.Field)) SettlPrice = mes.GetDouble(fn.Field);
                         break;
                     case "spread_aspect":
-                        if (mes.IsFieldSet(fn.Field)) SpreadAspect = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) SpreadAspect = mes.GetInt(fn.Field);
                         break;
                     case "subrisk":
                         // Read with GetInt into an int property, so a fractional rate would not
                         // survive here, unlike the double-typed rates elsewhere.
-                        if (mes.IsFieldSet(fn.Field)) subrisk = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) subrisk = mes.GetInt(fn.Field);
                         break;
                     case "step_price":
                         if (mes.IsFieldSet(fn.Field)) StepPrice = mes.GetDouble(fn.Field);
@@ -283,7 +283,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                     case "spot_sigma":
                         // The feed name is spot_sigma but it is stored as SpotSigns. Any lookup by
                         // property name must use SpotSigns, not the feed name.
-                        if (mes.IsFieldSet(fn.Field)) SpotSigns = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) SpotSigns = mes.GetInt(fn.Field);
                         break;
                     case "settl_price_real":
                         // Per the field comment, a negative value marks a dividend notice. In that

@@ -253,13 +253,13 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                 switch (fn.Name)
                 {
                     case "replID":
-                        if (mes.IsFieldSet(fn.Field)) ReplId = (long)mes.GetLong(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ReplId = mes.GetLong(fn.Field);
                         break;
                     case "replRev":
-                        if (mes.IsFieldSet(fn.Field)) ReplRev = (long)mes.GetLong(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ReplRev = mes.GetLong(fn.Field);
                         break;
                     case "replAct":
-                        if (mes.IsFieldSet(fn.Field)) ReplAct = (long)mes.GetLong(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ReplAct = mes.GetLong(fn.Field);
                         break;
                     case "isin":
                         if (mes.IsFieldSet(fn.Field)) Isin = mes.GetString(fn.Field).Trim();
@@ -274,7 +274,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                     case "is_net_positive":
                         // Per the field comment, 0 means positions in this future cannot be netted
                         // and 1 means they can. The raw int is stored without validation.
-                        if (mes.IsFieldSet(fn.Field)) IsNetPositive = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) IsNetPositive = mes.GetInt(fn.Field);
                         break;
                     case "volat_range":
                         if (mes.IsFieldSet(fn.Field)) VolatRange = mes.GetDouble(fn.Field);
@@ -313,19 +313,19 @@ namespace Adapter.Plaza2.Model.CGate.FortsInfoRepl
                         if (mes.IsFieldSet(fn.Field)) ExpDate = mes.GetTime(fn.Field);
                         break;
                     case "fut_type":
-                        if (mes.IsFieldSet(fn.Field)) FutType = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) FutType = mes.GetInt(fn.Field);
                         break;
 
                     case "use_null_volat":
-                        if (mes.IsFieldSet(fn.Field)) UseNullVolat = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) UseNullVolat = mes.GetInt(fn.Field);
                         break;
                     case "exp_clearings_bf":
                         // Both expiry clearing counts are stored as raw ints with no range check.
                         // Zero can mean either an actual zero or that the field was never set.
-                        if (mes.IsFieldSet(fn.Field)) ExpClearingsBf = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ExpClearingsBf = mes.GetInt(fn.Field);
                         break;
                     case "exp_clearings_cc":
-                        if (mes.IsFieldSet(fn.Field)) ExpClearingsCc = (int)mes.GetInt(fn.Field);
+                        if (mes.IsFieldSet(fn.Field)) ExpClearingsCc = mes.GetInt(fn.Field);
                         break;
                 }
             }

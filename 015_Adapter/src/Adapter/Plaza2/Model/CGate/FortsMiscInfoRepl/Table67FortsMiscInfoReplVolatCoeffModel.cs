@@ -117,10 +117,10 @@ namespace Adapter.Plaza2.Model.CGate.FortsMiscInfoRepl
         {
             // The replication fields come first here, in the same order as in the market-maker
             // tables.
-            ReplId = (long) mes.GetLong("replID");
-            ReplRev = (long) mes.GetLong("replRev");
-            ReplAct = (long) mes.GetLong("replAct");
-            IsinId = (int) mes.GetInt("isin_id");
+            ReplId = mes.GetLong("replID");
+            ReplRev = mes.GetLong("replRev");
+            ReplAct = mes.GetLong("replAct");
+            IsinId = mes.GetInt("isin_id");
             // Single-letter field names are looked up exactly as written, in upper case. A
             // property is never filled from a differently named field.
             A = mes.GetDouble("A");

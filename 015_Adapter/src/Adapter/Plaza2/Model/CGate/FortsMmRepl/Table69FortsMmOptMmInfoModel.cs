@@ -251,47 +251,47 @@ namespace Adapter.Plaza2.Model.CGate.FortsMmRepl
         {
             // The replID, replRev and replAct fields are read first, in the same order in every
             // model here, so the replication columns line up across tables.
-            ReplId = (long) mes.GetLong("replID");
-            ReplRev = (long) mes.GetLong("replRev");
-            ReplAct = (long) mes.GetLong("replAct");
-            IsinId = (int) mes.GetInt("isin_id");
-            SessId = (int) mes.GetInt("sess_id");
+            ReplId = mes.GetLong("replID");
+            ReplRev = mes.GetLong("replRev");
+            ReplAct = mes.GetLong("replAct");
+            IsinId = mes.GetInt("isin_id");
+            SessId = mes.GetInt("sess_id");
             // Field names are passed as written in the stream scheme; several use mixed case
             // (MM_Spread, Spread_Sign, Cstrike_offset, Active_sign, is_RF), so keep the spelling
             // exactly when editing.
             Spread = mes.GetDouble("spread");
             PriceEdgeSell = mes.GetDouble("price_edge_sell");
-            AmountSells = (int) mes.GetInt("amount_sells");
+            AmountSells = mes.GetInt("amount_sells");
             PriceEdgeBuy = mes.GetDouble("price_edge_buy");
-            AmountBuys = (int) mes.GetInt("amount_buys");
+            AmountBuys = mes.GetInt("amount_buys");
             // Keep MM_Spread and MM_Amount separate from spread and the amount fields above; each
             // property reads its own stream field.
             MmSpread = mes.GetDouble("MM_Spread");
-            MmAmount = (int) mes.GetInt("MM_Amount");
-            SpreadSign = (int) mes.GetInt("Spread_Sign");
-            AmountSign = (int) mes.GetInt("Amount_Sign");
+            MmAmount = mes.GetInt("MM_Amount");
+            SpreadSign = mes.GetInt("Spread_Sign");
+            AmountSign = mes.GetInt("Amount_Sign");
             PercentTime = mes.GetDouble("percent_time");
             // period_start and period_end go through an explicit DateTime cast; keep the cast if
             // the type of these fields is changed.
-            PeriodStart = (DateTime) mes.GetTime("period_start");
-            PeriodEnd = (DateTime) mes.GetTime("period_end");
+            PeriodStart = mes.GetTime("period_start");
+            PeriodEnd = mes.GetTime("period_end");
             // client_code is taken as given, with no trimming or empty check, so an empty code
             // stays empty.
             ClientCode = mes.GetString("client_code");
             CstrikeOffset = mes.GetDouble("Cstrike_offset");
-            ActiveSign = (int) mes.GetInt("Active_sign");
-            AgmtId = (int) mes.GetInt("agmt_id");
+            ActiveSign = mes.GetInt("Active_sign");
+            AgmtId = mes.GetInt("agmt_id");
             // The three fulfil_* doubles hold the figures, and the is_fulfil_* ints below hold the
             // matching flags; each value is read from its own field, and none is computed from
             // another.
             FulfilMin = mes.GetDouble("fulfil_min");
             FulfilPartial = mes.GetDouble("fulfil_partial");
             FulfilTotal = mes.GetDouble("fulfil_total");
-            IsFulfilMin = (int) mes.GetInt("is_fulfil_min");
-            IsFulfilPartial = (int) mes.GetInt("is_fulfil_partial");
-            IsFulfilTotal = (int) mes.GetInt("is_fulfil_total");
-            IsRf = (int) mes.GetInt("is_RF");
-            IdGroup = (int) mes.GetInt("id_group");
+            IsFulfilMin = mes.GetInt("is_fulfil_min");
+            IsFulfilPartial = mes.GetInt("is_fulfil_partial");
+            IsFulfilTotal = mes.GetInt("is_fulfil_total");
+            IsRf = mes.GetInt("is_RF");
+            IdGroup = mes.GetInt("id_group");
         }
     }
 }

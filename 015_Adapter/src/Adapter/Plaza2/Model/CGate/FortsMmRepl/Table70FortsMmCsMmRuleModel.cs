@@ -84,14 +84,14 @@ namespace Adapter.Plaza2.Model.CGate.FortsMmRepl
         {
             // Only the three replication fields plus session, client code and instrument are read;
             // a rule record holds nothing else.
-            ReplId = (long) mes.GetLong("replID");
-            ReplRev = (long) mes.GetLong("replRev");
-            ReplAct = (long) mes.GetLong("replAct");
-            SessId = (int) mes.GetInt("sess_id");
+            ReplId = mes.GetLong("replID");
+            ReplRev = mes.GetLong("replRev");
+            ReplAct = mes.GetLong("replAct");
+            SessId = mes.GetInt("sess_id");
             // The client code string is stored as received, with no normalisation, so it is
             // compared exactly as sent.
             ClientCode = mes.GetString("client_code");
-            IsinId = (int) mes.GetInt("isin_id");
+            IsinId = mes.GetInt("isin_id");
         }
     }
 }

@@ -94,17 +94,17 @@ namespace Adapter.Plaza2.Model.CGate.FortsMmRepl
         /// <param name="fieldsName">Поля из ответа сервера</param>
         private void SetValue(StreamDataMessage mes, List<FieldMessage> fieldsName)
         {
-            ReplId = (long) mes.GetLong("replID");
-            ReplRev = (long) mes.GetLong("replRev");
-            ReplAct = (long) mes.GetLong("replAct");
-            AgmtId = (int) mes.GetInt("agmt_id");
+            ReplId = mes.GetLong("replID");
+            ReplRev = mes.GetLong("replRev");
+            ReplAct = mes.GetLong("replAct");
+            AgmtId = mes.GetInt("agmt_id");
             // agreement and client_code are both stored as raw strings, with no trimming or
             // validation; an empty value stays empty.
             Agreement = mes.GetString("agreement");
             ClientCode = mes.GetString("client_code");
             // The field name isFut is camel-cased, unlike the snake_case names around it, and must
             // be kept exactly as written.
-            IsFut = (int) mes.GetInt("isFut");
+            IsFut = mes.GetInt("isFut");
         }
     }
 }

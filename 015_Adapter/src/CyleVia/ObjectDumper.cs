@@ -132,8 +132,7 @@ namespace CyleVia
                 }
             }
 
-            var stringValue =  _stringBuilder.ToString();
-            return stringValue;
+            return _stringBuilder.ToString();
         }
 
         bool AlreadyTouched(Object value)

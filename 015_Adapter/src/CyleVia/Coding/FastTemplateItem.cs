@@ -149,8 +149,7 @@ namespace CyleVia.Coding
             // Both values are converted through the field type and then to decimal, so the result
             // is decimal whatever the field type; current 105 and previous 100 give 5m. A value
             // the field type cannot parse throws a FormatException.
-            decimal res = (Convert.ToDecimal(GetValueRelated(Convert.ToString(current, CultureInfo.InvariantCulture))) - Convert.ToDecimal(GetValueRelated(Convert.ToString(previous, CultureInfo.InvariantCulture))));
-            return res;
+            return (Convert.ToDecimal(GetValueRelated(Convert.ToString(current, CultureInfo.InvariantCulture))) - Convert.ToDecimal(GetValueRelated(Convert.ToString(previous, CultureInfo.InvariantCulture))));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -158,8 +157,7 @@ namespace CyleVia.Coding
         {
             // Gives one more than the current value as a decimal, for example 7 becomes 8m; it
             // goes through the field type first, so the type must be numeric.
-            decimal res = Convert.ToDecimal(GetValueRelated(Convert.ToString(current, CultureInfo.InvariantCulture))) + decimal.Parse("1");
-            return res;
+            return Convert.ToDecimal(GetValueRelated(Convert.ToString(current, CultureInfo.InvariantCulture))) + decimal.Parse("1");
         }
     }
 }

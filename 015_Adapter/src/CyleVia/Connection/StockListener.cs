@@ -76,8 +76,7 @@ namespace CyleVia.Connection
             int end = output.IndexOf('}');
             // When the output has no brace pair, no adapter matched and the method returns null.
             if (start < 0 || end < start) return null;
-            string ip = output.Substring(start + 1, end - start - 1).Split(',')[0].Trim().Trim('"');
-            return ip;
+            return output.Substring(start + 1, end - start - 1).Split(',')[0].Trim().Trim('"');
         }
 
         /// <summary>

@@ -172,8 +172,7 @@ namespace CyleVia.Model
 
         public byte[] FixEncode()
         {
-            byte[] data = Encoding.UTF8.GetBytes(StringEncode());
-            return data;
+            return Encoding.UTF8.GetBytes(StringEncode());
         }
 
         public string StringEncoding()

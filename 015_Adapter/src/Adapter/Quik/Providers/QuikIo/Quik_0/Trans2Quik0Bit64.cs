@@ -279,10 +279,8 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_0
             uint dwErrorMessageSize = (uint) lpstrErrorMessage.Length;
 
             // The raw result code is returned unchanged. ResultToString can turn it into its name.
-            int nRes = send_async_transaction(transactionString, ref nExtendedErrorCode, lpstrErrorMessage,
-                                              dwErrorMessageSize);
-
-            return nRes;
+            return send_async_transaction(transactionString, ref nExtendedErrorCode, lpstrErrorMessage,
+                                          dwErrorMessageSize);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -134,30 +134,30 @@ namespace CyleVia.Model.Builders
         public override void MainData(FixMessage msg)
         {
             if (_clOrderId != null)
-                msg.Set(11, _clOrderId);
+                msg.Set(FixTags.CL_ORDER_ID, _clOrderId);
             if (_secondaryClOrderId != null)
-                msg.Set(526, _secondaryClOrderId);
+                msg.Set(FixTags.SECONDARY_CL_ORDER_ID, _secondaryClOrderId);
             if (_massCancelRequestType != null)
-                msg.Set(530, _massCancelRequestType);
+                msg.Set(FixTags.MASS_CANCEL_REQUEST_TYPE, _massCancelRequestType);
             if (_tradingSessionId != null)
-                msg.Set(336, _tradingSessionId);
+                msg.Set(FixTags.TRADING_SESSION_ID, _tradingSessionId);
             if (_symbol != null)
-                msg.Set(55, _symbol);
+                msg.Set(FixTags.SYMBOL, _symbol);
             // The nullable int is concatenated with an empty string to get its text form for the
             // tag.
             if (_product != null)
-                msg.Set(460, ""+ _product);
+                msg.Set(FixTags.PRODUCT, ""+ _product);
             if (_cfiCode != null)
-                msg.Set(461, _cfiCode);
+                msg.Set(FixTags.CFI_CODE, _cfiCode);
             if (_securityType != null)
-                msg.Set(167, _securityType);
+                msg.Set(FixTags.SECURITY_TYPE, _securityType);
             if (_side != null)
-                msg.Set(54, _side);
+                msg.Set(FixTags.SIDE, _side);
             // No null check is possible on a DateTime, so this tag is present in every message
             // this builder fills.
-            msg.Set(60, _transactTime);
+            msg.Set(FixTags.TRANSACT_TIME, _transactTime);
             if (_account != null)
-                msg.Set(1, _account);
+                msg.Set(FixTags.ACCOUNT, _account);
             // A null list leaves out the whole party group, including its count tag. An empty list
             // still writes a count of 0.
             if (_parties != null)
@@ -171,20 +171,20 @@ namespace CyleVia.Model.Builders
                     // one, two or three fields.
                     if (item.PartyID != null)
                     {
-                        msg.Set(448, item.PartyID, grCount, 453, 1);
+                        msg.Set(FixTags.PARTY_ID, item.PartyID, grCount, FixTags.NUMBER_OF_PARTY_IDS, 1);
                     }
                     if (item.PartyIDSource != null)
                     {
-                        msg.Set(447, item.PartyIDSource, grCount, 453, 1);
+                        msg.Set(FixTags.PARTY_ID_SOURCE, item.PartyIDSource, grCount, FixTags.NUMBER_OF_PARTY_IDS, 1);
                     }
                     // The role is an int and always has a value, so it is written for every party,
                     // even when it is 0.
-                    msg.Set(452, "" + item.PartyRole, grCount, 453, 1);
+                    msg.Set(FixTags.PARTY_ROLE, "" + item.PartyRole, grCount, FixTags.NUMBER_OF_PARTY_IDS, 1);
                     ++grCount;
                 }
                 // The group count is written after the entries, from the final value of the
                 // counter.
-                msg.Set(453, "" + grCount);
+                msg.Set(FixTags.NUMBER_OF_PARTY_IDS, "" + grCount);
             }
         }
         #endregion Public Methods

@@ -39,9 +39,9 @@ namespace CyleVia.Model.Builders
         public override void MainData(FixMessage msg)
         {
             if (_orderId != null)
-                msg.Set(37, _orderId);
+                msg.Set(FixTags.ORDER_ID, _orderId);
             if (_clOrderId != null)
-                msg.Set(11, _clOrderId);
+                msg.Set(FixTags.CL_ORDER_ID, _clOrderId);
         }
         #endregion Public Methods
     }

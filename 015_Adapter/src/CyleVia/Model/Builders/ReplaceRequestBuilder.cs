@@ -180,13 +180,13 @@ namespace CyleVia.Model.Builders
         public override void MainData(FixMessage msg)
         {
             if (_orderId != null)
-                msg.Set(37, (String)_orderId);
+                msg.Set(FixTags.ORDER_ID, (String)_orderId);
             if (_clOrderId != null)
-                msg.Set(11, (String)_clOrderId);
+                msg.Set(FixTags.CL_ORDER_ID, (String)_clOrderId);
             if (_origClOrderId != null)
-                msg.Set(41, (String)_origClOrderId);
+                msg.Set(FixTags.ORIGINAL_CLIENT_ORDER_ID, (String)_origClOrderId);
             if (_account != null)
-                msg.Set(1, (String)_account);
+                msg.Set(FixTags.ACCOUNT, (String)_account);
             // The party group follows the same rule as in the mass cancel builder. The index is the
             // party's position, and the count tag is written last from the number of parties.
             if (_parties != null)
@@ -196,32 +196,32 @@ namespace CyleVia.Model.Builders
                 {
                     if (item.PartyID != null)
                     {
-                        msg.Set(448, item.PartyID, grCount, 453, 1);
+                        msg.Set(FixTags.PARTY_ID, item.PartyID, grCount, FixTags.NUMBER_OF_PARTY_IDS, 1);
                     }
                     if (item.PartyIDSource != null)
                     {
-                        msg.Set(447, item.PartyIDSource, grCount, 453, 1);
+                        msg.Set(FixTags.PARTY_ID_SOURCE, item.PartyIDSource, grCount, FixTags.NUMBER_OF_PARTY_IDS, 1);
                     }
                     // The role is an int, so it is written for every party, including 0.
-                    msg.Set(452, "" + item.PartyRole, grCount, 453, 1);
+                    msg.Set(FixTags.PARTY_ROLE, "" + item.PartyRole, grCount, FixTags.NUMBER_OF_PARTY_IDS, 1);
                     ++grCount;
                 }
-                msg.Set(453, "" + grCount);
+                msg.Set(FixTags.NUMBER_OF_PARTY_IDS, "" + grCount);
             }
             if (_symbol != null)
-                msg.Set(55, (String)_symbol);
+                msg.Set(FixTags.SYMBOL, (String)_symbol);
             if (_product != null)
-                msg.Set(460, "" + _product);
+                msg.Set(FixTags.PRODUCT, "" + _product);
             if (_cfiCode != null)
-                msg.Set(461, (String)_cfiCode);
+                msg.Set(FixTags.CFI_CODE, (String)_cfiCode);
             if (_securityType != null)
-                msg.Set(167, (String)_securityType);
+                msg.Set(FixTags.SECURITY_TYPE, (String)_securityType);
             // The decimal becomes text with the invariant culture, so the string keeps the decimal's
             // own scale. For example, 1.50m is written as "1.50".
-            msg.Set(44, _price.ToString(CultureInfo.InvariantCulture));
-            msg.Set(38, _orderQuantity);
+            msg.Set(FixTags.PRICE, _price.ToString(CultureInfo.InvariantCulture));
+            msg.Set(FixTags.ORDER_QUANTITY, _orderQuantity);
             if (_secondaryClOrderId != null)
-                msg.Set(526, (String)_secondaryClOrderId);
+                msg.Set(FixTags.SECONDARY_CL_ORDER_ID, (String)_secondaryClOrderId);
             if (_cancelOrigOnReject != null)
                 msg.Set(1369, (String)_cancelOrigOnReject);
             // Each session ID becomes one entry of its group, and its index is its position in the
@@ -232,16 +232,16 @@ namespace CyleVia.Model.Builders
                 foreach (var id in _tradingSessionIds)
                 {
                     // Items in the list are not checked for null before being written.
-                    msg.Set(336, id, grCount, 1208, 1);
+                    msg.Set(FixTags.TRADING_SESSION_ID, id, grCount, 1208, 1);
                     ++grCount;
                 }
                 msg.Set(1208, "" + grCount);
             }
             if (_orderType != null)
-                msg.Set(40, (String)_orderType);
+                msg.Set(FixTags.ORDER_TYPE, (String)_orderType);
             // Side is written with no null check, unlike the other String fields here.
-            msg.Set(54, (String)_side);
-            msg.Set(60, _transactTime);
+            msg.Set(FixTags.SIDE, (String)_side);
+            msg.Set(FixTags.TRANSACT_TIME, _transactTime);
         }
         #endregion Public Methods
     }

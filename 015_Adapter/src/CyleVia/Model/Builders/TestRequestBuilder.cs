@@ -33,7 +33,7 @@ namespace CyleVia.Model.Builders
         public override void MainData(FixMessage msg)
         {
             if (_testRequestId != null)
-                msg.Set(112, _testRequestId);
+                msg.Set(FixTags.TEST_REQUEST_ID, _testRequestId);
         }
         #endregion Public Methods
     }

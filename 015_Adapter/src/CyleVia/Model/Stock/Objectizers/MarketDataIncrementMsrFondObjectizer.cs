@@ -14,16 +14,16 @@ namespace CyleVia.Model.Stock.Objectizers
         {
             MarketDataIncrement mdi = new MarketDataIncrement();
 
-            mdi.Symbol = msg.GetValue(55);
+            mdi.Symbol = msg.GetValue(FixTags.SYMBOL);
             // Tag 279 is required: int.Parse throws when its text is not an integer. The enum cast
             // does not check range, so unknown codes pass through as raw values.
-            mdi.Action = (MarketDataIncrement.UpdateActions)int.Parse(msg.GetValue(279));
-            if (msg.GetValue(269, out var type))
+            mdi.Action = (MarketDataIncrement.UpdateActions)int.Parse(msg.GetValue(FixTags.MD_UPDATE_ACTION));
+            if (msg.GetValue(FixTags.MD_ENTRY_TYPE, out var type))
                 mdi.EntryType = (MarketDataIncrement.VolumeIndicators)int.Parse(type);
 
             // A missing or unreadable tag 270 leaves Price null rather than zero, because TryParse
             // on null returns false.
-            mdi.Price = decimal.TryParse(msg.GetValue(270, out var price) ? price : null, NumberStyles.Number, CultureInfo.InvariantCulture, out var p)
+            mdi.Price = decimal.TryParse(msg.GetValue(FixTags.MD_ENTRY_PRICE, out var price) ? price : null, NumberStyles.Number, CultureInfo.InvariantCulture, out var p)
                 ? (decimal?)p
                 : null;
 

@@ -290,49 +290,49 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_0
             // Any value outside 0 to 14 matches no case and yields an empty string.
             switch (Result)
             {
-                case 0:
+                case TRANS2QUIK_SUCCESS:
                     res = "TRANS2QUIK_SUCCESS";
                     break;
-                case 1:
+                case TRANS2QUIK_FAILED:
                     res = "TRANS2QUIK_FAILED";
                     break;
-                case 2:
+                case TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND:
                     res = "TRANS2QUIK_QUIK_TERMINAL_NOT_FOUND";
                     break;
-                case 3:
+                case TRANS2QUIK_DLL_VERSION_NOT_SUPPORTED:
                     res = "TRANS2QUIK_DLL_VERSION_NOT_SUPPORTED";
                     break;
-                case 4:
+                case TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK:
                     res = "TRANS2QUIK_ALREADY_CONNECTED_TO_QUIK";
                     break;
-                case 5:
+                case TRANS2QUIK_WRONG_SYNTAX:
                     res = "TRANS2QUIK_WRONG_SYNTAX";
                     break;
-                case 6:
+                case TRANS2QUIK_QUIK_NOT_CONNECTED:
                     res = "TRANS2QUIK_QUIK_NOT_CONNECTED";
                     break;
-                case 7:
+                case TRANS2QUIK_DLL_NOT_CONNECTED:
                     res = "TRANS2QUIK_DLL_NOT_CONNECTED";
                     break;
-                case 8:
+                case TRANS2QUIK_QUIK_CONNECTED:
                     res = "TRANS2QUIK_QUIK_CONNECTED";
                     break;
-                case 9:
+                case TRANS2QUIK_QUIK_DISCONNECTED:
                     res = "TRANS2QUIK_QUIK_DISCONNECTED";
                     break;
-                case 10:
+                case TRANS2QUIK_DLL_CONNECTED:
                     res = "TRANS2QUIK_DLL_CONNECTED";
                     break;
-                case 11:
+                case TRANS2QUIK_DLL_DISCONNECTED:
                     res = "TRANS2QUIK_DLL_DISCONNECTED";
                     break;
-                case 12:
+                case TRANS2QUIK_MEMORY_ALLOCATION_ERROR:
                     res = "TRANS2QUIK_MEMORY_ALLOCATION_ERROR";
                     break;
-                case 13:
+                case TRANS2QUIK_WRONG_CONNECTION_HANDLE:
                     res = "TRANS2QUIK_WRONG_CONNECTION_HANDLE";
                     break;
-                case 14:
+                case TRANS2QUIK_WRONG_INPUT_PARAMS:
                     res = "TRANS2QUIK_WRONG_INPUT_PARAMS";
                     break;
             }

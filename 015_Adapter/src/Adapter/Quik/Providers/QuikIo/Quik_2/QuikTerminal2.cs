@@ -109,7 +109,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
 
             switch (nTransactionResult)
             {
-                case 0:
+                case Trans2Quik.TRANS2QUIK_SUCCESS:
                     if (_data.DicTransact2.ContainsKey(dwTransId))
                     {
                         // An unchanged reply code leaves the stored phase as it is.
@@ -125,7 +125,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_2
                         }
                     }
                     break;
-                case 1:
+                case Trans2Quik.TRANS2QUIK_FAILED:
                     // Set on every failed reply, whether or not the id is known.
                     _data.NextSetSecurity = true;
 

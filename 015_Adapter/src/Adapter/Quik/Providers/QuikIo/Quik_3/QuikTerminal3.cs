@@ -113,7 +113,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
             // list unchanged.
             switch (nTransactionResult)
             {
-                case 0:
+                case Trans2Quik.TRANS2QUIK_SUCCESS:
                     if (_data.DicTransact3.ContainsKey(dwTransId))
                     {
                         // Phase is written only when the reply code differs from the last reply
@@ -130,7 +130,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
                         }
                     }
                     break;
-                case 1:
+                case Trans2Quik.TRANS2QUIK_FAILED:
                     // Any failed reply sets this flag, even when the transaction id is unknown.
                     _data.NextSetSecurity = true;
 

@@ -159,7 +159,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
         {
             int error = 0;
             byte[] message = new byte[Trans2Quik.TRANS2QUIK_STR_SIZE];
-            return 0 == is_quik_connected(ref error, message, (UInt32)Trans2Quik.TRANS2QUIK_STR_SIZE);
+            return TRANS2QUIK_SUCCESS == is_quik_connected(ref error, message, (UInt32)Trans2Quik.TRANS2QUIK_STR_SIZE);
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
             app.Log.Info($"Trans2Quik handle error  IsDLLConnected ByteToString error");
             int error = 0;
             byte[] message = new byte[Trans2Quik.TRANS2QUIK_STR_SIZE];
-            return 0 == is_dll_connected(ref error, message, (UInt32)Trans2Quik.TRANS2QUIK_STR_SIZE);
+            return TRANS2QUIK_SUCCESS == is_dll_connected(ref error, message, (UInt32)Trans2Quik.TRANS2QUIK_STR_SIZE);
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
                                                      lpstrErrorMessage,
                                                      (UInt32)Trans2Quik.TRANS2QUIK_STR_SIZE
                                                    );
-                if (trs_res == 0) MessageBox.Show("Success to sent async transaction");
+                if (trs_res == TRANS2QUIK_SUCCESS) MessageBox.Show("Success to sent async transaction");
                 else MessageBox.Show("!!! Error while sending async transaction");
 
                 return trs_res;

@@ -208,19 +208,19 @@ namespace Adapter.TransaqConnector.Model
             string newLine = Environment.NewLine;
             // The yield tag is added only when marketOrLimit is true; otherwise no yield tag is
             // sent.
-            string text = marketOrLimit ? "<yield>false</yield>" : "";
-            string text2 = useCredit ? "<usecredit>true</usecredit>" : "";
+            string yieldTag = marketOrLimit ? "<yield>false</yield>" : "";
+            string creditTag = useCredit ? "<usecredit>true</usecredit>" : "";
             // The union element reuses the security code as its value.
-            string text3 = isUnion ? "<union>" + seccode + "</union>" : "";
+            string unionTag = isUnion ? "<union>" + seccode + "</union>" : "";
             string connectString = string.Concat(new string[]
             {
                 "<command id=\"neworder\">"
                 , "<security><board>", board, "</board><seccode>", seccode, "</seccode></security>"
                 , "<client>", client, "</client>" + newLine
-                , text3
+                , unionTag
                 , "<price>", ReplaceChar(price), "</price>"
                 , "<quantity>", quantity.ToString(), "</quantity>"
-                , text,  text2
+                , yieldTag,  creditTag
                 , "<buysell>", oper.ToString(), "</buysell>"
                 ,  "<brokerref>", flag, "</brokerref>"
                 , "</command>"

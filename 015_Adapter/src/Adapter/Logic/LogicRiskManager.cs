@@ -347,7 +347,7 @@ namespace Adapter.Logic
         {
             var statistic = ((BaseRobotModel)brm).StatisticDay;
             if (((RiskModel)risk).TypePointChange == CfgBelbeNor.RiskTypePointChangePercnet)
-                return ((StatisticDayModel)statistic).RealCurProfitLossDayPercentFromEnterMoney;
+                return statistic.RealCurProfitLossDayPercentFromEnterMoney;
             return statistic.RealCurProfitLossDay;
         }
 
@@ -363,7 +363,7 @@ namespace Adapter.Logic
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static double GetChangeFix(object brm, object risk)
         {
-            return ((StatisticDayModel)((BaseRobotModel)brm).StatisticDay).RealCurProfitLossDayPoint;
+            return ((BaseRobotModel)brm).StatisticDay.RealCurProfitLossDayPoint;
         }
 
         private static string GetUnit(RiskModel risk)

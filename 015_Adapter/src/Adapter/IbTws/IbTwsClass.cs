@@ -286,33 +286,27 @@ namespace Adapter.IbTws
 		}
 		public override List<IOrders> GetOrders()
 		{
-			List<IOrders> ords = new List<IOrders>();
-			return ords;
+			return new List<IOrders>();
 		}
 		public override List<IOrders> GetOrders(string clientCode, string instrument)
 		{
-			List<IOrders> ords = new List<IOrders>();
-			return ords;
+			return new List<IOrders>();
 		}
 		public override IList<IStop> GetStops()
 		{
-			IList<IStop> stops = new List<IStop>();
-			return stops;
+			return new List<IStop>();
 		}
 		public override IList<IStop> GetStops(string clientCode, string account)
 		{
-			IList<IStop> stops = new List<IStop>();
-			return stops;
+			return new List<IStop>();
 		}
 		public List<AccountsPair> GetPairClienCodesAccount()
 		{
-			List<AccountsPair> acc = new List<AccountsPair>();
-			return acc;
+			return new List<AccountsPair>();
 		}
 		public IList<string> GetClienCodes()
 		{
-			IList<string> codesss = new List<string>();
-			return codesss;
+			return new List<string>();
 		}
 		public string GetAccount(string clientCode)
 		{

@@ -1188,8 +1188,7 @@ namespace Adapter.CryptoMarket.CryptoBinance
         {
             // Each pair is followed by "&", so a non-empty result always ends with "&", and an
             // empty dictionary gives an empty string.
-            var ppp = dic.Aggregate(string.Empty, (current, a) => current + (string.Empty + a.Key + "=" + a.Value + "&"));
-            return ppp;
+            return dic.Aggregate(string.Empty, (current, a) => current + (string.Empty + a.Key + "=" + a.Value + "&"));
         }
 
         /// <summary>The sign.</summary>

@@ -322,9 +322,7 @@ namespace Adapter.CryptoMarket.CryptoDerebit
         public string SendRequest(ApiMethod httpMethod, string endpoint, string pubKey, string secKey,
             NameValueCollection values = null)
         {
-            string result = null;
-            
-            return result;
+            return null;
         }
 
         private static Dictionary<string, dynamic> NvcToDictionary(NameValueCollection nvc,

@@ -846,8 +846,7 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
                 _dataHitBtc.GetActiveOrders();
             }
 
-            var orders = _dataHitBtc.CachedOrders;
-            return orders;
+            return _dataHitBtc.CachedOrders;
         }
 
         public override List<IOrders> GetOrders(string clientCode, string instrument)
@@ -855,8 +854,7 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
             // An empty cache returns null here, unlike the overload above. clientCode is ignored.
             if (_dataHitBtc.CachedOrders.Count == 0)
                 return null;
-            List<IOrders> orders = _dataHitBtc.CachedOrders.Where(x => x.Instrument == instrument).ToList(); ;
-            return orders;
+            return _dataHitBtc.CachedOrders.Where(x => x.Instrument == instrument).ToList();
         }
 
         public override IList<IStop> GetStops()
@@ -899,24 +897,21 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
             // UseProxy as read at construction.
             string symbol = TerminalSetting[3].EndPoint.ToString().Split(new [] {','})[0];
             var url = String.Format("{0}/api/2/public/orderbook/{1}", TerminalSetting[0].EndPoint, symbol);
-            var result = _dataHitBtc.SendHttpClient(url, "GET", _useProxy);
-            return result;
+            return _dataHitBtc.SendHttpClient(url, "GET", _useProxy);
         }
 
         public string GetSecurityTestProxy()
         {
             string symbol = TerminalSetting[3].EndPoint.ToString().Split(new[] { ',' })[0];
             var response = String.Format("{0}/api/2/public/symbol/{1}", TerminalSetting[0].EndPoint, symbol);
-            var result = _dataHitBtc.SendHttpClient(response, "GET", _useProxy);
-            return result;
+            return _dataHitBtc.SendHttpClient(response, "GET", _useProxy);
         }
 
         public string GetTickTestProxy()
         {
             string symbol = TerminalSetting[3].EndPoint.ToString().Split(new [] {','})[0];
             var ticker = String.Format("{0}/api/2/public/ticker/{1}", TerminalSetting[0].EndPoint, symbol);
-            var result = _dataHitBtc.SendHttpClient(ticker, "GET", _useProxy);
-            return result;
+            return _dataHitBtc.SendHttpClient(ticker, "GET", _useProxy);
         }
         #endregion
 

@@ -529,8 +529,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
 
         public WithdrawExmoModel Withdraw(CryptoWithdrawModel withdrawModel)
         {
-            WithdrawExmoModel result = new WithdrawExmoModel();
-            return result;
+            return new WithdrawExmoModel();
         }
         //метод refid - вывод ниформации по сделкам по ID
         public void GetWallet(CryptoWithdrawModel withdrawModel)

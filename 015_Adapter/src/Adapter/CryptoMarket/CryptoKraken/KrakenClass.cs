@@ -1062,9 +1062,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
         /// </summary>
         public override List<ITick> GetTableAllTradesOrTick()
         {
-            var listHistoryBarInfo = new List<ITick>();
-
-            return listHistoryBarInfo;
+            return new List<ITick>();
         }
 
         /// <summary>
@@ -1399,9 +1397,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
         /// </summary>
         public override List<string> GetTimeFramesSupplyData()
         {
-            var timeFrames = _kraken.GetTimeFrames(_useProxy);
-
-            return timeFrames;
+            return _kraken.GetTimeFrames(_useProxy);
         }
 
         /// <summary>

@@ -39,8 +39,7 @@ namespace Adapter.CryptoMarket.CryptoLivecoin
             //то есть нужно привести формат input к формату output
             // input: "BTC_USD"
             // output: "BTC/USD"
-            var symbol = pair.Replace("_", "/");
-            return symbol;
+            return pair.Replace("_", "/");
         }
 
         public override string ToPair(string symbol)
@@ -48,8 +47,7 @@ namespace Adapter.CryptoMarket.CryptoLivecoin
             //то есть нужно привести формат input к формату output
             // input: "BTC/USD"
             // output: "BTC_USD"
-            var pair = symbol.Replace("/", "_") ;
-            return pair;
+            return symbol.Replace("/", "_") ;
         }
         public List<ISecurity> GetTickers()
         {
@@ -363,8 +361,7 @@ namespace Adapter.CryptoMarket.CryptoLivecoin
                     return reader0.ReadToEnd();
             }
 
-            var stringResult = this.Connectivity.CryProxyCli.SetRequest(_publicApiUrl + part, "POST", query,"method","PostOrder", "", key, secret);
-            return stringResult;
+            return this.Connectivity.CryProxyCli.SetRequest(_publicApiUrl + part, "POST", query,"method","PostOrder", "", key, secret);
         }
 
         public void CancelUserOrder(TradesOpen trade, ParamOfTransactionModel param)
@@ -386,9 +383,7 @@ namespace Adapter.CryptoMarket.CryptoLivecoin
 
         public List<Orders> GetActiveOrders(string key, string secret, string symbol)
         {
-            List<Orders> myNewOrders = new List<Orders>();
-
-            return myNewOrders;
+            return new List<Orders>();
         }
 
 

@@ -864,8 +864,7 @@ namespace Adapter.CryptoMarket.CryptoOkex
 
             if (candles != null)
             {
-                Candles candlesM1 = CandleFactory.CreateNewCandles(timeFrame, candles, dateStart, dateEnd);
-                return candlesM1;
+                return CandleFactory.CreateNewCandles(timeFrame, candles, dateStart, dateEnd);
             }
             else
             {

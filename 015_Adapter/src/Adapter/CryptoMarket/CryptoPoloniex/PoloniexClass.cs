@@ -676,26 +676,22 @@ namespace Adapter.CryptoMarket.CryptoPoloniex
 
         public override List<IOrders> GetOrders()
         {
-            var orders = new List<IOrders>();
-            return orders;
+            return new List<IOrders>();
         }
 
         public override List<IOrders> GetOrders(string clientCode, string instrument)
         {
-            var orders = new List<IOrders>();
-            return orders;
+            return new List<IOrders>();
         }
 
         public override IList<IStop> GetStops()
         {
-            var stopOrders = new List<IStop>();
-            return stopOrders;
+            return new List<IStop>();
         }
 
         public override IList<IStop> GetStops(string clientCode, string account)
         {
-            var stopOrders = new List<IStop>();
-            return stopOrders;
+            return new List<IStop>();
         }
 
         public List<ISecurity> GetAllSecurity()

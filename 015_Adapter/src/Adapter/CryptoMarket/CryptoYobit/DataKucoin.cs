@@ -410,8 +410,7 @@ namespace Adapter.CryptoMarket.CryptoYobit
         /// <returns>Возвращаем список отмененных заявок</returns>
         public List<Orders> GetCancelOrders(string key, string secret, int limit)
         {
-            var cancel_orders = new List<Orders>();
-            return cancel_orders;
+            return new List<Orders>();
         }
 
         /// <summary>

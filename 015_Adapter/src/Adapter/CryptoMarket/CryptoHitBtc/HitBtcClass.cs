@@ -903,15 +903,15 @@ namespace Adapter.CryptoMarket.CryptoHitBtc
         public string GetSecurityTestProxy()
         {
             string symbol = TerminalSetting[3].EndPoint.ToString().Split(new[] { ',' })[0];
-            var response = String.Format("{0}/api/2/public/symbol/{1}", TerminalSetting[0].EndPoint, symbol);
-            return _dataHitBtc.SendHttpClient(response, "GET", _useProxy);
+            var url = String.Format("{0}/api/2/public/symbol/{1}", TerminalSetting[0].EndPoint, symbol);
+            return _dataHitBtc.SendHttpClient(url, "GET", _useProxy);
         }
 
         public string GetTickTestProxy()
         {
             string symbol = TerminalSetting[3].EndPoint.ToString().Split(new [] {','})[0];
-            var ticker = String.Format("{0}/api/2/public/ticker/{1}", TerminalSetting[0].EndPoint, symbol);
-            return _dataHitBtc.SendHttpClient(ticker, "GET", _useProxy);
+            var url = String.Format("{0}/api/2/public/ticker/{1}", TerminalSetting[0].EndPoint, symbol);
+            return _dataHitBtc.SendHttpClient(url, "GET", _useProxy);
         }
         #endregion
 

@@ -1,5 +1,5 @@
 // The control's .xaml is not part of the source: its fields are declared here and its tree is
-// built in code, element by element in the order of the connection ids that Connect (.8) takes.
+// built in code, element by element in the order of the connection ids that Connect takes.
 // Beside them stand the small accessors that the other pieces call.
 using System;
 using System.Windows;

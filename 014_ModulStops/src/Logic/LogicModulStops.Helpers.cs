@@ -25,7 +25,7 @@ namespace ModulStops.Logic
         /// <summary>
         /// Объем позиции при последней проверке выставления стопов
         /// </summary>
-        private double fXrMobiglo;
+        private double lastCheckedVolume;
 
         /// <summary>
         /// Объем позиции, по которому построены сделки уровней

@@ -50,7 +50,7 @@ namespace ModulStops.Logic
             }
 
             // объем позиции не изменился: выжидаем паузу перед новой проверкой
-            if (fXrMobiglo == positionVolume)
+            if (lastCheckedVolume == positionVolume)
             {
                 if (!IsPaused)
                 {
@@ -112,7 +112,7 @@ namespace ModulStops.Logic
             // seconds.
             IsEnabled = true;
             LogRobotMessage(this, StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(6256));
-            fXrMobiglo = positionVolume;
+            lastCheckedVolume = positionVolume;
             NextCheckTime = GetServerTime(GetService(this));
             IsPaused = true;
             return true;

@@ -7,7 +7,7 @@ namespace ModulStops.UserControls
     public partial class UcModulStopsStopOrders
     {
 
-        void ApplyOrderTypeLayout(string a)
+        void ApplyOrderTypeLayout(string orderType)
         {
             // Every tab and grid is disabled first, so only the blocks below can enable them. An
             // order type that matches no branch leaves all three disabled.
@@ -18,7 +18,7 @@ namespace ModulStops.UserControls
             GridTrallingProfit.IsEnabled = false;
             GridProfit.IsEnabled = false;
 
-            if (a == ConfigTermins.StopLimit)
+            if (orderType == ConfigTermins.StopLimit)
             {
                 TbiStopLimit.IsSelected = true;
                 TbiStopLimit.IsEnabled = true;
@@ -28,14 +28,14 @@ namespace ModulStops.UserControls
                 SetSpredControlsEnabled(!(ChbxSlSpredMarket.IsChecked == true));
             }
 
-            if (a == ConfigTermins.TakeProfitLimitOrder)
+            if (orderType == ConfigTermins.TakeProfitLimitOrder)
             {
                 TbiProfit.IsEnabled = true;
                 GridProfit.IsEnabled = true;
                 TbiProfit.IsSelected = true;
             }
 
-            if (a == ConfigTermins.LinkedOrder)
+            if (orderType == ConfigTermins.LinkedOrder)
             {
                 TbiStopLimit.IsEnabled = true;
                 GridStopLimit.IsEnabled = true;
@@ -50,7 +50,7 @@ namespace ModulStops.UserControls
                 SetSpredControlsEnabled(!(ChbxSlSpredMarket.IsChecked == true));
             }
 
-            if (a == ConfigTermins.TrallingProfit)
+            if (orderType == ConfigTermins.TrallingProfit)
             {
                 TbiTrallingProfit.IsEnabled = true;
                 GridTrallingProfit.IsEnabled = true;
@@ -60,7 +60,7 @@ namespace ModulStops.UserControls
                 ApplyTpTypeCalculation(!(ChbxTpIsActivationTpAtOnce.IsChecked == true));
             }
 
-            if (a == ConfigTermins.StopAndTrallinProfit)
+            if (orderType == ConfigTermins.StopAndTrallinProfit)
             {
                 TbiStopLimit.IsEnabled = true;
                 GridStopLimit.IsEnabled = true;
@@ -77,10 +77,10 @@ namespace ModulStops.UserControls
 
             // Visibility is set after enabling. For StopOrderNotUse no branch above matches, so
             // all three tabs are shown but stay disabled.
-            ApplyTabVisibility(a);
+            ApplyTabVisibility(orderType);
         }
 
-        void ApplyTabVisibility(string a)
+        void ApplyTabVisibility(string orderType)
         {
             // Every tab is collapsed first, so only the branches below decide which tabs are
             // shown.
@@ -88,44 +88,44 @@ namespace ModulStops.UserControls
             TbiProfit.Visibility = Visibility.Collapsed;
             TbiTrallingProfit.Visibility = Visibility.Collapsed;
 
-            if (a == ConfigTermins.StopOrderNotUse)
+            if (orderType == ConfigTermins.StopOrderNotUse)
             {
                 TbiStopLimit.Visibility = Visibility.Visible;
                 TbiProfit.Visibility = Visibility.Visible;
                 TbiTrallingProfit.Visibility = Visibility.Visible;
             }
 
-            if (a == ConfigTermins.LinkedOrder)
+            if (orderType == ConfigTermins.LinkedOrder)
             {
                 TbiStopLimit.Visibility = Visibility.Visible;
                 TbiProfit.Visibility = Visibility.Visible;
             }
 
-            if (a == ConfigTermins.TakeProfitLimitOrder)
+            if (orderType == ConfigTermins.TakeProfitLimitOrder)
             {
                 TbiProfit.Visibility = Visibility.Visible;
             }
 
-            if (a == ConfigTermins.StopLimit)
+            if (orderType == ConfigTermins.StopLimit)
             {
                 TbiStopLimit.Visibility = Visibility.Visible;
             }
 
-            if (a == ConfigTermins.TrallingProfit)
+            if (orderType == ConfigTermins.TrallingProfit)
             {
                 TbiTrallingProfit.Visibility = Visibility.Visible;
             }
 
-            if (a == ConfigTermins.StopAndTrallinProfit)
+            if (orderType == ConfigTermins.StopAndTrallinProfit)
             {
                 TbiStopLimit.Visibility = Visibility.Visible;
                 TbiTrallingProfit.Visibility = Visibility.Visible;
             }
         }
 
-        private void OnSlSpredTypeChanged(object a, SelectionChangedEventArgs o)
+        private void OnSlSpredTypeChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmb = a as ComboBox;
+            var cmb = sender as ComboBox;
             if (cmb == null)
             {
                 return;
@@ -135,9 +135,9 @@ namespace ModulStops.UserControls
             TxbxSlSpred.IsDouble = cmb.SelectedItem.ToString() != ConfigTermins.StopsTypePricePoint;
         }
 
-        private void OnSlBreakevenTypeChanged(object a, SelectionChangedEventArgs o)
+        private void OnSlBreakevenTypeChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmb = a as ComboBox;
+            var cmb = sender as ComboBox;
             if (cmb == null)
             {
                 return;
@@ -145,7 +145,7 @@ namespace ModulStops.UserControls
             TxbxSlBreakeven.IsDouble = cmb.SelectedItem.ToString() != ConfigTermins.StopsTypePricePoint;
         }
 
-        private void OnSlCalculationTypeChanged(object a, SelectionChangedEventArgs o)
+        private void OnSlCalculationTypeChanged(object sender, SelectionChangedEventArgs e)
         {
             // These defaults are applied before the sender check. If the sender is not a ComboBox,
             // only the price-type controls stay enabled.
@@ -158,7 +158,7 @@ namespace ModulStops.UserControls
             TxbxSlOtstupFromEnterMoney.IsEnabled = false;
             TxblSlOtstupFromEnterMoney.IsEnabled = false;
 
-            var cmb = a as ComboBox;
+            var cmb = sender as ComboBox;
             if (cmb == null)
             {
                 return;
@@ -199,9 +199,9 @@ namespace ModulStops.UserControls
             }
         }
 
-        private void OnSlOtstupTypeChanged(object a, SelectionChangedEventArgs o)
+        private void OnSlOtstupTypeChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmb = a as ComboBox;
+            var cmb = sender as ComboBox;
 
             if (cmb == null)
             {
@@ -213,9 +213,9 @@ namespace ModulStops.UserControls
             TxbxSlOtstup.IsDouble = cmb.SelectedItem.ToString() != ConfigTermins.StopsTypePricePoint;
         }
 
-        private void OnTpActivationTypeChanged(object a, SelectionChangedEventArgs o)
+        private void OnTpActivationTypeChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmb = a as ComboBox;
+            var cmb = sender as ComboBox;
             if (cmb == null)
             {
                 return;
@@ -223,9 +223,9 @@ namespace ModulStops.UserControls
             TxbxTpActivationPrice.IsDouble = cmb.SelectedItem.ToString() != ConfigTermins.StopsTypePricePoint;
         }
 
-        private void OnTpOffsetTypeChanged(object a, SelectionChangedEventArgs o)
+        private void OnTpOffsetTypeChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmb = a as ComboBox;
+            var cmb = sender as ComboBox;
             if (cmb == null)
             {
                 return;
@@ -233,9 +233,9 @@ namespace ModulStops.UserControls
             TxbxTpOtstupFromMinMaxType.IsDouble = cmb.SelectedItem.ToString() != ConfigTermins.StopsTypePricePoint;
         }
 
-        private void OnTpSpredTypeChanged(object a, SelectionChangedEventArgs o)
+        private void OnTpSpredTypeChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmb = a as ComboBox;
+            var cmb = sender as ComboBox;
 
             if (cmb == null)
             {
@@ -248,9 +248,9 @@ namespace ModulStops.UserControls
         /// Changing the real-stop or activation mode rebuilds the activation controls for the new
         /// selection.
         /// </summary>
-        private void OnRealStopAndActivationChanged(object a, SelectionChangedEventArgs o)
+        private void OnRealStopAndActivationChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cmb = a as ComboBox;
+            var cmb = sender as ComboBox;
             if (cmb != null)
             {
                 UpdateTpActivationControls(cmb.SelectedItem.ToString());

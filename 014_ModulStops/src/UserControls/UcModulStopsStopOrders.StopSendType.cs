@@ -63,20 +63,20 @@ namespace ModulStops.UserControls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnStopTypeSelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			System.Windows.Controls.ComboBox je = sender as System.Windows.Controls.ComboBox;
-			if (je == null || GetSelectedItem(je) == null)
+			System.Windows.Controls.ComboBox comboBox = sender as System.Windows.Controls.ComboBox;
+			if (comboBox == null || GetSelectedItem(comboBox) == null)
 			{
 				return;
 			}
 
-			SetManyLevelMode(AreStringsEqual(GetSelectedItem(je).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel));
-			ApplyStopSendType(GetSelectedItem(je).ToString());
+			SetManyLevelMode(AreStringsEqual(GetSelectedItem(comboBox).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel));
+			ApplyStopSendType(GetSelectedItem(comboBox).ToString());
 
 			SetItemsSource(CmbxSlTypePrice, ConfigTermins.StopsTypePriceStrartCalculationList);
 			SetItemsSource(CmbxTpTypePrice, ConfigTermins.StopsTypePriceStrartCalculationList);
 			SetItemsSource(CmbxLimitTypePriceStrartCalculation, ConfigTermins.StopsTypePriceStrartCalculationList);
 
-			if (AreStringsEqual(GetSelectedItem(je).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendStandart))
+			if (AreStringsEqual(GetSelectedItem(comboBox).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendStandart))
 			{
 				SetItemsSource(CmbxSlTypePrice, ConfigTermins.StopsTypePriceStrartCalculationList2);
 				SetItemsSource(CmbxTpTypePrice, ConfigTermins.StopsTypePriceStrartCalculationList2);
@@ -101,32 +101,32 @@ namespace ModulStops.UserControls
 				}
 			}
 
-			if (GetSelectedItem(je) == null)
+			if (GetSelectedItem(comboBox) == null)
 			{
 				return;
 			}
 
-			SetElementVisibility(TbiAdd, !ConvertToBool(ChbxIsRealStop.IsChecked) && AreStringsDifferent(GetSelectedItem(je).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed);
-			int aoJG5 = 0;
-			if (!ConvertToBool(ChbxIsRealStop.IsChecked) || !AreStringsDifferent(GetSelectedItem(je).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel))
+			SetElementVisibility(TbiAdd, !ConvertToBool(ChbxIsRealStop.IsChecked) && AreStringsDifferent(GetSelectedItem(comboBox).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed);
+			int handleStopEnabled = 0;
+			if (!ConvertToBool(ChbxIsRealStop.IsChecked) || !AreStringsDifferent(GetSelectedItem(comboBox).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel))
 			{
-				aoJG5 = 0;
+				handleStopEnabled = 0;
 			}
 			else
 			{
-				aoJG5 = 1;
+				handleStopEnabled = 1;
 			}
-			SetElementEnabled(ChbxHandleStop, (aoJG5) != 0);
-			int juMa7 = 0;
-			if (!ConvertToBool(ChbxIsRealStop.IsChecked) || !AreStringsDifferent(GetSelectedItem(je).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel))
+			SetElementEnabled(ChbxHandleStop, (handleStopEnabled) != 0);
+			int handleStopTextEnabled = 0;
+			if (!ConvertToBool(ChbxIsRealStop.IsChecked) || !AreStringsDifferent(GetSelectedItem(comboBox).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel))
 			{
-				juMa7 = 0;
+				handleStopTextEnabled = 0;
 			}
 			else
 			{
-				juMa7 = 1;
+				handleStopTextEnabled = 1;
 			}
-			SetElementEnabled(TxblHandleStop, (juMa7) != 0);
+			SetElementEnabled(TxblHandleStop, (handleStopTextEnabled) != 0);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ApplyStopSendType(string stopSendType)
@@ -182,8 +182,8 @@ namespace ModulStops.UserControls
 			{
 				return;
 			}
-			int a4lLUM = ToInt16Value(GetSelectedItem(t));
-			SetLevelsVisible(a4lLUM, AreStringsEqual(GetSelectedItem(CmbxTypeStopSend).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel));
+			int countLevel = ToInt16Value(GetSelectedItem(t));
+			SetLevelsVisible(countLevel, AreStringsEqual(GetSelectedItem(CmbxTypeStopSend).ToString(), ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void HandleNoOpSelection(object sender, SelectionChangedEventArgs e)
@@ -209,8 +209,8 @@ namespace ModulStops.UserControls
 				return;
 			}
 			this.contentLoaded = true;
-			System.Uri je = new System.Uri("/ModulStops;component/usercontrols/ucmodulstopsstoporders.xaml", System.UriKind.Relative);
-			LoadComponentFromUri(this, je);
+			System.Uri uri = new System.Uri("/ModulStops;component/usercontrols/ucmodulstopsstoporders.xaml", System.UriKind.Relative);
+			LoadComponentFromUri(this, uri);
 		}
 	}
 }

@@ -8,22 +8,22 @@ namespace ModulLevelCandle.View {
     public partial class AddNewRobot : System.Windows.Window, System.Windows.Markup.IComponentConnector {
         
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void ApplyRobotParams(DralaTec.Model.BaseRobotModel a) {
+        private void ApplyRobotParams(DralaTec.Model.BaseRobotModel robot) {
             // Stops are initialised before they are loaded for this terminal and client code.
             InitStop(StopsView);
-            LoadStop(StopsView, a);
-            LoadOrders(OrdersView, terminals, strategyItem, a, Adapter.Config.ConfigTermins.ModulNameLevelCandle);
-            LoadRisk(UcRisk, a, GetMainSettings(terminals));
-            LoadTimeTrade(UcTimeTrade, GetTimeTradeModel(a));
+            LoadStop(StopsView, robot);
+            LoadOrders(OrdersView, terminals, strategyItem, robot, Adapter.Config.ConfigTermins.ModulNameLevelCandle);
+            LoadRisk(UcRisk, robot, GetMainSettings(terminals));
+            LoadTimeTrade(UcTimeTrade, GetTimeTradeModel(robot));
             UpdatePositionSizeText();
             // A script is set on the model only when it has none, so an existing one is kept.
-            if (GetScriptRobot(a) == null)
+            if (GetScriptRobot(robot) == null)
             {
-                SetScriptRobot(a, RobotScript);
+                SetScriptRobot(robot, RobotScript);
             }
             // Both parameter panels load from the same model with the same arguments.
-            UcrobotParam.LoadRobotParam(a, null, false);
-            UcrobotParamPatternList.LoadRobotParam(a, null, false);
+            UcrobotParam.LoadRobotParam(robot, null, false);
+            UcrobotParamPatternList.LoadRobotParam(robot, null, false);
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -130,7 +130,7 @@ namespace ModulLevelCandle.View {
         }
         
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void OnConfirm(object a, System.Windows.RoutedEventArgs f) {
+        private void OnConfirm(object sender, System.Windows.RoutedEventArgs e) {
             WhiteForegroundTxbl();
             // DialogResult stays unset unless every save step below succeeds, so any exit through
             // the early return or the catch leaves the dialog open and not confirmed.

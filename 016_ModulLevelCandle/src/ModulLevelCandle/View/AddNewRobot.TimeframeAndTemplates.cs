@@ -214,11 +214,11 @@ namespace ModulLevelCandle.View
         {
             // The handlers are removed as new delegates to the same methods. Delegate equality
             // lets these removals undo the subscriptions made when the robot was set.
-            if (zmK0fuflye != null)
+            if (templateRobot != null)
             {
-                zmK0fuflye.OrderOpenCloseType.Templates.OnExportTemplate -= new TemplateModel.ExportTemplate(ExportRobotFields);
-                zmK0fuflye.OrderOpenCloseType.Templates.OnImportTemplate -= new TemplateModel.ImportTemplate(OnImportTemplate);
-                zmK0fuflye.OrderOpenCloseType.Templates.OnApplayTemplate -= new TemplateModel.ApplayTemplate(ApplyRobotTemplate);
+                templateRobot.OrderOpenCloseType.Templates.OnExportTemplate -= new TemplateModel.ExportTemplate(ExportRobotFields);
+                templateRobot.OrderOpenCloseType.Templates.OnImportTemplate -= new TemplateModel.ImportTemplate(OnImportTemplate);
+                templateRobot.OrderOpenCloseType.Templates.OnApplayTemplate -= new TemplateModel.ApplayTemplate(ApplyRobotTemplate);
             }
         }
 
@@ -229,7 +229,7 @@ namespace ModulLevelCandle.View
         {
             // The robot is stored so that the same instance can be unsubscribed later. Calling
             // this twice without unsubscribing in between would attach the handlers twice.
-            zmK0fuflye = robot;
+            templateRobot = robot;
             robot.OrderOpenCloseType.Templates.OnExportTemplate += new TemplateModel.ExportTemplate(ExportRobotFields);
             robot.OrderOpenCloseType.Templates.OnImportTemplate += new TemplateModel.ImportTemplate(OnImportTemplate);
             robot.OrderOpenCloseType.Templates.OnApplayTemplate += new TemplateModel.ApplayTemplate(ApplyRobotTemplate);

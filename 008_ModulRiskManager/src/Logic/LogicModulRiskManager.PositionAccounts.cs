@@ -34,22 +34,22 @@ namespace ModulRiskManager.Logic
                 if (!_startCalcPos)
                     return null;
                 pos = o;
-                double pfb;
+                double signedQty;
                 if (deal.Operation == ConfigTermins.Buy)
-                    pfb = deal.Quantity;
+                    signedQty = deal.Quantity;
                 else
-                    pfb = -deal.Quantity;
+                    signedQty = -deal.Quantity;
                 // For the deal's own account with a nonzero EnterPos, the stored EnterPos replaces the deal
                 // quantity, signed by direction. For example, a sell with EnterPos 5 adds -5 whatever
                 // the deal's Qty.
                 if (deal.Account == o.FinInfo.Account && Math.Abs(pos.EnterPos) > 1e-8)
                 {
                     if (deal.Operation == ConfigTermins.Buy)
-                        pfb = pos.EnterPos;
+                        signedQty = pos.EnterPos;
                     else
-                        pfb = -pos.EnterPos;
+                        signedQty = -pos.EnterPos;
                 }
-                pos.CurPos += pfb;
+                pos.CurPos += signedQty;
                 notFound = false;
             }
 

@@ -72,20 +72,20 @@ namespace ModulRiskManager.Logic
                 if (deal.Account == positionsAccount.FinInfo.Account
                     && Math.Abs(positionsAccount.EnterPos) > CfgBelbeNor.MyEpsilon)
                 {
-                    var d1 = new DealModel();
-                    d1.DateTrade = _deals[index].DateTrade;
-                    d1.Order = _deals[index].Order;
-                    d1.Account = _deals[index].Account;
-                    d1.ClassCode = _deals[index].ClassCode;
-                    d1.Symbol = _deals[index].Symbol;
-                    d1.Operation = _deals[index].Operation;
-                    d1.NumberTrade = _deals[index].NumberTrade;
-                    d1.Price = _deals[index].Price;
-                    d1.Quantity = positionsAccount.EnterPos;
-                    d1.Comment = _deals[index].Comment;
-                    d1.ClientCode = _deals[index].ClientCode;
-                    d1.Volume = _deals[index].Price * positionsAccount.EnterPos;
-                    deal = d1;
+                    var dealCopy = new DealModel();
+                    dealCopy.DateTrade = _deals[index].DateTrade;
+                    dealCopy.Order = _deals[index].Order;
+                    dealCopy.Account = _deals[index].Account;
+                    dealCopy.ClassCode = _deals[index].ClassCode;
+                    dealCopy.Symbol = _deals[index].Symbol;
+                    dealCopy.Operation = _deals[index].Operation;
+                    dealCopy.NumberTrade = _deals[index].NumberTrade;
+                    dealCopy.Price = _deals[index].Price;
+                    dealCopy.Quantity = positionsAccount.EnterPos;
+                    dealCopy.Comment = _deals[index].Comment;
+                    dealCopy.ClientCode = _deals[index].ClientCode;
+                    dealCopy.Volume = _deals[index].Price * positionsAccount.EnterPos;
+                    deal = dealCopy;
                 }
 
                 CheckDeal(deal);

@@ -68,11 +68,11 @@ namespace ModulRiskManager.Logic
         /// </summary>
         private void SyhcPos()
         {
-            // d1 equals d2 when the time has not moved past the last counted second, so repeated
-            // calls within the same tick do not advance the counter.
-            var d1 = _dateTimeSynch.AddSeconds(_countCheck).TimeOfDay;
-            var d2 = Service.ServerTime.TimeOfDay;
-            if (d1 == d2)
+            // countedTime equals serverTime when the time has not moved past the last counted second, so
+            // repeated calls within the same tick do not advance the counter.
+            var countedTime = _dateTimeSynch.AddSeconds(_countCheck).TimeOfDay;
+            var serverTime = Service.ServerTime.TimeOfDay;
+            if (countedTime == serverTime)
                 return;
             if (_isChekSynch)
                 return;
@@ -94,15 +94,15 @@ namespace ModulRiskManager.Logic
             var isEquals = true;
             foreach (var posAcc in _lastSynchPos)
             {
-                foreach (var posAcc2 in _positionsAccounts)
+                foreach (var currentPosAcc in _positionsAccounts)
                 {
-                    if (!posAcc.Symbol.Equals(posAcc2.Symbol))
+                    if (!posAcc.Symbol.Equals(currentPosAcc.Symbol))
                         continue;
-                    if (!posAcc.Security.Equals(posAcc2.Security))
+                    if (!posAcc.Security.Equals(currentPosAcc.Security))
                         continue;
                     // Balances are compared with a tolerance, since they are doubles built from
                     // rounded deal quantities.
-                    if (Math.Abs(posAcc.CurPos - posAcc2.CurPos) > CfgBelbeNor.MyEpsilon)
+                    if (Math.Abs(posAcc.CurPos - currentPosAcc.CurPos) > CfgBelbeNor.MyEpsilon)
                     {
                         isEquals = false;
                     }

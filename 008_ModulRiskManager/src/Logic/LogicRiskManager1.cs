@@ -115,11 +115,11 @@ namespace ModulRiskManager.Logic
 
             if (riskItem.Action == BelbeNor.Config.CfgBelbeNor.RiskTypeActionStopEndTimeRisk)
             {
-                var vp2 = riskItem.TimeEdnRisk;
+                var timeEndRisk = riskItem.TimeEdnRisk;
                 // Only the time of day of TimeEdnRisk is used, combined with today's date; an end
                 // time earlier than now gives a block that has already expired.
                 timeEnd = new DateTime(service.ServerTime.Year, service.ServerTime.Month, service.ServerTime.Day,
-                    vp2.Hour, vp2.Minute, vp2.Second);
+                    timeEndRisk.Hour, timeEndRisk.Minute, timeEndRisk.Second);
             }
 
             if (riskItem.Action == BelbeNor.Config.CfgBelbeNor.RiskTypeActionPausaSeconds)

@@ -175,16 +175,16 @@ namespace ModulRiskManager.UserControls
 
         private void BtnAdd_OnClick(object sender, RoutedEventArgs e)
         {
-            var oly = new RiskModel();
+            var newRisk = new RiskModel();
 
-            var add = new AddRiskModel(oly, _allTerminals);
+            var add = new AddRiskModel(newRisk, _allTerminals);
             add.ShowDialog();
 
             var dialog = add.DialogResult;
 
             // The new condition is kept only when the dialog returned true; closing or cancelling
             // discards it.
-            if (dialog == true) _list.Add(oly);
+            if (dialog == true) _list.Add(newRisk);
         }
 
         private void BtnDelete_OnClick(object sender, RoutedEventArgs e)

@@ -73,13 +73,13 @@ namespace ModulRiskManager.UserControls
 		/// </summary>
 		public void LoadParam(BaseRobotModel robot)
 		{
-			List<int> listInt = new List<int>();
-			List<string> listString = new List<string>();
-			List<int> listInt2 = new List<int>();
-			List<double> list = new List<double>();
-			List<int> list2 = new List<int>();
-			List<bool> list3 = new List<bool>();
-			var listBools = new List<bool>();
+			List<int> numbers = new List<int>();
+			List<string> actions = new List<string>();
+			List<int> pauses = new List<int>();
+			List<double> decreaseLimits = new List<double>();
+			List<int> decreasePeriods = new List<int>();
+			List<bool> closePositions = new List<bool>();
+			var isRunList = new List<bool>();
 
 			// A parameter name that is absent leaves its list empty, which then fails the indexing
 			// below unless no rows are loaded.
@@ -87,32 +87,32 @@ namespace ModulRiskManager.UserControls
 			{
 				if (parameter.NameParam == "ЧислоНарушений")
 				{
-					listInt = parameter.ListInt;
+					numbers = parameter.ListInt;
 				}
 
 				if (parameter.NameParam == "ДействиеПриНарушении")
 				{
-					listString = parameter.ListString;
+					actions = parameter.ListString;
 				}
 
 				if (parameter.NameParam == "ПаузаДействия")
 				{
-					listInt2 = parameter.ListInt;
+					pauses = parameter.ListInt;
 				}
 
 				if (parameter.NameParam == "СнижениеЛимита")
 				{
-					list = parameter.ListDouble;
+					decreaseLimits = parameter.ListDouble;
 				}
 
 				if (parameter.NameParam == "СнижениеЛимитаПериод")
 				{
-					list2 = parameter.ListInt;
+					decreasePeriods = parameter.ListInt;
 				}
 
 				if ( parameter.NameParam == "ЗакрыватьПозиции")
 				{
-					list3 = parameter.ListBool;
+					closePositions = parameter.ListBool;
 				}
 
 				if (parameter.NameParam == "ТекущаяЧислоНарушений")
@@ -121,7 +121,7 @@ namespace ModulRiskManager.UserControls
 				}
 				if (parameter.NameParam == "ЗапускРискМенеджера")
 				{
-					listBools = parameter.ListBool;
+					isRunList = parameter.ListBool;
 				}
 			}
 
@@ -129,16 +129,16 @@ namespace ModulRiskManager.UserControls
 			// The row count comes from the "ЗапускРискМенеджера" list, so every other list must
 			// hold at least as many items, or the indexing below throws
 			// ArgumentOutOfRangeException.
-			for (int i = 0; i < listBools.Count; i++)
+			for (int i = 0; i < isRunList.Count; i++)
 			{
 				var violation = new RmViolationModel();
-				violation.NumberViolation = listInt[i];
-				violation.ActionVioaltion = listString[i];
-				violation.Pausa = listInt2[i];
-				violation.DecreaseLimit = list[i];
-				violation.PeriodDecreaseLimit = list2[i];
-				violation.ClosePos = list3[i];
-				violation.IsRun = listBools[i];
+				violation.NumberViolation = numbers[i];
+				violation.ActionVioaltion = actions[i];
+				violation.Pausa = pauses[i];
+				violation.DecreaseLimit = decreaseLimits[i];
+				violation.PeriodDecreaseLimit = decreasePeriods[i];
+				violation.ClosePos = closePositions[i];
+				violation.IsRun = isRunList[i];
 				_rmViolationsModelList.Add(violation);
 			}
 		}
@@ -149,49 +149,49 @@ namespace ModulRiskManager.UserControls
 		/// </summary>
 		public void SaveParam(BaseRobotModel robot)
 		{
-			List<int> listInt = new List<int>();
-			List<int> listInt2 = new List<int>();
-			List<int> listInt3 = new List<int>();
-			List<string> listString = new List<string>();
-			List<double> listDouble = new List<double>();
-			List<bool> bool1 = new List<bool>();
-			List<bool> bool2 = new List<bool>();
+			List<int> numbers = new List<int>();
+			List<int> pauses = new List<int>();
+			List<int> decreasePeriods = new List<int>();
+			List<string> actions = new List<string>();
+			List<double> decreaseLimits = new List<double>();
+			List<bool> closePositions = new List<bool>();
+			List<bool> isRunList = new List<bool>();
 
 			foreach (var violation in _rmViolationsModelList)
 			{
-				listInt.Add(violation.NumberViolation);
-				listString.Add(violation.ActionVioaltion);
-				listInt2.Add(violation.Pausa);
-				listDouble.Add(violation.DecreaseLimit);
-				listInt3.Add(violation.PeriodDecreaseLimit);
-				bool1.Add(violation.ClosePos);
-				bool2.Add(violation.IsRun);
+				numbers.Add(violation.NumberViolation);
+				actions.Add(violation.ActionVioaltion);
+				pauses.Add(violation.Pausa);
+				decreaseLimits.Add(violation.DecreaseLimit);
+				decreasePeriods.Add(violation.PeriodDecreaseLimit);
+				closePositions.Add(violation.ClosePos);
+				isRunList.Add(violation.IsRun);
 			}
 			foreach (var parameter in robot.ParamOptimizationsRobot)
 			{
 				if (parameter.NameParam == "ЧислоНарушений")
 				{
-					parameter.ListInt = listInt;
+					parameter.ListInt = numbers;
 				}
 				if (parameter.NameParam == "ДействиеПриНарушении")
 				{
-					parameter.ListString = listString;
+					parameter.ListString = actions;
 				}
 				if (parameter.NameParam == "ПаузаДействия")
 				{
-					parameter.ListInt = listInt2;
+					parameter.ListInt = pauses;
 				}
 				if (parameter.NameParam == "СнижениеЛимита")
 				{
-					parameter.ListDouble = listDouble;
+					parameter.ListDouble = decreaseLimits;
 				}
 				if (parameter.NameParam == "СнижениеЛимитаПериод")
 				{
-					parameter.ListInt = listInt3;
+					parameter.ListInt = decreasePeriods;
 				}
 				if (parameter.NameParam == "ЗакрыватьПозиции")
 				{
-					parameter.ListBool = bool1;
+					parameter.ListBool = closePositions;
 				}
 				if (parameter.NameParam == "ТекущаяЧислоНарушений")
 				{
@@ -203,7 +203,7 @@ namespace ModulRiskManager.UserControls
 				}
 				if (parameter.NameParam == "ЗапускРискМенеджера")
 				{
-					parameter.ListBool = bool2;
+					parameter.ListBool = isRunList;
 				}
 			}
 		}

@@ -96,9 +96,9 @@ namespace ModulRiskManager
                 AddRobotItemToModulsRobotList();
                 if (((MainWindow)_main).GetWindow().Contains(CfgModulRm.MenuRiskManager))
                 {
-                    ((MainWindow)_main).AddDockPanelModuls(new RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave, ((DataRobots)((MainWindow)_main).DataRobotsRobotSolution).Logic, ((MainWindow)_main).dispatcher, (History)_history));
+                    ((MainWindow)_main).AddDockPanelModuls(new RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave, ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history));
                 }
-                CfgModulRm.MainSetting = ((AllTerminals)((MainWindow)_main).AllTerminal).MainSettings;
+                CfgModulRm.MainSetting = ((MainWindow)_main).AllTerminal.MainSettings;
                 // The handler is attached on every Execute call. It returns an assembly that is
                 // already loaded in the domain only when its full name matches exactly. Otherwise
                 // it returns null, so the resolve fails.
@@ -106,7 +106,7 @@ namespace ModulRiskManager
             }
             catch
             {
-                MessageBox.Show((string)"Рисковый менеджер: " + _title);
+                MessageBox.Show("Рисковый менеджер: " + _title);
             }
         }
 
@@ -141,7 +141,7 @@ namespace ModulRiskManager
             if (((MainWindow)_main).CheckOpenDocumentBool(CfgModulRm.MenuRiskManager))
             {
                 SetParamRobot((RobotsItem)robotItem);
-                ((MainWindow)_main).AddDockPanelModuls(new RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave, ((DataRobots)((MainWindow)_main).DataRobotsRobotSolution).Logic, ((MainWindow)_main).dispatcher, (History)_history));
+                ((MainWindow)_main).AddDockPanelModuls(new RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave, ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history));
             }
             // Marks the click as handled so it does not bubble up to parent menu items.
             e.Handled = true;
@@ -164,7 +164,7 @@ namespace ModulRiskManager
             ((RobotsItem)robotItem).BaseRobotModelList = ((History)_history).LoadBaseRobotModel(PathSave, "\\" + ((StrategyParams)strategyParams).NameRobot + "\\StratObrab\\");
             foreach (var obj in ((RobotsItem)robotItem).BaseRobotModelList)
             {
-                ((DataRobots)((MainWindow)_main).DataRobotsRobotSolution).Logic.AddEvenForModuls(obj, ((RobotsItem)robotItem).Stratetgy, new LogicModulRiskManager());
+                ((MainWindow)_main).DataRobotsRobotSolution.Logic.AddEvenForModuls(obj, ((RobotsItem)robotItem).Stratetgy, new LogicModulRiskManager());
             }
         }
 
@@ -174,18 +174,18 @@ namespace ModulRiskManager
         /// </summary>
         public void Save()
         {
-            foreach (var robot in ((DataRobots)((MainWindow)_main).DataRobotsRobotSolution).ModulsItemList)
+            foreach (var robot in ((MainWindow)_main).DataRobotsRobotSolution.ModulsItemList)
             {
                 // Only items whose strategy name matches this module's robot name are saved, and
                 // each is saved under its own strategy folder.
-                if (((RobotsItem)robot).Stratetgy.NameStratetgy == ((StrategyParams)strategyParams).NameRobot)
+                if (robot.Stratetgy.NameStratetgy == ((StrategyParams)strategyParams).NameRobot)
                 {
                     RobotsItem robotItem = new RobotsItem(); 
                     // The saved list is a deep clone, so removing deals below never touches the
                     // models that are live in the module list. If the clone is not an
                     // ObservableCollection<BaseRobotModel>, the cast gives null and this robot is
                     // skipped.
-                    robotItem.BaseRobotModelList = Adapter.Config.ConfigTermins.DeepClone(((RobotsItem)robot).BaseRobotModelList) as ObservableCollection<BaseRobotModel>;
+                    robotItem.BaseRobotModelList = Adapter.Config.ConfigTermins.DeepClone(robot.BaseRobotModelList) as ObservableCollection<BaseRobotModel>;
                     if (robotItem.BaseRobotModelList == null)
                         continue;
                     foreach (var item in robotItem.BaseRobotModelList)
@@ -201,7 +201,7 @@ namespace ModulRiskManager
                             tradesOpenCount--;
                         }
                     }
-                    ((History)_history).SaveBaseRobotModel(robotItem.BaseRobotModelList, PathSave, "\\" + ((RobotsItem)robot).Stratetgy.NameStratetgy + "\\StratObrab\\");
+                    ((History)_history).SaveBaseRobotModel(robotItem.BaseRobotModelList, PathSave, "\\" + robot.Stratetgy.NameStratetgy + "\\StratObrab\\");
                 }
             }
         }

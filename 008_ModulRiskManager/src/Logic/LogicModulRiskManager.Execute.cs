@@ -281,8 +281,8 @@ namespace ModulRiskManager.Logic
                 // The limits, the trade list and the risk logic are re-initialised only after
                 // every position has been rebuilt, so they see the balancing deals.
                 CreateLimitInstrRm();
-                ((BaseRobotModel)RobotModel).TradeList.Clear();
-                ((BaseRobotModel)RobotModel).Raise_AddTradesOpen(((BaseRobotModel)RobotModel).TradeList);
+                RobotModel.TradeList.Clear();
+                RobotModel.Raise_AddTradesOpen(RobotModel.TradeList);
                 _logicRiskManager.CheckDate(RobotModel, Service, this);
                 // This lets the one-time statistics pass below run again after each rebuild.
                 _clearStatistic = false;
@@ -293,7 +293,7 @@ namespace ModulRiskManager.Logic
                     RobotModel.Statistic.StartTime = Service.ServerTime;
                 }
 
-                var riskRobot = (RiskRobotModel)RobotModel.RiskRobot;
+                var riskRobot = RobotModel.RiskRobot;
                 for (int i = 0; i < riskRobot.Conditions.Count; i++)
                 {
                     // Every condition interval is cleared for recalculation against the rebuilt
@@ -328,8 +328,8 @@ namespace ModulRiskManager.Logic
             if (!_isFirstCalc)
             {
                 _logicRiskManager.CheckProfitLoss(RobotModel, this, -1);
-                KillOrderAndClosePos((BaseRobotModel)RobotModel, this, _stopOrders, _orders);
-                ClosePosition((BaseRobotModel)RobotModel, this, _positionsAccounts);
+                KillOrderAndClosePos(RobotModel, this, _stopOrders, _orders);
+                ClosePosition(RobotModel, this, _positionsAccounts);
                 CheckTimeWork();
                 CheckLimit();
 
@@ -354,7 +354,7 @@ namespace ModulRiskManager.Logic
                 // trade-permission text.
                 if (string.IsNullOrEmpty(riskMessage))
                 {
-                    if (TradeIsAllow((BaseRobotModel)RobotModel))
+                    if (TradeIsAllow(RobotModel))
                     {
                         Status.ValueString = "";
                         ChangeParamOptimization(Status);

@@ -247,7 +247,7 @@ namespace ModulRiskManager.Logic
             // would fail with a null dereference here.
             if (risk.TypePointChange == BelbeNor.Config.CfgBelbeNor.RiskTypePointChangePercnet)
             {
-                var profitLossDay = brm.StatisticDay as StatisticDayModel;
+                var profitLossDay = brm.StatisticDay;
                 reduction = profitLossDay.RealCurProfitLossDayPercentFromEnterMoney;
             }
 
@@ -287,7 +287,7 @@ namespace ModulRiskManager.Logic
 
             if (risk.TypePointChange == BelbeNor.Config.CfgBelbeNor.RiskTypePointChangePercnet)
             {
-                var profitLossDay = brm.StatisticDay as StatisticDayModel;
+                var profitLossDay = brm.StatisticDay;
                 real = profitLossDay.RealCurProfitLossDayPercentFromEnterMoney;
             }
 
@@ -324,7 +324,7 @@ namespace ModulRiskManager.Logic
 
             if (risk.TypePointChange == BelbeNor.Config.CfgBelbeNor.RiskTypePointChangePercnet)
             {
-                var profitLossDay = brm.StatisticDay as StatisticDayModel;
+                var profitLossDay = brm.StatisticDay;
                 reduction = profitLossDay.RealCurProfitLossDayPercentFromEnterMoney;
             }
 
@@ -375,7 +375,7 @@ namespace ModulRiskManager.Logic
 
             if (risk.TypePointChange == BelbeNor.Config.CfgBelbeNor.RiskTypePointChangePercnet)
             {
-                var profitLossDay = brm.StatisticDay as StatisticDayModel;
+                var profitLossDay = brm.StatisticDay;
                 reduction = profitLossDay.RealCurProfitLossDayPercentFromEnterMoney;
             }
 

@@ -124,7 +124,7 @@ namespace ModulRiskManager.UserControls
         {
             if (DtgdRisk.SelectedItems.Count > 0)
             {
-                var dialog = new DialogOkCancel((string)LocalizationStrings.NameRiskDeleteRisk, (string)LocalizationStrings.StrQuestion);
+                var dialog = new DialogOkCancel(LocalizationStrings.NameRiskDeleteRisk, LocalizationStrings.StrQuestion);
                 // Deletes from the last selected index down, because removing an item from _list
                 // also drops it from SelectedItems.
                 if (dialog.Result == MessageBoxResult.OK)
@@ -150,7 +150,7 @@ namespace ModulRiskManager.UserControls
         {
             if (DtgdRisk.SelectedItems.Count > 0)
             {
-                var dialog = new DialogOkCancel((string)LocalizationStrings.NameRiskDeleteRisk, (string)LocalizationStrings.StrQuestion);
+                var dialog = new DialogOkCancel(LocalizationStrings.NameRiskDeleteRisk, LocalizationStrings.StrQuestion);
                 if (dialog.Result == MessageBoxResult.OK)
                     for (var i = DtgdRisk.SelectedItems.Count - 1; i >= 0; i--)
                         _list.Remove(DtgdRisk.SelectedItems[i] as RiskModel);

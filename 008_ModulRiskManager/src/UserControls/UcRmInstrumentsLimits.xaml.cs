@@ -197,7 +197,7 @@ using ModulRiskManager.View;
 
             foreach (var param in _limitModels)
             {
-                lstDicStr.Add((string)param.Symbol);
+                lstDicStr.Add(param.Symbol);
                 listIntLong.Add(param.LimitLong);
                 listIntShort.Add(param.LimitShort);
             }

@@ -38,7 +38,7 @@ namespace ModulRiskManager.View
             StratetgyItem stratetgyItem, DralaTec.Script reservScript)
         {
             InitializeComponent();
-            Owner = (Window)(absAbsTerminal.MainSettings.Owner);
+            Owner = absAbsTerminal.MainSettings.Owner;
             _stratetgyItem = stratetgyItem;
             _absTerminal = absAbsTerminal;
             _robot = robot;
@@ -107,7 +107,7 @@ namespace ModulRiskManager.View
                 // Each window lasts 15 seconds, for example 13:59:45 to 14:00:00. All are added
                 // disabled (IsUse = false), with every weekday on. Only the time of day matters,
                 // because the date is year 1.
-                var timesOpen = ((DralaTec.Model.ModelsForRobots.TimeTradeModel)robot.TimeTradeModel).TimeOpenPozModelslist;
+                var timesOpen = robot.TimeTradeModel.TimeOpenPozModelslist;
                 var workingDay = new DralaTec.Model.ModelsForRobots.TimeOpenPozModel();
                 workingDay.IsUse = false;
                 workingDay.IsClosePoz = true;
@@ -123,7 +123,7 @@ namespace ModulRiskManager.View
                 workingDay.IsTorgWednesday = true;
                 timesOpen.Add(workingDay);
 
-                timesOpen = ((DralaTec.Model.ModelsForRobots.TimeTradeModel)robot.TimeTradeModel).TimeOpenPozModelslist;
+                timesOpen = robot.TimeTradeModel.TimeOpenPozModelslist;
                 workingDay = new DralaTec.Model.ModelsForRobots.TimeOpenPozModel();
                 workingDay.IsUse = false;
                 workingDay.IsClosePoz = true;
@@ -139,7 +139,7 @@ namespace ModulRiskManager.View
                 workingDay.IsTorgWednesday = true;
                 timesOpen.Add(workingDay);
 
-                timesOpen = ((DralaTec.Model.ModelsForRobots.TimeTradeModel)robot.TimeTradeModel).TimeOpenPozModelslist;
+                timesOpen = robot.TimeTradeModel.TimeOpenPozModelslist;
                 workingDay = new DralaTec.Model.ModelsForRobots.TimeOpenPozModel();
                 workingDay.IsUse = false;
                 workingDay.IsClosePoz = true;
@@ -157,9 +157,9 @@ namespace ModulRiskManager.View
 
                 // SetTradeDays runs on every entry in the list, including entries that were there
                 // before the three defaults were added.
-                for (var i = 0; i < ((DralaTec.Model.ModelsForRobots.TimeTradeModel)robot.TimeTradeModel).TimeOpenPozModelslist.Count; i++)
+                for (var i = 0; i < robot.TimeTradeModel.TimeOpenPozModelslist.Count; i++)
                 {
-                    ((DralaTec.Model.ModelsForRobots.TimeTradeModel)robot.TimeTradeModel).TimeOpenPozModelslist[i].SetTradeDays();
+                    robot.TimeTradeModel.TimeOpenPozModelslist[i].SetTradeDays();
                 }
             }
             else

@@ -98,7 +98,7 @@ namespace ModulStops
                 if (((MainWindow)_main).GetWindow().Contains(Title))
                 {
                     _newTable = new RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave,
-                        (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history);
+                        ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history);
 
                     ((MainWindow)_main).AddDockPanelModuls(_newTable);
                 }
@@ -158,7 +158,7 @@ namespace ModulStops
 
                 RobotWindow _newTable;
                 _newTable = new RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave,
-    (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history);
+    ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history);
 
                 ((MainWindow)_main).AddDockPanelModuls(_newTable);
             }
@@ -195,7 +195,7 @@ namespace ModulStops
             // shared between models.
             foreach (var baseRobotModel in ((RobotsItem)robotItem).BaseRobotModelList)
             {
-                ((LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic).AddEvenForModuls(baseRobotModel,
+                ((MainWindow)_main).DataRobotsRobotSolution.Logic.AddEvenForModuls(baseRobotModel,
                     ((RobotsItem)robotItem).Stratetgy, new LogicModulStops());
             }
             #endregion

@@ -608,8 +608,8 @@ namespace ModulStops.Logic
             if (inn.Bar > 0)
             {
                 if (typePosition
-                    ? ((ICandlesSeries)_finInfo.Candles).HighSeries[inn.Bar] >= GetValuePointOrPercent(price, stops.SlBreakeven, stops.SlBreakevenType, _finInfo)
-                    : ((ICandlesSeries)_finInfo.Candles).LowSeries[inn.Bar] <= GetValuePointOrPercent(price, -stops.SlBreakeven, stops.SlBreakevenType, _finInfo))
+                    ? _finInfo.Candles.HighSeries[inn.Bar] >= GetValuePointOrPercent(price, stops.SlBreakeven, stops.SlBreakevenType, _finInfo)
+                    : _finInfo.Candles.LowSeries[inn.Bar] <= GetValuePointOrPercent(price, -stops.SlBreakeven, stops.SlBreakevenType, _finInfo))
                     stop.IsBreakevenActive = true;
             }
         }
@@ -800,8 +800,8 @@ namespace ModulStops.Logic
                 if (_inn.Bar > 0)
                 {
                     if (typePosition
-                        ? ((ICandlesSeries)_finInfo.Candles).HighSeries[_inn.Bar] >= tralling.PriceActivation
-                        : ((ICandlesSeries)_finInfo.Candles).LowSeries[_inn.Bar] <= tralling.PriceActivation)
+                        ? _finInfo.Candles.HighSeries[_inn.Bar] >= tralling.PriceActivation
+                        : _finInfo.Candles.LowSeries[_inn.Bar] <= tralling.PriceActivation)
                         tralling.IsAcitve = true;
                 }
 
@@ -826,11 +826,11 @@ namespace ModulStops.Logic
                 {
                     if (typePosition)
                     {
-                        if (((ICandlesSeries)_finInfo.Candles).HighSeries[_inn.Bar] > tralling.PriceMinMax)
-                            tralling.PriceMinMax = ((ICandlesSeries)_finInfo.Candles).HighSeries[_inn.Bar];
+                        if (_finInfo.Candles.HighSeries[_inn.Bar] > tralling.PriceMinMax)
+                            tralling.PriceMinMax = _finInfo.Candles.HighSeries[_inn.Bar];
                     }
-                    else if (((ICandlesSeries)_finInfo.Candles).LowSeries[_inn.Bar] < tralling.PriceMinMax)
-                        tralling.PriceMinMax = ((ICandlesSeries)_finInfo.Candles).LowSeries[_inn.Bar];
+                    else if (_finInfo.Candles.LowSeries[_inn.Bar] < tralling.PriceMinMax)
+                        tralling.PriceMinMax = _finInfo.Candles.LowSeries[_inn.Bar];
                 }
             }
 

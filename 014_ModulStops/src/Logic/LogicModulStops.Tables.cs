@@ -132,7 +132,7 @@ using System.Runtime.CompilerServices;
                 SetAdapterOrderTime(order, GetOrderDate(GetOpenTradeModel(trade)));
                 // Inserting at index 0 puts the synthetic order ahead of the orders collected from
                 // the shared table.
-                MyTableOrders.Insert(0, (BelbeNor.Table.IOrders)order);
+                MyTableOrders.Insert(0, order);
 
                 // The trade's deals are walked from last to first and appended in that order. Each
                 // deal takes its operation and order number from the trade's opening order, which
@@ -152,7 +152,7 @@ using System.Runtime.CompilerServices;
                     SetAdapterDealPrice(deal, GetOpenClosePriceDeal(trade.Deals[ap]));
                     SetAdapterDealQuantity(deal, GetDealOpenCloseQuantity(trade.Deals[ap]));
                     SetAdapterDealVolume(deal, GetDealOpenCloseVolume(trade.Deals[ap]));
-                    MyTableDeals.Add((BelbeNor.Table.IDeals)deal);
+                    MyTableDeals.Add(deal);
                 }
             }
         }

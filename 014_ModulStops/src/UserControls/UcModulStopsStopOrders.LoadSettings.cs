@@ -265,7 +265,7 @@ namespace ModulStops.UserControls
 
             // A null IsChecked converts to false, so an indeterminate checkbox counts as not a
             // real stop.
-            bool isRealStop = System.Convert.ToBoolean((object)ChbxIsRealStop.IsChecked);
+            bool isRealStop = System.Convert.ToBoolean(ChbxIsRealStop.IsChecked);
             bool isNotManyLevel = CmbxTypeStopSend.SelectedItem.ToString() != ModulStops.Config.CfgModulAutoStop.TypeStopSendManyLevel;
 
             // The add tab shows only for a virtual stop that isn't multi-level. Manual stop moving

@@ -41,7 +41,7 @@ namespace ModulStops.UserControls
             _robot = robot;
             // Script parameters must be registered before the loop below reads the list, so a
             // newly declared field is shown on the first load.
-            SetVariableScript((Script)_robot.ScriptRobot);
+            SetVariableScript(_robot.ScriptRobot);
             // A box whose parameter name is absent from the list keeps its previous text.
             foreach (ParamOptimization item in robot.ParamOptimizationsRobot)
             {

@@ -62,7 +62,7 @@ namespace ModulStops.View {
       _robotItem = robotItem;
       RobotModels = robotItem.BaseRobotModelList;
       _allTerminals = term;
-      Caption = ((StratetgyItem)robotItem.Stratetgy).NameStratetgy;
+      Caption = robotItem.Stratetgy.NameStratetgy;
       _pathSaveFile = path;
 
       #endregion
@@ -86,9 +86,9 @@ namespace ModulStops.View {
 
       // Common logs are copied from the strategy only while this panel's collection is still
       // empty.
-      if (CommonLogs.Count == 0 && ((StratetgyItem)robotItem.Stratetgy).CommonLogs != null) {
-        for (int i = 0; i < ((StratetgyItem)robotItem.Stratetgy).CommonLogs.Count; i++) {
-          CommonLogs.Add(((StratetgyItem)robotItem.Stratetgy).CommonLogs[i]);
+      if (CommonLogs.Count == 0 && robotItem.Stratetgy.CommonLogs != null) {
+        for (int i = 0; i < robotItem.Stratetgy.CommonLogs.Count; i++) {
+          CommonLogs.Add(robotItem.Stratetgy.CommonLogs[i]);
         }
       }
       UcInfoCommonLogs.SetParam(CommonLogs);
@@ -147,7 +147,7 @@ namespace ModulStops.View {
       // Virtual deals are stripped from the level lists before the robots are written to the file
       // named after the strategy.
       var newRobotItem = _logicModul.RemoveVirtualDealsFromTradeListBeforeSave(_robotItem);
-      _history.SaveBaseRobotModel(newRobotItem.BaseRobotModelList, _pathSaveFile, "\\" + ((StratetgyItem)_robotItem.Stratetgy).NameStratetgy + "\\" + "BaseRobotModel");
+      _history.SaveBaseRobotModel(newRobotItem.BaseRobotModelList, _pathSaveFile, "\\" + _robotItem.Stratetgy.NameStratetgy + "\\" + "BaseRobotModel");
     }
 
     /// <summary>
@@ -240,14 +240,14 @@ namespace ModulStops.View {
       var newLogicModule = new LogicModulStops();
       // Events are wired with a new LogicModulStops instance, while the dialog receives a separate
       // newLogicModule.
-      _logicModul.AddEvenForModuls(newItem, (StratetgyItem)_robotItem.Stratetgy, new LogicModulStops());
-      new AddNewRobot(newItem, _allTerminals, (StratetgyItem)_robotItem.Stratetgy, newLogicModule).ShowDialog();
+      _logicModul.AddEvenForModuls(newItem, _robotItem.Stratetgy, new LogicModulStops());
+      new AddNewRobot(newItem, _allTerminals, _robotItem.Stratetgy, newLogicModule).ShowDialog();
       // A null ClientCode after the dialog is treated as cancel, and nothing is added or saved.
       if (newItem.ClientCode == null) {
         return;
       }
       // the dialog may have given the robot its reserve logic: the robot trades through it
-      _logicModul.AddEvenForModuls(newItem, (StratetgyItem)_robotItem.Stratetgy, (ModulScriptModel)newItem.ScriptRobot);
+      _logicModul.AddEvenForModuls(newItem, _robotItem.Stratetgy, (ModulScriptModel)newItem.ScriptRobot);
 
       RobotModels.Add(newItem);
       // Each robot in the list must be subscribed to AddCommonLog so its common logs reach this
@@ -273,7 +273,7 @@ namespace ModulStops.View {
       newItem.TradeList.Clear();
       newItem.OnAddCommonLog += AddCommonLog;
       RobotModels.Add(newItem);
-      _logicModul.AddEvenForModuls(newItem, (StratetgyItem)_robotItem.Stratetgy, new LogicModulStops());
+      _logicModul.AddEvenForModuls(newItem, _robotItem.Stratetgy, new LogicModulStops());
       Save();
     }
 
@@ -289,12 +289,12 @@ namespace ModulStops.View {
         return;
       }
       var newItem = new LogicModulStops();
-      var window = new AddNewRobot(robot, _allTerminals, (StratetgyItem)_robotItem.Stratetgy, newItem);
+      var window = new AddNewRobot(robot, _allTerminals, _robotItem.Stratetgy, newItem);
       window.ShowDialog();
       // DialogResult is a nullable bool. Convert maps null (closed without a result) to false, so
       // the robot is only logged and saved after an explicit OK.
       if (Convert.ToBoolean(window.DialogResult)) {
-        _logicModul.AddEvenForModuls(robot, (StratetgyItem)_robotItem.Stratetgy, (ModulScriptModel)robot.ScriptRobot);
+        _logicModul.AddEvenForModuls(robot, _robotItem.Stratetgy, (ModulScriptModel)robot.ScriptRobot);
         _logicModul.SetLogRobotOnandOff("EDITROBOT", robot, false);
         Save();
       }
@@ -312,10 +312,10 @@ namespace ModulStops.View {
         return;
       }
       var newItem = new LogicModulStops();
-      var window = new AddNewRobot(robot, _allTerminals, (StratetgyItem)_robotItem.Stratetgy, newItem);
+      var window = new AddNewRobot(robot, _allTerminals, _robotItem.Stratetgy, newItem);
       window.ShowDialog();
       if (Convert.ToBoolean(window.DialogResult)) {
-        _logicModul.AddEvenForModuls(robot, (StratetgyItem)_robotItem.Stratetgy, (ModulScriptModel)robot.ScriptRobot);
+        _logicModul.AddEvenForModuls(robot, _robotItem.Stratetgy, (ModulScriptModel)robot.ScriptRobot);
         _logicModul.SetLogRobotOnandOff("EDITROBOT", robot, false);
         Save();
       }
@@ -412,7 +412,7 @@ namespace ModulStops.View {
               newItem.TradeList.Clear();
               newItem.OnAddCommonLog += AddCommonLog;
               RobotModels.Add(newItem);
-              _logicModul.AddEvenForModuls(newItem, (StratetgyItem)_robotItem.Stratetgy, new LogicModulStops());
+              _logicModul.AddEvenForModuls(newItem, _robotItem.Stratetgy, new LogicModulStops());
             }
           }
         }
@@ -429,7 +429,7 @@ namespace ModulStops.View {
       if (new DialogOkCancel("Удалить 1 и 2 этап у данных роботов!", "ВНИМАНИЕ").Result != MessageBoxResult.OK)
         return;
       for (int j = 0; j < RobotModels.Count; j++) {
-        var terminal = (AbstractTerminal)_allTerminals.GetTerminal(RobotModels[j]);
+        var terminal = _allTerminals.GetTerminal(RobotModels[j]);
         // A running robot gets IsClearData raised only for the duration of the reset. A stopped
         // robot is reset without the flag.
         if (RobotModels[j].IsRun) {
@@ -449,7 +449,7 @@ namespace ModulStops.View {
       if (new DialogOkCancel("Удалить 1 и 2 этап и остановить у данных роботов!", "ВНИМАНИЕ").Result != MessageBoxResult.OK)
         return;
       for (int j = 0; j < RobotModels.Count; j++) {
-        var terminal = (AbstractTerminal)_allTerminals.GetTerminal(RobotModels[j]);
+        var terminal = _allTerminals.GetTerminal(RobotModels[j]);
         // The robot is stopped before the reset. IsClearData is cleared afterwards but never set
         // in this branch, so it only drops a leftover flag.
         if (RobotModels[j].IsRun) {
@@ -476,7 +476,7 @@ namespace ModulStops.View {
       // IsRun toggles during that time and the flag marks the window.
       robot.IsClearData = true;
       _logicModul.SetLogRobotOnandOff("EvClearDataTerminalRobot", robot, false);
-      var terminal = (AbstractTerminal)_allTerminals.GetTerminal(robot);
+      var terminal = _allTerminals.GetTerminal(robot);
       // A running robot is paused around the reset and then restarted, so the reset does not
       // overlap its own processing. A stopped robot stays stopped.
       if (robot.IsRun) {
@@ -499,7 +499,7 @@ namespace ModulStops.View {
       if (robot == null) {
         return;
       }
-      var terminal = (AbstractTerminal)_allTerminals.GetTerminal(robot);
+      var terminal = _allTerminals.GetTerminal(robot);
       // Unlike the single clear, IsRun is left false after the reset, so the robot stays stopped.
       robot.IsClearData = true;
       _logicModul.SetLogRobotOnandOff("EvClearDataAndStopTerminalRobot", robot, false);
@@ -652,7 +652,7 @@ namespace ModulStops.View {
             Orders.Add(robot.TradeList[i]);
           }
         }
-        UcInfoOrders.SetParam(Orders, (StratetgyItem)_robotItem.Stratetgy);
+        UcInfoOrders.SetParam(Orders, _robotItem.Stratetgy);
         if (robot != null) {
           robot.CountTradeList = robot.TradeList.Count;
         }
@@ -662,13 +662,13 @@ namespace ModulStops.View {
 
         Deals = new ObservableCollection<IStatisticDeal>();
         if (robot != null) {
-          for (int i = 0; i < ((Statistic)robot.StatisticRobot).TradeDealsList.Count; i++) {
-            Deals.Add(((Statistic)robot.StatisticRobot).TradeDealsList[i]);
+          for (int i = 0; i < robot.StatisticRobot.TradeDealsList.Count; i++) {
+            Deals.Add(robot.StatisticRobot.TradeDealsList[i]);
           }
         }
         UcInfoDeals.SetParam(Deals);
         if (robot != null) {
-          robot.CountDeals = ((Statistic)robot.StatisticRobot).TradeDealsList.Count;
+          robot.CountDeals = robot.StatisticRobot.TradeDealsList.Count;
         }
 
         #endregion Подгрузка персональных сделок
@@ -688,7 +688,7 @@ namespace ModulStops.View {
       if (_dispatcher.CheckAccess()) {
         CommonLogs.Insert(0, log);
         // The counter shows the strategy's own common log list, not this panel's copy.
-        TxblCountCommonLogs.Text = ((StratetgyItem)_robotItem.Stratetgy).CommonLogs.Count.ToString();
+        TxblCountCommonLogs.Text = _robotItem.Stratetgy.CommonLogs.Count.ToString();
       } else
         _dispatcher.BeginInvoke(new Action(() => AddCommonLog(log)));
     }

@@ -155,7 +155,7 @@ namespace ModulLevelCandle
                 //Определяем тип работа
                 stratetgyFolder.StratetgyItems = new ObservableCollection<StratetgyItem>()
                 {
-                     (StratetgyItem)((RobotsItem)robotItem).Stratetgy
+                     ((RobotsItem)robotItem).Stratetgy
                 };
                 ((TerminalZenravo.MainWindow)_main).DataRobotsRobotSolution.StratetgyModulsFolderList.Add(stratetgyFolder);
 
@@ -175,26 +175,26 @@ namespace ModulLevelCandle
         /// </summary>
         private void SetParamRobot(RobotsItem robot)
         {
-            ((StratetgyItem)((RobotsItem)robot).Stratetgy).NameStratetgy = (string)Config.CfgModulCandlePattern.NameMenuCandleLevel;
+            robot.Stratetgy.NameStratetgy = (string)Config.CfgModulCandlePattern.NameMenuCandleLevel;
 
-            ((StratetgyItem)((RobotsItem)robot).Stratetgy).Author = ((StrategyParams)strategyParams).Author;
+            robot.Stratetgy.Author = ((StrategyParams)strategyParams).Author;
 
-            ((StratetgyItem)((RobotsItem)robot).Stratetgy).Version = ((StrategyParams)strategyParams).Version;
+            robot.Stratetgy.Version = ((StrategyParams)strategyParams).Version;
 
-            ((StratetgyItem)((RobotsItem)robot).Stratetgy).Description = ((StrategyParams)strategyParams).Desription;
+            robot.Stratetgy.Description = ((StrategyParams)strategyParams).Desription;
 
-            ((StratetgyItem)((RobotsItem)robot).Stratetgy).TypeStratetgy = Adapter.Config.ConfigTermins.TypeStratetgyScript;
+            robot.Stratetgy.TypeStratetgy = Adapter.Config.ConfigTermins.TypeStratetgyScript;
 
-            ((StratetgyItem)((RobotsItem)robot).Stratetgy).IsModul = true;
+            robot.Stratetgy.IsModul = true;
 
-            ((StratetgyItem)((RobotsItem)robot).Stratetgy).InstanceModLogic = (InstanceLogic)instanceLogic;
+            robot.Stratetgy.InstanceModLogic = (InstanceLogic)instanceLogic;
         }
         /// <summary>
         /// Перехватывает запросы сборок для резолва
         /// </summary>
         private System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
-            System.Reflection.Assembly[] items = (System.Reflection.Assembly[])AppDomain.CurrentDomain.GetAssemblies();
+            System.Reflection.Assembly[] items = AppDomain.CurrentDomain.GetAssemblies();
             for (int i = 0; i < items.Length; i++)
             {
                 if (items[i].FullName == args.Name)
@@ -227,12 +227,12 @@ namespace ModulLevelCandle
             {
                 SetParamRobot((RobotsItem)robotItem);
 
-                ((StratetgyItem)((RobotsItem)robotItem).Stratetgy).NameStratetgy = (string)Config.CfgModulCandlePattern.NameMenuCandleLevel;
+                ((RobotsItem)robotItem).Stratetgy.NameStratetgy = (string)Config.CfgModulCandlePattern.NameMenuCandleLevel;
 
-                ((StratetgyItem)((RobotsItem)robotItem).Stratetgy).IsModul = true;
+                ((RobotsItem)robotItem).Stratetgy.IsModul = true;
 
                 robotWindow = new RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal,
-                    _pathSave, (LogicModuls)((DataRobots)((MainWindow)_main).DataRobotsRobotSolution).Logic, ((MainWindow)_main).dispatcher,
+                    _pathSave, ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher,
                     (History)_history, (DataModulLevelCandle)_dataModulLevelCandle);
 
                 ((TerminalZenravo.MainWindow)_main).AddDockPanelModuls(robotWindow);
@@ -289,9 +289,9 @@ namespace ModulLevelCandle
         /// </summary>
         private void AddRobotItemToModulsRobotList()
         {
-            ((StratetgyItem)((RobotsItem)robotItem).Stratetgy).GetControlsList.Add(new GetModCandlePatternParamUc());
+            ((RobotsItem)robotItem).Stratetgy.GetControlsList.Add(new GetModCandlePatternParamUc());
 
-            ((StratetgyItem)((RobotsItem)robotItem).Stratetgy).GetControlsList.Add(new GetModCandleRobotParamUc());
+            ((RobotsItem)robotItem).Stratetgy.GetControlsList.Add(new GetModCandleRobotParamUc());
             #region Добавляем роботов в список для работы
             ((MainWindow)_main).DataRobotsRobotSolution.ModulsItemList.Add((RobotsItem)robotItem);
             #endregion
@@ -301,20 +301,20 @@ namespace ModulLevelCandle
         /// </summary>
         public void Load()
         {
-            ((StratetgyItem)((RobotsItem)robotItem).Stratetgy).Path = _pathSave + "\\" +
+            ((RobotsItem)robotItem).Stratetgy.Path = _pathSave + "\\" +
                 ((StrategyParams)strategyParams).NameRobot + (string)Config.CfgModulCandlePattern.FileNameBaseRobot;
 
             ((RobotsItem)robotItem).BaseRobotModelList = ((History)_history).LoadBaseRobotModel
                 (_pathSave, (string)Config.CfgModulCandlePattern.NameMenuCandleLevel +
                 ((StrategyParams)strategyParams).NameRobot + (string)Config.CfgModulCandlePattern.FileNameBaseRobot);
 
-            ((StratetgyItem)((RobotsItem)robotItem).Stratetgy).IsModul = true;
+            ((RobotsItem)robotItem).Stratetgy.IsModul = true;
 
             //Подгружаем данные по сделкам
             foreach (BaseRobotModel item in ((RobotsItem)robotItem).BaseRobotModelList)
             {
-                ((LogicModuls)((DataRobots)((MainWindow)_main).DataRobotsRobotSolution).Logic).
-                    AddEvenForModuls((BaseRobotModel)item, (StratetgyItem)((RobotsItem)robotItem).Stratetgy,
+                ((MainWindow)_main).DataRobotsRobotSolution.Logic.
+                    AddEvenForModuls(item, ((RobotsItem)robotItem).Stratetgy,
                     new CandlePatternStrategy());
             }
         }
@@ -332,7 +332,7 @@ namespace ModulLevelCandle
                 
                 // Only the entries whose strategy name equals this plugin's robot name are saved
                 // here, so entries from other modules in the shared list are skipped.
-                if (((StratetgyItem)((RobotsItem)item).Stratetgy).NameStratetgy == 
+                if (item.Stratetgy.NameStratetgy == 
                     ((StrategyParams)strategyParams).NameRobot)
                 {
                     #region Создаем временный список, в котором оставляем нужную инфомрацию
@@ -356,11 +356,11 @@ namespace ModulLevelCandle
                             // The loop walks backwards so that RemoveAt(j) does not shift the
                             // indexes still to be visited. With three trades where index 1 is
                             // flagged, j runs 2, 1, 0 and index 2 is never skipped.
-                            for (int j = ((List<DralaTec.Model.OrderAndStopOrderModels.TradesOpen>)robot.TradeList).Count - 1; j >= 0; j--)
+                            for (int j = robot.TradeList.Count - 1; j >= 0; j--)
                             {
-                                if (((DralaTec.Model.OrderAndStopOrderModels.TradesOpen)((List<DralaTec.Model.OrderAndStopOrderModels.TradesOpen>)robot.TradeList)[j]).IsFirstInitializationDeal == true)
+                                if (robot.TradeList[j].IsFirstInitializationDeal == true)
                                 {
-                                    ((List<DralaTec.Model.OrderAndStopOrderModels.TradesOpen>)robot.TradeList).RemoveAt(j);
+                                    robot.TradeList.RemoveAt(j);
                                 }
                             }
                         }
@@ -369,7 +369,7 @@ namespace ModulLevelCandle
                         #region Сохраняем основную информацию по сделкам
                         ((History)_history).SaveBaseRobotModel(robotPatternState.BaseRobotModelList,
                             _pathSave, (string)Config.CfgModulCandlePattern.NameMenuCandleLevel +
-                            ((StratetgyItem)((RobotsItem)item).Stratetgy).NameStratetgy +
+                            item.Stratetgy.NameStratetgy +
                             (string)Config.CfgModulCandlePattern.FileNameBaseRobot);
                         #endregion
                     }
@@ -405,7 +405,7 @@ namespace ModulLevelCandle
         {
             foreach (RobotsItem robot in ((TerminalZenravo.MainWindow)_main).DataRobotsRobotSolution.ModulsItemList)
             {
-                if (((StratetgyItem)((RobotsItem)robot).Stratetgy).NameStratetgy == 
+                if (robot.Stratetgy.NameStratetgy == 
                     ((StrategyParams)strategyParams).NameRobot)
                 {
                     for (int i = 0; i < robot.BaseRobotModelList.Count; i++)
@@ -416,11 +416,11 @@ namespace ModulLevelCandle
                             // Only the first parameter with a non-empty string list in each robot
                             // model is treated as the pattern list; the break leaves any later
                             // lists unchanged.
-                            if (((List<string>)item.ListString).Count > 0)
+                            if (item.ListString.Count > 0)
                             {
                                 // the new name replaces the old one only in a list that holds it
-                                if (((List<string>)item.ListString).Remove(oldName))
-                                    ((List<string>)item.ListString).Add(newName);
+                                if (item.ListString.Remove(oldName))
+                                    item.ListString.Add(newName);
 
                                 break;
                             }
@@ -441,7 +441,7 @@ namespace ModulLevelCandle
         {
             foreach (RobotsItem robot in ((MainWindow)_main).DataRobotsRobotSolution.ModulsItemList)
             {
-                if (((StratetgyItem)((RobotsItem)robot).Stratetgy).NameStratetgy == 
+                if (robot.Stratetgy.NameStratetgy == 
                     ((StrategyParams)strategyParams).NameRobot)
                 {
                     for (int i = 0; i < robot.BaseRobotModelList.Count; i++)
@@ -451,9 +451,9 @@ namespace ModulLevelCandle
                         {
                             // An empty list is skipped instead of being chosen as the pattern
                             // list. Removing a name that is not in the list does nothing.
-                            if (((List<string>)item.ListString).Count > 0)
+                            if (item.ListString.Count > 0)
                             {
-                                ((List<string>)item.ListString).Remove(name);
+                                item.ListString.Remove(name);
 
                                 break;
                             }

@@ -196,7 +196,7 @@ namespace ModulLevelCandle.View
             {
                 // The class code combo box must have a selection here, because its selected item
                 // is converted to a string without a null check.
-                var security = (BelbeNor.Table.ISecurity)terminals.GetSecurity(combo.SelectedItem.ToString(),
+                var security = terminals.GetSecurity(combo.SelectedItem.ToString(),
                     CmbxTypeClassCode.SelectedItem.ToString());
                 if (security != null)
                 {

@@ -169,7 +169,7 @@ namespace ModulLevelCandle.View
             // This window shares the strategy's list instead of copying it, so adding and removing
             // rows changes the strategy's data directly.
             this.RobotModels = robotItem.BaseRobotModelList;
-            this.Caption = ((StratetgyItem)robotItem.Stratetgy).NameStratetgy;
+            this.Caption = robotItem.Stratetgy.NameStratetgy;
             this.DtgdRobot.ItemsSource = this.RobotModels;
             // The data context is the strategy object, not this window, so bindings in the XAML
             // resolve against the strategy.
@@ -186,7 +186,7 @@ namespace ModulLevelCandle.View
                 robot.OnAddCommonLog += this.Add_OnCommonLog;
             }
 
-            var commonLogs = ((StratetgyItem)robotItem.Stratetgy).CommonLogs;
+            var commonLogs = robotItem.Stratetgy.CommonLogs;
             // Copies the stored common logs only when this window's copy is still empty, so
             // existing entries are not doubled.
             if (this.CommonLogs.Count == 0 && commonLogs != null)
@@ -242,9 +242,9 @@ namespace ModulLevelCandle.View
 
             // Virtual deals are stripped out of the trade lists before the robot list is written,
             // so only what the helper returns is persisted.
-            var fullRobotList = (RobotsItem)this._logic_schemes.RemoveVirtualDealsFromTradeListBeforeSave(this._stratetgy);
+            var fullRobotList = this._logic_schemes.RemoveVirtualDealsFromTradeListBeforeSave(this._stratetgy);
             // The robot list file is the one the plug-in loads (ModLevelCandle.Load).
-            this._history.SaveBaseRobotModel(fullRobotList.BaseRobotModelList, this._path, (string)Config.CfgModulCandlePattern.NameMenuCandleLevel + ((StratetgyItem)this._stratetgy.Stratetgy).NameStratetgy + (string)Config.CfgModulCandlePattern.FileNameBaseRobot);
+            this._history.SaveBaseRobotModel(fullRobotList.BaseRobotModelList, this._path, (string)Config.CfgModulCandlePattern.NameMenuCandleLevel + this._stratetgy.Stratetgy.NameStratetgy + (string)Config.CfgModulCandlePattern.FileNameBaseRobot);
         }
 
         #endregion
@@ -271,8 +271,8 @@ namespace ModulLevelCandle.View
             // separate new one.
             var dralaTec = new CandlePatternStrategy();
 
-            this._logic_schemes.AddEvenForModuls(robot, (StratetgyItem)this._stratetgy.Stratetgy, new CandlePatternStrategy());
-            new AddNewRobot(robot, this._terminals, (StratetgyItem)this._stratetgy.Stratetgy, dralaTec).ShowDialog();
+            this._logic_schemes.AddEvenForModuls(robot, this._stratetgy.Stratetgy, new CandlePatternStrategy());
+            new AddNewRobot(robot, this._terminals, this._stratetgy.Stratetgy, dralaTec).ShowDialog();
 
             // A robot whose client code is still null is treated as cancelled and is neither added
             // nor saved.
@@ -282,7 +282,7 @@ namespace ModulLevelCandle.View
             }
 
             // the dialog may have given the robot its reserve strategy: the robot trades through it
-            this._logic_schemes.AddEvenForModuls(robot, (StratetgyItem)this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+            this._logic_schemes.AddEvenForModuls(robot, this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
             this.RobotModels.Add(robot);
             // New robots must feed the common log just like robots loaded in the constructor.
             robot.OnAddCommonLog += this.Add_OnCommonLog;
@@ -315,13 +315,13 @@ namespace ModulLevelCandle.View
 
             if (robot != null)
             {
-                var add = new AddNewRobot(robot, this._terminals, (StratetgyItem)this._stratetgy.Stratetgy, new CandlePatternStrategy());
+                var add = new AddNewRobot(robot, this._terminals, this._stratetgy.Stratetgy, new CandlePatternStrategy());
                 add.ShowDialog();
                 // DialogResult is a nullable bool; Convert.ToBoolean turns null (window closed
                 // without a result) into false, so only a confirmed edit is logged and saved.
                 if (Convert.ToBoolean(add.DialogResult))
                 {
-                    this._logic_schemes.AddEvenForModuls(robot, (StratetgyItem)this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+                    this._logic_schemes.AddEvenForModuls(robot, this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
                     // The edit is logged as an on/off event with the message for a restart of the
                     // object.
                     this._logic_schemes.SetLogRobotOnandOff("Добавил объект и сделал рестарт", robot, false);
@@ -359,7 +359,7 @@ namespace ModulLevelCandle.View
             this.RobotModels.Add(cloneItem);
             // The clone must also be in the logic's robot list, besides this window's list.
             this._logic_schemes.BaseRobotModelList.Add(cloneItem);
-            this._logic_schemes.AddEvenForModuls(cloneItem, (StratetgyItem)this._stratetgy.Stratetgy, new CandlePatternStrategy());
+            this._logic_schemes.AddEvenForModuls(cloneItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
 
             this.Save();
         }
@@ -418,7 +418,7 @@ namespace ModulLevelCandle.View
 
                         this.RobotModels.Add(cloneItem);
                         this._logic_schemes.BaseRobotModelList.Add(cloneItem);
-                        this._logic_schemes.AddEvenForModuls(cloneItem, (StratetgyItem)this._stratetgy.Stratetgy, new CandlePatternStrategy());
+                        this._logic_schemes.AddEvenForModuls(cloneItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
                     }
                 }
 
@@ -714,7 +714,7 @@ namespace ModulLevelCandle.View
 
                 // The "as" cast gives null if the terminal is not an AbstractTerminal, and the
                 // next calls then throw.
-                var term = this._terminals.GetTerminal(robot) as Adapter.AbstractTerminal;
+                var term = this._terminals.GetTerminal(robot);
                 // A running robot is stopped while its statistics are cleared and then started
                 // again.
                 if (robot.IsRun)
@@ -750,7 +750,7 @@ namespace ModulLevelCandle.View
             // Every robot is cleared and running ones stay stopped; no log entry is written here.
             foreach (var robot in this.RobotModels)
             {
-                var term = this._terminals.GetTerminal(robot) as Adapter.AbstractTerminal;
+                var term = this._terminals.GetTerminal(robot);
                 if (robot.IsRun)
                 {
                     robot.IsRun = false;
@@ -917,7 +917,7 @@ namespace ModulLevelCandle.View
             // IsClearData stays true for the whole clear and is reset at the end.
             robot.IsClearData = true;
             this._logic_schemes.SetLogRobotOnandOff("Очистил данные объекта", robot, false);
-            var term = this._terminals.GetTerminal(robot) as Adapter.AbstractTerminal;
+            var term = this._terminals.GetTerminal(robot);
             // A running robot is stopped during the clear and started again afterwards.
             if (robot.IsRun)
             {
@@ -957,7 +957,7 @@ namespace ModulLevelCandle.View
             }
 
             // The robot is stopped before its statistics are cleared and is not started again.
-            var term = this._terminals.GetTerminal(robot) as Adapter.AbstractTerminal;
+            var term = this._terminals.GetTerminal(robot);
             robot.IsClearData = true;
             this._logic_schemes.SetLogRobotOnandOff("Очистил данные и остановил объект", robot, false);
             robot.IsRun = false;
@@ -1133,7 +1133,7 @@ namespace ModulLevelCandle.View
             // A new template robot with module events hooked is passed to the mass creation
             // dialog.
             var robotItem = new BaseRobotModel();
-            this._logic_schemes.AddEvenForModuls(robotItem, (StratetgyItem)this._stratetgy.Stratetgy, new CandlePatternStrategy());
+            this._logic_schemes.AddEvenForModuls(robotItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
 
 #if MASS_CREATE_ROBOTS // ModulSolution's MassCreateRobots window is not in its build yet
             var robots = new MassCreateRobots(this.RobotModels, this._terminals, this._stratetgy, this._logic_schemes, robotItem);
@@ -1161,7 +1161,7 @@ namespace ModulLevelCandle.View
             if (robotItem == null)
             {
                 robotItem = new BaseRobotModel();
-                this._logic_schemes.AddEvenForModuls(robotItem, (StratetgyItem)this._stratetgy.Stratetgy, new CandlePatternStrategy());
+                this._logic_schemes.AddEvenForModuls(robotItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
             }
 
 #if MASS_CREATE_ROBOTS // ModulSolution's MassCreateRobots window is not in its build yet
@@ -1190,7 +1190,7 @@ namespace ModulLevelCandle.View
             }
 
             // The robot is handed over to the terminal's testing window.
-            this._logic_schemes.Raise_ToTestRobot((StratetgyItem)this._stratetgy.Stratetgy, this.DtgdRobot.SelectedItems[0] as BaseRobotModel);
+            this._logic_schemes.Raise_ToTestRobot(this._stratetgy.Stratetgy, this.DtgdRobot.SelectedItems[0] as BaseRobotModel);
         }
 
         /// <summary>
@@ -1311,7 +1311,7 @@ namespace ModulLevelCandle.View
                     }
                 }
 
-                this.UcInfoOrders.SetParam(this.Orders, (StratetgyItem)this._stratetgy.Stratetgy);
+                this.UcInfoOrders.SetParam(this.Orders, this._stratetgy.Stratetgy);
 
                 if (robot != null)
                 {
@@ -1323,7 +1323,7 @@ namespace ModulLevelCandle.View
                 {
                     // Assumes StatisticRobot is a Statistic; any other type throws and is reported
                     // through the catch below.
-                    var statistic = (Statistic)robot.StatisticRobot;
+                    var statistic = robot.StatisticRobot;
                     for (var i = 0; i < statistic.TradeDealsList.Count; i++)
                     {
                         this.Deals.Add(statistic.TradeDealsList[i] as StatisticDeals);
@@ -1331,11 +1331,11 @@ namespace ModulLevelCandle.View
                 }
 
                 // The deals control gets no robot or terminals here.
-                this.UcInfoDeals.SetParam(this.Deals, (BaseRobotModel)null, (AllTerminals)null);
+                this.UcInfoDeals.SetParam(this.Deals, null, null);
 
                 if (robot != null)
                 {
-                    robot.CountDeals = ((Statistic)robot.StatisticRobot).TradeDealsList.Count;
+                    robot.CountDeals = robot.StatisticRobot.TradeDealsList.Count;
                 }
 
                 this.UcDaytatisticView.SetParam(robot);
@@ -1371,14 +1371,14 @@ namespace ModulLevelCandle.View
             if (robot != null)
             {
                 var dralaTec = new CandlePatternStrategy();
-                var add = new AddNewRobot(robot, this._terminals, (StratetgyItem)this._stratetgy.Stratetgy, dralaTec);
+                var add = new AddNewRobot(robot, this._terminals, this._stratetgy.Stratetgy, dralaTec);
 
                 add.ShowDialog();
                 // Only a confirmed edit is logged and saved; a null DialogResult counts as
                 // cancelled.
                 if (Convert.ToBoolean(add.DialogResult))
                 {
-                    this._logic_schemes.AddEvenForModuls(robot, (StratetgyItem)this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+                    this._logic_schemes.AddEvenForModuls(robot, this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
                     this._logic_schemes.SetLogRobotOnandOff("Добавил объект и сделал рестарт", robot, false);
                     this.Save();
                 }

@@ -144,7 +144,7 @@ namespace OptionRehedger
                 if (((MainWindow)_main).GetWindow().Contains(Title))
                 {
                     
-                    OptionRehedger.View.RobotWindow robotWindow = new OptionRehedger.View.RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave, (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (OptionRehedger.Config.History)this._history);
+                    OptionRehedger.View.RobotWindow robotWindow = new OptionRehedger.View.RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave, ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (OptionRehedger.Config.History)this._history);
 
                     ((MainWindow)_main).AddDockPanelModuls(robotWindow);
 
@@ -153,11 +153,11 @@ namespace OptionRehedger
                 // The folder name is this fixed prefix followed by NameRobot.
                 ModulSolution.Model.StratetgyListFolder stratetgyListFolder = new ModulSolution.Model.StratetgyListFolder() { Name = "ПАТТЕРН ПОБЕДИТЕЛЬ" + ((StrategyParams)strategyParams).NameRobot };
 
-                stratetgyListFolder.StratetgyItems = new ObservableCollection<ModulSolution.Model.StratetgyItem>() { (ModulSolution.Model.StratetgyItem)((RobotsItem)robotItem).Stratetgy };
+                stratetgyListFolder.StratetgyItems = new ObservableCollection<ModulSolution.Model.StratetgyItem>() { ((RobotsItem)robotItem).Stratetgy };
 
                 ((MainWindow)_main).DataRobotsRobotSolution.StratetgyModulsFolderList.Add(stratetgyListFolder);
 
-                ((AppDomain)AppDomain.CurrentDomain).AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
+                AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
 
             }
             catch
@@ -169,21 +169,21 @@ namespace OptionRehedger
         }
         private void SetParamRobot(RobotsItem robot)
         {
-            ((StratetgyItem)robot.Stratetgy).IsModul = true;
+            robot.Stratetgy.IsModul = true;
 
             //Важно Тип стратегии 
-            ((StratetgyItem)robot.Stratetgy).TypeStratetgy = ConfigTermins.TypeStratetgyScript;
+            robot.Stratetgy.TypeStratetgy = ConfigTermins.TypeStratetgyScript;
 
             //Важно Обязательная для загрузки в МР
-            ((StratetgyItem)robot.Stratetgy).NameStratetgy = ((StrategyParams)strategyParams).NameRobot;
+            robot.Stratetgy.NameStratetgy = ((StrategyParams)strategyParams).NameRobot;
 
-            ((StratetgyItem)robot.Stratetgy).Description = ((StrategyParams)strategyParams).Desription;
+            robot.Stratetgy.Description = ((StrategyParams)strategyParams).Desription;
 
-            ((StratetgyItem)robot.Stratetgy).Author = ((StrategyParams)strategyParams).Author;
+            robot.Stratetgy.Author = ((StrategyParams)strategyParams).Author;
 
-            ((StratetgyItem)robot.Stratetgy).Version = ((StrategyParams)strategyParams).Version;
+            robot.Stratetgy.Version = ((StrategyParams)strategyParams).Version;
 
-            ((StratetgyItem)robot.Stratetgy).InstanceModLogic = (InstanceLogic)instanceLogic;
+            robot.Stratetgy.InstanceModLogic = (InstanceLogic)instanceLogic;
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace OptionRehedger
             {
                 this.SetParamRobot((RobotsItem)robotItem);
 
-                OptionRehedger.View.RobotWindow robotWindow = new OptionRehedger.View.RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave, (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (OptionRehedger.Config.History)this._history);
+                OptionRehedger.View.RobotWindow robotWindow = new OptionRehedger.View.RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave, ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (OptionRehedger.Config.History)this._history);
 
                 ((MainWindow)_main).AddDockPanelModuls(robotWindow);
                
@@ -223,23 +223,23 @@ namespace OptionRehedger
         }        
         private void AddRobotItemToModulsRobotList()
         {
-            ((StratetgyItem)((RobotsItem)robotItem).Stratetgy).GetControlsList.Add((IGetUc)new OptionRehedger.UserControls.GetModGridOrdersRobotParamUc());
+            ((RobotsItem)robotItem).Stratetgy.GetControlsList.Add(new OptionRehedger.UserControls.GetModGridOrdersRobotParamUc());
             ((MainWindow)_main).DataRobotsRobotSolution.ModulsItemList.Add((RobotsItem)robotItem);
         }
 
         public void Load()
         {
-            ((StratetgyItem)((RobotsItem)robotItem).Stratetgy).Path = PathSave + "StrategyModels" + "\\" + ((StrategyParams)strategyParams).NameRobot + ".RobotStrategy";
+            ((RobotsItem)robotItem).Stratetgy.Path = PathSave + "StrategyModels" + "\\" + ((StrategyParams)strategyParams).NameRobot + ".RobotStrategy";
 
             ((RobotsItem)robotItem).BaseRobotModelList = ((OptionRehedger.Config.History)_history).LoadBaseRobotModel(PathSave, ((StrategyParams)strategyParams).NameRobot + "Param");
 
-            ((StratetgyItem)((RobotsItem)robotItem).Stratetgy).IsModul = true;
+            ((RobotsItem)robotItem).Stratetgy.IsModul = true;
 
             // Each loaded model is wired to the host logic with its own new script instance, so
             // the models share no script state.
             foreach (var item in ((RobotsItem)robotItem).BaseRobotModelList)
             {
-                ((LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic).AddEvenForModuls(item, (StratetgyItem)((RobotsItem)robotItem).Stratetgy, new LogikOptionRehedger());
+                ((MainWindow)_main).DataRobotsRobotSolution.Logic.AddEvenForModuls(item, ((RobotsItem)robotItem).Stratetgy, new LogikOptionRehedger());
             }
         }
 
@@ -254,7 +254,7 @@ namespace OptionRehedger
 
                 RobotsItem robotItem = ((MainWindow)_main).DataRobotsRobotSolution.ModulsItemList[j];
 
-                if (((StratetgyItem)robotItem.Stratetgy).NameStratetgy == ((StrategyParams)strategyParams).NameRobot)
+                if (robotItem.Stratetgy.NameStratetgy == ((StrategyParams)strategyParams).NameRobot)
                 {
 
                     RobotsItem robotModulItem = new RobotsItem();
@@ -283,7 +283,7 @@ namespace OptionRehedger
                             }
                         }
 
-                        ((OptionRehedger.Config.History)_history).SaveBaseRobotModel(robotModulItem.BaseRobotModelList, PathSave, ((StratetgyItem)robotItem.Stratetgy).NameStratetgy + "Param");
+                        ((OptionRehedger.Config.History)_history).SaveBaseRobotModel(robotModulItem.BaseRobotModelList, PathSave, robotItem.Stratetgy.NameStratetgy + "Param");
                     }
 
                 }
@@ -327,7 +327,7 @@ namespace OptionRehedger
             foreach (RobotsItem item in ((MainWindow)_main).DataRobotsRobotSolution.ModulsItemList)
             {
                 //Проверка, имя модуля робота, относиться к текущей стратегии (модули с одинаковыми стратегиями)
-                if (((StratetgyItem)item.Stratetgy).NameStratetgy == ((StrategyParams)strategyParams).NameRobot)
+                if (item.Stratetgy.NameStratetgy == ((StrategyParams)strategyParams).NameRobot)
                 {
                     for (int i = 0; i < item.BaseRobotModelList.Count; i++)
                     {
@@ -358,7 +358,7 @@ namespace OptionRehedger
         {
             foreach (RobotsItem item in ((MainWindow)_main).DataRobotsRobotSolution.ModulsItemList)
             {
-                if (((StratetgyItem)item.Stratetgy).NameStratetgy == ((StrategyParams)strategyParams).NameRobot)
+                if (item.Stratetgy.NameStratetgy == ((StrategyParams)strategyParams).NameRobot)
                 {
                     for (int i = 0; i < item.BaseRobotModelList.Count; i++)
                     {

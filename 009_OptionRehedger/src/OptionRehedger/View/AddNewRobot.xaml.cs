@@ -130,7 +130,7 @@ namespace OptionRehedger.View
                 AccountsPair pair = CmbxTypeClientCode.Items[i] as AccountsPair;
                 // Casting to object compares the reference directly and bypasses any == overload
                 // on AccountsPair.
-                if ((object)pair == null) continue;
+                if (pair == null) continue;
 
                 // A robot is matched on both Account and ClientCode. When there is no match, the
                 // first pair chosen above stays selected.

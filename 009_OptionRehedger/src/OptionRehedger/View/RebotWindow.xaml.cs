@@ -142,7 +142,7 @@ namespace OptionRehedger.View
 			_robotsItem = robotItem;
 			TableItems = robotItem.BaseRobotModelList;
 			absTerminal = term;
-			Caption = ((StratetgyItem)robotItem.Stratetgy).NameStratetgy;
+			Caption = robotItem.Stratetgy.NameStratetgy;
 			_path = path;
 			DtgdRobot.ItemsSource = TableItems;
 
@@ -160,11 +160,11 @@ namespace OptionRehedger.View
 
 			// The strategy's saved common log is copied in its stored order; entries added later
 			// go to the front.
-			if (CommonLogs.Count == 0 && ((StratetgyItem)robotItem.Stratetgy).CommonLogs != null)
+			if (CommonLogs.Count == 0 && robotItem.Stratetgy.CommonLogs != null)
 			{
-				for (int i = 0; i < ((StratetgyItem)robotItem.Stratetgy).CommonLogs.Count; i++)
+				for (int i = 0; i < robotItem.Stratetgy.CommonLogs.Count; i++)
 				{
-					CommonLogs.Add(((StratetgyItem)robotItem.Stratetgy).CommonLogs[i]);
+					CommonLogs.Add(robotItem.Stratetgy.CommonLogs[i]);
 				}
 			}
 			UcInfoCommonLogs.SetParam(CommonLogs);
@@ -187,8 +187,8 @@ namespace OptionRehedger.View
 		public void Save()
 		{
 			// Virtual deals are removed before writing. The name is the one the plug-in loads (<strategy name>Param).
-			RobotsItem robotItem = (_logicModuls.RemoveVirtualDealsFromTradeListBeforeSave((RobotsItem)_robotsItem));
-			_history.SaveBaseRobotModel(robotItem.BaseRobotModelList, _path, ((StratetgyItem)_robotsItem.Stratetgy).NameStratetgy + "Param");
+			RobotsItem robotItem = (_logicModuls.RemoveVirtualDealsFromTradeListBeforeSave(_robotsItem));
+			_history.SaveBaseRobotModel(robotItem.BaseRobotModelList, _path, _robotsItem.Stratetgy.NameStratetgy + "Param");
 		}
 
 		#endregion
@@ -287,16 +287,16 @@ namespace OptionRehedger.View
 			// The dialog gets one script instance and AddEvenForModuls gets another; the robot's
 			// events are bound before the dialog opens, even when the edit is then cancelled.
 			Script script = new LogikOptionRehedger();
-			_logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, new LogikOptionRehedger());
+			_logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy, new LogikOptionRehedger());
 
-			AddNewRobot addNewRobot = new AddNewRobot(brm, absTerminal, (StratetgyItem)_robotsItem.Stratetgy, script);
+			AddNewRobot addNewRobot = new AddNewRobot(brm, absTerminal, _robotsItem.Stratetgy, script);
 			addNewRobot.ShowDialog();
 			// A null DialogResult converts to false and counts as a cancel.
 			if (!Convert.ToBoolean(addNewRobot.DialogResult))
 				return;
 
 			// the dialog may have given the robot its reserve logic: the robot trades through it
-			_logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
+			_logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
 			_logicModuls.SetLogRobotOnandOff("Изменен", brm, false);
 			brm.Raise_AddTradesOpen(brm.TradeList);
 			Save();
@@ -347,7 +347,7 @@ namespace OptionRehedger.View
 				}
 
 			}
-			_logicModuls.AddEvenForModuls(brmCopy, (StratetgyItem)_robotsItem.Stratetgy, new LogikOptionRehedger());
+			_logicModuls.AddEvenForModuls(brmCopy, _robotsItem.Stratetgy, new LogikOptionRehedger());
 			Save();
 		}
 			
@@ -378,15 +378,15 @@ namespace OptionRehedger.View
 		{
 			BaseRobotModel brm = new BaseRobotModel();
 			Script script = new LogikOptionRehedger();
-			_logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, new LogikOptionRehedger());
-			new AddNewRobot(brm, absTerminal, (StratetgyItem)_robotsItem.Stratetgy, script).ShowDialog();
+			_logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy, new LogikOptionRehedger());
+			new AddNewRobot(brm, absTerminal, _robotsItem.Stratetgy, script).ShowDialog();
 
 			// A null ClientCode means the dialog was closed without saving, so the robot is
 			// dropped. Its events were already bound by AddEvenForModuls.
 			if (brm.ClientCode == null)
 				return;
 
-			_logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
+			_logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
 			TableItems.Add(brm);
 			brm.OnAddCommonLog += SetCommonLogToForm;
 			DtgdRobot.ItemsSource = TableItems;
@@ -502,7 +502,7 @@ namespace OptionRehedger.View
 								}
 							}
 							_logicModuls.BaseRobotModelList.Add(brm);
-							_logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, new LogikOptionRehedger());
+							_logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy, new LogikOptionRehedger());
 						}
 					}
 					// Runs even when the user cancels the copy dialog.
@@ -524,11 +524,11 @@ namespace OptionRehedger.View
 				if (brm != null)
 				{
 					Script script = new LogikOptionRehedger();
-					AddNewRobot addNewRobot = new AddNewRobot(brm, absTerminal, (StratetgyItem)_robotsItem.Stratetgy, script);
+					AddNewRobot addNewRobot = new AddNewRobot(brm, absTerminal, _robotsItem.Stratetgy, script);
 					addNewRobot.ShowDialog();
 					if (Convert.ToBoolean(addNewRobot.DialogResult))
 					{
-						_logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
+						_logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
 						_logicModuls.SetLogRobotOnandOff("Изменен", brm, false);
 						brm.Raise_AddTradesOpen(brm.TradeList);
 						Save();
@@ -554,7 +554,7 @@ namespace OptionRehedger.View
 
 			for (int i = 0; i < TableItems.Count; i++)
 			{
-				AbstractTerminal terminal = (AbstractTerminal)absTerminal.GetTerminal(TableItems[i]);
+				AbstractTerminal terminal = absTerminal.GetTerminal(TableItems[i]);
 				if (TableItems[i].IsRun)
 				{
 					// For a running robot, IsClearData stays set for the whole statistics reset
@@ -578,7 +578,7 @@ namespace OptionRehedger.View
 
 			for (int i = 0; i < TableItems.Count; i++)
 			{
-				AbstractTerminal terminal = (AbstractTerminal)absTerminal.GetTerminal(TableItems[i]);
+				AbstractTerminal terminal = absTerminal.GetTerminal(TableItems[i]);
 				if (TableItems[i].IsRun)
 				{
 					// Here IsRun is switched off before the reset and is not switched back on.
@@ -662,7 +662,7 @@ namespace OptionRehedger.View
 			// then restarted.
 			brm.IsClearData = true;
 			_logicModuls.SetLogRobotOnandOff("Очистить данные", brm, false);
-			AbstractTerminal terminal = (AbstractTerminal)absTerminal.GetTerminal(brm);
+			AbstractTerminal terminal = absTerminal.GetTerminal(brm);
 			if (brm.IsRun)
 			{
 				brm.IsRun = false;
@@ -684,7 +684,7 @@ namespace OptionRehedger.View
 				if (brm == null)
 					return;
 
-				Adapter.AbstractTerminal terminal = (Adapter.AbstractTerminal)absTerminal.GetTerminal(brm);
+				Adapter.AbstractTerminal terminal = absTerminal.GetTerminal(brm);
 				// The flag is raised before the stop and the reset, and lowered after both.
 				brm.IsClearData = true;
 				_logicModuls.SetLogRobotOnandOff("Остановить в ручную", brm, false);
@@ -911,7 +911,7 @@ namespace OptionRehedger.View
 
 			// The counter shows the strategy's stored count, not the count of the collection shown
 			// in this window.
-			TxblCountCommonLogs.Text = ((StratetgyItem)_robotsItem.Stratetgy).CommonLogs.Count.ToString();
+			TxblCountCommonLogs.Text = _robotsItem.Stratetgy.CommonLogs.Count.ToString();
 		}
 
 		/// <summary>
@@ -965,7 +965,7 @@ namespace OptionRehedger.View
 						Orders.Add(baseRobotModel.TradeList[j]);
 					}
 				}
-				UcInfoOrders.SetParam(Orders, (ModulSolution.Model.StratetgyItem)_robotsItem.Stratetgy);
+				UcInfoOrders.SetParam(Orders, _robotsItem.Stratetgy);
 				if (baseRobotModel != null)
 				{
 					baseRobotModel.CountTradeList = baseRobotModel.TradeList.Count;
@@ -979,7 +979,7 @@ namespace OptionRehedger.View
 						Deals.Add(baseRobotModel.StatisticRobot.TradeDealsList[k] as StatisticDeals);
 					}
 				}
-				UcInfoDeals.SetParam(Deals, (BaseRobotModel)null, (AllTerminals)null);
+				UcInfoDeals.SetParam(Deals, null, null);
 				if (baseRobotModel != null)
 				{
 					baseRobotModel.CountDeals = baseRobotModel.StatisticRobot.TradeDealsList.Count;

@@ -17,16 +17,14 @@ namespace ModulLevelCandle.UserControls
         /// Each call creates a new control, so robots never share one panel instance.
         /// </summary>
         public UserControl GetUcForRobot() {
-            var uc =  new UcRobotParamPatternList(true);
-            return uc;
+            return new UcRobotParamPatternList(true);
         }
     }
 
     public class GetModCandleRobotParamUc : IGetUc
     {
         public UserControl GetUcForRobot() {
-            var uc =  new UcRobotParam();
-            return uc;
+            return new UcRobotParam();
         }
     }
 }

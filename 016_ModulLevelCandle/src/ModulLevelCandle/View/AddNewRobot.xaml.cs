@@ -336,7 +336,7 @@ namespace ModulLevelCandle.View
             }
             // A maximum position size of about zero (below 1e-7) counts as unset and is raised to
             // 1,000,000. This keeps the cap from blocking every order.
-            if (GetMaxPositionSize(GetPositionSize(robotModel)) < 0.0000001)
+            if (GetMaxPositionSize(GetPositionSize(robotModel)) < CfgBelbeNor.MyEpsilon)
             {
                 SetMaxPositionSize(GetPositionSize(robotModel), 1000000);
             }

@@ -58,7 +58,7 @@ namespace ModulRiskManager.View
         }
 
         /// <summary>
-        /// Роботы с сохраненной папкой стратегии модуля (ее же читает ModStops.Load)
+        /// Роботы с сохраненной папкой стратегии модуля (ее же читает ModRiskManager.Load)
         /// </summary>
         private void Save()
         {

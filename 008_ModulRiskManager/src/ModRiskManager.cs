@@ -25,7 +25,7 @@ namespace ModulRiskManager
     /// Plug-in that registers one RobotsItem with the terminal module list and gives it a docked
     /// risk-manager window. The fields are kept as object and cast wherever they are used.
     /// </summary>
-    class ModStops : IPlugin
+    class ModRiskManager : IPlugin
     {
         private object _main;
         private object _title = "ModuleRiskManager";
@@ -48,7 +48,7 @@ namespace ModulRiskManager
             set { _pathSave = value; }
         }
 
-        public ModStops()
+        public ModRiskManager()
         {
             strategyParams = new StrategyParams();
             robotItem = new RobotsItem();

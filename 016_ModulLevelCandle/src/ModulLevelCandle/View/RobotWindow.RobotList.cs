@@ -70,7 +70,7 @@ namespace ModulLevelCandle.View
         /// <summary>
         /// The _logic schemes.
         /// </summary>
-        private LogicModuls _logic_schemes = new LogicModuls();
+        private LogicModuls _logicModuls = new LogicModuls();
 
         /// <summary>
         /// The _dispatcher.
@@ -163,7 +163,7 @@ namespace ModulLevelCandle.View
             System.Windows.Application.Current.Exit += this.Current_Exit;
 
             this._stratetgy = robotItem;
-            this._logic_schemes = logicModul;
+            this._logicModuls = logicModul;
 
             this._terminals = term;
             // This window shares the strategy's list instead of copying it, so adding and removing
@@ -242,7 +242,7 @@ namespace ModulLevelCandle.View
 
             // Virtual deals are stripped out of the trade lists before the robot list is written,
             // so only what the helper returns is persisted.
-            var fullRobotList = this._logic_schemes.RemoveVirtualDealsFromTradeListBeforeSave(this._stratetgy);
+            var fullRobotList = this._logicModuls.RemoveVirtualDealsFromTradeListBeforeSave(this._stratetgy);
             // The robot list file is the one the plug-in loads (ModLevelCandle.Load).
             this._history.SaveBaseRobotModel(fullRobotList.BaseRobotModelList, this._path, (string)Config.CfgModulCandlePattern.NameMenuCandleLevel + this._stratetgy.Stratetgy.NameStratetgy + (string)Config.CfgModulCandlePattern.FileNameBaseRobot);
         }
@@ -269,10 +269,10 @@ namespace ModulLevelCandle.View
 
             // This strategy instance goes to the dialog; AddEvenForModuls below receives a
             // separate new one.
-            var dralaTec = new CandlePatternStrategy();
+            var reserveStrategy = new CandlePatternStrategy();
 
-            this._logic_schemes.AddEvenForModuls(robot, this._stratetgy.Stratetgy, new CandlePatternStrategy());
-            new AddNewRobot(robot, this._terminals, this._stratetgy.Stratetgy, dralaTec).ShowDialog();
+            this._logicModuls.AddEvenForModuls(robot, this._stratetgy.Stratetgy, new CandlePatternStrategy());
+            new AddNewRobot(robot, this._terminals, this._stratetgy.Stratetgy, reserveStrategy).ShowDialog();
 
             // A robot whose client code is still null is treated as cancelled and is neither added
             // nor saved.
@@ -282,7 +282,7 @@ namespace ModulLevelCandle.View
             }
 
             // the dialog may have given the robot its reserve strategy: the robot trades through it
-            this._logic_schemes.AddEvenForModuls(robot, this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+            this._logicModuls.AddEvenForModuls(robot, this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
             this.RobotModels.Add(robot);
             // New robots must feed the common log just like robots loaded in the constructor.
             robot.OnAddCommonLog += this.Add_OnCommonLog;
@@ -321,10 +321,10 @@ namespace ModulLevelCandle.View
                 // without a result) into false, so only a confirmed edit is logged and saved.
                 if (Convert.ToBoolean(add.DialogResult))
                 {
-                    this._logic_schemes.AddEvenForModuls(robot, this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+                    this._logicModuls.AddEvenForModuls(robot, this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
                     // The edit is logged as an on/off event with the message for a restart of the
                     // object.
-                    this._logic_schemes.SetLogRobotOnandOff("Добавил объект и сделал рестарт", robot, false);
+                    this._logicModuls.SetLogRobotOnandOff("Добавил объект и сделал рестарт", robot, false);
                     this.Save();
                 }
             }
@@ -358,8 +358,8 @@ namespace ModulLevelCandle.View
 
             this.RobotModels.Add(cloneItem);
             // The clone must also be in the logic's robot list, besides this window's list.
-            this._logic_schemes.BaseRobotModelList.Add(cloneItem);
-            this._logic_schemes.AddEvenForModuls(cloneItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
+            this._logicModuls.BaseRobotModelList.Add(cloneItem);
+            this._logicModuls.AddEvenForModuls(cloneItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
 
             this.Save();
         }
@@ -417,8 +417,8 @@ namespace ModulLevelCandle.View
                         this.PrepareClone(cloneItem);
 
                         this.RobotModels.Add(cloneItem);
-                        this._logic_schemes.BaseRobotModelList.Add(cloneItem);
-                        this._logic_schemes.AddEvenForModuls(cloneItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
+                        this._logicModuls.BaseRobotModelList.Add(cloneItem);
+                        this._logicModuls.AddEvenForModuls(cloneItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
                     }
                 }
 
@@ -476,8 +476,8 @@ namespace ModulLevelCandle.View
                 {
                     var robot = this.DtgdRobot.SelectedItem as BaseRobotModel;
                     // The robot is removed from its portfolio before it leaves the lists.
-                    this._logic_schemes.DelRobotFromPortfel(robot);
-                    this._logic_schemes.BaseRobotModelList.Remove(robot);
+                    this._logicModuls.DelRobotFromPortfel(robot);
+                    this._logicModuls.BaseRobotModelList.Remove(robot);
                     // Single-row delete does not call Save, so the removal is persisted only at
                     // the next save or at exit.
                     this.RobotModels.Remove(robot);
@@ -535,8 +535,8 @@ namespace ModulLevelCandle.View
                         continue;
                     }
 
-                    this._logic_schemes.DelRobotFromPortfel(this.RobotModels[i]);
-                    this._logic_schemes.BaseRobotModelList.Remove(this.RobotModels[i]);
+                    this._logicModuls.DelRobotFromPortfel(this.RobotModels[i]);
+                    this._logicModuls.BaseRobotModelList.Remove(this.RobotModels[i]);
                     this.RobotModels.RemoveAt(i);
                     i--;
                 }
@@ -621,11 +621,11 @@ namespace ModulLevelCandle.View
             // user just did.
             if (robot.IsRun)
             {
-                this._logic_schemes.SetLogRobotOnandOff("Включил объект в таблице", robot, false);
+                this._logicModuls.SetLogRobotOnandOff("Включил объект в таблице", robot, false);
             }
             else
             {
-                this._logic_schemes.SetLogRobotOnandOff("Выключил объект в таблице", robot, false);
+                this._logicModuls.SetLogRobotOnandOff("Выключил объект в таблице", robot, false);
             }
         }
 
@@ -651,7 +651,7 @@ namespace ModulLevelCandle.View
 
                 if (!robot.IsRun)
                 {
-                    this._logic_schemes.SetLogRobotOnandOff("Включил объект", robot, false);
+                    this._logicModuls.SetLogRobotOnandOff("Включил объект", robot, false);
                 }
 
                 robot.IsRun = true;
@@ -680,7 +680,7 @@ namespace ModulLevelCandle.View
 
                 if (robot.IsRun && !robot.IsAutomatStop)
                 {
-                    this._logic_schemes.SetLogRobotOnandOff("Выключил объект", robot, false);
+                    this._logicModuls.SetLogRobotOnandOff("Выключил объект", robot, false);
                 }
 
                 robot.IsRun = false;
@@ -709,7 +709,7 @@ namespace ModulLevelCandle.View
             {
                 if (robot.Check)
                 {
-                    this._logic_schemes.SetLogRobotOnandOff("Очистил данные объекта", robot, false);
+                    this._logicModuls.SetLogRobotOnandOff("Очистил данные объекта", robot, false);
                 }
 
                 // The "as" cast gives null if the terminal is not an AbstractTerminal, and the
@@ -916,7 +916,7 @@ namespace ModulLevelCandle.View
 
             // IsClearData stays true for the whole clear and is reset at the end.
             robot.IsClearData = true;
-            this._logic_schemes.SetLogRobotOnandOff("Очистил данные объекта", robot, false);
+            this._logicModuls.SetLogRobotOnandOff("Очистил данные объекта", robot, false);
             var term = this._terminals.GetTerminal(robot);
             // A running robot is stopped during the clear and started again afterwards.
             if (robot.IsRun)
@@ -959,7 +959,7 @@ namespace ModulLevelCandle.View
             // The robot is stopped before its statistics are cleared and is not started again.
             var term = this._terminals.GetTerminal(robot);
             robot.IsClearData = true;
-            this._logic_schemes.SetLogRobotOnandOff("Очистил данные и остановил объект", robot, false);
+            this._logicModuls.SetLogRobotOnandOff("Очистил данные и остановил объект", robot, false);
             robot.IsRun = false;
             term.CommonLogic.SetStatisticAfterClearData(robot);
             robot.IsClearData = false;
@@ -1076,7 +1076,7 @@ namespace ModulLevelCandle.View
         {
             // The reason is logged before anything is closed, even if the user then declines for a
             // stopped robot.
-            this._logic_schemes.SetLogRobotOnandOff(reason, robot, false);
+            this._logicModuls.SetLogRobotOnandOff(reason, robot, false);
 
             // A running robot is toggled off and back on around setting the flags; the close
             // itself is done by the robot's own logic when it runs.
@@ -1133,10 +1133,10 @@ namespace ModulLevelCandle.View
             // A new template robot with module events hooked is passed to the mass creation
             // dialog.
             var robotItem = new BaseRobotModel();
-            this._logic_schemes.AddEvenForModuls(robotItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
+            this._logicModuls.AddEvenForModuls(robotItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
 
 #if MASS_CREATE_ROBOTS // ModulSolution's MassCreateRobots window is not in its build yet
-            var robots = new MassCreateRobots(this.RobotModels, this._terminals, this._stratetgy, this._logic_schemes, robotItem);
+            var robots = new MassCreateRobots(this.RobotModels, this._terminals, this._stratetgy, this._logicModuls, robotItem);
             robots.ShowDialog();
 #endif
 
@@ -1161,11 +1161,11 @@ namespace ModulLevelCandle.View
             if (robotItem == null)
             {
                 robotItem = new BaseRobotModel();
-                this._logic_schemes.AddEvenForModuls(robotItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
+                this._logicModuls.AddEvenForModuls(robotItem, this._stratetgy.Stratetgy, new CandlePatternStrategy());
             }
 
 #if MASS_CREATE_ROBOTS // ModulSolution's MassCreateRobots window is not in its build yet
-            var robots = new MassCreateRobots(this.RobotModels, this._terminals, this._stratetgy, this._logic_schemes, robotItem);
+            var robots = new MassCreateRobots(this.RobotModels, this._terminals, this._stratetgy, this._logicModuls, robotItem);
             robots.ShowDialog();
 #endif
 
@@ -1190,7 +1190,7 @@ namespace ModulLevelCandle.View
             }
 
             // The robot is handed over to the terminal's testing window.
-            this._logic_schemes.Raise_ToTestRobot(this._stratetgy.Stratetgy, this.DtgdRobot.SelectedItems[0] as BaseRobotModel);
+            this._logicModuls.Raise_ToTestRobot(this._stratetgy.Stratetgy, this.DtgdRobot.SelectedItems[0] as BaseRobotModel);
         }
 
         /// <summary>
@@ -1207,7 +1207,7 @@ namespace ModulLevelCandle.View
             // The chart is opened only when exactly one robot is selected.
             if (this.DtgdRobot.SelectedItems.Count == 1)
             {
-                new TestGrafik(this.DtgdRobot.SelectedItem as BaseRobotModel, this._logic_schemes.MainSettingProp).Show();
+                new TestGrafik(this.DtgdRobot.SelectedItem as BaseRobotModel, this._logicModuls.MainSettingProp).Show();
             }
         }
         #endregion
@@ -1370,16 +1370,16 @@ namespace ModulLevelCandle.View
 
             if (robot != null)
             {
-                var dralaTec = new CandlePatternStrategy();
-                var add = new AddNewRobot(robot, this._terminals, this._stratetgy.Stratetgy, dralaTec);
+                var reserveStrategy = new CandlePatternStrategy();
+                var add = new AddNewRobot(robot, this._terminals, this._stratetgy.Stratetgy, reserveStrategy);
 
                 add.ShowDialog();
                 // Only a confirmed edit is logged and saved; a null DialogResult counts as
                 // cancelled.
                 if (Convert.ToBoolean(add.DialogResult))
                 {
-                    this._logic_schemes.AddEvenForModuls(robot, this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
-                    this._logic_schemes.SetLogRobotOnandOff("Добавил объект и сделал рестарт", robot, false);
+                    this._logicModuls.AddEvenForModuls(robot, this._stratetgy.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+                    this._logicModuls.SetLogRobotOnandOff("Добавил объект и сделал рестарт", robot, false);
                     this.Save();
                 }
             }

@@ -240,15 +240,15 @@ namespace OptionRehedger.Logic
                     {
                         foreach (var pos in LongPos)
                         {
-                            for (int bl = 0; bl < levels.Count; bl++)
+                            for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                             {
                                 // A position is tied to a level by its entry price within 1e-06. A
                                 // fill at another price, for example after slippage, gets no exit
                                 // here and is not counted.
-                                if (!(Math.Abs(pos.EntryPrice - levels[bl]) < 1e-06))
+                                if (!(Math.Abs(pos.EntryPrice - levels[levelIndex]) < 1e-06))
                                     continue;
 
-                                double profit = levelProfit[bl];
+                                double profit = levelProfit[levelIndex];
                                 bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
                                                        || (profit <= security.MaxPrice && profit >= security.MinPrice);
 
@@ -262,19 +262,19 @@ namespace OptionRehedger.Logic
 
                                 // The action is counted even when no take-profit was sent. The
                                 // break ties each position to its first matching level only.
-                                CalcLevelAction(bl, pos);
+                                CalcLevelAction(levelIndex, pos);
                                 break;
                             }
                         }
 
                         foreach (var pos in ShortPos)
                         {
-                            for (int bo = 0; bo < levels.Count; bo++)
+                            for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                             {
-                                if (!(Math.Abs(pos.EntryPrice - levels[bo]) < 1e-06))
+                                if (!(Math.Abs(pos.EntryPrice - levels[levelIndex]) < 1e-06))
                                     continue;
 
-                                double profit = levelProfit[bo];
+                                double profit = levelProfit[levelIndex];
                                 bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
                                                        || (profit <= security.MaxPrice && profit >= security.MinPrice);
 
@@ -283,7 +283,7 @@ namespace OptionRehedger.Logic
                                                         || pos.EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Canceled))
                                     CoverAtProfit(0, pos, profit, "", null);
 
-                                CalcLevelAction(bo, pos);
+                                CalcLevelAction(levelIndex, pos);
                                 break;
                             }
                         }
@@ -293,23 +293,23 @@ namespace OptionRehedger.Logic
                         var positions = GetPositon();
 
                         // Positions are walked from the end of the list.
-                        for (int br = positions.Count - 1; br >= 0; br--)
+                        for (int posIndex = positions.Count - 1; posIndex >= 0; posIndex--)
                         {
-                            for (int bs = 0; bs < levels.Count; bs++)
+                            for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                             {
-                                if (!(Math.Abs(positions[br].EntryPrice - levels[bs]) < 1e-06))
+                                if (!(Math.Abs(positions[posIndex].EntryPrice - levels[levelIndex]) < 1e-06))
                                     continue;
 
-                                double profit = levelProfit[bs];
+                                double profit = levelProfit[levelIndex];
                                 bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
                                                        || (profit <= security.MaxPrice && profit >= security.MinPrice);
 
                                 if (isProfitInRange && (!((ParamOptimization)IsFullComplete).ValueBool
-                                                        || positions[br].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Executed
-                                                        || positions[br].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Canceled))
-                                    SendStandartStopFromForm(0, positions[br], Constants.StandartStop, levelProfit[bs], levelStop[bs], levelProfit[bs]);
+                                                        || positions[posIndex].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Executed
+                                                        || positions[posIndex].EntryOrderStatus == CfgBelbeNor.EnumStatusOrders.Canceled))
+                                    SendStandartStopFromForm(0, positions[posIndex], Constants.StandartStop, levelProfit[levelIndex], levelStop[levelIndex], levelProfit[levelIndex]);
 
-                                CalcLevelAction(bs, positions[br]);
+                                CalcLevelAction(levelIndex, positions[posIndex]);
                                 break;
                             }
                         }
@@ -344,8 +344,8 @@ namespace OptionRehedger.Logic
                             if (longPrice > security.LastPrice)
                                 longPrice -= stepPrice;
 
-                            for (int by = 0; by < countActiveLevel; by++)
-                                gridLevels.Add(longPrice - stepPrice * by);
+                            for (int levelIndex = 0; levelIndex < countActiveLevel; levelIndex++)
+                                gridLevels.Add(longPrice - stepPrice * levelIndex);
                         }
 
                         if (((ParamOptimization)IsStop).ValueBool)
@@ -354,8 +354,8 @@ namespace OptionRehedger.Logic
                             if (longPrice < security.LastPrice)
                                 longPrice += stepPrice;
 
-                            for (int bz = 0; bz < countActiveLevel; bz++)
-                                gridLevels.Add(longPrice + stepPrice * bz);
+                            for (int levelIndex = 0; levelIndex < countActiveLevel; levelIndex++)
+                                gridLevels.Add(longPrice + stepPrice * levelIndex);
                         }
 
                         // Opening orders whose level has dropped out of the recomputed grid are
@@ -374,8 +374,8 @@ namespace OptionRehedger.Logic
                             if (shortPrice < security.LastPrice)
                                 shortPrice += stepPrice;
 
-                            for (int cc = 0; cc < countActiveLevel; cc++)
-                                gridLevels.Add(shortPrice + stepPrice * cc);
+                            for (int levelIndex = 0; levelIndex < countActiveLevel; levelIndex++)
+                                gridLevels.Add(shortPrice + stepPrice * levelIndex);
                         }
 
                         if (((ParamOptimization)IsStop).ValueBool)
@@ -383,16 +383,16 @@ namespace OptionRehedger.Logic
                             if (shortPrice > security.LastPrice)
                                 shortPrice -= stepPrice;
 
-                            for (int cd = 0; cd < countActiveLevel; cd++)
-                                gridLevels.Add(shortPrice - stepPrice * cd);
+                            for (int levelIndex = 0; levelIndex < countActiveLevel; levelIndex++)
+                                gridLevels.Add(shortPrice - stepPrice * levelIndex);
                         }
 
                         CheckLevelUnlimitGrid(ShortPos, gridLevels);
                     }
 
-                    for (int ce = 0; ce < gridLevels.Count; ce++)
+                    for (int gridIndex = 0; gridIndex < gridLevels.Count; gridIndex++)
                     {
-                        double price = gridLevels[ce];
+                        double price = gridLevels[gridIndex];
                         // A grid line whose position is open (its entry filled) does not enter
                         // again until that position is closed.
                         if (GetPositon().Any(p => p.EntryNameSignal == price.ToString() && Math.Abs(p.Pos) > CfgBelbeNor.MyEpsilon))
@@ -401,14 +401,14 @@ namespace OptionRehedger.Logic
                         // Here the grid index is checked against the per-level action list,
                         // although grid lines move with the price, so an index does not stay on
                         // one price.
-                        if (!СheckOpenPosOnLevelAction(ce))
+                        if (!СheckOpenPosOnLevelAction(gridIndex))
                             continue;
 
                         var orderType = RobotModel.OrderOpenCloseType.OpenManagmentOrders.OrderType;
                         var typeStopLimit = RobotModel.StopOrdersForRobot.TypeStopLimit;
                         // Limit lines are added to gridLevels first, stop lines after them.
-                        bool isLimit = ((ParamOptimization)IsLimit).ValueBool && ce < countActiveLevel;
-                        bool isStop = ((ParamOptimization)IsStop).ValueBool && (!((ParamOptimization)IsLimit).ValueBool || ce >= countActiveLevel);
+                        bool isLimit = ((ParamOptimization)IsLimit).ValueBool && gridIndex < countActiveLevel;
+                        bool isStop = ((ParamOptimization)IsStop).ValueBool && (!((ParamOptimization)IsLimit).ValueBool || gridIndex >= countActiveLevel);
                         // Grid quantity is the Qty parameter (lots, as the level panel writes it)
                         // and is the same for every grid level.
                         double qty = ((ParamOptimization)Qty).Value;
@@ -486,30 +486,30 @@ namespace OptionRehedger.Logic
             {
                 // In testing the robot replays candle by candle. A cross is judged between two
                 // closes, and orders are placed on the next bar, cg + 1.
-                for (int cg = IndexBar; cg < CandleCount - 1; cg++)
+                for (int barIndex = IndexBar; barIndex < CandleCount - 1; barIndex++)
                 {
                     // Only the Progressia grid is tested on history. An unlimited grid does
                     // nothing in this mode.
                     if (((ParamOptimization)TypeGrid).ValueString != Constants.Progressia)
                         continue;
 
-                    for (int ch = 0; ch < levels.Count; ch++)
+                    for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                     {
                         // CheckActivationStop reads the current LastPrice, not the candle being
                         // replayed, so stop arming does not follow the replayed bars.
-                        bool isActivationStop = CheckActivationStop(ch);
-                        double price = levels[ch];
+                        bool isActivationStop = CheckActivationStop(levelIndex);
+                        double price = levels[levelIndex];
 
-                        if (!СheckOpenPosOnLevelAction(ch))
+                        if (!СheckOpenPosOnLevelAction(levelIndex))
                             continue;
 
-                        string name = price.ToString() + "_" + levelType[ch];
-                        bool isLimitType = levelType[ch] == Constants.LevelLimit;
-                        bool isStopType = levelType[ch] == Constants.LevelStop;
-                        bool isBuy = levelDir[ch] == Constants.Buy;
-                        bool isSell = levelDir[ch] == Constants.Sell;
-                        double closeCur = Candles.CloseSeries[cg];
-                        double closeNext = Candles.CloseSeries[cg + 1];
+                        string name = price.ToString() + "_" + levelType[levelIndex];
+                        bool isLimitType = levelType[levelIndex] == Constants.LevelLimit;
+                        bool isStopType = levelType[levelIndex] == Constants.LevelStop;
+                        bool isBuy = levelDir[levelIndex] == Constants.Buy;
+                        bool isSell = levelDir[levelIndex] == Constants.Sell;
+                        double closeCur = Candles.CloseSeries[barIndex];
+                        double closeNext = Candles.CloseSeries[barIndex + 1];
 
                         //свеча пересекла уровень
                         bool isCross = (isLimitType && ((closeNext <= price && closeCur > price && isBuy) || (closeNext >= price && closeCur < price && isSell)))
@@ -521,17 +521,17 @@ namespace OptionRehedger.Logic
                         if (isLimitType)
                         {
                             if (isBuy)
-                                BuyAtLimit(FinInfo, cg + 1, price, levelQty[ch], name, new AddInfoToOrder { Info = price.ToString() });
+                                BuyAtLimit(FinInfo, barIndex + 1, price, levelQty[levelIndex], name, new AddInfoToOrder { Info = price.ToString() });
                             else
-                                ShortAtLimit(FinInfo, cg + 1, price, levelQty[ch], name, new AddInfoToOrder { Info = price.ToString() });
+                                ShortAtLimit(FinInfo, barIndex + 1, price, levelQty[levelIndex], name, new AddInfoToOrder { Info = price.ToString() });
                         }
 
                         if (isStopType && isActivationStop)
                         {
                             if (isBuy)
-                                BuyGreater(FinInfo, cg + 1, price, levelQty[ch], name, new AddInfoToOrder { Info = price.ToString() });
+                                BuyGreater(FinInfo, barIndex + 1, price, levelQty[levelIndex], name, new AddInfoToOrder { Info = price.ToString() });
                             else
-                                ShortLess(FinInfo, cg + 1, price, levelQty[ch], name, new AddInfoToOrder { Info = price.ToString() });
+                                ShortLess(FinInfo, barIndex + 1, price, levelQty[levelIndex], name, new AddInfoToOrder { Info = price.ToString() });
                         }
                     }
 
@@ -539,32 +539,32 @@ namespace OptionRehedger.Logic
                     {
                         foreach (var pos in LongPos)
                         {
-                            for (int cl = 0; cl < levels.Count; cl++)
+                            for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                             {
                                 // In testing, positions are matched by the level stored in Info
                                 // rather than by entry price, so limit fills at a better price
                                 // still find their level.
-                                if (!(Math.Abs(Convert.ToDouble(pos.Info) - levels[cl]) < 1e-06))
+                                if (!(Math.Abs(Convert.ToDouble(pos.Info) - levels[levelIndex]) < 1e-06))
                                     continue;
 
-                                SellAtProfit(cg + 1, pos, levelProfit[cl], "", null);
-                                SellAtStop(cg + 1, pos, levelStop[cl], "", null);
-                                CalcLevelAction(cl, pos);
+                                SellAtProfit(barIndex + 1, pos, levelProfit[levelIndex], "", null);
+                                SellAtStop(barIndex + 1, pos, levelStop[levelIndex], "", null);
+                                CalcLevelAction(levelIndex, pos);
                                 break;
                             }
                         }
 
                         foreach (var pos in ShortPos)
                         {
-                            for (int co = 0; co < levels.Count; co++)
+                            for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                             {
-                                if (!(Math.Abs(Convert.ToDouble(pos.Info) - levels[co]) < 1e-06))
+                                if (!(Math.Abs(Convert.ToDouble(pos.Info) - levels[levelIndex]) < 1e-06))
                                     continue;
 
-                                CoverAtProfit(cg + 1, pos, levelProfit[co], "", null);
-                                if (levelStop[co] > 1e-09)
-                                    CoverAtStop(cg + 1, pos, levelStop[co], "", null);
-                                CalcLevelAction(co, pos);
+                                CoverAtProfit(barIndex + 1, pos, levelProfit[levelIndex], "", null);
+                                if (levelStop[levelIndex] > 1e-09)
+                                    CoverAtStop(barIndex + 1, pos, levelStop[levelIndex], "", null);
+                                CalcLevelAction(levelIndex, pos);
                                 break;
                             }
                         }
@@ -573,46 +573,46 @@ namespace OptionRehedger.Logic
                     {
                         var positions = GetPositon();
 
-                        for (int cr = positions.Count - 1; cr >= 0; cr--)
+                        for (int posIndex = positions.Count - 1; posIndex >= 0; posIndex--)
                         {
-                            for (int cs = 0; cs < levels.Count; cs++)
+                            for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                             {
-                                if (!(Math.Abs(positions[cr].EntryPrice - levels[cs]) < 1e-06))
+                                if (!(Math.Abs(positions[posIndex].EntryPrice - levels[levelIndex]) < 1e-06))
                                     continue;
 
-                                double profit = levelProfit[cs];
+                                double profit = levelProfit[levelIndex];
                                 bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
                                                        || (profit <= security.MaxPrice && profit >= security.MinPrice);
 
                                 if (isProfitInRange)
-                                    SendStandartStopFromForm(cg + 1, positions[cr], Constants.StandartStop);
+                                    SendStandartStopFromForm(barIndex + 1, positions[posIndex], Constants.StandartStop);
 
-                                CalcLevelAction(cs, positions[cr]);
+                                CalcLevelAction(levelIndex, positions[posIndex]);
                                 break;
                             }
                         }
                     }
 
-                    SendTimePosCloseFromForm(cg + 1, Constants.TimePosClose);
-                    SendClosePosOnRiskFromForm(cg + 1, Constants.ClosePosOnRisk);
+                    SendTimePosCloseFromForm(barIndex + 1, Constants.TimePosClose);
+                    SendClosePosOnRiskFromForm(barIndex + 1, Constants.ClosePosOnRisk);
                 }
             }
 
             if (Service.IsTypeRobotAdviser && ((ParamOptimization)TypeGrid).ValueString == Constants.Progressia)
             {
-                for (int cu = 0; cu < levels.Count; cu++)
+                for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                 {
-                    bool isActivationStop = CheckActivationStop(cu);
-                    double price = levels[cu];
+                    bool isActivationStop = CheckActivationStop(levelIndex);
+                    double price = levels[levelIndex];
 
-                    if (!СheckOpenPosOnLevelAction(cu))
+                    if (!СheckOpenPosOnLevelAction(levelIndex))
                         continue;
 
-                    string name = price.ToString() + "_" + levelType[cu];
-                    bool isLimitType = levelType[cu] == Constants.LevelLimit;
-                    bool isStopType = levelType[cu] == Constants.LevelStop;
-                    bool isBuy = levelDir[cu] == Constants.Buy;
-                    bool isSell = levelDir[cu] == Constants.Sell;
+                    string name = price.ToString() + "_" + levelType[levelIndex];
+                    bool isLimitType = levelType[levelIndex] == Constants.LevelLimit;
+                    bool isStopType = levelType[levelIndex] == Constants.LevelStop;
+                    bool isBuy = levelDir[levelIndex] == Constants.Buy;
+                    bool isSell = levelDir[levelIndex] == Constants.Sell;
                     double lastPrice = security.LastPrice;
 
                     // In adviser mode a limit level fires whenever the price is at or beyond it,
@@ -627,17 +627,17 @@ namespace OptionRehedger.Logic
                     if (isLimitType)
                     {
                         if (isBuy)
-                            BuyAtLimit(0, price, levelQty[cu], name, null);
+                            BuyAtLimit(0, price, levelQty[levelIndex], name, null);
                         else
-                            ShortAtLimit(0, price, levelQty[cu], name, null);
+                            ShortAtLimit(0, price, levelQty[levelIndex], name, null);
                     }
 
                     if (isStopType && isActivationStop)
                     {
                         if (isBuy)
-                            BuyGreater(0, price, levelQty[cu], name, null);
+                            BuyGreater(0, price, levelQty[levelIndex], name, null);
                         else
-                            ShortLess(0, price, levelQty[cu], name, null);
+                            ShortLess(0, price, levelQty[levelIndex], name, null);
                     }
                 }
 
@@ -645,36 +645,36 @@ namespace OptionRehedger.Logic
                 {
                     foreach (var pos in LongPos)
                     {
-                        for (int cy = 0; cy < levels.Count; cy++)
+                        for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                         {
-                            if (!(Math.Abs(pos.EntryPrice - levels[cy]) < 1e-06))
+                            if (!(Math.Abs(pos.EntryPrice - levels[levelIndex]) < 1e-06))
                                 continue;
 
-                            SellAtProfit(0, pos, levelProfit[cy], NameParam.Profit, null);
+                            SellAtProfit(0, pos, levelProfit[levelIndex], NameParam.Profit, null);
 
                             // A stop loss goes out only when the level has a positive stop price.
                             // A zero entry means no stop for that level.
-                            if (levelStop[cy] > 1e-09)
-                                SellAtStop(0, pos, levelStop[cy], Constants.StopLoss, null);
+                            if (levelStop[levelIndex] > 1e-09)
+                                SellAtStop(0, pos, levelStop[levelIndex], Constants.StopLoss, null);
 
-                            CalcLevelAction(cy, pos);
+                            CalcLevelAction(levelIndex, pos);
                             break;
                         }
                     }
 
                     foreach (var pos in ShortPos)
                     {
-                        for (int db = 0; db < levels.Count; db++)
+                        for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                         {
-                            if (!(Math.Abs(pos.EntryPrice - levels[db]) < 1e-06))
+                            if (!(Math.Abs(pos.EntryPrice - levels[levelIndex]) < 1e-06))
                                 continue;
 
-                            CoverAtProfit(0, pos, levelProfit[db], NameParam.Profit, null);
+                            CoverAtProfit(0, pos, levelProfit[levelIndex], NameParam.Profit, null);
 
-                            if (levelStop[db] > 1e-09)
-                                CoverAtStop(0, pos, levelStop[db], NameParam.Profit, null);
+                            if (levelStop[levelIndex] > 1e-09)
+                                CoverAtStop(0, pos, levelStop[levelIndex], NameParam.Profit, null);
 
-                            CalcLevelAction(db, pos);
+                            CalcLevelAction(levelIndex, pos);
                             break;
                         }
                     }
@@ -683,21 +683,21 @@ namespace OptionRehedger.Logic
                 {
                     var positions = GetPositon();
 
-                    for (int de = positions.Count - 1; de >= 0; de--)
+                    for (int posIndex = positions.Count - 1; posIndex >= 0; posIndex--)
                     {
-                        for (int df = 0; df < levels.Count; df++)
+                        for (int levelIndex = 0; levelIndex < levels.Count; levelIndex++)
                         {
-                            if (!(Math.Abs(positions[de].EntryPrice - levels[df]) < 1e-06))
+                            if (!(Math.Abs(positions[posIndex].EntryPrice - levels[levelIndex]) < 1e-06))
                                 continue;
 
-                            double profit = levelProfit[df];
+                            double profit = levelProfit[levelIndex];
                             bool isProfitInRange = (Math.Abs(security.MaxPrice) < double.Epsilon && Math.Abs(security.MinPrice) < double.Epsilon)
                                                    || (profit <= security.MaxPrice && profit >= security.MinPrice);
 
                             if (isProfitInRange)
-                                SendStandartStopFromForm(0, positions[de], Constants.StandartStop);
+                                SendStandartStopFromForm(0, positions[posIndex], Constants.StandartStop);
 
-                            CalcLevelAction(df, positions[de]);
+                            CalcLevelAction(levelIndex, positions[posIndex]);
                             break;
                         }
                     }

@@ -40,14 +40,14 @@ using System.Runtime.CompilerServices;
             // end of its shared table because the table shrank or was replaced. Otherwise the
             // cursors would skip rows or the lists would keep stale entries.
             if (GetPretradeEmulationFlag(GetService(this))
-                || RetryLimit > GetOrdersCount(tableData.Orders)
-                || ErrorCount > GetDealsCount(tableData.Deals)) {
+                || OrdersTableIndex > GetOrdersCount(tableData.Orders)
+                || DealsTableIndex > GetDealsCount(tableData.Deals)) {
                 // Resetting both cursors to zero makes the scans below re-read the whole shared
                 // tables into the new lists. The other fields start over along with them.
                 MyTableOrders = new System.Collections.Generic.List<BelbeNor.Table.IOrders>();
                 MyTableDeals = new System.Collections.Generic.List<BelbeNor.Table.IDeals>();
-                RetryLimit = 0;
-                ErrorCount = 0;
+                OrdersTableIndex = 0;
+                DealsTableIndex = 0;
                 StopRequested = false;
                 NetVolume = 0d;
                 DelaySeconds = 0;
@@ -61,11 +61,11 @@ using System.Runtime.CompilerServices;
                     parts[2] = StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(330);
                     parts[3] = GetPretradeEmulationFlag(GetService(this)).ToString();
                     parts[4] = StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(6602);
-                    parts[5] = RetryLimit;
+                    parts[5] = OrdersTableIndex;
                     parts[6] = StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(6612);
                     parts[7] = GetOrdersCount(tableData.Orders);
                     parts[8] = StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(6602);
-                    parts[9] = ErrorCount;
+                    parts[9] = DealsTableIndex;
                     parts[10] = StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(6612);
                     parts[11] = GetDealsCount(tableData.Deals);
                     LogRobotMessage(this, ConcatParts(parts));
@@ -73,25 +73,25 @@ using System.Runtime.CompilerServices;
             }
 
             #region Заявки
-            // RetryLimit serves as the cursor into the shared orders table, so each pass scans
-            // only the rows added since the last one. It advances on every row, matching or not,
-            // so a row is never examined twice.
-            for (int o = RetryLimit; o < GetOrdersCount(tableData.Orders); o++) {
+            // OrdersTableIndex serves as the cursor into the shared orders table, so each pass
+            // scans only the rows added since the last one. It advances on every row, matching or
+            // not, so a row is never examined twice.
+            for (int o = OrdersTableIndex; o < GetOrdersCount(tableData.Orders); o++) {
                 if (StringEquals(GetInstrumentSeccode(GetFinInfo(this)), GetOrderSymbol(tableData.Orders[o]))
                     && StringEquals(GetOrderClientCode(tableData.Orders[o]), GetClientCode(GetRobotModel(this))))
                     MyTableOrders.Add(tableData.Orders[o]);
-                RetryLimit = o + 1;
+                OrdersTableIndex = o + 1;
             }
             #endregion
 
             #region Сделки
-            // ErrorCount is the cursor into the shared deals table and advances past every row the
-            // same way the order cursor does.
-            for (int aj = ErrorCount; aj < GetDealsCount(tableData.Deals); aj++) {
-                if (StringEquals(GetInstrumentSeccode(GetFinInfo(this)), GetDealSymbol(tableData.Deals[aj]))
-                    && StringEquals(GetDealClientCode(tableData.Deals[aj]), GetClientCode(GetRobotModel(this))))
-                    MyTableDeals.Add(tableData.Deals[aj]);
-                ErrorCount = aj + 1;
+            // DealsTableIndex is the cursor into the shared deals table and advances past every row
+            // the same way the order cursor does.
+            for (int dealIndex = DealsTableIndex; dealIndex < GetDealsCount(tableData.Deals); dealIndex++) {
+                if (StringEquals(GetInstrumentSeccode(GetFinInfo(this)), GetDealSymbol(tableData.Deals[dealIndex]))
+                    && StringEquals(GetDealClientCode(tableData.Deals[dealIndex]), GetClientCode(GetRobotModel(this))))
+                    MyTableDeals.Add(tableData.Deals[dealIndex]);
+                DealsTableIndex = dealIndex + 1;
             }
             #endregion
 
@@ -104,8 +104,8 @@ using System.Runtime.CompilerServices;
                 bool isNew = true;
                 // An open trade whose order number is already in the module's orders is skipped,
                 // so it is never added a second time.
-                for (int an = 0; an < GetOrderListCount(MyTableOrders); an++) {
-                    if (StringEquals(GetOrderRecordNumber(MyTableOrders[an]), GetOrderNumber(GetOpenTradeModel(trade)))) {
+                for (int orderIndex = 0; orderIndex < GetOrderListCount(MyTableOrders); orderIndex++) {
+                    if (StringEquals(GetOrderRecordNumber(MyTableOrders[orderIndex]), GetOrderNumber(GetOpenTradeModel(trade)))) {
                         isNew = false;
                         break;
                     }
@@ -137,21 +137,21 @@ using System.Runtime.CompilerServices;
                 // The trade's deals are walked from last to first and appended in that order. Each
                 // deal takes its operation and order number from the trade's opening order, which
                 // links it to the synthetic order.
-                for (int ap = GetDealsOpenCloseCount(trade.Deals) - 1; ap >= 0; ap--) {
+                for (int dealIndex = GetDealsOpenCloseCount(trade.Deals) - 1; dealIndex >= 0; dealIndex--) {
                     if (TextEquals(GetRobotType(GetRobotModel(this)), BelbeNor.Config.CfgBelbeNor.TypeRobotDebug))
                         LogRobotMessage(this, ConcatStrings(StringResources.xhR7vtXlhLwIkFNbsl.iAiMFDGUIv(6618), GetClientCode(GetRobotModel(this))));
 
                     Adapter.Quik.Model.Tables.DealModel deal = new Adapter.Quik.Model.Tables.DealModel();
                     SetAdapterDealAccount(deal, GetRobotAccount(GetRobotModel(this)));
                     SetAdapterDealClientCode(deal, GetClientCode(GetRobotModel(this)));
-                    SetAdapterDealSymbol(deal, GetDealOpenCloseSeccode(trade.Deals[ap]));
-                    SetAdapterDealTradeDate(deal, GetDealOpenCloseDate(trade.Deals[ap]));
-                    SetAdapterDealNumber(deal, GetDealOpenCloseNumber(trade.Deals[ap]));
+                    SetAdapterDealSymbol(deal, GetDealOpenCloseSeccode(trade.Deals[dealIndex]));
+                    SetAdapterDealTradeDate(deal, GetDealOpenCloseDate(trade.Deals[dealIndex]));
+                    SetAdapterDealNumber(deal, GetDealOpenCloseNumber(trade.Deals[dealIndex]));
                     SetAdapterDealOperation(deal, GetOrderTradeOperation(GetOpenTradeModel(trade)));
                     SetAdapterDealOrder(deal, GetOrderNumber(GetOpenTradeModel(trade)));
-                    SetAdapterDealPrice(deal, GetOpenClosePriceDeal(trade.Deals[ap]));
-                    SetAdapterDealQuantity(deal, GetDealOpenCloseQuantity(trade.Deals[ap]));
-                    SetAdapterDealVolume(deal, GetDealOpenCloseVolume(trade.Deals[ap]));
+                    SetAdapterDealPrice(deal, GetOpenClosePriceDeal(trade.Deals[dealIndex]));
+                    SetAdapterDealQuantity(deal, GetDealOpenCloseQuantity(trade.Deals[dealIndex]));
+                    SetAdapterDealVolume(deal, GetDealOpenCloseVolume(trade.Deals[dealIndex]));
                     MyTableDeals.Add(deal);
                 }
             }

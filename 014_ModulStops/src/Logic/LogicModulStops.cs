@@ -82,9 +82,9 @@ namespace ModulStops.Logic
 
         private List<IOrders> PendingOrders;
 
-        private int RetryLimit;
+        private int OrdersTableIndex;
 
-        private int ErrorCount;
+        private int DealsTableIndex;
 
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UpdateStopState()

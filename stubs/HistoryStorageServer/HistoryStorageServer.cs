@@ -1,4 +1,4 @@
-// Stand-in for the history storage server (not in the first commit) that LoadHistoryToStorage
+// Stand-in for the history storage server that LoadHistoryToStorage
 // registers *.dump files on: it keeps the data sources and their files in memory.
 using System.Collections.Generic;
 

@@ -411,7 +411,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 95:
-                    this.UcLevel1 = (UсManyLevelStop)target;
+                    this.UcLevel1 = (UcManyLevelStop)target;
                     return;
 
                 case 96:
@@ -419,7 +419,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 97:
-                    this.UcLevel2 = (UсManyLevelStop)target;
+                    this.UcLevel2 = (UcManyLevelStop)target;
                     return;
 
                 case 98:
@@ -427,7 +427,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 99:
-                    this.UcLevel3 = (UсManyLevelStop)target;
+                    this.UcLevel3 = (UcManyLevelStop)target;
                     return;
 
                 case 100:
@@ -435,7 +435,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 101:
-                    this.UcLevel4 = (UсManyLevelStop)target;
+                    this.UcLevel4 = (UcManyLevelStop)target;
                     return;
 
                 case 102:
@@ -443,7 +443,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 103:
-                    this.UcLevel5 = (UсManyLevelStop)target;
+                    this.UcLevel5 = (UcManyLevelStop)target;
                     return;
 
                 case 104:
@@ -451,7 +451,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 105:
-                    this.UcLevel6 = (UсManyLevelStop)target;
+                    this.UcLevel6 = (UcManyLevelStop)target;
                     return;
 
                 case 106:
@@ -459,7 +459,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 107:
-                    this.UcLevel7 = (UсManyLevelStop)target;
+                    this.UcLevel7 = (UcManyLevelStop)target;
                     return;
 
                 case 108:
@@ -467,7 +467,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 109:
-                    this.UcLevel8 = (UсManyLevelStop)target;
+                    this.UcLevel8 = (UcManyLevelStop)target;
                     return;
 
                 case 110:
@@ -475,7 +475,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 111:
-                    this.UcLevel9 = (UсManyLevelStop)target;
+                    this.UcLevel9 = (UcManyLevelStop)target;
                     return;
 
                 case 112:
@@ -483,7 +483,7 @@ namespace ModulStops.UserControls
                     return;
 
                 case 113:
-                    this.UcLevel10 = (UсManyLevelStop)target;
+                    this.UcLevel10 = (UcManyLevelStop)target;
                     return;
 
                 case 114:

@@ -107,25 +107,25 @@ namespace ModulStops.UserControls
         internal MyDitgitTexBox TxbxLevel9;
         internal MyDitgitTexBox TxbxLevel10;
         internal TabItem TbiLevel1;
-        internal UсManyLevelStop UcLevel1;
+        internal UcManyLevelStop UcLevel1;
         internal TabItem TbiLevel2;
-        internal UсManyLevelStop UcLevel2;
+        internal UcManyLevelStop UcLevel2;
         internal TabItem TbiLevel3;
-        internal UсManyLevelStop UcLevel3;
+        internal UcManyLevelStop UcLevel3;
         internal TabItem TbiLevel4;
-        internal UсManyLevelStop UcLevel4;
+        internal UcManyLevelStop UcLevel4;
         internal TabItem TbiLevel5;
-        internal UсManyLevelStop UcLevel5;
+        internal UcManyLevelStop UcLevel5;
         internal TabItem TbiLevel6;
-        internal UсManyLevelStop UcLevel6;
+        internal UcManyLevelStop UcLevel6;
         internal TabItem TbiLevel7;
-        internal UсManyLevelStop UcLevel7;
+        internal UcManyLevelStop UcLevel7;
         internal TabItem TbiLevel8;
-        internal UсManyLevelStop UcLevel8;
+        internal UcManyLevelStop UcLevel8;
         internal TabItem TbiLevel9;
-        internal UсManyLevelStop UcLevel9;
+        internal UcManyLevelStop UcLevel9;
         internal TabItem TbiLevel10;
-        internal UсManyLevelStop UcLevel10;
+        internal UcManyLevelStop UcLevel10;
         internal TextBlock TxblTypeStopOrder;
         internal ComboBox CmbxTypeStop;
         internal TextBlock TxblIsVirtualStop;
@@ -238,25 +238,25 @@ namespace ModulStops.UserControls
             (typeof(MyDitgitTexBox), null),
             (typeof(MyDitgitTexBox), null),
             (typeof(TabItem), "Уровень 1"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TabItem), "Уровень 2"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TabItem), "Уровень 3"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TabItem), "Уровень 4"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TabItem), "Уровень 5"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TabItem), "Уровень 6"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TabItem), "Уровень 7"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TabItem), "Уровень 8"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TabItem), "Уровень 9"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TabItem), "Уровень 10"),
-            (typeof(UсManyLevelStop), null),
+            (typeof(UcManyLevelStop), null),
             (typeof(TextBlock), "Тип стопа"),
             (typeof(ComboBox), null),
             (typeof(TextBlock), "Реальный стоп"),
@@ -335,7 +335,7 @@ namespace ModulStops.UserControls
         /// <summary>The trailing profit's market-order choice follows the real-stop check box.</summary>
         private void MySetTrIsUseAdjustFunc(bool isRealStop) => SetTpSperdIsMarketOrderLocked(isRealStop);
 
-        private static void LoadLevelSetting(UсManyLevelStop control, LevelModel level) => control.LoadSetting(level);
+        private static void LoadLevelSetting(UcManyLevelStop control, LevelModel level) => control.LoadSetting(level);
 
         private static object GetSelectedItem(Selector selector) => selector.SelectedItem;
         private static void SetSelectedIndex(Selector selector, int index) => selector.SelectedIndex = index;

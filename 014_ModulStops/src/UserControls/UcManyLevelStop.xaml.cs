@@ -8,11 +8,11 @@ namespace ModulStops.UserControls
     using ModulStops.Models;
 
     /// <summary>
-    /// Логика взаимодействия для UсManyLevelStop.xaml
+    /// Логика взаимодействия для UcManyLevelStop.xaml
     /// </summary>
-    public partial class UсManyLevelStop : UserControl
+    public partial class UcManyLevelStop : UserControl
     {
-        public UсManyLevelStop()
+        public UcManyLevelStop()
         {
             InitializeComponent();
         }

@@ -39,7 +39,7 @@ namespace ModulArbitrage.UserControl
 			_absTerminal = absTerminal;
 			// Must run before the loop: it adds script parameters missing from the robot's list,
 			// and the loop and the fixed indexes 0 and 1 read that list.
-			InetScriptWrite((Script)_robot.ScriptRobot);
+			InetScriptWrite(_robot.ScriptRobot);
 			foreach (var i in robot.ParamOptimizationsRobot)
 			{
 				switch (i.NameParam)

@@ -160,7 +160,7 @@ namespace ModulArbitrage.View
             this.terminals =
                 term;
 
-            this.Caption = ((StratetgyItem)robotItem.Stratetgy).NameStratetgy;
+            this.Caption = robotItem.Stratetgy.NameStratetgy;
 
             this.path =
                 path;
@@ -186,11 +186,11 @@ namespace ModulArbitrage.View
 
             // Stored common logs are copied in only when the window's collection is still empty.
             // This avoids duplicating entries already shown.
-            if (this.CommonLogs.Count == 0 && ((StratetgyItem)robotItem.Stratetgy).CommonLogs != null)
+            if (this.CommonLogs.Count == 0 && robotItem.Stratetgy.CommonLogs != null)
             {
-                for (int i = 0; i < ((StratetgyItem)robotItem.Stratetgy).CommonLogs.Count; i++)
+                for (int i = 0; i < robotItem.Stratetgy.CommonLogs.Count; i++)
                 {
-                    this.CommonLogs.Add(((StratetgyItem)robotItem.Stratetgy).CommonLogs[i]);
+                    this.CommonLogs.Add(robotItem.Stratetgy.CommonLogs[i]);
                 }
             }
 
@@ -225,14 +225,14 @@ namespace ModulArbitrage.View
             // whatever that call returns. The file name is the strategy name placed between two
             // resource strings.
             var itemToSave =
-                (RobotsItem)this.logicModuls.RemoveVirtualDealsFromTradeListBeforeSave(this.robotsItem);
+                this.logicModuls.RemoveVirtualDealsFromTradeListBeforeSave(this.robotsItem);
 
             this.history.SaveBaseRobotModel(
                 itemToSave.BaseRobotModelList,
                 this.path,
-                (string)((string)StringLookup.ResourceStrings.pZ0Ujplrmx(136) +
-                ((StratetgyItem)this.robotsItem.Stratetgy).NameStratetgy +
-                StringLookup.ResourceStrings.pZ0Ujplrmx(124)));
+                StringLookup.ResourceStrings.pZ0Ujplrmx(136) +
+                this.robotsItem.Stratetgy.NameStratetgy +
+                StringLookup.ResourceStrings.pZ0Ujplrmx(124));
         }
 
         #endregion
@@ -269,14 +269,14 @@ namespace ModulArbitrage.View
             if (robot.IsRun)
             {
                 this.logicModuls.SetLogRobotOnandOff(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(296),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(296),
                     robot,
                     false);
             }
             else
             {
                 this.logicModuls.SetLogRobotOnandOff(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(354),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(354),
                     robot,
                     false);
             }
@@ -298,10 +298,10 @@ namespace ModulArbitrage.View
 
             // Module events are attached before the dialog opens, so the dialog works with a fully
             // wired robot.
-            this.logicModuls.AddEvenForModuls(robot, (StratetgyItem)this.robotsItem.Stratetgy, new ModulArbitrage.Logic.LogicPairTrade());
+            this.logicModuls.AddEvenForModuls(robot, this.robotsItem.Stratetgy, new ModulArbitrage.Logic.LogicPairTrade());
 
             AddNewRobotPairTrade addNewRobotPairTrade =
-                new AddNewRobotPairTrade(robot, this.terminals, (StratetgyItem)this.robotsItem.Stratetgy, script);
+                new AddNewRobotPairTrade(robot, this.terminals, this.robotsItem.Stratetgy, script);
 
             addNewRobotPairTrade.ShowDialog();
 
@@ -312,7 +312,7 @@ namespace ModulArbitrage.View
                 return;
             }
 
-            this.logicModuls.AddEvenForModuls(robot, (StratetgyItem)this.robotsItem.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+            this.logicModuls.AddEvenForModuls(robot, this.robotsItem.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
             this.RobotModels.Add(robot);
 
             // Subscribe only once the robot is kept, so discarded robots never write to the common
@@ -355,7 +355,7 @@ namespace ModulArbitrage.View
                 this.RobotModels[i].Raise_AddTradesOpen(this.RobotModels[i].TradeList);
 
                 this.logicModuls.SetLogRobotOnandOff(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(418),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(418),
                     this.RobotModels[i],
                     false);
             }
@@ -371,8 +371,8 @@ namespace ModulArbitrage.View
         {
             MessageBoxResult result =
                 new DialogOkCancel(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(454),
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(454),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
 
             if (result != MessageBoxResult.OK)
             {
@@ -402,8 +402,8 @@ namespace ModulArbitrage.View
         {
             MessageBoxResult result =
                 new DialogOkCancel(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(656),
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(656),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
 
             if (result != MessageBoxResult.OK)
             {
@@ -434,8 +434,8 @@ namespace ModulArbitrage.View
         {
             MessageBoxResult result =
                 new DialogOkCancel(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(828),
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(828),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
 
             if (result != MessageBoxResult.OK)
             {
@@ -447,7 +447,7 @@ namespace ModulArbitrage.View
             for (int i = 0; i < this.RobotModels.Count; i++)
             {
                 var terminal = 
-                    (AbstractTerminal)this.terminals.GetTerminal(this.RobotModels[i]);
+                    this.terminals.GetTerminal(this.RobotModels[i]);
 
                 if (this.RobotModels[i].IsRun)
                 {
@@ -476,8 +476,8 @@ namespace ModulArbitrage.View
         {
             MessageBoxResult result =
                 new DialogOkCancel(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(974),
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(974),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
 
             if (result == MessageBoxResult.OK)
             {
@@ -487,7 +487,7 @@ namespace ModulArbitrage.View
                     {
                         this.ClearRobotData(
                             this.RobotModels[i],
-                            (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1156));
+                            StringLookup.ResourceStrings.pZ0Ujplrmx(1156));
                     }
                 }
             }
@@ -503,8 +503,8 @@ namespace ModulArbitrage.View
         {
             MessageBoxResult result =
                 new DialogOkCancel(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(974),
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(974),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result;
 
             if (result == MessageBoxResult.OK)
             {
@@ -519,7 +519,7 @@ namespace ModulArbitrage.View
 
                         this.ClearRobotData(
                             this.RobotModels[i],
-                            (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1194));
+                            StringLookup.ResourceStrings.pZ0Ujplrmx(1194));
                     }
                 }
             }
@@ -548,8 +548,8 @@ namespace ModulArbitrage.View
             else
             {
                 if (new DialogOkCancel(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1250),
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != MessageBoxResult.OK)
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(1250),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != MessageBoxResult.OK)
                 {
                     return;
                 }
@@ -613,7 +613,7 @@ namespace ModulArbitrage.View
                 if (!robot.IsRun)
                 {
                     this.logicModuls.SetLogRobotOnandOff(
-                            (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1448),
+                            StringLookup.ResourceStrings.pZ0Ujplrmx(1448),
                             robot,
                             false);
                 }
@@ -641,7 +641,7 @@ namespace ModulArbitrage.View
                 // log entry, but IsRun is still cleared.
                 if (robot.IsRun && !robot.IsAutomatStop)
                 {
-                    this.logicModuls.SetLogRobotOnandOff((string)StringLookup.ResourceStrings.pZ0Ujplrmx(1508),
+                    this.logicModuls.SetLogRobotOnandOff(StringLookup.ResourceStrings.pZ0Ujplrmx(1508),
                         robot,
                         false);
                 }
@@ -698,14 +698,14 @@ namespace ModulArbitrage.View
                 {
                     new DialogMessage(
                         StringLookup.ResourceStrings.pZ0Ujplrmx(1706), 
-                        (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634));
+                        StringLookup.ResourceStrings.pZ0Ujplrmx(634));
 
                     return;
                 }
 
                 if (new DialogOkCancel(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1582),
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result !=
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(1582),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result !=
                     MessageBoxResult.OK)
                 {
                     return;
@@ -771,14 +771,14 @@ namespace ModulArbitrage.View
                 {
                     new DialogMessage(
                         StringLookup.ResourceStrings.pZ0Ujplrmx(1912),
-                        (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634));
+                        StringLookup.ResourceStrings.pZ0Ujplrmx(634));
 
                     return;
                 }
 
                 if (new DialogOkCancel(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1780),
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result ==
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(1780),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result ==
                     MessageBoxResult.OK)
                 {
                     for (int i = 0; i < this.RobotModels.Count; i++)
@@ -815,7 +815,7 @@ namespace ModulArbitrage.View
                         // passes over them.
                         this.RobotModels.Add(robotCopy);
 
-                        this.logicModuls.AddEvenForModuls(robotCopy, (StratetgyItem)this.robotsItem.Stratetgy, new ModulArbitrage.Logic.LogicPairTrade());
+                        this.logicModuls.AddEvenForModuls(robotCopy, this.robotsItem.Stratetgy, new ModulArbitrage.Logic.LogicPairTrade());
                     }
                 }
 
@@ -851,7 +851,7 @@ namespace ModulArbitrage.View
                         new ModulArbitrage.Logic.LogicPairTrade();
 
                     AddNewRobotPairTrade addNewRobotPairTrade =
-                        new AddNewRobotPairTrade(robot, this.terminals, (StratetgyItem)this.robotsItem.Stratetgy, script);
+                        new AddNewRobotPairTrade(robot, this.terminals, this.robotsItem.Stratetgy, script);
 
                     addNewRobotPairTrade.ShowDialog();
 
@@ -860,10 +860,10 @@ namespace ModulArbitrage.View
                     if (Convert.ToBoolean(addNewRobotPairTrade.DialogResult))
                     {
                         // the dialog may have given the robot its reserve logic: the robot trades through it
-                        this.logicModuls.AddEvenForModuls(robot, (StratetgyItem)this.robotsItem.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+                        this.logicModuls.AddEvenForModuls(robot, this.robotsItem.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
 
                         this.logicModuls.SetLogRobotOnandOff(
-                            (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1992),
+                            StringLookup.ResourceStrings.pZ0Ujplrmx(1992),
                             robot,
                             false);
 
@@ -898,20 +898,20 @@ namespace ModulArbitrage.View
                     // The script instance comes from the strategy; the module's strategy names none,
                     // so a new LogicPairTrade is taken, as on a double click.
                     DralaTec.Script script =
-                        (DralaTec.Script)this.logicModuls.GetScriptFromInstance((StratetgyItem)this.robotsItem.Stratetgy) ?? new ModulArbitrage.Logic.LogicPairTrade();
+                        this.logicModuls.GetScriptFromInstance(this.robotsItem.Stratetgy) ?? new ModulArbitrage.Logic.LogicPairTrade();
 
                     AddNewRobotPairTrade addNewRobotPairTrade =
-                        new AddNewRobotPairTrade(robot, this.terminals, (StratetgyItem)this.robotsItem.Stratetgy, script);
+                        new AddNewRobotPairTrade(robot, this.terminals, this.robotsItem.Stratetgy, script);
 
                     addNewRobotPairTrade.ShowDialog();
 
                     if (Convert.ToBoolean(addNewRobotPairTrade.DialogResult))
                     {
                         // the dialog may have given the robot its reserve logic: the robot trades through it
-                        this.logicModuls.AddEvenForModuls(robot, (StratetgyItem)this.robotsItem.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
+                        this.logicModuls.AddEvenForModuls(robot, this.robotsItem.Stratetgy, (DralaTec.ModulScriptModel)robot.ScriptRobot);
 
                         this.logicModuls.SetLogRobotOnandOff(
-                            (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1992),
+                            StringLookup.ResourceStrings.pZ0Ujplrmx(1992),
                             robot,
                             false);
 
@@ -955,7 +955,7 @@ namespace ModulArbitrage.View
 
             this.RobotModels.Add(robotNew);
 
-            this.logicModuls.AddEvenForModuls(robotNew, (StratetgyItem)this.robotsItem.Stratetgy, new ModulArbitrage.Logic.LogicPairTrade());
+            this.logicModuls.AddEvenForModuls(robotNew, this.robotsItem.Stratetgy, new ModulArbitrage.Logic.LogicPairTrade());
 
             this.Save();
         }
@@ -974,8 +974,8 @@ namespace ModulArbitrage.View
             if (this.DtgdRobot.SelectedIndex >= 0)
             {
                 if (new DialogOkCancel(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2066),
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result ==
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(2066),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result ==
                     MessageBoxResult.OK)
                 {
                     robot = 
@@ -1002,8 +1002,8 @@ namespace ModulArbitrage.View
         private void MnitClearData_Click(object sender, RoutedEventArgs e)
         {
             if (new DialogOkCancel(
-                (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2148),
-                (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != 
+                StringLookup.ResourceStrings.pZ0Ujplrmx(2148),
+                StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != 
                 MessageBoxResult.OK)
             {
                 return;
@@ -1019,12 +1019,12 @@ namespace ModulArbitrage.View
                 robot.IsClearData = true;
 
                 this.logicModuls.SetLogRobotOnandOff(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(418),
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(418),
                     robot,
                     false);
 
                 var terminal =
-                    (AbstractTerminal)this.terminals.GetTerminal(robot);
+                    this.terminals.GetTerminal(robot);
 
                 // A running robot is stopped for the reset and then started again, so this action
                 // does not change its run state.
@@ -1055,8 +1055,8 @@ namespace ModulArbitrage.View
         private void MnitClearDataAndStop_Click(object sender, RoutedEventArgs e)
         {
             if (new DialogOkCancel(
-                (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2256),
-                (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != 
+                StringLookup.ResourceStrings.pZ0Ujplrmx(2256),
+                StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != 
                 MessageBoxResult.OK)
             {
                 return;
@@ -1068,13 +1068,13 @@ namespace ModulArbitrage.View
             if (robot != null)
             {
                 var terminal =
-                    (AbstractTerminal)this.terminals.GetTerminal(robot);
+                    this.terminals.GetTerminal(robot);
 
                 // Unlike MnitClearData_Click, the robot stays stopped after the reset.
                 robot.IsClearData = true;
 
                 this.logicModuls.SetLogRobotOnandOff(
-                        (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2398),
+                        StringLookup.ResourceStrings.pZ0Ujplrmx(2398),
                         robot,
                         false);
 
@@ -1096,8 +1096,8 @@ namespace ModulArbitrage.View
         private void MnitClosePos_Click(object sender, RoutedEventArgs e)
         {
             if (new DialogOkCancel(
-                (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2470),
-                (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != 
+                StringLookup.ResourceStrings.pZ0Ujplrmx(2470),
+                StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != 
                 MessageBoxResult.OK)
             {
                 return;
@@ -1108,7 +1108,7 @@ namespace ModulArbitrage.View
 
             if (robot != null)
             {
-                this.ClearRobotData(robot, (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1156));
+                this.ClearRobotData(robot, StringLookup.ResourceStrings.pZ0Ujplrmx(1156));
             }
         }
 
@@ -1122,8 +1122,8 @@ namespace ModulArbitrage.View
         private void MnitCloseAndStop_Click(object sender, RoutedEventArgs e)
         {
             if (new DialogOkCancel(
-                (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2470),
-                (string)StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != 
+                StringLookup.ResourceStrings.pZ0Ujplrmx(2470),
+                StringLookup.ResourceStrings.pZ0Ujplrmx(634)).Result != 
                 MessageBoxResult.OK)
             {
                 return;
@@ -1136,7 +1136,7 @@ namespace ModulArbitrage.View
             {
                 robot.IsStoprobot = true;
 
-                this.ClearRobotData(robot, (string)StringLookup.ResourceStrings.pZ0Ujplrmx(1194));
+                this.ClearRobotData(robot, StringLookup.ResourceStrings.pZ0Ujplrmx(1194));
             }
         }
 
@@ -1251,7 +1251,7 @@ namespace ModulArbitrage.View
                     }
                 }
 
-                this.UcInfoOrders.SetParam(this.Orders, (StratetgyItem)this.robotsItem.Stratetgy);
+                this.UcInfoOrders.SetParam(this.Orders, this.robotsItem.Stratetgy);
 
                 if (robot != null)
                 {
@@ -1286,7 +1286,7 @@ namespace ModulArbitrage.View
                 // Any failure while filling the panels is reported through the terminals event
                 // instead of being raised.
                 this.terminals.Raise_OnSomething(
-                    (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2694) +
+                    StringLookup.ResourceStrings.pZ0Ujplrmx(2694) +
                     ex.Message);
             }
         }
@@ -1409,7 +1409,7 @@ namespace ModulArbitrage.View
             // The counter shows the strategy item's CommonLogs count, not the count of this
             // window's collection.
             this.TxblCountCommonLogs.Text =
-            ((StratetgyItem)this.robotsItem.Stratetgy).CommonLogs.Count.ToString();
+            this.robotsItem.Stratetgy.CommonLogs.Count.ToString();
         }
 
         #endregion
@@ -1461,7 +1461,7 @@ namespace ModulArbitrage.View
                         value;
 
                     this.RaisePropertyChangedInfo(
-                        (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2612));
+                        StringLookup.ResourceStrings.pZ0Ujplrmx(2612));
                 }
             }
         }
@@ -1488,7 +1488,7 @@ namespace ModulArbitrage.View
                         value;
 
                     this.RaisePropertyChangedInfo(
-                        (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2640));
+                        StringLookup.ResourceStrings.pZ0Ujplrmx(2640));
                 }
             }
         }
@@ -1515,7 +1515,7 @@ namespace ModulArbitrage.View
                         value;
 
                     this.RaisePropertyChangedInfo(
-                        (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2664));
+                        StringLookup.ResourceStrings.pZ0Ujplrmx(2664));
                 }
             }
         }
@@ -1542,7 +1542,7 @@ namespace ModulArbitrage.View
                         value;
 
                     this.RaisePropertyChangedInfo(
-                        (string)StringLookup.ResourceStrings.pZ0Ujplrmx(2678));
+                        StringLookup.ResourceStrings.pZ0Ujplrmx(2678));
                 }
             }
         }

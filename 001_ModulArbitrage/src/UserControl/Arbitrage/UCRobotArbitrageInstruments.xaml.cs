@@ -33,7 +33,7 @@ namespace ModulArbitrage.UserControl.Arbitrage
             _baseRobotModel = robot;
             DtgdInstr.ItemsSource = _instrModels;
 
-            CreateParamRobot((Script) _baseRobotModel.ScriptRobot);
+            CreateParamRobot(_baseRobotModel.ScriptRobot);
 
             //Add Instruments
             List<string> group = new List<string>();

@@ -34,7 +34,7 @@ namespace ModulArbitrage.UserControl.PairTrade
 
             // This has to run before the loop below, because the loop can only read parameters the
             // script fields have already added to the robot's list.
-            ScriptRealiz((Script)_baseRobotModel.ScriptRobot);
+            ScriptRealiz(_baseRobotModel.ScriptRobot);
 
             // Parameters are matched by their display name. A name that matches nothing leaves its
             // field at the control's or model's default.

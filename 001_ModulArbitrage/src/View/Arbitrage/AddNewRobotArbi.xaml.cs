@@ -194,7 +194,7 @@ namespace ModulArbitrage.View.Arbitrage
 
             TxbxTag.Text = _robot.Tag;
 
-            ((PositionSizeModel)_robot.PosSize).IsFromScript = true;
+            _robot.PosSize.IsFromScript = true;
 
             TxbxPortfelName.Text = _robot.PortfelName;
 
@@ -665,10 +665,10 @@ namespace ModulArbitrage.View.Arbitrage
             if (SizeModel == null)
                 SizeModel = (PositionSizeModel)Adapter.Config.ConfigTermins.DeepClone(_robot.PosSize);
 
-            var positionSize = new PositionSize(SizeModel, _terminals, (PortfelMoneyModel)_robot.PortfelMoney, "", "", true);
+            var positionSize = new PositionSize(SizeModel, _terminals, _robot.PortfelMoney, "", "", true);
 
             if (_clientCode != null)
-                positionSize = new PositionSize(SizeModel, _terminals, (PortfelMoneyModel)_robot.PortfelMoney, _clientCode, _account, true);
+                positionSize = new PositionSize(SizeModel, _terminals, _robot.PortfelMoney, _clientCode, _account, true);
 
             positionSize.ShowDialog();
             ShowPositionSize();
@@ -825,7 +825,7 @@ namespace ModulArbitrage.View.Arbitrage
 
             // The instrument is looked up with the current class so the stops view receives its
             // minimum price step.
-            var security = (ISecurity)_terminals.GetSecurity(combo.SelectedItem.ToString(), CmbxTypeClassCode.SelectedItem.ToString());
+            var security = _terminals.GetSecurity(combo.SelectedItem.ToString(), CmbxTypeClassCode.SelectedItem.ToString());
             if (security != null)
                 StopsView.SetMinStep(security.MinStep);
         }

@@ -61,7 +61,7 @@ namespace BelbeNor.Models.View
                 // refilled only after this handler returns. Because the loop variable is fresh on
                 // each pass, each queued lambda adds its own entry.
                 System.Windows.Threading.Dispatcher.CurrentDispatcher
-                    .BeginInvoke((System.Action) (() => _storages.Instruments.Add(storageInstrument)));
+                    .BeginInvoke(() => _storages.Instruments.Add(storageInstrument));
 
             };
         }

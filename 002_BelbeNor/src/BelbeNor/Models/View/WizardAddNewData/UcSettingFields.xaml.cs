@@ -70,7 +70,7 @@ namespace BelbeNor.Models.View.WizardAddNewData
                     int indexField;
                     if (Int32.TryParse(arrSetFields[i], out indexField))
                     {
-                        ((List<NameFieldFileItemModel>)NameFieldFileItemModel.GetListNameFieldFile()).ForEach(delegate(NameFieldFileItemModel model)
+                        NameFieldFileItemModel.GetListNameFieldFile().ForEach(delegate(NameFieldFileItemModel model)
                         {
                             // Each saved field is appended to the panel in saved order.
                             if (model.Index == indexField)
@@ -96,7 +96,7 @@ namespace BelbeNor.Models.View.WizardAddNewData
             string name = _storages.BuffNameFieldFile;
             // If no field name is buffered, the first name in the list is used.
             if (_storages.BuffNameFieldFile.Equals(""))
-                name = ((NameFieldFileItemModel)NameFieldFileItemModel.GetListNameFieldFile()[0]).Name;
+                name = NameFieldFileItemModel.GetListNameFieldFile()[0].Name;
             MenuItem it = CreateMenuItem(name);
             PnlFieldFile.Children.Add(it);
             if (PnlFieldFile.Children.Count>=2)
@@ -141,7 +141,7 @@ namespace BelbeNor.Models.View.WizardAddNewData
         {
             foreach (MenuItem item in PnlFieldFile.Children)
             {
-                ((List<NameFieldFileItemModel>)NameFieldFileItemModel.GetListNameFieldFile()).ForEach(delegate(NameFieldFileItemModel model)
+                NameFieldFileItemModel.GetListNameFieldFile().ForEach(delegate(NameFieldFileItemModel model)
                 {
                     if (!item.Items.OfType<MenuItem>().Any(m => model.Name.Equals(m.Header))) item.Items.Add(model.Name); item.StaysOpenOnClick = true;
                 });
@@ -226,7 +226,7 @@ namespace BelbeNor.Models.View.WizardAddNewData
             foreach (MenuItem item in PnlFieldFile.Children)
             {
                 // A header that matches no known name saves as -1.
-                int index = ((List<NameFieldFileItemModel>)NameFieldFileItemModel.GetListNameFieldFile()).FindIndex(delegate(NameFieldFileItemModel model)
+                int index = NameFieldFileItemModel.GetListNameFieldFile().FindIndex(delegate(NameFieldFileItemModel model)
                 {
                     return model.Name.Equals(item.Header);
                 });

@@ -451,7 +451,7 @@ namespace ModulVelvabexCo.View
 
                         if (_robot.StatisticDay is StatisticDayModel)
                         {
-                            (_robot.StatisticDay as StatisticDayModel)?.ClearStatistic();
+                            _robot.StatisticDay?.ClearStatistic();
                         }
 
                         _robot.TradeList = new List<TradesOpen>();

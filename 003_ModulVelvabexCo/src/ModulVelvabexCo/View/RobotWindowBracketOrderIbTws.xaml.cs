@@ -888,7 +888,7 @@ namespace ModulVelvabexCo.View
 		    {
 			    for (int i = 0; i < order.Count; i++)
 			    {
-				    Orders.Add((TradesOpen)order[i]);
+				    Orders.Add(order[i]);
 			    }
 		    }
 		    catch

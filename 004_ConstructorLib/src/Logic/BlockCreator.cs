@@ -550,9 +550,9 @@ namespace ConstructorLib.Logic
                 DataProvider.ConstTab.AddContextMenuVarButton(declareVarBlock, saveDeclVar);
 
                 saveDeclVar.BlockProps.Find(x => x.PropertyKey.Contains("lineNum")).InputCollection = Helper.IndicatorLines[
-                    ClassLibrary.Script_EnumIndicators[declareVarBlock.BlockInformation.ClassInfo.Constructor.Arguments[0].ValSelectedIndex].Name] as List<IndicatorDropDown>;
+                    ClassLibrary.Script_EnumIndicators[declareVarBlock.BlockInformation.ClassInfo.Constructor.Arguments[0].ValSelectedIndex].Name];
                 saveDeclVar.BlockProps.Find(x => x.PropertyKey.Contains("lineNum")).ValStr =
-                    (Helper.IndicatorLines[ClassLibrary.Script_EnumIndicators[declareVarBlock.BlockInformation.ClassInfo.Constructor.Arguments[0].ValSelectedIndex].Name] as List<IndicatorDropDown>)[0].Name;
+                    Helper.IndicatorLines[ClassLibrary.Script_EnumIndicators[declareVarBlock.BlockInformation.ClassInfo.Constructor.Arguments[0].ValSelectedIndex].Name][0].Name;
                 if (declareVarBlock.block.BlockInformation.ClassInfo.Constructor.BlockBaseInfo.Overloads.Count > 1)
                 {
                     declareVarBlock.BlockInformation.BlockProps.Add(new BlockProperty()
@@ -655,9 +655,9 @@ namespace ConstructorLib.Logic
                 VarTracker.SaveVariable(saveDeclVar);
 
                 saveDeclVar.BlockProps.Find(x => x.PropertyKey.Contains("lineNum")).InputCollection = Helper.IndicatorLines[
-                        ClassLibrary.Script_EnumIndicators[declareVarBlock.BlockInformation.ClassInfo.Constructor.Arguments[0].ValSelectedIndex].Name] as List<IndicatorDropDown>;
+                        ClassLibrary.Script_EnumIndicators[declareVarBlock.BlockInformation.ClassInfo.Constructor.Arguments[0].ValSelectedIndex].Name];
                 saveDeclVar.BlockProps.Find(x => x.PropertyKey.Contains("lineNum")).ValStr =
-                    (Helper.IndicatorLines[ClassLibrary.Script_EnumIndicators[declareVarBlock.BlockInformation.ClassInfo.Constructor.Arguments[0].ValSelectedIndex].Name] as List<IndicatorDropDown>)[0].Name;
+                    Helper.IndicatorLines[ClassLibrary.Script_EnumIndicators[declareVarBlock.BlockInformation.ClassInfo.Constructor.Arguments[0].ValSelectedIndex].Name][0].Name;
 
                 return declareVarBlock;
             }

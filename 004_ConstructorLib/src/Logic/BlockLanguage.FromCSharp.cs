@@ -224,7 +224,7 @@ namespace ConstructorLib.Logic
 
                             var stringNode = (LiteralExpressionSyntax)innerNode.AsNode();
 
-                            blockLst.Add(BlockCreator.CreateValueFromCode("str", ((SyntaxNode)stringNode).ToString().Trim('"')));
+                            blockLst.Add(BlockCreator.CreateValueFromCode("str", stringNode.ToString().Trim('"')));
 
                             break;
 
@@ -247,7 +247,7 @@ namespace ConstructorLib.Logic
 
                             var number = (LiteralExpressionSyntax)innerNode.AsNode();
 
-                            blockLst.Add(BlockCreator.CreateValueFromCode("num", ((SyntaxNode)number).ToString()));
+                            blockLst.Add(BlockCreator.CreateValueFromCode("num", number.ToString()));
 
 
                             break;
@@ -588,7 +588,7 @@ namespace ConstructorLib.Logic
                             {
                                 if ((add as BlockAddition).DataContext.Equals(blockInfo))
                                 {
-                                    ((((add as BlockAddition).StplForArgs.Children[0]) as ArgumentControl).customStpl.Children as UIElementCollection).Clear();
+                                    (((add as BlockAddition).StplForArgs.Children[0]) as ArgumentControl).customStpl.Children.Clear();
                                     blockList.ForEach(x => (((add as BlockAddition).StplForArgs.Children[0]) as ArgumentControl).customStpl.Children.Add(x));
                                 }
                             }
@@ -653,7 +653,7 @@ namespace ConstructorLib.Logic
                                         {
                                             if ((add as BlockAddition).DataContext.Equals(blockInfo))
                                             {
-                                                ((((add as BlockAddition).StplForArgs.Children[0]) as ArgumentControl).customStpl.Children as UIElementCollection).Clear();
+                                                (((add as BlockAddition).StplForArgs.Children[0]) as ArgumentControl).customStpl.Children.Clear();
                                                 blockList.ForEach(x => (((add as BlockAddition).StplForArgs.Children[0]) as ArgumentControl).customStpl.Children.Add(x));
                                             }
                                         }
@@ -694,7 +694,7 @@ namespace ConstructorLib.Logic
                                                 {
                                                     if ((add as BlockAddition).DataContext.Equals(blockInfo))
                                                     {
-                                                        ((((add as BlockAddition).StplForArgs.Children[j]) as ArgumentControl).customStpl.Children as UIElementCollection).Clear();
+                                                        (((add as BlockAddition).StplForArgs.Children[j]) as ArgumentControl).customStpl.Children.Clear();
                                                         AnalyzeNode(argList[j]).ForEach(x => (((add as BlockAddition).StplForArgs.Children[j]) as ArgumentControl).customStpl.Children.Add(x));
                                                     }
                                                 }
@@ -777,7 +777,7 @@ namespace ConstructorLib.Logic
                                 {
                                     if ((add as BlockAddition).DataContext.Equals(blockInfo))
                                     {
-                                        ((((add as BlockAddition).StplForArgs.Children[0]) as ArgumentControl).customStpl.Children as UIElementCollection).Clear();
+                                        (((add as BlockAddition).StplForArgs.Children[0]) as ArgumentControl).customStpl.Children.Clear();
                                         blockList.ForEach(x => (((add as BlockAddition).StplForArgs.Children[0]) as ArgumentControl).customStpl.Children.Add(x));
                                     }
                                 }
@@ -818,7 +818,7 @@ namespace ConstructorLib.Logic
                                         {
                                             if ((add as BlockAddition).DataContext.Equals(blockInfo))
                                             {
-                                                ((((add as BlockAddition).StplForArgs.Children[j]) as ArgumentControl).customStpl.Children as UIElementCollection).Clear();
+                                                (((add as BlockAddition).StplForArgs.Children[j]) as ArgumentControl).customStpl.Children.Clear();
                                                 AnalyzeNode(argList[j]).ForEach(x => (((add as BlockAddition).StplForArgs.Children[j]) as ArgumentControl).customStpl.Children.Add(x));
                                             }
                                         }

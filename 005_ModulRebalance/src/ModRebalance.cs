@@ -173,7 +173,7 @@ namespace ModulRebalance
                 // point is not handled by this resolver.
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
 
-                ((StratetgyItem)((RobotsItem)robotItemStatisticMoney).Stratetgy).OnExecute += new StratetgyItem.Execute(Stratetgy_OnExecute);
+                ((RobotsItem)robotItemStatisticMoney).Stratetgy.OnExecute += new StratetgyItem.Execute(Stratetgy_OnExecute);
             }
             catch { MessageBox.Show(("Перезагрузите компьютер, что бы настроить трейдеру" + (string)_title)); }
         }
@@ -262,7 +262,7 @@ namespace ModulRebalance
                 // Metadata is copied again so the window sees the current name and version.
                 SetParamRobot((RobotsItem)robotItem);
                 a = new RobotWindow((RobotsItem)robotItem, ((MainWindow)_main).AllTerminal, PathSave,
-                    (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history);
+                    ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history);
                 ((MainWindow)_main).AddDockPanelModuls(a);
             }
         }
@@ -282,7 +282,7 @@ namespace ModulRebalance
             if (((MainWindow)_main).CheckOpenDocumentBool((string)_titleMenuStatisticMoney))
             {
                 b = new WindowStatisticMoney((RobotsItem)robotItemStatisticMoney, ((MainWindow)_main).AllTerminal, PathSave,
-                    (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history, (LogicStatisticMoney)logicStatisticMoney);
+                    ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history, (LogicStatisticMoney)logicStatisticMoney);
                 // программа находит открытое окно и открывает его снова при запуске по заголовку
                 b.Caption = _titleMenuStatisticMoney;
                 ((MainWindow)_main).AddDockPanelModuls(b);
@@ -340,7 +340,7 @@ namespace ModulRebalance
             foreach (var item in ((RobotsItem)robotItem).BaseRobotModelList)
             {
 
-                    ((LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic).AddEvenForModuls(item, ((RobotsItem)robotItem).Stratetgy, new LogicRebalance());
+                    ((MainWindow)_main).DataRobotsRobotSolution.Logic.AddEvenForModuls(item, ((RobotsItem)robotItem).Stratetgy, new LogicRebalance());
 
             }
 

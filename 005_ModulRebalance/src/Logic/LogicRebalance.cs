@@ -93,7 +93,7 @@ namespace ModulRebalance.Logic
         public override void Execute()
         {
             // During pretrade emulation no balances are collected and no transfers are proposed.
-            if (((IService) Service).IsPretradeEmulation)
+            if (Service.IsPretradeEmulation)
                 return;
             // SetSymbol must run first: it rebuilds ListRebalnce and BalanceList, which Logic
             // reads.

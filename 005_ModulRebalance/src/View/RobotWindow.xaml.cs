@@ -103,7 +103,7 @@ namespace ModulRebalance.View
             // removing rows here changes that list directly.
             TableItems = robotItem.BaseRobotModelList;
             absTerminal = term;
-            Caption = ((StratetgyItem)robotItem.Stratetgy).NameStratetgy;
+            Caption = robotItem.Stratetgy.NameStratetgy;
 
             _path = path;
             DtgdRobot.ItemsSource = TableItems;
@@ -124,9 +124,9 @@ namespace ModulRebalance.View
 
             // Common logs are seeded from the strategy only while the window's list is still
             // empty.
-            if (CommonLogs.Count == 0 && ((StratetgyItem)robotItem.Stratetgy).CommonLogs != null)
+            if (CommonLogs.Count == 0 && robotItem.Stratetgy.CommonLogs != null)
             {
-                foreach (var listCommonLog in ((StratetgyItem)robotItem.Stratetgy).CommonLogs)
+                foreach (var listCommonLog in robotItem.Stratetgy.CommonLogs)
                 {
                     CommonLogs.Add(listCommonLog);
                 }
@@ -199,9 +199,9 @@ namespace ModulRebalance.View
             var oi = new LogicRebalance();
             // A fresh LogicRebalance is attached to the robot before the dialog opens. The dialog
             // receives the separate instance oi.
-            _logicModuls.AddEvenForModuls(br, (StratetgyItem)_robotsItem.Stratetgy, new LogicRebalance());
+            _logicModuls.AddEvenForModuls(br, _robotsItem.Stratetgy, new LogicRebalance());
 
-            new AddNewRobot(br, absTerminal, (StratetgyItem)_robotsItem.Stratetgy, oi).ShowDialog();
+            new AddNewRobot(br, absTerminal, _robotsItem.Stratetgy, oi).ShowDialog();
 
             // A null ClientCode after the dialog is taken to mean the dialog was cancelled, so
             // nothing is added.
@@ -399,7 +399,7 @@ namespace ModulRebalance.View
                                 TableItems.Add(copyModel);
                                 // The copy gets its own LogicRebalance, and its transfer handler
                                 // is hooked to that new script.
-                                _logicModuls.AddEvenForModuls(copyModel, (StratetgyItem)_robotsItem.Stratetgy, new LogicRebalance());
+                                _logicModuls.AddEvenForModuls(copyModel, _robotsItem.Stratetgy, new LogicRebalance());
 
                                 var brr = copyModel.ScriptRobot as LogicRebalance;
                                 brr.OnUpdateListTransfer += UpdateTransferDetails;
@@ -431,7 +431,7 @@ namespace ModulRebalance.View
                 }
 
                 var oi = new LogicRebalance();
-                var addwin = new AddNewRobot(brm, absTerminal, (StratetgyItem)_robotsItem.Stratetgy, oi);
+                var addwin = new AddNewRobot(brm, absTerminal, _robotsItem.Stratetgy, oi);
                 addwin.ShowDialog();
 
                 if (Convert.ToBoolean(addwin.DialogResult))
@@ -578,7 +578,7 @@ namespace ModulRebalance.View
                 TableItems[i].TradeList.Clear();
                 TableItems[i].CurPosition = 0;
                 TableItems[i].CountTradeList = 0;
-                ((FinInfoCollection)TableItems[i].FinInfoBaseInstruments).Positions.Clear();
+                TableItems[i].FinInfoBaseInstruments.Positions.Clear();
                 TableItems[i].Raise_AddTradesOpen(TableItems[i].TradeList);
                 _logicModuls.SetLogRobotOnandOff(LanguageModulRebalance.iAGT7PZUW(2938), TableItems[i], false);
             }
@@ -605,7 +605,7 @@ namespace ModulRebalance.View
                 TableItems[i].TradeList.Clear();
                 TableItems[i].CurPosition = 0;
                 TableItems[i].CountTradeList = 0;
-                ((FinInfoCollection)TableItems[i].FinInfoBaseInstruments).Positions.Clear();
+                TableItems[i].FinInfoBaseInstruments.Positions.Clear();
                 TableItems[i].Raise_AddTradesOpen(TableItems[i].TradeList);
                 _logicModuls.SetLogRobotOnandOff(LanguageModulRebalance.iAGT7PZUW(3142), TableItems[i], false);
                 // Same as clearing data, except each robot is also stopped afterwards.
@@ -622,8 +622,8 @@ namespace ModulRebalance.View
                 {
                     return;
                 }
-                var oi = (DralaTec.Script) _logicModuls.GetScriptFromInstance((StratetgyItem) _robotsItem.Stratetgy);
-                var addwin = new AddNewRobot(brm, absTerminal, (StratetgyItem)_robotsItem.Stratetgy, oi);
+                var oi = _logicModuls.GetScriptFromInstance(_robotsItem.Stratetgy);
+                var addwin = new AddNewRobot(brm, absTerminal, _robotsItem.Stratetgy, oi);
                 addwin.ShowDialog();
 
                 if(Convert.ToBoolean(addwin.DialogResult)) 
@@ -653,7 +653,7 @@ namespace ModulRebalance.View
                 TableItems.Add(brm);
                 _logicModuls.BaseRobotModelList.Add(brm);
 
-                _logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, new LogicRebalance());
+                _logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy, new LogicRebalance());
 
                 var instance = brm.ScriptRobot as LogicRebalance;
                 instance.OnUpdateListTransfer += UpdateTransferDetails;

@@ -76,8 +76,8 @@ namespace ModulRebalance.View
                                 // The withdrawal fee is taken from the sender's wallet for the
                                 // chosen coin and must be covered on top of the amount, e.g.
                                 // amount 1.5 with fee 0.0005 needs a balance of at least 1.5005.
-                                var fromWallet = (RebalanceWalletInfoModel) fromModel.GetWallet(crptoCur.Symbol);
-                                var toWallet = (RebalanceWalletInfoModel) (CmbxTo.SelectedItem as RebalanceDirectoryModel).GetWallet(crptoCur.Symbol);
+                                var fromWallet = fromModel.GetWallet(crptoCur.Symbol);
+                                var toWallet = (CmbxTo.SelectedItem as RebalanceDirectoryModel).GetWallet(crptoCur.Symbol);
 
                                 // The check runs in double while the amount sent is decimal, so
                                 // both conversions must accept the same text.

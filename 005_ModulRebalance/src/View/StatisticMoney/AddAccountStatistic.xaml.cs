@@ -54,7 +54,7 @@ namespace ModulRebalance.View.StatisticMoney
             string account = null;
             if(CmbxAccount.SelectedItem is BelbeNor.Table.AccountsPair)
             {
-                account = (string) ((BelbeNor.Table.AccountsPair) CmbxAccount.SelectedItem).Account;
+                account = ((BelbeNor.Table.AccountsPair) CmbxAccount.SelectedItem).Account;
                 Tag = account;
             }
             Close();

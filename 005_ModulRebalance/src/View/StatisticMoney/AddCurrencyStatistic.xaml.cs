@@ -26,16 +26,16 @@ namespace ModulRebalance.View.StatisticMoney
                 // The first symbol needs no duplicate check.
                 if (temp.Count == 0)
                 {
-                    temp.Add((string)(item.Symbol.ToUpper()));
+                    temp.Add(item.Symbol.ToUpper());
                     continue;
                 }
                 var flagAdded = true;
                 foreach (string shares in temp)
-                    if ((string)(shares.ToUpper()) == (string)(item.Symbol.ToUpper()))
+                    if (shares.ToUpper() == item.Symbol.ToUpper())
                     { flagAdded = false; break; }
 
                 if (flagAdded)
-                    temp.Add((string)(item.Symbol.ToUpper()));
+                    temp.Add(item.Symbol.ToUpper());
             }
             temp.Sort();
 

@@ -198,7 +198,7 @@ namespace ModulEldaTro
             // The set/reset strategy's column layout comes from the saved strategy parameters
             // under PathSave. So PathSave must already be set before Execute runs, and the loaded
             // object is cast to StratetgyItem.
-            StratetgyItem strategy = (StratetgyItem)((History)_history).LoadParamStratetgySetResetPostion(this.PathSave);
+            StratetgyItem strategy = ((History)_history).LoadParamStratetgySetResetPostion(this.PathSave);
             robot.Stratetgy.ColumnDetails = strategy.ColumnDetails;
 
             robot.Stratetgy.NameStratetgy = CfgModulEldaTro.NameSumMenuSetResetPostion;
@@ -267,7 +267,7 @@ namespace ModulEldaTro
             {
                 ((RobotsItem)robotItemCopyDeals).Stratetgy.NameStratetgy = CfgModulEldaTro.NameSumMenuCopyDeals;
 
-                MenuRobotWindow = new RobotWindow((RobotsItem)robotItemCopyDeals, ((MainWindow)_main).AllTerminal, PathSave, (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history, (DataEldaTro)this.DataEldatro);
+                MenuRobotWindow = new RobotWindow((RobotsItem)robotItemCopyDeals, ((MainWindow)_main).AllTerminal, PathSave, ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history, (DataEldaTro)this.DataEldatro);
 
                 ((MainWindow)_main).AddDockPanelModuls(MenuRobotWindow);
             }
@@ -288,7 +288,7 @@ namespace ModulEldaTro
             {
                 ((RobotsItem)robotItemSetResetPostion).Stratetgy.NameStratetgy = CfgModulEldaTro.NameSumMenuSetResetPostion;
 
-                menuSetResetPosition = new SetResetPostionWindow((RobotsItem)robotItemSetResetPostion, ((MainWindow)_main).AllTerminal, PathSave, (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history);
+                menuSetResetPosition = new SetResetPostionWindow((RobotsItem)robotItemSetResetPostion, ((MainWindow)_main).AllTerminal, PathSave, ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher, (History)_history);
 
                 ((MainWindow)_main).AddDockPanelModuls(menuSetResetPosition);
             }
@@ -311,7 +311,7 @@ namespace ModulEldaTro
                 // Unlike the other windows, this one gets neither the robot item nor the history
                 // object. Setting the name above only affects robotItemEldaTro, which is never
                 // added to the module list.
-                menuEldaTro = new RobotWindowPrivod(((MainWindow)_main).AllTerminal, PathSave, (LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher);
+                menuEldaTro = new RobotWindowPrivod(((MainWindow)_main).AllTerminal, PathSave, ((MainWindow)_main).DataRobotsRobotSolution.Logic, ((MainWindow)_main).dispatcher);
 
                 ((MainWindow)_main).AddDockPanelModuls(menuEldaTro);
             }
@@ -362,7 +362,7 @@ namespace ModulEldaTro
             // one per model. An empty list wires nothing.
             foreach (BaseRobotModel bmodelCopyDeals in ((RobotsItem)robotItemCopyDeals).BaseRobotModelList)
             {
-                ((LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic).AddEvenForModuls(bmodelCopyDeals, ((RobotsItem)robotItemCopyDeals).Stratetgy, new LogicCopyDeals());
+                ((MainWindow)_main).DataRobotsRobotSolution.Logic.AddEvenForModuls(bmodelCopyDeals, ((RobotsItem)robotItemCopyDeals).Stratetgy, new LogicCopyDeals());
             }
 
             ((RobotsItem)robotItemSetResetPostion).Stratetgy.Path = PathSave + ModulEldaTro.Config.XmlHistory.FileSetResetPostion;
@@ -372,7 +372,7 @@ namespace ModulEldaTro
             // Same wiring for set/reset models, each with its own LogicSetResetPosition.
             foreach (BaseRobotModel bmodelSetResetPostion in ((RobotsItem)robotItemSetResetPostion).BaseRobotModelList)
             {
-                ((LogicModuls)((MainWindow)_main).DataRobotsRobotSolution.Logic).AddEvenForModuls(bmodelSetResetPostion, ((RobotsItem)robotItemSetResetPostion).Stratetgy, new LogicSetResetPosition());
+                ((MainWindow)_main).DataRobotsRobotSolution.Logic.AddEvenForModuls(bmodelSetResetPostion, ((RobotsItem)robotItemSetResetPostion).Stratetgy, new LogicSetResetPosition());
             }
         }
 

@@ -189,7 +189,7 @@ namespace ModEldaTro.View
 
             absTerminal = term;
 
-            Caption = ((StratetgyItem)robotItem.Stratetgy).NameStratetgy;
+            Caption = robotItem.Stratetgy.NameStratetgy;
 
             _path = path;
 
@@ -215,11 +215,11 @@ namespace ModEldaTro.View
             }
 
             // лог событий робота (общий)
-            if (CommonLogs.Count == 0 && ((StratetgyItem)robotItem.Stratetgy).CommonLogs != null)
+            if (CommonLogs.Count == 0 && robotItem.Stratetgy.CommonLogs != null)
             {
-                for (int i = 0; i < ((StratetgyItem)robotItem.Stratetgy).CommonLogs.Count; i++)
+                for (int i = 0; i < robotItem.Stratetgy.CommonLogs.Count; i++)
                 {
-                    CommonLogs.Add(((StratetgyItem)robotItem.Stratetgy).CommonLogs[i]);
+                    CommonLogs.Add(robotItem.Stratetgy.CommonLogs[i]);
                 }
             }
 
@@ -234,7 +234,7 @@ namespace ModEldaTro.View
 
             // Strategy columns must be added before the visibility menu and the saved layout are
             // built, because both look columns up by header text.
-            SetDynamicTable((StratetgyItem)robotItem.Stratetgy);
+            SetDynamicTable(robotItem.Stratetgy);
 
             List<string> listWidthOrienReplasCol = new List<string>();
 
@@ -264,7 +264,7 @@ namespace ModEldaTro.View
             // order.
             listWidthOrienReplasCol.Sort();
 
-            var columnDetails = ((StratetgyItem)robotItem.Stratetgy).ColumnDetails;
+            var columnDetails = robotItem.Stratetgy.ColumnDetails;
 
             for (int i = 0; i < listWidthOrienReplasCol.Count; i++)
             {
@@ -590,7 +590,7 @@ namespace ModEldaTro.View
                 AddNewSetResetPostion addNewContr = new AddNewSetResetPostion(
                     brm,
                     absTerminal,
-                    (StratetgyItem)_robotsItem.Stratetgy,
+                    _robotsItem.Stratetgy,
                     new LogicSetResetPosition());
                 addNewContr.ShowDialog();
 
@@ -599,7 +599,7 @@ namespace ModEldaTro.View
                 if (Convert.ToBoolean(addNewContr.DialogResult)) 
                 {
                     // the dialog may have given the robot its reserve logic: the robot trades through it
-                    _logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
+                    _logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
                     _logicModuls.SetLogRobotOnandOff(ConstantLabels.SecuritySystemS.RECORD_OK, brm, false);
                     Save();
                 }
@@ -637,7 +637,7 @@ namespace ModEldaTro.View
 
                     // The clone needs its own event wiring for the strategy logic, or it would not
                     // react to market events.
-                    _logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy,
+                    _logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy,
                         new LogicSetResetPosition());
 
                     Save();
@@ -669,12 +669,12 @@ namespace ModEldaTro.View
             var logic = new LogicSetResetPosition();
 
             // Events are wired before the dialog opens, so the dialog's logic can use them.
-            _logicModuls.AddEvenForModuls(newBrm, (StratetgyItem)_robotsItem.Stratetgy,
+            _logicModuls.AddEvenForModuls(newBrm, _robotsItem.Stratetgy,
                         new LogicSetResetPosition());
 
             var addNewContr = new AddNewSetResetPostion(newBrm,
                     absTerminal,
-                    (StratetgyItem)_robotsItem.Stratetgy,
+                    _robotsItem.Stratetgy,
                     logic);
             addNewContr.ShowDialog();
 
@@ -686,7 +686,7 @@ namespace ModEldaTro.View
             }
 
             // the dialog gave the robot its logic: the robot trades through it
-            _logicModuls.AddEvenForModuls(newBrm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)newBrm.ScriptRobot);
+            _logicModuls.AddEvenForModuls(newBrm, _robotsItem.Stratetgy, (ModulScriptModel)newBrm.ScriptRobot);
             TableItems.Add(newBrm);
 
             // подписка на общий лог
@@ -794,7 +794,7 @@ namespace ModEldaTro.View
 
                             TableItems.Add(brm);
 
-                            _logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy,
+                            _logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy,
                                 new LogicSetResetPosition());
                         }
                     }
@@ -815,12 +815,12 @@ namespace ModEldaTro.View
                     AddNewSetResetPostion addNewContr = new AddNewSetResetPostion(
                         brm,
                         absTerminal,
-                        (StratetgyItem)_robotsItem.Stratetgy,
+                        _robotsItem.Stratetgy,
                         new LogicSetResetPosition());
                     addNewContr.ShowDialog();
                     if (Convert.ToBoolean(addNewContr.DialogResult))
                     {
-                        _logicModuls.AddEvenForModuls(brm, (StratetgyItem)_robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
+                        _logicModuls.AddEvenForModuls(brm, _robotsItem.Stratetgy, (ModulScriptModel)brm.ScriptRobot);
                         _logicModuls.SetLogRobotOnandOff(ConstantLabels.SecuritySystemS.RECORD_OK, brm, false);
                         Save();
                     }
@@ -835,7 +835,7 @@ namespace ModEldaTro.View
 
             for (int i = 0; i < TableItems.Count; i++)
             {
-                var terminal = (AbstractTerminal)absTerminal.GetTerminal(TableItems[i]);
+                var terminal = absTerminal.GetTerminal(TableItems[i]);
 
                 // IsClearData is raised only around the reset of a running robot, so its logic can
                 // tell a data clear apart from normal trading.
@@ -859,7 +859,7 @@ namespace ModEldaTro.View
 
             for (int i = 0; i < TableItems.Count; i++)
             {
-                var terminal = (AbstractTerminal)absTerminal.GetTerminal(TableItems[i]);
+                var terminal = absTerminal.GetTerminal(TableItems[i]);
 
                 // Running robots are stopped before their data is cleared. IsClearData is never
                 // set on this path, only reset to false.
@@ -927,7 +927,7 @@ namespace ModEldaTro.View
             brm.IsClearData = true;
             _logicModuls.SetLogRobotOnandOff("Очистка данных", brm, false);
 
-            var terminal = (AbstractTerminal)absTerminal.GetTerminal(brm);
+            var terminal = absTerminal.GetTerminal(brm);
 
             if (brm.IsRun)
             {
@@ -956,7 +956,7 @@ namespace ModEldaTro.View
                 return;
             }
 
-            var terminal = (AbstractTerminal)absTerminal.GetTerminal(brm);
+            var terminal = absTerminal.GetTerminal(brm);
             brm.IsClearData = true;
             _logicModuls.SetLogRobotOnandOff("Очистка данных и остановка робота", brm, false);
             // IsRun is cleared before the reset so the logic does not trade on the cleared data.
@@ -1181,7 +1181,7 @@ namespace ModEldaTro.View
             CommonLogs.Insert(0, log);
             // The counter shows the size of the strategy's log, not of the local copy, so the two
             // can differ.
-            TxblCountCommonLogs.Text = ((StratetgyItem)_robotsItem.Stratetgy).CommonLogs.Count.ToString();
+            TxblCountCommonLogs.Text = _robotsItem.Stratetgy.CommonLogs.Count.ToString();
         }
 
         /// <summary>
@@ -1225,7 +1225,7 @@ namespace ModEldaTro.View
                         Orders.Add(rM.TradeList[j]);
                     }
                 }
-                UcInfoOrders.SetParam(Orders, (StratetgyItem)_robotsItem.Stratetgy);
+                UcInfoOrders.SetParam(Orders, _robotsItem.Stratetgy);
 
                 if (rM != null)
                 {
@@ -1343,7 +1343,7 @@ namespace ModEldaTro.View
             // every named column from index 2 on, so no stale entries remain.
             if (_isLoad == true)
             {
-                ((StratetgyItem)_robotsItem.Stratetgy).ColumnDetails.Clear();
+                _robotsItem.Stratetgy.ColumnDetails.Clear();
 
                 for (int i = 2; i < DtgdRobot.Columns.Count; i++)
                 {
@@ -1358,7 +1358,7 @@ namespace ModEldaTro.View
 
                         if (!String.IsNullOrEmpty(name))
                         {
-                            ((StratetgyItem)_robotsItem.Stratetgy).ColumnDetails.Add(
+                            _robotsItem.Stratetgy.ColumnDetails.Add(
                                 new ColumnModel()
                                 {
                                     NameColumn = name,

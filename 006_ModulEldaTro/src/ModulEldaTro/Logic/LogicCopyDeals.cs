@@ -80,7 +80,7 @@ namespace ModulEldaTro.Logic
         #region Логика
         public override void Execute()
         {
-            BaseRobotModel robotModel = (BaseRobotModel)RobotModel;
+            BaseRobotModel robotModel = RobotModel;
 
             // The first live pass only records how many orders or deals already exist, so history
             // present at start is never copied. It returns without copying anything.
@@ -202,7 +202,7 @@ namespace ModulEldaTro.Logic
         /// </summary>
         private void GetParamCopy(IOrders order)
         {
-            BaseRobotModel robotModel = (BaseRobotModel)RobotModel;
+            BaseRobotModel robotModel = RobotModel;
 
             for (int index = 0; index < MasterInstrList.ListString.Count; index++)
             {
@@ -345,7 +345,7 @@ namespace ModulEldaTro.Logic
         /// </summary>
         private void GetParamCopy(IDeals deal)
         {
-            BaseRobotModel robotModel = (BaseRobotModel)RobotModel;
+            BaseRobotModel robotModel = RobotModel;
 
             for (int index = 0; index < MasterInstrList.ListString.Count; index++)
             {
@@ -440,7 +440,7 @@ namespace ModulEldaTro.Logic
         /// </summary>
         private string GetDir(int index, IOrders order)
         {
-            BaseRobotModel robotModel = (BaseRobotModel)RobotModel;
+            BaseRobotModel robotModel = RobotModel;
             IPos masterPos = GetPosition(order.Symbol, robotModel.ClientCode);
             bool isOpen = SetDirPos(masterPos, order);
             string dirOrderToSub = order.Operation;
@@ -510,7 +510,7 @@ namespace ModulEldaTro.Logic
         /// </summary>
         private double GetVolume(int index, IOrders order)
         {
-            BaseRobotModel robotModel = (BaseRobotModel)RobotModel;
+            BaseRobotModel robotModel = RobotModel;
             IPos masterPos = GetPosition(order.Symbol, robotModel.ClientCode);
             bool isOpen = SetDirPos(masterPos, order);
 
@@ -700,7 +700,7 @@ namespace ModulEldaTro.Logic
         /// </summary>
         private double GetVolume(int index, IDeals deal)
         {
-            BaseRobotModel robotModel = (BaseRobotModel)RobotModel;
+            BaseRobotModel robotModel = RobotModel;
 
             string subSymbol = SubInstrList.ListString[index].Split(' ')[0];
             string subClassCode =

@@ -297,10 +297,10 @@ namespace ModulEldaTro.View
                 // the culture's date format, not the calendar.
                 if (
                     _datesExpire.Count(
-                        x => x == ((ISecurity)_allTerminal.CurrentList[i]).DateExpire.ToShortDateString()) != 0)
+                        x => x == _allTerminal.CurrentList[i].DateExpire.ToShortDateString()) != 0)
                     continue;
 
-                _datesExpire.Add(((ISecurity)_allTerminal.CurrentList[i]).DateExpire.ToShortDateString());
+                _datesExpire.Add(_allTerminal.CurrentList[i].DateExpire.ToShortDateString());
             }
 
             CmbxDateExpire.ItemsSource = _datesExpire.OrderBy(x => x);
@@ -324,8 +324,8 @@ namespace ModulEldaTro.View
 
                 if (CmbxClasscode.SelectedItem.ToString().ToUpper().Contains(CfgBelbeNor.ClasscodeOption) == false) continue;
 
-                if (_strike.Count(x => x == ((ISecurity)_allTerminal.CurrentList[i]).Strike) != 0) continue;
-                _strike.Add(((ISecurity)_allTerminal.CurrentList[i]).Strike);
+                if (_strike.Count(x => x == _allTerminal.CurrentList[i].Strike) != 0) continue;
+                _strike.Add(_allTerminal.CurrentList[i].Strike);
             }
 
             // Strikes are sorted as numbers, so 95 comes before 100.
@@ -350,7 +350,7 @@ namespace ModulEldaTro.View
 
             if (sender2 != null)
             {
-                TxbxPrice.Text = ((ISecurity)sender2).TheorPrice.ToString();
+                TxbxPrice.Text = sender2.TheorPrice.ToString();
             }
         }
 
@@ -360,7 +360,7 @@ namespace ModulEldaTro.View
 
             if (sender2 != null)
             {
-                TxbxPrice.Text = ((ISecurity)sender2).TheorPrice.ToString();
+                TxbxPrice.Text = sender2.TheorPrice.ToString();
             }
         }
 
@@ -384,16 +384,16 @@ namespace ModulEldaTro.View
                         _allTerminal.CurrentList[i].BaseActive.ToString() != CmbxBaseActive.SelectedItem.ToString()) continue;
 
                     if (CmbxDateExpire.SelectedItem != null &&
-                        ((ISecurity)_allTerminal.CurrentList[i]).DateExpire.ToShortDateString() !=
+                        _allTerminal.CurrentList[i].DateExpire.ToShortDateString() !=
                         CmbxDateExpire.SelectedItem.ToString()) continue;
 
-                    var str = ((ISecurity)_allTerminal.CurrentList[i]).Strike;
+                    var str = _allTerminal.CurrentList[i].Strike;
                     // Strikes are compared through their string forms, so both sides go through
                     // the same double formatting.
                     if (str.ToString() != CmbxStrike.SelectedItem.ToString()) continue;
 
                     if (
-                        ((ISecurity)_allTerminal.CurrentList[i]).TypeOption.ToString() !=
+                        _allTerminal.CurrentList[i].TypeOption.ToString() !=
                         CmbxTypeOption.SelectedItem.ToString()) continue;
 
                     return _allTerminal.CurrentList[i];
@@ -412,7 +412,7 @@ namespace ModulEldaTro.View
                 if (_allTerminal.CurrentList[i].ClassCode.ToString() != CmbxClasscode.SelectedItem.ToString())
                     continue;
 
-                if (((ISecurity)_allTerminal.CurrentList[i]).Seccode.ToString() !=
+                if (_allTerminal.CurrentList[i].Seccode.ToString() !=
                     ((ISecurity)CmbxSymbols.SelectedItem).Seccode.ToString())
                     continue;
 
@@ -459,7 +459,7 @@ namespace ModulEldaTro.View
                 // reported.
                 if (param == null) return;
 
-                var f = (AbstractTerminal)_allTerminal.GetTerminal(null, param.Account, param.ClientCode);
+                var f = _allTerminal.GetTerminal(null, param.Account, param.ClientCode);
                 // When the terminal is not connected, the order is dropped without any message.
                 if (f.IsConnect)
                 {
@@ -643,7 +643,7 @@ namespace ModulEldaTro.View
             // status becomes Cancel.
             _listOrdersChange.Add(new OrderChange { Order = ((OrderChange)DtgdOrders.SelectedItem).Order });
 
-            GetParamOfTranscationModelForKillOrder((IOrders)((OrderChange)DtgdOrders.SelectedItem).Order);
+            GetParamOfTranscationModelForKillOrder(((OrderChange)DtgdOrders.SelectedItem).Order);
 
             // Right after sending, the order is usually not yet Cancel, so the re-placement
             // normally happens on a later tick.
@@ -683,7 +683,7 @@ namespace ModulEldaTro.View
                 // param was just created, so this check can never return.
                 if (param == null) return;
 
-                var f = (AbstractTerminal)_allTerminal.GetTerminal(null, param.Account, param.ClientCode);
+                var f = _allTerminal.GetTerminal(null, param.Account, param.ClientCode);
                 if (f.IsConnect)
                 { 
                     _allTerminal.Raise_OnSomething("Данные отправлены: " + param.Symbol + " код " + param.ClassCode);
@@ -715,7 +715,7 @@ namespace ModulEldaTro.View
 
             _listOrdersChange.Add(new OrderChange { Order = ((OrderChange)DtgdOrders.SelectedItem).Order });
 
-            GetParamOfTranscationModelForKillOrder((IOrders)((OrderChange)DtgdOrders.SelectedItem).Order);
+            GetParamOfTranscationModelForKillOrder(((OrderChange)DtgdOrders.SelectedItem).Order);
 
             ChangeOrder();
         }

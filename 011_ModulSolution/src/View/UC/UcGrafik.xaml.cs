@@ -209,8 +209,8 @@ namespace ModulSolution.View.UC
             var delt = (yMax - yMin)/4;
 
             var yAxes = ((XYDiagram2D) DvxChartCandle.Diagram).AxisY;
-            yAxes.Range.MaxValue = (double) (yMax + delt);
-            yAxes.Range.MinValue = (double) (yMin - delt);
+            yAxes.Range.MaxValue = yMax + delt;
+            yAxes.Range.MinValue = yMin - delt;
 
 
         }

@@ -142,7 +142,7 @@ namespace TerminalZenravo
             AllTerminal.OnAddWriteToLog += EventLogItemCreate;
             AllTerminal.OnAddMessage += (message, caption) => Dispatcher.BeginInvoke((Action)(() => MessageBox.Show(message, caption)));
             // Состояние подключений - в таблице терминалов; подключения с автоподключением подключаются
-            AllTerminal.OnConnectionChanged += terminal => Dispatcher.BeginInvoke((Action)ToListFromGrid);
+            AllTerminal.OnConnectionChanged += terminal => Dispatcher.BeginInvoke(ToListFromGrid);
             AllTerminal.AutoConnect();
 
             // хранилища программы с инструментами и свечами файлов их папки
@@ -496,7 +496,7 @@ namespace TerminalZenravo
 
         private void AllTerminal_OnAlertSignals(string typeNotice, NoticeModel notice)
         {
-            Dispatcher.BeginInvoke((Action)(() => Notices.Add(notice)));
+            Dispatcher.BeginInvoke(() => Notices.Add(notice));
             try
             {
                 _noticeSender.Send(typeNotice, notice);
@@ -512,11 +512,11 @@ namespace TerminalZenravo
         /// </summary>
         private void NoticeSender_OnSound(string path)
         {
-            Dispatcher.BeginInvoke((Action)(() =>
+            Dispatcher.BeginInvoke(() =>
             {
                 _noticePlayer.Open(new Uri(path));
                 _noticePlayer.Play();
-            }));
+            });
         }
 
         /// <summary>
@@ -524,13 +524,13 @@ namespace TerminalZenravo
         /// </summary>
         private void NoticeSender_OnMessage(string caption, string text)
         {
-            Dispatcher.BeginInvoke((Action)(() =>
+            Dispatcher.BeginInvoke(() =>
             {
                 if (MainSettings.NoticeSet.IsOpenMessageNoticeNewWindow)
                     new NoticeBox(Notices) { Owner = this }.Show();
                 else
                     MessageBox.Show(text, caption);
-            }));
+            });
         }
 
         #endregion

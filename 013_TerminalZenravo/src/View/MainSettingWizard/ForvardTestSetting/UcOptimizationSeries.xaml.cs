@@ -80,7 +80,7 @@ namespace TerminalZenravo.View.MainSettingWizard.ForvardTestSetting
         {
             try
             {
-                var contexMenu = (ContextMenu)DtgdSymbols.ContextMenu;
+                var contexMenu = DtgdSymbols.ContextMenu;
 
                 if (contexMenu == null)
                     return;

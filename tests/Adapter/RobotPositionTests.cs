@@ -36,7 +36,7 @@ namespace Tests.AdapterTests
 {
     /// <summary>
     /// Позиция робота и позиции его скрипта - одна у всех коннекторов (AbstractTerminal.SetRobotPosition):
-    /// количество, сторону дают IsLong/IsShort. Ее читает парный робот модуля 001.
+    /// количество, сторону дают IsLong/IsShort. Ее читает парный робот модуля ModulArbitrage.
     /// </summary>
     public class RobotPositionTests
     {

@@ -18,8 +18,8 @@ namespace Tests.ModulSolutionTests
     [Collection("ModulSolution")]
     public class RobotWindowFlagsTests
     {
-        // Робот-сетка (009) с исполненным уровнем: позиция, работающие заявки и стоп; окно робота
-        // "Остановить и ждать закрытия" (RebotWindow.MnitCloseAndStop_OnClick, KillOrdersClosePos)
+        // Робот-сетка (OptionRehedger) с исполненным уровнем: позиция, работающие заявки и стоп; окно робота
+        // "Остановить и ждать закрытия" (RobotWindow.MnitCloseAndStop_OnClick, KillOrdersClosePos)
         [Fact]
         public void CloseAndStop_CancelsTheOrders_ClosesThePosition_DeletesTheTrades_AndStopsTheRobot()
         {
@@ -52,7 +52,7 @@ namespace Tests.ModulSolutionTests
             Assert.Equal((0.0, 0, false), (brm.CurPosition, brm.TradeList.Count, brm.IsRun));
         }
 
-        // Запущенный робот-сетка (009): покупка 2 от 99 и продажа 2 от 101, у покупки профит 103 и стоп 96.
+        // Запущенный робот-сетка (OptionRehedger): покупка 2 от 99 и продажа 2 от 101, у покупки профит 103 и стоп 96.
         // byStartButton - как новый робот окна: подключен к логике до диалога, где ему задан счет, и запущен кнопкой "Старт"
         private static BaseRobotModel GridRobot(string seccode, out TestConnectorClass server, out LogicModuls modules, bool byStartButton = false)
         {

@@ -23,37 +23,32 @@ namespace Adapter.TransaqConnector.Model
 
         public string Disconnect()
         {
-            string connectString = @"<command id='disconnect'/>";
-            return connectString;
+            return @"<command id='disconnect'/>";
         }
 
         public string ServerStatus()
         {
-            var connectString = @"<command id='server_status'/>";
-            return connectString;
+            return @"<command id='server_status'/>";
         }
 
         public string GetServtimeDifference()
         {
-            string connectString = @"<command id='get_servtime_difference'/>";
-            return connectString;
+            return @"<command id='get_servtime_difference'/>";
         }
 
         public string SubscribeQuotations(int secid)
         {
             // The embedded line breaks and spaces are whitespace between elements and do not
             // change the command.
-            var connectString = "<command id='subscribe'>\r\n                                   <quotations>\r\n                                        <security>\r\n                                            <secid>"
+            return "<command id='subscribe'>\r\n                                   <quotations>\r\n                                        <security>\r\n                                            <secid>"
                 + secid + "</secid>\r\n                                        </security>\r\n                                   </quotations>\r\n                                </command>";
-            return connectString;
         }
 
         public string SubscribeQuotations(string seccode, string board)
         {
-            var connectString = "<command id='subscribe'>\r\n                                   <quotations>\r\n                                        <security>\r\n                                            <board>"
+            return "<command id='subscribe'>\r\n                                   <quotations>\r\n                                        <security>\r\n                                            <board>"
                 + board + "</board>\r\n                                            <seccode>"
                 + seccode + "</seccode>\r\n                                        </security>\r\n                                   </quotations>\r\n                                </command>";
-            return connectString;
         }
 
         /// <summary>
@@ -73,29 +68,25 @@ namespace Adapter.TransaqConnector.Model
 
         public string SubscribeAllTrades(int secid)
         {
-            var connectString = "<command id='subscribe'><alltrades><security><secid>" + secid + "</secid></security></alltrades></command>";
-            return connectString;
+            return "<command id='subscribe'><alltrades><security><secid>" + secid + "</secid></security></alltrades></command>";
         }
 
         public string SubscribeAllTrades(string seccode, string board)
         {
-            var connectString = "<command id='subscribe'><alltrades><security><board>"
+            return "<command id='subscribe'><alltrades><security><board>"
                 + board + "</board><seccode>"
                 + seccode + "</seccode></security></alltrades></command>";
-            return connectString;
         }
 
         public string SubscribeQuotes(int secid)
         {
-            var connectString = "<command id='subscribe'><quotes><security><secid>" + secid + "</secid></security></quotes></command>";
-            return connectString;
+            return "<command id='subscribe'><quotes><security><secid>" + secid + "</secid></security></quotes></command>";
         }
 
         public string SubscribeQuotes(string seccode, string board)
         {
-            var connectString = @"<command id='subscribe'><quotes><security><board>" +
+            return @"<command id='subscribe'><quotes><security><board>" +
                 board + "</board><seccode>" + seccode + "</seccode></security></quotes></command>";
-            return connectString;
         }
 
         public string SubscribeTick(System.Collections.Generic.List<LogicServerHistory.InstrumentsTicks> secList, bool isAllTick)
@@ -119,49 +110,42 @@ namespace Adapter.TransaqConnector.Model
         {
             // A bool interpolates as "True" or "False", capitalised, unlike the lowercase "false"
             // written literally beside it.
-            var connectString = $"<command id=\"subscribe_ticks\"><security><board>{item.ClassCode}</board>" +
+            return $"<command id=\"subscribe_ticks\"><security><board>{item.ClassCode}</board>" +
                 $"<seccode>{item.Seccode}</seccode><tradeno1>{lastTick}</tradeno1>" +
                 $"<include_trades>false</include_trades><include_quotes>{isAllTick}</include_quotes></security></command>";
-            return connectString;
         }
 
         public string UnsubscribeQuotations(int secid)
         {
-            var connectString = "<command id='unsubscribe'><quotations><security><secid>" + secid + "</secid></security></quotations></command>";
-            return connectString;
+            return "<command id='unsubscribe'><quotations><security><secid>" + secid + "</secid></security></quotations></command>";
         }
         public string UnsubscribeQuotationsBoardSeccode(string board, string seccode)
         {
-            var connectString = "<command id='unsubscribe'><quotations><security><board>" + board
+            return "<command id='unsubscribe'><quotations><security><board>" + board
                 + "</board><seccode>" + seccode
                 + "</seccode></security></quotations></command>";
-            return connectString;
         }
 
         public string UnsubscribeAllTrades(int secid)
         {
-            var connectString = "<command id='unsubscribe'><alltrades><security><secid>" + secid + "</secid></security></alltrades></command>";
-            return connectString;
+            return "<command id='unsubscribe'><alltrades><security><secid>" + secid + "</secid></security></alltrades></command>";
         }
 
         public string UnsubscribeAllTradesBoardSeccode(string board, string seccode)
         {
-            var connectString = "<command id='unsubscribe'><alltrades><security><board>" + board
+            return "<command id='unsubscribe'><alltrades><security><board>" + board
                 + "</board><seccode>" + seccode
                 + "</seccode></security></alltrades></command>";
-            return connectString;
         }
 
         public string UnsubscribeQuotes(int secid)
         {
-            var connectString = "<command id='unsubscribe'><quotes><security><secid>" + secid + "</secid></security></quotes></command>";
-            return connectString;
+            return "<command id='unsubscribe'><quotes><security><secid>" + secid + "</secid></security></quotes></command>";
         }
         public string UnsubscribeQuotesBoardSeccode(string board, string seccode)
         {
-            var connectString = "<command id='unsubscribe'><quotes><security><board>" + board
+            return "<command id='unsubscribe'><quotes><security><board>" + board
                 + "</board><seccode>" + seccode + "</seccode></security></quotes></command>";
-            return connectString;
         }
 
         /// <summary>
@@ -169,18 +153,17 @@ namespace Adapter.TransaqConnector.Model
         /// </summary>
         public string GetHistoryDate(int secid, int timeframe, int countCandle, string flag)
         {
-            var connectString = "<command id='gethistorydata'>" +
+            return "<command id='gethistorydata'>" +
                 "<security><secid>" + secid + "</secid></security>\r\n" +
                 "<period>" + timeframe + "</period>" +
                 "<count>" + countCandle + "</count>" +
                 "<reset>false</reset>" +
                 "<anchor_id>" + flag + "</anchor_id></command>";
-            return connectString;
         }
 
         public string GetHistoryDateBoardSeccode(string board, string seccode, int timeframe, int countCandle, string flag)
         {
-            var connectString = "<command id='gethistorydata'>" +
+            return "<command id='gethistorydata'>" +
                 "<security>" +
                 "<board>" + board + "</board>" +
                 "<seccode>" + seccode + "</seccode>" +
@@ -189,7 +172,6 @@ namespace Adapter.TransaqConnector.Model
                 "<count>" + countCandle + "</count>" +
                 "<reset>false</reset>" +
                 "<anchor_id>" + flag + "</anchor_id></command>";
-            return connectString;
         }
 
         /// <summary>
@@ -321,44 +303,37 @@ namespace Adapter.TransaqConnector.Model
         /// </summary>
         public string CancelOrder(string id)
         {
-            var connectString = "<command id='cancelorder'><transactionid>" + id + "</transactionid></command>";
-            return connectString;
+            return "<command id='cancelorder'><transactionid>" + id + "</transactionid></command>";
         }
 
         public string CancelStopOrder(string id)
         {
-            var connectString = "<command id='cancelstoporder'><transactionid>" + id + "</transactionid></command>";
-            return connectString;
+            return "<command id='cancelstoporder'><transactionid>" + id + "</transactionid></command>";
         }
 
         public string GetFortsPosion(string client)
         {
-            string connectString = "<command id=\"get_forts_position\"><client>" + client + "</client></command>";
-            return connectString;
+            return "<command id=\"get_forts_position\"><client>" + client + "</client></command>";
         }
 
         public string GetClientLimtis(string client)
         {
-            string connectString = "<command id=\"get_client_limits\"><client>" + client + "</client></command>";
-            return connectString;
+            return "<command id=\"get_client_limits\"><client>" + client + "</client></command>";
         }
 
         public string GetSecurities()
         {
-            string connectString = "<command id='get_securities'/>";
-            return connectString;
+            return "<command id='get_securities'/>";
         }
 
         public string GetMarkets()
         {
-            string connectString = "<command id='get_markets'/>";
-            return connectString;
+            return "<command id='get_markets'/>";
         }
 
         public string GetSecutitiesInfo(int secid)
         {
-            string connectString = "<command id='get_securities_info'><secid>" + secid + "</secid></command>";
-            return connectString;
+            return "<command id='get_securities_info'><secid>" + secid + "</secid></command>";
         }
 
         /// <summary>
@@ -366,10 +341,9 @@ namespace Adapter.TransaqConnector.Model
         /// </summary>
         public string GetSecutitiesInfoBoardSeccode(string market, string seccode)
         {
-            string connectString = "<command id=\"get_securities_info\">" +
+            return "<command id=\"get_securities_info\">" +
                 "<seccode>" + seccode + "</seccode>" +
                 "<board>" + market + "</board></command>";
-            return connectString;
         }
     }
 }

@@ -667,26 +667,20 @@ namespace ConstructorLib.Logic
                     var indexStr = $"[{val}]";
                     return indexStr;
                 case "Количество":
-                    var countStr = ".Count";
-                    return countStr;
+                    return ".Count";
                 case "Список":
-                    var listStr = "";
-                    return listStr;
+                    return "";
                 case "Значение по индексу":
                     var valueStr = $"[{val}].Value";
                     return valueStr;
                 case "Добавить объект":
-                    var addStr = ".Add(" + val + ")";
-                    return addStr;
+                    return ".Add(" + val + ")";
                 case "Вставить объект по индексу":
-                    var insertStr = ".Insert(" + val2 + ", " + val + ")";
-                    return insertStr;
+                    return ".Insert(" + val2 + ", " + val + ")";
                 case "Удалить объект по индексу":
-                    var removeIndexStr = ".RemoveAt(" + val + ")";
-                    return removeIndexStr;
+                    return ".RemoveAt(" + val + ")";
                 case "Удалить объект":
-                    var removeStr = ".Remove(" + val + ")";
-                    return removeStr;
+                    return ".Remove(" + val + ")";
             }
             return $"[{val}]";
         }
@@ -714,26 +708,20 @@ namespace ConstructorLib.Logic
                     var indexStr = $"[{val}]";
                     return indexStr;
                 case "Количество":
-                    var countStr = ".Count";
-                    return countStr;
+                    return ".Count";
                 case "Список":
-                    var listStr = "";
-                    return listStr;
+                    return "";
                 case "Значение по индексу":
                     var valueStr = $"[{val}].Value";
                     return valueStr;
                 case "Добавить объект":
-                    var addStr = ".Add(" + val + ")";
-                    return addStr;
+                    return ".Add(" + val + ")";
                 case "Вставить объект по индексу":
-                    var insertStr = ".Insert(" + val2 + ", " + val + ")";
-                    return insertStr;
+                    return ".Insert(" + val2 + ", " + val + ")";
                 case "Удалить объект по индексу":
-                    var removeIndexStr = ".RemoveAt(" + val + ")";
-                    return removeIndexStr;
+                    return ".RemoveAt(" + val + ")";
                 case "Удалить объект":
-                    var removeStr = ".Remove(" + val + ")";
-                    return removeStr;
+                    return ".Remove(" + val + ")";
             }
             return $"[{val}]";
         }

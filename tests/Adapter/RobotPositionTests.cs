@@ -166,7 +166,8 @@ namespace Tests.AdapterTests
             {
                 Order(symbol, 1, bid, 1);
                 ISecurity row = null;
-                WaitFor(() => (row = Terminal.GetSecurity(symbol, null)) != null);
+                // ждем по копии списка: поток заглушки добавляет строку, пока тест ждет
+                WaitFor(() => (row = Terminal.GetTableCurrentParam().FirstOrDefault(s => s.Seccode == symbol)) != null);
                 var security = (SecurityCGate)row;
                 security.Bid = bid;
                 security.Offer = offer;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 using System.Xml;
 using BelbeNor;
 using BelbeNor.CommonSettings;
@@ -67,5 +68,17 @@ public class MainSettingsTests
         Assert.Equal(15, terminals.TrConSetting.DeepHistory);
         Assert.Equal(5, SaveAndLoad(new ProxySettingModel { FrequencyUpdateData = 5 }).FrequencyUpdateData);
         Assert.Equal(";", SaveAndLoad(new DataSourceSettingModel { PathSave = "data", FieldSeparator = ";" }).FieldSeparator);
+    }
+
+    [Fact]
+    public void MailPasswordIsNotSavedAsPlainTextAndAPlainOneSavedBeforeStillLoads()
+    {
+        var text = new StringWriter();
+        using (var writer = XmlWriter.Create(text))
+            new DataContractSerializer(typeof(EmailNotice)).WriteObject(writer, new EmailNotice { MailPassword = "pass1234" });
+        Assert.DoesNotContain("pass1234", text.ToString());
+        foreach (var xml in new[] { text.ToString(), Regex.Replace(text.ToString(), "(<MailPassword[^>]*>)[^<]*", "${1}pass1234") })
+            using (var reader = XmlReader.Create(new StringReader(xml)))
+                Assert.Equal("pass1234", ((EmailNotice)new DataContractSerializer(typeof(EmailNotice)).ReadObject(reader)).MailPassword);
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Security;
+using System.Security.Cryptography;
 using System.Security.Permissions;
 using System.Text;
 
@@ -154,7 +155,7 @@ namespace BelbeNor.CommonSettings.Notice
             // harmless because no handler can be attached yet.
             MailFrom = info.GetString("MailFrom");
             MailName = info.GetString("MailName");
-            MailPassword = info.GetString("MailPassword");
+            MailPassword = Unprotect(info.GetString("MailPassword"));
             MailPort = info.GetInt32("MailPort");
             MailServer = info.GetString("MailServer");
             MailTo = info.GetString("MailTo");
@@ -170,12 +171,38 @@ namespace BelbeNor.CommonSettings.Notice
         {
             info.AddValue("MailFrom", MailFrom);
             info.AddValue("MailName", MailName);
-            // The password is written in plain text along with the other values.
-            info.AddValue("MailPassword", MailPassword);
+            // The password is written encrypted for the current Windows user, not in plain text.
+            info.AddValue("MailPassword", Protect(MailPassword));
             info.AddValue("MailPort", MailPort);
             info.AddValue("MailServer", MailServer);
             info.AddValue("MailTo", MailTo);
             info.AddValue("UseSsl", UseSsl);
+        }
+
+        /// <summary>
+        /// Encrypts the password for the current Windows user (DPAPI); null and empty stay as they are.
+        /// </summary>
+        private static string Protect(string password)
+        {
+            return string.IsNullOrEmpty(password)
+                ? password
+                : Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(password), null, DataProtectionScope.CurrentUser));
+        }
+
+        /// <summary>
+        /// Decrypts what Protect wrote; a password saved in plain text by earlier versions is not
+        /// such data and is taken as read.
+        /// </summary>
+        private static string Unprotect(string stored)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(stored)
+                    ? stored
+                    : Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(stored), null, DataProtectionScope.CurrentUser));
+            }
+            catch (FormatException) { return stored; }
+            catch (CryptographicException) { return stored; }
         }
 
         #endregion

@@ -56,6 +56,32 @@ public class ConvertTests
         Assert.Equal(start.AddMinutes(10), last.Time[0]);
         Assert.Equal((101f, 104f, 102f, 103f, 1002L, 12, 22), (last.Low[0], last.High[0], last.Open[0], last.Close[0], last.Volume[0], last.TickVolume[0], last.RealVolume[0]));
     }
+
+    [Fact]
+    public void LongScriptSeriesHasEachCandleOfItsLastDayCleared()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Directory.CreateDirectory(dir);
+        File.Create(Path.Combine(dir, "SI8Hours.bin")).Dispose();
+        ScriptExecutor.WorkingDirectory = dir;
+        var tf = new TimeFrameItem { Symbol = "SI", Period = 8, Type = "Hours" };
+        for (int i = 0; i < 100002; i++)
+        {
+            var candle = new CandleItem();
+            candle.Time.Add(new DateTime(2016, 3, 1).AddHours(8 * i));
+            candle.LowTime.Add(candle.Time[0]);
+            candle.Close.Add(i);
+            tf.CandelFrItems.Add(candle);
+        }
+
+        new CompressFromScript().CompressToStepTest(tf);
+        Directory.Delete(dir, true);
+
+        // The last day holds the last three candles; the one before them keeps its data.
+        Assert.Equal(100002, tf.CandelFrItems.Count);
+        Assert.All(tf.CandelFrItems.Skip(99999), c => Assert.Equal(0, c.Time.Count + c.LowTime.Count + c.Close.Count));
+        Assert.Equal((1, 99998f), (tf.CandelFrItems[99998].LowTime.Count, tf.CandelFrItems[99998].Close[0]));
+    }
 }
 
 public class ConvertTimeFrameTests

@@ -27,9 +27,9 @@ namespace BelbeNor.Models.Logic
                    DateTime date = tf.CandelFrItems.Last().Time.Date;
                     // Each pass finds the first candle whose date matches the last candle's date
                     // and clears all of its value lists. Every field is cleared, so that candle
-                    // stays in the list with empty data.
+                    // stays in the list with empty data. Time is cleared last: the candle is found
+                    // by its time, so each lookup before it finds this same candle.
                     tf.CandelFrItems.Where(x => x.Time.Date == date).First().Source.Clear();
-                    tf.CandelFrItems.Where(x => x.Time.Date == date).First().Time.Clear();
                     tf.CandelFrItems.Where(x => x.Time.Date == date).First().LowTime.Clear();
                     tf.CandelFrItems.Where(x => x.Time.Date == date).First().HighTime.Clear();
                     tf.CandelFrItems.Where(x => x.Time.Date == date).First().CloseTime.Clear();
@@ -42,6 +42,7 @@ namespace BelbeNor.Models.Logic
                     tf.CandelFrItems.Where(x => x.Time.Date == date).First().Spread.Clear();
                     tf.CandelFrItems.Where(x => x.Time.Date == date).First().TickVolume.Clear();
                     tf.CandelFrItems.Where(x => x.Time.Date == date).First().RealVolume.Clear();
+                    tf.CandelFrItems.Where(x => x.Time.Date == date).First().Time.Clear();
                 }
 
             }

@@ -99,6 +99,11 @@ public class IndicatorTests
         var ichimoku = new CreateInidicator(Script.EnumIndicators.Ichimoku, 0, "").param;
         ichimoku.Calculation(s, null);
         Assert.Equal((s.High.Skip(4).Take(26).Max() + s.Low.Skip(4).Take(26).Min()) / 2, ichimoku.Outputes[1].Values[29], 9);
+        // Senkou Span B is the middle of the range over its own setting's window: 52 candles, then 10.
+        Assert.Equal((s.High.Max() + s.Low.Min()) / 2, ichimoku.Outputes[3].Values[29], 9);
+        ichimoku.SettingParam.Find(p => p.Name == "SenkouSpanB").IntValue = 10;
+        ichimoku.Calculation(s, null);
+        Assert.Equal((s.High.Skip(20).Max() + s.Low.Skip(20).Min()) / 2, ichimoku.Outputes[3].Values[29], 9);
 
         // ADX: +DI and -DI are the directional moves over the true range, smoothed with 1/14 from zero;
         // ADX is 100 times |+DI - -DI| / (+DI + -DI), smoothed with 1/14 from its first value at bar 14.

@@ -55,18 +55,18 @@ namespace DralaTec.Indicators.Model
                 Line = SetLine()
             });
 
-            // Default windows, in candles: Tenkan 9, Kijun 26. The two Senkou settings hold 52 and
-            // 26.
+            // Default windows, in candles: Tenkan 9, Kijun 26, Senkou Span B 52. The Senkou Span A
+            // setting holds 26.
             var setting = SetSetting("TenkanSen", "Tenkan Sen", 9);
             SettingParam.Add(setting);
 
             setting = SetSetting("KijunSen", "Kijun Sen", 26);
             SettingParam.Add(setting);
 
-            setting = SetSetting("SenkouSpanA", "Senkou Span A", 52);
+            setting = SetSetting("SenkouSpanA", "Senkou Span A", 26);
             SettingParam.Add(setting);
 
-            setting = SetSetting("SenkouSpanB", "Senkou Span B", 26);
+            setting = SetSetting("SenkouSpanB", "Senkou Span B", 52);
             SettingParam.Add(setting);
 
             // The price series is stored as a list setting holding the Close choice.
@@ -164,9 +164,9 @@ namespace DralaTec.Indicators.Model
                 // 102.
                 double sspA = (ksen + tsen) * 0.5;
 
-                // This is the midpoint over the window taken from the "SenkouSpanA" setting.
-                double sspB = (AverageValue.MaxPriceCandle(seriesPrice.Candles, i, SetParamValue("SenkouSpanA")) + 
-                             AverageValue.MinPriceCandle(seriesPrice.Candles, i, SetParamValue("SenkouSpanA"))) * 0.5;
+                // This is the midpoint over the window taken from the "SenkouSpanB" setting.
+                double sspB = (AverageValue.MaxPriceCandle(seriesPrice.Candles, i, SetParamValue("SenkouSpanB")) + 
+                             AverageValue.MinPriceCandle(seriesPrice.Candles, i, SetParamValue("SenkouSpanB"))) * 0.5;
 
                 // The candle's own close is written at its own time.
                 double chsp = seriesPrice.Candles[i].Close;

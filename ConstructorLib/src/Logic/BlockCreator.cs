@@ -1182,6 +1182,7 @@ namespace ConstructorLib.Logic
                 {
                     function.BlockInformation = currentInfo.BlockBaseInfo.Overloads.Find(
                        x => x.Arguments.Count == argBlocks.Count);
+                    currentInfo = function.BlockInformation;
                     foreach (var item in function.BlockInformation.Arguments)
                     {
                         if (!item.UserInputType.Equals((int)Helper.ArgInputType.InPlaceArg))

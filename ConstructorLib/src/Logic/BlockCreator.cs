@@ -1440,7 +1440,7 @@ namespace ConstructorLib.Logic
                     rows.Add(row.StplRow);
                 }
 
-                string str = DataProvider.BL.DecryptFromBlocks(rows, "");
+                string str = DataProvider.BL.DecryptFromBlocks(rows, "-TB)F5qs~@)B4^h&N9[w$Q;HZj&}kUU");
                 DataProvider.ConstTab.JsonDataObj.AddMethodInfo(methodBlock, str);
 
             }

@@ -56,7 +56,7 @@ namespace ConstructorLib.Logic
             BlockLanguage CSLanguage = new BlockLanguage(DataProvider);
             List<StackPanel> list = new List<StackPanel>();
             list.Add(stplArg);
-            var code = CSLanguage.DecryptFromBlocks(list, "").Trim('\n').Trim(';');
+            var code = CSLanguage.DecryptFromBlocks(list, "-TB)F5qs~@)B4^h&N9[w$Q;HZj&}kUU").Trim('\n').Trim(';');
             (stplArg.DataContext as Argument).ValStr = code;
         }
 

@@ -55,9 +55,13 @@ namespace ConstructorLib.Logic
             {
                 if (blockProp.PropertyInputType.Equals((int)Helper.InputTypes.TextBoxWithDescription))
                 {
-                    // This throws FormatException on a non-numeric entry, after ValStr has already
-                    // been stored.
-                    var newParamsCount = int.Parse(blockProp.ValStr);
+                    // A cleared or non-numeric entry is dropped: the count goes back to the number of
+                    // parameters the block has, so param_count always holds a number.
+                    if (!int.TryParse(blockProp.ValStr, out var newParamsCount))
+                    {
+                        blockProp.ValStr = block.BlockInformation.BlockProps.Count(x => x.PropertyKey.Contains("var_name_")).ToString();
+                        return;
+                    }
                     BlockProperty startVar = null;
                     // Parameter properties are appended in index order, so everything from
                     // "var_name_{newCount}" onward belongs to parameters that no longer fit. For

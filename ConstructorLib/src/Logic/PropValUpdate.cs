@@ -53,7 +53,7 @@ namespace ConstructorLib.Logic
 
             if (block.BlockInformation.BlockType.Equals((int)Helper.BlockType.method))
             {
-                if (blockProp.PropertyInputType.Equals((int)Helper.InputTypes.TextBoxWithDescription))
+                if (blockProp.PropertyInputType.Equals((int)Helper.InputTypes.COMBO_TO_NUD))
                 {
                     // A cleared or non-numeric entry is dropped: the count goes back to the number of
                     // parameters the block has, so param_count always holds a number.

@@ -351,6 +351,7 @@ namespace ModulSolution.Logic
 
                     var binFormat = new Newtonsoft.Json.JsonSerializer();
                     binFormat.TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Objects;
+                    binFormat.SerializationBinder = new RobotsSerializationBinder();
 
 
                     output.Position = 0;
@@ -434,6 +435,38 @@ namespace ModulSolution.Logic
                 }
             }
             return ListInstr;
+        }
+    }
+
+    /// <summary>
+    /// Типы, которые создает чтение файла роботов (Configurations.settings): типы сборок программы
+    /// и ее стратегий (сборки без строгого имени), строки, числа, даты и перечисления, а также
+    /// списки, словари и кортежи из них. Другой тип, названный в файле, не создается.
+    /// </summary>
+    public class RobotsSerializationBinder : Newtonsoft.Json.Serialization.DefaultSerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            var type = base.BindToType(assemblyName, typeName);
+            if (!IsRobotsType(type))
+                throw new Newtonsoft.Json.JsonSerializationException($"Тип {typeName} не пишется в файл роботов");
+            return type;
+        }
+
+        private static bool IsRobotsType(Type type)
+        {
+            if (type.IsArray)
+                return IsRobotsType(type.GetElementType());
+            if (type.IsGenericType && !type.IsGenericTypeDefinition)
+                return IsRobotsType(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsRobotsType);
+
+            var token = type.Assembly.GetName().GetPublicKeyToken();
+            if (token == null || token.Length == 0)
+                return true;
+            if (type.IsGenericTypeDefinition)
+                return type.Namespace.StartsWith("System.Collections.") || type.Namespace == "System" && type.Name.StartsWith("Tuple`");
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+                   || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid);
         }
     }
 }

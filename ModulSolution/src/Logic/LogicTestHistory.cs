@@ -172,9 +172,11 @@ namespace ModulSolution.Logic
                             try
                             {
                                 // The flag and the test type are forced before each attempt, so a
-                                // retry starts from the same state as the first try.
+                                // retry starts from the same state as the first try. The type is the
+                                // half forward run that StartPortfelTest sets up and StratOptimisation
+                                // carries out.
                                 _isModul = false;
-                                this._dataRobots.TesterVisualisation.TypeTesting = TypeRunTest.Forvard;
+                                this._dataRobots.TesterVisualisation.TypeTesting = TypeRunTest.ForvardHalf;
                                 this._logicTestParamOptim = new LogicTestParam();
                                 LogicTestParam adTest = this._logicTestParam;
                                 LogicTestParam logic = CreateLogicTestParam(perTest, robot, adTest, this._logicTestParamOptim, null, null, null,

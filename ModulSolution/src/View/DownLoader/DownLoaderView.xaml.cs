@@ -26,12 +26,12 @@ namespace ModulSolution.View.DownLoader
         #region Методы
 
         /// <summary>
-        /// The row is added whatever the dialog returns; a blank model is appended.
+        /// The row is added only when the dialog is saved; a blank model is appended.
         /// </summary>
         private void Button_AddRow_Click(object sender, RoutedEventArgs e)
         {
             var window = new AddDownLoader();
-            window.ShowDialog();
+            if (window.ShowDialog() != true) return;
 
             // Rows are added only when ItemsSource is a non-generic IList.
             var downLoaderModels = DtgdDownLoader.ItemsSource as IList;
@@ -45,9 +45,9 @@ namespace ModulSolution.View.DownLoader
 
         private void btnCopy_Click(object sender, RoutedEventArgs e)
         {
-            // The dialog runs first; the copy follows whatever it returns.
+            // The dialog runs first; the copy follows only when it is saved.
             var window = new AddDownLoader();
-            window.ShowDialog();
+            if (window.ShowDialog() != true) return;
 
             if (DtgdDownLoader.SelectedIndex < 0 || DtgdDownLoader.SelectedItems.Count <= 0) return;
             var report = (DownLoaderModel) DtgdDownLoader.SelectedItems[0];

@@ -69,7 +69,8 @@ namespace ModulSolution.View.HistoryTest
                 // "A\B\x.cs" the segments are "A" and "B", so A is found or created under the root
                 // and B under A. A path without a backslash makes Remove throw, because
                 // LastIndexOf returns -1.
-                var listFolder = StratetgyFolderList[0].Folders;
+                var folder = StratetgyFolderList[0];
+                var listFolder = folder.Folders;
                 foreach (var foldername in folderItems)
                 {
                     //Если это следующие папки, те шаг рекурсии не первый
@@ -88,7 +89,8 @@ namespace ModulSolution.View.HistoryTest
                     if (isFind)
                     {
                         //Если необходимые папки есть, то надо идти дальше
-                        listFolder = listFolder.FirstOrDefault(f => f.Text == foldername)?.Folders;
+                        folder = listFolder.FirstOrDefault(f => f.Text == foldername);
+                        listFolder = folder?.Folders;
                         // Reuses the existing node, so strategies from the same folder share one
                         // branch.
                         continue;
@@ -103,12 +105,16 @@ namespace ModulSolution.View.HistoryTest
                     });
 
                     //Вставляем ссылку на только что созданную папку
-                    listFolder = listFolder.FirstOrDefault(f => f.Text == foldername)?.Folders;
+                    folder = listFolder.FirstOrDefault(f => f.Text == foldername);
+                    listFolder = folder?.Folders;
                 }
+
+                //Стратегия - в список последней папки своего пути
+                folder?.Stratetgies.Add(item);
             }
 
-            // Built once per load; the strategies are not placed into the folders' Stratetgies
-            // lists here.
+            // Built once per load; each strategy is placed into the Stratetgies list of the last
+            // folder of its path.
             TrvFoldersStrategy.ItemsSource = StratetgyFolderList;
         }
  

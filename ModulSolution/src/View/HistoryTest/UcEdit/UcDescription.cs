@@ -56,9 +56,9 @@ namespace ModulSolution.View.HistoryTest.UcEdit
             // times of day are ignored.
             if (!(this.TxbxVer1.Text != this._stratetgy.Stratetgy.Version1 + "") && !(this.TxbxVer2.Text != this._stratetgy.Stratetgy.Version2 + "") && (!(this.TxbxVer3.Text != this._stratetgy.Stratetgy.Version3 + "") && !(this.TxbxVer4.Text != this._stratetgy.Stratetgy.Version4 + "")) && (!(this.TxbxNameStratetgy.Text != this._stratetgy.Stratetgy.Name + "") && !(this.TxbxAuthor.Text != this._stratetgy.Stratetgy.Author + "") && (!(this._stratetgy.Stratetgy.DateRelease.ToShortDateString() != (this.DtpcDateRelease.SelectedDate ?? this.DtpcDateRelease.DisplayDate).ToShortDateString()) && !(this._stratetgy.Stratetgy.DateChange.ToShortDateString() != (this.DtpcDateChange.SelectedDate ?? this.DtpcDateChange.DisplayDate).ToShortDateString()))))
             {
-                // Falls back to comparing the description documents only when every plain field
-                // matches.
-                return (this.RtbxDescription.Document.ToString() != this._stratetgy.Stratetgy.Description.ToString());
+                // Falls back to comparing the text of the description documents only when every
+                // plain field matches.
+                return (new TextRange(this.RtbxDescription.Document.ContentStart, this.RtbxDescription.Document.ContentEnd).Text != new TextRange(this._stratetgy.Stratetgy.Description.ContentStart, this._stratetgy.Stratetgy.Description.ContentEnd).Text);
             }
             return true;
         }

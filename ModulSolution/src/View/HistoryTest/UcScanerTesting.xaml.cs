@@ -132,6 +132,9 @@ namespace ModulSolution.View.HistoryTest
 			// The flag is passed by ref, so a later StopTesting call that sets it to true is seen
 			// by the running test loop.
 			_startTestLogic.TestRobots(ref _breakTesting, woker);
+			// The result is the type of data the test ran on, chosen in CmbxTypeData; the
+			// completion handler parses it into StrategyTestType.
+			e.Result = TbcMain.Dispatcher.Invoke(() => CmbxTypeData.SelectedItem);
 		}
 
 		private void RunWokerCompleteWork(object sender, RunWorkerCompletedEventArgs e)

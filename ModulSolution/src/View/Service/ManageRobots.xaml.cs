@@ -157,14 +157,11 @@ namespace ModulSolution.View.Service
         
         private void ChbxOnOff_OnClick(object sender, RoutedEventArgs e)
         {
-            // This cast expects the selected row to be an ExpandoObject holding "RobotModel" and
-            // "IsTest"; other handlers cast the same SelectedItem to BaseRobotModel, so only one
-            // of the two can succeed for a given row.
-            var obj = (ExpandoObject)DtgdRobot.SelectedItem;
-            var dictionary = (IDictionary<string, object>)obj;
-            var robot = (BaseRobotModel) dictionary["RobotModel"];
+            // The grid's rows are the robot models themselves, as in the other handlers; a robot in
+            // testing mode opens the test window, any other starts in real time.
+            var robot = (BaseRobotModel)DtgdRobot.SelectedItem;
 
-            switch ((bool)dictionary["IsTest"])
+            switch (robot.Status == RobotStates.Testing)
             {
                 case true:
                     {

@@ -60,8 +60,9 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
       private void BtnAddRow_Click(object sender, RoutedEventArgs e)
       {
-         // The new row goes into the same collection the grid shows.
-         this._comisModel.ComisModelList.Add(new ComissionModel());
+         // The new row goes into the same collection the grid shows; with no model loaded there
+         // is no list, and nothing is added.
+         this._comisModel?.ComisModelList.Add(new ComissionModel());
       }
 
       private void DtgdComission_MouseDoubleClick(object sender, MouseButtonEventArgs e)

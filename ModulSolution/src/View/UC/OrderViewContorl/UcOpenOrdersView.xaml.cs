@@ -127,12 +127,12 @@ namespace ModulSolution.View.UC.OrderViewContorl
             SetControl((bool)ChbxMarketPerfomedOpenOrder.IsChecked);
             SetEnableControlForOrderCloseOpenCandleOpenOrder((bool)ChbxOrderCloseOpenCandleOpenOrder.IsChecked);
 
-            // SetControlCandleKill always unchecks ChbxNotPerfomedOpenOrder, whatever its
-            // argument.
+            // SetControlCandleKill unchecks ChbxNotPerfomedOpenOrder only when candle kill is
+            // ticked.
             SetControlCandleKill((bool)ChbxKillCandleOpenOrder.IsChecked);
 
-            // After the previous call, ChbxNotPerfomedOpenOrder is unchecked, so this passes false
-            // and the early returns for indexes 2 and 4 do not apply.
+            // While ChbxNotPerfomedOpenOrder stays checked, this passes true and the early returns
+            // for indexes 2 and 4 keep the loaded values.
             SetControlFromTypeOrder((bool)ChbxNotPerfomedOpenOrder.IsChecked);
             SetEnabledControlForIfOrdersNotPerfomedAtTime((bool)ChbxMoveOpenOrder.IsChecked && (bool)ChbxNotPerfomedOpenOrder.IsChecked);
         }
@@ -264,9 +264,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
                 SetEnabledControlForIfOrdersNotPerfomedAtTime(true);
             }
-            // Every path that reaches this line ends with ChbxNotPerfomedOpenOrder unchecked,
-            // including branches that set it to true above. That uncheck raises its Unchecked
-            // handler, which clears Move and Kill.
+            // With candle kill off, this leaves ChbxNotPerfomedOpenOrder, Move and Kill as the
+            // branch above set them.
             SetControlCandleKill(false);
         }
 
@@ -475,15 +474,15 @@ namespace ModulSolution.View.UC.OrderViewContorl
         }
 
         /// <summary>
-        /// Ticking candle kill disables the not-performed-in-time option. Any call, whether true or
-        /// false, unchecks ChbxNotPerfomedOpenOrder, which raises its Unchecked handler when the
-        /// box was checked.
+        /// Ticking candle kill disables and unchecks the not-performed-in-time option, which raises
+        /// its Unchecked handler when the box was checked. Unticking only enables it again.
         /// </summary>
         private void SetControlCandleKill(bool tmp)
         {
             TxblNotPerfomedOpenOrder2.IsEnabled = !tmp;
             ChbxNotPerfomedOpenOrder.IsEnabled = !tmp;
-            ChbxNotPerfomedOpenOrder.IsChecked = false;
+            if (tmp)
+                ChbxNotPerfomedOpenOrder.IsChecked = false;
 
             TxblKillIfCandleWaitBeforeOpenOrder2.IsEnabled = tmp;
             TxbxCandleWaitBeforeKillOpenOrder.IsEnabled = tmp;

@@ -506,8 +506,12 @@ namespace ModulSolution.View.UC.OrderViewContorl
                     }
                 }
 
-                // The copy, then SetProtectiveOrders, then restore order matches Import. Unlike
-                // Import, the Id, suffix and robot name are not carried over here.
+                // As in Import, the robot keeps its own Id, suffix and robot name, and the copy,
+                // then SetProtectiveOrders, then restore order is the same.
+                freshTemplate.Id = _orderOpenCloseTypeModel.Id;
+                freshTemplate._SuffixForSettings = _orderOpenCloseTypeModel._SuffixForSettings;
+                freshTemplate._RobotName = _orderOpenCloseTypeModel._RobotName;
+
                 var newIndicators = freshTemplate.Indicators.Model_Copy();
                 var newProtectiveOrders = freshTemplate._ProtectiveOrders.Model_Copy();
                 var newCloseOpenPositionInTime = freshTemplate.CloseOpenPositionInTime.Model_Copy();

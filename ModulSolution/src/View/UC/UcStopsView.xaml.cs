@@ -527,8 +527,8 @@ namespace ModulSolution.View.UC
             CmbxPriority.ItemsSource = DataGridFactory.GetColumn(30);
 
             _stopOrderSetting = stopOrderSetting;
-            // SaveInitialSettings and SetControlCloseTimePozAfterOpen read this field without
-            // checking it, so a null value here makes them throw.
+            // SaveInitialSettings reads this field without checking it, so a null value here makes
+            // it throw; SetControlCloseTimePozAfterOpen then shows a minimum of 0.
             _postonedCloseOrders = postonedCloseOrders;
             // SL
             // провязка с типом расчета стоп заявки
@@ -1344,15 +1344,14 @@ namespace ModulSolution.View.UC
         /// <summary>
         /// Also sets IsChecked, which raises Checked or Unchecked only on a change. The handler
         /// calls back here with the same value, so the calls stop after one round. The tooltip
-        /// shows CloseTimePozAfterOpenValueMin from the deferred-close model, so that model must be
-        /// set.
+        /// shows CloseTimePozAfterOpenValueMin from the deferred-close model, or 0 with no model.
         /// </summary>
         public void SetControlCloseTimePozAfterOpen(bool isEnabled)
         {
             ChbxCloseTimePozAfterOpen.IsChecked = isEnabled;
             TxbxCloseTimePozAfterOpen.IsEnabled = isEnabled;
 
-            var n = _postonedCloseOrders.CloseTimePozAfterOpenValueMin.ToString();
+            var n = (_postonedCloseOrders?.CloseTimePozAfterOpenValueMin ?? 0).ToString();
             TxblCloseTimePozAfterOpen1.ToolTip = isEnabled
                                                      ? "Минимальное значение = " + n
                                                      : "целое число > " + n;

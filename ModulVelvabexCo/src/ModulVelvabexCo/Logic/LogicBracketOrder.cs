@@ -251,13 +251,14 @@ namespace ModulVelvabexCo.Logic
 
                     if (FinInfo.Security is SecurityIbTwsModel && UseCancelGap.ValueBool)
                     {
-                        // The gap check only runs inside a fixed date range and time-of-day
-                        // window, measured on a clock shifted three hours from UTC.
+                        // The gap check only runs from 8 March to 1 November of the current year
+                        // and inside a time-of-day window, measured on a clock shifted three hours
+                        // from UTC.
                         var nyTime = DateTime.Now.ToUniversalTime().AddHours(3);
 
                         // переход на летнее
-                        if ((new DateTime(2021, 3, 8).Date <= nyTime.Date)
-                            && (nyTime.Date < new DateTime(2021, 11, 1).Date)
+                        if ((new DateTime(nyTime.Year, 3, 8).Date <= nyTime.Date)
+                            && (nyTime.Date < new DateTime(nyTime.Year, 11, 1).Date)
                             && (new DateTime(2021, 3, 8, 16, 30, 0).TimeOfDay <= nyTime.TimeOfDay)
                             && (nyTime.TimeOfDay < new DateTime(2021, 11, 1, 23, 0, 0).TimeOfDay))
                         {

@@ -174,6 +174,22 @@ namespace Tests.ModulEldaTroTests
             Assert.Equal(new object[] { ConfigTermins.Sell, 4.0 }, new object[] { close.Operation, close.Quantity });
         }
 
+        // заявка моложе двух секунд ждет следующего прохода, даже если за ней в таблице идет более старая заявка
+        [Fact]
+        public void CopyOpen_WithCloseDetection_YoungOrderFollowedByAnOlderOne_IsCopiedOnALaterPass()
+        {
+            CopyRobot(CfgModulEldaTro.CopyOpen, ConfigTermins.OrderLimit, "SBER [TQBR]", "SBER [TQBR]", CfgModulEldaTro.TypeVolumeContract, 2, CfgModulEldaTro.TypeCodirectionalTrue, 0, false);
+
+            Order("C1", "SBER", 'B', 5, 95);
+            _server.AddOrder(_server.GetTableOrders(), new BelbeNor.Table.TableClass.Orders { Number = "900", Time = _server.GetServerTime().AddSeconds(-5), Symbol = "SBER", ClassCode = "TQBR", Account = "A3", ClientCode = "C3", Operation = ConfigTermins.Buy, Price = 95, Quantity = 1, Balance = 1, Status = ConfigTermins.Active });
+            Quote("SBER", 99, 101, 1);
+            Thread.Sleep(2100);
+            Quote("SBER", 99, 101, 1);
+
+            var copy = OrdersOf("C2").Single();
+            Assert.Equal(new object[] { ConfigTermins.Buy, 95.0, 2.0 }, new object[] { copy.Operation, copy.Price, copy.Quantity });
+        }
+
         // Робот установки/сброса позиции с параметрами, как их пишет окно робота
         BaseRobotModel SetResetRobot(double target, double maxQty, double down, double up, double timeout = 0)
         {

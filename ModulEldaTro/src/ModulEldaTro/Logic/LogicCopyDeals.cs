@@ -126,7 +126,7 @@ namespace ModulEldaTro.Logic
                     // later pass. The index is not advanced here, so the pass stops and the same
                     // order is checked again next time.
                     if (order.Time.AddSeconds(2) >= Service.ServerTime && !IsCopyDealsWithOutDetectedClose.ValueBool)
-                        continue;
+                        break;
 
                     if (robotModel.ClientCode == order.ClientCode)
                         GetParamCopy(order);
@@ -145,7 +145,7 @@ namespace ModulEldaTro.Logic
                     if (deal.DateTrade.AddSeconds(15) <= Service.ServerTime)
                         continue;
                     if (deal.DateTrade.AddSeconds(2) >= Service.ServerTime && !IsCopyDealsWithOutDetectedClose.ValueBool)
-                        continue;
+                        break;
 
                     if (robotModel.ClientCode == deal.ClientCode)
                         GetParamCopy(deal);

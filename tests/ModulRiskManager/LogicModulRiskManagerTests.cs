@@ -140,6 +140,21 @@ namespace Tests.ModulRiskManagerTests
             Assert.Contains(_robot.PersonalLogs, l => l.Message == "GAZP" + StyleAndControls.Properties.Resource.LimitifHasBeenExceeded);
         }
 
+        // вторая сделка той же заявки дополняет сделку робота, открытую первой, а не открывает новую
+        [Fact]
+        public void SecondFillOfTheSameOrder_AddsToTheTradeItOpened()
+        {
+            Run(6);
+            var number = Order("A1", "SBER", 'B', 2);
+            Run(4);
+            var first = _server.GetTableDeals().Last();
+            _server.AddDeal(_server.GetTableDeals(), new BelbeNor.Table.TableClass.Deal { NumberTrade = "900", Order = number, DateTrade = first.DateTrade, ClassCode = "TQBR", Symbol = "SBER", Operation = first.Operation, Account = "A1", ClientCode = "C1", Price = 101, Quantity = 1 });
+            ((Adapter.Model.Tables.PositionSharesModel)_server.GetTablePositionShares().Single(p => p.Account == "A1")).Balance = 3;
+            Run(4);
+
+            Assert.Equal(3, _robot.TradeList.Single().OpenTradeModel.Quantity);
+        }
+
         // включенное окно времени робота (все дни недели), заявка счета ждет, шесть проходов логики: статус заявки и состояние робота
         (string, string) WaitingOrderWithWindow(string typeAction, DateTime start, DateTime end, Action<TimeOpenPozModel> set = null)
         {

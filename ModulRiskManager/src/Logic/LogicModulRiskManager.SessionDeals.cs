@@ -102,7 +102,7 @@ namespace ModulRiskManager.Logic
                         continue;
 
                     // An empty close comment marks a trade that takes no more deals. It is set
-                    // when a trade is fully closed and on every newly created trade.
+                    // when a trade is fully closed; a newly created trade has none (null).
                     if (trade.CloseTradeModel.Tag == "")
                         continue;
 
@@ -202,7 +202,7 @@ namespace ModulRiskManager.Logic
 
                     RobotModel.TradeList.Add(item);
                     SetMiddlePrice(item);
-                    item.CloseTradeModel.Tag = "";
+                    item.CloseTradeModel.Tag = null;
                     RobotModel.Raise_AddTradesOpen(RobotModel.TradeList);
                 }
 

@@ -155,6 +155,22 @@ namespace Tests.ModulRiskManagerTests
             Assert.Equal(3, _robot.TradeList.Single().OpenTradeModel.Quantity);
         }
 
+        // советник: после возврата позиции к нулю новое превышение лимита снова дает сигнал
+        [Fact]
+        public void Advisor_AlertsAgain_WhenTheLimitIsBrokenAfterThePositionWentFlat()
+        {
+            _robot.TypeRobot = CfgBelbeNor.TypeRobotSovetnic;
+            Param(NameParamLogicModulRisk.UseRmLimitInstr).ValueBool = true;
+            Run(6);
+            foreach (var operation in new[] { 'B', 'S', 'B' })
+            {
+                Order("A1", "SBER", operation, 15);
+                Run(6);
+            }
+
+            Assert.Equal(2, _robot.PersonalLogs.Count(l => l.Message == "SBER" + StyleAndControls.Properties.Resource.LimitInstrumenntLong));
+        }
+
         // включенное окно времени робота (все дни недели), заявка счета ждет, шесть проходов логики: статус заявки и состояние робота
         (string, string) WaitingOrderWithWindow(string typeAction, DateTime start, DateTime end, Action<TimeOpenPozModel> set = null)
         {

@@ -134,10 +134,10 @@ namespace ModulRiskManager.Logic
 			{
 				CheckSovetnicOrRobot(_limitInstRm[a].PosAcc);
 
-				// A flat position with no tracked trade needs no action; advisors clear their
-				// marker here, which re-arms the alert.
+				// A flat position with no tracked trade needs no action; an advisor's flat position
+				// needs none either, and the advisor clears its marker here, which re-arms the alert.
 				if (_limitInstRm[a].PosAcc.Security == null || !_limitInstRm[a].PosAcc.Security.IsTrade ||
-				    (Math.Abs(_limitInstRm[a].PosAcc.CurPos) < CfgBelbeNor.MyEpsilon && _limitInstRm[a].PosAcc.Trade == null))
+				    (Math.Abs(_limitInstRm[a].PosAcc.CurPos) < CfgBelbeNor.MyEpsilon && (_limitInstRm[a].PosAcc.Trade == null || RobotModel.TypeRobot == CfgBelbeNor.TypeRobotSovetnic)))
 				{
 					if (RobotModel.TypeRobot == CfgBelbeNor.TypeRobotSovetnic)
 					{

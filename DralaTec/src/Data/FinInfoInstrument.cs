@@ -401,15 +401,16 @@ namespace DralaTec.Data
         [XmlIgnore]
         public CandleModel CurStepCandle
         {
-            // Every read refreshes the cache from TimeFrames. This throws NullReferenceException
-            // when TimeFrames is null, unlike the private _curStepCandle.
+            // Every read refreshes the cache from TimeFrames. Without TimeFrames (a new or cleared
+            // instrument) the cached candle is returned, as the private _curStepCandle does.
             get
             {
-                _curStepCandleValue = TimeFrames.CurStepCandle;
+                if (TimeFrames != null)
+                    _curStepCandleValue = TimeFrames.CurStepCandle;
                 return _curStepCandleValue;
             }
-            // This writes only the cached field. The next read overwrites it with
-            // TimeFrames.CurStepCandle, so the assigned value is visible only until then.
+            // This writes only the cached field. The next read with TimeFrames set overwrites it
+            // with TimeFrames.CurStepCandle, so the assigned value is visible only until then.
             set { _curStepCandleValue = value; }
         }
 
@@ -427,11 +428,13 @@ namespace DralaTec.Data
         [XmlIgnore]
         public CandleModel NextStepCandle
         {
-            // Every read refreshes the cache from TimeFrames and throws when TimeFrames is null. A
-            // value set through the setter lasts only until the next read.
+            // Every read refreshes the cache from TimeFrames; without TimeFrames (a new or cleared
+            // instrument) the cache is returned. A value set through the setter lasts only until
+            // the next read with TimeFrames set.
             get
             {
-                _nextStepCandleValue = TimeFrames.NextStepCandle;
+                if (TimeFrames != null)
+                    _nextStepCandleValue = TimeFrames.NextStepCandle;
                 return _nextStepCandleValue;
             }
             set { _nextStepCandleValue = value; }

@@ -262,11 +262,29 @@ namespace DralaTec.Model.ModelsForRobots
         }
 
         /// <summary>
-        /// Writes no values, so the reading constructor below finds none of the names it requests.
+        /// Writes every name the reading constructor below requests.
         /// </summary>
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-           
+            info.AddValue("TypeAction", TypeAction);
+            info.AddValue("IsUse", IsUse);
+            info.AddValue("Check", Check);
+            info.AddValue("TimeStart", TimeStart);
+            info.AddValue("TimeEnd", TimeEnd);
+            info.AddValue("IsClosePoz", IsClosePoz);
+            info.AddValue("IsKillOrdersForClose", IsKillOrdersForClose);
+            info.AddValue("IsKillOrdersForOpen", IsKillOrdersForOpen);
+            info.AddValue("TimeBeforeEnd", TimeBeforeEnd);
+            info.AddValue("IsMarket", IsMarket);
+            info.AddValue("TypeActionAfterTimeTrade", TypeActionAfterTimeTrade);
+            info.AddValue("IsTorgMonday", IsTorgMonday);
+            info.AddValue("IsTorgTuesday", IsTorgTuesday);
+            info.AddValue("IsTorgWednesday", IsTorgWednesday);
+            info.AddValue("IsTorgThursday", IsTorgThursday);
+            info.AddValue("IsTorgFriday", IsTorgFriday);
+            info.AddValue("IsTorgSaturday", IsTorgSaturday);
+            info.AddValue("IsTorgSunday", IsTorgSunday);
+            info.AddValue("DayTorg", DayTorg);
         }
 
         /// <summary>

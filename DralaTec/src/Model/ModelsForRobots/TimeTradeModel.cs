@@ -42,7 +42,8 @@ namespace DralaTec.Model.ModelsForRobots
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-           
+            info.AddValue("IgnorTimeExchange", IgnorTimeExchange);
+            info.AddValue("TimeOpenPozModelslist", TimeOpenPozModelslist);
         }
 
         /// <summary>

@@ -334,7 +334,7 @@ namespace DralaTec.Model.ModelsForRobots
         #region Методы
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-
+            base.GetObjectData(info, context);
         }
         #endregion
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using BelbeNor;
 using BelbeNor.BaseClass;
@@ -127,7 +128,11 @@ namespace DralaTec.Model
         [XmlIgnore]
         public List<AbstractIndicators> IndicatorsRobot { get; set; } = new List<AbstractIndicators>();
 
-        [XmlIgnore]
+        /// <summary>
+        /// Тот же объект, что RiskRobotModel (и ниже Statistic - StatisticRobot): в файл он пишется один раз,
+        /// иначе при чтении его списки заполнялись бы дважды
+        /// </summary>
+        [XmlIgnore, IgnoreDataMember]
         public RiskRobotModel RiskRobot
         {
             get { return RiskRobotModel; }
@@ -193,7 +198,7 @@ namespace DralaTec.Model
         /// </summary>
         [XmlIgnore]
         public RobotReport Report => new RobotReport(StatisticRobot?.TradeDealsList);
-        [XmlIgnore]
+        [XmlIgnore, IgnoreDataMember]
         public Statistic Statistic
         {
             get { return StatisticRobot; }

@@ -5,6 +5,8 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using DralaTec.Model;
+using DralaTec.Model.ModelsForRobots;
+using DralaTec.Model.Statistics;
 using ModulSolution.Logic;
 using Newtonsoft.Json;
 using Xunit;
@@ -21,15 +23,16 @@ namespace Tests.ModulSolutionTests
         public void Dispose() => Directory.Delete(_dir, true);
 
         // Файл пишется так же, как его пишет SaveRobot: JSON с именами типов, шифр с ключом пользователя;
-        // GetRobot соединяет папку и имя через "\": на Linux это файл в папке теста
+        // GetRobot соединяет папку и имя через "\": на Linux это файл в папке теста; папка - та, что CopyRobot
+        // строит для робота с TypeRobot = _dir + "/robot"
         private object Read(object list)
         {
             var json = JsonConvert.SerializeObject(list, Formatting.None, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Objects });
             var output = new MemoryStream();
             new Cipher { CipherKey = _logic.GetUserName() }.Encrypt(new MemoryStream(Encoding.UTF8.GetBytes(json)), output);
-            File.WriteAllBytes(_dir + "/robot" + @"\Configurations.settings", output.ToArray());
+            File.WriteAllBytes(_dir + @"/robot\Configurations\Configurations.settings", output.ToArray());
             var getRobot = typeof(UserModulLogic).GetMethod("GetRobot", BindingFlags.Instance | BindingFlags.NonPublic);
-            try { return getRobot.Invoke(_logic, new object[] { _dir + "/robot", "Configurations.settings" }); }
+            try { return getRobot.Invoke(_logic, new object[] { _dir + @"/robot\Configurations", "Configurations.settings" }); }
             catch (TargetInvocationException e) { throw e.InnerException; }
         }
 
@@ -48,6 +51,28 @@ namespace Tests.ModulSolutionTests
             Assert.Equal("Т+ Акции", Assert.IsType<Tuple<string, string>>(robots[1]).Item2);
 
             Assert.Throws<JsonSerializationException>(() => Read(new List<object> { new UriBuilder("http", "localhost") }));
+        }
+
+        [Fact]
+        public void AWholeNewRobot_SavedAndCopied_KeepsItsSettings()
+        {
+            // Новый робот целиком: время торговли, его правило, условие риска и сделка переживают запись и копирование
+            var robot = new BaseRobotModel { GuidRobotItem = Guid.NewGuid(), TypeRobot = _dir + "/robot", ParamsMeaning = { new AccountType() } };
+            robot.TimeTradeModel.IgnorTimeExchange = true;
+            robot.TimeTradeModel.TimeOpenPozModelslist[1].IsTorgMonday = true;
+            robot.RiskRobotModel.Conditions.Add(new RiskModel { Name = "Просадка", Pause = 30 });
+            robot.Statistic.TradeDealsList.Add(new StatisticDeals { Symbol = "SBER" });
+            Read(new List<object> { robot });
+
+            var target = new BaseRobotModel { GuidRobotItem = robot.GuidRobotItem, TypeRobot = robot.TypeRobot };
+            var copy = _logic.CopyRobot(target);
+            Assert.Single(target.ParamsMeaning);
+            Assert.True(copy.TimeTradeModel.IgnorTimeExchange);
+            Assert.True(copy.TimeTradeModel.TimeOpenPozModelslist[1].IsTorgMonday);
+            var risk = Assert.Single(copy.RiskRobotModel.Conditions);
+            Assert.Equal("Просадка", risk.Name);
+            Assert.Equal(30, risk.Pause);
+            Assert.Equal("SBER", Assert.Single(copy.Statistic.TradeDealsList).Symbol);
         }
     }
 }

@@ -312,7 +312,7 @@ namespace ModulSolution.Logic
                     {
                         /// костыль после java base
                         brm.ParamsMeaning.Clear();
-                        brm.ParamsMeaning.AddRange(((List<object>)baseRobot.GetType().
+                        brm.ParamsMeaning.AddRange(((IEnumerable<object>)baseRobot.GetType().
                         GetProperty("ParamsMeaning").GetValue(baseRobot, null)).Distinct().Cast<AccountType>());
                         return baseRobot;
                     }

@@ -441,7 +441,7 @@ namespace ModulSolution.Logic
     /// <summary>
     /// Типы, которые создает чтение файла роботов (Configurations.settings): типы сборок программы
     /// и ее стратегий (сборки без строгого имени), строки, числа, даты и перечисления, а также
-    /// списки, словари и кортежи из них. Другой тип, названный в файле, не создается.
+    /// списки, словари, кортежи и Nullable из них. Другой тип, названный в файле, не создается.
     /// </summary>
     public class RobotsSerializationBinder : Newtonsoft.Json.Serialization.DefaultSerializationBinder
     {
@@ -464,7 +464,7 @@ namespace ModulSolution.Logic
             if (token == null || token.Length == 0)
                 return true;
             if (type.IsGenericTypeDefinition)
-                return type.Namespace.StartsWith("System.Collections.") || type.Namespace == "System" && type.Name.StartsWith("Tuple`");
+                return type.Namespace.StartsWith("System.Collections.") || type.Namespace == "System" && (type.Name.StartsWith("Tuple`") || type == typeof(Nullable<>));
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
                    || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid);
         }

@@ -155,6 +155,23 @@ namespace Tests.ModulRiskManagerTests
             Assert.Equal(3, _robot.TradeList.Single().OpenTradeModel.Quantity);
         }
 
+        // встречные сделки закрывают сделку, открытую сделкой счета, и после обновления ее заявки терминалом; избыток открывает новую
+        [Fact]
+        public void OppositeDeals_CloseTheTradeADealOpened_AndTheExcessOpensANewOne()
+        {
+            Run(6);
+            foreach (var (operation, quantity) in new[] { ('B', 2), ('S', 1), ('S', 2) })
+            {
+                Order("A1", "SBER", operation, quantity);
+                Run(4);
+            }
+
+            var trades = _robot.TradeList;
+            Assert.Equal((ConfigTermins.Performed, 2.0, 99.0), (trades[0].CloseTradeModel.Status, trades[0].CloseTradeModel.Quantity, trades[0].ClosePrice));
+            Assert.Equal((ConfigTermins.Sell, 1.0), (trades[1].OpenTradeModel.Operation, trades[1].OpenTradeModel.Quantity));
+            Assert.Equal(2, trades.Count);
+        }
+
         // советник: после возврата позиции к нулю новое превышение лимита снова дает сигнал
         [Fact]
         public void Advisor_AlertsAgain_WhenTheLimitIsBrokenAfterThePositionWentFlat()

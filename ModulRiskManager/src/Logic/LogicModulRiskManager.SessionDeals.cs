@@ -122,20 +122,21 @@ namespace ModulRiskManager.Logic
                     }
 
                     // Only deals on the opposite side can close a trade, and only while closed
-                    // quantity is below open quantity.
+                    // quantity is below open quantity. Quantity holds what the deals filled;
+                    // Balance is the order's unfilled remainder, which the terminal updates.
                     if (deal.Operation == trade.OpenTradeModel.Operation)
                         continue;
 
-                    if (!(trade.CloseTradeModel.Balance < trade.OpenTradeModel.Balance))
+                    if (!(trade.CloseTradeModel.Quantity < trade.OpenTradeModel.Quantity))
                         continue;
 
                     // The deal is capped at what is still open, and the excess carries to the next
                     // trade. Example: open volume 10, closed 4, deal 9 gives qty 6 now and
                     // remainder 3.
-                    if (qty > Math.Round(trade.OpenTradeModel.Quantity - trade.CloseTradeModel.Balance, CfgBelbeNor.RoundTo))
+                    if (qty > Math.Round(trade.OpenTradeModel.Quantity - trade.CloseTradeModel.Quantity, CfgBelbeNor.RoundTo))
                     {
-                        remainder = Math.Round(qty - (trade.OpenTradeModel.Quantity - trade.CloseTradeModel.Balance), CfgBelbeNor.RoundTo);
-                        qty = Math.Round(trade.OpenTradeModel.Quantity - trade.CloseTradeModel.Balance, CfgBelbeNor.RoundTo);
+                        remainder = Math.Round(qty - (trade.OpenTradeModel.Quantity - trade.CloseTradeModel.Quantity), CfgBelbeNor.RoundTo);
+                        qty = Math.Round(trade.OpenTradeModel.Quantity - trade.CloseTradeModel.Quantity, CfgBelbeNor.RoundTo);
                     }
                     else
                     {
@@ -148,7 +149,7 @@ namespace ModulRiskManager.Logic
 
                     // Open and close quantities are doubles, so equality is tested within
                     // MyEpsilon before marking both orders Performed.
-                    if (Math.Abs(trade.CloseTradeModel.Balance - trade.OpenTradeModel.Balance) < CfgBelbeNor.MyEpsilon)
+                    if (Math.Abs(trade.CloseTradeModel.Quantity - trade.OpenTradeModel.Quantity) < CfgBelbeNor.MyEpsilon)
                     {
                         trade.CloseTradeModel.Status = Adapter.Config.ConfigTermins.Performed;
                         trade.OpenTradeModel.Status = Adapter.Config.ConfigTermins.Performed;
@@ -216,7 +217,7 @@ namespace ModulRiskManager.Logic
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetMiddlePrice(TradesOpen item)
         {
-            if (item.OpenTradeModel.Balance > 0d || item.OpenStopOrderTradeModel.Balance > 0d || item.OpenTrallingProfitTradeModel.Balance > 0d)
+            if (item.OpenTradeModel.Quantity > 0d || item.OpenStopOrderTradeModel.Balance > 0d || item.OpenTrallingProfitTradeModel.Balance > 0d)
             {
                 // CountDeals caches the deal count at the last open-average calculation. The open
                 // average is recomputed only when deals were added, while the close average is

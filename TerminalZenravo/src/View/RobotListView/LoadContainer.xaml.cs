@@ -74,7 +74,8 @@ namespace TerminalZenravo.View.RobotListView
 			{
 				_stratetgyItemTmp.RobotByte = StringExtension.ReadFile(_stratetgyItemTmp.Path);
 
-				_stratetgyItemTmp.Path = _stratetgyItem.Path;
+				// The chosen container's path is kept and goes to the item.
+				_stratetgyItem.Path = _stratetgyItemTmp.Path;
 			}
 			var upasswd = TxbxPassword.Text;
 			if (!string.IsNullOrEmpty(upasswd))

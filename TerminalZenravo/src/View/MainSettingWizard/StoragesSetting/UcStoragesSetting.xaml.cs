@@ -460,8 +460,9 @@ namespace TerminalZenravo.View.MainSettingWizard.StoragesSetting
                     con = new SqlConnection(cnString);
 
 
-                // Пытаемся подключиться к БД
-                con.Open();
+                // Пытаемся подключиться к БД (открытое соединение уже подключено)
+                if (con.State == System.Data.ConnectionState.Closed)
+                    con.Open();
 
                 // Проверяем что есть все таблицы каких нет создаём.
                 CreateTables(con);

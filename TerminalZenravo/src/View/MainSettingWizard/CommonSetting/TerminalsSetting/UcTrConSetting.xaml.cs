@@ -140,15 +140,15 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
         {
             try
             {
-                // Items of this tree are model objects, not TreeViewItems, so this cast throws and
-                // the catch only logs it.
-                var newInstr = (TreeViewItem)TrvAvalibleInstruments.SelectedItem;
-
-                if (newInstr == null)
+                // Items of this tree are model objects, not TreeViewItems; a class node adds nothing,
+                // and the chosen tree gets a node named after the clicked instrument.
+                if (!(TrvAvalibleInstruments.SelectedItem is AvalibleInstrumentsModel avalInstr))
                     return;
 
-                // Looks up by class code using the clicked node's header.
-                var item = model.FirstOrDefault(r => r.ClassCode == newInstr.Header.ToString());
+                var newInstr = new TreeViewItem { Header = avalInstr.NameSecurityCode };
+
+                // Looks up by the clicked instrument's class code.
+                var item = model.FirstOrDefault(r => r.ClassCode == avalInstr.ClassCode);
 
                 ((List<TreeViewItem>)((TreeViewItem)TrvInstruments.Items[0]).ItemsSource).Add(newInstr);
                 _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes[0].SecurityCodes.Add(

@@ -197,9 +197,9 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
                     if (!enumerable.Any())
                         continue;
 
-                    // Relies on DataContext being the class node's List<TreeViewItem>. If it is
-                    // anything else, the cast throws and is logged.
-                    ididInstr = ((List<TreeViewItem>)newInstr.DataContext).IndexOf(enumerable.First());
+                    // The instruments of a class node are its List<TreeViewItem> (ItemsSource); an
+                    // instrument node is its own container and gets no DataContext of its own.
+                    ididInstr = ((List<TreeViewItem>)trees.ItemsSource).IndexOf(enumerable.First());
                     idClass = i;
 
                     break;
@@ -209,10 +209,13 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
                 if (idClass == -1 || ididInstr == -1)
                     return;
 
-                // Matches available classes against the clicked header. When no class has that
+                // The instrument's class is the header of its class node.
+                var classCode = ((TreeViewItem)TrvInstruments.Items[idClass]).Header.ToString();
+
+                // Matches available classes against the instrument's class. When no class has that
                 // code, nothing is moved.
                 var modelChange =
-                    (from item in TreeViewAvalibleInstr where item.ClassCode == newInstr.Header.ToString() select item)
+                    (from item in TreeViewAvalibleInstr where item.ClassCode == classCode select item)
                     .ToList();
 
                 if (modelChange.Count == 0)
@@ -220,9 +223,9 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
 
                 AddNewInstrToAvalable(_mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes[idClass].SecurityCodes[ididInstr]);
 
-                // Removes by index from each settings class whose code equals the header. This
+                // Removes by index from each settings class with the instrument's class code. This
                 // assumes the tree order matches the settings list order.
-                foreach (var source in _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes.Where(source => newInstr.Header.ToString() == source.ClassCode))
+                foreach (var source in _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes.Where(source => classCode == source.ClassCode))
                 {
                     source.SecurityCodes.RemoveAt(ididInstr);
                 }
@@ -242,7 +245,7 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
                     for (var index = 0; index < classTrv.Count; index++)
                     {
                         var item = classTrv[index];
-                        if (item.ClassCode != newInstr.Header.ToString())
+                        if (item.ClassCode != classCode)
                             continue;
 
                         classTrv.RemoveAt(index);

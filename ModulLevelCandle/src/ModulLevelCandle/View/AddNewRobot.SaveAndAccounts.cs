@@ -63,6 +63,13 @@ namespace ModulLevelCandle.View
 
 			UpdateCompressControls();
 
+			// Runs before the clearing below, so a failed parameter check leaves trade data
+			// untouched.
+			if (!UcrobotParam.CheckParam())
+			{
+				return true;
+			}
+
 			// When account and client code differ, the stored key is composed from both; the
 			// selected pair (its keys) is composed the same way, so an unchanged selection compares equal below.
 			string clientCode = robotModel.ClientCode != robotModel.Account
@@ -120,13 +127,6 @@ namespace ModulLevelCandle.View
 				terminals.Raise_AddWriteToLog(message);
 				// Tag = true marks that the robot must be reset further down.
 				Tag = true;
-			}
-
-			// Runs after the clearing above, so a failed parameter check still leaves trade data
-			// cleared.
-			if (!UcrobotParam.CheckParam())
-			{
-				return true;
 			}
 
 			// ClientCode takes InstrumentKey and Account takes ClientCodeKey; UpdateAccountDetails

@@ -184,8 +184,9 @@ namespace ModulStops.Logic
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogRobotMessage(this, ex.Message);
             }
 
             // The robot is also notified when the position is flat, so its open-trade list

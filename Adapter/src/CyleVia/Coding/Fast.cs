@@ -113,6 +113,15 @@ namespace CyleVia.Coding
             // Field bytes go into a separate stream because the presence map has to come before
             // them but is only known in full afterwards.
             tpl[0].Encode(msg, 0, ms);
+            // Each field with a presence bit sets it, in template order, when the message carries
+            // the field; otherwise the decoder takes the previous or initial value.
+            foreach (var oper in tpl[0].Items.OfType<BaseOperator>().Where(o => o.IsPMapBitExist()))
+            {
+                if (msg.GetValue(oper.Tag) != null)
+                    pmap.SetNextBit();
+                else
+                    pmap.ResetNextBit();
+            }
             using (var ms2 = new MemoryStream())
             {
                 // Presence map is written first, then the id and field bytes are appended after

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using CyleVia.Coding;
 using CyleVia.Model;
+using CyleVia.Model.Builders;
 using Xunit;
 
 namespace Tests.AdapterTests
@@ -36,6 +38,27 @@ namespace Tests.AdapterTests
 
             Assert.Equal(new[] { "SBER", "250", "2", "MOEX" }, new[] { 55, 270, 279, 207 }.Select(first.GetValue));
             Assert.Equal(new[] { "GAZP", "255", "0", "MOEX" }, new[] { 55, 270, 279, 207 }.Select(second.GetValue));
+        }
+
+        [Fact]
+        public void MassCancelPartyCountComesBeforeItsParties()
+        {
+            var msg = new OrderMassCancelRequestBuilder
+            {
+                ClOrderID = "42",
+                MassCancelRequestType = OrderMassCancelRequestBuilder.MCRT_ALL,
+                Parties = new List<OrderMassCancelRequestBuilder.Party>
+                {
+                    new OrderMassCancelRequestBuilder.Party { PartyID = "A1", PartyIDSource = "D", PartyRole = 3 },
+                    new OrderMassCancelRequestBuilder.Party { PartyID = "B2", PartyIDSource = "D", PartyRole = 12 }
+                }
+            }.Build();
+
+            var tags = msg.Fields.Select(f => f.Tag).ToList();
+            var count = tags.IndexOf(FixTags.NUMBER_OF_PARTY_IDS);
+            Assert.Equal("2", msg.GetValue(FixTags.NUMBER_OF_PARTY_IDS));
+            Assert.Equal(new[] { FixTags.PARTY_ID, FixTags.PARTY_ID_SOURCE, FixTags.PARTY_ROLE, FixTags.PARTY_ID, FixTags.PARTY_ID_SOURCE, FixTags.PARTY_ROLE },
+                tags.Skip(count + 1).Take(6));
         }
     }
 }

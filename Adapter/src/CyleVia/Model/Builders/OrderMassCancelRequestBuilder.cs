@@ -162,6 +162,8 @@ namespace CyleVia.Model.Builders
             // still writes a count of 0.
             if (_parties != null)
             {
+                // A FIX group starts with its count tag, so the count goes before the entries.
+                msg.Set(FixTags.NUMBER_OF_PARTY_IDS, "" + _parties.Count);
                 // The counter is the party's position. It is passed as the index for each Set call
                 // and advances after each party.
                 int grCount = 0;
@@ -182,8 +184,8 @@ namespace CyleVia.Model.Builders
                     msg.Set(FixTags.PARTY_ROLE, "" + item.PartyRole, grCount, FixTags.NUMBER_OF_PARTY_IDS, 1);
                     ++grCount;
                 }
-                // The group count is written after the entries, from the final value of the
-                // counter.
+                // Set replaces the count written before the entries with the final value of the
+                // counter, so the count stays in front of them.
                 msg.Set(FixTags.NUMBER_OF_PARTY_IDS, "" + grCount);
             }
         }

@@ -60,5 +60,12 @@ namespace Tests.AdapterTests
             Assert.Equal(new[] { FixTags.PARTY_ID, FixTags.PARTY_ID_SOURCE, FixTags.PARTY_ROLE, FixTags.PARTY_ID, FixTags.PARTY_ID_SOURCE, FixTags.PARTY_ROLE },
                 tags.Skip(count + 1).Take(6));
         }
+
+        [Fact]
+        public void MassCancelRequestCarriesItsMessageType()
+        {
+            Assert.Equal("q", new OrderMassCancelRequestBuilder { MassCancelRequestType = OrderMassCancelRequestBuilder.MCRT_ALL }
+                .Build().GetValue(FixTags.MSG_TYPE));
+        }
     }
 }

@@ -123,6 +123,8 @@ namespace CyleVia.Model.Builders
         #region Constructors
         public OrderMassCancelRequestBuilder()
         {
+            // Order mass cancel request
+            MessageType = "q";
         }
         #endregion Constructors
 

@@ -469,7 +469,7 @@ namespace Adapter.TransaqConnector.Logik
 			};
 			//определить itemAllInstr.Decimals, itemAllInstr.SecName =если нет в локальной базе
 
-			Security tmpSecurity = _level1.GetSecurity(sec.Seccode, "TQBR");
+			Security tmpSecurity = _level1.GetSecurity(sec.Seccode, sec.ClassCode);
 
 			newItem.Decimals = tmpSecurity.Decimals;
 

@@ -950,17 +950,16 @@ namespace Adapter.Plaza2
                         ListTable11FortsOpttradeHeartBeatModel.Add(new Table11FortsOpttradeHeartBeatModel(cgateItem.Fields));
                         break;
 
-                    // FORTS/OPTTRADE/ORDERBOOK/REPL/
-                    case "Section[T]" when cgateItem.Stream.Info.Contains("FORTS/OPTTRADE/ORDERBOOK/REPL/"):
-                        // This pattern ends at "REPL/", so it matches every OPTTRADE stream that
-                        // no case above has claimed. That includes the 825 stream tested by the
-                        // next case.
-                        ListTable12FortsOpttradeSysEventsModel.Add(new Table12FortsOpttradeSysEventsModel(cgateItem.Fields));
-                        break;
-
                     // FORTS/OPTTRADE/ORDERBOOK/REPL/825
                     case "Section[T]" when cgateItem.Stream.Info.Contains("FORTS/OPTTRADE/ORDERBOOK/REPL/825"):
                         ListTable13FortsOpttradeUserDealModel.Add(new Table13FortsOpttradeUserDealModel(cgateItem.Fields));
+                        break;
+
+                    // FORTS/OPTTRADE/ORDERBOOK/REPL/
+                    case "Section[T]" when cgateItem.Stream.Info.Contains("FORTS/OPTTRADE/ORDERBOOK/REPL/"):
+                        // This pattern ends at "REPL/", so it matches every OPTTRADE stream that
+                        // no case above has claimed. The 825 stream is tested above it.
+                        ListTable12FortsOpttradeSysEventsModel.Add(new Table12FortsOpttradeSysEventsModel(cgateItem.Fields));
                         break;
 
                     // FORTS/ORDLOG/ORDERS_LOG/REPL/40

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Adapter.Plaza2;
+using Adapter.Plaza2.Model;
+using Adapter.Plaza2.Model.CGate;
+using Adapter.Plaza2.Model.CGate.FortsFutCommonRepl;
+using Adapter.Plaza2.Model.CGate.FortsFutInfoRepl;
+using Adapter.Plaza2.Model.CGate.FortsOrdBookRepl;
+using ru.micexrts.cgate.message;
+using Xunit;
+
+namespace Tests.AdapterTests
+{
+    /// <summary>
+    /// Таблицы потоков CGate: записи попадают в таблицу своего потока, модели берут значения из своих полей
+    /// </summary>
+    public class Plaza2TablesTests
+    {
+        static readonly DateTime Moment = new DateTime(2024, 3, 5, 11, 0, 0);
+
+        // описание полей таблицы: имя и номер поля в сообщении
+        static List<FieldMessage> Names(params string[] names) =>
+            names.Select((name, i) => new FieldMessage(name) { Index = i }).ToList();
+
+        // поля записи со значениями (номер поля - его место в записи)
+        static List<FieldMessage> Values(params (string Name, object Value)[] fields) =>
+            fields.Select((f, i) => new FieldMessage(f.Name) { Index = i, Value = f.Value }).ToList();
+
+        static StreamDataMessage Message(string table, params (string Name, object Value)[] fields)
+        {
+            var mes = new StreamDataMessage(0, table);
+            foreach (var field in fields) mes.Set(field.Name, field.Value);
+            return mes;
+        }
+
+        [Fact]
+        public void OptionUserDealRecord_GoesToTheUserDeals_NotToTheSysEvents()
+        {
+            var data = new Data();
+            data.CgateItems.Add(new CgateItem
+            {
+                TableName = "Section[T]",
+                Stream = new StreamCGateModel { Info = "FORTS/OPTTRADE/ORDERBOOK/REPL/825" },
+                Fields = Values(("replID", 11L), ("isin_id", 7), ("id_deal", 5001L))
+            });
+
+            data.CreateStreamCGate();
+
+            var deal = Assert.Single(data.ListTable13FortsOpttradeUserDealModel);
+            Assert.Equal((11L, 7, 5001L), (deal.ReplId, deal.IsinId, deal.IdDeal));
+            Assert.Empty(data.ListTable12FortsOpttradeSysEventsModel);
+        }
+
+    }
+}

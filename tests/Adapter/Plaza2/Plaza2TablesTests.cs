@@ -52,5 +52,14 @@ namespace Tests.AdapterTests
             Assert.Empty(data.ListTable12FortsOpttradeSysEventsModel);
         }
 
+        [Fact]
+        public void FutCommonRecord_KeepsTheOrderCountsAndAmounts()
+        {
+            var row = new Table30FortsFutCommonModel(Values(("isin_id", 7), ("orderssellqty", 12), ("orderssellamount", 40),
+                ("ordersbuyqty", 9), ("ordersbuyamount", 31)));
+
+            Assert.Equal((12, 40, 9, 31), (row.OrdersSellQty, row.OrdersSellAmount, row.OrdersBuyQty, row.OrdersBuyAmount));
+        }
+
     }
 }

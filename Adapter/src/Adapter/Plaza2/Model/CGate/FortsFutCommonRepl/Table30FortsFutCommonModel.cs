@@ -391,6 +391,26 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutCommonRepl
                             CurKotirReal = value;
                             break;
                         }
+                    case "orderssellqty":
+                        {
+                            OrdersSellQty = (int)value;
+                            break;
+                        }
+                    case "orderssellamount":
+                        {
+                            OrdersSellAmount = (int)value;
+                            break;
+                        }
+                    case "ordersbuyqty":
+                        {
+                            OrdersBuyQty = (int)value;
+                            break;
+                        }
+                    case "ordersbuyamount":
+                        {
+                            OrdersBuyAmount = (int)value;
+                            break;
+                        }
                     // These two names are matched in camel case while the other keys are lower
                     // case; switch matching is ordinal and case-sensitive, so "openprice" would
                     // not match.

@@ -61,5 +61,16 @@ namespace Tests.AdapterTests
             Assert.Equal((12, 40, 9, 31), (row.OrdersSellQty, row.OrdersSellAmount, row.OrdersBuyQty, row.OrdersBuyAmount));
         }
 
+        [Fact]
+        public void RatesMessage_IsReadFromTheMessage_ByTheTableFieldNames()
+        {
+            var fields = Names("replID", "rate_id", "currbase", "currcoupled", "radius");
+            var mes = Message("rates", ("replID", 4L), ("rate_id", 2), ("currbase", "USD"), ("currcoupled", "RUB"), ("radius", 1.5));
+
+            var row = Table58FortsFutInfoRatesModel.Parse(mes, fields);
+
+            Assert.Equal((4L, 2, "USD", "RUB", 1.5), (row.ReplId, row.RateId, row.CurrBase, row.CurrCoupled, row.Radius));
+        }
+
     }
 }

@@ -94,7 +94,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
                 // value is dynamic, so each cast and assignment is bound at run time; a field
                 // whose boxed type does not match the target throws RuntimeBinderException or
                 // InvalidCastException here rather than at compile time.
-                dynamic value = field.Value;
+                dynamic value = mes[field.Name];
                 switch (field.Name)
                 {
                     case "replID":

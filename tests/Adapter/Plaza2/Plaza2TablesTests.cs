@@ -62,6 +62,17 @@ namespace Tests.AdapterTests
         }
 
         [Fact]
+        public void FutCommonMessage_IsReadFromTheMessage_ByTheTableFieldNames()
+        {
+            var fields = Names("replID", "isin_id", "bestsell", "amountsell", "price");
+            var mes = Message("common", ("replID", 3L), ("isin_id", 7), ("bestsell", 92510.0), ("amountsell", 4), ("price", 92500.0));
+
+            var row = Table30FortsFutCommonModel.Parse(mes, fields);
+
+            Assert.Equal((3L, 7, 92510.0, 4, 92500.0), (row.ReplId, row.IsinId, row.BestSell, row.AmountSell, row.Price));
+        }
+
+        [Fact]
         public void RatesMessage_IsReadFromTheMessage_ByTheTableFieldNames()
         {
             var fields = Names("replID", "rate_id", "currbase", "currcoupled", "radius");

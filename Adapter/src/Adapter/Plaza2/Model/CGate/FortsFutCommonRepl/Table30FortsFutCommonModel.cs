@@ -262,7 +262,7 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutCommonRepl
                 // Assignments without a cast rely on the runtime binder: a boxed int fits a double
                 // property, but a boxed string or a missing implicit conversion throws during
                 // parsing.
-                dynamic value = field.Value;
+                dynamic value = mes[field.Name];
                 switch (field.Name)
                 {
                     case "replID":

@@ -83,5 +83,16 @@ namespace Tests.AdapterTests
             Assert.Equal((4L, 2, "USD", "RUB", 1.5), (row.ReplId, row.RateId, row.CurrBase, row.CurrCoupled, row.Radius));
         }
 
+        [Fact]
+        public void MultilegDictMessage_KeepsTheInstrumentLegAndRatio()
+        {
+            var fields = Names("replId", "isinId", "isinIdLeg", "qtyRatio");
+            var mes = Message("fut_multileg_dict", ("replId", 5L), ("isinId", 900), ("isinIdLeg", 7), ("qtyRatio", -1));
+
+            var row = Table48FortsFutInfoMultilegDictModel.Parse(mes, fields);
+
+            Assert.Equal((5L, 900, 7, -1), (row.ReplId, row.IsinId, row.IsinIdLeg, row.QtyRatio));
+        }
+
     }
 }

@@ -141,6 +141,27 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 			get { return _posTransferEnd; }
 			set { SetField(ref _posTransferEnd, value, "PosTransferEnd"); }
 		}
+
+		private int _isinId;
+		public int IsinId 
+        {
+			get { return _isinId; }
+			set { SetField(ref _isinId, value, "IsinId"); }
+		}
+
+		private int _isinIdLeg;
+		public int IsinIdLeg 
+        {
+			get { return _isinIdLeg; }
+			set { SetField(ref _isinIdLeg, value, "IsinIdLeg"); }
+		}
+
+		private int _qtyRatio;
+		public int QtyRatio 
+        {
+			get { return _qtyRatio; }
+			set { SetField(ref _qtyRatio, value, "QtyRatio"); }
+		}
 		#endregion
 
         public Table48FortsFutInfoMultilegDictModel()
@@ -165,9 +186,9 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 		}
 					
 		/// <summary>
-		/// Reads the session schedule field set; each name in fieldsName is matched to one property
-		/// and unknown names are skipped. No read is guarded, so a failing getter aborts the whole
-		/// parse.
+		/// Reads the session schedule and multileg leg field sets; each name in fieldsName is matched
+		/// to one property and unknown names are skipped. No read is guarded, so a failing getter
+		/// aborts the whole parse.
 		/// </summary>
 		private void SetValue(ru.micexrts.cgate.message.StreamDataMessage mes, List<FieldMessage> fieldsName)
 		{
@@ -198,6 +219,10 @@ namespace Adapter.Plaza2.Model.CGate.FortsFutInfoRepl
 					case "monEnd": MonEnd = mes.GetTime("monEnd"); break;
 					case "posTransferBegin": PosTransferBegin = mes.GetTime("posTransferBegin"); break;
 					case "posTransferEnd": PosTransferEnd = mes.GetTime("posTransferEnd"); break;
+					// The multileg instrument, its leg instrument and the leg's contract ratio.
+					case "isinId": IsinId = mes.GetInt("isinId"); break;
+					case "isinIdLeg": IsinIdLeg = mes.GetInt("isinIdLeg"); break;
+					case "qtyRatio": QtyRatio = mes.GetInt("qtyRatio"); break;
 				}
 			}
 		}

@@ -94,5 +94,20 @@ namespace Tests.AdapterTests
             Assert.Equal((5L, 900, 7, -1), (row.ReplId, row.IsinId, row.IsinIdLeg, row.QtyRatio));
         }
 
+        [Fact]
+        public void OrderBookOrdersLogMessage_TakesEachValueFromItsOwnColumn()
+        {
+            var fields = Names("replID", "replRev", "replAct", "id_ord", "sess_id", "moment", "xstatus", "status", "action",
+                "isin_id", "dir", "price", "amount", "amount_rest", "init_moment", "init_amount");
+            var mes = Message("orders", ("replID", 21L), ("replRev", 22L), ("replAct", 0L), ("id_ord", 777L), ("sess_id", 5100),
+                ("moment", Moment), ("xstatus", 3L), ("status", 1), ("action", 2), ("isin_id", 7), ("dir", 1), ("price", 92500.0),
+                ("amount", 4), ("amount_rest", 1), ("init_moment", Moment.AddMinutes(-1)), ("init_amount", 5));
+
+            var row = Table28FortsOrdBookOrdersLogModel.Parse(mes, fields);
+
+            Assert.Equal((21L, 777L, 5100, Moment, 3L, 1), (row.ReplId, row.IdOrd, row.SessId, row.Moment, row.Xstatus, row.Status));
+            Assert.Equal((2, 7, 1, 92500.0, 4, 1), (row.Action, row.IsinId, row.Dir, row.Price, row.Amount, row.AmountRest));
+            Assert.Equal((Moment.AddMinutes(-1), 5), (row.InitMoment, row.InitAmount));
+        }
     }
 }

@@ -198,31 +198,25 @@ namespace Adapter.Plaza2.Model.CGate.FortsOrdBookRepl
 
             // Positions are independent of the Table10 layout even where the numbers coincide.
             // Each table receives its own field list, so an index is only meaningful within that
-            // list.
-            IdOrd = mes.getLong(fieldsName[14].Name);
-            SessId = mes.getInt(fieldsName[65].Name);
-            Moment = mes.getTime(fieldsName[69].Name);
-            // The highest index read here is 93, so the list needs at least 94 entries. Otherwise
+            // list: the columns follow in the order of the properties above.
+            IdOrd = mes.getLong(fieldsName[3].Name);
+            SessId = mes.getInt(fieldsName[4].Name);
+            Moment = mes.getTime(fieldsName[5].Name);
+            // The highest index read here is 15, so the list needs at least 16 entries. Otherwise
             // ArgumentOutOfRangeException is thrown after some properties have already been
             // assigned.
-            Xstatus = mes.getLong(fieldsName[93].Name);
-            Status = mes.getInt(fieldsName[88].Name);
-            // Position 0 is read a second time, now as an int, after ReplId took it as a long.
-            // Both properties therefore come from the same column.
-            Action = mes.getInt(fieldsName[0].Name);
-            // Position 14 also feeds IdOrd above, so IdOrd and IsinId end up with the same numeric
-            // value.
-            IsinId = mes.getInt(fieldsName[14].Name);
+            Xstatus = mes.getLong(fieldsName[6].Name);
+            Status = mes.getInt(fieldsName[7].Name);
+            Action = mes.getInt(fieldsName[8].Name);
+            IsinId = mes.getInt(fieldsName[9].Name);
             // Dir is stored as an int, so the direction comes through as a number, not a
             // character.
-            Dir = mes.getInt(fieldsName[13].Name);
-            Price = mes.getDecimal(fieldsName[5].Name);
-            Amount = mes.getInt(fieldsName[67].Name);
-            AmountRest = mes.getInt(fieldsName[59].Name);
-            // Position 33 is read twice, once with getTime and once with getInt. Both reads depend
-            // on the same column, so changing that entry affects both InitMoment and InitAmount.
-            InitMoment = mes.getTime(fieldsName[33].Name);
-            InitAmount = mes.getInt(fieldsName[33].Name);
+            Dir = mes.getInt(fieldsName[10].Name);
+            Price = mes.getDecimal(fieldsName[11].Name);
+            Amount = mes.getInt(fieldsName[12].Name);
+            AmountRest = mes.getInt(fieldsName[13].Name);
+            InitMoment = mes.getTime(fieldsName[14].Name);
+            InitAmount = mes.getInt(fieldsName[15].Name);
         }
     }
 }

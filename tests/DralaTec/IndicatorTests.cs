@@ -250,4 +250,19 @@ public class IndicatorTests
         Assert.Equal(2 + (4 - 2) * 0.5, ema[3], 9);
         Assert.Equal(2 + (4 - 2) / 3.0, smma[3], 9);
     }
+
+    [Fact]
+    public void ShiftedAveragesShowEachValueShiftBarsLater()
+    {
+        var input = new List<double> { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 };
+        var sma = Enumerable.Repeat(0.0, 10).ToList();
+        var lwma = Enumerable.Repeat(0.0, 10).ToList();
+        ParamIndicators.CalculationMa(ParamIndicators.EnumMethodCalcultaion.Simple, sma, 3, input, 2);
+        ParamIndicators.CalculationMa(ParamIndicators.EnumMethodCalcultaion.LinearWeighted, lwma, 3, input, 2);
+
+        // The average of bars 2..4 stands at bar 6, that of bars 5..7 on the last bar.
+        Assert.Equal(4, sma[6], 9);
+        Assert.Equal(7, sma[9], 9);
+        Assert.Equal((1 * 6 + 2 * 7 + 3 * 8) / 6.0, lwma[9], 9);
+    }
 }

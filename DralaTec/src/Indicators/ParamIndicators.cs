@@ -235,7 +235,7 @@ namespace DralaTec.Indicators
     /// <param name="value"></param>
     public static bool SetValue(IList<double> array, List<double> currentSeries, int shift, int i, double value)
     {
-      if (array != null && (!double.IsNaN(currentSeries[shift + i])))
+      if (array != null && shift + i < currentSeries.Count && (!double.IsNaN(currentSeries[shift + i])))
         array[shift + i] = value;
       else return false;
       return true;
@@ -287,8 +287,8 @@ namespace DralaTec.Indicators
           temp += currentSeries[i];
         temp = temp / period;
       }
-      // SetValue returns false when array is null or the source value at shift + i is NaN, and
-      // this stops the whole pass, not just the current bar.
+      // SetValue returns false when array is null, when shift + i is past the end of the series or
+      // the source value there is NaN, and this stops the whole pass, not just the current bar.
       if (!SetValue(array, currentSeries, shift, maxIndexArray, temp)) return;
 
       for (var i = maxIndexArray + 1; i < currentSeries.Count; ++i)

@@ -50,8 +50,9 @@ public abstract class CryptoApiClient : RequestCryptoAsync
     public virtual string SendRequest(EnumApiMethod httpMethod, string apiUrl, string endpoint, NameValueCollection values = null, bool needAuth = false, string pubKey = "", string secKey = "", bool isJson = false)
     {
         string result = null;
-        // Every exception, including HTTP error statuses thrown by GetResponse, is swallowed, so
-        // callers get null both on failure and when no URL is given.
+        // Every exception, including HTTP error statuses thrown by GetResponse, is caught, so
+        // callers get null both on failure and when no URL is given; on failure the cause is left
+        // in Error.
         try
         {
             if (string.IsNullOrEmpty(apiUrl))
@@ -195,8 +196,9 @@ public abstract class CryptoApiClient : RequestCryptoAsync
             using (var sr = new StreamReader(wReqResult.GetResponseStream()))
                 result = sr.ReadToEnd();
         }
-        catch
+        catch (Exception ex)
         {
+            Error = ex.Message;
         }
 
         return result;

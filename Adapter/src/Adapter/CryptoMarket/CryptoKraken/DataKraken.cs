@@ -314,8 +314,8 @@ namespace Adapter.CryptoMarket.CryptoKraken
             // Convert.ToByte throws. A blank Prices adds no price.
             string postDataToEncrypt = GetNonce() + "pair=" + GetPair(_exchange.Instrument) + "&type=" + trade.GetStringOrderBuySell +
                 "&nonce=" + (GetNonce()).ToString() + "&ordertype=" + (EnumToString(trade.GetEnumTypeOrder)).ToLower() + "&volume=" + trade.ClientQty + (string.IsNullOrWhiteSpace(param.Stop) ? "" : "&close[ordertype]=stop-loss&close[price]=" + param.Stop) + (string.IsNullOrWhiteSpace(param.TIF) || param.TIF == "0" || param.TIF == "Day" ? "" : "&timeinforce=" + EnumToString(GTTByTIF(ByteToNonce(Convert.ToByte(param.TIF))))) + (string.IsNullOrWhiteSpace(param.Prices) ? "" : "&price=" + param.Prices);
-            // The body is copied here, before DoSign, because DoSign overwrites postDataToEncrypt
-            // through ref. The bytes written below are this copy, not the hex.
+            // The body is copied here, before DoSign, which signs it and leaves it as it is. The
+            // bytes written below are this copy.
             StringBuilder postData = new StringBuilder(postDataToEncrypt);
             var wr = (HttpWebRequest)WebRequest.Create(urlpath);
             wr.Method = WebRequestMethods.Http.Post;
@@ -577,22 +577,21 @@ namespace Adapter.CryptoMarket.CryptoKraken
                 // The secret must be valid Base64, otherwise FormatException is thrown before
                 // anything is hashed.
                 byte[] base64DecodedSecred = Convert.FromBase64String(secKey);
-                // The signed message is the SHA-256 of this nonce string, with the '/'-prefixed
-                // endpoint bytes placed in front. That whole byte sequence is keyed by HMAC-SHA512
-                // with the decoded secret.
-                string str256 = GetNonce() + "nonce=" + GetNonce();
+                // The signed message is the SHA-256 of the body's nonce followed by the body
+                // itself, with the endpoint path bytes placed in front. That whole byte sequence is
+                // keyed by HMAC-SHA512 with the decoded secret.
+                string str256 = HttpUtility.ParseQueryString(parameters)["nonce"] + parameters;
                 byte[] bytes256 = encoder.GetBytes(str256);
                 using (SHA256Managed sha256 = new SHA256Managed())
                 {
-                    byte[] path2 = encoder.GetBytes('/' + endpoint).ToArray();
+                    byte[] path2 = encoder.GetBytes(endpoint).ToArray();
                     using (HMACSHA512 hmacsha512 = new HMACSHA512(base64DecodedSecred))
                     {
                         byte[] hash256 = hmacsha512.ComputeHash(path2.Concat(sha256.ComputeHash(bytes256)).ToArray());
-                        // The HMAC result replaces the caller's parameters as uppercase hex
-                        // without dashes. A caller that still needs its original form body has to
-                        // copy it before calling DoSign.
-                        var ba = BitConverter.ToString(hash256).Replace("-", string.Empty);
-                        parameters = ba;
+                        // The key and the HMAC result in Base64 go out in the API-Key and
+                        // API-Sign headers; the caller's parameters stay the body that is sent.
+                        wr.Headers["API-Key"] = pubKey;
+                        wr.Headers["API-Sign"] = Convert.ToBase64String(hash256);
                     }
                 }
                 return;

@@ -309,8 +309,9 @@ namespace Adapter.CryptoMarket.CryptoCryptopia
         }
 
         /// <summary>
-        /// Returns "0" whenever the exchange call is attempted, whether it succeeds or fails. It
-        /// returns an empty string when the pair is missing or malformed.
+        /// Returns "0" once the exchange has taken the order. It returns an empty string when the
+        /// pair is missing or malformed, or when the submission fails or gets no answer; that
+        /// failure is logged as an error.
         /// </summary>
         public string PostNewOrder(TradesOpen trade, ParamOfTransactionModel param)
         {
@@ -376,6 +377,9 @@ namespace Adapter.CryptoMarket.CryptoCryptopia
             }
             catch (Exception e)
             {
+                this._exchange.SendLogMessage(
+                    $"Sending new order: {e.Message}", MessageType.Error);
+                return string.Empty;
             }
 
             return "0";

@@ -306,7 +306,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
 
 
 
-            string request = $"/private/NewOrder";
+            string request = $"/0/private/AddOrder";
             string urlpath = $"{_publicApiUrl}{request}";
 
             // Optional fields are appended only when set. A blank Stop adds no close order. A
@@ -354,7 +354,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
         //(IN: id=$id)
         public void CancelUserOrder(TradesOpen trade, ParamOfTransactionModel param)
         {
-            string request = $"/private/CancelOrder";
+            string request = $"/0/private/CancelOrder";
             var wr = (HttpWebRequest)WebRequest.Create($"{_publicApiUrl}{request}");
             wr.Method = WebRequestMethods.Http.Post;
 
@@ -375,7 +375,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
         public List<TableClass.Orders> GetActiveOrders(string key, string secret, string symbol)
         {
             var result = new List<TableClass.Orders>();
-            string request = $"/private/ClosedOrders";
+            string request = $"/0/private/ClosedOrders";
             var wr = (HttpWebRequest)WebRequest.Create($"{_publicApiUrl}{request}");
             wr.Method = WebRequestMethods.Http.Post;
 
@@ -398,7 +398,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
         public List<TableClass.Deal> GetUserDeals(string key, string secret, string symbols, int limit)
         {
             var result = new List<TableClass.Deal>();
-            string request = $"/private/TradesHistory";
+            string request = $"/0/private/TradesHistory";
             var wr = (HttpWebRequest)WebRequest.Create($"{_publicApiUrl}{request}");
             wr.Method = WebRequestMethods.Http.Post;
 
@@ -495,7 +495,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
         public List<TableClass.SecPosition> GetAccountInfo(string pubKey, string secKey)
         {
             var result = new List<TableClass.SecPosition>();
-            string request = $"/private/Balance";
+            string request = $"/0/private/Balance";
 
             string nonce;
 
@@ -534,7 +534,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
         //метод refid - вывод ниформации по сделкам по ID
         public void GetWallet(CryptoWithdrawModel withdrawModel)
         {
-            string request = "/private/WithdrawStatus";
+            string request = "/0/private/WithdrawStatus";
             string urlpath = $"{_publicApiUrl}{request}";
             // The refid is appended directly after the GetNonce output, and method is sent empty.
             string postDataToEncrypt = GetNonce() + "refid=" + withdrawModel.TransactionId.ToString() + "&method=";

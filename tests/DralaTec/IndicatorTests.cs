@@ -265,4 +265,15 @@ public class IndicatorTests
         Assert.Equal(7, sma[9], 9);
         Assert.Equal((1 * 6 + 2 * 7 + 3 * 8) / 6.0, lwma[9], 9);
     }
+
+    [Fact]
+    public void SimpleAverageOfASeriesTwiceItsPeriodLong()
+    {
+        var input = new List<double> { 1, 2, 3, 4, 5, 6 };
+        var sma = Enumerable.Repeat(0.0, 6).ToList();
+        ParamIndicators.CalculationMa(ParamIndicators.EnumMethodCalcultaion.Simple, sma, 3, input, 0);
+
+        Assert.Equal(2, sma[2], 9);
+        Assert.Equal(5, sma[5], 9);
+    }
 }

@@ -294,9 +294,9 @@ namespace DralaTec.Indicators
       for (var i = maxIndexArray + 1; i < currentSeries.Count; ++i)
       {
         // The check on i - period - 1 reads one element before the element that leaves the window,
-        // so it needs i >= period + 1.
+        // so it is made only from i >= period + 1 on.
         if (double.IsNaN(temp) || double.IsNaN(currentSeries[i - period]) || double.IsNaN(currentSeries[i]) ||
-            double.IsNaN(currentSeries[i - period - 1]))
+            (i > period && double.IsNaN(currentSeries[i - period - 1])))
         {
           temp = double.NaN;
         }

@@ -98,6 +98,22 @@ namespace Tests.ModulStopsTests
         }
 
         [Fact]
+        public void StopsThatCannotBeSet_AreReportedInTheRobotLog()
+        {
+            // робот настроен на другой класс: строки с шагом цены и точностью для его инструмента нет
+            _robot.TypeClassCode = "SMAL";
+            // позиция в штуках: лот инструмента не нужен
+            _logic.SizeLot.ValueBool = true;
+            StopAndTakeProfit();
+
+            Trade('B', 2);
+
+            Assert.Empty(_robot.TradeList);
+            // стопы не выставлены, и причина - в логе робота рядом с записью о запуске
+            Assert.Contains(_robot.PersonalLogs, l => l.Message != "STARTROBOT");
+        }
+
+        [Fact]
         public void TrailingStop_FollowsTheBestPrice_AndStaysWhenThePriceFalls()
         {
             _robot.StopOrdersForRobot.TypeStopLimit = ConfigTermins.TrallingProfit;

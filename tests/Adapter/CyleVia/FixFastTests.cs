@@ -132,5 +132,64 @@ namespace Tests.AdapterTests
             var cx = Assert.Single(conf["OLR"].Connections);
             Assert.Equal(new[] { "Incremental", "ipA", "ipB" }, new[] { cx.Type, cx.FeedA.Ip, cx.FeedB.Ip });
         }
+
+        private const string Template = "<template name=\"X-OLR\" id=\"5\">" +
+                                        "<copy name=\"Symbol\" id=\"55\" type=\"string\"/>" +
+                                        "<delta name=\"Price\" id=\"270\" type=\"int64\"/>" +
+                                        "<default name=\"Action\" id=\"279\" type=\"uint32\" value=\"0\"/>" +
+                                        "<const name=\"Market\" id=\"207\" type=\"string\" value=\"MOEX\"/>" +
+                                        "</template>";
+
+        private static FixMessage Message(params object[] tagsAndValues)
+        {
+            var msg = new FixMessage();
+            for (var i = 0; i < tagsAndValues.Length; i += 2)
+                msg.AddTuple((int)tagsAndValues[i], tagsAndValues[i + 1]);
+            return msg;
+        }
+
+        [Fact]
+        public void FastEncodedMessagesDecodeBackWithTheSameFields()
+        {
+            var encoder = new Fast();
+            encoder.LoadFromXml(Template);
+            var decoder = new Fast();
+            decoder.LoadFromXml(Template);
+
+            var first = decoder.Decode(encoder.Encode("X-OLR", Message(55, "SBER", 270, "250", 279, "2")));
+            // без действия поле default берет значение шаблона
+            var second = decoder.Decode(encoder.Encode("X-OLR", Message(55, "GAZP", 270, "255")));
+
+            Assert.Equal(new[] { "SBER", "250", "2", "MOEX" }, new[] { 55, 270, 279, 207 }.Select(first.GetValue));
+            Assert.Equal(new[] { "GAZP", "255", "0", "MOEX" }, new[] { 55, 270, 279, 207 }.Select(second.GetValue));
+        }
+
+        [Fact]
+        public void MassCancelPartyCountComesBeforeItsParties()
+        {
+            var msg = new OrderMassCancelRequestBuilder
+            {
+                ClOrderID = "42",
+                MassCancelRequestType = OrderMassCancelRequestBuilder.MCRT_ALL,
+                Parties = new List<OrderMassCancelRequestBuilder.Party>
+                {
+                    new OrderMassCancelRequestBuilder.Party { PartyID = "A1", PartyIDSource = "D", PartyRole = 3 },
+                    new OrderMassCancelRequestBuilder.Party { PartyID = "B2", PartyIDSource = "D", PartyRole = 12 }
+                }
+            }.Build();
+
+            var tags = msg.Fields.Select(f => f.Tag).ToList();
+            var count = tags.IndexOf(FixTags.NUMBER_OF_PARTY_IDS);
+            Assert.Equal("2", msg.GetValue(FixTags.NUMBER_OF_PARTY_IDS));
+            Assert.Equal(new[] { FixTags.PARTY_ID, FixTags.PARTY_ID_SOURCE, FixTags.PARTY_ROLE, FixTags.PARTY_ID, FixTags.PARTY_ID_SOURCE, FixTags.PARTY_ROLE },
+                tags.Skip(count + 1).Take(6));
+        }
+
+        [Fact]
+        public void MassCancelRequestCarriesItsMessageType()
+        {
+            Assert.Equal("q", new OrderMassCancelRequestBuilder { MassCancelRequestType = OrderMassCancelRequestBuilder.MCRT_ALL }
+                .Build().GetValue(FixTags.MSG_TYPE));
+        }
     }
 }

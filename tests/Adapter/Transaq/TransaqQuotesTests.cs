@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reflection;
 using Adapter;
 using Adapter.Config;
 using Adapter.Model;
 using Adapter.TransaqConnector;
 using Adapter.TransaqConnector.Model;
+using Adapter.TransaqConnector.Model.BaseTransaqCalss;
+using BelbeNor;
 using BelbeNor.Config;
 using BelbeNor.Table;
 using DralaTec.Model;
@@ -124,5 +127,26 @@ public class TransaqQuotesTests
         Assert.InRange(sec.TimeLastChange, start, System.DateTime.Now);
         Assert.Equal(sec.TimeLastChange.AddSeconds(-sec.TimeLastChange.Second), candles.Candles.Candles.Last().DateTime);
         trCon.Disconnect();
+    }
+
+    [Fact]
+    public void TransaqFuturesInstrumentIsAddedWithItsOwnBoardParameters()
+    {
+        TxmlConnectorStandIn.Build();
+        var item = new TrConItem { Name = "tr1", Login = "user", Password = "pass", IP = "127.0.0.1", Port = 3900 };
+        var trCon = (TransaqConnectorClass)new AllTerminals(null).AddTerminal(item);
+        Assert.True(trCon.Connect());
+        trCon.OConn.RaiseNewDataEvent("<securities><security secid=\"7\" active=\"true\"><seccode>SiM4</seccode><board>FUT</board>" +
+            "<market>4</market><shortname>Si-6.24</shortname><decimals>2</decimals><minstep>1</minstep><lotsize>1</lotsize>" +
+            "<point_cost>1</point_cost><sectype>FUT</sectype></security></securities>");
+
+        var handler = typeof(TrConItem).GetProperty("Handler", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item);
+        var list = new List<AllInstrForTrwModel>();
+        handler.GetType().GetMethod("AddInstrToAll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(handler,
+            new object[] { new CurrentParamModelTrCon { Seccode = "SiM4", ClassCode = "FUT" }, list, new ObservableCollection<AvalibleInstrumentsModel>() });
+
+        var added = Assert.Single(list);
+        Assert.Equal("FUT", added.ClassCode);
+        Assert.Equal(2, added.Decimals);
     }
 }

@@ -181,6 +181,26 @@ public class ExchangeConnectionTests
         }
     }
 
+    // вывод с биржи, которая не отвечает: причина отказа - в сообщении
+    [Fact]
+    public void WithdrawalFromAnExchangeThatDoesNotAnswer_ReportsWhy()
+    {
+        string deadUrl;
+        using (var dead = Server("Exmo"))
+            deadUrl = dead.Url;
+        var messages = new List<string>();
+        var all = new AllTerminals(null);
+        all.OnSomething += messages.Add;
+        var terminal = all.AddTerminal(Connection("Exmo", deadUrl));
+
+        Assert.False(((IProxyTest)terminal).Withdraw(new CryptoWithdrawModel
+        {
+            PubKey = "pub", SecKey = "sec", AssetCoin = "BTC", Amount = 0.25m, Adress = "addr1"
+        }));
+        var message = Assert.Single(messages, m => m.Contains("Withdraw: "));
+        Assert.NotEmpty(message.Substring(message.IndexOf("Withdraw: ") + "Withdraw: ".Length).Trim());
+    }
+
     [Fact]
     public void RobotLimitOrder_WaitsUntilAQuoteCrossesIt_AndAKilledOneIsCancelled()
     {

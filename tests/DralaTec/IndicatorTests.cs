@@ -276,4 +276,16 @@ public class IndicatorTests
         Assert.Equal(2, sma[2], 9);
         Assert.Equal(5, sma[5], 9);
     }
+
+    [Fact]
+    public void SimpleAverageIgnoresANaNJustBeforeItsWindow()
+    {
+        var input = new List<double> { double.NaN, 1, 2, 3, 4 };
+        var sma = Enumerable.Repeat(0.0, 5).ToList();
+        ParamIndicators.CalculationMa(ParamIndicators.EnumMethodCalcultaion.Simple, sma, 2, input, 0);
+
+        Assert.Equal(1.5, sma[2], 9);
+        Assert.Equal(2.5, sma[3], 9);
+        Assert.Equal(3.5, sma[4], 9);
+    }
 }

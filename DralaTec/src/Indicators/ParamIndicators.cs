@@ -293,10 +293,8 @@ namespace DralaTec.Indicators
 
       for (var i = maxIndexArray + 1; i < currentSeries.Count; ++i)
       {
-        // The check on i - period - 1 reads one element before the element that leaves the window,
-        // so it is made only from i >= period + 1 on.
-        if (double.IsNaN(temp) || double.IsNaN(currentSeries[i - period]) || double.IsNaN(currentSeries[i]) ||
-            (i > period && double.IsNaN(currentSeries[i - period - 1])))
+        // Only the element that enters the window and the one that leaves it are checked.
+        if (double.IsNaN(temp) || double.IsNaN(currentSeries[i - period]) || double.IsNaN(currentSeries[i]))
         {
           temp = double.NaN;
         }

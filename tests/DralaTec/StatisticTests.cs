@@ -101,4 +101,17 @@ public class StatisticTests
         Assert.Equal(0, st.CurStreakDealLoss);
         Assert.Equal(0, st.RealCurProfitLossDay);
     }
+
+    [Fact]
+    public void SavedDeal_LoadsBackWithItsQuotePricesAndSlippage()
+    {
+        // Сделка пишется в файл робота так же, как ее пишет сохранение робота: JSON
+        var deal = new StatisticDeals { TypeDirection = "Long", PriceEnter = 100.5, PriceExit = 102, RealPriceEnterQoutation = 100.2, RealPriceExitQoutation = 101.9, PriceEnterQoutation = 100.3, PriceExitQoutation = 101.8 };
+        var loaded = Newtonsoft.Json.JsonConvert.DeserializeObject<StatisticDeals>(Newtonsoft.Json.JsonConvert.SerializeObject(deal));
+
+        Assert.Equal(100.3, loaded.PriceEnterQoutation, 10);
+        Assert.Equal(101.8, loaded.PriceExitQoutation, 10);
+        Assert.Equal(101.9, loaded.RealPriceExitQoutation, 10);
+        Assert.Equal(0.3, loaded.Slippage, 10);
+    }
 }

@@ -9,7 +9,8 @@ namespace DralaTec.Model.Statistics
 {
     /// <summary>
     /// One trade record. GetObjectData and the StreamingContext constructor must list the same keys
-    /// with the same types, because the reading constructor fails on any key it cannot find.
+    /// with the same types, because the reading constructor fails on any key it cannot find, the
+    /// quote prices aside.
     /// </summary>
     [Serializable]
     public class StatisticDeals : ViewModelBase, IStatisticDeal, ISerializable
@@ -778,6 +779,11 @@ namespace DralaTec.Model.Statistics
             info.AddValue("RealPriceEnter", RealPriceEnter);
             info.AddValue("RealPriceExit", RealPriceExit);
 
+            info.AddValue("PriceEnterQoutation", PriceEnterQoutation);
+            info.AddValue("PriceExitQoutation", PriceExitQoutation);
+            info.AddValue("RealPriceEnterQoutation", RealPriceEnterQoutation);
+            info.AddValue("RealPriceExitQoutation", RealPriceExitQoutation);
+
             info.AddValue("RealSlippageEnter", RealSlippageEnter);
             info.AddValue("RealSlippageExit", RealSlippageExit);
 
@@ -906,7 +912,7 @@ namespace DralaTec.Model.Statistics
         /// <summary>
         /// This is the reading side of GetObjectData. Every Get call throws if its key is absent in
         /// the stored data, so a key added to GetObjectData must be written before old data is read
-        /// with it.
+        /// with it, or be looked up among the stored entries as the quote prices are.
         /// </summary>
         public StatisticDeals(SerializationInfo info, StreamingContext context)
         {
@@ -959,6 +965,19 @@ namespace DralaTec.Model.Statistics
 
             RealPriceEnter = info.GetDouble("RealPriceEnter");
             RealPriceExit = info.GetDouble("RealPriceExit");
+
+            // The quote prices are looked up among the stored entries, so a record saved without
+            // them still loads, with 0 there.
+            foreach (SerializationEntry entry in info)
+            {
+                switch (entry.Name)
+                {
+                    case "PriceEnterQoutation": PriceEnterQoutation = info.GetDouble(entry.Name); break;
+                    case "PriceExitQoutation": PriceExitQoutation = info.GetDouble(entry.Name); break;
+                    case "RealPriceEnterQoutation": RealPriceEnterQoutation = info.GetDouble(entry.Name); break;
+                    case "RealPriceExitQoutation": RealPriceExitQoutation = info.GetDouble(entry.Name); break;
+                }
+            }
 
             RealSlippageEnter = info.GetDouble("RealSlippageEnter");
             RealSlippageExit = info.GetDouble("RealSlippageExit");

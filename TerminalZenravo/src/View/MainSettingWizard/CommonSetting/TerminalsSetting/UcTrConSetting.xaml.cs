@@ -150,13 +150,24 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
                 // Looks up by the clicked instrument's class code.
                 var item = model.FirstOrDefault(r => r.ClassCode == avalInstr.ClassCode);
 
-                ((List<TreeViewItem>)((TreeViewItem)TrvInstruments.Items[0]).ItemsSource).Add(newInstr);
-                _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes[0].SecurityCodes.Add(
+                // The instrument goes under its own class. A class not chosen yet gets its node and
+                // its settings entry, both added last, so the tree keeps the order of the settings.
+                var classes = _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes;
+                var idClass = classes.FindIndex(r => r.ClassCode == avalInstr.ClassCode);
+                if (idClass == -1)
+                {
+                    classes.Add(new AllInstrForTrwModel { ClassCode = avalInstr.ClassCode, SecurityCodes = new ObservableCollection<AvalibleInstrumentsModel>() });
+                    TreeViewInstr.Add(new TreeViewItem { Header = avalInstr.ClassCode, ItemsSource = new List<TreeViewItem>() });
+                    TrvInstruments.Items.Refresh();
+                    idClass = classes.Count - 1;
+                }
+
+                ((List<TreeViewItem>)((TreeViewItem)TrvInstruments.Items[idClass]).ItemsSource).Add(newInstr);
+                classes[idClass].SecurityCodes.Add(
                     item.SecurityCodes.FirstOrDefault(r => r.NameSecurityCode == newInstr.Header.ToString()));
 
                 // Removes the instrument that was just appended, matching it by class and name.
-                DelInstrFromAvalible(_mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes[0].SecurityCodes[
-                    _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes[0].SecurityCodes.Count - 1]);
+                DelInstrFromAvalible(classes[idClass].SecurityCodes[classes[idClass].SecurityCodes.Count - 1]);
 
                 _mainSettingsModel.Save();
                 _main.MessageWarning("Требуется перезапуск. Инструмент будет доступен после истории в 05:00 мск.");

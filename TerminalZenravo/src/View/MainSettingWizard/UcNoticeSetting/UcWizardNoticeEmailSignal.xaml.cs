@@ -127,35 +127,34 @@ namespace TerminalZenravo.View.MainSettingWizard.UcNoticeSetting
         }
 
         /// <summary>
-        /// Builds the client and message from the unsaved fields. int.Parse on the port and
-        /// MailAddress parsing can throw outside the try, and the click handler does not catch
-        /// that.
+        /// Builds the client and message from the unsaved fields. A port or an address that does
+        /// not parse throws inside the try, and is logged like a failed start of the send.
         /// </summary>
         private void BtnSendTestMail_OnClick(object sender, RoutedEventArgs e)
         {
             string emailbody = Constant.TextMailRobotStatus;
             
-            // ===
-            smtp = new SmtpClient();
-            smtp.Credentials = new NetworkCredential(TxbxEmailFrom.Text, TxbxMailPassword.Text);
-            smtp.Host = TxbxMailServer.Text;
-            smtp.Port = int.Parse(TxbxMailPort.Text);
-            smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
-
-            
-            smtp.EnableSsl = ChbxUseSsl.IsChecked == true; ;
-
-            message = new MailMessage();
-            // A second click before the first send ends overwrites these fields. The first
-            // completion handler then disposes the second client.
-            message.To.Add(TxbxEmailTo.Text);
-            message.From = new MailAddress(TxbxEmailFrom.Text);
-            message.Subject = "Your E-Mail Address has been Verified";
-            message.IsBodyHtml = true;
-            message.Body = emailbody;
-
             try
             {
+                // ===
+                smtp = new SmtpClient();
+                smtp.Credentials = new NetworkCredential(TxbxEmailFrom.Text, TxbxMailPassword.Text);
+                smtp.Host = TxbxMailServer.Text;
+                smtp.Port = int.Parse(TxbxMailPort.Text);
+                smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
+
+                
+                smtp.EnableSsl = ChbxUseSsl.IsChecked == true; ;
+
+                message = new MailMessage();
+                // A second click before the first send ends overwrites these fields. The first
+                // completion handler then disposes the second client.
+                message.To.Add(TxbxEmailTo.Text);
+                message.From = new MailAddress(TxbxEmailFrom.Text);
+                message.Subject = "Your E-Mail Address has been Verified";
+                message.IsBodyHtml = true;
+                message.Body = emailbody;
+
                 worker = new System.ComponentModel.BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true, };
                 worker.DoWork += Work;
                 worker.RunWorkerCompleted += RunWokerCompleteWork;

@@ -70,11 +70,11 @@ namespace TerminalZenravo.View.RobotListView
 			//-----------------------------------------
 
 			if (_stratetgyItemTmp.RobotByte == null || _stratetgyItemTmp.RobotByte.Length == 0 ||
-				_stratetgyItemTmp.Path == null || _stratetgyItem.Path == null)
+				_stratetgyItemTmp.Path == null || _stratetgyItem.Path != _stratetgyItemTmp.Path)
 			{
 				_stratetgyItemTmp.RobotByte = StringExtension.ReadFile(_stratetgyItemTmp.Path);
 
-				// The chosen container's path is kept and goes to the item.
+				// A container other than the item's is read; its path is kept and goes to the item.
 				_stratetgyItem.Path = _stratetgyItemTmp.Path;
 			}
 			var upasswd = TxbxPassword.Text;

@@ -241,12 +241,13 @@ namespace TerminalZenravo.View
             }
 
             // Accounts saved in the Quik setting are then selected and taken out of the available
-            // list; Remove does nothing for one that is not in it.
+            // list, matched by client code and account as for CGate; Remove does nothing for one
+            // that is not in it.
             foreach (var account in quikItem.AccountsPairs)
             {
                 _accounts.Add(account);
 
-                _allAccounts.Remove(account);
+                _allAccounts.Remove(_allAccounts.FirstOrDefault(a => a.ClientCode == account.ClientCode && a.Account == account.Account));
 
             }
 

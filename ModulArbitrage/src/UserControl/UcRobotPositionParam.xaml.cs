@@ -157,6 +157,7 @@ namespace ModulArbitrage.UserControl
 		/// <param name="robot">Робот у которого параметры будут сохранены</param>
 		public void SaveRobotParam(BaseRobotModel robot)
 		{
+			int value;
 			foreach (var i in robot.ParamOptimizationsRobot)
 			{
 				switch (i.NameParam)
@@ -187,41 +188,50 @@ namespace ModulArbitrage.UserControl
 						break;
 
 					case "Время выставления лимитного ордера в открытие":
-						// Convert.ToInt32 returns 0 for a null string, and throws on empty or
-						// non-numeric text or on values outside the Int32 range.
-						i.ValueInt = Convert.ToInt32(TxbxTimeCheckPriceOpen.Text);
+						// Empty or non-numeric text, or a value outside the Int32 range, keeps the
+						// stored value, here and for every text box read below.
+						if (int.TryParse(TxbxTimeCheckPriceOpen.Text, out value))
+							i.ValueInt = value;
 						break;
 
 					case "Время выставления лимитного ордера в закрытие":
-						i.ValueInt = Convert.ToInt32(TxbxTimeCheckPriceClose.Text);
+						if (int.TryParse(TxbxTimeCheckPriceClose.Text, out value))
+							i.ValueInt = value;
 						break;
 
 					case "Отклонение выставления лимитного ордера от текущей цены в открытие":
-						i.ValueInt = Convert.ToInt32(TxbxDevationBidOfferOpen.Text);
+						if (int.TryParse(TxbxDevationBidOfferOpen.Text, out value))
+							i.ValueInt = value;
 						break;
 
 					case "Отклонение выставления лимитного ордера от текущей цены в закрытие":
-						i.ValueInt = Convert.ToInt32(TxbxDevationBidOfferClose.Text);
+						if (int.TryParse(TxbxDevationBidOfferClose.Text, out value))
+							i.ValueInt = value;
 						break;
 
 					case "Проскальзывание рыночного ордера":
-						i.ValueInt = Convert.ToInt32(TxbxSlippageMarket.Text);
+						if (int.TryParse(TxbxSlippageMarket.Text, out value))
+							i.ValueInt = value;
 						break;
 
 					case "Объем лонг на лимитный ордер":
-						i.ValueInt = Convert.ToInt32(TxbxVolLong.Text);
+						if (int.TryParse(TxbxVolLong.Text, out value))
+							i.ValueInt = value;
 						break;
 
 					case "Объем шорт на лимитный ордер":
-						i.ValueInt = Convert.ToInt32(TxbxVolShort.Text);
+						if (int.TryParse(TxbxVolShort.Text, out value))
+							i.ValueInt = value;
 						break;
 
 					case "Объем лонг на рыночный ордер":
-						i.ValueInt = Convert.ToInt32(TxbxVolLongMarket.Text);
+						if (int.TryParse(TxbxVolLongMarket.Text, out value))
+							i.ValueInt = value;
 						break;
 
 					case "Объем шорт на рыночный ордер":
-						i.ValueInt = Convert.ToInt32(TxbxVolShortMarket.Text);
+						if (int.TryParse(TxbxVolShortMarket.Text, out value))
+							i.ValueInt = value;
 						break;
 
 					case "SymbolMarketOrder":

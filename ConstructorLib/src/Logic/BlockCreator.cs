@@ -227,18 +227,15 @@ namespace ConstructorLib.Logic
                     {
                         classInfo = DealWithConst(vals, tmpOverloadArgsCount.First());
                     }
-
-                    if (vals[0].Contains("TimeSpan"))
+                    else if (vals[0].Contains("TimeSpan"))
                     {
                         classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments[0].PropertyInputType.Equals((int)Helper.InputTypes.InputTimeframe)));
                     }
-
-                    if (vals.Last().Contains("true") || vals.Last().Contains("false"))
+                    else if (vals.Last().Contains("true") || vals.Last().Contains("false"))
                     {
                         classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments.Last().DataType.Equals((int)Helper.DataType.Boolean)));
                     }
-
-                    if (vals[1].Contains("List"))
+                    else if (vals[1].Contains("List"))
                     {
                         classInfo = DealWithConst(vals, tmpOverloadArgsCount.Find(x => x.Arguments[1].DataType.Equals((int)Helper.DataType.List)));
                     }

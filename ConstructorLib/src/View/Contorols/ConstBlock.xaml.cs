@@ -58,8 +58,8 @@ namespace ConstructorLib.View.Contorols
             }
             set
             {
-                // The setter assigns to itself, so setting RowIndex recurses without end.
-                RowIndex = value;
+                // The index follows from the row that holds the block, so an assigned value is
+                // not kept.
             }
         }
         public BlockInfo BlockInformation { get; set; }

@@ -145,7 +145,7 @@ namespace ModulSolution.Model
                             {
                                 var strategy = folder.StratetgyList.FindLast(x => x.RobotCodeList.Contains(baseRobot.Stratetgy.RobotCode));
                                 strategy.SetParamUserSetting(baseRobot.Stratetgy);
-                                strategy.RobotCodeList = baseRobot.Stratetgy.RobotCodeList;
+                                baseRobot.Stratetgy.RobotCodeList = strategy.RobotCodeList;
                                 break;
                             }
                         }
@@ -155,12 +155,12 @@ namespace ModulSolution.Model
                         // Takes 10 characters starting at index 1, skipping the first character of
                         // the GUID.
                         string uid = System.Guid.NewGuid().ToString().Substring(1, 10);
-                        // AddBaseStrategy writes a file and then runs SetRobotStratetgies again
-                        // over every robot, so the new strategy is the last one in folder 1 by the
-                        // time the next lines run.
-                        AddBaseStrategy(foldersList, path, uid);
-                        foldersList[1].StratetgyList[foldersList[1].StratetgyList.Count - 1].RobotName = baseRobot.Stratetgy.BaseRobotName;
-                        foldersList[1].StratetgyList[foldersList[1].StratetgyList.Count - 1].SetParamUserSetting(baseRobot.Stratetgy);
+                        // AddBaseStrategy puts a strategy listing this robot's code into folder 1
+                        // and then runs SetRobotStratetgies again over every robot, which may add
+                        // strategies for later robots too, so the new one is found by its uid.
+                        AddBaseStrategy(foldersList, path, uid, baseRobot.Stratetgy.RobotCode);
+                        foldersList[1].StratetgyList.Find(x => x.UidStrategy == uid).RobotName = baseRobot.Stratetgy.BaseRobotName;
+                        foldersList[1].StratetgyList.Find(x => x.UidStrategy == uid).SetParamUserSetting(baseRobot.Stratetgy);
                     }
                 }
             }
@@ -169,11 +169,13 @@ namespace ModulSolution.Model
         }
         /// <summary>
         /// Builds a default strategy from the first module whose RobotCode is not blank (index 0,
-        /// otherwise index 1), overwrites its startegyInstrList.json, then reloads all robots.
+        /// otherwise index 1) that lists robotCode, overwrites its startegyInstrList.json, adds it
+        /// to folder 1, then reloads all robots.
         /// </summary>
-        public void AddBaseStrategy(ObservableCollection<StratetgyListFolder> foldersList, string path, string uid)
+        public void AddBaseStrategy(ObservableCollection<StratetgyListFolder> foldersList, string path, string uid, string robotCode)
         {
             StratetgyItem stratetgy = new StratetgyItem();
+            stratetgy.RobotCodeList = robotCode;
             stratetgy.Status = "Идет Торговля";
             stratetgy.UidStrategy = uid;
             stratetgy.TimeCloseRobot = "10:00:00";
@@ -193,6 +195,7 @@ namespace ModulSolution.Model
             
             File.WriteAllText(getPath, jsonStratetgys);
 
+            foldersList[1].StratetgyList.Add(stratetgy);
             SetRobotStratetgies(foldersList, path);
         }
         public void SaveStrategyParam(string path)

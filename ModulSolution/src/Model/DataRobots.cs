@@ -206,8 +206,9 @@ namespace ModulSolution.Model
             for (int i = 0; i < 4; i++)
             {
                 // Each pass writes the head strategy of folder i under Strategys\<RobotCodeList>
-                // and removes it from the list.
-                while (countStrategyArrays >= 4)
+                // (one without codes is not written) and removes it from the list, until the
+                // folder is empty.
+                while (countStrategyArrays >= 4 && StratetgyFolderList[i].StratetgyList.Count > 0)
                 {
                     var robotCodeString = StratetgyFolderList[i].StratetgyList[0].RobotCodeList;
                     StratetgyFolderList[i].StratetgyList[0].RobotCodeList = robotCodeString;
@@ -223,8 +224,8 @@ namespace ModulSolution.Model
 
                         var jsonStratetgys = JsonConvert.SerializeObject(StratetgyFolderList[i].StratetgyList[0]);
                         File.WriteAllText($@"{path}\Strategys\" + robotCodeString + @"\startegyInstrList.json", jsonStratetgys);
-                        StratetgyFolderList[i].StratetgyList.RemoveAt(0);
                     }
+                    StratetgyFolderList[i].StratetgyList.RemoveAt(0);
                     countStrategyArrays = StratetgyFolderList.Count;
                 }
             }         

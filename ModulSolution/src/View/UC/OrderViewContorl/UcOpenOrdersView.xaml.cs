@@ -398,9 +398,9 @@ namespace ModulSolution.View.UC.OrderViewContorl
 
         /// <summary>
         /// tmp comes from the market-execution checkbox. A few controls are always enabled
-        /// regardless of tmp: the initial slippage text and type, the wait period, and the second
-        /// not-performed label. Because this method disables ChbxMarketPerfomedOpenOrder itself
-        /// when tmp is false, the user cannot re-tick it from the UI while it is unchecked.
+        /// regardless of tmp: the initial slippage text and type, the wait period, the second
+        /// not-performed label, and the market-execution checkbox and order type combo themselves,
+        /// so the user can tick it again or pick another type while it is unchecked.
         /// </summary>
         private void SetControl(bool tmp)
         {
@@ -408,7 +408,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
             TxbxSlippageSecondOpenorder.IsEnabled = tmp;
             TxbxCountMoveOpenOrder.IsEnabled = tmp;
             ChbxMoveOpenOrder.IsEnabled = tmp;
-            ChbxMarketPerfomedOpenOrder.IsEnabled = tmp;
+            ChbxMarketPerfomedOpenOrder.IsEnabled = true;
             ChbxIsMarketOnLastMoveOpenOrder.IsEnabled = tmp;
             TxbxPeriodWaitOpenOrder.IsEnabled = true;
             TxbxPeriodMoveOpenOrder.IsEnabled = tmp;
@@ -421,7 +421,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
             TxbxCandleWaitBeforeKillOpenOrder.IsEnabled = tmp;
 
             TxblOpenOrderType.IsEnabled = tmp;
-            CmbxOpenOrderType.IsEnabled = tmp;
+            CmbxOpenOrderType.IsEnabled = true;
 
             TxblNotPerfomedOpenOrder1.IsEnabled = tmp;
             ChbxKillOpenOrder.IsEnabled = tmp;

@@ -161,16 +161,18 @@ namespace ModulSolution.View.UC.OrderViewContorl
         private void BtnImport_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             var freshTemplateModel = (TemplateModel)DtgdTemplate.SelectedItem;
-            var freshTemplate = (OrderOpenCloseTypeModel)freshTemplateModel.OrderOpenCloseTypeModel;
-            // These three identity fields are written into the template's model object before it
-            // becomes the current model, since the template object itself is adopted.
+            // The robot takes a copy of the template's model, so the stored template and the other
+            // robots that import it are not changed by this robot.
+            var freshTemplate = ((OrderOpenCloseTypeModel)freshTemplateModel.OrderOpenCloseTypeModel).Model_Copy();
+            // These three identity fields are written into the copy before it becomes the current
+            // model.
             freshTemplate.Id = _orderOpenCloseTypeModel.Id;
             freshTemplate._SuffixForSettings = _orderOpenCloseTypeModel._SuffixForSettings;
             freshTemplate._RobotName = _orderOpenCloseTypeModel._RobotName;
 
             // The collections are copied before SetProtectiveOrders runs and are assigned back
             // after it. This way the template's own lists survive whatever SetProtectiveOrders
-            // rebuilds, and the robot does not share list instances with the stored template.
+            // rebuilds.
             var newIndicators = freshTemplate.Indicators.Model_Copy();
             var newProtectiveOrders = freshTemplate._ProtectiveOrders.Model_Copy();
             var newCloseOpenPositionInTime = freshTemplate.CloseOpenPositionInTime.Model_Copy();
@@ -180,8 +182,8 @@ namespace ModulSolution.View.UC.OrderViewContorl
             var newProtectivItems = freshTemplate._ProtectivItems.Model_Copy();
             var newIndicatorsProtectiveOrders = freshTemplate.IndicatorsForStopOrders.Model_Copy();
 
-            // From here the current model is the template's own object, not a copy. Later edits on
-            // this robot therefore also change the template in the list.
+            // From here the current model is the copy, so later edits on this robot leave the
+            // template in the list as it is.
             _orderOpenCloseTypeModel = freshTemplate;
             _orderOpenCloseTypeModel.SetProtectiveOrders();
 
@@ -430,7 +432,7 @@ namespace ModulSolution.View.UC.OrderViewContorl
             if (DtgdTemplate.Items.Count > 0)
             {
                 var temp = (TemplateModel)DtgdTemplate.SelectedItem;
-                var freshTemplate = (OrderOpenCloseTypeModel)temp.OrderOpenCloseTypeModel;
+                var freshTemplate = ((OrderOpenCloseTypeModel)temp.OrderOpenCloseTypeModel).Model_Copy();
 
                 bool currentHasStopOrderIndicators = false;
                 bool templateHasStopOrderIndicators = false;

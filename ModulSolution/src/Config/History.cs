@@ -529,7 +529,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                
+                LogingShelf.CreateLogInformation("Не могу записать портфели " + path, true, ex);
             }
         }
 
@@ -580,7 +580,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                LogingShelf.CreateLogInformation("Не могу записать файл настроек " + path, false, ex);
+                LogingShelf.CreateLogInformation("Не могу записать файл настроек " + path, true, ex);
             }
         }
 
@@ -596,7 +596,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                LogingShelf.CreateLogInformation("Не могу записать список стратегий " + path, false, ex);
+                LogingShelf.CreateLogInformation("Не могу записать список стратегий " + path, true, ex);
             }
         }
 

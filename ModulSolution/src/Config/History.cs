@@ -481,7 +481,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Файл загружен!", ex.Message);
+                MessageBox.Show("Не могу записать настройки стаканов!", ex.Message);
             }
         }
 
@@ -510,7 +510,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                
+                LogingShelf.CreateLogInformation("Не могу записать параметры стратегий " + path, true, ex);
             }
         }
 
@@ -546,7 +546,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                
+                LogingShelf.CreateLogInformation("Не могу записать тест портфелей " + path, true, ex);
             }
         }
 
@@ -563,7 +563,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                
+                LogingShelf.CreateLogInformation("Не могу записать форвардный тест " + path, true, ex);
             }
         }
 
@@ -657,7 +657,7 @@ namespace ModulSolution.Config
             }
             catch (Exception ex)
             {
-                
+                LogingShelf.CreateLogInformation("Не могу записать сканер " + path, true, ex);
             }
         }
 

@@ -188,6 +188,18 @@ public class TransaqTests
         Assert.Equal("not connected", messages.Last());
     }
 
+    [Fact]
+    public void OrderStatusesThatEndAnOrder_HaveTheirDisplayText()
+    {
+        var trCon = Connected(out _);
+        var item = trCon.ListTerminalInfo.OfType<TrConItem>().Single();
+        var handler = typeof(TrConItem).GetProperty("Handler", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(item);
+        var text = handler.GetType().GetMethod("GetStatusesOrder");
+
+        Assert.Equal(new[] { "Истек срок действия", "Отклонена биржей", "Отклонена контрагентом", "Не удалось выставить" },
+            new[] { "expired", "rejected", "refused", "failed" }.Select(status => (string)text.Invoke(handler, new object[] { status })));
+    }
+
     // подключенный TRANSAQ со счетом робота, чьи заявки идут на биржу; other(seccode, side, price, qty) ставит заявку другого клиента
     private static (AllTerminals, TransaqConnectorClass, DralaTec.ModulScriptModel, DralaTec.Model.BaseRobotModel, System.Action<string, char, double, int>) RealRobot(string name, string account)
     {

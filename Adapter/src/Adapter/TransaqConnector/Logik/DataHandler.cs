@@ -660,6 +660,10 @@ namespace Adapter.TransaqConnector.Logik
 				case "matched": return "Исполнена";
 				case "denied": return "Отвергнута";
 				case "removed": return "Аннулирована"; // заявка снята с торгов
+				case "expired": return "Истек срок действия";
+				case "rejected": return "Отклонена биржей";
+				case "refused": return "Отклонена контрагентом";
+				case "failed": return "Не удалось выставить";
 				case "forwarding":
 				case "proposed":
 				case "watching":

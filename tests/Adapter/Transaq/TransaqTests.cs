@@ -200,6 +200,18 @@ public class TransaqTests
             new[] { "expired", "rejected", "refused", "failed" }.Select(status => (string)text.Invoke(handler, new object[] { status })));
     }
 
+    [Fact]
+    public void StopOrderThatHasPlacedItsOrder_HasItsDisplayText()
+    {
+        var trCon = Connected(out _);
+        var item = trCon.ListTerminalInfo.OfType<TrConItem>().Single();
+        var handler = typeof(TrConItem).GetProperty("Handler", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(item);
+        var text = handler.GetType().GetMethod("GetStatusesStopOrder");
+
+        Assert.Equal("Исполнена", text.Invoke(handler, new object[] { "sl_executed" }));
+        Assert.Equal("Исполнена", text.Invoke(handler, new object[] { "tp_executed" }));
+    }
+
     // подключенный TRANSAQ со счетом робота, чьи заявки идут на биржу; other(seccode, side, price, qty) ставит заявку другого клиента
     private static (AllTerminals, TransaqConnectorClass, DralaTec.ModulScriptModel, DralaTec.Model.BaseRobotModel, System.Action<string, char, double, int>) RealRobot(string name, string account)
     {

@@ -598,6 +598,9 @@ namespace Adapter.TransaqConnector.Logik
 				// The stop order was cancelled or changed.
 				case "disable": return "Неактивен"; // стоп-заявка была отменена или изменена
 				case "about to activate": return "Сработал";
+				case "sl_executed":
+				case "tp_executed":
+					return "Исполнена";
 				case "forwarding":
 				case "started":
 				case "proposed":

@@ -53,6 +53,24 @@ namespace Tests.AdapterTests
         }
 
         [Fact]
+        public void OrderBookInfoRecord_GoesToTheInfoList_NotToTheOrdersLog()
+        {
+            var data = new Data();
+            data.CgateItems.Add(new CgateItem
+            {
+                TableName = "Section[T]",
+                Stream = new StreamCGateModel { Info = "FORTS/ORDBOOK/ORDERS_LOG/REPL/59" },
+                Fields = Values(Enumerable.Range(0, 70).Select(i => ("f" + i, i == 69 ? Moment : (object)(long)i)).ToArray())
+            });
+
+            data.CreateStreamCGate();
+
+            var info = Assert.Single(data.ListTable29FortsOrdBookInfoModel);
+            Assert.Equal((32L, 45L, 51, Moment), (info.infoID, info.logRev, info.lifeNum, info.moment));
+            Assert.Empty(data.ListTable28FortsOrdBookOrdersLogModel);
+        }
+
+        [Fact]
         public void FutCommonRecord_KeepsTheOrderCountsAndAmounts()
         {
             var row = new Table30FortsFutCommonModel(Values(("isin_id", 7), ("orderssellqty", 12), ("orderssellamount", 40),

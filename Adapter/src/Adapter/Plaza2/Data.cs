@@ -424,7 +424,7 @@ namespace Adapter.Plaza2
         public List<Table28FortsOrdBookOrdersLogModel> ListTable28FortsOrdBookOrdersLogModel { get; set; }
 
         /// <summary>
-        /// FORTS/ORDBOOK/ORDERS_LOG/REPL/58
+        /// FORTS/ORDBOOK/ORDERS_LOG/REPL/59
         /// </summary>
         public List<Table29FortsOrdBookInfoModel> ListTable29FortsOrdBookInfoModel { get; set; }
 
@@ -1037,10 +1037,8 @@ namespace Adapter.Plaza2
                         ListTable28FortsOrdBookOrdersLogModel.Add(new Table28FortsOrdBookOrdersLogModel(cgateItem.Fields));
                         break;
 
-                    // FORTS/ORDBOOK/ORDERS_LOG/REPL/58
-                    case "Section[T]" when cgateItem.Stream.Info.Contains("FORTS/ORDBOOK/ORDERS_LOG/REPL/58"):
-                        // This case tests the same stream name as the case just above it. Because
-                        // the first match wins, records for that name go to the list above.
+                    // FORTS/ORDBOOK/ORDERS_LOG/REPL/59
+                    case "Section[T]" when cgateItem.Stream.Info.Contains("FORTS/ORDBOOK/ORDERS_LOG/REPL/59"):
                         ListTable29FortsOrdBookInfoModel.Add(new Table29FortsOrdBookInfoModel(cgateItem.Fields));
                         break;
 

@@ -129,13 +129,13 @@ namespace Adapter.SuppliesData.View
                 {
                     if (item.View != null)
                     {
-                        // Only the clicked group loses its grouping; every other view gets a
-                        // grouping description keyed by its own group hash string.
-                        if (item.View.Group.GetHashCode().ToString() == numb)
+                        // Only the clicked group's view changes: it loses its grouping when the
+                        // state is set and gets it back, keyed by its group hash string, when not.
+                        if (item.View.Group.GetHashCode().ToString() == numb && MainSuppliesData._stateGroup[numb])
                         {
                             item.View.GroupDescriptions.Clear();
                         }
-                        else
+                        else if (item.View.Group.GetHashCode().ToString() == numb)
                         {
                             var mm = new PropertyGroupDescription(item.View.Group.GetHashCode().ToString());
                             item.View.GroupDescriptions.Add(mm);

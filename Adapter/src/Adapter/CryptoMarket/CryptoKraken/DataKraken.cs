@@ -351,7 +351,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
             return OrOrderID;
         }
 
-        //(IN: id=$id)
+        //(IN: txid=$id)
         public void CancelUserOrder(TradesOpen trade, ParamOfTransactionModel param)
         {
             string request = $"/0/private/CancelOrder";
@@ -360,7 +360,7 @@ namespace Adapter.CryptoMarket.CryptoKraken
 
             // The nonce comes from local clock ticks. Signed calls depend on it growing between
             // requests, so clock changes on this machine affect it.
-            string parameters = $"nonce={DateTime.Now.Ticks}&id={param.OrderId}";
+            string parameters = $"nonce={DateTime.Now.Ticks}&txid={param.OrderId}";
             DoSign(ref wr, ref parameters, request, _exchange.APIKey, _exchange.GetSecretKey);
             var formContent =
                 Encoding.UTF8.GetBytes(parameters.ToString());

@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using CyleVia.Coding;
+using CyleVia.Connection;
 using CyleVia.Model;
 using CyleVia.Model.Builders;
 using CyleVia.Model.Connectivity;
@@ -190,6 +194,34 @@ namespace Tests.AdapterTests
         {
             Assert.Equal("q", new OrderMassCancelRequestBuilder { MassCancelRequestType = OrderMassCancelRequestBuilder.MCRT_ALL }
                 .Build().GetValue(FixTags.MSG_TYPE));
+        }
+
+        [Fact]
+        public void FixConnectionClosedByExchangeIsDestroyed()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var config = new FixConnectorConfig();
+                var connector = new FixConnector(config);
+                var conn = Activator.CreateInstance(typeof(FixConnector).Assembly.GetType("CyleVia.Connection.FixConnection"),
+                    FixConnector.StockTypes.CURR, FixConnector.ConnectionTypes.MFIX_TRADE, config);
+                var tcp = (TcpClient)conn.GetType().GetProperty("TcpClient").GetValue(conn);
+                tcp.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+                ((System.Collections.IList)typeof(FixConnector).GetField("_conns", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(connector)).Add(conn);
+
+                // биржа закрывает соединение: сокет читается, но данных нет
+                listener.AcceptTcpClient().Close();
+                Assert.True(tcp.Client.Poll(5000000, SelectMode.SelectRead));
+                typeof(FixConnector).GetMethod("ProcessInput", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(connector, new object[] { tcp.Client });
+
+                Assert.True((bool)conn.GetType().GetProperty("Destroyed").GetValue(conn));
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }

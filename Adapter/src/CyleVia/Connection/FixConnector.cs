@@ -377,6 +377,13 @@ namespace CyleVia.Connection
             try
             {
                 NetworkStream stream = conn.TcpClient.GetStream();
+                // A socket that Select reports readable with nothing to read was closed by the
+                // remote side: the connection is destroyed and the read time is not refreshed.
+                if (NetworkUtil.IsSocketClosed(cs))
+                {
+                    conn.Destroy();
+                    return;
+                }
                 // Reads byte by byte only while data is already buffered, so the loop does not
                 // block; a partial message stays in the reader until the next call.
                 while (stream.DataAvailable)

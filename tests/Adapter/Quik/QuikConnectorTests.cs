@@ -6,6 +6,7 @@ using Adapter;
 using Adapter.Config;
 using Adapter.Model;
 using Adapter.Quik;
+using Adapter.Quik.Providers.QuikIo.Quik_0;
 using BelbeNor.Table;
 using DralaTec.Model;
 using Xunit;
@@ -163,5 +164,15 @@ public class QuikConnectorTests
         {
             quik.Disconnect();
         }
+    }
+
+    [Fact]
+    public void SyncTransactionWithoutQuikReturnsTheFailure()
+    {
+        ulong orderNum = 0;
+        var transId = 0;
+        // Без QUIK библиотека не принимает транзакцию, и вызов говорит почему
+        Assert.Equal(Trans2Quik0Bit64.TRANS2QUIK_DLL_NOT_CONNECTED,
+            Trans2Quik0Bit64.send_sync_transaction_test("TRANS_ID=1;ACTION=NEW_ORDER;SECCODE=SBER", ref orderNum, ref transId));
     }
 }

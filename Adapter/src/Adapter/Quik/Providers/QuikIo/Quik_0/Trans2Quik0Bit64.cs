@@ -189,7 +189,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_0
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
+        public static int send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
         {
             int pnExtendedErrorCode = 0;
             int pnReplyCode = 0;
@@ -212,10 +212,11 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_0
                 );
 
             int id = pdwTransId;
-            // Only the order number and transaction id reach the caller. The reply code, the
-            // result and the message texts stay local.
+            // The order number and transaction id reach the caller through the references, the
+            // result code as the return value. The reply code and the message texts stay local.
             OrderNum = pnOrderNum;
             TransID = id;
+            return res;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

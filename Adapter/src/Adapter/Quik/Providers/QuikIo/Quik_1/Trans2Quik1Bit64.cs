@@ -86,13 +86,13 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_1
         private static extern int send_sync_transaction(string lpstTransactionString, ref int pnReplyCode, ref int pdwTransId, ref ulong pnOrderNum, byte[] lpstrResultMessage, uint dwResultMessageSize, ref int pnExtendedErrorCode, byte[] lpstrErrorMessage, uint dwErrorMessageSize);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
+        public static int send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
         {
             int pnReplyCode = 0;
             int pnExtendedErrorCode = 0;
             var lpstrResultMessage = new byte[256];
             var lpstrErrorMessage = new byte[256];
-            send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
+            return send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
                 (uint)lpstrResultMessage.Length, ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 

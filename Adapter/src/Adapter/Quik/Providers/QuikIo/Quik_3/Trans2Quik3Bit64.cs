@@ -210,7 +210,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
         /// TransID and OrderNum are passed by ref, so the caller receives the id and order number
         /// that the library assigns.
         /// </summary>
-        public static void send_sync_transaction_test(string transactionStr, ref UInt64 OrderNum, ref int TransID)
+        public static int send_sync_transaction_test(string transactionStr, ref UInt64 OrderNum, ref int TransID)
         {
             try
             {
@@ -224,7 +224,7 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_3
                 transactionStr = $"{transactionStr}\0";            //хоть это уже и нулевая строка, делаем ее еще более нулевой!
 
                 //Отсылается синхронная транзакция
-                var trs_res = send_sync_transaction(
+                return send_sync_transaction(
                                                      transactionStr,
                                                      ref pnReplyCode,
                                                      ref TransID,

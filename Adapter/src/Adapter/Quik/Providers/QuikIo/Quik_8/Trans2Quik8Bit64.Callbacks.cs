@@ -53,13 +53,13 @@ namespace Adapter.Quik.Providers.QuikIo.Quik_8
             return ByteToString(lpstrErrorMessage);
         }
 
-        public static void send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
+        public static int send_sync_transaction_test(string transactionStr, ref ulong OrderNum, ref int TransID)
         {
             int pnReplyCode = 0;
             int pnExtendedErrorCode = 0;
             var lpstrResultMessage = new byte[256];
             var lpstrErrorMessage = new byte[256];
-            send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
+            return send_sync_transaction(transactionStr, ref pnReplyCode, ref TransID, ref OrderNum, lpstrResultMessage,
                 (uint)lpstrResultMessage.Length, ref pnExtendedErrorCode, lpstrErrorMessage, (uint)lpstrErrorMessage.Length);
         }
 

@@ -34,18 +34,19 @@ namespace Tests.AdapterTests
             return mes;
         }
 
+        // запись потока stream, разобранная по таблицам
+        static Data Routed(string stream, List<FieldMessage> fields)
+        {
+            var data = new Data();
+            data.CgateItems.Add(new CgateItem { TableName = "Section[T]", Stream = new StreamCGateModel { Info = stream }, Fields = fields });
+            data.CreateStreamCGate();
+            return data;
+        }
+
         [Fact]
         public void OptionUserDealRecord_GoesToTheUserDeals_NotToTheSysEvents()
         {
-            var data = new Data();
-            data.CgateItems.Add(new CgateItem
-            {
-                TableName = "Section[T]",
-                Stream = new StreamCGateModel { Info = "FORTS/OPTTRADE/ORDERBOOK/REPL/825" },
-                Fields = Values(("replID", 11L), ("isin_id", 7), ("id_deal", 5001L))
-            });
-
-            data.CreateStreamCGate();
+            var data = Routed("FORTS/OPTTRADE/ORDERBOOK/REPL/825", Values(("replID", 11L), ("isin_id", 7), ("id_deal", 5001L)));
 
             var deal = Assert.Single(data.ListTable13FortsOpttradeUserDealModel);
             Assert.Equal((11L, 7, 5001L), (deal.ReplId, deal.IsinId, deal.IdDeal));
@@ -55,15 +56,8 @@ namespace Tests.AdapterTests
         [Fact]
         public void OrderBookInfoRecord_GoesToTheInfoList_NotToTheOrdersLog()
         {
-            var data = new Data();
-            data.CgateItems.Add(new CgateItem
-            {
-                TableName = "Section[T]",
-                Stream = new StreamCGateModel { Info = "FORTS/ORDBOOK/ORDERS_LOG/REPL/59" },
-                Fields = Values(Enumerable.Range(0, 70).Select(i => ("f" + i, i == 69 ? Moment : (object)(long)i)).ToArray())
-            });
-
-            data.CreateStreamCGate();
+            var data = Routed("FORTS/ORDBOOK/ORDERS_LOG/REPL/59",
+                Values(Enumerable.Range(0, 70).Select(i => ("f" + i, i == 69 ? Moment : (object)(long)i)).ToArray()));
 
             var info = Assert.Single(data.ListTable29FortsOrdBookInfoModel);
             Assert.Equal((32L, 45L, 51, Moment), (info.infoID, info.logRev, info.lifeNum, info.moment));

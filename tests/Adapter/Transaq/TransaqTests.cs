@@ -189,27 +189,18 @@ public class TransaqTests
     }
 
     [Fact]
-    public void OrderStatusesThatEndAnOrder_HaveTheirDisplayText()
+    public void OrderAndStopOrderStatusesThatEndThem_HaveTheirDisplayText()
     {
         var trCon = Connected(out _);
         var item = trCon.ListTerminalInfo.OfType<TrConItem>().Single();
         var handler = typeof(TrConItem).GetProperty("Handler", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(item);
         var text = handler.GetType().GetMethod("GetStatusesOrder");
+        var stopText = handler.GetType().GetMethod("GetStatusesStopOrder");
 
         Assert.Equal(new[] { "Истек срок действия", "Отклонена биржей", "Отклонена контрагентом", "Не удалось выставить" },
             new[] { "expired", "rejected", "refused", "failed" }.Select(status => (string)text.Invoke(handler, new object[] { status })));
-    }
-
-    [Fact]
-    public void StopOrderThatHasPlacedItsOrder_HasItsDisplayText()
-    {
-        var trCon = Connected(out _);
-        var item = trCon.ListTerminalInfo.OfType<TrConItem>().Single();
-        var handler = typeof(TrConItem).GetProperty("Handler", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(item);
-        var text = handler.GetType().GetMethod("GetStatusesStopOrder");
-
-        Assert.Equal("Исполнена", text.Invoke(handler, new object[] { "sl_executed" }));
-        Assert.Equal("Исполнена", text.Invoke(handler, new object[] { "tp_executed" }));
+        Assert.Equal("Исполнена", stopText.Invoke(handler, new object[] { "sl_executed" }));
+        Assert.Equal("Исполнена", stopText.Invoke(handler, new object[] { "tp_executed" }));
     }
 
     // подключенный TRANSAQ со счетом робота, чьи заявки идут на биржу; other(seccode, side, price, qty) ставит заявку другого клиента

@@ -172,6 +172,16 @@ namespace Tests.ModulRiskManagerTests
             Assert.Equal(2, trades.Count);
         }
 
+        // позиция счета без записанных сделок: сделка сверки датирована прошлым днем, а не текущей сессией
+        [Fact]
+        public void SharePositionWithoutDeals_IsBalancedByADealOfThePreviousDay()
+        {
+            _server.AddPositionShare(_server.GetTablePositionShares(), new Adapter.Model.Tables.PositionSharesModel { Symbol = "SBER", Account = "A1", ClientCode = "C1", Balance = 5 });
+            Run(6);
+
+            Assert.Equal(_server.GetServerTime().Date.AddDays(-1), _robot.TradeList.Single().OpenTradeModel.Date);
+        }
+
         // советник: после возврата позиции к нулю новое превышение лимита снова дает сигнал
         [Fact]
         public void Advisor_AlertsAgain_WhenTheLimitIsBrokenAfterThePositionWentFlat()

@@ -155,7 +155,7 @@ namespace ModulRiskManager.Logic
                 for (int i = 0; i < _posShareses.Count; i++)
                 {
                     var posShares = _posShareses[i];
-                    DateTime dateDeal = Service.ServerTime;
+                    DateTime dateDeal = Service.ServerTime.AddDays(-1d);
                     bool isFound = false;
                     var position = new PositionsAccount();
                     // The share position starts from the terminal value. It is converted to lots

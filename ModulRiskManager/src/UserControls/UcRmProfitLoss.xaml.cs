@@ -190,7 +190,8 @@ namespace ModulRiskManager.UserControls
             {
                 if (param.NameParam == CfgModulRm.MinLevelMoneyOnAccount)
                 {
-                    param.Value = System.Convert.ToDouble(TxbxMinLevelMoneyOnAccount.Text);
+                    if (double.TryParse(TxbxMinLevelMoneyOnAccount.Text, out double value))
+                        param.Value = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.TypeCalcDd)
@@ -223,7 +224,8 @@ namespace ModulRiskManager.UserControls
                 }
                 if (param.NameParam == CfgModulRm.LimitDdAlert)
                 {
-                    param.Value = System.Convert.ToDouble(TxbxDdAlert.Text);
+                    if (double.TryParse(TxbxDdAlert.Text, out double value))
+                        param.Value = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.TypeActionDdAlert)
@@ -233,50 +235,59 @@ namespace ModulRiskManager.UserControls
                 }
                 if (param.NameParam == CfgModulRm.AlertPausa)
                 {
-                    // Convert.ToInt32 rejects fractional text such as "1.5", so the pause box must
-                    // hold a whole number. This applies even when the box is disabled, because its
-                    // text is still saved.
-                    param.ValueInt = System.Convert.ToInt32(TxbxDdAlertPausa.Text);
+                    // int.TryParse rejects fractional text such as "1.5", so the pause box must
+                    // hold a whole number, or the stored pause is kept. This applies even when the
+                    // box is disabled, because its text is still read.
+                    if (int.TryParse(TxbxDdAlertPausa.Text, out int value))
+                        param.ValueInt = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.LimitDdNotice)
                 {
-                    param.Value = System.Convert.ToDouble(TxbxDdNotice.Text);
+                    if (double.TryParse(TxbxDdNotice.Text, out double value))
+                        param.Value = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.NoticePausa)
                 {
-                    param.ValueInt = System.Convert.ToInt32(TxbxDdNoticePausa.Text);
+                    if (int.TryParse(TxbxDdNoticePausa.Text, out int value))
+                        param.ValueInt = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.LimitDdBlock)
                 {
-                    param.Value = System.Convert.ToDouble(TxbxDdBlock.Text);
+                    if (double.TryParse(TxbxDdBlock.Text, out double value))
+                        param.Value = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.LimitTrallingProfit)
                 {
-                    param.Value = System.Convert.ToDouble(TxbxProfit.Text);
+                    if (double.TryParse(TxbxProfit.Text, out double value))
+                        param.Value = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.ActivationTrallProfit)
                 {
-                    param.Value = System.Convert.ToDouble(TxbxTrallingProfitTypeCalcActivation.Text);
+                    if (double.TryParse(TxbxTrallingProfitTypeCalcActivation.Text, out double value))
+                        param.Value = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.OtstupTrallProfit)
                 {
-                    param.Value = System.Convert.ToDouble(TxbxTrallingProfitTypeCalcOtstup.Text);
+                    if (double.TryParse(TxbxTrallingProfitTypeCalcOtstup.Text, out double value))
+                        param.Value = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.ActivationDefendProfit)
                 {
-                    param.Value = System.Convert.ToDouble(TxbxDefendProfitActivation.Text);
+                    if (double.TryParse(TxbxDefendProfitActivation.Text, out double value))
+                        param.Value = value;
                     continue;
                 }
                 if (param.NameParam == CfgModulRm.OtstupDefendProfit)
                 {
-                    param.Value = System.Convert.ToDouble(TxbxDefendProfitOtstup.Text);
+                    if (double.TryParse(TxbxDefendProfitOtstup.Text, out double value))
+                        param.Value = value;
                     continue;
                 }
             }

@@ -94,9 +94,9 @@ namespace ModulSolution.Model.HistoryTest
                     // instead.
                     if (_glassLogic.LBook.Count == 0)
                     _glassLogic.UpdateGlassDepth(1, (uint)period); //1 уровня
-                    // Keyed by the symbol's own SecurityId, not by the looked-up ID, so lookups
-                    // elsewhere must use Security.SecurityId too; a duplicate key throws.
-                    newPeriodTest.DictGlassLogic.Add(secur.SecurityId, _glassLogic);
+                    // Keyed by the looked-up ID (the explicit SecurityId when one is set), the ID
+                    // that lookups by Security.SecurityId find.
+                    newPeriodTest.DictGlassLogic.Add(securId, _glassLogic);
                 }
         }
 

@@ -1061,14 +1061,14 @@ namespace ModulSolution.View
                 if (UcRobotView.BoxIsRemoveDoubleTrade.IsChecked != null)
                     robot.GetTypeProperty(nameof(PropertiesRobot.IsRemoveDoubleTrade)).SetValue(robot, (bool)UcRobotView.BoxIsRemoveDoubleTrade.IsChecked);
 
-                robot.PreTradeEmulationСhecks.IsCheckPrice = _robot.PreTradeEmulationСhecks.IsCheckPrice;
-                robot.PreTradeEmulationСhecks.IsCheckTime = _robot.PreTradeEmulationСhecks.IsCheckTime;
-                robot.PreTradeEmulationСhecks.IsCheckPosition = _robot.PreTradeEmulationСhecks.IsCheckPosition;
-                robot.PreTradeEmulationСhecks.IsCheckOutSetki = _robot.PreTradeEmulationСhecks.IsCheckOutSetki;
-                robot.PreTradeEmulationСhecks.MinutesBefore = _robot.PreTradeEmulationСhecks.MinutesBefore;
-                robot.PreTradeEmulationСhecks.MinutesAfter = _robot.PreTradeEmulationСhecks.MinutesAfter;
-                robot.PreTradeEmulationСhecks.IsCheckComission = _robot.PreTradeEmulationСhecks.IsCheckComission;
-                robot.PreTradeEmulationСhecks.IsCheckTheor = _robot.PreTradeEmulationСhecks.IsCheckTheor;
+                robot.PreTradeEmulationСhecks.IsCheckPrice = _robot.DictionaryIsCheckedRobot[UcRobotView.ChbxIseType] ? TmpAvalibleInstrumentsModels.First().Min > decimal.Zero : robot.PreTradeEmulationСhecks.IsCheckPrice;
+                robot.PreTradeEmulationСhecks.IsCheckTime = _robot.DictionaryIsCheckedRobot[UcRobotView.ChbxIseTime] ? _robot.PreTradeEmulationСhecks.IsCheckTime : robot.PreTradeEmulationСhecks.IsCheckTime;
+                robot.PreTradeEmulationСhecks.IsCheckPosition = _robot.DictionaryIsCheckedRobot[UcRobotView.ChbxIseLimitExposure] ? _robot.PositionSize != null : robot.PreTradeEmulationСhecks.IsCheckPosition;
+                robot.PreTradeEmulationСhecks.IsCheckOutSetki = _robot.DictionaryIsCheckedRobot[UcRobotView.ChbxIseOutMinOrOutMax] ? _robot.PreTradeEmulationСhecks.IsCheckOutSetki : robot.PreTradeEmulationСhecks.IsCheckOutSetki;
+                robot.PreTradeEmulationСhecks.MinutesBefore = _robot.DictionaryIsCheckedRobot[UcRobotView.ChbxIsePeriodFrom] ? _robot.PreTradeEmulationСhecks.MinutesBefore : robot.PreTradeEmulationСhecks.MinutesBefore;
+                robot.PreTradeEmulationСhecks.MinutesAfter = _robot.DictionaryIsCheckedRobot[UcRobotView.ChbxIsePeriodUntil] ? _robot.PreTradeEmulationСhecks.MinutesAfter : robot.PreTradeEmulationСhecks.MinutesAfter;
+                robot.PreTradeEmulationСhecks.IsCheckComission = _robot.DictionaryIsCheckedRobot[UcRobotView.ChbxIseCommission] && _robot.PreTradeEmulationСhecks.IsCheckComission;
+                robot.PreTradeEmulationСhecks.IsCheckTheor = _robot.DictionaryIsCheckedRobot[UcRobotView.ChbxIseTheorSumPriceStep] && _robot.PreTradeEmulationСhecks.IsCheckTheor;
 
                 if (robot.Symbols.Any(a => a.Symbol == itemSymbol.Symbol))
                     return true;

@@ -382,9 +382,10 @@ namespace ModulSolution.View.HistoryTest.UcEdit
         /// </summary>
         private void CompareSeetingTestAndBrm()
         {
-            // The branch is chosen by comparing the grid's column count with the row count. When
-            // neither equal nor greater, nothing is marked.
-            if (DtgdRobot.Columns.Count == colResultCompare.Count)
+            // Every row is marked when the first run has a deal for each row; otherwise the
+            // grid's column count is compared with the row count, and when it is not greater,
+            // nothing is marked.
+            if (brm.Deals.Count == colResultCompare.Count)
             {
                 for (int i = 0; i < colResultCompare.Count; i++)
                 {

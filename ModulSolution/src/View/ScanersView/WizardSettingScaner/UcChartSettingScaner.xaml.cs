@@ -52,11 +52,12 @@ namespace ModulSolution.View.ScanersView.WizardSettingScaner
             var txbxThickness = sender as TextBox;
             if (txbxThickness != null)
             {
-                // Tag carries the row's model, bound in the cell template.
-                if (txbxThickness.Tag is ChartLineSettingScanerModel)
+                // Tag carries the row's model, bound in the cell template. Text that is not a whole
+                // number (a letter, a lone minus, a number past int) leaves the thickness as it was.
+                if (txbxThickness.Tag is ChartLineSettingScanerModel
+                    && int.TryParse(txbxThickness.Text == "" ? "1" : txbxThickness.Text, out var thickness))
                 {
-                    (txbxThickness.Tag as ChartLineSettingScanerModel).Thickness =
-                        int.Parse(txbxThickness.Text == "" ? "1" : txbxThickness.Text);
+                    (txbxThickness.Tag as ChartLineSettingScanerModel).Thickness = thickness;
                 }
             }
 

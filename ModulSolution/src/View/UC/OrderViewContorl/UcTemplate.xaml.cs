@@ -120,9 +120,10 @@ namespace ModulSolution.View.UC.OrderViewContorl
                 valueIndicator.BarsAmount_5 = 0;
             }
 
-            // The selected template is overwritten with the stripped model before the save path is
-            // chosen. Cancelling the file dialog still leaves the in-memory template changed.
-            tempModel.OrderOpenCloseTypeModel = saveModel;
+            // The file gets a new template under the selected one's name, so the selected template
+            // in the list (the default one too) keeps its settings, whether or not the dialog is
+            // cancelled.
+            tempModel = new TemplateModel { Name = tempModel.Name, OrderOpenCloseTypeModel = saveModel };
 
             // An empty string from the path dialog means the user cancelled, and nothing is
             // written.

@@ -70,8 +70,8 @@ namespace ModulSolution.View.UC
 		private void BtnSave_Click(object sender, RoutedEventArgs e)
 		{
 			//если не верная запись времени открытия или закрытия
-			if(TxbxStartTime.Text == "  :"
-				|| TxbxEndTime.Text == "  :")
+			if(!DateTime.TryParse(TxbxStartTime.Text, out _)
+				|| !DateTime.TryParse(TxbxEndTime.Text, out _))
 			{
 				MessageBox.Show("Установите корректное время!", "Cправка!", MessageBoxButton.OK,
 					MessageBoxImage.Information);

@@ -92,11 +92,17 @@ namespace ModulSolution.View.UC
 			}
 
 
+			// A new range has no action chosen yet; the enum cast below is not reached without one.
+			if(CmbxTypeAction.SelectedItem == null)
+			{
+				MessageBox.Show("Выберите \"Действие по окончании диапазона\"!", "Cправка!", MessageBoxButton.OK,
+					MessageBoxImage.Information);
+				return;
+			}
+
 			//убиваем ордер если притязательным  роботам надо закрыться
 			var typeAction = (TypeActionAfterTimeTrade)CmbxTypeAction.SelectedItem;
 
-			// Casting a null SelectedItem to the enum throws, so a range action must be chosen
-			// before saving.
 			if(ChbxKillOpenOrder.IsChecked == true
 				&& (typeAction == TypeActionAfterTimeTrade.KillCloseOrder ||
 					typeAction == TypeActionAfterTimeTrade.KillOpenAndCloseOrder))

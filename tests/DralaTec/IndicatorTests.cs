@@ -288,4 +288,16 @@ public class IndicatorTests
         Assert.Equal(2.5, sma[3], 9);
         Assert.Equal(3.5, sma[4], 9);
     }
+
+    [Fact]
+    public void SmoothedAverageOfASeriesShorterThanTwiceItsPeriod()
+    {
+        var input = new List<double> { 1, 2, 3, 4, 5 };
+        var smma = Enumerable.Repeat(double.NaN, 5).ToList();
+        ParamIndicators.CalculationMa(ParamIndicators.EnumMethodCalcultaion.Smoothed, smma, 3, input, 0);
+
+        // The seed is the average of bars 0..2, and each later bar moves it a third of the way.
+        Assert.Equal(2, smma[2], 9);
+        Assert.Equal(2 + (4 - 2) / 3.0, smma[3], 9);
+    }
 }

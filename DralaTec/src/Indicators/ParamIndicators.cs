@@ -357,8 +357,13 @@ namespace DralaTec.Indicators
       var maxIndexArray = AddShift(period, currentSeries, shift);
       if (maxIndexArray < 2)
         maxIndexArray = 2;
-      // This requires maxIndexArray >= period; a shorter series gives a negative index and throws.
-      // It also skips forward only while the window's first element is NaN.
+      // The seed window must start at the first bar at the earliest; a series shorter than the
+      // window leaves the result empty.
+      if (maxIndexArray < period)
+        maxIndexArray = period;
+      if (maxIndexArray > currentSeries.Count)
+        return;
+      // This skips forward only while the window's first element is NaN.
       while (double.IsNaN(currentSeries[maxIndexArray - period]))
         ++maxIndexArray;
 

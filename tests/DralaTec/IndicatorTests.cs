@@ -300,4 +300,22 @@ public class IndicatorTests
         Assert.Equal(2, smma[2], 9);
         Assert.Equal(2 + (4 - 2) / 3.0, smma[3], 9);
     }
+
+    [Fact]
+    public void OtherAveragesOfASeriesShorterThanTwiceTheirPeriod()
+    {
+        var input = new List<double> { 1, 2, 3, 4 };
+        var lwma = Enumerable.Repeat(double.NaN, 4).ToList();
+        var vwma = Enumerable.Repeat(double.NaN, 4).ToList();
+        var ema = new List<double> { double.NaN };
+        ParamIndicators.CalculationMa(ParamIndicators.EnumMethodCalcultaion.LinearWeighted, lwma, 3, input, 0);
+        ParamIndicators.Vwma(vwma, 3, input, 0, new List<double> { 1, 1, 1, 1 });
+        ParamIndicators.CalculationMa(ParamIndicators.EnumMethodCalcultaion.Exponential, ema, 3, new List<double> { 1 }, 0);
+
+        // The first full window of 3 bars ends on bar 2; a one-bar series leaves the EMA empty.
+        Assert.True(double.IsNaN(lwma[1]));
+        Assert.Equal((1 * 1 + 2 * 2 + 3 * 3) / 6.0, lwma[2], 9);
+        Assert.Equal(2, vwma[2], 9);
+        Assert.True(double.IsNaN(ema[0]));
+    }
 }

@@ -316,9 +316,12 @@ namespace DralaTec.Indicators
       // Smoothing factor. Example: period 9 gives k = 2 / 10 = 0.2.
       var k = 2.0 / (period + 1.0);
       var maxIndexArray = AddShift(period, currentSeries, shift);
-      // The floor of 2 keeps maxIndexArray - 2 from going negative in the two writes below.
+      // The floor of 2 keeps maxIndexArray - 2 from going negative in the two writes below. A
+      // one-bar series has no second bar to read and leaves the result empty.
       if (maxIndexArray < 2)
         maxIndexArray = 2;
+      if (maxIndexArray > currentSeries.Count)
+        return;
       // This skips leading NaN values. If every value from this point on is NaN, the loop runs
       // past the end of the list and throws.
       while (double.IsNaN(currentSeries[maxIndexArray - 1]))
@@ -403,16 +406,16 @@ namespace DralaTec.Indicators
       // Every bar from maxIndexArray onward is fully recomputed. There is no rolling state, so the
       // cost is period work per bar.
       var maxIndexArray = AddShift(period, currentSeries, shift) - 1;
-      if (maxIndexArray < 0)
-        maxIndexArray = 0;
+      if (maxIndexArray < period - 1)
+        maxIndexArray = period - 1;
 
       for (var i = maxIndexArray; i < currentSeries.Count; ++i)
       {
         double summa = 0;
         weight = 0;
         // Weights run from 1 for the oldest bar to period for the newest. Example: period 3 over
-        // values a, b, c gives (1a + 2b + 3c) / 6. An index i < period - 1 reads below zero and
-        // throws.
+        // values a, b, c gives (1a + 2b + 3c) / 6. The first bar is period - 1, where the first full
+        // window ends.
         for (var j = period - 1; j >= 0; --j)
         {
           if (double.IsNaN(currentSeries[i - j]))
@@ -444,8 +447,8 @@ namespace DralaTec.Indicators
       // Unlike Sma and Lwma there is no - 1 here, so maxIndexArray starts one bar later for the
       // same shift.
       var maxIndexArray = AddShift(period, currentSeries, shift);
-      if (maxIndexArray < 0)
-        maxIndexArray = 0;
+      if (maxIndexArray < period - 1)
+        maxIndexArray = period - 1;
 
       for (var i = maxIndexArray; i < currentSeries.Count; ++i)
       {
@@ -478,8 +481,8 @@ namespace DralaTec.Indicators
     public static void GetMaxValueForPeriod(List<double> array, int period, List<double> currentSeries, int shift)
     {
       var maxIndexArray = AddShift(period, currentSeries, shift);
-      if (maxIndexArray < 0)
-        maxIndexArray = 0;
+      if (maxIndexArray < period - 1)
+        maxIndexArray = period - 1;
 
       for (var i = maxIndexArray; i < currentSeries.Count; ++i)
       {
@@ -511,8 +514,8 @@ namespace DralaTec.Indicators
     public static void GetMinValueForPeriod(List<double> array, int period, List<double> currentSeries, int shift)
     {
       var maxIndexArray = AddShift(period, currentSeries, shift);
-      if (maxIndexArray < 0)
-        maxIndexArray = 0;
+      if (maxIndexArray < period - 1)
+        maxIndexArray = period - 1;
 
       for (var i = maxIndexArray; i < currentSeries.Count; ++i)
       {

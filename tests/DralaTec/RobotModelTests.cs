@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Xml.Serialization;
 using DralaTec.Model;
@@ -28,5 +29,16 @@ public class RobotModelTests
         Assert.Equal(3.0, copy.ParamOptimizationsRobot[0].Value);
         Assert.Equal("SiH4", copy.TradeList[0].Symbol);
         Assert.Equal("started", copy.PersonalLogs[0].Message);
+    }
+
+    [Fact]
+    public void ReplacingThePartialFillsTellsTheBoundView()
+    {
+        var model = new PartOrderTradeModel();
+        string changed = null;
+        model.PropertyChanged += (s, e) => changed = e.PropertyName;
+        model.PartialExecutionOrders = new ObservableCollection<PartialExecutionOrders>();
+
+        Assert.Equal("PartialExecutionOrders", changed);
     }
 }

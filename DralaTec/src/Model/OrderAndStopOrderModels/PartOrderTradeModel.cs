@@ -24,6 +24,7 @@ namespace DralaTec.Model.OrderAndStopOrderModels
                 // Assigning replaces the instance, and null is accepted. Handlers attached to the
                 // previous collection stay on that old object.
                 _partialExecutionOrders = value;
+                OnPropertyChanged("PartialExecutionOrders");
             }
         }
 

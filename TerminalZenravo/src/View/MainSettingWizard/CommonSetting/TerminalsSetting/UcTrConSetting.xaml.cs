@@ -263,9 +263,10 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
                         break;
                     }
 
-                    // The tree is rebound to the model classes themselves, no longer
-                    // TreeViewItems. The casts above then fail on the next double-click.
-                    TrvInstruments.ItemsSource = _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes;
+                    // The class node goes too, so the tree keeps its TreeViewItems in the order of
+                    // the settings.
+                    TreeViewInstr.RemoveAt(idClass);
+                    TrvInstruments.Items.Refresh();
                 }
 
                 _mainSettingsModel.Save();

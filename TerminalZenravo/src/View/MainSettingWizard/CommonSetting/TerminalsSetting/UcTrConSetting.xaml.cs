@@ -57,8 +57,9 @@ namespace TerminalZenravo.View.MainSettingWizard.CommonSetting.TerminalsSetting
                 TxbxDeepHistory.Text = _mainSettingsModel.DepthHistory.ToString();
                 ChbxDontLoadHistoryTicks.IsChecked = _mainSettingsModel.DontLoadHistoryTicks;
 
-                // With no connector entry or no classes there are no instruments to show
-                if (_mainSettingsModel.TerminaltrCon == null || _mainSettingsModel.TerminaltrCon.ClassesAndSecurityCodes.Count== 0)
+                // With no connector entry there are no instruments to show; with no classes chosen
+                // the available ones are still shown, so one can be chosen again
+                if (_mainSettingsModel.TerminaltrCon == null)
                     return;
 
                 TreeViewInstr = new List<TreeViewItem>();

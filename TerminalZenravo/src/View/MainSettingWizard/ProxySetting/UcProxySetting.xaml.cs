@@ -77,9 +77,10 @@ namespace TerminalZenravo.View.MainSettingWizard.ProxySetting
         /// </summary>
         private void Save()
         {
-            // TimeSpan.Parse throws FormatException on empty or invalid text, and nothing here
-            // catches it. A plain number such as "5" parses as 5 days.
-            ProxyListSetting.Default.FrequencyUpdate = TimeSpan.Parse(TxbxFrequencyUpdate.Text);
+            // Empty or invalid text keeps the stored frequency. A plain number such as "5" parses
+            // as 5 days.
+            if (TimeSpan.TryParse(TxbxFrequencyUpdate.Text, out var frequencyUpdate))
+                ProxyListSetting.Default.FrequencyUpdate = frequencyUpdate;
         }
     }
 
